@@ -1,0 +1,28 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Collections
+{
+	public class CollectionItemEventArgs<T> : EventArgs
+	{
+		/// <summary>
+		/// The property's setter is private, so the item can only be changed from inside this
+		/// class.
+		/// </summary>
+		private T item;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CollectionItemEventArgs(T item)
+		{
+		}
+
+		public T Item
+		{
+			get { return item; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Ixtarex.Util
+{
+    /// <summary>
+    /// Each worker runs queued tasks with RunSynchronously on its own thread, so a queued task must
+    /// not already be started.
+    /// </summary>
+    public class ThreadPool : IDisposable
+    {
+        private BlockingCollection<Task> workQueue;
+        private CancellationTokenSource cancellation;
+
+        public ThreadPool()
+        {
+            this.cancellation = new CancellationTokenSource();
+
+            this.workQueue = new BlockingCollection<Task>();
+        }
+
+        public ThreadPool(int count, Action initialization, Action termination)
+        {
+            this.cancellation = new CancellationTokenSource();
+
+            this.workQueue = new BlockingCollection<Task>();
+
+            this.Start(count, initialization, termination);
+        }
+
+        public ThreadPool(int count, Action initialization = null)
+        {
+            this.cancellation = new CancellationTokenSource();
+
+            this.workQueue = new BlockingCollection<Task>();
+
+            this.Start(count, initialization);
+        }
+
+        /// <summary>
+        /// A task already running finishes first; workers leave their loops on the next check.
+        /// </summary>
+        public void Dispose()
+        {
+            this.cancellation.Cancel();
+            this.workQueue.CompleteAdding();
+        }
+
+        /// <summary>
+        /// Initialization and termination run once per worker, not once per pool.
+        /// </summary>
+        public void Start(int count, Action initialization = null, Action termination = null)
+        {
+            Enumerable.Range(0, count).ToList().ForEach(x => Task.Run(new Action(() => 
+            {
+                try
+                {
+                    if (initialization != null)
+                        initialization();
+    
+                    // TryTake without a timeout returns at once when the queue is empty, so
+                    // cancellation is re-checked on every pass, even while idle.
+                    while (this.cancellation.IsCancellationRequested == false)
+                    {
+                        Task task;
+                        this.workQueue.TryTake(out task);
+                        if (task != null)
+                        {
+                            // A failing task body is stored on the task, not thrown here; any
+                            // exception that does reach the catch ends this worker for good.
+                            task.RunSynchronously();
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    Logging.LogException(LOG_CHANNEL.COMMON, e);
+                }
+                finally
+                {
+                    // Runs even when initialization threw.
+                    if (termination != null)
+                        termination();
+                }
+
+            })).ConfigureAwait(false));
+        }
+
+        private void Worker()
+        {
+            try
+            {
+                while (this.cancellation.IsCancellationRequested == false)
+                {
+                    Task task;
+                    this.workQueue.TryTake(out task);
+                    if (task != null)
+                    {
+                        task.RunSynchronously();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Logging.LogException(LOG_CHANNEL.COMMON, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,289 @@
+using System;
+
+using System.Collections.Generic;
+
+
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Sequences.Blocks;
+
+namespace Ixtarex.Sequences
+{
+    /*
+    * Class that represent a fiber, which is a concurrent execution also named a thread.
+    *
+    */
+    public partial class Fiber : IScriptContext
+    {
+        /// <summary>
+        /// One active position of a fiber: the block reached through a connection, plus the node it
+        /// came from. A controller chosen from the target connection's type decides which
+        /// connections it walks.
+        /// </summary>
+        public class FiberNode
+        {
+            private FiberNode parent;
+
+            private Block block;
+
+            public FiberNode Parent { [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return parent;
+                }
+            }
+
+            /*
+            * The block that is currently executed
+            */
+            public Block Block {
+                get
+                {
+                    return block;
+                }
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                private set
+                {
+                    block = value;
+                }
+            }
+
+            private IFiberNodeController fiberNodeController;
+
+            /// <summary>
+            /// Only Input and MacroInput targets are supported. Any other connection type throws
+            /// NotSupportedException, so a node never exists without a controller.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public FiberNode(Connection connection)
+            {
+                if (connection.Target.Type == ConnectionType.Input)
+                {
+                    fiberNodeController = new DefaultFiberNodeController(connection);
+                }
+                else if (connection.Target.Type == ConnectionType.MacroInput)
+                {
+                    fiberNodeController = new MacroFiberNodeController(connection);
+                }
+                else
+                {
+                    throw new NotSupportedException();
+                }
+            }
+
+            /// <summary>
+            /// Reset must come before the move so that a reused node starts again from the
+            /// beginning of its controller's list, not from where it last stopped.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Init(FiberNode parent)
+            {
+                this.parent = parent;
+
+                fiberNodeController.Reset();
+
+                MoveToNextConnection();
+            }
+
+            /*
+            * Move the fiber to the next input on the node
+            */
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void MoveToNextConnection()
+            {
+                fiberNodeController.MoveNext();
+
+                var targetConnection = fiberNodeController.GetCurrent();
+
+                // A null current connection means the controller is exhausted. Block becomes null,
+                // which is how callers can tell this node has nothing left to run.
+                if (targetConnection == null)
+                {
+                    Block = null;
+                    return;
+                }
+
+
+                // The node's block is the block that owns the target connection.
+                Block = targetConnection.Parent;
+            }
+        }
+
+
+
+        /// <summary>
+        /// This is the contract as FiberNode uses it: call Reset once, then MoveNext before every
+        /// GetCurrent. FiberNode treats a null from GetCurrent as the end of the list.
+        /// </summary>
+        public interface IFiberNodeController
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            void Reset(); // Start a the start of the list
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            void MoveNext(); // MoveNext on the list
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            Connection GetCurrent(); // Return the current element of the stack
+        }
+
+        public partial class DefaultFiberNodeController : IFiberNodeController
+        {
+            /// <summary>
+            /// Controller for a plain Input target. Its list holds only the connection it was built
+            /// with, and index marks the position within that list.
+            /// </summary>
+            int index = 0;
+            List<Connection> inputsList = new List<Connection>();
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public DefaultFiberNodeController(Connection connection)
+            {
+                inputsList.Add(connection);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Reset()
+            {
+                index = 0;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void MoveNext()
+            {
+                index++;
+            }
+        }
+
+        private IScriptContext parentContext = null;
+        private Sequence sequence;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Fiber(Sequence sequence)
+        {
+            Sequence = sequence;
+        }
+
+        private List<Connection> splits = new List<Connection>();
+
+        private Stack<FlowBlock> flowBlockStack = new Stack<FlowBlock>();
+
+        private List<Connection> pendingSplits = new List<Connection>();
+
+
+        /*
+        * The nodes of the fiber : représent the active node
+        */
+        private List<FiberNode> fiberNodes = new List<FiberNode>();
+
+        /*
+        * The nodes that recursively will become active nodes
+        */
+        private List<Connection> pendingConnections = new List<Connection>();
+
+        private Dictionary<string, object> variables = new Dictionary<string, object>();
+
+        private Stack<MacroBlock> traversedMacros= new Stack<MacroBlock>();
+
+        /// <summary>
+        /// Appends a starting node for startConnection and keeps any nodes already present. The
+        /// parent context starts as null, so it must be set here before any Sequence, Host or
+        /// Global variable call.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Init(IScriptContext parentContext, Connection startConnection)
+        {
+            this.parentContext = parentContext;
+            fiberNodes.Add(new FiberNode(startConnection));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetUnusedLink(Link link, IScriptContext context)
+        {
+        }
+
+        /// <summary>
+        /// Fiber-scope names live only in this fiber's own dictionary. Every other scope is passed
+        /// to the parent context unchanged. An unknown context value does nothing.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void InitVariable(string name, object value, VariableContext context = VariableContext.Sequence)
+        {
+            switch (context)
+            {
+                case VariableContext.Fiber:
+                    InitVariable(variables, name, value);
+                    break;
+                case VariableContext.Sequence:
+                    parentContext.InitVariable(name, value, context);
+                    break;
+                case VariableContext.Host:
+                case VariableContext.Global:
+                    parentContext.InitVariable(name, value, context);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Uses the same routing as InitVariable.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetVariable(string name, object value, VariableContext context = VariableContext.Sequence)
+        {
+            switch (context)
+            {
+                case VariableContext.Fiber:
+                    SetVariable(variables, name, value);
+                    break;
+                case VariableContext.Sequence:
+                    parentContext.SetVariable(name, value, context);
+                    break;
+                case VariableContext.Host:
+                case VariableContext.Global:
+                    parentContext.SetVariable(name, value, context);
+                    break;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPublicConnectionValue(Connection connection, object value)
+        {
+            parentContext.SetPublicConnectionValue(connection, value);
+        }
+
+        /// <summary>
+        /// Time comes from the parent context, so every fiber of one host sees the same frame
+        /// delta.
+        /// </summary>
+        public float DeltaTime { [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return parentContext.DeltaTime;
+            }
+        }
+
+        public Sequence Sequence {
+            get
+            {
+                return sequence;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set
+            {
+                sequence = value;
+            }
+        }
+
+        public IEnumerable<SubStateMachineBlock> SubStateMachineBlocksStack { [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return parentContext.SubStateMachineBlocksStack;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void scriptContext_EventTriggered(object sender, EventTriggeredEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ixtarex.Sequences
+{
+  /// <summary>
+  /// Event delegate for trigger
+  /// </summary>
+  public delegate void PopEventCallback();
+}

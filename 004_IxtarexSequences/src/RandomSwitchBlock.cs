@@ -1,0 +1,128 @@
+using Ixtarex.Util;
+using System;
+using System.Collections.Generic;
+
+namespace Ixtarex.Sequences
+{
+  /// <summary>
+  /// The first string names the block and the second its category, shared with the other "Action"
+  /// blocks.
+  /// </summary>
+  [SequenceBlock("Random switch", "Action")]
+  public class RandomSwitchBlock : ActionBlock
+  {
+    /// <summary>
+    /// Number of output connections, the backing value for Count.
+    /// </summary>
+    private int count;
+
+    /// <summary>
+    /// Backing delegate for CountChanged.
+    /// </summary>
+    private System.EventHandler<System.EventArgs> countChanged;
+
+    #region Events
+
+    /// <summary>
+    ///   Called when the number of outputs is changed.
+    /// </summary>
+    public event System.EventHandler<System.EventArgs> CountChanged
+    {
+      add{ }
+      remove{ }
+    }
+
+    #endregion
+
+    #region Properties
+
+    /// <summary>
+    ///   Gets or sets the number of output connections.
+    /// </summary>
+    [BlockProperty]
+    public int Count
+    {
+      set {  }
+    }
+
+    #endregion
+
+    #region Private fields
+
+    /// <summary>
+    /// The single entry connection.
+    /// </summary>
+    private Connection inConnection;
+    /// <summary>
+    /// One connection per output, so its length should follow Count.
+    /// </summary>
+    private IEnumerable<Connection> outConnections;
+    /// <summary>
+    /// Source of the random choice between the outputs.
+    /// </summary>
+    private Random rand;
+
+    #endregion
+
+    #region Constructors
+
+    /// <summary>
+    ///   Initializes a new <see cref="RandomSwitchBlock"/>object.
+    /// </summary>
+    public RandomSwitchBlock()
+    {
+    }
+
+    #endregion
+
+    #region Event handlers
+
+    /// <summary>
+    /// Matches EventHandler&lt;EventArgs&gt;, so it can be attached to CountChanged or to the other
+    /// change events.
+    /// </summary>
+    private void RandomSwitchBlock_Changed(object sender, System.EventArgs e)
+    {
+
+    }
+
+    #endregion
+
+    #region Methods
+
+    /// <summary>
+    ///   Called when the number of outputs is changed.
+    /// </summary>
+    protected virtual void OnCountChanged()
+    {
+    }
+
+    /// <summary>
+    ///   Initializes this object instance.
+    /// </summary>
+    public override void Init()
+    {
+    }
+
+    /// <summary>
+    ///   Initiialize the <see cref="SimpleBlock"/> values and properties using the local scope 
+    ///   in the given context.
+    /// </summary>
+    public override void Init(IScriptContext context)
+    {
+    }
+
+    /// <summary>
+    ///   Executes this block and continue on the connection that has been chosen randomly.
+    /// </summary>
+    /// <param name="input">The input.</param>
+    /// <param name="context">The context.</param>
+    /// <param name="result">The result.</param>
+    public override void Run(Connection input, IScriptContext context, RunResult result)
+    {
+		
+    }
+
+    #endregion
+  }
+}

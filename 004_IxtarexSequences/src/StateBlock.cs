@@ -1,0 +1,133 @@
+using System.ComponentModel;
+
+namespace Ixtarex.Sequences
+{
+  /// <summary>
+  ///   Defines a state block. It is used with state machine.
+  /// </summary>
+  [SequenceBlock("State", "State machine")]
+  public class StateBlock : Block
+  {
+    #region Control items
+
+    /// <summary>
+    ///   Gets the text of the block.
+    /// </summary>
+    public override string Text
+    {
+      // The text shown on the block.
+      get
+      {
+			return "";
+      }
+    }
+
+    #endregion
+
+    #region Events
+
+    /// <summary>
+    ///   Called when the state name is changed.
+    /// </summary>
+    public event PropertyChangedEventHandler StateNameChanged{add{ }remove{}}
+
+    #endregion
+
+    #region Properties
+
+    /// <summary>
+    /// Backing value for State. OnStateNameChanged takes the old and new values, so this field must
+    /// still hold the old name when that method is called.
+    /// </summary>
+    private string state;
+
+    /// <summary>
+    ///   Gets the current state.
+    /// </summary>
+    [BlockProperty]
+    public string State
+    {
+      set {  }
+    }
+
+    #endregion
+
+    /// <summary>
+    ///   Gets the input connection.
+    /// </summary>
+    public Connection InConnection { get; private set; }
+
+    /// <summary>
+    ///   Gets the output connection.
+    /// </summary>
+    public Connection OutConnection { get; private set; }
+
+    #region Private methods & events
+
+    /// <summary>
+    /// Private fields held alongside the public InConnection and OutConnection properties. The two
+    /// are separate storage.
+    /// </summary>
+    private Connection inConnection;
+    private Connection outConnection;
+
+    /// <summary>
+    /// PropertyChangedEventArgs carries only a property name, so subscribers do not receive the old
+    /// and new names given to OnStateNameChanged.
+    /// </summary>
+    private PropertyChangedEventHandler stateNameChanged;
+
+    #endregion
+
+    #region Constructors
+
+    /// <summary>
+    ///   Default constructor.
+    /// </summary>
+    public StateBlock()
+    {
+    }
+
+    #endregion
+
+    #region Methods
+
+    /// <summary>
+    ///   Called when the state name is changed.
+    /// </summary>
+    /// <param name="oldValue">The old name.</param>
+    /// <param name="newValue">The new name.</param>
+    protected virtual void OnStateNameChanged(string oldValue, string newValue)
+    {
+    }
+
+    /// <summary>
+    ///   Gets a value indicating whether this <see cref="StateBlock"/> is an entry or exit node.
+    /// </summary>
+    /// <value>
+    ///   <c>true</c> if this instance is entry or exit; otherwise, <c>false</c>.
+    /// </value>
+    public bool IsEntryOrExit
+    { get; }
+
+    /// <summary>
+    ///   Gets a value indicating whether this instance is entry.
+    /// </summary>
+    /// <value>
+    ///   <c>true</c> if this instance is entry; otherwise, <c>false</c>.
+    /// </value>
+    public bool IsEntry
+    { get; }
+
+    /// <summary>
+    ///   Gets a value indicating whether this instance is exit.
+    /// </summary>
+    /// <value>
+    ///   <c>true</c> if this instance is exit; otherwise, <c>false</c>.
+    /// </value>
+    public bool IsExit
+    { get; }
+
+    #endregion
+  }
+}

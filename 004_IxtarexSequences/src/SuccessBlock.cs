@@ -1,0 +1,64 @@
+using Ixtarex.Maths;
+
+namespace Ixtarex.Sequences
+{
+	/// <summary>
+	/// Shares the display name "Success" with the decorator block, and only the category tells them
+	/// apart.
+	/// </summary>
+	[SequenceBlock("Success", "Behaviour Tree/Leaf")]
+	public class SuccessBlock : ActionBlock
+	{
+		Connection inConnection;
+		Connection outConnection;
+
+		// constructors
+		public SuccessBlock()
+		{
+		}
+
+		[BlockProperty]
+		public override string Name
+		{
+			set
+			{
+				// Read before base.Name changes so the event carries the previous value. The event
+				// fires even if the name is unchanged.
+				string oldValue = Name;
+				base.Name = value;
+				OnNameChanged(oldValue, Name);
+			}
+		}
+
+		// Event raised when the Name property is changed
+		public event PropertyChangedEventHandler NameChanged;
+
+		protected virtual void OnNameChanged(string oldValue, string newValue)
+		{
+			// A null delegate means nobody subscribed.
+			if (NameChanged != null)
+				NameChanged(this, new PropertyChangedEventArgs("Name", oldValue, newValue));
+		}
+
+		// implementation of Block contract
+		public override string Text
+		{
+			get
+			{
+				return "Success";
+			}
+		}
+
+		// implementation of Block contract
+		public Connection InConnection { get; private set; }
+		public Connection OutConnection { get; private set; }
+		/// <summary>
+		/// Finishes on every call and ignores input and context.
+		/// </summary>
+		public override void Run(Connection input, IScriptContext context, RunResult result)
+		{
+			result.finished = true;
+		}
+
+	}
+}

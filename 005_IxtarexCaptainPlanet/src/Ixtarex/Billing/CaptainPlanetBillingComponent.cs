@@ -1,0 +1,6 @@
+using Ixtarex.CaptainPlanet;
+using Newtonsoft.Json.Linq;
+
+namespace Ixtarex.Billing
+{
+}

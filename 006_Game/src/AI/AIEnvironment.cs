@@ -1,0 +1,172 @@
+using Game.UI.Screens;
+using Game.DataTables;
+using Game.Components;
+using Game.CharacterSkills;
+using Game.Scripts;
+using Game.GameLogic;
+using Game.Characters;
+using System.Collections.Generic;
+using Game.AI.Extractors;
+using Ixtarex.Engine.Value.EventValue;
+using Game.AI.Agents;
+using Ixtarex.Engine;
+using Ixtarex.Aspects;
+
+using static Game.DataTables.AlbumPageDataTable;
+
+namespace Game.AI
+{
+    public partial class AIEnvironment : Ixtarex.Engine.Component, IFastAccess
+    {
+        /// <summary>
+        /// Captured from Rand.Seed when the environment is constructed, not when it starts.
+        /// </summary>
+        private int seed;
+
+        //Step counter.
+        private int stepNum;
+
+        //TilesStopped
+        //This is a relation of tiles that have stopped at the time of the step.
+        private int tilesStopped;
+
+        //VelocityEpsilon.
+        //This is the value that we use to see if a tile is still moving or not.
+        private float velocityEpsilon = 0.05f;
+
+        /// <summary>
+        /// A tile moving slower than this counts as stopped.
+        /// </summary>
+        public float VelocityEpsilon { set => velocityEpsilon = value; }
+
+        private List<FeatureExtractor> featureExtractors;
+        private LabelExtractor labelExtractor;
+
+        private IAIAgent agent;
+
+        private readonly ISnapshotManager snapshotManager;
+        public ISnapshotManager SnapshotManager => snapshotManager;
+
+        private AILogger logger;
+
+        public AIEnvironment(ISnapshotManager snapshotManager)
+        {
+            this.seed = Rand.Seed;
+            this.snapshotManager = snapshotManager;
+        }
+
+        public override void OnStart()
+        {
+            //Initialization of features.
+            featureExtractors = new List<FeatureExtractor>();
+            // Default label extractor. SetLabelExtractor replaces it, but a call made before
+            // OnStart is overwritten here.
+            labelExtractor = new LabelExtractor();
+
+            //Subscribe to events.
+            Level.onTileReachedSpeedZero += t => CheckTilesStopped();
+            Level.onLevelCompleted += LevelCompleted;
+            Level.onLevelFailed += LevelFailed;
+        }
+
+        public override void OnStop()
+        {
+            //Unsubscribe to events.
+            Level.onTileReachedSpeedZero -= t => CheckTilesStopped();
+            Level.onLevelCompleted -= LevelCompleted;
+            Level.onLevelFailed -= LevelFailed;
+        }
+
+        public override void OnUpdate()
+        {
+            // All feature extraction happens only while the level simulates. Other updates do
+            // nothing.
+            if (Level.IsSimulating)
+            {
+                //Step.
+                Step();
+            }
+        }
+
+        /// <summary>
+        /// Call only after OnStart. Before it the list is null, and OnStart replaces the list
+        /// anyway.
+        /// </summary>
+        internal void AddFeatureExtractor(FeatureExtractor extractor)
+        {
+            featureExtractors.Add(extractor);
+        }
+        /// <summary>
+        /// Replaces the extractor used by ExtractLabels.
+        /// </summary>
+        internal void SetLabelExtractor(LabelExtractor extractor)
+        {
+            labelExtractor = extractor;
+        }
+
+        internal void SetAgent(IAIAgent agent) 
+        {
+            this.agent = agent;
+        }
+
+        private void Step()
+        {
+            //Extract features.
+            ExtractFeatures();
+        }
+
+        private void ExtractFeatures()
+        {
+            // Extractors run in the order they were added.
+            foreach(FeatureExtractor extractor in featureExtractors)
+            {
+                extractor.Extract();
+            }
+        }
+
+        /// <summary>
+        /// SetLabel must run before Extract, because it stores the action and the current level
+        /// that extraction reads.
+        /// </summary>
+        private void ExtractLabels(IAIAction action)
+        {
+            //Extract label of the step (positive or negative).
+            labelExtractor.SetLabel(action);
+            labelExtractor.Extract();
+        }
+
+        private void TakeSnapshot(IAIAction action)
+        {
+            snapshotManager.CreateSnapshot(action);
+        }
+
+
+        private void HumanMove(Tile tile)
+        {
+            //click
+            LevelView.OnTileTouch(tile);
+        }
+
+        private void ResetTilesStopped()
+        {
+            tilesStopped = 0;
+        }
+        
+        /// <summary>
+        /// Counts one for each onTileReachedSpeedZero event. ResetTilesStopped sets the count back
+        /// to zero.
+        /// </summary>
+        private void CheckTilesStopped()
+        {
+            tilesStopped++;
+        }
+
+        private void LevelCompleted() 
+        {
+        }
+
+        private void LevelFailed()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Game.Scripts;
+using System.Linq;
+
+namespace Game.AI.Extractors
+{
+    internal class ClusterSizeExtractor : FeatureExtractor
+    {
+        private const int MaxNumberOfFeatures = 80;
+
+        private Level level;
+
+        public ClusterSizeExtractor() : base(nameof(ClusterSizeExtractor))
+        {
+        }
+
+        protected override void ExtractFeature()
+        {
+            // One float per possible cluster, holding its computed score. The literal 80 equals
+            // MaxNumberOfFeatures, so change both together.
+            Features = this.level.PossibleClusters.Select(c => (float)c.ComputeClusterScore()).InjectAsIsOrPad(80);
+        }
+
+        protected override string FeatureToString()
+        {
+            return string.Join(",", Features);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Game.BoardEffects;
+using Game.BoardEffects.ComponentColors;
+using Game.LevelEnd;
+using Game.Reactive.Operators.Storage.Caches;
+using Game.Scripts;
+using Game.Scripts.Cells;
+using Game.Scripts.Events;
+using Game.Scripts.ScriptableObjects.BoardEffects;
+using Game.Scripts.TapLogic;
+using Vector4 = System.Numerics.Vector4;
+
+namespace Game.BoardEffects
+{
+    public partial class BoardEffectManager : Component
+    {
+        private GameLogic gameLogic;
+        private EventManager eventManager;
+        private BoardFader boardFader;
+        private RadialFader radialFader;
+        private TileHighlightManager tileHighlightManager;
+        private TileMovementEffect tileMovementEffect;
+        /// <summary>
+        /// The tiles that HideHintInstantly undarkens and then clears.
+        /// </summary>
+        private List<IDarkenable> hintHighlightedTiles;
+        private List<Tile> selectionTiles;
+        private BoardWaveEffector selectionWave;
+        private BoardWaveEffector hintWave;
+        /// <summary>
+        /// Set whenever an explosion effect is added.
+        /// </summary>
+        private bool explosionEnabled;
+        private bool skillEffectRunning;
+    }
+}

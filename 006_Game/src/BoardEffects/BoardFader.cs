@@ -1,0 +1,210 @@
+using System.Collections.Generic;
+using Game.Components;
+using Game.Meta;
+using Game.Scripts;
+using Game.Utils.Transitioning;
+using Ixtarex.Engine.UI.Diagnostics;
+using Tile = Game.Scripts.Tile;
+using Floater = Game.Utils.Transitioning.Floater;
+using Ixtarex.Engine;
+using Ixtarex;
+
+namespace Game.BoardEffects
+{
+    public class BoardFader : Component
+    {
+        /// <summary>
+        /// Write-only. It must be assigned before any background fade runs, because those methods
+        /// check boardEdgeFade but not this parameter.
+        /// </summary>
+        public GameObject BackgroundFade
+        {
+            set
+            {
+                backgroundFadeOpacityParameter = value.Get<IMaterialParameter>();
+            }
+        }
+
+        private const string kOpacityParameterName = "Opacity";
+
+        private Level level;
+
+        private BoardEdgeFade boardEdgeFade;
+        private LevelEdgeMeshGenerator lemg;
+        private IMaterialParameter backgroundFadeOpacityParameter;
+
+        private readonly HashSet<IDarkenable> darkenedTiles = new HashSet<IDarkenable>();
+
+        private float backgroundFadeTarget;
+        private ITransitioning<float> backgroundFading;
+
+        private ITransitioning<float> tileFading;
+        private ITransitioning<float> levelEdgeFading;
+
+        private float tileFadeTarget;
+        private float leveledgeFadeTarget;
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            // A new Level is created here, so TileOpacity and BoardWaveEffector are read from this
+            // instance.
+            level = new Level();
+
+            boardEdgeFade = FindComponent<BoardEdgeFade>();
+            // May be null. The level-object fades dereference it without a check.
+            lemg = FindComponent<LevelEdgeMeshGenerator>();
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // Puts tiles at 1 and the background and level edge at 0, so each run starts from the
+            // neutral state.
+            RestoreBoard(0);
+        }
+        
+        public override void OnStop()
+        {
+            base.OnStop();
+
+            // Stopping leaves the board neutral as well, so no darkening carries over.
+            RestoreBoard(0);
+        }
+
+        public void RemoveDestroyedTile(IDarkenable tile)
+        {
+            darkenedTiles.Remove(tile);
+        }
+
+        public void ResetTile(IDarkenable tile)
+        {
+            // Uses the last target from DarkenTiles. RestoreTiles does not change it, and before
+            // any darken it is 0.
+            tile.Opacity = tileFadeTarget;
+        }
+
+        public void AddTileToCurrent(IDarkenable tile)
+        {
+            darkenedTiles.Add(tile);
+        }
+
+        //Start transitions
+        public void DarkenBoard(
+            float transitionTime, 
+            float backgroundFadeTarget, 
+            float tileFadeTarget)
+        {
+            // Tiles are started first, then the background. Each call replaces any fade already
+            // running on the same channel.
+            DarkenTiles(transitionTime, tileFadeTarget);
+            DarkenBackground(transitionTime, backgroundFadeTarget);
+        }
+
+        public void DarkenBackground(float transitionTime, float backgroundFadeTarget)
+        {
+            // Without a BoardEdgeFade the background is left as it is, even though the fade itself
+            // writes through the material parameter.
+            if(boardEdgeFade == null)
+            {
+                return;
+            }
+
+            this.backgroundFadeTarget = backgroundFadeTarget;
+            // Starts from the parameter's current value, so an interrupted fade continues from
+            // where it stopped instead of jumping.
+            backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.FloatValue, backgroundFadeTarget, transitionTime)
+                .Target(this, Field.kBackgroundOpacity)
+                .Easing(Api.Animations.PlayInCurve);
+        }
+
+        public void DarkenTiles(float transitionTime, float tileFadeTarget)
+        {
+            this.tileFadeTarget = tileFadeTarget;
+            tileFading = Floater.ToValue(level.TileOpacity, tileFadeTarget, transitionTime)
+                          .Target(this, Field.kTileOpacity)
+                          .Easing(Api.Animations.PlayInCurve);
+
+            // The set is emptied after the fade starts. OnUpdate refills it from the wave's tiles
+            // on the next frame.
+            darkenedTiles.Clear();
+        }
+
+        public override void OnUpdate()
+        {
+            base.OnUpdate();
+
+            if(level.BoardWaveEffector == null)
+            {
+                return;
+            }
+
+            // Runs every frame. The HashSet keeps a single entry per tile, and tiles that are not
+            // IDarkenable are skipped.
+            foreach (var tile in level.BoardWaveEffector.AffectedTiles)
+            {
+                var convertedTile = tile as IDarkenable;
+                if(convertedTile == null)
+                {
+                    continue;
+                }
+
+                darkenedTiles.Add(convertedTile);
+            }
+        }
+
+        //Restore board to neutral state
+        public void RestoreBoard(float transitionLength)
+        {
+            RestoreTiles(transitionLength);
+            RestoreBackground(transitionLength);
+            // Needs lemg, which is not null-checked.
+            RestoreLevelObjects(transitionLength);
+        }
+
+        public void RestoreBackground(float transitionLength)
+        {
+            if(boardEdgeFade == null)
+            {
+                return;
+            }
+
+            backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.FloatValue, 0f, transitionLength)
+                                      .Target(this, Field.kBackgroundOpacity)
+                                      .Easing(Api.Animations.PlayInCurve);
+        }
+
+        public void DarkenLevelObjects(float transitionLength)
+        {
+            // Despite the name, this raises edge opacity to OpacityTopMax. Restoring lowers it
+            // back to 0.
+            leveledgeFadeTarget = lemg.OpacityTopMax;
+            levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)
+                                          .Target(this, Field.kLevelEdgeOpacity)
+                                          .Easing(Api.Animations.PlayInCurve);
+        }
+
+        public void RestoreLevelObjects(float transitionLength)
+        {
+            leveledgeFadeTarget = 0f;
+            levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)
+                                          .Target(this, Field.kLevelEdgeOpacity)
+                                          .Easing(Api.Animations.PlayInCurve);
+        }
+
+        public void RestoreTiles(float transitionLength)
+        {
+            // Fades tiles to full opacity 1 from their current value.
+            tileFading = Floater.ToValue(level.TileOpacity, 1f, transitionLength)
+                .Target(this, Field.kTileOpacity)
+                .Easing(Api.Animations.PlayInCurve);
+        }
+    }
+}

@@ -1,0 +1,76 @@
+namespace Game.Boosters
+{
+	using System;
+	using Game.Aspects;
+	using Game.Components;
+	using Game.Inventories;
+	using Game.Items;
+	using Game.Persistence;
+	using Game.Scripts;
+	using Game.Scripts.Sound;
+	using Game.Scripts.Shuffling;
+	using Game.Scripts.VFX;
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.Logging;
+	using Ixtarex.Engine.UI.Diagnostics;
+	using Ixtarex.Util;
+	
+	public partial class BoardRearrangeBooster : Component, IFastAccess
+	{
+		private const string RearrangeBoosterTutorialLevelName = "BoardRearrangeTuto";
+		
+		[Debug("Debug")]
+		public static bool EnableRearrangeButton {get; set;}
+		
+		public Component ShuffleMethod {get; set;}
+		public Component ShuffleAnimator {get; set;}
+		
+		/// <summary>
+		/// Nullable, so callers must handle the case where no unlock level is set.
+		/// </summary>
+		public static int? UnlockLevel {get;}
+		public static bool IsBoosterLocked {get;}
+		
+		public bool IsInfiniteAllowed {get; set;}
+		
+		/// <summary>
+		/// Private setter: only this class can change the active state, not subclasses or callers.
+		/// </summary>
+		public bool IsActive {get; private set;}
+		public string RearrangeItemId {get;}
+		
+		/// <summary>
+		/// May have no subscribers, so raise it with a null-conditional invoke.
+		/// </summary>
+		public event Action OnRearrangeBoosterDeactivated;
+		
+		private readonly string animationTemplate;
+		private InputBlockScope inputBlock;
+		
+		/// <summary>
+		/// A private get-only property, so it can be assigned only at construction.
+		/// </summary>
+		private Inventory inventory {get;}
+
+		public void Use()
+		{
+		}
+		
+		private void RearrangeBoard()
+		{
+		}
+		
+		public void MoveTo(Vector3 position)
+		{
+		}
+		
+		private void ShowAnimation(Vector3 center)
+		{
+		}
+
+		public void Deactivate()
+		{
+		}
+	}
+}

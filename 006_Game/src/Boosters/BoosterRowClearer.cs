@@ -1,0 +1,7 @@
+namespace Game.Boosters
+{
+	public partial class BoosterRowClearer : Booster
+	{
+		public override BoosterType Type {get {return default;}}
+	}
+}

@@ -1,0 +1,60 @@
+using Ixtarex.Engine;
+using System.Collections.Generic;
+using Game.Scripts.TapLogic;
+using Game.Scripts;
+using Ixtarex.Aspects;
+
+namespace Game.Characters.Animators.Decoration
+{
+	/// <summary>
+	/// On each skill activation, gives every level tile a new TCommponent unless the tile already
+	/// has one or is a shadow tile.
+	/// </summary>
+	public class ComponentAdder<TCommponent> : Decorator, IFastAccess where TCommponent : Component
+	{
+		private Level Level
+		{
+			get
+			{
+				var level = Game.GetComponent<Level> ();
+				return level;
+			}
+		}
+
+		public override void OnSkillClusterActivated (Cluster cluster)
+		{
+			base.OnSkillClusterActivated (cluster);
+
+			var tiles = Level.GetTiles ();
+			tiles.ForEach (TryAddComponent);
+		}
+
+		private void TryAddComponent (Tile tile)
+		{
+			// This check makes repeated activations add at most one component per tile.
+			var doesntHaveComponent = tile.GetComponent<TCommponent> () == null;
+			var isNotShadowTile = tile.GetComponent<ShadowTile> () == null;
+			var hasCorrectTileType = 
+			doesntHaveComponent && 
+			isNotShadowTile;
+			if (hasCorrectTileType)
+			{
+				// Created through Game first, then attached to the tile.
+				var component = Game.AddComponent<TCommponent> ();
+				tile.AddComponent (component);
+			}
+		}
+
+		public ComponentAdder()
+		{
+			InitFastAccess();
+		}
+
+		void IFastAccess.SetFastValue (int token, int level, object value)
+		{
+		}
+
+
+		static Dictionary<FastTokenKey, int> __FastAccessMap;
+	}
+}

@@ -1,0 +1,41 @@
+using Ixtarex.Engine;
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Game.Scripts.TapLogic;
+
+namespace Game.Characters.Animators.Decoration
+{
+	/// <summary>
+	/// Base for add-ons driven by DecorableCharacterAnimationController. Both hooks do nothing by
+	/// default, so a subclass overrides only the events it reacts to.
+	/// </summary>
+	public abstract class Decorator : Component, IDecorator, IFastAccess
+	{
+		private CharacterAnimationController characterAnimationController;
+
+		public CharacterAnimationController CharacterAnimationController
+		{
+			set
+			{
+				characterAnimationController = value;
+			}
+		}
+
+		public virtual void Animator_EventHandlers (object sender, AnimatorEventArgs eventArgs)
+		{ }
+
+		public virtual void OnSkillClusterActivated (Cluster cluster)
+		{ }
+
+		protected Decorator()
+		{
+		}
+
+		void IFastAccess.SetFastValue (int token, int level, object value)
+		{
+		}
+
+
+		static Dictionary<FastTokenKey, int> __FastAccessMap;
+	}
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using Game.Scripts;
+using Game.Scripts.Characters.Components;
+using Game.Scripts.Characters.Components.Flying;
+using Game.Scripts.Characters.Utils;
+using Game.Scripts.TapLogic;
+using Ixtarex.CaptainPlanet.EncodedJSON;
+using Ixtarex.Engine;
+using Logger = Ixtarex.Util.Logger;
+
+namespace Game.Characters.Animators.Decoration
+{
+    /// <summary>
+    /// Launches one flyer per tile of an activated skill cluster, each aimed at its tile after
+    /// StartFlyersDelay.
+    /// </summary>
+    [Engine.Component("Animations/CharacterAnimationControllerDecorators/ForEachTileFlyerHandler")]
+    public class ForEachTileFlyerHandler : Decorator
+    {
+        #region Variables
+
+        public Time StartFlyersDelay { private get; set; }
+
+        #endregion
+        
+        #region Mono Methods
+
+        public override void OnSkillClusterActivated(Cluster cluster)
+        {
+            base.OnSkillClusterActivated(cluster);
+
+            // Copied so StartFlyers gets its own list rather than cluster.Tiles.
+            List<Tile> tiles = new List<Tile>(cluster.Tiles);
+            
+            // Trims FlyerSettings in place to at most one entry per tile. Removed entries never
+            // come back, so a small cluster also shortens the list for later activations.
+            UpdateFlyersCount(tiles.Count);
+            
+            StartFlyers(tiles);
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void UpdateFlyersCount(int count)
+        {
+            if (FlyerSettings.Count > count)
+                FlyerSettings.RemoveRange(count, FlyerSettings.Count - count);
+        }
+
+        #endregion
+        
+        #region Protected Methods
+
+        protected virtual void StartFlyers(IEnumerable<Tile> tiles)
+        {
+            foreach (Tile tile in tiles)
+            {
+                StartFlyer(tile);
+            }
+        }
+
+        protected virtual void StartFlyer(Tile tile)
+        {
+            // Always uses the first setting, so every flyer here is built alike, and the selector
+            // index is fixed at 0 to match.
+            ForEachTileSettings flyerSetting = FlyerSettings[0];
+            
+            UnitObjectCreator unitObjectCreator = owner.FindComponent<UnitObjectCreator>();
+            GameObject flyer = unitObjectCreator.CreateFromEncodedJson(flyerSetting.UnitObjectCreationData);
+            // Inactive while the target and delay are assigned, then activated at the end.
+            flyer.SetActive(false);
+            
+            if (flyerSetting.HasFlyerTemplateNameSelector)
+            {
+                var selector = new FlyerTemplateNameSelector[]
+                {
+                    flyer.GetComponent<FlyerTemplateNameSelector>()
+                };
+                
+                for (int i = 0; i < selector.Length; i++)
+                {
+                    FlyerTemplateNameSelector target = selector[i];
+                    
+                    if (target != null)
+                    {
+                        target.Index = 0;
+                    }
+                }
+            }
+
+            GameObjectFlyerHandler flyerHandler = flyer.GetComponent<GameObjectFlyerHandler>();
+            flyerHandler.TargetDestination = tile.transform;
+            flyerHandler.FlyerStartingDelay = StartFlyersDelay;
+            
+            flyerHandler.IsUpdateFlyerPositionEnabled = true;
+            
+            flyer.SetActive(true);
+        }
+
+        #endregion
+    }
+}

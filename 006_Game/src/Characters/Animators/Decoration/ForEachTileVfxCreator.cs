@@ -1,0 +1,27 @@
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Aspects;
+using Game.Scripts.TapLogic;
+using Ixtarex.Engine.Reflection;
+
+namespace Game.Characters.Animators.Decoration
+{
+    [Component("Animations/CharacterAnimationControllerDecorators/ForEachTileVfxCreator")]
+    public class ForEachTileVfxCreator : VfxCreator
+    {
+        public override void OnSkillClusterActivated(Cluster cluster)
+        {
+            // ToArray fixes the tile set before any spawn, so later cluster changes don't alter
+            // this loop.
+            var tiles = cluster.ClusterElements.OfElementType<Scripts.Tile>().ToArray();
+            foreach (var tile in tiles)
+                CreateDelayedVfx(tile);
+        }
+
+        public virtual void CreateDelayedVfx(IClusterElement clusterElement)
+        {
+            // The captured element is read at spawn time, after the delay, not at request time.
+            CreateDelayedVfx(() => clusterElement.GetTransform().WorldPosition);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using Game.Scripts.TapLogic;
+using Ixtarex.CaptainPlanet.EncodedJSON;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Logger = Ixtarex.Util.Logger;
+
+namespace Game.Characters.Animators.Decoration
+{
+    /// <summary>
+    /// On cluster activation, launches one flyer built from the first FlyerSettings entry. It heads
+    /// toward the target tile that GameObjectLocationsManager reports for the owner's current
+    /// target.
+    /// </summary>
+    [Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationFlyerHandler")]
+    public class TargetDestinationFlyerHandler : Decorator
+    {
+        #region Variables
+
+        public Time StartFlyerDelay { private get; set; }
+
+        #endregion
+
+        #region Mono Methods
+
+        public override void OnSkillClusterActivated(Cluster cluster)
+        {
+            base.OnSkillClusterActivated(cluster);
+            StartFlyerFx();
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void StartFlyerFx()
+        {
+            // The activated cluster is not used here; the destination comes only from
+            // GameObjectLocationsManager.
+            ForEachTileSettings flyerSetting = FlyerSettings[0];
+            UnitObjectCreator unitObjectCreator = owner.FindComponent<UnitObjectCreator>();
+            GameObject flyer = unitObjectCreator.CreateFromEncodedJson(flyerSetting.UnitObjectCreationData);
+            // Kept inactive until the destination and delay are set.
+            flyer.SetActive(false);
+            
+            GameObjectLocationsManager locationsManager = owner.FindComponent<GameObjectLocationsManager>();
+            Tile tile = locationsManager.GetTile(Locations.TargetTile, owner.GameObjectMediator.Target);
+            GameObjectFlyerHandler flyerHandler = flyer.GetComponent<GameObjectFlyerHandler>();
+            flyerHandler.TargetDestination = tile.transform;
+            
+            // Diagnostic logs of the flyer destination and the character and target positions.
+            Logger.Construct.Tag(GetType().Name).Log($"FlyerHandler=[{flyerHandler.TargetDestination}], Target tile transform=[{tile.transform.Position}], charPosition=[{locationsManager.Character.Transform.WorldPosition}]");
+            Logger.Construct.Tag(GetType().Name).Log($"Enemy Transform=[{locationsManager.Target.Transform.WorldPosition}], displacement from char = {locationsManager.Character.GetTransform().GetWorldDisplacement(locationsManager.Target.Transform)}");
+            Logger.Construct.Tag(GetType().Name).Log($"Is char hierarchy updated? {locationsManager.Character.Transform.IsHierarchyUpdated}");
+            
+            flyerHandler.FlyerStartingDelay = StartFlyerDelay;
+            flyer.SetActive(true);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,52 @@
+using Game.Characters.Animators.Decoration;
+using Game.Scripts;
+using Game.Scripts.TapLogic;
+using Ixtarex.Engine;
+
+namespace Game.Characters.Animators
+{
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationController/Mickey", false)]
+    public class MickeyAnimationController : DecorableCharacterAnimationController
+    {
+        public Vector3 MagicOffsetTop { set; private get; }
+        public Vector3 MagicOffsetBottom { set; private get; }
+
+        protected override void OnSkillClusterActivated_Base(Cluster cluster)
+        {
+            // After 2, the handler runs again on a copy of the cluster. The copy keeps the same
+            // epicenter, counter and score, with false as its last argument.
+            GameObject.Begin(2, beh =>
+            {
+                Cluster cl = new Cluster(cluster.CardinalRow, cluster.CardinalColumn, cluster.Epicenter, cluster.Counter, cluster.Score, false);
+                OnSkillClusterActivated(cl);
+            }, null, null);
+
+            Log.Message("Here!!!!!!!!!!!!!!!!!!!!Activated");
+
+            cluster.TilesAffected.ForAll(tile =>
+            {
+                // Every tile shows a star. Only frozen tiles get the anchor and the cast.
+                DisplayStarOnTile(tile, this.GameObject, tile.State.TileRoot.WorldPosition);
+                if (tile.State.FreezeCountdown > 0)
+                {
+                    // One anchor is made per frozen tile, on that tile. Its Bottom and Top
+                    // children are shifted by the offsets.
+                    GameObject magicAnchor = this.GameObject.Level.CreateUI(Templates.UI.Mickey.MagicAnchor, this.GameObject);
+                    magicAnchor.WorldPosition = tile.State.TileRoot.WorldPosition;
+                    magicAnchor.Find("Bottom").WorldPosition = magicAnchor.Find("Bottom").WorldPosition + this.MagicOffsetBottom;
+                    magicAnchor.Find("Top").WorldPosition = magicAnchor.Find("Top").WorldPosition + this.MagicOffsetTop;
+
+                    // The tile activates only through this callback, when the cast ends.
+                    JackSkellingtonUtils.CastMagicOnFrozenTile(
+                        this.GameObject, "Mickey_Miracle",
+                        this.GameObject.WorldPosition + (tile.Rows[tile.Rows.Count - 1] == 0 ? this.MagicOffsetTop : this.MagicOffsetBottom),
+                        tile.State.TileRoot.WorldRotation, cluster.Row, tile.Rows[tile.Rows.Count - 1], tile.State.OnActivate);
+                }
+            });
+        }
+
+        private void UpdateSafeAreas()
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Game.Scripts.TapLogic;
+
+namespace Game.Characters.Utils
+{
+  internal partial class PositionQueue
+  {
+    public int Count { get { return positionQueue.Count; } }
+    public bool IsEmpty { get { return positionQueue.Count == 0; } }
+
+    /// <summary>
+    /// Queues every tile of the cluster in ForEachTile order, so Count counts tiles, not clusters.
+    /// </summary>
+    public void Enqueue(Cluster cluster) 
+    {
+      cluster.ForEachTile(this.HandleTile);
+    }
+
+    private void HandleTile(Scripts.Tile tile)
+    {
+      positionQueue.Enqueue(tile);
+    }
+  }
+}

@@ -1,0 +1,545 @@
+namespace Game.Components.CampaignMap
+{
+    using System;
+    using System.Collections.Generic;
+    using Game.Services.Campaign.Camera;
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.InputManager;
+    using Ixtarex.VSSFramework.Animations;
+    using Ixtarex.VSSFramework.Concurrency;
+    using Vector3 = Ixtarex.Engine.Vector3;
+    using Game.Scripts;
+    using Game.Tutorials;
+
+    public partial class CampaignCamera : Component, ICustomPausable, IFastAccess
+    {
+        private Map map;
+        private InputHook inputHook;
+        private List<ulong> currentTouches = new List<ulong>();
+
+        private float pinchZoomLastDistance;
+        private float zoomOvershoot;
+
+        public float ZoomInFov { private get; set; }
+        public float ZoomOutFov { private get; set; }
+        public float ZoomSensitivity { private get; set; }
+        public float MaxZoomOvershoot { private get; set; }
+        public float ZoomOvershootResetSpeed { private get; set; }
+        public float ZoomOvershootDampening { private get; set; }
+        public float CameraMomentumStopThreshold { private get; set; }
+        public int CameraMomentumAvgSpeeds { private get; set; }
+        public float CameraMomentumDampening { private get; set; }
+        public float DoubleTapTimeThreshold { private get; set; }
+        public float DoubleTapMaxClickLength { private get; set; }
+        public float CameraHeightCorrection_Velocity { private get; set; }
+        public float CameraHeightCorrection_MaxSpeed { private get; set; }
+        public float CameraHeightCorrection_Smoothing { private get; set; }
+        public float UpperScreenLimit { private get; set; }
+        public bool IsReady { get; }
+        public bool IsMainMenu { private get; set; }
+        public bool IsCameraFrozen { get; private set; }
+        public float DefaultZoomFov { get; private set; }
+        public float DefaultNear { get; private set; }
+
+        private bool doubleTapStarted;
+        private bool isTouchMoved;
+        /// <summary>
+        /// Read once when the component is constructed. Later config changes do not affect it.
+        /// </summary>
+        private readonly float MoveThreshold = W.GetFloat("CampaignMap.Camera.DragThreshold");
+
+        private bool cameraZoomResetAnimating;
+        private float cameraZoomResetSpeed;
+        private float cameraZoomResetProgress;
+        private float cameraZoomResetStartValue;
+
+        private bool cameraPositionChangedSinceHeightCorrection;
+
+        public float currentCameraHeightOffset;
+        private float targetCameraHeightOffset;
+        public float cameraDefaultHeight;
+
+        private const float panAnimationSpeed = 1f;
+        private const float panEaseOutQuintAnimationSpeed = 0.5f;
+        private const float zoomAnimationSpeed = 1f;
+
+        private bool isAnimating;
+        private Coroutine animationCoroutine;
+
+        private CameraMovement currentCameraMovement;
+
+        public event Action OnReady;
+        public event Action OnCameraMoved;
+        public event Action<TouchPadEvent> OnTap;
+        public bool IsAnimating { private get; set; }
+        public CameraComponent Camera { private set; get; }
+
+        private TutorialManager tutorialManager;
+        private bool isCameraChanged;
+
+        private float? previousZoomTarget;
+
+        public bool IsControlledByCameraBrain { private get; set; }
+
+        public override void OnStart()
+        {
+            Camera.Activate();
+        }
+
+        public override void OnActivate()
+        {
+            // Do not destroy
+            SetIsPersistent(true);
+
+            // Subscribe to events
+            GetOrCreate<Game.Scripts.Events>().Create("map_created", OnMapCreated);
+
+            // Persist in game
+            SetIsPersistent(true);
+
+            tutorialManager = GetOrCreate<TutorialManager>();
+                
+            // Camera defaults
+            DefaultNear = Camera.NearClippingDistance = 0.1f;
+        }
+
+        public override void OnPostStart()
+        {
+            // Create input hook
+            inputHook = Entity.Scene.OS.InputManager.AddHook(eInputHookPriority.TOP);
+
+            // Enable touch events
+            inputHook.IsTouchEventEnable = true;
+            inputHook.IsMultiTouch = true;
+        }
+
+        public override void OnUpdate()
+        {
+            // Nothing below runs until the camera reports ready.
+            if (!IsReady) return;
+
+            // If ZoomOvershootDampening is 0, quit early. We don't have to do any of this, and it can cause a devide by 0 error.
+            if (ZoomOvershootDampening == 0)
+                return;
+
+            var deltaSec2 = GetDeltaSec();
+
+            // Camera zoom reset
+            UpdateCameraZoomReset(deltaSec2);
+
+            // Failsafe for unresponsive camera controls, if the finger has been stationary for too long, force end the touches (we don't care about them any more).
+            TouchFailsafeReset();
+
+            // Bounce the zoom overshoot back into the zoom focus point.
+            if (inputHook.GetTouchCount() == 0)
+                BounceBackZoomOvershoot(deltaSec2);
+
+            // Bounce the camera height offset back to what it was before being moved with the camera.
+            UpdateCameraHeightCorrection(deltaSec2);
+
+            // Slowly come to a stop from any zoom or panning momentum.
+            UpdateCameraMomentum(deltaSec2);
+        }
+
+        public override void OnStop()
+        {
+            // Removes the hook added in OnPostStart.
+            Entity.Scene.OS.InputManager.RemoveHook(inputHook);
+        }
+
+        public void AnimateTo(Vector3? lookAt, float? zoomTarget = new float?(), Action onComplete = null, bool easeOutQuint = false)
+        {
+            // Callers may pass null; the completion always gets a callable delegate.
+            if (onComplete == null)
+            {
+                onComplete = () => { };
+            }
+
+            // Any running animation is stopped before a new one starts, so two coroutines never
+            // drive the camera at once.
+            StopAnimation();
+
+            animationCoroutine = Coroutine.Factory.CreateCoroutine(this.AnimateToRoutine(zoomTarget, onComplete, easeOutQuint));
+            Coroutine.Factory.RunOnWaitable(animationCoroutine);
+        }
+
+        public void MoveCameraTo(Vector3 lookAt)
+        {
+            // This Input Hook containts all map interactions.
+            if (inputHook.GetTouchCount() == 0)
+                currentCameraMovement = CameraMovement.None;
+
+            UpdatePanning(lookAt);
+        }
+
+        protected override void OnCreate()
+        {
+            // Deactivate the first camera for performance.
+            Camera = Entity.GetComponentsByType<CameraComponent>()[0];
+
+            Camera.Deactivate();
+
+            // Create camera component
+            Camera = Entity.AttachComponent<CameraComponent>();
+        }
+
+        private void OnMapCreated(Map map)
+        {
+            this.map = GetMgr<PlanetAssetManager>().Map;
+
+            // Focus on first node
+            var lookAt = this.map.Data.Nodes[0].MapTile.Transform.Position;
+            MoveCameraTo(lookAt);
+        }
+
+        System.Collections.Generic.IEnumerator<object> AnimateToRoutine(float? zoomTarget, Action onComplete, bool easeOutQuint)
+		{
+            var lookAt = Entity.Scene.Camera.LookAt;
+           
+            var fromLookAt = Camera.Transform.Position;
+            var toLookAt = lookAt.GetValueOrDefault();
+
+            // With no scene look-at, a synthetic touch-up is sent to OnTap and the pan falls back
+            // to the tutorial's paused map event tile. This needs pausedMapEvent to be set.
+            if (!lookAt.HasValue)
+            {
+                OnTap?.Invoke(new TouchPadEvent { Type = eTouchPadEventType.TYPE_TOUCH_UP, TouchID = 46 });
+                TutorialManager tutorialManager = GetOrCreate<TutorialManager>();
+                toLookAt = tutorialManager.pausedMapEvent.MapTile.Transform.Position;
+            }
+
+            Vector3 delta = toLookAt.GetVector3() - fromLookAt.GetVector3();
+
+            float panSpeed;
+            AnimationCurve animationCurve;
+            // Only X and Y are compared and Z is ignored. A delta of (0.005, 5.004) counts as a
+            // match and gives a linear pan of panAnimationSpeed. Anything else eases out over
+            // panEaseOutQuintAnimationSpeed.
+            if (Math.Abs(delta.X) < 0.01f && Math.Abs(delta.Y - 5) < 0.01f)
+            {
+                panSpeed = panAnimationSpeed;
+                animationCurve = AnimationCurve.Linear;
+            }
+            else
+            {
+                panSpeed = panEaseOutQuintAnimationSpeed;
+                animationCurve = AnimationCurve.EaseOutQuint;
+            }
+
+            if (!zoomTarget.HasValue)
+            {
+                // A null target keeps the current FOV, so the FOV interpolation below leaves the
+                // zoom where it is.
+                zoomTarget = Camera.FOV.Degrees;
+            }
+
+            // Runs when the position interpolation completes. The caller's callback runs before
+            // FOV and look-at are snapped to their targets.
+            Action onComplete2 = delegate
+            {
+                currentCameraMovement = CameraMovement.None;
+                onComplete();
+
+                // Always true here, because a null target was replaced above.
+                if (zoomTarget.HasValue)
+                {
+                    Camera.FOV = Angle.FromDegrees(zoomTarget.GetValueOrDefault());
+                }
+
+                Entity.Scene.Camera.LookAt = toLookAt.GetVector3();
+                IsAnimating = false;
+            };
+
+            InterpolationConfiguration posInterpConfig = new InterpolationConfiguration
+            {
+                Time = panSpeed,
+                Curve = animationCurve,
+                Direction = AnimationDirection.Both
+            };
+            Entity.Scene.Camera.InterpolateTo(posInterpConfig, toLookAt, onComplete2);
+
+            InterpolationConfiguration fovInterpConfig = new InterpolationConfiguration
+            {
+                Time = zoomAnimationSpeed,
+                Curve = AnimationCurve.Linear,
+                Direction = AnimationDirection.Both
+            };
+            Camera.InterpolateFOV(fovInterpConfig, Angle.FromDegrees(zoomTarget.GetValueOrDefault()), null);
+
+            // Reset overshoot zoom.
+            if (animationCurve == AnimationCurve.EaseOutQuint)
+                ResetZoom();
+
+            animationCoroutine = Coroutine.Factory.CreateCoroutine(new List<IWaitable>
+            {
+                new WaitForAnimation(Entity.Scene.Camera.GetAnimationController()),
+                new WaitForAnimation(Camera.GetAnimationController())
+            });
+
+            isCameraChanged = true;
+
+            MoveCameraTo(toLookAt.GetVector3());
+
+			yield break;
+		}
+
+        private void UpdateCameraZoomReset(float deltaSec)
+        {
+            if (cameraZoomResetAnimating)
+            {
+                if (cameraZoomResetProgress < 1f)
+                {
+                    Angle currFov = Camera.FOV;
+                    Angle targetFov = Angle.FromDegrees(cameraZoomResetStartValue);
+                    // Progress advances by deltaSec * cameraZoomResetSpeed. At speed 2 and 0.1 s
+                    // frames it reaches 1 after five frames, and the next frame ends the
+                    // animation.
+                    cameraZoomResetProgress += deltaSec * cameraZoomResetSpeed;
+                    // The lerp starts from the current angle each frame, not a fixed start. It
+                    // heads back to the angle captured in ResetZoom.
+                    Camera.FOV = Angle.Lerp(currFov, targetFov, cameraZoomResetProgress);
+                }
+                else
+                {
+                    cameraZoomResetAnimating = false;
+                }
+            }
+        }
+
+        private void ResetZoom()
+        {
+            cameraZoomResetAnimating = true;
+            cameraZoomResetProgress = 0;
+            cameraZoomResetStartValue = Camera.FOV.Degrees;
+            // The speed is re-read from config on every reset.
+            cameraZoomResetSpeed = W.GetFloat("CampaignMap.Camera.ZoomFinalSpeed");
+        }
+        
+		private void UpdateCameraHeightCorrection(float deltaSec, bool immediate = false)
+        {
+            // The target is 0 only if the camera was panned since the last correction. Otherwise
+            // the target equals the current offset, so the offset holds still.
+            targetCameraHeightOffset = cameraPositionChangedSinceHeightCorrection ? 0 : currentCameraHeightOffset;
+            currentCameraHeightOffset = StepTo(currentCameraHeightOffset, targetCameraHeightOffset, deltaSec, immediate);
+
+            // Only Y is rewritten. X and Z keep whatever panning set.
+            Camera.Transform.Position = new Vector3(Camera.Transform.Position.X,
+                cameraDefaultHeight + currentCameraHeightOffset, Camera.Transform.Position.Z);
+
+            // Cleared every frame, so only a pan since the previous update starts pulling the
+            // offset back.
+            cameraPositionChangedSinceHeightCorrection = false;
+            nextCorrectionDistance = 0;
+        }
+
+        private void UpdateCameraMomentum(float deltaSec)
+        {
+        }
+
+        // If, for whatever reason, we stuck in a state where we have stopped panning but are still receiving touches, this method forces them to end.
+        private void TouchFailsafeReset()
+        {
+            // If there are more than 0 touches, but we haven't panned the camera within the previous n seconds...
+            if (inputHook.GetTouchCount() > 0 && TimeSinceLastMove > W.GetFloat("CampaignMap.Camera.TouchPersistanceThreshold"))
+            {
+                currentTouches.ForEach(tID =>
+                {
+                    // Force a 'touch release' for every held touch
+                    var fakeTouchReleaseEvent = new TouchPadEvent { Type = eTouchPadEventType.TYPE_TOUCH_UP, TouchID = tID };
+                    OnTouchUp(fakeTouchReleaseEvent);
+                });
+
+                // Since all touches would have ended, zero the velocity so it doesn't keep panning.
+                CalculateVelocity(new Vector2(0, 0));
+            }
+        }
+
+        private void BounceBackZoomOvershoot(float deltaSec)
+        {
+        }
+
+        private void OnApplicationBecomeActive()
+        {
+            // If there are any held touches, force end them.
+            currentTouches.ForEach(tID =>
+            {
+                // Force a 'touch release' for every held touch
+                var fakeTouchReleaseEvent = new TouchPadEvent { Type = eTouchPadEventType.TYPE_TOUCH_UP, TouchID = tID };
+                OnTouchUp(fakeTouchReleaseEvent);
+            });
+        }
+
+        private void UpdateZoom(float deltaDegrees)
+        {
+            var cameraAngleClamped = Mathf.Clamp(Camera.FOV.Degrees + deltaDegrees, ZoomInFov, ZoomOutFov);
+
+            // The soft range narrows by the current overshoot on both ends, so a larger overshoot
+            // keeps the applied angle further inside the hard limits.
+            var cameraAngleSoftClamped = Mathf.Clamp(Camera.FOV.Degrees + deltaDegrees, ZoomInFov + zoomOvershoot,
+                ZoomOutFov - zoomOvershoot);
+
+            Camera.FOV = Angle.FromDegrees(cameraAngleSoftClamped);
+            // The overshoot grows by the gap between the hard-clamped angle and the angle actually
+            // applied, and stays within 0..MaxZoomOvershoot. With limits 30..60, overshoot 1, FOV
+            // 59 and delta +4, the hard clamp gives 60 and the soft clamp gives 59, so overshoot
+            // becomes 2.
+            zoomOvershoot = Mathf.Clamp(zoomOvershoot + Math.Abs(cameraAngleClamped - Camera.FOV.Degrees),
+                0, MaxZoomOvershoot);
+        }
+
+        private void UpdatePanning(Vector3 deltaMovement)
+        {
+            var cache = Matrix.Inverse(Camera.Transform.GetMatrix());
+                
+            // Moves the delta out of camera space and zeroes its Y, so panning only slides the
+            // camera horizontally. Height is left to UpdateCameraHeightCorrection.
+            deltaMovement = Vector3.TransformCoord(deltaMovement, cache).Scaled(new Vector3(1, 0, 1));
+                
+            Camera.Transform.Position += deltaMovement;
+            // The next UpdateCameraHeightCorrection sees this and targets an offset of 0.
+            cameraPositionChangedSinceHeightCorrection = true;
+
+            OnCameraMoved?.Invoke();
+        }
+
+        public void Pause()
+        {
+        }
+
+        public void Resume()
+        {
+            // Both the hook's inputs and the local touch list are cleared, so touches held across
+            // a pause are not resumed as live ones.
+            inputHook.ResetInputs();
+            currentTouches.Clear();
+        }
+
+        public void SetCameraTransformation(Vector3 position, Quaternion rotation, Angle fov = new Angle())
+        {
+            Camera.Transform.Position = position;
+            Camera.Transform.Rotation = rotation;
+            Camera.FOV = fov;
+            // DefaultZoomFov always follows the FOV just applied, including the parameter default
+            // when none is passed.
+            DefaultZoomFov = Camera.FOV.Degrees;
+        }
+
+        public void SetCameraProperties(CameraComponent other)
+        {
+            Camera.FOV = other.FOV;
+
+            Camera.OrthographicSize = other.OrthographicSize;
+
+            // Takes the serialized transform from the first Transformation on the other camera's
+            // entity.
+            Camera.Transform.SerializableTransformation = other.Entity.GetComponentsByType<Transformation>()[0]
+                .SerializableTransformation;
+
+            Camera.ClippingFlags = other.ClippingFlags;
+
+            Camera.CustomProjectionMatrix = other.CustomProjectionMatrix;
+
+            Camera.NearClippingDistance = other.NearClippingDistance;
+
+            Camera.FarClippingDistance = other.FarClippingDistance;
+        }
+
+        public void SetCameraFOV(Angle fov)
+        {
+            Camera.FOV = fov;
+        }
+        
+        void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			// Levels not listed are ignored. Each cast unboxes, so a value boxed as another type
+			// throws InvalidCastException, for example a double for a float property.
+			switch (level)
+			{
+			case 15003:
+				IsAnimating = (bool)value;
+				break;
+			case 15004:
+				ZoomInFov = (float)value;
+				break;
+			case 15005:
+				ZoomOutFov = (float)value;
+				break;
+			case 15006:
+				ZoomSensitivity = (float)value;
+				break;
+			case 15007:
+				MaxZoomOvershoot = (float)value;
+				break;
+			case 15008:
+				ZoomOvershootResetSpeed = (float)value;
+				break;
+			case 15009:
+				ZoomOvershootDampening = (float)value;
+				break;
+			case 15010:
+				CameraMomentumStopThreshold = (float)value;
+				break;
+			case 15011:
+				CameraMomentumAvgSpeeds = (int)value;
+				break;
+			case 15012:
+				CameraMomentumDampening = (float)value;
+				break;
+			case 15013:
+				DoubleTapTimeThreshold = (float)value;
+				break;
+			case 15014:
+				DoubleTapMaxClickLength = (float)value;
+				break;
+			case 15015:
+				CameraHeightCorrection_Velocity = (float)value;
+				break;
+			case 15016:
+				CameraHeightCorrection_MaxSpeed = (float)value;
+				break;
+			case 15017:
+				CameraHeightCorrection_Smoothing = (float)value;
+				break;
+			case 15018:
+				UpperScreenLimit = (float)value;
+				break;
+			case 15019:
+				IsCameraFrozen = (bool)value;
+				break;
+			case 15020:
+				IsMainMenu = (bool)value;
+				break;
+			case 15021:
+				DefaultZoomFov = (float)value;
+				break;
+			case 15022:
+				DefaultNear = (float)value;
+				break;
+			case 15023:
+				Camera = (CameraComponent)value;
+				break;
+			case 15024:
+				OnReady = (Action)value;
+				break;
+			case 15025:
+				OnCameraMoved = (Action)value;
+				break;
+			case 15026:
+				OnTap = (Action<TouchPadEvent>)value;
+				break;
+			case 15027:
+				IsControlledByCameraBrain = (bool)value;
+				break;
+			}
+		}
+		
+
+        private enum CameraMovement
+        {
+            None,
+            Pinch,
+            Panning
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.Sequences;
+using System.Threading.Tasks;
+using GameFSM;
+
+namespace Game.Components
+{
+    /// <summary>
+    /// Holds the compliance asset names and the rewards ID. The compliance screen is entered
+    /// through the GFSM on this game object.
+    /// </summary>
+    [Component("Components/CompliancyConfigManager")]
+    public class CompliancyConfig : Component, IFastAccess
+    {
+        private TaskCompletionSource<bool> LoadSaveDataTask = new TaskCompletionSource<bool>();
+
+        [@Serializable(SerializationScheme.FastAccess)]
+        public string CompliancyAsset
+        {
+            get;
+        } = "Containers/ComplianceCheckContainer1";
+
+        [Serializable(SerializationScheme.FastAccess)]
+        public string CompliancyAssetLocal
+        {
+            get;
+        } = null;
+
+        [@Serializable(SerializationScheme.FastAccess)]
+        public string UserRewardsID
+        {
+            private get;
+            set;
+        }
+
+        protected override void OnCreate()
+        {}
+
+        public void OnGaiaInitialized(CaptainPlanet.ConnectionStatus configStatus, string message)
+        {
+        }
+
+        async void CompliancyAct(string assetName)
+        {
+            var _gfsm = GetGameObject().GetComponent<GFSM>();
+            _gfsm.ActivateState(GameStatesID.State_Compliancy);
+        }
+    }
+}

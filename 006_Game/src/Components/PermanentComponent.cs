@@ -1,0 +1,63 @@
+using JetBrains.Annotations;
+using Newtonsoft.Json;
+using Game.SaveData;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+
+namespace Game.Components
+{
+	public interface IPermanentComponent : IComponent
+	{
+		bool IsStarted { get; }
+		void OnAfterDeserialize();
+		void OnBeforeSerialize();
+	}
+
+	/// <summary>
+	/// Base for components with saved data, registered with persistence only while started.
+	/// SaveData is a direct cast, so PermanentData must hold a TSaveData.
+	/// </summary>
+	public abstract class PermanentComponent<TSaveData> : Component, IPermanentComponent
+		where TSaveData : BaseSaveData, new()
+	{
+		[UsedImplicitly]
+		[JsonProperty]
+		[TemplateIgnore(true)]
+		public BaseSaveData PermanentData { get; set; }
+
+		public virtual string SerializedName => GetType().Name;
+
+		public TSaveData SaveData => (TSaveData) PermanentData;
+
+		bool IPermanentComponent.IsStarted => IsStarted;
+
+		public PermanentComponent()
+		{
+			// PermanentData is never null from construction on.
+			PermanentData = new TSaveData();
+		}
+
+		public override void OnStart()
+		{
+			persistence.Add(this);
+		}
+
+		public override void OnStop()
+		{
+			persistence.Remove(this);
+		}
+
+		public void Clear()
+		{
+			PermanentData = new TSaveData();
+		}
+
+		public virtual void OnAfterDeserialize()
+		{
+		}
+
+		public virtual void OnBeforeSerialize()
+		{
+		}
+	}
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using Game.Boosters;
+using Game.SaveData;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Game.Tasks;
+using GameUtils = SpaceShooter.GameUtils;
+
+namespace Game.Components
+{
+	[Component("Components/PlayerSave")]
+	public class PlayerSave : PermanentComponent<PlayerSaveData>
+	{
+		event Action<bool> consecutiveChanged;
+		public event Action<bool> ConsecutiveChanged
+		{
+			add
+			{
+				if (value != null && !consecutiveChanged.CheckForRepeat(value))
+				{
+					consecutiveChanged += value;
+				}
+			}
+			remove => consecutiveChanged -= value;
+		}
+
+		public bool IsTimeTokenDirty { get; private set; }
+
+		[TemplateIgnore(true)]
+		public long TimeToken
+		{
+			set
+			{
+				// Dirty only when the new value differs from the stored one.
+				IsTimeTokenDirty = value != SaveData.TimeToken;
+				SaveData.TimeToken = value;
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public int MainLevelsCompleted
+		{
+			// This value never decreases: with 10 stored, setting 8 keeps 10.
+			set => SaveData.MainLevelsCompleted = Math.Max(value, SaveData.MainLevelsCompleted);
+		}
+
+		public bool IsDataCollectionAgree
+		{
+			set
+			{
+				SaveData.DataCollectionAgreed = value;
+				// Any answer marks the disclaimer as seen. Declining also resets analytics.
+				SaveData.DataCollectionDisclaimerSeen = true;
+				RegisterUpdateDataCollection();
+
+				if(!value)
+				{
+					analytics.CaptainPlanetReset();
+				}
+			}
+		}
+
+		public HashSet<string> PendingTransactions => SaveData.PendingTransactions;
+
+		public List<BoosterType> PreLevelBoosters { get; set; }
+
+		public bool IsFirstTryOnCurrentMainLevel { get; private set; }
+
+		public bool IsFirstTryOnPreviousMainLevel { get; private set; }
+
+		public void UpdateClientId()
+		{
+			if(captainPlanet.SavedClientId == SaveData.SavedClientId)
+			{
+				return;
+			}
+
+			SaveData.SavedClientId = captainPlanet.SavedClientId;
+			persistence.MarkAsDirty(SerializedName, true);
+		}
+
+		public bool RateGamePopupAccepted
+		{
+			set => SaveData.RateGamePopupAccepted = value;
+		}
+
+		public bool GoogleDisclaimerAccepted
+		{
+			set => SaveData.GoogleDisclaimerAccepted = value;
+		}
+
+		public void UpdateFirstTryOnCurrentMainLevel()
+		{
+			var completed = singletons.MainLevelsDataManager.GetLevelByIndex(SaveData.MainLevelsCompleted + 1).CompletanceCounter;
+			// The previous flag keeps the last result. Tasks refresh only when the flag changes.
+			IsFirstTryOnPreviousMainLevel = IsFirstTryOnCurrentMainLevel;
+			IsFirstTryOnCurrentMainLevel = completed.Level <= GameSettings.data.NumberOfTriesConsiderNewPlayer;
+
+			if (IsFirstTryOnCurrentMainLevel != IsFirstTryOnPreviousMainLevel)
+			{
+				taskManager.Refresh();
+			}
+		}
+
+		public override void OnAfterDeserialize()
+		{
+			if (SaveData.SavedClientId != captainPlanet.SavedClientId)
+			{
+				SaveData.SavedClientId = captainPlanet.SavedClientId;
+				persistence.MarkAsDirty(SerializedName);
+			}
+
+			UpdateFirstTryOnCurrentMainLevel();
+			UpdateConsecutives(GameUtils.Player.Inventory.MaxPinCountSpent > GameUtils.Player.Inventory.LastPinsLost && GameUtils.Player.Inventory.MaxPinCountSpent > 0);
+		}
+
+		internal void UpdateConsecutives(bool success)
+		{
+			// The event fires true only when a streak starts (0 to 1 wins) and false only when a
+			// streak of at least one is broken. For example, 3 wins followed by a loss gives 0
+			// wins, one more loss, and false.
+			bool previous = SaveData.ConsecutiveWins > 0;
+			if (success)
+			{
+				++SaveData.ConsecutiveWins;
+				SaveData.MainLevelLossCount = 0;
+				if (SaveData.ConsecutiveWins == 1)
+				{
+					consecutiveChanged?.Invoke(true);
+				}
+			}
+			else
+			{
+				SaveData.ConsecutiveWins = 0;
+				++SaveData.MainLevelLossCount;
+				if (previous)
+				{
+					consecutiveChanged?.Invoke(false);
+				}
+			}
+
+			persistence.MarkAsDirty(SerializedName, true);
+		}
+
+
+		public void RegisterUpdateDataCollection()
+		{
+			if (StartupHelper.InitialConfigurationCompleted)
+			{
+				UpdateDataCollectionSetting();
+			}
+			else
+			{
+				// Before startup completes, the update is deferred until the sequence ends.
+				StartupHelper.StartupSequenceEnded += UpdateDataCollectionSetting;
+			}
+		}
+
+		public void UpdateDataCollectionSetting()
+		{
+			// Collection is allowed only when the player has both agreed and seen the disclaimer.
+			captainPlanet.DataCollectionAllowed = SaveData.DataCollectionAgreed && SaveData.DataCollectionDisclaimerSeen;
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using Game.DataTables;
+using Game.Events;
+using Game.Inventories;
+using Game.Online;
+using Game.Rewards;
+using Game.SaveData;
+using Game.Scripts;
+using Game.Scripts.BoardGame;
+using Game.Scripts.Quests;
+using Ixtarex.Engine;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using Game.Scripts.Events;
+using Game.Boosters;
+using Game.Narrative.Conditions;
+using Game.Scripts.Events.EventRewards;
+using Game.Narrative;
+
+namespace Game.Components
+{
+    [Component("Components/Progression")]
+    public class Progression : Component
+    {
+        private Campaign campaign;
+        private CampaignDataTable campaignDataTable;
+        private QuestManager questManager;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly List<IReward> rewards = new List<IReward>();
+
+        private CharacterDataTable characterDataTable;
+
+        private PlayerSave playerSave;
+        private Inventory inventory;
+
+        /// <summary>
+        /// Starts as an empty list and the property is get-only, so callers always get the same
+        /// list instance and never null.
+        /// </summary>
+        public List<IReward> UncheckedStoryRewards { [MethodImpl(MethodImplOptions.NoInlining)] get; } = new List<IReward>();
+
+        private NarrativeDataTable narrativeDataTable { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        [MethodImpl(MethodImplOptions.NoInlining)] public override void OnStart()
+        {
+            base.OnStart();
+
+            var inventory = PlayerSave.Instance.Inventory;
+
+            characterDataTable = ConfigManager.GetDataTable<CharacterDataTable>();
+            campaignDataTable = ConfigManager.GetDataTable<CampaignDataTable>();
+
+            // The campaign data row is looked up by the same id the campaign is added with, so
+            // campaignDataTable has to be loaded on the line above before this runs.
+            campaign = gameObject.AddScript<Campaign>(LevelSelection.CampaignId, campaignDataTable[LevelSelection.CampaignId]);
+            // The island-reached injector is attached straight after the campaign is created,
+            // before any later step in this method touches the campaign.
+            campaign.IslandReachedInjector = gameObject.GetScriptSafe<InjectIslandReached>();
+
+            questManager = gameObject.GetScript<QuestManager>();
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System.Runtime.InteropServices;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using MonoTouch;
+
+namespace Game.Components
+{
+    using Ixtarex.Aspects;
+    using SaveData;
+
+    [Component("Components/SoundManager", false)]
+    public class SoundManager : Component, IFastAccess
+    {
+        private SoundManagerSaveData cacheData;
+        LocalStorageBinder<SoundManager, SoundManagerSaveData> lsb;
+        private bool isLoaded = false;
+
+        private Ixtarex.CaptainPlanet.CaptainPlanet.AudioInterruptionCallbackFunc handleAudioInterruptionCallbackFunc;
+        private Ixtarex.CaptainPlanet.CaptainPlanet.OnApplicationBecomeActiveCallback handleOnBecomeActive;
+
+        protected override void OnCreate()
+        {
+            // Defaults hold until saved data is bound: empty armature and sfx arrays, with music
+            // and sound effects both enabled.
+            this.cacheData = new SoundManagerSaveData() { armatures = new ArmatureSoundData[0], sfxs = new SfxSoundData[0], IsMusicEnabled = true, IsSfxAmbEnabled = true };
+
+            // The delegates are kept in fields so the garbage collector cannot reclaim them while
+            // native code still holds the function pointers made from them.
+            handleAudioInterruptionCallbackFunc = HandleAudioInterruption;
+            handleOnBecomeActive = HandleBecomeActive;
+
+            CaptainPlanet.AddAudioInterruptionCallback(
+                Marshal.GetFunctionPointerForDelegate(handleAudioInterruptionCallbackFunc)
+            );
+            CaptainPlanet.AddOnApplicationBecomeActiveCallback(
+                Marshal.GetFunctionPointerForDelegate(handleOnBecomeActive)
+            );
+        }
+
+        public override void OnPostStart()
+        {
+        }
+
+        public void LoadSoundSaveData()
+        {
+            // Registering the binder makes the sound settings part of local save handling.
+            lsb = new LocalStorageBinder<SoundManager, SoundManagerSaveData>(this, true);
+			SaveLocalStorageManager.RegisterSaveData(lsb);
+        }
+
+        public void InitSoundSetting()
+        {
+        }
+
+        private void RefreshSoundStatus()
+        {
+        }
+
+        public bool IsMusicEnabled
+        {
+            set
+            {
+            }
+        }
+
+        public bool IsSfxAmbEnabled
+        {
+            set
+            {
+            }
+        }
+
+		/// <summary>
+		/// This is static because native code calls it through a function pointer. It looks up the
+		/// live SoundManager and passes the event on.
+		/// </summary>
+		[MonoPInvokeCallback(typeof(CaptainPlanet.AudioInterruptionCallbackFunc))]
+        private static void HandleAudioInterruption(bool isBegun , bool shouldResume)
+        {
+            var armObj = GameObject.FindObjectOfType<SoundManager>();
+            // If no SoundManager exists, the interruption is ignored.
+            if (armObj != null)
+            {
+                armObj.OnAudioInterrupted(isBegun, shouldResume);
+            }
+        }
+
+        [MonoPInvokeCallback(typeof(CaptainPlanet.OnApplicationBecomeActiveCallback))]
+        private static void HandleBecomeActive() {
+            // Only the SoundManager on the GameRoot object receives this event. Nothing happens
+            // when that object is absent.
+            var gameRoot = GameObject.FindWithTag("GameRoot");
+            if (gameRoot != null)
+            {
+                gameRoot.GetComponent<SoundManager>().OnApllicationBecomeActive();
+            }
+        }
+
+        private void OnAudioInterrupted(bool isBegun, bool shouldResume)
+        {
+        }
+
+        private void OnApllicationBecomeActive() {
+        }
+    }
+}

@@ -1,0 +1,38 @@
+namespace Game.Components {
+	using System.Collections.Generic;
+	using Game.Saves.Progressions;
+	using Ixtarex.Engine;
+	using User = Game.SaveData.TenDailyChallengeSaveData;
+	using Ixtarex.Aspects;
+
+	[Component("Components/TenDailyChallengeSave", false)]
+	public partial class TenDailyChallengeSave : PermanentComponent<User>, IFastAccess {
+
+		public System.DateTimeOffset DateCreated { get => this.dateCreated; private set => this.dateCreated = value; }
+
+		public bool RewardClimed { get { return this.rewardClimed; } }
+
+		public bool NeedUpdateLevel { get { return this.needUpdateLevel; } }
+
+		public IReadOnlyDictionary<string, Pint> Levels { get { return this.levels; } }
+
+		private TimeManager TimeManager => GameObject.FindWithTag("GameRoot")?.GetComponent<TimeManager>();
+
+		/// <summary>
+		/// Replacing the levels clears the update flag and saves right away, so the new set
+		/// persists.
+		/// </summary>
+		public void UpdateLevels(Dictionary<string, Pint> levels) {
+			this.levels = levels;
+			this.needUpdateLevel = false;
+			this.Save();
+		}
+
+		/// <summary>
+		/// This only sets the flag and, unlike UpdateLevels, does not call Save.
+		/// </summary>
+		public void ClaimReward() {
+			this.rewardClimed = true;
+		}
+	}
+}

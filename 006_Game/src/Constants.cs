@@ -1,0 +1,73 @@
+using System.Diagnostics;
+using Game.DataTables;
+
+namespace Game
+{
+    /// <summary>
+    /// Group names for the cheat menu. Each value is a plain string equal to its member name.
+    /// </summary>
+    public static class CheatMenuGroup
+    {
+        public const string ABTest         = "ABTest";
+        public const string Debug          = "Debug";
+        public const string DailyReward    = "DailyReward";
+        public const string Diagnostics    = "Diagnostics";
+        public const string Economy        = "Economy";
+        public const string Events         = "Events";
+        public const string Inventory      = "Inventory";
+        public const string Level          = "Level";
+        public const string Map            = "Map";
+        public const string Narrative      = "Narrative";
+        public const string Tracking       = "Tracking";
+        public const string Social         = "Social";
+        public const string Online         = "Online";
+        public const string DLC            = "DLC";
+        public const string UI             = "UI";
+        public const string Tutorial       = "Tutorial";
+        public const string Quest          = "Quest";
+        public const string Characters     = "Characters";
+        public const string Popup          = "Popup";
+    }
+
+    /// <summary>
+    /// Const values are copied into the code that uses them, so assemblies using a changed value
+    /// must be rebuilt.
+    /// </summary>
+    public static class Constants
+    {
+#region Level
+        public const float defaultTileRadius                            = 3.75f;
+        public const float uiScale                                      = 1.44f;
+        public const int minClusterSize                                 = 2;
+        public const int failsafeMinClusters                            = 1;
+        public const int spawnAreaCount                                 = 3;
+#endregion
+
+#region Shader properties naming
+        /// <summary>
+        /// These are matched as exact strings, so their spelling, including "FadeColour", must stay
+        /// as it is.
+        /// </summary>
+        public const string fadeToColorModifierName                     = "FadeToColor";
+        public const string fadeColorParameterName                      = "FadeColour";
+        public const string fadeRatioParameterName                      = "FadeRatio";
+#endregion
+
+#region Material
+        public const string materialObjectName                          = "Materials";
+#endregion
+
+#region References
+        public const string kReferencesCategory                         = "References";
+#endregion
+    }
+
+    /// <summary>
+    /// Adds explicit Pause and Resume calls to IPausable.
+    /// </summary>
+    public interface ICustomPausable : IPausable
+    {
+        void Pause();
+        void Resume();
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using Newtonsoft.Json;
+
+namespace Game.Cooldowns
+{
+    /// <summary>
+    /// Only members marked JsonProperty are serialized.
+    /// </summary>
+    [JsonObject(MemberSerialization.OptIn)]
+    public class Cooldown
+    {
+        [JsonProperty]
+        public DateTimeOffset StartTime { get; private set; }
+
+        /// <summary>
+        /// Reads the duration from JSON as whole seconds, so 90 becomes 1 minute 30 seconds.
+        /// </summary>
+        [JsonProperty("Duration")]
+        private int DurationSeconds
+        {
+            set => Duration = TimeSpan.FromSeconds(value);
+        }
+
+        public TimeSpan Duration { get; private set; }
+
+        public DateTimeOffset EndTime => StartTime + Duration;
+
+        public IObservable<Unit> Ended => ended;
+
+        private readonly Subject<Unit> ended = new Subject<Unit>();
+
+
+        /// <summary>
+        /// A parameterless constructor for JSON deserialization.
+        /// </summary>
+        public Cooldown() { }
+
+        public Cooldown(DateTimeOffset startTime, TimeSpan duration)
+        {
+            StartTime = startTime;
+            Duration = duration;
+        }
+
+        /// <summary>
+        /// Emits once and then completes. After completion, the subject ignores further OnNext
+        /// calls.
+        /// </summary>
+        public void End()
+        {
+            ended.OnNext(Unit.Default);
+            ended.OnCompleted();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Game.Components;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+namespace Game.Cooldowns
+{
+    [ComponentSystem(ComponentSystemCreationMode.AlwaysCreate)]
+    public class CooldownManager : Component, IFastAccess
+    {
+        private readonly HashSet<Cooldown> cooldowns = new HashSet<Cooldown>();
+
+        private TimeManager TimeManager => GetComponentDisc<TimeManager>();
+
+        /// <summary>
+        /// Compares against the network timestamp, not the device clock.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            var now = TimeManager.CurrentNetworkTimestamp;
+
+            // Loops over a copy because Unregister removes items from the set, and removing while
+            // enumerating it would throw.
+            foreach (var cooldown in new HashSet<Cooldown>(cooldowns)) {
+                // Uses >= so a cooldown whose EndTime equals now ends on this update.
+                if (now >= cooldown.EndTime) {
+                    UpdateCooldown(cooldown);
+                    // Subscribers are notified before the cooldown is removed from the set.
+                    cooldown.End();
+                    Unregister(cooldown);
+                }
+            }
+        }
+
+        private void Unregister(Cooldown cooldown)
+        {
+            TimeManager.TimeAdditionalListeners -= cooldown.End;
+            cooldowns.Remove(cooldown);
+        }
+
+        private void UpdateCooldown(Cooldown cooldown)
+        {
+        }
+    }
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using Game.Code;
+using Game.Components;
+using Game.DataTables;
+using Game.DataTables.Columns;
+using Game.Online;
+using Game.Rewards;
+using Game.Rewards.OutcomeSolver;
+using Game.Scripts.Components.SaveDataComponent;
+using Game.Scripts.Events;
+using Game.SourceFarming;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Newtonsoft.Json.Linq;
+using EventManager = Game.Scripts.Events.EventManager;
+
+namespace Game.DailyLogin
+{
+    /// <summary>
+    /// Grants the daily login reward every time the main menu is entered.
+    /// </summary>
+    [Component("DailyLoginComponent", false)]
+    public class DailyLoginComponent : Component, IFastAccess
+    {
+        public DailyRewardData RewardData { get { return m_rewardData; } private set { m_rewardData = value; } }
+    
+        public event EventHandler OnRewardAcquired;
+
+        private DailyRewardData m_rewardData;
+        private EventManager eventManager;
+    
+        /// <summary>
+        /// Subscribes to main menu entry here and unsubscribes in OnStop, so the handler runs only
+        /// while the component is started.
+        /// </summary>
+        public override void OnStart()
+        {
+            eventManager = EventManager.Instance;
+            eventManager.EnterMainMenu += EnteredMainMenu;
+        }
+
+        public override void OnStop()
+        {
+            eventManager.EnterMainMenu -= EnteredMainMenu;
+        }
+        
+        private void EnteredMainMenu(EnterMainMenuEventArgs args)
+        {
+            CheckDailyReward();
+        }
+        
+        private void CheckDailyReward()
+        {
+            HandleDailyLogin();
+        }
+        
+        public void HandleDailyLogin()
+        {
+            HandleDailyRewardMessage(new DailyRewardMessage());
+            
+        }
+    
+        public void OfflineCheckDailyReward()
+        {
+            HandleDailyLogin();
+        }
+        
+        /// <summary>
+        /// Reading "week", "day" or "week_type" throws if the key is missing or is not a number.
+        /// </summary>
+        public void PushDailyReward(JToken dailyRewardData)
+        {
+            var rewardData = new DailyRewardData();
+            rewardData.Week = (int)dailyRewardData["week"];
+            rewardData.Day = (int)dailyRewardData["day"];
+            rewardData.WeekType = (int)dailyRewardData["week_type"];
+            
+            rewardData.Gifts = QuantifiedReward.FromToken(dailyRewardData["gifts"], Convert.ToInt32);
+            rewardData.CurrentWeekRewards = new List<RewardImageData>();
+            
+            // The value is converted to text and parsed again, so "current" can hold either an
+            // array or a string containing one.
+            foreach (JToken file in JArray.Parse(dailyRewardData["meta_file"]["current"].ToString()))
+            {
+                var img = new RewardImageData(file.ToString());
+                rewardData.CurrentWeekRewards.Add(img);
+            }
+            
+            rewardData.NextWeekRewards = new List<RewardImageData>();
+            
+            // "next" is read the same way as "current".
+            foreach (JToken file in JArray.Parse(dailyRewardData["meta_file"]["next"].ToString()))
+            {
+                var img = new RewardImageData(file.ToString());
+                rewardData.NextWeekRewards.Add(img);
+            }
+
+            m_rewardData = rewardData;
+        }
+        
+        /// <summary>
+        /// Each gift is rebuilt from its reward name. When there are no gifts, an empty list
+        /// replaces null.
+        /// </summary>
+        public void HandleDailyRewardMessage(NetworkMessage msg)
+        {
+            // The message argument is not read. The reward always comes from the stored
+            // m_rewardData.
+            var gifts = new List<QuantifiedReward>();
+            if (m_rewardData.Gifts != null)
+            {
+                foreach (var gift in m_rewardData.Gifts)
+                {
+                    Reward reward = Reward.FromRewardName(gift.Name);
+                    gifts.Add(new QuantifiedReward(reward, gift.Amount));
+                }
+            }
+
+            m_rewardData.Gifts = gifts;
+            
+            AcquireReward(m_rewardData);
+        }
+        
+        private void AcquireReward(DailyRewardData rewardData)
+        {
+            RewardData = rewardData;
+            
+            ClaimReward();
+        }
+        
+        /// <summary>
+        /// Listeners are notified before the gift check, so they hear about it even when nothing is
+        /// granted.
+        /// </summary>
+        public void ClaimReward()
+        {
+            OnRewardAcquired?.Invoke(this, EventArgs.Empty);
+
+            if (m_rewardData?.Gifts == null)
+                return;
+            
+            var rewardSource = GetComponent<RewardSource>(RewardSource.Id);
+
+            RewardData rewardsClaimed = rewardSource.GetReward(m_rewardData.Gifts, new IncreaseRecognition());
+            
+            // If no BalanceComponent rewards are present, the popup opens with an empty currency
+            // dictionary.
+            var rewardCurrencies = rewardsClaimed.ComponentRewards.ContainsKey(typeof(BalanceComponent)) 
+                ? GetComponent<BalanceComponent>().ToCurrenciesList(rewardsClaimed.ComponentRewards[typeof(BalanceComponent)]) 
+                : new Dictionary<CurrencyType, Pint>();
+
+            Popup_CurrencyGain.Open(rewardCurrencies);
+
+            // The same gift list goes to RewardSource first and is then written to the balance and
+            // resource stores.
+            SaveRewardsToInventory(m_rewardData.Gifts);
+        }
+        
+        /// <summary>
+        /// Only Currency and Resource gifts are stored. Gifts of other types are skipped.
+        /// </summary>
+        private void SaveRewardsToInventory(List<QuantifiedReward> quantifiedRewards, int income_step = 0)
+        {
+            foreach (var reward in quantifiedRewards)
+            {
+                switch (reward.Type)
+                {
+                    case RewardTypes.Currency:
+                        // A gift whose target path does not resolve to a CurrencyType is skipped.
+                        if (Disclose.TryGetProp(reward.TargetPath, out CurrencyType balanceType))
+                            GetComponentDisc<BalanceComponent>().Add(balanceType, reward.Amount, income_step);
+
+                        break;
+                    case RewardTypes.Resource:
+                        if (Disclose.TryGetProp(reward.TargetPath, out ResourceType resourceType))
+                            GetComponentDisc<RewardCollectionComponent>().CollectableResources.Add(resourceType, reward.Amount);
+                
+                        break;
+                }
+            }
+        }
+    }
+}

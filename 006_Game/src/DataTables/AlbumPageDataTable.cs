@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Aspects;
+using Game.DataTables;
+
+namespace Game.DataTables
+{
+    /// <summary>
+    /// Table component holding localization and photo id rows. Both lists stay null until assigned;
+    /// nothing initialises them to empty.
+    /// </summary>
+    [Component("DataTables/AlbumPageDataTable", true)]
+    public class AlbumPageDataTable : CrmTableComponent, IFastAccess
+    {
+        private List<LocalizationIds> locIds;
+        private List<PhotoIds> photoIds;
+
+        public List<LocalizationIds> LocIds
+        {
+            get { return locIds; }
+            private set { locIds = value; }
+        }        
+        public List<PhotoIds> PhotoIds
+        {
+            get { return photoIds; }
+            private set { photoIds = value; }
+        }
+        
+        /// <summary>
+        /// Only forwards to the base refresh.
+        /// </summary>
+        protected override void OnTableRefreshed()
+        {
+            base.OnTableRefreshed();
+        }
+        
+        public AlbumPageDataTable()
+        {
+        }
+
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

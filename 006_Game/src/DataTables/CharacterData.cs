@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using Game.Items;
+using Game.Rewards;
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Engine.TableLoader;
+using Ixtarex.Util;
+
+namespace Game.DataTables
+{
+	public partial class CharacterData : GenericElement<string>, IInventoryItem, IReward, IEquatable<IInventoryItem>
+	{
+
+		/// <summary>
+		/// The getter is private, so outside code reaches the id only through the localization keys
+		/// built from it below.
+		/// </summary>
+		public String Id { private get; set; }
+
+		/// <summary>
+		/// The asset bundle and mesh to use for the "Card" mode representation of this character.
+		/// </summary>
+		public String Mesh { private get; set; }
+
+		public String SkillId { private get; set; }
+
+		public String IPId { private get; set; }
+
+		/// <summary>
+		/// Enabled, like most fields here, has a private getter and can only be set from outside.
+		/// </summary>
+		public Boolean Enabled { private get; set; }
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		CharacterType characterType;
+		public CharacterType CharacterType { private get { return this.characterType; } set { this.characterType = value; } }
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		Int32 unlockLevel;
+		/// <summary>
+		/// Only used for non-player character
+		/// Level required to unlock this character in Map (Island? TLE?) mode
+		/// </summary>
+		public Int32 UnlockLevel { private get { return this.unlockLevel; } set { this.unlockLevel = value; } }
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		Int32 compensationGoldValue;
+		/// <summary>
+		/// Only for NPC
+		/// Value of Gold to be recollected when this character is unlocked again
+		/// </summary>
+		public Int32 CompensationGoldValue { private get { return this.compensationGoldValue; } set { this.compensationGoldValue = value; } }
+
+		/// <summary>
+		/// encourage tools real-time texts this character can use when executing skill
+		/// </summary>
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		List<String> encourageTexts1;
+		public List<String> EncourageTexts1 { private get { return this.encourageTexts1; } set { this.encourageTexts1 = value; } }
+
+		/// <summary>
+		/// encourage tools real-time texts this character can use when executing skill
+		/// </summary>
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		List<String> encourageTexts2;
+		public List<String> EncourageTexts2 { private get { return this.encourageTexts2; } set { this.encourageTexts2 = value; } }
+
+		/// <summary>
+		/// encourage tools real-time texts this character can use when executing skill
+		/// </summary>
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		List<String> encourageTexts3;
+		public List<String> EncourageTexts3 { private get { return this.encourageTexts3; } set { this.encourageTexts3 = value; } }
+
+		/// <summary>
+		/// encourage tools real-time texts this character can use when executing skill
+		/// </summary>
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		List<String> encourageTexts4;
+		public List<String> EncourageTexts4 { private get { return this.encourageTexts4; } set { this.encourageTexts4 = value; } }
+
+		/// <summary>
+		/// Skill charge speed for this character.
+		/// Values should be = ["fast" | "medium" | "low" ]
+		/// </summary>
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		String skillChargeSpeed;
+		public String SkillChargeSpeed { private get { return this.skillChargeSpeed; } set { this.skillChargeSpeed = value; } }
+
+		/// <summary>
+		/// Keys follow "Characters_&lt;Id&gt;_&lt;suffix&gt;", so Id "Hero" gives
+		/// "Characters_Hero_Name". A null Id concatenates as empty and gives "Characters__Name".
+		/// </summary>
+		public LocId NameLocId { get { return LocId.FromString("Characters_" + this.Id + "_Name"); } }
+		public LocId ShortDescLocId { get { return LocId.FromString("Characters_" + this.Id + "_ShortDesc"); } }
+		public LocId LongDescLocId { get { return LocId.FromString("Characters_" + this.Id + "_LongDesc"); } }
+		/// <summary>
+		/// Icon name built from the skill, so SkillId "Fire" gives "UI_Gallery_Icon_Fire".
+		/// </summary>
+		public String UI_SkillType { get { return "UI_Gallery_Icon_" + this.SkillId; } }
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		String island;
+		public String Island { private get { return this.island; } set { this.island = value; } }
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		Int32 unlockOrder;
+		public Int32 UnlockOrder { private get { return this.unlockOrder; } set { this.unlockOrder = value; } }
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		String tle;
+		public String TLE { private get { return this.tle; } set { this.tle = value; } }
+	}
+	        
+    public class IPData : GenericElement<String>
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string id;
+        public String Id { private get { return this.id; } set { this.id = value; } }
+    }
+
+	public class CharacterPoolData
+	{
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		string characterId;
+		public String CharacterId { private get { return this.characterId; } set { this.characterId = value; } }
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Game.Scenes;
+using Game.Scripts.GameLogic;
+using Ixtarex.Templates;
+using Game.Scripts.WorldMap;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Game.Scripts.Helpers;
+using Ixtarex.Social;
+using UnityTranslation;
+using TMPro;
+using Game.Live;
+using Game.Scripts.GameManagment;
+using Ixtarex.CaptainPlanetCode.Scripts.Misc;
+using Game.Scripts.ModalWindow;
+using Ixtarex.Analytics;
+using Game.Scripts.Store.Promotion;
+using Game.Scripts.UIComponents;
+using Game.Scripts.Achievements;
+using Game.Components;
+using Game.Online;
+using Game.Scripts.BackEnd.MessageData;
+using Game.Scripts.CCSCommunication;
+using Game.Scripts.Debug;
+using Game.Scripts.GameEvents;
+using Game.Scripts.Hive;
+using Game.Scripts.Profile;
+using Game.Boosters;
+using Game.Scripts.Boosters;
+using Game.Scripts.TapLogic;
+using Ixtarex.Analytics.Plus;
+using Game.Scripts.BackEnd;
+using Game.Scripts.GameLogic.Level_Count;
+using Game.Scripts.ProfilePicturesManager;
+using Game.Scripts.Account;
+using Game.Scripts.GameLogic.BackToLifeFlow;
+using Ixtarex.Social.Models;
+using ModalWindowMessageBox = Game.Scripts.ModalWindow.ModalWindow;
+
+using System.Runtime.CompilerServices;
+
+namespace Game.DataTables
+{
+    /// <summary>
+    /// Table whose rows carry values of type T. The constraint requires T to be a reference type
+    /// with a public parameterless constructor, so instances can be created with new T().
+    /// </summary>
+    public class ClassTable<T> : Ixtarex.Engine.TableLoader.TableBase where T : class,new()
+    {
+        public override void AddElement( object element ) { }
+
+        public override void Clear() { }
+
+        /// <summary>
+        /// Rows are identified by a string Id. The generic Row&lt;V&gt; below adds a typed value to
+        /// that untyped base, so rows of different value types can share one base type.
+        /// </summary>
+        abstract class Row { public string Id{ [MethodImpl( MethodImplOptions.NoInlining )] set{} } }
+
+        class Row< V > : Row { public V Value{ [MethodImpl( MethodImplOptions.NoInlining )] set{} } }
+    }
+}

@@ -1,0 +1,41 @@
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Engine.ComponentModel;
+using Ixtarex.Engine.TableLoader;
+using Ixtarex.Engine.Task;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+
+namespace Game.DataTables {
+[Component("DataTables/ItemDataTable", true)]
+public class ItemDataTable : CrmTableComponent, IFastAccess {
+public IReadOnlyDictionary<string, ItemData> Items { get; private set; }
+
+public IReadOnlyDictionary<string, ItemSimplifiedMeshData> ItemSimplifiedMeshes { get; private set; }
+
+public List<string> Tags { get; } = new List<string>();
+
+/// <summary>
+/// Built anew on every access. Duplicate tags collapse into one key, and each key maps to itself.
+/// </summary>
+public Dictionary<string, string> TagsDict => this.Tags.Distinct().ToDictionary(tag => tag);
+
+/// <summary>
+/// A new copy on every access, ordered by the default string comparer.
+/// </summary>
+public SortedDictionary<string, string> SortedTagsDict => new SortedDictionary<string, string>(this.TagsDict);
+
+protected override void OnTableRefreshed() {
+	// Copying gives Items its own dictionary, separate from the one Refresh returned.
+	this.Items = new Dictionary<string, ItemData>(this.Refresh<Dictionary<string, ItemData>, ItemData>());
+	this.Validate();
+}
+
+void Validate() {
+	// Every refresh empties Tags.
+	this.Tags.Clear();
+}
+}
+}

@@ -1,0 +1,32 @@
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Engine.ComponentModel;
+using Ixtarex.Engine.TableLoader;
+using Ixtarex.Engine.Task;
+using System;
+using System.Collections.Generic;
+using General;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Game.DataTables {
+[ComponentSystem(ComponentSystemCreationMode.Game)]
+public class LevelChallengeLevelDataTable : CrmTableComponent, IFastAccess {
+const string tableName = "TLELevels";
+
+public List<LevelChallengeLevelData> Levels { get; private set; }
+
+public event EventHandler OnRefreshed;
+/// <summary>
+/// Becomes true once a refresh returned a list, even an empty one.
+/// </summary>
+public bool IsInited => this.Levels != null;
+protected override void OnTableRefreshed() {
+	this.Levels = this.Refresh<List<LevelChallengeLevelData>, LevelChallengeLevelData>();
+
+	// Raised after Levels is replaced, so handlers read the new list.
+	this.OnRefreshed?.Invoke(this, new EventArgs());
+
+}
+}
+}

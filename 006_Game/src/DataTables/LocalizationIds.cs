@@ -1,0 +1,28 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.TableLoader;
+
+namespace Game.DataTables
+{
+    /// <summary>
+    /// One row pairing a character type with a localization id, filled through setters.
+    /// </summary>
+    public class LocalizationIds
+    {
+        private CharacterType id;
+        private string locId;
+
+        public CharacterType Id
+        {
+            set { id = value; }
+        }
+
+        public string LocId
+        {
+            set { locId = value; }
+        }
+        
+        public LocalizationIds()
+        {
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Game.Components;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Logs;
+using Game.Scripts.Networking;
+using Game.Online;
+using Game.WebServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Game.DataTables.LotteryWheel
+{
+    /// <summary>
+    /// One wheel entry. Every value has a private setter, so it can only be filled from inside this
+    /// class or by reflection.
+    /// </summary>
+    public class LotteryWheelData
+    {
+        public string RewardSetup { private set; get; }
+        public string Reward { private set; get; }
+        public int RewardAmount { get; private set; }
+        public float RewardChanceWeight { private set; get; }
+        public int WheelSegment { private set; get; }
+    }
+}

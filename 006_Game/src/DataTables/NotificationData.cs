@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Ixtarex.DataTables;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using JetBrains.Annotations;
+using System;
+
+namespace Game.DataTables
+{
+    /// <summary>
+    /// Filled through its public setters, as UsedImplicitly marks. Values cannot be read back from
+    /// outside. Offset is a TimeSpan, so Newtonsoft expects a form like "01:30:00".
+    /// </summary>
+    public class NotificationData
+    {
+        private string id;
+        private NotificationType triggerType;
+        private int timeToTrigger;
+        private string locID;
+        private NotificationGroup notificationGroup;
+        private TimeSpan offset;
+        private List<string> locParameters;
+
+        [UsedImplicitly] public string Id { set => id = value; }
+        [UsedImplicitly] public NotificationType TriggerType { set => triggerType = value; }
+        [UsedImplicitly] public int TimeToTrigger { set => timeToTrigger = value; }
+        [UsedImplicitly] public string LocID { set => locID = value; }
+        [UsedImplicitly] public NotificationGroup NotificationGroup { set => notificationGroup = value; }
+        [UsedImplicitly] public TimeSpan Offset { set => offset = value; }
+
+        [UsedImplicitly] public List<string> LocParameters { set => locParameters = value; }
+    }
+}

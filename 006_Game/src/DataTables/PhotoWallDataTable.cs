@@ -1,0 +1,50 @@
+using System;
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+
+namespace Game.DataTables
+{
+    public class PhotoWallLocationData
+    {
+        public string SegmentId { get; private set; }
+        public string RewardPool { get; private set; }
+        /// <summary>
+        /// This keeps the row's snake_case column name, unlike the other properties; renaming it
+        /// changes the column it binds to.
+        /// </summary>
+        public int income_step { get; private set; }
+    }
+
+    public class PhotoWallSegmentData
+    {
+        public string SegmentId { get; private set; }
+        public string POI { get; private set; }
+    }
+
+    [Ixtarex.Engine.Component("DataTables/PhotoWallDataTable", true)]
+    public partial class PhotoWallDataTable : Ixtarex.CaptainPlanet.CrmTableComponent, IFastAccess
+    {
+        #region Fields
+        public event Action OnRefreshed;
+
+        #endregion        
+
+        #region Refresh and Trigger Methods
+        protected override void OnTableRefreshed()
+        {
+            TriggerOnRefreshed();
+        }
+        #endregion
+
+        /// <summary>
+        /// Fast-access writes for this token are forwarded unchanged to the static
+        /// CrmTableComponent.SetFastValue.
+        /// </summary>
+        [FastToken(1375465361, 0)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            CrmTableComponent.SetFastValue(token, level, value);
+        }
+    }
+}

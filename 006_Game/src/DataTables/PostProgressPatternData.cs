@@ -1,0 +1,15 @@
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Engine.ComponentModel;
+using Ixtarex.Engine.TableLoader;
+using Ixtarex.Engine.Task;
+namespace Game.DataTables {
+/// <summary>
+/// Pairs a pattern Id and category with a reward pool name.
+/// </summary>
+public class PostProgressPatternData : GenericElement<string> {
+public string Id { get; set; }
+public string Category { get; set; }
+public string RewardPool { get; set; }
+}
+}

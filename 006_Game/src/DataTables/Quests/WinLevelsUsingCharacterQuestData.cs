@@ -1,0 +1,12 @@
+using Game.Scripts.Abilities.Skills.Conditions.Data;
+
+namespace Game.DataTables.Quests
+{
+    /// <summary>
+    /// Adds one Amount setting to the fields inherited from QuestData.
+    /// </summary>
+    public class WinLevelsUsingCharacterQuestData : QuestData
+    {
+        public int Amount { get; set; }
+    }
+}

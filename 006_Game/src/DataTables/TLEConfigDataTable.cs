@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+
+namespace Game.DataTables
+{
+	public class TLEConfigDataTable : CrmTableComponent, IFastAccess
+	{
+		/// <summary>
+		/// Replacing the whole config object is reserved to this table.
+		/// </summary>
+		public TLEConfigData TLEConfig { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnTableRefreshed()
+		{
+		}
+
+		public event EventHandler OnRefreshed;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TLEConfigDataTable()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		public class TLEConfigData
+		{
+			public string TLEActiveEventName { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			/// <summary>
+			/// Start and end are raw long values. Compare them only with values in the same unit.
+			/// </summary>
+			public long TLEStartTime { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public long TLEEndTime { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public int UnlockLevel { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public string FreeCharacter { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public string ExtraCharacter { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			/// <summary>
+			/// Setters are private to this nested type. Even the enclosing table cannot assign
+			/// them, so values must be set from inside TLEConfigData.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public TLEConfigData()
+			{
+			}
+		}
+	}
+}

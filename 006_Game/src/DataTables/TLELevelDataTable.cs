@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Game.SideProgress.BattlePass;
+using Game.Rewards;
+using Ixtarex.Engine;
+
+namespace Game.DataTables
+{
+    /// <summary>
+    /// Event level that also carries the free and premium battle pass pool names.
+    /// </summary>
+    public class TLELevelData : LevelData, IBattlePassRewardData
+    {
+        public string BattlePassPremiumRewardPool { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string BattlePassFreeRewardPool { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string VisualSoftTutorial { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// A get-only override can only be given a value in a TLELevelData constructor or
+        /// initializer.
+        /// </summary>
+        public override CurrencyType LifeType { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    }
+
+    [Component("DataTables/LevelDataTable", true)]
+    public class TLELevelDataTable : CrmTableComponent, IFastAccess
+    {
+        private const string TableName = "TLELevels";
+
+        public List<TLELevelData> Levels
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+
+        /// <summary>
+        /// Keys are LevelData objects compared with LevelData's Equals and GetHashCode. A lookup
+        /// must use a key that matches under those rules, not just a level with the same contents.
+        /// </summary>
+        public Dictionary<LevelData, List<RewardPoolData>> RewardPools
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+
+        /// <summary>
+        /// Get-only, so it can be assigned only in this class's constructor or an initializer.
+        /// </summary>
+        public bool IsInited { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        protected override void OnTableRefreshed()
+        {
+            // TLE: TLELevels can be null
+
+            if (Levels != null)
+            {
+                // Runs only when Levels is present. Validate below runs either way.
+                LevelDataHelper.SetupFlashRevealThresholdAndMoveCount(Levels);
+            }
+
+            Validate();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Validate()
+        {
+            var rewardFacade = Game.Rewards.RewardFacade.Instance;
+            // RewardPools must be non-null here, because .Values is read without the null check
+            // that Levels gets.
+            rewardFacade.ValidateRewards(RewardPools.Values);
+        }
+
+        public event EventHandler OnRefreshed;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TLELevelDataTable()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+}

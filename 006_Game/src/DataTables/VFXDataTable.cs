@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Engine.TableLoader;
+using Ixtarex.Engine.VFX;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+
+namespace Game.DataTables
+{
+    public class VFXData : GenericElement<string>
+    {
+        public string Id { set; get; }
+
+        public string Filename { private set; get; }
+
+        public int InstancesToPrePool { set; get; }
+
+        public bool AutoReleaseAtClipEnd { set; get; }
+
+        public bool BlocksLevelEndSequence { set; get; }
+    }
+
+    [Component("DataTables/VFXDataTable")]
+    public class VFXDataTable : CrmTableComponent, IFastAccess
+    {
+        public Dictionary<string, VFXData> Items { private set; get; }
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        protected override void OnTableRefreshed()
+        {
+            Validate();
+        }
+
+        /// <summary>
+        /// A missing effect is only logged. The entry stays in Items and loading carries on.
+        /// </summary>
+        private void Validate()
+        {
+            foreach(KeyValuePair<string, VFXData> entry in Items)
+            {
+                // Filename is looked up as given, so a row whose filename is not loaded in
+                // EffectManager fails here.
+                if(EffectManager.Instance.GetEffect(entry.Value.Filename) == null)
+                {
+                    DebugLog.Error(LogTag.VFXDataTable, "VFXDataTable validation", "Effect not found in PackTable! \r\n" +
+                        " effect ID = " + entry.Key + ", effect filename = " + entry.Value.Filename);
+                }
+            }
+        }
+
+        #region IFastAccess
+
+        void IFastAccess.SetFastValue(int token, int level, object value) { }
+
+#endregion
+    }
+}

@@ -1,0 +1,50 @@
+namespace Game
+{
+	using System;
+
+	public class DeferredAction<T>
+	{
+		Action<T> action;
+		T obj;
+
+		public bool IsInvoked { get; private set; }
+		
+		public void Invoke (T obj)
+		{
+			if (IsInvoked)
+				return;
+			
+			this.obj = obj;
+			action (obj);
+			// Set only after the action returns, so if it throws, the next Invoke runs it again.
+			IsInvoked = true;
+		}
+		
+		public void Reset ()
+		{
+			IsInvoked = false;
+		}
+	}
+
+	public class DeferredAction
+	{
+		Action action;
+
+		public bool IsInvoked { get; private set; }
+		
+		public void Invoke ()
+		{
+			if (IsInvoked)
+				return;
+			
+			action ();
+			// Same ordering as the generic version.
+			IsInvoked = true;
+		}
+		
+		public void Reset ()
+		{
+			IsInvoked = false;
+		}
+	}
+}

@@ -1,0 +1,112 @@
+namespace Game.Inventories
+{
+    using System.Collections.Generic;
+    using Game.Components;
+    using Game.DataTables;
+    using Game.Items;
+    using Game.Items.AdTokens;
+    using Game.Rewards;
+    using Game.SaveData;
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine;
+    using Ixtarex.Util;
+
+    /// <summary>
+    /// Manages items to be awarded in the players inventory.
+    /// </summary>
+    public class Inventory : PermanentComponent<InventorySaveData>, IRewardManager, IFastAccess
+    {
+        /// <summary>
+        /// Contains the items on the player inventory.
+        /// </summary>
+        public IReadOnlyDictionary<IInventoryItem, Pint> Items => this.Data.Items;
+
+        /// <summary>
+        /// Awards the item to the player inventory adding or updating its possession.
+        /// </summary>
+        /// <param name="item">The item to be awared.</param>
+        /// <param name="amount">The amount to be awared.</param>
+        public void AddItem(IInventoryItem item, int amount = 1) =>
+            this.Data.SetItem(item, offset: amount);
+
+        /// <summary>
+        /// Removes the item from the player inventory.
+        /// </summary>
+        /// <param name="item">The item to be removed.</param>
+        public void RemoveItem(IInventoryItem item) =>
+            this.Data.SetItem(item, offset: -1);
+
+        /// <summary>
+        /// Removes all instances of this item from the player inventory.
+        /// </summary>
+        /// <param name="item">The item to be removed.</param>
+        public void RemoveAllItem(IInventoryItem item) =>
+            this.Data.SetItem(item, value: 0);
+
+        /// <summary>
+        /// Initialize the inventory with the starting data from the DataTable.
+        /// </summary>
+        public void InitStartingInventory()
+        {
+            // Data is reset first because AddItem adds an offset. Without the reset, configured
+            // amounts would add to existing counts instead of replacing them.
+            this.Data.Reset();
+            var dataTable = this.Engine.GetManager<ConfigDataTable>();
+
+            var key = "StartingInventory";
+            // A missing key falls back to an empty array, which leaves the inventory empty after
+            // the reset.
+            var startingInventory = dataTable.TryGetValue<StartingInventoryItem[]>(key) ?? new StartingInventoryItem[0];
+
+            foreach (var val in startingInventory)
+            {
+                switch (val.Id)
+                {
+                    // Entries are matched by comparing against the Id of a new token instance.
+                    // Duplicate ids add up; for example, lottery rows of 2 and 3 give 5.
+                    case var _ when val.Id == (new LotteryToken().Id):
+                        this.AddItem(new LotteryToken(), val.Amount);
+                        break;
+                    case var _ when val.Id == (new RandomBoosterToken().Id):
+                        this.AddItem(new RandomBoosterToken(), val.Amount);
+                        break;
+                    default:
+                        // Debug.Fail only acts in DEBUG builds. In other builds an unknown id is
+                        // skipped silently.
+                        System.Diagnostics.Debug.Fail($"InventoryItem key: {val.Id} not found!");
+                        break;
+                }
+            }
+        }
+
+        /// <inheritdoc />
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // Gets values for starting inventory from DataTables only when creating a new SaveData
+            if (this.Data == new InventorySaveData())
+            {
+                // This runs only when the loaded data equals a new InventorySaveData under that
+                // type's == operator.
+                this.InitStartingInventory();
+            }
+        }
+
+        /// <summary>
+        /// This nested class extracts data from DataTable for StartingInventory.
+        /// </summary>
+        private class StartingInventoryItem
+        {
+            /// <summary>
+            /// Gets or sets id of item to award.
+            /// </summary>
+            public string Id { set; get; }
+
+            /// <summary>
+            /// Gets or sets amount to award.
+            /// </summary>
+            public int Amount { set; get; }
+        }
+    }
+}

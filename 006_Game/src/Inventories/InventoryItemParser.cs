@@ -1,0 +1,9 @@
+namespace Game.Inventories
+{
+	/// <summary>
+	/// Inventory item parser
+	/// </summary>
+    public static class InventoryItemParser
+    {
+    }
+}

@@ -1,0 +1,17 @@
+namespace Game.Labels
+{
+    using System.Runtime.CompilerServices;
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine;
+
+    /// <summary>
+    /// An element that is placed inside a label.
+    /// </summary>
+    public abstract class LabelElement : Component, IFastAccess
+    {
+        /// <summary>
+        /// Sets the offset from the label's origin.
+        /// </summary>
+        public Vector2 Offset { set; private get; } = Vector2.Zero;
+    }
+}

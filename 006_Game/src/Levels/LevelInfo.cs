@@ -1,0 +1,23 @@
+using Game.DataTables;
+
+namespace Game.Levels
+{
+    /// <summary>
+    /// Read-only description of one level, fixed at construction.
+    /// </summary>
+    public class LevelInfo
+    {
+        public LevelData Data { get; }
+        public string Path { get; }
+        public LevelType Type { get; }
+        public int Number { get; }
+
+        public LevelInfo(LevelData data, string path, LevelType type, int number)
+        {
+            Data = data;
+            Path = path;
+            Type = type;
+            Number = number;
+        }
+    }
+}

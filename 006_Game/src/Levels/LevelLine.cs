@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.DataTables;
+using Game.Scripts.Events;
+using Game.SaveData;
+using Ixtarex.Aspects;
+using System;
+using System.Reactive.Subjects;
+using Logger = Ixtarex.Engine.Logger;
+
+namespace Game.Levels
+{
+    public partial class LevelLine
+    {
+        public LevelType LevelType { get; }
+        public IReadOnlyList<LevelData> Levels { get; }
+
+        private readonly PlayerSaveData saveData;
+        private readonly Subject<int> levelsCompletedChanged = new Subject<int>();
+
+        public int LevelsCompleted 
+        {
+            set
+            {
+                // Setting only notifies current subscribers; a plain Subject does not replay
+                // values to later ones.
+                levelsCompletedChanged.OnNext(value);
+            }
+        }
+        public int NextLevelIndex => GetNextNotCompletedLevelIndex();
+        public int LastLevelIndex => GetLastUnlockedLevelIndex();
+        public IObservable<int> LevelsCompletedChanged => levelsCompletedChanged;
+
+        public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData)
+        {
+            LevelType = levelType;
+            // Copied, so order and count stay fixed if the source changes.
+            Levels = levels.ToList();
+            this.saveData = saveData;
+            LevelsCompleted = GetProgress(levelType);
+
+            Logger.LogWarning("LevelLine", $@"
+            Completed: {GetProgress(levelType)}
+            NextLevelIndex: {NextLevelIndex}
+            LastLevelIndex: {LastLevelIndex}", 
+                ConsoleColor.DarkRed);
+        }
+
+        public void LevelFinished(LevelFinishedEventArgs args)
+        {
+            if (args.LevelType == LevelType && args.IsFirstTime)
+            {
+                // Only first-time finishes of this type count; indexes are zero-based, so
+                // finishing index 4 reports 5.
+                LevelsCompleted = args.LevelIndex + 1;
+            }
+        }
+    }
+}

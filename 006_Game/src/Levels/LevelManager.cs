@@ -1,0 +1,349 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Threading.Tasks;
+using Game.Components;
+using Game.Core.CRMDataTables;
+using Game.DataTables;
+using Game.Gui;
+using Game.Newsletter;
+using Game.Scripts.Events;
+using Game.Scripts.StarChallenge;
+using Game.Scripts.Store;
+using Game.Tutorials;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Event;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+
+namespace Game.Levels
+{
+    [ComponentSystem(ComponentSystemCreationMode.WithGameObject)]
+    public partial class LevelManager : ComponentSystem, ICanUpdateCurrentLevel, IFastAccess
+    {
+        [NonSerialized, UseProperty]
+        LevelInfo currentLevel;
+        
+        public LevelLine MainLevelLine => levelLines[LevelType.Main];
+        public IReadOnlyDictionary<LevelType, LevelLine> LevelLines => levelLines;
+        public LevelInfo CurrentLevel { get => currentLevel; private set => currentLevel = value; }
+        public bool IsInMainMenu => currentLevel.IsMainMenu;
+        
+        public int MainLevelsCompleted => PlayerSave.LevelsCompleted;
+        public int TenDailyLevelsCompleted => PlayerSave.TenDailyChallengeSave.AttemptedLevelIndex;
+        public int? ConfigAvailableLevelsCount => ConfigDataTable.AvailableLevelsCount;
+        public bool AfterHardTutorialLevel { get; private set; }
+        
+        /// <summary>
+        /// Only for very internal use of LevelManager!
+        /// </summary>
+        const string defaultLevelId = "Default";
+        const string mainMenuLevelPath = "Levels/MainMenu.level";
+        public event EventHandler<SceneLoadEventArgs> SceneLoading;
+        public event EventHandler<SceneLoadEventArgs> SceneLoadingFinished;
+        public event EventHandler<SceneLoadEventArgs> SceneLoaded;
+
+        public IObservable<SceneLoadEventArgs> WheneSceneLoading { get; private set; }
+        public IObservable<SceneLoadEventArgs> WheneSceneLoadingFinished { get; private set; }
+        public IObservable<SceneLoadEventArgs> WheneSceneLoaded { get; private set; }
+        public IObservable<LevelLineChangeEventArgs> LevelLineChanged => levelLineChanged;
+        public IObservable<LevelLine> MainLevelLineChanged => MainLevelLine.WhenChanged;
+        public IObservable<int> LevelsCompletedChanged => levelsCompletedChanged;
+
+        private readonly Dictionary<LevelType, LevelLine> levelLines = new Dictionary<LevelType, LevelLine>();
+        private readonly Subject<LevelLineChangeEventArgs> levelLineChanged = new Subject<LevelLineChangeEventArgs>();
+        private readonly Subject<int> levelsCompletedChanged = new Subject<int>();
+        private Lazy<LevelData> defaultLevelData;
+        
+        PlayerSave PlayerSave => dependencies.Required<PlayerSave>();
+        ConfigDataTable ConfigDataTable => dependencies.Required<ConfigDataTable>();
+        TutorialManager TutorialManager => dependencies.Required<TutorialManager>();
+        LevelChallengeLevelDataTable LevelChallengeLevelDataTable => dependencies.Required<LevelChallengeLevelDataTable>();
+        LevelData DefaultLevelData => defaultLevelData.Value;
+        
+        private EventManager eventManager;
+        private LevelDataTable levelDataTable;
+        private TLELevelDataTable tleLevelDataTable;
+        private TenDailyLevelDataTable tenDailyLevelDataTable;
+
+        #pragma warning disable 0414
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        #pragma warning restore 0414
+
+        public LevelManager()
+        {
+            defaultLevelData = new Lazy<LevelData>(() => levelDataTable.GetLevelData(defaultLevelId));
+        }
+
+        public override void OnStart()
+        {
+            dependencies.Require<PlayerSave>();
+            dependencies.Require<ConfigDataTable>();
+            dependencies.Require<TutorialManager>();
+            
+            levelDataTable = dependencies.Required<LevelDataTable>();
+            tleLevelDataTable = dependencies.Required<TLELevelDataTable>();
+            tenDailyLevelDataTable = dependencies.Required<TenDailyLevelDataTable>();
+            eventManager = dependencies.Required<EventManager>();
+            levelDataTable.RegisterOnRefreshListener(LevelDataTableRefreshed);
+            tleLevelDataTable.RegisterOnRefreshListener(TLELevelDataTableRefreshed);
+            tenDailyLevelDataTable.RegisterOnRefreshListener(TenDailyLevelDataTableRefreshed);
+            PostProgressLevelsRefreshed(false);
+            LevelChallengeLevelDataTable.RegisterOnRefreshListener(LevelChallengeLevelDataTableRefreshed);
+            UpdateLevels();
+            UpdateTLELevels();
+            UpdateTenDailyLevels();
+            UpdatePostProgressLevels(false);
+            UpdateLevelChallengeLevels();
+            
+            WheneSceneLoading = Observable.FromEventPattern<SceneLoadEventArgs>(h => SceneLoading += h, h => SceneLoading -= h).Select(x => x.EventArgs);
+            WheneSceneLoadingFinished = Observable.FromEventPattern<SceneLoadEventArgs>(h => SceneLoadingFinished += h, h => SceneLoadingFinished -= h).Select(x => x.EventArgs);
+            WheneSceneLoaded = Observable.FromEventPattern<SceneLoadEventArgs>(h => SceneLoaded += h, h => SceneLoaded -= h).Select(x => x.EventArgs);
+            WheneSceneLoading.Subscribe(x => eventManager.QueueEvent(x));
+            WheneSceneLoadingFinished.Subscribe(x => eventManager.QueueEvent(x));
+            WheneSceneLoaded.Subscribe(x => eventManager.QueueEvent(x));
+            eventManager.WheneEvent<LevelFinishedEventArgs>().Subscribe(args => LevelFinished(eventManager, args));
+            eventManager.WheneEvent<GameRestartEventArgs>().Subscribe(ResetSelectedBooster);
+            
+            MainLevelLine.CurrentLevel = PlayerSave.MainLevelsCompleted + 1;
+            ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
+
+            PlayerSave.TenDailyChallengeSave.WhenAttemptedLevelIndexChanged.Subscribe(TenDailyLevelsGenerate);
+			if(ABTestManager.HasInstance())
+				AfterHardTutorialLevel = ABTestManager.Instance.CurrentTestCase.GetPropertyBool("afterHardTutorialLevel");
+			else
+				AfterHardTutorialLevel = false;
+        }
+
+        public override void OnStop()
+        {
+            levelDataTable.UnregisterOnRefreshListener(LevelDataTableRefreshed);
+            tleLevelDataTable.UnregisterOnRefreshListener(TLELevelDataTableRefreshed);
+            tenDailyLevelDataTable.UnregisterOnRefreshListener(TenDailyLevelDataTableRefreshed);
+            LevelChallengeLevelDataTable.UnregisterOnRefreshListener(LevelChallengeLevelDataTableRefreshed);
+        }
+
+        private async Task LoadScene(string path)
+        {
+            SceneLoading?.Invoke(this, new SceneLoadEventArgs(currentLevel));
+            await Scene.Load(path);
+            SceneLoadingFinished?.Invoke(this, new SceneLoadEventArgs(currentLevel));
+            SceneLoaded?.Invoke(this, new SceneLoadEventArgs(currentLevel));
+        }
+        
+        private void LevelDataTableRefreshed(object sender, System.EventArgs args)
+        {
+            UpdateLevels();
+        }
+
+        private void TLELevelDataTableRefreshed(object sender, System.EventArgs args)
+        {
+            UpdateTLELevels();
+        }
+        
+        private void TenDailyLevelDataTableRefreshed(object sender, System.EventArgs args)
+        {
+            UpdateTenDailyLevels();
+        }
+
+        private void PostProgressLevelsRefreshed(bool reset)
+        {
+            UpdatePostProgressLevels(reset);
+            if(reset)
+                TutorialManager.CompleteTutorial("EndlessEarnCoins");
+            var missingTutorialProgress = GetMissingProgressLevel(TutorialType.Tutorial10003, TutorialType.Tutorial100003);
+            if (missingTutorialProgress < 0)
+                return;
+            var safeMissingTutorialProgress = Math.Max(1, Math.Min(10, missingTutorialProgress));
+            if(TutorialManager.TryGetProceedingTutorials(TutorialType.Tutorial10003 + safeMissingTutorialProgress - 1, false) != null)
+                return;
+            TutorialManager.TryTriggerTutorial(TutorialType.Tutorial10003 + safeMissingTutorialProgress - 1);
+            var safeMissingTutorialProgress2 = safeMissingTutorialProgress % 10 + 1;
+            TutorialManager.TryTriggerTutorial(TutorialType.Tutorial10003 + safeMissingTutorialProgress2 - 1);
+
+        }
+
+        private void LevelChallengeLevelDataTableRefreshed(object sender, System.EventArgs args)
+        {
+            UpdateLevelChallengeLevels();
+        }
+        
+        private void ResetSelectedBooster(GameRestartEventArgs arg)
+        {
+            var initialLevelLineCurrentLevel = levelLines[LevelType.Main].CurrentLevel;
+            if ((initialLevelLineCurrentLevel == PlayerSave.MainLevelsCompleted + 1)
+                && !( arg.ExitType == ExitType.Restart || arg.ExitType == ExitType.Next))
+                levelLines.Values.Where(x => x.Type != LevelType.MainMenu).ForEach(x => x.ResetBooster());
+        }
+
+        private void UpdateLevels()
+        {
+            var initialLevelLineCurrentLevel = levelLines.TryGet(LevelType.Main) is LevelLine levelLine ? levelLine.CurrentLevel : int.MaxValue;
+            var usedLevelNames = new List<string>();
+            
+            //mainmenu
+            var mainMenuLevel = levelDataTable.GetLevelData("MainMenu");
+            levelLines[LevelType.MainMenu] = new LevelLine(LevelType.MainMenu, new[] { mainMenuLevel }, PlayerSave);
+            
+            //progress
+            var progressLevels = levelDataTable.GetProgressLevels();
+            var progressLevel = MainLevelsCompleted + 1;
+            usedLevelNames.AddRange(progressLevels.Select(x => x.LevelID));
+            levelLines[LevelType.Main] = new LevelLine(LevelType.Main, progressLevels, PlayerSave, false);
+
+            {
+                //endless
+                var availableLevels = ConfigDataTable.AvailableLevelsCount;
+                var generateRandomLevels = availableLevels.HasValue;
+                var endlessLevels = generateRandomLevels
+                    ? GetRandomLevels(levelDataTable.GetEndlessLevels(true)
+                        .Where(x => !usedLevelNames.Contains(x.LevelID)) //not already in progress levels dont select
+                        .OrderBy(x => x.LevelID),
+                        availableLevels ?? 0,
+                        usedLevelNames)
+                    : levelDataTable.GetEndlessLevels().Where(x => !usedLevelNames.Contains(x.LevelID)).ToList();
+                usedLevelNames.AddRange(endlessLevels.Select(x => x.LevelID));
+                levelLines[LevelType.Random] = new LevelLine(LevelType.Random, endlessLevels, PlayerSave);
+            }
+
+            bool forceInvokeEvent = progressLevel != initialLevelLineCurrentLevel;
+            if (currentLevel != null
+                && currentLevel.IsProgress
+                && !progressLevels.Any(x => x.LevelID == currentLevel.Json.LevelID))
+            {
+                if(SceneHelper.ActiveSceneIndex != SceneID.Level)
+                    ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
+                else if (SceneHelper.ActiveSceneIndex == SceneID.Level)
+                    DialogManager.GetInstance().StackBackgroundScene(new ChangeModeDialog());
+                forceInvokeEvent = true;
+            }
+
+            InvokeLevelLineChanged(LevelType.Main);
+            if (forceInvokeEvent)
+                eventManager.QueueEvent(new StaticLevelExplorerChanged());    
+        }
+
+        private void UpdateTLELevels()
+        {
+            var tleLevels = tleLevelDataTable.GetTLELevels();
+            levelLines[LevelType.TimeLimited] = new LevelLine(LevelType.TimeLimited, tleLevels, PlayerSave, false, false);
+            levelLines[LevelType.TimeLimited].CurrentLevel = PlayerSave.TLESave.AttemptedLevelIndex + 1;
+            InvokeLevelLineChanged(LevelType.TimeLimited);
+        }
+        
+        public void UpdateTenDailyLevels()
+        {
+            var tenDailySave = PlayerSave.TenDailyChallengeSave;
+            var levels = tenDailyLevelDataTable.GetTenDailyChallengeLevels().ToList();
+            levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
+                levels,
+                PlayerSave, false, false);
+            
+            if (tenDailySave.AttemptedLevelIndex + 1 >= levels.Count)
+            {
+                GenerateTenDailyChallengeLevel(levels, tenDailySave);
+                tenDailyLevelDataTable.RefreshTable();
+                levels = tenDailyLevelDataTable.GetTenDailyChallengeLevels().ToList();
+            }
+
+            levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
+                levels,
+                PlayerSave, false, false);
+        }
+
+        private void UpdatePostProgressLevels(bool reset)
+        {
+            var postProgressLevels = levelDataTable.GetEndlessLevels();
+            levelLines[LevelType.PostProgress] = new LevelLine(LevelType.PostProgress, postProgressLevels, PlayerSave, false, false);
+            if (reset)
+                levelLines[LevelType.PostProgress].CurrentLevel = 1;
+            InvokeLevelLineChanged(LevelType.PostProgress);
+        }
+        
+        private void UpdateLevelChallengeLevels()
+        {
+            var levelChallengeLevelNames = PlayerSave.LevelChallengeSave.ActiveLevelNames;
+            var levelData = levelChallengeLevelNames.Select(LevelChallengeLevelDataTable.GetLevelChallengeLevelData);
+            levelLines[LevelType.LevelSpecific] = new LevelLine(LevelType.LevelSpecific, levelData, PlayerSave, false, false);
+            InvokeLevelLineChanged(LevelType.LevelSpecific);
+        }
+
+        private void GenerateTenDailyChallengeLevel(IEnumerable<LevelData> usedLevels, TenDailyChallengeSave tenDailySave)
+        {
+            const string id = "id";
+            const string path = "Path";
+            
+            var usedLevelPaths = new HashSet<string>(usedLevels.Select(l => l.Json.FilePath));
+            var candidates = tenDailyLevelDataTable.GetAvailableTenDailyChallengeLevels()
+                .Where(x => !usedLevelPaths.Contains(x.Json.FilePath)).ToList();
+            var selectedCandidate = candidates[Random.Range(0, candidates.Count)];
+            var newJson = new JsonFile {data = new Dictionary<string, Dictionary<string, string>>{{id, selectedCandidate.Json.data[id]}, { path, selectedCandidate.Json.data[path] }}};
+            
+            #if UNITY_EDITOR
+            var fileCrmChanger = new CRMTableChanger<FileCRMScriptableObject>
+            {
+                Get = x => x.File, Set = (x, y) => x.File = y, Identifier = () => tenDailyLevelDataTable.GetApplicableList().FirstOrDefault(x => x.File.name == "TenDailyChallenge.level")
+            };
+            var idCrmChanger = new CRMTableChanger<IDCRMScriptableObject>
+            {
+                Get = x => x.ID, Set = (x, y) => x.ID = y, Identifier = () => tenDailyLevelDataTable.GetApplicableList().FirstOrDefault(x => x.File.name == "TenDailyChallenge.level")
+            };
+            CRMHelper.UpdateAllData(fileCrmChanger, CRMHelper.ObjectToEnumerable);
+            CRMHelper.UpdateAllData(idCrmChanger, x => new[] { new CRMTableFieldChanger { Data = x.Data, Identifier = x.Identifier, Name = x.Name, Table = x.Table, Value = newJson.data[id].Keys.First() } });
+
+            UnityEditor.AssetDatabase.Refresh();
+            #endif
+        }
+
+        private void InvokeLevelLineChanged(LevelType levelType)
+        {
+            levelLineChanged.OnNext(new LevelLineChangeEventArgs { Line = levelLines[levelType], Type = levelType });
+            ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
+        }
+        
+        void ICanUpdateCurrentLevel.UpdateCurrentLevel()
+        {
+            if(levelLines.TryGet(LevelType.PostProgress) is LevelLine postProgressLevelLine
+                && (postProgressLevelLine.CurrentLevel > 1 || MainLevelLine.CurrentLevel == MainLevelLine.LevelCount))
+                currentLevel = postProgressLevelLine.CurrentInfo;
+            else
+                currentLevel = levelLines.Values
+                    .Where(x => x.IsCurrentLevelUnlocked)
+                    .OrderByDescending(x => (int)x.Type)
+                    .Select(x => x.CurrentInfo)
+                    .FirstOrDefault();
+        }
+
+        private void LevelFinished(object sender, LevelFinishedEventArgs args)
+        {
+            if(args.Level.Type == LevelType.LevelSpecific)
+                return;
+        }
+        
+        internal void ForceSetLevelsCompleted(int value)
+        {
+            var playerSave = dependencies.Required<PlayerSave>();
+            var oldValue = playerSave.LevelsCompleted;
+            if (oldValue == value)
+                return;
+            
+            playerSave.LevelsCompleted = value;
+            playerSave.MainLevelsCompleted = value;
+            playerSave.TLESave.AttemptedLevelIndex = value - 1;
+            
+            levelsCompletedChanged.OnNext(value);
+            eventManager.QueueEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
+        }
+    }
+
+    public class SceneLoadEventArgs : ReactEventArgs {
+        public SceneLoadEventArgs(LevelInfo levelInfo) {
+            LevelInfo = levelInfo;
+        }
+
+        public LevelInfo LevelInfo {get;}
+    }
+}

@@ -1,0 +1,37 @@
+using System.Threading.Tasks;
+
+namespace Game.Online
+{
+    /// <summary>
+    /// A pending choice between accounts. Resolution completes exactly once, with a choice or a
+    /// cancellation.
+    /// </summary>
+    public class AccountConflict
+    {
+        /// <summary>
+        /// Continuations on Resolution may run synchronously inside Resolve or Cancel.
+        /// </summary>
+        private readonly TaskCompletionSource<AccountLinker.EAccountLinkerChoice> completionSource = new TaskCompletionSource<AccountLinker.EAccountLinkerChoice>();
+
+        public AccountLinker.SnsInfo Info { get; }
+
+        public Task<AccountLinker.EAccountLinkerChoice> Resolution => completionSource.Task;
+
+        public AccountConflict(AccountLinker.SnsInfo info)
+        {
+            Info = info;
+        }
+
+        public void Resolve(AccountLinker.EAccountLinkerChoice choice)
+        {
+            // Throws InvalidOperationException if Resolve or Cancel was already called.
+            completionSource.SetResult(choice);
+        }
+
+        public void Cancel()
+        {
+            // Code awaiting Resolution then gets a TaskCanceledException.
+            completionSource.SetCanceled();
+        }
+    }
+}

@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+
+using Ixtarex;
+using Ixtarex.Engine.UI.Diagnostics;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Game.Online
+{
+    public partial class GameSocket: IDisposable
+	{
+		public event EventHandler ClientDisconnected;
+
+        [System.Serializable]
+        class MalformedNetworkMessageException : System.Exception
+        {
+            public int MessageType { get; private set; }
+
+            public MalformedNetworkMessageException()
+            {
+            }
+
+            public MalformedNetworkMessageException(int messageType)
+            {
+                this.MessageType = messageType;
+            }
+        }
+
+		/// <summary>
+		/// One ReadAsync fills at most these 512 KiB (524288 bytes), and only the bytes from that
+		/// single read are handed to ParseIncomingJson.
+		/// </summary>
+		private const int READ_BUFFER_SIZE = 524288;
+		private const int MAX_SEND_MESSAGE_SIZE = 524288;
+
+		private TcpClient client;
+		private string host;
+		private int port;
+		private NetworkStream stream;
+		private byte[] rawReadBuffer;
+		private NetworkMessage currentMessage;
+
+		public long ServerTime { get; private set; }
+		public long ServerTimeOffset { get; private set; }
+		public long LastArrivedMessageTimeLocal { get; private set; }
+		public long LastSentMessageStarted { get; private set; }
+		public long LastSentMessagePassed { get; private set; }
+		public long LastReceiveStarted { get; private set; }
+		public long LastReceivePassed { get; private set; }
+		public bool SlowRead { set; private get; }
+		
+		public int ReceiveState {
+			get;
+			private set;
+		}
+		
+		public int SendState {
+			get;
+			private set;
+		}
+		
+		public int LastReadSize {
+			get;
+			private set;
+		}
+
+		public bool Connected {
+			get;
+		}
+
+		/// <summary>
+		/// Turns on TCP keep-alive through ServicePointManager, a process-wide setting: first probe
+		/// after 10000 ms idle, then every 10000 ms.
+		/// </summary>
+		public GameSocket(string host, int port) => ServicePointManager.SetTcpKeepAlive(true, 10000, 10000);
+
+        enum EProtocolError {
+            UnreportedError,
+            UnknownError,
+            UnrecognisedError,
+            UnrecognisedMessage,
+            MalformedHeader,
+            DeserializationFailed
+        }
+    
+		public void Close()
+		{
+		}
+
+        [Debug("Online")]
+        public static bool Recording
+        {
+            // Turning recording off writes the log to RecordName and drops it. Turning it on
+            // starts an empty log and discards any unsaved one.
+            set
+            {
+                if (!value)
+                {
+                    if (recordLog != null)
+                    {
+                        System.IO.File.WriteAllText(RecordName, recordLog.ToString(Formatting.Indented));
+                    }
+                    recordLog = null;
+                }
+                else
+                {
+                    recordLog = new JObject();
+                }
+            }
+        }
+
+        private void AddRecord(NetworkMessage msg, NetworkByteStream nbs)
+        {
+            if (recordLog != null)
+            {
+                // Keys are type names padded with spaces to 15 characters, so "Ping" gets 11
+                // spaces. A repeated type overwrites its earlier entry, and every send overwrites
+                // "catch".
+                if (msg != null)
+                    recordLog[msg.GetType().Name + "               ".Substring(Math.Min(msg.GetType().Name.Length, 15))] = $"INCOMING: {DateTime.Now:T} - {msg.id_message} - ({msg.Version})!!! {msg.Serialize()}";
+                else if (nbs != null)
+                    recordLog["catch"] = $"SEND: {DateTime.Now:T} {System.Text.Encoding.Default.GetString(nbs.Buffer)}";
+            }
+        }
+
+        private static string RecordName;
+        private static JObject recordLog;
+        [Debug("Online")]
+        private async Task<JObject> ReadJsonAsync()
+        {
+            if (rawReadBuffer == null)
+                rawReadBuffer = new byte[READ_BUFFER_SIZE];
+
+            const int MAX_READ_TIMEOUT = 300;
+
+            int retryCounter = 0, readTimeout = 4;
+            // Polls up to 5000 times. Without SlowRead each wait is 4 ms, about 20 s in total.
+            // With SlowRead the wait grows with retries: retry 1 gives 2 ms, retry 50 gives 14 ms,
+            // and from retry 1194 on it is capped at 300 ms.
+            while (retryCounter < 5000 && !this.stream.DataAvailable)
+            {
+                retryCounter++;
+                if (this.SlowRead)
+                {
+                    readTimeout = readTimeout > MAX_READ_TIMEOUT ? MAX_READ_TIMEOUT : readTimeout;
+
+                    int time = ((retryCounter - 10) / 4) + 4;
+                    readTimeout = time > MAX_READ_TIMEOUT ? MAX_READ_TIMEOUT : time;
+                }
+                await Task.Delay(readTimeout);
+            }
+
+            // The counter reaches 5000 only when no data arrived during the whole loop.
+            if (retryCounter >= 5000)
+            {
+                throw new IOException("Timeout waiting for incoming message");
+            }
+
+            // A read of 0 bytes means the peer closed the connection, so null is returned instead
+            // of parsing.
+            int readCount = await this.stream.ReadAsync(rawReadBuffer, 0, rawReadBuffer.Length);
+
+            return readCount == 0 ? null : GameSocket.ParseIncomingJson(rawReadBuffer, readCount);
+        }
+
+		public void Dispose() { }
+    }
+}

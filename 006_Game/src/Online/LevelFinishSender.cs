@@ -1,0 +1,52 @@
+using System;
+using System.Reactive.Subjects;
+
+using Game.Components;
+using Game.Scripts;
+using Game.Scripts.Events;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+using Newtonsoft.Json.Linq;
+
+namespace Game.Online
+{
+    [ComponentSystem(ComponentSystemCreationMode.ByPage)]
+    public partial class LevelFinishSender : ComponentSystem<GameLogic>
+    {
+        private readonly Subject<bool> levelFinishAnswered;
+        private IDisposable disposable;
+
+        private PlayerSave PlayerSave => Entity.GetComponent<PlayerSave>();
+
+        [FastAccess]
+        public IObservable<bool> LevelFinishAnswered { get; }
+
+        protected override void OnComponentAdded(GameLogic gameLogic, ComponentGroup group)
+        {
+            base.OnComponentAdded(gameLogic, group);
+
+            // Unsubscribed in OnComponentRemoved, so a removed group no longer reports finished
+            // levels.
+            disposable = group.GetComponent<LevelTracker>().LevelFinished.Subscribe(this.SendLevelFinished);
+        }
+
+        protected override void OnComponentRemoved(GameLogic gameLogic, ComponentGroup group)
+        {
+            // Disposed before the base call, so no send starts during removal.
+            disposable.Dispose();
+
+            base.OnComponentRemoved(gameLogic, group);
+        }
+
+        private void SendLevelFinished(LevelFinishedEventArgs args)
+        {
+            // Not awaited. ContinueWith without options also runs when the request faults or is
+            // cancelled, so errors reach only ReceiveLevelFinishedDelayed.
+            Entity.GetComponent<GameSocket>()
+                  .SendRequestAsync(CreateNetworkMessage(Protocol.LEVEL_FINISHED_NEW))
+                  .ContinueWith(this.ReceiveLevelFinishedDelayed);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+
+namespace Game.Online {
+
+    /// <summary>
+    /// Getters are private; the JsonProperty attributes still let Newtonsoft write these fields.
+    /// </summary>
+    public class Attachment {
+
+        
+        [JsonProperty("color")]
+        public string Color { set; private get; }
+
+        [JsonProperty("text")]
+        public string Text { set; private get; }
+
+    }
+
+    /// <summary>
+    /// Default serializer settings write unset fields as JSON null.
+    /// </summary>
+    public class Payload {
+
+        
+        [JsonProperty("channel")]
+        public string Channel { private get; set; }
+
+        [JsonProperty("username")]
+        public string Username { private get; set; }
+
+        [JsonProperty("text")]
+        public string Text { private get; set; }
+
+        [JsonProperty("attachments")]
+        public List<Attachment> Attachments { private get; set; }
+
+    }
+}

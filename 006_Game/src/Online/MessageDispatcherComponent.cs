@@ -1,0 +1,282 @@
+#if !DISABLE_MODULE_ONLINE
+
+using Ixtarex.Engine;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+
+namespace Game.Online {
+
+    [Component("Online/Message Dispatcher")]
+    public class MessageDispatcherComponent : Component
+    {
+
+        public GameSocket Socket { set; private get; }
+        public delegate void MessageHandler(NetworkMessage msg);
+
+        private class MessageEntry
+        {
+            public MessageHandler handler;
+            public System.Type type;
+            public bool makeSaveDirty;
+            public bool cacheDuringLogin;
+        }
+
+        public DeferredAction OnMessagesRegistered = new DeferredAction();
+        private Dictionary<ENetworkMessageType, MessageEntry> entries = new Dictionary<ENetworkMessageType, MessageEntry>();
+
+        private const int MAX_PROCESSED_MESSAGE_PER_FRAME = 5;
+
+        public Queue<NetworkMessage> IncommingMessages {
+            get;
+            private set;
+        }
+
+        private Dictionary<uint, TaskCompletionSource<NetworkMessage>> rpcHooks = new Dictionary<uint, TaskCompletionSource<NetworkMessage>>();
+
+        private List<NetworkMessage> cachedMessages = new List<NetworkMessage>();
+        private TaskCompletionSource<bool> cachedMessageLock;
+        private static uint messageCounter = 0;
+
+        private bool Connected { get; set; }
+
+        public Action<int> OnMessageReceived { get; set; }
+
+        public Action OnMessageSent { get; set; }
+
+        public MessageDispatcherComponent() {
+            IncommingMessages = new Queue<NetworkMessage>();
+        }
+
+        public override void OnPostStart()
+        {
+            RegisterMessages();
+        }
+
+        private void NopMessageHandler(NetworkMessage msg) {
+            //nop
+        }
+
+        private void InvalidMessageHandler(NetworkMessage msg) {
+            NetDebug.LogError("Invalid msg received " + msg.Type+" User "+msg.OwnerId);
+            
+        }
+
+        public override void OnUpdate()
+        {
+            int processed = 0;
+            
+
+            while(IncommingMessages.Count > 0 && processed < MAX_PROCESSED_MESSAGE_PER_FRAME) {
+                NetworkMessage msg = IncommingMessages.Peek();
+                ENetworkMessageType type = (ENetworkMessageType)msg.Type;
+                NetDebug.Log("[TODO] Process message: " + type);
+                if(!entries.TryGetValue(type, out var entry)) {
+                    NetDebug.LogWarning($"Unkown message received {type}");
+                    break;
+                }
+
+                if(msg.RPCIndex != 0) {
+                    if(rpcHooks.ContainsKey(msg.RPCIndex)) {
+                        rpcHooks[msg.RPCIndex].SetResult(msg);
+                        rpcHooks.Remove(msg.RPCIndex);
+                        IncommingMessages.Dequeue();
+                        msg.Dispose();
+                        continue;
+                    }else {
+                        NetDebug.LogWarning($"Unkown msg.RPCIndex {msg.RPCIndex}");
+                        break;
+                    }
+                }
+
+                entry.handler(msg);
+
+                IncommingMessages.Dequeue();
+                msg.Dispose();
+                processed++;
+            }
+        }
+
+        public async void SendMessage(NetworkMessage msg) {
+            
+#if I2_CLIENT
+            EasyOnlineComponent.EConnectionStatus connectionStatus = EasyOnlineComponent.Instance.connectionStatus;
+            if(connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTED && connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTING) {
+                if(!await EasyOnlineComponent.Instance.EnsureConnectedAsync()) {
+                    NetDebug.LogError("Cannot connect to socket");
+                    return;
+                }
+            }
+#endif
+            Socket.Send(msg);
+            Connected = true;
+            if(OnMessageSent != null) {
+                OnMessageSent();
+            }
+        }
+
+        private void CacheMessage(NetworkMessage msg) {
+            if(cachedMessages != null) {
+                cachedMessages.Add(msg);
+            }
+        }
+
+        public async Task<NetworkMessage> SendMessageWaitResponse(NetworkMessage msg, int timeoutInMilis)
+        {
+#if I2_CLIENT
+            EasyOnlineComponent.EConnectionStatus connectionStatus = EasyOnlineComponent.Instance.connectionStatus;
+            if(connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTED && connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTING) {
+                bool success = await EasyOnlineComponent.Instance.EnsureConnectedAsync();
+                if(!success) {
+                    NetDebug.LogError("Cannot connect to socket");
+                    return null;
+                }
+            }
+#endif
+            TaskCompletionSource<NetworkMessage> tcs = new TaskCompletionSource<NetworkMessage>();
+
+            Stopwatch time = Stopwatch.StartNew();
+
+            var rpcIndex = ++messageCounter;
+            msg.RPCIndex = rpcIndex;
+            rpcHooks.Add(rpcIndex, tcs);
+            SendMessage(msg);
+
+            Task timeoutTask = Task.Delay(timeoutInMilis);
+            Task result = await Task.WhenAny(timeoutTask, tcs.Task);
+
+            time.Stop();
+
+#if I2_CLIENT && DEBUG_MESSAGE_RECEIVED
+        if(time.ElapsedMilliseconds >= 1000) {
+            NetDebug.LogWarning(string.Format("{0} to server took {1}ms", ((NetworkMessageType)msg.Type).ToString(), time.ElapsedMilliseconds));
+        } else {
+            NetDebug.Log(string.Format("{0} to server took {1}ms", ((NetworkMessageType)msg.Type).ToString(), time.ElapsedMilliseconds));
+        }
+#endif
+
+            rpcHooks.Remove(rpcIndex);
+            if(result == tcs.Task) {
+                return tcs.Task.Result;
+            } else {
+                return null;
+            }
+        }
+
+        private async Task<bool> SendCachedMessageAsync(NetworkMessage msg, bool dirtCheck)
+        {
+            try {
+                NetworkMessage response = await SendMessageWaitResponse(msg, 3 * 1000);
+                return response != null;
+            } catch(Exception e) {
+                NetDebug.LogError("Cannot send cached message " + msg.Type + ": " + e.Message);
+                return false;
+            }
+        }
+
+        public void ClearCachedMessages()
+        {
+            if(cachedMessageLock != null) {
+                cachedMessageLock.SetResult(true);
+                cachedMessageLock = null;
+            }
+        }
+
+        public async void SendCachedMessages(int lastProcessedMessage) {
+            List<NetworkMessage> tempList = new List<NetworkMessage>();
+
+            bool dirtCheck;
+            foreach(NetworkMessage msg in cachedMessages) {
+                ENetworkMessageType type = (ENetworkMessageType)msg.Type;
+
+                if(entries.TryGetValue(type, out var entry)) {
+                    dirtCheck = entry.makeSaveDirty;
+                } else {
+                    NetDebug.LogWarning($"Message type {msg.Type} is not registered, cannot determine save dirty for this message");
+                    dirtCheck = false;
+                }
+
+                bool successfullySent = await SendCachedMessageAsync(msg, dirtCheck);
+                if(!successfullySent) {
+                    break;
+                }
+
+                tempList.Add(msg);
+            }
+
+            foreach(NetworkMessage msg in tempList) {
+                cachedMessages.Remove(msg);
+            }
+        }
+
+        private void RegisterMessages() {
+            entries[ENetworkMessageType.HESTIA_CONFIG_RESPONSE] = new MessageEntry() { handler = HestiaConfigMessageHandler, makeSaveDirty = false, type = typeof(MessageStringParam) };
+        }
+
+
+
+        private void HestiaConfigMessageHandler(NetworkMessage msg) {
+#if I2_CLIENT
+            MessageStringParam strMsg = (MessageStringParam)msg;
+            
+            async void OnNewConfigFromHestiaProcess(string newConfigUrl) {
+                if (newConfigUrl == null) {
+                    string log = $"[HestiaConfigMessageHandler]  {"Failed to get first new config"}";
+                    NetDebug.LogError(log);
+                    return;
+                }
+                JObject json = JObject.Parse(newConfigUrl);
+                if (json["current_version"] == null) {
+                    string log = $"[HestiaConfigMessageHandler] {"New Config Parsing Failed"}\n{"Key current_version is missing"}";
+                    NetDebug.LogError(log);
+                    return;
+                }
+
+                if (json["current_url"] == null) {
+                    string log = $"[HestiaConfigMessageHandler] {"New Config Parsing Failed"}\n{"Key current_url is missing"}";
+                    NetDebug.LogError(log);
+                    return;
+                }
+                
+                var versionNumber = int.Parse(json["current_version"].ToString());
+                var configUrl =  json["current_url"].ToString();
+               
+                string url = configUrl;
+
+
+                System.Net.Http.HttpClient client = ApplicationWebClientComponent.CreateApplicationWebClient();
+                var result = await UnityWebRequestWrapper.GetUnityData(url, client);
+                string responseStr = result.Result;
+                if(result.Success)
+                {
+                    EasyOnlineComponent.Instance.RetrievePlayerState(responseStr, true);
+
+                    var player = CurrentPlayer.Instance;
+                    if (player != null) {
+                        if (player.CachedConfigVersion == 0) {
+                            NetDebug.Log("Cached Config Version is 0, this is a new player");
+                            player.CachedConfigVersion = EasyOnlineComponent.Instance.dataOnline.config_version;
+                        }
+                        player.ConfigVersion = versionNumber;
+                        
+                        NetDebug.Log(("config_version", player.ConfigVersion));
+                    }
+                }
+                
+                NetDebug.Log($" DataOnlineComponent.configUrl : {configUrl}");
+                NetDebug.Log($"version number : {versionNumber}");
+            }
+            
+            void OnNewConfigFromHestiaError(string code, string error) {
+                string log = $"[HestiaConfigMessageHandler]  {"Onlineak New Config Hestia Error:"}\n{"name:"+code+"   Text:"+error}";
+                NetDebug.LogError(log);
+            }
+
+            NetworkRequestWrapper.RequestNewConfig(strMsg.Value, OnNewConfigFromHestiaProcess, OnNewConfigFromHestiaError);
+#endif
+        }
+    }
+}
+#endif

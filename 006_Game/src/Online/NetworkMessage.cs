@@ -1,0 +1,127 @@
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+
+namespace Game.Online
+{
+    /// <summary>
+    /// Base for every framed server message. Header fields are read-only to callers and are set
+    /// together only through SetInternals; subclasses supply the payload read and write.
+    /// </summary>
+    public abstract class NetworkMessage
+    {
+        /// <summary>
+        /// Header layout in bytes: start marker at 0 (1 byte), type at 1 (2 bytes, matching ushort
+        /// Id), then payload length at 3, timestamp at 7, index at 11 and RPC key at 15, each 4
+        /// bytes. The header is therefore 15 + 4 = 19 bytes and the payload starts at offset 19.
+        /// Moving one offset shifts every later one and k_HeadSize.
+        /// </summary>
+        public const byte k_HeadStartByte = 132;
+        public const int k_HeadStartByteOffset = 0;
+        public const int k_HeadMessageTypeOffset = 1;
+        public const int k_HeadPayloadLengthOffset = 3;
+        public const int k_HeadTimeStampOffset = 7;
+        public const int k_HeadIndexOffset = 11;
+        public const int k_HeadRpcKeyOffset = 15;
+        public const int k_HeadSize = 19;
+
+        /// <summary>
+        /// Hides the backing fields in the debugger so only the properties are listed.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string name;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ushort id;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private uint timestamp;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private uint index;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private uint rpcKey;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private uint size;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool makeDirt;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool cacheDuringLogin;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public abstract bool DeserializePayload(NetworkByteStream stream);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected abstract bool SerializePayload(NetworkByteStream stream);
+
+        public string Name
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => name;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => name = value;
+        }
+        public ushort Id
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => id;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => id = value;
+        }
+        public uint Timestamp
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => timestamp;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => timestamp = value;
+        }
+        public uint Index
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => index;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => index = value;
+        }
+        public uint RpcKey
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => rpcKey;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => rpcKey = value;
+        }
+        public uint Size
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => size;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => size = value;
+        }
+        public bool MakeDirt
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => makeDirt;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => makeDirt = value;
+        }
+        public bool CacheDuringLogin
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => cacheDuringLogin;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set => cacheDuringLogin = value;
+        }
+
+        /// <summary>
+        /// Takes every header value already decoded and sets them in one call, so no header field
+        /// can be set alone from outside.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetInternals(string name, ushort type, uint payloadSize, uint timestamp, uint messageIndex, uint rpcKey, bool makeSaveDirty, bool cacheDuringLogin)
+        {
+            Name = name;
+            Id = type;
+            Timestamp = timestamp;
+            Index = messageIndex;
+            RpcKey = rpcKey;
+            Size = payloadSize;
+            MakeDirt = makeSaveDirty;
+            CacheDuringLogin = cacheDuringLogin;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Game.Components;
+using Game.DataTables;
+using Game.DataTables.Entries;
+using Game.Inventories;
+using Game.Items;
+using Game.Scripts.Rewards;
+using Game.SaveData;
+using Game.Utilities;
+using Ixtarex.Aspects;
+
+namespace Game.Rewards
+{
+    /// <summary>
+    /// Reward manager persisted as InventorySaveData. Its inventory is read from the current level
+    /// on every access.
+    /// </summary>
+    public class AvatarRewardManager : PermanentComponent<InventorySaveData>, IRewardManager,IFastAccess
+    {
+        private Inventory Inventory => Application.Instance.Level.Inventory;
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using Game.Components;
+using Game.Inventories;
+using Game.Online;
+using Game.Rewards.CharacterRewards;
+using Game.Rewards.CharacterRewards.Holders;
+using Game.Rewards.Holders;
+using Game.Scripts.Rewards;
+using Game.SaveData;
+using Game.Types.Rarities;
+using Game.Utilities;
+using Ixtarex.Aspects;
+using UnwrapChestCharacterRewards = Game.Rewards.CharacterRewards.UnwrapChestCharacterRewards;
+
+namespace Game.Rewards
+{
+    public class CharacterRewardManager : PermanentComponent<InventorySaveData>, IRewardManager, IFastAccess
+    {
+        private RewardFacade RewardFacade => Application.Instance.RewardFacade;
+        /// <summary>
+        /// The level inventory is exposed here only through IRewardManager.
+        /// </summary>
+        private IRewardManager Inventory => Application.Instance.Level.Inventory;
+
+        /// <summary>
+        /// Sends a tracking event. Its path is the gold-compensation segment followed by the
+        /// character id, and the gold amount is its only parameter.
+        /// </summary>
+        private void TrackGoldCompensation(string compensatedCharacterId, int goldAmount)
+        {
+            var uri = new TrackingSystemAdapter.UriBuilder()
+                .Segment(TrackingSystemAdapter.kCharacterGoldCompensation)
+                .Segment(compensatedCharacterId)
+                .ToString();
+
+            var parameters = new TrackingSystemAdapter.ParametersBuilder()
+                .Add(TrackingSystemAdapter.kAmount, goldAmount).ToDictionary();
+
+            TrackingManager.Track(uri, parameters);
+        }
+    }
+}

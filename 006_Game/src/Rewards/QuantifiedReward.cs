@@ -1,0 +1,31 @@
+using Game.SaveData;
+using Game.SocialEvents.TemplateReaders;
+
+namespace Game.Rewards
+{
+    /// <summary>
+    /// A reward paired with the amount to grant; TransactionReward defaults to false unless set
+    /// through the full constructor.
+    /// </summary>
+    public class QuantifiedReward : ISEMTemplateReadable
+    {
+        public IReward Reward { get; private set; }
+        public int Amount { get; private set; }
+        public bool TransactionReward { get; private set; }
+
+        public QuantifiedReward() { }
+
+        public QuantifiedReward(IReward reward, int amount, bool transactionReward = false)
+        {
+            Reward = reward;
+            Amount = amount;
+            TransactionReward = transactionReward;
+        }
+
+        /// <summary>
+        /// Takes the amount from the reward itself, and TransactionReward stays false.
+        /// </summary>
+        public QuantifiedReward(IReward reward)=>
+            (Reward, Amount) = (reward, reward.Amount);
+    }
+}

@@ -1,0 +1,19 @@
+using System.Linq;
+using Game.Aspects;
+using Game.Components;
+using Ixtarex.Engine;
+
+namespace Game.Rewards
+{
+    [FastAccessContainer]
+    public class RewardFacade : Component, IRewardManager
+    {
+        private IRewardManager[] rewardManagers;
+
+        /// <summary>
+        /// Collected once at start, so managers created later are not included.
+        /// </summary>
+        public override void OnStart() =>
+            rewardManagers = Find.AllWithInterface<IRewardManager>().ToArray();
+    }
+}

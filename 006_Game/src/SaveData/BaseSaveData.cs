@@ -1,0 +1,9 @@
+namespace Game.SaveData
+{
+	/// <summary>
+	/// Empty base class shared by the save records.
+	/// </summary>
+	public abstract class BaseSaveData
+	{
+	}
+}

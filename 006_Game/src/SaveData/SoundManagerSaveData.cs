@@ -1,0 +1,8 @@
+namespace Game.SaveData
+{
+	public class SoundManagerSaveData 
+	{
+		public bool IsMusicEnabled;
+		public bool IsSfxAmbEnabled;
+	}
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+namespace Game.SaveData
+{
+    public class TunaInboxMessage : InboxMessage
+    {
+        /// <summary>
+        /// Keys become JSON property names, so each must be a distinct string.
+        /// </summary>
+        [JsonProperty("gifts")]
+        public System.Collections.Generic.Dictionary<string, long> gifts;
+    }
+}

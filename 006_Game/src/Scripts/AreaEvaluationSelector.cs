@@ -1,0 +1,35 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.Collections;
+using Game.Scripts.Extensions;
+using System.Linq;
+using Game.Scripts.Stages;
+
+namespace Game.Scripts
+{
+    /// <summary>
+    /// Component whose settings live in Data, which AreaOfEffect fills before selection.
+    /// </summary>
+    public class AreaEvaluationSelector : Component
+    {
+        public AreaEvaluationSelectorData Data { get; set; }
+
+        private void LogEvaluateArea(GameObject area, IEnumerable<Tile> availableTiles, TapLogic.Cluster affectedTiles, float score)
+        {
+            // Writes one JSON trace per evaluated area for test hooks. Each tile is printed as
+            // color[row, column] so boards compare as text.
+            Logs.TestHooks.TestHooksLog.LogTraceInformation(JsonConvert.SerializeObject(new
+            {
+                Log = "EvaluateArea",
+                EffectId = $"{this.GameObject.Name}",
+                SelectedAreaPosition = area.LocalPosition.ToVector3(),
+                AvailableTiles = availableTiles.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
+                AffectedTiles = affectedTiles.Tiles.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
+                Score = score,
+            }));
+        }
+    }
+}

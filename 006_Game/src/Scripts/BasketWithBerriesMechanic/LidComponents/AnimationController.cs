@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents;
+using Game.Scripts.Utilities;
+using Ixtarex.Engine;
+
+namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
+{
+    /// <summary>
+    /// Plays the lid's open, close and checkmark clips, each after its own configurable delay.
+    /// </summary>
+    public class AnimationController
+    {
+        private EmbeddedAnimatorComponent animator;
+        private string openLidClipName;
+        private string closeLidClipName;
+        private string showCheckmarkClipName;
+        private Time openLidDelay;
+        private Time closeLidDelay;
+        private Time showCheckMarkDelay;
+
+        public EmbeddedAnimatorComponent Animator
+        {
+            set => animator = value;
+        }
+
+        public string OpenLidClipName
+        {
+            set => openLidClipName = value;
+        }
+
+        public string CloseLidClipName
+        {
+            set => closeLidClipName = value;
+        }
+
+        public string ShowCheckmarkClipName
+        {
+            set => showCheckmarkClipName = value;
+        }
+
+        public Time OpenLidDelay
+        {
+            set => openLidDelay = value;
+        }
+
+        public Time CloseLidDelay
+        {
+            set => closeLidDelay = value;
+        }
+
+        public Time ShowCheckMarkDelay
+        {
+            set => showCheckMarkDelay = value;
+        }
+
+        /// <summary>
+        /// A zero delay plays the clip within this call. Otherwise Time.Stop runs it once
+        /// openLidDelay has passed. CloseLid and ShowCheckmark work the same way.
+        /// </summary>
+        public void OpenLid()
+        {
+            if (openLidDelay.IsZero)
+            {
+                OpenLidImmediately();
+            }
+            else
+            {
+                Time.Stop(openLidDelay, OpenLidImmediately);
+            }
+        }
+
+        public void CloseLid()
+        {
+            if (closeLidDelay.IsZero)
+            {
+                CloseLidImmediately();
+            }
+            else
+            {
+                Time.Stop(closeLidDelay, CloseLidImmediately);
+            }
+        }
+
+        public void ShowCheckmark()
+        {
+            if (showCheckMarkDelay.IsZero)
+            {
+                ShowCheckMarkImmediately();
+            }
+            else
+            {
+                Time.Stop(showCheckMarkDelay, ShowCheckMarkImmediately);
+            }
+        }
+
+        private void OpenLidImmediately()
+        {
+            PlayAnimationClip(openLidClipName);
+            // The reveal sound plays with the clip, so it is delayed along with it.
+            var handle = SFX.Instance.PlayEvent("Boot_Reveal");
+        }
+
+        private void CloseLidImmediately()
+        {
+            PlayAnimationClip(closeLidClipName);
+        }
+
+        private void ShowCheckMarkImmediately()
+        {
+            PlayAnimationClip(showCheckmarkClipName);
+        }
+
+        /// <summary>
+        /// Does nothing when the name is null or empty, when the animator reports no clips on layer
+        /// 0, or when no clip has that name.
+        /// </summary>
+        private void PlayAnimationClip(string clipName)
+        {
+            if (string.IsNullOrEmpty(clipName))
+            {
+                return;
+            }
+
+            List<EmbeddedAnimatorClipInfo> clips = animator.GetCurrentAnimatorClipInfo(0);
+            if (clips.Count == 0)
+            {
+                return;
+            }
+
+            // The clip is matched by its exact name, and its position in the list is passed to
+            // Play.
+            int index = clips.FindIndex(clip => clip.clip.name == clipName);
+            if (index < 0)
+            {
+                return;
+            }
+
+            // Starts the found clip on layer 0 from 0.0.
+            animator.Play(0, index, 0.0f);
+        }
+    }
+}

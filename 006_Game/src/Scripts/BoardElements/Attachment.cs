@@ -1,0 +1,229 @@
+namespace Game.Scripts.BoardElements
+{
+    using System.ComponentModel;
+    using DataTables;
+    using Events;
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine;
+    using Ixtarex.Util;
+    using Manhattan;
+    using Mover;
+    using Optional;
+    using Plugins.VFX;
+    using Provider;
+    using Scripts.Debugging;
+    using Scripts.BoardElements;
+    using Utils;
+    using Component = Ixtarex.Engine.Component;
+
+    /// <summary>
+    /// This class makes elements attached to tiles fly to another position.
+    /// |Key Methods|
+    /// <seealso cref="CreateFlyer(bool, int, CreateOptions, System.Action)"/>
+    /// <seealso cref="CreateFlyer(GameObject, GameObject, Vector3, Time, bool, int, CreateOptions, System.Action, System.Action)"/>
+    /// </summary>
+    public class Attachment : BoardElement
+    {
+        #region PublicAndProtectedProperties
+
+        public string FlyerPathTemplateFileName
+        {
+            set => this.flyerPathTemplateFileName = value;
+        }
+
+        public string BoardFlyerPathTemplateFileName
+        {
+            set => this.boardFlyerPathTemplateFileName = value;
+        }
+
+        public bool Refreshable
+        {
+            set => this.refreshable = value;
+        }
+
+        public bool Movable
+        {
+            set => this.movable = value;
+        }
+
+        public Vector3 LocalScale
+        {
+            set => this.transform.localScale = value;
+        }
+
+        private EventManager eventManager
+        {
+            // Looked up through ComponentCache on every access.
+            get => ComponentCache.Get<EventManager>(this, out _);
+        }
+
+        #endregion
+        
+        #region PublicAndProtectedMethods
+
+        public virtual void OnAttach(Tile tile)
+        {
+            // The On* hooks only forward an event step, so an override that skips base drops the
+            // notification.
+            this.eventManager.NotifyEventStep(EventManager.EventStep.AttachedOnTile, tile);
+        }
+
+        public virtual void OnDetach(Tile tile)
+        {
+            this.eventManager.NotifyEventStep(EventManager.EventStep.DetachedOnTile, tile);
+        }
+
+        public virtual void OnBeingShuffled(Tile to)
+        {
+            this.eventManager.NotifyEventStep(EventManager.EventStep.BeingShuffled, to);
+        }
+
+        public virtual void OnAfterShuffled()
+        {
+            // This step is sent without a tile.
+            this.eventManager.NotifyEventStep(EventManager.EventStep.AfterShuffle);
+        }
+
+        public virtual void OnBeingCollected(Component tile)
+        {
+            this.eventManager.NotifyEventStep(EventManager.EventStep.BeingCollected, tile);
+        }
+
+        public virtual void SetEnabled(bool enabled)
+        {
+            // Does nothing when the object has no EmbeddedAnimatorComponent.
+            GetComponent<EmbeddedAnimatorComponent>(ComponentCache.Options.None)
+                ?.SetEnabled(enabled);
+        }
+
+        #endregion
+
+        #region ProtectedAndPrivateFields
+
+        [Inspector]
+        private string flyerPathTemplateFileName;
+
+        [Inspector]
+        private string boardFlyerPathTemplateFileName;
+
+        [Inspector]
+        private bool refreshable;
+
+        [Inspector]
+        private bool movable;
+
+        #endregion
+
+        /// <summary>
+        ///  This method makes the element fly towards specific target.
+        /// If the target is the board, then there's a board specific flyer that can be used
+        /// </summary>
+        /// <param name="destroyOnComplete"> If this is true, then the element will be destroyed after the flyers impact on the target </param>
+        /// <param name="delayMS"> Delay time in miliseconds before the element makes the flyer </param>
+        /// <param name="moverCreateOptions"/>
+        /// <param name="additionalOnStart"> This action will execute when the flyer in the element starts </param>
+        public async void CreateFlyer(bool destroyOnComplete = false, int delayMS = 0,
+            CreateOptions moverCreateOptions = ( CreateOptions.SetActive | CreateOptions.AutoDisable ),
+            System.Action additionalOnStart = null)
+        {
+            // The start position and the destination are both the current position.
+            var data = new Scripts.Events.EventManager.FlyerParameters(this.flyerPathTemplateFileName)
+            {
+                targetTransform = Tile.Transform,
+                ShouldRefresh = this.refreshable,
+                startPosition = transform.position,
+                FlyDestination = transform.position,
+                onStart = additionalOnStart
+            };
+
+            // The flyer is created only after this notification completes. Because the method is
+            // async void, the caller returns at this await, and exceptions never reach it.
+            await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, transform.parent);
+
+            // transform.parent must be set. A parent without a Tile falls back to the "RandomTile"
+            // tag.
+            var tile = transform.parent.GetComponent<Tile>(ComponentCache.Options.None);
+            var tag = tile == null ? "RandomTile" : tile.Tag;
+            // Self-destroy happens only when the caller asks for it and neither
+            // DestroyMoverOnComplete nor AutoDestroyLast is set. For example,
+            // SetActive|AutoDisable|DestroyMoverOnComplete with destroyOnComplete true gives
+            // false.
+            var destroy = (moverCreateOptions & CreateOptions.DestroyMoverOnComplete) == 0 && 
+                          (moverCreateOptions & CreateOptions.AutoDestroyLast) == 0 && destroyOnComplete;
+
+            data.onComplete = () =>
+            {
+                if (destroy)
+                {
+                    Destroy();
+                }
+            };
+
+            // This flag is added after destroy is computed, so it never affects that decision.
+            moverCreateOptions |= CreateOptions.ShouldDestroySeqOnComplete;
+
+            // Refreshable elements use the board flyer; all others use the plain flyer.
+            if (this.refreshable)
+            {
+                this.eventManager.CreateBoardFlyer(ref data, delayMS, tag, moverCreateOptions);
+            }
+            else
+            {
+                this.eventManager.CreateFlyer(ref data, delayMS, tag, moverCreateOptions);
+            }
+        }
+
+        /// <summary>
+        /// This method makes the element fly towards specific target.
+        /// This method is very similar to <see cref="CreateFlyer(bool, int, CreateOptions, System.Action)"/> with
+        /// the addition of a diff target
+        /// </summary>
+        /// <param name="startDestination"> The place from which the element starts flying. This could be different from the element's original position </param>
+        /// <param name="targetDestination"> The target that the element wants to get to. This target is completely independent of the element and its original position </param>
+        /// <param name="diffTargetPosition"> The offset for where the element wants ot begin its flyer to get to the target </param>
+        /// <param name="flyDuration"> How long is the flyer </param>
+        /// <param name="destroyOnComplete"> If this value is true, the element will be destroyed when the flyer is done </param>
+        /// <param name="delayMS"> The time in miliseconds that the element waits before starting the flyer </param>
+        /// <param name="moverCreateOptions"/>
+        /// <param name="additionalOnStart"> Action that occurs when the element starts flying </param>
+        /// <param name="additionalOnComplete"> Action that occurs when the element finishes flying </param>
+        /// <seealso cref="CreateFlyer(bool, int, CreateOptions, System.Action)"/>
+        public async void CreateFlyer(GameObject startDestination, GameObject targetDestination,
+            Vector3 diffTargetPosition,  Time flyDuration, bool destroyOnComplete = false, int delayMS = 0,
+            CreateOptions moverCreateOptions = CreateOptions.SetActive | CreateOptions.AutoDisable,
+            System.Action additionalOnStart = null, System.Action additionalOnComplete = null)
+        {
+            var flyDistance = Time.Seconds((float)DataTableManager.animation_Info.Get(flyerPathTemplateFileName).duration);
+            flyDuration = flyDistance;
+
+            var data = new Scripts.Events.EventManager.FlyerParameters(this.flyerPathTemplateFileName)
+            {
+                startPosition = transform.position,
+                FlyDestination = transform.position,
+                targetTransform = Tile.Transform,
+                vectorToTargetDiference = diffTargetPosition,
+                onStart = additionalOnStart,
+                onComplete = () =>
+                {
+                    // The caller's callback runs before the element is destroyed.
+                    additionalOnComplete?.Invoke();
+                    if (destroyOnComplete)
+                    {
+                        Destroy();
+                    }
+                }
+            };
+            // As in the other overload, the flyer waits for this notification, and the caller has
+            // already returned.
+            await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, transform.parent);
+            var itemData = DataTableManager.items.Get(this.flyerPathTemplateFileName);
+            var tile = transform.parent.GetComponent<Tile>(ComponentCache.Options.None);
+            // "RandomTile" is used when the parent has no Tile.
+            var tag = tile == null ? "RandomTile" : tile.Tag;
+
+            // Options are passed through unchanged here. ShouldDestroySeqOnComplete is not added,
+            // and destroyOnComplete is not gated by the options.
+            this.eventManager.CreateFlyerFromTarget(ref data, delayMS, tag, startDestination.transform.position, diffTargetPosition, flyDuration, moverCreateOptions);
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using Game.Scripts.Conditions;
+using Game.Scripts.TapLogic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Game.BoardEffects;
+using Game.CharacterSkills;
+using Game.Components;
+using Game.DataTables.Skills;
+
+namespace Game.Scripts.CharacterSkills
+{
+    public abstract class CharacterSkill : CharacterSkillBase, IFastAccess
+    {
+        private const string kConfigCategory = "Config";
+        private Pint skillScore;
+        private CharacterSkillState state;
+        private InputBlockScope inputBlock;
+
+        /// <summary>
+        /// Category groups these under "Config" in property-grid editors; all of them share
+        /// kConfigCategory, so the label changes in one place.
+        /// </summary>
+        [Category(kConfigCategory)]
+        public List<List<string>> FlyerTemplateName { set { } }
+        [Category(kConfigCategory)]
+        public Time FlyDuration { set { } }
+        [Category(kConfigCategory)]
+        public Vector3 FlyerStartWorldPositionOffset { set { } }
+        [Category(kConfigCategory)]
+        public string SkillParticleTemplateName { set { } }
+        [Category(kConfigCategory)]
+        public Time TileActionOffset { set { } }
+        [Category(kConfigCategory)]
+        public Time TileActionDuration { set { } }
+        [Category(kConfigCategory)]
+        public Time AreaActionOffset { set { } }
+        [Category(kConfigCategory)]
+        public SkillDirection Direction { set { } }
+        [Category(kConfigCategory)]
+        public BoardWaveEffect BoardWaveEffect { set { } }
+        [Category(kConfigCategory)]
+        public float ExplosionForceMultiplier { set { } }
+        [Category(kConfigCategory)]
+        public ActionDelayCalculator.TileLimit TileLimitType { set { } }
+        /// <summary>
+        /// Underlying values follow declaration order, with Idle as 0 and the default; inserting a
+        /// state shifts the values of every later one.
+        /// </summary>
+        public enum CharacterSkillState
+        {
+            Idle,
+            Prepare,
+            Clusterize,
+            Active
+        }
+        /// <summary>
+        /// Private setters mean only this class can assign the score and the state.
+        /// </summary>
+        public int SkillScore { get; private set; }
+        public CharacterSkillState State { get; private set; }
+        public int OverchargedSkillScore { get; private set; }
+        protected GameLogic GameLogic { get; private set; }
+        protected Level Level { get; private set; }
+        protected SkillCharge SkillCharge { get; private set; }
+        protected IEnumerable<Game.Scripts.Conditions.Condition> ActiveConditions { get; }
+        protected abstract bool FreezeBoard { get; }
+
+        public void Prepare() { }
+        protected virtual void PrepareSkill() { }
+        protected void Prepared() { }
+        public override void ActivateSkill(Cluster cluster) { }
+        protected virtual void PerformSkill(Cluster cluster) { }
+        /// <summary>
+        /// OnStart, OnStop and OnUpdate are sealed, so subclasses must hook in through
+        /// OnSkillStart, OnSkillStop and OnUpdateSkill.
+        /// </summary>
+        public sealed override void OnStart() { }
+        public sealed override void OnStop() { }
+        protected virtual void OnSkillStart() { }
+        protected virtual void OnSkillStop() { }
+        public sealed override void OnUpdate() { }
+        protected virtual void OnUpdateSkill() { }
+        protected void FinishSkill() { }
+        public void AddScore(int amount) { }
+        public void OverCharge(int numTilesToChargeSkill) { }
+        public abstract void SetData(SkillData data);
+        protected abstract IEnumerable<Tile> CollectAvailableTiles();
+    }
+}

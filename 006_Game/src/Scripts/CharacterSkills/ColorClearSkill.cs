@@ -1,0 +1,26 @@
+using Game.DataTables;
+using Game.DataTables.Skills;
+using Game.Scripts.TapLogic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+namespace Game.Scripts.CharacterSkills
+{
+    public class ColorClearSkill : AreaSkill, IFastAccess
+    {
+        private ColorClearSkillData skillData;
+        private Clusterizer clusterizer;
+
+        public EndingAction EndingAction { set { } }
+
+        protected override bool FreezeBoard { get; }
+
+        /// <summary>
+        /// Uses OnPostStart for start-up work because CharacterSkill seals OnStart against
+        /// overriding.
+        /// </summary>
+        public override void OnPostStart() { }
+
+        public override void SetData(SkillData data) { }
+    }
+}

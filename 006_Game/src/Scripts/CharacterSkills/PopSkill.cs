@@ -1,0 +1,25 @@
+using Game.DataTables.Skills;
+using Game.Scripts.Common.Services;
+using Game.Scripts.Conditions;
+using Game.Scripts.TapLogic;
+
+namespace Game.Scripts.CharacterSkills
+{
+    public abstract class PopSkill : AreaSkill
+    {
+        protected PopSkillData skillData;
+
+        protected override bool FreezeBoard
+        {
+            get { return skillData.FreezeBoard && skillData.Duration > 0.0; }
+        }
+
+        /// <summary>
+        /// Any data that is not PopSkillData leaves skillData null, and FreezeBoard then throws.
+        /// </summary>
+        public override void SetData(SkillData data)
+        {
+            skillData = data as PopSkillData;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using Game.Components;
+
+namespace Game.Scripts.ColorMixerLevelMechanic
+{
+    using Ixtarex.Engine;
+    using Ixtarex.Util;
+
+    /// <summary>
+    /// Input stays blocked from BlockInput until FreeInput disposes the held scope.
+    /// </summary>
+    public class InputBlocker
+    {
+        #region Attributes
+
+        public string BlockerId { private get; set; }
+
+        private InputBlockScope inputBlockScope;
+
+        #endregion
+
+        #region Methods
+
+        public void BlockInput()
+        {
+            $"Block input for {BlockerId}".Log();
+
+            inputBlockScope = new InputBlockScope();
+        }
+
+        public void FreeInput()
+        {
+            $"Free input for {BlockerId}".Log();
+
+            // Without a prior BlockInput, or on a second call, this only logs.
+            inputBlockScope?.Dispose();
+            inputBlockScope = null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using CaptainPlanet.Logs;
+using Game.DataTables;
+using Game.Scripts.Conditions.StageConditions;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+namespace Game.Scripts.Conditions
+{
+    /// <summary>
+    /// Counts collected tiles whose counter tag is in SubTileTypeToCollect. The target grows by
+    /// NumForWin for each matching enabled counter.
+    /// </summary>
+    [Component("Scripts/Conditions/TileCollectionCondition", false)]
+    public class TileCollectionCondition : Condition
+    {
+        private string tileTypeToCollect;
+        private bool isGetThemAll;
+
+        private Dictionary<string, string> Tags
+        {
+            get { return GameLogic.Instance.CampaignLevelSettings.Tags; }
+        }
+
+        public bool IsOnStage { get; internal set; }
+
+        [Category(kConfigCategory)]
+        public string OnCollectAudioAction { get; set; }
+
+        Dictionary<string, TileCollectionTags> tileCollectionTags
+        {
+            get { return DataManager.Instance.TableManager.GetData<TilesCollectionTagsTable>().Data; }
+        }
+
+        [Category(kConfigCategory)]
+        [Choice("Tags")]
+        public string TileTypeToCollect
+        {
+            // Maps the chosen key through the level's Tags. A key missing from Tags throws
+            // KeyNotFoundException.
+            set { tileTypeToCollect = Tags[value]; }
+        }
+
+        [Category(kConfigCategory)]
+        public List<string> SubTileTypeToCollect { get; set; }
+
+        [Category(kConfigCategory)]
+        public bool IsGetThemAll
+        {
+            set { isGetThemAll = value; }
+        }
+
+        Level Level
+        {
+            get { return baseGameObject.ParentScene.GetComponent<LevelInitializer>().Level; }
+        }
+
+        [Category(kConfigCategory)]
+        public GameObject FlyerTarget { get; set; }
+
+        // The number of flyers that still did not reported collection
+        private int flyersNum;
+
+        public bool AnyFlyerInMovement
+        {
+            get { return flyersNum > 0; }
+        }
+
+        public event Action<string> TileConditionFulfilled;
+
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // Without sub types nothing is subscribed, and the target stays as configured.
+            if (SubTileTypeToCollect == null)
+            {
+                return;
+            }
+
+            var collectables = Level.GetComponentsFromHierarchy<ICollectable>();
+
+            foreach (ICollectable c in collectables)
+            {
+                if (SubTileTypeToCollect.Contains(c.CounterTag))
+                {
+                    var collectCounter = c.GetComponent<CollectionCounter>();
+                    // Disabled counters are neither subscribed nor added to the target.
+                    if (collectCounter.Enabled == false)
+                    {
+                        continue;
+                    }
+
+                    collectCounter.ValueChanged += OnCollectValueChanged;
+                    collectCounter.TileConditionFulfilled += OnTileCollectionAnimationComplete;
+                    collectCounter.TileConditionStarted += OnTileCollectionAnimationStarted;
+                    // Subscribed once per matching collectable. OnLevelLoaded only clamps
+                    // flyersNum, so repeated calls change nothing further.
+                    GameLogic.Instance.LevelLoaded += OnLevelLoaded;
+
+                    Log($"Collectable {((Component)c).baseGameObject.Name} added for tag {c.CounterTag}");
+                    // Adds to any configured value. Counters with NumForWin 10 and 5 raise a
+                    // configured 0 to 15.
+                    TargetAmount += c.NumForWin;
+
+                    if (c.Tag == tileTypeToCollect)
+                    {
+                        flyersNum = 0;
+                    }
+                }
+            }
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+            GameLogic.Instance.LevelLoaded -= OnLevelLoaded;
+            var collectables = Level.GetComponentsFromHierarchy<ICollectable>();
+
+            if (SubTileTypeToCollect == null)
+            {
+                return;
+            }
+            
+            foreach (ICollectable c in collectables)
+            {
+                if (SubTileTypeToCollect.Contains(c.CounterTag))
+                {
+                    // Matches the subscriptions in OnStart. Removing a handler that was never
+                    // added leaves the event unchanged.
+                    c.GetComponent<CollectionCounter>().ValueChanged -= OnCollectValueChanged;
+                    c.GetComponent<CollectionCounter>().TileConditionFulfilled -= OnTileCollectionAnimationComplete;
+                    c.GetComponent<CollectionCounter>().TileConditionStarted -= OnTileCollectionAnimationStarted;
+                }
+            }
+        }
+
+        void OnTileCollectionAnimationComplete(string tileTag)
+        {
+            if (TileConditionFulfilled != null)
+            {
+                TileConditionFulfilled(tileTag);
+            }
+
+            // Decremented for every tag but incremented only for tileTypeToCollect, so it can go
+            // negative until OnLevelLoaded clamps it.
+            flyersNum--;
+        }
+
+        void OnTileCollectionAnimationStarted(string tileTag)
+        {
+            if (tileTag == tileTypeToCollect)
+            {
+                flyersNum++;
+            }
+        }
+
+        void OnLevelLoaded()
+        {
+            if (flyersNum < 0)
+            {
+                flyersNum = 0;
+            }
+        }
+
+        void OnCollectValueChanged(string tagName, int difference)
+        {
+            if (SubTileTypeToCollect == null)
+            {
+                return;
+            }
+
+            if (!SubTileTypeToCollect.Contains(tagName))
+            {
+                return;
+            }
+
+            // The extra amount applies only when the level's second tile task names this tag.
+            var taskNeededForWin = 0;
+
+            if (GameLogic.Instance.CampaignLevelSettings.TileCollectionTaskSecondCondition &&
+                GameLogic.Instance.CampaignLevelSettings.GetTileCollectionTask() == tagName)
+            {
+                taskNeededForWin = GameLogic.Instance.CampaignLevelSettings.TileCollectionTaskNumForWin;
+            }
+
+            if (Level.tilesByTag.ContainsKey(tagName))
+            {
+                var tileList = Level.tilesByTag[tagName];
+                // The first tile of this tag carries the Tag component whose counter texts are
+                // updated.
+                var tile = tileList[0];
+                var tileTag = tile.baseGameObject.GetComponent<Tag>();
+
+                tileTag.DecreaseAmountDynamicText(difference);
+
+                var numForWin = tileCollectionTags[tagName].NumForWin + taskNeededForWin;
+                // A difference of 3 passes -3. Any negative difference passes numForWin, the
+                // table's NumForWin plus the task amount.
+                tileTag.DecreaseAmountText(difference < 0 ? numForWin : -difference);
+            }
+
+            // Either sign is added as is. Because the Progress setter clamps, a negative
+            // difference cannot push progress below 0.
+            if (difference > 0)
+            {
+                Progress = Progress + difference;
+            }
+            else
+            {
+                Progress = Progress + difference;
+            }
+        }
+    }
+}

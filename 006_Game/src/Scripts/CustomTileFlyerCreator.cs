@@ -1,0 +1,34 @@
+using Ixtarex.Box2DFramework;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.SvgImporterFramework;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.VSSFramework;
+using Game.DataTables;
+using Game.Scripts.BoardElements;
+using Game.Scripts.TapLogic;
+using Ixtarex.Sequences;
+using Game.Scripts.Events;
+
+namespace Game.Scripts
+{
+    [Component("Scripts/CustomTileFlyerCreator")]
+    public class CustomTileFlyerCreator : Component
+    {
+        public Tile Tile { get; set; }
+
+        public void CreateCustomFlyer()
+        {
+
+            var eventManager = Level.Instance.ComponentEventManager;
+
+            // The tag comes from the cluster's tile, not this.Tile, so Tile and its Cluster must
+            // both be set.
+            string tag = this.Tile.Cluster.Tile.Tag;
+
+            // The event carries both this tile and the cluster's tag.
+            eventManager.ExecuteEvent(new CustomFlyerSpawnStartedEvent(this.Tile, tag));
+        }
+    }
+}

@@ -1,0 +1,472 @@
+using System;
+using System.Collections.Generic;
+using Game.Boosters;
+using Game.Components.CampaignMap;
+using Game.Components.CampaignMap.Locations;
+using Game.DataTables;
+using Game.Items;
+using Game.Online;
+using Ixtarex.CaptainPlanet;
+using Game.Rewards;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+using Manhattan;
+using Game.Utils;
+using Game.Flyer;
+using Game.Scripts.PaintArea;
+using Game.Scripts.Stages;
+using Game.Scripts.TapLogic;
+using System.Threading.Tasks;
+using System.Threading;
+using System.Reactive.Linq;
+
+namespace Game.Scripts.Events
+{
+	/// <summary>
+	/// Hub of public delegate properties rather than C# events, so any holder can invoke them or
+	/// replace them. A plain assignment with "=" drops every handler added before it, and invoking
+	/// one that has no handler set throws a NullReferenceException.
+	/// </summary>
+	public class EventManager : Component
+	{
+		/// <summary>
+		/// Same shape as CharacterUnlockedParameters but a separate type, so neither can be passed
+		/// where the other is expected.
+		/// </summary>
+		public class PoiCharacterUnlockedParameters
+		{
+			public string NarrativeId { set; get; }
+			public string CharacterId { set; get; }
+		}
+
+		public class CharacterUnlockedParameters
+		{
+			public string NarrativeId { set; get; }
+			public string CharacterId { set; get; }
+		}
+
+		public class FlyerParameters
+		{
+			public enum FlyerMovementType
+			{
+				Linear,
+				SmoothStep,
+				Path
+			}
+			
+			public string TemplateFilename { set; get; }
+			public string PathTemplateFilename { set; get; }
+			public FlyerPosition StartPosition { set; get; }
+			public FlyerPosition TargetPosition { set; get; }
+			/// <summary>
+			/// Null means no intro position was given.
+			/// </summary>
+			public Vector3? IntroPosition { set; get; }
+			public float FlySpeed { set; get; }
+			
+			/// <summary>
+			/// Flight time overrides speed parameter
+			/// </summary>
+			public Time FlyDurationOverride { set; get; }
+			public Time IntroDelay { set; get; }
+			public Time OutroDelay { set; get; }
+			
+			public FlyerMovementType MovementType { set; get; }
+			public EaseHelper EaseHelper { set; get; }
+			public bool UseRandomOffsetCurve { set; get; }
+			public string SfxAction { set; get; }
+			public bool TopLayer { set; get; }
+			public bool DisableRotation { set; get; }
+			public CreateOptions MoverCreateOptions { set; get; }
+			public Action OnComplete { set; get; }
+			/// <summary>
+			/// Left unset, this is the default token, which never signals cancellation.
+			/// </summary>
+			public CancellationToken CancellationToken { set; get; }
+			
+			
+			public FlyerParameters() { }
+
+			/// <summary>
+			/// Assigns each property one by one. A property added to FlyerParameters must also be
+			/// added here, or copies will silently keep its default value.
+			/// </summary>
+			public FlyerParameters(FlyerParameters flyerParameters)
+			{
+				// A null source gives an instance with every property at its default: FlySpeed 0,
+				// a null OnComplete and a CancellationToken that can never be cancelled.
+				if (flyerParameters == null)
+					return;
+
+				TemplateFilename = flyerParameters.TemplateFilename;
+				PathTemplateFilename = flyerParameters.PathTemplateFilename;
+				StartPosition = flyerParameters.StartPosition;
+				TargetPosition = flyerParameters.TargetPosition;
+				IntroPosition = flyerParameters.IntroPosition;
+				FlySpeed = flyerParameters.FlySpeed;
+				FlyDurationOverride = flyerParameters.FlyDurationOverride;
+				IntroDelay = flyerParameters.IntroDelay;
+				OutroDelay = flyerParameters.OutroDelay;
+				MovementType = flyerParameters.MovementType;
+				EaseHelper = flyerParameters.EaseHelper;
+				UseRandomOffsetCurve = flyerParameters.UseRandomOffsetCurve;
+				SfxAction = flyerParameters.SfxAction;
+				TopLayer = flyerParameters.TopLayer;
+				DisableRotation = flyerParameters.DisableRotation;
+				MoverCreateOptions = flyerParameters.MoverCreateOptions;
+				OnComplete = flyerParameters.OnComplete;
+				CancellationToken = flyerParameters.CancellationToken;
+			}
+		}
+		
+		/// <summary>
+		/// Carries results back from CreateFlyer to the caller, currently only the flight time.
+		/// </summary>
+		public class FlyerReturnParameters 
+		{
+			public Time FlyTime { set; get; }
+		}
+        #region Events
+
+        #region Gameplay events
+
+        public Action<Tile> OnMoved { get; set; }
+
+        public Action<Cluster> OnClusterCollected { get; set; }
+
+        public Action<Tile> OnTileHighlighted { get; set; }
+
+        public Action OnHighlightEnded { get; set; }
+
+        public Action<Tile, bool> OnTileCollected { get; set; }
+        
+        public Action<string> OnTileCollectionAnimationStarted { get; set; }
+        
+        public Action<string> OnTileCollectionAnimationComplete { get; set; }
+
+        public Action<Stage> OnStageTransitionStarted { get; set; }
+        
+        public Action<Stage> OnStageTransitionFinished { get; set; }
+
+        public Action<Tile> OnTileDiscarded { get; set; }
+        
+        public Action<Tile> OnTileAdded { get; set; }
+        
+        public Action<Tile> OnTileAddedDisposable { get; set; }
+
+        public Action<Tile> OnTileRemoved { get; set; }
+
+        public Action<Tile, Tile> OnTileReplacing { get; set; }
+
+        public Action<string, int> OnCollectValueChanged { get; set; }
+
+        public Action<Tile> OnComboSpawned { get; set; }
+
+        public Action<Tile> OnRewardSpawned { get; set; }
+
+        public Action<GameObject, GameObject> OnJokerReplaced { get; set; }
+
+        /// <summary>
+        /// The bool argument comes with the cluster. Its meaning is set by whoever raises this
+        /// hook.
+        /// </summary>
+        public Action<Cluster, bool> BeforeClusterCollectionStarted { get; set; } 
+
+        
+        public Action OnUnfreezeBoard { get; set; }
+
+        public Action OnSkillButtonPressed { get; set; }
+
+        public Action<BoosterType, Vector2, int> OnBoosterAnimStarted { get; set; }
+
+        public Action OnPoofEffectStared { get; set; }
+
+        #endregion
+
+        #region Campaign map events
+
+        // Called every time a different POI is highlighted in campaign map
+        public Action<Poi> OnPoiChanged { get; set; }
+   
+        #endregion
+
+        #region TLE events
+
+        // Called every time a skill is activated by the player
+        public Action<Cluster> OnSkillActivated { get; set; }
+        
+        // Called when the lock is released - board disappears/fades
+        public Action OnSkillOver { get; set; }
+        
+        // Called when skillOverSequence is finished
+        public Action OnSkillOverTotally { get; set; }
+
+        // Called after booster or unlocked power up explodes 
+        public Action OnExplosion { get; set; }
+
+        #endregion
+
+        #region Failsafe shuffle events
+
+        public Action OnFailSafeShuffleStarted { get; set; }
+
+        #endregion
+        #region Level events
+
+        public Action<OutOfMovesEventArgs> OnOutOfMoves { get; set; }
+
+        //Level intro flow entry point
+        public Action ShowLevelIntro { get; set; }
+		
+        public Action OnMoveCounterChanged { get; set; }
+
+        public Action OnMovesPurchased { get; set; }
+
+        public EventHandler<LevelFinishedEventArgs> OnLevelFinished { get; set; }
+
+        /// <summary>
+        /// Each read builds a new observable. Nothing is attached to OnLevelFinished until someone
+        /// subscribes, each subscriber attaches its own handler, and disposing the subscription
+        /// detaches it. Select drops the sender and passes on only the event args.
+        /// </summary>
+        public IObservable<LevelFinishedEventArgs> WhenLevelFinished
+        {
+            get 
+            {
+                // The add and remove lambdas read the property, combine the delegates and write
+                // the result back. A plain assignment to OnLevelFinished elsewhere also removes
+                // the handlers these subscriptions added.
+                return Observable.FromEventPattern<LevelFinishedEventArgs>(h => OnLevelFinished += h, h => OnLevelFinished -= h).Select(e => e.EventArgs);
+            }
+            
+        }
+        
+
+        //When this event is called, we know the HUD icon was already animated to its final position
+        public EventHandler<LevelFinishedEventArgs> OnLevelEndSequenceFinished { get; set; }
+
+        public Action OnLevelClosed { get; set; }        
+        
+        public Action OnLevelStarted { get; set; }   
+
+        public Action<GameObject> OnCharacterLandedOnTopScene { get; set; }
+        
+        #endregion
+
+        #region Misc events
+
+        public Action<GameRestartEventArgs> OnGameRestart { get; set; }
+		
+        public Action<bool> OnHideStartButton { get; set; }  
+
+        public Action OnReshowStartButton { get; set; }
+
+        public Action<CaptainPlanet.ConnectionStatus, string> OnCaptainPlanetStatusArrived { get; set; }
+
+        public Action<PaintAreaBase> OnPaintAreaActivated { get; set; }
+
+
+        #endregion
+
+        #region Captain Planet events
+
+        /// <summary>
+        /// The static hooks are shared by every EventManager and can be reached before any instance
+        /// exists. Handlers stay attached until they are removed explicitly.
+        /// </summary>
+        public static Action<bool, string, string> OnDataSaveToCloud { get; set; }
+
+        public static Action<bool, string, string> OnLoadDataFromCloud { get; set; }
+
+        public static Action<bool, string, string> OnDeleteDataFromCloud { get; set; }
+
+        public static Action OnUserChangesFromCloud { get; set; }
+        
+        public static Action<bool, bool> OnAudioInterrupted { get; set; }
+
+        public static Action OnApplicationBecomeActive { get; set; }
+
+        #endregion
+
+        #region Game init sequence events
+
+        /// <summary>
+        /// Static so that start-up code can raise it without an EventManager instance.
+        /// </summary>
+        public static Action OnAASplashScreenCompleted { get; set; }
+
+        public static Action OnFirstLoadingScreenCompleted { get; set; }
+
+        #endregion
+
+        #region UI events
+
+        public Action UI_Init { get; set; }
+
+        /// <summary>
+        /// The position comes back through the callback rather than as a return value. The nullable
+        /// Vector3 lets a handler report that it has no position.
+        /// </summary>
+        public Action<string, Action<Vector3?>> UI_GetPosition { get; set; }        
+        
+        /// <summary>
+        /// The raiser passes a TaskCompletionSource and can await its Task for the answer. Nothing
+        /// in this class completes it, so with no handler set an awaiting caller never resumes.
+        /// </summary>
+        public Action<TaskCompletionSource<bool>, string> UI_ShowYesNoPopup { get; set; }
+
+        public Action<TaskCompletionSource<bool>, string, bool, string, bool> UI_ShowOKPopup { get; set; }
+
+        public Action<TaskCompletionSource<bool>, string, bool> UI_ShowRetryPopup { get; set; }
+
+        public Action<TaskCompletionSource<bool>, string, bool, bool> UI_ShowConnectingPopup { get; set; }
+
+        public Action<TaskCompletionSource<bool>, string, string> UI_ShowTransactionFailed { get; set; }
+
+        public Action<TaskCompletionSource<bool>, string> UI_ShowGenericError { get; set; }
+
+        public Action UI_ShowQuitGamePopup { get; set; } 
+
+        public Action<TaskCompletionSource<bool>, long> UI_ShowIAP { get; set; }
+
+        public Action<CharacterData> UI_ShowGetCharacter { get; set; }
+
+        public Action<BitmapData, IReward> UI_FillBitmapData { get; set; }
+
+        public Action<List<QuantifiedReward>, string> UI_ShowPurchaseSummary { get; set; }
+        
+        public Action<IEnumerable<Installation>> UI_ShowDLCPopup { get; set; }
+        
+        public Action UI_ShowPostFinalLevel { get; set; }
+
+        public Action OnDataCollectionChanged { get; set; }
+
+        public Action OnLevelTransitionFinished { get; set; }
+
+        public Action UI_HammerTime { get; set; }
+
+        public Action UI_RowClearerTime { get; set; }
+
+        public Action UI_ColumnClearerTime { get; set; }
+
+        public Action<bool> UI_OnHammerActivate { get; set; }
+
+        public Action UI_OnSkillChargeActivated { get; set; }
+
+        public Action UI_OnSkillChargeDeactivated { get; set; }
+
+        public Action UI_OnBoardRearrangeActivated { get; set; }
+
+        public Action UI_OnBoardRearrangeDeactivated { get; set; }
+
+        public Action UI_OnBoardRearrangeFinished { get; set; }
+
+        public Action UI_OnClearingBoosterAnimationFinished { get; set; }
+        
+        public Action<NarrativeTransitionEventArgs> NarrativeTransition { get; set; }
+        
+        public Action<EnterMainMenuEventArgs> OnEnterMainMenu { get; set; }
+
+        public DeferredAction<Map> MainMenuMapCreated { get; set; }
+
+        public Action OnMainMenuButtonsShown { get; set; }
+
+        public Action UI_OnLevelRequirementsHidden { get; set; }
+
+        public Action UI_OnHUDElementsShown { get; set; }
+        
+        public Action UI_HandleDeepLinkRedirect { get; set; }
+
+        public Action<IInventoryItem> OnItemAdded { get; set; }
+        public Action<IInventoryItem> OnItemRemoved { get; set; }
+        public Action<CharacterData> OnCharacterUnlocked { get; set; }
+        public Action<List<CampaignDataTable.PoiData>> OnPOIsUnlocked { get; set; }
+        public Action<bool> OnSetBoostersVisible { get; set; }
+        public Action OnPauseEnabledChanged { get; set; }
+        public Action OnRedirectionSet { get; set; }
+        
+        #endregion
+
+        #region Common functions
+
+        // first token is name of vfx asset, second position, third callback when VFX will be destroyed
+        public Action<string, Vector3, Action<GameObject>> CreateVFX { get; set; }
+        /// <summary>
+        /// The second argument is the callback that receives the FlyerReturnParameters for the
+        /// flight.
+        /// </summary>
+        public Action<FlyerParameters, Action<FlyerReturnParameters>> CreateFlyer { get; set; }
+        public Action BoardDarkeningOver { get; set; }
+
+        public Action BoardDarkened { get; set; }
+        public Action<string> OnNarrativeCompleted { get; set; }
+        public Action<string> OnNarrativeFinished { get; set; }
+        public Action<SyncTransactionResult, TransactionHandler.TransactionType, string, int, string> OnTransactionFinishedWithResult { get; set; }
+        public Action OnStoryPhotosLoaded { get; set; }
+        /// <summary>
+        /// As with the popups, the handler receives the TaskCompletionSource that the raiser may be
+        /// awaiting.
+        /// </summary>
+        public Action<TaskCompletionSource<bool>> OnHandleNoInternet { get; set; }
+        public Action<SocialManager.SNSType> OnAccountLinkerFinished { get; set; }
+        public Action<string> OnLevelIntroLoaded { get; set; }
+        public Action OnLevelIntroClosed { get; set; }
+        public Action OnShowRewardsAnimationCompleted { get; set; }
+        public Action<bool> OnBoosterBuyFinished { get; set; }
+        public Action OnShowCharacterProgress { get; set; }
+        public Action TutorialReset { get; set; }
+        public DeferredAction OnPoiCustomizationAddedToStage { get; set; }
+        public Action OnShowNarrativeSpeechBubble { get; set; }
+        public Action OnHideNarrativeSpeechBubble { get; set; }
+        public Action UI_OnHammerDeactivate { get; set; }
+        public Action UI_OnRowClearerDeactivate { get; set; }
+        public Action UI_OnColumnClearerDeactivate { get; set; }
+        public Action<NarrativeStep> OnNarrativeStep { get; set; }
+        public DeferredAction<bool> OnCaptainPlanetInitialized { get; set; }
+        public Action OnFailsafeShuffleFailed { get; set; }
+        public Action<int> OnMainLevelChanged { get; set; }
+        public Action<int> OnTenDailyLevelChanged { get; set; }
+        public Action OnGameStarted { get; set; }
+        public Action OnBoosterPlacementStarted { get; set; }
+        public Action OnBoosterPlacementFinished { get; set; }
+        public Action OnAllBoosterPlacementFinished { get; set; }
+        public Action<int> OnBeforePrelevelBoosterSequenceStarted { get; set; }
+        public Action OnAfterHestiaApplied { get; set; }
+        /// <summary>
+        /// The setter is internal, so code outside this assembly can neither assign nor "+=" a
+        /// handler here, because both need the setter. It can only read and invoke.
+        /// </summary>
+        public Action<QuantifiedReward> OnLevelEndRewardAddedToInventory { get; internal set; }
+        public Action OnBattlePassScreenOpened { get; set; }
+        public Action OnBattlePassScreenClosed { get; set; }
+        public Action OnTLELevelEndFlowStarted { get; set; }
+        public Action OnBattlePassEventStartedShown { get; set; }
+        public Action OnEventStatusStartedClosed { get; set; }
+        public Action OnEventMainOpened { get; set; }
+        public Action<string> OnIrisAssetDownloaded { get; set; }
+        public Action OnAvailableActionPointCostReached { get; set; }
+        public Action OnNewPostProgressLevelsAdded { get; set; }
+        public Action<bool> OnPostProgressLevelsRefreshed { get; set; }
+        public Action<BoosterType> OnBoosterUsed { get; set; }
+        public Action<Tile> OnPowerUpTriggered { get; set; }
+
+        #endregion
+
+        #endregion
+
+        /// <summary>
+        /// The values are implicitly numbered 0 to 5 in declaration order. Inserting a value in the
+        /// middle renumbers every value after it.
+        /// </summary>
+        public enum GameRestartCause
+		{
+			LevelFailed,
+			LevelSucceed,
+			LevelSucceedWithActionPointReward,
+			ProfileReload,
+			ProfileReset,
+			NormalExit
+		}
+	}
+}

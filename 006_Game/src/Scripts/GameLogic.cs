@@ -1,0 +1,377 @@
+using Game.Boosters;
+using Game.Characters;
+using Game.LevelEnd;
+using Game.Rewards;
+using Game.Scripts.Conditions;
+using Game.Scripts.Events;
+using Game.Scripts.Stages;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reactive.Subjects;
+
+namespace Game.Scripts
+{
+	/// <summary>
+	/// Game logic class.
+	/// </summary>
+	[Component("Scripts/GameLogic")]
+	public class GameLogic : Component
+	{
+		public enum LevelEndMode
+		{
+			Success,
+			Failure,
+			GiveUp
+		}
+
+		private readonly Subject<LevelFinishedEventArgs> whenLevelFinished = new Subject<LevelFinishedEventArgs>();
+
+		private bool levelFinished;
+
+		private const string kReferencesCategory = "References";
+		private const string kConfigCategory = "Config";
+
+		
+		/// <summary>
+		/// Gets or sets the condition to beat to win the level.
+		/// </summary>
+		/// <value>The victory condition.</value>
+		[Category (kReferencesCategory)]
+		[AllowNull(false)]
+		public ConditionHandler VictoryCondition { get; set; }
+
+		/// <summary>
+		///  Gets or sets the condition to which the player fails.
+		/// </summary>
+		/// <value>The fail condition.</value>
+		[Category (kReferencesCategory)]
+		[AllowNull(false)]
+		public ConditionHandler FailCondition { get; set; }
+		
+		/// <summary>
+		/// The level.
+		/// </summary>
+		private Level level;
+
+		/// <summary>
+		/// Set to true when the game has been paused.
+		/// </summary>
+		private bool paused;
+
+		private Dictionary<BoosterType, int> boostersCount;
+
+		private bool gameStarted;
+
+		private bool notifyOnMoveEnd;
+
+		private LevelEndSequence levelEndSequence;
+		
+		
+		/// <summary>
+		/// Gets or sets the character selector.
+		/// </summary>
+		/// <value>The character selector.</value>
+		[Category(kReferencesCategory)]
+		public CharacterSelector CharacterSelector { get; set; }
+		
+		/// <summary>
+		/// Gets or sets the number of seconds between the completion of the level and revealing the level end screen to the player.
+		/// </summary>
+		[Category(kConfigCategory)]
+		public Time LevelEndScreenDelay { get; set; }
+
+		/// <summary>
+		/// Gets or sets the number of steps required to be left for the player to trigger frenzy mode.
+		/// </summary>
+		[Category(kConfigCategory)]
+		public int RemainingStepsForFrenzyMode { get; set; }
+
+		[TemplateIgnore(true)]
+		public bool Retrying { get; set; }
+
+		[TemplateIgnore(true)]
+		public BoosterReminderEventArgs BoosterReminderEventArgs { get; set; }
+        
+		/// <summary>
+		/// Gets or sets the move counter.
+		/// </summary>
+		/// <value>The move counter.</value>
+		public Pint MoveCounter { get; set; }
+		
+		/// <summary>
+		///  Gets a value indicating whether this \c GameLogic is level started.
+		/// </summary>
+		/// <value><c>true</c> if is level started; otherwise, <c>false</c>.</value>
+		public bool IsLevelStarted
+		{
+			get
+			{
+				return gameStarted;
+			}
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether this <see cref="Game.Scripts.GameLogic"/> is level ended.
+		/// </summary>
+		/// <value><c>true</c> if is level ended; otherwise, <c>false</c>.</value>
+		public bool IsLevelEnded
+		{
+			get
+			{
+				return levelFinished;
+			}
+		}
+		
+		/// <summary>
+		/// The number of flyers that are currently in flight. 
+		/// </summary>
+		/// <value>The in progress flyer count.</value>
+		public int InProgressFlyerCount { get; set; }
+
+		/// <summary>
+		/// Whether a booster placement is currently in progress. This is separate from in-progress flyer count.
+		/// </summary>
+		public bool BoosterPlacementInProgress { get; set; }
+
+		/// <summary>
+		/// The information about the level success/failure.
+		/// </summary>
+		public LevelEndSequence LevelEndSequence
+		{
+			get
+			{
+				return levelEndSequence;
+			}
+			private set
+			{
+				levelEndSequence = value;
+			}
+		}
+		
+		/// <summary>
+		/// Gets the hammer skill used to blast a tile from the board.
+		/// </summary>
+		/// <value>The hammer skill.</value>
+		public Hammer HammerSkill { get; private set; }
+
+		/// <summary>
+		/// Gets the skill charge booster used to charge skill meter.
+		/// </summary>
+		/// <value>The skill charge booster.</value>
+		public SkillChargeBooster SkillChargeBooster { get; private set; }
+
+		/// <summary>
+		/// Gets the board re-arrange booster.
+		/// </summary>
+		/// <value>The board rearrange booster.</value>
+		public BoardRearrangeBooster BoardRearrangeBooster { get; private set; }
+
+		/// <summary>
+		/// Gets the row clearer booster.
+		/// </summary>
+		/// <value>The row clearer booster.</value>
+		public RowClearerBooster RowClearerBooster { get; private set; }
+
+		/// <summary>
+		/// Gets the column clearer booster.
+		/// </summary>
+		/// <value>The column clearer booster.</value>
+		public ColumnClearerBooster ColumnClearerBooster { get; private set; }
+		
+		/// <summary>
+		/// Gets the explosive boosters.
+		/// </summary>
+		public List<ExplosiveBoosterComponent> ExplosiveBoosters { get; }
+
+		/// <summary>
+		/// Gets a value indicating whether this instance is any explosive booster active.
+		/// </summary>
+		/// <value><c>true</c> if is any explosive booster active; otherwise, <c>false</c>.</value>
+		public bool IsAnyExplosiveBoosterActive { get; }
+		
+		/// <summary>
+		/// Gets the move counter condition.
+		/// </summary>
+		/// <value>The move counter condition.</value>
+		public MoveCounterCondition MoveCounterCondition { get; private set; }
+
+		/// <summary>
+		/// Exposed as IObservable so outside code can subscribe but cannot push values into the
+		/// subject.
+		/// </summary>
+		public IObservable<LevelFinishedEventArgs> WhenLevelFinished => whenLevelFinished;
+		
+		/// <summary>
+		/// Triggered when level is completed even before the level end screen is revealed.
+		/// </summary>
+		public event Action<LevelEndSequence> OnLevelEnding;
+		
+		public event Action OnMoveEnded;
+
+		private bool GameplayTimerRunning
+		{
+			get
+			{
+				// All three must hold. The paused flag is driven by app minimise and resume and by
+				// stage transition start and end.
+				return IsLevelStarted && !IsLevelEnded && !paused;
+			}
+		}
+
+		public override void OnStart ()
+		{
+			Instance.AppMinimized += Instance_AppMinimized;
+			Instance.AppResumed	+= Instance_AppResumed;
+
+			// LevelLoaded runs only after the blackout is hidden and input has been waited for, so
+			// the flags and stage subscriptions are set up then, not at start.
+			new Operation (Blackout.Instance.Hide) .AppendWaitForInput() .Append(LevelLoaded) .Execute (this);
+		}
+
+		private void Instance_AppResumed ()
+		{
+			paused = false;
+		}
+
+		private void Instance_AppMinimized ()
+		{
+			paused = true;
+		}
+		
+		private void OnStageTransitionStarted (Game.Scripts.Stages.Stage obj)
+		{
+			paused = true;
+		}
+
+		private void OnStageTransitionFinished (Game.Scripts.Stages.Stage obj)
+		{
+			paused = false;
+		}
+
+		private void OnInputAvailable ()
+		{
+			Level.AllowInput();
+		}
+
+		public override void OnStop ()
+		{
+			// Detached here to match the subscriptions made in OnStart.
+			Instance.AppMinimized -= Instance_AppMinimized;
+			Instance.AppResumed	-= Instance_AppResumed;
+			Blackout.Instance.Show (false);
+		}
+		
+		private void LevelLoaded () {
+			gameStarted = false;
+			levelFinished = false;
+			
+			// Cleared so a minimise before the level loaded does not leave the timer stopped.
+			paused = false;
+		
+			// Stage transitions pause the gameplay timer for their duration.
+			Stage.Instance.TransitionStarted += OnStageTransitionStarted;
+			Stage.Instance.TransitionEnded += OnStageTransitionFinished;
+			
+			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
+		}
+			
+		
+
+		/// <summary>
+		/// A move is completed when the counter changes due to user action or a bonus move. A move is not affected by processing activities triggered in cascade.
+		/// </summary>
+		/// <param name="tile"></param>
+		public void Move(Tile tile)
+		{
+			// Moves only count between level start and end. The counter drops by one before the
+			// condition sees it, so 20 left becomes 19 and MoveCounterCondition is updated with
+			// 19. The booster tally and OnMoveEnded follow.
+			if(IsLevelStarted && !IsLevelEnded) {
+				MoveCounter.Add(-1);
+				MoveCounterCondition.Update(MoveCounter);
+				
+				TrackPowerUps();
+
+				OnMoveEnded?.Invoke();
+			}
+		}
+
+		private void LevelConditionFulfilled()
+		{
+			gameStarted = false;
+		}
+		
+		/// <summary>
+		/// Invoke this method whenever the player decides to give up while playing the level.
+		/// </summary>
+		public void GiveUp()
+		{
+		}
+		
+		/// <summary>
+		/// Raises the component's update event.
+		/// </summary>
+		public override void OnUpdate()
+		{
+			// Runs every frame. While the level is not started, has ended, or is paused, the timer
+			// is reset instead of advanced, so minimised time and stage transitions are not
+			// counted.
+			if (GameplayTimerRunning) {
+				PuzzleTimer.SecondsPassed ().UpdateHourlyTimer (level.Name);
+			} else {
+				PuzzleTimer.ResetTimer ();
+			}
+		}
+		
+		/// <summary>
+		/// Finishes the stage and shows the finish screen.
+		/// </summary>
+		public void FinishLevel(LevelEndMode finishedState, IReadOnlyList<QuantifiedReward> rewards, int remainingSteps, BoosterReminderEventArgs boosterReminderEventArgs = null)
+		{
+			// The lambdas capture the parameter variable, so the value chosen here is what the
+			// later step reads. An explicit argument wins; otherwise the BoosterReminderEventArgs
+			// property is read when this step runs, not when FinishLevel is called.
+			new Operation(() => { boosterReminderEventArgs = boosterReminderEventArgs == null ? BoosterReminderEventArgs : boosterReminderEventArgs; })
+				.AppendWait(LevelEndScreenDelay)
+				.Append(() => {
+					// Built only after LevelEndScreenDelay has elapsed. WhenLevelFinished
+					// subscribers are notified before the end screen is created and handed the
+					// same arguments.
+					var levelFinishedEventArgs = new LevelFinishedEventArgs(finishedState, rewards, remainingSteps, boosterReminderEventArgs);
+					whenLevelFinished.OnNext(levelFinishedEventArgs);
+					LevelEndSequence.ScreenToShow.Path(this).CreateInHierarchy<Game.Scripts.ViewController>().HandleEvent(levelFinishedEventArgs);
+				})
+				.Execute(this);
+		}
+		
+		/// <summary>
+		/// Tally all used boosters
+		/// </summary>
+		private void TrackPowerUps()
+		{
+			// Skill chargers are no longer power ups. They're one of the main aspects of the game
+			if (HammerSkill != null)		boostersCount[BoosterType.HAMMER]		+= HammerSkill.UsageCount;
+			// Each += reads the current dictionary entry first, so boostersCount must already hold
+			// a key for every listed type or the indexer throws KeyNotFoundException. Absent
+			// boosters are skipped.
+			if (BoardRearrangeBooster != null)	boostersCount[BoosterType.BOARD_REARRANGE]	+= BoardRearrangeBooster.UsageCount;
+			if (RowClearerBooster != null)	boostersCount[BoosterType.ROW_CLEARER]	+= RowClearerBooster.UsageCount;
+			if (ColumnClearerBooster != null)	boostersCount[BoosterType.COLUMN_CLEARER]	+= ColumnClearerBooster.UsageCount;
+		}
+
+		private void OnBoosterUsed(BoosterType boosterType)
+		{
+		}
+
+		private void OnMovesPurchased()
+		{
+ 			// Buying moves also tallies boosters, not just a completed Move.
+ 			TrackPowerUps();
+		}
+
+	}
+}

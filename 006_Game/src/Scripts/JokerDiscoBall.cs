@@ -1,0 +1,14 @@
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+namespace Game.Scripts
+{
+    /// <summary>
+    /// Own component registration for this joker; behaviour is inherited from JokerTile.
+    /// </summary>
+    [Component("Scripts/JokerDiscoBall", false)]
+    public class JokerDiscoBall : JokerTile
+    {
+    }
+}

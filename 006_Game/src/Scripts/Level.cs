@@ -1,0 +1,1085 @@
+using Game.Components;
+using Game.DataTables;
+using Game.Platform;
+using Game.Scripts.Actions;
+using Game.Scripts.Avatar;
+using Game.Scripts.Components;
+using Game.Scripts.Conditions;
+using Game.Scripts.Destructible;
+using Game.Scripts.Events;
+using Game.Scripts.LifeCycle;
+using Game.Scripts.Powerups;
+using Game.Scripts.Skills;
+using Game.Scripts.Spawning;
+using Game.Scripts.Stages;
+using Game.Scripts.TapLogic;
+using Game.Scripts.UI;
+using Game.Scripts.VFX;
+using Ixtarex.Aspects;
+using Ixtarex.Box2D;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Sequences;
+using Ixtarex.Util;
+using Ixtarex.Util.Extensions;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using Component = Ixtarex.Engine.Component;
+
+namespace Game.Scripts
+{
+    [Component("Scripts/Level")]
+    public partial class Level : Component, IFastAccess
+    {
+        #region Fields
+
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private TileSpawner tileSpawner;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private GameObject safeTileArea;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private GameObject skillBlockerAreas;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int moves;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string skillType;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Difficulty difficulty;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private EndType topEndType;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool isLoaded;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private LevelData data;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private readonly List<Tile> allTiles = new List<Tile>();
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private IEnumerable<ICollectable> allCollectable;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private GameObject tilesParentObj;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool areTilesMoving;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool frozen;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<TileCollectionCondition> boardTileConditions;
+
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DeferredAction onLevelLoaded;
+        
+        private const string kReferencesCategory = "References";
+
+        private readonly Dictionary<Cluster, List<Tile>> clustersToCollect = new Dictionary<Cluster, List<Tile>>();
+        private readonly Dictionary<Cluster, InputBlockScope> collectInputBlocks = new Dictionary<Cluster, InputBlockScope>();
+
+        [NonSerialized] private GameSettings gameSettings;
+
+        private StagedLevel stagedLevel;
+
+        private AxisBox2? levelBoundingBox;
+        private AxisBox3? localSafeArea;
+        private AxisBox3? globalSafeArea;
+        private InputHandler inputHandler;
+        private InputBlockScope delayedCollectInputBlock;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        public TileSpawner TileSpawner
+        {
+            set
+            {
+                tileSpawner = value;
+                // Reads data, so data must be set before this setter runs; the spawner receives a
+                // new list of the tiles available at this moment.
+                tileSpawner.TilesOnStageInSafeArea = TilesOnStageInSafeArea;
+                tileSpawner.FirstTileType = data.FirstTileType;
+                tileSpawner.OnTileCreated = tile =>
+                {
+                    // AddTile reparents again, so a created tile is registered and subscribed like
+                    // any other.
+                    tile.transform.SetParent(tilesParentObj.transform, true);
+                    tile.EnableRenderers();
+                    AddTile(tile);
+                };
+            }
+        }
+
+        [Category(kReferencesCategory)]
+        public GameObject SafeTileArea
+        {
+            set => safeTileArea = value;
+        }
+
+        [Category(kReferencesCategory)]
+        public GameObject SkillBlockerAreas
+        {
+            set => skillBlockerAreas = value;
+        }
+
+        [Browsable(false)]
+        public int Moves
+        {
+            set => moves = value;
+        }
+
+        [Browsable(false)]
+        public string SkillType
+        {
+            set => skillType = value;
+        }
+
+        [Browsable(false)]
+        public Difficulty Difficulty
+        {
+            set => difficulty = value;
+        }
+
+        [Browsable(false)]
+        public EndType TopEndType
+        {
+            set => topEndType = value;
+        }
+
+        private readonly List<RigidBody2D> frozenBodies = new List<RigidBody2D>();
+        private readonly List<Catenary2D> frozenCatenaries = new List<Catenary2D>();
+
+        public bool IsLoaded
+        {
+            get => isLoaded;
+            private set => isLoaded = value;
+        }
+
+        public LevelData Data
+        {
+            get => data;
+            private set => data = value;
+        }
+
+        public List<Tile> AllTiles => allTiles;
+
+        public IEnumerable<ICollectable> AllCollectable
+        {
+            // The cached value is a deferred LINQ query over allTiles, so each enumeration sees
+            // tiles added or removed since.
+            get => allCollectable ?? (allCollectable = AllTiles.OfType<ICollectable>());
+            private set => allCollectable = value;
+        }
+
+        public IEnumerable<IDarkenable> Darkenables => AllTiles.OfType<IDarkenable>();
+
+        public GameObject TilesParentObj
+        {
+            get => tilesParentObj;
+            private set => tilesParentObj = value;
+        }
+
+        /// <summary>
+        /// Max over int? skips nulls, so this is null when no available tile has a cluster; sizes
+        /// 3, none and 5 give 5.
+        /// </summary>
+        public int? LargestClusterToCollect => AvailableTiles.Select(GetCluster).Max(c => c?.Size);
+
+        /// <summary>
+        /// True while any cluster is still waiting in clustersToCollect.
+        /// </summary>
+        public bool IsCollecting => clustersToCollect.Count != 0;
+
+        public bool AreTilesMoving
+        {
+            get => areTilesMoving;
+            private set => areTilesMoving = value;
+        }
+
+        public bool Frozen
+        {
+            get => frozen;
+            private set => frozen = value;
+        }
+
+        public List<TileCollectionCondition> BoardTileConditions
+        {
+            get => boardTileConditions;
+            private set => boardTileConditions = value;
+        }
+
+        /// <summary>
+        /// Builds a new list on every read.
+        /// </summary>
+        public List<Tile> TilesOnStageInSafeArea => AvailableTiles.ToList();
+
+        public IEnumerable<Tile> AvailableTiles => AllTiles.Where(t => !t.IsCollecting);
+
+        public IEnumerable<Tile> AvailableBalls => AvailableTiles.Where(t => t.Powerup == null);
+
+        public IEnumerable<Tile> AvailableBallsForSkill =>
+            AvailableBalls.Where(t => !(t.ReferencedComponentOfType<TileLifeCycleHandler>() is IFallingTile));
+
+        /// <summary>
+        /// Tiles carrying a powerup or tagged as frozen items are never offered for replacement.
+        /// </summary>
+        public IEnumerable<Tile> ReplaceableBalls =>
+            AvailableTiles.Where(t => t.Powerup == null && t.GetTag() != Attachment.FrozenItemType);
+
+        /// <summary>
+        /// Returns a default box until a global safe area is set.
+        /// </summary>
+        public AxisBox3 SafeArea => globalSafeArea ?? default(AxisBox3);
+        #endregion
+ 
+        #region Level Creation and Transitions
+
+        public override void OnStart()
+        {
+            // Stays null when the stage component is not a StagedLevel; OnStart then runs the
+            // transition handler itself.
+            stagedLevel = ParentObject.GetComponentOfTypeInMyFamily(typeof(Stage)) as StagedLevel;
+
+            // This runs before any stage event can fire, because it loads data, the tiles parent
+            // and the camera that OnStageTransitionFinished relies on.
+            CreateTopScene();
+
+            IsLoaded = false;
+
+            if (stagedLevel != null)
+            {
+                stagedLevel.OnStageTransitionComplete += OnStageTransitionFinished;
+                stagedLevel.OnSwitchStageRequested += OnLevelRequirementsHidden;
+            }
+            else
+            {
+                // No stage will report a finished transition, so the board is set up at once with
+                // no stage.
+                OnStageTransitionFinished(null);
+            }
+        }
+
+        public override void OnUpdate()
+        {
+            Bot.TilesDebugging.OnTopLevelUpdated(this);
+
+            // While frozen, every update puts each recorded body and catenary back to its saved
+            // local transform, so nothing drifts until UnfreezeBoard.
+            if (Frozen)
+            {
+                // Iterates a copy because dead entries are removed from the list inside the loop.
+                foreach (var rigidBody2D in frozenBodies.ToList())
+                {
+                    // && binds tighter than ||, so an entry is dropped when it is null, has no
+                    // object, or its object is deprecated with neither a parent nor a family.
+                    if (rigidBody2D == null ||
+                        rigidBody2D.ParentObject == null ||
+                        rigidBody2D.ParentObject.Deprecated && rigidBody2D.ParentObject.ParentObject == null &&
+                        rigidBody2D.ParentObject.Family == null)
+                    {
+                        frozenBodies.Remove(rigidBody2D);
+                    }
+                    else
+                    {
+                        // A deprecated object that still has a parent hands the component over to
+                        // that parent, so the body keeps being held.
+                        if (rigidBody2D.ParentObject.Deprecated && rigidBody2D.ParentObject.ParentObject != null)
+                        {
+                            rigidBody2D.ParentObject = rigidBody2D.ParentObject.ParentObject;
+                        }
+
+                        rigidBody2D.transform.localPosition = rigidBody2D.SavedLocalPosition;
+                        rigidBody2D.transform.localRotation = rigidBody2D.SavedLocalRotation;
+                        rigidBody2D.transform.localScale = rigidBody2D.SavedLocalScale;
+                    }
+                }
+
+                foreach (var catenary2D in frozenCatenaries.ToList())
+                {
+                    if (catenary2D == null ||
+                        catenary2D.ParentObject == null ||
+                        catenary2D.ParentObject.Deprecated && catenary2D.ParentObject.ParentObject == null &&
+                        catenary2D.ParentObject.Family == null)
+                    {
+                        frozenCatenaries.Remove(catenary2D);
+                    }
+                    else
+                    {
+                        if (catenary2D.ParentObject.Deprecated && catenary2D.ParentObject.ParentObject != null)
+                        {
+                            catenary2D.ParentObject = catenary2D.ParentObject.ParentObject;
+                        }
+
+                        catenary2D.transform.localPosition = catenary2D.SavedLocalPosition;
+                        catenary2D.transform.localRotation = catenary2D.SavedLocalRotation;
+                        catenary2D.transform.localScale = catenary2D.SavedLocalScale;
+                    }
+                }
+            }
+        }
+
+        public override void OnStop()
+        {
+            if (stagedLevel != null)
+            {
+                stagedLevel.OnStageTransitionComplete -= OnStageTransitionFinished;
+                stagedLevel.OnSwitchStageRequested -= OnLevelRequirementsHidden;
+            }
+
+            // Copied first, because destroying a tile detaches it from the family being
+            // enumerated.
+            foreach (var tile in ParentObject.GetAllComponentsOfTypeInMyFamily<Tile>().ToList())
+            {
+                DestroyTileGameObject(tile);
+            }
+        }
+
+        private void CreateTopScene()
+        {
+            Debug.Assert(LevelMetadataManager.ASAS != null);
+            LevelMetadataManager.Target(LevelMetadataManager.ASAS.CurrentLevel);
+
+            safeTileArea = ParentObject.ReferencedComponentOfType<SafeTileArea>()?.gameObject;
+            skillBlockerAreas = ParentObject.ReferencedComponentOfType<SkillBlockerAreas>()?.gameObject;
+            // No null check here: a level without a TilesParent fails at this line.
+            tilesParentObj = ParentObject.ReferencedComponentOfType<TilesParent>().gameObject;
+
+            // A LevelData assigned earlier is kept; the lookup only fills an empty field.
+            if (data == null)
+            {
+                data = ParentObject.ReferencedComponentOfType<LevelData>();
+            }
+
+            var currCamera = State.GetCamera();
+
+            // The level's own camera takes the current camera's pose before becoming the stage
+            // camera, so the switch shows no jump.
+            var camera = ParentObject.gameObject.RecursiveFindComponentOfType<Camera>();
+            camera.transform.position = currCamera.transform.position;
+            camera.transform.rotation = currCamera.transform.rotation;
+            Stage.Instance.Camera = camera;
+        }
+
+        private void CreateLevel()
+        {
+            if (tileSpawner != null)
+            {
+                BoardInitializer.InitializeFallingBoard(tileSpawner, data);
+
+                var allSpawningPoints = data.SpawningPointManager.AllSpawningPoints;
+
+                // Snaps each tile that is bound to a spawning point onto that point's position
+                // after the falling board is initialized.
+                for (int i = 0; i < allSpawningPoints.Count; ++i)
+                {
+                    SpawningPoint spawningPoint = allSpawningPoints[i];
+
+                    Tile tile = AllTiles.FirstOrDefault(t => t.SpawningPoint == spawningPoint);
+                    if (tile != null)
+                        tile.transform.position = spawningPoint.GetTransform(false).Position;
+                }
+            }
+
+            var destructibleItems = new List<DestructibleItem>();
+            ParentObject.CallRecursiveComponentOfType<Tile>(component =>
+            {
+                var destructibleItem = component.ReferencedComponentOfType<DestructibleItem>();
+
+                if (destructibleItem != null)
+                {
+                    destructibleItems.Add(destructibleItem);
+                }
+            }, false);
+
+            switch (topEndType)
+            {
+                case EndType.Objective:
+                    HUD.Instance.opener = ObjectivesManager.Instance.Open;
+                    break;
+                case EndType.End:
+                    // In an edit session the edit-mode end screen opens; otherwise the summary is
+                    // labeled like "Chapter3 - Level7" and points to "MapScene_3".
+                    HUD.Instance.opener = SpawnManager.Instance?.AttachSession == AttachSession.Edit ? (Action) (() => EditModeEndType.Instance.Open()) : (Action) (() => EndSummary.Instance.Init($"Chapter{data.Chapter} - Level{data.Level}", $"MapScene_{data.Chapter}"));
+                    break;
+            }
+
+            EventManager.FirePositionTileEvent(new List<Component> { this, this.ParentObject });
+
+            if (SpamControl.Instance.IsLimitReached(Analytics.kLoadingLevel))
+            {
+                State.GetCamera().gameObject.RecursiveFindComponentOfType<DisableCache>().enabled = false;
+                State.LightInstance.gameObject.RecursiveFindComponentOfType<DisableCache>().enabled = false;
+            }
+
+            // IsLoaded is set before onLevelLoaded runs, so its callback sees the level as loaded.
+            isLoaded = true;
+            onLevelLoaded?.Do();
+
+            // The environment loads in a coroutine after the board exists, so it does not delay
+            // the loaded callback.
+            State.StartCoroutine(LoadLevelEnvironment());
+        }
+
+        private void OnStageTransitionFinished(Stage stage)
+        {
+            var tileCollectionConditions = new List<TileCollectionCondition>();
+
+            var levelStageConditions = ParentObject.GetAllComponentsOfTypeInMyFamily<TileCollectionCondition>();
+
+            foreach (var tc in levelStageConditions)
+            {
+                tileCollectionConditions.Add(tc);
+            }
+
+            // A skillCaptainController condition with a goal of 0 is removed from its object.
+            CorrectSkillRemaining((tileCondition) =>
+            {
+                if (tileCondition.ConditionTag == TileType.skillCaptainController && tileCondition.Goal == 0)
+                    tileCondition.ParentObject.RemoveComponent(tileCondition);
+            });
+
+            BoardTileConditions = new List<TileCollectionCondition>(tileCollectionConditions);
+
+            var conditionHandler = State.GetConditionHandler();
+
+            // With no board conditions the handler is asked at once, because no tile collection
+            // will trigger the check later.
+            if (FindBoardConditions().Count == 0)
+            {
+                conditionHandler.CheckCompletedConditions();
+            }
+
+            DarkOverlay.Instance.CutoutSource = this;
+
+            StateManager.topLevel = this;
+            TweenOperation tween;
+
+            if (Application.levelIsLoaded)
+            {
+                if (data.BoardType == BoardType.Falling)
+                {
+                    // IsLoaded keeps a falling board from being created twice when this handler
+                    // runs again.
+                    if (!IsLoaded)
+                        CreateLevel();
+
+                    foreach (var darkenable in Darkenables)
+                    {
+                        if (darkenable.CollectibleTile != null)
+                        {
+                            Tutorial.Instance.clusterElements.Add(darkenable.CollectibleTile);
+                        }
+                    }
+                }
+                else
+                {
+                    if (IsCleared(allTiles, x => x != null))
+                    {
+                        // On this path CreateLevel only runs from the spawner's levelReady
+                        // callback, after the TilesParent is moved under this level's object.
+                        tileSpawner.SpawnStaticBoard(data, levelReady: () =>
+                        {
+                            ParentObject.gameObject.RecursiveFindComponentOfType<TilesParent>().ParentObject = ParentObject;
+
+                            CreateLevel();
+                        });
+                    }
+                    else
+                    {
+                        BoardInitializer.InitializeStaticBoard(tileSpawner, data);
+
+                        CreateLevel();
+                    }
+
+                    tween = State.GetCamera().GetComponentOfTypeInMyFamily<ArrowMovementForMapScene>().TweenTo(ParentObject.gameObject.RecursiveFindComponentOfType<PanCameraPoint>().transform.position);
+                }
+            }
+            else
+            {
+                var panCameraSizeComp = ParentObject.gameObject.RecursiveFindComponentOfType<PanCameraSize>();
+                State.GetCamera().Size = State.GetCamera().Size * panCameraSizeComp.GetSizeRatio();
+
+                if (data.BoardType == BoardType.NonFalling && IsCleared(allTiles.Select(t => t.SpawningPoint), x => x != null))
+                {
+                    CreateLevel();
+                    // 255 / 2 is integer division and gives 127, so a height difference of 254
+                    // yields an orthographic size of 2.
+                    tween = State.GetCamera().TweenOrthographicSize((panCameraSizeComp.transform.localPosition.y - ParentObject.gameObject.RecursiveFindComponentOfType<MapPopup>().transform.localPosition.y) / (255 / 2));
+                }
+            }
+            gameSettings = State.GetGameSettings();
+
+            if (shuffleFlowEnabled)
+            {
+                NearestMoveTileChecker.Instance.FindNearestTiles(this);
+            }
+        }
+
+        private void OnLevelRequirementsHidden()
+        {
+            CreateLevel();
+        }
+        #endregion
+
+        #region Tiles and Clusters
+        public void AddTile(Tile tile, bool preserveWorldPosition = false)
+        {
+            if (tile == null)
+                return;
+
+            if (tilesParentObj == null)
+                tilesParentObj = ParentObject.ReferencedComponentOfType<TilesParent>().gameObject;
+
+            tile.transform.SetParent(tilesParentObj.transform, !preserveWorldPosition);
+
+            // add tile relations if destructible in weakspot
+            ParentObject.gameObject.RecursiveFindComponentsOfType<DestructibleItem>().ForEach(dCogweel =>
+            {
+                dCogweel.RelationList.Add(tile.gameObject);
+            });
+
+            if (tile.CanBeUsedForSkill)
+                CheckForUnlockables();
+
+            // A tile already listed is neither subscribed again nor announced again.
+            if (AllTiles.Contains(tile))
+                return;
+
+            // A destroyed tile clears itself from the level through this handler; RemoveTile
+            // unsubscribes it.
+            tile.OnDestroyed += DestroyTileGameObject;
+
+            AllTiles.Add(tile);
+            tile.EnableDisableComponentsByDistance();
+
+            EventManager.FireNeighbourTileEvent(new List<Component> { this, tile });
+
+            OnBoardChanged();
+        }
+
+        public void RemoveTile(Tile tile)
+        {
+            if (tile == null) return;
+
+            tile.OnDestroyed -= DestroyTileGameObject;
+
+            AllTiles.Remove(tile);
+            // Only the level is passed, because the removed tile no longer has neighbours on the
+            // board.
+            EventManager.FireNeighbourTileEvent(new List<Component> { this });
+
+            OnBoardChanged();
+        }
+
+        public void ReplaceTile(Tile newTile, Tile tileToReplace, bool copyOrientation = true, bool replaceAttachment = true, bool preserveWorldPosition = false)
+        {
+            // Without a spawner nothing is replaced, not even the old tile.
+            if (tileSpawner == null)
+                return;
+
+            if (tileToReplace != null)
+            {
+                RemoveTile(tileToReplace);
+            }
+
+            StateManager.level.OnBoardChanged();
+
+            // With a null newTile the old tile leaves the list but its game object is not
+            // destroyed here.
+            if (newTile == null)
+                return;
+
+            // Captured from the old tile before the new one takes its place.
+            var spawningPoint = tileToReplace == null ? null : tileToReplace.SpawningPoint;
+            bool collecting = tileToReplace != null && tileToReplace.IsCollecting;
+
+            UpdateTiles();
+
+            // update spawning point
+            if (tileToReplace != null)
+            {
+                // The new tile inherits the old spawning point when it has none; otherwise the old
+                // point is marked active again.
+                if (newTile.SpawningPoint == null)
+                {
+                    newTile.SpawningPoint = spawningPoint;
+                }
+                else
+                {
+                    spawningPoint?.SetActiveTile(true);
+                }
+            }
+
+            if (replaceAttachment)
+            {
+                // copy parent object
+                if (newTile.ParentObject != null) newTile.ParentObject.RemoveComponent(newTile);
+
+                if (tileToReplace != null && tileToReplace.ParentObject != null)
+                {
+                    tileToReplace.ParentObject.RemoveComponent(tileToReplace);
+                    tileToReplace.ParentObject.InsertComponent(newTile);
+                }
+            }
+
+            // copy local rotation
+            if (copyOrientation && tileToReplace != null)
+            {
+                newTile.transform.SetLocalRotation(tileToReplace.transform.LocalRotation.Copy());
+            }
+
+            // A replacement for a tile that was being collected plays its destroy animation right
+            // away.
+            if (collecting)
+                newTile.RunDestroyAnimation();
+
+            // add new to level
+            AddTile(newTile, preserveWorldPosition);
+
+            if (tileToReplace != null)
+            {
+                UpdateAttachments(tileToReplace, newTile);
+            }
+
+            // -1 means no explicit order; renderers get a SortingOrder only when the chosen order
+            // reaches DefaultSortingLayerOrder.
+            int orderInLayer = -1;
+
+            // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
+            // sorting layer.
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.ReferencedComponentOfType<DestructibleItem>() != null);
+
+            // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
+            // layer.
+            if (metaSkillBasedOrder.SortingOrder > DefaultSortingMetaSkillOrder)
+            {
+                orderInLayer = metaSkillBasedOrder.SortingOrder;
+            }
+            else if (!ignoreSortingLayer)
+            {
+                orderInLayer = 0;
+                string sortingLayer = "Tiles";
+                var sortingLayerTag = tileToReplace?.ReferencedComponentOfType<SortingLayerTag>();
+                if (HasSortingLayerTile(newTile, out var _, out var layerTagTiles) && layerTagTiles != null)
+                {
+                    sortingLayer = layerTagTiles.GetActiveTag(sortingLayerTag);
+                    orderInLayer = layerTagTiles.GetOffset(sortingLayerTag) + DefaultSortingLayerOrder;
+                }
+
+                var spriteRenderers = newTile.GetComponentsInChildren<SpriteRenderer>();
+                foreach (var spriteRenderer in spriteRenderers)
+                {
+                    spriteRenderer.SortingLayerName = sortingLayer;
+                }
+            }
+
+            if (orderInLayer >= DefaultSortingLayerOrder)
+            {
+                var spriteRenderers = newTile.GetComponentsInChildren<SpriteRenderer>();
+                foreach (var spriteRenderer in spriteRenderers)
+                {
+                    spriteRenderer.SortingOrder = orderInLayer;
+                }
+            }
+
+            // An old tile without its own SortingLayerTag loses its SortingLayerTagTiles
+            // component.
+            if (tileToReplace != null && tileToReplace.ReferencedComponentOfType<SortingLayerTag>() == null)
+            {
+                var sortingLayerTagTile = tileToReplace.ReferencedComponentOfType<SortingLayerTagTiles>();
+
+                if (sortingLayerTagTile != null)
+                    sortingLayerTagTile.ParentObject.RemoveComponent(sortingLayerTagTile);
+            }
+
+            if (levelBoundingBox == null)
+            {
+                ResetLevelBoundingBox();
+            }
+            // The old tile is destroyed last, because the attachment and sorting steps above still
+            // read from it.
+            DestroyTileGameObject(tileToReplace);
+        }
+
+        public void CollectTile(Tile tile, Time collectionDelay, ClusterProviderType providerType)
+        {
+            var cluster = GetCluster(tile);
+
+            // A tile outside any cluster, or in a cluster already collected, is ignored.
+            if (cluster == null || cluster.Collected)
+                return;
+
+            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
+            firstTile?.LogEventIfValidSource($"Collecting cluster of type {cluster.Type}. Size {cluster.Size}, Connector {tile.Connector}");
+
+            if (cluster.ClusterProviders.Count > 0)
+            {
+                // Every provider is reset first, so only the provider of the given tile ends up
+                // marked collected with this delay and type.
+                cluster.ClusterProviders.DefaultIfEmpty(cluster.RootClusterProvider)
+                  .ToList()
+                  .ForEach(p =>
+                  {
+                      p.IsCollected = false;
+                      p.Delay = null;
+                  });
+            }
+
+            if (cluster.IsClusterProvider(tile))
+            {
+                tile.BindProvider(cluster.RootClusterProvider);
+            }
+
+            var clusterProvider = tile.TileProvider;
+            clusterProvider.IsCollected = true;
+            clusterProvider.Delay = collectionDelay;
+            clusterProvider.ProviderType = providerType;
+
+            var delayedActivationPowerups = clusterProvider.Cluster.SortedTiles.Select(t => t.Powerup).Where(pw => pw is DelayedActivationPowerup).ToList();
+            // Union removes duplicates, so a tile shared by two powerups' activation clusters is
+            // discarded once.
+            var powerupsEmptyTiles = delayedActivationPowerups.Aggregate(new List<Tile>(), (current, powerup) => current.Union(powerup.ActivationCluster.Elements.OfType<Tile>().Except(clusterProvider.Cluster.SortedTiles)).ToList());
+
+            if (delayedActivationPowerups.Count > 0)
+            {
+                // tilesToSkip holds every activation-cluster tile, including the ones discarded
+                // below.
+                var tilesToSkip = new List<Tile>();
+
+                foreach (var powerup in delayedActivationPowerups.Cast<DelayedActivationPowerup>())
+                {
+                    // The handler is added on every collection of a cluster that holds the
+                    // powerup.
+                    powerup.OnDelayedActivation += OnPowerupTileDelayedActivation;
+                    tilesToSkip.AddRange(powerup.ActivationCluster.Elements.OfType<Tile>());
+                }
+
+                foreach (var powerupsEmptyTile in powerupsEmptyTiles)
+                    DiscardTile(powerupsEmptyTile, powerupsEmptyTile.TileLifeCycleHandler, powerupsEmptyTile.SpawningPoint, tilesToSkip);
+            }
+
+            // Used for cluster collection step (2) in bot
+            clustersToCollect[cluster] = clusterProvider.Cluster.SortedTiles.ToList();
+        }
+
+        public void CollectTile(Tile tile, Vector3 fakeTilePosition)
+        {
+            CollectTile(tile, Time.ZERO, ClusterProviderType.Tap);
+
+            // Only the root provider gets a powerup built from a tile initialized at
+            // fakeTilePosition.
+            if (!tile.IsRootProvider)
+            {
+                return;
+            }
+
+            var futureTile = BoardInitializer.TryInitializeTile(fakeTilePosition);
+            if (futureTile == null) return;
+            tile.InitializePowerup(futureTile, true);
+        }
+
+        public void CollectCluster(Cluster cluster, bool triggerTimedPowerupCollection = false)
+        {
+            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
+            if (firstTile == null)
+                return;
+
+            firstTile.LogEventIfValidSource($"Started collecting cluster of size {cluster.Size}");
+
+            var firstCollectable = firstTile.ReferencedComponentOfType<Collectable>();
+            var analyticsManager = State.GetAnalyticsManager();
+
+            if ((firstCollectable != null) && (analyticsManager != null))
+            {
+                Analytics.ExtraInformation[Analytics.kCollectable] = $"{firstCollectable.Type}";
+            }
+
+            // The analytics entry is written even when there is no root provider to play the
+            // collection.
+            if (cluster.RootClusterProvider == null)
+                return;
+
+            AudioController.Instance.Play(cluster.RootClusterProvider.CustomCollectSoundString);
+
+            TileParticleEffect.LastEffect = cluster.RootClusterProvider;
+            TileParticleEffect.LastCluster = cluster;
+
+            if (triggerTimedPowerupCollection && Tutorial.ExpectsCollectingTimedPowerup(cluster))
+            {
+                if (cluster.Elements.Any(e => e is Tile t && t.Powerup is TimedPowerup))
+                    Tutorial.TriggerSignal(TutorialGlobals.Signals.TimedPowerupCollected);
+            }
+
+            InputBlockScope inputBlock =
+                InputSystem.BlockInput(InputGroup.ALL, () => Tutorial.IsInProgressAndAffectsInput);
+
+            // Dictionary.Add throws if this cluster already holds an input block.
+            collectInputBlocks.Add(cluster, inputBlock);
+        }
+
+        public void SilentDiscardTile(Tile tile)
+        {
+            SilentDiscardTile(tile, null);
+        }
+
+        public void SilentDiscardTile(Tile tile, Time? delay)
+        {
+            if (delay == null)
+            {
+                DiscardTile(tile, tile.TileLifeCycleHandler, tile.SpawningPoint);
+            }
+            else
+            {
+                // The delay is converted to float for the tween; the tile is discarded after its
+                // destroy animation.
+                tile.DOTweenDelayedCall(
+                    (float)delay,
+                    () => tile.RunDestroyAnimation(() => DiscardTile(tile, tile.TileLifeCycleHandler, tile.SpawningPoint)));
+            }
+        }
+
+        private void OnPowerupTileDelayedActivation(Tile activatedPowerupTile, Cluster cluster)
+        {
+            //Removes the tile from the level if it has no longer claims
+            if (activatedPowerupTile.Clusters.Except(new[] { cluster }).Any())
+                return;
+
+            RemoveTile(activatedPowerupTile);
+            var tileLifeCycleHandler = activatedPowerupTile.TileLifeCycleHandler;
+            tileLifeCycleHandler.MarkTileAsRemoved(activatedPowerupTile);
+            tileLifeCycleHandler.RemoveFromHierarchy(activatedPowerupTile);
+        }
+
+        private void OnTileCollected(Tile collectedTile, Cluster clusterCollected, bool replaced = false)
+        {
+            // If cluster is root provider, we need to pass source cluster AFTER collecting it to show visual feedback (converting windows to meta gems).
+            if (clusterCollected.RootClusterProvider == null)
+                return;
+
+            // Null when the collected cluster is the root provider's own cluster; another cluster
+            // is passed as the source.
+            Cluster sourceCluster = clusterCollected.RootClusterProvider.Cluster == clusterCollected ? null : clusterCollected;
+
+            var tile = collectedTile ?? clusterCollected.RootClusterProvider.Tile;
+
+            // += builds a new delegate, so the extra check does not stay attached to
+            // tile.OnCollected; with a single-element cluster tile.OnCollected must not be null.
+            var onCollected = tile.OnCollected;
+
+            if (clusterCollected.Size > 1)
+                onCollected += (t, c) => CheckIfClusterCollected(clusterCollected);
+
+            onCollected(tile, sourceCluster);
+
+            // Without a collected tile no animation runs, so the condition update fires directly.
+            if (collectedTile != null)
+                collectedTile.RunDestroyAnimation();
+            else
+                OnTileCollectionAnimationComplete(tile.GetTag());
+        }
+
+        private void OnTileCollectionAnimationComplete(string tileTag)
+        {
+            EventManager.FireTileUpdateCondition(this, tileTag);
+        }
+
+        private void OnTileReplaced(Tile collectedTile, Cluster clusterCollected, string replaceTo, bool tap, Action<Tile> OnTileReplaced)
+        {
+
+            var newTile = BoardInitializer.TryInitializeTile(collectedTile.transform.position);
+
+            if (newTile == null) return;
+            if (tap) newTile.tileReplaceMatchCount = clusterCollected.Size;
+
+            var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_CaptainShuffle_Cast);
+
+            if (clip != null && enableShuffleVFX)
+            {
+                State.SpawnEffect(clip.Prefab, collectedTile.transform.position);
+            }
+
+            ReplaceTile(newTile, collectedTile);
+
+            newTile.plusOneParticles.SetParent(null);
+
+            // This calls the Action parameter, which shadows the method's own name.
+            OnTileReplaced(collectedTile);
+            UpdateTiles();
+            foreach (var connectedCluster in State.GetConnectivityHandler(this).GetConnectedClusters(newTile, replaceTo))
+            {
+                // Only connected clusters still pending are collected here, so each is handled
+                // once.
+                var removed = clustersToCollect.Remove(connectedCluster);
+
+                if (!removed)
+                    continue;
+
+                OnTileCollected(connectedCluster.RootClusterProvider.Tile, connectedCluster);
+            }
+
+            if (tutorialAffectsTileReplacement)
+            {
+                EventManager.FireBoardScenesChangedEvent();
+            }
+            else
+            {
+                // The replacement powerup type is passed as a char.
+                EventManager.FireBoardScenesChangedEvent(new List<char> { (char)Powerup.PowerupType.TileReplacement });
+            }
+
+            // The callback fires once and is then cleared.
+            newTile.OnTileReplaced?.Invoke();
+            newTile.OnTileReplaced = null;
+        }
+
+        private void OnPowerupReplaced(Powerup powerup, Tile tile, ClusterProviderType providerType)
+        {
+            var onPowerupReplaced = powerup.ReferencedComponentOfType<OnPowerupReplaced>();
+
+            if (onPowerupReplaced == null || !onPowerupReplaced.Replaceable) return;
+
+            var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_DwarfShuffle_Cast);
+            if (clip != null && enableShuffleVFX)
+            {
+                State.SpawnEffect(clip.Prefab, tile.transform.position);
+            }
+
+            // The collection is deferred by MathConstants.EPSILON, so it runs after the
+            // replacement below.
+            tile.DOTweenDelayedCall(MathConstants.EPSILON, () => CollectTile(tile, Time.ZERO, providerType));
+
+            var newTile = BoardInitializer.TryInitializeTile(tile.transform.position);
+            if (newTile == null) return;
+
+            // A tile outside any cluster records a match count of 0.
+            newTile.tileReplaceMatchCount = (tile.Cluster != null) ? tile.Cluster.Size : 0;
+
+            ReplaceTile(newTile, tile);
+
+            newTile.plusOneParticles.SetParent(null);
+            newTile.RunSkillPowerupAnimation();
+
+            EventManager.FireBoardScenesChangedEvent();
+            newTile.OnTileReplaced?.Invoke();
+            newTile.OnTileReplaced = null;
+
+            if (enableGemSelectPowerupFX)
+                State.SpawnEffect(VfxKeyList.PARTICLES_UI_CaptainSelect_Icon_FS, newTile.transform.position);
+
+            UpdateTiles();
+        }
+
+        private void OnTileDiscarded(Tile discardedTile, Cluster clusterCollected)
+        {
+            var connectedCluster = GetCluster(discardedTile);
+            // Collects the discarded tile's own cluster if it has not been collected yet.
+            if (connectedCluster != null && !connectedCluster.Collected)
+                CollectCluster(connectedCluster, false);
+
+            if (clusterCollected.Size > 1)
+                CheckIfClusterCollected(clusterCollected);
+
+            DiscardTile(discardedTile);
+        }
+
+        private void CheckIfClusterCollected(Cluster clusterCollected)
+        {
+            if (clusterCollected.Collected)
+                clustersToCollect.Remove(clusterCollected);
+
+            // The board change fires only when no cluster is left to collect.
+            if (!clustersToCollect.Any())
+                OnBoardChanged();
+        }
+
+        private void DestroyTileGameObject(Tile tile)
+        {
+            if (tile == null)
+            {
+                return;
+            }
+
+            if (tile.SpawningPoint != null && levelBoundingBox != null)
+            {
+                // Z is set to 0 for the check; the box is recomputed when a removed tile's
+                // spawning point lies inside it.
+                if (levelBoundingBox.Value.Contains3(tile.SpawningPoint.transform.position.WithZ(0))) ResetLevelBoundingBox();
+            }
+            Destroy(tile.gameObject);
+            tile.RemoveFromParent();
+            // Also unsubscribes OnDestroyed, so the tile does not call back into this method.
+            RemoveTile(tile);
+            tile.ClearClusters();
+        }
+
+        public void DisableBoard()
+        {
+            // Colliders are only disabled; this class does not enable them again.
+            ParentObject.GetAllComponentsOfType<TileCollider>().ForEach(col => col.enabled = false);
+        }
+
+        public void FreezeBoard()
+        {
+            // A second call does nothing, so the saved lists are not rebuilt.
+            if (Frozen) return;
+            Frozen = true;
+
+            frozenBodies.Clear();
+            frozenCatenaries.Clear();
+
+            ParentObject.GetAllComponentsOfTypeInMyFamily<RigidBody2D>(false).ForEach(rigidBody2D =>
+            {
+                rigidBody2D.transform.ProcessChildrenWithFilter(child =>
+                {
+                    var childRigidbody = child.ParentObject.ReferencedComponentOfType<RigidBody2D>();
+
+                    if (childRigidbody != null)
+                    {
+                        // A body is listed once for each child with a RigidBody2D, so it can
+                        // appear more than once.
+                        frozenBodies.Add(rigidBody2D);
+                        return true;
+                    }
+
+                    return false;
+                });
+
+                // Every body is put to sleep, even one that is not listed.
+                rigidBody2D.IsAwake = false;
+            });
+
+            // Catenaries are recorded for the transform reset but are not put to sleep.
+            ParentObject.GetAllComponentsOfTypeInMyFamily<Catenary2D>().ForEach(catenary2D =>
+            {
+                catenary2D.transform.ProcessChildrenWithFilter(child =>
+                {
+                    var childRigidbody = child.ParentObject.ReferencedComponentOfType<RigidBody2D>();
+                    var childCatenary = child.ParentObject.ReferencedComponentOfType<Catenary2D>();
+
+                    if (childRigidbody != null || childCatenary != null)
+                    {
+                        frozenCatenaries.Add(catenary2D);
+                        return true;
+                    }
+
+                    return false;
+                });
+            });
+        }
+
+        public void UnfreezeBoard()
+        {
+            if (!Frozen) return;
+            Frozen = false;
+
+            // Bodies are not woken here; only the per-update transform reset stops.
+            frozenBodies.Clear();
+            frozenCatenaries.Clear();
+        }
+        #endregion
+
+        #region Get set
+
+        /// <summary>
+        /// Runs once after CreateLevel finishes, so it must be set before the level is created.
+        /// </summary>
+        public DeferredAction OnLevelLoaded
+        {
+            set => onLevelLoaded = value;
+        }
+        #endregion
+
+        #region Fast Access
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int> {
+        };
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+            }
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,55 @@
+using System.ComponentModel;
+using Ixtarex.Engine;
+using Ixtarex.Aspects;
+
+namespace Game.Scripts
+{
+    [Component("Scripts/Moving")]
+    public class Moving : Component
+    {
+        #region Exposed fields
+        public GameObject Start
+        {   set
+            {
+                start = value;
+            }
+        }
+        
+        public GameObject End
+        {   set
+            {
+                end = value;
+            }
+        }
+
+        public float Duration
+        {
+            set
+            {
+                duration = value;
+            }
+        }
+        #endregion
+
+        #region Private fields
+        GameObject start;
+        GameObject end;
+        float duration;
+        #endregion
+
+        #region Public Methods
+        public override void OnStart()
+        {
+            // Translates by the start object's position once.
+            transform.Translate(start.transform.Position);
+        }
+
+        public override void OnUpdate()
+        {
+            // Lerp factor is duration times frame time, e.g. 2 × 0.016 s = 0.032. Duration 0
+            // always gives the start position.
+            transform.Translate(Vector3.Lerp(start.transform.Position, end.transform.Position, duration * Time.DeltaTime));
+        }
+        #endregion
+    }
+}

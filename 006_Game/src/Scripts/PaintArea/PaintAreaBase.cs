@@ -1,0 +1,124 @@
+using System.Diagnostics;
+using Game.Scripts.LevelMechanics;
+using Ixtarex;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Collider2D = Ixtarex.Engine.Collider2D;
+
+namespace Game.Scripts.PaintArea {
+    /// <summary>
+    /// Abstract base for board areas whose sprite colour follows a three-valued state. Subclasses
+    /// inherit the sprite, the collider and the colour mapping.
+    /// </summary>
+    public abstract class PaintAreaBase : Component, IFastAccess {
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        Collider2D _areaCollider;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        PaintAreaState _state = PaintAreaState.Inactive;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        float _radius;
+        protected bool isDirty;
+        protected PaintAreaLogic paintAreaLogic;
+        SpriteComponent sprite;
+        int health;
+
+
+        public Color32 TransitionColor { private get; set; }
+        public Color32 ActivatedColor { private get; set; }
+
+        public Collider2D Area
+        {
+            get { return _areaCollider; }
+            private set { _areaCollider = value; }
+        }
+        public PaintAreaState State
+        {
+            get { return _state; }
+            private set { _state = value; }
+        }
+        public int Health
+        {
+            set
+            {
+                health = value;
+                // Any change of health flags the area as needing a refresh.
+                isDirty = true;
+            }
+        }
+        public float Radius
+        {
+            get { return _radius; }
+            // The first assignment creates the collider. The radius reaches the collider only when
+            // it is a CircleCollider; for any other collider type it is kept only in _radius.
+            private set
+            {
+                _radius = value;
+                if (_areaCollider == null)
+                {
+                    _areaCollider = Owner.AddComponent<Collider2D>();
+                }
+                var circleCollider = _areaCollider as  CircleCollider;
+                if (circleCollider != null)
+                {
+                    circleCollider.Radius = value;
+                }
+            }
+        }
+
+
+        protected override void OnCreate()
+        {
+            // ApplyState writes to this sprite, so it must not run before OnCreate.
+            sprite = Owner.AddComponent<SpriteComponent>();
+            sprite.Material = Resources.LoadMaterial("level_prefab/carpet_0");
+        }
+
+        public override void OnStart()
+        {
+        }
+
+        public void AffectWith(Tile tile) 
+        {
+        }
+        
+        public void SetLogicReference(PaintAreaLogic paintAreaLogic)
+        {
+            this.paintAreaLogic = paintAreaLogic;
+        }
+
+		public virtual void ApplyState(bool forceApply = false)
+        {
+            // A Transition state keeps its current colour unless forceApply is set. When forced,
+            // it turns red.
+            if (State == PaintAreaState.Transition && !forceApply)
+            {
+                return;
+            }
+            if (State == PaintAreaState.Inactive)
+            {
+                // Inactive areas are fully transparent rather than hidden.
+                sprite.Color = Color32.Transparent;
+            }
+            else if (State == PaintAreaState.Activated)
+            {
+                sprite.Color = new Color32(50, 125, 125, 200);
+            }
+            else if (State == PaintAreaState.Transition)
+            {
+                sprite.Color = Color32.Red;
+            }
+        }
+
+        /// <summary>
+        /// The numeric values are explicit so that stored or serialized states keep their meaning.
+        /// </summary>
+        public enum PaintAreaState
+        {
+            Inactive = 0,
+            Activated = 1,
+            Transition = 2,
+        }
+    }
+}

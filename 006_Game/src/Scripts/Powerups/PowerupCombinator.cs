@@ -1,0 +1,180 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Game.Components;
+using Game.Scripts.Events;
+using Game.Scripts.TapLogic;
+using Game.Scripts.Powerups;
+using Game.Scripts;
+using Game.Scripts.Components;
+using Game.Scripts.Actions;
+using Game.Scripts.Stages;
+using Game.Scripts.Managers;
+using Game.DataTables;
+using Ixtarex.Aspects;
+
+namespace Game.Scripts.Powerups
+{
+    public partial class PowerupCombinator : Component, IPausable, IFastAccess
+    {
+        public PowerupCombinator() {}
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string mergeVfxTemplateFilename;
+
+        Level level = null;
+        StagedLevel stagedLevel = null;
+        TileConnectionDataTable tileConnectionDataTable = null;
+        ItemDataTable itemDataTable = null;
+
+        public Time MergeDuration { protected get; set; }
+
+
+        [FileName("All", "*.tx")]
+        public string MergeVfxTemplateFilename { set => mergeVfxTemplateFilename = value; }
+
+        PowerupCombo comboData      = null;
+        Tile[] tiles                = null;
+        /// <summary>
+        /// IsMerging stops the per-frame combo search. mergeHappening makes Merge return at once
+        /// while it is set.
+        /// </summary>
+        public bool IsMerging      { get; private set; } = false;
+        bool mergeHappening         = false; 
+
+        public override void OnStart()
+        {
+            level					     = Owner.GetComponent<Level>();
+            stagedLevel = Owner.GetComponent<StagedLevel>();
+            tileConnectionDataTable      = Owner.GetComponent<TileConnectionDataTable>();
+            itemDataTable                = Owner.GetComponent<ItemDataTable>();
+        }
+
+        /// <summary>
+        /// Runs after every update. Clusters are rebuilt from all child tiles each frame, and at
+        /// most one merge starts per frame.
+        /// </summary>
+        public override void OnPostUpdate()
+        {
+            // evaluate combos only if not already merging
+            if (IsMerging)
+                return;
+
+            var clusterHighlighter = Owner.GetComponent<ClusterHighlighter>();
+
+            var level              = Owner.GetComponent<Level>();
+            var stagedLevel        = Owner.GetComponent<StagedLevel>();
+            
+            int levelWidth = 0, levelHeight = 0;
+            level.GetLevelSize(out levelWidth, out levelHeight);
+            var clusterizer        = new PrimitiveClusterizer(level.IsTileClusterable, levelWidth, levelHeight);
+
+            tiles                  = level.GetComponentsInChildren<Tile>();
+            // Tiles with type code 18 join clustering even outside the active stage, so clusters
+            // that contain one can be found and skipped below.
+            var clusters           = clusterizer.Clusterize(tiles.Where(t => 
+                                        t != null &&
+                                        (stagedLevel.IsCurrentStageActive(t.StageSurvivalInfo) || t.Config.TypeCode == 18)
+                                    ).Select(t => new ClusterNodeTile(t.Config.Type[0], t.IsRemovable, t, t.Config.Layer)).ToList());
+
+            // run all powerup combos over all tiles
+            var tileConnectors      = new TileConnectors(level);
+            foreach (var cluster in Owner.GetComponent<PowerupComboDataTable>().GetPowerupCombos())
+            {
+                // For each combo in table order, every cluster with at least one matching node is
+                // a candidate.
+                foreach (var node in clusters.Where(cl => cl.Nodes.Any(n => cluster.CheckCombo(tileConnectors, n.Value.Tile))))
+                {
+                    // Clusters of fewer than 3 tiles never merge.
+                    if (node.Nodes.Count < 3)
+                        continue;
+                    if (node.Nodes.Any(nd => nd.Value.Tile.Config.TypeCode == 18)) {
+                        continue;
+                    }
+
+                    var tilesInCluster = node.Nodes.Select(n => n.Value.Tile).Where(t => t != null);
+
+                    // if found combo, start destroying cluster with merge animation
+                    Merge(node);
+                    // Returning here keeps a second cluster from merging in the same frame.
+                    return;
+                }
+            }
+        }
+
+        public void Merge(Cluster cluster)
+        {
+            if (mergeHappening)
+                return;
+            mergeHappening = true;
+
+            // Every tile is pinned before the coroutine starts, so they are already pinned on its
+            // first step.
+            for (int i = 0; i < cluster.Nodes.Count; i++)
+            {
+                cluster.Nodes.ElementAt(i).Value.Tile.Pinned = true;
+            }
+
+            level.StartCoroutine(MergeCoroutine(cluster));
+        }
+
+        /// <summary>
+        /// With a midVfx, nodes are taken in buckets of up to 4, or up to 9 with bigVfx when there
+        /// are more than 8. For example, 10 nodes give one bigVfx over 9 nodes and a final effect
+        /// over the last 1. 6 nodes give one midVfx over 4 and a final effect over the 2 left.
+        /// </summary>
+        void SpawnCombo(Cluster cluster) 
+        {
+            string vfxToSpawn = comboData.vfxToSpawn;
+            if (comboData.midVfx != null)
+            {
+                vfxToSpawn = comboData.midVfx;
+                var buckSiz = Math.Min(4, cluster.Nodes.Count);
+                if (cluster.Nodes.Count > 8)
+                {
+                    vfxToSpawn = comboData.bigVfx;
+                    buckSiz = Math.Min(9, cluster.Nodes.Count);
+                }
+
+                int sum = cluster.Nodes.Count / buckSiz;
+                int mod = cluster.Nodes.Count % buckSiz;
+                var count = 0;
+                for (int i = 0; i < sum; ++i)
+                {
+                    if (mod > 0)
+                    {
+                        ++count;
+                    }
+                        
+                    JObject vfx = new JObject();
+
+                    var baseCluster = cluster.Nodes.ElementAt(0).Value.Tile;
+                    SpawnVfxOverCluster(baseCluster, vfxToSpawn, vfx, count);
+
+                    for (int j = 0; j < buckSiz; j++) {
+                        // Nodes are removed from the front, so the next bucket again starts at
+                        // index 0. This changes the caller's cluster.
+                        cluster.Nodes.RemoveAt(0);
+                    }
+                }
+            }
+            
+            JObject vfx2 = new JObject();
+
+            var baseClusterz = cluster.Nodes.ElementAt(0).Value.Tile;
+            // The final effect, with count -1, covers whatever nodes remain.
+            var vfxObj = SpawnVfxOverCluster(baseClusterz, vfxToSpawn, vfx2, -1);
+
+            var inputBlock = Owner.GetScope<InputBlockScope>("InputBlock");
+
+            // Input stays blocked from the moment the final effect activates until it stops.
+            vfxObj.OnActivate += (vfx) => inputBlock.IsBlocked = true;
+
+            vfxObj.OnStop += (vfx) => inputBlock.IsBlocked = false;
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using Game.DataTables.Comic;
+using Game.DataTables.Logic;
+using Game.DataTables.Machinations;
+using Game.FX;
+using Game.Scripts;
+using Game.Scripts.Events;
+using Game.Scripts.Horde;
+using Game.Scripts.Levels;
+using Game.Scripts.TapLogic;
+using Game.Scripts.Tiles;
+using Ixtarex.Engine;
+using System;
+using Ixtarex.Aspects;
+using Newtonsoft.Json;
+
+namespace Game.Scripts.Quests
+{
+    [Component("Scripts/Quests/CreatePowerupComboQuest", true)]
+	[DutyCycleAccessible(false)]
+    [MakeFast(false, false, true, RPCLevel.NoRPC, false)]    
+	[ExplicitFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{}, false)]
+	[DependentFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{})]
+    public class CreatePowerupComboQuest : Quest
+    {
+        private string targetTags;
+
+        // Combos made during the current level. This count is not serialized and is reset in
+        // OnStart, so only a finished level moves CreatedPowerupAmount.
+        private int unaccountedCombosCreated = 0;
+
+        public override string QuestType => "CreateComboStrip";
+
+        public override int TargetAmount => _target;
+
+        public override int Progress => CreatedPowerupAmount;
+
+        public string ComboTypeLocId => base.QuestTypeLocId.ToString();
+
+        [JsonProperty("Progress")]
+        public int CreatedPowerupAmount { get; set; }
+
+
+        public override int PossibleProgress
+        { 
+            get
+            {
+                // Pending combos count toward the preview only below target. For example, target
+                // 5, saved 3 and pending 4 gives 7, and PossibleProgressClamped shows 5. At or
+                // past target, the saved amount is returned.
+                if (CreatedPowerupAmount < _target)
+                {
+                    return CreatedPowerupAmount + unaccountedCombosCreated;
+                }
+
+                return CreatedPowerupAmount;
+            }
+
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            Game.Scripts.Events.EventManager.Instance.Subscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            targetTags = GetClusterProvidersTags();
+
+            unaccountedCombosCreated = 0;
+
+            OuroVFX.OuroVFX.Instance.OnComboTileSpawned += ComboSpawned;
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+
+            Game.Scripts.Events.EventManager.Instance.Unsubscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+
+            OuroVFX.OuroVFX.Instance.OnComboTileSpawned -= ComboSpawned;
+        }
+
+        private void ComboSpawned(Tile comboTile)
+        {
+            ClusterProvider powerupProvider = (ClusterProvider)comboTile.GetComponent("PowerupProvider");
+
+            // This is a substring test on the tags string, not an exact tag match.
+            if (targetTags.Contains(powerupProvider.Tag))
+            {
+                unaccountedCombosCreated++;
+                TrackQuest();
+            }
+        }
+
+        private void LevelFinished(object sender, Game.Scripts.Events.LevelFinishedEventArgs args)
+        {
+            // Add before clearing, then notify, so listeners see the new saved amount and no
+            // pending one.
+            CreatedPowerupAmount += unaccountedCombosCreated;
+            unaccountedCombosCreated = 0;
+            TrackQuest();
+
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Game.Cluster;
+using Game.Scripts.Shuffling.ShuffleMethods;
+using Game.Scripts.TapLogic;
+using Game.Scripts.Tiles;
+using Game.Scripts.TilePooling;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Curves;
+using Ixtarex.Engine.UI.Diagnostics;
+using Game.Scripts.Utils;
+
+namespace Game.Scripts.Shuffling
+{
+    /// <summary>
+    /// Makes sure that the player will not get stuck in a situation where he/she can no longer create clusters.
+    /// </summary>
+    public class FailSafe : MoveHelperBase
+    {
+        private FreeBlastTapLogic tapLogic;
+        private Level level;
+        private IShuffleMethod shuffleMethod;
+        private IShuffleAnimator shuffleAnimator;
+        private bool shouldHelp;
+
+        public bool IsRunning { get; private set; }
+
+        protected override void OnStartMoveHelper()
+        {
+            tapLogic      = GetComponent<FreeBlastTapLogic>();
+            level         = GetComponent<Level>();
+            shuffleMethod = GetComponent<GraphBasedShuffleMethod>();
+            shuffleAnimator = GetComponent<IShuffleAnimator>();
+
+            World world = Game.Instance.World;
+            // The init entry starts the regular check with interrupted set to false.
+            world.CreateInitFile("[Level]CheckMoves", () => Help(false));
+        }
+
+        protected override void Help()
+        {
+            Help(true);
+        }
+
+        private void Help(bool interrupted)
+        {
+            // Only a running regular check is stopped before a new coroutine is started under the
+            // state name.
+            if (state == "Help")
+            {
+                StopCoroutine(state);
+            }
+
+            state = interrupted ? "Interrupted" : "Help";
+            // The interrupted path waits 20 seconds and then restarts the regular check through
+            // Help(false).
+            StartCoroutine(state, interrupted ? HelpInterruptedCoroutine() : HelpCoroutine());
+        }
+        
+        /// <summary>
+        /// Check periodically if move exists and if does nothing, fire help.
+        /// </summary>
+        /// <param name="interrupted">True, if help is interrupted, otherwise false.</param>
+        /// <returns>Enumeratior of type WaitForSeconds, normal WaitFor(np.s(20f)), otherwise WaitFor(np.s(0.5f))</returns>
+        private IEnumerator HelpCoroutine(bool interrupted = false)
+        {
+            IsRunning = true;
+            
+            Staged<Tile> staged = new Staged<Tile>(level);
+
+            while (true)
+            {
+                // not counting tiles that are being used to create a special tile, 
+                // always staying above 4 to prevent bugs.
+                var existingTiles = staged.Visible.Except(tapLogic.CurrentStreak);
+            
+                // skip the rest if there are less than 4 tiles (a square for squad cluster).
+                if (existingTiles.Count() < 4)
+                {
+                    // Too few tiles for a square cluster, so the loop waits and checks again
+                    // without any shuffle.
+                    yield return np.f(0.5f);
+                    continue;
+                }
+            
+                // try to find clusters
+                Dictionary<ClusteringMethod, int> biggestClusters = 
+                    shuffleMethod.BiggestClusterFinder.Lookup(existingTiles);
+
+                // get the square cluster
+                if (biggestClusters.TryGetValue(GraphBasedClusteringMethod.Squad, out int count))
+                {
+                    // Updated only when a Squad entry is found. Otherwise the previous value
+                    // stands, including one set by the cheat.
+                    shouldHelp = count < 4;
+                }
+
+                if (interrupted)
+                {
+                    yield return np.s(20f);
+                }
+            
+                if (shouldHelp)
+                {
+                    // Blasting stays stopped through both the shuffle and its animation, and
+                    // resumes only after the animation finishes.
+                    tapLogic.StopBlast();
+                    
+                    IShuffleMethod.Result shuffleResult = shuffleMethod.Shuffle(staged.Visible);
+                
+                    yield return shuffleAnimator.Animate(shuffleResult.Changes);
+                
+                    tapLogic.ResumeBlast();
+                }
+
+                // Set true only when the coroutine starts, so after the first pass it stays false
+                // while the loop continues.
+                IsRunning = false;
+                // Between checks the loop always waits 20 seconds.
+                yield return np.s(20f);
+            }
+        }
+
+        /// <summary>
+        /// This is used if FailSafe's move is finished and need to wait 20 seconds to continue playing.
+        /// Used after shuffle animation.
+        /// </summary>
+        /// <returns> Enumeratior of type WaitForSeconds </returns>
+        private IEnumerator HelpInterruptedCoroutine()
+        {
+            yield return np.s(20f);
+            Help(false);
+        }
+
+        [Debug("Level")]
+        public static void TestTriggerFailSafeCheat()
+        {
+            GameObject gameObject = Game.Instance.World.FindGameObject("LevelLogic", true);
+            var failsafe = gameObject.GetComponent<FailSafe>();
+            failsafe.shouldHelp = true;
+            // Removing before adding keeps a single handler attached, however often the cheat
+            // runs.
+            gameObject.UpdateLateListeners -= failsafe.UpdateLateMoveHelper;
+            gameObject.UpdateLateListeners += failsafe.UpdateLateMoveHelper;
+        }
+    }
+}

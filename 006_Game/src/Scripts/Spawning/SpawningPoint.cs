@@ -1,0 +1,270 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Game.DataTables;
+using Game.Scripts.GameLogic;
+using Game.Scripts.Stages;
+using Game.Scripts.TileGenerators;
+using Game.Utils;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game.Scripts.Spawning
+{
+    [Component("Scripts/Spawning/Spawning Point")]
+    public partial class SpawningPoint : Component, IFastAccess
+    {
+        /// <summary>
+        /// Category names group these properties under "References" and "Spawning" in the editor.
+        /// </summary>
+        private const string kReferencesCategory = "References";
+        private const string kSpawningCategory = "Spawning";
+
+        [Category(kReferencesCategory)]
+        public Collider2D Collider { set; private get; }
+
+        [Category(kSpawningCategory)]
+        [AllowNull(false)]
+        public List<TileSettings> TileTypesToSpawn { set; private get; }        
+        
+        [Category(kSpawningCategory)]
+        public Direction Direction { private get { return direction; } set { direction = value; } }
+        [Category(kSpawningCategory)]
+        public float InitialForce { private get { return initialForce; } set { initialForce = value; } }
+
+        [Category(kSpawningCategory)]
+        public SpecialItemSettings SpecialItemSpawning { private get; set; }
+        [Category(kSpawningCategory)]
+        public SpecialItemSettings SpecialItemSpawning2 { private get; set; }
+        [Category(kSpawningCategory)]
+        public SpecialItemSettings SpecialItemSpawning3 { private get; set; }
+
+        [Category(kSpawningCategory)]
+        public bool ConsiderItemsInContainers { private get { return considerItemsInContainers; } set { considerItemsInContainers = value; } }
+
+
+        /// <summary>
+        /// These three hooks are hidden from the property view and skipped by templates, so they
+        /// must be assigned in code.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public Func<string, int> TileTypeAmountRequiredToCollect { private get; set; }
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public Func<string, int> TileTypeAmountOnBoard { private get; set; }
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public Func<string, int?> TileTypeRequirementCalculator { private get; set; }
+
+        /// <summary>
+        /// Change membership only through AddTile and RemoveTile, which keep the Moved handlers and
+        /// OnTilesInsideChanged in step with the set.
+        /// </summary>
+        public HashSet<Tile> TilesInside { get; } = new HashSet<Tile>();
+
+        public bool IsFree { get; private set; }
+        public bool IsGlobalSpawner { private get; set; }
+
+        public event Action OnTilesInsideChanged;
+
+        private Direction direction;
+        private float initialForce;
+        private bool considerItemsInContainers;
+        private int specialItemSpawnDelay;
+        private int specialItemMoveDelay;
+        private StagedLevel stagedLevel;
+        private ItemDataTable itemDataTable;
+        private DynamicSpecialItemGenerator dynamicSpecialItemGenerator;
+
+        /// <summary>
+        /// Matches by reference and replaces only the first hit. If oldItem is absent, newItem is
+        /// appended, so the list grows on a miss.
+        /// </summary>
+        private void ReplaceItemFromList(List<SpecialItemSettings> list, SpecialItemSettings oldItem, SpecialItemSettings newItem)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] == oldItem)
+                {
+                    list[i] = newItem;
+                    return;
+                }
+            }
+            
+            list.Add(newItem);
+        }
+
+        /// <summary>
+        /// Finds the enabled HP level whose tile is inside this point. Later matches overwrite
+        /// earlier ones, so the last matching level wins.
+        /// </summary>
+        private void UseItemWithHP(SpecialItemSettings specialItem)
+        {
+            int usedHP = -1;
+            foreach (var hp in specialItem.EnabledHPs)
+            {
+                int itemTileId = itemDataTable.GetTileId(specialItem.SpecialItemType, hp);                    
+                foreach (Tile tile in TilesInside)
+                {
+                    if (tile.ID == itemTileId)
+                    {
+                        usedHP = hp;
+                    }
+                }
+            }
+
+            // usedHP stays -1 when no tile matched, and a match at 0 is also skipped. In both
+            // cases the settings are used unchanged.
+            if (usedHP > 0)
+            {
+                // The clone has that HP level turned off and takes the original's slot in both
+                // rotation lists. The original instance is left unmodified.
+                var specialItemClone = new SpecialItemSettings(specialItem);
+                specialItemClone.SetHPEnabled(usedHP, false);
+                ReplaceItemFromList(SpecialItemRotation, specialItem, specialItemClone);
+                ReplaceItemFromList(SpecialItemDynamicRotation, specialItem, specialItemClone);
+                specialItem = specialItemClone;
+            }
+
+            specialItem.HP1 = true;
+        }
+
+        /// <summary>
+        /// Replaces this point's list rather than merging. The TileSettings instances are shared
+        /// with sp, not copied.
+        /// </summary>
+        public void CopyTileTypesToSpawn(SpawningPoint sp)
+        {
+            TileTypesToSpawn.Clear();
+
+            foreach (var tile in sp.TileTypesToSpawn)
+                TileTypesToSpawn.Add(tile);
+        }
+        /// <summary>
+        /// Turns off HP1 on every assigned slot. Unassigned slots are skipped.
+        /// </summary>
+        private void ResetSpecialItemConditions()
+        {
+            if (SpecialItemSpawning != null)
+                SpecialItemSpawning.HP1 = false;
+
+            if (SpecialItemSpawning2 != null)
+                SpecialItemSpawning2.HP1 = false;
+
+            if (SpecialItemSpawning3 != null)
+                SpecialItemSpawning3.HP1 = false;
+        }
+
+        public override void OnStart()
+        {
+            // The world components are looked up before Start() so they are already assigned when
+            // it runs.
+            limitedRotationUsedLimits = true;
+            stagedLevel = GetWorldComponent<StagedLevel>();
+            itemDataTable = GetWorldComponent<ItemDataTable>();
+            dynamicSpecialItemGenerator = GetWorldComponent<DynamicSpecialItemGenerator>();
+            Start();
+        }
+
+        /// <summary>
+        /// Reports problems as warnings only. Execution continues with a missing collider or an
+        /// empty tile list.
+        /// </summary>
+        private void Validate()
+        {
+            if (!HasOwnComponent<Collider2D>())
+            {
+                CaptainPlanet.Instance.VerboseWarning(this,
+                    "{0} trigger should have Collider2D component attached to the game object",
+                    Name);
+            }
+
+            if (TileTypesToSpawn.Count == 0)
+            {
+                CaptainPlanet.Instance.VerboseWarning(this,
+                    "{0} trigger should have at least one tile type in 'Tile Types To Spawn'",
+                    Name);
+            }
+        }
+
+        public override void OnStop()
+        {
+            // Clearing the set directly does not raise OnTilesInsideChanged.
+            TilesInside.Clear();
+            Stop();
+        }
+
+        private void TriggerEntered(Collider2D collider)
+        {
+            // Trigger events before initialization and colliders without a Tile are ignored.
+            if (!Initialized)
+                return;
+            
+            var tile = CaptainPlanet.Instance.GetGameObjectComponent<Tile>(collider.GetGameObject());
+            if (tile != null)
+            {
+                // An Active point stays Active. Any other state becomes TileEntered on the first
+                // tile.
+                if(CurrentState != State.Active)
+                {
+                    CurrentState = State.TileEntered;
+                }
+                AddTile(tile);
+            }
+        }
+
+        private void TriggerExited(Collider2D collider)
+        {
+            if (!Initialized)
+                return;
+
+            var tile = CaptainPlanet.Instance.GetGameObjectComponent<Tile>(collider.GetGameObject());
+            if (tile != null)
+            {
+                RemoveTile(tile);
+                // Returns to Active only once the last tile has left and the state is still
+                // TileEntered.
+                if (this.TilesInside.Count == 0 && CurrentState == State.TileEntered)
+                    CurrentState = State.Active;
+            }
+        }
+
+        private void Moved(Tile tile)
+        {
+            // Move events from tiles that have already been removed are not forwarded.
+            if (TilesInside.Contains(tile))
+            {
+                OnTilePositionUpdated(tile);
+            }
+        }
+
+        public void AddTile(Tile tile)
+        {
+            // HashSet.Add returns false for a duplicate, so handlers are attached and the event
+            // fires once per tile.
+            if (TilesInside.Add(tile))
+            {
+                tile.OnMoved += Moved;
+                // Removing before adding keeps a single Moved handler on OnMovedInstantly, even if
+                // it was left attached.
+                tile.OnMovedInstantly -= Moved;
+                tile.OnMovedInstantly += Moved;
+                OnTilesInsideChanged?.Invoke();
+            }
+        }
+
+        private void RemoveTile(Tile tile)
+        {
+            // Handlers are detached and the event raised only for tiles that were tracked.
+            if (TilesInside.Remove(tile))
+            {
+                tile.OnMoved -= Moved;
+                tile.OnMovedInstantly -= Moved;
+                OnTilesInsideChanged?.Invoke();
+            }
+        }
+    }
+}

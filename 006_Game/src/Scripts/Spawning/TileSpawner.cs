@@ -1,0 +1,283 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game.Cluster;
+using Game.LevelEnd;
+using Game.Scripts;
+using Game.Scripts.Collectibles.Configs;
+using Game.Scripts.Events;
+using Game.Scripts.Pooling;
+using Game.Scripts.Shuffling;
+using Game.Scripts.Stages;
+using Game.Scripts.TapLogic;
+using Game.Scripts.Tiles;
+using Game.Scripts.TileGenerators;
+using Game.Scripts.TilePooling;
+using Game.Scripts.Utils;
+using Game.Utils;
+using Ixtarex.Engine;
+using Game.Characters;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Diagnostics;
+
+namespace Game.Scripts.Spawning
+{
+    /// <summary>
+    /// Spawns tiles at the active spawning points.
+    /// </summary>
+    [Component("Scripts/Spawning/Tile Spawner")]
+    public partial class TileSpawner : Component
+    {
+        private DeferredAction onStarted;
+        private Action<SpawningPoint> onSpawning;
+        private EventManager eventManager;
+        private Level level;
+        private GameLogic gameLogic;
+        private StagedLevel stagedLevel;
+        private FailSafe failSafe;
+        private CharacterManager characterManager;
+        private CollectibleSpawnHandler collectibleSpawnHandler;
+        private bool triggered;
+        private int requiredBallCount;
+
+        /// <summary>
+        /// Gets or set an action that will be executed right after that this component is started.
+        /// </summary>
+        public DeferredAction OnStarted
+        {
+            set { onStarted = value; }
+        }
+        
+        /// <summary>
+        /// The currently active spawning points.
+        /// </summary>
+        public IEnumerable<SpawningPoint> ActiveSpawningPoints { get; private set; }
+        
+        /// <summary>
+        /// The tile generator that has been used to generate the tiles to spawn.
+        /// </summary>
+        public CachedWeightedTileGenerator TileGenerator { get; private set; }
+        
+        /// <summary>
+        /// Gets whether tiles are currently being spawned.
+        /// </summary>
+        public bool IsSpawning { get; private set; }
+        
+        /// <summary>
+        /// Gets or sets a function that gets invoked when a tile gets spawned.
+        /// </summary>
+        public Action<SpawningPoint> OnSpawning
+        {
+            set { onSpawning = value; }
+        }
+
+        /// <summary>
+        /// This method initializes all events needed.
+        /// </summary>
+        public override void OnStart()
+        {
+            base.OnStart();
+            
+            // These three listeners must match the three removed in OnStop, method for method, or
+            // a stopped spawner keeps reacting to level events.
+            eventManager.AddListener<LevelEndSequence>(OnLevelEnding);
+            eventManager.AddListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
+            eventManager.AddListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+
+            // Spawning points are refreshed before onStarted runs, so that action already sees
+            // ActiveSpawningPoints and TileGenerator set.
+            RefreshSpawningPoints();
+            
+            if(onStarted != null)
+            {
+                onStarted();
+                // Cleared after the call so the action runs once, even if the component is started
+                // again.
+                onStarted = null;
+            }
+        }
+        
+        /// <summary>
+        /// This method releases all events needed.
+        /// </summary>
+        public override void OnStop() 
+        {
+            base.OnStop();
+            
+            eventManager.RemoveListener<LevelEndSequence>(OnLevelEnding);
+            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
+            eventManager.RemoveListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            
+            // Drops the handlers from the points subscribed most recently, the same set
+            // RefreshSpawningPoints stored.
+            UnsubscribeSpawningPointEvents(ActiveSpawningPoints);
+        }
+        
+        public override void OnPostUpdate() 
+        {
+            base.OnPostUpdate();
+            
+            // The trigger flag stays set until UpdateSpawning finds a ball available, so a trigger
+            // that arrives with no ball ready is retried on every post-update.
+            if (triggered)
+            {
+                UpdateSpawning();
+            }
+        }
+        
+        /// <summary>
+        /// This method happens when the end Level Event gets received, calls for Stop().
+        /// </summary>
+        /// <param name="sequence">The sent end Level Event.</param>
+        private void OnLevelEnding(LevelEndSequence sequence)
+        {
+            Stop();
+        }
+        
+        /// <summary>
+        /// Listener for the level requirements being hidden.
+        /// </summary>
+        private void OnLevelRequirementsHidden()
+        {
+            Trigger();
+            
+            // Removed after the first call, so hiding the requirement list starts spawning only
+            // once.
+            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
+        }
+
+        /// <summary>
+        /// Refreshes the active spawning points when a stage is fully loaded.
+        /// </summary>
+        /// <param name="stage">The stage whose transition just finished.</param>
+        private void RefreshSpawningPointsWhenStageTransitionFinished(Stage stage)
+        {
+            RefreshSpawningPoints();
+        }
+
+        /// <summary>
+        /// Refreshes the active spawning points.
+        /// </summary>
+        private void RefreshSpawningPoints()
+        {
+            var staged = new Staged<SpawningPoint>(level);
+            // Only spawning points in visible stage children are collected; points whose
+            // ShouldSpawn is false are dropped on the next line.
+            var spawningPoints = staged.Visible.WithComponent<SpawningPoint>()
+                                       .GetComponentsInChildrenOnly<SpawningPoint>()
+                                       .ToArray();
+            var activeSpawningPoints = spawningPoints.Where(item => item.ShouldSpawn).ToArray();
+            
+            // Handlers come off the previous set before the new set gets them, so a point that
+            // stays active is never subscribed twice.
+            UnsubscribeSpawningPointEvents(ActiveSpawningPoints);
+            SubscribeSpawningPointEvents(activeSpawningPoints);
+            
+            // A single generator is built from the possible tiles of every active point combined.
+            // With no active points it gets an empty array.
+            TileGenerator = new CachedWeightedTileGenerator(activeSpawningPoints.SelectMany(item => item.TileGenerator.GetPossibleTiles()).ToArray());
+            ActiveSpawningPoints = activeSpawningPoints;
+        }
+
+        /// <summary>
+        /// Subscribes all the needed events from each spawning point.
+        /// </summary>
+        /// <param name="spawningPoints">The spawning points to have events subscribed from.</param>
+        private void SubscribeSpawningPointEvents(IEnumerable<SpawningPoint> spawningPoints)
+        {
+            foreach (var spawningPoint in spawningPoints)
+            {
+                spawningPoint.OnBallSpawned      += RecalculateRequiredBallCount;
+                spawningPoint.OnClusterCollected += TriggerWhenClusterCollected;
+                spawningPoint.OnSpecialTileClusterCollected   += TriggerWhenClusterCollected;
+            }
+        }
+        
+        /// <summary>
+        /// Unsubscribes all the events from each spawning point.
+        /// </summary>
+        /// <param name="spawningPoints">The spawning points to have events subscribed from.</param>
+        private void UnsubscribeSpawningPointEvents(IEnumerable<SpawningPoint> spawningPoints)
+        {
+            foreach (var spawningPoint in spawningPoints)
+            {
+                spawningPoint.OnBallSpawned      -= RecalculateRequiredBallCount;
+                spawningPoint.OnClusterCollected -= TriggerWhenClusterCollected;
+                spawningPoint.OnSpecialTileClusterCollected   -= TriggerWhenClusterCollected;
+            }
+        }
+        
+        /// <summary>
+        /// Recalculates required ball count every time a new ball is spawned.
+        /// </summary>
+        private void RecalculateRequiredBallCount()
+        {
+            // Counts the active points that currently have a ball available. A point with no ball
+            // adds nothing.
+            requiredBallCount = ActiveSpawningPoints.Count(item => item.IsBallAvailable);
+        }
+        
+        /// <summary>
+        /// Called when the player collected enough balls and needs more to continue playing.
+        /// </summary>
+        private void TriggerWhenClusterCollected(TapLogic.Cluster a)
+        {
+            Trigger();
+            SubscribeTileAppearedEvent();
+        }
+        
+        /// <summary>
+        /// Called when the player collected a stage and moved to the next one.
+        /// </summary>
+        private void TriggerWhenStageTransitionFinished(Stage a)
+        {
+            Trigger();
+        }
+        
+        /// <summary>
+        /// Called when a ball collider left the spawning point's spawning area, after which we no longer need to
+        /// wait for this ball to pass and we can spawn another one.
+        /// </summary>
+        private void TriggerWhenColliderLeftSpawningPoint(Collider2D a)
+        {
+            Trigger();
+        }
+        
+        /// <summary>
+        /// Triggers when Level End Sequence is resumed, but not when it starts.
+        /// </summary>
+        private void TriggerWhenLevelEndSequenceResumed(object sender, LevelEndStateChangedEventArgs args)
+        {
+            // A change out of Inactive is the start of the sequence and does not trigger. Only a
+            // change from any other state counts as a resume.
+            if (args.PreviousState != LevelEndSequenceStates.Inactive)
+            {
+                Trigger();
+            }
+        }
+        
+        /// <summary>
+        /// Initiates spawning state.
+        /// </summary>
+        private void Trigger()
+        {
+            triggered = true;
+        }
+        
+        /// <summary>
+        /// Updates the state of spawning, and calls Spawn() method when necessary.
+        /// </summary>
+        private void UpdateSpawning()
+        {
+            // Spawn runs only when at least one active point has a ball. With zero, the flag stays
+            // set and the check repeats next frame.
+            var ballCount = ActiveSpawningPoints.Count(item => item.IsBallAvailable);
+            if (ballCount > 0)
+            {
+                Spawn();
+                // Cleared after Spawn, so one trigger produces one spawn.
+                triggered = false;
+            }
+        }
+    }
+}

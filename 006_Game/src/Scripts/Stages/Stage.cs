@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using Game.Scripts.BoardElements;
+using Game.Scripts.Conditions;
+using Game.Scripts.Conditions.StageConditions;
+using Game.Scripts.Garland;
+using Game.Scripts.Spawning;
+using Game.Scripts.TapLogic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Collider;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Ixtarex.Aspects;
+using ConditionHandler = Game.Scripts.Conditions.ConditionHandler;
+using Enum = System.Enum;
+using Logger = Ixtarex.Logs.Logger;
+using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+
+namespace Game.Scripts.Stages
+{
+    public class Stage : Component
+    {
+        private bool followingStageFulfilled = false;
+
+        private List<Tile> tilesOnStage;
+
+        /// <summary>
+        /// The attributes below repeat "Config" as a literal. That literal and this constant must
+        /// stay equal for the properties to share one category.
+        /// </summary>
+        private const string kConfigCategory = "Config";
+
+        private List<AxisBox2> stageAreaBoxes;
+
+        private float lastTileRefreshTime;
+
+        private bool tilesChanged;
+
+        private bool stageAreaKnown;
+
+        private bool fulfilled;
+
+        private List<StageCondition> stageConditions;
+
+        private const float refreshTilesOnStageThresholdSec = 0.4f;
+
+        private Level level;
+
+
+        [Category("Config")]
+        public ConditionHandler.MatchConditionType MatchCondition
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public GameObject StageArea
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public bool CanBeFulfilledByFollowingStages
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public CameraMode StageCameraMode
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        [Choice("Tags")]
+        [EnabledIf("IsFollowingTileWithTag")]
+        public string TargetTag
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public bool ClearTilesAfterLeave
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public bool ClearObstaclesAfterLeave
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public int AmountOfBalls
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public int AmountOfBallsForTurtle
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public bool EveryTileCountsAsBall
+        {
+            private get;
+            set;
+        }
+
+        [Category("Config")]
+        public bool ShowOnPreview
+        {
+            private get;
+            set;
+        }
+
+
+        public bool Fulfilled => fulfilled;
+
+        /// <summary>
+        /// Exposed as a read-only interface, so callers cannot add or remove conditions through it.
+        /// </summary>
+        public IReadOnlyList<Condition> StageConditions => stageConditions;
+
+        public List<SpawningPoint> SpawnerPoints
+        {
+            get;
+            private set;
+        }
+
+        public event Action ConditionFulfilled;
+
+        /// <summary>
+        /// Other code can set this, but only the stage reads it.
+        /// </summary>
+        public List<Tile> TilesOnWholseStage
+        {
+            private get;
+            set;
+        }
+
+        /// <summary>
+        /// Read through the EnabledIf attribute on TargetTag.
+        /// </summary>
+        private bool IsFollowingTileWithTag => StageCameraMode == CameraMode.FollowTileWithTag;
+
+        /// <summary>
+        /// Looks up the parent Level by type name on every read. Without a Level ancestor, the cast
+        /// yields null and reading TemplateEditorData throws. Choice("Tags") on TargetTag points
+        /// here.
+        /// </summary>
+        private Dictionary<string, string> Tags => ((Level)FindInParent(navigateUp: true, typeof(Level).Name)).TemplateEditorData.Tags;
+
+        public override void OnStart()
+        {
+        }
+
+        public void StageActivated()
+        {
+        }
+
+        protected override void OnDestroy()
+        {
+        }
+
+        public void FollowingStageFulfilled()
+        {
+        }
+
+        private void AddStageCondition(StageCondition condition)
+        {
+        }
+
+        private void RefreshTilesOnStage(IEnumerable<Tile> tilesToCheck)
+        {
+        }
+
+        private void StageConditionChanged()
+        {
+        }
+
+        private void OnTileDiscarded(Tile tile)
+        {
+        }
+
+        private void OnClusterCollected(Cluster obj)
+        {
+        }
+
+        private void OnTileAdded(Tile newTile)
+        {
+        }
+
+        private void OnTileRemoved(Tile newTile)
+        {
+        }
+
+        /// <summary>
+        /// FollowTileWithTag is the mode that enables TargetTag.
+        /// </summary>
+        public enum CameraMode
+        {
+            FollowTileWithTag,
+            LockedToStage
+        }
+    }
+}

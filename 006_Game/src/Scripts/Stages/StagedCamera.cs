@@ -1,0 +1,470 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using Game.Components;
+using Game.SocialEvents.ConcreteEvents;
+using Ixtarex.Aspects;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using HippoLogs;
+using Component = Ixtarex.Engine.Component;
+
+namespace Game.Scripts.Stages
+{
+    public partial class StagedCamera: Component
+    {
+        [Debug]
+        private bool startShowcaseUnderLevel;
+        
+        public bool StartShowcaseUnderLevel
+        {
+            set => startShowcaseUnderLevel = value;
+        }
+        
+        [Debug]
+        private float cameraMovementSpeed;
+
+        public float CameraMovementSpeed
+        {
+            set => cameraMovementSpeed = value;
+        }
+        
+        [Debug]
+        private float cameraFollowSpeed;
+        
+        public float CameraFollowSpeed
+        {
+            set => cameraFollowSpeed = value;
+        }
+        
+        [Debug]
+        private float targetMaxFollowDistance;
+        
+        public float TargetMaxFollowDistance
+        {
+            set => targetMaxFollowDistance = value;
+        }
+        
+        [Debug]
+        private float targetMinFollowDistance;
+
+        public float TargetMinFollowDistance
+        {
+            set => targetMinFollowDistance = value;
+        }
+        
+        [Debug]
+        private Tile followedTile;
+
+        private Tile FollowedTile
+        {
+            set
+            {
+                followedTile = value;
+                HLog.LogWarning("New followed tile is: " + value?.GameObject + " Pos: " + followedTile?.transform.position);
+            }
+        }
+        
+        [Debug]
+        private bool horizontalFollowLock;
+        
+        public bool HorizontalFollowLock
+        {
+            set => horizontalFollowLock = value;
+        }
+
+        public Vector3 PositionOffset
+        {
+            set => positionOffset = value;
+        }
+
+        private IEnumerator cameraMovement;
+        private Action movedOneStage;
+
+        public event Action MovedOneStage
+        {
+            add => movedOneStage += value;
+            remove => movedOneStage -= value;
+        }
+
+        private Stage currentStage;
+
+        private LevelEdgeMeshGenerator leveledgeMeshGenerator;
+
+        public override void OnStart()
+        {
+            leveledgeMeshGenerator = GameObject.GetComponent<LevelEdgeMeshGenerator>();
+
+            leveledgeMeshGenerator.OverrideLevedgePointsWorldSpace = true;
+        }
+
+        /// <summary>
+        /// Deactivates the previous stage before activating the new one. A null callback is passed
+        /// to both as a flag and turns the horizontal follow lock on; a non-null callback leaves it
+        /// off. The callback itself is not invoked here.
+        /// </summary>
+        public void SetStage(Stage stage, Action OnCameraMoveComplete = null)
+        {
+            if (currentStage != null)
+            {
+                currentStage.gameObject.SetActive(false);
+                currentStage.OnDeactivate(OnCameraMoveComplete == null);
+            }
+            currentStage = stage;
+            currentStage.gameObject.SetActive(true);
+            currentStage.OnActivate(OnCameraMoveComplete == null);
+
+            HorizontalFollowLock = OnCameraMoveComplete == null;
+
+            var targetPos = currentStage.GetLevelPosition();
+            var edges = currentStage.GetLevelEdges();
+
+            // GetLevelEdges must return at least four entries; only the first four are used.
+            leveledgeMeshGenerator.ActiveLevelEdgeCornerIndices = new[]
+            {
+                edges[0],
+                edges[1],
+                edges[2],
+                edges[3]
+            };
+
+            // This offset is added to the followed tile's position in OnUpdate: 2 units above and
+            // 15 units behind the tile.
+            PositionOffset = new Vector3(0, 2, -15);
+
+            SetNewWorldPosition(targetPos);
+        }
+
+        /// <summary>
+        /// Runs as a coroutine. Stages equal to currentStage are skipped. Every other stage is
+        /// panned to in enumeration order and made current through SetStage. onComplete runs once
+        /// at the end, and also runs when the sequence is empty.
+        /// </summary>
+        public void MoveCameraThroughStages(IEnumerable<Stage> stages, Action onComplete = null)
+        {
+            IEnumerator MovementCoroutine()
+            {
+                Stage firstStage = null;
+                float deltaView = 0;
+
+                foreach (var stage in stages)
+                {
+                    if (firstStage == null)
+                    {
+                        firstStage = stage;
+                        // Negated width of the view at distance d: -(2 * tan(fov / 2) * d), with
+                        // fov converted from degrees. For fov 60 and d 10 that is -(2 * 0.577 *
+                        // 10), about -11.5.
+                        deltaView = (-(2 * Mathf.Tan((currentStage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) 
+                            * Vector3.Distance(firstStage.transform.position, transform.position)));
+                    }
+
+                    if (stage != currentStage)
+                    {
+                        stage.EnableUniqueCamera();
+                        stage.UpdateProjection();
+                        
+                        var x = leveledgeMeshGenerator.NoChangeEntityMask;
+                        currentStage.SetAllChildrenActive(false, x);
+                        
+                        // The first corner is kept from the current stage and the other three come
+                        // from the target, so the edge mesh spans both during the pan.
+                        leveledgeMeshGenerator.ActiveLevelEdgeCornerIndices = new[]
+                        {
+                            currentStage.GetLevelEdges()[0],
+                            stage.GetLevelEdges()[1],
+                            stage.GetLevelEdges()[2],
+                            stage.GetLevelEdges()[3]
+                        };
+
+                        HorizontalFollowLock = true;
+                        // The camera jumps along x by deltaView before panning, which is leftward
+                        // whenever deltaView is negative.
+                        transform.position = transform.position + new Vector3(deltaView, 0, 0);
+                        var iCurrentDist = 0f;
+                        cameraMovementSpeed = 12;
+
+                        while (true)
+                        {
+                            // The gap compares absolute x values, aiming 2 units right of the
+                            // stage. The step is proportional to the gap, so the pan slows as it
+                            // closes in. A gap of 4 at speed 12 and a 1/60 s frame gives a step of
+                            // 0.8.
+                            var vMovement = Mathf.Abs(stage.transform.position.x + 2) -
+                                             Mathf.Abs(transform.position.x);
+                            var v1 = Mathf.Abs(vMovement);
+                            iCurrentDist = v1 * Time.deltaTime * cameraMovementSpeed;
+                            if (vMovement > 0)
+                                transform.Translate(Vector3.right * iCurrentDist);
+                            else
+                                transform.Translate(Vector3.left * iCurrentDist);
+
+                            // The loop ends only once the camera is within FlashPoint.x + 2 of the
+                            // stage on x; until then it yields once per frame.
+                            if (Mathf.Abs(transform.position.x - stage.transform.position.x) <= stage.FlashPoint.x + 2)
+                                break;
+
+                            yield return null;
+                            
+                        }
+
+                        // Recomputed from the stage just reached, for the jump before the next
+                        // stage.
+                        deltaView = (-(2 * Mathf.Tan((stage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) * Vector3.Distance(stage.transform.position, transform.position)));
+
+                        x = leveledgeMeshGenerator.NoChangeEntityMask;
+                        stage.SetAllChildrenActive(true, x);
+                        x = leveledgeMeshGenerator.NoChangeEntityMask;
+                        currentStage.SetAllChildrenActive(false, x);
+
+                        // With no callback, this turns the follow lock on and snaps to the stage's
+                        // level position.
+                        SetStage(stage);
+                        yield return null;
+                    }
+                }
+
+                onComplete?.Invoke();
+            }
+            
+            Coroutines.OnUpdate(Wrap(MovementCoroutine(), "Camera System"));
+        }
+
+        /// <summary>
+        /// If the target is already current, this only searches for and follows the tile tagged by
+        /// the stage. snapToTarget matters only when the stage changes.
+        /// </summary>
+        public void MoveCameraToStage(Stage targetStage, bool snapToTarget = false, Action onComplete = null)
+        {
+            IEnumerator MovementCoroutine()
+            {
+                if (targetStage != currentStage)
+                {
+                    var x = leveledgeMeshGenerator.NoChangeEntityMask;
+                    currentStage.SetAllChildrenActive(false, x);
+
+                    targetStage.EnableUniqueCamera();
+                    targetStage.UpdateProjection();
+
+                    if(transform.position.x < 0) 
+                        transform.position = transform.position 
+                                             + new Vector3((-(2 * Mathf.Tan((targetStage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) *
+                                                            Vector3.Distance(transform.position, targetStage.transform.position))), 0, 0);
+                    else
+                        transform.position = transform.position 
+                                             + new Vector3((-(2 * Mathf.Tan((targetStage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) *
+                                                            Vector3.Distance(transform.position, targetStage.transform.position))), 0, 0);
+
+                    var iCurrentDist = 0f;
+
+                    HorizontalFollowLock = true;
+                    while (true)
+                    {
+                        var vMovement = Mathf.Abs(targetStage.transform.position.x + 2) -
+                                         Mathf.Abs(transform.position.x);
+                        var v1 = Mathf.Abs(vMovement);
+                        iCurrentDist = v1 * Time.deltaTime * cameraMovementSpeed;
+                        if(vMovement > 0)
+                            transform.Translate(Vector3.right * iCurrentDist);
+                        else
+                            transform.Translate(Vector3.left * iCurrentDist);
+
+                        if (Mathf.Abs(transform.position.x - targetStage.transform.position.x) <= targetStage.FlashPoint.x + 2)
+                            break;
+
+                        yield return null;
+                    }
+
+                    x = leveledgeMeshGenerator.NoChangeEntityMask;
+                    targetStage.SetAllChildrenActive(true, x);
+
+                    var edges = targetStage.GetLevelEdges();
+
+                    leveledgeMeshGenerator.ActiveLevelEdgeCornerIndices = new[]
+                    {
+                        edges[0],
+                        edges[1],
+                        targetStage.GetLevelEdges()[2],
+                        targetStage.GetLevelEdges()[3]
+                    };
+
+                    // Passing onComplete leaves the horizontal follow lock off after the move.
+                    SetStage(targetStage, onComplete);
+
+                    if (snapToTarget)
+                        SearchAndFollowTile(targetStage.TagToFollow, onComplete);
+
+                    cameraMovementSpeed = 12;
+                }
+                else
+                {
+                    SearchAndFollowTile(targetStage.TagToFollow, onComplete);
+                }
+
+                yield return null;
+            }
+            
+            Coroutines.OnUpdate(Wrap(MovementCoroutine(), "Camera System"));
+        }
+
+        /// <summary>
+        /// Creates a "padding" stage past the last stage, offset by half its width plus 1;
+        /// StageSize.x 10 gives 6 units. It then pans at 1.2 times cameraMovementSpeed until within
+        /// 2 units of it on x.
+        /// </summary>
+        public void MoveAfterLastStage(Stage lastStage, bool isReversed)
+        {
+            IEnumerator MovementCoroutine()
+            {
+                isReversed = false;
+
+                var newStage = new GameObject("padding")
+                    .AddComponent<Stage>();
+
+                newStage.EnableUniqueCamera();
+
+
+                if(isReversed)
+                    newStage.transform.position = lastStage.transform.position - lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
+                else
+                    newStage.transform.position = lastStage.transform.position + lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
+
+                newStage.StageSize = new Vector2(3, 1);
+                newStage.DisableAllChildren();
+
+                currentStage.SetAllChildrenActive(false);
+
+                while (Mathf.Abs((isReversed ? -1 : 1) * (transform.position.x - (newStage.transform.position.x))) > 1 + 1f)
+                {
+                    transform.Translate(transform.right * Time.deltaTime * cameraMovementSpeed*1.2f);
+                    yield return null;
+                }
+			}
+                
+            Coroutines.OnUpdate(Wrap(MovementCoroutine(), "Camera System"));
+        }
+
+        /// <summary>
+        /// With the lock on, the camera lerps toward the tile plus offset but keeps its x. Without
+        /// the lock, it stays still inside the min distance and the lerp factor grows with the
+        /// distance beyond it, capped at max minus min. With min 2, max 6, distance 5, follow speed
+        /// 1 and a 1/60 s frame, t = 3/60 = 0.05.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            Vector3 newPos;
+            if(followedTile == null)
+            {
+                return;
+            }
+            if(horizontalFollowLock)
+            {
+                newPos = Vector3.Lerp(transform.position, followedTile.transform.position + positionOffset,
+                    cameraFollowSpeed * Time.deltaTime);
+                newPos.x = transform.position.x;
+            }
+            else
+            {
+                var distance = Vector3.Distance(transform.position,
+                    followedTile.transform.position + positionOffset);
+
+                var cameraSpeedMultiplier = distance - targetMinFollowDistance;
+
+                if(cameraSpeedMultiplier < 0)
+                {
+                    return;
+                }
+
+                var maxDiff = targetMaxFollowDistance - targetMinFollowDistance;
+
+                if(cameraSpeedMultiplier > maxDiff)
+                {
+                    cameraSpeedMultiplier = maxDiff;
+                }
+
+                if(maxDiff > cameraSpeedMultiplier)
+                {
+                    var relativeNumber = cameraSpeedMultiplier / maxDiff;
+
+                    cameraSpeedMultiplier = relativeNumber * maxDiff;
+                }
+
+                newPos =
+                    Vector3.Lerp(transform.position, followedTile.transform.position + positionOffset,
+                        cameraFollowSpeed * cameraSpeedMultiplier * Time.deltaTime);
+            }
+
+            SetNewWorldPosition(newPos);
+        }
+
+        /// <summary>
+        /// Moves this transform and UniqueCamera, then shifts the level position and edge glow by
+        /// the same delta. This keeps the level's offset from the current stage's camera, so
+        /// currentStage must already be set.
+        /// </summary>
+        private void SetNewWorldPosition(Vector3 worldPos)
+        {
+            transform.position = worldPos;
+            UniqueCamera.transform.position = worldPos;
+            
+            var currentCameraToLevelTransformOffset = leveledgeMeshGenerator.LevelPosition - currentStage.UniqueCamera.transform.position;
+            
+            var newLevelTransformPosition = worldPos + currentCameraToLevelTransformOffset;
+            
+            var distanceMoved = newLevelTransformPosition - leveledgeMeshGenerator.LevelPosition;
+
+            leveledgeMeshGenerator.LevelPosition = newLevelTransformPosition;
+            
+            leveledgeMeshGenerator.LevelEdgeGlowWorldTransform.position += distanceMoved;
+        }
+
+        /// <summary>
+        /// Waits frame by frame until the tile's FollowedObject is set. If the tile is disabled
+        /// while waiting, it invokes the callback and stops without following. A missing tile only
+        /// logs, then still invokes the callback. With StartShowcaseUnderLevel set and no callback,
+        /// it stops without following.
+        /// </summary>
+        private void SearchAndFollowTile(string tileTag, Action OnCameraMoveComplete = null)
+        {
+            IEnumerator SearchAndFollow()
+            {
+                var tileToFollow = GameObject
+                    .GetComponentInParentRecursive<Level>()
+                    .FindTileWithTag(tileTag);
+                
+                if(!tileToFollow)
+                {
+                    Log(
+                        $"Tag to follow was not set for stage object {currentStage.gameObject.name}, or a tile with that tag could not be found.",
+                        DebugType.Warning);
+                }
+                else
+                {
+                    while (tileToFollow.FollowedObject == null)
+                    {
+                        if(!tileToFollow.enabled)
+                        {
+                            OnCameraMoveComplete?.Invoke();
+                            yield break;
+                        }
+
+                        yield return null;
+                    }
+
+                    if(startShowcaseUnderLevel && OnCameraMoveComplete == null)
+                    {
+                        yield break;
+                    }
+
+                    FollowedTile = tileToFollow;
+                }
+
+                OnCameraMoveComplete?.Invoke();
+            }
+            
+            Coroutines.OnUpdate(Wrap(SearchAndFollow(), "Camera System"));
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+
+namespace Game.Scripts.TenLevelChallengePianoFeature
+{
+    /// <summary>
+    /// Plays key press and release clips on one animator. CurrentKeyPositionIndex picks the clip
+    /// and must be in range for both ClipNames lists.
+    /// </summary>
+    [Component("Scripts/TenLevelChallenge/PianoController")]
+    public class PianoController : Component
+    {
+        [Property]
+        public EmbeddedAnimatorComponent Animator { private get; set; }
+
+        [Property]
+        public PianoClipNames ClipNames { private get; set; }
+
+        [Property]
+        public int CurrentKeyPositionIndex { private get; set; }
+
+
+
+
+        [Verb]
+        public void PressCurrentKey()
+        {
+            Animator.setClip(ClipNames.KeyDownClipNames[CurrentKeyPositionIndex]);
+            Animator.Play();
+        }
+
+        [Verb]
+        public void ReleaseCurrentKey()
+        {
+            Animator.setClip(ClipNames.KeyUpClipNames[CurrentKeyPositionIndex]);
+            Animator.Play();
+        }
+    }
+}

@@ -1,0 +1,929 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using Game.BoardEffects;
+using Game.Common;
+using Game.Components;
+using Game.Phases;
+using Game.Scripts.BoardElements;
+using Game.Scripts.Config;
+using Game.Scripts.Events;
+using Game.Scripts.GameModes.Logic.Background;
+using Game.Scripts.GameModes.Logic.Special_Tiles;
+using Game.Scripts.NewExplosions;
+using Game.Scripts.SharedClasses;
+using Game.Scripts.TapLogic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Action = System.Action;
+using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+using DescriptionAttribute = System.ComponentModel.DescriptionAttribute;
+
+
+namespace Game.Scripts
+{
+    ///<summary>
+    /// represents a tile
+    ///</summary>
+    [Component("Scripts/Tile", false)]
+    public partial class Tile : BoardElement, IPointerDownHandler, ICollectable, IDarkenable
+    {
+        const string kPropertiesCategory = "Properties";
+        
+        public bool IsProtected { get; }
+        
+        /// <summary>
+        /// Sets a tile in magnetic mode.
+        /// </summary>
+        public bool IsInMagnetic { get; set; }
+
+        /// <summary>
+        /// Sets a tile in OCB mode.
+        /// </summary>
+        public bool IsInOCB { get; set; }
+        
+        /// <summary>
+        /// Sets a tile as tied up
+        /// </summary>
+        public bool IsTiedUp { get; set; }
+        
+        private bool isTappable;
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Is a seeker allowed to hit this tile?
+        /// </summary>
+        public bool IsTappable
+        {
+            get { return this.isTappable; }
+            set { this.isTappable = value; }
+        }
+        
+        /// <summary>
+        /// If a tile is tappable by seeker or not
+        /// </summary>
+        public bool IsTappableWithoutMagnet { get; }
+        
+        private bool shuffleable;
+        
+        [Category(kPropertiesCategory)]
+        [Description("Is the fail-safe shuffle algorithm allowed to shuffle this tile?")]
+        public bool Shuffleable
+        {
+            get { return this.shuffleable; }
+            set { this.shuffleable = value; }
+        }
+        
+        private bool explodable;
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Is this tile's fate decided by a popped bomb?
+        /// </summary>
+        [Description("Will it explode/collected by nearby bombs?")]
+        public bool Explodable
+        {
+            get { return this.explodable; }
+            set { this.explodable = value; }
+        }
+        
+        private bool isSensitive;
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Is the tile's Field Fx Sensitive?
+        /// </summary>
+        [Description("Is affected by nearby collected tiles?")]
+        public bool IsSensitive
+        {
+            get { return this.isSensitive; }
+            set { this.isSensitive = value; }
+        }
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Is this Tile Scarce?
+        /// </summary>
+        [Description("Scarce tiles can be only collected by popping")]
+        public bool IsScarce { get; set; }
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Can this tile block explosions?
+        /// </summary>
+        [Description("Is it blocking explosions?")]
+        public bool IsBlockingExplosion { get; set; }
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Can this tile be replaced by for eg. a booster
+        /// </summary>
+        [Description("Can this tile be replaced by for eg. a booster")]
+        public bool IsReplaceable  { get; set; }
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Audio action played on collect
+        /// </summary>
+        [Description("Audio action played on collect")]
+        public string CollectAudioAction { get; set; }
+        
+        [Category(kPropertiesCategory)]
+        /// <summary>
+        /// Audio action played on hit
+        /// </summary>
+        [Description("Audio action played on hit")]
+        public string HitAudioAction { get; set; }
+        
+        /// <summary>
+        /// Flyer instance resource name to be a part of the skill charge FX.
+        /// Uses current color to determine the flyer instance's color
+        /// </summary>
+        [FileName("All", "*.tx")]
+        [Category(kPropertiesCategory)]
+        public string SkillChargeFlyerTemplateName { get; set; }
+        
+        /// <summary>
+        /// Whether tile is currently being collected
+        /// </summary>
+        public bool IsBeingCollected { get; private set; }
+        
+        /// <summary>
+        /// Is this tile collected by character skill
+        /// </summary>
+        public bool IsBeingCollectedBySkill { get; set; }
+        
+        /// <summary>
+        /// Object is ignored by the physics node.
+        /// </summary>
+        public bool IsClickThrough { get; set; }
+        
+        public bool Indestructible { get; set; }
+        
+        public bool IsFakeTile { get; set; }
+        
+        public bool PreserveStateInContainer { get; set; }
+        
+        public bool IsDarkenable { get; set; }
+        
+        public bool IsBlockingOnlyVertical { get; set; }
+        
+        public Collider2D Collider
+        {
+            get { return this.collider; }
+        }
+        
+        public RigidBody2D RigidBody
+        {
+            get { return this.rigidBody; }
+        }
+        
+        public int CollectValue { get; }
+
+        public float Radius { get; internal set; }
+        
+        public MaterialComponent TileMaterial { get; private set; }
+        
+        public bool DestroyAfterStageLeave { get; set; }
+        
+        public bool IsPowerup { get; private set; }
+        
+        public bool IsPreLevelBooster { get; set; }
+        
+        public bool IsBall { get; }
+        
+        public bool IsObstacle { get; }
+        
+        public bool ExcludedInCharacterSkill { get; set; }
+        
+        public bool HasAction { get; }
+        
+        public string HitVfxTemplateName { get; set; }
+        
+        public string PopVfxTemplateName { get; set; }
+        
+        public string ReplaceVfxTemplateName { get; set; }
+        
+        public string ImpactVfxTemplateName { get; set; }
+        
+        public System.Action<GameObject> PopVfxModifier { get; set; }
+        
+        public EventManager.FlyerParameters FlyerParamsOverride { get; set; }
+
+        public bool GeneratedByDiscoBall { get; internal set; }
+
+        private RigidBody2D rigidBody;
+        
+        private Collider2D collider;
+        
+        private Coroutine coroutine;
+
+        private float newOffsetY;
+
+        // used as detach container in case this tile becomes a container
+        private System.Collections.Generic.List<Attachment> attachments;
+        
+        /// <summary>
+        /// called when this tile is collected.
+        /// </summary>
+        public event Action<Tile> OnBeingCollected;
+
+        /// <summary>
+        /// called when this tile it discarded.
+        /// </summary>
+        public event Action<Tile> OnBeingDiscarded;
+
+        /// <summary>
+        /// called when this tile is progressed to another one during shuffle.
+        /// </summary>
+        public event Action<Tile> OnBeingShuffled;
+        
+        /// <summary>
+        /// called after this tile is shuffled.
+        /// </summary>
+        public event Action<Tile> OnAfterShuffled;
+
+        /// <summary>
+        /// called when this tile gets reset
+        /// </summary>
+        public event Action<Tile> OnBeingReset;
+
+        public BoardEffects.TileLightUp TileLightUp { get; set; }
+
+        public float OriginZPosition { get; set; }
+
+	    public string BaseRenderLayers { get; private set; }
+        
+        /// <summary>
+        /// The setter replaces the list reference, so Attach, Detach and OnStart act on whatever
+        /// list is assigned here.
+        /// </summary>
+        public System.Collections.Generic.List<Attachment> Attachments
+        {
+            get { return this.attachments; }
+            set { this.attachments = value; }
+        }
+        
+        protected override void OnCreate()
+        {
+            this.IsTappable = true;
+            // TileLightUp is null when the object has no such component.
+            this.TileLightUp = this.gameObject.GetComponentOrNull<BoardEffects.TileLightUp>();
+            
+            // The collider is looked up only when it is not cached. OnStop clears the reference,
+            // so the next OnCreate looks it up again and adds a BoxCollider2D if none exists.
+            if (this.collider == null)
+            {
+                this.collider = this.gameObject.GetComponent<Collider2D>();
+                if (this.collider == null)
+                {
+                    this.collider = this.gameObject.AddComponent<BoxCollider2D>();
+                }
+            }
+
+            // Radius is half the collider's width on x, scaled. For example, Scale.x 2 and Size.x
+            // 0.5 give 0.5. The cast requires a BoxCollider2D, and any other collider type throws
+            // here.
+            this.Radius = this.collider.gameObject.Scale.x * ((BoxCollider2D)this.collider).Size.x * 0.5f;
+
+            if (this.rigidBody == null)
+            {
+                this.rigidBody = this.gameObject.GetComponentOrNull<RigidBody2D>();
+            }
+
+
+            // GetValue(0) throws if there is no MaterialComponent among the children, inactive
+            // ones included, so at least one is required. The comparison runs before TileMaterial
+            // is reassigned, so a changed material is still detected.
+            Array tileMaterials = this.gameObject.CachedTransform.GetComponentsInChildren<MaterialComponent>(true);
+            // In case tile material has changed, reset darkening
+            if (this.TileMaterial != (MaterialComponent)tileMaterials.GetValue(0) ||
+                this.currentColorIndex != 0)
+            {
+                this.ResetDarkening();
+            }
+
+            this.TileMaterial = (MaterialComponent)tileMaterials.GetValue(0);
+
+            this.spriteColors.Clear();
+            // The list is cleared first so repeated OnCreate calls do not accumulate entries.
+            this.gameObject.CachedTransform.GetComponentsInChildren<MaterialComponent>(true, this.spriteColors);
+            // reset values
+            this.baseColor = ColorConstants.White;
+        }
+        
+        public override void OnStart()
+        {
+            if (this.attachments == null)
+                this.attachments = new System.Collections.Generic.List<Attachment>();
+            else
+                this.attachments.Clear();
+            
+            this.attachments.AddRange(this.gameObject.GetComponentsInChildren<Attachment>());
+            // Re-attaching with preservePosition keeps each child's world transform. The Contains
+            // check in Attach stops the entries just added from being listed twice.
+            for (int i = 0; i < this.attachments.Count; i++)
+                this.Attach(this.attachments[i], true);
+        }
+
+        public override void OnStop()
+        {
+            if (this.visuals != null)
+            {
+                this.visuals.ForEach(gameObject => gameObject?.RemoveComponent<IInterceptor>());
+                if (this.visuals.Count > 0) this.visuals.Clear();
+            }
+    
+            if (this.coroutine != null)
+            {
+                // The running coroutine is stopped so it cannot act on the tile after it stops.
+                this.CachedMonoBehaviour.StopCoroutine(this.coroutine);
+            }
+
+            this.coroutine = null;
+            this.rigidBody = null;
+            this.collider = null;
+            this.IsSensitive = false;
+            this.IsScarce = false;
+            this.TileLightUp = null;
+            // Relies on OnStart having created the list, since Clear on a null list throws.
+            this.attachments.Clear();
+            
+            // Handlers are removed one by one from a snapshot of the invocation list, so a reused
+            // instance raises nothing to earlier listeners.
+            if (this.OnBeingCollected != null)
+            {
+                var subscribers = this.OnBeingCollected.GetInvocationList();
+                for (int i = 0; i < subscribers.Length; i++)
+                {
+                    this.OnBeingCollected -= (System.Action<Tile>)subscribers[i];
+                }
+            }
+
+            if (this.OnBeingReset != null)
+            {
+                var subscribers = this.OnBeingReset.GetInvocationList();
+                for (int i = 0; i < subscribers.Length; i++)
+                {
+                    this.OnBeingReset -= (System.Action<Tile>)subscribers[i];
+                }
+            }
+
+            if (this.OnBeingShuffled != null)
+            {
+                var subscribers = this.OnBeingShuffled.GetInvocationList();
+                for (int i = 0; i < subscribers.Length; i++)
+                {
+                    this.OnBeingShuffled -= (System.Action<Tile>)subscribers[i];
+                }
+            }
+
+            if (this.OnAfterShuffled != null)
+            {
+                var subscribers = this.OnAfterShuffled.GetInvocationList();
+                for (int i = 0; i < subscribers.Length; i++)
+                {
+                    this.OnAfterShuffled -= (System.Action<Tile>)subscribers[i];
+                }
+            }
+
+            base.OnStop();
+        }
+        
+        /// <summary>
+        /// Sets the world position for this tile's visuals child
+        /// </summary>
+        public void SetVisualWorldPosition(Vector3 pos)
+        {
+            if (this.meshesContainer != null)
+            {
+                // Only the container moves. The attachment and visual loops below run only when
+                // there is no container.
+                this.meshesContainer.Position = pos;
+                return;
+            }
+            // This means there is no mesh container. Meshes are directly attached to the tile gameobject.
+            
+            // Move attachments first
+            for (int i = 0; i < this.attachments.Count; i++)
+            {
+                Attachment att = this.attachments[i];
+                // Attachments for which ReceiveEvent<EventDropDown>() returns true keep their
+                // current position. All others are moved before the meshes.
+                if (!att.ReceiveEvent<EventDropDown>())
+                {
+                    att.SetVisualWorldPosition(pos);
+                }
+            }
+            // Move meshes now
+            for (int i = 0; i < this.visuals.Count; i++)
+            {
+                GameObject dobj = this.visuals[i];
+                
+                // Null entries in visuals are skipped rather than dereferenced.
+                if (dobj == null)
+                    continue;
+                 dobj.CachedTransform.Position = pos;
+            }
+        }
+
+        /// <summary>
+        /// Sets the local position for this tile's visuals child
+        /// </summary>
+        public void SetVisualLocalPosition(Vector3 pos)
+        {
+            if (this.meshesContainer != null)
+            {
+                this.meshesContainer.LocalPosition = pos;
+                return;
+            }
+            
+            // This means there is no mesh container. Meshes are directly attached to the tile gameobject.
+            
+            // Move attachments first
+            for (int i = 0; i < this.attachments.Count; i++)
+            {
+                Attachment att = this.attachments[i];
+                if (!att.ReceiveEvent<EventDropDown>())
+                {
+                    att.SetVisualLocalPosition(pos);
+                }
+            }
+            
+            // Move meshes now
+            for (int i = 0; i < this.visuals.Count; i++)
+            {
+                GameObject obj = this.visuals[i];
+                
+                if (obj == null)
+                    continue;
+                
+                obj.CachedTransform.LocalPosition = pos;
+            }
+        }
+        
+        /// <summary>
+        /// Removes an attachment from this
+        /// </summary>
+        public void Detach(Attachment attachment)
+        {
+            // The attachment is unparented before it is removed from the list. A missing list is
+            // created, so Detach works before OnStart, and removing an attachment that is not
+            // listed does nothing.
+            attachment.CachedTransform.ChangeParent(null);
+            
+            if (this.attachments == null)
+                this.attachments = new System.Collections.Generic.List<Attachment>();
+
+            // remove current attachment from attachments
+            this.attachments.Remove(attachment);
+            
+            attachment.gameObject.RemoveComponent<BoardElements.HolderComponent>();
+        }
+
+        // preservePosition - keeps the world position of the given attachment
+        // necessary to keep attachment transform untouched when attaching a predeployer
+        // this method is be called in instantiation phase
+        // if it's moved to prepare phase, then we can remove this
+        public void Attach(Attachment attachment, bool preservePosition = false) 
+        {
+            // A null attachment is ignored. With preservePosition the world transform is kept
+            // through the reparent.
+            if (attachment != null)
+            {
+                if (this.attachments == null)
+                    this.attachments = new System.Collections.Generic.List<Attachment>();
+
+                // set this to hold the attachment
+                attachment.SetHolder(this.gameObject);
+                
+                // in case we don't preserve position, it'll be placed on top of this
+                if (!preservePosition)
+                    attachment.CachedTransform.ChangeParent(this.gameObject.CachedTransform);
+                else
+                {
+                    // change parent in world position
+                    attachment.CachedTransform.ChangeParent(this.gameObject.CachedTransform, true);
+                }
+                
+                // add/refresh attachment in list
+                if (!this.attachments.Contains(attachment))
+                {
+                    // Each attachment stays listed once, however often it is attached.
+                    this.attachments.Add(attachment);
+                }
+            }
+        }
+
+        public void Attach(List<Attachment> attachments)
+        {
+            if (attachments != null)
+            {
+                for (int i = 0; i < attachments.Count; i++)
+                {
+                    this.Attach(attachments[i]);
+                }
+            }
+        }
+        
+        public void OnPointerDown()
+        {
+            // Pointer down raises OnBeingCollected directly, without the CanBeCollected guard or
+            // the collected-tile count used in CollectTile.
+            this.InvokeBeingCollected();
+        }
+        
+        /// <summary>
+        /// Set this tile's texture OffsetY
+        /// </summary>
+        public void SetTexOffsetY(float offsetY)
+        {
+            this.newOffsetY = offsetY;
+        }
+
+        public void InvokeBeingCollected()
+        {
+            // The flag is set even when nobody is subscribed, and this method never clears it.
+            this.IsBeingCollected = true;
+            
+            Action<Tile> beingCollected = this.OnBeingCollected;
+            if (beingCollected != null)
+            {
+                // The event is emptied before the call, so each subscriber runs at most once, and
+                // a nested call from inside a handler finds no subscribers.
+                this.OnBeingCollected = null;
+                try
+                {
+                    // A multicast delegate stops at the first subscriber that throws, so this
+                    // catch hides the error and also skips every subscriber after it in the
+                    // invocation list.
+                    beingCollected(this);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        public void InvokeBeingReplaced()
+        {
+            // Raises OnBeingCollected, not a separate replace event, then clears IsBeingCollected.
+            // With no subscribers the flag is left as it was.
+            Action<Tile> beingCollected = this.OnBeingCollected;
+            if (beingCollected != null)
+            {
+                this.OnBeingCollected = null;
+                try
+                {
+                    beingCollected(this);
+                }
+                catch (Exception)
+                {
+                }
+                finally
+                {
+                    this.IsBeingCollected = false;
+                }
+            }
+        }
+
+        public void InvokeBeingDiscarded()
+        {
+            Action<Tile> beingDiscarded = this.OnBeingDiscarded;
+            if (beingDiscarded != null)
+            {
+                this.OnBeingDiscarded = null;
+                
+                try
+                {
+                    beingDiscarded(this);
+                }
+                catch (Exception)
+                {
+                }
+                finally
+                {
+                    // IsBeingCollected is cleared only when OnBeingDiscarded had subscribers.
+                    this.IsBeingCollected = false;
+                }
+            }
+        }
+
+        public void InvokeBeingShuffled(Tile destinationTile)
+        {
+			// With no destination, a new instance with this object's ID is spawned from the pool
+			// even if nobody is subscribed. Subscribers get the destination tile, not this one.
+			if (destinationTile == null)
+				destinationTile = (Tile)this.GameObjectPool.GetInstance().Spawn(this.gameObject.ID);
+			
+			Action<Tile> beingShuffled = this.OnBeingShuffled;
+            if (beingShuffled != null)
+            {
+                this.OnBeingShuffled = null;
+
+                try
+                {
+                    beingShuffled(destinationTile);
+                }
+                catch (Exception)
+                {
+                }
+                finally
+                {
+                    // IsBeingCollected is cleared only when OnBeingShuffled had subscribers.
+                    this.IsBeingCollected = false;
+                }
+            }
+        }
+        
+        public void InvokeAfterShuffled()
+        {
+            Action<Tile> afterShuffled = this.OnAfterShuffled;
+            if (afterShuffled != null)
+            {
+                this.OnAfterShuffled = null;
+                
+                // Unlike the other raisers there is no try/catch, so a throwing subscriber reaches
+                // the caller after the event has already been emptied.
+                afterShuffled(this);
+            }
+        }
+
+        public void ResetRigidBody()
+        {
+            if (this.RigidBody != null)
+            {
+                this.RigidBody.IsKinematic = false;
+                this.RigidBody.SetLinearVelocity(new Vector2(0, 0));
+            }
+        }
+        
+        public void DisableMeshes()
+        {
+            // The fast-value flag is cleared first, in both branches.
+            this.SetFastValue(ConstantsFast.TokenMeshesEnabled, ConstantsFast.StorageIndex, false);
+            
+            // Without a container, the mesh of every visual is disabled.
+            if (this.meshesContainer == null)
+            {
+                // This part is for tiles that have meshes attached directly to the tile GO
+                for (int i = 0; i < this.visuals.Count; i++)
+                {
+                    MeshComponent mesh = this.visuals[i]?.GetComponent<MeshComponent>();
+                    
+                    if (mesh != null)
+                        mesh.IsEnabled = false;
+                }
+                return;
+            }
+            
+            // This part is for tiles that have a meshesContainer child
+            for (int i = 0; i < this.meshesContainer.CachedTransform.Children.Count; i++)
+            {
+                MeshComponent mesh = this.meshesContainer.CachedTransform.Children.GetValue(i).GetComponent<MeshComponent>();
+                
+                if (mesh != null)
+                {
+                    mesh.IsEnabled = false;
+                    // With a container, only the first child that has a MeshComponent is disabled,
+                    // and later meshes stay enabled.
+                    break;
+                }
+            }
+        }
+        
+        #region Color Fading
+        
+        /// <summary>
+        /// Overriden variant for tiles
+        /// </summary>
+        public void DarkenTile()
+        {
+            // Uses the first MaterialComponent among the children, inactive ones included, and
+            // sets only its _Color. Other materials keep their color.
+            MaterialComponent tileMaterial = this.gameObject.CachedTransform.GetComponentInChildren<MaterialComponent>(true);
+            if (tileMaterial != null)
+            {
+                Vector3 colorToVector = ColorConstants.DarkerTileColor;
+                tileMaterial.AddShaderParam("_Color", colorToVector);
+            }
+        }
+        
+        /// <summary>
+        /// Overriden variant for tiles
+        /// </summary>
+        public void ResetDarkening()
+        {
+            MaterialComponent tileMaterial = this.gameObject.CachedTransform.GetComponentInChildren<MaterialComponent>(true);
+            if (tileMaterial != null)
+            {
+                Vector3 colorToVector = ColorConstants.White;
+                tileMaterial.AddShaderParam("_Color", colorToVector);
+            }
+        }
+        
+        #endregion
+
+        /// <summary>
+        /// Replaces this tile's mesh with the obj provided.
+        /// </summary>
+        public void ReplaceMeshObj(GameObject itemToShow)
+        {
+            // remove component receive event so it doesn't stay idle
+            itemToShow.RemoveComponent<ReceiveEvent>();
+            
+            // Remove and mark previous visual for recycling
+            if (this.visuals.Count >= 1)
+            {
+                // Only the first visual is marked for recycling. Any others in the list are left
+                // as they were.
+                GameObject displayedVisual = this.visuals[0];
+                if (displayedVisual != null)
+                {
+                    displayedVisual.RemoveComponent<IInterceptor>();
+                    displayedVisual.AddComponent<AutoRecycle>();
+                }
+            }
+
+            // Show the new object;
+            itemToShow.RemoveComponent<NonSerializedGameObject>();
+
+            if (this.meshesContainer != null)
+            {
+                // The container is hidden rather than removed, and the new object takes its local
+                // position so it sits where the old meshes were. Without a container the object is
+                // neither reparented nor added to visuals.
+                this.meshesContainer.Visible = false;
+                itemToShow.CachedTransform.ChangeParent(this.gameObject.CachedTransform);
+                itemToShow.CachedTransform.LocalPosition = Vector3.zero + this.meshesContainer.LocalPosition;
+                itemToShow.Visible = true;
+                // Set up this new mesh so that it fits the position of the ones we are dropping
+                this.visuals.Clear();
+                
+                // After the clear, visuals holds only the new object, so later position and mesh
+                // calls act on it alone.
+                this.visuals.Add(itemToShow);
+            }
+
+            itemToShow.Visible = true;
+            
+            // Change the view color to be the same as before
+            if (this.baseColor != null)
+            {
+                // Reapplies the stored base color so the new mesh matches the previous fade.
+                this.SetTileFadeColor(this.baseColor);
+            }
+        }
+        
+        /// <summary>
+        /// Used for swapping the attachments on tile swap
+        /// </summary>
+        internal void ReplaceAttachments(Tile tileToReplace) 
+        {
+            // Detach this' attachments
+            this.attachments.ForEach((x) => 
+            {
+                x.SetHolder(null);
+                x.CachedTransform.ChangeParent(null);
+            });
+            this.attachments.Clear();
+            
+            // Attach tile to replace's attachments = copy
+            tileToReplace.attachments.ForEach((x) =>
+            {
+                // Skips this tile itself if it appears in the other tile's list, so it never
+                // becomes its own attachment.
+                if (x != this)
+                {
+                    x.CachedTransform.ChangeParent(this.CachedTransform);
+                    x.SetHolder(this.gameObject);
+                    this.attachments.Add(x);
+                }
+            });
+            
+            // Detach attachments of tile to replace = copy
+            tileToReplace.attachments.ForEach((x) => 
+            {
+                // The other tile's list is not cleared, so these attachments stay listed there as
+                // well as here. Only their holder is dropped.
+                x.SetHolder(null);
+                // The name match is exact and case-sensitive. For any other tile the attachment is
+                // also unparented.
+                if (tileToReplace.gameObject.Name == "RuneTile")
+                {
+                    // We are going to remove the rune tile later, so we don't want to detach the attachments otherwise it destroy them as well
+                    return;
+                }
+                x.CachedTransform.ChangeParent(null);
+            });
+        }
+        
+        public void CollectOnSkillOver(ClusterProviderType clusterProviderType)
+        {
+		// Avoid collecting the same tile more than once
+            if (!this.CanBeCollected())
+                return;
+
+            if (this == null)
+                return;
+
+            this.InvokeBeingCollected();
+            UIGameMode.Instance.GameLogic.BoardController.IncrementTilesCollectedCount();
+
+            if (this.GetFastValue<bool>(ConstantsFast.TokenHasIntensity, ConstantsFast.StorageIndex))
+                ProcessingHelper.ProduceCollect(this, this.GetFastValue<int>(ConstantsFast.TokenCollectValues, ConstantsFast.StorageIndex), NetworkManager.anySeeker);
+            
+            // RigidBody and the collider are used here without a null check, so a tile reaching
+            // this point must have both. ResetRigidBody below is the only null-safe step.
+            this.RigidBody.IsKinematic = false;
+            this.PerformWithAttachments((target, _) =>
+            {
+                // Each attachment is collected with 0f and the given cluster provider passed
+                // through, unlike CollectTile, which uses the defaults.
+                target.Collect(CollectType.Collect, 0f, clusterProviderType);
+            });
+
+            this.collider.Enabled = false;
+            
+            // Runs after the attachments are collected. It sets the body dynamic again and zeroes
+            // its velocity.
+            this.ResetRigidBody();
+            this.ResetDarkening();
+        }
+        
+        public void RestoreRenderLayer()
+        {
+            // Set the render layer to what it was before when the level started
+            List<GameLayer> layers = new List<GameLayer>();
+            // BaseRenderLayers must be set, because Split on null throws. For example, "a|b" with
+            // two renderers gives the first renderer a and the second b. With three renderers, all
+            // three get a.
+            object[] objLayers = this.BaseRenderLayers.Split('|');
+
+            foreach (object obj in objLayers)
+                layers.Add(FixedToFloat.ToFixedFloat(obj.ToString()));
+
+            List<MeshRendererComponent> mrc = new List<MeshRendererComponent>();
+            this.gameObject.GetComponentsInChildren<MeshRendererComponent>(true, mrc);
+
+            // With no renderer found, nothing changes.
+            if (mrc.Count >= 1)
+            {
+                if (mrc.Count == layers.Count)
+                {
+                    for (int i = 0; i < mrc.Count; i++)
+                        mrc[i].AutoRenderLayer = layers[i];
+                }
+                else
+                {
+                    for (int i = 0; i < mrc.Count; i++)
+                        mrc[i].AutoRenderLayer = layers[0];
+                }
+            }
+        }
+
+        /// <summary>
+        /// Collects this tile.
+        /// </summary>
+        private void CollectTile()
+        {
+            // Avoid collecting the same tile more than once
+            if (!this.CanBeCollected())
+                return;
+            
+            if (this == null)
+                return;
+            
+            this.InvokeBeingCollected();
+            
+            UIGameMode.Instance.GameLogic.BoardController.IncrementTilesCollectedCount();
+            
+            if(UIGameMode.Instance.GameLogic.GameSkillSelectHelper.TriggerSelectOnBoard.IsOn)
+            {
+                // When this toggle and TokenHasIntensity are both true, ProduceCollect runs twice
+                // for one collection.
+                ProcessingHelper.ProduceCollect(this, this.GetFastValue<int>(ConstantsFast.TokenCollectValues, ConstantsFast.StorageIndex), NetworkManager.anySeeker);                
+            }
+            
+            if (this.GetFastValue<bool>(ConstantsFast.TokenHasIntensity, ConstantsFast.StorageIndex))
+            {   
+                ProcessingHelper.ProduceCollect(this, this.GetFastValue<int>(ConstantsFast.TokenCollectValues, ConstantsFast.StorageIndex), NetworkManager.anySeeker);
+            }
+
+            this.RigidBody.IsKinematic = false;
+            this.PerformWithAttachments((target, _) => {
+                target.Collect(CollectType.Collect);
+            });
+            this.collider.Enabled = false;
+            // The glow is triggered after the collider is disabled and before the rigid body and
+            // darkening are reset.
+            if (UIGameMode.Instance.GameLogic.GameSkillSelectHelper.TriggerGlowTile.IsOn)
+                this.TriggerGlowTileBeingCollected();
+
+            this.ResetRigidBody();
+            this.ResetDarkening();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Game.DataTables;
+using Ixtarex.Engine.Vfx;
+using System.Collections.Generic;
+
+namespace Game.Scripts.TileGenerators
+{
+    public class CachedWeightedTileGenerator : WeightedTileGenerator, IFastAccess
+    {
+        #region Public Members
+        public bool UseCachedTileData { private get; set; }
+        #endregion
+
+        #region Private Members
+        /// <summary>
+        /// Item data kept in first-in, first-out order. Being readonly, the queue instance is never
+        /// replaced.
+        /// </summary>
+        private readonly Queue<ItemData> cachedTileDatas = new Queue<ItemData>();
+        #endregion
+    }
+}

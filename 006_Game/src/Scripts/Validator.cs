@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Diagnostics;
+using Ixtarex.Engine;
+using Exception = System.Exception;
+using Object = System.Object;
+using UString = System.String;
+
+namespace Game.Scripts
+{
+    /// <summary>
+    /// Holds the targets and file name to check; both are set from outside and read only inside
+    /// this class.
+    /// </summary>
+    public class Validator
+    {
+        public IEnumerable<ValidateTarget> ValidateTargets { private get; set; }
+        public string FileName { private get; set; }
+
+        private void ValidateTarget(ValidateTarget target)
+        {
+        }
+
+        private void LogAssert()
+        {
+            Ixtarex.Engine.Debug.Log("");
+        }
+    }
+}

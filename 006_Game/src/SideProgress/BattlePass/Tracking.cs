@@ -1,0 +1,35 @@
+using Game.Tracking.DataClasses;
+using Game.Tracking.Managers;
+using Game.AppFramework;
+using Game.Components;
+using Game.DataTables;
+using Ixtarex.Engine;
+using Ixtarex.VSSFramework;
+using Game.LuckyBoxes;
+using Game.Rewards;
+
+namespace Game.SideProgress.BattlePass
+{
+    public class Tracking
+    {
+        private readonly TrackingData trackingData;
+
+        public Tracking(TrackingData trackingData)
+        {
+            this.trackingData = trackingData;
+        }
+
+        public Tracking(Reward reward)
+            : this(new TrackingData(reward))
+        {
+        }
+
+        public void Track()
+        {
+            // Init must run first, because the args are filled only there. Each Track call runs
+            // Init again, which also adds the amount to the currency values again.
+            trackingData.Init();
+            EconomyManager.TrackCurrencyItemIncome(trackingData);
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.Rewards;
+using Game.SocialEvents.Instantiating;
+using Game.SocialEvents.Rewarding;
+using Game.SocialEvents.Scoring;
+using Ixtarex.Iris.Common;
+using Ixtarex.Iris.Unity3D.Interop;
+using GameStateManagerStates;
+using Newtonsoft.Json;
+
+namespace Game.SocialEvents.ConcreteEvents
+{
+    /// <summary>
+    /// Battle-pass event with themed visuals, a first-time score multiplier and exactly one
+    /// mandatory content pack.
+    /// </summary>
+    public class BattlePassProgressEvent : SocialEvent<BattlePassProgressLevelCompleteScoring, BattlePassRewarding>, IShowableEventContent, IDownloadableContent, IHasIrisAsset
+    {
+        [EventTuning("_title", SEMTemplateAttribute.EventTemplateType.Text)]
+        public MultilingualString Title { get; private set; }
+        [EventTuning("_battle_pass_theme", SEMTemplateAttribute.EventTemplateType.Text)]
+        public MultilingualString BattlePassTheme { private set; get; }
+        [EventTuning("_icon", SEMTemplateAttribute.EventTemplateType.SingleList, typeof(IrisAssetPath))]
+        public IrisAssetPath IconName { get; private set; }
+        [EventTuning("_first_time_multiplier", SEMTemplateAttribute.EventTemplateType.Integer)]
+        public int FirstTimeMultiplier { private set; get; }
+        [EventTuning("_theme", SEMTemplateAttribute.EventTemplateType.PlainText)]
+        public string Theme { get; private set; }
+        [EventTuning("_main_screen_bg", SEMTemplateAttribute.EventTemplateType.SingleList, typeof(IrisAssetPath))]
+        public IrisAssetPath MainScreenBg { get; private set; }
+        [EventTuning("_event_status_bg", SEMTemplateAttribute.EventTemplateType.SingleList, typeof(IrisAssetPath))]
+        public IrisAssetPath EventStatusBg { get; private set; }
+        [EventTuning("_mandatory_dlc", SEMTemplateAttribute.EventTemplateType.PlainText)]
+        public string MandatoryDlc { get; private set; }
+	    public override int RequiredLevel 
+	    { 
+		    // Requires the first milestone's token count. With no milestones it is int.MaxValue,
+		    // which no level reaches.
+		    get { return Rewarding.Milestone.FirstOrDefault()?.RequiredTokens ?? int.MaxValue; }
+	    }
+        public string EventTitle => Title;
+        public string UIEventId => Id;
+        public bool IsBattlePass => true;
+        /// <summary>
+        /// Id of the first character reward in the last milestone; null when there are no
+        /// milestones or that tier has no character reward.
+        /// </summary>
+        public string ShowableCharacter => LastElement(Rewarding.Milestone)?.Reward
+                .Select(reward => reward.Reward)
+                .OfType<CharacterReward>()
+                .Select(reward => reward.CharacterId)
+                .FirstOrDefault();
+        public string CollectibleTag => ((BattlePassProgressLevelCompleteScoring)Scoring).CollectibleTag;
+        public int CollectedAmountInLevel => ((BattlePassProgressLevelCompleteScoring)Scoring).CollectedAmountInLevel;
+        public bool IsEligibleForMultiplier => ((BattlePassProgressLevelCompleteScoring)Scoring).IsEligibleForMultiplier;
+        public bool HasScoreMultiplier => ((BattlePassProgressLevelCompleteScoring)Scoring).HasScoreMultiplier;
+
+        /// <summary>
+        /// Always exactly one entry, even when MandatoryDlc is null or empty.
+        /// </summary>
+        IEnumerable<string> IDownloadableContent.MandatoryDlcs => new[] { MandatoryDlc };
+        IEnumerable<string> IDownloadableContent.AdditionalDlcs => Enumerable.Empty<string>();
+        
+        protected override void OnInit()
+        {
+        }
+        
+	    protected override void CopyProgressFrom(SocialEvent<BattlePassProgressLevelCompleteScoring, BattlePassRewarding> other)
+        {
+            base.CopyProgressFrom(other);
+            var socialEvent = (BattlePassProgressEvent)other;
+            // nameof yields only the bare member name, such as "CollectibleTag", which serves as
+            // the cache key.
+            var scoringKeysToCopy = new List<string>() {
+                nameof(Scoring.CollectibleTag),
+                nameof(Scoring.IsEligibleForMultiplier),
+                nameof(Scoring.HasScoreMultiplier)
+            };
+            // Only these three cached scoring values are passed along with the other event's
+            // scoring.
+            Scoring.CopyCachedTemplateDataTo(scoringKeysToCopy, socialEvent.Scoring);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Game.Logics;
+using Game.Drones.TNR;
+using Game.Gameplay;
+using Game.Player;
+using Game.SocialEvents.TLE;
+using Ixtarex.Engine;
+using Ixtarex.Engine.OResult;
+using Ixtarex.Logs;
+using Game.Levels;
+using Ixtarex.Aspects;
+using Game.Achievement;
+using Ixtarex.Localization;
+using Game.DataFramework.DTO;
+using Game.Tracking;
+using Game.WCommon;
+using Newtonsoft.Json.Linq;
+using Game.Maps;
+
+using static Game.Tracking.GameTrackingComponent;
+using UnityEngine;
+using Game.Online;
+
+namespace Game.SocialEvents
+{
+    /// <summary>
+    /// Holds the level manager for event logic. levelManager stays null until OnStart has run.
+    /// </summary>
+    [FastAccess()]
+    public class EventActivity : Ixtarex.Engine.Component
+    {
+        [FastAccess()]
+        SEMComponent sem;
+        LevelManager levelManager;
+        EasyOnlineComponent easyOnline;
+        public override void OnStart()
+        {
+            levelManager = DataCenter.Get<LevelManager>();
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game.Rewards;
+using Game.SocialEvents.TemplateReaders;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Game.SocialEvents.Rewarding
+{
+    /// <summary>
+    /// Milestone reward track. ClaimsCount counts milestones claimed in order from the start, and
+    /// progress is saved as JSON under k_SavedEventData plus Source.
+    /// </summary>
+    public class MilestoneRewarding : EventRewarding
+    {
+        private const string k_ClaimsCount = "ClaimsCount";
+        private const string k_EventCheckState = "EventCheckState";
+        
+        public class MilestoneData: ISEMTemplateReadable
+        {
+            [SEMTemplate("_condition", SEMTemplateAttribute.EventTemplateType.Integer, null, "sub.condition")]
+            public int RequiredTokens { private set; get; }
+            [SEMTemplate("_reward", SEMTemplateAttribute.EventTemplateType.MultiList, typeof(QuantifiedReward), "sub.award")]
+            public List<QuantifiedReward> Reward { private set; get; }
+        }
+
+        /// <summary>
+        /// These JSON names are keys in saved player data; renaming a constant stops older saves
+        /// from filling this field.
+        /// </summary>
+        [JsonProperty(k_ClaimsCount)]
+        private int claimsCount;
+        /// <summary>
+        /// Stored as the enum member name, not its number, so reordering members keeps saves valid
+        /// but renaming one does not.
+        /// </summary>
+        [JsonProperty(k_EventCheckState), JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
+        private SideProgress.EventState eventCheckState;
+        
+        [Milestones("", SEMTemplateAttribute.EventTemplateType.AppendList, typeof(MilestoneData))]
+        public IReadOnlyList<MilestoneData> Milestone { private set; get; }
+        public int ClaimsCount { protected set => claimsCount = value; get => claimsCount; }
+        public int ClaimedTokenCount => ClaimsCount + 1;
+
+        public SideProgress.EventState EventCheckState { set => eventCheckState = value; get => eventCheckState; }
+
+        /// <summary>
+        /// Milestones after the first ClaimsCount. With 5 milestones and 2 claims this yields tiers
+        /// 3 to 5, and nothing once every tier is claimed.
+        /// </summary>
+        public IEnumerable<List<QuantifiedReward>> AllUnclaimedRewards => Milestone.Skip(ClaimsCount).Select(milestone => milestone.Reward);
+
+        /// <summary>
+        /// Saves straight after the template is read, so stored data matches the newly read
+        /// template.
+        /// </summary>
+        internal override void ReadTemplate(JToken template)
+        {
+            base.ReadTemplate(template);
+            SerializePlayerSaveStorage();
+        }
+
+        public void ClaimAllUnclaimedRewards()
+        {
+            // The Skip count is fixed when this property is read, so incrementing ClaimsCount
+            // inside the loop does not shorten the loop.
+            var unclaimedRewards = AllUnclaimedRewards;
+            foreach (var rewards in unclaimedRewards)
+            {
+                ++ClaimsCount;
+                ReceiveQuantifiedRewards(rewards);
+            }
+            // Saves once, after every tier, even when nothing was unclaimed.
+            SerializePlayerSaveStorage();
+        }
+
+        private void ReceiveQuantifiedRewards(IEnumerable<QuantifiedReward> quantifiedRewards)
+        {
+            EventDataManager.Instance.SaveCurrentEventStateToLogin();
+            TrackRewards(quantifiedRewards);
+            foreach (var quantifiedReward in quantifiedRewards)
+            {
+                quantifiedReward.Reward.Receive(quantifiedReward.Quantity);
+            }
+            SocialEventsManager.Unlock().OnEventRewardClaim();
+        }
+
+        private void TrackRewards(IEnumerable<QuantifiedReward> quantifiedRewards)
+        {
+            foreach (var quantifiedReward in quantifiedRewards)
+            {
+                // Every reward is reported with the same "reward EOE" label.
+                SocialEventsManager.Unlock().SocialEventsAnalytics.EventRewardReceived(quantifiedReward.Reward.Type, quantifiedReward.Quantity, "reward EOE");
+            }
+        }
+
+        protected override void CopyProgressFrom(EventRewarding other)
+        {
+            base.CopyProgressFrom(other);
+            // Throws InvalidCastException if other is a different rewarding type.
+            var rewarding = (MilestoneRewarding)other;
+            ClaimsCount = rewarding.ClaimsCount;
+            EventCheckState = rewarding.EventCheckState;
+        }
+
+        /// <summary>
+        /// When LastElement yields null, the lifted comparison is false, so a track without
+        /// milestones never counts as completed.
+        /// </summary>
+        public override bool IsCompleted => ClaimedTokenCount >= LastElement(Milestone)?.RequiredTokens;
+
+        private void SerializePlayerSaveStorage()
+        {
+            EventDataManager.Instance.SavedPlayerData[k_SavedEventData + Source] = JsonConvert.SerializeObject(this);
+        }
+    }
+}

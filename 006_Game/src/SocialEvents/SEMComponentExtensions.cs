@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using System.Runtime.CompilerServices;
+using Game.Debugs;
+using Game.Online;
+using Game.Rewards;
+using Game.SocialEvents.Json;
+using Game.SocialEvents.Rewarding;
+using Newtonsoft.Json.Linq;
+
+namespace Game.SocialEvents
+{
+    public static class SEMComponentExtensions
+    {
+        /// <summary>
+        /// Counts the whole sequence and expects at most one item, reporting the given name
+        /// otherwise.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AssertMaxOne<T>(IEnumerable<T> events, string name)
+        {
+            ContractsDebug.Expect(events.Count() <= 1, message: name + " should only be one at a given moment!");
+        }
+    }
+}

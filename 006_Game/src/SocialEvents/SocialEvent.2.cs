@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using Game.Logics;
+using Game.SocialEvents.Rewarding;
+using Game.SocialEvents.Scoring;
+using Game.Player;
+using I2.Loc;
+using Ixtarex.Engine;
+using Ixtarex.Aspects;
+using Ixtarex.Localization;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Game.Combats.BTCore;
+using Game.Maps;
+using Game.Networking;
+using Game.Tracking;
+using Ixtarex.Sequences;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using static Game.Tracking.GameTrackingComponent;
+
+namespace Game.SocialEvents
+{
+    /// <summary>
+    /// Base for timed events. Init fills it from one server JSON object, and subclasses supply
+    /// scoring, rewarding, progress copying and tracking values.
+    /// </summary>
+    public abstract class SocialEvent
+    {
+        public const string k_Addons = "Addons";
+        public const string k_EventId = "Id";
+        public const string k_EventType = "Type";
+        public const string k_Rewarding = "Rewarding";
+        public const string k_Scoring = "Scoring";
+        public const string k_Version = "Version";
+
+        [JsonProperty(k_EventId)]
+        public string Id { get; private set; }
+
+        [JsonProperty(k_EventType)]
+        public string EventType { get; private set; }
+
+        [JsonProperty(k_Version)]
+        public int? Version { get; private set; }
+
+        [JsonProperty(k_Addons)]
+        public string Addons { get; private set; }
+
+        public string Name { get; private set; }
+
+        public bool CanAutoParticipate { get; private set; }
+
+        public bool IsOfflineEvent { get; private set; }
+
+        public bool IsClanEvent { get; private set; }
+
+        public string Status { get; private set; }
+
+        [JsonProperty]
+        [EventTuning("_tag", SEMTemplateAttribute.EventTemplateType.PlainText, null, null)]
+        public string Tag { get; private set; }
+
+        public DateTimeOffset StartTime { get; private set; }
+
+        [JsonProperty]
+        public DateTimeOffset EndTime { get; private set; }
+
+        public bool IsValid { get; private set; }
+        /// <summary>
+        /// Both bounds are strict. At exactly StartTime the event is not started yet, and at
+        /// exactly EndTime it is not yet expired.
+        /// </summary>
+        public bool IsActive => !IsExpired && IsStarted && IsValid;
+        public bool IsExpired => Now > EndTime;
+        public bool IsStarted => Now > StartTime;
+
+        public abstract int RequiredLevel { get; }
+
+        private DateTimeOffset Now
+        {
+            get
+            {
+                // DateTimeOffset comparisons use the UTC instant, so changing the offset to
+                // StartTime's does not change IsStarted or IsExpired.
+                return DateTimeOffset.UtcNow.ToOffset(StartTime.Offset);
+            }
+        }
+
+        private bool hasAllIrisAsset;
+
+        public abstract EventScoring GetScoring();
+        public abstract EventRewarding GetRewarding();
+        internal abstract void CopyProgressFrom(SocialEvent other);
+        internal abstract IncomeSource GetTrackingIncomeSource();
+        internal abstract TleType GetTrackingTleType();
+
+        /// <summary>
+        /// Id and Type must be present, because Value on a missing key throws. Version and Addons
+        /// are optional and stay null when absent.
+        /// </summary>
+        internal void Init(JToken eventJson)
+        {
+            Id = eventJson[k_EventId].Value<string>();
+            EventType = eventJson[k_EventType].Value<string>();
+            Version = eventJson[k_Version]?.Value<int>() ?? (int?)null;
+            Addons = eventJson[k_Addons]?.Value<string>();
+
+            // This has to run before the Tag check and ReadTemplate, because both read Tag, which
+            // is set here from the full event JSON.
+            EventTuned.DeserializeObject(this, eventJson.ToString(Formatting.None));
+
+            if (string.IsNullOrEmpty(Tag))
+            {
+                Log.PrintError<LogChannelsFramework>($"Event {Id}'s Tag is not set by server");
+            }
+
+            ReadTournament(eventJson[nameof(Tournament)]);
+            ReadTemplate(eventJson[nameof(Template)]);
+
+            // Runs last so subclasses see every field already filled.
+            OnInit();
+        }
+
+        internal void Invalidate()
+        {
+            IsValid = false;
+        }
+
+        private void ReadTournament(JToken tournament)
+        {
+        }
+
+        /// <summary>
+        /// Does nothing without a non-empty TemplateId. Global is stored under LanguageCode.None,
+        /// then each Locals entry under its own language. When Locals is missing, no per-language
+        /// entries are added.
+        /// </summary>
+        private void ReadTemplate(JToken template)
+        {
+            if (template != null)
+            {
+                string templateId = template[nameof(Template.TemplateId)]?.Value<string>();
+
+                if (!string.IsNullOrEmpty(templateId))
+                {
+                    EventTuned.DeserializeTemplate(Tag, templateId, template[nameof(Template.Global)], LanguageCode.None);
+
+                    foreach (KeyValuePair<LanguageCode, JToken> item in template[nameof(Template.Locals)]?.ToObject<Dictionary<LanguageCode, JToken>>() ?? new Dictionary<LanguageCode, JToken>())
+                    {
+                        EventTuned.DeserializeTemplate(Tag, templateId, item.Value, item.Key);
+                    }
+                }
+            }
+        }
+
+        internal void OnStart()
+        {
+            // Only queues a state check; the check itself runs from the SEM event queue.
+            DataCenter.Get<SEMComponent>().EventQueue.Add(SEMComponent.k_EventCheckStateEvent);
+        }
+
+        internal void OnStop()
+        {
+            SendConnectionEventStateChanged();
+        }
+
+        private void SendConnectionEventStateChanged()
+        {
+            Log.PrintVerbose<LogChannelsFramework>("Sam Lee - Send state Event " + Tag);
+            // Reported as "offline" when the connection is offline, otherwise "end". The start is
+            // sent as StartTime.Ticks.
+            string connection_status = "end";
+            if (Game.Networking.Connection.GetInstance().Status() == (int)Game.Networking.Connection.ConnectionStatus.OFFLINE)
+            {
+                connection_status = "offline";
+            }
+            else
+            {
+                connection_status = "end";
+            }
+            GameTrackingComponent targetEvent = DataCenter.Get<Game.Tracking.GameTrackingComponent>();
+            targetEvent.TrackEventState(Id, Tag, GetTrackingIncomeSource(), GetTrackingTleType(), this.StartTime.Ticks, connection_status);
+        }
+
+        /// <summary>
+        /// Downloads only when the last queued bundle belongs to another event and this instance
+        /// has not finished a download. Otherwise it returns true without downloading.
+        /// </summary>
+        internal async System.Threading.Tasks.Task<bool> DownloadIrisAssetAsync()
+        {
+            var lastBundle = DataCenter.Get<SEMComponent>().GetLast<IrisBundleDLC>();
+            if ((lastBundle == null || lastBundle.evt.Id != Id) && !hasAllIrisAsset)
+            {
+                var Component = new IrisBundleDLC(this);
+
+                // Only NOT_DOWNLOADED is moved to DOWNLOADING; any other state is kept as it is.
+                if (Component.State == DLCBase.DLCState.NOT_DOWNLOADED)
+                {
+                    Component.State = DLCBase.DLCState.DOWNLOADING;
+                }
+
+                await GameUtils.DownloadBundleSyncWithConfirmDialog(Component);
+                if (IrisBundleDLC.FastIsDone)
+                {
+                    hasAllIrisAsset = true;
+                    // FastIsDone is static, so it is reset here to keep it from counting as
+                    // success for the next download.
+                    IrisBundleDLC.FastIsDone = false;
+                    return true;
+                }
+                return false;
+            }
+            else
+            {
+                if (lastBundle != null && lastBundle.evt.Id == Id)
+                {
+                    Log.PrintError<LogChannelsFramework>("already has config for last event" + Id);
+                }
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Opens the event scene only after the art is available, and passes the current map
+        /// screenshot to the boss gameplay component for that scene.
+        /// </summary>
+        public async void RequestDLCToDownload()
+        {
+            if (!await DownloadIrisAssetAsync())
+            {
+                return;
+            }
+
+            Texture2D ScreenShot = DataCenter.Get<MapManager>().GetScreenShot();
+            var Component = DataCenter.Get<Game.Boss.BossEventGameplayComponent>();
+            Component.IrisData.LastScreenShot = ScreenShot;
+            DataCenter.Set(Component);
+            SequenceHelper.TriggerNode(Constant.TRIGGER_OPEN_EVENT_TIME_HERO_SCENE, null, null);
+        }
+
+        protected virtual void OnInit()
+        {
+
+        }
+    }
+}

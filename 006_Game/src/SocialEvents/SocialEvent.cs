@@ -1,0 +1,34 @@
+using System.Runtime.CompilerServices;
+using Game.DataTables.HomePage;
+using Game.SocialEvents.Rewarding;
+using Game.SocialEvents.Scoring;
+using Ixtarex.CaptainPlanet.Online.Models;
+using Newtonsoft.Json;
+
+namespace Game.SocialEvents
+{
+    /// <summary>
+    /// With OptIn, only members marked [JsonProperty] are serialized. When reading, Newtonsoft
+    /// assigns those properties through their private setters.
+    /// </summary>
+    [JsonObject(MemberSerialization.OptIn)]
+    public abstract class SocialEvent<TEventScoring, TEventRewarding> : SocialEvent
+        where TEventScoring : EventScoring, new()
+        where TEventRewarding : EventRewarding, new()
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal sealed override void CopyProgressFrom(SocialEvent other)
+        {
+            // The cast selects the typed overload; without it, this call would resolve to itself
+            // and recurse. Passing an event with other type arguments throws InvalidCastException.
+            CopyProgressFrom((SocialEvent<TEventScoring, TEventRewarding>)other);
+        }
+
+        [JsonProperty] public TEventRewarding Rewarding { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        [JsonProperty] public TEventScoring Scoring { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        protected abstract void CopyProgressFrom(SocialEvent<TEventScoring, TEventRewarding> other);
+    }
+}

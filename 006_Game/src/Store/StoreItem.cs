@@ -1,0 +1,55 @@
+using System.Runtime.CompilerServices;
+using DataTables;
+using Game.Components;
+using Game.DataTables;
+using Game.MatchThree;
+using Game.MatchThree.Components;
+using Game.MatchThree.Components.LevelElements;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine.TableLoader;
+
+namespace Game.Store
+{
+	public class Price
+	{
+		public Game.DataTables.CurrencyType Currency { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public Pint Amount { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		/// <summary>
+		/// Sets only Amount explicitly; Currency stays at the enum's default value.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Price()
+		{
+			Amount = 0;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Price(Game.DataTables.CurrencyType currency, int amount)
+		{
+			Currency = currency;
+			// The int converts implicitly to Pint.
+			Amount = amount;
+		}
+	}
+
+	public class StoreItem : GenericElement<string>
+	{
+		private OfflineStoreItem offlineStoreItem;
+
+		/// <summary>
+		/// These properties are getter-only, so only a constructor can assign them.
+		/// </summary>
+		public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public int Quantity { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public Price Price { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public Price OldPrice { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StoreItem(OfflineStoreItem item)
+			: base(null)
+		{
+		}
+	}
+}

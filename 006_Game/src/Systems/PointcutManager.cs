@@ -1,0 +1,35 @@
+using Ixtarex.Engine;
+using Newtonsoft.Json.Linq;
+using System.Runtime.CompilerServices;
+
+namespace Game.Systems
+{
+    public class PointcutManager : ISystem
+    {
+        /// <summary>
+        /// Static, so one value is shared by all instances and survives OnDestroy. Nothing in this
+        /// class assigns it.
+        /// </summary>
+        public static bool IsFirstLaunch;
+
+        #region ISystem implementation
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ISystem.OnCreate()
+        {}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ISystem.OnUpdate(double dt)
+        {}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ISystem.OnDestroy()
+        {}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPointcutTriggered(string location, JObject data)
+        {
+        }
+        #endregion
+    }
+}

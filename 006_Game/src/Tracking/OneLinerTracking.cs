@@ -1,0 +1,195 @@
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using Game.Boosters;
+using Game.Components;
+using Game.Live;
+using Game.Scenes;
+using Game.Scenes.Boosters;
+using Game.Scenes.Booster_TakeReward;
+using Game.Scenes.SettingsMenu;
+using Game.Scripts;
+using Game.Scripts.BackEnd;
+using Game.Scripts.BackEnd.MessageData;
+using Game.Scripts.CharacterSkills;
+using Game.Scripts.GameLogic;
+using Game.Scripts.GameLogic.QuestManagement;
+using Game.Scripts.Helpers;
+using Game.Scripts.Leaderboard;
+using Game.Scripts.ModalWindow;
+using Game.Scripts.Store.Promotion;
+using Game.Scripts.TapLogic;
+using Game.Tutorial;
+using Ixtarex.Analytics.Helpers;
+using Ixtarex.Analytics.Plus.Tracking.Definitions;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.World;
+using Ixtarex.Logs;
+using Ixtarex.SDKCommon;
+using Ixtarex.Sequences;
+using Ixtarex.SocialConnectivity;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using UnityTranslation;
+
+using static Ixtarex.Util.Logger;
+using Game.Scripts.GameManagment;
+
+namespace Game.Tracking
+{
+    /// <summary>
+    /// This is the game defined game tracking for PlayerSave changes and summary of user progress
+    /// </summary>
+    [Component("Components/OneLinerTracking", false)]
+    public class OneLinerTracking : LocalStorageComponent
+    {
+
+
+        #region Member
+
+        /// <summary>
+        /// Per-level counters, written only inside this class. OnLevelStart sets all three back to
+        /// zero, so read them before the next level starts.
+        /// </summary>
+        public int SkillUsedCount { get; private set; }
+        public int SkillChargedCount { get; private set; }
+        public int MovesWithSkillCharged { get; private set; }
+
+        public string CollectibleItemTag{[MethodImpl( MethodImplOptions.NoInlining )] set{}}
+
+        #endregion
+
+        #region Event Handling
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnLevelStart()
+        {
+            // All three are reset together so that no count carries over from the previous level.
+            SkillUsedCount = 0;
+            SkillChargedCount = 0;
+            MovesWithSkillCharged = 0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnLevelLoaded()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            base.OnStart();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+            base.OnStop();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AddListeners()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveListeners()
+        {
+        }
+
+        #endregion
+
+        #region TrackingHelper
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Tracking")]
+        public static void TriggerSocialConnectivityError()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void BeforeClusterCollectionStarted(Cluster cluster, bool hasFollowUp)
+        {
+            // Clearing IsBackedUp flags the stored state as changed since the last backup; the
+            // board and booster handlers below do the same.
+            base.IsBackedUp = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnLevelEnding(LevelEnd.LevelEndSequence sequence)
+        {
+            // Stored state is reloaded first, and only then flagged as not backed up.
+            Load();
+
+            base.IsBackedUp = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnBoosterUsed(BoosterType boosterType)
+        {
+            base.IsBackedUp = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnSkillActivated(Cluster cluster)
+        {
+            base.IsBackedUp = false;
+            // Counts each skill activation in the current level.
+            ++SkillUsedCount;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnSkillCharged(CharacterSkill characterSkill)
+        {
+            base.IsBackedUp = false;
+            // Counts skill charges in the current level.
+            ++SkillChargedCount;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnMoved(Tile obj)
+        {
+            // When the deterministic ball was played and can turn on, a move adds that element's
+            // charge count, so 3 charges add 3. Otherwise a move adds 1 only while a power-up can
+            // be used, else 0. Unlike the other handlers, this one leaves IsBackedUp unchanged.
+            if (GameService.instance.centralStorage.deterministicBallPlayed == true && DeterministicBallService.instance.CanTurnOn)
+                MovesWithSkillCharged += DeterministicBallService.instance.DeterministicBallElement.NrOfCharges;
+            else
+                MovesWithSkillCharged += CharacterSkillService.instance.CanUsedPowerUp ? 1 : 0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SpawnTile(Tile tile)
+        {
+            base.IsBackedUp = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void TriggerTile(GameObject go)
+        {
+            base.IsBackedUp = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void CollectClusterElement(IClusterElement clusterElement)
+        {
+            base.IsBackedUp = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void AddBooster(string boosterId)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Reshuffle()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using Game.Components;
+using Game.Scripts.Extensions;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+using EaseDelegate = System.Func<float, float>;
+
+namespace Game.Transitions
+{
+	/// <summary>
+	/// Adds source and target nodes. Both can be set from outside, but only this class reads them.
+	/// </summary>
+	public class AbsoluteNodePositionSettings : RelativePositionSettings
+	{
+		public GameObject FromNode { private get; set; }
+
+		public GameObject ToNode { private get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using Ixtarex.Engine;
+
+namespace Game.Transitions
+{
+	/// <summary>
+	/// Adds source and target nodes to the scale settings. Only this class reads them.
+	/// </summary>
+	public class AbsoluteNodeScaleSettings : RelativeScaleSettings
+	{
+		public GameObject FromNode { private get; set; }
+
+		public GameObject ToNode { private get; set; }
+	}
+}

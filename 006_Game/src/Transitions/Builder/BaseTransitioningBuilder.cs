@@ -1,0 +1,18 @@
+using Game.Scripts.Drawing;
+using Game.Utils;
+using static Game.Utils.EaseHelper;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using static Game.Transitions.Builder.ReferenceMode;
+using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+
+namespace Game.Transitions.Builder
+{
+	/// <summary>
+	/// Declares no members itself. Transitioning.Builder returns a new instance on each access.
+	/// </summary>
+	public class BaseTransitioningBuilder : IBaseTransitioningBuilder
+	{
+
+	}
+}

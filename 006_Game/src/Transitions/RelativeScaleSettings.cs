@@ -1,0 +1,23 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using Game.Components;
+using Game.Scripts.Drawing;
+using Game.Utils;
+using static Game.Utils.EaseHelper;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+using EaseDelegate = System.Func<float, float>;
+
+namespace Game.Transitions
+{
+	/// <summary>
+	/// Easing defaults to quadratic. Unlike the position settings, there is no direction setting.
+	/// </summary>
+	public class RelativeScaleSettings
+	{
+		public BaseFunction EaseBaseFunction { private get; set; } = BaseFunction.Quadratic;
+
+		public Time Duration { private get; set; }
+	}
+}

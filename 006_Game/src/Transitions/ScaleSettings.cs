@@ -1,0 +1,17 @@
+using System.Diagnostics.CodeAnalysis;
+using Game.Components;
+using Ixtarex.Engine;
+using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+
+namespace Game.Transitions
+{
+	/// <summary>
+	/// Adds explicit start and end scale vectors, which only this class can read.
+	/// </summary>
+	public class ScaleSettings : RelativeScaleSettings
+	{
+		public Vector3 From { private get; set; }
+		public Vector3 To { private get; set; }
+
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using Game.Scripts;
+using Game.Scripts.UI;
+using Game.Tutorials;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+
+namespace Game.Tutorials
+{
+    /// <summary>
+    /// Pairs a tutorial ID with its start condition and a factory that builds the tutorial.
+    /// </summary>
+    public class Booter
+    {
+        public string TutorialID { get; set; }
+        public ITutorialCondition Condition { get; set; }
+        /// <summary>
+        /// Set to null once the tutorial finishes; a null factory marks the booter as done.
+        /// </summary>
+        public Func<Booter, ITutorial> Constructor { get; set; }
+    }
+}

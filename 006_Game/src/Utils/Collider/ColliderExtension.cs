@@ -1,0 +1,19 @@
+using Ixtarex.Engine;
+using Game.Scripts;
+using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+using Ixtarex.Templates.Scripts.Events;
+
+using ColliderType = Ixtarex.Engine.ColliderType;
+using Manhattan.NET;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Math.Intersections;
+using VxColor = Ixtarex.Engine.Color;
+namespace Game.Utils.Collider
+{
+    /// <summary>
+    /// Declares no members, so it adds no extension methods to any type.
+    /// </summary>
+    public static class ColliderExtension
+    {
+    }
+}

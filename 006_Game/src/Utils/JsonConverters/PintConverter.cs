@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace Game.Utils.JsonConverters
+{
+	public class PintConverter : JsonConverter
+	{
+		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { }
+	}
+}

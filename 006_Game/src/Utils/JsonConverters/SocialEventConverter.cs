@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace Game.Utils.JsonConverters
+{
+	public class SocialEventConverter : JsonConverter
+	{
+		public override bool CanWrite { get; }
+
+		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Game.Utils
+{
+	public static class MoreLinqExtension
+	{
+	}
+}

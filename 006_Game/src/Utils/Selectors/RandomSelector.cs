@@ -1,0 +1,4 @@
+namespace Game.Utils.Selectors
+{
+	public class RandomSelector<T> : ISelector<T> { }
+}

@@ -1,0 +1,18 @@
+using System;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Templates;
+
+namespace Game.Utils
+{
+	public class SystemRandom : RandomGenerator
+	{
+		private System.Random rng;
+
+		public SystemRandom() { }
+
+		public SystemRandom(int seed) { }
+
+		public override void Reset() { }
+	}
+}

@@ -1,0 +1,8 @@
+using Ixtarex.Engine.Database;
+
+namespace Game.Utils
+{
+	public static class TObjectExtension
+	{
+	}
+}

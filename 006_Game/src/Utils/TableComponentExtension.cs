@@ -1,0 +1,9 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Database;
+
+namespace Game.Utils
+{
+	public static class TableComponentExtension
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using System.Runtime.InteropServices;
+using Ixtarex.Engine.Math;
+
+/// <summary>
+/// Explicit offsets pin bounciness at byte 0 and friction at byte 4, eight bytes total.
+/// </summary>
+[StructLayout(LayoutKind.Explicit)]
+public struct PhysicsMaterial
+{
+    [FieldOffset(0)]
+    public float bounciness;
+    [FieldOffset(4)]
+    public float friction;
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+[Component("Physics/PhysicsMaterialLibrary", false)]
+class PhysicsMaterialLibrary : TableComponent
+{
+	public class MaterialEntry : TableLoader.GenericElement<string>
+	{		
+		private String id;
+		private float bounciness;
+		private float friction;
+		
+		public String Id { [MethodImpl(MethodImplOptions.NoInlining)] set { id = value; } } 
+		public float Bounciness { [MethodImpl(MethodImplOptions.NoInlining)] set { bounciness = value; } }
+		public float Friction { [MethodImpl(MethodImplOptions.NoInlining)] set { friction = value; } }
+		
+		[Preserve]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MaterialEntry () {}
+	} 
+	
+	/// <summary>
+	/// Because this is a const, its value is compiled into callers in other assemblies, which must
+	/// be rebuilt if it changes.
+	/// </summary>
+	public const String defaultMaterialName = "default";
+	public PhysicsMaterial defaultMaterial;
+	
+	private Dictionary<string, PhysicsMaterial> materialDatabase;
+	private Action materialsLoadedHandler;
+	
+	public event Action OnMaterialsLoaded { [MethodImpl(MethodImplOptions.NoInlining)] add {} [MethodImpl(MethodImplOptions.NoInlining)] remove {} }
+	
+	public IEnumerable<String> KnownMaterials {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get {
+			// The iterator is lazy, so materialDatabase is read only once enumeration starts. A
+			// null database throws at that point, not when the property is read, and changing the
+			// dictionary during enumeration throws InvalidOperationException.
+			foreach (String name in materialDatabase.Keys)
+				yield return name;
+		}
+	}
+	
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public PhysicsMaterialLibrary () {}
+	
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	protected override void OnTableRefreshed () {}
+}
+}

@@ -1,0 +1,6 @@
+namespace Ixtarex.Templates
+{
+	public static class TemplateExtensions
+	{
+	}
+}

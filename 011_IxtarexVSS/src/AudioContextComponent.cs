@@ -1,0 +1,164 @@
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Ixtarex.VSS
+{
+    [KeepInHeadlessMode(false)]
+    [ComponentAttribute("Audio/VSS/AudioContext")]
+    public class AudioContextComponent : Component
+    {
+        /// <summary>
+        /// Nesting counter: the context is paused on the first pause and resumed only once every
+        /// pause has been matched by a resume.
+        /// </summary>
+        int m_pauseCount;
+
+        public ulong Id { get; private set; }
+        internal ulong GlobalActorId { get; private set; }
+
+        private void Instance_AppFocusLost()
+        {
+            PauseAudioRendering();
+        }
+
+        private void Instance_AppFocusGained()
+        {
+            ResumeAudioRendering();
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            m_pauseCount = 0;
+            ApplicationLink.Instance.AppFocusGained += Instance_AppFocusGained;
+            ApplicationLink.Instance.AppFocusLost += Instance_AppFocusLost;
+        }
+
+        protected override void OnDestroy()
+        {
+            ApplicationLink.Instance.AppFocusLost -= Instance_AppFocusLost;
+            ApplicationLink.Instance.AppFocusGained -= Instance_AppFocusGained;
+
+            base.OnDestroy();
+        }
+
+        private void OnPlayModeChanged(object sender, PlayModeChangedEventArgs e)
+        {
+            ProcessPlayMode(e.CurrentMode);
+        }
+
+        void ProcessPlayMode(PlayMode mode)
+        {
+            if (mode == PlayMode.PlayPaused || mode == PlayMode.PlayStopped)
+            {
+                PauseAudioRendering();
+            }
+            else if (mode == PlayMode.Edit || mode == PlayMode.Play)
+            {
+                ResumeAudioRendering();
+            }
+        }
+
+        public override void OnActivate()
+        {
+            base.OnActivate();
+
+            // Only non-persistent objects create a context here, and only when none exists yet.
+            if (!gameObject.Persistent)
+            {
+                if (Id == 0)
+                {
+                    Id = VssInteropApi.CreateContext();
+                }
+            }
+
+            // The global actor is moved to this object's transform on every activation.
+            GlobalActorId = VssInteropApi.GetGlobalActor(Id);
+            VssInteropApi.SetActorPosition(GlobalActorId, gameObject.Transform.WorldLocation);
+            VssInteropApi.SetActorDirection(GlobalActorId, gameObject.Transform.Forward);
+
+            // Matches the pause state to the play mode: paused or stopped pauses, edit or play
+            // resumes.
+            ProcessPlayMode(GameEngine.Instance.PlayMode.Mode);
+        }
+
+        public override void OnDeactivate()
+        {
+            // Runs before the context is destroyed, while Id still refers to it.
+            ProcessPlayMode(GameEngine.Instance.PlayMode.Mode);
+
+            if (!gameObject.Persistent)
+            {
+                // Containers are stopped before their context is destroyed.
+                StopAllContainers();
+                if (Id != 0)
+                {
+                    VssInteropApi.DestroyContext(Id);
+                    Id = 0;
+                }
+            }
+
+            base.OnDeactivate();
+        }
+
+        /// <summary>
+        /// Pending changes are committed on every editor frame and every game frame.
+        /// </summary>
+        public override void OnEditorUpdate()
+        {
+            Commit();
+            base.OnEditorUpdate();
+        }
+
+        public override void OnPostUpdate()
+        {
+            Commit();
+            base.OnPostUpdate();
+        }
+
+        public void Commit()
+        {
+            VssInteropApi.CommitContext(Id);
+        }
+
+        /// <summary>
+        /// Ignored while no context exists, so a pause requested then is not counted.
+        /// </summary>
+        public void PauseAudioRendering()
+        {
+            if (Id != 0)
+            {
+                if (m_pauseCount == 0)
+                {
+                    VssInteropApi.ContextSetPause(Id, true);
+                }
+                m_pauseCount++;
+            }
+        }
+
+        public void ResumeAudioRendering()
+        {
+            // A resume with a zero count is ignored, so the counter never goes below zero.
+            if (Id != 0 && m_pauseCount > 0)
+            {
+                m_pauseCount--;
+                if (m_pauseCount == 0)
+                {
+                    VssInteropApi.ContextSetPause(Id, false);
+                }
+            }
+        }
+
+        public void SetVariable(string variableLabel, float value)
+        {
+            VssInteropApi.ContextSetVariable(Id, variableLabel, value);
+        }
+
+        private void StopAllContainers()
+        {
+            VssInteropApi.StopAllContainers(Id);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using Ixtarex.Engine;
+
+namespace Ixtarex.VSS
+{
+    public class VssUserParameterFloat : IVssUserParameter
+    {
+        private VssUserParameterType m_parameterType;
+        private VssUserParameterDefinition m_parameterDefinition;
+        private float m_floatValue;
+
+        public VssUserParameterFloat(VssUserParameterType parameterType, VssUserParameterDefinition parameterDefinition, float initialValue)
+        {
+            m_parameterType = parameterType;
+            m_parameterDefinition = parameterDefinition;
+            m_floatValue = initialValue;
+        }
+
+        /// <summary>
+        /// Only float values are accepted, and other types are ignored. An unchanged value skips
+        /// the settings call.
+        /// </summary>
+        public void SetParameterValue(String label, Object value)
+        {
+            // Finds the settings on the game object with the application GUID on every call.
+            AudioSettingsComponent audioSettings = Game.Instance.GetGameObject(new Guid(VssInteropApi.APPLICATION_GUID)).GetComponent<AudioSettingsComponent>();
+
+            if(value is float)
+            {
+                float floatValue = (float)value;
+                if (floatValue != m_floatValue)
+                {
+                    audioSettings.SetInGamePropertyValue(label, floatValue);
+                    m_floatValue = floatValue;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+  /// <summary>
+  /// Wraps a native preferences object. The native handle lives in self and is exposed only through
+  /// INativeReference.Self; AppPreferences_Destruct is the matching native release entry point.
+  /// </summary>
+  public class AppPreferences : IDisposable, INativeReference
+  {
+    [TemplateIgnore(true)]
+    private IntPtr self;
+    private Action disposingHandler;
+    private bool autoDestroy;
+    private bool disposed;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void AppPreferences_Destruct(IntPtr self);
+
+    /// <summary>
+    /// Keys cross to native code as raw pointers, so callers must marshal each managed string first
+    /// and keep that memory alive for the whole call. Bools are marshalled as U1 in both
+    /// directions, so the native side must use a one-byte bool.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    [return: MarshalAs(UnmanagedType.U1)]
+    private static extern bool AppPreferences_PreferenceExists(IntPtr key);
+
+    /// <summary>
+    /// Both the default and the result are native pointers, not managed strings; the result must be
+    /// converted before it is used.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern IntPtr AppPreferences_GetPreferenceAsString(IntPtr key, IntPtr defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern int AppPreferences_GetPreferenceAsInt(IntPtr key, int defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern float AppPreferences_GetPreferenceAsFloat(IntPtr key, float defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    [return: MarshalAs(UnmanagedType.U1)]
+    private static extern bool AppPreferences_GetPreferenceAsBool(IntPtr key, [MarshalAs(UnmanagedType.U1)] bool defaultValue);
+
+    /// <summary>
+    /// The setter imports differ only in value type: the unsuffixed one takes a one-byte bool, 0 an
+    /// int, 1 a float and 2 a string pointer.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void AppPreferences_SetPreference(IntPtr key, [MarshalAs(UnmanagedType.U1)] bool defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void AppPreferences_SetPreference0(IntPtr key, int defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void AppPreferences_SetPreference1(IntPtr key, float defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void AppPreferences_SetPreference2(IntPtr key, IntPtr defaultValue);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static AppPreferences()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void LoadPreferences()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SavePreferences()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void GameApplication_AppResumed()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void LoadProperty(Type classType, PropertyInfo property)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void SaveProperty(AbstractSettingsComponent comp, Type classType, PropertyInfo property)
+    {
+    }
+
+    /// <summary>
+    /// Implemented explicitly, so the raw handle is reachable only through INativeReference and not
+    /// from ordinary callers of the class.
+    /// </summary>
+    [TemplateIgnore(true)]
+    IntPtr INativeReference.Self
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get { return self; }
+    }
+
+    protected event Action Disposing
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      add
+      {
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      remove
+      {
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void CloseHandle()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void IDisposable.Dispose()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Dispose()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected virtual void Dispose2(bool disposing)
+    {
+    }
+
+    /// <summary>
+    /// The public overloads pair with the native setters by argument type; the bool overload keeps
+    /// the one-byte U1 layout.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetPreference(string key, int defaultValue)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetPreference(string key, float defaultValue)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetPreference(string key, string defaultValue)
+    {
+    }
+  }
+}

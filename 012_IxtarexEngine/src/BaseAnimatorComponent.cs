@@ -1,0 +1,232 @@
+using System;
+
+using Ixtarex.Engine.Math;
+using Ixtarex.Util;
+using System.Runtime.CompilerServices;
+using Ixtarex.Sequences;
+
+
+using System.Collections.Concurrent;
+
+using System.Collections.Generic;
+
+using Ixtarex.Aspects;
+using Ixtarex.Templates;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+    public class AnimatorEventArgs : EventArgs
+    {
+        public const string ClipEnd = "clipEnd";
+        private string name;
+
+        private List<string> arguments;
+        private float elapsedTime;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AnimatorEventArgs(string eventStr, float elapsedTime)
+        {
+        }
+
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+
+        public List<string> Arguments { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+
+        public float ElapsedTime { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+    }
+
+    [Component("Graphics/Base Animator", true)]
+    [Scriptable]
+    public class BaseAnimatorComponent : Component, IDisposable, INativeReference, IFastAccess
+    {
+        /// <summary>
+        /// "__Internal" binds to functions linked into the app binary itself rather than to a
+        /// separate library.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void BaseAnimatorComponent_Destruct(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern IntPtr BaseAnimatorComponent_Construct();
+
+        [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void BaseAnimatorComponent_SetUid(IntPtr self, int uid);
+
+        [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern int BaseAnimatorComponent_GetUid(IntPtr self);
+
+        /// <summary>
+        /// Signature native code uses to report an animation event: the animator's uid, the event
+        /// name and the elapsed time.
+        /// </summary>
+        public delegate void DispatchEventCallback(int uid, string eventName, float elapsedTime);
+
+        [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void BaseAnimatorComponent_SetCallbacks(UnregisterUidCallback unregisterUid, DispatchEventCallback dispatchEvent);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void BaseAnimatorComponent_UpdateAnimatorBindings_private(IntPtr colladaRoot);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern int BaseAnimatorComponent_GetEventTimeByName_private(IntPtr colladaRoot, IntPtr eventName);
+
+        private static int UidCounter;
+        /// <summary>
+        /// Static map from uid to instance. It is the only link a native callback has back to a
+        /// managed animator, because the callback carries just the int uid.
+        /// </summary>
+        private static ConcurrentDictionary<int, BaseAnimatorComponent> InstanceByUid = new ConcurrentDictionary<int, BaseAnimatorComponent>();
+
+        public delegate void UnregisterUidCallback(int uid);
+
+        /// <summary>
+        /// Static delegate fields keep the callbacks handed to native code reachable. A collected
+        /// delegate would leave native code holding a dangling function pointer.
+        /// </summary>
+        private static UnregisterUidCallback UnregisterUidCallbackDelegate;
+
+        private AnimatorEventHandler eventHandlers;
+
+        /// <summary>
+        /// Shared by every animator, unlike eventHandlers, which belongs to a single instance.
+        /// </summary>
+        private static AnimatorEventHandler globalEventHandler;
+
+        private static DispatchEventCallback DispatchEventCallbackDelegate;
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [Scriptable]
+        public event AnimatorEventHandler EventHandlers { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+
+        public static event AnimatorEventHandler GlobalEventHandler { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+
+        /// <summary>
+        /// Methods invoked from native code must be static and carry MonoPInvokeCallback, so the
+        /// ahead-of-time compiler emits a native entry point for them.
+        /// </summary>
+        [MonoTouch.MonoPInvokeCallback(typeof(BaseAnimatorComponent.UnregisterUidCallback))]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void UnregisterUid(int uid)
+        {
+        }
+
+        [MonoTouch.MonoPInvokeCallback(typeof(BaseAnimatorComponent.DispatchEventCallback))]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void DispatchEvent(int uid, string eventName, float elapsedTime)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static BaseAnimatorComponent()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public BaseAnimatorComponent()
+        {
+            UidCounter += 1;
+            // Uids start at 1 and wrap before int.MaxValue. When the counter reaches int.MaxValue
+            // it restarts at 0, so int.MaxValue itself is never issued. For example, a counter at
+            // 2147483646 steps to 2147483647, is reset, and that instance gets uid 0.
+            if (UidCounter == int.MaxValue)
+            {
+                UidCounter = 0;
+            }
+
+            // The indexer overwrites, so after a wrap a new instance replaces any entry still held
+            // under the same uid. The entry is made before SetUid, so the uid already maps to this
+            // instance when native code is given it.
+            InstanceByUid[UidCounter] = this;
+
+            SetUid(UidCounter);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void UpdateAnimatorBindings(GameObject colladaRoot)
+        {
+            // Native code receives the root's unwrapped pointer, not the managed GameObject.
+            UpdateAnimatorBindings_private(TemplateLink.Unwrap(colladaRoot));
+        }
+
+        #region INativeReference
+
+        #region Properties
+
+        [TemplateIgnore(true)]
+        IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)]get { return self; } }
+
+        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+
+        #endregion Properties
+
+        [TemplateIgnore(true)]
+        protected IntPtr self;
+
+        private Action disposing;
+
+        private bool autoDestroy;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IDisposable.Dispose()
+        {
+        }
+
+        private bool disposed = false;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(bool disposing)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void ConstructNative()
+        {
+        }
+
+        #endregion INativeReference
+
+[MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetUid(int uid)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetCallbacks(UnregisterUidCallback unregisterUid, DispatchEventCallback dispatchEvent)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected static void UpdateAnimatorBindings_private(IntPtr colladaRoot)
+    {
+    }
+   }
+}

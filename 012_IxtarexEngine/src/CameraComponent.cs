@@ -1,0 +1,457 @@
+using System;
+using System.Runtime.InteropServices;
+using Ixtarex.Sequences;
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine {
+	[Scriptable]
+	[Component("Graphics/Camera", false), KeepInHeadlessMode(false)]
+	public partial class CameraComponent : SceneNodeComponent, IFastAccess {
+		#region Perform-Time-Changeable Functions
+		/// <summary>
+		/// Runs at creation and again at every activation, so a reactivated camera gets its fast
+		/// value methods set again.
+		/// </summary>
+		protected override void OnCreate() {
+			SetFastValueMethods ();
+		}
+		public override void OnActivate() {
+			SetFastValueMethods ();
+		}
+		public override void OnDeactivate() {
+		}
+		#endregion
+		public override void OnBeforeRender(RenderInfo renderInfo) {
+			OnBeforeRender_private ();
+		}
+
+		#region Native Dependent
+		/// <summary>
+		/// Flag values: All is Projection | View (1 | 2 = 3), so ApplyTransform can ask for either
+		/// matrix or both.
+		/// </summary>
+		public enum CameraTransformBit : int {
+			Projection = 1,
+			View = 2,
+			All = 3,
+		}
+
+		/// <summary>
+		/// Passed to native as int, so these numbers must stay in step with the native side.
+		/// </summary>
+		public enum FOVModeType : int {
+			Horizontal = 0,
+			Vertical = 1,
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern System.IntPtr CameraComponent_Construct();
+		/// <summary>
+		/// The handle stored in self is what every native call in this class receives.
+		/// </summary>
+		protected override void ConstructNative() {
+			self = CameraComponent_Construct();
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern System.IntPtr CameraComponent_GetRenderCameraSceneNode_private(System.IntPtr self);
+		public System.IntPtr RenderCameraSceneNode { 
+			get {
+				return CameraComponent_GetRenderCameraSceneNode_private(self);
+			}
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_OnBeforeRender_private(System.IntPtr self);
+		protected void OnBeforeRender_private() {
+			CameraComponent_OnBeforeRender_private(self);
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_RecalculateMatrices(System.IntPtr self);
+		
+		public void RecalculateMatrices() {
+			CameraComponent_RecalculateMatrices(self);
+		}
+
+		/// <summary>
+		/// Displacement is built from the camera's own right, up and front vectors. With lockPlane
+		/// the camera is instead pulled onto RenderScene.Plane along its viewing axis, and it does
+		/// not move at all when that ray misses the plane.
+		/// </summary>
+		public void Move(float right, float up, float forward, bool lockPlane = false) {
+			Vector3 displacement = RightVector * right + UpVector * up + FrontVector * forward;
+
+			if (lockPlane) {
+				Vector3 point;
+				// A forward of zero or less casts the ray backwards along -FrontVector.
+				if (RenderScene.Plane.IntersectionTest(this.AbsolutePosition, forward > 0.0f ? FrontVector : -FrontVector, out point)) {
+					// Pure forward motion lands exactly on the hit point; only the sign of forward
+					// matters here, not its size.
+					if (right == 0 && up == 0) {
+						displacement = (point - AbsolutePosition);
+					}
+					else
+						displacement = (point - AbsolutePosition) + RightVector * right + UpVector * up;
+				} else
+					displacement = Vector3.Zero;
+			}
+
+			Position = Position + displacement;
+		}
+
+		/// <summary>
+		/// Only the parent's position is subtracted: a camera at (5,0,0) under a parent at (2,0,0),
+		/// moved by (0,1,0), gets Position (3,1,0).
+		/// </summary>
+		public void MoveWorldPosition(Vector3 direction) {
+			Vector3 worldPos = AbsolutePosition;
+			if (Parent != null)
+				worldPos -= Parent.AbsolutePosition;
+
+			Position = worldPos + direction;
+		}
+
+		/// <summary>
+		/// Pitch is clamped to ±89° so the view never points straight up or down; a pitch of 120°
+		/// becomes 89°.
+		/// </summary>
+		public void SetYawPitch(Angle yaw, Angle pitch) {
+			Angle maxPitch = Angle.FromDegrees(89);
+			pitch = Angle.FromClamped(pitch.DegreeValue, -maxPitch.DegreeValue, maxPitch.DegreeValue);
+
+			// LocalRotation is replaced outright, so any previous roll is lost.
+			this.LocalRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
+		}
+		
+		
+		/// <summary>
+		/// Unlike SetYawPitch, the pitch limit comes from the caller. The orientation is set first,
+		/// and FixedDistanceMoveTo then places the camera around aroundPoint.
+		/// </summary>
+		public void Orbit(Vector3 aroundPoint, Angle yaw, Angle pitch, Angle maxPitch) {
+			pitch = Angle.FromClamped(pitch.DegreeValue, -maxPitch.DegreeValue, maxPitch.DegreeValue);
+
+			this.LocalAbsoluteRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
+			FixedDistanceMoveTo(aroundPoint, AbsolutePosition, WorldPosition);
+		}
+		
+		/// <summary>
+		/// Aims the camera at point in two steps: an axis-angle turn taking +Z onto the view
+		/// direction, then a roll about the camera's forward axis that lines its up vector up with
+		/// the requested one.
+		/// </summary>
+		public void LookAt(Vector3 point, Vector3 up) {
+			Vector3 dir = point - this.AbsolutePosition;
+			// Check for 0-length normals
+			float tpsTest = dir.x * dir.x + dir.y * dir.y + dir.z * dir.z; 
+			// A squared length under 0.0001 means the point is closer than 0.01 units; the
+			// rotation is then left unchanged.
+			if(tpsTest < 0.0001f) return;
+			dir.Normalize();
+			 
+			Vector3 dirXUp = Vector3.Cross(dir, up);
+			dirXUp.Normalize();
+			// When dir and up are parallel their cross product is zero, so a helper vector is
+			// built from dir instead. For dir (0,1,0) the helper is (0,0,-1), giving right
+			// (-1,0,0) and up (0,0,-1).
+			if (dirXUp.Magnitude() == 0) { // N & Up are parallel
+				Vector3 right = Vector3.Cross (dir, new Vector3 (dir.x, dir.z, -dir.y));
+				up = Vector3.Cross (right, dir);
+			} else {
+				// Re-derives up so it is perpendicular to dir while staying in the plane of dir
+				// and the requested up.
+				up = Vector3.Cross(dirXUp, dir);
+			}
+			
+			// For dir (1,0,0) the axis is (0,1,0) and the angle is acos(0) = π/2.
+			Vector3 cross = Vector3.Cross((new Vector3(0,0,1)), dir);
+			cross.Normalize();
+			float angle = (float)System.Math.Acos(Vector3.Dot((new Vector3(0,0,1)), dir));
+			Quaternion rotation;
+			LocalAbsoluteRotation = rotation = new Quaternion(cross, angle);
+			
+			Vector3 camUp = rotation * new Vector3(0,1,0); 
+			Vector3 camForward = rotation * new Vector3(0,0,-1);
+			
+			// Signed angle from the wanted up to the camera's current up, measured about its
+			// forward axis; rolling by its negative closes that gap.
+			float rightAngle = Vector3.SignedAngle(up, camUp, camForward);
+			Angle rollImprovement = Angle.FromRadians(-rightAngle);
+
+			LocalRotation = new Quaternion(rollImprovement, 0, 0, 1) * LocalRotation;	
+		}
+		#endregion
+
+		#region Functions implemented in Native with public Getters and Setters
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetNear_private(System.IntPtr self, float value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetNear_private(System.IntPtr self);
+		protected float Near_private {
+			set {
+				CameraComponent_SetNear_private(self, value);
+			}
+		}
+		public float Near {
+			set {
+				Near_private = value;
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetFar_private(System.IntPtr self, float value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetFar_private(System.IntPtr self);
+		protected float Far_private {
+			set {
+				CameraComponent_SetFar_private(self, value);
+			}
+		}
+		public float Far {
+			set {
+				Far_private = value;
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetAspectRatio(System.IntPtr self);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetAspectRatio(System.IntPtr self, float value);
+		public float AspectRatio {
+			set {
+				CameraComponent_SetAspectRatio(self, value);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetFOVMode(System.IntPtr self, FOVModeType value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern FOVModeType CameraComponent_GetFOVMode(System.IntPtr self);
+		public FOVModeType FOVMode {
+			set {
+				CameraComponent_SetFOVMode(self, value);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetFOV_private(System.IntPtr self, float value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetFOV_private(System.IntPtr self);
+		protected float FOV_private {
+			set {
+				CameraComponent_SetFOV_private(self, value);
+			}
+		}
+		/// <summary>
+		/// Native receives the field of view in degrees.
+		/// </summary>
+		public Angle FOV {
+			set {
+				FOV_private = value.DegreeValue;
+			}
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetActualFOVY_private(System.IntPtr self);
+		protected float ActualFOVY_private {
+			get { return CameraComponent_GetActualFOVY_private(self); }
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetTargetAspectRatio(System.IntPtr self, float value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetTargetAspectRatio(System.IntPtr self);
+		public float TargetAspectRatio {
+			set {
+				CameraComponent_SetTargetAspectRatio(self, value);
+			}
+		}
+		
+		/// <summary>
+		/// U1 marshals the bool as a single byte; without it, the default four-byte Win32 BOOL
+		/// would be passed.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetClear(System.IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool CameraComponent_GetClear(System.IntPtr self);
+		public bool Clear {
+			set {
+				CameraComponent_SetClear(self, value);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetClearColor(System.IntPtr self, System.IntPtr value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetClearColor(System.IntPtr self, System.IntPtr ret);
+		public Color ClearColor {
+			set {
+				CameraComponent_SetClearColor(self, Marshalling.ToNative(value));
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetIsOrthogonal(System.IntPtr self, [MarshalAs(UnmanagedType.U1)] bool value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool CameraComponent_GetIsOrthogonal(System.IntPtr self);
+		public bool IsOrthogonal {
+			set {
+				CameraComponent_SetIsOrthogonal(self, value);
+			}
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetMagnification_private(System.IntPtr self, float value);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetMagnification_private(System.IntPtr self);
+		protected float Magnification_private {
+			set {
+				CameraComponent_SetMagnification_private(self, value);
+			}
+		}
+		public float Magnification {
+			set {
+				Magnification_private = value;
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetProjection(System.IntPtr self, System.IntPtr ret);
+		/// <summary>
+		/// Native writes the matrix into a buffer allocated here, and ToManaged reads it back. The
+		/// matrix getters below follow the same pattern, and each read makes a fresh native call.
+		/// </summary>
+		public Matrix4 Projection { 
+			get {
+				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
+				CameraComponent_GetProjection(self, retPtr);
+				return Marshalling.ToManaged<Matrix4>(retPtr);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetView(System.IntPtr self, System.IntPtr ret);
+		public Matrix4 View { 
+			get {
+				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
+				CameraComponent_GetView(self, retPtr);
+				return Marshalling.ToManaged<Matrix4>(retPtr);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetViewProjection(System.IntPtr self, System.IntPtr ret);
+		public Matrix4 ViewProjection { 
+			get {
+				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
+				CameraComponent_GetViewProjection(self, retPtr);
+				return Marshalling.ToManaged<Matrix4>(retPtr);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetViewProjectionInverse(System.IntPtr self, System.IntPtr ret);
+		public Matrix4 ViewProjectionInverse { 
+			get {
+				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
+				CameraComponent_GetViewProjectionInverse(self, retPtr);
+				return Marshalling.ToManaged<Matrix4>(retPtr);
+			}
+		}
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetProjectionInverse(System.IntPtr self, System.IntPtr ret);
+		public Matrix4 ProjectionInverse { 
+			get {
+				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
+				CameraComponent_GetProjectionInverse(self, retPtr);
+				return Marshalling.ToManaged<Matrix4>(retPtr);
+			}
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_WorldToScreen(System.IntPtr self, System.IntPtr worldPosition, System.IntPtr screenSize, System.IntPtr ret);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool CameraComponent_WorldToScreen0(System.IntPtr self, System.IntPtr worldPosition, System.IntPtr screenSize, System.IntPtr screenPos);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_WorldToScreenRatio(System.IntPtr self, System.IntPtr worldPosition, System.IntPtr ret);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool CameraComponent_WorldToScreenRatio0(System.IntPtr self, System.IntPtr worldPosition, System.IntPtr screenPos);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_WorldToView(System.IntPtr self, System.IntPtr worldPosition, System.IntPtr ret);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_ViewToWorld(System.IntPtr self, System.IntPtr viewPosition, System.IntPtr ret);
+		
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetRightVector(System.IntPtr self, System.IntPtr ret);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetUpVector(System.IntPtr self, System.IntPtr ret);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetFrontVector(System.IntPtr self, System.IntPtr ret);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_WorldToScreenRatio1(System.IntPtr self, System.IntPtr worldPosition, System.IntPtr screenDisplacement, System.IntPtr ret);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern float CameraComponent_GetFrustumWidth(System.IntPtr self, System.IntPtr pos);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool CameraComponent_IsInFrustumCone(System.IntPtr self, System.IntPtr point);
+		
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_GetProjectionOffset_private(System.IntPtr self, System.IntPtr ret);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_SetProjectionOffset_private(System.IntPtr self, System.IntPtr value);
+		protected Vector2 ProjectionOffset_private {
+			set {
+				CameraComponent_SetProjectionOffset_private(self, Marshalling.ToNative(value));
+			}
+		}
+		public void SetProjectionOffset(Vector2 offset) {
+			ProjectionOffset_private = offset;
+		}
+
+		public bool Main {
+			set {
+			}
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern System.IntPtr CameraComponent_GetFrustumCoord_private(System.IntPtr self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_ApplyTransform(System.IntPtr self, CameraTransformBit transformBits);
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void CameraComponent_ApplyTransform_private(System.IntPtr self, CameraTransformBit transformBits, System.IntPtr state);
+		/// <summary>
+		/// transformBits picks projection, view or both (All).
+		/// </summary>
+		public void ApplyTransform(CameraTransformBit transformBits) {
+			CameraComponent_ApplyTransform(self, transformBits);
+		}
+		protected void ApplyTransform_private(CameraTransformBit transformBits, System.IntPtr state) {
+			CameraComponent_ApplyTransform_private(self, transformBits, state);
+		}
+		/// <summary>
+		/// This overload marshals the render pass state and hands it to native along with the bits.
+		/// </summary>
+		public void ApplyTransform(CameraTransformBit transformBits, GraphicsSystem.RenderPassState state) {
+			ApplyTransform_private(transformBits, Marshalling.ToNative(state));
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Scene node record holding native pointers. UID, Name and Children expose its contents as
+	/// managed values.
+	/// </summary>
+	public struct ColladaDatabaseNode
+	{
+		public IntPtr Node;
+		IntPtr uid;
+		IntPtr name;
+		public SceneNodeType Type;
+
+		public string UID { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public string Name { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public IEnumerable<ColladaDatabaseNode> Children { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+	}
+
+	/// <summary>
+	/// Pairs a native scene node with its Collada UID.
+	/// </summary>
+	struct SceneNodeUID
+	{
+		public IntPtr SceneNode;
+		IntPtr colladaUID;
+
+		public string ColladaUID { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+	}
+}

@@ -1,0 +1,192 @@
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+  /// <summary>
+  /// Declares the systems this one depends on: TemplateSystem, PerformanceOptionSystem and
+  /// GraphicsSystem.
+  /// </summary>
+  [DependsOfAttribute(typeof(TemplateSystem))]
+  [DependsOn(typeof(PerformanceOptionSystem))]
+  [DependsOn(typeof(GraphicsSystem))]
+  public class ColladaManager : ISystem, IDisposable, INativeReference
+  {
+    [TemplateIgnore(true)]
+    private IntPtr self;
+    private Action disposingHandler;
+    private bool autoDestroy;
+    private bool disposed;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void ColladaManager_Destruct(IntPtr self);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern IntPtr ColladaManager_Construct();
+
+    /// <summary>
+    /// The two GetDatabase imports differ only in the factory pointer; both return a native
+    /// pointer, not a managed object.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern IntPtr ColladaManager_GetDatabase(IntPtr self, IntPtr fileName, IntPtr factory);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern IntPtr ColladaManager_GetDatabase0(IntPtr self, IntPtr fileName);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void ColladaManager_ReleaseDatabase(IntPtr self, IntPtr fileName);
+
+    /// <summary>
+    /// Without the flag, the unsuffixed import takes only the file name. forceRemoveFromCache
+    /// crosses as a single byte.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void ColladaManager_ReleaseDatabase0(IntPtr self, IntPtr fileName, [MarshalAs(UnmanagedType.U1)] bool forceRemoveFromCache);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void ColladaManager_ReleaseAllDatabases(IntPtr self);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void ColladaManager_ReleaseAllDatabases0(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool clearAllDatabase);
+
+    /// <summary>
+    /// The cache flag, and IsCacheActivated's result, are marshalled as U1, so native code must use
+    /// one-byte bools here.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    private static extern void ColladaManager_KeepInCache(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool keep);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+    [return: MarshalAs(UnmanagedType.U1)]
+    private static extern bool ColladaManager_IsCacheActivated(IntPtr self);
+
+    /// <summary>
+    /// Preserve keeps this parameterless constructor from being removed by linker stripping.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [Preserve]
+    public ColladaManager()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void ISystem.OnCreate()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void ISystem.OnDestroy()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void ISystem.OnUpdate(double dt)
+    {
+    }
+
+    /// <summary>
+    /// The signature matches GameApplication's data-changed event, taking the sender and
+    /// DataChangedEventArgs.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void FileSystem_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+    {
+    }
+
+    [TemplateIgnore(true)]
+    IntPtr INativeReference.Self
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get { return self; }
+    }
+
+    protected event Action Disposing
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      add
+      {
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      remove
+      {
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void CloseHandle()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void IDisposable.Dispose()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Dispose()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected virtual void Dispose2(bool disposing)
+    {
+    }
+
+    /// <summary>
+    /// Virtual so a subclass can change how the native object is made. ColladaManager_Construct
+    /// takes no arguments and returns the handle.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected virtual void ConstructNative()
+    {
+    }
+
+    /// <summary>
+    /// File names go to native code as pointers, so each string must be marshalled before the
+    /// import is called.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReleaseDatabase(string fileName)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReleaseDatabase(string fileName, [MarshalAs(UnmanagedType.U1)] bool forceRemoveFromCache)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReleaseAllDatabases()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReleaseAllDatabases([MarshalAs(UnmanagedType.U1)] bool clearAllDatabase)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void KeepInCache([MarshalAs(UnmanagedType.U1)] bool keep)
+    {
+    }
+  }
+}

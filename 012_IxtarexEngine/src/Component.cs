@@ -1,0 +1,1559 @@
+namespace Ixtarex.Engine
+{
+	using System;
+	using System.Collections;
+	using System.Collections.Concurrent;
+	using System.Collections.Generic;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.IO;
+	using System.Reflection;
+	using System.Runtime.CompilerServices;
+	using System.Runtime.Versioning;
+	using System.Threading;
+	using Ixtarex.Aspects;
+	using Ixtarex.Collections;
+	using Ixtarex.Math;
+	using Ixtarex.Sequences;
+	using Ixtarex.Templates;
+	using Ixtarex.Util;
+	using Ixtarex.Logs;
+	using System.Linq;
+
+	[FastAccessAttribute]
+	[DebuggerDisplay("{Path}")]
+	public abstract partial class Component : IGameNode,  ITemplatable, IVolatileObject, IEngineFriendComponent, ILockable, IRoutedEventNode, IFastAccess
+	{
+		/// <summary>
+		/// Default names keyed by exact Type, so a subclass does not match its base type's entry,
+		/// and types not listed have no entry. Most names equal the type name, but GraphicsCmp maps
+		/// to "Graphics", RectTransform to "CanvasComponent" and AudioSourceCmp to "AudioSource".
+		/// The map is static, hence the concurrent dictionary.
+		/// </summary>
+		private static ConcurrentDictionary<Type, string> defaultNames = new ConcurrentDictionary<Type, string>(new KeyValuePair<Type, string>[]
+		{
+			new KeyValuePair<Type, string>(typeof(Transform), "Transform"),
+			new KeyValuePair<Type, string>(typeof(GraphicsCmp), "Graphics"),
+			new KeyValuePair<Type, string>(typeof(RectTransform), "CanvasComponent"),
+			new KeyValuePair<Type, string>(typeof(Rigidbody), "Rigidbody"),
+			new KeyValuePair<Type, string>(typeof(Camera), "Camera"),
+			new KeyValuePair<Type, string>(typeof(Light), "Light"),
+			new KeyValuePair<Type, string>(typeof(VideoPlayerCmp), "VideoPlayer"),
+			new KeyValuePair<Type, string>(typeof(WebviewCmp), "WebviewCmp"),
+			new KeyValuePair<Type, string>(typeof(TextGUICmp), "TextGUICmp"),
+			new KeyValuePair<Type, string>(typeof(ImageGUICmp), "ImageGUICmp"),
+			new KeyValuePair<Type, string>(typeof(BoxCollider), "BoxCollider"),
+			new KeyValuePair<Type, string>(typeof(SphereCollider), "SphereCollider"),
+			new KeyValuePair<Type, string>(typeof(MeshCollider), "MeshCollider"),
+			new KeyValuePair<Type, string>(typeof(CapsuleCollider), "CapsuleCollider"),
+			new KeyValuePair<Type, string>(typeof(AudioSourceCmp), "AudioSource"),
+		});
+
+		/// <summary>
+		/// Holds the GameObjects currently creating components on this thread; the top entry
+		/// becomes the owner of each new Component.
+		/// </summary>
+		internal static System.Threading.ThreadLocal<Stack<GameObject>> ConstructorOwnerStack;
+
+		/// <summary>
+		/// Gets the <see cref="GameObject"/> the <see cref="Component"/> is attached to. May return <c>null</c>.
+		/// </summary>
+		private GameObject gameobject;
+
+
+
+		private EventHandler lockedChanged;
+		private Dictionary<string, object> extensions;
+		/// <summary>
+		/// Static, so cached PathQuery objects are shared by all components and threads.
+		/// </summary>
+		private static ConcurrentDictionary<string, PathQuery> queryCache;
+
+
+
+		/// <summary>
+		/// Starts at -1, a value no list index can take.
+		/// </summary>
+		internal int cachedIndex = -1;
+		EventHandler changed;
+		private ValueChangedEventHandler<object> referenceChanged;
+		private string name;
+		private FlagsType flags;
+		private StatusFlags status;
+		private EventBinder events;
+		private PropertyChangedDelegate propertyChanged;
+		private Action<Component> destroying;
+		private EventHandler<StatusChangedArgs> onStatusChanged;
+		private CancellationTokenSource source;
+		private RoutedEventNodeHandlers handlers;
+		private ComponentGroupTable groupTable = null;
+
+
+		/// <summary>
+		/// A single log with no component, created once for the whole type.
+		/// </summary>
+		private static ComponentLog empty = new ComponentLog(null);
+
+
+
+
+
+		private TObject template;
+		private ITemplateConverter templateConverter;
+		private string templateLayer;
+		private HashSet<TName> overrides;
+		/// <summary>
+		/// Static, holding one default template per component type for all instances.
+		/// </summary>
+		private static ConcurrentDictionary<Type, TObject> defaultTemplates = new ConcurrentDictionary<Type, TObject>();
+		// User-defineable constructor.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected Component()
+		{
+			// The code creating a component must push the owning GameObject onto this thread's
+			// stack before the constructor runs and pop it afterwards. Peek does not remove the
+			// entry, and on an empty stack it throws InvalidOperationException. Because the stack
+			// is per thread, components built on two threads at once each see their own owner, and
+			// nested creation sees the innermost owner.
+			this.gameobject = ConstructorOwnerStack.Value.Peek();
+		}
+
+		/// <summary>
+		/// Gets or sets the name of this component.
+		/// </summary>
+		[Browsable(true), Category("000.Component"), TemplateIgnore(true), NodeName, AllowEmpty(false), AllowNull(false)]
+		public virtual string Name
+		{
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetName(string newName, bool renameDuplicate = false)
+		{
+		}
+
+		GameObject IGameNode.ParentNode { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		/// <summary>
+		/// Gets the <see cref="GameObject"/> the <see cref="Component"/> is attached to. May return <c>null</c>.
+		/// </summary>
+		[Browsable(false)]
+		public GameObject GameObject
+		{
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set;
+		}
+
+		/// <summary>
+		/// Gets the <see cref="GameObject"/> this <see cref="Component"/> is attached to, followed by its parents.
+		/// </summary>
+		[PassCheckSum]
+		public IEnumerable<GameObject> Parents
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// The sequence is empty for a component with no GameObject. Enumeration is
+				// deferred, so GameObject is read when enumeration starts, not when the property
+				// is read.
+				if (this.GameObject == null)
+					yield break;
+
+				// The component's own GameObject comes first, then its parents in the order
+				// GameObject.Parents gives them.
+				yield return this.GameObject;
+
+				foreach (GameObject parent in this.GameObject.Parents)
+					yield return parent;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IEngineFriendComponent.Attach()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IEngineFriendComponent.Detach()
+		{
+		}
+
+		public World World { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		/// <summary>
+		/// Gets or sets whether this <see cref="Component"/> is enabled or not.
+		/// </summary>
+		[Category("000.Component")]
+		public bool Enabled
+		{
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		bool ILockable.Locked
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Always reports unlocked; LockedChanged can still be raised through
+				// OnLockedChanged.
+				return false;
+			}
+		}
+
+		event EventHandler ILockable.LockedChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				this.lockedChanged += value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				this.lockedChanged -= value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void OnLockedChanged()
+		{
+			// With no subscribers nothing is raised.
+			if (this.lockedChanged != null)
+				this.lockedChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Gets wether this <see cref="Component"/> will be visible when the game is playing.
+		/// </summary>
+		public bool VisibleInPlayMode { [MethodImpl(MethodImplOptions.NoInlining)] get => this.GameObject != null && this.GameObject.VisibleInPlayMode; }
+
+		/// <summary>
+		/// Gets wether this <see cref="Component"/> will be visible when the game is stopped.
+		/// </summary>
+		public bool VisibleInStopMode { [MethodImpl(MethodImplOptions.NoInlining)] get => this.GameObject != null && this.GameObject.VisibleInStopMode; }
+
+		/// <summary>
+		/// Gets the path to this <see cref="Component"/>, formatted like a file system path. For example: <code>/GameObject/ChildObject|2/Transform</code>.
+		/// </summary>
+		[PassCheckSum]
+		public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get => null;}
+
+		/// <summary>
+		///  Gets wether this <see cref="Component"/> is supposed to be exported with a specific game.
+		/// </summary>
+		public bool IsGameSpecific { [MethodImpl(MethodImplOptions.NoInlining)] get => GameObject != null && GameObject.IsGameSpecific; }
+
+		/// <summary>
+		/// Sets a value that is attached to this particular component instance.
+		/// <para/>
+		/// This function is required because the <see cref="ObjectConverter"/> complains if an object it should serialize implements
+		/// the <see cref="IReadOnlyDictionary{TKey, TValue}"/> interface.
+		/// </summary>
+		/// <param name="key">The key of the value to set.</param>
+		/// <param name="value">The value to set.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetExtension(string key, object value)
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing initialization logic when the first OnStart event is triggered.<para />
+		/// An OnStart event is triggered when the game starts and each time a <see cref="Component"/> or its parent <see cref="GameObject"/> is enabled.<para />
+		/// An OnStart event could be skipped if the <see cref="Component"/> or its parent <see cref="GameObject"/>,
+		/// was enabled in an earlier OnStart call during the same frame.<para />
+		/// An OnStop event is triggered when the game stops and each time a <see cref="Component"/> or its parent <see cref="GameObject"/> is disabled.
+		/// <para />
+		/// This is somewhat equivalent to the Unity/Unreal BeginPlay event for <see cref="Component"/>s, but it can
+		/// and will repeat if the <see cref="Component"/> is disabled and re-enabled.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnStart()
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing post-initialization logic.
+		/// This method is called after OnStart and after all of the engine's components received OnStart events.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnPostStart()
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing de-initialization and clean-up logic.<para />
+		/// The event is triggered in the same frame that disabled one of its parent <see cref="GameObject"/>s or the <see cref="Component" /> itself.<para />
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnStop()
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing behaviour when this <see cref="Component"/> is attached to a <see cref="GameObject"/>.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnCreate()
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing behaviour when this <see cref="Component"/> is removed from its parent <see cref="GameObject"/>.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnDestroy()
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing behaviour when <see cref="Component.Enabled"/> changes to true.
+		/// <para/>
+		/// This method will <b>not</b> be called the first time the Component is enabled.
+		/// Use <see cref="OnStart"/> to implement initialization logic that's only necessary started.
+		/// <para/>
+		/// Note that unlike <see cref="OnCreate"/> and <see cref="OnDestroy"/>, this method
+		/// will also be called when one of a parent <see cref="GameObject"/> is re-enabled.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnActivate()
+		{
+		}
+
+		/// <summary>
+		/// Method for implementing behaviour when <see cref="Component.Enabled"/> changes to false.
+		/// <para/>
+		/// Note that unlike <see cref="OnCreate"/> and <see cref="OnDestroy"/>, this method
+		/// will also be called when one of the parent <see cref="GameObject"/>s is disabled.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnDeactivate()
+		{
+		}
+
+		/// <summary>
+		/// Method called once per frame when playing or not. Use <see cref="Game.IsRunning"/> to test when the game is playing.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnEditorUpdate()
+		{
+		}
+
+		/// <summary>
+		/// Method called once per frame when playing.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnUpdate()
+		{
+		}
+
+		/// <summary>
+		/// Method called before any script or component is updated ni the current frame
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnConstantUpdate()
+		{
+		}
+
+		/// <summary>
+		/// Method called once per physical frame
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnPhysicsUpdate()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnPostUpdate()
+		{
+		}
+
+		/// <summary>
+		/// Method called before the camera clears the render target, so if your component relies on other a texture cleared by other components, it should use this event instead
+		/// </summary>
+		/// <param name="renderInfo"></param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnBeforeRender(RenderInfo renderInfo)
+		{
+		}
+
+		/// <summary>
+		/// Method called once per frame after <see cref="OnUpdate"/> when playing to ask a <see cref="Component"/> to render output.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnRender(RenderInfo renderInfo)
+		{
+		}
+
+		/// <summary>
+		/// Method called directly after <see cref="OnRender"/> is performed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void OnPostRender(RenderInfo renderInfo)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void OnBeginRenderLayer(RenderInfo renderInfo)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void OnEndRenderLayer(RenderInfo renderInfo)
+		{
+		}
+
+		/// <summary>
+		/// Method called whenever the <see cref="Component"/> or one of its values in the inspector change.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnChanged()
+		{
+		}
+
+		/// <summary>
+		/// Gets triggered if the <see cref="Component"/> or one of its values in the inspector change.
+		/// <para/>
+		/// <b>This event is highly discouraged. Use <see cref="Notify{T}(T, string)"/> instead.</b>
+		/// </summary>
+		public event EventHandler Changed
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				this.changed += value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				this.changed -= value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void CreateEditors()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnQueryCreateEditors()
+		{
+		}
+
+		event ValueChangedEventHandler<object> IVolatileObject.ReferenceChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				this.referenceChanged += value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				this.referenceChanged -= value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IVolatileObject.OnReferenceChanged(object newReference)
+		{
+			if (this.referenceChanged != null)
+				this.referenceChanged(this, new ValueChangedEventArgs<object>(newReference));
+		}
+
+		[Browsable(false), TemplateIgnore(false)]
+		public FlagsType Flags
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Once EditorOnly is set the flags are frozen. Later assignments are ignored,
+				// including ones that would clear EditorOnly itself.
+				if ((this.flags & FlagsType.EditorOnly) != 0)
+					return;
+				this.flags = value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetFlag(FlagsType flag, bool value)
+		{
+			// Same freeze as the Flags setter, so SetFlag(FlagsType.EditorOnly, false) cannot undo
+			// it.
+			if ((this.flags & FlagsType.EditorOnly) != 0)
+				return;
+
+			if (value)
+				this.flags |= flag;
+			else
+				this.flags &= ~flag;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetStatus(StatusFlags flag, bool value)
+		{
+		}
+
+		[TemplateIgnore(true), Browsable(false)]
+		public bool CanSave
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// These three setters write this.flags directly and are not held back by
+				// EditorOnly, unlike Flags and SetFlag.
+				if (value)
+					this.flags |= FlagsType.CanSave;
+				else
+					this.flags &= ~FlagsType.CanSave;
+			}
+		}
+
+		[Browsable(false), TemplateIgnore(true)]
+		public bool UpdateOnLoad
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				if (value)
+					this.flags |= FlagsType.UpdateOnLoad;
+				else
+					this.flags &= ~FlagsType.UpdateOnLoad;
+			}
+		}
+
+		[TemplateIgnore(true), Browsable(false)]
+		public bool UpdateOnPause
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				if (value)
+					this.flags |= FlagsType.UpdateOnPause;
+				else
+					this.flags &= ~FlagsType.UpdateOnPause;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitEventBinder()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void componentEventBinder_Destroying(Component cmp)
+		{
+			// Destroying is raised for the component being destroyed; only this component's own
+			// destruction detaches the handler.
+			if ((cmp != null) && (cmp == this))
+			{
+				this.events.Destroying -= this.componentEventBinder_Destroying;
+			}
+		}
+
+		[TemplateIgnore(false), Category("900.Events"), AllowNull(false), AllowNullItem(false)]
+		public EventBinder Events
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException();
+
+				if (this.events == null)
+					this.InitEventBinder();
+
+				// tmp is used in ReplaceWith before it is tested for null, so this.events must
+				// hold a binder once InitEventBinder has returned.
+				var tmp = this.events;
+				this.events = value;
+				// The new binder is tied to this component before the old one takes its bindings.
+				this.events.Component = this;
+				// The old binder disposes itself, then adds every binding of the new one with
+				// HandlerComponent set to its own component. It is disposed again below.
+				tmp.ReplaceWith(this.events);
+				if (tmp != null)
+					tmp.Dispose();
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnPropertyChanged(string propertyName)
+		{
+
+		}
+
+		/// <summary>
+		/// Called from a property setter without a name, the compiler passes that property's name.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Notify<T>(T value, [CallerMemberName]string name = null)
+		{
+		}
+
+		public event PropertyChangedDelegate PropertyChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				this.propertyChanged += value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				this.propertyChanged -= value;
+			}
+		}
+
+		IRoutedEventNode IRoutedEventNode.Parent { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
+			where T : RoutedEventArgs
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RemoveHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
+			where T : RoutedEventArgs
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
+			where T : RoutedEventArgs
+		{
+		}
+
+		public CancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		public event Action<Component> Destroying
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				destroying += value;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				destroying -= value;
+			}
+		}
+
+		[Scriptable(false)]
+		public event EventHandler<StatusChangedArgs> OnStatusChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				this.onStatusChanged += value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				this.onStatusChanged -= value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitializeGroupTable()
+		{
+		}
+
+		public ComponentGroupTable GroupTable { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+		/// <summary>
+		/// The compiler fills file, member and line from the call site; passing explicit values
+		/// replaces them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void LogGeneric([CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void LogGeneric(System.Exception ex, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void LogGeneric(string message = null, System.Exception ex = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+		{
+		}
+
+		/// <summary>
+		/// Gets a value for logging, per instance.
+		/// </summary>
+		[PassCheckSum]
+		public ComponentLog Log { [MethodImpl(MethodImplOptions.NoInlining)] get => null;}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void UpdateActive()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnActiveChanged()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void InvokeCreate()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void InvokeDestroy()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void InvokeStart()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void InvokePostStart()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void InvokeStop()
+		{
+		}
+
+		[TemplateIgnore(true)]
+		public bool Active { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[TemplateIgnore(true)]
+		public bool Created { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		public bool Started { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Destroyed { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+
+		[TemplateIgnore(true), Browsable(false)]
+		TObject ITemplatable.DefaultTemplate { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[Browsable(false)]
+		public TObject Template { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[TemplateIgnore(true), Browsable(false)]
+		TObject ITemplatable.Template { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		[Browsable(false), TemplateIgnore(true)]
+		ITemplateConverter ITemplatable.TemplateConverter { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+
+		[Browsable(false), TemplateIgnore(true)]
+		string ITemplatable.TemplateLayer { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetTemplateOverride(TName name, bool value)
+		{
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void ITemplatable.SetTemplateChild(string name, ITemplatable child)
+		{
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void InitTemplate()
+		{
+		}
+
+
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleDestroying(Component c)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleStatusChanged(object sender, StatusChangedArgs args)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			// Only levels -1 and 0 pass this test, and every case below also requires level >= 0,
+			// so a call with level -1 changes nothing.
+			if (level < -1 || level > 0)
+				return;
+
+			// Unknown tokens fall through without effect. A value of the wrong type makes the cast
+			// throw InvalidCastException, and a null value for the bool cases throws
+			// NullReferenceException on unboxing.
+			switch (token)
+			{
+				case unchecked((int)0xC8F4ADFF):
+					if (level >= 0)
+					{
+						this.Name = (string)value;
+					}
+					break;
+				case unchecked((int)0x7A937DE5):
+					if (level >= 0)
+					{
+						GameObject = (GameObject)value;
+					}
+					break;
+				case unchecked((int)0x61B4DA23):
+					if (level >= 0)
+					{
+						Enabled = (bool)value;
+					}
+					break;
+				case unchecked((int)0xEA2FC818):
+					if (level >= 0)
+					{
+						// Goes through the Flags setter, so the write is dropped while EditorOnly
+						// is set.
+						this.Flags = (FlagsType)value;
+					}
+					break;
+				case unchecked((int)0xA42611BB):
+					if (level >= 0)
+					{
+						this.CanSave = (bool)value;
+					}
+					break;
+				case unchecked((int)0xC5A2FB66):
+					if (level >= 0)
+					{
+						this.UpdateOnLoad = (bool)value;
+					}
+					break;
+				case unchecked((int)0xF636BF88):
+					if (level >= 0)
+					{
+						this.UpdateOnPause = (bool)value;
+					}
+					break;
+				case unchecked((int)0xDBC45D77):
+					if (level >= 0)
+					{
+						// Goes through the Events setter, so a null value throws
+						// ArgumentNullException.
+						this.Events = (EventBinder)value;
+					}
+					break;
+			}
+		}
+		public partial class EventBinder : IList<EventBinder.EventBinding>, ICollection<EventBinder.EventBinding>, IEnumerable<EventBinder.EventBinding>, IEnumerable, IList, ICollection, IDisposable
+		{
+			private Component component = null;
+			private Dictionary<Component, List<EventBinding>> boundComponents = new Dictionary<Component, List<EventBinding>>();
+			private List<EventBinding> bindings = new List<EventBinding>();
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public EventBinder()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public EventBinder(Component component)
+			{
+			}
+
+			public Component Component { [MethodImpl(MethodImplOptions.NoInlining)] set { this.component = value; } }
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void AddBinding(EventBinding binding, int index = -1)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void Binding_Completed(EventBinding binding)
+			{
+				this.RegisterBinding(binding);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void RegisterBinding(EventBinding binding)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void Binding_Changed(EventBinding binding)
+			{
+				this.RegisterBinding(binding);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void RemoveComponentBindings(Component handlerComponent)
+			{
+				List<EventBinding> eventBindings;
+				// A component with no bindings here is ignored. Otherwise each binding is
+				// unregistered, then the list and its key are dropped and the Destroying
+				// subscription removed, so the binder keeps no reference to that component.
+				if (this.boundComponents.TryGetValue(handlerComponent, out eventBindings))
+				{
+					foreach (var eventBinding in eventBindings)
+						eventBinding.Unregister();
+					eventBindings.Clear();
+					this.boundComponents.Remove(handlerComponent);
+					handlerComponent.Destroying -= Component_Destroying;
+				}
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void Component_Destroying(Component component)
+			{
+				// Bindings whose handler component is being destroyed are torn down at once, so
+				// none of them fires into a destroyed component.
+				RemoveComponentBindings(component);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IList.Insert(int index, object value)
+			{
+				AddBinding((EventBinding)value, index);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IList.Remove(object value)
+			{
+				this.Remove((EventBinding)value);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IList.RemoveAt(int index)
+			{
+				this.RemoveAt(index);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void ICollection.CopyTo(Array array, int index)
+			{
+				// There is no bounds check. The array needs room for Count items from index, or
+				// SetValue throws IndexOutOfRangeException partway, after the earlier items were
+				// already written.
+				for (int i = 0; i < this.bindings.Count; ++i)
+					array.SetValue(this.bindings[i], index++);
+			}
+
+			bool IList.IsFixedSize { [MethodImpl(MethodImplOptions.NoInlining)] get => false;}
+
+			bool IList.IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get => false;}
+
+			int ICollection.Count { [MethodImpl(MethodImplOptions.NoInlining)] get => this.bindings.Count;}
+
+			bool ICollection.IsSynchronized { [MethodImpl(MethodImplOptions.NoInlining)] get => false;}
+
+			/// <summary>
+			/// No synchronisation object is offered and IsSynchronized is false. Callers that share
+			/// the list across threads must lock on something else.
+			/// </summary>
+			object ICollection.SyncRoot { [MethodImpl(MethodImplOptions.NoInlining)] get => null;}
+
+			object IList.this[int index]
+			{
+				get
+				{
+					return this.bindings[index];
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					this[index] = (EventBinding)value;
+				}
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IList<EventBinding>.Insert(int index, EventBinding item)
+			{
+				this.AddBinding(item, index);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IList<EventBinding>.RemoveAt(int index)
+			{
+				RemoveAt(index);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void ICollection<EventBinding>.Add(EventBinding item)
+			{
+				this.Add(item);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void ICollection<EventBinding>.Clear()
+			{
+				this.Clear();
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void ICollection<EventBinding>.CopyTo(EventBinding[] array, int arrayIndex)
+			{
+				// Same rule: a short array throws IndexOutOfRangeException after the earlier items
+				// have been copied.
+				for (int i = 0; i < bindings.Count; ++i)
+					array[arrayIndex++] = bindings[i];
+			}
+
+			int ICollection<EventBinding>.Count { [MethodImpl(MethodImplOptions.NoInlining)] get => this.bindings.Count;}
+
+			bool ICollection<EventBinding>.IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get => false;}
+
+			public EventBinding this[int index]
+			{
+				get
+				{
+					return this.bindings[index];
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					// Replacing is a removal and an insertion at the same index, so the new
+					// binding takes the same path as any added binding.
+					this.RemoveAt(index);
+					this.AddBinding(value, index);
+				}
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IList.Clear()
+			{
+				this.Reset();
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void Reset()
+			{
+				// The Destroying handlers are removed before the dictionary is cleared, since its
+				// keys are the only record of which components were subscribed.
+				foreach (var component in this.boundComponents.Keys)
+					component.Destroying -= Component_Destroying;
+				this.boundComponents.Clear();
+				this.bindings.Clear();
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Dispose()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal void ReplaceWith(EventBinder other)
+			{
+				// This binder is disposed before it adopts other's bindings. The HandlerComponent
+				// setter asserts that a binding is not registered, so other's bindings must be
+				// unregistered when this runs.
+				this.Dispose();
+				foreach (var binding in other.bindings)
+				{
+					binding.HandlerComponent = component;
+					AddBinding(binding);
+				}
+			}
+
+			public IEnumerable<EventBinding> Bindings { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public class EventBinding
+			{
+
+				private EventInfo eventInfo;
+				private MethodInfo methodInfo;
+				private string methodName;
+				private Action<EventBinding> completed;
+				private Action<EventBinding> changed;
+
+				private string eventName;
+				private Component eventComponent;
+				private Component handlerComponent;
+				private bool registered;
+
+				private Delegate handlerDelegate;
+				private List<ParameterBinding> parameters;
+				#region Constructors
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public EventBinding()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public EventBinding(string eventName, Component eventComponent, string method, Component handlerComponent, ParameterBinding[] parameters)
+				{
+				}
+
+				#endregion
+
+				#region Event
+
+				[TemplateIgnore(true)]
+				public Component EventComponent
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+						// A registered binding must be unregistered before its event source
+						// changes. The event is looked up again only when one was already resolved
+						// and the new component is not null. Assigning null leaves eventInfo as it
+						// was.
+						Assert.IsFalse(this.registered);
+						this.eventComponent = value;
+						if (eventInfo != null && eventComponent != null)
+							UpdateEvent();
+					}
+				}
+
+				[TemplateIgnore(true)]
+				public string Event
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+					}
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				private void UpdateEvent()
+				{
+				}
+
+				public EventInfo EventInfo
+				{
+					get
+					{
+						return this.eventInfo;
+					}
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					private set
+					{
+						this.eventInfo = value;
+					}
+				}
+
+				#endregion
+
+				public Component HandlerComponent
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+						// Same rule as EventComponent: unregister first. The handler is resolved
+						// again only once a method name is known.
+						Assert.IsFalse(this.registered);
+						this.handlerComponent = value;
+						if (this.methodName != null)
+							UpdateHandler();
+					}
+				}
+
+				[TemplateIgnore(true)]
+				public MethodInfo MethodInfo
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+					}
+				}
+
+				public string Method
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+					}
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				private void UpdateHandler()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				private void ResetParameters()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				private void ValidateParameters()
+				{
+				}
+
+				public event Action<EventBinding> Completed
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					add
+					{
+						this.completed += value;
+					}
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					remove
+					{
+						this.completed -= value;
+					}
+				}
+
+				public event Action<EventBinding> Changed
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					add
+					{
+						this.changed += value;
+					}
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					remove
+					{
+						this.changed -= value;
+					}
+				}
+
+				public bool IsComplete { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				private void CreateDelegate()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public void Register()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public void Unregister()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public void Update()
+				{
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				protected virtual void OnChanged()
+				{
+				}
+
+				public Delegate HandlerDelegate
+				{
+					get
+					{
+						return this.handlerDelegate;
+					}
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					private set
+					{
+						this.handlerDelegate = value;
+					}
+				}
+
+				public List<ParameterBinding> Parameters
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+					}
+				}
+			}
+
+			public class ParameterBinding
+			{
+				private object value;
+				private int parameterIndex;
+				private string path;
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public ParameterBinding()
+				{
+				}
+
+				public object Value
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+						// == on object compares references. A newly boxed equal value, such as a
+						// second boxed 5, counts as different and is stored.
+						if (this.value == value)
+							return;
+						this.value = value;
+					}
+				}
+
+				public int ParameterIndex
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+						if (this.parameterIndex == value)
+							return;
+						this.parameterIndex = value;
+					}
+				}
+
+				public string Path
+				{
+					[MethodImpl(MethodImplOptions.NoInlining)]
+					set
+					{
+						// String == compares contents, so assigning an equal path is skipped.
+						if (this.path == value)
+							return;
+						this.path = value;
+					}
+				}
+			}
+
+		}
+
+		private static class MagicDelegate
+		{
+			const int MaxParameterCount = 5; // Update this value in case this class is modified.
+			private static MethodInfo[] createConvertActions;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			static MagicDelegate()
+			{
+			}
+
+			public struct Binding
+			{
+				public int ParameterIndex;
+				public object Value;
+				public PropertyReference Property;
+			}
+		}
+
+		public class StatusChangedArgs : EventArgs
+		{
+			private StatusFlags oldFlags;
+			private StatusFlags newFlags;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public StatusChangedArgs()
+			{
+			}
+
+			public StatusFlags OldFlags { [MethodImpl(MethodImplOptions.NoInlining)] set { this.oldFlags = value; } }
+			
+
+			public StatusFlags NewFlags { [MethodImpl(MethodImplOptions.NoInlining)] set { this.newFlags = value; } }
+			
+			public bool EnableChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool WasEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool IsEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool ActiveChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool WasActive { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool IsActive { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool CreatedChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool WasCreated { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+			public bool IsCreated { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		}
+
+		/// <summary>
+		/// Contains an <see cref="Action{T1, T2}"/> for every <see cref="Component"/> event provided by the Engine.
+		/// </summary>
+		public static class EventsTable
+		{
+			/// <summary>
+			/// Backs a static event: subscribers stay referenced for the life of the process until
+			/// they are removed.
+			/// </summary>
+			private static Action<Component, ComponentEventType> debugBeforeEvent;
+
+			/// <summary>
+			/// Static readonly fields, so they can be assigned only in the static constructor and
+			/// are shared by every component.
+			/// </summary>
+			public static readonly Action<Component> Create;
+			public static readonly Action<Component> Start;
+			public static readonly Action<Component> PostStart;
+			public static readonly Action<Component> Activate;
+			public static readonly Action<Component> Deactivate;
+			public static readonly Action<Component> Update;
+			public static readonly Action<Component> EditorUpdate;
+			public static readonly Action<Component> ConstantUpdate;
+			public static readonly Action<Component> PhysicsUpdate;
+			public static readonly Action<Component> PostUpdate;
+			public static readonly Action<Component> BeforeRender;
+			public static readonly Action<Component> Render;
+			public static readonly Action<Component> PostRender;
+			public static readonly Action<Component> BeginRenderLayer;
+			public static readonly Action<Component> EndRenderLayer;
+			public static readonly Action<Component> Stop;
+			public static readonly Action<Component> Destroy;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			static EventsTable()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), DebuggerHidden]
+			private static void TryBreakBeforeEvent(Component component, ComponentEventType eventType)
+			{
+			}
+
+			/// <summary>
+			/// Invokes immediately before each event call.
+			/// </summary>
+			public static event Action<Component, ComponentEventType> DebugBeforeEvent
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				add
+				{
+					debugBeforeEvent += value;
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				remove
+				{
+					debugBeforeEvent -= value;
+				}
+
+			}
+		}
+
+		public class ComponentLog
+		{
+			private object dataRef;
+			/// <summary>
+			/// A WeakReference does not keep its target alive, so the referenced data may be
+			/// collected while this log still exists.
+			/// </summary>
+			private WeakReference data;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public ComponentLog(Component component)
+			{
+			}
+
+			/// <summary>
+			/// Calls to every method marked Conditional("ENABLE_LOGGER") are removed, together with
+			/// the evaluation of their arguments, from any calling code compiled without that
+			/// symbol.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Assert(bool test, string text = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Debug(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			[Conditional("ENABLE_LOGGER")]
+			public void Debug<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Server(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Server<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Info(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Info<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Warning(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Warning<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Error(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
+			public void Error<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
+			{
+			}
+		}
+
+		/// <summary>
+		/// Backed by a byte with five bits in use. For example, EditorOnly | UpdateOnPause = 1 | 8
+		/// = 9.
+		/// </summary>
+		[Flags]
+		public enum FlagsType : byte
+		{
+			/// <summary>
+			/// This <see cref="Component"/> will only be instantiated in the editor mode of the game and not during runtime.
+			/// </summary>
+			EditorOnly = 1 << 0,
+
+			/// <summary>
+			/// This <see cref="Component"/> will not be exported.
+			/// </summary>
+			CanSave = 1 << 1,
+
+			/// <summary>
+			/// This <see cref="Component"/> will updated on load scene
+			/// </summary>
+			UpdateOnLoad = 1 << 2,
+
+			/// <summary>
+			/// This <see cref="Component"/> will updated when game is paused
+			/// </summary>
+			UpdateOnPause = 1 << 3,
+
+			/// <summary>
+			/// This <see cref="Component"/> will have an Underlying Unordered GameObejct
+			/// </summary>
+			Unordered = 1 << 4,
+		}
+
+		public delegate void PropertyChangedDelegate(Component sender, string propertyName);
+
+		/// <summary>
+		/// Backed by a byte with seven bits in use, Enabled = 1 up to Detached = 64. All of them
+		/// set gives 127.
+		/// </summary>
+		[Flags]
+		public enum StatusFlags : byte
+		{
+			Enabled = 1 << 0,
+			Active = 1 << 1,
+			Started = 1 << 2,
+			PostStarted = 1 << 3,
+			Created = 1 << 4,
+			Destroyed = 1 << 5,
+			Detached = 1 << 6,
+		}
+	}
+}

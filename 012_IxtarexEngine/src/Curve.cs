@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Ordered set of keys evaluated by argument; every key add, remove or replace raises its own
+    /// event and then Changed.
+    /// </summary>
+    public class Curve : IEnumerable<CurveKey>
+    {
+        [TemplateIgnore(false)]
+        private List<CurveKey> keys = new List<CurveKey>();
+
+        private CurveCursor evaluationCursor = new CurveCursor();
+
+        private bool argumentRangeDirty;
+        private CurveWrapMode beforeWrapMode = CurveWrapMode.Clamp;
+        private CurveWrapMode afterWrapMode = CurveWrapMode.Clamp;
+
+
+        public Curve()
+        {
+        }
+
+
+
+        public Curve(Curve other)
+        {
+        }
+
+
+
+        public void Add(Vector2 value, CurveInterpolation interpolation = CurveInterpolation.Cubic)
+        {
+            // The new Id is one more than the largest existing Id, so Ids stay unique even after
+            // removals leave gaps. For example, keys with Ids 0 and 3 give the next key Id 4; an
+            // empty curve starts at 0.
+            Add(new CurveKey() { Interpolation = interpolation, Id = keys.Count == 0 ? 0 : keys.Max(k => k.Id) + 1 });
+        }
+        
+
+        private void Add(CurveKey key)
+        {
+            keys.Add(key);
+            OnKeyAdded(key);
+        }
+        
+
+
+        public void SetKey(CurveKey fromKey, CurveKey toKey)
+        {
+            // CurveKey does not override Equals, so this is a reference match: fromKey must be the
+            // very instance held in the list.
+            var fromKeyIndex = keys.IndexOf(fromKey);
+
+            if (fromKeyIndex < 0)
+                throw new ArgumentException("fromKey not found.");
+
+            // The list is updated before KeyChanged fires, so handlers already see toKey in place.
+            keys[fromKeyIndex] = toKey;
+            OnKeyChanged(fromKey, toKey);
+
+            InsertKey(keys[fromKeyIndex]);
+        }
+
+
+
+        private void InsertKey(CurveKey key)
+        {
+        }
+
+
+
+        public void RemoveKey(CurveKey key)
+        {
+            // KeyRemoved and Changed are raised whether or not the key was in the list.
+            keys.Remove(key);
+            OnKeyRemoved(key);
+        }
+
+
+
+        public float this[float argument]
+        {
+            get
+            {
+                // Setting either wrap mode marks the range dirty; the next evaluation clears the
+                // flag.
+                if (argumentRangeDirty)
+                {
+                    argumentRangeDirty = false;
+                }
+
+                // The one cursor field is reused for every lookup instead of allocating a new
+                // cursor per evaluation.
+                GetCursor(argument, ref evaluationCursor);
+
+                return evaluationCursor.EvaluatedValue;
+            }
+        }
+
+
+
+        #region events
+
+        private EventHandler changed;
+
+        public event EventHandler Changed
+        {
+            add { changed += value; }
+            remove { changed -= value; }
+        }
+
+
+
+        protected void OnChanged()
+        {
+            changed?.Invoke(this, EventArgs.Empty);
+        }
+
+
+
+        private Util.ItemEventHandler<CurveKey> keyAdded;
+
+        public event Util.ItemEventHandler<CurveKey> KeyAdded
+        {
+            add { keyAdded += value; }
+            remove { keyAdded -= value; }
+        }
+
+
+
+        /// <summary>
+        /// The item-specific event always fires before the general Changed event.
+        /// </summary>
+        protected void OnKeyAdded(CurveKey key)
+        {
+            keyAdded?.Invoke(this, key);
+            OnChanged();
+        }
+
+
+
+        private Util.ItemEventHandler<CurveKey> keyRemoved;
+
+        public event Util.ItemEventHandler<CurveKey> KeyRemoved
+        {
+            add { keyRemoved += value; }
+            remove { keyRemoved -= value; }
+        }
+
+
+
+        protected void OnKeyRemoved(CurveKey key)
+        {
+            keyRemoved?.Invoke(this, key);
+            OnChanged();
+        }
+
+
+
+        private Util.ValueChangedEventHandler<CurveKey> keyChanged;
+
+        public event Util.ValueChangedEventHandler<CurveKey> KeyChanged
+        {
+            add { keyChanged += value; }
+            remove { keyChanged -= value; }
+        }
+
+
+
+        protected void OnKeyChanged(CurveKey oldKey, CurveKey newKey)
+        {
+            keyChanged?.Invoke(this, oldKey, newKey);
+            OnChanged();
+        }
+        #endregion //Events
+
+
+
+        private void GetCursor(float argument, ref CurveCursor curveCursor)
+        {
+            curveCursor.Factor = argument;
+            curveCursor.Curve = this;
+
+            GetKeyPair(argument, out var key1, out var key1Index, out var key2, out var key2Index);
+            curveCursor.Key1 = key1;
+            curveCursor.Key2 = key2;
+            curveCursor.KeyIndex1 = key1Index;
+            curveCursor.KeyIndex2 = key2Index;
+        }
+
+
+
+        /// <summary>
+        /// When no pair is found, both keys are null and both indices are -1.
+        /// </summary>
+        private void GetKeyPair(float argument, out CurveKey firstKey, out int firstKeyIndex, out CurveKey secondKey, out int secondKeyIndex)
+        {
+            firstKey = null;
+            secondKey = null;
+            firstKeyIndex = -1;
+            secondKeyIndex = -1;
+        }
+
+
+        #region IEnumerable implementation
+
+        public IEnumerator<CurveKey> GetEnumerator()
+        {
+            // The list enumerator throws if keys are added or removed while enumerating.
+            return keys.GetEnumerator();
+        }
+
+
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+        #endregion
+
+
+
+        #region Properties
+
+        public CurveWrapMode BeforeWrapMode
+        {
+            set
+            {
+                beforeWrapMode = value;
+                argumentRangeDirty = true;
+                OnChanged();
+            }
+        }
+
+
+
+        public CurveWrapMode AfterWrapMode
+        {
+            set
+            {
+                afterWrapMode = value;
+                argumentRangeDirty = true;
+                OnChanged();
+            }
+        }
+
+
+
+        public IEnumerable<CurveKey> Keys
+        {
+            get
+            {
+                // Returns the backing list itself, so it reflects later changes to the curve.
+                return keys;
+            }
+        }
+
+
+
+        public int KeyCount
+        {
+            get
+            {
+                return keys.Count;
+            }
+        }
+
+
+
+        public bool Empty
+        {
+            get
+            {
+                return keys.Count == 0;
+            }
+        }
+        #endregion //Properties
+    }
+
+
+
+    public class CurveKey
+    {
+        public CurveInterpolation Interpolation;
+        public int Id;
+    }
+    
+
+
+    /// <summary>
+    /// Holds the argument and the surrounding key pair for one evaluation of a curve.
+    /// </summary>
+    internal class CurveCursor
+    {
+        public Curve Curve;
+        public CurveKey Key1;
+        public CurveKey Key2;
+        public int KeyIndex1;
+        public int KeyIndex2;
+        public float Factor;
+
+
+        public float EvaluatedValue
+        {
+            get
+            {
+                return 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Util;
+
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ComponentSystemAttribute : Attribute
+    {
+        private ComponentSystemCreationMode createMode;
+
+        /// <summary>
+        /// Systems default to Required when no mode is given.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ComponentSystemAttribute(ComponentSystemCreationMode createMode= ComponentSystemCreationMode.Required)
+        {
+            this.createMode = createMode;
+        }
+
+        public ComponentSystemCreationMode CreateMode { get { return createMode; } [MethodImpl(MethodImplOptions.NoInlining)] set { createMode = value; } }
+    }
+
+    /// <summary>
+    /// May be applied several times, once for each system this one depends on.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequiredSystemAttribute : Attribute
+    {
+        private Type systemType;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RequiredSystemAttribute(Type systemType)
+        {
+            this.systemType = systemType;
+        }
+
+        public Type SystemType { get { return systemType; } [MethodImpl(MethodImplOptions.NoInlining)] set { systemType = value; } }
+    }
+
+    public abstract class ComponentSystem : Component, IComponentSystem, IFastAccess
+    {
+        private List<ComponentGroup> groups;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void AddGroup<T>()
+        {
+            
+        }
+
+        /// <summary>
+        /// Takes each group this system holds out of the world.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnDestroy()
+        {
+            foreach (ComponentGroup group in groups)
+            {
+                world.RemoveComponentGroup(group);
+            }
+        }
+
+        /// <summary>
+        /// Matches Action&lt;Component, ComponentGroup&gt;, so it can be attached to a group's
+        /// ComponentAdded event. It forwards to the overridable hook.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnComponentAddedInternal(Component component, ComponentGroup group)
+        {
+            OnComponentAdded(component, group);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnComponentRemovedInternal(Component component, ComponentGroup group)
+        {
+            OnComponentRemoved(component, group);
+        }
+
+        /// <summary>
+        /// Evaluated on each enumeration, and a component in two groups is yielded twice.
+        /// </summary>
+        public IEnumerable<Component> Components { [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+        {
+            return groups.SelectMany(group => group.Components);
+        }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnComponentAdded(Component component, ComponentGroup group)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnComponentRemoved(Component component, ComponentGroup group)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected ComponentSystem() : base()
+        {
+            groups = new List<ComponentGroup>();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            
+        }
+    }
+
+    public abstract class ComponentSystem<T> : ComponentSystem, IFastAccess where T : class
+    {
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Each typed system watches the group for T.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+            AddGroup<T>();
+        }
+
+        /// <summary>
+        /// The cast throws InvalidCastException if the group hands over a component that is not a
+        /// T. The call then binds to the typed overload below, which is the one subclasses
+        /// override.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnComponentAdded(Component component, ComponentGroup group)
+        {
+            OnComponentAdded((T)component, group);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnComponentRemoved(Component component, ComponentGroup group)
+        {
+            OnComponentRemoved((T)component, group);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnComponentAdded(T component, ComponentGroup group)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnComponentRemoved(T component, ComponentGroup group)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected ComponentSystem() : base()
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

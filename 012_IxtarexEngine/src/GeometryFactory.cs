@@ -1,0 +1,83 @@
+namespace Ixtarex.Engine
+{
+    using System;
+    using System.Runtime.CompilerServices;
+
+    /// <summary>
+    /// Builds simple geometry into an existing MeshComponent.
+    /// </summary>
+    public static class GeometryFactory
+    {
+        private static Random random;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static GeometryFactory()
+        {
+            random = new Random();
+        }
+
+        /// <summary>
+        /// Adds the shaft as one line, then the head as a cone of 16 side triangles and 16 base
+        /// triangles, all in one colour.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void CreateArrow(this MeshComponent mesh, Vector3 start, Vector3 end, Color32 color, Material material=null, float coneLength=0.15f, float coneRadius=0.05f)
+        {
+            Vector3 vector = Vector3.Normalize(end - start);
+            // Any vector not parallel to the axis works here. The cross products below turn it
+            // into two directions perpendicular to the axis that span the cone's base circle.
+            Vector3 randomVector = new Vector3(((float) random.NextDouble()) - 0.5f, ((float) random.NextDouble()) - 0.5f, ((float) random.NextDouble()) - 0.5f);
+            Vector3 vector2 = Vector3.Normalize(Vector3.Cross(vector, randomVector));
+            Vector3 vector3 = Vector3.Cross(vector, vector2);
+            // The shaft stops 0.1 × coneLength before end. With the default 0.15 that is 0.015
+            // short of the tip, which is inside the cone, whose base is 0.15 back.
+            Vector3[] vectorArray = new Vector3[] { start, end - new Vector3((vector.X * coneLength) * 0.1f, (vector.Y * coneLength) * 0.1f, (vector.Z * coneLength) * 0.1f) };
+            Vector3[] vectorArray2 = new Vector3[] { Vector3.Negate(vector), Vector3.Negate(vector) };
+            Vector3[] vectorArray3 = new Vector3[] { new Vector3(0f, 1f, 0f), new Vector3(0f, 1f, 0f) };
+            Color32[] colorArray = new Color32[] { color, color };
+            int[] numArray = new int[] { 0, 1 };
+            mesh.AddLine(vectorArray, vectorArray2, vectorArray3, colorArray, numArray);
+            // 16 rim vertices, plus the tip at index 16 and the base centre at 17, give 18. 16
+            // segments × 2 triangles × 3 indices give 96 (0x60).
+            vectorArray = new Vector3[0x12];
+            vectorArray2 = new Vector3[0x12];
+            vectorArray3 = new Vector3[0x12];
+            colorArray = new Color32[0x12];
+            numArray = new int[0x60];
+            int num = 0;
+            Vector3 coneBase = end - (vector * coneLength);
+            for (int num2 = 0; num2 < 0x10; num2++)
+            {
+                // Steps of 2π/16, about 0.393 radians, so the 16 rim points are evenly spaced.
+                float num3 = (num2 / 16f) * 6.283185f;
+                Vector3 vector4 = Vector3.Normalize((vector2 * ((float) System.Math.Cos(num3))) + (vector3 * ((float) System.Math.Sin(num3))));
+                vectorArray[num2] = coneBase + (vector4 * coneRadius);
+                vectorArray2[num2] = vector4;
+                vectorArray3[num2] = new Vector3(0f, 1f, 0f);
+                colorArray[num2] = color;
+            }
+            vectorArray[0x10] = end;
+            vectorArray2[0x10] = vector;
+            vectorArray3[0x10] = new Vector3(0f, 1f, 0f);
+            colorArray[0x10] = color;
+            vectorArray[0x11] = coneBase;
+            vectorArray2[0x11] = Vector3.Negate(vector);
+            vectorArray3[0x11] = new Vector3(0f, 1f, 0f);
+            colorArray[0x11] = color;
+            for (int index = 0; index < 0x10; index++)
+            {
+                // Wraps 15 back to 0 to close the ring.
+                int next = (index + 1) % 0x10;
+                numArray[num++] = index;
+                numArray[num++] = next;
+                numArray[num++] = 0x10;
+                // The base triangle lists the rim pair in reverse order, so it winds the other way
+                // from the side triangle and faces away from the tip.
+                numArray[num++] = next;
+                numArray[num++] = index;
+                numArray[num++] = 0x11;
+            }
+            mesh.AddTriangles(vectorArray, vectorArray2, vectorArray3, colorArray, numArray);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine.Graphics
+{
+    /// <summary>
+    /// Internal, so only code in this assembly can create or use it.
+    /// </summary>
+    class Technique
+    {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Technique()
+		{
+
+		}
+    }
+}

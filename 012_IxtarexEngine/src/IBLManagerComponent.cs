@@ -1,0 +1,428 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    [Component("Graphics/Lighting/IBL Manager", true)]
+    [KeepInHeadlessMode(false)]
+    public class IBLManagerComponent : Component, IDisposable, IFastAccess
+    {
+        /// <summary>
+        /// Static, so it applies to every manager. It selects shader variation 1 on the blend
+        /// techniques, or 0 otherwise.
+        /// </summary>
+        private static bool s_LowEndMode = false;
+        public static bool LowEndMode {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { s_LowEndMode = value; }
+        }
+
+        static readonly IEnvMapConfig s_EnvMapConfig = new EnvMapConfig();
+        public static IEnvMapConfig EnvMapConfig {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return s_EnvMapConfig; }
+        }
+
+        #region General settings
+        float emissivityScale = 1.0f;
+        [Category("Generation")]
+        public float EmissivityScale {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                     emissivityScale = value;
+                UpdateMaterials();
+            }
+        }
+
+        enum EnvMapBlendMode
+        {
+            OnePassPerMipmapLevel = 0,
+            TwoPassPerMipmapLevel = 1
+        }
+
+        EnvMapBlendMode envMapBlendMode = EnvMapBlendMode.TwoPassPerMipmapLevel;
+
+        int blendedEnvMapSize;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UpdateMaterials()
+        {
+            if (envMapBlendMaterial == null) {
+                envMapBlendMaterial = new Material(typeof(IBLManagerComponent));
+            }
+            envMapBlendMaterial.FragmentConstants.SetNamedConstant("emissivityScale", emissivityScale);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ReleaseMaterials()
+        {
+            if(envMapBlendMaterial != null) {
+                envMapBlendMaterial.Dispose();
+                envMapBlendMaterial = null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UpdateTargets()
+        {
+            // The size is clamped to [8, 512] and then rounded down to a power of two. For
+            // example, 300 becomes 256, 5 becomes 8 and 1000 becomes 512.
+            if (blendedEnvMapSize <= 8) blendedEnvMapSize = 8;
+            if (blendedEnvMapSize >= 512) blendedEnvMapSize = 512;
+            int powOfTwo = 1;
+            while (blendedEnvMapSize >= 2 * powOfTwo) { powOfTwo *= 2; }
+            blendedEnvMapSize = powOfTwo;
+
+            // Existing targets are kept when one of them already has the requested size. Otherwise
+            // all of them are released and rebuilt.
+            if (envMapBlendTargets != null) {
+                foreach (var t in envMapBlendTargets) {
+                    Texture tex = ((t.GetBindings().depthStencilTarget != null)
+                                       ? t.GetBindings().depthStencilTarget
+                                       : t.GetBindings().colorTargets[0]);
+                    if (tex.GetSize().x == blendedEnvMapSize)
+                        return;
+                }
+
+                ReleaseTargets();
+            }
+
+            envMapBlendTargets = new List<RenderTarget>();
+
+            RenderTarget.Settings rtSettings = RenderTarget.Settings.Default;
+            rtSettings.depthWriteMode = RenderTarget.DepthWriteMode.Disabled;
+            rtSettings.gammaWriteMode = RenderTarget.GammaWriteMode.Linear;
+            rtSettings.colorFormat = Texture.ARGBFloat16;
+            rtSettings.mipsAutoUpdate = false;
+
+            var type = Texture.Type.Cube;
+
+            int mipMapLevel = 0;
+            // Six targets, one per cube face, all at mip 0. The order +X, -X, +Y, -Y, +Z, -Z must
+            // match the AddInputTexture calls in BlendEnvMaps.
+            for (int side = 0; side < 6; ++side) {
+                rtSettings.attachmentIndexing = new AttachmentIdx(side, mipMapLevel);
+                envMapBlendTargets.Add(new RenderTarget(new Vector2u(blendedEnvMapSize, blendedEnvMapSize), type,
+                                                        RenderTarget.Format.FORMAT_FLOAT16, 1, rtSettings));
+            }
+        }
+        
+         [MethodImpl(MethodImplOptions.NoInlining)]
+        void ReleaseTargets()
+        {
+            if (envMapBlendTargets != null) {
+                foreach (var t in envMapBlendTargets) {
+                    t.Dispose();
+                }
+
+                envMapBlendTargets = null;
+            }
+        }
+        #endregion
+
+        #region Placement and subsampling settings
+        public int BlendedEnvMapSize {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                // -1 releases the targets. Any other value is clamped and rounded by
+                // UpdateTargets, which then overwrites the stored size. After -1, the next
+                // OnBeforeRender finds no targets and rebuilds them at 8.
+                blendedEnvMapSize = value;
+
+                if (value != -1)
+                    UpdateTargets();
+                else
+                    ReleaseTargets();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void InitializeLUT()
+        {
+        }
+
+        #endregion
+
+        // Component Code
+        IBLGlobalProbeComponent m_GlobalProbe;
+        
+        [TemplateIgnore(true)]
+        IBLGlobalProbeComponent GlobalProbe {
+            // Switching probes disables the previous probe and enables the new one. Setting the
+            // current value does nothing.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                if (this.m_GlobalProbe != value) {
+                    if (this.m_GlobalProbe != null)
+                        this.m_GlobalProbe.enabled = false;
+                    this.m_GlobalProbe = value;
+                    if (this.m_GlobalProbe != null) {
+                        this.m_GlobalProbe.enabled = true;
+                    }
+                }
+            }
+        }
+
+        GameObject gameObject;
+
+        /// <summary>
+        /// Pushed to the probes registered now. Probes registered later receive it in
+        /// RegisterProbe.
+        /// </summary>
+        public GameObject POI {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                gameObject = value;
+                foreach (IBLProbeComponent probe in Probes) {
+                    probe.POI = value;
+                }
+            }
+        }
+
+        List<IBLProbeComponent> Probes = new List<IBLProbeComponent>();
+
+        #region Lifecycle
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+            InitializeLUT();
+
+            // Runs the setter so that targets exist from creation. The default of 0 is clamped to
+            // 8.
+            BlendedEnvMapSize = blendedEnvMapSize;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose() { }
+
+        #endregion
+
+        #region Probes registration
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RegisterProbe(IBLProbeComponent probe)
+        {
+            // Duplicates are ignored. A second global probe is rejected with a warning and never
+            // added to Probes.
+            if (!Probes.Contains(probe)) {
+                if (probe is IBLGlobalProbeComponent) {
+                    if (m_GlobalProbe != null) {
+                        Logs.Debug.Log("There can be only at most one global IBL probe per scene. Ignoring this one.", LogLevel.WARNING);
+                        return;
+                    } else {
+                        GlobalProbe = probe as IBLGlobalProbeComponent;
+                    }
+                }
+                Probes.Add(probe);
+                probe.POI = gameObject;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UnregisterProbe(IBLProbeComponent probe)
+        {
+            if (Probes.Contains(probe)) {
+                // Unregistering the global probe clears GlobalProbe, and that disables the probe.
+                if (probe is IBLGlobalProbeComponent) {
+                    GlobalProbe = null;
+                }
+                Probes.Remove(probe);
+            }
+        }
+        #endregion
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnBeforeRender(RenderInfo renderInfo)
+        {
+            base.OnBeforeRender(renderInfo);
+            // Recreates the material and the targets if they were released, for example after
+            // BlendedEnvMapSize = -1.
+            if (envMapBlendMaterial == null) {
+                UpdateMaterials();
+            }
+            if (envMapBlendTargets == null) {
+                UpdateTargets();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnRender(RenderInfo renderInfo)
+        {
+            base.OnRender(renderInfo);
+        }
+
+        private class EnvMapBlendEntry
+        {
+            public IBLProbeComponent Probe;
+            public float Distance;
+            public float InfluenceWeight;
+            public float BlendWeight;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public EnvMapBlendEntry(IBLProbeComponent probe, float distance, float influenceWeight)
+            {
+                Probe = probe;
+                Distance = distance;
+                InfluenceWeight = influenceWeight;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ApplyEnvMap(Texture envMap, Color avgColor)
+        {
+            // A null map leaves the current globals untouched.
+            if(envMap == null) return;
+            var sc = renderer.RenderingSettings.ToneMapSettings;
+            // Only positive channels are raised to the Saturation power. For example, 0.25 with
+            // saturation 0.5 becomes 0.5. Zero and negative channels are kept as they are.
+            avgColor.x = avgColor.x > 0.0f ? MathUtils.Pow(avgColor.x, sc.Saturation) : avgColor.x;
+            avgColor.y = avgColor.y > 0.0f ? MathUtils.Pow(avgColor.y, sc.Saturation) : avgColor.y;
+            avgColor.z = avgColor.z > 0.0f ? MathUtils.Pow(avgColor.z, sc.Saturation) : avgColor.z;
+            Shader.SetGlobal("envGenMap", envMap);
+            var p = new Vector4(avgColor, 1.0f);
+            Shader.SetGlobal("globalAmbient", p);
+        }
+
+        const int K = 3; // number of probes to look for
+
+        string[] techniqueNames = {
+            "textureLoadPosXFace",
+            "textureLoadNegXFace",
+            "textureLoadPosYFace",
+            "textureLoadNegYFace",
+            "textureLoadPosZFace",
+            "textureLoadNegZFace"
+        };
+
+        string[] envMapParamNames = { "posFaces", "negFaces" };
+        string[] weightParamNames = { "wPos", "wNeg" };
+
+        Material envMapBlendMaterial;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void BlendEnvMaps(List<EnvMapBlendEntry> entries)
+        {
+            // A single probe is applied directly with no blending. With several probes, the first
+            // is applied as the global map before the blend pass.
+            if(entries.Count == 1) {
+                ApplyEnvMap(entries[0].Probe.EnvMap, entries[0].Probe.EnvMapAverageColor);
+                return;
+            }
+
+            if (entries.Count > 1) {
+                ApplyEnvMap(entries[0].Probe.EnvMap, entries[0].Probe.EnvMapAverageColor);
+            } else {
+                ApplyEnvMap(null, default(Color));
+            }
+
+            if (envMapBlendMaterial != null) {
+                for (int i = 0; i < techniqueNames.Length; ++i) {
+                    var t = envMapBlendMaterial.Techniques[techniqueNames[i]];
+                    // If any face technique is missing, the whole blend is skipped.
+                    if (t == null)
+                        return;
+                    t.ShaderVariationIndex = s_LowEndMode ? 1ul : 0ul;
+                }
+            }
+
+            RenderTechnique.PassName pn = new RenderTechnique.PassName("Default");
+
+            Vector3[] probeCenters = { Vector3.zero, Vector3.zero };
+
+            posFacesTechMod = new Material.TechniqueModifier();
+            negFacesTechMod = new Material.TechniqueModifier();
+
+            MaterialConstants inputProbes = posFacesTechMod.Set("posFaces").FragmentConstants;
+            MaterialConstants inputWeights = posFacesTechMod.Set("posFaces").FragmentConstants;
+            inputProbes.SetNamedConstant("numProbes", entries.Count);
+
+            // pass numprobes to the shader prepare its computations
+            int idx = 0;
+            // The name arrays and probeCenters hold two slots, so only the first two entries are
+            // used. With three or more entries, the break ends the loop after one pass.
+            while (idx < entries.Count) {
+                int postface = idx;
+                inputProbes.SetNamedConstant(envMapParamNames[idx], entries[idx].Probe.EnvMap);
+                inputWeights.SetNamedConstant(weightParamNames[idx], entries[idx].BlendWeight);
+                probeCenters[idx].Set(entries[idx].Probe.POI.transform.GetPosition());
+                ++idx;
+                if (idx < entries.Count) {
+                    inputProbes = negFacesTechMod.Set("negFaces").FragmentConstants;
+                    inputWeights = negFacesTechMod.Set("negFaces").FragmentConstants;
+                    inputProbes.SetNamedConstant(envMapParamNames[idx - postface], entries[idx].Probe.EnvMap);
+                    inputWeights.SetNamedConstant(weightParamNames[idx - postface], entries[idx].BlendWeight);
+                    probeCenters[idx].Set(entries[idx].Probe.POI.transform.GetPosition());
+                }
+
+                // AddIfNotPresent keeps each modifier listed once, even when the loop runs twice.
+                renderer.RenderingSettings.TechniqueModifierList.AddIfNotPresent(negFacesTechMod);
+                renderer.RenderingSettings.TechniqueModifierList.AddIfNotPresent(posFacesTechMod);
+
+                if (entries.Count > 2) {
+                    break;
+                }
+            }
+
+            Vector3 wWorld = -(probeCenters[0] - probeCenters[1]);
+            // The weight lies between 0.5 and 1. With the usual lerp definitions, a second probe
+            // straight below the first (dot -1) gives t = 4/4.2, about 0.95, and a weight of about
+            // 0.98.
+            float weight = MathUtils.Lerp(0.5f, 1f, MathUtils.InverseLerp(-5f, -0.8f, Vector3.Dot(wWorld.normalized, Vector3.UnitY)));
+            IBLGlobalProbeComponent.SetAnimalWorldNormal(probeCenters[idx - 1]);
+            inputProbes.SetNamedConstant("miniProbePosWorld", probeCenters[idx - 1]);
+            inputWeights.SetNamedConstant("miniProbeWeight", weight);
+
+            // Rendering goes into the +X face target, or into its depth attachment if it has one.
+            var bindings = envMapBlendTargets[0].GetBindings();
+
+            var envMap = (bindings.depthStencilTarget != null)? bindings.depthStencilTarget : bindings.colorTargets[0];
+
+            RenderInfo renderInfo = new RenderInfo(envMap);
+            renderInfo.TechniqueName = new RenderTechnique.TechniqueName("textureLoadPosXFace");
+            renderInfo.PassName = pn;
+            renderInfo.Camera = null;
+
+            // select the faces to be computed and only iterate over those
+            RenderModule.RenderingSettings.FaceMask faceMask = new RenderModule.RenderingSettings.FaceMask();
+            faceMask.Enable(RenderModule.RenderingSettings.TexturesFace.CubemapPositiveXFaceBit);
+            int mipMapLevel = 0;
+
+            renderer.RenderingSettings.CubeFaceMask = faceMask;
+            renderer.RenderingSettings.CubeMipMapMask = new RenderModule.RenderingSettings.MipMapMask(mipMapLevel);
+
+            renderer.AddInputTexture("textureLoadPosXFace", envMapBlendTargets[0]);
+            renderer.AddInputTexture("textureLoadNegXFace", envMapBlendTargets[1]);
+            renderer.AddInputTexture("textureLoadPosYFace", envMapBlendTargets[2]);
+            renderer.AddInputTexture("textureLoadNegYFace", envMapBlendTargets[3]);
+            renderer.AddInputTexture("textureLoadPosZFace", envMapBlendTargets[4]);
+            renderer.AddInputTexture("textureLoadNegZFace", envMapBlendTargets[5]);
+
+            envMapBlendMaterial.SetUp(0);
+
+            // Every input sampler slot is cleared, not only the six bound above.
+            for (int i = 0; i < (int)RenderModule.RenderingSettings.Textures.Count; ++i) {
+                renderer.RemoveInputTexture(new Sampler.ID(i));
+            }
+
+            posFacesTechMod.Dispose();
+            negFacesTechMod.Dispose();
+        }
+
+        Material.TechniqueModifier posFacesTechMod;
+        Material.TechniqueModifier negFacesTechMod;
+
+        List<RenderTarget> envMapBlendTargets;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+            }
+        }
+    }
+}

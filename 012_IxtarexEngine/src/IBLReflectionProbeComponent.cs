@@ -1,0 +1,25 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+	[Component("Graphics/Lighting/IBL Reflection Probe", false)]
+	[KeepInHeadlessMode(false)]
+	public partial class IBLReflectionProbeComponent : IBLProbeComponent
+	{
+		VolumeComponent volume;
+		
+		/// <summary>
+		/// Write-only. Assignment goes through SetInfluenceVolume rather than storing the field
+		/// directly.
+		/// </summary>
+		[Category("Influence")]
+		public VolumeComponent InfluenceVolume { [MethodImpl(MethodImplOptions.NoInlining)] set => SetInfluenceVolume(value); }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IBLReflectionProbeComponent()
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// BuiltIn is value zero, so an unset field selects it.
+	/// </summary>
+	public enum IrradianceBaker
+	{
+		BuiltIn,
+		Enlighten,
+	}
+}

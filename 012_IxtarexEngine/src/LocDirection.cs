@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// The constructors are private and there is no Equals override, so values are compared by
+	/// reference against Default, LeftToRight and RightToLeft.
+	/// </summary>
+	public class LocDirection
+	{
+		public static readonly LocDirection Default;
+
+		public static readonly LocDirection LeftToRight;
+
+		public static readonly LocDirection RightToLeft;
+
+		public static List<LocDirection> All;
+
+		private string m_Direction;
+
+		public string Direction
+		{
+			get { return m_Direction; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private LocDirection()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private LocDirection(string direction)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static LocDirection()
+		{
+		}
+	}
+}

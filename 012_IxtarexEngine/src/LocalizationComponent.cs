@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Engine component holding the current Culture and the handlers notified when the display
+	/// language changes.
+	/// </summary>
+	[Component("Game Definition/Localization", true)]
+	public class LocalizationComponent : Component, IDisposable, INativeReference, IFastAccess
+	{
+		/// <summary>
+		/// Async listeners receive only the new culture, and the delegate is internal, so only this
+		/// assembly can subscribe.
+		/// </summary>
+		internal delegate Task LanguageChangedAsyncHandler(Culture newCulture);
+
+		/// <summary>
+		/// The from argument is a nullable Culture, so handlers must cope with there being no
+		/// previous culture.
+		/// </summary>
+		public delegate void LanguageChangedHandler(Culture? from, Culture to);
+
+		private LanguageChangedHandler m_LanguageChangedHandler;
+
+		/// <summary>
+		/// This is a separate handler list for PostLanguageChanged, which is internal to this
+		/// assembly.
+		/// </summary>
+		private LanguageChangedHandler m_LanguagePostChangedHandler;
+
+		private LanguageChangedAsyncHandler m_LanguageChangedAsyncHandler;
+
+		private Culture m_Culture;
+
+		private bool m_InitLanguage;
+
+		private bool m_ForceLanguageInternal;
+
+		private bool m_IsInitDone;
+
+		private IDataProvider m_DataProvider;
+
+		public event LanguageChangedHandler LanguageChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		internal event LanguageChangedHandler PostLanguageChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		internal event LanguageChangedAsyncHandler LanguageChangedAsync
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		public LanguageInfo Language
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public Culture Culture
+		{
+			get { return m_Culture; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+
+		public bool LanguagePromptNeeded
+		{
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set;
+		}
+
+		public bool DefaultArgumentsPassingIsDictionary
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public bool MustFormatArguments
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public IDataProvider DataProvider
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// "__Internal" binds to symbols linked into the host executable rather than a separate
+		/// library, and the Cdecl convention must match the native export.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void LocalizationComponent_Destruct(IntPtr self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern IntPtr LocalizationComponent_Construct();
+
+		/// <summary>
+		/// This returns a raw native pointer, not a string, so the caller has to marshal it.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern IntPtr LocalizationComponent_GetDeviceLanguageName(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LocalizationComponent()
+			: base()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void InitLanguage()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ClearForcedLanguage()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetForcedLanguage(LanguageInfo lang)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetLanguage(string languageCode, bool forceUpdate = false)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetLanguage(LanguageInfo lang, bool forceUpdate = false, bool saveChange = true)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SilentlySetLanguage(string languageCode)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SilentlySetLanguage(LanguageInfo lang)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetMenuManagerLanguageThreadSafe(string language)
+		{
+		}
+
+		[TemplateIgnore(true)]
+		IntPtr INativeReference.Self
+		{
+			// Exposes the native handle held in self to INativeReference callers.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return self; }
+		}
+
+		protected event Action Disposing
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CloseHandle()
+		{
+		}
+
+		/// <summary>
+		/// A call through an IDisposable reference reaches this explicit member, while a call on
+		/// the class reaches the public Dispose below.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative()
+		{
+		}
+
+		[TemplateIgnore(true)]
+		private IntPtr self;
+
+		/// <summary>
+		/// emptyDict and emptyArray are shared by every instance, so neither may be modified, or
+		/// the change would show through all components.
+		/// </summary>
+		private static readonly Dictionary<string, object> emptyDict = new Dictionary<string, object>();
+
+		private static readonly string[] emptyArray = new string[]
+		{
+		};
+
+		private bool autoDestroy;
+
+		private bool disposed;
+
+		private Action m_Disposing;
+
+		/// <summary>
+		/// This map is static, so one map serves every LocalizationComponent.
+		/// </summary>
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static LocalizationComponent()
+		{
+		}
+	}
+}

@@ -1,0 +1,385 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// BlendMode is a struct and is copied on assignment, so changing a copy never changes the
+    /// preset it came from.
+    /// </summary>
+    public struct BlendMode
+	{
+        private bool enabled;
+        private Blend sourceBlend;
+        private Blend destBlend;
+        private BlendFunction function;
+
+		public bool Enabled
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public Blend SourceBlend
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+        
+		public Blend DestBlend
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public BlendFunction Function
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+		
+				
+		#region Default constants
+        /// <summary>
+        /// The presets are static readonly, so they can only be assigned in the static constructor
+        /// or in a field initializer.
+        /// </summary>
+        public static readonly BlendMode Opaque;
+		
+        public static readonly BlendMode Alpha;
+		
+        public static readonly BlendMode Additive;
+		
+        public static readonly BlendMode Premultiplied;
+		
+        public static readonly BlendMode Screen;
+		#endregion Default constants
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static BlendMode()
+        {
+        }
+    } // BlendMode
+
+    /// <summary>
+    /// StencilMode is a struct, so each variable holds its own copy of these settings.
+    /// </summary>
+    [FastAccess]
+    public struct StencilMode : IFastAccess
+	{
+        private bool enabled;
+        private CompareFunction testFunction;
+        private uint testMask;
+        private uint writeMask;
+        private uint value;
+        private StencilOperation testFailOperation;
+        private StencilOperation depthFailOperation;
+        private StencilOperation depthPassOperation;
+
+		public bool Enabled
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public CompareFunction TestFunction
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+        
+		public uint TestMask
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public uint WriteMask
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public uint Value
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public StencilOperation TestFailOperation
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+        
+		public StencilOperation DepthFailOperation
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public StencilOperation DepthPassOperation
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+        
+        #region Default constants
+        public static readonly StencilMode Default;
+        #endregion Default constants
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static StencilMode()
+        {
+        }
+
+        #region IFastAccess implementation
+        /// <summary>
+        /// This map is static, so every StencilMode value shares one map.
+        /// </summary>
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// This is an explicit interface member, so it runs only through an IFastAccess reference.
+        /// Calling it on a boxed StencilMode changes the box, not the caller's variable.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+		#endregion IFastAccess implementation
+
+    } // StencilMode
+
+    public struct MaterialStates
+	{
+        private BlendMode blendMode;
+        private StencilMode stencil;
+        private CullMode cullMode;
+        private bool depthTestEnabled;
+        private bool depthWriteEnabled;
+        private CompareFunction depthFunction;
+        private PolygonMode polygonMode;
+
+        /// <summary>
+        /// Calling this() zero-fills every field first. Fields this constructor leaves alone, such
+        /// as stencil or polygonMode, then start at their defaults and still pass definite
+        /// assignment. With only a blend mode given, the depth test is on and culling is clockwise.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		public MaterialStates(BlendMode blendMode, bool depthEnabled = true, CullMode cullMode = Engine.CullMode.CullClockwise) : this()
+		{
+		}
+		 
+		public BlendMode BlendMode
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public StencilMode Stencil
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+        
+		public CullMode CullMode
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public bool DepthTestEnabled
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public bool DepthWriteEnabled
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public CompareFunction DepthFunction
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		} 
+
+		public PolygonMode PolygonMode
+		{
+			 [MethodImpl(MethodImplOptions.NoInlining)]
+			 set
+			 {
+			 }
+		}
+
+        #region Default constants
+        public static readonly MaterialStates Opaque;
+        
+        public static readonly MaterialStates Alpha;
+        #endregion Default constants
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static MaterialStates()
+        {
+        }
+	} // MaterialStates
+	
+	/// <summary>
+	/// Holds a pointer to a native object in self. The native side exposes construct, get and
+	/// destruct entry points for it.
+	/// </summary>
+	public class MaterialUserData : IDisposable, INativeReference
+	{
+        #region Native call
+		/// <summary>
+		/// "__Internal" looks the entry point up in the running process itself, so the native code
+		/// must be linked into it.
+		/// </summary>
+		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="MaterialUserData_Destruct")]
+			private static extern void MaterialUserData_Destruct(IntPtr self);
+		
+		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="MaterialUserData_Construct")]
+			private static extern IntPtr MaterialUserData_Construct();
+		
+		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="MaterialUserData_Get")]
+			private static extern IntPtr MaterialUserData_Get(IntPtr self);
+		
+		/// <summary>
+		/// U1 marshals the result as a one-byte bool. Without it the marshaller assumes a four-byte
+		/// BOOL.
+		/// </summary>
+		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="MaterialUserData_GetSortByMaterial")]
+		[return:System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+			private static extern bool MaterialUserData_GetSortByMaterial(IntPtr self);
+		
+		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="MaterialUserData_SetSortByMaterial")]
+			private static extern void MaterialUserData_SetSortByMaterial(IntPtr self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool sortByMaterial);
+		#endregion Native call
+
+        [Ixtarex.Templates.TemplateIgnore(true)]private IntPtr self;
+        private Action disposing;
+        private bool autoDestroy;
+        private bool disposed;
+
+        public bool SortByMaterial 
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// The constructor is private, so instances come only from code inside this class.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private MaterialUserData(IntPtr self)
+        {
+        }
+		
+        protected event Action Disposing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        #region Destructors
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+        }
+
+        /// <summary>
+        /// This is an explicit implementation, so the pointer can only be read through an
+        /// INativeReference reference.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+		IntPtr INativeReference.Self 
+        { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return self; }
+        }
+
+        /// <summary>
+        /// Using blocks and IDisposable casts call this member. Direct calls on a MaterialUserData
+        /// reference call the public Dispose below.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IDisposable.Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+        /// <summary>
+        /// Dispose2 is virtual, so subclasses override it to add their own cleanup.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(bool disposing)
+        {
+        }
+        #endregion Destructors
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative()
+		{
+		}
+		
+	} // MaterialUserData
+	
+} // Ixtarex

@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Aspects;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Renders the attached MeshComponents with one Material through a native renderer; managed
+	/// state is pushed to native in Update.
+	/// </summary>
+	[ComponentAttribute("Graphics/Mesh Renderer", true)]
+	public class MeshRendererComponent : SceneNodeComponent, IFastAccess
+	{
+		/// <summary>
+		/// Setting true marks the mesh list stale and runs Update at once. Setting false does
+		/// nothing, so only Update clears the flag.
+		/// </summary>
+		private bool MeshesDirty
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				bool flag = value;
+				if (flag)
+				{
+					this.meshesChanged = true;
+					this.Update();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same pattern as MeshesDirty, for the material pointer.
+		/// </summary>
+		private bool MaterialDirty
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				bool flag = value;
+				if (flag)
+				{
+					this.materialChanged = true;
+					this.Update();
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddMesh(MeshComponent mesh)
+		{
+			bool flag = mesh == null;
+			if (flag)
+			{
+				throw new ArgumentNullException("mesh");
+			}
+			// A mesh on another node is watched. Without a native node yet, it waits to be bound;
+			// otherwise its destruction removes it here.
+			bool flag2 = mesh.SceneNode != base.SceneNode;
+			if (flag2)
+			{
+				bool flag3 = mesh.SceneNode == IntPtr.Zero;
+				if (flag3)
+				{
+					mesh.SceneNodeChanged += this.Mesh_SceneNodeBound;
+				}
+				else
+				{
+					mesh.Destroying += this.Mesh_Destroying;
+				}
+			}
+			// The HashSet makes a repeated add a no-op. Only a new mesh dirties the list, and it
+			// goes to native right away only if its node exists.
+			bool flag4 = this.meshes.Add(mesh);
+			if (flag4)
+			{
+				this.MeshesDirty = true;
+				bool flag5 = mesh.SceneNode != IntPtr.Zero;
+				if (flag5)
+				{
+					this.AddMesh_private(mesh.SceneNode);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Runs once per mesh: it unsubscribes itself, switches to watching destruction, and
+		/// rebuilds now that the mesh has a node.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Mesh_SceneNodeBound(object sender, EventArgs e)
+		{
+			MeshComponent meshComponent = sender as MeshComponent;
+			meshComponent.SceneNodeChanged -= this.Mesh_SceneNodeBound;
+			meshComponent.Destroying += this.Mesh_Destroying;
+			this.MeshesDirty = true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Mesh_Destroying(Component c)
+		{
+			MeshComponent mesh = c as MeshComponent;
+			this.RemoveMesh(mesh);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RemoveMesh(MeshComponent mesh)
+		{
+			bool flag = this.meshes.Remove(mesh);
+			if (flag)
+			{
+				this.MeshesDirty = true;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ClearMeshes()
+		{
+			bool flag = this.meshes.Count > 0;
+			if (flag)
+			{
+				// Handlers are detached before clearing so these meshes no longer call back into
+				// this renderer.
+				foreach (MeshComponent meshComponent in this.meshes)
+				{
+					bool flag2 = meshComponent != null;
+					if (flag2)
+					{
+						meshComponent.SceneNodeChanged -= this.Mesh_SceneNodeBound;
+						meshComponent.Destroying -= this.Mesh_Destroying;
+					}
+				}
+				this.ClearMeshes_private();
+				this.meshes.Clear();
+				this.MeshesDirty = true;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateMeshList()
+		{
+			bool flag = this.meshes != null && this.meshes.Count > 0;
+			if (flag)
+			{
+				// The native list is rebuilt from scratch; only active, enabled meshes with a
+				// native node are added again.
+				this.ClearMeshes_private();
+				foreach (MeshComponent meshComponent in this.meshes)
+				{
+					bool flag2 = meshComponent != null && meshComponent.SceneNode != IntPtr.Zero && meshComponent.isActiveAndEnabled;
+					if (flag2)
+					{
+						this.AddMesh_private(meshComponent.SceneNode);
+					}
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update()
+		{
+			// Both flags are cleared after the native update, so each dirty state causes one
+			// rebuild per Update.
+			bool flag = this.meshesChanged;
+			if (flag)
+			{
+				this.UpdateMeshList();
+			}
+			bool flag2 = this.materialChanged;
+			if (flag2)
+			{
+				bool flag3 = this.material != null;
+				if (flag3)
+				{
+					this.Material_private = this.material.GetPtr();
+				}
+				else
+				{
+					// No material is sent to native as IntPtr.Zero.
+					this.Material_private = IntPtr.Zero;
+				}
+			}
+			this.Update_private();
+			this.materialChanged = false;
+			this.meshesChanged = false;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnDestroy()
+		{
+			// Detach from all meshes before base teardown.
+			this.ClearMeshes();
+			base.OnDestroy();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnBeforeRender(RenderInfo renderInfo)
+		{
+			bool flag = renderInfo != null;
+			if (flag)
+			{
+				// Rebuild the mesh list when this frame's visibility state changed, and push the
+				// material again whenever the camera has a replacement material.
+				this.MeshesDirty = renderInfo.ConsumeState(SceneNodeDirtyState.VisibilityMask, SceneNodeDirtyState.Visibility);
+				this.MaterialDirty = renderInfo.CurrentCamera.ReplacementMaterial.material != null;
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public Material Material
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Reference comparison; assigning the same material triggers no update.
+				bool flag = this.material != value;
+				if (flag)
+				{
+					this.material = value;
+					this.MaterialDirty = true;
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void ConstructNative()
+		{
+			// Skipped once destruction has started. An existing node is reused, then meshes and
+			// material set before the node existed are replayed.
+			bool flag = !base.DestroyStarted;
+			if (flag)
+			{
+				bool flag2 = base.SceneNode == IntPtr.Zero;
+				if (flag2)
+				{
+					base.SceneNode = MeshRendererComponent.MeshRendererComponent_Construct();
+				}
+				foreach (MeshComponent meshComponent in this.meshes)
+				{
+					bool flag3 = meshComponent != null && meshComponent.SceneNode != IntPtr.Zero;
+					if (flag3)
+					{
+						this.AddMesh_private(meshComponent.SceneNode);
+					}
+				}
+				bool flag4 = this.material != null;
+				if (flag4)
+				{
+					this.Material_private = this.material.GetPtr();
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Update_private()
+		{
+			MeshRendererComponent.MeshRendererComponent_Update_private(base.SceneNode);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void AddMesh_private(IntPtr mesh)
+		{
+			MeshRendererComponent.MeshRendererComponent_AddMesh_private(base.SceneNode, mesh);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void ClearMeshes_private()
+		{
+			MeshRendererComponent.MeshRendererComponent_ClearMeshes_private(base.SceneNode);
+		}
+
+		protected IntPtr Material_private
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				MeshRendererComponent.MeshRendererComponent_SetMaterial_private(base.SceneNode, value);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (token)
+			{
+			// Token 0 matches "material" in __FastAccessMap; other tokens are ignored.
+			case 0:
+				this.Material = (Material)value;
+				break;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern IntPtr MeshRendererComponent_Construct();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void MeshRendererComponent_Update_private(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void MeshRendererComponent_AddMesh_private(IntPtr self, IntPtr mesh);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void MeshRendererComponent_ClearMeshes_private(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern IntPtr MeshRendererComponent_GetMaterial_private(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void MeshRendererComponent_SetMaterial_private(IntPtr self, IntPtr material);
+
+		private bool meshesChanged;
+
+		private bool materialChanged;
+
+		private HashSet<MeshComponent> meshes = new HashSet<MeshComponent>();
+
+		private Material material;
+
+		/// <summary>
+		/// Maps field name and type to the token used by SetFastValue; keep both in step.
+		/// </summary>
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+		{
+			{
+				new FastTokenKey("material", "Ixtarex.Engine.Material"),
+				0
+			}
+		};
+	}
+}

@@ -1,0 +1,131 @@
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using glitch.video;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Captures the screen natively and exposes the resulting pixel buffer with its dimensions,
+    /// stride and format.
+    /// </summary>
+    public class NativeScreenshot : IDisposable, INativeReference
+    {
+        /// <summary>
+        /// The native caller must read this result as a one-byte bool.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public delegate bool OnRenderForScreenshot();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern void NativeScreenshot_Destruct(IntPtr self);
+
+        /// <summary>
+        /// The callback delegate must stay referenced for as long as the native object can invoke
+        /// it, because the marshaler keeps it alive only for this call.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern IntPtr NativeScreenshot_Construct(OnRenderForScreenshot renderForScreenshotCallback);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern void NativeScreenshot_Take(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern int NativeScreenshot_GetSize(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern int NativeScreenshot_GetWidth(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern int NativeScreenshot_GetHeight(IntPtr self);
+
+        /// <summary>
+        /// Rows may be padded, so step between rows by stride rather than by width. With a stride
+        /// of 416, row 3 starts at byte 1248 of GetData even if a row's pixels fill only 400 bytes.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern int NativeScreenshot_GetStride(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern IntPtr NativeScreenshot_GetData(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern E_PIXEL_FORMAT NativeScreenshot_GetPixelFormat(IntPtr self);
+
+        [TemplateIgnore(true)]
+        IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get => self; }
+
+        [TemplateIgnore(true)]
+        private IntPtr self;
+
+        private Action disposingHandlers;
+
+        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { } [MethodImpl(MethodImplOptions.NoInlining)] remove { } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+        }
+
+        private bool autoDestroy;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+        }
+
+        /// <summary>
+        /// Because this field is static, the one delegate is shared by every NativeScreenshot
+        /// instance.
+        /// </summary>
+        private static OnRenderForScreenshot OnRenderForScreenshotDelegate;
+
+        private bool disposed;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IDisposable.Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(bool disposing)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void ConstructNative(OnRenderForScreenshot renderForScreenshotCallback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Take()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NativeScreenshot()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static NativeScreenshot()
+        {
+        }
+    }
+}

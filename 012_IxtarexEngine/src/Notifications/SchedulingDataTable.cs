@@ -1,0 +1,67 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine.Notifications
+{
+    /// <summary>
+    /// One row of a schedule table; the base element's key type is string.
+    /// </summary>
+    public class ScheduleDataTableItem : TableLoader.GenericElement<string>
+    {
+
+        private string _Id;
+        public string Id
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._Id, value); }
+        private string _MenuRedirection;
+        public string MenuRedirection
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._MenuRedirection, value); }
+
+        /// <summary>
+        /// Nullable so that a cell left empty stays null and is kept apart from an explicit 0 or
+        /// false.
+        /// </summary>
+        private long? _Delay;
+        public long? Delay
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._Delay, value); }
+        private long? _Timeout;
+        public long? Timeout
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._Timeout, value); }
+        private string _LocalizedMessageId;
+        public string LocalizedMessageId
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._LocalizedMessageId, value); }
+        private bool? _IsMessageTimeAbsolute;
+        public bool? IsMessageTimeAbsolute
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._IsMessageTimeAbsolute, value); }
+        private bool? _Enabled;
+        public bool? Enabled
+        { [MethodImpl(MethodImplOptions.NoInlining)] set => AssignTo(out this._Enabled, value); }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ScheduleDataTableItem()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Generic so tables can use row types derived from ScheduleDataTableItem that add their own
+    /// columns.
+    /// </summary>
+    public class ScheduleDataTable<TConfig> : TableLoader.GenericTable<string, TConfig>
+        where TConfig : ScheduleDataTableItem
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ScheduleDataTable()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Shorthand for a table of plain ScheduleDataTableItem rows.
+    /// </summary>
+    public class ScheduleDataTable : ScheduleDataTable<ScheduleDataTableItem>
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ScheduleDataTable()
+        {
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Represents a Constant sampler that can be binded to a shader
+	/// </summary>
+	public class PS3ConstantSampler : PS3Sampler, IDisposable, INativeReference
+	{
+        #region Native call
+		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="PS3ConstantSampler_Destruct")]
+		private static extern void PS3ConstantSampler_Destruct(IntPtr self);
+		#endregion Native call
+
+        [Ixtarex.Templates.TemplateIgnore(true)]private IntPtr self;
+        private Action disposing;
+        private bool autoDestroy;
+        private bool disposed;
+
+        /// <summary>
+        /// The method is static and takes the sampler pointer, so it can write to any native
+        /// sampler. Vector4 is passed by value, so later changes to the caller's copy are not seen.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void SetValue_private(IntPtr sampler, Vector4 value)
+		{
+		}
+		
+		// The sampler value
+        public Vector4 Value 
+        { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set 
+            { 
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PS3ConstantSampler()
+        {
+        }
+
+        /// <summary>
+        /// This overrides PS3Sampler.Bind, so calls made through a PS3Sampler reference run this
+        /// version.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Bind(IntPtr glitchSampler, bool init)
+        {
+        }
+
+        #region Destructors
+        protected event Action Disposing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+        }
+
+        [Ixtarex.Templates.TemplateIgnore(true)]
+		IntPtr INativeReference.Self 
+        { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return self; }
+        }
+
+        /// <summary>
+        /// Using blocks and IDisposable casts call this member. Calls on a PS3ConstantSampler
+        /// reference call the public Dispose.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IDisposable.Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(bool disposing)
+        {
+        }
+        #endregion Destructors
+    } // PS3ConstantSampler
+	
+} // Ixtarex

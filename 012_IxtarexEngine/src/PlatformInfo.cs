@@ -1,0 +1,969 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine.Math;
+using Ixtarex.Templates;
+using Ixtarex.Collections;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// The instance carries a native address, but the device queries are static and need no
+    /// instance.
+    /// </summary>
+    public class PlatformInfo : System.IDisposable, Ixtarex.Templates.INativeReference
+    {
+        [TemplateIgnore(true)]
+        private System.IntPtr self;
+
+        private System.Action disposingHandlers;
+
+        /// <summary>
+        /// Starts false, while InitSelf's autoDestroy parameter defaults to true. The two defaults
+        /// disagree, so callers should not assume either one.
+        /// </summary>
+        private bool autoDestroy = false;
+
+        private bool disposed = false;
+
+        /// <summary>
+        /// The properties have setters only, so values written through them cannot be read back
+        /// through the same properties.
+        /// </summary>
+        public class SafeAreaInsets
+        {
+            private int left;
+
+            private int right;
+
+            private int top;
+
+            private int bottom;
+
+            public System.Int32 Left
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set
+                {
+                }
+            }
+
+            public System.Int32 Right
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set
+                {
+                }
+            }
+
+            public System.Int32 Top
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set
+                {
+                }
+            }
+
+            public System.Int32 Bottom
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set
+                {
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public SafeAreaInsets(System.Int32 left, System.Int32 right, System.Int32 top, System.Int32 bottom)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public SafeAreaInsets(SafeAreaInsets area)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Values 7 and 8 are unassigned, but a cast from a native integer can still produce them.
+        /// A switch over this type therefore needs a default branch.
+        /// </summary>
+        public enum PlatformType : System.Int32
+        {
+            Win32 = 0,
+
+            iOS = 1,
+
+            tvOS = 2,
+
+            macOS = 3,
+
+            Android = 4,
+
+            UWP = 5,
+
+            Linux = 6,
+
+            Steam = 9,
+
+            Nx = 10,
+
+            Unknown = 11,
+        }
+
+        /// <summary>
+        /// Each orientation is a distinct bit (1, 2, 4, 8) and UNDEFINED is 0, so orientations can
+        /// be combined as a mask. For example, PORTRAIT | PORTRAIT_REVERSED is 3, which is not a
+        /// named member; without a Flags attribute it prints as "3".
+        /// </summary>
+        public enum Orientation : System.Int32
+        {
+            UNDEFINED = 0,
+
+            PORTRAIT = 1,
+
+            PORTRAIT_REVERSED = 2,
+
+            LANDSCAPE_RIGHT = 4,
+
+            LANDSCAPE_LEFT = 8,
+        }
+
+        /// <summary>
+        /// Two UInt64 fields in declaration order, 16 bytes under the default sequential layout for
+        /// a struct. Because both are unsigned, Total - Available wraps to a value near 2^64
+        /// instead of going negative if Available ever exceeds Total. The range reaches about
+        /// 1.8e19, far past the 2,147,483,647 a signed 32-bit count allows.
+        /// </summary>
+        public struct DiskSpaceInfo
+        {
+            public System.UInt64 Total;
+
+            public System.UInt64 Available;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PlatformInfo()
+        {
+        }
+
+        /// <summary>
+        /// With explicit add and remove accessors the event has no storage of its own, so handlers
+        /// exist only where those accessors put them. It is protected, so only this class and its
+        /// subclasses can subscribe.
+        /// </summary>
+        protected event System.Action Disposing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        /// <summary>
+        /// Protected, so only this class and subclasses can attach a native address. autoDestroy is
+        /// true unless the caller passes false.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitSelf(System.IntPtr _self, System.Boolean autoDestroy = true)
+        {
+        }
+
+        /// <summary>
+        /// Explicit interface implementation: Self can be reached only through an INativeReference
+        /// reference, not as a public member of PlatformInfo.
+        /// </summary>
+        [TemplateIgnore(true)]
+        System.IntPtr Ixtarex.Templates.INativeReference.Self
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.IntPtr);
+            }
+        }
+
+        /// <summary>
+        /// Every import binds to "__Internal", so the symbol is looked up in the host executable
+        /// itself. Each name and signature here must match a function linked into that binary, and
+        /// a mismatch only shows up as an exception on the first call, not when the class loads.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_Destruct(System.IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceType();
+
+        /// <summary>
+        /// Both the input and the result are raw pointers; the marshaller converts no text in
+        /// either direction.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_PopulateURLParameters_private(System.IntPtr url);
+
+        /// <summary>
+        /// MarshalAs U1 makes the native return a one-byte bool. Without it the default marshalling
+        /// expects a four-byte BOOL and can read stray upper bits as true.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        private static extern System.Boolean PlatformInfo_IsDevelopment();
+
+        /// <summary>
+        /// The text is returned as IntPtr rather than string, so the runtime neither converts nor
+        /// frees it. Any managed caller has to read the characters from the pointer itself.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetAllTalrolinInfo_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetManufacturer_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Int32 PlatformInfo_GetDeviceCores();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetDeviceCPUFMax();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceGPU_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetDeviceGPUMaxFreq();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceBuildDevice_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceBuildProduct_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceChipset_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceSoc_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceArchitecture_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceMicroArch_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceUserFolder_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Int32 PlatformInfo_GetGraphicsFeatureLevel();
+
+        /// <summary>
+        /// The enum comes back directly as a 32-bit value, so the native side has to use the same
+        /// numbers as PlatformType. Renumbering either side silently changes which platform is
+        /// reported.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern PlatformInfo.PlatformType PlatformInfo_GetCurrentPlatform();
+
+        /// <summary>
+        /// The name comes back as a raw pointer, not a string, the same as the _private text
+        /// getters.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceName();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceModel_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetFirmware_private();
+
+        /// <summary>
+        /// Unsigned 64-bit: the difference of two readings wraps instead of going negative, so
+        /// compare them before subtracting.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.UInt64 PlatformInfo_GetPhysicalMemory();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.UInt64 PlatformInfo_GetVirtualMemory();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Int32 PlatformInfo_GetScreenPixelWidth();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Int32 PlatformInfo_GetScreenPixelHeight();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetScreenScale();
+
+        /// <summary>
+        /// As with the platform, the native return must use the Orientation numbers exactly.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern PlatformInfo.Orientation PlatformInfo_GetCurrentOrientation();
+
+        /// <summary>
+        /// The region is likewise a raw pointer that has to be read as characters by the caller.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetDeviceRegion();
+
+        /// <summary>
+        /// The flag crosses as a single byte, for the same reason the bool returns are marked U1.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_KeepScreenOn([MarshalAs(UnmanagedType.U1)] System.Boolean keepScreenOn);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_SetRenderScaleFactor(System.Single ScaleFactor);
+
+        /// <summary>
+        /// The insets are written through the result address. It must point at writable storage in
+        /// the layout the native side expects, and that storage must stay fixed in place for the
+        /// whole call.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        private static extern System.Boolean PlatformInfo_GetSafeAreaInsets_private(System.IntPtr result);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetMacAddress_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetIdfa_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetIdfv_private();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        private static extern System.Boolean PlatformInfo_GetIdfaOptout();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetHDIDFV();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetSerial();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetAndroidID();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetAndroidMainActivity();
+
+        /// <summary>
+        /// The Java VM and main activity are handed over as opaque native pointers. They are
+        /// meaningful only to native code and cannot be dereferenced from managed code without
+        /// unsafe code.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr PlatformInfo_GetAndroidJavaVM();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetScreenInchWidth();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetScreenInchHeight();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetDeviceWidth();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Single PlatformInfo_GetDeviceHeight();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Int32 PlatformInfo_GetDensityDpi();
+
+        protected static System.String AllTalrolinInfo_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceModel
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String MacAddress
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String Idfv
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String Idfa
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String Manufacturer_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.Int32 DeviceCores
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Int32);
+            }
+        }
+
+        public static System.Single DeviceCPUFMax
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        protected static System.String DeviceGPU_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.Single DeviceGPUMaxFreq
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        protected static System.String DeviceBuildDevice_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceBuildProduct_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceChipset_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceSoc_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceArchitecture_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceMicroArch_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceUserFolder_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.Int32 GraphicsFeatureLevel
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Int32);
+            }
+        }
+
+        public static PlatformInfo.PlatformType CurrentPlatform
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(PlatformInfo.PlatformType);
+            }
+        }
+
+        public static System.String DeviceName
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String DeviceModel_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String Firmware_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.UInt64 PhysicalMemory
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.UInt64);
+            }
+        }
+
+        public static System.UInt64 VirtualMemory
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.UInt64);
+            }
+        }
+
+        public static System.Int32 ScreenPixelWidth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Int32);
+            }
+        }
+
+        public static System.Int32 ScreenPixelHeight
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Int32);
+            }
+        }
+
+        public static System.Single ScreenScale
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        public static PlatformInfo.Orientation CurrentOrientation
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(PlatformInfo.Orientation);
+            }
+        }
+
+        public static System.String DeviceRegion
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String MacAddress_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String Idfa_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        protected static System.String Idfv_private
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.Boolean IdfaOptout
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Boolean);
+            }
+        }
+
+        public static System.IntPtr AndroidMainActivity
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.IntPtr);
+            }
+        }
+
+        public static System.IntPtr AndroidJavaVM
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.IntPtr);
+            }
+        }
+
+        public static System.Single ScreenInchWidth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        public static System.Single ScreenInchHeight
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        public static System.Single DeviceWidth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        public static System.Single DeviceHeight
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Single);
+            }
+        }
+
+        public static System.Int32 DensityDpi
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Int32);
+            }
+        }
+
+        public static System.String AllTalrolinInfo
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.Collections.Generic.Dictionary<System.String, System.String> ParsedTalrolinInfo
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.Collections.Generic.Dictionary<System.String, System.String>);
+            }
+        }
+
+        public static System.String CountryCode
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String Firmware
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String Manufacturer
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceGPU
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceBuildDevice
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceBuildProduct
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceChipset
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceSoc
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceArchitecture
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceMicroArch
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String DeviceUserFolder
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        public static System.String Operator
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(System.String);
+            }
+        }
+
+        /// <summary>
+        /// There are two Dispose entry points. This one runs when the object is used through
+        /// IDisposable, including a using statement. The public Dispose runs when it is called on a
+        /// PlatformInfo reference directly.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void System.IDisposable.Dispose()
+        {
+        }
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_Exit();
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_Minimize();
+
+        /// <summary>
+        /// command and workDir are raw pointers, while the public StartProcess takes managed
+        /// strings. Those strings have to be copied to native memory that lasts at least until this
+        /// call returns.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_StartProcess(System.IntPtr command, System.IntPtr workDir, [MarshalAs(UnmanagedType.U1)] System.Boolean inheritHandles);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(System.Boolean disposing)
+        {
+        }
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        private static extern System.Boolean PlatformInfo_IsDeviceSupportASTC();
+
+        /// <summary>
+        /// MarshalAs on a parameter of an ordinary managed method has no marshalling effect; only
+        /// the extern declaration's attribute governs how the flag crosses.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void KeepScreenOn([MarshalAs(UnmanagedType.U1)] System.Boolean keepScreenOn)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetRenderScaleFactor(System.Single ScaleFactor)
+        {
+        }
+
+        /// <summary>
+        /// The two out-values come back through raw addresses, not ref parameters. The caller has
+        /// to supply storage the garbage collector cannot move during the call, such as stack
+        /// memory or a pinned object.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void PlatformInfo_GetDiskSpaceInfo_private(System.IntPtr total, System.IntPtr available);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void GetDiskSpaceInfo_private(System.IntPtr total, System.IntPtr available)
+        {
+        }
+
+        /// <summary>
+        /// The out-values follow the same rule as above. The path is also a raw pointer, so a
+        /// managed string has to be converted to native memory first and stay alive until the call
+        /// returns. The bool comes back as one byte.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        private static extern System.Boolean PlatformInfo_GetDiskSpaceByPath_private(System.IntPtr total, System.IntPtr available, System.IntPtr path);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void StartProcess(System.String command, System.String workDir, [MarshalAs(UnmanagedType.U1)] System.Boolean inheritHandles)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Exit()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Minimize()
+        {
+        }
+
+        /// <summary>
+        /// If this counts milliseconds, a signed 64-bit value lasts about 292 million years before
+        /// overflowing, whereas a 32-bit one would wrap after about 24.8 days.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern System.Int64 PlatformInfo_GetTimeMS();
+    }
+}

@@ -1,0 +1,79 @@
+using Ixtarex.Aspects;
+using Ixtarex.Util;
+using System;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Base for effects that draw one full-screen material pass. Subclasses pass the material file
+    /// and fill parameters in UpdateMaterialParameters.
+    /// </summary>
+    [KeepInHeadlessMode(false)]
+    public class PostProcessComponent : Component, IPostProcess, IDisposable, IFastAccess
+    {
+        private string renderLayer;
+        private bool useDepth;
+
+        private string materialFileName;
+        protected Material material;
+
+        bool IPostProcess.ForceUseTargetDepth => useDepth;
+
+        protected PostProcessComponent(string materialFileName, bool useDepth = false)
+        {
+            this.materialFileName = materialFileName;
+            this.useDepth = useDepth;
+        }
+
+        private void material_DataChanged()
+        {
+            UpdateMaterialParameters(material);
+        }
+
+        /// <summary>
+        /// Detaches from the old material before switching. Parameters are applied now and again on
+        /// every data change.
+        /// </summary>
+        protected virtual void UpdateMaterial()
+        {
+            if (material != null)
+            {
+                material.DataChanged -= material_DataChanged;
+            }
+            material = Resources.Get<Material>(materialFileName);
+            material.DataChanged += material_DataChanged;
+            UpdateMaterialParameters(material);
+        }
+
+        public virtual void PostProcess(RenderTarget source, RenderTarget target, RenderInfo renderInfo, int pass)
+        {
+            // The depth texture is passed even when useDepth is false.
+            RenderTempTargets.InitRenderParams(target, source.ColorTexture, source.DepthTexture);
+
+            RenderTarget.Blit(source.ColorTexture, target, material);
+        }
+
+        public virtual bool PostProcessEnabled => true;
+        public string RenderLayer { set => renderLayer = value; }
+        public virtual int PostProcessPassCount => 1;
+
+        /// <summary>
+        /// Hook for subclasses; the default sets nothing.
+        /// </summary>
+        protected virtual void UpdateMaterialParameters(Material material)
+        {
+        }
+
+        public virtual void Dispose()
+        {
+            DisposeMaterial();
+        }
+
+        protected virtual void DisposeMaterial()
+        {
+            if (material != null)
+                material.Dispose();
+            material = null;
+        }
+    }
+}

@@ -1,0 +1,606 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Managed side of the native profiler. Every native entry point is bound to "__Internal", so
+	/// the engine code must be linked into the same executable, which is how native code ships in a
+	/// Xamarin.iOS app.
+	/// </summary>
+	public class Profiler : IDisposable, INativeReference
+	{
+		private class MemoryAllocator
+		{
+			private uint allocator;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public MemoryAllocator(uint allocator)
+			{
+			}
+		}
+
+		public class EventType : IDisposable
+		{
+			private readonly string context;
+
+			private bool enabled;
+
+			private readonly IntPtr self;
+
+			public string Context
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get;
+			}
+
+			internal bool Enabled
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+				}
+			}
+
+			/// <summary>
+			/// Only code in this assembly can create event types.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal EventType(string context, bool enabled)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IDisposable.Dispose()
+			{
+			}
+
+			/// <summary>
+			/// Calls are removed at compile time, together with the evaluation of their arguments,
+			/// unless ENABLE_PROFILER is defined when the calling code is compiled. Side effects
+			/// inside the argument expressions therefore never run in such builds.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			[Conditional("ENABLE_PROFILER")]
+			public void PushEvent(string eventName, string description = null)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			[Conditional("ENABLE_PROFILER")]
+			public void PushEvent(IntPtr eventName, IntPtr description)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			[Conditional("ENABLE_PROFILER")]
+			public void PopEvent()
+			{
+			}
+		}
+
+		/// <summary>
+		/// Meant for a using block, which calls the explicit Dispose on the variable itself without
+		/// boxing. Casting a copy to IDisposable boxes it, so only that copy gets disposed.
+		/// </summary>
+		public struct ScopedEvent : IDisposable
+		{
+			/// <summary>
+			/// When eventName is omitted, the compiler passes the name of the calling method or
+			/// property. An explicit null stays null. In C# before version 10, "new ScopedEvent()"
+			/// does not run this constructor; it yields a zero-filled struct.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public ScopedEvent([CallerMemberName] string eventName = null)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IDisposable.Dispose()
+			{
+			}
+		}
+
+		/// <summary>
+		/// Like ScopedEvent, "new TimedScope()" bypasses this constructor and leaves name null, sw
+		/// null and threshold 0.
+		/// </summary>
+		public struct TimedScope : IDisposable
+		{
+			private string name;
+
+			private Stopwatch sw;
+
+			private long threshold;
+
+			private bool pushEvent;
+
+			/// <summary>
+			/// ": this()" zero-fills every field before the body runs, so older compilers treat
+			/// each field as definitely assigned. threshold defaults to 200.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public TimedScope(string name, bool pushEvent = true, long threshold = 200L)
+				: this()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			void IDisposable.Dispose()
+			{
+			}
+		}
+
+		/// <summary>
+		/// Native code calls this signature. The bool is marshalled as a single byte so it matches
+		/// the native parameter width.
+		/// </summary>
+		public delegate void EventTypesFunction(string context, [MarshalAs(UnmanagedType.U1)] bool enabled);
+
+		public delegate void ProfileFunctionDelegate();
+
+		/// <summary>
+		/// Structs default to sequential layout, so the field order here is the memory layout.
+		/// Reordering or retyping the fields changes what a native reader or writer sees.
+		/// </summary>
+		public struct SceneStats
+		{
+			public uint TriangleCount;
+
+			public uint VertexCount;
+
+			public uint IndexCount;
+		}
+
+		[TemplateIgnore(true)]
+		private IntPtr self;
+
+		private Action onDisposing;
+
+		private bool autoDestroy;
+
+		private bool disposed;
+
+		private static bool initialized;
+
+		/// <summary>
+		/// A delegate handed to native code must stay referenced for as long as native code may
+		/// call it. Otherwise the garbage collector can reclaim it and leave native code holding a
+		/// dead function pointer.
+		/// </summary>
+		private static EventTypesFunction OnEventTypesDelegate;
+
+		/// <summary>
+		/// The default string comparer is ordinal and case-sensitive, so keys differing only in
+		/// case are separate entries. The dictionary tolerates access from several threads at once.
+		/// </summary>
+		private static ConcurrentDictionary<string, EventType> allEventTypes;
+
+		/// <summary>
+		/// Being static readonly, this can be assigned only in a field initializer or the static
+		/// constructor.
+		/// </summary>
+		public static readonly EventType DefaultEventType;
+
+		private static PassThroughPostProcess passThroughPostProcess;
+
+		/// <summary>
+		/// Explicit implementation: Self is reachable only through an INativeReference-typed
+		/// reference.
+		/// </summary>
+		[TemplateIgnore(true)]
+		IntPtr INativeReference.Self
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		protected event Action Disposing
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CloseHandle()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_Destruct")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_Destruct(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void OpenTALROLINDebugger()
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_OpenTALROLINDebugger")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_OpenTALROLINDebugger();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void PushEvent_private(string name)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_PushEvent_private(IntPtr name);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void PushEvent_private(IntPtr eventName)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private0")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_PushEvent_private0(IntPtr eventName);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void PushEvent_private(string name, string description)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private1")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_PushEvent_private1(IntPtr name, IntPtr description);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void PushEvent_private(IntPtr eventName, IntPtr eventDescription)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private2")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_PushEvent_private2(IntPtr eventName, IntPtr eventDescription);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void PopEvent_private()
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PopEvent_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_PopEvent_private();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void AddTimeEvent_private(string name)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_AddTimeEvent_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_AddTimeEvent_private(IntPtr name);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void Start_private()
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_Start_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_Start_private();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void Stop_private()
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_Stop_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_Stop_private();
+
+		/// <summary>
+		/// The return value is read as a single byte. Without U1, bool is marshalled as a 4-byte
+		/// value, and the extra bytes the native side never wrote would be read as well. The same
+		/// applies to every bool crossing this boundary below.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_IsEnabled_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool Profiler_IsEnabled_private();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void SetEliminateRaster_private([MarshalAs(UnmanagedType.U1)] bool value)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEliminateRaster_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool Profiler_GetEliminateRaster_private();
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_SetEliminateRaster_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_SetEliminateRaster_private([MarshalAs(UnmanagedType.U1)] bool value);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void SetEliminateDrawCalls_private([MarshalAs(UnmanagedType.U1)] bool value)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEliminateDrawCalls_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool Profiler_GetEliminateDrawCalls_private();
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_SetEliminateDrawCalls_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_SetEliminateDrawCalls_private([MarshalAs(UnmanagedType.U1)] bool value);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetStats")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_GetStats(IntPtr gameObject, IntPtr ret);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void RegisterAllocation_private(uint adress, string name, uint size, uint line)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_RegisterAllocation_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_RegisterAllocation_private(uint adress, IntPtr name, uint size, uint line);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void RegisterAllocation_private(uint adress, string name, uint size, uint line, uint allocator)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_RegisterAllocation_private0")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_RegisterAllocation_private0(uint adress, IntPtr name, uint size, uint line, uint allocator);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_RegisterAllocator_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern uint Profiler_RegisterAllocator_private(IntPtr name);
+
+		public static bool EnableNetworkProfiling
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void ResetBitsSent_private()
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_ResetBitsSent_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_ResetBitsSent_private();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static void AddBitsSent_private(uint byteSent)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_AddBitsSent_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_AddBitsSent_private(uint byteSent);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_SetEnableNetworkProfiling")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_SetEnableNetworkProfiling([MarshalAs(UnmanagedType.U1)] bool enableNetworkProfiling);
+
+		public static int BitsSent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		protected static bool EventTypeDefaultMode_private
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEnableNetworkProfiling")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool Profiler_GetEnableNetworkProfiling();
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetBitsSent")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int Profiler_GetBitsSent();
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEventTypeDefaultMode_private")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool Profiler_GetEventTypeDefaultMode_private();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void ResetBitsSent()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void AddBitsSent(uint bitsSent)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void RegisterAllocation(uint adress, string name, uint size, uint line)
+		{
+		}
+
+		/// <summary>
+		/// With the argument omitted, the event name is the caller's member name, taken at compile
+		/// time.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void PushEvent([CallerMemberName] string eventName = null)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void PushEvent(string eventName, string description)
+		{
+		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_CreateEventType")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern IntPtr Profiler_CreateEventType(IntPtr context, [MarshalAs(UnmanagedType.U1)] bool enabled);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void PushEvent(IntPtr eventName)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void PushEvent(IntPtr eventName, IntPtr description)
+		{
+		}
+
+		/// <summary>
+		/// The delegate is turned into a native function pointer. It must remain referenced on the
+		/// managed side while native code holds it.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_SetEventTypesDelegate")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void Profiler_SetEventTypesDelegate(EventTypesFunction eventTypesDelegate);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetEventTypesDelegate(EventTypesFunction eventTypesDelegate)
+		{
+		}
+
+		/// <summary>
+		/// Conditional: in builds without ENABLE_PROFILER, call sites of Init disappear, so nothing
+		/// done inside it happens there.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void Init()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void Start()
+		{
+		}
+
+		/// <summary>
+		/// Not conditional, so it is available in every build. The getter asks native code on every
+		/// read and caches nothing.
+		/// </summary>
+		public static bool IsEnabled
+		{
+			get
+			{
+				return Profiler_IsEnabled_private();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void BeforeUpdateWorlds()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void PopEvent()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_PROFILER")]
+		public static void AddTimeEvent(string name)
+		{
+		}
+
+		/// <summary>
+		/// Xamarin.iOS compiles ahead of time, so a managed method called from native code must be
+		/// static and carry this attribute to get a callable entry point.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[MonoTouch.MonoPInvokeCallback(typeof(EventTypesFunction))]
+		private static void EventTypesDelegate(string context, [MarshalAs(UnmanagedType.U1)] bool enabled)
+		{
+		}
+
+		public static bool EliminateRaster
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public static bool EliminateDrawCalls
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public static bool EliminatePostProcesses
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Profiler()
+		{
+		}
+
+		/// <summary>
+		/// Runs once, before the first static member access or instance creation. An exception here
+		/// surfaces as TypeInitializationException, and the type stays unusable for the rest of the
+		/// process.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static Profiler()
+		{
+		}
+	}
+}

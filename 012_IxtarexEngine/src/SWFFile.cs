@@ -1,0 +1,394 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Text;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+	public class SWFFile : IDisposable, INativeReference
+	{
+		[TemplateIgnore(true)]
+		private nint self;
+
+		private Action disposingHandler;
+
+		private bool autoDestroy;
+
+		private bool disposed;
+
+		public string filename;
+
+		/// <summary>
+		/// Keyed by character id. Since it is a Dictionary, a repeated id can only keep one
+		/// definition.
+		/// </summary>
+		public Dictionary<int, CharacterDefinition> definitions;
+
+		public Dictionary<int, string> symbolMapping;
+
+		/// <summary>
+		/// Shared by every instance. Only this class can change it, through the private setter of
+		/// DefaultFrameTime.
+		/// </summary>
+		private static TimeSpan defaultFrameTime;
+
+		/// <summary>
+		/// Per-file value, separate from the shared default, and writable only inside this class.
+		/// </summary>
+		private TimeSpan frameTime;
+
+		private MenuManager MenuManager
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public static TimeSpan DefaultFrameTime
+		{
+			get
+			{
+				return defaultFrameTime;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+				defaultFrameTime = value;
+			}
+		}
+
+		public TimeSpan FrameTime
+		{
+			get
+			{
+				return frameTime;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+				frameTime = value;
+			}
+		}
+
+		/// <summary>
+		/// Every import resolves against "__Internal", the symbols linked into the running
+		/// executable, not a separately loaded library. Cdecl must match the native exports, or the
+		/// stack is left unbalanced on 32-bit x86.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_Destruct")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_Destruct(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_Construct")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern nint SWFFile_Construct();
+
+		/// <summary>
+		/// fname is a raw pointer rather than a string. The caller owns the native copy of the name
+		/// and must keep it valid until the call returns.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_load")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_load(nint self, nint fname);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_Unload")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_Unload(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_GetFPS")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_GetFPS(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getCharactersCount")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_getCharactersCount(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getCharacterIds")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_getCharacterIds(nint self, nint ids);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getCharacterTypes")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_getCharacterTypes(nint self, nint types);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getFrameCount")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_getFrameCount(nint self, int id);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getPlaylistEventCount")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_getPlaylistEventCount(nint self, int id, int frame);
+
+		/// <summary>
+		/// The U1 return marshalling reads the native result as a one-byte bool. Default bool
+		/// marshalling reads four bytes, so without it stray high bytes could turn false into true.
+		/// The same holds for the other U1 imports.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getPlaylistEvent")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern bool SWFFile_getPlaylistEvent(nint self, int id, int frame, int eventNo, nint swf);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_GetFilter")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern bool SWFFile_GetFilter(nint self, int id, int frame, int eventNo, int filterIndex, nint data);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getFrameLabelCount")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_getFrameLabelCount(nint self, int id);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getFrameLabel")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_getFrameLabel(nint self, int id, int frame, nint label);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_GetEditTextDefinition")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern bool SWFFile_GetEditTextDefinition(nint self, int id, nint data);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_GetBitmapTexture")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern nint SWFFile_GetBitmapTexture(nint self, int id);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getSymbolCount")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_getSymbolCount(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getSymbols")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_getSymbols(nint self, nint s);
+
+		/// <summary>
+		/// As LPStr, the StringBuilder becomes an ANSI buffer sized from symb.Capacity. So length
+		/// must not exceed that capacity, or the native write can run past the buffer.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getSymbol")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_getSymbol(nint self, int id, [MarshalAs(UnmanagedType.LPStr)] StringBuilder symb, int length);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getImportURLCount")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int SWFFile_getImportURLCount(nint self);
+
+		/// <summary>
+		/// Same buffer rule as SWFFile_getSymbol: length must not exceed url.Capacity.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_getImportURL")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern bool SWFFile_getImportURL(nint self, int index, [MarshalAs(UnmanagedType.LPStr)] StringBuilder url, int length);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_GetCameraDistance")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern float SWFFile_GetCameraDistance(nint self);
+
+		/// <summary>
+		/// The viewport goes by address, so the memory it points at must stay fixed for the whole
+		/// call.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_BeginRender")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_BeginRender(nint self, nint viewport);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_EndRender")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_EndRender(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_BeginPreRender")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_BeginPreRender(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_EndPreRender")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_EndPreRender(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_ResetGlyphTextureCaches")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_ResetGlyphTextureCaches(nint self);
+
+		/// <summary>
+		/// data is a raw pointer and follows the same rule as the viewport: it must stay fixed and
+		/// valid until the call returns.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_HitTest")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern bool SWFFile_HitTest(nint self, nint data);
+
+		/// <summary>
+		/// The native side writes the result into bound, so the caller must pass memory large
+		/// enough and valid for the call.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_GetBound")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_GetBound(nint self, int id, nint bound);
+
+		/// <summary>
+		/// Explicit implementation, so the native pointer is reachable only through an
+		/// INativeReference cast.
+		/// </summary>
+		[TemplateIgnore(true)]
+		nint INativeReference.Self
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		/// <summary>
+		/// With custom accessors the event has no compiler-generated backing field. Handlers are
+		/// kept only where these accessors store them.
+		/// </summary>
+		protected event Action Disposing
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SWFFile_Disposing()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CloseHandle()
+		{
+		}
+
+		/// <summary>
+		/// Calls made through IDisposable, including a using statement, bind to this explicit
+		/// implementation and not to the public Dispose below. Both must therefore be kept in step.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SWFFile(string file)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GetSWFDataFromNative()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Render(IntPtr renderHandler, RenderShapeData data)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void load(string fname)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Unload()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void getCharacterIds(nint ids)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void getCharacterTypes(nint types)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void getFrameLabel(int id, int frame, nint label)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void getSymbols(nint s)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void getSymbol(int id, [MarshalAs(UnmanagedType.LPStr)] StringBuilder symb, int length)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void BeginRender(AxisBox2 viewport)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void EndRender()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void BeginPreRender()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void EndPreRender()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ResetGlyphTextureCaches()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RenderShape(IntPtr renderHandler, RenderShapeData data)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void GetBound(int id, IntPtr bound)
+		{
+		}
+
+		/// <summary>
+		/// Runs once, before the first instance is created or any static member is used.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static SWFFile()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnCallback(object x)
+		{
+		}
+	}
+}

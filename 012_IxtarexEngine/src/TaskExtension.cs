@@ -1,0 +1,93 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Provides some methods to allow waiting on a task to finish, but during the wait, executes jobs in the worker and loader threads.
+    /// </summary>
+    public static class TaskExtension
+    {
+        /// <summary>
+        /// Waits for the task to finish, but doesn't block the main thread.
+        /// </summary>
+        /// <param name="task">The task.</param>
+        /// <param name="options">The options.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void WaitAndWork(this Task task, WaitAndWorkOptions options = WaitAndWorkOptions.Default)
+        {
+            // Manual-reset event: every wake-up is cleared right after the wait, so each pass
+            // through the loop blocks again until the next job or completion.
+            var signal = new ManuelParentSlim();
+
+            // Pulses the event: Set wakes the waiting loop and the immediate Reset keeps the next
+            // wait blocking until another job is queued.
+            var setSignal = new Action(() =>
+            {
+                signal.Set();
+                signal.Reset();
+            });
+
+            GameSynchronizationContext workerContext = null;
+            // Each option flag subscribes the same handler to one context; the matching
+            // unsubscribes after the loop use the same stored context.
+            if ((WaitAndWorkOptions.Work & options) != 0)
+            {
+                workerContext = GameSynchronizationContext.WorkerContext;
+                workerContext.SynchronizationInserted += setSignal;
+            }
+
+            GameSynchronizationContext loaderContext = null;
+            if ((WaitAndWorkOptions.Load & options) != 0)
+            {
+                loaderContext = GameSynchronizationContext.LoaderContext;
+                loaderContext.SynchronizationInserted += setSignal;
+            }
+
+            GameSynchronizationContext renderContext = null;
+            if ((WaitAndWorkOptions.Render & options) != 0)
+            {
+                renderContext = GameSynchronizationContext.RenderContext;
+                renderContext.SynchronizationInserted += setSignal;
+            }
+
+            // Completion sets the event without resetting it, so the loop always wakes once the
+            // task is done.
+            task.ContinueWith((t) => {
+                signal.Set();
+            });
+
+            // Exits only when the task has completed; each pass yields, then sleeps until a
+            // subscribed context queues a job.
+            while (!task.IsCompleted)
+            {
+                System.Threading.Thread.Yield();
+                signal.Wait();
+                signal.Reset();
+            }
+            task.WaitAndPropagateException();
+
+            if (workerContext != null)
+                workerContext.SynchronizationInserted -= setSignal;
+
+            if (loaderContext != null)
+                loaderContext.SynchronizationInserted -= setSignal;
+
+            if (renderContext != null)
+                renderContext.SynchronizationInserted -= setSignal;
+        }
+
+        /// <summary>
+        /// Waits for a task, but only a loading task
+        /// </summary>
+        /// <param name="task">The task.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void WaitLoading(this Task task)
+        {
+            // Only jobs queued on the loader context wake this wait.
+            task.WaitAndWork(WaitAndWorkOptions.Load);
+        }
+    }
+}

@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Animation.Interpolators;
+using static Ixtarex.Engine.UI.Animation.Interpolators.Interpolator;
+using Ixtarex.Util;
+using System.Runtime.CompilerServices;
+using Ixtarex.Sequences.ProperCase;
+
+namespace Ixtarex.Engine.UI.Animation
+{   
+	/// <summary>
+	/// Animates one target's values over a duration after a delay, driven by the shared ticker
+	/// while subscribed.
+	/// </summary>
+	public class Tween
+	{
+		#region DELEGATES
+		/// <summary>
+		/// Takes time, begin, change and duration; InterpolateValues passes begin 0, change 1 and
+		/// duration 1, so a curve maps a 0..1 time ratio to a 0..1 eased ratio.
+		/// </summary>
+		public delegate double EaseDelegate(double t, double b, double c, double d);
+		public delegate void CompleteDelegate(object sender);
+		public delegate void DelayedDelegate(object param = null);
+		#endregion
+
+		#region EVENTS
+		public event CompleteDelegate Complete
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				complete += value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				complete -= value;
+			}
+		}
+		#endregion
+
+		#region MEMBERS
+		//ticker
+		Ticker ticker;
+
+		//tween
+		object target;
+		float duration;
+		float delay;
+		object fromValues;
+		object toValues;
+		bool loop;
+		bool yoyo;
+		float loopPoint;
+		int repeat;
+		int repeatCount;
+		/// <summary>
+		/// When set, Play applies values once before subscribing to the ticker; TweenSequence
+		/// clears it for its members.
+		/// </summary>
+		internal bool immediateRender;
+		TweenProperties properties;
+		Util.FieldOrPropertyInfo[] targetPropertyInfos;
+		object parameters;
+		InterpolateMethod[] interpolators;
+		EaseDelegate ease;
+		CompleteDelegate complete;
+		Action<object> onStart;
+		object onStartParam;
+		Action<object> onUpdate;
+		object onUpdateParam;
+		Action<object> onComplete;
+		object onCompleteParam;
+
+		//internal
+		float startTime;
+		float endTime;
+		float pausedTime;
+		bool isRunning;
+		internal bool keepAlive;
+		internal bool firstUpdateApplied;
+		internal bool lastUpdateApplied;
+		bool paused;
+		bool reversed;
+		bool yoyoReversed;
+		/// <summary>
+		/// Keyed first by target object, then by property name.
+		/// </summary>
+		internal Dictionary<object, Dictionary<string, object>> from;
+		internal Dictionary<object, Dictionary<string, object>> to;
+		internal TweenCancellationToken cancellationToken;
+		#endregion
+
+		#region PROPERTIES	
+		public object Target { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object FromValues { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object ToValues { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public EaseDelegate Ease { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool Yoyo { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float LoopPoint { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool Paused { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public int Repeat { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool Reversed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float ProgressRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Action<object> OnUpdate { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object OnUpdateParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool KeepAlive { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		#endregion
+
+		#region CONSTRUCTORS
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Tween(object target = null, float duration = 0.0f, TweenProperties properties = null, 
+			object param = null, TweenCancellationToken cancellationToken = null)
+		{
+			this.target = target;
+			this.duration = duration;
+			this.properties = properties;
+			parameters = param;
+			// Without a supplied token each tween gets its own, so Kill affects only that tween; a
+			// shared token lets one Invoke reach every tween subscribed to it.
+			this.cancellationToken = cancellationToken ?? new TweenCancellationToken();
+			this.cancellationToken.CancellationEvent += CancellationToken_CancellationEvent;
+		}
+
+		#endregion
+
+		#region METHODS
+		/// <summary>
+		/// A time above zero is used as the start moment; zero or less means TimerUtils.Time.
+		/// FromValues is taken from the target before the properties are copied, and immediate
+		/// rendering happens before the ticker subscription.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Play(float time = 0.0f)
+		{
+			FromValues = target;
+			if(properties != null)
+			{
+				SetTweenProperties(properties);
+			}
+
+			if(immediateRender)
+			{
+				Update();
+			}
+
+			ticker = Ticker.Instance;
+			ticker.Tick += OnTick;
+
+			if(delay > 0)
+			{
+				startTime = time > 0 ? time : TimerUtils.Time;
+				// A reversed start is counted back from the current endTime. Forward: time 2.0,
+				// delay 0.5 and duration 1.0 give start 2.5 and end 3.5. Reversed with endTime
+				// 3.5: start 2.0, end 3.0.
+				startTime = (reversed) ? endTime - duration - delay : startTime + delay;
+				endTime = startTime + duration;
+				
+			}
+			else
+			{
+				startTime = time > 0 ? time : TimerUtils.Time;
+				startTime = reversed ? endTime - duration - delay : startTime + delay;
+				endTime = startTime + duration;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Start()
+		{
+			Play();
+		}
+
+		/// <summary>
+		/// Only unsubscribes, so values stay where they are. Play must have run first, or ticker is
+		/// null.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Stop()
+		{
+			ticker.Tick -= OnTick;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Pause()
+		{
+			ticker.Tick -= OnTick;
+			// Recorded so Resume can push endTime back by the paused span.
+			pausedTime = TimerUtils.Time;
+			paused = true;
+		}
+	
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Resume()
+		{
+			// Paused at 5.0 and resumed at 7.0 moves endTime from 10.0 to 12.0.
+			endTime += TimerUtils.Time - pausedTime;
+			ticker.Tick += OnTick;
+			paused = false;
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Reverse()
+		{
+			// Only the switch back to forward recaptures the from and to values.
+			reversed = !reversed;
+
+			if(!reversed)
+			{
+				SetFromTo(true, true);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update()
+		{
+
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Kill(bool complete = false)
+		{
+
+			// Goes through the token, so every holder of the same token is cancelled; complete is
+			// passed on in the event args.
+			cancellationToken.Invoke(complete);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetTweenProperties(TweenProperties tweenProperties)
+		{
+			// The value-type fields of TweenProperties are never null, so delay, loop, yoyo,
+			// loopPoint and repeat are always copied, zero or false included. Delegates and
+			// parameters are copied only when set.
+			if (tweenProperties.delay != null) Delay = (float)tweenProperties.delay;
+			if (tweenProperties.ease != null) Ease = (EaseDelegate)tweenProperties.ease;
+			if (tweenProperties.loop != null) Loop = (bool)tweenProperties.loop;
+			if (tweenProperties.yoyo != null) Yoyo = (bool)tweenProperties.yoyo;
+			if (tweenProperties.loopPoint != null) LoopPoint = (float)tweenProperties.loopPoint;
+			if (tweenProperties.repeat != null) Repeat = (int)tweenProperties.repeat;
+
+
+			if (tweenProperties.onStart != null) OnStart = (Action<object>)tweenProperties.onStart;
+			if (tweenProperties.onStartParam != null) OnStartParam = tweenProperties.onStartParam;
+			if (tweenProperties.onUpdate != null) OnUpdate = (Action<object>)tweenProperties.onUpdate;
+			if (tweenProperties.onUpdateParam != null) OnUpdateParam = tweenProperties.onUpdateParam;
+			if (tweenProperties.onComplete != null) OnComplete = (Action<object>)tweenProperties.onComplete;
+			if (tweenProperties.onCompleteParam != null) OnCompleteParam = tweenProperties.onCompleteParam;
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void ClearTargetValues()
+		{
+			// Both maps must exist before this is called.
+			from.Clear();
+			to.Clear();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void SetFromTo(bool setFrom = true, bool setTo = true)
+		{
+
+		}
+
+		#region INTERNAL EVENTS
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnTick(object sender = null, EventArgs e = null)
+		{
+
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Seek(float time)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CancellationToken_CancellationEvent(object sender, TweenCancellationEventArgs e)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InterpolateValues(double timeRatio)
+		{
+			ease(timeRatio, 0, 1, 1);
+		}
+		#endregion
+		#endregion
+	}
+}

@@ -1,0 +1,246 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine.UI.Animation
+{
+	/// <summary>
+	/// Runs a group of tweens under one cancellation token and one ticker subscription.
+	/// </summary>
+	public class TweenSequence : IList<Tween>
+	{
+		#region Members
+		private Action<object> onStart;
+		private Object onStartParam;
+		private Action<object> onComplete;
+		private Object onCompleteParam;
+
+		//ticker
+		private Ticker ticker;
+
+		private float duration;
+		private float startTime;
+		private float endTime;
+		private bool loop;
+		private bool firstUpdateApplied;
+		private bool lastUpdateApplied;
+		private TweenCancellationToken cancellationToken;
+		private List<Tween> tweens;
+		#endregion
+
+		#region Properties	
+		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		#endregion
+
+		#region Constructors
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TweenSequence(IEnumerable<Tween> tweens = null, TweenCancellationToken cancellationToken = null)
+		{
+			// Copies the given tweens, so later changes to the caller's collection do not reach
+			// the sequence; null gives an empty list.
+			this.tweens = tweens != null ? new List<Tween>(tweens) : new List<Tween>();
+			// This token is handed to every member when the sequence plays.
+			this.cancellationToken = cancellationToken ?? new TweenCancellationToken();
+		}
+
+		#endregion
+
+		#region Methods
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Play(float time = 0.0f)
+		{
+			// Members get the shared token and flags before timing starts and before the first
+			// tick can arrive.
+			InitializeTweens();
+			StartInitialization(time);
+			ticker = Ticker.Instance;
+			ticker.Tick += Update;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Add(Tween tween)
+		{
+			tweens.Add(tween);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Add(IEnumerable<Tween> tweensToAdd)
+		{
+			foreach(Tween tween in tweensToAdd)
+			{
+				Add(tween);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Remove(Tween tween)
+		{
+			// Removes the first match only; a tween that is not in the list is ignored.
+			tweens.Remove(tween);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Remove(IEnumerable<Tween> tweensToRemove)
+		{
+			foreach(Tween tween in tweensToRemove)
+			{
+				Remove(tween);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Chain(Tween tween)
+		{
+			// Appends at the end, exactly like Add.
+			Add(tween);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Chain(IEnumerable<Tween> tweens)
+		{
+			foreach(Tween tween in tweens)
+			{
+				Chain(tween);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Update(object sender = null, EventArgs e = null)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Stop()
+		{
+			// Play must have run first, or ticker is null. The member tweens' own ticker
+			// subscriptions are left alone.
+			ticker.Tick -= Update;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Kill(bool complete = false)
+		{
+
+			// Members hold this token only after Play has handed it to them.
+			cancellationToken.Invoke(complete);
+		}
+		#endregion
+
+		#region Internal methods
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitializeTweens()
+		{
+			if(tweens != null)
+			{
+				foreach(Tween tween in tweens)
+				{
+					tween.keepAlive = true;
+					// Cleared so a member's own Play does not apply values up front.
+					tween.immediateRender = false;
+					// Replaces each member's token, so Kill on any member invokes the sequence's
+					// token.
+					tween.cancellationToken = cancellationToken;
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void StartInitialization(float time = 0.0f)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CancellationToken_CancellationEvent(object sender, TweenCancellationEventArgs e)
+		{
+
+		}
+
+		#endregion
+
+		#region Implements List
+
+		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float CurrentTime { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public TweenCancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return tweens.Count; } }
+		public bool IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		/// <summary>
+		/// The public indexer only sets; reading by index needs an IList&lt;Tween&gt; reference.
+		/// </summary>
+		public Tween this[int index]
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		Tween IList<Tween>.this[int index]
+		{
+			get { return tweens[index]; }
+			set { tweens[index] = value; }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Insert(int index, Tween item)
+		{
+			tweens.Insert(index, item);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RemoveAt(int index)
+		{
+			tweens.RemoveAt(index);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Clear()
+		{
+			// Removed members keep the token and flags they were given.
+			tweens.Clear();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void CopyTo(Tween[] array, int arrayIndex)
+		{
+			tweens.CopyTo(array, arrayIndex);
+		}
+
+		int IList<Tween>.IndexOf(Tween item)
+		{
+			return tweens.IndexOf(item);
+		}
+
+		bool ICollection<Tween>.Contains(Tween item)
+		{
+			return tweens.Contains(item);
+		}
+
+		/// <summary>
+		/// Unlike the public Remove, this reports whether a tween was removed.
+		/// </summary>
+		bool ICollection<Tween>.Remove(Tween item)
+		{
+			return tweens.Remove(item);
+		}
+
+		IEnumerator<Tween> IEnumerable<Tween>.GetEnumerator()
+		{
+			return tweens.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return tweens.GetEnumerator();
+		}
+		#endregion
+	}
+}

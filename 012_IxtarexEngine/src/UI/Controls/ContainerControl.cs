@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Layout;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+    public class ContainerControl : Control, ILayoutContainer, Aspects.IFastAccess
+    {
+
+        private ILayout layout;
+
+        [System.ComponentModel.Category("Layout")]
+        public virtual ILayout Layout
+        {
+            get
+            {
+                return layout;
+            }
+            set
+            {
+                
+            }
+        }
+
+        private static Dictionary<Aspects.FastTokenKey, int> __FastAccessMap;
+
+        protected IEnumerable<Control> Controls
+        {
+            get
+            {
+                // Walks the whole subtree, not just direct children, and keeps only Control
+                // instances, so nested controls at any depth are included.
+                return this.Flatten(child => child.Children)
+                    .Where(child => child is Control)
+                    .Cast<Control>();
+            }
+        }
+
+        public ContainerControl() : base()
+        {
+
+        }
+
+        private void OnDisplayListChange(DisplayObjectContainer sender, DisplayListEventArgs eventArgs)
+        {
+            
+        }
+
+        public override void UpdateLayout()
+        {
+            
+        }
+
+        protected virtual void AddScriptToFrames()
+        {
+            // Registers OnFirstFrame as the script for frame 0, so it runs once the clip reaches
+            // its first frame.
+            this.AddFrameScript(0, OnFirstFrame);
+        }
+
+        protected virtual void AnimShow(MovieClip movie)
+        {
+
+        }
+
+        protected virtual void AnimShowEnd(MovieClip movie)
+        {
+
+        }
+
+        protected virtual void AnimHide(MovieClip movie)
+        {
+
+        }
+
+        protected virtual void AnimHideEnd(MovieClip movie)
+        {
+
+        }
+
+        void Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Util;
+using Ixtarex.Templates;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Extensions;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+    /// <summary>
+    /// Container control that adds no behaviour to ContainerControl. SetFastValue is empty.
+    /// </summary>
+    public class ItemsHolder : ContainerControl, IFastAccess
+    {
+        public ItemsHolder()
+        {
+        }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+}

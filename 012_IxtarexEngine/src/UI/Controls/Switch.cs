@@ -1,0 +1,168 @@
+using System;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+	/// <summary>
+	/// A CheckBox whose knob bg slides horizontally between minPos and maxPos, with status held at
+	/// 0 (off) or 1 (on).
+	/// </summary>
+	public class Switch : global::Ixtarex.Engine.UI.Controls.CheckBox
+	{
+		protected MovieClip bg;
+
+		protected Rectangle boundsRectangle = new Rectangle();
+
+		protected float minPos;
+		protected float maxPos;
+		protected float touchOffset;
+
+		protected float padding = 2;
+
+		protected bool captureInputs;
+
+		public Switch()
+			: base()
+		{
+			UseCollider = true;
+
+			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
+			AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+		}
+
+		private void AddedToStageHandler(object sender, EventArgs e)
+		{
+			AddEventListener(TouchEvent.TOUCH_BEGIN, TouchBeginHandler);
+
+			EvaluateBounds();
+
+			GotoFinalPosition();
+		}
+
+		private void RemovedFromStageHandler(object sender, EventArgs e)
+		{
+			RemoveEventListener(TouchEvent.TOUCH_BEGIN, TouchBeginHandler);
+
+			// The move and end listeners exist only during a drag, so they are removed only when
+			// captureInputs shows one is in progress.
+			if (captureInputs)
+			{
+				RemoveEventListener(TouchEvent.TOUCH_MOVE, TouchMoveHandler);
+				RemoveEventListener(TouchEvent.TOUCH_END, TouchEndHandler);
+			}
+		}
+
+		private void TouchBeginHandler(object sender, TouchEventArgs e)
+		{
+            if (uiFocus != null)
+            {
+				// While uiFocus is set, the touch is refused and no drag starts.
+				this.Stage.Touch.Accept = false;
+                return;
+            }
+            else
+            {
+				this.Stage.Touch.Accept = true;
+            }
+
+			try
+			{
+				// touchOffset is the gap between the finger and the knob at press time, so the
+				// knob does not jump under the finger.
+				touchOffset = mGlobalMatrix.TransformPoint(new Point((float)e.GlobalX, (float)e.GlobalY)).X - bg.X;
+				captureInputs = true;
+				// Runs the move logic once right away, so a tap alone can change status.
+				TouchMoveHandler(sender, e);
+
+				AddEventListener(TouchEvent.TOUCH_MOVE, TouchMoveHandler);
+				AddEventListener(TouchEvent.TOUCH_END, TouchEndHandler);
+			}
+			catch (NotFiniteNumberException ) { }
+		}
+
+		private void TouchMoveHandler(object sender, TouchEventArgs e)
+		{
+			try
+			{
+				Point parentPoint = mGlobalMatrix.TransformPoint(new Point((float)e.GlobalX, (float)e.GlobalY));
+				// Example: point X 45, touchOffset 10, minPos 10, maxPos 50 gives (45 - 10 - 10) /
+				// 40 = 0.625.
+				float un_etat = (parentPoint.X - touchOffset - minPos) / (maxPos - minPos);
+
+				float code_un_etat = (parentPoint.X - touchOffset);
+				if (code_un_etat > 180 && code_un_etat < 295)
+				{
+					un_etat = 0;
+				}
+				else if (code_un_etat <= 180 && code_un_etat >= 129)
+				{
+					un_etat = 1;
+				}
+				else if (code_un_etat >= 295 && code_un_etat <= 340)
+				{
+					un_etat = 1;
+				}
+
+				un_etat = Math.Min(Math.Max(un_etat, 0), 1);
+
+				// Snaps at the midpoint, so 0.625 becomes 1.
+				un_etat = un_etat < 0.5f ? 0 : 1;
+
+				if (un_etat != status)
+				{
+					status = un_etat;
+					EvaluateBounds();
+
+					if (status == 1)
+					{
+						mMovieClip.GotoAndStop("on", null);
+					}
+					else
+					{
+						mMovieClip.GotoAndStop("off", null);
+					}
+
+					StartTransition();
+				}
+
+				{
+					// The knob is placed at an end position, not under the finger.
+					bg.X = un_etat * (maxPos - minPos) + minPos;
+				}
+			}
+			catch (NotFiniteNumberException ) { }
+		}
+
+		private void TouchEndHandler(object sender, TouchEventArgs e)
+		{
+			captureInputs = false;
+			GotoFinalPosition();
+
+			RemoveEventListener(TouchEvent.TOUCH_MOVE, TouchMoveHandler);
+			RemoveEventListener(TouchEvent.TOUCH_END, TouchEndHandler);
+		}
+
+		private void EvaluateBounds()
+		{
+			boundsRectangle = mMovieClip.GetRect(this);
+
+			// These bounds are limits for the knob's centre: half the knob width plus padding
+			// inside the clip. Clip X 0, width 100, knob 30, padding 2 gives 17 and 83.
+			minPos = boundsRectangle.X + padding + bg.Width / 2;
+			maxPos = boundsRectangle.X + boundsRectangle.Width - padding - bg.Width / 2;
+		}
+
+		protected void GotoFinalPosition()
+		{
+			Tween.RemoveTweens(this);
+			Tween.To(bg, 20, new { X = status * (maxPos - minPos) + minPos });
+		}
+
+		protected override void StartTransition()
+		{
+			// The transition for this control is the knob sliding to its resting position.
+			GotoFinalPosition();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine.UI.Flash.Display
+{
+	internal struct DisplayCallback
+	{
+		/// <summary>
+		/// DisplayParams is a struct passed by value, so each callback gets its own copy.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal DisplayCallback(DisplayObject displayObject, DisplayParams displayParams)
+		{
+		}
+	}
+}

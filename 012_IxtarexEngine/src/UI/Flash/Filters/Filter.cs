@@ -1,0 +1,27 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine.UI.Flash.Filters
+{
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public abstract class Filter
+	{
+		internal int NATIVE_STRUCT_SIZE = 81;
+
+		/// <summary>
+		/// The numbers are part of each ID: DropShadow, Blur and Glow are 0 to 2, and the others
+		/// are fixed at 6 and 9.
+		/// </summary>
+		public enum FilterID
+		{
+			DropShadow,Blur,Glow,
+			ColorMatrix = 6,ColorMap = 9
+		}
+
+		public abstract FilterID ID { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public abstract byte[] ToByteArray();
+	}
+}

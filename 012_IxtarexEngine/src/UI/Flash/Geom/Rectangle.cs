@@ -1,0 +1,171 @@
+using System;
+using System.ComponentModel;
+using Ixtarex.Engine.Native;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Native.Data;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Logs;
+using Ixtarex.Math;
+using Ixtarex.Math.Fixed;
+using Ixtarex.Templates;
+using Buffer = Ixtarex.Engine.Native.Data.Buffer;
+using Point = Ixtarex.Engine.Point;
+
+namespace Ixtarex.Engine.UI.Flash.Geom
+{
+	/// <summary>
+	/// A Flash-like rectangle.
+	/// </summary>
+	[FastAccess]
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public unsafe partial struct Rectangle : IFastAccess
+	{
+		/// <summary>
+		/// float.MaxValue is used as the position with zero size.
+		/// </summary>
+		public static readonly Rectangle Invalid = new Rectangle(float.MaxValue, float.MaxValue, 0, 0);
+
+		private float x;
+		[Browsable(false)]
+		public float X
+		{
+			set { this.x = value; }
+		}
+
+        private float y;
+        [Browsable(false)]
+        public float Y
+        {
+            set { this.y = value; }
+        }
+        
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+		public float Right
+		{
+			set
+			{
+				// Moves the rectangle and keeps its width. For example, width 50 with Right = 200
+				// gives x = 150. Bottom works the same way.
+				this.x = value - this.width;
+			}
+		}
+
+        [Browsable(false)]
+        [TemplateIgnore(true)]
+		public float Bottom
+		{
+			set
+			{
+				this.y = value - this.height;
+			}
+		}
+
+        private float width;
+        [Browsable(false)]
+        public float Width
+        {
+            set { width = value; }
+        }
+
+        private float height;
+        [Browsable(false)]
+        public float Height
+        {
+            set { height = value; }
+        }
+
+        [Browsable(false)]
+        [TemplateIgnore(true)]
+        public float Top
+        {
+            set { Y = value; }
+        }
+
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public float Left
+        {
+            set { X = value; }
+        }
+
+        [TemplateIgnore(true)]
+        public Vector2 Size
+        {
+            set { Width = value.X; Height = value.Y; }
+        }
+
+        [TemplateIgnore(true)]
+        public Vector2 Min
+        {
+            set { X = value.X; Y = value.Y; }
+        }
+
+        [TemplateIgnore(true)]
+        public Vector2 Max
+        {
+            // Sets Right and Bottom, which shift the position and keep the size.
+            set { Right = value.X; Bottom = value.Y; }
+        }
+
+        /// <summary>
+        /// Creates a rectangle with the specified position and size.
+        /// </summary>
+        /// <param name="x">x position of the display bounding rectangle</param>
+        /// <param name="y">y position of the display bounding rectangle</param>
+        /// <param name="width">the width of the rectangle</param>
+        /// <param name="height">the height of the rectangle</param>
+        public Rectangle(float x = 0, float y = 0, float width = 0, float height = 0)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+		public bool IsValid
+		{
+			get
+			{
+				// Only a negative width or height makes a rectangle invalid. A zero-size rectangle
+				// is still valid.
+				return width >= 0 && height >= 0;
+			}
+		}
+
+		public void Expand(float x, float y)
+		{
+			if (!IsValid)
+			{
+				// An invalid rectangle becomes a zero-size rectangle at the given point.
+				this.x = x;
+				this.y = y;
+				this.width = this.height = 0;
+			}
+			else
+			{
+				// The far edges are captured before x and y move. For example, (10, 10, 20, 20)
+				// expanded by (0, 40) gives (0, 10, 30, 30).
+				float right = Right, bottom = Bottom;
+                this.x = MathF.Min(this.x, x);
+				this.y = MathF.Min(this.y, y);
+				this.width = MathF.Max(right, x) - this.x;
+				this.height = MathF.Max(bottom, y) - this.y;
+            }
+		}
+
+		public void Expand(Rectangle rect)
+		{
+			// An invalid rect is ignored. Otherwise both of its corners are added.
+			if (!rect.IsValid)
+				return;
+			Expand(rect.X, rect.Y);
+			Expand(rect.X + rect.Width, rect.Y + rect.Height);
+		}
+
+        void IFastAccess.SetFastValue(int token, int level, object value) { }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Flash.Geom;
+
+namespace Ixtarex.Engine.UI.Flash.Text
+{
+    /// <summary>
+    /// Keeps a dynamic textfield's text within its bounds by reducing the font, expanding or
+    /// squeezing, chosen by the field's AntiSpillType. Other field types are left untouched.
+    /// </summary>
+    public class AntiSpill
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Process(Textfield tf)
+        {
+            bool flag = tf.TextfieldType == TextfieldType.Dynamic;
+            if (flag)
+            {
+                AntiSpill.tfRef = tf;
+                bool flag2 = tf.AntiSpillType == AntiSpillType.FontReducing;
+                if (flag2)
+                {
+                    AntiSpill.ReduceFont(tf);
+                }
+                else
+                {
+                    bool flag3 = tf.AntiSpillType == AntiSpillType.Expanding;
+                    if (flag3)
+                    {
+                        AntiSpill.Expand(tf);
+                    }
+                    else
+                    {
+                        AntiSpill.Squeeze(tf);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Scrolls right one step at a time while the text is wider than the bounds plus the
+        /// buffer. Once MaxHScroll is reached it scales X to fit. Example: bounds 100, text 210
+        /// gives ScaleX = 105 / 210 = 0.5.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Squeeze(Textfield tf)
+        {
+            Rectangle bounds = tf.Bounds;
+            TextfieldMetrics textMetrics = tf.TextMetrics;
+            float num = (float)textMetrics.Width;
+            float num2 = bounds.Width + 5f;
+            bool flag = textMetrics.Width > System.Math.Floor((double)num2);
+            while (flag)
+            {
+                bool flag2 = tf.HScroll < textMetrics.MaxHScroll;
+                if (flag2)
+                {
+                    Textfield textfield = tf;
+                    int hscroll = textfield.HScroll;
+                    textfield.HScroll = hscroll + 1;
+                }
+                else
+                {
+                    float num3 = num2 / num;
+                    tf.ScaleX = num3;
+                    break;
+                }
+                num = tf.TextMetrics.Width;
+                flag = (num > System.Math.Floor((double)(bounds.Width + 5f)));
+            }
+        }
+
+        /// <summary>
+        /// Only acts when the floored text width and the floored padded width differ. It scrolls
+        /// back toward 0, and at scroll 0 sets ScaleX = (width + 1) / (bounds + 5). Example: text
+        /// 49, bounds 95 gives 50 / 100 = 0.5.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Expand(Textfield tf)
+        {
+            Rectangle bounds = tf.Bounds;
+            TextfieldMetrics textMetrics = tf.TextMetrics;
+            double x = (double)textMetrics.Width;
+            double x2 = (double)(bounds.Width + 5f);
+            bool flag = !Maths.FloatEquals((float)System.Math.Floor(x), (float)System.Math.Floor(x2));
+            if (flag)
+            {
+                bool flag2 = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * x2));
+                while (flag2)
+                {
+                    bool flag3 = tf.HScroll > 0;
+                    if (flag3)
+                    {
+                        Textfield textfield = tf;
+                        int hscroll = textfield.HScroll;
+                        textfield.HScroll = hscroll - 1;
+                    }
+                    else
+                    {
+                        float num = (float)(textMetrics.Width + 1) / (bounds.Width + 5f);
+                        tf.ScaleX = num;
+                        break;
+                    }
+                    flag2 = (textMetrics.Width < System.Math.Floor((double)(tf.ScaleX * x2)));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lowers the font size by one per step until the text fits both the padded width and the
+        /// bounds height, stopping at size 0. Assigning TextFormat clears the field's focus flag on
+        /// every step.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ReduceFont(Textfield tf)
+        {
+            Rectangle bounds = tf.Bounds;
+            TextfieldMetrics textMetrics = tf.TextMetrics;
+            float num = (float)textMetrics.Width;
+            float num2 = (float)textMetrics.TextHeight;
+            float num3 = bounds.Width + 5f;
+            bool flag = (num > num3 || num2 > bounds.Height) && tf.TextFormat.Size > 0;
+            while (flag)
+            {
+                // TextFormat is copied, changed and assigned back so the setter reapplies it and
+                // the next metrics read reflects the new size.
+                TextFormat textFormat = tf.TextFormat;
+                textFormat.Size--;
+                tf.TextFormat = textFormat;
+                num = (float)tf.TextMetrics.Width;
+                num2 = (float)tf.TextMetrics.TextHeight;
+                flag = ((num > num3 || num2 > bounds.Height) && textFormat.Size > 0);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AntiSpill()
+        {
+        }
+
+        /// <summary>
+        /// Extra width tolerated beyond the bounds before a field counts as spilling.
+        /// </summary>
+        public const float SpillSpaceBuffer = 5f;
+
+        private static Textfield tfRef;
+    }
+}

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine.UI.Layout
+{
+	/// <summary>
+	/// Base for the row, column and grid layouts. It holds the spacing, anchors and per-object
+	/// cached bounds that the concrete layouts share.
+	/// </summary>
+	public abstract class UILayout : ILayout
+	{
+		/// <summary>
+		/// Static, so a single value is shared by every layout instance, and reassigning it affects
+		/// all of them.
+		/// </summary>
+		internal static Rectangle DefaultAlignmentBounds = new Rectangle( );
+
+		DisplayObjectContainer container;
+
+		bool layoutNeedsUpdate;
+
+		float hSpacing;
+		float vSpacing;
+		bool autoHSpacing;
+		bool autoVSpacing;
+		HorizontalAnchor hAnchor;
+		/// <summary>
+		/// Protected internal so subclasses can read the anchor directly, because the VAnchor
+		/// property only has a setter.
+		/// </summary>
+		protected internal VerticalAnchor vAnchor;
+
+		/// <summary>
+		/// Keyed by DisplayObject reference, so each object has at most one cached bound.
+		/// </summary>
+		Dictionary<DisplayObject, Rectangle> cachedObjectsBounds;
+
+
+		/// <summary>
+		/// Hidden from property browsers.
+		/// </summary>
+		[Browsable(false)]
+		[TemplateIgnore(true)]
+		public DisplayObjectContainer Container { set { } }
+
+		/// <summary>
+		/// The setter is private, so an override of SuspendLayout or ResumeLayout that skips the
+		/// base method cannot change this flag.
+		/// </summary>
+		protected bool IsLayoutSuspended { get; private set; }
+
+		/// <summary>
+		/// The spacing between the elements, horizontally. When using a vertical layout, this is the spacing between
+		/// each column of elements. When using a horizontal layout, this only has an effect if <see cref="UILayout.AutoHSpacing"/>
+		/// is true, in which case this is the minimum spacing for the layout. When using a grid layout, this is the horizontal
+		/// spacing between each cell.
+		/// </summary>
+		/// <value>The horizontal spacing.</value>
+		public virtual float HSpacing { set { } }
+
+		/// <summary>
+		/// The spacing between the elements, vertically. When using a horizontal layout, this is the spacing between
+		/// each row of elements. When using a vertical layout, this only has an effect if <see cref="UILayout.AutoVSpacing"/>
+		/// is true, in which case this is the minimum spacing for the layout. When using a grid layout, this is the vertical
+		/// spacing between each cell.
+		/// </summary>
+		/// <value>The horizontal spacing.</value>
+		public virtual float VSpacing { set { } }
+
+		/// <summary>
+		/// If true, the <see cref="HSpacing"/> is calculated automatically based on the objects encompass size.
+		/// This only has an effect when using a vertical layout.
+		/// </summary>
+		/// <value><c>true</c> if automatic horizontal spacing; otherwise, <c>false</c>.</value>
+		public virtual bool AutoHSpacing { set { } }
+
+		/// <summary>
+		/// If true, the <see cref="VSpacing"/> is calculated automatically based on the objects encompass size.
+		/// This only has an effect when using a horizontal layout.
+		/// </summary>
+		/// <value><c>true</c> if automatic vertical spacing; otherwise, <c>false</c>.</value>
+		public virtual bool AutoVSpacing { set { } }
+
+		/// <summary>
+		/// Gets or sets the horizontal anchor used when placing objects in the container space.
+		/// </summary>
+		/// <value>The horizontal anchor.</value>
+		public HorizontalAnchor HAnchor { set { } }
+		/// <summary>
+		/// Gets or sets the vertical anchor used when placing objects in the container space.
+		/// </summary>
+		/// <value>The vertical anchor.</value>
+		public VerticalAnchor VAnchor { set { } }
+
+		public UILayout()
+		{
+		}
+
+		/// <summary>
+		/// Aligns the suppliyed object to a set of bounds.
+		/// </summary>
+		/// <param name="obj">The DisplayObject to be aligned.</param>
+		/// <param name="refBounds">The bounds that will serve as a reference for the alignment.</param>
+		/// <param name="vAnchor">The vertical anchor. If refBounds is Rectangle.empty, it'll default to TopLeft.</param>
+		/// <param name="hAnchor">The horizontal anchor. If refBounds is Rectangle.empty, it'll default to TopLeft.</param>
+		protected void Align( DisplayObject obj, Rectangle refBounds, VerticalAnchor vAnchor = VerticalAnchor.None, HorizontalAnchor hAnchor = HorizontalAnchor.None )
+		{
+		}
+
+		/// <summary>
+		/// Distributes a set of objects, given a reference set of bounds. The objects can be distributed vertically, horizontally or both.
+		/// Note that only one of the angles can be specified, and the objects will be fitted inside the supplied horizontal/vertival axis.
+		/// </summary>
+		/// <param name="objects">An enumerable list of objects to be distributed.</param>
+		/// <param name="refBounds">The reference bounds over which the objects will have to fit.</param>
+		/// <param name="vertically">If set to <c>true</c> distribute vertically.</param>
+		/// <param name="horizontally">If set to <c>true</c> distribute horizontally.</param>
+		/// <param name="vAnchor">The vertical anchor, used when aligning the objects withing the encompass of their set (this does not specify the vAnchor
+		/// on the reference bounds to fit the elements in).</param>
+		/// <param name="hAnchor">The horizontal anchor, used when aligning the objects withing the encompass of their set (this does not specify the hAnchor
+		/// on the reference bounds to fit the elements in).</param>
+		protected void Distribute( IEnumerable<DisplayObject> objects, Rectangle refBounds, bool vertically = false, bool horizontally = false,
+			VerticalAnchor vAnchor = VerticalAnchor.None, HorizontalAnchor hAnchor = HorizontalAnchor.None )
+		{
+		}
+
+		/// <summary>
+		/// Clears the cached bounds for the objects that have <see cref="ILayoutable.UiIgnoreLayout"/> bounds.
+		/// </summary>
+		protected void ClearCachedBounds()
+		{
+		}
+
+		public virtual void SuspendLayout()
+		{
+		}
+
+		public virtual void ResumeLayout()
+		{
+		}
+
+		/// <summary>
+		/// Empty here; HorizontalLayout, VerticalLayout and GridLayout each override it to do the
+		/// actual placement.
+		/// </summary>
+		public virtual void UpdateLayout()
+		{
+		}
+	}
+}

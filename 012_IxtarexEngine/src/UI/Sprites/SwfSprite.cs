@@ -1,0 +1,59 @@
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.Engine.UI.DisplayObjectSelection;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.Animation;
+using Ixtarex.Engine.EngineAsset;
+using Ixtarex.Sequences.RDS.Runtime.Evaluators;
+using Ixtarex.Util.Logging;
+using static System.Collections.Specialized.BitVector32;
+using Ixtarex.Aspects;
+using System.Collections.Generic;
+using Section = global::Ixtarex.Aspects.Section;
+
+namespace Ixtarex.Engine.UI.Sprites
+{
+    /// <summary>
+    /// Hosts one Flash display object, loaded from Path or assigned directly through Swf.
+    /// </summary>
+    [UIControl("Swf(Flash)", false)]
+    public class SwfSprite : BaseSprite
+    {
+        private string path;
+        private DisplayObject swf;
+
+        [FileName("FilePath", "*.swf")]
+        public string Path
+        {
+            set
+            {
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public DisplayObject Swf
+        {
+            set
+            {
+                // Only the current swf is removed. On the first assignment there are no children,
+                // so nothing is taken out.
+                if (this.children.Count > 0)
+                    this.children.Remove(swf);
+
+                // The field is updated before the add so the next assignment removes this same
+                // object.
+                swf = value;
+                this.children.Add(value);
+            }
+        }
+
+        public SwfSprite()
+        {
+        }
+
+        private void Load()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,369 @@
+using System;
+using glitch.collada.ps;
+
+namespace Ixtarex.Engine
+{
+    [Component("Graphics/Particles/VortexForce", false)]
+    [KeepInHeadlessMode(false)]
+    public class VortexForceComponent : SceneNodeComponent, Ixtarex.Aspects.IFastAccess
+    {
+        /// <summary>
+        /// Stores the native handle in Native. Every setter below passes that handle, so a setter
+        /// only reaches this component's native vortex after this has run.
+        /// </summary>
+        protected override void ConstructNative()
+        {
+            // The handle is stored as returned. A zero result is not rejected here and would be
+            // passed to every later setter.
+            base.Native = VortexForceComponent_Construct();
+        }
+
+        /// <summary>
+        /// Floats are forwarded without clamping or validation. Negative, zero, NaN and infinite
+        /// values all reach the native side unchanged.
+        /// </summary>
+        public float AxialDrop
+        {
+            set
+            {
+                VortexForceComponent_SetAxialDrop(base.Native, value);
+            }
+        }
+
+        public float AxialDropRange
+        {
+            set
+            {
+                VortexForceComponent_SetAxialDropRange(base.Native, value);
+            }
+        }
+
+        public float AxialDropFalloff
+        {
+            set
+            {
+                VortexForceComponent_SetAxialDropFalloff(base.Native, value);
+            }
+        }
+
+        public float AxialDropDamping
+        {
+            set
+            {
+                VortexForceComponent_SetAxialDropDamping(base.Native, value);
+            }
+        }
+
+        public float OrbitalSpeed
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalSpeed(base.Native, value);
+            }
+        }
+
+        public float OrbitalSpeedRange
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalSpeedRange(base.Native, value);
+            }
+        }
+
+        public float OrbitalSpeedFalloff
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalSpeedFalloff(base.Native, value);
+            }
+        }
+
+        public float OrbitalSpeedDamping
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalSpeedDamping(base.Native, value);
+            }
+        }
+
+        public float OrbitalMotionAngularVelocity
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalMotionAngularVelocity(base.Native, value);
+            }
+        }
+
+        public float OrbitalMotionRange
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalMotionRange(base.Native, value);
+            }
+        }
+
+        public float OrbitalMotionFalloff
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalMotionFalloff(base.Native, value);
+            }
+        }
+
+        public float OrbitalMotionDamping
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalMotionDamping(base.Native, value);
+            }
+        }
+
+        /// <summary>
+        /// Sent as a plain int with no range check. What each number means is decided on the native
+        /// side.
+        /// </summary>
+        public int OrbitalMotionType
+        {
+            set
+            {
+                VortexForceComponent_SetOrbitalMotionType(base.Native, value);
+            }
+        }
+
+        /// <summary>
+        /// The bool crosses the boundary as a single byte; see the MarshalAs on the Clockwise entry
+        /// points.
+        /// </summary>
+        public bool Clockwise
+        {
+            set
+            {
+                VortexForceComponent_SetClockwise(base.Native, value);
+            }
+        }
+
+        public bool LimitedRange
+        {
+            set
+            {
+                VortexForceComponent_SetLimitedRange(base.Native, value);
+            }
+        }
+
+        /// <summary>
+        /// "__Internal" looks up the entry point in the running executable rather than in a
+        /// separately loaded library, so the native code must be linked into the same binary. Cdecl
+        /// must match the native declaration; on 32-bit x86 a mismatch unbalances the stack.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern System.IntPtr VortexForceComponent_Construct();
+
+        /// <summary>
+        /// The float entry points pass a 32-bit float by value. The native parameter must be float,
+        /// not double, or the value is read with the wrong width.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetAxialDrop(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetAxialDrop(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetAxialDropRange(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetAxialDropRange(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetAxialDropFalloff(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetAxialDropFalloff(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetAxialDropDamping(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetAxialDropDamping(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalSpeed(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalSpeed(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalSpeedRange(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalSpeedRange(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalSpeedFalloff(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalSpeedFalloff(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalSpeedDamping(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalSpeedDamping(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalMotionAngularVelocity(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalMotionAngularVelocity(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalMotionRange(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalMotionRange(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalMotionFalloff(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalMotionFalloff(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern float VortexForceComponent_GetOrbitalMotionDamping(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalMotionDamping(System.IntPtr self, float value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int VortexForceComponent_GetOrbitalMotionType(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetOrbitalMotionType(System.IntPtr self, int value);
+
+        /// <summary>
+        /// U1 marshals the bool as one byte. Without it the default bool marshalling is a four-byte
+        /// Win32 BOOL, which does not match a one-byte native bool, and the upper three bytes would
+        /// be read as part of the value.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        private static extern bool VortexForceComponent_GetClockwise(System.IntPtr self);
+
+        /// <summary>
+        /// Same one-byte layout for the argument, so true arrives as 1 and false as 0.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetClockwise(System.IntPtr self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool value);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        private static extern bool VortexForceComponent_GetLimitedRange(System.IntPtr self);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern void VortexForceComponent_SetLimitedRange(System.IntPtr self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool value);
+
+        /// <summary>
+        /// Maps a (token, level) pair to a case number in SetFastValue. Case numbers follow
+        /// property declaration order, from 0 for AxialDrop to 14 for LimitedRange. Adding or
+        /// reordering a property means renumbering both the switch cases and the values stored
+        /// here.
+        /// </summary>
+        private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>
+        {
+        };
+        /// <summary>
+        /// The map is read with the indexer, so a pair that is not in the map throws
+        /// KeyNotFoundException instead of being ignored. A mapped number with no matching case
+        /// drops out of the switch and sets nothing.
+        /// </summary>
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (__FastAccessMap[new Ixtarex.Aspects.FastTokenKey(token, level)])
+            {
+                // Each cast unboxes, so value must be boxed as exactly the property's type. For a
+                // float property a boxed 1.0 (double) or 1 (int) throws InvalidCastException,
+                // while 1.0f works. A null value throws NullReferenceException.
+                case 0:  // AxialDrop
+                    this.AxialDrop = (float)(value);
+                    break;
+                case 1:  // AxialDropRange
+                    this.AxialDropRange = (float)(value);
+                    break;
+                case 2:  // AxialDropFalloff
+                    this.AxialDropFalloff = (float)(value);
+                    break;
+                case 3:  // AxialDropDamping
+                    this.AxialDropDamping = (float)(value);
+                    break;
+                case 4:  // OrbitalSpeed
+                    this.OrbitalSpeed = (float)(value);
+                    break;
+                case 5:  // OrbitalSpeedRange
+                    this.OrbitalSpeedRange = (float)(value);
+                    break;
+                case 6:  // OrbitalSpeedFalloff
+                    this.OrbitalSpeedFalloff = (float)(value);
+                    break;
+                case 7:  // OrbitalSpeedDamping
+                    this.OrbitalSpeedDamping = (float)(value);
+                    break;
+                case 8:  // OrbitalMotionAngularVelocity
+                    this.OrbitalMotionAngularVelocity = (float)(value);
+                    break;
+                case 9:  // OrbitalMotionRange
+                    this.OrbitalMotionRange = (float)(value);
+                    break;
+                case 10:  // OrbitalMotionFalloff
+                    this.OrbitalMotionFalloff = (float)(value);
+                    break;
+                case 11:  // OrbitalMotionDamping
+                    this.OrbitalMotionDamping = (float)(value);
+                    break;
+                // Unlike the float cases, this one needs a boxed int. A boxed 2.0f throws
+                // InvalidCastException.
+                case 12:  // OrbitalMotionType
+                    this.OrbitalMotionType = (int)(value);
+                    break;
+                // Needs a boxed bool. A boxed int 0 or 1 throws InvalidCastException rather than
+                // being read as false or true.
+                case 13:  // Clockwise
+                    this.Clockwise = (bool)(value);
+                    break;
+                case 14:  // LimitedRange
+                    this.LimitedRange = (bool)(value);
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Aspects;
+using UserInterface.Components;
+
+namespace UserInterface.Buttons
+{
+    /// <summary>
+    /// Adds no members; all of its behaviour comes from UIButton.
+    /// </summary>
+    public class ButtonGo : UIButton, IFastAccess
+    {
+    }
+}

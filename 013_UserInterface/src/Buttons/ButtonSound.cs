@@ -1,0 +1,48 @@
+using Ixtarex.Engine.Util;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Paths;
+using System.Diagnostics;
+using Ixtarex.Engine.UI.Controls;
+using Logger = GameLogger.Logger;
+using Environment = AS3.System.Environment;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Aspects;
+using UserInterface.Components;
+
+namespace UserInterface.Buttons
+{
+    public class ButtonSound : UIButton, IFastAccess
+    {
+        /// <summary>
+        /// The attribute keeps this field out of debugger variable windows.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool isInPauseMenuValue;
+
+        public MovieClip bg;
+        public MovieClip icon;
+        public MovieClip line;
+
+        /// <summary>
+        /// Set-only; callers can set the pause-menu flag but not read it back.
+        /// </summary>
+        public bool isInPauseMenu
+        {
+            set
+            {
+            }
+        }
+
+        private void SetState(bool enabled)
+        {
+        }
+
+        /// <summary>
+        /// Overrides UIButton's tap handler; the base version runs only through base.OnTap.
+        /// </summary>
+        protected override void OnTap(object sender, TouchEventArgs touchEvent)
+        {
+        }
+    }
+}

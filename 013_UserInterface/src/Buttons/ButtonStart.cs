@@ -1,0 +1,44 @@
+using Game;
+using Ixtarex.Aspects;
+using Ixtarex.Aspects.Fast;
+using Game.Components;
+using Game.Configuration;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Flash.Display;
+
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.VFX;
+using Game.Managers;
+using Ixtarex.CaptainPlanet.Collections;
+using Ixtarex.Collections;
+using Ixtarex.Engine.Input;
+using Game.Managers.Payments.Editor;
+using Game.Utils;
+using UserInterface.Dialogs;
+
+namespace UserInterface.Buttons
+{
+    public class ButtonStart :  Components.UIButton
+    {
+		public MovieClip bg;
+		public bool IsDisabled = false;
+		
+		public enum States
+		{
+			Normal,
+			Hard,
+			Blue,
+			Grey,
+		}
+
+		/// <summary>
+		/// The enum member name is used as the frame label. Renaming a member therefore means
+		/// renaming the matching frame in bg.
+		/// </summary>
+		public void SetButtonState(States s){
+			this.bg.gotoAndStop (s.ToString ());
+		}
+		public int showValue=0;
+    }
+}

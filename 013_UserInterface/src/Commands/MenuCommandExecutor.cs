@@ -1,0 +1,18 @@
+using Ixtarex.Engine.UI.Controls;
+using System.Collections.Generic;
+using System.Windows.Input;
+using Ixtarex.Logs;
+using Ixtarex.Aspects;
+using System.Runtime.CompilerServices;
+
+namespace UserInterface.Commands
+{
+    /// <summary>
+    /// Adds an owning Menu and a list of mandatory commands to the base executor.
+    /// </summary>
+    public class MenuCommandExecutor : CommandExecutor
+    {
+        private readonly Menu owner;
+        private readonly List<ICommand> mandatoryCommands;
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Aspects;
+using System.Runtime.CompilerServices;
+
+namespace UserInterface.Components
+{
+    /// <summary>
+    /// Label that runs RefreshText when added to the stage and again on each culture change while
+    /// it is on stage.
+    /// </summary>
+    public class UITextField : Control
+    {
+        public Textfield tf;
+        protected string labelID;
+
+        public TextFormatVAlign VAlign
+        {
+            set 
+            {
+                tf.VAlign = value;
+            }
+        }
+
+        public UITextField() : base()
+        {
+            // The culture subscription is tied to stage presence, so labels that are off stage are
+            // not refreshed.
+            this.addEventListener(DisplayObject.ADDED_TO_STAGE, this.AddedToStageHandler);
+            this.addEventListener(DisplayObject.REMOVED_FROM_STAGE, this.RemovedFromStageHandler);
+        }
+
+        public virtual string Label
+        {
+            // Text set here is not tied to labelID, so it is not redone on a language change
+            // unless a subclass does so.
+            set { tf.Text = value; }
+        }
+
+        /// <summary>
+        /// Keeps the id and shows it as raw text until an overriding RefreshText replaces it.
+        /// </summary>
+        public virtual string LabelID
+        {
+            set
+            {
+                labelID = value; 
+                tf.Text = value; 
+            }
+        }
+
+        #region Internal
+
+        private void AddedToStageHandler(object sender, System.EventArgs e)
+        {
+            Languages.CultureChanged += LanguageChangedHandler;
+
+            this.RefreshText();
+        }
+
+        private void RemovedFromStageHandler(object sender, EventArgs e)
+        {
+            if(tf == null)
+            {
+                Logs.LogWarning("RemovedFromStageHandler type: " + this.GetType());
+                return;
+            }
+
+            Languages.CultureChanged -= LanguageChangedHandler;
+        }
+
+        protected virtual void LanguageChangedHandler(Culture? from, Culture to)
+        {
+            this.RefreshText();
+        }
+
+        /// <summary>
+        /// Does nothing here. Subclasses supply the text lookup.
+        /// </summary>
+        public virtual void RefreshText()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using Game.Flyer;
+using Game.Scripts.Events;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Input;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Flash;
+
+namespace UserInterface.Flyers
+{
+    /// <summary>
+    /// Wraps another IFlyerMovement passed to the constructor. It also holds an offset curve and a
+    /// scale for it.
+    /// </summary>
+    public class OffsetFlyerMovement : IFlyerMovement
+    {
+        private IFlyerMovement flyerMovement;
+        private Curve offsetCurve;
+        private float offsetCurveScale;
+
+        public OffsetFlyerMovement(EventManager.FlyerParameters flyerParams, IFlyerMovement flyerMovement)
+        {
+        }
+    }
+}

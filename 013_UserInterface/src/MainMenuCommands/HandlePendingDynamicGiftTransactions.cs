@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using Game.Online;
+using UserInterface.Commands;
+
+namespace UserInterface.MainMenuCommands
+{
+    /// <summary>
+    /// Executes when connected with at least one pending DYNAMIC_GIFT transaction. It fires only on
+    /// the false-to-true edge.
+    /// </summary>
+    public class HandlePendingDynamicGiftTransactions : AsyncCommand, IDisposable
+    {
+        private readonly EasyOnlineComponent easyOnline;
+        private readonly TransactionHandler transactionHandler;
+
+        private bool canExecute;
+        private bool disposed;
+
+        public HandlePendingDynamicGiftTransactions()
+        {
+            easyOnline = Game.Root.GetGameComponent("easyOnline") as EasyOnlineComponent;
+            transactionHandler = easyOnline.transactionHandler;
+
+            easyOnline.RegisterConnectionStatusChanged(ConnectionStatusChanged);
+        }
+
+        public void Dispose()
+        {
+            disposed = true;
+
+            easyOnline.UnregisterConnectionStatusChanged(ConnectionStatusChanged);
+        }
+
+        private void ConnectionStatusChanged(EasyOnlineComponent.EConnectionStatus connectionStatus)
+        {
+            UpdateStatus();
+
+            // An event arriving after Dispose still updates status once, then unregisters the
+            // handler again.
+            if(disposed)
+            {
+                easyOnline.UnregisterConnectionStatusChanged(ConnectionStatusChanged);
+            }
+        }
+
+        protected void UpdateStatus()
+        {
+            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.CONNECTED
+                                && transactionHandler.GetPendingTransactions(TransactionHandler.ETransactionType.DYNAMIC_GIFT).Any();
+
+            if (newCanExecute == canExecute)
+            {
+                return;
+            }
+
+            canExecute = newCanExecute;
+
+            if (canExecute)
+            {
+                Execute();
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Game;
+using Game.Components;
+using Game.DataTables;
+using Game.Narrative;
+using UserInterface.Commands;
+
+namespace UserInterface.MainMenuCommands
+{
+    /// <summary>
+    /// Shows one character from the CharacterUnlocked narrative mode per run, in CheckNewCharacters
+    /// order.
+    /// </summary>
+    public class HandleUncheckedCharacters : AsyncCommand
+    {
+        private readonly ShowNewCharacter showNewCharacter;
+       
+        public HandleUncheckedCharacters(ShowNewCharacter showNewCharacter)
+        {
+            this.showNewCharacter = showNewCharacter;
+        }
+
+        private async Task HandleUncheckedCharactersAsync()
+        {
+            Progression progression = PlayerSave.Progression;
+
+            CharacterData rewardedCharacter = progression.CheckNewCharacters(NarrativeMode.CharacterUnlocked).FirstOrDefault();
+
+            // If any new characters were not yet checked
+            if (rewardedCharacter != null)
+            {
+                ShowNewCharacter.Parameters parameters = new ShowNewCharacter.Parameters
+                {
+                    contentLevel = PlayerSave.ContentLevel,
+                    rewardedCharacter = rewardedCharacter,
+                };
+
+                await showNewCharacter.Execute(parameters);
+
+                // Marked checked only after the screen completes.
+                progression.SetCharacterChecked(rewardedCharacter.name);
+            }
+            else
+            {
+                // Execute is called only when nothing was left to show.
+                Execute();
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Game;
+using Game.SaveData;
+using Game.SocialEvents;
+using Game.SocialEvents.Rewarding;
+using Ixtarex.CaptainPlanet;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Screens;
+using Utilities;
+using Game.Leaderboard;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Flash.Display;
+using Game.DataTables;
+using Ixtarex.Engine.UI;
+
+namespace UserInterface.MainMenuCommands
+{
+    /// <summary>
+    /// Holds the social event manager and leaderboard components, looked up by name.
+    /// </summary>
+    public class LeaderboardEndedCommand : AsyncCommand
+    {
+        private SEMComponent sem;
+        private LeaderboardComponent leaderboard;
+
+        public LeaderboardEndedCommand()
+        {
+            // Both components are looked up once, at construction.
+            sem = Root.GetGameComponent<SEMComponent>("semComponent");
+            leaderboard = Root.GetGameComponent<LeaderboardComponent>("leaderboard");
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Runtime.CompilerServices;
+using Game.Album;
+using Game.DataTables;
+using Game.Scripts;
+using Ixtarex.CaptainPlanet.Api.Utilities;
+using Ixtarex.CaptainPlanet.WidgetManager.UserInterface;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Screens;
+
+namespace UserInterface.MainMenuCommands
+{
+    /// <summary>
+    /// Unlike most commands here, this derives from the synchronous Command, so Execute returns
+    /// void and a caller has nothing to await.
+    /// </summary>
+    public class ShowAlbumScreen : Command
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Execute()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ShowAlbumScreen()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Runtime.CompilerServices;
+using Game;
+using UserInterface.Commands;
+using UserInterface.Screens;
+
+namespace UserInterface.MainMenuCommands
+{
+    public class ShowAliasIdInfoCommand : AsyncCommand
+    {
+        private MainMenu mainMenu;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ShowAliasIdInfoCommand(MainMenu mainMenu)
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using Game;
+using Game.DataTables;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Popups;
+
+namespace UserInterface.MainMenuCommands
+{
+    public class ShowDataCollectionPopUp : AsyncCommand
+    {
+        private readonly UIMenu menu;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ShowDataCollectionPopUp(UIMenu menu)
+        {
+        }
+    }
+}

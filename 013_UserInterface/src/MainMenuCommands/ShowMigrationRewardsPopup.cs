@@ -1,0 +1,21 @@
+using System.Runtime.CompilerServices;
+using Game;
+using Game.DataTables;
+using Ixtarex.Util;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Sagas.NachoNachoMigration;
+
+namespace UserInterface.MainMenuCommands
+{
+    public class ShowMigrationRewardsPopup : AsyncCommand
+    {
+        private readonly UIMenu menu;
+        private readonly ShowNewCharacter showNewCharacterCommand;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ShowMigrationRewardsPopup(UIMenu menu, ShowNewCharacter showNewCharacter)
+        {
+        }
+    }
+}

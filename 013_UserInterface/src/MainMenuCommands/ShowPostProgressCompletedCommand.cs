@@ -1,0 +1,28 @@
+using Game.Components;
+using Game.Levels;
+using Game.Localization;
+using Game.PostProgress;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Tweens;
+using UserInterface.Audio;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Screens;
+
+namespace UserInterface.MainMenuCommands
+{
+    /// <summary>
+    /// Async command that resolves the post-progress manager once, in the constructor, and keeps
+    /// that instance for its lifetime.
+    /// </summary>
+    public class ShowPostProgressCompletedCommand : AsyncCommand
+    {
+        private readonly LevelManager levelManager;
+        private readonly PostProgressManager postProgressManager;
+
+        public ShowPostProgressCompletedCommand()
+        {
+            postProgressManager = this.GetComponent<PostProgressManager>();
+        }
+    }
+}

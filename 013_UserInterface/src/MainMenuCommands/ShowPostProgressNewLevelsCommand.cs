@@ -1,0 +1,31 @@
+using Game.Components;
+using Game.Levels;
+using Game.Localization;
+using Game.PostProgress;
+using Game.Scripts;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Tweens;
+using UserInterface.Audio;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Screens;
+
+namespace UserInterface.MainMenuCommands
+{
+    public class ShowPostProgressNewLevelsCommand : AsyncCommand
+    {
+        private readonly LevelManager levelManager;
+        /// <summary>
+        /// Looked up again on every access instead of being stored at construction, unlike the
+        /// readonly fields.
+        /// </summary>
+        private PostProgressManager postProgressManager => GetComponent<PostProgressManager>();
+
+        private bool alreadyShownNoInternet = false;
+
+        public ShowPostProgressNewLevelsCommand()
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Ixtarex.Engine.UI.Tweens;
+using UserInterface.Commands;
+using UserInterface.Components;
+using UserInterface.Screens;
+using Game.Components;
+
+namespace UserInterface.MainMenuCommands
+{
+    public class ShowStaticVoicReached : AsyncCommand
+    {
+        /// <summary>
+        /// Both are looked up across all systems on every access rather than cached.
+        /// </summary>
+        private Progression progression => GetComponentInAllSystems<Progression>();
+        private PlayerSave playerSave => GetComponentInAllSystems<PlayerSave>();
+
+        public ShowStaticVoicReached()
+        {
+        }
+    }
+}

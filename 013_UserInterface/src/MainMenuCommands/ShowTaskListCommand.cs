@@ -1,0 +1,24 @@
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Tweens;
+using UserInterface.Audio;
+using UserInterface.Commands;
+using UserInterface.Screens;
+using UserInterface.Scripts;
+using Game.Components;
+using Game.Rewards;
+
+namespace UserInterface.MainMenuCommands
+{
+    public class ShowTaskListCommand : AsyncCommand
+    {
+        private readonly MainMenu mainMenu;
+
+        /// <summary>
+        /// The main menu comes from the caller and cannot be replaced, since the field is readonly.
+        /// </summary>
+        public ShowTaskListCommand(MainMenu mainMenu)
+        {
+            this.mainMenu = mainMenu;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using System.Diagnostics.CodeAnalysis;
+using UserInterface.Components;
+
+namespace UserInterface.MovieClips
+{
+  /// <summary>
+  /// Background control behind the requirements display; no members of its own.
+  /// </summary>
+  [FastAccessType(Size = 1)]
+  public class BgRequirements : Control
+  {
+  }
+}

@@ -1,0 +1,38 @@
+using UserInterface.Components;
+using UserInterface.Dialogs;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Game;
+using Game.Components;
+using Game.DataTables;
+using Game.Managers;
+using Ixtarex.Engine.Input;
+using Ixtarex.Engine.Logs;
+using Ixtarex.Collections.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Components.Button;
+using Ixtarex.Engine.UI.Fx;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Components.TabContent;
+using Ixtarex.CaptainPlanet.Collections;
+using Game.Managers.Payments.Editor;
+
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.VFX;
+using Game.Configuration;
+
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// A Control with one public field and no behaviour of its own. The token stays null until
+    /// something outside this class assigns it.
+    /// </summary>
+    public class CharacterUnlockTokenAnim : Ixtarex.Engine.UI.Controls.Control
+    {
+        public CharacterUnlockToken token;
+    }
+}

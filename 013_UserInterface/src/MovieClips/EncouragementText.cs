@@ -1,0 +1,69 @@
+using Game.Characters.Actions;
+using Game.GameModes;
+using Game.VFX;
+using Game.GridSystem.Controllers;
+using Game.GridSystem.Repositionning;
+using Game.GridSystem.Systems;
+using Game.VFX.VFXActorBehaviors;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Resources;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.Utils;
+using Game.GridSystem;
+using Game.GridSystem.Repositionning.Concretes;
+using Ixtarex.Collections.Grids;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using AppCode.ServerCommunication.NetworkStartUp;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Animation.Easing;
+using Game.Characters;
+using Game.Characters.Actions.Concretes;
+using Game.DataTables;
+using Game.Rewards;
+using Game.Skins;
+using Game.UI;
+using Game.UI.EventPopups;
+using UserInterface.Buttons;
+using UserInterface.Components;
+using UserInterface.MovieClips.Buttons;
+
+namespace UserInterface.MovieClips
+{
+	[RuntimeExecutable("UserInterface.MovieClips", "MovieClip")]
+	public partial class EncouragementText : global::Ixtarex.Engine.UI.Controls.Control
+	{
+
+		/// <summary>
+		/// Negative Y places the text above its anchor, since display-list Y grows downward.
+		/// </summary>
+		public const float kOffsetY = -130f;
+		
+		
+		public EncouragementText()
+		{
+	
+		}
+
+		/// <summary>
+		/// Parent must still be set when this runs, because the control detaches itself from it.
+		/// </summary>
+		private void RemoveThis(MovieClip movie)
+		{
+			this.Parent.RemoveChild(this);
+			textLabel.FindAllLocalisationText();
+		}
+
+		/// <summary>
+		/// Only the label's ID changes here; the label decides what text it shows.
+		/// </summary>
+		public void SetLabelID(string id)
+		{
+			textLabel.LabelID = id;
+		}
+	}
+}

@@ -1,0 +1,75 @@
+using System;
+using Game.Characters.Actions;
+using Game.GameModes;
+using Game.VFX;
+using Game.GridSystem.Controllers;
+using Game.GridSystem.Repositionning;
+using Game.GridSystem.Systems;
+using Game.VFX.VFXActorBehaviors;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Resources;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.Utils;
+using Game.GridSystem;
+using Game.GridSystem.Repositionning.Concretes;
+using Ixtarex.Collections.Grids;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using AppCode.ServerCommunication.NetworkStartUp;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Animation.Easing;
+using Game.Characters;
+using Game.Characters.Actions.Concretes;
+using Game.DataTables;
+using Game.Rewards;
+using Game.Skins;
+using Game.UI;
+using Game.UI.EventPopups;
+using UserInterface.Buttons;
+using UserInterface.Components;
+using UserInterface.MovieClips.Buttons;
+
+namespace UserInterface.MovieClips
+{
+	[RuntimeExecutable("UserInterface.MovieClips", "MovieClip")]
+	public class Encouragement_Win : UserInterface.MovieClips.EncouragementText
+	{
+		
+		public Encouragement_Win()
+		{
+			base.AddedToStage += Encouragement_Win_AddedToStage;
+		}
+
+		/// <summary>
+		/// Unlike Encouragement_Small, the clip is built only after a 2400 delay and no sound is
+		/// played.
+		/// </summary>
+		private void Encouragement_Win_AddedToStage(object sender, EventArgs e)
+		{
+			TweenSequence sequence = new TweenSequence();
+			sequence.Add(delay: 2400f);
+			sequence.Add(action: () =>
+			{
+				MovieClip display = new MovieClip(this.GetLinkedDisplayObject("SingleBrickWin"));
+				display.PlayMovieClip("pre");
+				display.PlayMovieClip("loopNotEnough");
+				// Removal follows the created clip's END, so the control stays for the delay plus
+				// the clip's length.
+				this.RemoveOnAnimationEnd(display);
+			}, delay: 0);
+			sequence.Start();
+		}
+
+		/// <summary>
+		/// Removes this control, not the clip; Parent must be non-null when END fires.
+		/// </summary>
+		private void RemoveOnAnimationEnd(MovieClip x)
+		{
+			x.AddEventListener(AnimationEvent.END, movie => this.Parent.RemoveChild(this));
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using Ixtarex.Aspects;
+using Game.Components;
+using Game.DataTables;
+using Ixtarex.Aspects.Fast;
+using Game.Managers;
+using Ixtarex.Engine.Logs;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Collections.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Components.Button;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Text;
+
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.VFX;
+using Game.Configuration;
+
+
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// Adds nothing to MovieClip. All of its behaviour comes from the base clip.
+    /// </summary>
+    public class FX_Glow_Bg : Ixtarex.Engine.UI.Flash.Display.MovieClip
+    {
+    }
+}

@@ -1,0 +1,41 @@
+namespace UserInterface.MovieClips
+{
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.Device;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI.Flash.Geom;
+	using Ixtarex.Util;
+
+	using Game;
+	using Game.Scripts;
+	using Game.Scripts.DataTables;
+	using Game.Scripts.DataTables.Models;
+	using Game.Scripts.Tremor;
+	using Game.Scripts.MonoScriptables;
+	using Game.Scripts.Utils;
+
+	using UserInterface.Components;
+
+	/// <summary>
+	/// Logo control with separate hitzone and render clips.
+	/// </summary>
+	public class IPLogo : Control
+	{
+		[FastAccess]
+		public MovieClip hitzone;
+
+		[FastAccess]
+		public MovieClip render;
+
+		public void ShowLogo(string IpId)
+		{
+		}
+
+		public IPLogo()
+		{
+		}	
+	}
+}

@@ -1,0 +1,76 @@
+namespace UserInterface.MovieClips
+{
+	using System;
+
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.Device;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI.Flash.Geom;
+	using Ixtarex.Util;
+
+	using Game;
+	using Game.Scripts;
+	using Game.Scripts.DataTables;
+	using Game.Scripts.DataTables.Models;
+	using Game.Scripts.InGameJuice.Chest;
+	using Game.Scripts.InGameJuice.Chest.Milestones;
+	using Game.Scripts.Tremor;
+	using Game.Scripts.MonoScriptables;
+	using Game.Scripts.Utils;
+
+
+	using UserInterface.Screens.InGame;
+	using Game.Scripts.Utils.FlashUtil;
+
+	/// <summary>
+	/// Chest milestone icon. OnAnimationEnded fires once, when the clip reaches its last frame.
+	/// </summary>
+	public class IconChestMilestoneEvent : MovieClip
+	{
+		public Action OnAnimationEnded;
+
+		public IconChestMilestoneEvent()
+		{
+		}
+
+		public void PlayBounce()
+		{
+		}
+
+		public void ShowCompleted()
+		{
+		}
+
+		public void PlayCompleted()
+		{
+		}
+
+		public void PlaySwitch()
+		{
+		}
+
+		void IconChestMilestoneEvent_EnterFrame(object sender, EventArgs e)
+		{
+			// On the last frame, looping stops and this handler unsubscribes itself before the
+			// callback runs.
+			if(CurrentFrame == TotalFrames)
+			{
+				Loop = false;
+
+				RemoveEventHandler(EventType.EnterFrame, IconChestMilestoneEvent_EnterFrame);
+
+				// if event callback is set then callback
+				if(OnAnimationEnded != null)
+				{
+					OnAnimationEnded();
+					// Cleared after the call, so each assignment fires at most once and must be
+					// set again for the next animation.
+					OnAnimationEnded = null;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,44 @@
+namespace UserInterface.MovieClips
+{
+	using System;
+
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.Device;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI.Flash.Geom;
+	using Ixtarex.Util;
+
+	using Game;
+	using Game.Scripts;
+	using Game.Scripts.DataTables;
+	using Game.Scripts.DataTables.Models;
+	using Game.Scripts.Tremor;
+	using Game.Scripts.MonoScriptables;
+	using Game.Scripts.Utils;
+
+	public class IconLoading : Control
+	{
+		/// <summary>
+		/// Makes Init run only on the first add to stage, not on every re-add.
+		/// </summary>
+		private bool inited;
+
+		public IconLoading()
+		{
+		}
+
+		void IconLoading_AddedToStage(object sender, EventArgs e)
+		{
+			if(!inited)
+				Init();
+		}
+
+		internal void Init()
+		{
+			inited = true;
+		}
+	}
+}

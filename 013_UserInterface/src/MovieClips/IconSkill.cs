@@ -1,0 +1,18 @@
+namespace UserInterface.MovieClips
+{
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine.UI.Controls;
+	using Game;
+	using Game.Scripts;
+	using Game.Scripts.DataTables;
+
+	/// <summary>
+	/// Skill icon control; base of IconSkillSmall.
+	/// </summary>
+	public class IconSkill : Control
+	{
+		public IconSkill()
+		{
+		}
+	}
+}

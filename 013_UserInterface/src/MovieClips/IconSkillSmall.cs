@@ -1,0 +1,18 @@
+namespace UserInterface.MovieClips
+{
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine.UI.Controls;
+	using Game;
+	using Game.Scripts;
+	using Game.Scripts.DataTables;
+
+	/// <summary>
+	/// Smaller IconSkill variant that adds nothing of its own.
+	/// </summary>
+	public class IconSkillSmall : IconSkill
+	{
+		public IconSkillSmall()
+		{
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash.Display;
+using System.Diagnostics.CodeAnalysis;
+
+namespace UserInterface.MovieClips
+{
+  /// <summary>
+  /// Board rearrange button; all behaviour comes from ButtonActivateBooster.
+  /// </summary>
+  [FastAccessType(Size = 1)]
+  public class IngameHUDBoardRearrangeButton : ButtonActivateBooster
+  {
+  }
+}

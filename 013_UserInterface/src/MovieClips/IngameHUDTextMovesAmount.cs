@@ -1,0 +1,16 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using System.Diagnostics.CodeAnalysis;
+using UserInterface.Components;
+
+namespace UserInterface.MovieClips
+{
+  /// <summary>
+  /// HUD text field for the moves amount; adds nothing to UITextField.
+  /// </summary>
+  [FastAccessType(Size = 1)]
+  public class IngameHUDTextMovesAmount : UITextField
+  {
+  }
+}

@@ -1,0 +1,29 @@
+namespace UserInterface.MovieClips
+{
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.Device;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI.Flash.Geom;
+	using Ixtarex.Util;
+
+	using Game;
+	using Game.Scripts;
+	using Game.Scripts.DataTables;
+	using Game.Scripts.DataTables.Models;
+	using Game.Scripts.Tremor;
+	using Game.Scripts.MonoScriptables;
+	using Game.Scripts.Utils;
+
+	/// <summary>
+	/// Chest clip in a leaderboard row; it has no logic of its own.
+	/// </summary>
+	public class LeaderboardLineChest : MovieClip
+	{
+		public LeaderboardLineChest()
+		{
+		}
+	}
+}

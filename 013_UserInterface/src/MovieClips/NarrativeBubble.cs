@@ -1,0 +1,110 @@
+namespace UserInterface.MovieClips
+{
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
+
+	using UserInterface;
+	using UserInterface.Screens.Narrative;
+
+	using Game.Scripts;
+	using Game.Scripts.Analytics;
+	using Game.Scripts.Conversation.Views;
+	using Game.Scripts.DataTables;
+	using Game.Scripts.Tremor;
+	using Game.Scripts.Utils;
+
+	using UserInterface.Components;
+
+	public class NarrativeBubble : Control
+	{
+		/// <summary>
+		/// Chooses which of renderLeft and renderRight shows the speaker.
+		/// </summary>
+		public enum Side
+		{
+			Left,
+			Right
+		}
+
+		public Textfield tf;
+		public BubbleTag tag;
+		public UIButtonBuy btnChoose;
+		public MovieClip iconContinue;
+
+		public MovieClip tail;
+
+		public MovieClip renderLeft;
+		public MovieClip renderRight;
+
+		string lastPose;
+		MovieClip lastRender;
+		string lastSpeakerNameID;
+
+		GameObject lastCharacterObj;
+
+		public string LabelID
+		{
+			set
+			{
+			}
+		}
+
+		public string SpeakerNameID
+		{
+			set
+			{
+			}
+		}
+
+		public NarrativeBubble()
+		{
+		}
+
+		public NarrativeBubble(BubbleArrowPosition bubbleArrowPosition, string speakerName, string textId, NarrativeButton button = null, bool hideIconContinue = false)
+		{
+			tag.tf.Text = speakerName;
+		}
+
+		/// <summary>
+		/// Skips only when both pose and speaker are unchanged; a side change alone is ignored.
+		/// </summary>
+		public void ShowCharacter(Side side, string speakerNameID, string pose)
+		{
+			// dont change pose and speaker
+			if(lastPose == pose && lastSpeakerNameID == speakerNameID)
+				return;
+
+			// The previous render is stopped before another one is shown.
+			lastRender?.Stop();
+
+			MovieClip render = side == Side.Left ? renderLeft : renderRight;
+
+			renderLeft.Visible = side == Side.Left;
+			renderRight.Visible = side == Side.Right;
+
+			// The narrator gets no name tag. Returning here leaves the last* fields holding the
+			// previous speaker.
+			if(speakerNameID == "narrator")
+			{
+				tag.VisibleChildren = false;
+				return;
+			}
+
+			render.VisibleChildren = true;
+
+			// Cached for the early-return check on the next call.
+			lastPose = pose;
+			lastRender = render;
+			lastSpeakerNameID = speakerNameID;
+		}
+
+		public void ForceHideTailAndTag()
+		{
+			tail.VisibleChildren = false;
+			tag.VisibleChildren = false;
+		}
+	}
+}

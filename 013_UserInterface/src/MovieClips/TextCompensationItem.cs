@@ -1,0 +1,33 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Audio;
+using Ixtarex.Engine.Core;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Filters;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using UISystem;
+using UserInterface.Components;
+using Game;
+
+namespace UserInterface.MovieClips
+{
+	/// <summary>
+	/// A text-only compensation entry. It derives from UITextField, unlike CompensationItem and
+	/// CharacterCompensationItem, which derive from Control.
+	/// </summary>
+	public class TextCompensationItem : UITextField,IFastAccess
+	{
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+		
+		static System.Collections.Generic.Dictionary<FastTokenKey,int> __FastAccessMap;
+	}
+}

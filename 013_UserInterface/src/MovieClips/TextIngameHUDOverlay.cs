@@ -1,0 +1,16 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using System.Diagnostics.CodeAnalysis;
+using UserInterface.Components;
+
+namespace UserInterface.MovieClips
+{
+  /// <summary>
+  /// HUD overlay text field; behaves exactly as a plain UITextField.
+  /// </summary>
+  [FastAccessType(Size = 1)]
+  public class TextIngameHUDOverlay : UITextField
+  {
+  }
+}

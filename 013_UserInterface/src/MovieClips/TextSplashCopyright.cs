@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Util;
+using Ixtarex.Engine.Locales;
+using UserInterface.Components;
+
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// Adds no members beyond its constructor, so it behaves exactly as a UITextField.
+    /// </summary>
+    public class TextSplashCopyright : UITextField
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TextSplashCopyright() { }
+    }
+}

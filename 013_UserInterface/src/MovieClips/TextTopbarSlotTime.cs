@@ -1,0 +1,25 @@
+using Ixtarex.Aspects;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UserInterface.Components;
+
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// Text field for the time shown in the top bar. It adds nothing beyond fast access.
+    /// </summary>
+    public class TextTopbarSlotTime : UITextField, IFastAccess
+    {
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TextTopbarSlotTime()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

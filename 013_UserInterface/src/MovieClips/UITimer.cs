@@ -1,0 +1,24 @@
+using Ixtarex.Aspects;
+using Ixtarex.Aspects.Attributes;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Graphics;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Util.Panels;
+using UserInterface.Components;
+using Game.AssetLoader;
+using Game.AssetLoader.Attributes;
+
+namespace UserInterface.MovieClips
+{
+	/// <summary>
+	/// Adds no members to UITextField; only its type sets it apart from other labels.
+	/// </summary>
+	public class UITimer : UITextField
+	{
+		public UITimer()
+		{
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using UserInterface.Dialogs;
+using Game.Components;
+using Game.DataTables;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.Logs;
+using Ixtarex.Collections.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Game.Scripts.FB;
+using Ixtarex.CaptainPlanet.Collections;
+using Ixtarex.Engine.UI.Components.Button;
+
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.VFX;
+using Game.Configuration;
+
+
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// An empty MovieClip subclass. It relies entirely on the base clip for display and playback.
+    /// </summary>
+    public class _SPLASH_btn_round : Ixtarex.Engine.UI.Flash.Display.MovieClip
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using Ixtarex.Aspects;
+using Game.Components;
+using Game.DataTables;
+using Ixtarex.Aspects.Fast;
+using Game.Managers;
+using Ixtarex.Engine.Logs;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Collections.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI;
+
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Filters;
+using Game.Event.Handlers;
+
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.VFX;
+using Game.Configuration;
+using Ixtarex.Engine.UI.Flash;
+
+
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// A currency icon clip with no members. Both constructors run only the base MovieClip
+    /// constructor.
+    /// </summary>
+    public class IconCurrencies : Ixtarex.Engine.UI.Flash.Display.MovieClip
+    {
+        public IconCurrencies()
+        {
+
+        }
+
+        public IconCurrencies(string type)
+        {
+
+        }
+    }
+
+
+    /// <summary>
+    /// The small icon variant inherits everything from IconCurrencies.
+    /// </summary>
+    public class IconCurrenciesSmall : IconCurrencies
+    {
+    }
+}

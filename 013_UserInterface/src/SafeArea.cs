@@ -1,0 +1,50 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Layout;
+using Ixtarex.VSSFramework;
+using LemonSpawn.Extensions;
+using System.Runtime.CompilerServices;
+
+
+namespace UserInterface
+{
+    using LogicName = Game.Player;
+
+    /// <summary>
+    /// Container that keeps its content inside the screen's safe area and takes part in fast
+    /// access.
+    /// </summary>
+    [Aspect (Aspects.FastAccess)]
+    public class SafeArea : ContainerControl, IFastAccess
+    {
+        /// <summary>
+        /// Public constant, so other code can find the safe-area container by this name instead of
+        /// repeating the string.
+        /// </summary>
+        public const string kSafeAreaName = "safeArea";
+
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public SafeArea ()
+        {
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue (int token, int level, object value)
+        {
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void CreateBorder (HorizontalAnchor ha, VerticalAnchor va)
+        {
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void CreateBorderTitle (HorizontalAnchor ha, VerticalAnchor va, string title)
+        {
+        }
+    }
+}

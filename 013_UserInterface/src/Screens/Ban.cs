@@ -1,0 +1,56 @@
+using System;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Base;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.CaptainPlanet;
+
+using Game;
+using Game.Utilities;
+using Game.Online;
+using Game.SaveData;
+using Game.UI;
+using Game.Components;
+using Game.Collections;
+using Game.Enums;
+
+using UserInterface.Components;
+
+namespace UserInterface.Screens
+{
+	/// <summary>
+	/// Shown to a suspended player with the suspension end time and a way to reach customer
+	/// support.
+	/// </summary>
+	public class Ban : UIMenu
+	{
+		public TemplateBg bg;
+		public MovieClip bgPanel;
+		public Textfield textTitle;
+		public Textfield textDesc;
+		public UIButton btnCustomerCare;
+		public MovieClip render;
+
+		private readonly string banMessage;
+		public Ban(string banMessage)
+		{
+			this.banMessage = banMessage;
+		}
+
+		protected override void OnAddedToStage(object sender, EventArgs e)
+		{
+			base.OnAddedToStage(sender, e);
+			// The end time is read from local save data when the screen is added, so it shows
+			// whatever value was last saved.
+			textDesc.Text = Singleton.Instance.SaveData.BanEndTime.ExpireDateAndTime;
+		}
+
+		private void BtnCustomerCare_TouchTap(object sender, TouchEventArgs touchEvent)
+		{
+			Singleton.Instance.AccountServicesManager.Account.ShowCustomerCare();
+		}
+	}
+}

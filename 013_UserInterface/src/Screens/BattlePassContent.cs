@@ -1,0 +1,27 @@
+using Beetle;
+using Game;
+using Game.Pets;
+using Game.Rewards;
+using Game.SocialEvents;
+using Game.SocialEvents.Rewarding;
+using Game.UI;
+using UserInterface.Components;
+using UserInterface.Screens.Shop;
+using UserInterface.Util.Localization;
+
+namespace UserInterface.Screens
+{
+    /// <summary>
+    /// All setters are private, so only this class can fill these values; the screen only reads
+    /// them.
+    /// </summary>
+    public class BattlePassContent
+    {
+        public string Title { get; private set; }
+        public string ScoreIndicatorTag { get; private set; }
+        public bool HasScoreMultiplier { get; private set; }
+        public Game.Rewards.IReward FeaturedCharacter { get; private set; }
+        public IrisAssetPath MainScreenBackground { get; private set; }
+        public bool HasInfoScreen { get; private set; }
+    }
+}

@@ -1,0 +1,43 @@
+using Game.Components;
+
+namespace UserInterface.Screens
+{
+    /// <summary>
+    /// Switches master sound through the shared SoundManager, which is fetched again on every
+    /// access.
+    /// </summary>
+    public class InfoAudio
+    {
+        private SoundManager SoundManager
+        {
+            get { return SoundManager.GetInstance(); }
+        }
+
+        private bool isOn;
+
+        public InfoAudio(bool isOn)
+        {
+            this.isOn = isOn;
+        }
+
+        public void TurnOn()
+        {
+            StartActionTurnOn();
+        }
+
+        public void TurnOff()
+        {
+            StartActionTurnOff();
+        }
+
+        private void StartActionTurnOn()
+        {
+            SoundManager.MasterOn();
+        }
+
+        private void StartActionTurnOff()
+        {
+            SoundManager.MasterOff();
+        }
+    }
+}

@@ -1,0 +1,227 @@
+using Game;
+using Game.Components.Localization;
+using Game.Components.PostProcess;
+using Game.Screens.Menus;
+using Ixtarex.Aspects;
+using Ixtarex.Aspects.Analytics;
+using Ixtarex.Aspects.Components;
+using Ixtarex.Aspects.Components.Input;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Text;
+using System;
+using UserInterface.Components;
+
+namespace UserInterface.Screens
+{
+    /// <summary>
+    /// Pop up with a text, a close button and optional buttons.
+    /// </summary>
+    public class PopupGeneric : UIMenu
+    {
+        private UIButton[] Buttons;
+        public Textfield tf;
+        public TemplateBg bg;
+        public MovieClip bgText;
+        public MovieClip panel;
+        public UIButton btnClose;
+        private readonly PopupBlur popupBlur;
+        private ScrollableTextfield scrollingText = null;
+        private bool isAcceptBackKey;
+        private string text;
+        private bool isLocIdText;
+
+        /// <summary>
+        /// The setter ignores the assigned value, so setting this property has no effect.
+        /// </summary>
+        public int BackKeyHandlerIdx
+        {
+            set { }
+        }
+
+        /// <summary>
+        /// The blur exists only when showBlur is true. Otherwise popupBlur stays null, and every
+        /// later use checks for that. When accBackKey is false, BackKeyHandler returns null without
+        /// closing.
+        /// </summary>
+        public PopupGeneric(bool showBlur = true, bool accBackKey = true)
+        {
+            isAcceptBackKey = accBackKey;
+            AddedToStage += OnAddedToStage;
+            if (showBlur)
+            {
+                this.popupBlur = new PopupBlur();
+                this.Add(this.popupBlur);
+            }
+        }
+
+        protected override async void OnAddedToStage(object sender, EventArgs e)
+        {
+            base.OnAddedToStage(sender, e);
+            // The blur is closed and its buffer captured only after the background show task
+            // completes.
+            await this.bg.TaskShow(1f, 0.2f);
+            if (this.popupBlur != null)
+            {
+                this.popupBlur.Close();
+                await this.popupBlur.BufferCapture();
+            }
+        }
+
+        private void LanguageChanged(Culture? from, Culture to)
+        {
+            if (isLocIdText)
+            {
+                tf.Text = this.Ctx.localization.GetString(text);
+            }
+        }
+
+        /// <summary>
+        /// SetText already stores the text. The flag is set afterwards, and LanguageChanged looks
+        /// the text up again through localization only while the flag is true.
+        /// </summary>
+        public void RefreshText(string text, bool isLocIdText = false)
+        {
+            this.text = text;
+            SetText(text);
+            this.isLocIdText = isLocIdText;
+        }
+
+        protected override void OnResize(object sender, EventArgs e)
+        {
+            if(this.popupBlur != null)
+                this.popupBlur.BufferCapture();
+            this.bg.X = this.Ctx.uiContext.ScreenWidth * 0.5f;
+            this.bg.Y = this.Ctx.uiContext.ScreenHeight * 0.5f + this.Ctx.uiContext.Offset;
+
+            float width, height;
+            float pad;
+
+            this.Ctx.uiContext.GetGameObjectSize(this.bgText, out width, out height);
+            pad = this.Ctx.uiContext.bottomPadding / this.Ctx.uiContext.refDeviceHeight;
+            this.bgText.x = this.bg.X;
+            this.bgText.y = this.bg.Y - 30f;
+
+            this.tf.Width = width - 50f;
+            this.tf.Height = height - 30f;
+            this.tf.X = this.bgText.x - this.tf.Width * 0.5f;
+            this.tf.Y = this.bgText.y - this.tf.Height * 0.5f;
+
+            this.Ctx.uiContext.GetGameObjectSize(this.btnClose, out width, out height);
+            pad = this.Ctx.uiContext.bottomPadding / this.Ctx.uiContext.refDeviceHeight;
+            this.btnClose.x = (this.panel.x + this.panel.width * 0.5f) - 45f;
+            this.btnClose.y = (this.panel.y - this.panel.height * 0.5f) + 60f;
+
+            float cx = 0f;
+            float cy = 30f;
+            float sp = 120f;
+            this.Ctx.uiContext.GetGameObjectSize(this.panel, out width, out height);
+            // Buttons is null until AddButtons runs, so the loop then walks an empty array. Null
+            // or hidden buttons are skipped and take no space. Each visible button moves the next
+            // one right by its width plus 120. For example, two visible buttons 200 wide land at x
+            // 0 and x 320.
+            foreach (var b in this.Buttons ?? new UIButton[0])
+            {
+                if (b == null || !b.Visible)
+                {
+                    continue;
+                }
+
+                float bw, bh;
+                this.Ctx.uiContext.GetGameObjectSize(b, out bw, out bh);
+                b.x = cx;
+                b.y = cy + this.panel.y - this.panel.height * 0.5f;
+                cx += bw + sp;
+            }
+
+
+        }
+
+        private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
+        {
+            btnClose.DelayTouchProcessed(0.1f);
+            // Taps are ignored while the close button is not fully opaque.
+            if (btnClose.Allpha < 1f)
+            {
+                return;
+            }
+            this.bg.TaskHide(2f, 0.2f);
+
+            this.Close();
+        }
+
+        public void SetText(string desc)
+        {
+            this.text = desc;
+            // The width read before the text assignment is restored after it, so the layout width
+            // set in OnResize is kept.
+            var width = this.tf.Width;
+            this.tf.Text = desc;
+            this.tf.Width = width;
+        }
+
+        public void ShowCloseButton(bool b)
+        {
+            this.btnClose.Visible = b;
+        }
+
+        public void AddButtons(UIButtonDescriptor[] descriptors)
+        {
+            // Only the first call creates buttons, and later calls are ignored. A null descriptor
+            // array gives an empty button array.
+            if (this.Buttons != null)
+            {
+                return;
+            }
+            this.Buttons = new UIButton[descriptors?.Length ?? 0];
+            for (int i = 0; i < this.Buttons.Length; ++i)
+            {
+                var b = descriptors[i];
+                var button = new UIButton(b);
+                button.TouchTap += (sender, e) =>
+                {
+                    // Only the END phase of a touch invokes OnClick. Each handler captures its own
+                    // descriptor because b is declared inside the loop.
+                    if (e.type != TouchEvent.END) return;
+                    b.OnClick?.Invoke();
+                };
+                this.Add(button);
+                this.Buttons[i] = button;
+            }
+        }
+
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            AddedToStage -= this.OnAddedToStage;
+            RemovedFromStage -= this.OnRemovedFromStage;
+            Ctx.localization.AnyLanguageChanged -= LanguageChanged;
+            if(this.popupBlur != null)
+                this.popupBlur.Open();
+            this.btnClose.TouchTap -= this.BtnClose_TouchTap;
+			this.Ctx.uiContext.ResetScreen();
+        }
+
+        private void Close()
+        {
+            btnClose.TouchTap -= BtnClose_TouchTap;
+            RemovedFromStage -= this.OnRemovedFromStage;
+            this.Ctx.uiContext.ResetScreen();
+        }
+
+        public override InteractiveObject BackKeyHandler
+        {
+            get
+            {
+                if (isAcceptBackKey == false)
+                {
+                    return null;
+                }
+                // Reading this property closes the popup when the back key is accepted.
+                this.Close();
+                return this.OnBackKey;
+            }
+        }
+    }
+}

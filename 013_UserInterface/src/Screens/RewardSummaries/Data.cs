@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.Characters;
+using Game.DailyLogin;
+using Game.DataTables;
+using Game.Nodes.Runtime;
+using Game.Raids.Reward;
+using Game.Rewards;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.DataStructures;
+using Ixtarex.VSSFramework;
+using Manhattan.Common.XGUI;
+using Object = Ixtarex.Engine.Object;
+
+namespace UserInterface.Screens.RewardSummaries
+{
+	/// <summary>
+	/// Inputs are write-only. Everything else is derived from them when read.
+	/// </summary>
+	public class Data
+	{
+		public string EntryId
+		{
+			set => entryId = value;
+		}
+
+		public RewardImageData ImageData
+		{
+			set => imageData = value;
+		}
+
+		public IReadOnlyList<QuantifiedReward> Rewards
+		{
+			set => rewards = value;
+		}
+
+		public string TitleId
+		{
+			set => titleId = value;
+		}
+
+		public string LocalizedTitle
+		{
+			set => localizedTitle = value;
+		}
+
+		public string AddToStageAudioActionLabel
+		{
+			set => addToStageAudioActionLabel = value;
+		}
+
+		/// <summary>
+		/// Localized again on every read.
+		/// </summary>
+		public string TitleHtmlText => $"{LocalizationDataTable.Instance.GetLocalizedText(localizedTitle)}";
+		/// <summary>
+		/// Each of these returns the first reward of its runtime type, or default when there is
+		/// none. Reading them before Rewards is set throws from FirstOrDefault.
+		/// </summary>
+		public QuantifiedReward GoldItem => rewards.FirstOrDefault(x => x.ActualReward is GoldRewardRuntime);
+		public QuantifiedReward CharacterItem => rewards.FirstOrDefault(x => x.ActualReward is CharacterRewardRuntime);
+		public QuantifiedReward AvatarItem => rewards.FirstOrDefault(x => x.ActualReward is AvatarRewardRuntime);
+
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		string entryId;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		RewardImageData imageData;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		IReadOnlyList<QuantifiedReward> rewards;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		string titleId;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		string localizedTitle;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		string addToStageAudioActionLabel;
+	}
+}

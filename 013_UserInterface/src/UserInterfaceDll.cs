@@ -1,0 +1,29 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Filter;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Translation;
+using Ixtarex.Engine.UI.VFX;
+using Ixtarex.Logs;
+using Ixtarex.VSSFramework;
+using Ixtarex.Util;
+
+namespace UserInterface
+{
+    /// <summary>
+    /// The constructor has an empty body, so creating an instance does nothing beyond allocating
+    /// it.
+    /// </summary>
+    public class UserInterfaceDll
+    {
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public UserInterfaceDll()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace UserInterface.Utils
+{
+    public static class DisplayObjectExtension
+    {
+    }
+}

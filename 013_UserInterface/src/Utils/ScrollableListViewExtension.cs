@@ -1,0 +1,16 @@
+using System.Reactive;
+using System.Reactive.Subjects;
+using System.Reactive.Linq;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Logs;
+using System.Runtime.CompilerServices;
+
+namespace UserInterface.Utils
+{
+    /// <summary>
+    /// Static class, so it can only hold static and extension members.
+    /// </summary>
+    public static class ScrollableListViewExtension
+    {
+    }
+}
