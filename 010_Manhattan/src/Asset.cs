@@ -191,6 +191,18 @@ internal void InitSelf(global::System.IntPtr _self) {
             }
             disposed = true;
         }
+        /// <summary>
+        /// Both dispose paths (explicit and finalizer) come here and go on to Dispose2.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose(bool disposing)
+        {
+            Dispose2(disposing);
+        }
+        /// <summary>
+        /// Hook for another part of this partial class, run once the native object exists.
+        /// </summary>
+        partial void Constructor();
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void ConstructNative() {
             this.self = AssetAdapter_Construct_();
@@ -221,6 +233,13 @@ internal void InitSelf(global::System.IntPtr _self) {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetDownloadPriority(float i_value) {
             AssetAdapter_SetDownloadPriority(this.self, i_value);
+        }
+        /// <summary>
+        /// Two wrappers are equal when native code finds their assets equal; null is never equal.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Equals(Asset i_other) {
+            return i_other != null && AssetAdapter_IsEqual(this.self, i_other.self);
         }
         #endregion
     }

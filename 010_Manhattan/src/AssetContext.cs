@@ -62,7 +62,14 @@ namespace Manhattan
     }
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
     public void Dispose() {
-      Dispose2(true);
+      Dispose(true);
+    }
+    /// <summary>
+    /// The derived contexts override this to drop their cached progress before the base disposal.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    protected virtual void Dispose(bool disposing) {
+      Dispose2(disposing);
     }
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
     protected virtual void Dispose2(bool disposing) {
@@ -70,6 +77,22 @@ namespace Manhattan
       // would pass zero to native code.
       AssetContextAdapter_Destruct(self);
       CloseHandle();
+    }
+    /// <summary>
+    /// The native handle, for the derived contexts' extern calls.
+    /// </summary>
+    protected IntPtr _Self {
+      [MethodImplAttribute(MethodImplOptions.NoInlining)]
+      get {
+        return self;
+      }
+    }
+    /// <summary>
+    /// The native handle of a context, or zero for null.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    internal static IntPtr getCppPtr(AssetContext i_context) {
+      return i_context == null ? IntPtr.Zero : i_context.self;
     }
     public Asset Asset {
       [MethodImplAttribute(MethodImplOptions.NoInlining)]

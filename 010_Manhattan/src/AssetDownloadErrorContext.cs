@@ -45,6 +45,11 @@ namespace Manhattan
         static extern ulong AssetDownloadErrorContextAdapter_GetDownloadRetryCount(IntPtr self);
         #endregion
 
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal AssetDownloadErrorContext(IntPtr _self) : base(_self)
+        {
+        }
+
         #region member data 
         /// <summary>
         /// Null until Progress is first read. Cleared on every Dispose call, including repeated

@@ -87,6 +87,13 @@ namespace Manhattan
       AssetDownloadStartedContextAdapter_Destruct(self);
       CloseHandle();
     }
+    /// <summary>
+    /// The native handle of a context, or zero for null.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    internal static IntPtr getCppPtr(AssetDownloadStartedContext i_context) {
+      return i_context == null ? IntPtr.Zero : i_context.self;
+    }
     public Manhattan.Asset Asset {
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       get {

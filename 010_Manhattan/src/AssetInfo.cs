@@ -138,6 +138,18 @@ internal void InitSelf(global::System.IntPtr _self) {
             }
             disposed = true;
         }
+        /// <summary>
+        /// Both dispose paths (explicit and finalizer) come here and go on to Dispose2.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose(bool disposing)
+        {
+            Dispose2(disposing);
+        }
+        /// <summary>
+        /// Hook for another part of this partial class, run once the native object exists.
+        /// </summary>
+        partial void Constructor();
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void ConstructNative() {
             this.self = AssetInfoAdapter_Construct_();

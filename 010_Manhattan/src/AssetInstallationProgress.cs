@@ -19,6 +19,9 @@ namespace Manhattan
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
     private static extern IntPtr AssetInstallationProgressAdapter_GetPostProcessProgress(IntPtr self);
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    internal AssetInstallationProgress(IntPtr _self) : base(_self) {
+    }
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
     protected override void Dispose2(bool disposing) {
       // Adds nothing to the base disposal. The cached phase wrappers are not disposed here.
       base.Dispose2(disposing);

@@ -16,6 +16,11 @@ namespace Manhattan
         static extern IntPtr AssetInstalledContextAdapter_GetProgress(IntPtr self);
         #endregion
 
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal AssetInstalledContext(IntPtr _self) : base(_self)
+        {
+        }
+
         #region member data
         /// <summary>
         /// Null until Progress is first read. Cleared on every Dispose call.

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
-using Simpli.NiceInteropHelper;
 
 
 namespace Manhattan

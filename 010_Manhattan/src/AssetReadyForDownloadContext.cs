@@ -24,6 +24,11 @@ namespace Manhattan
         static extern IntPtr AssetReadyForDownloadContextAdapter_GetProgress(IntPtr self);
         #endregion
 
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal AssetReadyForDownloadContext(IntPtr _self) : base(_self)
+        {
+        }
+
         #region member data 
         /// <summary>
         /// Null until Progress is first read. Cleared on every Dispose call, including repeated

@@ -24,6 +24,11 @@ namespace Manhattan
         static extern IntPtr AssetReadyForPostProcessContextAdapter_GetProgress(IntPtr self);
         #endregion
 
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal AssetReadyForPostProcessContext(IntPtr _self) : base(_self)
+        {
+        }
+
         #region member data 
         /// <summary>
         /// Null until Progress is first read. Cleared on every Dispose call, including repeated

@@ -131,5 +131,30 @@ namespace Manhattan
                 AssetSetEnumerator_Reset(this.self);
             }
         }
+
+        public bool MoveNext()
+        {
+            return AssetSetEnumerator_MoveNext(__getSafeSelf());
+        }
+
+        /// <summary>
+        /// The native pointer of an enumerator that is not disposed yet.
+        /// </summary>
+        private IntPtr __getSafeSelf()
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException(nameof(AssetSetEnumerator));
+            }
+            return self;
+        }
+
+        /// <summary>
+        /// The asset at the current position, wrapped as native code returns it.
+        /// </summary>
+        private Manhattan.Asset Asset_get()
+        {
+            return (Manhattan.Asset)PInvokeUtilities.IntPtrToObject(AssetSetEnumerator_Get(self), typeof(Manhattan.Asset));
+        }
     }
 }

@@ -40,6 +40,21 @@ namespace Manhattan
             CallingConvention = CallingConvention.Cdecl)]
         private static extern System.IntPtr AssetSetInstallationProgressAdapter_Internal_GetAssetProgress(System.IntPtr self, System.IntPtr i_asset);
 
+        /// <summary>
+        /// An empty progress with no native object, a placeholder until the first real one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal AssetSetInstallationProgress()
+            : base(System.IntPtr.Zero)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal AssetSetInstallationProgress(System.IntPtr _self)
+            : base(_self)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose2(bool disposing)
         {

@@ -84,14 +84,20 @@ public class DecompressionConfiguration
     System.IntPtr INativeReference.Self
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get;
+        get { return self; }
     }
     protected event System.Action Disposing
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        add{}
+        add
+        {
+            disposingHandlers += value;
+        }
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        remove{}
+        remove
+        {
+            disposingHandlers -= value;
+        }
     }
     /// <summary>
     /// Internal, so only this assembly can wrap a raw pointer, such as one returned by a preset
@@ -102,16 +108,23 @@ public class DecompressionConfiguration
         System.IntPtr _self
     )
     {
+        InitSelf(_self);
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal void InitSelf (
         System.IntPtr _self
     )
     {
+        self = _self;
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void CloseHandle ()
     {
+        if (self != System.IntPtr.Zero)
+        {
+            DecompressionConfigurationAdapter_Destruct(self);
+            self = System.IntPtr.Zero;
+        }
     }
 
     /// <summary>
@@ -121,23 +134,39 @@ public class DecompressionConfiguration
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     void System.IDisposable.Dispose ()
     {
+        Dispose();
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Dispose ()
     {
+        Dispose2(true);
+        System.GC.SuppressFinalize(this);
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected virtual void Dispose2 (
         bool disposing
     )
     {
+        // Handlers run while the native object still exists; the flag keeps the destruct to one run.
+        if (!disposed)
+        {
+            if (disposing)
+            {
+                disposingHandlers?.Invoke();
+                CloseHandle();
+            }
+            disposed = true;
+        }
     }
     /// <summary>
     /// Called from the constructor, so a subclass override runs before that subclass's own
     /// constructor body and must not depend on its fields.
     /// </summary>
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    internal virtual void ConstructNative () { }
+    internal virtual void ConstructNative ()
+    {
+        self = DecompressionConfigurationAdapter_Construct_();
+    }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public DecompressionConfiguration ()
     {
@@ -148,7 +177,10 @@ public class DecompressionConfiguration
         ulong i_inputBufferSize,
         ulong i_outputBufferSize,
         ulong i_defaultProgressThresholdInBytes
-    ) { }
+    )
+    {
+        self = DecompressionConfigurationAdapter_Construct_UInt64_UInt64_UInt64(i_inputBufferSize, i_outputBufferSize, i_defaultProgressThresholdInBytes);
+    }
     /// <summary>
     /// Argument order is input size, then output size, then threshold. All three share one type, so
     /// swapping them compiles without complaint.
@@ -169,17 +201,26 @@ public class DecompressionConfiguration
     public ulong InputBufferSize
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            DecompressionConfigurationAdapter_SetInputBufferSize(self, value);
+        }
     }
     public ulong OutputBufferSize
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            DecompressionConfigurationAdapter_SetOutputBufferSize(self, value);
+        }
     }
     public ulong ProgressThresholdInBytes
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            DecompressionConfigurationAdapter_SetProgressThresholdInBytes(self, value);
+        }
     }
 
 }

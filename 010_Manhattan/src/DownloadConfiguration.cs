@@ -71,6 +71,12 @@ namespace Manhattan
 
         #region ManhattanEventFramework
         protected event Action Disposing = delegate {};
+
+        /// <summary>
+        /// Hooks for another part of this partial class, run when a handle is taken and released.
+        /// </summary>
+        partial void AddManhattanEventListeners();
+        partial void RemoveManhattanEventListeners();
         #endregion
 
         /// <summary>

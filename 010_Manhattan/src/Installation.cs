@@ -399,6 +399,16 @@ public partial class Installation : System.IDisposable, INativeReference, System
 		}
 	}
 
+	/// <summary>
+	/// Two wrappers are equal when native code finds their installations equal; null is never
+	/// equal.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool Equals(Installation i_installation)
+	{
+		return i_installation != null && InstallationAdapter_IsEqual(self, i_installation.self);
+	}
+
 		#region Types
 
 	/// <summary>

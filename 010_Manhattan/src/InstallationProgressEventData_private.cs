@@ -117,6 +117,40 @@ internal partial class InstallationProgressEventData_private : System.IDisposabl
 	#endregion
 
 
+	/// <summary>
+	/// The asset set being installed, read from native code on each access.
+	/// </summary>
+	public AssetSet Context
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return (AssetSet)PInvokeUtilities.IntPtrToObject(InstallationProgressEventData_private_GetContext(self), typeof(AssetSet));
+		}
+	}
+
+	public State CurrentState
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return InstallationProgressEventData_private_GetState(self);
+		}
+	}
+
+	/// <summary>
+	/// A new progress wrapper on each read; ProgressEventData disposes the one it read before.
+	/// </summary>
+	public AssetSetInstallationProgress Progress
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return new AssetSetInstallationProgress(InstallationProgressEventData_private_GetProgress(self));
+		}
+	}
+
+
 		#region Types
 
 	/// <summary>

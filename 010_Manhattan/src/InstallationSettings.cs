@@ -45,7 +45,7 @@ namespace Manhattan
         System.IntPtr INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
 
         /// <summary>
@@ -67,29 +67,35 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposingHandlers += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposingHandlers -= value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal InstallationSettings(System.IntPtr _self)
         {
-
+            InitSelf(_self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void InitSelf(System.IntPtr _self)
         {
-
+            self = _self;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
-
+            if (self != System.IntPtr.Zero)
+            {
+                InstallationSettingsAdapter_Destruct(self);
+                self = System.IntPtr.Zero;
+            }
         }
 
         /// <summary>
@@ -98,7 +104,7 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
-
+            Dispose();
         }
 
         /// <summary>
@@ -107,12 +113,23 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            // Handlers run while the native object still exists; the flag keeps the destruct to one run.
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    disposingHandlers?.Invoke();
+                    CloseHandle();
+                }
+                disposed = true;
+            }
         }
 
         /// <summary>
@@ -122,6 +139,7 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void ConstructNative()
         {
+            self = InstallationSettingsAdapter_Construct_();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -142,6 +160,7 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                InstallationSettingsAdapter_SetDownloadSettings(self, ((INativeReference)value).Self);
             }
         }
 
@@ -155,6 +174,7 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                InstallationSettingsAdapter_SetDecompressionSettings(self, ((INativeReference)value).Self);
             }
         }
     }

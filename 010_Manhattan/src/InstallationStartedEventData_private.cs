@@ -110,6 +110,19 @@ internal partial class InstallationStartedEventData_private : System.IDisposable
 	#endregion
 
 
+	/// <summary>
+	/// The asset set being installed, read from native code on each access.
+	/// </summary>
+	public AssetSet Context
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return (AssetSet)PInvokeUtilities.IntPtrToObject(InstallationStartedEventData_private_GetContext(self), typeof(AssetSet));
+		}
+	}
+
+
 		#region Types
 	#endregion
 }

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 namespace Manhattan {
     using System;
     using System.Runtime.InteropServices;
-    using AOT;
 
     public abstract partial class InstallationStrategy : IDisposable, INativeReference {
         /// <summary>
@@ -11,7 +10,7 @@ namespace Manhattan {
         /// InitSelf sets it, and is reset to zero once the native object is destructed, so a later
         /// Dispose logs instead of destructing twice.
         /// </summary>
-        [DoNotSerialize] private nint self;
+        [DoNotSerialize] private protected nint self;
         /// <summary>
         /// Each of these handles keeps one callback delegate reachable. Native code holds only the
         /// marshalled function pointer, which stays callable only while its delegate is alive, so a
@@ -320,6 +319,23 @@ namespace Manhattan {
         ) {}
 
         #region Static Callback Methods
+        /// <summary>
+        /// Gives native code a strong handle to the strategy behind the weak one, so the strategy
+        /// stays alive while native code holds it. Static_FreeGCHandle releases it. A zero or
+        /// collected weak handle gives zero.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [MonoPInvokeCallback(typeof(InstallationStrategy.AllocStrongGCHandleFunction))]
+        private static nint Static_AllocStrongGCHandle(nint i_weakHandle) {
+            if (i_weakHandle == System.IntPtr.Zero)
+            {
+                return System.IntPtr.Zero;
+            }
+
+            object target = GCHandle.FromIntPtr(i_weakHandle).Target;
+            return target == null ? System.IntPtr.Zero : GCHandle.ToIntPtr(GCHandle.Alloc(target));
+        }
+
         /// <summary>
         /// Static and marked MonoPInvokeCallback because AOT runtimes such as IL2CPP only allow
         /// native-to-managed calls into static methods. It releases a strong handle passed in from

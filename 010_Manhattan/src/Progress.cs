@@ -9,7 +9,7 @@ namespace Manhattan {
         /// Pointer to the native progress object. It is cleared to zero after the native object is
         /// destructed.
         /// </summary>
-        [DoNotSerialize] private nint self;
+        [DoNotSerialize] private protected nint self;
         
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -117,7 +117,7 @@ namespace Manhattan {
         }
 
         [method: MethodImpl(MethodImplOptions.NoInlining)]
-        protected event Action Disposing;
+        protected internal event Action Disposing;
 
         /// <summary>
         /// Wraps a native pointer supplied by other code. A zero pointer is logged, not rejected.

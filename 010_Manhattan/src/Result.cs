@@ -57,6 +57,12 @@ namespace Manhattan
         /// subscribed.
         /// </summary>
         protected event Action Disposing = delegate {};
+
+        /// <summary>
+        /// Hooks for another part of this partial class, run when a handle is taken and released.
+        /// </summary>
+        partial void AddManhattanEventListeners();
+        partial void RemoveManhattanEventListeners();
         #endregion
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

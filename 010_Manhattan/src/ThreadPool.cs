@@ -57,14 +57,20 @@ public class ThreadPool
     System.IntPtr INativeReference.Self
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get;
+        get { return self; }
     }
     protected event System.Action Disposing
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        add{}
+        add
+        {
+            disposingHandlers += value;
+        }
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        remove{}
+        remove
+        {
+            disposingHandlers -= value;
+        }
     }
     /// <summary>
     /// Internal, so only this assembly can wrap an existing native pointer.
@@ -74,16 +80,23 @@ public class ThreadPool
         System.IntPtr _self
     )
     {
+        InitSelf(_self);
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal void InitSelf (
         System.IntPtr _self
     )
     {
+        self = _self;
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void CloseHandle ()
     {
+        if (self != System.IntPtr.Zero)
+        {
+            ThreadPoolAdapter_Destruct(self);
+            self = System.IntPtr.Zero;
+        }
     }
 
     /// <summary>
@@ -93,23 +106,39 @@ public class ThreadPool
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     void System.IDisposable.Dispose ()
     {
+        Dispose();
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Dispose ()
     {
+        Dispose2(true);
+        System.GC.SuppressFinalize(this);
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected virtual void Dispose2 (
         bool disposing
     )
     {
+        // Handlers run while the native object still exists; the flag keeps the destruct to one run.
+        if (!disposed)
+        {
+            if (disposing)
+            {
+                disposingHandlers?.Invoke();
+                CloseHandle();
+            }
+            disposed = true;
+        }
     }
     /// <summary>
     /// Called from the constructor, so a subclass override runs before that subclass's constructor
     /// body has set anything.
     /// </summary>
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    internal virtual void ConstructNative () { }
+    internal virtual void ConstructNative ()
+    {
+        self = ThreadPoolAdapter_Construct_();
+    }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public ThreadPool ()
     {
@@ -119,7 +148,10 @@ public class ThreadPool
     internal virtual void ConstructNative (
         uint i_numThreads,
         Manhattan.ThreadPriority i_priority
-    ) { }
+    )
+    {
+        self = ThreadPoolAdapter_Construct_uint_ThreadPriority(i_numThreads, i_priority);
+    }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public ThreadPool (
         uint i_numThreads,
@@ -134,12 +166,18 @@ public class ThreadPool
     public uint NumThreads
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            ThreadPoolAdapter_SetNumThreads(self, value);
+        }
     }
     public Manhattan.ThreadPriority Priority
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            ThreadPoolAdapter_SetPriority(self, value);
+        }
     }
 
 }

@@ -83,14 +83,20 @@ public class ThreadPoolConfiguration
     System.IntPtr INativeReference.Self
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get;
+        get { return self; }
     }
     protected event System.Action Disposing
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        add{}
+        add
+        {
+            disposingHandlers += value;
+        }
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        remove{}
+        remove
+        {
+            disposingHandlers -= value;
+        }
     }
     /// <summary>
     /// Internal, so only this assembly can wrap a raw pointer, such as the ones the preset and
@@ -101,16 +107,23 @@ public class ThreadPoolConfiguration
         System.IntPtr _self
     )
     {
+        InitSelf(_self);
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal void InitSelf (
         System.IntPtr _self
     )
     {
+        self = _self;
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void CloseHandle ()
     {
+        if (self != System.IntPtr.Zero)
+        {
+            ThreadPoolConfigurationAdapter_Destruct(self);
+            self = System.IntPtr.Zero;
+        }
     }
 
     /// <summary>
@@ -120,23 +133,39 @@ public class ThreadPoolConfiguration
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     void System.IDisposable.Dispose ()
     {
+        Dispose();
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Dispose ()
     {
+        Dispose2(true);
+        System.GC.SuppressFinalize(this);
     }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected virtual void Dispose2 (
         bool disposing
     )
     {
+        // Handlers run while the native object still exists; the flag keeps the destruct to one run.
+        if (!disposed)
+        {
+            if (disposing)
+            {
+                disposingHandlers?.Invoke();
+                CloseHandle();
+            }
+            disposed = true;
+        }
     }
     /// <summary>
     /// Called from the constructor, so an override in a subclass runs before that subclass's own
     /// constructor body. It must not rely on fields that body sets.
     /// </summary>
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    internal virtual void ConstructNative () { }
+    internal virtual void ConstructNative ()
+    {
+        self = ThreadPoolConfigurationAdapter_Construct_();
+    }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public ThreadPoolConfiguration ()
     {
@@ -146,7 +175,10 @@ public class ThreadPoolConfiguration
     internal virtual void ConstructNative (
         Manhattan.ThreadPool i_download,
         Manhattan.ThreadPool i_decompression
-    ) { }
+    )
+    {
+        self = ThreadPoolConfigurationAdapter_Construct_ThreadPoolAdapter_ThreadPoolAdapter(((INativeReference)i_download).Self, ((INativeReference)i_decompression).Self);
+    }
     [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public ThreadPoolConfiguration (
         Manhattan.ThreadPool i_download,
@@ -161,12 +193,18 @@ public class ThreadPoolConfiguration
     public Manhattan.ThreadPool Download
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            ThreadPoolConfigurationAdapter_SetDownload(self, ((INativeReference)value).Self);
+        }
     }
     public Manhattan.ThreadPool Decompression
     {
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        set{}
+        set
+        {
+            ThreadPoolConfigurationAdapter_SetDecompression(self, ((INativeReference)value).Self);
+        }
     }
 
 }

@@ -56,7 +56,7 @@ namespace Manhattan
         global::System.IntPtr INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
 
         /// <summary>
@@ -77,29 +77,35 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposingHandlers += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposingHandlers -= value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal UninstallationFinishedEventData_private(global::System.IntPtr _self)
         {
-
+            InitSelf(_self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void InitSelf(global::System.IntPtr _self)
         {
-
+            self = _self;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
-
+            if (self != IntPtr.Zero)
+            {
+                UninstallationFinishedEventData_private_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         /// <summary>
@@ -108,7 +114,7 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         void global::System.IDisposable.Dispose()
         {
-
+            Dispose();
         }
 
         /// <summary>
@@ -117,7 +123,8 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -127,7 +134,58 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            // Handlers run while the native object still exists; the flag keeps the destruct to one run.
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    disposingHandlers?.Invoke();
+                    CloseHandle();
+                }
+                disposed = true;
+            }
+        }
 
+        /// <summary>
+        /// The asset set of the event, read from native code on each access.
+        /// </summary>
+        public AssetSet Context
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (AssetSet)PInvokeUtilities.IntPtrToObject(UninstallationFinishedEventData_private_GetContext(self), typeof(AssetSet)); }
+        }
+
+        public bool IsCancelled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return UninstallationFinishedEventData_private_IsCancelled(self); }
+        }
+
+        public bool IsSucceeded
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return UninstallationFinishedEventData_private_IsSucceeded(self); }
+        }
+
+        public bool IsFailed
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return UninstallationFinishedEventData_private_IsFailed(self); }
+        }
+
+        /// <summary>
+        /// A new Result wrapper on each read.
+        /// </summary>
+        public Result Result
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return new Result(UninstallationFinishedEventData_private_GetResult(self)); }
+        }
+
+        public CancellationReason CancellationReason
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return UninstallationFinishedEventData_private_GetCancellationReason(self); }
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Manhattan
         global::System.IntPtr INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
 
         /// <summary>
@@ -47,29 +47,35 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposingHandlers += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposingHandlers -= value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal UninstallationStartedEventData_private(global::System.IntPtr _self)
         {
-
+            InitSelf(_self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void InitSelf(global::System.IntPtr _self)
         {
-
+            self = _self;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
-
+            if (self != IntPtr.Zero)
+            {
+                UninstallationStartedEventData_private_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         /// <summary>
@@ -78,7 +84,7 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         void global::System.IDisposable.Dispose()
         {
-
+            Dispose();
         }
 
         /// <summary>
@@ -87,13 +93,32 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            // Handlers run while the native object still exists; the flag keeps the destruct to one run.
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    disposingHandlers?.Invoke();
+                    CloseHandle();
+                }
+                disposed = true;
+            }
+        }
 
+        /// <summary>
+        /// The asset set of the event, read from native code on each access.
+        /// </summary>
+        public AssetSet Context
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (AssetSet)PInvokeUtilities.IntPtrToObject(UninstallationStartedEventData_private_GetContext(self), typeof(AssetSet)); }
         }
     }
 }
