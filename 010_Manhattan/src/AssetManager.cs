@@ -30,7 +30,7 @@ namespace Manhattan
 		private Boolean
 			disposed;
 
-		protected event Action Disposing { [MethodImpl( MethodImplOptions.NoInlining )] add { } [MethodImpl( MethodImplOptions.NoInlining )] remove { } }
+		protected event Action Disposing { [MethodImpl( MethodImplOptions.NoInlining )] add { g += value; } [MethodImpl( MethodImplOptions.NoInlining )] remove { g -= value; } }
 
 
         /// <summary>
@@ -204,6 +204,7 @@ namespace Manhattan
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public AssetManager(AssetManagerStrategy i_strategy)
+			: this(i_strategy, Static_AssetSelector, Static_AssetSorter)
 		{
 		}
 
@@ -221,31 +222,64 @@ namespace Manhattan
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal AssetManager(IntPtr _self)
 		{
+			InitSelf(_self);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal void InitSelf(IntPtr _self)
 		{
+			self = _self;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		private void CloseHandle()
 		{
+			// The native manager goes first, so no callback arrives through a handle freed below.
+			if (self != IntPtr.Zero)
+			{
+				AssetManagerAdapter_Destruct(self);
+				self = IntPtr.Zero;
+			}
+			if (mWeakHandle != IntPtr.Zero)
+			{
+				GCHandle.FromIntPtr(mWeakHandle).Free();
+				mWeakHandle = IntPtr.Zero;
+			}
+			if (m_gcHandle_AssetManagerAdapterAssetManagerStrategy_AssetSelectorFunction_AssetSorterFunction_AssetManager_AssetSelectorFunction.IsAllocated)
+			{
+				m_gcHandle_AssetManagerAdapterAssetManagerStrategy_AssetSelectorFunction_AssetSorterFunction_AssetManager_AssetSelectorFunction.Free();
+			}
+			if (m_gcHandle_AssetManagerAdapterAssetManagerStrategy_AssetSelectorFunction_AssetSorterFunction_AssetManager_AssetSorterFunction.IsAllocated)
+			{
+				m_gcHandle_AssetManagerAdapterAssetManagerStrategy_AssetSelectorFunction_AssetSorterFunction_AssetManager_AssetSorterFunction.Free();
+			}
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void Dispose()
 		{
+			OnDispose(true);
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		private void OnDispose(Boolean disposing)
 		{
+			// Runs once: Dispose2 and the Disposing handlers still see the native manager alive.
+			if (disposed)
+			{
+				return;
+			}
+			disposed = true;
+			Dispose2(disposing);
+			g?.Invoke();
+			CloseHandle();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -261,22 +295,29 @@ namespace Manhattan
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public static void SetFileTypeExtension(FileType i_fileType, String i_value)
 		{
+			AssetManagerAdapter_SetFileTypeExtension(i_fileType, i_value);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal static void jasync_FlushEvents()
 		{
+			AssetManagerAdapter_jasync_FlushEvents();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal static void jasync_Scheduler_UpdateAllSchedulers()
 		{
+			AssetManagerAdapter_jasync_Scheduler_UpdateAllSchedulers();
 		}
 
 		
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal virtual void ConstructNative(AssetManagerStrategy i_strategy, AssetSelectorFunction i_assetSelectorFunction, AssetSorterFunction i_assetSorterFunction)
 		{
+			// The delegates are rooted for the manager's lifetime, since native code keeps their function pointers.
+			m_gcHandle_AssetManagerAdapterAssetManagerStrategy_AssetSelectorFunction_AssetSorterFunction_AssetManager_AssetSelectorFunction = GCHandle.Alloc(i_assetSelectorFunction);
+			m_gcHandle_AssetManagerAdapterAssetManagerStrategy_AssetSelectorFunction_AssetSorterFunction_AssetManager_AssetSorterFunction = GCHandle.Alloc(i_assetSorterFunction);
+			self = AssetManagerAdapter_Construct_AssetManagerStrategyAdapter_AssetSelectorFunction_AssetSorterFunction(((INativeReference)i_strategy).Self, i_assetSelectorFunction, i_assetSorterFunction);
 		}
 
 		/// <summary>
@@ -297,21 +338,139 @@ namespace Manhattan
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		protected AssetManager(AssetManagerStrategy i_strategy, AssetSelectorFunction i_assetSelectorFunction, AssetSorterFunction i_assetSorterFunction)
 		{
+			ConstructNative(i_strategy, i_assetSelectorFunction, i_assetSorterFunction);
+			SetWeakGCHandle(GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		protected void SetWeakGCHandle(IntPtr i_weakHandle)
 		{
+			mWeakHandle = i_weakHandle;
+			AssetManagerAdapter_SetWeakGCHandle(self, i_weakHandle);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void Terminate()
 		{
+			AssetManagerAdapter_Terminate(self);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void Update()
 		{
+			AssetManagerAdapter_Update(self);
+		}
+
+		/// <summary>
+		/// Starts the manager with its settings; the strategy hears the outcome.
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public Result Initialize(Settings i_settings)
+		{
+			return new Result(AssetManagerAdapter_Initialize(self, ((INativeReference)i_settings).Self));
+		}
+
+		public Boolean IsInitialized
+		{
+			[MethodImpl( MethodImplOptions.NoInlining )]
+			get { return AssetManagerAdapter_IsInitialized(self); }
+		}
+
+		/// <summary>
+		/// Installs the assets the selector picks, in the order the sorter gives (native order
+		/// without one), driven by the installation strategy and queued by the scheduling policy.
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public Installation CreateInstallation(SchedulingPolicy i_schedulingPolicy, AssetSelector i_selector, AssetSorter i_sorter, InstallationStrategy i_installationStrategy)
+		{
+			GCHandle selectorHandle = GCHandle.Alloc(i_selector);
+			GCHandle sorterHandle = i_sorter == null ? default(GCHandle) : GCHandle.Alloc(i_sorter);
+			try
+			{
+				IntPtr strategy = ((INativeReference)i_installationStrategy).Self;
+				return new Installation(i_sorter == null
+					? AssetManagerAdapter_CreateInstallation(self, i_schedulingPolicy, GCHandle.ToIntPtr(selectorHandle), strategy)
+					: AssetManagerAdapter_CreateInstallation1(self, i_schedulingPolicy, GCHandle.ToIntPtr(selectorHandle), GCHandle.ToIntPtr(sorterHandle), strategy));
+			}
+			finally
+			{
+				FreeQueryHandles(selectorHandle, sorterHandle);
+			}
+		}
+
+		/// <summary>
+		/// Uninstalls the assets the selector picks, in the order the sorter gives (native order
+		/// without one).
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public Uninstallation CreateUninstallation(AssetSelector i_selector, AssetSorter i_sorter)
+		{
+			GCHandle selectorHandle = GCHandle.Alloc(i_selector);
+			GCHandle sorterHandle = i_sorter == null ? default(GCHandle) : GCHandle.Alloc(i_sorter);
+			try
+			{
+				return new Uninstallation(i_sorter == null
+					? AssetManagerAdapter_CreateUninstallation(self, GCHandle.ToIntPtr(selectorHandle))
+					: AssetManagerAdapter_CreateUninstallation0(self, GCHandle.ToIntPtr(selectorHandle), GCHandle.ToIntPtr(sorterHandle)));
+			}
+			finally
+			{
+				FreeQueryHandles(selectorHandle, sorterHandle);
+			}
+		}
+
+		/// <summary>
+		/// The assets the selector picks, in the order the sorter gives (native order without one).
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public AssetSet GetAssets(AssetSelector i_selector, AssetSorter i_sorter)
+		{
+			GCHandle selectorHandle = GCHandle.Alloc(i_selector);
+			GCHandle sorterHandle = i_sorter == null ? default(GCHandle) : GCHandle.Alloc(i_sorter);
+			try
+			{
+				return new AssetSet(i_sorter == null
+					? AssetManagerAdapter_GetAssets(self, GCHandle.ToIntPtr(selectorHandle))
+					: AssetManagerAdapter_GetAssets0(self, GCHandle.ToIntPtr(selectorHandle), GCHandle.ToIntPtr(sorterHandle)));
+			}
+			finally
+			{
+				FreeQueryHandles(selectorHandle, sorterHandle);
+			}
+		}
+
+		/// <summary>
+		/// The query's delegates are needed only while native code runs the query.
+		/// </summary>
+		private static void FreeQueryHandles(GCHandle i_selectorHandle, GCHandle i_sorterHandle)
+		{
+			i_selectorHandle.Free();
+			if (i_sorterHandle.IsAllocated)
+			{
+				i_sorterHandle.Free();
+			}
+		}
+
+		/// <summary>
+		/// Native code asks whether a candidate belongs to a query: i_delegateHandle is the
+		/// query's AssetSelector, and the candidate stays owned by native code.
+		/// </summary>
+		[MonoPInvokeCallback(typeof(AssetSelectorFunction))]
+		private static bool Static_AssetSelector(IntPtr i_delegateHandle, IntPtr i_candidate)
+		{
+			AssetSelector selector = (AssetSelector)GCHandle.FromIntPtr(i_delegateHandle).Target;
+			return selector(new Asset(i_candidate));
+		}
+
+		/// <summary>
+		/// Native code asks whether the first asset goes before the second: i_delegateHandle is the
+		/// query's AssetSorter.
+		/// </summary>
+		[MonoPInvokeCallback(typeof(AssetSorterFunction))]
+		private static bool Static_AssetSorter(IntPtr i_delegateHandle, IntPtr i_first, IntPtr i_second)
+		{
+			AssetSorter sorter = (AssetSorter)GCHandle.FromIntPtr(i_delegateHandle).Target;
+			return sorter(new Asset(i_first), new Asset(i_second));
 		}
 
 	}

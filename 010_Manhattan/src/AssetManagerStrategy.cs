@@ -46,9 +46,28 @@ namespace Manhattan
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         internal delegate void OnSwitchedToUpdateErrorFunction(IntPtr i_weakHandle, IntPtr i_switchedToUpdateErrorContext);
 
+        /// <summary>
+        /// Gives native code a strong handle to the strategy behind the weak one; a zero or
+        /// collected weak handle gives zero. Static_FreeGCHandle releases it.
+        /// </summary>
+        [MonoPInvokeCallback(typeof(AllocStrongGCHandleFunction))]
+        private static IntPtr Static_AllocStrongGCHandle(IntPtr i_weakHandle)
+        {
+            if (i_weakHandle == IntPtr.Zero)
+            {
+                return IntPtr.Zero;
+            }
+            object target = GCHandle.FromIntPtr(i_weakHandle).Target;
+            return target == null ? IntPtr.Zero : GCHandle.ToIntPtr(GCHandle.Alloc(target));
+        }
+
         [MonoPInvokeCallback(typeof(FreeGCHandleFunction))]
         private static void Static_FreeGCHandle(IntPtr strongHandle)
         {
+            if (strongHandle != IntPtr.Zero)
+            {
+                GCHandle.FromIntPtr(strongHandle).Free();
+            }
         }
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -141,11 +160,13 @@ namespace Manhattan
         public abstract void OnSwitchedToUpdateError(Manhattan.SwitchedToUpdateErrorContext i_context);
 
         /// <summary>
-        /// Creates no native adapter. self stays zero, so CloseHandle does nothing for such an
-        /// instance.
+        /// Builds the native adapter wired to the static callbacks, then hands it the weak handle
+        /// through which each callback finds this instance.
         /// </summary>
         public AssetManagerStrategy()
+            : this(Static_AllocStrongGCHandle, Static_FreeGCHandle, Static_OnInitializationOk, Static_OnInitializationError, Static_OnUpdateCheckOk, Static_OnUpdateCheckError, Static_OnSwitchedToUpdateOk, Static_OnSwitchedToUpdateError)
         {
+            SetWeakGCHandle(GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
         }
 
         /// <summary>
@@ -162,6 +183,14 @@ namespace Manhattan
                 self = IntPtr.Zero;
                 GCHandle.FromIntPtr(mWeakHandle).Free();
                 mWeakHandle = IntPtr.Zero;
+                // The callback delegates are released only once native code can no longer call them.
+                foreach (GCHandle callbackHandle in new[] { m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_AllocStrongGCHandleFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_FreeGCHandleFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationOkFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationErrorFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckOkFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckErrorFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateOkFunction, m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateErrorFunction })
+                {
+                    if (callbackHandle.IsAllocated)
+                    {
+                        callbackHandle.Free();
+                    }
+                }
             }
         }
 
@@ -227,6 +256,16 @@ namespace Manhattan
             AssetManagerStrategy.OnSwitchedToUpdateErrorFunction i_onSwitchedToUpdateErrorFunction
         )
         {
+            // Each delegate is rooted here, so its function pointer stays valid while native code
+            // holds it.
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc(i_allocStrongGCHandleFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_FreeGCHandleFunction = GCHandle.Alloc(i_freeGCHandleFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationOkFunction = GCHandle.Alloc(i_onInitializationOkFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationErrorFunction = GCHandle.Alloc(i_onInitializationErrorFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckOkFunction = GCHandle.Alloc(i_onUpdateCheckOkFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckErrorFunction = GCHandle.Alloc(i_onUpdateCheckErrorFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateOkFunction = GCHandle.Alloc(i_onSwitchedToUpdateOkFunction);
+            m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateErrorFunction = GCHandle.Alloc(i_onSwitchedToUpdateErrorFunction);
             self = AssetManagerStrategyAdapter_Construct_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction(i_allocStrongGCHandleFunction, i_freeGCHandleFunction, i_onInitializationOkFunction, i_onInitializationErrorFunction, i_onUpdateCheckOkFunction, i_onUpdateCheckErrorFunction, i_onSwitchedToUpdateOkFunction, i_onSwitchedToUpdateErrorFunction);
         }
 

@@ -80,6 +80,51 @@ namespace Manhattan
                 }
         }
 
+        /// <summary>
+        /// Selects the active assets. Usable as an AssetSelector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsActive(global::Manhattan.Asset i_asset)
+        {
+            return CommonAssetSelectorAdapter_IsActive(((INativeReference)i_asset).Self);
+        }
+
+        /// <summary>
+        /// Selects the mandatory assets. Usable as an AssetSelector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsMandatory(global::Manhattan.Asset i_asset)
+        {
+            return CommonAssetSelectorAdapter_IsMandatory(((INativeReference)i_asset).Self);
+        }
+
+        /// <summary>
+        /// Selects the indexed assets. Usable as an AssetSelector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsIndexed(global::Manhattan.Asset i_asset)
+        {
+            return CommonAssetSelectorAdapter_IsIndexed(((INativeReference)i_asset).Self);
+        }
+
+        /// <summary>
+        /// Selects the on-demand assets. Usable as an AssetSelector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsOnDemand(global::Manhattan.Asset i_asset)
+        {
+            return CommonAssetSelectorAdapter_IsOnDemand(((INativeReference)i_asset).Self);
+        }
+
+        /// <summary>
+        /// Selects every asset. Usable as an AssetSelector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool All(global::Manhattan.Asset i_asset)
+        {
+            return CommonAssetSelectorAdapter_All(((INativeReference)i_asset).Self);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal CommonAssetSelector(System.IntPtr _self)
         {

@@ -59,6 +59,16 @@ namespace Manhattan
                 }
         }
 
+        /// <summary>
+        /// True when the first asset goes before the second in table-of-contents order. Usable as
+        /// an AssetSorter.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool TOCAssetSorter(global::Manhattan.Asset i_first, global::Manhattan.Asset i_second)
+        {
+            return CommonAssetSorterAdapter_TOCAssetSorter(((INativeReference)i_first).Self, ((INativeReference)i_second).Self);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal CommonAssetSorter(System.IntPtr _self)
         {

@@ -53,49 +53,88 @@ namespace Manhattan
         public DefaultAssetManagerStrategy() {}
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public override void OnInitializationOk(InitializedContext i_context) {}
+        public override void OnInitializationOk(InitializedContext i_context)
+        {
+            DefaultOnInitializationOk(i_context);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public override void OnInitializationError(InitializationErrorContext i_context) {}
+        public override void OnInitializationError(InitializationErrorContext i_context)
+        {
+            DefaultOnInitializationError(i_context);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public override void OnUpdateCheckOk(UpdateContext i_context) {}
+        public override void OnUpdateCheckOk(UpdateContext i_context)
+        {
+            DefaultOnUpdateCheckOk(i_context);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public override void OnUpdateCheckError(UpdateErrorContext i_context) {}
+        public override void OnUpdateCheckError(UpdateErrorContext i_context)
+        {
+            DefaultOnUpdateCheckError(i_context);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public override void OnSwitchedToUpdateOk(SwitchedToUpdateContext i_context) {}
+        public override void OnSwitchedToUpdateOk(SwitchedToUpdateContext i_context)
+        {
+            DefaultOnSwitchedToUpdateOk(i_context);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public override void OnSwitchedToUpdateError(SwitchedToUpdateErrorContext i_context) {}
+        public override void OnSwitchedToUpdateError(SwitchedToUpdateErrorContext i_context)
+        {
+            DefaultOnSwitchedToUpdateError(i_context);
+        }
 
         /// <summary>
         /// Takes a raw native strategy handle, the same kind passed as self to the externs above.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public DefaultAssetManagerStrategy(IntPtr _self) {}
+        public DefaultAssetManagerStrategy(IntPtr _self)
+            : base(_self)
+        {
+        }
 
         /// <summary>
         /// The internal Default* methods pair one to one with the public overrides and with the
         /// externs above, by stage and outcome.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal void DefaultOnInitializationOk(InitializedContext i_context) {}
+        internal void DefaultOnInitializationOk(InitializedContext i_context)
+        {
+            DefaultAssetManagerStrategyAdapter_DefaultOnInitializationOk(((INativeReference)this).Self, ((INativeReference)i_context).Self);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal void DefaultOnInitializationError(InitializationErrorContext i_context) {}
+        internal void DefaultOnInitializationError(InitializationErrorContext i_context)
+        {
+            DefaultAssetManagerStrategyAdapter_DefaultOnInitializationError(((INativeReference)this).Self, ((INativeReference)i_context).Self);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal void DefaultOnUpdateCheckOk(UpdateContext i_context) {}
+        internal void DefaultOnUpdateCheckOk(UpdateContext i_context)
+        {
+            DefaultAssetManagerStrategyAdapter_DefaultOnUpdateCheckOk(((INativeReference)this).Self, ((INativeReference)i_context).Self);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal void DefaultOnUpdateCheckError(UpdateErrorContext i_context) {}
+        internal void DefaultOnUpdateCheckError(UpdateErrorContext i_context)
+        {
+            DefaultAssetManagerStrategyAdapter_DefaultOnUpdateCheckError(((INativeReference)this).Self, ((INativeReference)i_context).Self);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal void DefaultOnSwitchedToUpdateOk(SwitchedToUpdateContext i_context) {}
+        internal void DefaultOnSwitchedToUpdateOk(SwitchedToUpdateContext i_context)
+        {
+            DefaultAssetManagerStrategyAdapter_DefaultOnSwitchedToUpdateOk(((INativeReference)this).Self, ((INativeReference)i_context).Self);
+        }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal void DefaultOnSwitchedToUpdateError(SwitchedToUpdateErrorContext i_context) {}
+        internal void DefaultOnSwitchedToUpdateError(SwitchedToUpdateErrorContext i_context)
+        {
+            DefaultAssetManagerStrategyAdapter_DefaultOnSwitchedToUpdateError(((INativeReference)this).Self, ((INativeReference)i_context).Self);
+        }
     }
 }

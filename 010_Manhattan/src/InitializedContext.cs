@@ -73,6 +73,13 @@ namespace Manhattan
       InitializedContextAdapter_Destruct(self);
       CloseHandle();
     }
+    /// <summary>
+    /// Asks for a newer version; the strategy hears the outcome (update check ok or error).
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    public Result CheckUpdate() {
+      return new Result(InitializedContextAdapter_CheckUpdate(self));
+    }
     public uint Version {
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       get {

@@ -99,6 +99,11 @@ namespace Manhattan
     }
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
     private void OnInitSelf() {
+      // The query callbacks are rooted here, so native code can call them for this context's
+      // lifetime.
+      m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SelectorFunction = GCHandle.Alloc((SelectorFunction)Static_Selector);
+      m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SorterFunction = GCHandle.Alloc((SorterFunction)Static_Sorter);
+      SetCallbackInformation((SelectorFunction)m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SelectorFunction.Target, (SorterFunction)m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SorterFunction.Target);
     }
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
     internal void InitSelf(IntPtr _self) {
@@ -111,6 +116,10 @@ namespace Manhattan
       if (self != IntPtr.Zero)
         NativeReferenceRegistry.UnregisterNativeReference(this);
       self = IntPtr.Zero;
+      if (m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SelectorFunction.IsAllocated)
+        m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SelectorFunction.Free();
+      if (m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SorterFunction.IsAllocated)
+        m_gcHandle_SetCallbackInformationSelectorFunction_SorterFunction_UpdateContext_SorterFunction.Free();
     }
     [MethodImplAttribute(MethodImplOptions.NoInlining)]
     void IDisposable.Dispose() {
@@ -147,6 +156,100 @@ namespace Manhattan
       get {
         return UpdateContextAdapter_GetNewVersion(self);
       }
+    }
+
+    /// <summary>
+    /// True when the new version differs from the current one.
+    /// </summary>
+    public bool IsUpdate {
+      [MethodImplAttribute(MethodImplOptions.NoInlining)]
+      get {
+        return UpdateContextAdapter_IsUpdate(self);
+      }
+    }
+
+    /// <summary>
+    /// Switches to the new version; the strategy hears the outcome.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    public Result SwitchTo() {
+      return new Result(UpdateContextAdapter_SwitchTo(self));
+    }
+
+    /// <summary>
+    /// Switches to the new version, cancelling the active installations or letting them run.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    public Result SwitchTo(CancelActiveInstallationsOption i_cancelActiveInstallationsOption) {
+      return new Result(UpdateContextAdapter_SwitchTo0(self, i_cancelActiveInstallationsOption));
+    }
+
+    /// <summary>
+    /// The current version's assets that the selector picks, in the sorter's order.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    public AssetInfo[] GetCurrentAssets(Selector i_selector, Sorter i_sorter) {
+      GCHandle selectorHandle = GCHandle.Alloc(i_selector);
+      GCHandle sorterHandle = GCHandle.Alloc(i_sorter);
+      try {
+        IntPtr arrayItems = IntPtr.Zero;
+        int size = 0;
+        UpdateContextAdapter_GetCurrentAssets(self, GCHandle.ToIntPtr(selectorHandle), GCHandle.ToIntPtr(sorterHandle), ref arrayItems, ref size);
+        AssetInfo[] assets = AssetInfosFromArray(arrayItems, size);
+        UpdateContextAdapter_GetCurrentAssets_DeleteMemory(arrayItems);
+        return assets;
+      } finally {
+        selectorHandle.Free();
+        sorterHandle.Free();
+      }
+    }
+
+    /// <summary>
+    /// The new version's assets that the selector picks, in the sorter's order.
+    /// </summary>
+    [MethodImplAttribute(MethodImplOptions.NoInlining)]
+    public AssetInfo[] GetNewAssets(Selector i_selector, Sorter i_sorter) {
+      GCHandle selectorHandle = GCHandle.Alloc(i_selector);
+      GCHandle sorterHandle = GCHandle.Alloc(i_sorter);
+      try {
+        IntPtr arrayItems = IntPtr.Zero;
+        int size = 0;
+        UpdateContextAdapter_GetNewAssets(self, GCHandle.ToIntPtr(selectorHandle), GCHandle.ToIntPtr(sorterHandle), ref arrayItems, ref size);
+        AssetInfo[] assets = AssetInfosFromArray(arrayItems, size);
+        UpdateContextAdapter_GetNewAssets_DeleteMemory(arrayItems);
+        return assets;
+      } finally {
+        selectorHandle.Free();
+        sorterHandle.Free();
+      }
+    }
+
+    /// <summary>
+    /// Wraps each of the size AssetInfo pointers in a native array; the wrappers own them.
+    /// </summary>
+    private static AssetInfo[] AssetInfosFromArray(IntPtr i_arrayItems, int i_size) {
+      AssetInfo[] assets = new AssetInfo[i_size];
+      for (int i = 0; i < i_size; i++)
+        assets[i] = new AssetInfo(Marshal.ReadIntPtr(i_arrayItems, i * IntPtr.Size));
+      return assets;
+    }
+
+    /// <summary>
+    /// Native code asks whether a candidate belongs to a query; the handle is the query's
+    /// Selector and the candidate stays owned by native code.
+    /// </summary>
+    [MonoPInvokeCallback(typeof(SelectorFunction))]
+    private static bool Static_Selector(IntPtr i_selectorDelegateGCHandle, IntPtr i_assetInfo) {
+      return ((Selector)GCHandle.FromIntPtr(i_selectorDelegateGCHandle).Target)(new AssetInfo(i_assetInfo));
+    }
+
+    /// <summary>
+    /// Native code asks whether the first asset goes before the second; the handle is the
+    /// query's Sorter.
+    /// </summary>
+    [MonoPInvokeCallback(typeof(SorterFunction))]
+    private static bool Static_Sorter(IntPtr i_sorterDelegateGCHandle, IntPtr i_firstAssetInfo, IntPtr i_secondAssetInfo) {
+      return ((Sorter)GCHandle.FromIntPtr(i_sorterDelegateGCHandle).Target)(new AssetInfo(i_firstAssetInfo), new AssetInfo(i_secondAssetInfo));
     }
   }
 }

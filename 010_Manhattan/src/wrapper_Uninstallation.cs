@@ -90,37 +90,102 @@ namespace Manhattan
 
 		[DoNotSerialize]
 		IntPtr INativeReference.Self { [MethodImpl (MethodImplOptions.NoInlining)] get => self; }
-        protected event Action Disposing { [MethodImpl (MethodImplOptions.NoInlining)] add {} [MethodImpl (MethodImplOptions.NoInlining)] remove {}}
+        protected event Action Disposing { [MethodImpl (MethodImplOptions.NoInlining)] add { m_disposing += value; } [MethodImpl (MethodImplOptions.NoInlining)] remove { m_disposing -= value; }}
 
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal Uninstallation(IntPtr _self) {}
+		internal Uninstallation(IntPtr _self)
+		{
+			InitSelf(_self);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		void OnInitSelf() {}
+		void OnInitSelf()
+		{
+			mWeakGCHandle = GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak));
+
+			// Native code may take a strong handle to keep this instance alive; each one is freed
+			// through the free callback.
+			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc((AllocStrongGCHandleFunction)(i_weakHandle => GCHandle.ToIntPtr(GCHandle.Alloc(this))));
+			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_FreeGCHandleFunction = GCHandle.Alloc((FreeGCHandleFunction)Static_FreeGCHandle);
+			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnStartedFunction = GCHandle.Alloc((OnStartedFunction)Static_OnStarted);
+			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnFinishedFunction = GCHandle.Alloc((OnFinishedFunction)Static_OnFinished);
+
+			// The rooted delegates themselves are handed on, so their function pointers stay valid.
+			SetCallbackInformation(mWeakGCHandle, (AllocStrongGCHandleFunction)m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction.Target, (FreeGCHandleFunction)m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_FreeGCHandleFunction.Target, (OnStartedFunction)m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnStartedFunction.Target, (OnFinishedFunction)m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnFinishedFunction.Target);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal void InitSelf (IntPtr _self) {}
+		internal void InitSelf (IntPtr _self)
+		{
+			// Only the first pointer is taken, so the callbacks are registered once.
+			if (self == IntPtr.Zero)
+			{
+				self = _self;
+				OnInitSelf();
+			}
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		void CloseHandle() {}
+		void CloseHandle()
+		{
+			if (self == IntPtr.Zero)
+			{
+				return;
+			}
+			foreach (GCHandle callbackHandle in new[] { m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction, m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_FreeGCHandleFunction, m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnStartedFunction, m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnFinishedFunction })
+			{
+				if (callbackHandle.IsAllocated)
+				{
+					callbackHandle.Free();
+				}
+			}
+			if (mWeakGCHandle != IntPtr.Zero)
+			{
+				GCHandle.FromIntPtr(mWeakGCHandle).Free();
+				mWeakGCHandle = IntPtr.Zero;
+			}
+		}
 
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-void IDisposable.Dispose() {}
+void IDisposable.Dispose()
+		{
+			Dispose();
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public void Dispose() {}
+		public void Dispose()
+		{
+			if (!disposed)
+			{
+				m_disposing?.Invoke();
+				Dispose2(true);
+				// The native object goes before the callback roots, so no callback arrives through
+				// a released delegate; CloseHandle needs self, so it is cleared last.
+				UninstallationAdapter_Destruct(self);
+				CloseHandle();
+				self = IntPtr.Zero;
+				disposed = true;
+				GC.SuppressFinalize(this);
+			}
+		}
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected virtual void Dispose2 (bool disposing) {}
 
         [MethodImpl (MethodImplOptions.NoInlining)]
-        internal virtual void ConstructNative() {}
+        internal virtual void ConstructNative()
+        {
+            InitSelf(UninstallationAdapter_Construct_());
+        }
 
 		
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public Uninstallation() {}
+		public Uninstallation()
+		{
+			ConstructNative();
+		}
 
 		
 		/// <summary>
@@ -130,20 +195,24 @@ void IDisposable.Dispose() {}
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void SetCallbackInformation(IntPtr i_weakGCHandle, AllocStrongGCHandleFunction i_allocStrongGCHandleFunction, FreeGCHandleFunction i_freeGCHandleFunction, OnStartedFunction i_onStartedFunction, OnFinishedFunction i_onFinishedFunction)
 		{
+			UninstallationAdapter_SetCallbackInformation(self, i_weakGCHandle, i_allocStrongGCHandleFunction, i_freeGCHandleFunction, i_onStartedFunction, i_onFinishedFunction);
 		}
 		
-		public bool IsActive { get; }
+		public bool IsActive { [MethodImpl (MethodImplOptions.NoInlining)] get { return UninstallationAdapter_GetIsActive(self); } }
 			
-		public bool IsPaused { get; }
+		public bool IsPaused { [MethodImpl (MethodImplOptions.NoInlining)] get { return UninstallationAdapter_GetIsPaused(self); } }
 			
-		public bool IsFinished { get; }
+		public bool IsFinished { [MethodImpl (MethodImplOptions.NoInlining)] get { return UninstallationAdapter_GetIsFinished(self); } }
 			
-		public bool IsCancelled { get; }
+		public bool IsCancelled { [MethodImpl (MethodImplOptions.NoInlining)] get { return UninstallationAdapter_GetIsCancelled(self); } }
 			
-		public Result Result { get; }
+		/// <summary>
+		/// Each read wraps the native Result in a new Result object.
+		/// </summary>
+		public Result Result { [MethodImpl (MethodImplOptions.NoInlining)] get { return new Result(UninstallationAdapter_GetResult(self)); } }
 
-        public event EventHandler<StartedEventData> OnStarted { [MethodImpl (MethodImplOptions.NoInlining)] add {} [MethodImpl (MethodImplOptions.NoInlining)] remove {}}
-        public event EventHandler<FinishedEventData> OnFinished { [MethodImpl (MethodImplOptions.NoInlining)] add {} [MethodImpl (MethodImplOptions.NoInlining)] remove {}}
+        public event EventHandler<StartedEventData> OnStarted { [MethodImpl (MethodImplOptions.NoInlining)] add { m_onStarted += value; } [MethodImpl (MethodImplOptions.NoInlining)] remove { m_onStarted -= value; }}
+        public event EventHandler<FinishedEventData> OnFinished { [MethodImpl (MethodImplOptions.NoInlining)] add { m_onFinished += value; } [MethodImpl (MethodImplOptions.NoInlining)] remove { m_onFinished -= value; }}
         
 
         #region Callback types
@@ -154,16 +223,54 @@ void IDisposable.Dispose() {}
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(FreeGCHandleFunction))]
-		static void Static_FreeGCHandle(IntPtr i_strongHandle) {}
+		static void Static_FreeGCHandle(IntPtr i_strongHandle)
+		{
+			if (i_strongHandle != IntPtr.Zero)
+			{
+				GCHandle.FromIntPtr(i_strongHandle).Free();
+			}
+		}
 
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(OnStartedFunction))]
-		static void Static_OnStarted(IntPtr i_weakHandle, IntPtr i_startedEventData) {}
+		static void Static_OnStarted(IntPtr i_weakHandle, IntPtr i_startedEventData)
+		{
+			// A collected wrapper or no subscriber drops the event; the event data is released
+			// even when a handler throws.
+			var wrapper = GCHandle.FromIntPtr(i_weakHandle).Target as Uninstallation;
+			if (wrapper != null && wrapper.m_onStarted != null)
+			{
+				var eventData = new StartedEventData(i_startedEventData);
+				try
+				{
+					wrapper.m_onStarted(wrapper, eventData);
+				}
+				finally
+				{
+					eventData.Dispose();
+				}
+			}
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(OnFinishedFunction))]
-		static void Static_OnFinished(IntPtr i_weakHandle, IntPtr i_finishedEventData) {}
+		static void Static_OnFinished(IntPtr i_weakHandle, IntPtr i_finishedEventData)
+		{
+			var wrapper = GCHandle.FromIntPtr(i_weakHandle).Target as Uninstallation;
+			if (wrapper != null && wrapper.m_onFinished != null)
+			{
+				var eventData = new FinishedEventData(i_finishedEventData);
+				try
+				{
+					wrapper.m_onFinished(wrapper, eventData);
+				}
+				finally
+				{
+					eventData.Dispose();
+				}
+			}
+		}
         #endregion
 
 		/// <summary>
@@ -184,16 +291,18 @@ void IDisposable.Dispose() {}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			internal StartedEventData (IntPtr _self)
 			{
+				mImpl = new UninstallationStartedEventData_private(_self);
 			}
 			
 
 			private UninstallationStartedEventData_private mImpl;
-			public AssetSet Context { get; }
+			public AssetSet Context { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.Context; } }
 
 			
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			internal void Dispose()
 			{
+				mImpl.Dispose();
 			}
 
 		}
@@ -203,30 +312,32 @@ void IDisposable.Dispose() {}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			internal FinishedEventData (IntPtr _self)
 			{
+				mImpl = new UninstallationFinishedEventData_private(_self);
 			}
 			
 
 			private UninstallationFinishedEventData_private mImpl;
-			public AssetSet Context { get; }
+			public AssetSet Context { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.Context; } }
 			
 
-			public bool IsCancelled { get; }
+			public bool IsCancelled { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.IsCancelled; } }
 			
-			public bool IsSucceeded { get; }
+			public bool IsSucceeded { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.IsSucceeded; } }
 			
-			public bool IsFailed { get; }
+			public bool IsFailed { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.IsFailed; } }
 			
-			public Result Result { get; }
+			public Result Result { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.Result; } }
 			
 			/// <summary>
 			/// None is 0, so a default-valued CancellationReason reads as None.
 			/// </summary>
-			public CancellationReason CancellationReason { get; }
+			public CancellationReason CancellationReason { [MethodImpl (MethodImplOptions.NoInlining)] get { return mImpl.CancellationReason; } }
 
 			
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			internal void Dispose()
 			{
+				mImpl.Dispose();
 			}
 
 		}
