@@ -90,6 +90,10 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != System.IntPtr.Zero) {
+                SwitchedToUpdateContextAdapter_Destruct(self);
+                self = System.IntPtr.Zero;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -111,6 +115,8 @@ namespace Manhattan
             // Guarded by the flag, so calling Dispose again does nothing further.
             if (!disposed) {
                 if (disposing) {
+                    disposingHandlers?.Invoke();
+                    CloseHandle();
                 }
                 disposed = true;
             }

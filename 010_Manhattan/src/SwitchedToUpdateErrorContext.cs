@@ -90,6 +90,10 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != System.IntPtr.Zero) {
+                SwitchedToUpdateErrorContextAdapter_Destruct(self);
+                self = System.IntPtr.Zero;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -111,6 +115,8 @@ namespace Manhattan
             // Only the first call sets the flag. Later calls return immediately.
             if (!disposed) {
                 if (disposing) {
+                    disposingHandlers?.Invoke();
+                    CloseHandle();
                 }
                 disposed = true;
             }
@@ -121,9 +127,8 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // PtrToStructure copies the Result that the native pointer refers to, so the value
-                // is a snapshot taken at the moment of the read.
-                return (global::Manhattan.Result)Marshal.PtrToStructure(SwitchedToUpdateErrorContextAdapter_GetResult(self), typeof(global::Manhattan.Result));
+                // Result is a wrapper class, not a struct to copy: it wraps the native pointer.
+                return new global::Manhattan.Result(SwitchedToUpdateErrorContextAdapter_GetResult(self));
             }
         }
 

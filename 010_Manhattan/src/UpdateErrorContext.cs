@@ -94,6 +94,10 @@ namespace Manhattan
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != System.IntPtr.Zero) {
+                UpdateErrorContextAdapter_Destruct(self);
+                self = System.IntPtr.Zero;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -117,6 +121,8 @@ namespace Manhattan
         {
             if (!disposed) {
                 if (disposing) {
+                    disposingHandlers?.Invoke();
+                    CloseHandle();
                 }
                 disposed = true;
             }
@@ -127,9 +133,8 @@ namespace Manhattan
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // The native call returns a pointer to a Result. PtrToStructure copies that data,
-                // so the returned value does not follow later changes on the native side.
-                return (global::Manhattan.Result)Marshal.PtrToStructure(UpdateErrorContextAdapter_GetResult(self), typeof(global::Manhattan.Result));
+                // Result is a wrapper class, not a struct to copy: it wraps the native pointer.
+                return new global::Manhattan.Result(UpdateErrorContextAdapter_GetResult(self));
             }
         }
 
