@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -29,13 +30,22 @@ namespace Ixtarex.Engine {
 		/// <summary>
 		/// The setter is private, so Instance cannot be assigned from outside this class.
 		/// </summary>
-		public static GameApplication Instance { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Instance; } [MethodImpl(MethodImplOptions.NoInlining)] private set {} }
+		public static GameApplication Instance { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Instance; } [MethodImpl(MethodImplOptions.NoInlining)] private set { _Instance = value; } }
 	
-		public World World { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public World World {
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return _World; }
+			[MethodImpl(MethodImplOptions.NoInlining)] set {
+				// The main world is one of the worlds and the one the native side treats as active.
+				_World = value;
+				if (value != null && !Worlds.Contains(value))
+					Worlds.Add(value);
+				ActiveWorld = value != null ? ((INativeReference)value).Self : IntPtr.Zero;
+			}
+		}
 	
-		public GameSynchronizationContext Context { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public GameSynchronizationContext Context { [MethodImpl(MethodImplOptions.NoInlining)] get { return gameAppContext; } }
 	
-		public GameSynchronizationContext AppStateContext { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public GameSynchronizationContext AppStateContext { [MethodImpl(MethodImplOptions.NoInlining)] get { return gameAppStateContext; } }
 	
 		/// <summary>
 		/// A public field rather than a property, so callers can replace the whole list, not only
@@ -43,17 +53,17 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		public ObservableList<World> Worlds = new ObservableList<World>();
 	
-		public World GameDefinitionWorld { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public World GameDefinitionWorld { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<GameDefinitionSystem>()?.GameDefinitionWorld; } }
 	
-		public GameObject GameDefinition { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public GameObject GameDefinition { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<GameDefinitionSystem>()?.GameDefinition; } }
 	
-		public GameObject Settings { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public GameObject Settings { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<GameDefinitionSystem>()?.Settings; } }
 	
-		public string RootPath { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string RootPath { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<FileSystemManager>()?.RootPath; } }
 	
-		public string DataPath { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string DataPath { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<FileSystemManager>()?.DataPath; } }
 	
-		public string RootPathLeaf { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string RootPathLeaf { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<FileSystemManager>()?.RootPathLeaf; } }
 	
 		public bool AllowSwapAndClearDrawDebug { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		/// <summary>
@@ -62,7 +72,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		readonly Thread _GameApplicationThread = Thread.CurrentThread;
 	
-		public Thread GameApplicationThread { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public Thread GameApplicationThread { [MethodImpl(MethodImplOptions.NoInlining)] get { return _GameApplicationThread; } }
 	
 		static Ixtarex.Util.ThreadPool _LoadingThreadPool;
 	
@@ -75,9 +85,18 @@ namespace Ixtarex.Engine {
 		
 			int ThreadId;
 		
-			[MethodImpl(MethodImplOptions.NoInlining)] public AutoReleasePool() { }
+			[MethodImpl(MethodImplOptions.NoInlining)] public AutoReleasePool() {
+				Handle = GameApplication_CreateAutoReleasePool();
+				ThreadId = Thread.CurrentThread.ManagedThreadId;
+			}
 		
-			[MethodImpl(MethodImplOptions.NoInlining)] public void Dispose() { }
+			[MethodImpl(MethodImplOptions.NoInlining)] public void Dispose() {
+				// A pool is released once, by the thread that created it.
+				if (Handle != IntPtr.Zero && ThreadId == Thread.CurrentThread.ManagedThreadId) {
+					GameApplication_ReleaseAutoReleasePool(Handle);
+					Handle = IntPtr.Zero;
+				}
+			}
 		}
 	
 		/// <summary>
@@ -85,27 +104,27 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		const int ThreadPoolSize = 16;
 	
-		internal static Ixtarex.Util.ThreadPool LoadingThreadPool { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		internal static Ixtarex.Util.ThreadPool LoadingThreadPool { [MethodImpl(MethodImplOptions.NoInlining)] get { return _LoadingThreadPool; } }
 	
 		static bool systemsCreated = false;
 	
 		GameApplication.Arguments _Args = null;
 	
-		public GameApplication.Arguments Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Args; } [MethodImpl(MethodImplOptions.NoInlining)] private set {} }
+		public GameApplication.Arguments Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Args; } [MethodImpl(MethodImplOptions.NoInlining)] private set { _Args = value; } }
 	
 		/// <summary>
 		/// Marked Obsolete, so every use compiles with a warning.
 		/// </summary>
-		[Obsolete] public string GameName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		[Obsolete] public string GameName { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<GameDefinitionSystem>()?.GameName; } }
 	
 		/// <summary>
 		/// Marked Obsolete as well, so every use compiles with a warning.
 		/// </summary>
-		[Obsolete] public string GameProfileSelector { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		[Obsolete] public string GameProfileSelector { [MethodImpl(MethodImplOptions.NoInlining)] get { return FindSystem<GameDefinitionSystem>()?.GameProfileSelector; } }
 	
 		public event ItemEventHandler<World> WorldAdded {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { eWorldAdded += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { eWorldAdded -= value; }
 		}
 		/// <summary>
 		/// Backing delegate for the WorldAdded accessors. It starts null, so it is null until a
@@ -114,8 +133,8 @@ namespace Ixtarex.Engine {
 		ItemEventHandler<World> eWorldAdded = null;
 	
 		public event ItemEventHandler<World> WorldRemoved {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { eWorldRemoved += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { eWorldRemoved -= value; }
 		}
 		/// <summary>
 		/// Backing delegate for WorldRemoved. Like eWorldAdded, it starts null.
@@ -253,7 +272,16 @@ namespace Ixtarex.Engine {
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(Logger.LogFunction))]
-		private static void NativeLog(Logger.LogLevel logLevel, string category, string log) { }
+		private static void NativeLog(Logger.LogLevel logLevel, string category, string log) {
+			// The native levels run from Fatal (0) to Debug (4).
+			switch (logLevel) {
+				case Logger.LogLevel.Fatal:
+				case Logger.LogLevel.Error: Log.Error(category, log); break;
+				case Logger.LogLevel.Warning: Log.Warning(category, log); break;
+				case Logger.LogLevel.Info: Log.Info(category, log); break;
+				default: Log.Debug(category, log); break;
+			}
+		}
 		/// <summary>
 		/// Held statically for the same reason as the other callback delegates: native code keeps
 		/// only the pointer.
@@ -261,7 +289,9 @@ namespace Ixtarex.Engine {
 		static readonly Logger.LogFunction NativeLogDelegate = NativeLog;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void Destroy() { }
+		public static void Destroy() {
+			_Instance?.Dispose();
+		}
 	
 		bool disposed = false;
 	
@@ -276,14 +306,40 @@ namespace Ixtarex.Engine {
 		private static extern void GameApplication_Destruct(IntPtr self);
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void GameApplication_Disposing() { }
+		private void GameApplication_Disposing() {
+			DataChanged -= GameApplication_DataChanged;
+			AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+			StopRenderThread();
+
+			// Worlds go before the systems they use, the systems in the reverse of their creation order.
+			foreach (var world in Worlds.ToArray()) {
+				Worlds.Remove(world);
+				world.Dispose();
+			}
+			_World = null;
+			DestroySystems();
+
+			if (_LoadingThreadPool != null) {
+				_LoadingThreadPool.Dispose();
+				_LoadingThreadPool = null;
+			}
+			Destroy_private();
+			GameLog.RemoveLoggers();
+			Log.Info("GameApplication", "Application destroyed");
+			if (_Instance == this)
+				Instance = null;
+		}
 	
 		[DllImport("__Internal", EntryPoint = "GameApplication_SetDenormalFlushToZero", CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static extern void GameApplication_SetDenormalFlushToZero();
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e) { }
+		private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e) {
+			// The definition may have changed, and with it the frame rate limits.
+			defs = null;
+			UpdateFramerateLimit();
+		}
 	
 		/// <summary>
 		/// Hands every lifecycle and update callback to native code in one call and returns the
@@ -296,26 +352,95 @@ namespace Ixtarex.Engine {
 		private static extern IntPtr GameApplication_Construct(GameApplication.UpdateAppStateFunction UpdateAppState, GameApplication.UpdateWorldsFunction Update, GameApplication.AppMinimizedFunction appMinimizedFunction, GameApplication.AppResumedFunction appResumedFunction, GameApplication.AppFocusLostFunction appFocusLostFunction, GameApplication.AppFocusGainedFunction appFocusGainedFunction, GameApplication.AppWillCreateSurfaceFunction appWillCreateSurfaceFunction, GameApplication.AppSurfaceCreatedFunction appSurfaceCreatedFunction, GameApplication.AudioDeviceChangedFunction audioDeviceChangedFunction);
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private GameApplication(Arguments arguments) { }
+		private GameApplication(Arguments arguments) {
+			Instance = this;
+			Args = arguments ?? new Arguments();
+			GameLog.AddLoggers(Args);
+
+			// Work posted from the engine thread runs once a frame, when the native loop calls back.
+			gameAppContext = new GameSynchronizationContext();
+			gameAppStateContext = new GameSynchronizationContext();
+			renderContext = GameSynchronizationContext.RenderContext;
+			SynchronizationContext.SetSynchronizationContext(gameAppContext);
+			AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+
+			Logger.SetLogFunction(NativeLogDelegate);
+			Worlds.ItemAdded += Worlds_ItemAdded;
+			Worlds.ItemRemoved += Worlds_ItemRemoved;
+
+			_UpdateWorldsDelegate = _UpdateWorlds;
+			ConstructNative(_UpdateAppStateDelegate, _UpdateWorldsDelegate, _AppMinimizedDelegate, _OnAppResumedDelegate, _OnAppFocusLostDelegate, _OnAppFocusGainedDelegate, _OnAppWillCreateSurfacetDelegate, _OnAppSurfaceCreatedDelegate, _OnAudioDeviceChangedCreatedDelegate);
+			SetSignalTask_private(_SignalTaskDelegate);
+			Disposing += GameApplication_Disposing;
+			DataChanged += GameApplication_DataChanged;
+			Log.Info("GameApplication", "Application created" + (Args.Headless ? " (headless)" : ""));
+
+			_LoadingThreadPool = new Ixtarex.Util.ThreadPool(ThreadPoolSize, LoadingThreadPoolInitialization_private, LoadingThreadPoolTermination_private);
+			CreateSystems();
+			UpdateFramerateLimit();
+		}
+
+		/// <summary>
+		/// Creates the application for the given launch options, once a process.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static GameApplication Create(Arguments arguments) {
+			if (_Instance != null)
+				throw new InvalidOperationException("The application is already created.");
+			return new GameApplication(arguments);
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e) { }
+		private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e) {
+			Log.Error("GameApplication", "Unhandled exception: " + e.ExceptionObject);
+			if (!_EnableCrashesLog)
+				return;
+			System.IO.Directory.CreateDirectory(_CrashesLogDir);
+			var file = System.IO.Path.Combine(_CrashesLogDir, "crash-" + DateTime.UtcNow.ToString("yyyyMMdd-HHmmss") + ".log");
+			System.IO.File.WriteAllText(file, e.ExceptionObject.ToString());
+		}
 	
-		public bool EnableCrashesLog { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public bool EnableCrashesLog { [MethodImpl(MethodImplOptions.NoInlining)] set { _EnableCrashesLog = value; } }
 	
-		private string CrashesLogDir { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-	
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void World_PlayModeChanged(object sender, PlayModeChangedEventArgs e) { }
-	
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void UpdateFramerateLimit() { }
-	
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void Worlds_ItemAdded(IndexedListItemArgs<World> e) { }
+		private string CrashesLogDir { [MethodImpl(MethodImplOptions.NoInlining)] set { _CrashesLogDir = value; } }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void Worlds_ItemRemoved(IndexedListItemArgs<World> e) { }
+		private void World_PlayModeChanged(object sender, PlayModeChangedEventArgs e) {
+			// The main world's play mode is the application's, and loading has its own frame rate limit.
+			if (sender == _World) {
+				SetPlayMode_private(e.PlayMode);
+				UpdateFramerateLimit();
+			}
+		}
+	
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateFramerateLimit() {
+			var definition = Defs;
+			if (definition == null)
+				return;
+			if (Args.Headless)
+				FramerateLimit = definition.HeadlessFramerateLimit;
+			else if (_World != null && _World.PlayMode == PlayMode.Loading)
+				FramerateLimit = definition.LoadingFramerateLimit;
+			else if (MainLoop.IsEditor)
+				FramerateLimit = definition.EditorFramerateLimit;
+			else
+				FramerateLimit = definition.FramerateLimit;
+		}
+	
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Worlds_ItemAdded(IndexedListItemArgs<World> e) {
+			e.Item.PlayModeChanged += World_PlayModeChanged;
+			eWorldAdded?.Invoke(this, e.Item);
+		}
+	
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Worlds_ItemRemoved(IndexedListItemArgs<World> e) {
+			e.Item.PlayModeChanged -= World_PlayModeChanged;
+			if (_World == e.Item)
+				_World = null;
+			eWorldRemoved?.Invoke(this, e.Item);
+		}
 	
 		/// <summary>
 		/// Native code calls this through a plain function pointer, so it is static and carries
@@ -324,7 +449,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.UpdateAppStateFunction))]
-		private static void _UpdateAppState() { }
+		private static void _UpdateAppState() { _Instance?.UpdateAppState(); }
 		/// <summary>
 		/// Kept in a static readonly field so the delegate handed to native code stays reachable
 		/// for the whole process. If it were collected, native code would call through a dangling
@@ -333,7 +458,10 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.UpdateAppStateFunction _UpdateAppStateDelegate = _UpdateAppState;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void UpdateAppState() { }
+		private void UpdateAppState() {
+			// Work posted to the app state context runs before the worlds update.
+			gameAppStateContext.Update();
+		}
 	
 		/// <summary>
 		/// Unlike the other callback delegates this one is neither readonly nor set here. Whatever
@@ -341,6 +469,42 @@ namespace Ixtarex.Engine {
 		/// collector can reclaim it.
 		/// </summary>
 		static GameApplication.UpdateWorldsFunction _UpdateWorldsDelegate;
+
+		/// <summary>
+		/// The native loop calls this once a frame; it answers false once the application is
+		/// gone or interrupted, and the loop then stops.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[MonoPInvokeCallback(typeof(GameApplication.UpdateWorldsFunction))]
+		private static bool _UpdateWorlds(double frameTime, double dt) {
+			return _Instance != null && _Instance.UpdateWorlds(frameTime, dt);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private bool UpdateWorlds(double frameTime, double dt) {
+			if (interrupted || disposed)
+				return false;
+
+			time = frameTime;
+			totalTime += dt;
+			using (autoReleasePool = new AutoReleasePool()) {
+				gameAppContext.Update();
+				CreatePendingSystems();
+				UpdateSystems(dt);
+				DestroyPendingSystems();
+
+				foreach (var world in Worlds.ToArray())
+					world.Update(dt);
+
+				// The first frames after a load may be skipped so that nothing half-built is shown.
+				if (_SkipFrameNumber > 0)
+					_SkipFrameNumber--;
+				else
+					Render(frameTime);
+			}
+			autoReleasePool = null;
+			return !interrupted;
+		}
 	
 		double totalTime = 0;
 	
@@ -353,11 +517,18 @@ namespace Ixtarex.Engine {
 		IndexedMulticastDelegate<DataChangedDelegate> dataChanged = new IndexedMulticastDelegate<DataChangedDelegate>();
 	
 		public event DataChangedDelegate DataChanged {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { dataChanged.Add(value); }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { dataChanged.Remove(value); }
 		}
 	
-		public bool SupportsDataChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool SupportsDataChanged {
+			[MethodImpl(MethodImplOptions.NoInlining)] get {
+				// Hot reload needs a data path that is watched for changes.
+				if (supportsDataChanged == null)
+					supportsDataChanged = FindSystem<FileSystemManager>()?.DataPathInfos?.Exists(info => info.UseFileWatcher) ?? false;
+				return supportsDataChanged.Value;
+			}
+		}
 	
 		/// <summary>
 		/// Nullable, so null stays distinct from both true and false.
@@ -365,7 +536,14 @@ namespace Ixtarex.Engine {
 		bool? supportsDataChanged = null;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void OnDataChanged(string filePath) { }
+		public void OnDataChanged(string filePath) {
+			// A change that the application made itself was announced through IgnoreFileChangeOnce.
+			if (fileChangesToIgnore.Remove(filePath))
+				return;
+			var e = new DataChangedEventArgs(filePath);
+			foreach (var handler in dataChanged)
+				handler(this, e);
+		}
 	
 		/// <summary>
 		/// A List keeps duplicates, so a path added twice is held twice.
@@ -373,7 +551,7 @@ namespace Ixtarex.Engine {
 		List<string> fileChangesToIgnore = new List<string>();
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void IgnoreFileChangeOnce(string filePath) { }
+		public void IgnoreFileChangeOnce(string filePath) { fileChangesToIgnore.Add(filePath); }
 	
 		/// <summary>
 		/// Volatile, so a write on one thread becomes visible to reads on another without a lock.
@@ -381,17 +559,17 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		private volatile bool interrupted = false;
 	
-		public bool Interrupted { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public bool Interrupted { [MethodImpl(MethodImplOptions.NoInlining)] set { interrupted = value; } }
 	
 		public class DataChangedEventArgs : EventArgs {
 			string _FilePath;
 		
 			public string FilePath {
 				[MethodImpl(MethodImplOptions.NoInlining)] get { return _FilePath; }
-				[MethodImpl(MethodImplOptions.NoInlining)] private set { }
+				[MethodImpl(MethodImplOptions.NoInlining)] private set { _FilePath = value; }
 			}
 		
-			[MethodImpl(MethodImplOptions.NoInlining)] public DataChangedEventArgs(string filePath) { }
+			[MethodImpl(MethodImplOptions.NoInlining)] public DataChangedEventArgs(string filePath) { FilePath = filePath; }
 		}
 	
 		bool suspendUpdateInBackground = false;
@@ -399,13 +577,16 @@ namespace Ixtarex.Engine {
 		System.Action _AppMinimized;
 	
 		public event System.Action AppMinimized {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AppMinimized += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AppMinimized -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppMinimizedFunction))]
-		private static void _OnAppMinimized() { }
+		private static void _OnAppMinimized() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAppMinimized();
+		}
 		/// <summary>
 		/// Static readonly so the pointer given to native code stays valid for the life of the
 		/// process.
@@ -413,97 +594,115 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.AppMinimizedFunction _AppMinimizedDelegate = _OnAppMinimized;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppMinimized() { }
+		protected void OnAppMinimized() { _AppMinimized?.Invoke(); }
 	
 		System.Action _AppResumed;
 	
 		public event System.Action AppResumed {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AppResumed += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AppResumed -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppResumedFunction))]
-		private static void _OnAppResumed() { }
+		private static void _OnAppResumed() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAppResumed();
+		}
 		static readonly GameApplication.AppResumedFunction _OnAppResumedDelegate = _OnAppResumed;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppResumed() { }
+		protected void OnAppResumed() { _AppResumed?.Invoke(); }
 	
 		System.Action _AppFocusLost;
 	
 		public event System.Action AppFocusLost {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AppFocusLost += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AppFocusLost -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
-		private static void _OnAppFocusLost() { }
+		private static void _OnAppFocusLost() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAppFocusLost();
+		}
 		static readonly GameApplication.AppFocusLostFunction _OnAppFocusLostDelegate = _OnAppFocusLost;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppFocusLost() { }
+		protected void OnAppFocusLost() { _AppFocusLost?.Invoke(); }
 	
 		System.Action _AppFocusGained;
 	
 		public event System.Action AppFocusGained {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AppFocusGained += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AppFocusGained -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppFocusGainedFunction))]
-		private static void _OnAppFocusGained() { }
+		private static void _OnAppFocusGained() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAppFocusGained();
+		}
 		static readonly GameApplication.AppFocusGainedFunction _OnAppFocusGainedDelegate = _OnAppFocusGained;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppFocusGained() { }
+		protected void OnAppFocusGained() { _AppFocusGained?.Invoke(); }
 	
 		System.Action _AppWillCreateSurface;
 	
 		public event System.Action AppWillCreateSurface {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AppWillCreateSurface += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AppWillCreateSurface -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
-		private static void _OnAppWillCreateSurface() { }
+		private static void _OnAppWillCreateSurface() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAppWillCreateSurface();
+		}
 		static readonly GameApplication.AppWillCreateSurfaceFunction _OnAppWillCreateSurfacetDelegate = _OnAppWillCreateSurface;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppWillCreateSurface() { }
+		protected void OnAppWillCreateSurface() { _AppWillCreateSurface?.Invoke(); }
 	
 		System.Action _AppSurfaceCreated;
 	
 		public event System.Action AppSurfaceCreated {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AppSurfaceCreated += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AppSurfaceCreated -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
-		private static void _OnAppSurfaceCreated() { }
+		private static void _OnAppSurfaceCreated() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAppSurfaceCreated();
+		}
 		static readonly GameApplication.AppSurfaceCreatedFunction _OnAppSurfaceCreatedDelegate = _OnAppSurfaceCreated;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppSurfaceCreated() { }
+		protected void OnAppSurfaceCreated() { _AppSurfaceCreated?.Invoke(); }
 	
 		System.Action _AudioDeviceChangedCreated;
 	
 		public event System.Action AudioDeviceChangedCreated {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { _AudioDeviceChangedCreated += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { _AudioDeviceChangedCreated -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
-		private static void _OnAudioDeviceChangedCreated() { }
+		private static void _OnAudioDeviceChangedCreated() {
+			// Native code calls in without an instance; the call is dropped before the application exists.
+			_Instance?.OnAudioDeviceChangedCreated();
+		}
 		static readonly GameApplication.AudioDeviceChangedFunction _OnAudioDeviceChangedCreatedDelegate = _OnAudioDeviceChangedCreated;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAudioDeviceChangedCreated() { }
+		protected void OnAudioDeviceChangedCreated() { _AudioDeviceChangedCreated?.Invoke(); }
 	
 		/// <summary>
 		/// The argument goes out as one byte for the same reason the getter reads one.
@@ -524,13 +723,13 @@ namespace Ixtarex.Engine {
 		private event System.Action nativeTaskAdded;
 	
 		public event System.Action NativeTaskAdded {
-			[MethodImpl(MethodImplOptions.NoInlining)] add { }
-			[MethodImpl(MethodImplOptions.NoInlining)] remove { }
+			[MethodImpl(MethodImplOptions.NoInlining)] add { nativeTaskAdded += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { nativeTaskAdded -= value; }
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(GameApplication.AppFocusGainedFunction))]
-		private static void _SignalTask() { }
+		private static void _SignalTask() { _Instance?.SignalTask(); }
 		/// <summary>
 		/// Kept alive statically because it is handed to native code through
 		/// GameApplication_SetSignalTask_private.
@@ -538,11 +737,17 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.SignalTaskFunction _SignalTaskDelegate = _SignalTask;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void SignalTask() { }
+		private void SignalTask() { nativeTaskAdded?.Invoke(); }
 	
 		GameDefinitionComponent defs = null;
 	
-		public GameDefinitionComponent Defs { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public GameDefinitionComponent Defs {
+			[MethodImpl(MethodImplOptions.NoInlining)] get {
+				if (defs == null)
+					defs = FindSystem<GameDefinitionSystem>()?.GameDefinitionComponent;
+				return defs;
+			}
+		}
 	
 		public string AndroidHDIDFV { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 	
@@ -623,16 +828,16 @@ namespace Ixtarex.Engine {
 		public Ixtarex.Util.GitVersion EngineVersion { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void RemoveUnusedGlitchResources(GlitchRemoveUnusedFilter filter) { }
+		public void RemoveUnusedGlitchResources(GlitchRemoveUnusedFilter filter) { RemoveUnusedGlitchResources_private((uint)filter); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CommitRenderWarmup() { }
 	
-		public int SkipRenderFrames { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public int SkipRenderFrames { [MethodImpl(MethodImplOptions.NoInlining)] set { _SkipFrameNumber = value; } }
 	
 		private readonly GameSynchronizationContext renderContext;
 	
-		public GameSynchronizationContext RenderContext { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public GameSynchronizationContext RenderContext { [MethodImpl(MethodImplOptions.NoInlining)] get { return renderContext; } }
 	
 		[DllImport("__Internal", EntryPoint = "GameApplication_Destroy_private", CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -795,18 +1000,46 @@ namespace Ixtarex.Engine {
 	
 		RenderThreadMode renderThreadMode = RenderThreadMode.None;
 	
-		public RenderThreadMode RenderThreadMode { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public RenderThreadMode RenderThreadMode { [MethodImpl(MethodImplOptions.NoInlining)] set { renderThreadMode = value; } }
 	
 		RenderThread renderThread = null;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void StopRenderThread() { }
+		private void StopRenderThread() {
+			if (renderThread != null) {
+				renderThread.Dispose();
+				renderThread = null;
+			}
+			currentRenderThreadMode = RenderThreadMode.None;
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void ApplyRenderThreadMode() { }
+		private void ApplyRenderThreadMode() {
+			// The mode set last takes effect at the next rendered frame.
+			if (renderThreadMode == currentRenderThreadMode)
+				return;
+			StopRenderThread();
+			if (renderThreadMode != RenderThreadMode.None)
+				renderThread = new RenderThread(renderContext);
+			currentRenderThreadMode = renderThreadMode;
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void Render(double frameTime) { }
+		private void Render(double frameTime) {
+			// A headless application has no surface to draw on.
+			if (Args.Headless)
+				return;
+
+			ApplyRenderThreadMode();
+			GrabGraphicsContext();
+			BeginRenderFrame();
+			foreach (var world in Worlds.ToArray())
+				if (!world.Hidden)
+					world.Render();
+			EndRenderFrame();
+			ReleaseGraphicsContext();
+			LimitFramerate(frameTime);
+		}
 	
 		/// <summary>
 		/// Starts unsignalled. The second argument is the spin count, so a waiter spins twice
@@ -831,7 +1064,21 @@ namespace Ixtarex.Engine {
 		System.Threading.Tasks.Task renderTask = null;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CreateSystems() { }
+		private void CreateSystems() {
+			if (systemsCreated)
+				return;
+			systemsCreated = true;
+
+			// The engine's own systems; each brings the systems it depends on, and SystemLoader adds
+			// those of the game assemblies.
+			AddSystem<FileSystemManager>();
+			AddSystem<ComponentAssemblies>();
+			AddSystem<SystemLoader>();
+			AddSystem<TemplateSystem>();
+			AddSystem<GameDefinitionSystem>();
+			AddSystem<PerformanceOptionSystem>();
+			CreatePendingSystems();
+		}
 	
 		List<Type> systemsToAdd = new List<Type>();
 	
@@ -840,31 +1087,122 @@ namespace Ixtarex.Engine {
 		bool addingSystems = false;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void UpdateSystems(double dt) { }
+		private void UpdateSystems(double dt) {
+			// A system created or removed during the update takes part from the next frame on.
+			foreach (var system in systems.ToArray())
+				system.OnUpdate(dt);
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void CreatePendingSystems() { }
+		internal void CreatePendingSystems() {
+			// A system that adds another from OnCreate has it created in the next pass of this loop.
+			if (addingSystems)
+				return;
+			addingSystems = true;
+			try {
+				while (systemsToAdd.Count > 0) {
+					systemsToCreate.AddRange(OrderByDependencies(systemsToAdd));
+					systemsToAdd.Clear();
+					foreach (var type in systemsToCreate) {
+						var system = (ISystem)Activator.CreateInstance(type, true);
+						systems.Add(system);
+						systemMap[type] = system;
+						if (system is INativeReference native && native.Self != IntPtr.Zero)
+							AddSystem_private(native.Self);
+						system.OnCreate();
+						Log.Info("GameApplication", "System created: " + type.Name);
+					}
+					systemsToCreate.Clear();
+				}
+			}
+			finally {
+				addingSystems = false;
+			}
+		}
+
+		/// <summary>
+		/// Orders the given system types so that each comes after the systems it depends on
+		/// ([DependsOn]); types that do not depend on each other keep the order they were added in.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private List<Type> OrderByDependencies(List<Type> types) {
+			var ordered = new List<Type>();
+			var pending = new List<Type>(types);
+			while (pending.Count > 0) {
+				var ready = pending.FirstOrDefault(t => !dependencyEdges.Any(edge => edge.Item2 == t && pending.Contains(edge.Item1)));
+				if (ready == null)
+					throw new InvalidOperationException("Systems depend on each other in a circle: " + string.Join(", ", pending.Select(t => t.Name)));
+				ordered.Add(ready);
+				pending.Remove(ready);
+			}
+			return ordered;
+		}
 	
 		List<Type> systemsToRemove = new List<Type>();
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void DestroyPendingSystems() { }
+		private void DestroyPendingSystems() {
+			foreach (var type in systemsToRemove) {
+				ISystem system;
+				if (systemMap.TryRemove(type, out system)) {
+					systems.Remove(system);
+					DestroySystem(system);
+				}
+			}
+			systemsToRemove.Clear();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DestroySystem(ISystem system) {
+			system.OnDestroy();
+			if (system is INativeReference native && native.Self != IntPtr.Zero)
+				RemoveSystem_private(native.Self);
+			(system as IDisposable)?.Dispose();
+			Log.Info("GameApplication", "System destroyed: " + system.GetType().Name);
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void DestroySystems() { }
+		private void DestroySystems() {
+			// The reverse of the creation order, so no system outlives one it depends on.
+			for (int i = systems.Count - 1; i >= 0; i--)
+				DestroySystem(systems[i]);
+			systems.Clear();
+			systemMap.Clear();
+			dependencyEdges.Clear();
+			systemsToAdd.Clear();
+			systemsToRemove.Clear();
+			systemsCreated = false;
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void AddSystem<T>() where T : ISystem { }
+		public void AddSystem<T>() where T : ISystem { AddSystem(typeof(T)); }
 	
 		/// <summary>
 		/// Unlike AddSystem&lt;T&gt;, this overload has no compile-time check that the type
 		/// implements ISystem.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void AddSystem(Type type) { }
+		public void AddSystem(Type type) {
+			// The system is created at the next CreatePendingSystems, after those it depends on.
+			if (systemMap.ContainsKey(type) || systemsToAdd.Contains(type) || systemsToCreate.Contains(type))
+				return;
+			systemsToAdd.Add(type);
+			CacheDependencies(type);
+		}
+
+		/// <summary>
+		/// The created system of type T, or of a type derived from it; null when there is none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T FindSystem<T>() where T : class {
+			ISystem system;
+			if (systemMap.TryGetValue(typeof(T), out system))
+				return (T)system;
+			return systemMap.Values.OfType<T>().FirstOrDefault();
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RemoveSystem<T>() where T : ISystem { }
+		private void RemoveSystem<T>() where T : ISystem { systemsToRemove.Add(typeof(T)); }
 	
 		List<ISystem> systems = new List<ISystem>();
 	
@@ -882,7 +1220,13 @@ namespace Ixtarex.Engine {
 		List<(Type, Type)> dependencyEdges = new List<(Type, Type)>();
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CacheDependencies(Type t) { }
+		private void CacheDependencies(Type t) {
+			// A dependency that is not added yet is added with the system that needs it.
+			foreach (DependsOnAttribute dependsOn in t.GetCustomAttributes(typeof(DependsOnAttribute), true)) {
+				dependencyEdges.Add((dependsOn.Dependency, t));
+				AddSystem(dependsOn.Dependency);
+			}
+		}
 	
 		[TemplateIgnore(true)]
 		IntPtr self;
@@ -898,118 +1242,147 @@ namespace Ixtarex.Engine {
 		/// autoDestroy is true when the caller omits it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true) {
+			if (this.self != IntPtr.Zero)
+				throw new NotSupportedException("This object is already initialized!");
+			this.self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CloseHandle() { }
+		private void CloseHandle() {
+			if (this.autoDestroy && !this.disposed && this.self != IntPtr.Zero) {
+				GameApplication_Destruct(this.self);
+				this.self = IntPtr.Zero;
+			}
+		}
 	
 		/// <summary>
 		/// Explicit interface implementation next to the public Dispose(). Code holding an
 		/// IDisposable reference reaches this one.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void IDisposable.Dispose() { }
+		void IDisposable.Dispose() { this.Dispose(); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Dispose() { }
+		public void Dispose() {
+			if (this.disposed)
+				return;
+			// Disposing handlers run first, while the native handle is still valid.
+			if (this.Disposing != null) { this.Disposing(); this.Disposing = null; }
+			this.CloseHandle();
+			this.Dispose2(false);
+		}
 	
 		/// <summary>
 		/// Virtual, so derived types can extend cleanup. The disposed field is there so repeated
 		/// calls can be told apart from the first.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void Dispose2(bool disposing) { }
+		protected virtual void Dispose2(bool disposing) { this.disposed = true; }
 	
 		/// <summary>
 		/// Flush-to-zero makes the floating-point unit treat denormal results as zero. This trades
 		/// precision very close to zero for avoiding slow denormal arithmetic.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetDenormalFlushToZero() { }
+		public static void SetDenormalFlushToZero() { GameApplication_SetDenormalFlushToZero(); }
 	
 		/// <summary>
 		/// Receives the same set of callbacks as GameApplication_Construct. The same rule about
 		/// keeping each delegate referenced applies to any override.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void ConstructNative(GameApplication.UpdateAppStateFunction UpdateAppState, GameApplication.UpdateWorldsFunction Update, GameApplication.AppMinimizedFunction appMinimizedFunction, GameApplication.AppResumedFunction appResumedFunction, GameApplication.AppFocusLostFunction appFocusLostFunction, GameApplication.AppFocusGainedFunction appFocusGainedFunction, GameApplication.AppWillCreateSurfaceFunction appWillCreateSurfaceFunction, GameApplication.AppSurfaceCreatedFunction appSurfaceCreatedFunction, GameApplication.AudioDeviceChangedFunction audioDeviceChangedFunction) { }
+		protected virtual void ConstructNative(GameApplication.UpdateAppStateFunction UpdateAppState, GameApplication.UpdateWorldsFunction Update, GameApplication.AppMinimizedFunction appMinimizedFunction, GameApplication.AppResumedFunction appResumedFunction, GameApplication.AppFocusLostFunction appFocusLostFunction, GameApplication.AppFocusGainedFunction appFocusGainedFunction, GameApplication.AppWillCreateSurfaceFunction appWillCreateSurfaceFunction, GameApplication.AppSurfaceCreatedFunction appSurfaceCreatedFunction, GameApplication.AudioDeviceChangedFunction audioDeviceChangedFunction) {
+			this.InitSelf(GameApplication_Construct(UpdateAppState, Update, appMinimizedFunction, appResumedFunction, appFocusLostFunction, appFocusGainedFunction, appWillCreateSurfaceFunction, appSurfaceCreatedFunction, audioDeviceChangedFunction));
+		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void Destroy_private() { }
+		protected void Destroy_private() { GameApplication_Destroy_private(self); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetPlayMode_private(PlayMode value) { }
+		protected void SetPlayMode_private(PlayMode value) { GameApplication_SetPlayMode_private(self, value); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetSignalTask_private(GameApplication.SignalTaskFunction callback) { }
+		protected void SetSignalTask_private(GameApplication.SignalTaskFunction callback) { GameApplication_SetSignalTask_private(self, callback); }
 	
 		/// <summary>
 		/// Takes the filter as a raw uint, while the public RemoveUnusedGlitchResources takes a
 		/// typed GlitchRemoveUnusedFilter.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void RemoveUnusedGlitchResources_private(uint flags) { }
+		protected void RemoveUnusedGlitchResources_private(uint flags) { GameApplication_RemoveUnusedGlitchResources_private(self, flags); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void UpdateScreenCaptureGlobalParameter(IntPtr screenCaptureTextureHandle) { }
+		public void UpdateScreenCaptureGlobalParameter(IntPtr screenCaptureTextureHandle) { GameApplication_UpdateScreenCaptureGlobalParameter(self, screenCaptureTextureHandle); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void GrabGraphicsContext() { }
+		public void GrabGraphicsContext() { GameApplication_GrabGraphicsContext(self); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void BeginRenderFrame() { }
+		public void BeginRenderFrame() { GameApplication_BeginRenderFrame(self); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void LimitFramerate(double beginFrameTime) { }
+		public void LimitFramerate(double beginFrameTime) { GameApplication_LimitFramerate(self, beginFrameTime); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void EndRenderFrame() { }
+		public void EndRenderFrame() { GameApplication_EndRenderFrame(self); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void ReleaseGraphicsContext() { }
+		public void ReleaseGraphicsContext() { GameApplication_ReleaseGraphicsContext(self); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetScreenScale(float value) { }
+		public void SetScreenScale(float value) { GameApplication_SetScreenScale(self, value); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetVsync([MarshalAs(UnmanagedType.U1)] bool value) { }
+		public void SetVsync([MarshalAs(UnmanagedType.U1)] bool value) { GameApplication_SetVsync(self, value); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetMinNumGlitchCPUThreads(int numThreads) { }
+		public void SetMinNumGlitchCPUThreads(int numThreads) { GameApplication_SetMinNumGlitchCPUThreads(self, numThreads); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void AddSystem_private(IntPtr system) { }
+		protected void AddSystem_private(IntPtr system) { GameApplication_AddSystem_private(self, system); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void RemoveSystem_private(IntPtr system) { }
+		protected void RemoveSystem_private(IntPtr system) { GameApplication_RemoveSystem_private(self, system); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void ReleaseAutoReleasePool(IntPtr handle) { }
+		public static void ReleaseAutoReleasePool(IntPtr handle) { GameApplication_ReleaseAutoReleasePool(handle); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected static void LoadingThreadPoolInitialization_private() { }
+		protected static void LoadingThreadPoolInitialization_private() { GameApplication_LoadingThreadPoolInitialization_private(); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected static void LoadingThreadPoolTermination_private() { }
+		protected static void LoadingThreadPoolTermination_private() { GameApplication_LoadingThreadPoolTermination_private(); }
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetPropertyInt(string keyProperty, string nameProperty, int value) { }
+		public static void SetPropertyInt(string keyProperty, string nameProperty, int value) {
+			IntPtr keyPropertyPtr = Marshal.StringToHGlobalAnsi(keyProperty);
+			IntPtr namePropertyPtr = Marshal.StringToHGlobalAnsi(nameProperty);
+			try {
+				GameApplication_SetPropertyInt(keyPropertyPtr, namePropertyPtr, value);
+			}
+			finally {
+				Marshal.FreeHGlobal(keyPropertyPtr);
+				Marshal.FreeHGlobal(namePropertyPtr);
+			}
+		}
 	
-		public float FramerateLimit { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public float FramerateLimit { [MethodImpl(MethodImplOptions.NoInlining)] set { GameApplication_SetFramerateLimit(self, value); } }
 	
-		public int FrameCounter { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public int FrameCounter { [MethodImpl(MethodImplOptions.NoInlining)] get { return GameApplication_GetFrameCounter(self); } }
 	
-		public string CurrentPlatform { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string CurrentPlatform { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringAnsi(GameApplication_GetCurrentPlatform(self)); } }
 	
-		public PlatformId PlatformId { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public PlatformId PlatformId { [MethodImpl(MethodImplOptions.NoInlining)] get { return GameApplication_GetPlatformId(self); } }
 	
-		public FrameStats FrameStats { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public FrameStats FrameStats { [MethodImpl(MethodImplOptions.NoInlining)] get { return GameApplication_GetFrameStats(self); } }
 	
-		public IntPtr ActiveWorld { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public IntPtr ActiveWorld { [MethodImpl(MethodImplOptions.NoInlining)] set { GameApplication_SetActiveWorld(self, value); } }
 	
-		public static bool RenderThreadEnabled { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+		public static bool RenderThreadEnabled { [MethodImpl(MethodImplOptions.NoInlining)] set { GameApplication_SetRenderThreadEnabled(value); } }
 	
-		public string RenderResolution { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string RenderResolution { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringAnsi(GameApplication_GetRenderResolution(self)); } }
 	
 		public delegate void SignalTaskFunction();
 	

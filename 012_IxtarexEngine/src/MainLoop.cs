@@ -163,7 +163,7 @@ namespace Ixtarex.Engine
         public static string Executable
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return Environment.ProcessPath; }
         }
 
         /// <summary>
@@ -175,6 +175,21 @@ namespace Ixtarex.Engine
         {
             // Only stored; it replaces any earlier delegate and null is accepted.
             CopyDataDelegate = func;
+        }
+
+        /// <summary>
+        /// Starts the native main loop with the command line; the native side calls onStarted
+        /// once it is ready, and its answer is returned. The loop itself runs in Loop.
+        /// </summary>
+        /// <param name="args">The command line arguments.</param>
+        /// <param name="mode">Who hosts whom.</param>
+        /// <param name="onStarted">Called once on startup.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static int Start(string[] args, ModeType mode, OnStartedFunction onStarted)
+        {
+            // Kept in a static field, like the ended delegate, while native code holds its pointer.
+            OnStartedDelegate = onStarted;
+            return MainLoop.MainLoop_Start(args.Length, args, (int)mode, OnStartedDelegate);
         }
 
         // Called once on shutdown
@@ -239,7 +254,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void InstallCrashReporter(InstallCrashReporterDelegate del)
         {
-
+            // The platform's reporter is installed by the delegate the launcher hands in.
+            if (del != null)
+                del();
         }
 
         [TemplateIgnore(true)]
