@@ -7,6 +7,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
 
 namespace Ixtarex.Engine
 {
@@ -61,10 +62,73 @@ namespace Ixtarex.Engine
         private static readonly string AnyCpu = "Any CPU";
         private static Task gameAssembliesTask;
         private static List<Assembly> gameAssemblies;
+        /// <summary>
+        /// The list of game assemblies that a start reads when the command line names none; it
+        /// ships in the data folder.
+        /// </summary>
+        public const string DefaultGameAssembliesFile = "GameAssemblies.json";
+
+        /// <summary>
+        /// Reads the list of game assemblies and loads them, so that OnCreate finds their
+        /// component types.
+        /// </summary>
         [Preserve]
         public ComponentAssemblies()
         {
+            var file = GameApplication.Instance?.Args?.GameAssembliesFile ?? DefaultGameAssembliesFile;
+            ReadGameAssembliesInfo(GameApplication.Instance?.FindSystem<FileSystemManager>()?.FindDataFile(file) ?? file);
+            ReloadGameAssembly();
+        }
 
+        /// <summary>
+        /// The file is a JSON array with one object an assembly: DllName (relative to the folder of
+        /// the program), and optionally CsProjPath, CsFolder, DefaultNamespace, BuildPlatform and
+        /// DoNotRecompile.
+        /// </summary>
+        static void ReadGameAssembliesInfo(string file)
+        {
+            GameAssembliesInfo.Clear();
+            foreach (JObject item in JArray.Parse(File.ReadAllText(file)))
+            {
+                var dllName = (string)item["DllName"];
+                if (!Path.IsPathRooted(dllName))
+                    dllName = Path.Combine(AppContext.BaseDirectory, dllName);
+                GameAssembliesInfo.Add(new GameAssemblyInfo(
+                    dllName,
+                    (string)item["CsProjPath"],
+                    (string)item["CsFolder"],
+                    (string)item["DefaultNamespace"],
+                    (string)item["BuildPlatform"] ?? AnyCpu,
+                    (bool?)item["DoNotRecompile"] ?? false));
+            }
+        }
+
+        /// <summary>
+        /// A component type that a template can create: a concrete class derived from Component.
+        /// </summary>
+        static bool IsValidDataComponent(Type type)
+        {
+            return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && typeof(Component).IsAssignableFrom(type);
+        }
+
+        /// <summary>
+        /// A headless application keeps only the component types marked [KeepInHeadlessMode(true)];
+        /// [EditorOnly] types are kept only in the editor. The answer is cached a type.
+        /// </summary>
+        static bool ShouldKeepTypeInHeadless(Type type)
+        {
+            var settings = createSettingsDict.GetOrAdd(type, t =>
+            {
+                var keep = t.GetCustomAttributes(typeof(KeepInHeadlessModeAttribute), true).Cast<KeepInHeadlessModeAttribute>().FirstOrDefault();
+                return new CreateTypeSettings
+                {
+                    KeepInHeadless = keep != null && keep.Keep,
+                    RemoveBecauseOfEditorOnly = !MainLoop.IsEditor && t.IsDefined(typeof(EditorOnlyAttribute), true),
+                };
+            });
+            if (settings.RemoveBecauseOfEditorOnly)
+                return false;
+            return GameApplication.Instance?.Args?.Headless != true || settings.KeepInHeadless;
         }
         static private void CompileGameAssemblies(IEnumerable<GameAssemblyInfo> gameAssembliesToCompile)
         {
@@ -127,16 +191,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Only assemblies that reference Ixtarex.Engine by name are scanned, and the query is
-        /// evaluated anew on each enumeration. GetTypes throws ReflectionTypeLoadException if any
-        /// type in a scanned assembly cannot be loaded.
+        /// Only assemblies that reference Ixtarex.Engine by name, or hold the engine themselves, are
+        /// scanned, and the query is evaluated anew on each enumeration. GetTypes throws
+        /// ReflectionTypeLoadException if any type in a scanned assembly cannot be loaded.
         /// </summary>
         public static IEnumerable<Type> ComponentTypes
         {
             get
             {
                 return Assemblies
-                        .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Ixtarex.Engine"))
+                        .Where(a => a == typeof(Component).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "Ixtarex.Engine"))
                         .SelectMany(a => a.GetTypes().Where(t => IsValidDataComponent(t)))
                         .Where(t=>ShouldKeepTypeInHeadless(t));
             }
@@ -187,9 +251,9 @@ namespace Ixtarex.Engine
 
         private class CreateTypeSettings
         {
-            public bool KeepInHeadless { set { keepInHeadless = value; } }
+            public bool KeepInHeadless { get { return keepInHeadless; } set { keepInHeadless = value; } }
             private bool keepInHeadless = false;
-            public bool RemoveBecauseOfEditorOnly { set { removeBecauseOfEditorOnly = value; } }
+            public bool RemoveBecauseOfEditorOnly { get { return removeBecauseOfEditorOnly; } set { removeBecauseOfEditorOnly = value; } }
             private bool removeBecauseOfEditorOnly = false;
         }
 

@@ -101,6 +101,12 @@ namespace Ixtarex.Engine
         [Preserve]
         public FileSystemManager()
         {
+            this.ConstructNative();
+            // Native code keeps only the pointers; these fields keep the delegates alive.
+            this.FileOpenedDelegate = _OnFileOpened;
+            this.FileClosedDelegate = _OnFileClosed;
+            this.SetCallback(this.FileOpenedDelegate);
+            this.SetCallback(this.FileClosedDelegate);
         }
 
         public string RootPath { [MethodImpl(MethodImplOptions.NoInlining)] private set { rootPath = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return rootPath; } }
@@ -119,7 +125,15 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Get-only, like SearchPaths.
         /// </summary>
-        public IEnumerable<string> DataPaths { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public IEnumerable<string> DataPaths
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                foreach (var info in this.dataPathInfos ?? new List<DataPathInfo>())
+                    yield return info.DataPath;
+            }
+        }
         private EventHandler dataPathsChanged;
         public event EventHandler DataPathsChanged
         {
@@ -191,7 +205,7 @@ namespace Ixtarex.Engine
         internal static void _OnFileOpened(string path, OpenMode openMode)
         {
             Console.Write($"file read: { path }, { openMode }");
-            FileSystemManager fsystem = System.Instance.FindSystem<FileSystemManager>();
+            FileSystemManager fsystem = GameApplication.Instance?.FindSystem<FileSystemManager>();
             // If no FileSystemManager is registered, the notification is dropped.
             fsystem?.OnFileOpened(path, openMode);
         }
@@ -201,7 +215,7 @@ namespace Ixtarex.Engine
         internal static void _OnFileClosed(string path)
         {
             // Same lookup as _OnFileOpened; a close with no registered manager is dropped.
-            FileSystemManager fsystem = System.Instance.FindSystem<FileSystemManager>();
+            FileSystemManager fsystem = GameApplication.Instance?.FindSystem<FileSystemManager>();
             fsystem?.OnFileClosed(path);
         }
 
@@ -264,7 +278,51 @@ namespace Ixtarex.Engine
         [DllImport ("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         private static extern IntPtr FileSystemManager_ListApkFiles_private(IntPtr self, IntPtr rootpath);
 
-        [MethodImpl(MethodImplOptions.NoInlining)] void ISystem.OnCreate() { }
+        /// <summary>
+        /// The program's own folder is the root; its Data folder, where the shipped data files are
+        /// copied, is the last data path, after those the command line gives (joined by the
+        /// platform's path separator).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] void ISystem.OnCreate()
+        {
+            this.RootPath = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            this.RootPathLeaf = Path.GetFileName(this.RootPath);
+
+            var infos = new List<DataPathInfo>();
+            var given = GameApplication.Instance?.Args?.DataPaths;
+            if (!string.IsNullOrEmpty(given))
+            {
+                foreach (var path in given.Split(new[] { Path.PathSeparator }, StringSplitOptions.RemoveEmptyEntries))
+                    infos.Add(new DataPathInfo(Path.GetFullPath(path)));
+            }
+            infos.Add(new DataPathInfo(Path.Combine(this.RootPath, "Data"), false));
+            this.DataPathInfos = infos;
+            this.DataPath = infos[0].DataPath;
+
+            this.InitializeDataPaths();
+            for (int i = 1; i < infos.Count; i++)
+                this.AddDataPath_private(infos[i].DataPath, false);
+            this.dataPathsChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The file that a path relative to the data paths names: the first data path that holds
+        /// it wins. A rooted path is taken as it is; null when no data path holds the file.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string FindDataFile(string path)
+        {
+            if (Path.IsPathRooted(path))
+                return File.Exists(path) ? path : null;
+            foreach (var dataPath in this.DataPaths)
+            {
+                var candidate = Path.Combine(dataPath, path);
+                if (File.Exists(candidate))
+                    return candidate;
+            }
+            return null;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)] void ISystem.OnUpdate(double dt) { }
         [MethodImpl(MethodImplOptions.NoInlining)] void ISystem.OnDestroy() { }
 
@@ -297,50 +355,77 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            if (this.self != IntPtr.Zero)
+                throw new NotSupportedException("This object is already initialized!");
+            this.self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] private void CloseHandle()
         {
+            if (this.autoDestroy && !this.disposed && this.self != IntPtr.Zero)
+            {
+                FileSystemManager_Destruct(this.self);
+                this.self = IntPtr.Zero;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose()
         {
+            this.Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void Dispose()
         {
+            // Disposing handlers run while the native handle is still valid.
+            this.disposingHandler?.Invoke();
+            this.disposingHandler = null;
+            this.CloseHandle();
+            this.Dispose2(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing)
         {
+            this.disposed = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative()
         {
+            this.InitSelf(FileSystemManager_Construct());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void SetCallback(FileOpenedFunc fileOpened)
         {
+            FileSystemManager_SetCallback(this.self, fileOpened);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void SetCallback(FileClosedFunc fileClosed)
         {
+            FileSystemManager_SetCallback0(this.self, fileClosed);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected void Init_private(string rootPath, string dataPath)
         {
+            using (var rootPathPtr = (TalrolinString)rootPath)
+            using (var dataPathPtr = (TalrolinString)dataPath)
+                FileSystemManager_Init_private(this.self, rootPathPtr, dataPathPtr);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected void AddDataPath_private(string dataPath, [MarshalAs(UnmanagedType.U1)] bool front)
         {
+            using (var dataPathPtr = (TalrolinString)dataPath)
+                FileSystemManager_AddDataPath_private(this.self, dataPathPtr, front);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected void RemoveDataPath_private(string dataPath)
         {
+            using (var dataPathPtr = (TalrolinString)dataPath)
+                FileSystemManager_RemoveDataPath_private(this.self, dataPathPtr);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void SetUseObfuscatedFileSystem([MarshalAs(UnmanagedType.U1)] bool useObfuscated)
         {
+            FileSystemManager_SetUseObfuscatedFileSystem(this.self, useObfuscated);
         }
         #endregion
     }

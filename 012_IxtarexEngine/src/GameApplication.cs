@@ -480,6 +480,33 @@ namespace Ixtarex.Engine {
 			return _Instance != null && _Instance.UpdateWorlds(frameTime, dt);
 		}
 
+		bool worldCreated = false;
+
+		/// <summary>
+		/// Once the game definition is read, creates the main world and loads the first level: the
+		/// one the command line names, else the first of the definition's levels.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CreateWorld() {
+			var definitionSystem = FindSystem<GameDefinitionSystem>();
+			if (definitionSystem != null && !definitionSystem.IsLoaded)
+				return;
+			worldCreated = true;
+
+			World = new World(Args.Headless, true, Args.Server);
+			World.LoadedScene += (sender, e) => Log.Info("GameApplication", "Level loaded: " + e.Parameters.Path);
+			World.LoadingError += (parameters, e) => Log.Error("GameApplication", "Level " + parameters.Path + " could not be loaded: " + e.Message);
+			Log.Info("GameApplication", "World created");
+
+			var level = Args.Level ?? GameDefinition?.GetComponent<LevelsComponent>()?.Levels?.FirstOrDefault();
+			if (level == null) {
+				Log.Warning("GameApplication", "No level to load");
+				return;
+			}
+			Log.Info("GameApplication", "Loading level " + level);
+			World.LoadLevel(new LevelArguments(level));
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool UpdateWorlds(double frameTime, double dt) {
 			if (interrupted || disposed)
@@ -492,6 +519,8 @@ namespace Ixtarex.Engine {
 				CreatePendingSystems();
 				UpdateSystems(dt);
 				DestroyPendingSystems();
+				if (_World == null && !worldCreated)
+					CreateWorld();
 
 				foreach (var world in Worlds.ToArray())
 					world.Update(dt);
@@ -1078,6 +1107,7 @@ namespace Ixtarex.Engine {
 			AddSystem<GameDefinitionSystem>();
 			AddSystem<PerformanceOptionSystem>();
 			CreatePendingSystems();
+			FindSystem<TemplateSystem>()?.SetThreadPool(_LoadingThreadPool);
 		}
 	
 		List<Type> systemsToAdd = new List<Type>();

@@ -105,16 +105,28 @@ namespace Ixtarex.Engine
         public string GameName
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.gameName;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.gameName = value;
             }
         }
         
         public string GameProfileSelector
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.gameProfileSelector;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.gameProfileSelector = value;
             }
         }
         
@@ -225,80 +237,140 @@ namespace Ixtarex.Engine
         public float FramerateLimit
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.framerateLimit;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.framerateLimit = value;
             }
         }
         
         public float EditorFramerateLimit
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.editorFramerateLimit;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.editorFramerateLimit = value;
             }
         }
         
         public float LoadingFramerateLimit
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.loadingFramerateLimit;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.loadingFramerateLimit = value;
             }
         }
         
         public float HeadlessFramerateLimit
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.headlessFramerateLimit;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.headlessFramerateLimit = value;
             }
         }
         
         public float PhysicsFramerate
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.physicsFramerate;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.physicsFramerate = value;
             }
         }
         
         public bool PhysicsMultithreaded
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.physicsMultithreaded;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.physicsMultithreaded = value;
             }
         }
         
         public int PhysicsMaxFramesPerUpdate
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.physicsMaxFramesPerUpdate;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.physicsMaxFramesPerUpdate = value;
             }
         }
         
         public int SkipRenderFrames
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.skipRenderFrames;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.skipRenderFrames = value;
             }
         }
         
         public bool RenderThreadEnabled
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.renderThreadEnabled;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.renderThreadEnabled = value;
             }
         }
         
         public bool CastShadowDefaultValue
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.castShadowDefaultValue;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.castShadowDefaultValue = value;
             }
         }
         
@@ -313,24 +385,42 @@ namespace Ixtarex.Engine
         public string SplashScreenFilename
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.splashScreenFilename;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.splashScreenFilename = value;
             }
         }
         
         public System.Collections.Generic.List<string> HeadlessLayersToExclude
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.headlessLayersToExclude;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.headlessLayersToExclude = value;
             }
         }
         
         public bool HeadlessInhibitCollada
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.headlessInhibitCollada;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.headlessInhibitCollada = value;
             }
         }
         

@@ -2,6 +2,7 @@ using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Engine
 {
@@ -22,20 +23,71 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The game definition ships in the data folder as a template file.
+		/// </summary>
+		public const string GameDefinitionFile = "GameDefinition.prefab.json";
+
+		/// <summary>
+		/// The name of the game definition's child object that holds the settings.
+		/// </summary>
+		public const string SettingsName = "Settings";
+
+		Task<GameObject> loading;
+
+		/// <summary>
+		/// Starts loading the game definition into a world of its own, hidden and headless; the
+		/// definition is there once IsLoaded is true, a few frames later.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ISystem.OnCreate()
 		{
+			this.GameDefinitionWorld = new World(true, false, null, null, true);
+			GameApplication.Instance.Worlds.Add(this.GameDefinitionWorld);
+			this.loading = this.GameDefinitionWorld.CreateAsync(GameDefinitionFile, "GameDefinition");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ISystem.OnUpdate(double dt)
 		{
+			if (this.loading == null || !this.loading.IsCompleted)
+				return;
+
+			// A missing or broken definition leaves GameDefinition null; the start goes on without it.
+			if (this.loading.Status == TaskStatus.RanToCompletion)
+				this.GameDefinition = this.loading.Result;
+			if (this.loading.IsFaulted)
+				Log.Error("GameDefinitionSystem", "The game definition could not be loaded: " + this.loading.Exception.GetBaseException().Message);
+			this.loading = null;
+			this.IsLoaded = true;
+
+			if (this.GameDefinition == null)
+			{
+				Log.Warning("GameDefinitionSystem", "No game definition: " + GameDefinitionFile + " is missing");
+				return;
+			}
+			this.GameDefinitionComponent = this.GameDefinition.GetComponent<GameDefinitionComponent>();
+			this.Settings = this.GameDefinition.GetChild(SettingsName);
+			Log.Info("GameDefinitionSystem", "Game definition loaded: " + this.GameName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ISystem.OnDestroy()
 		{
+			this.loading = null;
+			if (this.gameDefinitionWorld != null)
+			{
+				GameApplication.Instance.Worlds.Remove(this.gameDefinitionWorld);
+				this.gameDefinitionWorld.Dispose();
+				this.gameDefinitionWorld = null;
+			}
+			this.gameDefinition = null;
 		}
+
+		/// <summary>
+		/// True once the game definition has been read, or found missing.
+		/// </summary>
+		public bool IsLoaded { get; private set; }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Save()
@@ -68,13 +120,13 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Gets the settings GameObject that will be applied on loading
 		/// </summary>
-		public GameObject Settings { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public GameObject Settings { [MethodImpl(MethodImplOptions.NoInlining)]get; private set; }
 
 		GameObject gameDefinition;
 		World gameDefinitionWorld;
 
-		public string GameName { [MethodImpl(MethodImplOptions.NoInlining)]get; }
-		public string GameProfileSelector { [MethodImpl(MethodImplOptions.NoInlining)]get; }
-		public GameDefinitionComponent GameDefinitionComponent { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public string GameName { [MethodImpl(MethodImplOptions.NoInlining)]get { return this.GameDefinitionComponent?.GameName; } }
+		public string GameProfileSelector { [MethodImpl(MethodImplOptions.NoInlining)]get { return this.GameDefinitionComponent?.GameProfileSelector; } }
+		public GameDefinitionComponent GameDefinitionComponent { [MethodImpl(MethodImplOptions.NoInlining)]get; private set; }
 	}
 }

@@ -1,4 +1,4 @@
-using GameApplication;
+using static Ixtarex.Engine.GameApplication;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Logs;

@@ -32,8 +32,14 @@ namespace Ixtarex.Engine
         public System.Collections.Generic.List<string> Levels
         {
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.levels;
+            }
+            [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.levels = value;
             }
         }
         

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
@@ -51,10 +52,10 @@ namespace Ixtarex.Engine
 		{
 			foreach (IPerformanceOptionApplier applier in applierList)
 			{
-				// One option may reach several appliers. A name offered by two providers is
-				// applied twice, in provider order.
-				if (applier.IsApplicable(option))
-					applier.ApplyOption(option, value);
+				// One option may reach several appliers; each applies the names it knows and
+				// ignores the rest. A name offered by two providers is applied twice, in provider
+				// order.
+				applier.ApplyPerformanceOption(option, value);
 			}
 		}
 
@@ -62,7 +63,7 @@ namespace Ixtarex.Engine
 		void Apply(IEnumerable<IPerformanceOptionApplier> applierList)
 		{
 			// Providers are enumerated afresh each time Apply runs.
-			IEnumerable<KeyValuePair<string, object>> options = providers.SelectMany(optionProvider => optionProvider.PerformanceOptions);
+			IEnumerable<KeyValuePair<string, object>> options = providers.SelectMany(optionProvider => optionProvider.Options);
 
 			foreach (var option in options)
 				ApplyPerformanceOption(option.Key, option.Value, applierList);
@@ -73,6 +74,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ISystem.OnCreate()
 		{
+			created = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,6 +85,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ISystem.OnDestroy()
 		{
+			providers.Clear();
+			appliers.Clear();
+			created = false;
 		}
 
 		#endregion

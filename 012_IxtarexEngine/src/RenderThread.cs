@@ -43,8 +43,8 @@ namespace Ixtarex.Engine
             // Posted rather than run here, so the surface handlers are attached on whichever
             // thread next runs Update on this context, which is the worker loop started below.
             this.Context.Post((x) => {
-                GameApplication.AppWillCreateSurface += GameApplication_AppWillCreateSurface;
-                GameApplication.AppSurfaceCreated += GameApplication_AppSurfaceCreated;
+                GameApplication.Instance.AppWillCreateSurface += GameApplication_AppWillCreateSurface;
+                GameApplication.Instance.AppSurfaceCreated += GameApplication_AppSurfaceCreated;
             }, null);
 
             // The thread starts at once; its first Update runs the subscription posted above.
@@ -135,8 +135,8 @@ namespace Ixtarex.Engine
         {
             this.Stop();
 
-            GameApplication.AppWillCreateSurface -= GameApplication_AppWillCreateSurface;
-            GameApplication.AppSurfaceCreated -= GameApplication_AppSurfaceCreated;
+            GameApplication.Instance.AppWillCreateSurface -= GameApplication_AppWillCreateSurface;
+            GameApplication.Instance.AppSurfaceCreated -= GameApplication_AppSurfaceCreated;
 
             this.Context.Post((x) => {
                 this.context.Update();

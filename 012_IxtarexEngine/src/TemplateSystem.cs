@@ -1,8 +1,10 @@
-using GameApplication;
+using static Ixtarex.Engine.GameApplication;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
+using System.IO;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Engine
 {
@@ -27,6 +29,7 @@ namespace Ixtarex.Engine
         void ISystem.OnCreate()
         {
             InitTemplates();
+            GameApplication.Instance.DataChanged += TemplateSystem_DataChanged;
         }
 
         void ISystem.OnUpdate(double dt)
@@ -35,6 +38,7 @@ namespace Ixtarex.Engine
 
         void ISystem.OnDestroy()
         {
+            GameApplication.Instance.DataChanged -= TemplateSystem_DataChanged;
             templateInitialized = false;
         }
 
@@ -43,10 +47,30 @@ namespace Ixtarex.Engine
             this.threadPool = threadPool;
         }
 
+        /// <summary>
+        /// Templates are read from the data paths, as JSON unless a reader is registered for their
+        /// extension, and loaded on the loading thread pool once it is handed in.
+        /// </summary>
         private void InitTemplates()
         {
             if (templateInitialized)
                 return;
+
+            var fileSystem = GameApplication.Instance.FindSystem<FileSystemManager>();
+            TemplateReader.FileExists = path => fileSystem.FindDataFile(path) != null;
+            TemplateReader.FileOpenRead = path => File.OpenRead(fileSystem.FindDataFile(path) ?? path);
+            TemplateReader.RegisterDefaultReader(typeof(JsonTemplateReader));
+            TemplateManager.RunHandler = read =>
+            {
+                if (this.threadPool == null)
+                    return Task.Run(read);
+                TObject template = null;
+                return this.threadPool.Enqueue(() => template = read()).ContinueWith(run =>
+                {
+                    run.GetAwaiter().GetResult();
+                    return template;
+                });
+            };
 
             templateInitialized = true;
         }

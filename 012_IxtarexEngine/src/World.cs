@@ -1584,6 +1584,28 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Loads a level in place of the current one: LoadingScene is raised first, then
+        /// LoadedScene once it is built; a level that cannot be read raises LoadingError instead.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadLevel(LevelArguments parameters, IProgress<float> progress = null)
+        {
+            this.CurrentLevelArguments = parameters;
+            this.OnLoadingScene(parameters);
+            TimeSpan loadingTime;
+            try
+            {
+                this.ExecuteLoadLevel(parameters, out loadingTime, progress);
+            }
+            catch (Exception e)
+            {
+                this.OnLoadingError(parameters, e);
+                return;
+            }
+            this.OnLoadedScene(parameters, loadingTime);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ExecuteLoadLevel(LevelArguments parameters, out TimeSpan loadingTime, IProgress<float> progress = null)
         {
@@ -2692,6 +2714,11 @@ namespace Ixtarex.Engine
 
         public PlayMode PlayMode
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.playMode;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
