@@ -12,6 +12,10 @@ namespace Ixtarex.Templates
 	/// </summary>
 	internal class ArrayConverter : DefaultConverter
 	{
+		public ArrayConverter() : base(typeof(System.Array))
+		{
+		}
+
 		/// <summary>
 		/// sets the specified node value in the specified tobject
 		/// </summary>
@@ -26,7 +30,7 @@ namespace Ixtarex.Templates
 			System.Reflection.MethodInfo setMethod = GetIListMethod(type);
 			System.Collections.IList colle = (System.Collections.IList)instance;
 
-			TNode ty = name as TNode;
+			TNode ty = value as TNode;
 			if (ty != null && colle != null)
 			{
 				// Only children whose names start with "[" count. For example, children "[0]" and
@@ -59,7 +63,7 @@ namespace Ixtarex.Templates
 			context.PopInstance();
 
 			// call the array method with the name and the converted value
-			setMethod.Invoke(instance, new[] { name, compatible });
+			setMethod.Invoke(instance, new[] { int.Parse(name.NodeName.Replace("[", "").Replace("]", "")), compatible });
 		}
 	}
 }

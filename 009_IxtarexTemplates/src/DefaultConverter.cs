@@ -25,5 +25,51 @@ namespace Ixtarex.Templates
 		}
 		
 		public Type Type { get; private set; }
+
+		protected DefaultConverter() : this(typeof(object))
+		{
+		}
+
+		void CacheAllProperties(Type type)
+		{
+			if (cachedTypes.Add(type))
+				propertyReferences.GetOrAdd(type, createPropRefDict);
+		}
+
+		/// <summary>
+		/// Converts the node to the type of the instance's member of that name and writes it; an
+		/// object node whose member already holds an object is applied to that object.
+		/// </summary>
+		public virtual void SetNodeValue(object instance, TName name, object value, TemplateContext context)
+		{
+			var type = ITemplatable.MemberType(instance.GetType(), name.Name);
+			if (type == null)
+			{
+				context.ErrorHandler?.OnPropertyNotFound(instance, name);
+				return;
+			}
+
+			var current = ITemplatable.ReadMember(instance, name.Name);
+			if (value is TObject && current != null && !(current is TNode) && !(current is System.Collections.IEnumerable))
+			{
+				context.PushInstance(current);
+				foreach (var child in ((TObject)value).NodeChildren)
+					context.GetConverter(current.GetType()).SetNodeValue(current, child.Key, child.Value, context);
+				context.PopInstance();
+				return;
+			}
+
+			ITemplatable.WriteMember(instance, name.Name, value.ConvertToNodeType(context, type));
+		}
+
+		protected static System.Reflection.MethodInfo GetIListMethod(Type type)
+		{
+			return typeof(System.Collections.IList).GetMethod("set_Item");
+		}
+
+		protected static System.Reflection.MethodInfo GetIDictionaryMethod(Type type)
+		{
+			return typeof(System.Collections.IDictionary).GetMethod("set_Item");
+		}
 	}
 }

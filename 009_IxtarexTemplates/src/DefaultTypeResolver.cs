@@ -36,6 +36,18 @@ namespace Ixtarex.Templates
 			// type may appear under only one name.
 			this.inverse = dictionary.ToDictionary(kvp => kvp.Value, kvp => kvp.Key);
 		}
+
+		public Type ResolveType(string typeName)
+		{
+			Type type;
+			return typeName != null && dictionary.TryGetValue(typeName, out type) ? type : null;
+		}
+
+		public string ResolveName(Type type)
+		{
+			string name;
+			return type != null && inverse.TryGetValue(type, out name) ? name : null;
+		}
 	}
 
 	/// <summary>
@@ -70,6 +82,24 @@ namespace Ixtarex.Templates
 			// The namespace is optional and may be null.
 			this.Assembly = assembly;
 			this.DefaultNamespace = defaultNamespace;
+			this.cachedResolvedTypes = new ConcurrentDictionary<string, Type>();
+		}
+
+		/// <summary>
+		/// A full type name of the assembly, or a short one within the default namespace.
+		/// </summary>
+		public Type ResolveType(string typeName)
+		{
+			if (typeName == null)
+				return null;
+			return cachedResolvedTypes.GetOrAdd(typeName, name => Assembly.GetType(name) ?? (DefaultNamespace != null ? Assembly.GetType(DefaultNamespace + "." + name) : null));
+		}
+
+		public string ResolveName(Type type)
+		{
+			if (type == null || type.Assembly != Assembly)
+				return null;
+			return type.Namespace == DefaultNamespace ? type.Name : type.FullName;
 		}
 	}
 }

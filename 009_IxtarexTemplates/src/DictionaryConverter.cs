@@ -10,6 +10,10 @@ namespace Ixtarex.Templates
 	/// </summary>
 	internal class DictionaryConverter : DefaultConverter
 	{
+		public DictionaryConverter() : base(typeof(System.Collections.IDictionary))
+		{
+		}
+
 		/// <summary>
 		/// For example, Dictionary&lt;string, int&gt; gives int. Non-generic types, and generic
 		/// types with fewer than two arguments, fall back to object.
@@ -56,7 +60,7 @@ namespace Ixtarex.Templates
 			// A key node is built only for string- or int-keyed dictionaries. For any other key
 			// type keyName stays null and null is stored as the node key. Int names are parsed and
 			// reformatted, so "007" becomes "7". A non-numeric name throws FormatException.
-			TName keyName = null;
+			TName keyName = TName.Empty;
 			if (DictionaryConverter.IsStringDictionary(type))
 				keyName = (TName)TNode.FromName(name.NodeName, TNode.NestedNode).NodeLit[0];
 			else if (DictionaryConverter.IsIntDictionary(type))
@@ -72,7 +76,7 @@ namespace Ixtarex.Templates
 			tc.PopInstance();
 
 			// invoke the compatible setter
-			params1Method.Invoke(instance, new[] { name, compatible });
+			params1Method.Invoke(instance, new[] { IsIntDictionary(type) ? (object)int.Parse(name.NodeName) : name.NodeName, compatible });
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace Ixtarex.Templates
             this.excludeLayers = excludeLayers;
             this.sourceName = sourceName;
 
-            reader = new JsonTextReader(new StreamReader(stream));
+            reader = jsonFormat == JsonTemplateFormat.BinaryJson ? (binaryReader = new BinaryJsonReader(stream)) : new JsonTextReader(new StreamReader(stream));
 
             dependencies = new List<Task<KeyValuePair<TNode, TObject>>>();
 
@@ -45,10 +45,17 @@ namespace Ixtarex.Templates
             this.defaultTemplate = new TObject() { SourceName = sourceName };
         }
 
+        bool parallelize;
+
         public bool Parallelize
         {
+            get
+            {
+                return parallelize;
+            }
             set
             {
+                parallelize = value;
             }
         }
 
@@ -144,6 +151,97 @@ namespace Ixtarex.Templates
 
             // The type node is removed in both branches, so it never stays in the loaded tree.
             node.RemoveSelf();
+        }
+
+        public override TObject ReadDefaultTemplate()
+        {
+            Load();
+
+            // The base templates that the file names are loaded before the template is handed on.
+            Task.WaitAll(dependencies.ToArray());
+            return defaultTemplate;
+        }
+
+        public override IEnumerable<string> GetLayerNames()
+        {
+            Load();
+            var names = ((defaultTemplate.TryGet(TNode.LayerName) as TObject) ?? Enumerable.Empty<TNode>()).Select(layer => layer.NodeName).ToList();
+            foreach (var layer in declaredLayers ?? Enumerable.Empty<string>())
+                if (!names.Contains(layer))
+                    names.Add(layer);
+            return names;
+        }
+
+        static string GetUriWithoutLayer(string uri)
+        {
+            return uri?.Split('#')[0];
+        }
+
+        /// <summary>
+        /// Reads the object at the reader into the target (the default template when none is
+        /// given). Keys are property names; "@name" is a tag, "[n]" an index, and "name:Type"
+        /// declares the node's type.
+        /// </summary>
+        (TObject, bool) LoadTemplateObject(JsonReader reader, string uri, TObject target, ref TemplateParentInfo parentInfo)
+        {
+            if (reader.TokenType != JsonToken.StartObject)
+                throw new TemplateException("A template must be a JSON object: " + uri);
+            target = target ?? defaultTemplate;
+            ReadChildren(reader, target);
+            return (target, false);
+        }
+
+        void ReadChildren(JsonReader reader, TNode parent)
+        {
+            var index = 0;
+            var end = reader.TokenType == JsonToken.StartArray ? JsonToken.EndArray : JsonToken.EndObject;
+            while (reader.Read() && reader.TokenType != end)
+            {
+                TName name;
+                string declaredType = null;
+                if (end == JsonToken.EndArray)
+                    name = new TName("[" + index++ + "]", TNameType.Integer);
+                else
+                {
+                    var key = (string)reader.Value;
+                    var colon = key.IndexOf(':');
+                    if (colon > 0)
+                    {
+                        declaredType = key.Substring(colon + 1);
+                        key = key.Substring(0, colon);
+                    }
+                    name = key.StartsWith("@") ? new TName(key.Substring(1), TNameType.Tag) : key.StartsWith("[") ? new TName(key, TNameType.Integer) : new TName(key, TNameType.Property);
+                    reader.Read();
+
+                    // An excluded layer is left out of the layer list.
+                    if (parent.Name == TNode.LayerName && excludeLayers != null && excludeLayers.Contains(name.Name))
+                    {
+                        reader.Skip();
+                        continue;
+                    }
+                }
+
+                TNode child;
+                if (reader.TokenType == JsonToken.StartObject)
+                    child = new TObject(name);
+                else if (reader.TokenType == JsonToken.StartArray)
+                    child = new TArray(name);
+                else
+                    child = new TValue(name, reader.TokenType == JsonToken.Integer && reader.Value is long && (long)reader.Value >= int.MinValue && (long)reader.Value <= int.MaxValue ? (int)(long)reader.Value : reader.Value);
+                if (!(child is TValue))
+                    ReadChildren(reader, child);
+                if (declaredType != null)
+                    child.DeclaredType = declaredType;
+                parent.Add(child);
+            }
+        }
+
+        /// <summary>
+        /// The values of a node that are computed from others: text values starting with "=".
+        /// </summary>
+        static IEnumerable<TNode> ParseComputedValues(TNode parent, TObject node)
+        {
+            return node.Where(child => child is TValue && (child as TValue).Value is string && ((string)(child as TValue).Value).StartsWith("=")).ToList();
         }
 
         public override void Dispose()

@@ -12,6 +12,10 @@ namespace Ixtarex.Templates
 	/// </summary>
 	internal class ListConverter : DefaultConverter
 	{
+		public ListConverter() : base(typeof(System.Collections.IList))
+		{
+		}
+
 		/// <summary>
 		/// Dictionary containing cache values with element types for list classes
 		/// </summary>
@@ -103,7 +107,7 @@ namespace Ixtarex.Templates
 			setMethod.Invoke(instance, new[] { location, converted });
 
 			// apply accumulation of cumulative override
-			this.ApplyAddNodes(vtype, name as TNode, tc, list);
+			this.ApplyAddNodes(vtype, value as TArray, tc, list);
 		}
 	}
 }

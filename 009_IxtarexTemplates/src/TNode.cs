@@ -19,7 +19,7 @@ namespace Ixtarex.Templates
 
         Dictionary<string, object> annotations;
 
-        NodeCollection nodes;
+        NodeCollection nodes = new NodeCollection();
         TNode parent;
         TName name;
         TNode declaredBase;
@@ -37,6 +37,7 @@ namespace Ixtarex.Templates
 
         public TName Name
         {
+            get { return this.name; }
             set
             {
                 if (this.name != value)
@@ -74,15 +75,16 @@ namespace Ixtarex.Templates
             this.Name = newName;
         }
 
-        public string Path { get; }
+        public string Path => parent == null ? (name.name ?? string.Empty) : parent.parent == null ? name.ToString() : parent.Path + "." + name.ToString();
 
         public TNode Base => declaredBase?.Resolve();
 
-        public TNode Root { get; }
+        public TNode Root => parent == null ? this : parent.Root;
         public bool IsRoot => this.Root == this;
 
         public TNode DeclaredBase
         {
+            get { return this.declaredBase; }
             set
             {
                 if (declaredBase != value)
@@ -116,8 +118,7 @@ namespace Ixtarex.Templates
         {
             if (oldReference == this.Base)
             {
-                TypeName.nodes[TNameType.Property].Remove(newReference.referencingNodes);
-                TypeName.nodes[TNameType.Property].Add(newReference.referencingNodes, this);
+                SetNode(TypeName, new TValue(newReference.Resolve().Path));
             }
         }
 
@@ -125,12 +126,13 @@ namespace Ixtarex.Templates
         {
             if (oldReference == this.Base)
             {
-                this.DeclaredBase = newReference.referencingNodes;
+                this.DeclaredBase = newReference.Resolve();
             }
         }
 
         public TNode Parent
         {
+            get { return this.parent; }
             set
             {
                 // A root never gets a parent.
@@ -285,6 +287,7 @@ namespace Ixtarex.Templates
 
         public string DeclaredType
         {
+            get { return _typeName; }
             set
             {
                 // Unlike the Name setter, this never removes an existing type entry.
@@ -307,7 +310,17 @@ namespace Ixtarex.Templates
         }
         public void SetNode(TName name, TNode node)
         {
+            // A missing child is added: a free node under the name itself, a node that stands
+            // elsewhere in the tree through a child that refers to it.
             var child = nodes[name];
+            if (child == null && node != null && node.parent == null)
+            {
+                node.name = name;
+                Add(node);
+                return;
+            }
+            if (child == null)
+                Add(child = new TValue(name, null));
             child.referencingNodes = node;
         }
 
@@ -323,6 +336,7 @@ namespace Ixtarex.Templates
 
         public string SourceName
         {
+            get { return GetAnnotation("sourceName") as string; }
             set
             {
                 SetAnnotation("sourceName", value);
@@ -330,6 +344,7 @@ namespace Ixtarex.Templates
         }
         public bool IsTaggedReference
         {
+            get { return GetAnnotation("isTaggedReference") as bool? ?? false; }
             set
             {
                 SetAnnotation("isTaggedReference", value);
@@ -398,6 +413,175 @@ namespace Ixtarex.Templates
         {
             add { baseChanged += value; }
             remove { baseChanged -= value; }
+        }
+    
+        /// <summary>
+        /// The declared type's name, as the "type" entry gives it.
+        /// </summary>
+        string _typeName;
+
+        /// <summary>
+        /// The node this one stands for, when it is a reference to another node.
+        /// </summary>
+        internal TNode referencingNodes;
+
+        /// <summary>
+        /// How a node built by FromName stores its value; left at None, the name type decides.
+        /// </summary>
+        NodeStorage storage;
+
+        public enum NodeStorage
+        {
+            None,
+            Nested,
+            Index,
+            Symbol,
+            String,
+            Reference,
+            Tag,
+        }
+
+        [Flags]
+        public enum NodeFlags
+        {
+            None = 0,
+            UseTemplate = 1,
+        }
+
+        public const NodeStorage NestedNode = NodeStorage.Nested;
+
+        /// <summary>
+        /// True for the nodes that FromName builds from a dotted name.
+        /// </summary>
+        internal bool IsNameChain => storage != NodeStorage.None;
+
+        public string NodeName => name.name;
+
+        public NodeStorage NodeStorageType => storage != NodeStorage.None ? storage : name.nameType == TNameType.Integer ? NodeStorage.Index : name.nameType == TNameType.Tag ? NodeStorage.Tag : referencingNodes != null ? NodeStorage.Reference : NodeStorage.String;
+
+        public NodeStorage NodeType => NodeStorageType;
+
+        public TNode[] NodeLit => nodes.ToArray();
+
+        public IEnumerable<TNode> Children => nodes;
+
+        public TNode ParentNode => parent;
+
+        /// <summary>
+        /// The first child; setting it makes the given node the only child.
+        /// </summary>
+        public TNode ChildNode
+        {
+            get { return nodes.FirstOrDefault(); }
+            set
+            {
+                Clear();
+                Add(value);
+            }
+        }
+
+        /// <summary>
+        /// The node at the end of a chain of references.
+        /// </summary>
+        public TNode Resolve()
+        {
+            var node = this;
+            while (node.referencingNodes != null && node.referencingNodes != this)
+                node = node.referencingNodes;
+            return node;
+        }
+
+        /// <summary>
+        /// The value of a value node (or of the node it refers to) as text.
+        /// </summary>
+        public string AsString => (Resolve() as TValue)?.Value?.ToString();
+
+        public TNode TryGet(TName name)
+        {
+            return nodes[name];
+        }
+
+        public object GetAnnotation(string name)
+        {
+            object value = null;
+            return annotations != null && annotations.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// A deep copy with no parent: the same kind of node, its value, its annotations and copies
+        /// of its children.
+        /// </summary>
+        public TNode Copy()
+        {
+            var copy = (TNode)this.MemberwiseClone();
+            copy.parent = null;
+            copy.nodes = new NodeCollection();
+            copy.referenceChanged = null;
+            copy.baseChanged = null;
+            copy.annotations = annotations == null ? null : new Dictionary<string, object>(annotations);
+            foreach (var child in nodes)
+                copy.Add(child.Copy());
+            return copy;
+        }
+
+        /// <summary>
+        /// A node chain built from a dotted name: "a.b" gives node a holding node b.
+        /// </summary>
+        public static TNode FromName(string name, NodeStorage nodeType)
+        {
+            var parts = (name ?? string.Empty).Split('.');
+            TNode first = null, last = null;
+            foreach (var part in parts)
+            {
+                var node = new TObject(new TName(part, nodeType)) { storage = nodeType };
+                if (first == null)
+                    first = node;
+                else
+                    last.Add(node);
+                last = node;
+            }
+            return first;
+        }
+
+        public static TNode FromName(string name, NodeFlags flags)
+        {
+            return FromName(name, NodeStorage.String);
+        }
+
+        /// <summary>
+        /// The nodes met along a dotted path from the given root, the last one being the node the
+        /// path names. A path that leaves the tree ends the array early.
+        /// </summary>
+        public static TNode[] FromPath(string path, TNode root)
+        {
+            var found = new List<TNode>();
+            var node = root;
+            foreach (var part in (path ?? string.Empty).Split('.'))
+            {
+                node = node?.nodes.FirstOrDefault(n => n.name.name == part || n.name.ToString() == part);
+                if (node == null)
+                    break;
+                found.Add(node);
+            }
+            return found.ToArray();
+        }
+
+        /// <summary>
+        /// A name stands for a fresh node of that name where a node is wanted.
+        /// </summary>
+        public static implicit operator TNode(string name)
+        {
+            return new TObject(new TName(name, TNameType.Property));
+        }
+
+        public IEnumerator<TNode> GetEnumerator()
+        {
+            return nodes.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return nodes.GetEnumerator();
         }
     }
 }

@@ -25,6 +25,7 @@ namespace Ixtarex.Templates
         }
         public object Value
         {
+            get { return this.value; }
             set
             {
                 this.value = value;
@@ -50,6 +51,24 @@ namespace Ixtarex.Templates
             }
         }
         public TValueType ValueType => valueType;
+
+        /// <summary>
+        /// A computed value, "=path", takes the value found at that path from the root.
+        /// </summary>
+        public void Evaluate()
+        {
+            var text = this.value as string;
+            if (text == null || !text.StartsWith("="))
+                return;
+            var found = TNode.FromPath(text.Substring(1), this.Root);
+            if (found.Length > 0 && found[found.Length - 1] is TValue)
+                this.Value = (found[found.Length - 1] as TValue).value;
+        }
+
+        public override string ToString()
+        {
+            return value?.ToString();
+        }
 
         public override void MergeWith(TNode node)
         {

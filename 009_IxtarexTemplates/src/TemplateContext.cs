@@ -140,6 +140,14 @@ namespace Ixtarex.Templates
 		/// </summary>
 		public object this[string key]
 		{
+			get
+			{
+				// Falls through to the base contexts when this one has no such parameter.
+				object value;
+				if (data.TryGetValue(key, out value))
+					return value;
+				return baseContext?[key];
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -169,6 +177,44 @@ namespace Ixtarex.Templates
 			// Every push must be matched by PopInstance, as the converters do around each
 			// conversion.
 			instances.Push(instance);
+		}
+
+		public void PopInstance()
+		{
+			instances.Pop();
+		}
+
+		/// <summary>
+		/// The converter for instances of the type: the latest added whose type the instance has,
+		/// else a default converter for the type.
+		/// </summary>
+		public ITemplateConverter GetConverter(Type type)
+		{
+			typeConverters = typeConverters ?? new ConcurrentDictionary<Type, List<ITemplateConverter>>();
+			var list = typeConverters.GetOrAdd(type, t =>
+			{
+				var found = new List<ITemplateConverter>();
+				for (var i = converters.Count - 1; i >= 0; i--)
+					if (converters[i].Type != null && converters[i].Type.IsAssignableFrom(t))
+						found.Add(converters[i]);
+				found.Add(new DefaultConverter(t));
+				return found;
+			});
+			return list[0];
+		}
+
+		/// <summary>
+		/// The type a template names, by the type resolvers, else by its full name.
+		/// </summary>
+		public Type ResolveType(string typeName)
+		{
+			foreach (var resolver in resolvers)
+			{
+				var type = resolver.ResolveType(typeName);
+				if (type != null)
+					return type;
+			}
+			return Type.GetType(typeName);
 		}
 
 		/// <summary>
@@ -244,6 +290,11 @@ namespace Ixtarex.Templates
 		/// </summary>
 		public ExternalReferenceModeType ExternalReferenceMode
 		{
+			get
+			{
+				var mode = this[Constants.ContextPreseverReferenceModeKey];
+				return mode is ExternalReferenceModeType ? (ExternalReferenceModeType)mode : ExternalReferenceModeType.Auto;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -260,6 +311,10 @@ namespace Ixtarex.Templates
 		/// </summary>
 		public ITemplatable ExternalReferenceRoot
 		{
+			get
+			{
+				return this[Constants.ContextPreservedReferenceRoot] as ITemplatable;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -293,6 +348,10 @@ namespace Ixtarex.Templates
 		/// </summary>
 		public ITemplateErrorHandler ErrorHandler
 		{
+			get
+			{
+				return errorHandler ?? baseContext?.ErrorHandler ?? (this != TemplateActivator.DefaultContext ? TemplateActivator.DefaultContext.ErrorHandler : null);
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -306,6 +365,10 @@ namespace Ixtarex.Templates
 		/// </summary>
 		public string DefaultTypeName
 		{
+			get
+			{
+				return defaultTypeName ?? baseContext?.DefaultTypeName;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

@@ -12,7 +12,22 @@ namespace Ixtarex.Templates
 		
 		static Type defaultReader;
 		
-		static Dictionary<string, Type> readers;
+		static Dictionary<string, Type> readers = new Dictionary<string, Type>();
+
+		/// <summary>
+		/// A reader for the file: of the type registered for its extension, else of the default
+		/// reader type.
+		/// </summary>
+		public static TemplateReader Open(string path, List<string> excludeLayers = null)
+		{
+			Type type;
+			if (!readers.TryGetValue(Path.GetExtension(path), out type))
+				type = defaultReader;
+			if (type == null)
+				throw new TemplateException("No template reader is registered for " + path);
+			var stream = (FileOpenRead ?? File.OpenRead)(path);
+			return (TemplateReader)Activator.CreateInstance(type, stream, path, excludeLayers);
+		}
 		
 		public abstract TObject ReadDefaultTemplate();
 		

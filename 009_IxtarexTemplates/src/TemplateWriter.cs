@@ -15,7 +15,22 @@ namespace Ixtarex.Templates
 		
 		static Type defaultWriter;
 		
-		static Dictionary<string, Type> writers;
+		static Dictionary<string, Type> writers = new Dictionary<string, Type>();
+
+		/// <summary>
+		/// A writer to the file: of the type registered for its extension, else of the default
+		/// writer type.
+		/// </summary>
+		public static TemplateWriter Open(string path)
+		{
+			Type type;
+			if (!writers.TryGetValue(Path.GetExtension(path), out type))
+				type = defaultWriter;
+			if (type == null)
+				throw new TemplateException("No template writer is registered for " + path);
+			var stream = (FileOpenWrite ?? File.Create)(AbsoluteFilePath != null ? AbsoluteFilePath(path) : path);
+			return (TemplateWriter)Activator.CreateInstance(type, stream, path);
+		}
 		
 		public abstract void WriteDefaultTemplate(TObject template, IEnumerable<string> declaredLayers = null);
 		

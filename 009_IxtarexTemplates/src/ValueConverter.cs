@@ -19,6 +19,18 @@ namespace Ixtarex.Templates
 		public ValueConverter()
 		{
 		}
+
+		public Type Type => typeof(TValue);
+
+		/// <summary>
+		/// Sets a value node's value from the given one, the node being the instance.
+		/// </summary>
+		public void SetNodeValue(object instance, TName name, object value, TemplateContext context)
+		{
+			var node = instance as TValue;
+			if (node != null)
+				node.Value = (value as TValue)?.Value ?? value;
+		}
 	}
 
 	/// <summary>
@@ -233,6 +245,22 @@ namespace Ixtarex.Templates
 		{
 			// Contexts already built with the default base keep the resolver list they copied.
 			DefaultContext.AddTypeResolver(resolver);
+		}
+
+		/// <summary>
+		/// Readies a template for applying: records which of its nodes stand for other nodes.
+		/// </summary>
+		public static void Deserialize(TObject template, TemplateContext context)
+		{
+			var pending = new Stack<TNode>(template);
+			while (pending.Count > 0)
+			{
+				var node = pending.Pop();
+				if (node.referencingNodes != null)
+					template.ReferencedNodes[node] = node.Resolve();
+				foreach (var child in node)
+					pending.Push(child);
+			}
 		}
 
 		/// <summary>
