@@ -2,6 +2,11 @@ namespace Ixtarex.Sequences
 {
 	public abstract class ActionBlock : ScriptBlock
 	{
+		/// <summary>
+		/// The flow property the block is started through, when a state wires it.
+		/// </summary>
+		public SequenceProperty Input { get; set; }
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public ActionBlock()
 		{

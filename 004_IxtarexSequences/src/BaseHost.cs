@@ -237,6 +237,29 @@ namespace Ixtarex.Sequences
         }
 
         private Dictionary<string, object> variables = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Variables shared by the sequences this host runs.
+        /// </summary>
+        private Dictionary<string, object> hostVariables = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The value of a variable of the scope, or null when it has none.
+        /// </summary>
+        public object GetVariable(string name, VariableContext context = VariableContext.Sequence)
+        {
+            var scope = context == VariableContext.Host ? hostVariables : context == VariableContext.Global ? globalVariables : variables;
+            object value;
+            return scope.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// Declares the sequence variable if needed, and sets it.
+        /// </summary>
+        public void SetValue(string name, object value)
+        {
+            InitVariable(name, value, VariableContext.Sequence);
+        }
         /// <summary>
         /// This field is static, so global variables are shared by every host instance.
         /// </summary>

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Ixtarex.Sequences.Natives;
+using System.Linq;
+using Ixtarex.Sequences.Blocks;
 using Ixtarex.Util;
 
 namespace Ixtarex.Sequences
@@ -161,9 +162,14 @@ namespace Ixtarex.Sequences
 
 		public virtual string Text
 		{
+			get
+			{
+				return text;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				text = value;
 			}
 		}
 
@@ -176,7 +182,7 @@ namespace Ixtarex.Sequences
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return connections ?? (connections = new List<Connection>());
 			}
 		}
 
@@ -185,7 +191,7 @@ namespace Ixtarex.Sequences
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return ConnectionsList;
 			}
 		}
 
@@ -194,7 +200,7 @@ namespace Ixtarex.Sequences
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return (properties ?? (properties = new Dictionary<string, SequenceProperty>())).Values;
 			}
 		}
 
@@ -207,15 +213,20 @@ namespace Ixtarex.Sequences
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return properties ?? (properties = new Dictionary<string, SequenceProperty>());
 			}
 		}
 
 		public SerialHints SerialHints
 		{
+			get
+			{
+				return serialHints;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				serialHints = value;
 			}
 		}
 
@@ -269,18 +280,117 @@ namespace Ixtarex.Sequences
 
 		public Connection InfoConnection
 		{
+			get
+			{
+				return infoConnection;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				infoConnection = value;
 			}
 		}
 
 		public virtual string Name
 		{
+			get
+			{
+				return name;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				name = value;
 			}
+		}
+
+		/// <summary>
+		/// How a block takes part in a macro.
+		/// </summary>
+		public enum BlockMacroizableType
+		{
+			None,
+			Block,
+			Variable,
+		}
+
+		internal List<Connection> inConnections = new List<Connection>();
+
+		/// <summary>
+		/// The block's place in its sequence's block list; -1 until it is added.
+		/// </summary>
+		public int SerialHint { get; set; } = -1;
+
+		public Sequence SequenceParent { get; set; }
+
+		public MacroBlock OwnerMacro { get; set; }
+
+		/// <summary>
+		/// The id that sequence files, links and breakpoints name the block by.
+		/// </summary>
+		public string Id { get; set; }
+
+		public string DisplayName { get; set; }
+
+		public bool Enabled { get; set; } = true;
+
+		public virtual BlockCategory Category => BlockCategory.Action;
+
+		public virtual BlockMacroizableType Macroizable => BlockMacroizableType.Block;
+
+		/// <summary>
+		/// The flow connection the block is entered through, and the one it leaves through.
+		/// </summary>
+		public Connection Inputs => ConnectionsList.FirstOrDefault(connection => connection.Type == ConnectionType.EventIn);
+
+		public Connection Outputs { get; protected set; }
+
+		/// <summary>
+		/// The event and the condition of a transition block.
+		/// </summary>
+		public SequenceProperty Event { get; } = new SequenceProperty { Name = "Event" };
+
+		public SequenceProperty Condition { get; } = new SequenceProperty { Name = "Condition" };
+
+		/// <summary>
+		/// The connections that a block adding connections for its arguments keeps them among.
+		/// </summary>
+		protected List<Connection> ParameterConnections => ConnectionsList;
+
+		public IEnumerable<Connection> GetConnections()
+		{
+			return ConnectionsList;
+		}
+
+		protected void AddConnection(Connection connection)
+		{
+			if (!ConnectionsList.Contains(connection))
+				ConnectionsList.Add(connection);
+			if (connection.Type == ConnectionType.EventIn && !inConnections.Contains(connection))
+				inConnections.Add(connection);
+		}
+
+		public virtual void Init(IScriptContext context)
+		{
+			(this as ScriptBlock)?.Init(context);
+		}
+
+		public virtual void OnStart()
+		{
+		}
+
+		/// <summary>
+		/// Releases the block's sprite property getters; blocks without any have nothing to release.
+		/// </summary>
+		public virtual void SpritePropertyGetterDecomission()
+		{
+		}
+
+		public virtual void Dispose()
+		{
+			foreach (var connection in ConnectionsList)
+				foreach (var link in connection.LinksList.ToList())
+					connection.RemoveLink(link);
 		}
 
 		/// <summary>

@@ -25,6 +25,12 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void Init()
 		{
+			InConnection = new Connection("In", this, ConnectionType.EventIn);
+			OutConnection = new Connection("Out", this, ConnectionType.EventOut);
+			StateConnection = new Connection("State", this, ConnectionType.Data, typeof(string));
+			AddConnection(InConnection);
+			AddConnection(OutConnection);
+			AddConnection(StateConnection);
 		}
 
 		/// <summary>
@@ -34,29 +40,48 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
+			// The state comes from the State input when it is linked, else from the State property.
+			var host = (context as Fiber)?.ParentContext as SequenceHost ?? context as SequenceHost;
+			host?.StateMachine.ChangeState(StateConnection.Connected ? StateConnection.GetValue<string>(context) : State);
+			result.Set(OutConnection);
 		}
 
 		public Connection StateConnection
 		{
+			get
+			{
+				return stateConnection;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				stateConnection = value;
 			}
 		}
 
 		public Connection InConnection
 		{
+			get
+			{
+				return inConnection;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				inConnection = value;
 			}
 		}
 
 		public Connection OutConnection
 		{
+			get
+			{
+				return outConnection;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				outConnection = value;
 			}
 		}
 
@@ -66,9 +91,14 @@ namespace Ixtarex.Sequences
 		[BlockProperty]
 		public string State
 		{
+			get
+			{
+				return state;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				state = value;
 			}
 		}
 	}

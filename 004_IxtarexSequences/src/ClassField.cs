@@ -21,9 +21,14 @@ namespace Ixtarex.Sequences
 
 		public Type ClassType
 		{
+			get
+			{
+				return classType;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				classType = value;
 			}
 		}
 	}

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Util.Utils.Collections;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Sequences
@@ -20,6 +19,13 @@ namespace Ixtarex.Sequences
     [SequenceBlock("Vector3", "Value")]
     public class Vector3Block : ValueBlock
     {
+        /// <summary>
+        /// The vector the block holds, and the data connection it is read through.
+        /// </summary>
+        private Ixtarex.Engine.Vector3 value;
+
+        private Data OutData;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Vector3Block()
             : base()

@@ -224,11 +224,89 @@ namespace Ixtarex.Sequences
         /// <summary>
         /// Sets the type of the data this connection holds.
         /// </summary>
-        public Type DataType { [MethodImpl(MethodImplOptions.NoInlining)] set { this.dataType = value; } }
+        public Type DataType { [MethodImpl(MethodImplOptions.NoInlining)] set { this.dataType = value; } get { return this.dataType; } }
 
         /// <summary>
         /// Gets the parent block of this connection
         /// </summary>
+        void OnLinkAdded()
+        {
+            linkAdded?.Invoke(this, EventArgs.Empty);
+        }
+
+        void OnLinkRemoved()
+        {
+            linkRemoved?.Invoke(this, EventArgs.Empty);
+        }
+
         public Block Block { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// The block the connection belongs to.
+        /// </summary>
+        public Block ParentBlock => Block;
+
+        public Block Parent => Block;
+
+        /// <summary>
+        /// The value the connection carries; a data connection's value, or a flow's payload.
+        /// </summary>
+        public object Value { get; set; }
+
+        public object DefaultValue { get; set; }
+
+        public Type PropertyType => dataType;
+
+        public string TypeName => dataType == null ? "Trigger" : dataType.Name;
+
+        public string Category { get; set; }
+
+        public bool IsFlow { get; protected set; }
+
+        public bool IsDynamic { get; protected set; }
+
+        /// <summary>
+        /// The connection of the macro that stands for this one outside it.
+        /// </summary>
+        public Connection MacroConnection { get; set; }
+
+        /// <summary>
+        /// The first link, and the connection at its other end.
+        /// </summary>
+        public Link Link => links.Count > 0 ? links[0] : null;
+
+        public Connection Target => Link == null ? null : Link.Source == this ? Link.Target : Link.Source;
+
+        /// <summary>
+        /// Makes the link the only one of the connection.
+        /// </summary>
+        public void SetLink(Link link)
+        {
+            foreach (var old in links.ToList())
+                RemoveLink(old);
+            AddLink(link);
+        }
+
+        /// <summary>
+        /// The value as T: the connection's own (set in the sequence file), else what the linked
+        /// data connection gives: a value block's value, which the context holds under the block's
+        /// name, or the value the running flow was given for that connection, or the connection's
+        /// own value.
+        /// </summary>
+        public T GetValue<T>(IScriptContext context)
+        {
+            var source = IsData ? Target : null;
+            var value = Value;
+            if (value == null && source != null && context != null)
+                value = source.ParentBlock is ValueBlock ? context.GetVariable(source.ParentBlock.Name) : context.GetVariable(source.Name, VariableContext.Fiber);
+            if (value == null && source != null)
+                value = source.Value;
+            if (value == null)
+                return default(T);
+            if (value is T)
+                return (T)value;
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            return (T)Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

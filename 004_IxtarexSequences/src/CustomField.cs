@@ -13,13 +13,19 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public CustomField(string value)
 		{
+			this.value = value;
 		}
 
 		public string Value
 		{
+			get
+			{
+				return value;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				value = value;
 			}
 		}
 	}

@@ -123,6 +123,11 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// The path of the sequence file the context debugs.
+        /// </summary>
+        public string Path { get; set; }
+
+        /// <summary>
         /// Creates a new debug context.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -127,6 +127,18 @@ namespace Ixtarex.Sequences
         /// name. Qualify the type when both namespaces are imported.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public PropertyChangedEventArgs(string propertyName) : this(null, null)
+        {
+            PropertyName = propertyName;
+        }
+
+        public PropertyChangedEventArgs(string propertyName, object oldValue, object newValue) : this(oldValue, newValue)
+        {
+            PropertyName = propertyName;
+        }
+
+        public string PropertyName { get; private set; }
+
         public PropertyChangedEventArgs(object oldValue, object newValue)
         {
             this.OldValue = oldValue;

@@ -1,5 +1,4 @@
 #define NOT_PLAYING
-using Ixtarex.Maths;
 
 namespace Ixtarex.Sequences
 {

@@ -1,6 +1,7 @@
 using System;
 
 using System.Collections.Generic;
+using System.Linq;
 
 
 using System.Runtime.CompilerServices;
@@ -49,6 +50,11 @@ namespace Ixtarex.Sequences
             }
 
             private IFiberNodeController fiberNodeController;
+
+            /// <summary>
+            /// The connection the node's block is entered through.
+            /// </summary>
+            public Connection Input => Block == null ? null : fiberNodeController.GetCurrent();
 
             /// <summary>
             /// Only Input and MacroInput targets are supported. Any other connection type throws
@@ -153,6 +159,48 @@ namespace Ixtarex.Sequences
             {
                 index++;
             }
+
+            /// <summary>
+            /// The input at the other end of the connection, while the list isn't exhausted.
+            /// </summary>
+            public Connection GetCurrent()
+            {
+                return index >= 1 && index <= inputsList.Count ? inputsList[index - 1].Target : null;
+            }
+        }
+
+        /// <summary>
+        /// Controller for a MacroInput target: the fiber goes on into the macro's inner blocks,
+        /// through the inputs linked to the inner connection the macro input stands for.
+        /// </summary>
+        public partial class MacroFiberNodeController : IFiberNodeController
+        {
+            int index = 0;
+            List<Connection> inputsList = new List<Connection>();
+
+            public MacroFiberNodeController(Connection connection)
+            {
+                var macroInput = connection.Target;
+                var inner = (macroInput.ParentBlock as MacroBlock)?.MacroizedConnection(macroInput);
+                if (inner != null)
+                    foreach (var link in inner.LinksList)
+                        inputsList.Add(link.Source == inner ? link.Target : link.Source);
+            }
+
+            public void Reset()
+            {
+                index = 0;
+            }
+
+            public void MoveNext()
+            {
+                index++;
+            }
+
+            public Connection GetCurrent()
+            {
+                return index >= 1 && index <= inputsList.Count ? inputsList[index - 1] : null;
+            }
         }
 
         private IScriptContext parentContext = null;
@@ -194,7 +242,7 @@ namespace Ixtarex.Sequences
         public void Init(IScriptContext parentContext, Connection startConnection)
         {
             this.parentContext = parentContext;
-            fiberNodes.Add(new FiberNode(startConnection));
+            AddNode(startConnection, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -284,6 +332,113 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void scriptContext_EventTriggered(object sender, EventTriggeredEventArgs e)
         {
+            // An event raised inside the fiber's flow continues it through the event's output.
+            if (e.OutConnection != null && e.OutConnection.Connected)
+                pendingConnections.Add(e.OutConnection);
+        }
+
+        public IScriptContext ParentContext => parentContext;
+
+        public object GetVariable(string name, VariableContext context = VariableContext.Sequence)
+        {
+            object value;
+            if (context == VariableContext.Fiber)
+                return variables.TryGetValue(name, out value) ? value : null;
+            return parentContext.GetVariable(name, context);
+        }
+
+        public void SetValue(string name, object value)
+        {
+            parentContext.SetValue(name, value);
+        }
+
+        private void InitVariable(Dictionary<string, object> variables, string name, object value)
+        {
+            variables[name] = value;
+        }
+
+        private void SetVariable(Dictionary<string, object> variables, string name, object value)
+        {
+            if (variables.ContainsKey(name))
+                variables[name] = value;
+        }
+
+        /// <summary>
+        /// The block the fiber stopped before, at a breakpoint; null while it runs.
+        /// </summary>
+        public Block BreakpointBlock { get; private set; }
+
+        bool passBreakpoint;
+
+        /// <summary>
+        /// True once every node has run to its end.
+        /// </summary>
+        public bool Finished => fiberNodes.Count == 0 && pendingConnections.Count == 0;
+
+        /// <summary>
+        /// Lets the fiber run the block it stopped before.
+        /// </summary>
+        public void Resume()
+        {
+            passBreakpoint = true;
+        }
+
+        /// <summary>
+        /// Runs the block of each active node once. A block done with the step hands the flow on
+        /// to the blocks linked to its next connection; a block that isn't done runs again at the
+        /// next step. A block with an enabled breakpoint stops the fiber before it runs, until
+        /// Resume. Returns false once the fiber has finished.
+        /// </summary>
+        public bool Step()
+        {
+            foreach (var connection in pendingConnections)
+                AddNode(connection, null);
+            pendingConnections.Clear();
+
+            foreach (var node in fiberNodes.ToList())
+            {
+                var block = node.Block;
+                if (block == null)
+                {
+                    fiberNodes.Remove(node);
+                    continue;
+                }
+
+                if (!passBreakpoint && Sequence.DebugContext.BreakpointList.Any(b => b.Enabled && b.BlockId == block.Id))
+                {
+                    BreakpointBlock = block;
+                    Sequence.DebugContext.OnBreak(block.SequenceParent?.DebugContext.Path ?? string.Empty, block.Id);
+                    return true;
+                }
+                passBreakpoint = false;
+                BreakpointBlock = null;
+
+                var result = new RunResult(null);
+                (block as ActionBlock)?.Run(node.Input, this, result);
+                if (result.Terminated)
+                {
+                    fiberNodes.Clear();
+                    pendingConnections.Clear();
+                    return false;
+                }
+                if (!result.Completed)
+                    continue;
+
+                fiberNodes.Remove(node);
+                if (!result.finished && result.NextConnection != null)
+                    AddNode(result.NextConnection, node);
+            }
+
+            return !Finished;
+        }
+
+        void AddNode(Connection connection, FiberNode parent)
+        {
+            if (!connection.Connected)
+                return;
+            var node = new FiberNode(connection);
+            node.Init(parent);
+            fiberNodes.Add(node);
         }
     }
 }

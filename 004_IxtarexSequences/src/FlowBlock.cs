@@ -20,9 +20,14 @@ namespace Ixtarex.Sequences
 		[BlockProperty]
 		public string Description
 		{
+			get
+			{
+				return description;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				description = value;
 			}
 		}
 	}

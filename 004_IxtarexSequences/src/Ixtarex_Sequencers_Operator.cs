@@ -15,6 +15,11 @@ namespace Ixtarex.Sequences
 		const int priority = 3;
 		public OperatorType Type { get; private set; } = OperatorType.GreaterEQThan;
 		public int Priority { get; } = priority;
+
+		public ValueToken Eval(ValueToken left, ValueToken right)
+		{
+			return new ConstantToken(System.Convert.ToDouble(left.Value, System.Globalization.CultureInfo.InvariantCulture) >= System.Convert.ToDouble(right.Value, System.Globalization.CultureInfo.InvariantCulture));
+		}
 	}
 	/// <summary>
 	/// An operator that equals than another
@@ -25,6 +30,11 @@ namespace Ixtarex.Sequences
 		const int priority = 3;
 		public OperatorType Type { get; private set; } = OperatorType.EQ;
 		public int Priority { get; } = priority;
+
+		public ValueToken Eval(ValueToken left, ValueToken right)
+		{
+			return new ConstantToken(object.Equals(left.Value, right.Value) || left.Value != null && right.Value != null && left.Value.ToString() == right.Value.ToString());
+		}
 	}
 	/// <summary>
 	/// Returns true if not equal to another, false otherwise
@@ -35,6 +45,11 @@ namespace Ixtarex.Sequences
 		const int priority = 3;
 		public OperatorType Type { get; private set; } = OperatorType.NEQ;
 		public int Priority { get; } = priority;
+
+		public ValueToken Eval(ValueToken left, ValueToken right)
+		{
+			return new ConstantToken(!(bool)new OperatorEQ().Eval(left, right).Value);
+		}
 	}
 	/// <summary>
 	/// Performs a logic and operator between two values/expressions.
@@ -48,6 +63,11 @@ namespace Ixtarex.Sequences
 		const int priority = 2;
 		public OperatorType Type { get; private set; } = OperatorType.And;
 		public int Priority { get; } = priority;
+
+		public ValueToken Eval(ValueToken left, ValueToken right)
+		{
+			return new ConstantToken(System.Convert.ToBoolean(left.Value) && System.Convert.ToBoolean(right.Value));
+		}
 	}
 	/// <summary>
 	/// Performs a logic or operator between two values/expressions.
@@ -61,5 +81,10 @@ namespace Ixtarex.Sequences
 		const int priority = 1;
 		public OperatorType Type { get; private set; } = OperatorType.Or;
 		public int Priority { get; } = priority;
+
+		public ValueToken Eval(ValueToken left, ValueToken right)
+		{
+			return new ConstantToken(System.Convert.ToBoolean(left.Value) || System.Convert.ToBoolean(right.Value));
+		}
 	}
 }

@@ -17,6 +17,84 @@ namespace Ixtarex.Sequences
             Target = target;
         }
 
+        /// <summary>
+        /// A link of the sequence, its ends set when it is loaded.
+        /// </summary>
+        public Link(Sequence sequence) : this(null, null)
+        {
+            SequenceParent = sequence;
+        }
+
+        /// <summary>
+        /// The link's place in its sequence's link list; -1 until it is added.
+        /// </summary>
+        public int SerialHint { get; set; } = -1;
+
+        public Sequence SequenceParent { get; set; }
+
+        public string Id
+        {
+            get
+            {
+                return guid;
+            }
+            set
+            {
+                guid = value;
+            }
+        }
+
+        public bool IsMacroized { get; set; }
+
+        /// <summary>
+        /// True for a link that carries the flow rather than a value.
+        /// </summary>
+        public bool IsEventLink => Source != null && !Source.IsData;
+
+        /// <summary>
+        /// Makes both ends point at the link.
+        /// </summary>
+        public void Initialize()
+        {
+            Source?.AddLink(this);
+            Target?.AddLink(this);
+        }
+
+        public void Dispose()
+        {
+            Source?.RemoveLink(this);
+            Target?.RemoveLink(this);
+        }
+
+        /// <summary>
+        /// Reads the link from its element: its id, and its ends as "blockId.connectionName" in the
+        /// source and target attributes, found among the blocks of the sequence.
+        /// </summary>
+        public void LoadXML(System.Xml.Linq.XElement element, Sequence sequence)
+        {
+            sequence = sequence ?? SequenceParent;
+            Id = (string)element.Attribute("id");
+            Source = FindConnection(sequence, (string)element.Attribute("source"));
+            Target = FindConnection(sequence, (string)element.Attribute("target"));
+            if (Source == null || Target == null)
+                throw new SequenceException(null, string.Format("Link {0} names a missing connection", Id));
+        }
+
+        static Connection FindConnection(Sequence sequence, string end)
+        {
+            var dot = end == null ? -1 : end.LastIndexOf('.');
+            if (sequence == null || dot < 0)
+                return null;
+            var blockId = end.Substring(0, dot);
+            var name = end.Substring(dot + 1);
+            foreach (var block in sequence.Blocks)
+                if (block != null && block.Id == blockId)
+                    foreach (var connection in block.Connections)
+                        if (connection.Name == name)
+                            return connection;
+            return null;
+        }
+
         #region Events
 
         private EventHandler changed = null;

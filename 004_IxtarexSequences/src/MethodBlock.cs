@@ -200,6 +200,11 @@ namespace Ixtarex.Sequences
 
             #endregion
 
+            public EventOut(MethodBlock methodBlock, Connection eventOutConnection, Connection resultConnection) : base(methodBlock, eventOutConnection)
+            {
+                this.resultConnection = resultConnection;
+            }
+
             #region Event invocation methods
 
             /// <summary>

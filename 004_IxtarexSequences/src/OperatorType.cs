@@ -10,6 +10,11 @@ namespace Ixtarex.Sequences
     /// <summary>
     /// Unary operators still go through the two-operand Eval signature.
     /// </summary>
-    UnaryDecimal
+    UnaryDecimal,
+    EQ,
+    NEQ,
+    GreaterEQThan,
+    And,
+    Or
   }
 }

@@ -10,6 +10,27 @@ namespace Ixtarex.Sequences
 
 		public BehaviorTreeFlowResult FlowResult;
 
+		/// <summary>
+		/// Set by a block whose branch of the flow ends with it.
+		/// </summary>
+		public bool finished;
+
+		/// <summary>
+		/// The block is done and the flow goes on through the connection.
+		/// </summary>
+		public void ContinueThrough(Connection nextConnection)
+		{
+			Set(nextConnection);
+		}
+
+		/// <summary>
+		/// The block is not done: it runs again at the next step.
+		/// </summary>
+		public void Wait()
+		{
+			setPending();
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public RunResult()
 		{
@@ -22,6 +43,7 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public RunResult(Connection nextConnection, bool completed = true, bool terminated = false, BehaviorTreeFlowResult flowResult = BehaviorTreeFlowResult.Undefined)
 		{
+			Set(nextConnection, flowResult, completed, terminated);
 		}
 
 		/// <summary>
@@ -31,16 +53,25 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Set(Connection nextConnection, BehaviorTreeFlowResult flowResult = BehaviorTreeFlowResult.Undefined, bool completed = true, bool terminated = false)
 		{
+			NextConnection = nextConnection;
+			FlowResult = flowResult;
+			Completed = completed;
+			Terminated = terminated;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void setTerminate()
 		{
+			Terminated = true;
+			Completed = true;
+			NextConnection = null;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void setPending()
 		{
+			Completed = false;
+			NextConnection = null;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using Ixtarex.Maths;
 
 namespace Ixtarex.Sequences
 {

@@ -106,8 +106,71 @@ namespace Ixtarex.Sequences
         /// Constructs a sequence from an xml file
         /// </summary>
         /// <param name="filePath">Xml file path.</param>
-        public Sequence(string filePath)
+        public Sequence(string filePath) : this()
         {
+            SequenceLoader.Load(this, filePath);
+        }
+
+        /// <summary>
+        /// An empty sequence.
+        /// </summary>
+        public Sequence()
+        {
+            blocks = new List<Block>();
+            eventBlocks = new List<Block>();
+            links = new List<Link>();
+            macroBlocks = new List<MacroBlock>();
+            Context = new SequenceContext();
+            DebugContext = new SequenceDebugContext();
+        }
+
+        private List<Link> links;
+
+        /// <summary>
+        /// The connections of the blocks added, and the blocks holding properties for others.
+        /// </summary>
+        private List<Connection> blocksConnections = new List<Connection>();
+
+        private List<Block> sequencePropertyHolders = new List<Block>();
+
+        /// <summary>
+        /// The links leaving each connection.
+        /// </summary>
+        public ILookup<Connection, Link> OutLinks => links.Where(link => link != null).ToLookup(link => link.Source);
+
+        /// <summary>
+        /// The links that end at the link's source, which the macro now stands for.
+        /// </summary>
+        private void findLinksConnectedTo(Link link)
+        {
+            if (link == null)
+                return;
+            foreach (var other in links.Where(l => l != null && l != link && l.Target == link.Source).ToList())
+                UpdateLinkIfNeeded(other);
+        }
+
+        /// <summary>
+        /// Points the links ending at one connection to another.
+        /// </summary>
+        private void RedirectLinksConnectedTo(Connection from, Connection to)
+        {
+            foreach (var link in links.Where(l => l != null && l.Target == from).ToList())
+                ChangeLink(link, link.Source, to);
+        }
+
+        /// <summary>
+        /// Removes the links that a macro left with an end outside any block.
+        /// </summary>
+        private void RemoveDanglingMacroLinks()
+        {
+            foreach (var link in links.Where(l => l != null && l.IsMacroized && (l.Source?.ParentBlock == null || l.Target?.ParentBlock == null)).ToList())
+                RemoveLink(link);
+        }
+
+        private void UpdateDomainInMacroCategories(List<MacroBlock> macros)
+        {
+            foreach (var macro in macros ?? new List<MacroBlock>())
+                macro.Sequence.DefaultDomain = defaultDomain;
         }
 
         public static System.Object GameInterface;
@@ -175,7 +238,7 @@ namespace Ixtarex.Sequences
                 foreach (SequenceProperty property in block.Properties) {
                     if (property.Connection == null)
                         continue;
-                    Link link = property.Connection.Links [0];
+                    Link link = property.Connection.LinksList [0];
                     if (link == null)
                         continue;
                     Connection source = link.Source;
@@ -404,7 +467,7 @@ namespace Ixtarex.Sequences
 
         public void UpdateLinksConnectedToMacro (Block macro)
         {
-            findLinksConnectedTo (macro.Inputs.Links [0]);
+            findLinksConnectedTo (macro.Inputs.LinksList [0]);
         }
 
 

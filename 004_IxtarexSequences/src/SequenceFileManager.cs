@@ -7,6 +7,10 @@ namespace Ixtarex.Sequences
     /// </summary>
     public class SequenceFileManager: ISequenceFileManager
     {
+        public System.IO.Stream OpenRead(string path)
+        {
+            return System.IO.File.OpenRead(path);
+        }
 
     }
 }

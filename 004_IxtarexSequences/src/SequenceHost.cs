@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using System.ComponentModel;
 
@@ -37,9 +39,96 @@ namespace Ixtarex.Sequences
             UnbindEvents();
         }
 
+        public SequenceHost(IScriptComponent owner) : base(owner)
+        {
+            stateMachine = new StateMachine(owner);
+            stateMachine.ChangingState += stateMachine_StateChanging;
+            stateMachine.EnterState += stateMachine_EnterState;
+        }
+
+        /// <summary>
+        /// The state machine the sequence's Change state blocks drive.
+        /// </summary>
+        public IStateMachine StateMachine => stateMachine;
+
+        /// <summary>
+        /// Takes the sequence: its blocks are initialised for this host, its events bound, and its
+        /// start events fired.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetSequence(Sequence sequence)
         {
+            if (Sequence != null)
+            {
+                Sequence.DebugContext.Continue -= debugContext_Continue;
+                Sequence.OnStop(this);
+            }
+            Sequence = sequence;
+            currentFibers.Clear();
+            pendingFibers.Clear();
+            currentDebugFiber = null;
+            if (sequence == null)
+                return;
+            sequence.DebugContext.Continue += debugContext_Continue;
+            sequence.Init(this);
+            BindEvents(sequence, stateMachine.State ?? "");
+            sequence.OnStart();
+        }
+
+        /// <summary>
+        /// Runs each fiber one step. While a fiber stands at a breakpoint, nothing runs until the
+        /// debug context's Continue. Returns true while anything is left to run.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Step()
+        {
+            if (currentDebugFiber != null)
+                return true;
+
+            currentFibers.AddRange(pendingFibers);
+            pendingFibers.Clear();
+            foreach (var fiber in currentFibers.ToList())
+            {
+                var running = fiber.Step();
+                if (fiber.BreakpointBlock != null)
+                {
+                    currentDebugFiber = fiber;
+                    return true;
+                }
+                if (!running)
+                    currentFibers.Remove(fiber);
+            }
+            return currentFibers.Count > 0 || pendingFibers.Count > 0;
+        }
+
+        /// <summary>
+        /// An event block fired: a fiber starts at its output.
+        /// </summary>
+        public override void scriptContext_EventTriggered(object sender, EventTriggeredEventArgs e)
+        {
+            var fiber = new Fiber(Sequence);
+            fiber.Init(this, e.OutConnection);
+            // The values the event carries are the new flow's own, under their connections' names.
+            foreach (var property in e.Properties ?? new Dictionary<Connection, object>())
+                fiber.InitVariable(property.Key.Name, property.Value, VariableContext.Fiber);
+            pendingFibers.Add(fiber);
+        }
+
+        private void debugContext_Continue(object sender, EventArgs e)
+        {
+            currentDebugFiber?.Resume();
+            currentDebugFiber = null;
+        }
+
+        /// <summary>
+        /// Entering a state fires the event blocks named after it.
+        /// </summary>
+        private void stateMachine_EnterState(object sender, StateChangedEventArgs e)
+        {
+            if (Sequence == null)
+                return;
+            foreach (var block in Sequence.Blocks.OfType<EventBlock>().Where(block => block.EventName == e.NewState).ToList())
+                RunEvent(block);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -111,6 +200,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RunEvent(Block eventBlock)
         {
+            (eventBlock as EventBlock)?.Trigger(this);
         }
 
         public override IEnumerable<SubStateMachineBlock> SubStateMachineBlocksStack { [MethodImpl(MethodImplOptions.NoInlining)]

@@ -6,7 +6,6 @@ using Ixtarex.Sequences.Util;
 using Ixtarex.Sequences.Blocks;
 using Ixtarex.Sequences.Blocks.Internal;
 using Ixtarex.Sequences.Internal;
-using Ixtarex.Sequences.Blocks.Operators.MathOperators;
 
 namespace Ixtarex.Sequences
 {
@@ -27,7 +26,7 @@ namespace Ixtarex.Sequences
             FilePath = path;
         }
 
-        private static ISequenceFileManager sequenceFileManager;
+        private static ISequenceFileManager sequenceFileManager = new SequenceFileManager();
 
         /// <summary>
         /// Read-only from outside; nothing here assigns the backing field.
@@ -161,6 +160,94 @@ namespace Ixtarex.Sequences
             convertStateMachineToSequence = false;
             loadLinkSerialHints = false;
             loadBlockSerialHints = true;
+        }
+
+        /// <summary>
+        /// Fills the sequence from its file: a Sequence element holding Block elements (type, id,
+        /// and one attribute a property or connection value) and Link elements (id, source and
+        /// target as "blockId.connectionName"). A file that isn't XML, a block type that no block
+        /// class has, or a link to a missing block throws a SequenceException.
+        /// </summary>
+        public static void Load(Sequence sequence, string path)
+        {
+            var loader = new SequenceLoader(true, true, false, false, path);
+            XDocument document;
+            try
+            {
+                using (var stream = SequenceFileManager.OpenRead(path))
+                    document = XDocument.Load(stream);
+            }
+            catch (System.Xml.XmlException e)
+            {
+                throw new SequenceException("Malformed sequence file " + path + ": " + e.Message, e);
+            }
+            loader.sequence = sequence;
+            loader.blockIds = new Dictionary<string, Block>();
+            sequence.DebugContext.Path = path;
+
+            foreach (XElement blockElement in document.Root.Elements("Block"))
+            {
+                string typeName = blockElement.AttributeValue("type");
+                Type type = SequenceTypeDatabase.GetBlockType(typeName);
+                if (type == null)
+                    throw new SequenceException(string.Format("Unknown block type {0} in {1}", typeName, path));
+                Block block = (Block)Activator.CreateInstance(type, true);
+                block.Init();
+                block.Id = blockElement.AttributeValue("id");
+                foreach (XAttribute attribute in blockElement.Attributes())
+                    if (attribute.Name != "type" && attribute.Name != "id")
+                        SetBlockValue(block, attribute.Name.LocalName, attribute.Value);
+                loader.blockIds[block.Id ?? string.Empty] = block;
+                sequence.AddBlock(block);
+            }
+
+            foreach (XElement linkElement in document.Root.Elements("Link"))
+            {
+                Link link = new Link(sequence);
+                link.LoadXML(linkElement, sequence);
+                sequence.AddLink(link);
+            }
+        }
+
+        /// <summary>
+        /// Sets a value that the file gives a block: a public property of that name, else a
+        /// sequence property of that name, else the value of the connection of that name. Lists
+        /// are written comma-separated.
+        /// </summary>
+        private static void SetBlockValue(Block block, string name, string text)
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.IgnoreCase;
+            var property = block.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.IgnoreCase);
+            if (property != null && property.CanWrite && !typeof(SequenceProperty).IsAssignableFrom(property.PropertyType))
+            {
+                property.SetValue(block, ConvertText(text, property.PropertyType));
+                return;
+            }
+            var field = block.GetType().GetField(name, flags);
+            var sequenceProperty = field?.GetValue(block) as SequenceProperty ?? property?.GetValue(block) as SequenceProperty;
+            if (sequenceProperty != null)
+            {
+                sequenceProperty.Value = ConvertText(text, sequenceProperty.ValueType);
+                return;
+            }
+            foreach (var connection in block.Connections)
+                if (string.Equals(connection.Name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    connection.Value = ConvertText(text, connection.DataType ?? typeof(string));
+                    return;
+                }
+            throw new SequenceException(block, string.Format("Block {0} has no property {1}", block.Id, name));
+        }
+
+        private static object ConvertText(string text, Type type)
+        {
+            if (type == typeof(List<string>))
+                return new List<string>(text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            if (type == typeof(object) || type == typeof(string))
+                return text;
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void CreateDefaultBlockStyle(Block block, bool setStateMachineLayer = true)

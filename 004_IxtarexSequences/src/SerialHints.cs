@@ -13,21 +13,32 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public SerialHints(string id)
 		{
+			this.id = id;
 		}
 
 		public string Id
 		{
+			get
+			{
+				return id;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				id = value;
 			}
 		}
 
 		public bool Volatile
 		{
+			get
+			{
+				return isVolatile;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set
 			{
+				isVolatile = value;
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace Ixtarex.Sequences
@@ -6,7 +7,7 @@ namespace Ixtarex.Sequences
   ///   Defines a state block. It is used with state machine.
   /// </summary>
   [SequenceBlock("State", "State machine")]
-  public class StateBlock : Block
+  public class StateBlock : Block, State
   {
     #region Control items
 
@@ -47,7 +48,13 @@ namespace Ixtarex.Sequences
     [BlockProperty]
     public string State
     {
-      set {  }
+    	get
+    	{
+    		return state;
+    	}
+      set {
+    		state = value;
+    	}
     }
 
     #endregion
@@ -127,6 +134,15 @@ namespace Ixtarex.Sequences
     /// </value>
     public bool IsExit
     { get; }
+
+    /// <summary>
+    ///   The action blocks run when the state is entered, the property their flow comes from, the
+    ///   transition blocks leaving the state, and the event its exit sends.
+    /// </summary>
+    internal List<ActionBlock> animationBlocksList = new List<ActionBlock>();
+    internal SequenceProperty outputTransitionsPropertyListByEvent = new SequenceProperty { Name = "Transitions" };
+    internal List<Block> transitionBlocksList = new List<Block>();
+    internal StateChangeEvent exitConditionEvent = new StateChangeEvent("exit");
 
     #endregion
   }

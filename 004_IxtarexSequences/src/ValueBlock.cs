@@ -20,9 +20,14 @@ namespace Ixtarex.Sequences
 		[BlockProperty]
 		public ScopeEnum Scope
 		{
+			get
+			{
+				return scope;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				scope = value;
 			}
 		}
 
@@ -37,8 +42,9 @@ namespace Ixtarex.Sequences
 		public virtual bool CanWrite
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set
+			get
 			{
+				return true;
 			}
 		}
 

@@ -30,7 +30,10 @@ namespace Ixtarex.Sequences
     /// </summary>
     [BlockProperty(Order = 1)]
     public string VariableName
-    { set{ } }
+    {
+      get { return variableName; }
+      set { variableName = value; }
+    }
 
     /// <summary>
     ///   Gets the value of the variable.
@@ -39,8 +42,13 @@ namespace Ixtarex.Sequences
     public string InitialValue
     {
       // Kept as text. Exposable lets it be offered outside the block.
+      get
+      {
+        return initialValueStr;
+      }
       set
       {
+        initialValueStr = value;
       }
     }
 
@@ -57,7 +65,8 @@ namespace Ixtarex.Sequences
     public ClassField ValueType
     {
       // Order 2 places the type between the name (1) and the initial value (3).
-      set{ }
+      get { return valueType; }
+      set { valueType = value; }
     }
 
     /// <summary>
@@ -66,7 +75,8 @@ namespace Ixtarex.Sequences
     [BlockProperty(Order = 4)]
     public VariableContext Context
     {
-      set{ }
+      get { return context; }
+      set { context = value; }
     }
 
     /// <summary>
@@ -104,7 +114,7 @@ namespace Ixtarex.Sequences
     ///   Gets the name of the variable.
     /// </summary>
     public override string Name
-    { get; }
+    { get { return variableName; } }
 
     /// <summary>
     /// Gets a value indicating whether this instance can be modified.
@@ -115,6 +125,11 @@ namespace Ixtarex.Sequences
     public override bool CanWrite
     { get; }
 
+    /// <summary>
+    ///   The scope the variable lives in; the sequence's unless the block names another.
+    /// </summary>
+    private VariableContext Scope => context == VariableContext.Extern ? VariableContext.Sequence : context;
+
     #region Methods
 
     /// <summary>
@@ -122,6 +137,10 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Init()
     {
+      ConnectionGet = new Data("Get", this, null, typeof(object));
+      setConnection = new Connection("Set", this, ConnectionType.EventIn);
+      AddConnection(ConnectionGet);
+      AddConnection(setConnection);
     }
 
     /// <summary>
@@ -129,6 +148,7 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Init(IScriptContext context)
     {
+      InitVariable(context, initialValue ?? initialValueStr);
     }
 
     /// <summary>
@@ -138,7 +158,7 @@ namespace Ixtarex.Sequences
     /// <param name="value">The value.</param>
     public void InitVariable(IScriptContext scriptContext, object value)
     {
-
+      scriptContext.InitVariable(variableName, value, Scope);
     }
 
     /// <summary>
@@ -148,6 +168,7 @@ namespace Ixtarex.Sequences
     /// <param name="value">The value.</param>
     public override void Set(IScriptContext scriptContext, System.Object value)
     {
+      scriptContext.SetVariable(variableName, value, Scope);
     }
     #endregion
   }

@@ -8,6 +8,7 @@ namespace Ixtarex.Sequences
     Extern = 0,
     Global = 1,
     Sequence = 2,
-    Fiber = 3
+    Fiber = 3,
+    Host = 4
   }
 }

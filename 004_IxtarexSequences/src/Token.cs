@@ -1,0 +1,9 @@
+namespace Ixtarex.Sequences
+{
+	/// <summary>
+	/// A token of a sequence expression: an operator or a value.
+	/// </summary>
+	public interface Token
+	{
+	}
+}
