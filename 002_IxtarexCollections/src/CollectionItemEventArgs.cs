@@ -14,6 +14,7 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CollectionItemEventArgs(T item)
 		{
+			Item = item;
 		}
 
 		public T Item
@@ -22,6 +23,7 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				item = value;
 			}
 		}
 	}

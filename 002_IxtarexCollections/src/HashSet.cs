@@ -11,17 +11,17 @@ namespace Ixtarex.Collections
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public HashSet(IEqualityComparer<T> comparer)
+		public HashSet(IEqualityComparer<T> comparer) : base(comparer)
 		{
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public HashSet(IEnumerable<T> collection)
+		public HashSet(IEnumerable<T> collection) : base(collection)
 		{
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public HashSet(IEnumerable<T> collection, IEqualityComparer<T> comparer)
+		public HashSet(IEnumerable<T> collection, IEqualityComparer<T> comparer) : base(collection, comparer)
 		{
 		}
 	}

@@ -18,6 +18,8 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IndexedListItemArgs(T item, int index)
 		{
+			Item = item;
+			Index = index;
 		}
 	}
 }

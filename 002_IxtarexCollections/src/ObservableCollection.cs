@@ -22,16 +22,21 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObservableCollection(ICollectionObserver<T> observer)
 		{
+			this.observer = observer;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnItemAdded(T item, int index)
 		{
+			if (observer != null)
+				observer.OnItemAdded(item, index);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnItemRemoved(T item, int index)
 		{
+			if (observer != null)
+				observer.OnItemRemoved(item, index);
 		}
 
 		/// <summary>
@@ -41,11 +46,15 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnBeforeItemAdded(T item, int index)
 		{
+			if (observer != null)
+				observer.OnBeforeItemAdded(item, index);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnBeforeItemRemoved(T item, int index)
 		{
+			if (observer != null)
+				observer.OnBeforeItemRemoved(item, index);
 		}
 	}
 }

@@ -26,21 +26,35 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObservableIndexedList()
 		{
+			list = new List<T>();
+			indices = new Dictionary<T, int>();
+			raiseChange = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ObservableIndexedList(ICollectionObserver<T> observer)
+		public ObservableIndexedList(ICollectionObserver<T> observer) : base(observer)
 		{
+			list = new List<T>();
+			indices = new Dictionary<T, int>();
+			raiseChange = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObservableIndexedList(int capacity)
 		{
+			list = new List<T>(capacity);
+			indices = new Dictionary<T, int>(capacity);
+			raiseChange = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObservableIndexedList(IEnumerable<T> collection)
 		{
+			list = new List<T>(collection);
+			indices = new Dictionary<T, int>();
+			for (var i = 0; i < list.Count; i++)
+				indices[list[i]] = i;
+			raiseChange = true;
 		}
 
 		/// <summary>
@@ -50,16 +64,34 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Insert(int index, T item) // from interface: System.Collections.Generic.IList
 		{
+			if (index < 0 || index > list.Count)
+				throw new ArgumentOutOfRangeException("index");
+			OnChanging();
+			OnBeforeItemAdded(item, index);
+			list.Insert(index, item);
+			OnItemAdded(item, index);
+			OnChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveAt(int index)
 		{
+			RemoveAt(index, false);
 		}
 
+		/// <summary>
+		/// skipUpdate leaves the item-to-position map as it is, for a caller that rebuilds it
+		/// afterwards.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveAt(int index, bool skipUpdate)
 		{
+			var item = list[index];
+			OnChanging();
+			OnBeforeItemRemoved(item, index);
+			list.RemoveAt(index);
+			OnItemRemoved(item, index, skipUpdate);
+			OnChanged();
 		}
 
 		public T this[int index]
@@ -69,43 +101,130 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				// A replacement is reported as the old item removed and the new one added at index.
+				var old = list[index];
+				OnChanging();
+				OnBeforeItemRemoved(old, index);
+				OnBeforeItemAdded(value, index);
+				list[index] = value;
+				OnItemRemoved(old, index);
+				OnItemAdded(value, index);
+				OnChanged();
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(T item) // from interface: System.Collections.Generic.ICollection
 		{
+			Insert(list.Count, item);
 		}
 
+		/// <summary>
+		/// Removes the items from the last to the first, each with its own item events, between a
+		/// single Changing and a single Changed.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear() // from interface: System.Collections.Generic.ICollection
 		{
+			OnChanging();
+			raiseChange = false;
+			for (var i = list.Count - 1; i >= 0; i--)
+				RemoveAt(i, true);
+			indices.Clear();
+			raiseChange = true;
+			OnChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CopyTo(T[] array, int arrayIndex) // from interface: System.Collections.Generic.ICollection
 		{
+			list.CopyTo(array, arrayIndex);
 		}
 
 		public int Count
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return list.Count; }
+		}
+
+		public int IndexOf(T item)
+		{
+			int index;
+			return indices.TryGetValue(item, out index) ? index : -1;
+		}
+
+		public bool Contains(T item)
+		{
+			return indices.ContainsKey(item);
+		}
+
+		public bool Remove(T item)
+		{
+			var index = IndexOf(item);
+			if (index < 0)
+				return false;
+			RemoveAt(index);
+			return true;
+		}
+
+		/// <summary>
+		/// The enumerator follows items added or removed while it runs, so the list may be changed
+		/// inside a foreach over it.
+		/// </summary>
+		public IEnumerator<T> GetEnumerator()
+		{
+			return new SafeEnumerator(this);
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		int IList.Add(object value)
+		{
+			Add((T)value);
+			return list.Count - 1;
+		}
+
+		bool IList.Contains(object value)
+		{
+			return value is T && Contains((T)value);
+		}
+
+		int IList.IndexOf(object value)
+		{
+			return value is T ? IndexOf((T)value) : -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnItemAdded(T item, int index)
 		{
+			for (var i = index; i < list.Count; i++)
+				indices[list[i]] = i;
+			base.OnItemAdded(item, index);
+			if (itemAdded != null)
+				itemAdded(new IndexedListItemArgs<T>(item, index));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnItemRemoved(T item, int index)
 		{
+			OnItemRemoved(item, index, false);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnItemRemoved(T item, int index, bool skipUpdate)
 		{
+			if (!skipUpdate)
+			{
+				indices.Remove(item);
+				for (var i = index; i < list.Count; i++)
+					indices[list[i]] = i;
+			}
+			base.OnItemRemoved(item, index);
+			if (itemRemoved != null)
+				itemRemoved(new IndexedListItemArgs<T>(item, index));
 		}
 
 		/// <summary>
@@ -114,6 +233,9 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnBeforeItemAdded(T item, int index)
 		{
+			base.OnBeforeItemAdded(item, index);
+			if (beforeItemAdded != null)
+				beforeItemAdded(new IndexedListItemArgs<T>(item, index));
 		}
 
 		/// <summary>
@@ -122,16 +244,24 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnBeforeItemRemoved(T item, int index)
 		{
+			base.OnBeforeItemRemoved(item, index);
+			if (beforeItemRemoved != null)
+				beforeItemRemoved(new IndexedListItemArgs<T>(item, index));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnChanging()
 		{
+			// raiseChange is off inside Clear, so its removals do not each raise Changing.
+			if (raiseChange && changingEvent != null)
+				changingEvent();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnChanged()
 		{
+			if (raiseChange && changedEvent != null)
+				changedEvent();
 		}
 
 		public event IndexedListItemDelegate<T> ItemAdded
@@ -139,10 +269,12 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				itemAdded += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				itemAdded -= value;
 			}
 		}
 
@@ -151,10 +283,12 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				itemRemoved += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				itemRemoved -= value;
 			}
 		}
 
@@ -163,10 +297,12 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				beforeItemAdded += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				beforeItemAdded -= value;
 			}
 		}
 
@@ -175,10 +311,12 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				beforeItemRemoved += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				beforeItemRemoved -= value;
 			}
 		}
 
@@ -187,10 +325,12 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				changingEvent += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				changingEvent -= value;
 			}
 		}
 
@@ -199,41 +339,43 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				changedEvent += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				changedEvent -= value;
 			}
 		}
 
 		bool ICollection<T>.IsReadOnly
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return false; }
 		}
 
 		bool IList.IsReadOnly
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return false; }
 		}
 
 		bool IList.IsFixedSize
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return false; }
 		}
 
 		object ICollection.SyncRoot
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return ((ICollection)list).SyncRoot; }
 		}
 
 		bool ICollection.IsSynchronized
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return false; }
 		}
 
 		object IList.this[int index]
@@ -243,25 +385,30 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				this[index] = (T)value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IList.Insert(int index, object value) // from interface: System.Collections.IList
 		{
+			Insert(index, (T)value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IList.Remove(object value) // from interface: System.Collections.IList
 		{
+			if (value is T)
+				Remove((T)value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ICollection.CopyTo(Array array, int index) // from interface: System.Collections.ICollection
 		{
+			((ICollection)list).CopyTo(array, index);
 		}
 
-		private partial struct SafeEnumerator : IEnumerator<T>, IEnumerator, IDisposable
+		private partial class SafeEnumerator : IEnumerator<T>, IEnumerator, IDisposable
 		{
 			/// <summary>
 			/// Public, so the position can be read or changed from outside the enumerator.
@@ -272,38 +419,64 @@ namespace Ixtarex.Collections
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public SafeEnumerator(ObservableIndexedList<T> list)
 			{
+				this.list = list;
+				index = -1;
+				list.ItemAdded += list_ItemAdded;
+				list.ItemRemoved += list_ItemRemoved;
 			}
 
+			/// <summary>
+			/// An item added at or before the current position moves the current item up by one.
+			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void list_ItemAdded(IndexedListItemArgs<T> e)
 			{
+				if (e.Index <= index)
+					index++;
 			}
 
+			/// <summary>
+			/// An item removed at or before the current position moves it back by one, so the next
+			/// item is not skipped.
+			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void list_ItemRemoved(IndexedListItemArgs<T> e)
 			{
+				if (e.Index <= index)
+					index--;
 			}
 
 			public T Current
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				get;
+				get { return list[index]; }
+			}
+
+			public bool MoveNext()
+			{
+				if (index + 1 >= list.Count)
+					return false;
+				index++;
+				return true;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Dispose() // from interface: System.IDisposable
 			{
+				list.ItemAdded -= list_ItemAdded;
+				list.ItemRemoved -= list_ItemRemoved;
 			}
 
 			object IEnumerator.Current
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				get;
+				get { return Current; }
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Reset() // from interface: System.Collections.IEnumerator
 			{
+				index = -1;
 			}
 		}
 	}

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
+using System.Linq;
 
 namespace Ixtarex.Util
 {
@@ -26,22 +27,46 @@ namespace Ixtarex.Util
         /// create is optional and defaults to null.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DictCache(Func<K, V> create = null) { }
+        public DictCache(Func<K, V> create = null)
+        {
+            // Without create, a missing value is made with V's parameterless constructor.
+            this.create = create ?? (key => Activator.CreateInstance<V>());
+            this.data = new D();
+        }
 
         // Returns of value present in the dictionary with key. If key doesn't exists create a new object with delegate 
         public V this[K key]
         { 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return default(V); }
+            get
+            {
+                V value;
+                if (!data.TryGetValue(key, out value))
+                {
+                    value = create(key);
+                    data[key] = value;
+                }
+                return value;
+            }
         }
 
         // Remove an element present in cache
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Remove(K key) {}
+        public void Remove(K key) { data.Remove(key); }
 
         // Clear dictionary
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Clear() {}
+        public void Clear() { data.Clear(); }
+
+        public IEnumerator<V> GetEnumerator()
+        {
+            return data.Values.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 
     /// <summary>
@@ -71,42 +96,65 @@ namespace Ixtarex.Util
         private ConcurrentDictionary<K, Lazy<V>> dictionary;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ConcurrentCache() {}
+        public ConcurrentCache() : this(key => Activator.CreateInstance<V>()) {}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ConcurrentCache(Func<K, V> factory) {}
+        public ConcurrentCache(Func<K, V> factory)
+        {
+            this.factory = key => new Lazy<V>(() => factory(key));
+            this.dictionary = new ConcurrentDictionary<K, Lazy<V>>();
+        }
         
         /// <summary>
         /// equalityComparer decides which keys count as the same entry.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ConcurrentCache(Func<K, V> factory, IEqualityComparer<K> equalityComparer) {}
+        public ConcurrentCache(Func<K, V> factory, IEqualityComparer<K> equalityComparer)
+        {
+            this.factory = key => new Lazy<V>(() => factory(key));
+            this.dictionary = new ConcurrentDictionary<K, Lazy<V>>(equalityComparer);
+        }
+
+        /*
+            Returns the value present in dictionary with key. If key doesn't exist, the factory creates it, once even when several threads ask at the same time
+        */
+        public V this[K key] { get { return dictionary.GetOrAdd(key, factory).Value; } }
 
         /*
             Returns enumerable of all available Keys present in dictionary
         */
-        public IEnumerable<K> Keys { [MethodImpl(MethodImplOptions.NoInlining)] get { return null; } }
+        public IEnumerable<K> Keys { [MethodImpl(MethodImplOptions.NoInlining)] get { return dictionary.Keys; } }
         
         /*
             Returns enumerable of all available Values present in dictionary. If a value is not in dictionary, it will be automatically created
         */
-        public IEnumerable<V> Values { [MethodImpl(MethodImplOptions.NoInlining)] get { return null; } }
+        public IEnumerable<V> Values { [MethodImpl(MethodImplOptions.NoInlining)] get { return dictionary.Values.Select(x => x.Value); } }
  
         /*
             Removes all elements from dicitionary that have predicate as true
         */
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Clean(Func<V, bool> clean) {}
+        public void Clean(Func<V, bool> clean)
+        {
+            foreach (var pair in dictionary)
+            {
+                if (clean(pair.Value.Value))
+                {
+                    Lazy<V> removed;
+                    dictionary.TryRemove(pair.Key, out removed);
+                }
+            }
+        }
         
         /*
             Removes all elements from dictionary
         */
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Clear() {}
+        public void Clear() { dictionary.Clear(); }
 
         /// <summary>
         /// Count is an int, so it is limited to int.MaxValue entries.
         /// </summary>
-        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return 0; } }
+        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return dictionary.Count; } }
     }
 }

@@ -12,7 +12,18 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public ValueChangedEventArgs(T oldValue, T newValue)
         {
+			OldValue = oldValue;
+			NewValue = newValue;
         }
+
+		/// <summary>
+		/// For a change whose old value is not known, such as a replaced reference; OldValue stays
+		/// default.
+		/// </summary>
+		public ValueChangedEventArgs(T newValue)
+		{
+			NewValue = newValue;
+		}
 
 		public T OldValue
 		{
@@ -40,6 +51,21 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public static void ChangeValue<T>(ref T currentValue, T newValue, object sender = null,  ValueChangingEventHandler<T> changing = null, ValueChangedEventHandler<T> changed = null)
         {
+			// An equal value is no change, and raises nothing.
+			if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(currentValue, newValue))
+				return;
+
+			// A changing handler may cancel the change, or adjust the value that is stored.
+			var changingArgs = new ValueChangingEventArgs<T>(currentValue, newValue);
+			if (changing != null)
+				changing(sender, changingArgs);
+			if (changingArgs.Cancel)
+				return;
+
+			var oldValue = currentValue;
+			currentValue = changingArgs.AdjustedValue;
+			if (changed != null)
+				changed(sender, new ValueChangedEventArgs<T>(oldValue, currentValue));
         }
     }
 
@@ -49,6 +75,9 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ValueChangingEventArgs(T oldValue, T newValue)
 		{
+			OldValue = oldValue;
+			NewValue = newValue;
+			AdjustedValue = newValue;
 		}
 
 		public T OldValue
@@ -95,6 +124,7 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ItemEventArgs(T item)
 		{
+			Item = item;
 		}
 		public T Item
 		{

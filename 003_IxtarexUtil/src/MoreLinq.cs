@@ -9,16 +9,32 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void ForEach<T>(this IEnumerable<T> enumerable, Action<T> action)
 		{
+			foreach (var item in enumerable)
+				action(item);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		/// <summary>
+		/// Fisher-Yates shuffle in place. With firstElements at 0 or more, only that many items
+		/// are drawn to the front, and the rest of the list stays unshuffled.
+		/// </summary>
 		public static void Shuffle(this System.Collections.IList source, System.Random rng, int firstElements = -1)
 		{
+			var count = firstElements < 0 ? source.Count : Math.Min(firstElements, source.Count);
+			for (var i = 0; i < count; i++)
+			{
+				var j = rng.Next(i, source.Count);
+				var item = source[i];
+				source[i] = source[j];
+				source[j] = item;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Populate<T>(this T[] arr, T value)
 		{
+			for (var i = 0; i < arr.Length; i++)
+				arr[i] = value;
 		}
 
 		/// <summary>
@@ -32,6 +48,12 @@ namespace Ixtarex.Util
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public Comparer(Func<T, T, int> compare)
 			{
+				this.compare = compare;
+			}
+
+			public int Compare(T x, T y)
+			{
+				return compare(x, y);
 			}
 		}
     }

@@ -165,6 +165,57 @@ namespace Ixtarex.Util
 		{
 			return arg.Type.GetAllFieldsAndProperties(arg.BindingFlags);
 		}
+
+		/// <summary>
+		/// Walks the base types as cacheMethodsForType does. Indexers are left out. A name met
+		/// again on a base type keeps the most derived member in PropertyByName.
+		/// </summary>
+		static FieldOrPropertyCacheForType GetAllFieldsAndProperties(this Type type, BindingFlags bindingFlags)
+		{
+			var result = new FieldOrPropertyCacheForType();
+			while (type != null)
+			{
+				foreach (var field in type.GetFields(bindingFlags))
+				{
+					if (field.DeclaringType != type)
+						continue;
+					// Compiled setters need Reflection.Emit; without it plain reflection is used.
+					result.AllProperties.Add(IsEmitSupported ? new FieldOrPropertyInfo_FieldExpression(field) : new FieldOrPropertyInfo_Field(field));
+				}
+				foreach (var property in type.GetProperties(bindingFlags))
+				{
+					if (property.DeclaringType != type || property.GetIndexParameters().Length > 0)
+						continue;
+					result.AllProperties.Add(IsEmitSupported && property.GetMethod != null && property.SetMethod != null ? new FieldOrPropertyInfo_PropertyExpression(property) : new FieldOrPropertyInfo_Property(property));
+				}
+				type = type.BaseType;
+			}
+
+			foreach (var fieldOrProperty in result.AllProperties)
+			{
+				if (!result.PropertyByName.ContainsKey(fieldOrProperty.Name))
+					result.PropertyByName.Add(fieldOrProperty.Name, fieldOrProperty);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The fields and properties of the type and its base types, cached per type and flags.
+		/// </summary>
+		public static IEnumerable<FieldOrPropertyInfo> GetFieldsAndProperties(this Type type, BindingFlags bindingFlags)
+		{
+			return fieldOrPropertiesCache.GetOrAdd(new TypeAndBindingFlags { Type = type, BindingFlags = bindingFlags }, fieldOrPropertyGenerator).AllProperties;
+		}
+
+		/// <summary>
+		/// Returns null when the type has no field or property of that name.
+		/// </summary>
+		public static FieldOrPropertyInfo GetFieldOrProperty(this Type type, string name, BindingFlags bindingFlags)
+		{
+			FieldOrPropertyInfo result;
+			fieldOrPropertiesCache.GetOrAdd(new TypeAndBindingFlags { Type = type, BindingFlags = bindingFlags }, fieldOrPropertyGenerator).PropertyByName.TryGetValue(name, out result);
+			return result;
+		}
 	}
 
 	/// <summary>
@@ -192,6 +243,11 @@ namespace Ixtarex.Util
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public virtual void SetValue(object obj, object value) {}
+
+		/// <summary>
+		/// The reading counterpart of SetValue, which the subclasses supply likewise.
+		/// </summary>
+		public virtual object GetValue(object obj) { return null; }
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected FieldOrPropertyInfo() {}
@@ -230,6 +286,11 @@ namespace Ixtarex.Util
 		public override void SetValue(object obj, object value)
 		{
 			Field.SetValue(obj, value);
+		}
+
+		public override object GetValue(object obj)
+		{
+			return Field.GetValue(obj);
 		}
 	}
 
@@ -275,6 +336,11 @@ namespace Ixtarex.Util
 		{
 			// Null index arguments: only non-indexed properties can be set this way.
 			Property.SetValue(obj, value, null);
+		}
+
+		public override object GetValue(object obj)
+		{
+			return Property.GetValue(obj, null);
 		}
 	}
 
@@ -335,6 +401,16 @@ namespace Ixtarex.Util
 			setValue(obj, value);
 		}
 
+		public override object GetValue(object obj)
+		{
+			if (!compiled)
+			{
+				compiled = true;
+				Compile();
+			}
+			return getValue(obj);
+		}
+
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void Compile()
 		{
@@ -392,6 +468,16 @@ namespace Ixtarex.Util
 				Compile();
 			}
 			setValue(obj, value);
+		}
+
+		public override object GetValue(object obj)
+		{
+			if (!compiled)
+			{
+				compiled = true;
+				Compile();
+			}
+			return getValue(obj);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]

@@ -48,6 +48,7 @@ namespace Ixtarex.Util
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_position = value;
 			}
 		}
 
@@ -62,6 +63,31 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetLength(long value)
 		{
+		}
+
+		/// <summary>
+		/// There is nothing to read: always 0 bytes, the end of the stream.
+		/// </summary>
+		public override int Read(byte[] buffer, int offset, int count)
+		{
+			return 0;
+		}
+
+		public override long Seek(long offset, SeekOrigin origin)
+		{
+			switch (origin)
+			{
+				case SeekOrigin.Current:
+					_position += offset;
+					break;
+				case SeekOrigin.End:
+					_position = Length + offset;
+					break;
+				default:
+					_position = offset;
+					break;
+			}
+			return _position;
 		}
 
 		private long _position;

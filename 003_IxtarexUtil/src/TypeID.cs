@@ -148,5 +148,57 @@ namespace Ixtarex.Util
 
             Add(type, typeIDs[type]);
         }
+
+        /// <summary>
+        /// Returns Null for a type that is not registered.
+        /// </summary>
+        public static TypeID FromType(Type type)
+        {
+            TypeID typeID;
+            return typeIDs.TryGetValue(type, out typeID) ? typeID : Null;
+        }
+
+        /// <summary>
+        /// Returns null for an ID that no registered type has.
+        /// </summary>
+        public Type ToType()
+        {
+            Type type;
+            return reverseTypeIDs.TryGetValue(this, out type) ? type : null;
+        }
+
+        /// <summary>
+        /// FNV-1a hash of the name, kept positive and never 0, the Value of Null.
+        /// </summary>
+        internal static int HashName(string name)
+        {
+            unchecked
+            {
+                var hash = (int)2166136261;
+                foreach (var c in name)
+                    hash = (hash ^ c) * 16777619;
+                hash &= int.MaxValue;
+                return hash == 0 ? 1 : hash;
+            }
+        }
+
+        public bool Equals(TypeID other)
+        {
+            if (this.Value != other.Value)
+                return false;
+            if (this.Arguments == null || other.Arguments == null)
+                return this.Arguments == other.Arguments;
+            return this.Arguments.SequenceEqual(other.Arguments);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is TypeID && Equals((TypeID)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return this.Value;
+        }
     }
 }

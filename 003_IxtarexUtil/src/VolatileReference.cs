@@ -45,6 +45,7 @@ namespace Ixtarex.Util
             {
                 if (this.reference != null)
                 {
+                    VolatileObject<T>.Remove(this.reference, this);
                     var r = this.reference as IObservableObject;
                     if (r != null)
                         r.RemoveWeakReference(this.reference_ReferenceChanged);
@@ -54,6 +55,9 @@ namespace Ixtarex.Util
 
                 if (this.reference != null)
                 {
+                    // Registered, so VolatileReference.ChangeReference finds this wrapper by its
+                    // object.
+                    VolatileObject<T>.Set(this.reference, this);
                     var r = this.reference as IObservableObject;
                     if (r != null)
                         r.AddWeakReference(this.reference_ReferenceChanged);

@@ -33,5 +33,23 @@ namespace Ixtarex.Util.MetaFileLite
         
         // c2 is the upper bound
         public char c2 { set { this._c2 = value; } }
+
+        // 0 when c lies in the range, 1 when the range lies above c, -1 when below
+        public int CompareTo(char c)
+        {
+            if (c < this._c1)
+                return 1;
+            if (c > this._c2)
+                return -1;
+            return 0;
+        }
+
+        // Orders by lower bound, then by upper bound
+        public int CompareTo(CharRange other)
+        {
+            if (this._c1 != other._c1)
+                return this._c1.CompareTo(other._c1);
+            return this._c2.CompareTo(other._c2);
+        }
     }
 }

@@ -1,0 +1,4 @@
+namespace Ixtarex.Util
+{
+    public delegate void ValueChangedEventHandler<T>(object sender, ValueChangedEventArgs<T> e);
+}

@@ -1,0 +1,4 @@
+namespace Ixtarex.Util
+{
+    public delegate void ValueChangingEventHandler<T>(object sender, ValueChangingEventArgs<T> e);
+}
