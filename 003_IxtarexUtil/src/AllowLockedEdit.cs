@@ -14,7 +14,7 @@ namespace Ixtarex.Util
         {
         }
 
-        public AllowLockedEdit(bool allow) {}
+        public AllowLockedEdit(bool allow) { this.allow = allow; }
 
         public bool Allow
         {

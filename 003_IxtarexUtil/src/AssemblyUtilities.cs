@@ -14,6 +14,7 @@ namespace Ixtarex.Util
         /// </summary>
         public HelpURLAttribute(string url)
         {
+            URL = url;
         }
 
         /// <summary>
@@ -40,6 +41,7 @@ namespace Ixtarex.Util
 
         public ExperimentalAttribute(string message)
         {
+            Message = message;
         }
 
         /// <summary>

@@ -10,30 +10,31 @@ namespace Ixtarex.Util
         /// <summary>
         /// The setter is private, so this cannot be given as a named argument in attribute syntax.
         /// </summary>
-        public string ChoicesPropertySource { get { return choicesPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public string ChoicesPropertySource { get { return choicesPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { choicesPropertySource = value; } }
         /// <summary>
         /// Set-only, so it can appear only as a named argument, as in [Choice("source", Editable =
         /// true)], and cannot be read back through this property.
         /// </summary>
-        public bool Editable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool Editable { [MethodImpl(MethodImplOptions.NoInlining)] set { editable = value; } }
         private string choicesPropertySource;
         private bool editable;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ChoiceAttribute(string choicesPropertySource)
         {
+            ChoicesPropertySource = choicesPropertySource;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class RangeAttribute : Attribute
     {
-        public string MinPropertySource { get { return minPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public string MaxPropertySource { get { return maxPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public string RangePropertySource { get { return rangePropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public string MinPropertySource { get { return minPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { minPropertySource = value; } }
+        public string MaxPropertySource { get { return maxPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { maxPropertySource = value; } }
+        public string RangePropertySource { get { return rangePropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { rangePropertySource = value; } }
 
-        public float MinRange { get { return minRange; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public float MaxRange { get { return maxRange; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public float MinRange { get { return minRange; } [MethodImpl(MethodImplOptions.NoInlining)] private set { minRange = value; } }
+        public float MaxRange { get { return maxRange; } [MethodImpl(MethodImplOptions.NoInlining)] private set { maxRange = value; } }
         private string minPropertySource;
         private string maxPropertySource;
         private string rangePropertySource;
@@ -43,10 +44,13 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RangeAttribute(string minPropertySource, string maxPropertySource)
         {
+            MinPropertySource = minPropertySource;
+            MaxPropertySource = maxPropertySource;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RangeAttribute(string rangePropertySource)
         {
+            RangePropertySource = rangePropertySource;
         }
         /// <summary>
         /// Double literals such as [Range(0.0, 1.0)] bind to this obsolete overload and raise a
@@ -56,6 +60,8 @@ namespace Ixtarex.Util
         [Obsolete]
         public RangeAttribute(double minRange, double maxRange)
         {
+            MinRange = (float)minRange;
+            MaxRange = (float)maxRange;
         }
         /// <summary>
         /// Integer literals, as in [Range(0, 100)], bind here rather than to the double overload,
@@ -64,15 +70,17 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RangeAttribute(float minRange, float maxRange)
         {
+            MinRange = minRange;
+            MaxRange = maxRange;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class ListAttribute : Attribute
     {
-        public bool CanAddItems { get { return canAddItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public bool CanRemoveItems { get { return canRemoveItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public bool CanMoveItems { get { return canMoveItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public bool CanAddItems { get { return canAddItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { canAddItems = value; } }
+        public bool CanRemoveItems { get { return canRemoveItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { canRemoveItems = value; } }
+        public bool CanMoveItems { get { return canMoveItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { canMoveItems = value; } }
         private bool canAddItems;
         private bool canRemoveItems;
         private bool canMoveItems;
@@ -84,6 +92,9 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ListAttribute(bool canAddItems = true, bool canRemoveItems = true, bool canMoveItems = true)
         {
+            CanAddItems = canAddItems;
+            CanRemoveItems = canRemoveItems;
+            CanMoveItems = canMoveItems;
         }
     }
 
@@ -99,7 +110,7 @@ namespace Ixtarex.Util
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class AllowEmptyAttribute : Attribute
     {
-        public bool Allow { get { return allow; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public bool Allow { get { return allow; } [MethodImpl(MethodImplOptions.NoInlining)] private set { allow = value; } }
         private bool allow;
 
         /// <summary>
@@ -108,13 +119,14 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AllowEmptyAttribute(bool allowEmpty = true)
         {
+            Allow = allowEmpty;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class AllowNullAttribute : Attribute
     {
-        public bool Allow { get { return allow; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public bool Allow { get { return allow; } [MethodImpl(MethodImplOptions.NoInlining)] private set { allow = value; } }
         private bool allow;
 
         /// <summary>
@@ -123,13 +135,14 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AllowNullAttribute(bool allowNull = true)
         {
+            Allow = allowNull;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class AllowNullItemAttribute : Attribute
     {
-        public bool Allow { get { return allow; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public bool Allow { get { return allow; } [MethodImpl(MethodImplOptions.NoInlining)] private set { allow = value; } }
         private bool allow;
 
         /// <summary>
@@ -138,6 +151,7 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AllowNullItemAttribute(bool allowNull = true)
         {
+            Allow = allowNull;
         }
     }
 
@@ -155,6 +169,7 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public VerbAttribute(string displayName)
         {
+            DisplayName = displayName;
         }
 
         /// <summary>
@@ -163,6 +178,10 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public VerbAttribute(string displayName, bool showInContext, bool showInProperties, bool isDefaultAction = false)
         {
+            DisplayName = displayName;
+            ShowInContext = showInContext;
+            ShowInProperties = showInProperties;
+            IsDefaultAction = isDefaultAction;
         }
 
         /// <summary>
@@ -173,6 +192,10 @@ namespace Ixtarex.Util
         public VerbAttribute(string displayName, bool showInContext, bool showInProperties,
             string defaultActionPropertyName)
         {
+            DisplayName = displayName;
+            ShowInContext = showInContext;
+            ShowInProperties = showInProperties;
+            DefaultActionPropertyName = defaultActionPropertyName;
         }
 
         /// <summary>
@@ -197,15 +220,15 @@ namespace Ixtarex.Util
             }
         }
 
-        public bool ShowInContext { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool ShowInProperties { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool IsDefaultAction { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool ShowInContext { [MethodImpl(MethodImplOptions.NoInlining)] set { showInContext = value; } }
+        public bool ShowInProperties { [MethodImpl(MethodImplOptions.NoInlining)] set { showInProperties = value; } }
+        public bool IsDefaultAction { [MethodImpl(MethodImplOptions.NoInlining)] set { isDefaultAction = value; } }
         /// <summary>
         /// Because this property and its setter are private, it cannot be used as a named argument,
         /// unlike the public setters beside it.
         /// </summary>
-        private string DefaultActionPropertyName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public string DisplayName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        private string DefaultActionPropertyName { [MethodImpl(MethodImplOptions.NoInlining)] set { defaultActionPropertyName = value; } }
+        public string DisplayName { [MethodImpl(MethodImplOptions.NoInlining)] set { displayName = value; } }
         private bool showInContext;
         private bool showInProperties;
         private bool isDefaultAction;
@@ -238,7 +261,7 @@ namespace Ixtarex.Util
         public byte G;
         public byte B;
         public byte A;
-        public bool EnableVisual { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool EnableVisual { [MethodImpl(MethodImplOptions.NoInlining)] set { enableVisual = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RadiusAttribute()
@@ -259,7 +282,7 @@ namespace Ixtarex.Util
         public byte G;
         public byte B;
         public byte A;
-        public string Color { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Color { [MethodImpl(MethodImplOptions.NoInlining)] set { color = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AxisBoxAttribute()
@@ -283,9 +306,10 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ColorAttribute(bool allowAlpha)
         {
+            AllowAlpha = allowAlpha;
         }
 
-        public bool AllowAlpha { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool AllowAlpha { [MethodImpl(MethodImplOptions.NoInlining)] set { allowAlpha = value; } }
         private bool allowAlpha;
     }
 
@@ -304,12 +328,13 @@ namespace Ixtarex.Util
     /// </summary>
     public abstract class PropertyDependantAttribute : Attribute
     {
-        public string PropertyName { get { return propertyName; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public string PropertyName { get { return propertyName; } [MethodImpl(MethodImplOptions.NoInlining)] private set { propertyName = value; } }
         private string propertyName;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected PropertyDependantAttribute(string propertyName)
         {
+            PropertyName = propertyName;
         }
     }
 
@@ -326,11 +351,12 @@ namespace Ixtarex.Util
             Radio,
         }
 
-        public ViewTypes ViewType { get { return viewType; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public ViewTypes ViewType { get { return viewType; } [MethodImpl(MethodImplOptions.NoInlining)] private set { viewType = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ForceEnumListAttribute(ViewTypes type)
         {
+            ViewType = type;
         }
 
         private ViewTypes viewType;

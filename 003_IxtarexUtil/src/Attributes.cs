@@ -24,6 +24,8 @@ namespace Ixtarex.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public FileNameAttribute(string tag = "All", string filter = "*.*")
 		{
+			Tag = tag;
+			Filter = filter;
 		}
 
 		/// <summary>

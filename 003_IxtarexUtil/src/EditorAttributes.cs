@@ -13,9 +13,10 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EditorLayer(string layer)
         {
+            Layer = layer;
         }
 
-        public string Layer { get { return layer; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public string Layer { get { return layer; } [MethodImpl(MethodImplOptions.NoInlining)] private set { layer = value; } }
         private string layer;
     }
 
@@ -37,14 +38,20 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EditorModifierAttribute(string conversionFunction, string reversionFunction, Type containerClass = null)
         {
+            convertFunction = conversionFunction;
+            revertFunction = reversionFunction;
+            containerClassType = containerClass;
         }
     }
 
     [AttributeUsage(AttributeTargets.Property)]
     public class EditorUnitModifierAttribute : EditorModifierAttribute
     {
-        public float Unit { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public float InvUnit { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public float Unit { [MethodImpl(MethodImplOptions.NoInlining)] set { unit = value; } }
+        /// <summary>
+        /// 1 / Unit, the factor that takes an edited value back.
+        /// </summary>
+        public float InvUnit { [MethodImpl(MethodImplOptions.NoInlining)] get { return 1f / unit; } }
         private float unit;
 
         public string propertyName;
@@ -57,16 +64,20 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EditorUnitModifierAttribute(int unit)
         {
+            Unit = unit;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EditorUnitModifierAttribute(float unit)
         {
+            Unit = unit;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EditorUnitModifierAttribute(string propertyName, Type containerClass = null)
         {
+            this.propertyName = propertyName;
+            propertyContainerClassType = containerClass;
         }
     }
 }

@@ -18,12 +18,12 @@ namespace Ixtarex.Util
 
         public ExposedAttribute() {}
 
-        public ExposedAttribute(bool visible) {}
+        public ExposedAttribute(bool visible) { this.visible = visible; }
 
         /// <summary>
         /// visible also defaults to true here, so only a name is needed to rename.
         /// </summary>
-        public ExposedAttribute(string name, bool visible = true) {}
+        public ExposedAttribute(string name, bool visible = true) { this.name = name; this.visible = visible; }
 
         public string Name
         {

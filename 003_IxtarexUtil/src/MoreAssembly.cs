@@ -23,9 +23,9 @@ namespace Ixtarex.Util
             /// These properties are set-only; the values are read back through
             /// AssemblyVerificationArgs rather than here.
             /// </summary>
-            public List<Exception> Exceptions { set { exceptions = value; } }
-            public List<string> ErrorDetails { set { errorDetails = value; } }
-            public bool Valid { set { valid = value; } }
+            public List<Exception> Exceptions { get { return exceptions; } set { exceptions = value; } }
+            public List<string> ErrorDetails { get { return errorDetails; } set { errorDetails = value; } }
+            public bool Valid { get { return valid; } set { valid = value; } }
         }
 
         /*
@@ -57,7 +57,15 @@ namespace Ixtarex.Util
             /// The constructor is internal, so event handlers outside this assembly receive these
             /// args but cannot create them.
             /// </summary>
-            internal AssemblyVerificationArgs(string assemblyName, AssemblyLoadStatus status) {}
+            internal AssemblyVerificationArgs(string assemblyName, AssemblyLoadStatus status)
+            {
+                this.assemblyName = assemblyName;
+                this.status = status;
+                AssemblyName = assemblyName;
+                Exceptions = status.Exceptions;
+                ErrorDetails = status.ErrorDetails;
+                Valid = status.Valid;
+            }
         }
 
         /*
@@ -77,6 +85,49 @@ namespace Ixtarex.Util
             Called every time an assembly is loaded in AppDomain.CurrentDomain
         */
         public static event AssemblyLoadEventHandler AssemblyLoad ;        
+
+        /// <summary>
+        /// Subscribing to either event runs this first, so only assemblies loaded from then on are
+        /// reported.
+        /// </summary>
+        static MoreAssembly()
+        {
+            AppDomain.CurrentDomain.AssemblyLoad += CurrentDomain_AssemblyLoad;
+        }
+
+        static void CurrentDomain_AssemblyLoad(object sender, AssemblyLoadEventArgs args)
+        {
+            AssemblyLoad?.Invoke(sender, args);
+
+            var status = Verify(args.LoadedAssembly);
+            if (status.Valid == false)
+                AssemblyFailedVerification?.Invoke(sender, new AssemblyVerificationArgs(args.LoadedAssembly.FullName, status));
+        }
+
+        /// <summary>
+        /// An assembly passes when every one of its types loads; otherwise the status holds the
+        /// loader's exceptions and their messages.
+        /// </summary>
+        static AssemblyLoadStatus Verify(Assembly assembly)
+        {
+            var status = new AssemblyLoadStatus { Exceptions = new List<Exception>(), ErrorDetails = new List<string>(), Valid = true };
+            try
+            {
+                assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                status.Valid = false;
+                foreach (var loaderException in e.LoaderExceptions)
+                {
+                    if (loaderException == null)
+                        continue;
+                    status.Exceptions.Add(loaderException);
+                    status.ErrorDetails.Add(loaderException.Message);
+                }
+            }
+            return status;
+        }
     }
     
 }

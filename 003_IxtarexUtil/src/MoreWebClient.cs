@@ -161,6 +161,21 @@ namespace Ixtarex.Util
             }
         }
 
+        /// <summary>
+        /// Sends the handler's Parameters as a form to its Request's address, and blocks the
+        /// calling thread until the reply has been read into the handler or the request failed.
+        /// </summary>
+        public void Post(POSTRequestHandler requestHandler)
+        {
+            var myHttpWebRequest = requestHandler.Request;
+            myHttpWebRequest.Method = "POST";
+            myHttpWebRequest.ContentType = "application/x-www-form-urlencoded";
+
+            this.allDone = new ManualResetEvent(false);
+            myHttpWebRequest.BeginGetRequestStream(new AsyncCallback(RequestCallback), requestHandler);
+            this.allDone.WaitOne();
+        }
+
         /// POST
         async private void RequestCallback(IAsyncResult asynchronousResult)
         {

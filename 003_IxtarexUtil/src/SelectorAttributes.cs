@@ -7,8 +7,8 @@ namespace Ixtarex.Util
     [NonCollectionAttribute]
     public class SearchAttribute : Attribute
     {
-        public string SearchPropertySource { get { return searchPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public bool AllowRootItems { get { return allowRootItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public string SearchPropertySource { get { return searchPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { searchPropertySource = value; } }
+        public bool AllowRootItems { get { return allowRootItems; } [MethodImpl(MethodImplOptions.NoInlining)] private set { allowRootItems = value; } }
         private string searchPropertySource;
         private bool allowRootItems;
 
@@ -18,13 +18,15 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SearchAttribute(string searchPropertySource, bool allowRootItems = false)
         {
+            SearchPropertySource = searchPropertySource;
+            AllowRootItems = allowRootItems;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class ComponentSearchAttribute : Attribute
     {
-        public ComponentSearchFlags Flags { get { return flags; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public ComponentSearchFlags Flags { get { return flags; } [MethodImpl(MethodImplOptions.NoInlining)] private set { flags = value; } }
 
         /// <summary>
         /// [ComponentSearch] alone passes ComponentSearchFlags.All.
@@ -32,6 +34,7 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ComponentSearchAttribute(ComponentSearchFlags flags = ComponentSearchFlags.All)
         {
+            Flags = flags;
         }
 
         private ComponentSearchFlags flags;
@@ -50,10 +53,12 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EditorModeAttribute(bool hiddenInStopMode = true, bool hiddenInPlayMode = false)
         {
+            HiddenInStopMode = hiddenInStopMode;
+            HiddenInPlayMode = hiddenInPlayMode;
         }
 
-        public bool HiddenInStopMode { get { return hiddenInStopMode; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
-        public bool HiddenInPlayMode { get { return hiddenInPlayMode; } [MethodImpl(MethodImplOptions.NoInlining)] private set { } }
+        public bool HiddenInStopMode { get { return hiddenInStopMode; } [MethodImpl(MethodImplOptions.NoInlining)] private set { hiddenInStopMode = value; } }
+        public bool HiddenInPlayMode { get { return hiddenInPlayMode; } [MethodImpl(MethodImplOptions.NoInlining)] private set { hiddenInPlayMode = value; } }
         private bool hiddenInStopMode;
         private bool hiddenInPlayMode;
     }

@@ -57,5 +57,31 @@ namespace Ixtarex.Util
         /// Concurrent so lookups from several threads need no extra lock.
         /// </summary>
         private static ConcurrentDictionary<Type, ConstructorInfo> dictIntPtrConstructor = new ConcurrentDictionary<Type, ConstructorInfo>();
+
+        /// <summary>
+        /// Creates t with the constructor that grabConstructor picks for the types of args; with no
+        /// args, the parameterless constructor. Throws MissingMethodException when none fits.
+        /// </summary>
+        public static object CreateInstance(Type t, params object[] args)
+        {
+            if (args.Length == 0)
+                return Activator.CreateInstance(t);
+            var constructor = grabConstructor(t, args.Select(x => x == null ? typeof(object) : x.GetType()).ToArray());
+            if (constructor == null)
+                throw new MissingMethodException(t.FullName, ".ctor");
+            return constructor.Invoke(args);
+        }
+
+        /// <summary>
+        /// Creates t around a native pointer, with its constructor taking one IntPtr, looked up
+        /// once per type. Throws MissingMethodException when t has none.
+        /// </summary>
+        public static object CreateInstance(Type t, IntPtr pointer)
+        {
+            var constructor = dictIntPtrConstructor.GetOrAdd(t, grabIntPtrConstructor);
+            if (constructor == null)
+                throw new MissingMethodException(t.FullName, ".ctor(IntPtr)");
+            return constructor.Invoke(new object[] { pointer });
+        }
     }
 }

@@ -89,6 +89,17 @@ namespace Ixtarex.Util
             })).ConfigureAwait(false));
         }
 
+        /// <summary>
+        /// Queues the action for the next free worker; the returned task completes when it has run,
+        /// and holds its exception if it threw.
+        /// </summary>
+        public Task Enqueue(Action action)
+        {
+            var task = new Task(action);
+            this.workQueue.Add(task);
+            return task;
+        }
+
         private void Worker()
         {
             try
