@@ -94,8 +94,17 @@ namespace Ixtarex.Util
 				};
 
 			process.Start();
-			// Set after Start, because the priority can only be changed on a running process.
-			process.PriorityClass = ProcessPriorityClass.High;
+			// Set after Start, because the priority can only be changed on a running process. A
+			// process that has already exited, or a user without the right to raise priorities,
+			// keeps the normal priority.
+			try
+			{
+				process.PriorityClass = ProcessPriorityClass.High;
+			}
+			catch (Exception e) when (e is InvalidOperationException || e is System.ComponentModel.Win32Exception)
+			{
+				debuggerFunc("Process " + process.Id + " keeps its priority: " + e.Message);
+			}
 
 			debuggerFunc("Process " + process.Id + " started with command: [" +
 				psi.FileName + "] and arguments: [" + psi.Arguments + "]");
