@@ -1,0 +1,21 @@
+using System;
+
+namespace Ixtarex.Aspects
+{
+	/// <summary>
+	/// Marks a class with the aspect the generator weaves into it.
+	/// A mark for the fast-access generator, which writes a class's SetFastValue and __FastAccessMap;
+	/// the program reads nothing from it at run time.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+	public class AspectAttribute : Attribute
+	{
+		public AspectAttribute()
+		{
+		}
+
+		public AspectAttribute(Type aspectType)
+		{
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Ixtarex.Aspects
+{
+	/// <summary>
+	/// Marks a class that provides fast access to its children.
+	/// A mark for the fast-access generator, which writes a class's SetFastValue and __FastAccessMap;
+	/// the program reads nothing from it at run time.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+	public class FastAccessProviderAttribute : Attribute
+	{
+		public FastAccessProviderAttribute(bool inherited)
+		{
+		}
+	}
+}
