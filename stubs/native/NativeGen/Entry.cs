@@ -73,12 +73,18 @@ namespace NativeGen
 			return type.Kind == CType.Kinds.Struct ? "{0}" : "0";
 		}
 
+		/// <summary>The C signature that the declaration asks for.</summary>
+		public string Declaration()
+		{
+			string parameters = Params.Count == 0 ? "void" : string.Join(", ", Params.Select(p => p.Type.Name + " " + p.Name));
+			return Return.Name + " " + Name + "(" + parameters + ")";
+		}
+
 		/// <summary>The C function: its signature and a body that answers as the class comment says.</summary>
 		public string Write()
 		{
 			var text = new StringBuilder();
-			string parameters = Params.Count == 0 ? "void" : string.Join(", ", Params.Select(p => p.Type.Name + " " + p.Name));
-			text.Append("STANDIN_EXPORT ").Append(Return.Name).Append(' ').Append(Name).Append('(').Append(parameters).AppendLine(")");
+			text.Append("STANDIN_EXPORT ").AppendLine(Declaration());
 			text.AppendLine("{");
 			if (Return.Kind != CType.Kinds.Void)
 				text.Append('\t').Append(Return.Name).Append(" result = ").Append(Zero(Return)).AppendLine(";");

@@ -39,6 +39,7 @@ namespace NativeGen
 			var provider = new SignatureProvider(reader, references);
 			var mapper = new CTypeMapper(provider);
 			var entries = new SortedDictionary<string, Entry>(StringComparer.Ordinal);
+			var written = new SortedDictionary<string, Entry>(StringComparer.Ordinal);
 			int imports = 0;
 			foreach (MethodDefinitionHandle handle in reader.MethodDefinitions)
 			{
@@ -51,9 +52,13 @@ namespace NativeGen
 					continue;
 				imports++;
 				string name = import.Name.IsNil ? reader.GetString(method.Name) : reader.GetString(import.Name);
-				if (handWritten.Contains(name) || entries.ContainsKey(name))
+				if (entries.ContainsKey(name) || written.ContainsKey(name))
 					continue;
-				entries[name] = Read(reader, provider, mapper, method, import, name);
+				Entry entry = Read(reader, provider, mapper, method, import, name);
+				if (handWritten.Contains(name))
+					written[name] = entry;
+				else
+					entries[name] = entry;
 			}
 
 			var text = new StringBuilder();
@@ -64,6 +69,8 @@ namespace NativeGen
 			var functions = new StringBuilder();
 			foreach (Entry entry in entries.Values)
 				functions.AppendLine(entry.Write());
+			foreach (Entry entry in written.Values)
+				text.AppendLine("/* hand-written, declared as: " + entry.Declaration() + " */");
 			foreach (string type in mapper.Unresolved)
 				text.AppendLine("/* not read, passed as 8 bytes: " + type + " */");
 			text.Append(mapper.Definitions);
