@@ -177,10 +177,22 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            if (self == IntPtr.Zero)
+                self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            disposing?.Invoke();
+            disposed = true;
+            if (self != IntPtr.Zero && autoDestroy)
+            {
+                CaptainPlanet_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         /// <summary>
@@ -190,10 +202,12 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         public void Dispose()
         {
+            Dispose(true);
         }
 
         /// <summary>
@@ -202,58 +216,84 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
+            CloseHandle();
         }
 
         public void setGaiaRequestAdapterCallback(GaiaRequestAdapterCallback callback)
         {
+            GaiaRequestAdapterCallbackDelegate = callback;
+            CaptainPlanet_setGaiaRequestAdapterCallback(self, GaiaRequestAdapterCallbackDelegate);
         }
 
         public void setGaiaInitializedCallback(GaiaInitializedCallback callback)
         {
+            GaiaInitializedCallbackDelegate = callback;
+            CaptainPlanet_setGaiaInitializedCallback(self, GaiaInitializedCallbackDelegate);
         }
 
         public void setGaiaFastInitializedCallback(GaiaFastInitializedCallback callback)
         {
+            GaiaFastInitializedCallbackDelegate = callback;
+            CaptainPlanet_setGaiaFastInitializedCallback(self, GaiaFastInitializedCallbackDelegate);
         }
 
         public void setUserAliasAvailableCallback(UserAliasAvailableCallback callback)
         {
+            UserAliasAvailableCallbackDelegate = callback;
+            CaptainPlanet_setUserAliasAvailableCallback(self, UserAliasAvailableCallbackDelegate);
         }
 
         public void setUnreadNewsChangedCallback(IGB_UnreadNewsChangedCallback callback)
         {
+            IGB_UnreadNewsChangedCallbackDelegate = callback;
+            CaptainPlanet_setUnreadNewsChangedCallback(self, IGB_UnreadNewsChangedCallbackDelegate);
         }
 
         public void setCompliancyCallback(CompliancyCallback callback)
         {
+            CompliancyFinishedCallbackDelegate = callback;
+            CaptainPlanet_setCompliancyCallback(self, CompliancyFinishedCallbackDelegate);
         }
 
         public void setDidomiSDKReadyCallback(DidomiCallback callback)
         {
+            DidomiSDKReadyCallbackDelegate = callback;
+            CaptainPlanet_setDidomiSDKReadyCallback(self, DidomiSDKReadyCallbackDelegate);
         }
 
         public void setATTrackingCallback(ATTrackingCallback status)
         {
+            ATTrackingCallbackDelegate = status;
+            CaptainPlanet_setATTrackingCallback(self, ATTrackingCallbackDelegate);
         }
 
         public void setRedirectFromPopupCallback(RedirectFromPopupCallback callback)
         {
+            RedirectFromPopupCallbackDelegate = callback;
+            CaptainPlanet_setRedirectFromPopupCallback(self, RedirectFromPopupCallbackDelegate);
         }
 
         public void setIGBExitCallback(IGB_ExitCallback callback)
         {
+            CaptainPlanet_setIGBExitCallback(self, callback);
         }
 
         public void setIGBOnErrorCallback(IGB_ErrCodeChangedCallback callback)
         {
+            IGB_ErrCodeCallbackDelegate = callback;
+            CaptainPlanet_setIGBOnErrorCallback(self, IGB_ErrCodeCallbackDelegate);
         }
 
         public void setAutomationEventCallback(AutomationEventCallback callback)
         {
+            AutomationEventCallbackDelegate = callback;
+            CaptainPlanet_setAutomationEventCallback(self, AutomationEventCallbackDelegate);
         }
 
         public void setGameCenterLoginCallback(GameCenterLoginCallback callback)
         {
+            GameCenterLoginCallbackDelegate = callback;
+            CaptainPlanet_setGameCenterLoginCallback(self, GameCenterLoginCallbackDelegate);
         }
 
         #endregion
@@ -593,236 +633,577 @@ namespace Ixtarex.CaptainPlanet
 
         protected virtual void ConstructNative()
         {
+            InitSelf(CaptainPlanet_Construct());
+            setGaiaRequestAdapterCallback(CompleteGaiaRequest);
+            setGaiaInitializedCallback(GaiaInitialized);
+            setGaiaFastInitializedCallback(GaiaFastInitialized);
+            setUserAliasAvailableCallback(UserAliasAvailable);
+            setUnreadNewsChangedCallback(IGB_UnreadNewsChanged);
+            setCompliancyCallback(CompliancyFinishedCallback);
+            setDidomiSDKReadyCallback(DidomiSDKReadyCallback);
+            setATTrackingCallback(ATTracking);
+            setRedirectFromPopupCallback(PopUps_RedirectFromPopupCallback);
+            setIGBOnErrorCallback(IGB_ErrCodeChanged);
+            setAutomationEventCallback(OnAutomationEventCallback);
+            setGameCenterLoginCallback(OnGameCenterLoginCallback);
         }
 
         protected void OnCreate_private(string clientID, string PID, string ggi_str, int ggi, string version, string igpCode, string GO2_initialJson, string GLOTv3_dataPath, IntPtr eventsJson, long eventsJsondataSize)
         {
+            IntPtr[] strings = { MarshalString(clientID), MarshalString(PID), MarshalString(ggi_str), MarshalString(version),
+                MarshalString(igpCode), MarshalString(GO2_initialJson), MarshalString(GLOTv3_dataPath) };
+            try
+            {
+                CaptainPlanet_OnCreate_private(self, strings[0], strings[1], strings[2], ggi, strings[3], strings[4], strings[5], strings[6], eventsJson, eventsJsondataSize);
+            }
+            finally
+            {
+                foreach (IntPtr str in strings)
+                    Marshal.FreeCoTaskMem(str);
+            }
         }
 
         protected void OnDestroy_private()
         {
+            CaptainPlanet_OnDestroy_private(self);
         }
 
         protected void InitCompliancy_private(string dataJson)
         {
+            IntPtr dataJsonPtr = MarshalString(dataJson);
+            try
+            {
+                CaptainPlanet_InitCompliancy_private(self, dataJsonPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(dataJsonPtr);
+            }
         }
 
         protected void RegisterCompliancy_private(int age, Gender gender)
         {
+            CaptainPlanet_RegisterCompliancy_private(self, age, gender);
         }
 
         protected void Init_CMP_private(bool isEnabled)
         {
+            CaptainPlanet_Init_CMP_private(self, isEnabled);
         }
 
         protected void OnUpdate_private(double deltaT)
         {
+            CaptainPlanet_OnUpdate_private(self, deltaT);
         }
 
         protected void OnWillResignActive_private()
         {
+            CaptainPlanet_OnWillResignActive_private(self);
         }
 
         protected void OnBecameActive_private()
         {
+            CaptainPlanet_OnBecameActive_private(self);
         }
 
         protected void OnPause_private()
         {
+            CaptainPlanet_OnPause_private(self);
         }
 
         protected void OnResume_private()
         {
+            CaptainPlanet_OnResume_private(self);
         }
 
         protected void OnSetDeviceResolution_private(float w, float h)
         {
+            CaptainPlanet_OnSetDeviceResolution_private(self, w, h);
         }
 
         protected void DispatchHestiaConfig_private(string hestiaConfig)
         {
+            IntPtr hestiaConfigPtr = MarshalString(hestiaConfig);
+            try
+            {
+                CaptainPlanet_DispatchHestiaConfig_private(self, hestiaConfigPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(hestiaConfigPtr);
+            }
         }
 
         protected void OnLanguageChanged_private(string languageCode)
         {
+            IntPtr languageCodePtr = MarshalString(languageCode);
+            try
+            {
+                CaptainPlanet_OnLanguageChanged_private(self, languageCodePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(languageCodePtr);
+            }
         }
 
         protected void LaunchIGP_private(int languageIndex)
         {
+            CaptainPlanet_LaunchIGP_private(self, languageIndex);
         }
 
         protected void RequestTrackingAuthorization_private()
         {
+            CaptainPlanet_RequestTrackingAuthorization_private(self);
         }
 
         public void SetGender(Gender gender)
         {
+            CaptainPlanet_SetGender(self, gender);
         }
 
         public void ShowGameCenterAccessPoint(bool show)
         {
+            CaptainPlanet_ShowGameCenterAccessPoint(self, show);
         }
 
         public void ChangeAccessPointLoc(int loc)
         {
+            CaptainPlanet_ChangeAccessPointLoc(self, loc);
         }
 
         public void GameCenter_Login()
         {
+            CaptainPlanet_GameCenter_Login(self);
         }
 
         protected void ShareFile_private(IntPtr filePath, IntPtr title, IntPtr message, IntPtr description)
         {
+            CaptainPlanet_ShareFile_private(self, filePath, title, message, description);
         }
 
         protected void LogMessage_private(string message)
         {
+            IntPtr messagePtr = MarshalString(message);
+            try
+            {
+                CaptainPlanet_LogMessage_private(self, messagePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(messagePtr);
+            }
         }
 
         public void Gaia_SetAccessTokenScope(string scope)
         {
+            IntPtr scopePtr = MarshalString(scope);
+            try
+            {
+                CaptainPlanet_Gaia_SetAccessTokenScope(self, scopePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(scopePtr);
+            }
         }
 
         public void Gaia_ResetSavedDataCenter()
         {
+            CaptainPlanet_Gaia_ResetSavedDataCenter(self);
         }
 
         public void Gaia_SetSavedDataCenter(string dataCenter)
         {
+            IntPtr dataCenterPtr = MarshalString(dataCenter);
+            try
+            {
+                CaptainPlanet_Gaia_SetSavedDataCenter(self, dataCenterPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(dataCenterPtr);
+            }
         }
 
         public static void Gaia_ResetDeviceGLUID()
         {
+            CaptainPlanet_Gaia_ResetDeviceGLUID();
         }
 
         public void SetCRMOnlineStatus(bool connected)
         {
+            CaptainPlanet_SetCRMOnlineStatus(self, connected);
         }
 
         public void InGameBrowser_RefreshUnreadNewsNumber()
         {
+            CaptainPlanet_InGameBrowser_RefreshUnreadNewsNumber(self);
         }
 
         public void InGameBrowser_ShowCustomerCare()
         {
+            CaptainPlanet_InGameBrowser_ShowCustomerCare(self);
         }
 
         public void InGameBrowser_ShowCustomerCareWithBANType(BanType banType)
         {
+            CaptainPlanet_InGameBrowser_ShowCustomerCareWithBANType(self, banType);
         }
 
         public void InGameBrowser_OpenPage(IGB_Page page)
         {
+            CaptainPlanet_InGameBrowser_OpenPage(self, page);
         }
 
         public void InGameBrowser_OpenURL(string url)
         {
+            IntPtr urlPtr = MarshalString(url);
+            try
+            {
+                CaptainPlanet_InGameBrowser_OpenURL(self, urlPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(urlPtr);
+            }
         }
 
         public void InGameBrowser_Close()
         {
+            CaptainPlanet_InGameBrowser_Close(self);
         }
 
         public void InGameBrowser_Update()
         {
+            CaptainPlanet_InGameBrowser_Update(self);
         }
 
         public void OnlineFramework_SendConnectivityEvent(OF_ConnectivityType type, OF_ConnectivityStatus status, string details)
         {
+            IntPtr detailsPtr = MarshalString(details);
+            try
+            {
+                CaptainPlanet_OnlineFramework_SendConnectivityEvent(self, type, status, detailsPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(detailsPtr);
+            }
         }
 
         public void PrivacyPolicy_Remove()
         {
+            CaptainPlanet_PrivacyPolicy_Remove(self);
         }
 
         protected void RegisterEndPoint_private(string devicetoken)
         {
+            IntPtr devicetokenPtr = MarshalString(devicetoken);
+            try
+            {
+                CaptainPlanet_RegisterEndPoint_private(self, devicetokenPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(devicetokenPtr);
+            }
         }
 
         protected void UnRegisterEndPoint_private()
         {
+            CaptainPlanet_UnRegisterEndPoint_private(self);
         }
 
         public void OpenDeviceNotificationSetting()
         {
+            CaptainPlanet_OpenDeviceNotificationSetting(self);
         }
 
         public void CMP_ShowVendors()
         {
+            CaptainPlanet_CMP_ShowVendors(self);
         }
 
         public void CMP_SetUserAgreeToAll()
         {
+            CaptainPlanet_CMP_SetUserAgreeToAll(self);
         }
 
         public void CMP_SetUserDisagreeToAll()
         {
+            CaptainPlanet_CMP_SetUserDisagreeToAll(self);
         }
 
         public void CMP_ShowPreferences()
         {
+            CaptainPlanet_CMP_ShowPreferences(self);
         }
 
         public static void TestNativeCrash()
         {
+            CaptainPlanet_TestNativeCrash();
         }
 
         public void ShowRateUsApplePopup()
         {
+            CaptainPlanet_ShowRateUsApplePopup(self);
         }
 
         public void RegisterSaveCloudCallback(SaveLoadCloudCallbackFunc callbackFunc)
         {
+            CaptainPlanet_RegisterSaveCloudCallback(self, callbackFunc);
         }
 
         public void SaveCloudData(string filename, string fileData)
         {
+            IntPtr filenamePtr = MarshalString(filename);
+            IntPtr fileDataPtr = MarshalString(fileData);
+            try
+            {
+                CaptainPlanet_SaveCloudData(self, filenamePtr, fileDataPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(filenamePtr);
+                Marshal.FreeCoTaskMem(fileDataPtr);
+            }
         }
 
         public void RegisterLoadCloudCallback(SaveLoadCloudCallbackFunc callbackFunc)
         {
+            CaptainPlanet_RegisterLoadCloudCallback(self, callbackFunc);
         }
 
         public void LoadCloudData(string filename)
         {
+            IntPtr filenamePtr = MarshalString(filename);
+            try
+            {
+                CaptainPlanet_LoadCloudData(self, filenamePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(filenamePtr);
+            }
         }
 
         public void RegisterDeleteCloudCallback(SaveLoadCloudCallbackFunc callbackFunc)
         {
+            CaptainPlanet_RegisterDeleteCloudCallback(self, callbackFunc);
         }
 
         public void DeleteCloudData(string filename)
         {
+            IntPtr filenamePtr = MarshalString(filename);
+            try
+            {
+                CaptainPlanet_DeleteCloudData(self, filenamePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(filenamePtr);
+            }
         }
 
         public void RegisterUserChangesCallback(SaveLoadCloudCallbackFunc callbackFunc)
         {
+            CaptainPlanet_RegisterUserChangesCallback(self, callbackFunc);
         }
 
         public void RegisterCloudQuotaExceededCallback(CloudQuotaExceededCallbackFunc callbackFunc)
         {
+            CaptainPlanet_RegisterCloudQuotaExceededCallback(self, callbackFunc);
         }
 
         public void RegisterHandleAudioIntrruption(AudioInterruptionCallbackFunc callbackFunc)
         {
+            CaptainPlanet_RegisterHandleAudioIntrruption(self, callbackFunc);
         }
 
         public void RegisterOnApplicationBecomeActive(OnApplicationBecomeActiveCallback callbackFunc)
         {
+            CaptainPlanet_RegisterOnApplicationBecomeActive(self, callbackFunc);
         }
 
         public void ShowAppleArcadeSplashScreen(AASplashScreenCompletedCallback callbackFunc)
         {
+            CaptainPlanet_ShowAppleArcadeSplashScreen(self, callbackFunc);
         }
 
         public void StopAppleArcadeSplashScreen(bool forceSkip)
         {
+            CaptainPlanet_StopAppleArcadeSplashScreen(self, forceSkip);
         }
 
         protected void GO_Init_private(string initJson)
         {
+            IntPtr initJsonPtr = MarshalString(initJson);
+            try
+            {
+                CaptainPlanet_GO_Init_private(self, initJsonPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(initJsonPtr);
+            }
         }
 
+
+        public bool IsRestrictionPresent(CompliancyRestriction restriction)
+        {
+            return CaptainPlanet_IsRestrictionPresent(self, restriction);
+        }
+
+        /// <summary>
+        /// Hands the compliance data to the native library. The task ends with whether the age
+        /// gate must be shown, or fails with a CompliancyRegistrationException that carries the
+        /// library's error code.
+        /// </summary>
+        public Task<bool> InitCompliancy(string dataJson)
+        {
+            WhenCompliancyChecked(compliancyInitedSource);
+            InitCompliancy_private(dataJson);
+            return CompliancyInited;
+        }
+
+        /// <summary>
+        /// Registers the age and gender the player gave at the age gate; fails like InitCompliancy.
+        /// </summary>
+        public Task<bool> RegisterCompliancy(int age, Gender gender)
+        {
+            TaskCompletionSource<bool> registered = new TaskCompletionSource<bool>();
+            WhenCompliancyChecked(registered);
+            RegisterCompliancy_private(age, gender);
+            return registered.Task;
+        }
+
+        private void WhenCompliancyChecked(TaskCompletionSource<bool> source)
+        {
+            Action<int, bool> checkedHandler = null;
+            checkedHandler = (errorCode, isAgeGateNeeded) =>
+            {
+                OnCompliancyChecked -= checkedHandler;
+                if (errorCode != 0)
+                {
+                    CompliancyRegistrationException exception = new CompliancyRegistrationException();
+                    exception.errorCode = errorCode;
+                    source.TrySetException(exception);
+                }
+                else
+                    source.TrySetResult(isAgeGateNeeded);
+            };
+            OnCompliancyChecked += checkedHandler;
+        }
+
+        /// <summary>
+        /// Sends a pointcut (Pointcut's events) to the CRM; true when the CRM handled it.
+        /// </summary>
+        public bool CRM_TriggerPointcut(string location, JObject dataJson)
+        {
+            IntPtr locationPtr = MarshalString(location);
+            IntPtr dataPtr = MarshalString(dataJson?.ToString(Formatting.None));
+            try
+            {
+                return CaptainPlanet_CRM_TriggerPointcut(self, locationPtr, dataPtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(locationPtr);
+                Marshal.FreeCoTaskMem(dataPtr);
+            }
+        }
+
+        private void TriggerPointcut(string location, JObject data)
+        {
+            CRM_TriggerPointcut(location, data);
+        }
+
+        public int GameOptions2_GetInt(string name)
+        {
+            IntPtr namePtr = MarshalString(name);
+            try
+            {
+                return CaptainPlanet_GameOptions2_GetInt(self, namePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(namePtr);
+            }
+        }
+
+        public float GameOptions2_GetFloat(string name)
+        {
+            IntPtr namePtr = MarshalString(name);
+            try
+            {
+                return CaptainPlanet_GameOptions2_GetFloat(self, namePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(namePtr);
+            }
+        }
+
+        public bool GameOptions2_GetBool(string name)
+        {
+            IntPtr namePtr = MarshalString(name);
+            try
+            {
+                return CaptainPlanet_GameOptions2_GetBool(self, namePtr);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(namePtr);
+            }
+        }
+
+        public string GameOptions2_GetString(string name)
+        {
+            IntPtr namePtr = MarshalString(name);
+            try
+            {
+                return ReadString(CaptainPlanet_GameOptions2_GetString(self, namePtr));
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(namePtr);
+            }
+        }
+
+        /// <summary>
+        /// Reads the offline store catalogue from the social networks' settings file, when the data
+        /// holds one, and hands it to OnOfflineStoreLoaded.
+        /// </summary>
+        private void LoadOfflineStore()
+        {
+            if (!System.IO.File.Exists(SocialManager.k_snsJsonFilename))
+                return;
+            OfflineStoreData storeData = new OfflineStoreData(JToken.Parse(System.IO.File.ReadAllText(SocialManager.k_snsJsonFilename)));
+            onOfflineStoreLoadedAction?.Invoke(storeData);
+        }
+
+        /// <summary>
+        /// A UTF-8 copy of value for a native call, freed with Marshal.FreeCoTaskMem; IntPtr.Zero
+        /// for null.
+        /// </summary>
+        private static IntPtr MarshalString(string value)
+        {
+            return Marshal.StringToCoTaskMemUTF8(value);
+        }
+
+        /// <summary>
+        /// Reads a string the native library returns; it keeps the buffer.
+        /// </summary>
+        private static string ReadString(IntPtr value)
+        {
+            return Marshal.PtrToStringUTF8(value);
+        }
+
+        /// <summary>
+        /// The online services the engine created; the static native callbacks deliver to it.
+        /// </summary>
+        public static CaptainPlanet Instance { get; private set; }
 
         /// <summary>
         /// Preserve keeps the managed linker from stripping this parameterless constructor when
@@ -831,6 +1212,15 @@ namespace Ixtarex.CaptainPlanet
         [Preserve]
         public CaptainPlanet()
         {
+            Instance = this;
+            compliancyInitedSource = new TaskCompletionSource<bool>();
+            gaiaInitializedSource = new TaskCompletionSource<bool>();
+            gameCenterLogin = new TaskCompletionSource<bool>();
+            gameOptionsDict = new Dictionary<string, object>();
+            changers = new Dictionary<string, CRMDatabaseChanger>();
+            OnGaiaInitialized += CaptainPlanet_OnGaiaInitialized;
+            OnGameCenterLogin += CaptainPlanet_OnGameCenterLogin;
+            ConstructNative();
         }
 
         /// <summary>
@@ -839,22 +1229,37 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         void ISystem.OnCreate()
         {
+            Init();
         }
 
         void ISystem.OnUpdate(double dt)
         {
+            if (!isInitialized)
+                return;
+            OnUpdate_private(dt);
+            Loom.Update();
+            EngineLib.DeleteSystems();
         }
 
         void ISystem.OnDestroy()
         {
+            Kill();
         }
 
         public void ReInitGaia()
         {
+            InitOnlineLibs(true);
         }
 
         public void Init()
         {
+            if (isInitialized)
+                return;
+            OnCreate_private(null, null, null, 0, null, null, null, null, IntPtr.Zero, 0);
+            HestiaStorage hestia = new HestiaStorage();
+            hestia.Init();
+            HestiaStorage = hestia;
+            IsInitialized = true;
         }
 
         /// <summary>
@@ -863,46 +1268,82 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         public void InitOnlineLibs(bool reinit = false)
         {
+            if (!reinit)
+            {
+                CaptainPlanet_Init_GLOTv3_private(self, IntPtr.Zero, 0);
+                CaptainPlanet_Init_IAP_private(self, IntPtr.Zero, IntPtr.Zero);
+                LoadOfflineStore();
+                CaptainPlanet_Init_PopUps_private(self);
+                if (CaptainPlanet_Init_CRM_private(self))
+                    Pointcut.OnPointcutTriggered += TriggerPointcut;
+                CaptainPlanet_Init_InGameBrowser_private(self);
+            }
+            // A Gaia that cannot start reports the error the way its callback would.
+            if (!CaptainPlanet_Init_Gaia_private(self))
+                GaiaInitialized(ConnectionStatus.Error, null);
         }
 
         public void initAfterGameCenterLogin()
         {
+            InitOnlineLibs();
         }
 
         private void CaptainPlanet_OnGaiaInitialized(ConnectionStatus arg1, string arg2)
         {
+            gaiaInitializedSource.TrySetResult(arg1 == ConnectionStatus.Success);
         }
 
         private void CaptainPlanet_OnGameCenterLogin()
         {
+            gameCenterLogin.TrySetResult(true);
         }
 
         public void RequestTrackingAuthorization()
         {
+            if (CaptainPlanet_TrackingAuthorizationNeeded_private(self))
+                RequestTrackingAuthorization_private();
         }
 
         public void Kill()
         {
+            if (!isInitialized)
+                return;
+            Pointcut.OnPointcutTriggered -= TriggerPointcut;
+            OnDestroy_private();
+            HestiaStorage = null;
+            IsInitialized = false;
+            Dispose();
+            if (Instance == this)
+                Instance = null;
         }
 
         private void OnAppResumed()
         {
+            OnResume_private();
         }
 
         public void StashHestiaConfig(JObject hestiaJson)
         {
+            if (hestiaStorage == null)
+                return;
+            hestiaStorage.SetStash(hestiaJson);
+            hestiaStorage.SaveStash();
         }
 
         private void UpdateCanApplyStashedHestiaConfig()
         {
+            CanApplyStashedHestiaConfig = isInitialized && hestiaStorage != null && hestiaStorage.Stash != null;
         }
 
         public void RegisterEndPoint(string devicetoken)
         {
+            RegisterEndPoint_private(devicetoken);
         }
 
         public void OnPause()
         {
+            Pointcut.Pause();
+            OnPause_private();
         }
 
         /// <summary>
@@ -911,14 +1352,26 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         public void ShareFile(string filePath, string title = "title", string message = "message", string description = "description")
         {
+            IntPtr[] strings = { MarshalString(filePath), MarshalString(title), MarshalString(message), MarshalString(description) };
+            try
+            {
+                ShareFile_private(strings[0], strings[1], strings[2], strings[3]);
+            }
+            finally
+            {
+                foreach (IntPtr str in strings)
+                    Marshal.FreeCoTaskMem(str);
+            }
         }
 
         public void IGPLaunch()
         {
+            LaunchIGP_private(0);
         }
 
         private void Localization_LanguageChanged(Culture? from, Culture to)
         {
+            OnLanguageChanged_private(to.CultureCode);
         }
 
         private void InputManager_OnDeviceConnect(IInputDevice inputDevice)
@@ -935,57 +1388,90 @@ namespace Ixtarex.CaptainPlanet
 
         private void FillGameOptionsDict()
         {
+            gameOptionsDict.Clear();
+            if (crmGameConfig == null)
+                return;
+            foreach (JProperty option in crmGameConfig.Properties())
+            {
+                switch (option.Value.Type)
+                {
+                    case JTokenType.Integer:
+                        gameOptionsDict[option.Name] = GameOptions2_GetInt(option.Name);
+                        break;
+                    case JTokenType.Float:
+                        gameOptionsDict[option.Name] = GameOptions2_GetFloat(option.Name);
+                        break;
+                    case JTokenType.Boolean:
+                        gameOptionsDict[option.Name] = GameOptions2_GetBool(option.Name);
+                        break;
+                    case JTokenType.String:
+                        gameOptionsDict[option.Name] = GameOptions2_GetString(option.Name);
+                        break;
+                }
+            }
         }
         
-        public bool IsNetworkAvailable { get; }
+        public bool IsNetworkAvailable => CaptainPlanet_Platform_IsNetworkAvailable_private(self);
 
-        public bool IsWifiAvailable { get; }
+        public bool IsWifiAvailable => CaptainPlanet_Platform_IsWifiAvailable_private(self);
 
-        public bool IsConnectedInternet { get; }
+        public bool IsConnectedInternet => CaptainPlanet_CheckConnectedInternet_private(self);
 
-        public string DataCenter { get; }
+        public string DataCenter => ReadString(CaptainPlanet_Gaia_GetDataCenter_private(self));
 
-        public GeoLocation Location { get; }
+        public GeoLocation Location
+        {
+            get
+            {
+                string location = ReadString(CaptainPlanet_Platform_GetGeolocation_private(self));
+                return string.IsNullOrEmpty(location) ? null : JsonConvert.DeserializeObject<GeoLocation>(location);
+            }
+        }
 
-        public string Language { get; }
+        public string Language => ReadString(CaptainPlanet_Platform_GetLanguage_private(self));
 
-        public string CountryCode { get; }
+        public string CountryCode => ReadString(CaptainPlanet_Platform_GetCountryCode_private(self));
 
-        public string PandoraURL { get; }
+        public string PandoraURL => ReadString(CaptainPlanet_Gaia_GetPandoraURL_private(self));
 
-        public string FederationURL { get; }
+        public string FederationURL => ReadString(CaptainPlanet_Gaia_GetFederationURL_private(self));
 
-        public string TrackingEtsURL { get; }
+        public string TrackingEtsURL => ReadString(CaptainPlanet_Gaia_GetTrackingEtsURL_private(self));
 
-        public string AnonymousCredential { get; }
+        public string AnonymousCredential => ReadString(CaptainPlanet_Gaia_GetAnonymousCredential_private(self));
 
-        public string AnonymousPassword { get; }
+        public string AnonymousPassword => ReadString(CaptainPlanet_Gaia_GetAnonymousPassword_private(self));
 
-        public string ShiftedAlias { get; }
+        public string ShiftedAlias => ReadString(CaptainPlanet_Gaia_GetShiftedAlias_private(self));
 
-        public string AccessToken { get; }
+        public string AccessToken => ReadString(CaptainPlanet_Gaia_GetAccessToken_private(self));
 
-        public string FedId { get; }
+        public string FedId => ReadString(CaptainPlanet_Gaia_GetFedId_private(self));
 
-        public string GDID { get; }
+        public string GDID => ReadString(CaptainPlanet_Gaia_GetGDID_private(self));
 
-        public string HDIDFV { get; }
+        public string HDIDFV => ReadString(CaptainPlanet_Platform_GetHDIDFV_private(self));
 
-        public string GameCenterUID { get; }
+        public string GameCenterUID => ReadString(CaptainPlanet_GameCenter_GetUID_private(self));
 
-        public string GameCenterPassword { get; }
+        public string GameCenterPassword => ReadString(CaptainPlanet_GameCenter_GetPassword_private(self));
 
         public void LogMessage(string message)
         {
+            LogMessage_private(message);
         }
 
-        public int HestiaSlot { get; }
+        public int HestiaSlot => hestiaStorage != null ? hestiaStorage.CurrentSlot : 0;
 
         public bool CanApplyStashedHestiaConfig
         {
             get => canApplyStashedHestiaConfig;
             private set
             {
+                if (canApplyStashedHestiaConfig == value)
+                    return;
+                canApplyStashedHestiaConfig = value;
+                canApplyStashedHestiaConfigChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -993,6 +1479,8 @@ namespace Ixtarex.CaptainPlanet
         {
             set
             {
+                isInitialized = value;
+                UpdateCanApplyStashedHestiaConfig();
             }
         }
 
@@ -1000,12 +1488,21 @@ namespace Ixtarex.CaptainPlanet
         {
             set
             {
+                if (hestiaStorage != null)
+                {
+                    hestiaStorage.StashChanged -= HestiaStorage_Changed;
+                    hestiaStorage.Dispose();
+                }
+                hestiaStorage = value;
+                if (hestiaStorage != null)
+                    hestiaStorage.StashChanged += HestiaStorage_Changed;
+                UpdateCanApplyStashedHestiaConfig();
             }
         }
 
-        public Task<bool> CompliancyInited { get; }
+        public Task<bool> CompliancyInited => compliancyInitedSource.Task;
 
-        IReadOnlyDictionary<string, object> IPerformanceOptionProvider.Options { get; }
+        IReadOnlyDictionary<string, object> IPerformanceOptionProvider.Options => gameOptionsDict;
 
         #region Events Definition
 
@@ -1109,6 +1606,12 @@ namespace Ixtarex.CaptainPlanet
         [MonoPInvokeCallback(typeof(GaiaRequestAdapterCallback))]
         public static void CompleteGaiaRequest(IntPtr gaiaRequestHandle, int responseCode, string responseStr)
         {
+            if (gaiaRequestHandle == IntPtr.Zero)
+                return;
+            GCHandle handle = GCHandle.FromIntPtr(gaiaRequestHandle);
+            GaiaRequest request = handle.Target as GaiaRequest;
+            handle.Free();
+            request?.SetCompleted(responseCode, responseStr);
         }
 
         /// <summary>
@@ -1120,16 +1623,19 @@ namespace Ixtarex.CaptainPlanet
         [MonoPInvokeCallback(typeof(GaiaInitializedCallback))]
         private static void GaiaInitialized(ConnectionStatus configStatus, string banMessage)
         {
+            Instance?.onGaiaInitializedActions?.Invoke(configStatus, banMessage);
         }
 
         [MonoPInvokeCallback(typeof(GaiaFastInitializedCallback))]
         private static void GaiaFastInitialized(string federationUrl)
         {
+            Instance?.onGaiaFastInitializedAction?.Invoke(federationUrl);
         }
 
         [MonoPInvokeCallback(typeof(UserAliasAvailableCallback))]
         private static void UserAliasAvailable(string alias)
         {
+            Instance?.onUserAliasAvailableAction?.Invoke(alias);
         }
         #endregion GaiaPublicFunctions
 
@@ -1137,6 +1643,7 @@ namespace Ixtarex.CaptainPlanet
         [MonoPInvokeCallback(typeof(IGB_UnreadNewsChangedCallback))]
         private static void IGB_UnreadNewsChanged(Int32 unreadNewsNumber)
         {
+            Instance?.onUnreadNewsChangedAction?.Invoke(unreadNewsNumber);
         }
         #endregion
 
@@ -1149,58 +1656,78 @@ namespace Ixtarex.CaptainPlanet
         [MonoPInvokeCallback(typeof(CompliancyCallback))]
         private static void CompliancyFinishedCallback(int errorCode, bool isAgeGateNeeded)
         {
+            Instance?.onCompliancyCheckedAction?.Invoke(errorCode, isAgeGateNeeded);
         }
 
         [MonoPInvokeCallback(typeof(DidomiCallback))]
         private static void DidomiSDKReadyCallback()
         {
+            Instance?.onDidomiReadyAction?.Invoke();
         }
 
         [MonoPInvokeCallback(typeof(ATTrackingCallback))]
         private static void ATTracking(InformationTrackingStatus status)
         {
+            Instance?.onATTrackingStatusChangedAction?.Invoke(status);
         }
 
         [MonoPInvokeCallback(typeof(RedirectFromPopupCallback))]
         private static void PopUps_RedirectFromPopupCallback(String action)
         {
+            Instance?.onRedirectFromPopupAction?.Invoke(action);
         }
 
         [MonoPInvokeCallback(typeof(IGB_ErrCodeChangedCallback))]
         private static void IGB_ErrCodeChanged(Int32 errCode)
         {
+            Instance?.onIGBErrCodeChangedAction?.Invoke(errCode);
         }
         #endregion
 
         #region CRM
         public bool HasGameConfig
         {
-            get;
+            get => crmGameConfig != null;
         }
 
         public JObject CrmGameConfig
         {
             set
             {
+                crmGameConfig = value;
+                RefreshDatabases();
+                FillGameOptionsDict();
             }
         }
 
         private void RefreshDatabases()
         {
+            changers.Clear();
+            if (crmGameConfig == null)
+                return;
+            foreach (JProperty table in crmGameConfig.Properties())
+            {
+                JObject tables = table.Value as JObject;
+                if (tables != null)
+                    changers[table.Name] = new CRMDatabaseChanger(tables);
+            }
         }
 
         private void HestiaStorage_Changed(object s, EventArgs a)
         {
+            UpdateCanApplyStashedHestiaConfig();
         }
 
         [MonoPInvokeCallback(typeof(AutomationEventCallback))]
         private static void OnAutomationEventCallback(string parameters)
         {
+            Instance?.onAutomationEventAction?.Invoke(parameters);
         }
 
         [MonoPInvokeCallback(typeof(GameCenterLoginCallback))]
         private static void OnGameCenterLoginCallback()
         {
+            Instance?.onGameCenterLoginAction?.Invoke();
         }
         #endregion CRM
 

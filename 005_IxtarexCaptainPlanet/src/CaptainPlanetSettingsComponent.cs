@@ -6,7 +6,7 @@ using Ixtarex.Util;
 namespace Ixtarex.CaptainPlanet
 {
 [ComponentAttribute("CaptainPlanet/CaptainPlanetSettingsComponent", true)]
-public class CaptainPlanetSettingsComponent: Component
+public class CaptainPlanetSettingsComponent: Ixtarex.Engine.Component
 {
     /// <summary>
     /// Used unless the editor sets another scope.

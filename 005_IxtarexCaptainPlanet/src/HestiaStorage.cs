@@ -30,8 +30,89 @@ internal partial class HestiaStorage: IDisposable, INativeReference
 	{
 	}
 
+	/// <summary>
+	/// Creates the native storage and reads the stash: the saved backup config, or, when there is
+	/// none or the shipped preconfig carries a higher version, the preconfig.
+	/// </summary>
 	public void Init()
 	{
+		if (isStarted)
+			return;
+		ConstructNative();
+		Newtonsoft.Json.Linq.JObject backup = LoadDecryptedData(BackupFilePath, false);
+		Newtonsoft.Json.Linq.JObject preconfig = LoadDecryptedData(PreconfigFilePath, true);
+		Stash = backup;
+		if (backup == null || (preconfig != null && GetVersion(preconfig) > GetVersion(backup)))
+			Stash = preconfig;
+		isStarted = true;
+	}
+
+	void OnDestroy()
+	{
+		isStarted = false;
+	}
+
+	/// <summary>
+	/// Writes the stash, encrypted, to the backup config and tells the listeners. False when the
+	/// native storage could not save it.
+	/// </summary>
+	internal bool SaveStash()
+	{
+		bool saved = Stash != null && EncryptAndSaveData(BackupFilePath, Stash.ToString(Newtonsoft.Json.Formatting.None));
+		StashChanged?.Invoke(this, EventArgs.Empty);
+		return saved;
+	}
+
+	static long GetVersion(Newtonsoft.Json.Linq.JObject config)
+	{
+		long version;
+		Newtonsoft.Json.Linq.JToken token = config[k_Version];
+		if (token == null || !long.TryParse(token.ToString(), out version))
+			return 0;
+		return version;
+	}
+
+	/// <summary>
+	/// The decrypted JSON object of a config file; null when it is missing or not a JSON object.
+	/// fallbackOnFail lets the native storage read the file as plain text when it does not decrypt.
+	/// </summary>
+	Newtonsoft.Json.Linq.JObject LoadDecryptedData(string filename, bool fallbackOnFail)
+	{
+		IntPtr filenamePtr = Marshal.StringToCoTaskMemUTF8(filename);
+		string json;
+		try
+		{
+			json = Marshal.PtrToStringUTF8(HestiaStorage_LoadDecryptedData_private(self, filenamePtr, fallbackOnFail));
+		}
+		finally
+		{
+			Marshal.FreeCoTaskMem(filenamePtr);
+		}
+		if (string.IsNullOrEmpty(json))
+			return null;
+		try
+		{
+			return Newtonsoft.Json.Linq.JObject.Parse(json);
+		}
+		catch (Newtonsoft.Json.JsonReaderException)
+		{
+			return null;
+		}
+	}
+
+	bool EncryptAndSaveData(string filename, string json)
+	{
+		IntPtr filenamePtr = Marshal.StringToCoTaskMemUTF8(filename);
+		IntPtr jsonPtr = Marshal.StringToCoTaskMemUTF8(json);
+		try
+		{
+			return HestiaStorage_EncryptAndSaveData_private(self, filenamePtr, jsonPtr);
+		}
+		finally
+		{
+			Marshal.FreeCoTaskMem(filenamePtr);
+			Marshal.FreeCoTaskMem(jsonPtr);
+		}
 	}
 
 	#endregion

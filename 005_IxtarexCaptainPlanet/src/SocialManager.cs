@@ -55,7 +55,7 @@ namespace Ixtarex.CaptainPlanet
 		/// </summary>
 		private bool autoDestroy;
 		private bool disposed;
-		private const string k_snsJsonFilename = "Config/snsconfig.json";
+		internal const string k_snsJsonFilename = "Config/snsconfig.json";
 		/// <summary>
 		/// These fields keep the delegates handed to SocialManager_Construct reachable. Without
 		/// them the garbage collector could collect the delegates while native code still holds
@@ -263,11 +263,13 @@ namespace Ixtarex.CaptainPlanet
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			((System.IDisposable)this).Dispose();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			this.CloseHandle();
 		}
 
 		public event Action<Ixtarex.CaptainPlanet.SocialManager.SNSType> OnSNSConnectionChecked
@@ -315,9 +317,9 @@ namespace Ixtarex.CaptainPlanet
 		protected void SetSnsConfig_private(string snsconfig)
 		{
 			// The UTF-8 copy lives only for the native call and is freed right after it.
-			System.IntPtr ptr = Ixtarex.Templates.MarshalStringUTF8(snsconfig);
+			System.IntPtr ptr = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUTF8(snsconfig);
 			Ixtarex.CaptainPlanet.SocialManager.SocialManager_SetSnsConfig_private(this.self, ptr);
-			Ixtarex.Templates.FreeString(ptr);
+			System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -353,9 +355,9 @@ namespace Ixtarex.CaptainPlanet
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void GotAchievement(Ixtarex.CaptainPlanet.SocialManager.SNSType snsType, string achievement)
 		{
-			System.IntPtr ptr = Ixtarex.Templates.MarshalStringUTF8(achievement);
+			System.IntPtr ptr = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUTF8(achievement);
 			Ixtarex.CaptainPlanet.SocialManager.SocialManager_GotAchievement(this.self, snsType, ptr);
-			Ixtarex.Templates.FreeString(ptr);
+			System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -373,9 +375,9 @@ namespace Ixtarex.CaptainPlanet
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void PostLeaderboardScore(Ixtarex.CaptainPlanet.SocialManager.SNSType snsType, string leadeboardID, int score)
 		{
-			System.IntPtr ptr = Ixtarex.Templates.MarshalStringUTF8(leadeboardID);
+			System.IntPtr ptr = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUTF8(leadeboardID);
 			Ixtarex.CaptainPlanet.SocialManager.SocialManager_PostLeaderboardScore(this.self, snsType, ptr, score);
-			Ixtarex.Templates.FreeString(ptr);
+			System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -401,12 +403,12 @@ namespace Ixtarex.CaptainPlanet
 				{
 					try
 					{
-						intPtr = Ixtarex.Templates.AllocMarshaledString(Ixtarex.Engine.EngineLib.GetUserPersistantDataPath() + "/fbavatar." + 2);
+						intPtr = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUTF8(Ixtarex.Engine.EngineLib.GetUserPersistantDataPath() + "/fbavatar." + 2);
 						if (!Ixtarex.CaptainPlanet.SocialManager.SocialManager_SaveAvatar(this.self, intPtr))
 						{
 							throw new System.InvalidOperationException("Socialmanager: could not retrieve Facebook avatar path!");
 						}
-						return Ixtarex.Templates.GetMarshaledString(intPtr);
+						return System.Runtime.InteropServices.Marshal.PtrToStringUTF8(intPtr);
 					}
 					finally
 					{
@@ -414,7 +416,7 @@ namespace Ixtarex.CaptainPlanet
 						// nothing to free.
 						if (intPtr != System.IntPtr.Zero)
 						{
-							Ixtarex.Templates.FreeHGlobal(intPtr);
+							System.Runtime.InteropServices.Marshal.FreeCoTaskMem(intPtr);
 						}
 					}
 				}
@@ -455,6 +457,43 @@ namespace Ixtarex.CaptainPlanet
 		{
 			// This calls the parameterless Init, not Init(SNSType).
 			this.Init();
+		}
+
+		/// <summary>
+		/// The social manager the engine created; the static native callbacks deliver to it.
+		/// </summary>
+		public static SocialManager Instance { get; private set; }
+
+		public static SocialManager GetInstance()
+		{
+			return Instance;
+		}
+
+		/// <summary>
+		/// Creates the native social library with the three static callbacks and makes this the
+		/// instance they deliver to.
+		/// </summary>
+		private void Init()
+		{
+			this.ConstructNative(ConnectionCheckedCallback, FacebookAvatarDownloaded, LoginFinished);
+			Instance = this;
+		}
+
+		/// <summary>
+		/// Hands the social networks' settings (Config/snsconfig.json, when the data holds one) to
+		/// the native library.
+		/// </summary>
+		private void OnCreate()
+		{
+			if (System.IO.File.Exists(k_snsJsonFilename))
+				this.SetSnsConfig_private(System.IO.File.ReadAllText(k_snsJsonFilename));
+		}
+
+		private void OnDestroy()
+		{
+			this.Dispose();
+			if (Instance == this)
+				Instance = null;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

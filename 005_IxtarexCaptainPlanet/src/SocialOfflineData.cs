@@ -455,6 +455,38 @@ namespace Ixtarex.CaptainPlanet
 	    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	    public OfflineStoreData(JToken offlineStoreJson)
 	    {
+	        items = new List<OfflineStoreItem>();
+	        if (offlineStoreJson == null)
+	        {
+	            return;
+	        }
+
+	        // {"promo": {"endTime": "2021-03-31 23:59:59", "description": "..."}, "items": [...]}
+	        JToken promo = offlineStoreJson["promo"];
+	        if (promo != null)
+	        {
+	            DateTimePhp promoEndTime;
+	            DateTimePhp.TryParse((string)promo["endTime"], out promoEndTime);
+	            promoData = new OfflinePromoData(promoEndTime.ToDateTime(), (string)promo["description"]);
+	        }
+
+	        JToken jsonItems = offlineStoreJson["items"];
+	        if (jsonItems == null)
+	        {
+	            return;
+	        }
+
+	        foreach (JToken item in jsonItems)
+	        {
+	            try
+	            {
+	                items.Add(new OfflineStoreItem((JObject)item));
+	            }
+	            catch (ArgumentException)
+	            {
+	                // An item with a missing or no usable price is left out of the store.
+	            }
+	        }
 	    }
     }
 }
