@@ -16,6 +16,11 @@ namespace Ixtarex.CaptainPlanet
 		public string Item { get { return type; } }
 
 		/// <summary>
+		/// Id of the item given, for an entry of type item; 0 when the entry names none.
+		/// </summary>
+		public int ItemId { get; }
+
+		/// <summary>
 		/// Amount of virtual currency to give to the player upon purchase of the bundle.
 		/// Useful if the type is anything other than an item.
 		/// </summary>
@@ -50,6 +55,7 @@ namespace Ixtarex.CaptainPlanet
 			// A missing item key shows as "UNKNOWN" rather than null.
 			this.type = (string)bundleItemData[JsonTypes.BundleItem.ITEM] ?? "UNKNOWN";
 			this.quantity = (int)(bundleItemData[JsonTypes.BundleItem.QUANTITY] ?? JsonTypes.Common.DEFAULT_QUANTITY);
+			this.ItemId = (int)(bundleItemData[JsonTypes.BundleItem.ITEM_ID] ?? 0);
 
 			// Stays null when the key is absent, which callers read as no discount.
 			this.replacedQuantity = (int?)bundleItemData[JsonTypes.BundleItem.REPLACED_QUANTITY] ?? null;

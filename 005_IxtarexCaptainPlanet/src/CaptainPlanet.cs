@@ -1237,7 +1237,6 @@ namespace Ixtarex.CaptainPlanet
             if (!isInitialized)
                 return;
             OnUpdate_private(dt);
-            Loom.Update();
             EngineLib.DeleteSystems();
         }
 
@@ -1255,7 +1254,11 @@ namespace Ixtarex.CaptainPlanet
         {
             if (isInitialized)
                 return;
-            OnCreate_private(null, null, null, 0, null, null, null, null, IntPtr.Zero, 0);
+            // The client id and data center the program was started with, when it was given them.
+            GameApplication.Arguments args = GameApplication.Instance != null ? GameApplication.Instance.Args : null;
+            OnCreate_private(args?.ClientId, null, null, 0, null, null, null, null, IntPtr.Zero, 0);
+            if (!string.IsNullOrEmpty(args?.DataCenter))
+                Gaia_SetSavedDataCenter(args.DataCenter);
             HestiaStorage hestia = new HestiaStorage();
             hestia.Init();
             HestiaStorage = hestia;

@@ -176,9 +176,10 @@ internal partial class HestiaStorage: IDisposable, INativeReference
 
 	public void Dispose()
 	{
-		if (Loom.LoomThread != System.Threading.Thread.CurrentThread)
+		GameApplication application = GameApplication.Instance;
+		if (application != null && application.GameApplicationThread != System.Threading.Thread.CurrentThread)
 		{
-			Loom.QueueOnMainThread(delegate { Dispose(); });
+			application.Context.Post(delegate { Dispose(); }, null);
 			return;
 		}
 		OnDestroy();

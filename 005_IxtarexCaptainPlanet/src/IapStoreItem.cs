@@ -75,7 +75,7 @@ namespace Ixtarex.CaptainPlanet
         /// <summary>
         /// Stays private; outside code cannot read how the item is paid for.
         /// </summary>
-        private BillingMethod BillingMethod { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.billingMethod; } }
+        private PaymentMethod BillingMethod { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.billingMethod; } }
 
         private readonly string entryId;
         private readonly string name;
@@ -107,7 +107,7 @@ namespace Ixtarex.CaptainPlanet
         private readonly List<BundleItem> bundleItems;
         private readonly List<BundleItem> subscriptionRewards;
         private bool forbidPromo;
-        private readonly BillingMethod billingMethod;
+        private readonly PaymentMethod billingMethod;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IapStoreItem(JToken itemJson, bool forbidPromo = false)
@@ -230,12 +230,14 @@ namespace Ixtarex.CaptainPlanet
             {
                 this.shopType = itemJson["shopType"].ToString();
             }
-            this.bundleItems = (from item in this.BundleItems
-                       where item.ItemId > 0
-                       select item).ToList<BundleItem>();
+            // Bundle entries come from "bundleItems"; only those naming an item id are kept.
+            this.bundleItems = (from item in (itemJson["bundleItems"] ?? new JArray())
+                       select new BundleItem((JObject)item) into bundleItem
+                       where bundleItem.ItemId > 0
+                       select bundleItem).ToList<BundleItem>();
             this.subscriptionRewards = new List<BundleItem>();
             // An item without a billingMethod key is paid through IAP.
-            BillingMethod method = BillingMethod.IAP;
+            PaymentMethod method = PaymentMethod.IAP;
             if (itemJson["billingMethod"] != null)
             {
                 method = IapUtils.ConvertStringToPaymentMethod(itemJson["billingMethod"].ToString());
@@ -262,7 +264,7 @@ namespace Ixtarex.CaptainPlanet
                     // Every reward element becomes a BundleItem. Unlike bundle items, rewards are
                     // not filtered by ItemId.
                     this.subscriptionRewards = (from item in token
-                               select new BundleItem(item)).ToList<BundleItem>();
+                               select new BundleItem((JObject)item)).ToList<BundleItem>();
                 }
             }
             // ForbidPromo comes only from the caller, never from the JSON. It is assigned last, so
