@@ -1,16 +1,17 @@
 using System;
+using Ixtarex.Logs;
 
 namespace Ixtarex.Util
 {
     /// <summary>
-    /// The logging channel of this part: writes each message, with its channel, to the standard
-    /// error stream.
+    /// The logging channel of this part: writes each message to the program's log, under its
+    /// channel as the category.
     /// </summary>
     public static class Logging
     {
         public static void LogException(LOG_CHANNEL channel, Exception exception)
         {
-            Console.Error.WriteLine("[" + channel + "] " + exception);
+            Log.Error(channel.ToString(), exception.Message, exception);
         }
     }
 }
