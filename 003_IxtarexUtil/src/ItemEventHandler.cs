@@ -1,0 +1,4 @@
+namespace Ixtarex.Util
+{
+    public delegate void ItemEventHandler<T>(object sender, ItemEventArgs<T> e);
+}
