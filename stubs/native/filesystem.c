@@ -343,12 +343,17 @@ STANDIN_EXPORT void NativeFileSystem_CloseFile(void* file)
 	close_stream(file);
 }
 
-STANDIN_EXPORT uint8_t NativeFileSystem_Exists(const char* filename)
+int standin_file_exists(const char* filename)
 {
 	char* path = resolve(filename, 0);
-	uint8_t result = (uint8_t)is_file(path);
+	int result = is_file(path);
 	free(path);
 	return result;
+}
+
+STANDIN_EXPORT uint8_t NativeFileSystem_Exists(const char* filename)
+{
+	return (uint8_t)standin_file_exists(filename);
 }
 
 STANDIN_EXPORT void NativeFile_Destruct(void* self)

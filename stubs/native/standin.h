@@ -34,4 +34,7 @@ char* standin_dup_str(const void* self, const char* key);
    since the marshaller frees it. */
 char* standin_dup(const char* s);
 
+/* Whether PATH names a file, looked up as the file system's entry points look it up. */
+int standin_file_exists(const char* path);
+
 #endif

@@ -24,6 +24,8 @@ namespace NativeGen
 			public bool IsOut;
 			public bool IsSelfLike;
 			public bool IsStringLike;
+			/// <summary>A string naming a file.</summary>
+			public bool IsFileName;
 		}
 
 		public string Name;
@@ -107,7 +109,12 @@ namespace NativeGen
 			{
 				case "Construct":
 				case "Create":
-					return returnsPointer ? "\tresult = standin_new_handle();\n" : "";
+					if (!returnsPointer)
+						return "";
+					// Made from files: only when they are there, so that a missing one takes the
+					// caller's missing-file path.
+					var files = Params.Where(p => p.IsFileName).Select(p => "standin_file_exists((const char*)" + p.Name + ")").ToList();
+					return files.Count == 0 ? "\tresult = standin_new_handle();\n" : "\tif (" + string.Join(" && ", files) + ")\n\t\tresult = standin_new_handle();\n";
 				case "Destruct":
 					return Params.Count > 0 && Params[0].Type.Kind == CType.Kinds.Pointer ? "\tstandin_free_handle(" + Params[0].Name + ");\n" : "";
 				case "Set":

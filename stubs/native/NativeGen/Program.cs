@@ -19,6 +19,7 @@ namespace NativeGen
 	{
 		static readonly string[] Libraries = { "__Internal", "manhattan_2" };
 		static readonly Regex Exported = new Regex(@"STANDIN_EXPORT\s[^;{(]*?\b(\w+)\s*\(");
+		static readonly Regex FileName = new Regex("(file(name)?|path)$", RegexOptions.IgnoreCase);
 		static readonly Regex SelfName = new Regex("^(_?self|instance|handle|obj|object|native|nativeptr|ptr|this)$", RegexOptions.IgnoreCase);
 
 		static int Main(string[] args)
@@ -112,6 +113,8 @@ namespace NativeGen
 					Type = Map(mapper, type, marshals.GetValueOrDefault(i + 1), unicode),
 					IsStringLike = Entry.LooksLikeString(given),
 				};
+				param.IsFileName = (param.Type.Kind == CType.Kinds.String && param.Type.Name == "char*" || param.Type.Kind == CType.Kinds.Pointer && param.Type.Name == "void*")
+					&& given != null && FileName.IsMatch(given);
 				if (type.Kind == TypeDesc.Kinds.ByRef)
 				{
 					param.Target = Map(mapper, type.Element, marshals.GetValueOrDefault(i + 1), unicode);
