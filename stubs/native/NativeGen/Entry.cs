@@ -22,6 +22,8 @@ namespace NativeGen
 			/// <summary>For a ref, out or in parameter: the type it points at.</summary>
 			public CType Target;
 			public bool IsOut;
+			/// <summary>The parameter's name in the declaration.</summary>
+			public string Given;
 			public bool IsSelfLike;
 			public bool IsStringLike;
 			/// <summary>A string naming a file.</summary>
@@ -44,7 +46,7 @@ namespace NativeGen
 		};
 
 		static readonly Regex Verb = new Regex("^(Construct|Destruct|Create|Set|Get|Is)([A-Z0-9_]|$)");
-		static readonly Regex StringName = new Regex("(name|text|path|file|string|str$|url|uri|title|label|message|language|locale|category|description)", RegexOptions.IgnoreCase);
+		static readonly Regex StringName = new Regex("(name|text|path|file|string|str$|url|uri|title|label|message|language|locale|category|description|key|property)", RegexOptions.IgnoreCase);
 		static readonly Regex NotStringName = new Regex("(node|handle|ptr|pointer|self|buffer|data$)", RegexOptions.IgnoreCase);
 
 		public static bool LooksLikeString(string name)
@@ -138,53 +140,108 @@ namespace NativeGen
 			return false;
 		}
 
+		/// <summary>
+		/// The key: a literal, or, for a value kept per index (a name, a number), one that the
+		/// function composes at run time from the index arguments. False when an index can't be
+		/// written into a key.
+		/// </summary>
+		static bool KeyFor(string key, List<Param> index, StringBuilder prologue, out string k)
+		{
+			k = "\"" + key + "\"";
+			if (index.Count == 0)
+				return true;
+			var format = new StringBuilder(key);
+			var arguments = new List<string>();
+			foreach (Param p in index)
+			{
+				if (p.Target != null || p.Type.Kind == CType.Kinds.Struct || p.Type.Kind == CType.Kinds.String && p.Type.Name != "char*")
+					return false;
+				if (p.Type.Kind == CType.Kinds.String || p.Type.Kind == CType.Kinds.Pointer && p.IsStringLike)
+				{
+					format.Append("|%s");
+					arguments.Add(p.Name + " ? (const char*)" + p.Name + " : \"\"");
+				}
+				else if (p.Type.Kind == CType.Kinds.Pointer)
+				{
+					format.Append("|%p");
+					arguments.Add(p.Name);
+				}
+				else if (p.Type.Name == "float" || p.Type.Name == "double")
+				{
+					format.Append("|%.9g");
+					arguments.Add("(double)" + p.Name);
+				}
+				else
+				{
+					format.Append("|%lld");
+					arguments.Add("(long long)" + p.Name);
+				}
+			}
+			prologue.Append("\tchar key[1024];\n\tsnprintf(key, sizeof(key), \"").Append(format).Append("\", ").Append(string.Join(", ", arguments)).Append(");\n");
+			k = "key";
+			return true;
+		}
+
 		string Setter(string key, string property)
 		{
 			SelfAndRest(out string self, out List<Param> rest);
-			if (rest.Count != 1)
+			if (rest.Count == 0)
 				return "";
-			Param value = rest[0];
-			string k = "\"" + key + "\"";
+			Param value = rest[rest.Count - 1];
+			var text = new StringBuilder();
+			if (!KeyFor(key, rest.Take(rest.Count - 1).ToList(), text, out string k))
+				return "";
 			if (PointedSizes.TryGetValue(Name, out int pointed))
-				return "\tif (" + value.Name + ") standin_set(" + self + ", " + k + ", " + value.Name + ", " + pointed + ");\n";
+				return text + "\tif (" + value.Name + ") standin_set(" + self + ", " + k + ", " + value.Name + ", " + pointed + ");\n";
 			if (value.Target != null)
-				return value.Target.Kind == CType.Kinds.Void ? "" : "\tif (" + value.Name + ") standin_set(" + self + ", " + k + ", " + value.Name + ", " + value.Target.Size + ");\n";
+				return value.Target.Kind == CType.Kinds.Void ? "" : text + "\tif (" + value.Name + ") standin_set(" + self + ", " + k + ", " + value.Name + ", " + value.Target.Size + ");\n";
 			switch (value.Type.Kind)
 			{
 				case CType.Kinds.String:
-					return value.Type.Name == "char*" ? "\tstandin_set_str(" + self + ", " + k + ", " + value.Name + ");\n" : "";
+					return value.Type.Name == "char*" ? text + "\tstandin_set_str(" + self + ", " + k + ", " + value.Name + ");\n" : "";
 				case CType.Kinds.Pointer:
 					if (value.IsStringLike || LooksLikeString(property))
-						return "\tstandin_set_str(" + self + ", " + k + ", (const char*)" + value.Name + ");\n";
-					return "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
+						return text + "\tstandin_set_str(" + self + ", " + k + ", (const char*)" + value.Name + ");\n";
+					return text + "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
 				default:
-					return "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
+					return text + "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
 			}
 		}
 
 		string Getter(string key)
 		{
 			SelfAndRest(out string self, out List<Param> rest);
-			string k = "\"" + key + "\"";
-			if (rest.Count == 0 && Return.Kind != CType.Kinds.Void)
+			var text = new StringBuilder();
+			if (Return.Kind != CType.Kinds.Void)
 			{
+				// A last argument named as the default is the answer when nothing was kept.
+				Param fallback = rest.Count > 0 && rest[rest.Count - 1].Given != null && rest[rest.Count - 1].Given.IndexOf("default", StringComparison.OrdinalIgnoreCase) >= 0
+					&& rest[rest.Count - 1].Type.Name == Return.Name && rest[rest.Count - 1].Target == null ? rest[rest.Count - 1] : null;
+				if (fallback != null)
+				{
+					rest = rest.Take(rest.Count - 1).ToList();
+					text.Append("\tresult = ").Append(fallback.Name).Append(";\n");
+				}
+				if (!KeyFor(key, rest, text, out string k))
+					return "";
 				switch (Return.Kind)
 				{
 					case CType.Kinds.String:
-						return Return.Name == "char*" ? "\tresult = standin_dup_str(" + self + ", " + k + ");\n" : "";
+						return Return.Name == "char*" ? text + "\tresult = standin_dup_str(" + self + ", " + k + ");\n" : "";
 					case CType.Kinds.Pointer:
-						return "\tresult = standin_get_ptr(" + self + ", " + k + ");\n";
+						return text + "\tresult = standin_get_ptr(" + self + ", " + k + ");\n";
 					default:
-						return "\tstandin_get(" + self + ", " + k + ", &result, sizeof(result));\n";
+						return text + "\tstandin_get(" + self + ", " + k + ", &result, sizeof(result));\n";
 				}
 			}
-			if (rest.Count == 1 && Return.Kind == CType.Kinds.Void)
+			if (rest.Count >= 1)
 			{
-				Param target = rest[0];
-				if (PointedSizes.TryGetValue(Name, out int pointed))
-					return "\tif (" + target.Name + ") standin_get(" + self + ", " + k + ", " + target.Name + ", " + pointed + ");\n";
-				if (target.Target != null && target.Target.Kind != CType.Kinds.Void)
-					return "\tif (" + target.Name + ") standin_get(" + self + ", " + k + ", " + target.Name + ", " + target.Target.Size + ");\n";
+				Param target = rest[rest.Count - 1];
+				int size = PointedSizes.TryGetValue(Name, out int pointed) ? pointed
+					: target.Target != null && target.Target.Kind != CType.Kinds.Void ? target.Target.Size : 0;
+				if (size == 0 || !KeyFor(key, rest.Take(rest.Count - 1).ToList(), text, out string k))
+					return "";
+				return text + "\tif (" + target.Name + ") standin_get(" + self + ", " + k + ", " + target.Name + ", " + size + ");\n";
 			}
 			return "";
 		}

@@ -110,6 +110,7 @@ namespace NativeGen
 				var param = new Entry.Param
 				{
 					Name = "p" + i,
+					Given = given,
 					Type = Map(mapper, type, marshals.GetValueOrDefault(i + 1), unicode),
 					IsStringLike = Entry.LooksLikeString(given),
 				};
@@ -120,7 +121,7 @@ namespace NativeGen
 					param.Target = Map(mapper, type.Element, marshals.GetValueOrDefault(i + 1), unicode);
 					param.IsOut = (attributes & ParameterAttributes.Out) != 0 && (attributes & ParameterAttributes.In) == 0;
 				}
-				param.IsSelfLike = i == 0 && param.Type.Kind == CType.Kinds.Pointer && param.Target == null
+				param.IsSelfLike = i == 0 && param.Type.Kind == CType.Kinds.Pointer && param.Target == null && !param.IsStringLike
 					&& (given != null && SelfName.IsMatch(given) || signature.ParameterTypes.Length >= 2 || returned.Kind != CType.Kinds.Void);
 				entry.Params.Add(param);
 			}
