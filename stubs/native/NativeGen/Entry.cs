@@ -25,6 +25,9 @@ namespace NativeGen
 			/// <summary>The parameter's name in the declaration.</summary>
 			public string Given;
 			public bool IsSelfLike;
+			/// <summary>An IntPtr: a handle, or a string or block the caller made.</summary>
+			public bool IsIntPtr;
+			/// <summary>An IntPtr whose name says it holds a string.</summary>
 			public bool IsStringLike;
 			/// <summary>A string naming a file.</summary>
 			public bool IsFileName;
@@ -200,7 +203,7 @@ namespace NativeGen
 				case CType.Kinds.String:
 					return value.Type.Name == "char*" ? text + "\tstandin_set_str(" + self + ", " + k + ", " + value.Name + ");\n" : "";
 				case CType.Kinds.Pointer:
-					if (value.IsStringLike || LooksLikeString(property))
+					if (value.IsStringLike || value.IsIntPtr && LooksLikeString(property))
 						return text + "\tstandin_set_str(" + self + ", " + k + ", (const char*)" + value.Name + ");\n";
 					return text + "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
 				default:

@@ -112,9 +112,10 @@ namespace NativeGen
 					Name = "p" + i,
 					Given = given,
 					Type = Map(mapper, type, marshals.GetValueOrDefault(i + 1), unicode),
-					IsStringLike = Entry.LooksLikeString(given),
+					IsIntPtr = type.Kind == TypeDesc.Kinds.Primitive && (type.Primitive == PrimitiveTypeCode.IntPtr || type.Primitive == PrimitiveTypeCode.UIntPtr),
 				};
-				param.IsFileName = (param.Type.Kind == CType.Kinds.String && param.Type.Name == "char*" || param.Type.Kind == CType.Kinds.Pointer && param.Type.Name == "void*")
+				param.IsStringLike = param.IsIntPtr && Entry.LooksLikeString(given);
+				param.IsFileName = (param.Type.Kind == CType.Kinds.String && param.Type.Name == "char*" || param.IsIntPtr)
 					&& given != null && FileName.IsMatch(given);
 				if (type.Kind == TypeDesc.Kinds.ByRef)
 				{
