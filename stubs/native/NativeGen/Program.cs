@@ -19,6 +19,7 @@ namespace NativeGen
 	{
 		static readonly string[] Libraries = { "__Internal", "manhattan_2" };
 		static readonly Regex Exported = new Regex(@"STANDIN_EXPORT\s[^;{(]*?\b(\w+)\s*\(");
+		static readonly Regex FileName = new Regex("(file(name)?|path)$", RegexOptions.IgnoreCase);
 		static readonly Regex SelfName = new Regex("^(_?self|instance|handle|obj|object|native|nativeptr|ptr|this)$", RegexOptions.IgnoreCase);
 
 		static int Main(string[] args)
@@ -109,15 +110,19 @@ namespace NativeGen
 				var param = new Entry.Param
 				{
 					Name = "p" + i,
+					Given = given,
 					Type = Map(mapper, type, marshals.GetValueOrDefault(i + 1), unicode),
-					IsStringLike = Entry.LooksLikeString(given),
+					IsIntPtr = type.Kind == TypeDesc.Kinds.Primitive && (type.Primitive == PrimitiveTypeCode.IntPtr || type.Primitive == PrimitiveTypeCode.UIntPtr),
 				};
+				param.IsStringLike = param.IsIntPtr && Entry.LooksLikeString(given);
+				param.IsFileName = (param.Type.Kind == CType.Kinds.String && param.Type.Name == "char*" || param.IsIntPtr)
+					&& given != null && FileName.IsMatch(given);
 				if (type.Kind == TypeDesc.Kinds.ByRef)
 				{
 					param.Target = Map(mapper, type.Element, marshals.GetValueOrDefault(i + 1), unicode);
 					param.IsOut = (attributes & ParameterAttributes.Out) != 0 && (attributes & ParameterAttributes.In) == 0;
 				}
-				param.IsSelfLike = i == 0 && param.Type.Kind == CType.Kinds.Pointer && param.Target == null
+				param.IsSelfLike = i == 0 && param.Type.Kind == CType.Kinds.Pointer && param.Target == null && !param.IsStringLike
 					&& (given != null && SelfName.IsMatch(given) || signature.ParameterTypes.Length >= 2 || returned.Kind != CType.Kinds.Void);
 				entry.Params.Add(param);
 			}
