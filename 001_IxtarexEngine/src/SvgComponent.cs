@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine

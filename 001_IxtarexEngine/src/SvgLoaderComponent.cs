@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 

@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using Ixtarex.Engine.Math;
 
 /// <summary>
 /// Explicit offsets pin bounciness at byte 0 and friction at byte 4, eight bytes total.

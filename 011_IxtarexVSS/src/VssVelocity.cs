@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 

@@ -1,6 +1,5 @@
 using System;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
 using Ixtarex.Sequences;

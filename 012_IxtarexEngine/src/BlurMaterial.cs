@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using System;
 

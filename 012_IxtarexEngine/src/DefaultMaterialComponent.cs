@@ -5,7 +5,6 @@ namespace Ixtarex.Engine
 {
     using Ixtarex.Aspects;
     using Ixtarex.Collections;
-    using Ixtarex.Engine.Math;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     

@@ -1,6 +1,5 @@
 using Ixtarex.Util;
 using System.Collections.Generic;
-using Ixtarex.Math;
 using Ixtarex.Templates;
 using System;
 using Ixtarex.Aspects;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;

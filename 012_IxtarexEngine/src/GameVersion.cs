@@ -1,5 +1,4 @@
 using GameApplication;
-using Ixtarex.Engine.Math;
 using System;
 
 namespace Ixtarex.Engine

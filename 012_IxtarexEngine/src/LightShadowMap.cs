@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {

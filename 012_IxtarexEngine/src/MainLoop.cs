@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Runtime.InteropServices;
 using Ixtarex.Templates;
-using Ixtarex.Math;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Collections;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine

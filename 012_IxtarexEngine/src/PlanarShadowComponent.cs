@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Reflection;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine

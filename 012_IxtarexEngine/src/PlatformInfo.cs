@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Collections;
 using Ixtarex.Util;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Templates;
 

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine

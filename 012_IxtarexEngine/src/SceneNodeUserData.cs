@@ -6,7 +6,6 @@ using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {

@@ -1,5 +1,4 @@
 using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.Math;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

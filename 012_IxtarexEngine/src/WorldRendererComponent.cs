@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Common;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using System;
 using System.Runtime.CompilerServices;

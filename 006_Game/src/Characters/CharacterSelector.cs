@@ -11,7 +11,6 @@ using Game.Inventories;
 using Game.Scripts;
 using Game.Tutorials;
 using Segments.Generators.MapGen;
-using Ixtarex.Engine.Math;
 using Rotator = Game.Characters.Animators.Rotator;
 using Game.Fever;
 using Segments.ObjectPooling.Abstract;

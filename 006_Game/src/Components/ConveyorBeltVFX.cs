@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using JetBrains.Annotations;

@@ -5,7 +5,6 @@ using Ixtarex.Util;
 using JetBrains.Annotations;
 using Ixtarex.Engine.Rendering;
 using static Game.Components.OutlineGlow;
-using Ixtarex.Engine.Math;
 
 namespace Game.Components
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

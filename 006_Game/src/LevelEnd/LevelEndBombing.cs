@@ -16,7 +16,6 @@ using Game.Scripts.SBS;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Game.TileComponents;

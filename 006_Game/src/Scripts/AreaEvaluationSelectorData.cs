@@ -3,7 +3,6 @@ using Ixtarex.Engine;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.Math;
 using System.Collections;
 using Ixtarex.Util;
 using Game.Scripts.Extensions;

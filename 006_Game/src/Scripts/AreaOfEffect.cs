@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Game.Scripts.Conditions;
 using Object = Ixtarex.Engine.Object;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Game.Scripts.TapLogic;
 
 namespace Game.Scripts

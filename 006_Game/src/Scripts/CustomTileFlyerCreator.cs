@@ -1,6 +1,5 @@
 using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;

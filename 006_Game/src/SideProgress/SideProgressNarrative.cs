@@ -10,7 +10,6 @@ using Game.Online;
 using Game.Scripts;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 

@@ -11,7 +11,6 @@ using Game.Configuration;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.CaptainPlanet.Collections;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
 using Game.Utils;
 using Ixtarex.Engine.UI.Components.Button;
 using Ixtarex.Aspects;

@@ -1,4 +1,4 @@
-using Ixtarex.Engine.Math;
+using Ixtarex.Engine;
 using Ixtarex.Engine.Unity;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

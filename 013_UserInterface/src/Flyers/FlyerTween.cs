@@ -9,7 +9,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.GameObjects;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.Logs;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;

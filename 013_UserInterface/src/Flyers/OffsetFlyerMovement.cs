@@ -2,7 +2,6 @@ using Game.Flyer;
 using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
 

@@ -4,7 +4,6 @@ using Game.Scripts.Events;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -10,7 +10,6 @@ using Game.Managers;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.Logs;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Components.Button;
 using Ixtarex.Engine.UI.Fx;

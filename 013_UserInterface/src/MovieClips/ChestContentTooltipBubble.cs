@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Animation;
 using UserInterface.Components;
 using Timer = System.Timers.Timer;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI;

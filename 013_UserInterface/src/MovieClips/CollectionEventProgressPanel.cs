@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using Game.DataTables;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;

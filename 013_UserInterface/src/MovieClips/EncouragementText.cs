@@ -6,7 +6,6 @@ using Game.GridSystem.Repositionning;
 using Game.GridSystem.Systems;
 using Game.VFX.VFXActorBehaviors;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -6,7 +6,6 @@ using Game.Managers;
 using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Components.Button;

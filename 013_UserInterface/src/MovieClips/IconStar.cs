@@ -7,7 +7,6 @@ using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 
 using Ixtarex.Engine.UI.Flash.Events;

@@ -14,7 +14,6 @@ using Manhattan.SDK.Misc;
 using Manhattan.SDK.UI.Flash.Display;
 using UserInterface.Components;
 using Utils;
-using EngineMath = Ixtarex.Engine.Math;
 using Game.Characters;
 using Game.Components;
 using Game.Rewards;

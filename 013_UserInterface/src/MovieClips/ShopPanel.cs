@@ -8,7 +8,6 @@ using Game.Scripts;
 using Game.Scripts.Appearance;
 using Game.States;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using UserInterface.Components;

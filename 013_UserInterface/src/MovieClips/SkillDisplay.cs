@@ -10,7 +10,6 @@ using Game.Scripts.CharacterSkills;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.CaptainPlanet.Scripts;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.Particles;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;

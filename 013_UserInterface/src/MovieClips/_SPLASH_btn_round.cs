@@ -6,7 +6,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.Logs;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;

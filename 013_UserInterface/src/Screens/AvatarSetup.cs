@@ -17,7 +17,6 @@ using Game.Utilities;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Collections;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Base;
 using Ixtarex.Engine.UI.Controls;

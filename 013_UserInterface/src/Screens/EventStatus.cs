@@ -2,7 +2,6 @@ using Resources;
 using Config;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Animations;
-using Ixtarex.Engine.Math.TypeStruct;
 using Ixtarex.Engine.Touch;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.VSSFramework.UI.TextComponent;

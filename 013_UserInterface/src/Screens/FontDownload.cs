@@ -1,5 +1,4 @@
 using Ixtarex.Engine.Animations;
-using Ixtarex.Engine.Math.TypeStruct;
 using Ixtarex.Engine.Touch;
 using Ixtarex.Engine.UI.Flash.Utils;
 using Config;

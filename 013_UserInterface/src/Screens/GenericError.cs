@@ -8,7 +8,6 @@ using Common;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Animations;
 using Ixtarex.Engine.DT;
-using Ixtarex.Engine.Math.TypeStruct;
 using Ixtarex.Engine.Touch;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;

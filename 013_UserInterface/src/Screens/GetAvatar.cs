@@ -11,7 +11,6 @@ using Game.Localization;
 using Game.Localization.Fonts;
 using Game.PlayerApp;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math.TypeStruct;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;

@@ -14,7 +14,6 @@ namespace UserInterface.Screens
     using Game.Items;
 
 #line 2798 "..\..\..\stage_base\screens\InventoryScreen.fla"
-    using Ixtarex.Engine.Math;
 
 #line 2799 "..\..\..\stage_base\screens\InventoryScreen.fla"
     using Ixtarex.Engine.UI.Flash.Display;

@@ -14,7 +14,6 @@ using Ixtarex.CaptainPlanet;
 using Ixtarex.Core;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Kernel;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Core;
 using Ixtarex.Engine.UI.Flash.Display;

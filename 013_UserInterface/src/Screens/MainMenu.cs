@@ -3,7 +3,6 @@ using Ixtarex.CaptainPlanet.Promotion;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Exceptions;
 using Ixtarex.Engine.Managers;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Components;
 using Ixtarex.Engine.UI.Controls;

@@ -14,7 +14,6 @@ using Game.Services;
 using Game.Util;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

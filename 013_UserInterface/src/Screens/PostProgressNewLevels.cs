@@ -3,7 +3,6 @@ using UserInterface.Components;
 using UserInterface.Screens;
 using Game.Screens;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;

@@ -7,7 +7,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Math;
 using Ixtarex.VSSFramework;
 using Ixtarex.VSSFramework.Flash;
 using UIR = Ixtarex.VSSFramework.UI;

@@ -3,7 +3,7 @@ using System.Linq;
 using Game;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.Math;
+using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;

@@ -7,7 +7,6 @@ using Game.Scripts.TapLogic;
 using Ext.Ixtarex.SoftTutorial;
 using Ixtarex.Engine.Tween.Tweens;
 using UserInterface.MovieClips;
-using Ixtarex.Engine.Math.Geom;
 using Ixtarex.Engine.Collections;
 
 namespace UserInterface.Tutorials

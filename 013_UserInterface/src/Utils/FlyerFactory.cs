@@ -14,7 +14,6 @@ using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine;
 
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 using UserInterface.Flyers;
 using Ixtarex.Util;
 

@@ -2,7 +2,6 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Filter;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 

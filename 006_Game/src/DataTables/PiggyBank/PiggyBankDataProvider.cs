@@ -1,7 +1,6 @@
 using Game.Components;
 using Manhattan;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Game.Scripts.Networking;
 using Game.Online;
 using Game.WebServices;

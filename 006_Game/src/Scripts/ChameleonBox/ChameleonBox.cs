@@ -4,7 +4,6 @@ using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Game.Scripts.ChameleonBox
 {

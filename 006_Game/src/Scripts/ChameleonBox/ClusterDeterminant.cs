@@ -3,7 +3,6 @@ using Game.DataTables;
 using Game.Scripts.CharacterSkills;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Game.Scripts.ChameleonBox
 {

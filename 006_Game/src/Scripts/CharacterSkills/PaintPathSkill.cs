@@ -11,7 +11,6 @@ using Game.Scripts.TileActions;
 using Game.Scripts.Utils;
 using Game.Utils;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Game.Scripts.CharacterSkills
 {

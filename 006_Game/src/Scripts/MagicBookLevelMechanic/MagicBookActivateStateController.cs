@@ -9,7 +9,6 @@ using Game.Utils.BallColorUtils;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Game.Scripts.MagicBookLevelMechanic {

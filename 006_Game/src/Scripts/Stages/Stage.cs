@@ -8,7 +8,6 @@ using Game.Scripts.Spawning;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Collider;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Ixtarex.Aspects;

@@ -5,7 +5,6 @@ using Game.Scripts.Destructible;
 using Game.Scripts.Spawning;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Vector3 = System.Numerics.Vector3;
 using Game.DataTables;
 using Random = System.Random;

@@ -2,7 +2,6 @@ using Game.Scripts.Drawing;
 using Game.Utils;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using static Game.Transitions.Builder.ReferenceMode;
 using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 

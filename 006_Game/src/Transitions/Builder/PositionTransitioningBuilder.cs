@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Game.Scripts.Drawing;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using static Game.Transitions.Builder.ReferenceMode;
 
 namespace Game.Transitions.Builder

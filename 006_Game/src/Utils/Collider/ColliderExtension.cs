@@ -5,8 +5,6 @@ using Ixtarex.Templates.Scripts.Events;
 
 using ColliderType = Ixtarex.Engine.ColliderType;
 using Manhattan.NET;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Math.Intersections;
 using VxColor = Ixtarex.Engine.Color;
 namespace Game.Utils.Collider
 {

@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Text.Alignment;
 using Ixtarex.Engine.UI.Flash.Tween;
-using Ixtarex.Math;
 using Ixtarex.Templates;
 
 namespace Ixtarex.Engine.UI.Controls

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Linq;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;

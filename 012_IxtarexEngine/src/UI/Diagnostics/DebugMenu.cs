@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Data.List;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Math;
 
 namespace Ixtarex.Engine.UI.Diagnostics
 {

@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;

@@ -10,7 +10,7 @@ using Game.Scripts.UI;
 using Game.Scripts.Util;
 using Game.Utils;
 using Ixtarex.CaptainPlanet;
-using Ixtarex.Engine.Math;
+using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Tutorials.Messages;
 

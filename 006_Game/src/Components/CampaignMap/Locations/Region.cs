@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.World;
 
 namespace Game.Components.CampaignMap.Locations

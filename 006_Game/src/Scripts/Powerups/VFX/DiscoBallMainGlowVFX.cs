@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Game.Scripts.Powerups.VFX

@@ -3,7 +3,6 @@ using System.Diagnostics;
 
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Game.Scripts.Powerups.VFX

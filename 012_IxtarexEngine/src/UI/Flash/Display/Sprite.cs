@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Core;
 using Ixtarex.Engine.UI.Core.Tags;
 using Ixtarex.Engine.UI.Flash.Display.Shapes;

@@ -1,5 +1,4 @@
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Flash.Filters

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;

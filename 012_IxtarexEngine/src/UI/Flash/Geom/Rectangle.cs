@@ -6,8 +6,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Native.Data;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Logs;
-using Ixtarex.Math;
-using Ixtarex.Math.Fixed;
 using Ixtarex.Templates;
 using Buffer = Ixtarex.Engine.Native.Data.Buffer;
 using Point = Ixtarex.Engine.Point;

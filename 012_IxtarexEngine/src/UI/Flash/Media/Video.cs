@@ -7,7 +7,6 @@ using Ixtarex.Logs;
 using Ixtarex.Logs.Messages;
 using Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
-using Ixtarex.Math;
 using Ixtarex.Media;
 using Ixtarex.Util;
 using SubtitlesParser.Classes;

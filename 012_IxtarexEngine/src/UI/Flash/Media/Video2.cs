@@ -6,7 +6,6 @@ using Ixtarex.Engine.Native;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
-using Ixtarex.Math;
 using Ixtarex.Util;
 using SubtitlesParser.Classes;
 using SubtitlesParser.Classes.Parsers;

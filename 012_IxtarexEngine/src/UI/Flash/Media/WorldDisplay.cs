@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Flash.Media

@@ -1,7 +1,6 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Flash.Media

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace Ixtarex.Engine.UI.Flash.Text

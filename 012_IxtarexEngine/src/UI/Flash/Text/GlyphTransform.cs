@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine.UI.Flash.Text
 {
