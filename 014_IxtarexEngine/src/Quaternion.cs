@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
 		public Vector3 EulerDeg { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private Quaternion(float x, float y, float z, float w) {
+		public Quaternion(float x, float y, float z, float w) {
 			X = x;
 			Y = y;
 			Z = z;
@@ -106,6 +106,51 @@ namespace Ixtarex.Engine
 				W /= length;
 			}
 		}
+
+		public static readonly Quaternion identity = Identity;
+
+		/// <summary>
+		/// The rotation by angle about axis (normalized here), counter-clockwise looking down the axis.
+		/// </summary>
+		public Quaternion(Vector3 axis, Angle angle) {
+			axis.Normalize();
+			float half = angle.Degrees * (float)(Math.PI / 360.0);
+			float s = (float)Math.Sin(half);
+			X = axis.X * s;
+			Y = axis.Y * s;
+			Z = axis.Z * s;
+			W = (float)Math.Cos(half);
+		}
+
+		/// <summary>
+		/// a after b: rotating by the product rotates by b first, then by a.
+		/// </summary>
+		public static Quaternion operator *(Quaternion a, Quaternion b) {
+			return new Quaternion(
+				a.W * b.X + a.X * b.W + a.Y * b.Z - a.Z * b.Y,
+				a.W * b.Y - a.X * b.Z + a.Y * b.W + a.Z * b.X,
+				a.W * b.Z + a.X * b.Y - a.Y * b.X + a.Z * b.W,
+				a.W * b.W - a.X * b.X - a.Y * b.Y - a.Z * b.Z);
+		}
+
+		/// <summary>
+		/// The vector v rotated by q (q v q*, for a unit q).
+		/// </summary>
+		public static Vector3 operator *(Quaternion q, Vector3 v) {
+			Vector3 u = new Vector3(q.X, q.Y, q.Z);
+			Vector3 t = Vector3.Cross(u, v) * 2;
+			return v + t * q.W + Vector3.Cross(u, t);
+		}
+
+		public static Quaternion RotateAroundAxis(Quaternion q, Vector3 axis, Angle angle) { return new Quaternion(axis, angle) * q; }
+		public static Vector3 RotateVector(Vector3 v, Quaternion q) { return q * v; }
+
+		public static bool operator ==(Quaternion a, Quaternion b) { return a.Equals(b); }
+		public static bool operator !=(Quaternion a, Quaternion b) { return !a.Equals(b); }
+
+		public bool Equals(Quaternion other) { return X == other.X && Y == other.Y && Z == other.Z && W == other.W; }
+		public override bool Equals(object obj) { return obj is Quaternion && Equals((Quaternion)obj); }
+		public override int GetHashCode() { return HashCode.Combine(X, Y, Z, W); }
 
 		public Vector3 YawPitchRoll {
 			[MethodImpl(MethodImplOptions.NoInlining)]

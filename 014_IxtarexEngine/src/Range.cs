@@ -15,7 +15,7 @@ namespace Ixtarex.Engine {
             Min = min;
             Max = max;
         }
-        object IRange.Min { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        object IRange.Max { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        object IRange.Min { [MethodImpl(MethodImplOptions.NoInlining)] set { Min = (T)value; } }
+        object IRange.Max { [MethodImpl(MethodImplOptions.NoInlining)] set { Max = (T)value; } }
     };
 }

@@ -24,6 +24,15 @@ namespace Ixtarex.Engine {
             Height = height;
         }
 
+        public bool Equals(RectInt other) { return X == other.X && Y == other.Y && Width == other.Width && Height == other.Height; }
+        public override bool Equals(object obj) { return obj is RectInt && Equals((RectInt)obj); }
+        public override int GetHashCode() { return HashCode.Combine(X, Y, Width, Height); }
+
+        public int x { get { return X; } }
+        public int y { get { return Y; } }
+        public int width { get { return Width; } }
+        public int height { get { return Height; } }
+
         public int Left { [MethodImpl(MethodImplOptions.NoInlining)] get { return X; } }
         public int Top { [MethodImpl(MethodImplOptions.NoInlining)] get { return Y; } }
         /// <summary>

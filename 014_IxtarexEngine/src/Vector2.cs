@@ -93,6 +93,31 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClampLengthOne() { ClampLength(1); }
 
+        public static readonly Vector2 zero = Zero;
+        public static readonly Vector2 one = One;
+        public static readonly Vector2 UnitX = Right;
+        public static readonly Vector2 UnitY = Up;
+
+        public float x { get { return X; } set { X = value; } }
+        public float y { get { return Y; } set { Y = value; } }
+
+        public static float Dot(Vector2 a, Vector2 b) { return a.X * b.X + a.Y * b.Y; }
+        public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length; }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
+        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
+        public static Vector2 operator -(Vector2 v) { return new Vector2(-v.X, -v.Y); }
+        public static Vector2 operator *(Vector2 v, float factor) { return new Vector2(v.X * factor, v.Y * factor); }
+        public static Vector2 operator *(float factor, Vector2 v) { return v * factor; }
+        public static Vector2 operator /(Vector2 v, float divisor) { return new Vector2(v.X / divisor, v.Y / divisor); }
+        public static bool operator ==(Vector2 a, Vector2 b) { return a.Equals(b); }
+        public static bool operator !=(Vector2 a, Vector2 b) { return !a.Equals(b); }
+
+        public bool Equals(Vector2 other) { return X == other.X && Y == other.Y; }
+        public override bool Equals(object obj) { return obj is Vector2 && Equals((Vector2)obj); }
+        public override int GetHashCode() { return HashCode.Combine(X, Y); }
+        public override string ToString() { return string.Format("({0}, {1})", X, Y); }
+
         public Vector2 Perpendicular
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -110,5 +110,73 @@ namespace Ixtarex.Engine {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClampLengthOne() { ClampLength(1); }
+
+        public static readonly Vector3 zero = Zero;
+        public static readonly Vector3 one = One;
+        public static readonly Vector3 UnitX = Right;
+        public static readonly Vector3 UnitY = Up;
+        public static readonly Vector3 UnitZ = Front;
+        public static readonly Vector3 Forward = Front;
+        /// <summary>
+        /// Half of One: the corner of a unit box centred on the origin.
+        /// </summary>
+        public static readonly Vector3 Half = new Vector3(0.5f, 0.5f, 0.5f);
+        public static readonly Vector3 HalfUnitXYZ = Half;
+
+        /// <summary>
+        /// All three components set to the same value.
+        /// </summary>
+        public Vector3(float xyz) { X = xyz; Y = xyz; Z = xyz; }
+
+        public float x { get { return X; } set { X = value; } }
+        public float y { get { return Y; } set { Y = value; } }
+        public float z { get { return Z; } set { Z = value; } }
+
+        public static float Dot(Vector3 a, Vector3 b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
+
+        /// <summary>
+        /// Right-handed: Cross(Right, Up) is Front.
+        /// </summary>
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
+        }
+
+        public static float Distance(Vector3 a, Vector3 b) { return (a - b).Length; }
+        public static Vector3 Negate(Vector3 v) { return -v; }
+
+        public static Vector3 Normalize(Vector3 v)
+        {
+            v.Normalize();
+            return v;
+        }
+
+        /// <summary>
+        /// From a at t = 0 to b at t = 1; t is clamped to [0, 1].
+        /// </summary>
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Math.Max(0, Math.Min(1, t));
+            return a + (b - a) * t;
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
+        public static Vector3 operator -(Vector3 v) { return new Vector3(-v.X, -v.Y, -v.Z); }
+        public static Vector3 operator *(Vector3 v, float factor) { return new Vector3(v.X * factor, v.Y * factor, v.Z * factor); }
+        public static Vector3 operator *(float factor, Vector3 v) { return v * factor; }
+        public static Vector3 operator /(Vector3 v, float divisor) { return new Vector3(v.X / divisor, v.Y / divisor, v.Z / divisor); }
+        public static bool operator ==(Vector3 a, Vector3 b) { return a.Equals(b); }
+        public static bool operator !=(Vector3 a, Vector3 b) { return !a.Equals(b); }
+
+        public bool Equals(Vector3 other) { return X == other.X && Y == other.Y && Z == other.Z; }
+        public override bool Equals(object obj) { return obj is Vector3 && Equals((Vector3)obj); }
+        public override int GetHashCode() { return HashCode.Combine(X, Y, Z); }
+        public override string ToString() { return ToString(null, null); }
+
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            return string.Format(formatProvider, "({0}, {1}, {2})", X.ToString(format, formatProvider), Y.ToString(format, formatProvider), Z.ToString(format, formatProvider));
+        }
     };
 }

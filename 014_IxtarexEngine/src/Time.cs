@@ -1,0 +1,53 @@
+using System;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// A span of engine time in seconds. It converts to and from float seconds both ways, so sums,
+    /// products and comparisons are those of the seconds.
+    /// </summary>
+    [Serializable]
+    public struct Time : IEquatable<Time>, IComparable<Time>
+    {
+        private float seconds;
+
+        public static readonly Time Zero = new Time();
+        public static readonly Time ZERO = new Time();
+
+        /// <summary>
+        /// The length of the frame being updated; the frame loop sets it before each update.
+        /// </summary>
+        public static Time DeltaTime { get; set; }
+
+        public Time(float seconds)
+        {
+            this.seconds = seconds;
+        }
+
+        public Time(int milliseconds, int microseconds)
+        {
+            seconds = milliseconds / 1000f + microseconds / 1000000f;
+        }
+
+        public double Seconds { get { return seconds; } }
+        public double TotalSeconds { get { return seconds; } }
+        public float ValueInMilliseconds { get { return seconds * 1000f; } }
+        public double Nanoseconds { get { return seconds * 1e9; } }
+        public bool IsZero { get { return seconds == 0; } }
+
+        public float ToSeconds() { return seconds; }
+        public Time Add(Time other) { return new Time(seconds + other.seconds); }
+
+        public static Time FromSeconds(double seconds) { return new Time((float)seconds); }
+        public static Time Milliseconds(double milliseconds) { return new Time((float)(milliseconds / 1000.0)); }
+
+        public static implicit operator float(Time time) { return time.seconds; }
+        public static implicit operator Time(float seconds) { return new Time(seconds); }
+
+        public bool Equals(Time other) { return seconds == other.seconds; }
+        public override bool Equals(object obj) { return obj is Time && Equals((Time)obj); }
+        public override int GetHashCode() { return seconds.GetHashCode(); }
+        public int CompareTo(Time other) { return seconds.CompareTo(other.seconds); }
+        public override string ToString() { return seconds.ToString("0.###") + "s"; }
+    }
+}
