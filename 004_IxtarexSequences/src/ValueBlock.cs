@@ -19,9 +19,14 @@ namespace Ixtarex.Sequences
 		[BlockProperty]
 		public ScopeEnum Scope
 		{
+			get
+			{
+				return scope;
+			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				scope = value;
 			}
 		}
 
@@ -36,8 +41,9 @@ namespace Ixtarex.Sequences
 		public virtual bool CanWrite
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set
+			get
 			{
+				return true;
 			}
 		}
 
