@@ -36,6 +36,44 @@ namespace Ixtarex.Engine
         public Vector3 Center { get { return new Vector3((Min.X + Max.X) * 0.5f, (Min.Y + Max.Y) * 0.5f, (Min.Z + Max.Z) * 0.5f); } }
         public Vector3 Size { get { return new Vector3(Max.X - Min.X, Max.Y - Min.Y, Max.Z - Min.Z); } }
 
+        public float Width { get { return Max.X - Min.X; } }
+        /// <summary>
+        /// Y grows upwards, so the top is Max.Y.
+        /// </summary>
+        public float Top { get { return Max.Y; } }
+
+        /// <summary>
+        /// Half the diagonal of the box seen from above: the radius of the circle on the ground
+        /// that holds it.
+        /// </summary>
+        public float XZRadius
+        {
+            get
+            {
+                float halfX = (Max.X - Min.X) * 0.5f;
+                float halfZ = (Max.Z - Min.Z) * 0.5f;
+                return (float)Math.Sqrt(halfX * halfX + halfZ * halfZ);
+            }
+        }
+
+        /// <summary>
+        /// Corner i takes Max where bit 0 (X), bit 1 (Y) or bit 2 (Z) of i is set, else Min:
+        /// Corner0 is Min, Corner7 is Max, and 0, 1, 3, 2 go round the bottom face.
+        /// </summary>
+        public Vector3 Corner0 { get { return Corner(0); } }
+        public Vector3 Corner1 { get { return Corner(1); } }
+        public Vector3 Corner2 { get { return Corner(2); } }
+        public Vector3 Corner3 { get { return Corner(3); } }
+        public Vector3 Corner4 { get { return Corner(4); } }
+        public Vector3 Corner5 { get { return Corner(5); } }
+        public Vector3 Corner6 { get { return Corner(6); } }
+        public Vector3 Corner7 { get { return Corner(7); } }
+
+        private Vector3 Corner(int i)
+        {
+            return new Vector3((i & 1) != 0 ? Max.X : Min.X, (i & 2) != 0 ? Max.Y : Min.Y, (i & 4) != 0 ? Max.Z : Min.Z);
+        }
+
         public bool Contains(Vector3 p)
         {
             return p.X >= Min.X && p.X <= Max.X && p.Y >= Min.Y && p.Y <= Max.Y && p.Z >= Min.Z && p.Z <= Max.Z;

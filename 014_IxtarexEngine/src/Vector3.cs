@@ -132,6 +132,9 @@ namespace Ixtarex.Engine {
         public float y { get { return Y; } set { Y = value; } }
         public float z { get { return Z; } set { Z = value; } }
 
+        public void Set(Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
+        public void Get(out Vector3 v) { v = this; }
+
         public static float Dot(Vector3 a, Vector3 b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
 
         /// <summary>

@@ -31,6 +31,18 @@ namespace Program.Tests.EngineMath
 		}
 
 		[Fact]
+		public void CornersAndMeasures()
+		{
+			AxisBox3 box = new AxisBox3(0, 4, 1, 2, 0, 3);
+			Assert.Equal(box.Min, box.Corner0);
+			Assert.Equal(box.Max, box.Corner7);
+			Assert.Equal(new Vector3(4, 2, 0), box.Corner3);
+			Assert.Equal(new Vector3(0, 1, 3), box.Corner4);
+			Assert.Equal(2.5f, box.XZRadius, 5);
+			Assert.Equal(4f, box.Width);
+		}
+
+		[Fact]
 		public void FlatBoxes()
 		{
 			AxisBox2 around = new AxisBox2(new Vector2(1, 2), 5);
