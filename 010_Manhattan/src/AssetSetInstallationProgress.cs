@@ -62,6 +62,11 @@ namespace Manhattan
             // dispose therefore runs only once, inside this guard.
             if (!mDisposed) {
                 if (disposing) {
+                    // The per-asset progresses handed out go with the set's progress.
+                    foreach (global::Manhattan.AssetInstallationProgress assetProgress in mProgressCacheList) {
+                        assetProgress.Dispose();
+                    }
+                    mProgressCacheList.Clear();
                 }
                 mDisposed = true;
                 base.Dispose2(mDisposed);
@@ -107,6 +112,17 @@ namespace Manhattan
                 mPostProcessProgressCache.InitSelf(intPtr);
                 return mPostProcessProgressCache;
             }
+        }
+
+        /// <summary>
+        /// The progress of one asset of the set; it stays valid until this progress is disposed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public global::Manhattan.AssetInstallationProgress GetAssetProgress(global::Manhattan.Asset i_asset)
+        {
+            var assetProgress = new global::Manhattan.AssetInstallationProgress(AssetSetInstallationProgressAdapter_Internal_GetAssetProgress(self, ((INativeReference)i_asset).Self));
+            mProgressCacheList.Add(assetProgress);
+            return assetProgress;
         }
 
         public System.TimeSpan ElapsedPause
