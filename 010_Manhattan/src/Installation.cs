@@ -284,6 +284,42 @@ public partial class Installation : System.IDisposable, INativeReference, System
 		InstallationAdapter_SetDownloadPriority(self, i_value);
 	}
 
+	/// <summary>
+	/// The asset set being installed; each read wraps the native set in a new AssetSet.
+	/// </summary>
+	public AssetSet Assets
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return new AssetSet(InstallationAdapter_GetAssets(self));
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Result Start()
+	{
+		return new Result(InstallationAdapter_Start(self));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Result Pause()
+	{
+		return new Result(InstallationAdapter_Pause(self));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Result Resume()
+	{
+		return new Result(InstallationAdapter_Resume(self));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Result Cancel()
+	{
+		return new Result(InstallationAdapter_Cancel(self));
+	}
+
 	public bool IsActive
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
