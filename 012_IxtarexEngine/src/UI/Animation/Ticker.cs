@@ -69,8 +69,8 @@ namespace Ixtarex.Engine.UI.Animation
 		{
 			this.fps = fps;
 			// Interval passed is 1000 / fps; at the default 60 that is about 16.67.
-			timer = new Timer(1000.0f / fps);
-			timer.TimerEvent += TickHandler;
+			timer = new Timer((long)(1000.0f / fps));
+			timer.Tick += TickHandler;
 
 			timer.Start();
 		}
@@ -79,11 +79,12 @@ namespace Ixtarex.Engine.UI.Animation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TickHandler(object sender, EventArgs e)
 		{
+			lastDeltaTimeMs = timer.ElapsedMillisecondsSinceLastTick;
 			elapsedMilliseconds += lastDeltaTimeMs;
 			// Subscribers receive the timer as sender, not this ticker.
 			tick?.Invoke(sender, new TickEventArgs(lastDeltaTimeMs, elapsedMilliseconds));
 		}
 
-		public double Fps { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public double Fps { [MethodImpl(MethodImplOptions.NoInlining)] set { fps = value; timer.Interval = (long)(1000.0 / fps); } }
 	}
 }

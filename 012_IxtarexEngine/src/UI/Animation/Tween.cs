@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Ixtarex.Engine.UI.Animation.Interpolators;
 using static Ixtarex.Engine.UI.Animation.Interpolators.Interpolator;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
-using Ixtarex.Sequences.ProperCase;
 
 namespace Ixtarex.Engine.UI.Animation
 {   
@@ -93,26 +93,30 @@ namespace Ixtarex.Engine.UI.Animation
 		#endregion
 
 		#region PROPERTIES	
-		public object Target { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object FromValues { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object ToValues { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public EaseDelegate Ease { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool Yoyo { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float LoopPoint { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool Paused { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public int Repeat { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool Reversed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float ProgressRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnUpdate { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnUpdateParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool KeepAlive { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public object Target { [MethodImpl(MethodImplOptions.NoInlining)] set { target = value; } }
+		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { delay = value; } }
+		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] set { duration = value; } }
+		public object FromValues { [MethodImpl(MethodImplOptions.NoInlining)] set { fromValues = value; } }
+		public object ToValues { [MethodImpl(MethodImplOptions.NoInlining)] set { toValues = value; } }
+		public EaseDelegate Ease { [MethodImpl(MethodImplOptions.NoInlining)] set { ease = value; } }
+		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { loop = value; } }
+		public bool Yoyo { [MethodImpl(MethodImplOptions.NoInlining)] set { yoyo = value; } }
+		public float LoopPoint { [MethodImpl(MethodImplOptions.NoInlining)] set { loopPoint = value; } }
+		public bool Paused { [MethodImpl(MethodImplOptions.NoInlining)] set { if (value && !paused) Pause(); else if (!value && paused) Resume(); } }
+		public int Repeat { [MethodImpl(MethodImplOptions.NoInlining)] set { repeat = value; } }
+		public bool Reversed { [MethodImpl(MethodImplOptions.NoInlining)] set { if (value != reversed) Reverse(); } }
+		public float ProgressRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { Seek(startTime + value * duration); } }
+		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { onStart = value; } }
+		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onStartParam = value; } }
+		public Action<object> OnUpdate { [MethodImpl(MethodImplOptions.NoInlining)] set { onUpdate = value; } }
+		public object OnUpdateParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onUpdateParam = value; } }
+		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { onComplete = value; } }
+		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onCompleteParam = value; } }
+		/// <summary>
+		/// The moment the current run ends on the TimerUtils clock, delay included.
+		/// </summary>
+		internal float EndTime { get { return endTime; } }
+		public bool KeepAlive { [MethodImpl(MethodImplOptions.NoInlining)] set { keepAlive = value; } }
 		#endregion
 
 		#region CONSTRUCTORS
@@ -124,6 +128,7 @@ namespace Ixtarex.Engine.UI.Animation
 			this.duration = duration;
 			this.properties = properties;
 			parameters = param;
+			ease = Easing.Linear.EaseIn;
 			// Without a supplied token each tween gets its own, so Kill affects only that tween; a
 			// shared token lets one Invoke reach every tween subscribed to it.
 			this.cancellationToken = cancellationToken ?? new TweenCancellationToken();
@@ -171,6 +176,7 @@ namespace Ixtarex.Engine.UI.Animation
 				startTime = reversed ? endTime - duration - delay : startTime + delay;
 				endTime = startTime + duration;
 			}
+			isRunning = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -223,7 +229,69 @@ namespace Ixtarex.Engine.UI.Animation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update()
 		{
+			// Before Play has timed the tween (immediate rendering), the start values are applied;
+			// once it has ended or been killed, nothing moves.
+			if (!isRunning)
+			{
+				if (!firstUpdateApplied)
+				{
+					if (from == null)
+						SetFromTo();
+					InterpolateValues(reversed ? 1.0 : 0.0);
+				}
+				return;
+			}
 
+			float time = TimerUtils.Time;
+			// Still inside the delay.
+			if (time < startTime)
+				return;
+
+			if (!firstUpdateApplied)
+			{
+				firstUpdateApplied = true;
+				if (from == null)
+					SetFromTo();
+				onStart?.Invoke(onStartParam);
+			}
+
+			Seek(time);
+
+			if (time >= endTime)
+			{
+				if (loop || repeatCount < repeat)
+				{
+					// Another round starts where this one ended, from the loop point of the duration.
+					if (!loop)
+						repeatCount++;
+					if (yoyo)
+						yoyoReversed = !yoyoReversed;
+					startTime = endTime - loopPoint * duration;
+					endTime = startTime + duration;
+				}
+				else
+				{
+					Finish();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Ends the run: the ticker subscription is dropped unless the tween is kept alive, and the
+		/// completion callbacks run once.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Finish()
+		{
+			if (lastUpdateApplied)
+				return;
+			lastUpdateApplied = true;
+			isRunning = false;
+			if (ticker != null && !keepAlive)
+				ticker.Tick -= OnTick;
+
+			onComplete?.Invoke(onCompleteParam);
+			complete?.Invoke(this);
 		}
 
 
@@ -242,6 +310,8 @@ namespace Ixtarex.Engine.UI.Animation
 			// The value-type fields of TweenProperties are never null, so delay, loop, yoyo,
 			// loopPoint and repeat are always copied, zero or false included. Delegates and
 			// parameters are copied only when set.
+			if (tweenProperties.toValues != null) ToValues = tweenProperties.toValues;
+			if (tweenProperties.fromValues != null) FromValues = tweenProperties.fromValues;
 			if (tweenProperties.delay != null) Delay = (float)tweenProperties.delay;
 			if (tweenProperties.ease != null) Ease = (EaseDelegate)tweenProperties.ease;
 			if (tweenProperties.loop != null) Loop = (bool)tweenProperties.loop;
@@ -270,33 +340,116 @@ namespace Ixtarex.Engine.UI.Animation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void SetFromTo(bool setFrom = true, bool setTo = true)
 		{
+			if (from == null)
+				from = new Dictionary<object, Dictionary<string, object>>();
+			if (to == null)
+				to = new Dictionary<object, Dictionary<string, object>>();
+			if (target == null || toValues == null)
+				return;
 
+			var names = new List<string>();
+			var toByName = new Dictionary<string, object>();
+			if (toValues is IDictionary<string, object> dictionary)
+			{
+				foreach (var pair in dictionary)
+				{
+					names.Add(pair.Key);
+					toByName[pair.Key] = pair.Value;
+				}
+			}
+			else
+			{
+				foreach (var info in toValues.GetType().GetFieldsAndProperties(BindingFlags.Public | BindingFlags.Instance))
+				{
+					names.Add(info.Name);
+					toByName[info.Name] = info.GetValue(toValues);
+				}
+			}
+
+			var targetType = target.GetType();
+			targetPropertyInfos = new Util.FieldOrPropertyInfo[names.Count];
+			interpolators = new InterpolateMethod[names.Count];
+			if (setFrom || !from.ContainsKey(target))
+				from[target] = new Dictionary<string, object>();
+			if (setTo || !to.ContainsKey(target))
+				to[target] = new Dictionary<string, object>();
+
+			// FromValues may be the target itself or another object carrying the same names.
+			object fromSource = fromValues ?? target;
+			for (int i = 0; i < names.Count; i++)
+			{
+				var name = names[i];
+				var info = targetType.GetFieldOrProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				if (info == null)
+					throw new ArgumentException("The tween target has no member " + name);
+				targetPropertyInfos[i] = info;
+				interpolators[i] = GetInterpolateMethod(info.FieldOrPropertyType);
+
+				if (setFrom)
+				{
+					var fromInfo = fromSource == target ? info : fromSource.GetType().GetFieldOrProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+					from[target][name] = fromInfo != null ? fromInfo.GetValue(fromSource) : info.GetValue(target);
+				}
+				if (setTo)
+				{
+					to[target][name] = Convert.ChangeType(toByName[name], info.FieldOrPropertyType);
+				}
+			}
 		}
 
 		#region INTERNAL EVENTS
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnTick(object sender = null, EventArgs e = null)
 		{
-
+			if (!paused)
+				Update();
 		}
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void Seek(float time)
 		{
+			if (from == null)
+				SetFromTo();
 
+			double ratio = duration > 0 ? (time - startTime) / duration : 1.0;
+			ratio = ratio < 0 ? 0 : (ratio > 1 ? 1 : ratio);
+			if (reversed != yoyoReversed)
+				ratio = 1.0 - ratio;
+			InterpolateValues(ratio);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CancellationToken_CancellationEvent(object sender, TweenCancellationEventArgs e)
+		internal void CancellationToken_CancellationEvent(object sender, TweenCancellationEventArgs e)
 		{
+			if (ticker != null)
+				ticker.Tick -= OnTick;
 
+			if (e.Complete && !lastUpdateApplied)
+			{
+				// A completing kill jumps to the end values before the completion callbacks.
+				if (from == null)
+					SetFromTo();
+				InterpolateValues(reversed ? 0.0 : 1.0);
+				Finish();
+			}
+			isRunning = false;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InterpolateValues(double timeRatio)
 		{
-			ease(timeRatio, 0, 1, 1);
+			double ratio = ease(timeRatio, 0, 1, 1);
+			if (targetPropertyInfos != null)
+			{
+				for (int i = 0; i < targetPropertyInfos.Length; i++)
+				{
+					var name = targetPropertyInfos[i].Name;
+					var value = interpolators[i](from[target][name], to[target][name], ratio);
+					targetPropertyInfos[i].SetValue(target, value);
+				}
+			}
+			onUpdate?.Invoke(onUpdateParam);
 		}
 		#endregion
 		#endregion

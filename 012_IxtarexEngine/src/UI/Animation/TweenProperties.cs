@@ -58,20 +58,20 @@ namespace Ixtarex.Engine.UI.Animation
 		#endregion
 
 		#region Properties	
-		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object FromValues { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object ToValues { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Tween.EaseDelegate Ease { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public bool Yoyo { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float LoopPoint { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public int Repeat { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnUpdate { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnUpdateParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { delay = value; } }
+		public object FromValues { [MethodImpl(MethodImplOptions.NoInlining)] set { fromValues = value; } }
+		public object ToValues { [MethodImpl(MethodImplOptions.NoInlining)] set { toValues = value; } }
+		public Tween.EaseDelegate Ease { [MethodImpl(MethodImplOptions.NoInlining)] set { ease = value; } }
+		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { loop = value; } }
+		public bool Yoyo { [MethodImpl(MethodImplOptions.NoInlining)] set { yoyo = value; } }
+		public float LoopPoint { [MethodImpl(MethodImplOptions.NoInlining)] set { loopPoint = value; } }
+		public int Repeat { [MethodImpl(MethodImplOptions.NoInlining)] set { repeat = value; } }
+		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { onStart = value; } }
+		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onStartParam = value; } }
+		public Action<object> OnUpdate { [MethodImpl(MethodImplOptions.NoInlining)] set { onUpdate = value; } }
+		public object OnUpdateParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onUpdateParam = value; } }
+		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { onComplete = value; } }
+		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onCompleteParam = value; } }
 		#endregion
 	}
 }

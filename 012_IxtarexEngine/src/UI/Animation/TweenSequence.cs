@@ -31,10 +31,10 @@ namespace Ixtarex.Engine.UI.Animation
 		#endregion
 
 		#region Properties	
-		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Action<object> OnStart { [MethodImpl(MethodImplOptions.NoInlining)] set { onStart = value; } }
+		public object OnStartParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onStartParam = value; } }
+		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { onComplete = value; } }
+		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onCompleteParam = value; } }
 		#endregion
 
 		#region Constructors
@@ -46,6 +46,7 @@ namespace Ixtarex.Engine.UI.Animation
 			this.tweens = tweens != null ? new List<Tween>(tweens) : new List<Tween>();
 			// This token is handed to every member when the sequence plays.
 			this.cancellationToken = cancellationToken ?? new TweenCancellationToken();
+			this.cancellationToken.CancellationEvent += CancellationToken_CancellationEvent;
 		}
 
 		#endregion
@@ -112,6 +113,35 @@ namespace Ixtarex.Engine.UI.Animation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update(object sender = null, EventArgs e = null)
 		{
+			float time = TimerUtils.Time;
+			if (time < startTime)
+				return;
+
+			if (!firstUpdateApplied)
+			{
+				firstUpdateApplied = true;
+				onStart?.Invoke(onStartParam);
+			}
+
+			// The members update themselves from their own ticker subscriptions; the sequence only
+			// watches for its end.
+			if (time >= endTime && !lastUpdateApplied)
+			{
+				if (loop)
+				{
+					foreach (Tween tween in tweens)
+					{
+						tween.Stop();
+					}
+					StartInitialization(endTime);
+				}
+				else
+				{
+					lastUpdateApplied = true;
+					Stop();
+					onComplete?.Invoke(onCompleteParam);
+				}
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -145,6 +175,8 @@ namespace Ixtarex.Engine.UI.Animation
 					// Replaces each member's token, so Kill on any member invokes the sequence's
 					// token.
 					tween.cancellationToken = cancellationToken;
+					cancellationToken.CancellationEvent -= tween.CancellationToken_CancellationEvent;
+					cancellationToken.CancellationEvent += tween.CancellationToken_CancellationEvent;
 				}
 			}
 		}
@@ -152,22 +184,41 @@ namespace Ixtarex.Engine.UI.Animation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void StartInitialization(float time = 0.0f)
 		{
+			// Each member starts when the one before it ends.
+			startTime = time > 0 ? time : TimerUtils.Time;
+			float next = startTime;
+			foreach (Tween tween in tweens)
+			{
+				tween.firstUpdateApplied = false;
+				tween.lastUpdateApplied = false;
+				tween.Play(next);
+				next = tween.EndTime;
+			}
+			endTime = next;
+			duration = endTime - startTime;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CancellationToken_CancellationEvent(object sender, TweenCancellationEventArgs e)
 		{
+			if (ticker != null)
+				ticker.Tick -= Update;
 
+			if (e.Complete && !lastUpdateApplied)
+			{
+				lastUpdateApplied = true;
+				onComplete?.Invoke(onCompleteParam);
+			}
 		}
 
 		#endregion
 
 		#region Implements List
 
-		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float CurrentTime { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-		public TweenCancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] get { return duration; } }
+		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { loop = value; } }
+		public float CurrentTime { [MethodImpl(MethodImplOptions.NoInlining)] get { return TimerUtils.Time - startTime; } }
+		public TweenCancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] set { cancellationToken = value; } }
 
 		public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return tweens.Count; } }
 		public bool IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -180,6 +231,7 @@ namespace Ixtarex.Engine.UI.Animation
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				tweens[index] = value;
 			}
 		}
 

@@ -12,5 +12,23 @@ namespace Ixtarex.Engine.UI.Animation.Easing
 		{
 
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double EaseIn(double t, double b, double c, double d)
+		{
+			return c * t / d + b;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double EaseOut(double t, double b, double c, double d)
+		{
+			return c * t / d + b;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double EaseInOut(double t, double b, double c, double d)
+		{
+			return c * t / d + b;
+		}
 	}
 }

@@ -35,7 +35,28 @@ namespace Ixtarex.Engine.UI.Animation.Interpolators
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetInterpolateMethod(Type type, InterpolateMethod method)
 		{
+			InterpolatorByType[type] = method;
+		}
 
+		/// <summary>
+		/// The method registered for the exact type; numbers are registered up front, and a type
+		/// with none snaps from the start value to the end value at the end.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static InterpolateMethod GetInterpolateMethod(Type type)
+		{
+			InterpolateMethod method;
+			if (InterpolatorByType.TryGetValue(type, out method))
+				return method;
+			return (from, to, ratio) => ratio < 1.0 ? from : to;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static Interpolator()
+		{
+			SetInterpolateMethod(typeof(float), (from, to, ratio) => (float)((float)from + ((float)to - (float)from) * ratio));
+			SetInterpolateMethod(typeof(double), (from, to, ratio) => (double)from + ((double)to - (double)from) * ratio);
+			SetInterpolateMethod(typeof(int), (from, to, ratio) => (int)System.Math.Round((int)from + ((int)to - (int)from) * ratio));
 		}
 		#endregion
 	}

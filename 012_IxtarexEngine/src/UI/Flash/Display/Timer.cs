@@ -56,7 +56,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 			if (UseGameTime)
 			{
-				elapsedMillisecondsSinceLastTick += deltaTime.deltaTime;
+				elapsedMillisecondsSinceLastTick += deltaTime.ValueInMilliseconds;
 			}
 			else
 			{

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Animation.Easing;
+using Xunit;
+
+namespace Program.Tests.UI
+{
+	/// <summary>
+	/// Tweens move a target's members from their values to the given ones over time, eased, and end
+	/// once; a cancellation stops them, or completes them at the end values.
+	/// </summary>
+	public class TweenTests
+	{
+		public class Target
+		{
+			public float X;
+			public int Count { get; set; }
+		}
+
+		[Fact]
+		public void TweenRunsOverFramesToItsEndValuesAndCompletesOnce()
+		{
+			var target = new Target { X = 0, Count = 100 };
+			var tween = new Tween(target, 0.1f, new TweenProperties(new { X = 10f, Count = 0 }));
+			int completed = 0;
+			tween.Complete += sender => completed++;
+			var seen = new List<float>();
+
+			tween.Play();
+			var watch = Stopwatch.StartNew();
+			while (completed == 0 && watch.ElapsedMilliseconds < 5000)
+			{
+				tween.Update();
+				seen.Add(target.X);
+				Thread.Sleep(5);
+			}
+			tween.Update();
+
+			Assert.Equal(1, completed);
+			Assert.Equal(10f, target.X);
+			Assert.Equal(0, target.Count);
+			Assert.Contains(seen, x => x > 0 && x < 10);
+			for (int i = 1; i < seen.Count; i++)
+				Assert.True(seen[i] >= seen[i - 1]);
+		}
+
+		[Fact]
+		public void ProgressIsEasedAndReversible()
+		{
+			var target = new Target();
+			var tween = new Tween(target, 100f, new TweenProperties(new { X = 10f }, 0f, Quadratic.EaseIn));
+			tween.Play();
+
+			tween.ProgressRatio = 0.5f;
+			Assert.Equal(2.5f, target.X, 3);
+
+			tween.Reversed = true;
+			tween.ProgressRatio = 0.25f;
+			Assert.Equal(Quadratic.EaseIn(0.75, 0, 10, 1), target.X, 3);
+		}
+
+		[Fact]
+		public void KillStopsWhereItIsOrCompletesAtTheEnd()
+		{
+			var stopped = new Target();
+			var kept = new Tween(stopped, 100f, new TweenProperties(new { X = 10f }));
+			bool keptCompleted = false;
+			kept.Complete += sender => keptCompleted = true;
+			kept.Play();
+			kept.ProgressRatio = 0.3f;
+			kept.Kill();
+			Assert.Equal(3f, stopped.X, 3);
+			Assert.False(keptCompleted);
+
+			var finished = new Target();
+			var token = new TweenCancellationToken();
+			var first = new Tween(finished, 100f, new TweenProperties(new { X = 10f }), cancellationToken: token);
+			var second = new Tween(finished, 100f, new TweenProperties(new { Count = 7 }), cancellationToken: token);
+			int completions = 0;
+			first.Complete += sender => completions++;
+			second.Complete += sender => completions++;
+			first.Play();
+			second.Play();
+			// One kill through a shared token ends every tween that holds it.
+			first.Kill(complete: true);
+			first.Kill(complete: true);
+			Assert.True(token.HasBeenInvoked);
+			Assert.Equal(10f, finished.X);
+			Assert.Equal(7, finished.Count);
+			Assert.Equal(2, completions);
+		}
+
+		[Fact]
+		public void DelayHoldsTheStartValuesAndASequenceChainsItsMembers()
+		{
+			var target = new Target { X = 1 };
+			var delayed = new Tween(target, 0.01f, new TweenProperties(new { X = 5f }, 100f));
+			delayed.Play();
+			delayed.Update();
+			Assert.Equal(1f, target.X);
+
+			var a = new Tween(target, 2f, new TweenProperties(new { X = 5f }));
+			var b = new Tween(target, 3f, new TweenProperties(new { Count = 9 }));
+			var sequence = new TweenSequence(new[] { a, b });
+			bool sequenceCompleted = false;
+			sequence.OnComplete = param => sequenceCompleted = true;
+			sequence.Play();
+			Assert.Equal(5f, sequence.Duration, 3);
+
+			sequence.Kill(complete: true);
+			Assert.True(sequenceCompleted);
+			Assert.Equal(5f, target.X);
+			Assert.Equal(9, target.Count);
+		}
+	}
+}
