@@ -47,62 +47,152 @@ namespace Ixtarex.Engine.UI.Controls
         {
             set
             {
+                defaultContainer = value;
             }
         }
 
-        public T Top { get; }
+        public T Top { get { return stack.Count > 0 ? stack[stack.Count - 1] : null; } }
 
-        public T Bottom { get; }
+        public T Bottom { get { return stack.Count > 0 ? stack[0] : null; } }
 
-        public int Count { get; }
+        public int Count { get { return stack.Count; } }
 
-        public bool IsReadOnly { get; }
+        public bool IsReadOnly { get { return false; } }
+
+        /// <summary>
+        /// The views that are on the stack, bottom first; the top one has the focus.
+        /// </summary>
+        public int ActiveSize { get { return stack.Count; } }
+
+        public int ActiveIndex { get { return stack.Count - 1; } }
 
         public T this[int index]
         {
+            get
+            {
+                return stack[index];
+            }
             set
             {
+                RemoveAt(index);
+                Insert(index, value);
             }
+        }
+
+        public T Peek()
+        {
+            return Top;
+        }
+
+        public T PeekAt(int index)
+        {
+            return stack[index];
+        }
+
+        public bool IsEmpty()
+        {
+            return stack.Count == 0;
+        }
+
+        /// <summary>
+        /// Puts the view on top: the view below loses the focus, the view is shown in its type's
+        /// container and gets the focus.
+        /// </summary>
+        public void Push(T item, params object[] args)
+        {
+            var previous = Top;
+            currentAction = ViewsStackActionArgs<T>.ActionType.Push;
+            currentTarget = item;
+            currentArgs = args;
+            if (previous != null)
+                LoseFocus(previous);
+
+            stack.Add(item);
+            Show(item);
+            var actionArgs = NewActionArgs(item);
+            ViewPushed(item, args);
+            (item as IViewsStackItem<T>)?.OnPush(actionArgs, args);
+            Change?.Invoke(this, actionArgs);
+            GetFocus(item);
+            ClearActionArgs();
         }
 
         public void Push(Type type, object param)
         {
+            Push((T)Activator.CreateInstance(type), param);
+        }
+
+        /// <summary>
+        /// Takes the top view off and hides it; the view below gets the focus. Null when the stack
+        /// is empty.
+        /// </summary>
+        public T Pop()
+        {
+            var item = Top;
+            if (item == null)
+                return null;
+
+            currentAction = ViewsStackActionArgs<T>.ActionType.Pop;
+            currentTarget = item;
+            LoseFocus(item);
+            stack.RemoveAt(stack.Count - 1);
+            Hide(item);
+            var actionArgs = NewActionArgs(item);
+            ViewPopped(item);
+            (item as IViewsStackItem<T>)?.OnPop(actionArgs);
+            Change?.Invoke(this, actionArgs);
+            if (Top != null)
+                GetFocus(Top);
+            ClearActionArgs();
+            return item;
         }
 
         public void PopAllAbove(T item)
         {
+            while (Top != null && Top != item)
+                Pop();
         }
 
         public void PopAllAbove(Type type)
         {
+            while (Top != null && !type.IsInstanceOfType(Top))
+                Pop();
         }
 
         public void PopAll()
         {
+            while (Top != null)
+                Pop();
         }
 
         public void RegisterTypeContainer(Type type, DisplayObjectContainer container)
         {
+            containerByType[type] = container;
         }
 
         public void CopyTo(T[] array, int arrayIndex)
         {
+            stack.CopyTo(array, arrayIndex);
         }
 
         public void CopyTo(Array array, int index)
         {
+            ((ICollection)stack).CopyTo(array, index);
         }
 
         public void Add(T item)
         {
+            Insert(stack.Count, item);
         }
 
         public void Add(Type type)
         {
+            Add((T)Activator.CreateInstance(type));
         }
 
         public void Insert(int index, T item)
         {
+            Insert(index, item, new object[0]);
         }
 
         /// <summary>
@@ -111,10 +201,28 @@ namespace Ixtarex.Engine.UI.Controls
         /// </summary>
         public void Insert(int index, T item, params object[] args)
         {
+            var previous = Top;
+            currentAction = ViewsStackActionArgs<T>.ActionType.Insert;
+            currentTarget = item;
+            currentArgs = args;
+            bool onTop = index >= stack.Count;
+            if (onTop && previous != null)
+                LoseFocus(previous);
+
+            stack.Insert(index, item);
+            Show(item);
+            var actionArgs = NewActionArgs(item);
+            ViewAdded(item);
+            (item as IViewsStackItem<T>)?.OnAddedToStack(actionArgs);
+            Change?.Invoke(this, actionArgs);
+            if (onTop)
+                GetFocus(item);
+            ClearActionArgs();
         }
 
         public void Insert(int index, Type type, params object[] args)
         {
+            Insert(index, (T)Activator.CreateInstance(type), args);
         }
 
         /// <summary>
@@ -123,26 +231,124 @@ namespace Ixtarex.Engine.UI.Controls
         /// </summary>
         public void Insert(int index, object value)
         {
+            if (value is Type type)
+                Insert(index, type);
+            else
+                Insert(index, (T)value);
         }
 
         public void Remove(Type type)
         {
+            int index = stack.FindLastIndex(type.IsInstanceOfType);
+            if (index >= 0)
+                RemoveAt(index);
         }
 
         public void Remove(object value)
         {
+            if (value is Type type)
+                Remove(type);
+            else
+                ((ICollection<T>)this).Remove((T)value);
         }
 
+        /// <summary>
+        /// Takes the view out of the stack wherever it stands; when it was the top one, the view
+        /// below gets the focus. An index outside the stack throws.
+        /// </summary>
         public void RemoveAt(int index)
         {
+            var item = stack[index];
+            bool wasTop = index == stack.Count - 1;
+            currentAction = ViewsStackActionArgs<T>.ActionType.Remove;
+            currentTarget = item;
+            if (wasTop)
+                LoseFocus(item);
+
+            stack.RemoveAt(index);
+            Hide(item);
+            var actionArgs = NewActionArgs(item);
+            ViewRemoved(item);
+            (item as IViewsStackItem<T>)?.OnRemovedFromStack(actionArgs);
+            Change?.Invoke(this, actionArgs);
+            if (wasTop && Top != null)
+                GetFocus(Top);
+            ClearActionArgs();
         }
 
         public void Clear()
         {
+            while (stack.Count > 0)
+                RemoveAt(stack.Count - 1);
+        }
+
+        public int IndexOf(T item)
+        {
+            return stack.IndexOf(item);
+        }
+
+        public bool Contains(T item)
+        {
+            return stack.Contains(item);
+        }
+
+        bool ICollection<T>.Remove(T item)
+        {
+            int index = stack.IndexOf(item);
+            if (index < 0)
+                return false;
+            RemoveAt(index);
+            return true;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return stack.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return stack.GetEnumerator();
+        }
+
+        private ViewsStackActionArgs<T> NewActionArgs(T item)
+        {
+            return new ViewsStackActionArgs<T> { Action = currentAction, Target = item, Args = currentArgs, Stack = this };
+        }
+
+        private void GetFocus(T item)
+        {
+            ViewGotFocus(item);
+            (item as IViewsStackItem<T>)?.OnFocusIn(NewActionArgs(item));
+        }
+
+        private void LoseFocus(T item)
+        {
+            ViewLostFocus(item);
+            (item as IViewsStackItem<T>)?.OnFocusOut(NewActionArgs(item));
+        }
+
+        /// <summary>
+        /// A view is shown in the container registered for its type, else in the default one.
+        /// </summary>
+        private void Show(T item)
+        {
+            DisplayObjectContainer container;
+            if (!containerByType.TryGetValue(item.GetType(), out container))
+                container = defaultContainer;
+            container?.AddChild(item);
+        }
+
+        private void Hide(T item)
+        {
+            item.Parent?.RemoveChild(item);
         }
 
         private void ClearActionArgs()
         {
+            currentAction = ViewsStackActionArgs<T>.ActionType.None;
+            currentTarget = null;
+            currentArgs = null;
         }
 
         internal virtual void ViewAdded(T item)
@@ -171,6 +377,7 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void DisposeOf(T item)
         {
+            item.Dispose();
         }
 
         /// <summary>

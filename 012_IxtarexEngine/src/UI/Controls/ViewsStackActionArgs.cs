@@ -36,29 +36,49 @@ namespace Ixtarex.Engine.UI.Controls
 
         public ViewsStackActionArgs<T>.ActionType Action
         {
+            get
+            {
+                return action;
+            }
             set
             {
+                action = value;
             }
         }
 
         public T Target
         {
+            get
+            {
+                return target;
+            }
             set
             {
+                target = value;
             }
         }
 
         public object[] Args
         {
+            get
+            {
+                return args;
+            }
             set
             {
+                args = value;
             }
         }
 
         public ViewsStack<T> Stack
         {
+            get
+            {
+                return stack;
+            }
             set
             {
+                stack = value;
             }
         }
     }

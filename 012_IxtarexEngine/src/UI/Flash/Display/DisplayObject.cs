@@ -1,0 +1,347 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
+
+namespace Ixtarex.Engine.UI.Flash.Display
+{
+	/// <summary>
+	/// The base of everything on the display list: a named object with a parent, a place in its
+	/// parent's children, a position, a size and visibility, and listeners for events that bubble
+	/// from it up through its parents.
+	/// </summary>
+	public abstract class DisplayObject : EventDispatcher, IFastAccess
+	{
+		private static int nextId;
+
+		/// <summary>
+		/// Set by the container that holds this object: 16384 plus the index for children added in
+		/// code, the timeline depth for children placed by a movie.
+		/// </summary>
+		internal int _depth;
+		internal int _index;
+		internal int id;
+		internal string name;
+		internal bool matrixDirty;
+
+		private DisplayObjectContainer parent;
+		private Stage stage;
+		private bool _visible = true;
+		private float _x;
+		private float _y;
+		private float width;
+		private float height;
+		private float scaleX = 1;
+		private float scaleY = 1;
+		private float _alpha = 1;
+		private bool needsAdvance;
+		private Dictionary<string, List<Delegate>> listeners;
+
+		public event EventHandler AddedToStage;
+		public event EventHandler RemovedFromStage;
+
+		protected DisplayObject()
+		{
+			id = ++nextId;
+		}
+
+		public string Name { get { return name; } set { name = value; } }
+
+		public DisplayObjectContainer Parent { get { return parent; } internal set { parent = value; } }
+
+		/// <summary>
+		/// The stage this object is shown on, or null while it is off the display list.
+		/// </summary>
+		public Stage Stage { get { return stage; } }
+
+		public int Index { get { return _index; } }
+
+		public int Depth { get { return _depth; } }
+
+		public int OriginalDepth { get { return _depth; } }
+
+		public bool Visible { get { return _visible; } set { _visible = value; } }
+
+		public bool visible { get { return Visible; } set { Visible = value; } }
+
+		public float X { get { return _x; } set { _x = value; matrixDirty = true; } }
+
+		public float Y { get { return _y; } set { _y = value; matrixDirty = true; } }
+
+		public float x { get { return X; } set { X = value; } }
+
+		public float y { get { return Y; } set { Y = value; } }
+
+		public float ScaleX { get { return scaleX; } set { scaleX = value; matrixDirty = true; } }
+
+		public float ScaleY { get { return scaleY; } set { scaleY = value; matrixDirty = true; } }
+
+		public float Alpha { get { return _alpha; } set { _alpha = value; } }
+
+		public float alpha { get { return Alpha; } set { Alpha = value; } }
+
+		/// <summary>
+		/// The size on the parent, scale included.
+		/// </summary>
+		public virtual float Width { get { return width * scaleX; } set { width = scaleX != 0 ? value / scaleX : value; } }
+
+		public virtual float Height { get { return height * scaleY; } set { height = scaleY != 0 ? value / scaleY : value; } }
+
+		public Geom.Matrix Matrix { get; set; }
+
+		public ColorTransform ColorTransform { get; set; }
+
+		public float Ratio { get; set; }
+
+		public BlendMode BlendMode { get; set; }
+
+		public int ClipDepth { get; set; }
+
+		public DisplayObject Mask { get; set; }
+
+		/// <summary>
+		/// While true and on a stage, the stage steps this object's animations each advance.
+		/// </summary>
+		public bool NeedsAdvance
+		{
+			get { return needsAdvance; }
+			set
+			{
+				if (needsAdvance == value)
+					return;
+				needsAdvance = value;
+				if (stage != null)
+					stage.OnDisplayObjectAdvancingStatusChanged(this, value);
+			}
+		}
+
+		#region Display list
+		/// <summary>
+		/// Joins or leaves a stage; the events fire only when the stage changes.
+		/// </summary>
+		internal virtual void SetStage(Stage value)
+		{
+			if (stage == value)
+				return;
+
+			var old = stage;
+			if (old != null)
+			{
+				if (needsAdvance)
+					old.OnDisplayObjectAdvancingStatusChanged(this, false);
+				old.OnHierarchyChanged(this, false);
+			}
+			stage = value;
+			if (value != null)
+			{
+				if (needsAdvance)
+					value.OnDisplayObjectAdvancingStatusChanged(this, true);
+				value.OnHierarchyChanged(this, true);
+				AddedToStage?.Invoke(this, EventArgs.Empty);
+			}
+			else
+			{
+				RemovedFromStage?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Steps this object's timeline; the stage calls it for objects that need advancing.
+		/// </summary>
+		public virtual void Advance(ref TimeSpan dt)
+		{
+		}
+
+		internal void ExecuteAnimations(ref TimeSpan dt, bool resync)
+		{
+			Advance(ref dt);
+		}
+
+		internal virtual void UpdateWorldMatrices()
+		{
+		}
+
+		internal virtual void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
+		{
+		}
+
+		internal virtual void DoHitShape(IntPtr renderHandler, DisplayParams displayParams)
+		{
+		}
+		#endregion
+
+		#region Coordinates and hit tests
+		/// <summary>
+		/// Maps a point of the stage into this object's space, through the positions and scales of
+		/// this object and its parents.
+		/// </summary>
+		public Vector2 GlobalToLocal(Vector2 global)
+		{
+			var local = parent != null ? parent.GlobalToLocal(global) : global;
+			return new Vector2((local.x - _x) / (scaleX != 0 ? scaleX : 1), (local.y - _y) / (scaleY != 0 ? scaleY : 1));
+		}
+
+		public Point GlobalToLocal(Point global)
+		{
+			var local = GlobalToLocal(new Vector2(global.x, global.y));
+			return new Point(local.x, local.y);
+		}
+
+		public Vector2 LocalToGlobal(Vector2 local)
+		{
+			var inParent = new Vector2(_x + local.x * scaleX, _y + local.y * scaleY);
+			return parent != null ? parent.LocalToGlobal(inParent) : inParent;
+		}
+
+		/// <summary>
+		/// Whether a point in this object's own space falls inside its bounds.
+		/// </summary>
+		protected virtual bool HitTestLocal(float localX, float localY)
+		{
+			return localX >= 0 && localY >= 0 && localX < width && localY < height;
+		}
+
+		/// <summary>
+		/// The topmost visible interactive object under a point of the stage: children are tried from
+		/// the last drawn down, then this object itself. Null when nothing is hit.
+		/// </summary>
+		public virtual InteractiveObject HitTestPoint(float stageX, float stageY)
+		{
+			if (!_visible)
+				return null;
+
+			var container = this as DisplayObjectContainer;
+			if (container != null && container.NumChildren > 0)
+			{
+				var children = container.Children;
+				for (int i = children.Length - 1; i >= 0; i--)
+				{
+					var hit = children[i].HitTestPoint(stageX, stageY);
+					if (hit != null)
+						return hit;
+				}
+			}
+
+			var local = GlobalToLocal(new Vector2(stageX, stageY));
+			if (this is InteractiveObject interactive && HitTestLocal(local.x, local.y))
+				return interactive;
+			return null;
+		}
+		#endregion
+
+		#region Events
+		public void AddEventListener(string type, EventHandler handler)
+		{
+			AddListener(type, handler);
+		}
+
+		public void AddEventListener(string type, TouchEventHandler handler)
+		{
+			AddListener(type, handler);
+		}
+
+		public void AddEventListener<T>(string type, EventHandler<T> handler)
+		{
+			AddListener(type, handler);
+		}
+
+		public void RemoveEventListener(string type, EventHandler handler)
+		{
+			RemoveListener(type, handler);
+		}
+
+		public void RemoveEventListener(string type, TouchEventHandler handler)
+		{
+			RemoveListener(type, handler);
+		}
+
+		public void RemoveEventListener<T>(string type, EventHandler<T> handler)
+		{
+			RemoveListener(type, handler);
+		}
+
+		/// <summary>
+		/// Drops every listener of the type whose handler takes T.
+		/// </summary>
+		public void RemoveEventHandlers<T>(string type)
+		{
+			if (listeners != null && listeners.TryGetValue(type, out var list))
+				list.RemoveAll(handler => handler is EventHandler<T> || (typeof(T) == typeof(TouchEventArgs) && handler is TouchEventHandler));
+		}
+
+		private void AddListener(string type, Delegate handler)
+		{
+			if (listeners == null)
+				listeners = new Dictionary<string, List<Delegate>>();
+			if (!listeners.TryGetValue(type, out var list))
+				listeners[type] = list = new List<Delegate>();
+			list.Add(handler);
+		}
+
+		private void RemoveListener(string type, Delegate handler)
+		{
+			if (listeners != null && listeners.TryGetValue(type, out var list))
+				list.Remove(handler);
+		}
+
+		/// <summary>
+		/// Delivers the event to this object's listeners of the type, then, when it bubbles, to each
+		/// parent's in turn, until a listener stops its propagation. Returns whether it went all the
+		/// way up unstopped.
+		/// </summary>
+		public bool DispatchEvent(string type, Event e)
+		{
+			if (e.Target == null)
+				e.Target = this;
+
+			for (DisplayObject current = this; current != null; current = e.Bubbles ? current.parent : null)
+			{
+				e.CurrentTarget = current;
+				e.Phase = current == this ? EventPhase.AT_TARGET : EventPhase.BUBBLING_PHASE;
+				if (e is TouchEventArgs touch)
+					touch.LocalPosition = current.GlobalToLocal(touch.GlobalPosition);
+
+				current.InvokeListeners(type, e);
+				if (e.Consumed)
+					return false;
+			}
+			return true;
+		}
+
+		private void InvokeListeners(string type, Event e)
+		{
+			if (listeners == null || !listeners.TryGetValue(type, out var list))
+				return;
+
+			// A copy, so listeners may remove themselves while the event is delivered.
+			foreach (var handler in list.ToArray())
+			{
+				if (handler is TouchEventHandler touchHandler)
+					touchHandler(this, (TouchEventArgs)e);
+				else if (handler is EventHandler plain)
+					plain(this, EventArgs.Empty);
+				else
+					handler.DynamicInvoke(this, e);
+			}
+		}
+		#endregion
+
+		/// <summary>
+		/// Leaves the parent and drops every listener.
+		/// </summary>
+		public override void Dispose()
+		{
+			if (parent != null)
+				parent.RemoveChild(this);
+			listeners = null;
+			AddedToStage = null;
+			RemovedFromStage = null;
+			base.Dispose();
+		}
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}
