@@ -130,8 +130,9 @@ namespace Ixtarex.Util
 					// If the process has already exited, its own exit code stands.
 					if (!process.HasExited)
 					{
-						KillProcess(process, 0);
+						// Settled first, so that the exit the kill causes can't report its own code.
 						tskCompletion.TrySetResult(-1);
+						KillProcess(process, 0);
 					}
 				});
 

@@ -99,15 +99,16 @@ namespace Program.Tests.Util
 		[Fact]
 		public void MoreAssemblyReportsAssembliesLoadedLater()
 		{
-			Assembly loaded = null;
-			AssemblyLoadEventHandler handler = (s, e) => loaded = e.LoadedAssembly;
+			// Other tests load assemblies at the same time, so every load is kept.
+			var loaded = new System.Collections.Concurrent.ConcurrentBag<Assembly>();
+			AssemblyLoadEventHandler handler = (s, e) => loaded.Add(e.LoadedAssembly);
 			MoreAssembly.AssemblyLoad += handler;
 			try
 			{
 				var bytes = System.IO.File.ReadAllBytes(typeof(Xunit.FactAttribute).Assembly.Location);
 				var assembly = Assembly.Load(bytes);
 
-				Assert.Same(assembly, loaded);
+				Assert.Contains(assembly, loaded);
 			}
 			finally
 			{
