@@ -16,7 +16,7 @@ using Ixtarex.Engine.UI.UIManager;
 using Ixtarex.Engine.UI.UIManager.Popups;
 using Ixtarex.Engine.UI.UIManager.Screens;
 using Ixtarex.Engine.UI.WebPopup;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;

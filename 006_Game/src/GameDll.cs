@@ -1,5 +1,5 @@
 using Ixtarex.Android;
-using Ixtarex.Engine.Aspects;
+using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Manhattan;

@@ -101,7 +101,7 @@ namespace Ixtarex.Engine
 		private TObject template;
 		private ITemplateConverter templateConverter;
 		private string templateLayer;
-		private HashSet<TName> overrides;
+		private Ixtarex.Collections.HashSet<TName> overrides;
 		/// <summary>
 		/// Static, holding one default template per component type for all instances.
 		/// </summary>

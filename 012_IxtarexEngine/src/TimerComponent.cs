@@ -11,7 +11,7 @@ namespace Ixtarex.Engine
 	using Logs;
 	using Util;
     using Collections;
-    using Aspects;
+    using Ixtarex.Aspects;
 
     [Component("Gameplay/Timer")]
 	public class TimerComponent : Component, IFastAccess

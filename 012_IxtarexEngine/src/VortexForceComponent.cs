@@ -1,5 +1,5 @@
 using System;
-using glitch.collada.ps;
+using static glitch.collada.ps;
 
 namespace Ixtarex.Engine
 {

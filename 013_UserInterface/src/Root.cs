@@ -35,7 +35,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.UserInterface;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 using Ixtarex.VSS;
 using Newtonsoft.Json;
 using UserInterface.Components;

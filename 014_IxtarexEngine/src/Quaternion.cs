@@ -5,7 +5,7 @@ using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine
 {
-	[ Serializable ]
+	[ System.Serializable ]
 	[StructLayout( LayoutKind.Explicit )]
 	[FastAccess]
 	public partial struct Quaternion : IEquatable<Quaternion> {

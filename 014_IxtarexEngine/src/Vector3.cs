@@ -5,7 +5,7 @@ using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine {
     [StructLayout(LayoutKind.Explicit)]
-    [Serializable]
+    [System.Serializable]
     [FastAccess]
     public partial struct Vector3 : IFormattable, IEquatable<Vector3> {
         /// <summary>

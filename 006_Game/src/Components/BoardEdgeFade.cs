@@ -1,6 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Material;
+using static Ixtarex.Engine.Material;
 using Game.Scripts.Events;
 using Game.Scripts.Stages;
 using Ixtarex.Util;

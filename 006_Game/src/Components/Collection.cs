@@ -24,7 +24,7 @@ namespace Game.Components
         [ComponentAttribute("Components/Collection settings")]
         public class Settings : Component, IFastAccess
         {
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public GameObject Root
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -32,7 +32,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public GameObject ChildNode
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,7 +40,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public int InactiveVisibleRange
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -48,7 +48,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public int ActiveVisibleRange
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -56,7 +56,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public int PreloadRange
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -64,7 +64,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public bool Loop
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,7 +72,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public Vector3 EntryScale
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,7 +80,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public float ScaleDownDistance
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -88,7 +88,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public float ScaleDownRatio
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,7 +96,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public float DriftMultiplier
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -104,7 +104,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public int DraggingMomentumWindow
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -112,7 +112,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public bool SnapToPosition
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -120,7 +120,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public float SnapSpeed
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -128,7 +128,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public float StretchLength
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -136,7 +136,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public string EntryRenderLayers
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -144,7 +144,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public bool TrimBegin
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -152,7 +152,7 @@ namespace Game.Components
                 get;
             }
 
-            [Serializable(SerializationScheme.FastAccess)]
+            [@Serializable(SerializationScheme.FastAccess)]
             public bool TrimEnd
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]

@@ -26,7 +26,7 @@ namespace Game.Components
             get;
         } = "Containers/ComplianceCheckContainer1";
 
-        [Serializable(SerializationScheme.FastAccess)]
+        [@Serializable(SerializationScheme.FastAccess)]
         public string CompliancyAssetLocal
         {
             get;

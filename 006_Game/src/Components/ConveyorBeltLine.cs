@@ -11,7 +11,7 @@ namespace Game.Components
     [Component("Scripts/ConveyorBeltLine")]
     class ConveyorBeltLine : Component, IFastAccess
     {
-        [Serializable(SerializationScheme.FastAccess)]
+        [@Serializable(SerializationScheme.FastAccess)]
         public int Priority
         {
             private get;

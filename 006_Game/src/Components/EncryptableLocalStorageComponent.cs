@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using Ixtarex.Social.Models;
 using Ixtarex.Social;
 using Game.Scripts.Store.Analytics;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 using Game.Scripts.GameManagment;
 using Game.Modals;
 using Ixtarex.Engine.UI;

@@ -3,7 +3,7 @@ using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Game.Scenes;
-using Game.Scripts.GameLogic;
+using static Game.Scripts.GameLogic;
 using Ixtarex.Templates;
 using Game.Scripts.WorldMap;
 using Ixtarex.Util;

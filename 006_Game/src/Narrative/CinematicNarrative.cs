@@ -1,5 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using System;
 using System.Linq;
 using Ixtarex.Manhattan;

@@ -2,7 +2,7 @@ using Game.Logs;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Context;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using Ixtarex.Engine.Services;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.FlashWrapper;

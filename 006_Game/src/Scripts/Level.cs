@@ -26,7 +26,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using Component = Ixtarex.Engine.Component;
 
 namespace Game.Scripts
 {

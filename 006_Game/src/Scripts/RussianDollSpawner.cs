@@ -3,7 +3,6 @@ using Game.DataTables;
 using Game.Scripts.Powerups;
 using Game.Scripts.Spawning;
 using Ixtarex.Engine;
-using Component = Ixtarex.Engine.Component;
 
 
 namespace Game.Scripts

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Aspects;
+using Ixtarex.Aspects;
 using Game.DataTables;
 using Game.Inventories;
 using Game.Inventories.Implementations;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Game.Components;
-using Aspects;
+using Ixtarex.Aspects;
 using Game.Resources.Utils;
 using Game.SaveData;
 using Game.Scripts;

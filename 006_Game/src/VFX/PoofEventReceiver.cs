@@ -1,6 +1,6 @@
 using Ixtarex.Android;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Aspects;
+using Ixtarex.Aspects;
 using System.Linq;
 using Game.DataTables;
 

@@ -2,7 +2,7 @@ using Game.BoardElements;
 using Game.DataTables;
 using Game.Utils;
 using Ixtarex.Android;
-using Ixtarex.Engine.Aspects;
+using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using System.Collections.Generic;

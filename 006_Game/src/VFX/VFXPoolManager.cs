@@ -1,7 +1,7 @@
 using Game.BoardElements;
 using Game.DataTables;
 using Ixtarex.Android;
-using Ixtarex.Engine.Aspects;
+using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using Ixtarex.Templates;

@@ -1,7 +1,6 @@
 using Ixtarex.Collections;
 
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Fast;
 using Game.Managers;
 
 using Ixtarex.Engine.UI;

@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Fast;
 
 namespace UserInterface.Buttons
 {

@@ -15,7 +15,6 @@ using Ixtarex.Engine.Math;
 using Game.Utils;
 using Ixtarex.Engine.UI.Components.Button;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Fast;
 using Game.Managers;
 using Game.Components;
 using Game.Managers.Payments.Editor;

@@ -1,5 +1,5 @@
 using Game;
-using Game.DlcManager;
+using static Game.DlcManager;
 using Game.Scripts.Events;
 using Game.SocialEvents;
 using System;

@@ -11,7 +11,7 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using UserInterface.Commands;
 using UserInterface.Screens;
-using UserInterface.Screens.TenLevelChallengeEventMain;
+using static UserInterface.Screens.TenLevelChallengeEventMain;
 using World = Ixtarex.Engine.World;
 
 namespace UserInterface.MainMenuCommands

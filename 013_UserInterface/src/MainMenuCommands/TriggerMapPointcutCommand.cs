@@ -10,7 +10,6 @@ using Ixtarex.Engine.UI.Controls;
 using UserInterface.Commands;
 using UserInterface.Labels;
 using UserInterface.Screens;
-using Component = Ixtarex.Engine.Component;
 
 namespace UserInterface.MainMenuCommands
 {

@@ -1,6 +1,5 @@
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Fast;
 using Game.Components;
 using Game.Configuration;
 using Ixtarex.Engine.UI.Flash.Text;

@@ -2,7 +2,6 @@ using UserInterface.Dialogs;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Fast;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.Logs;

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Attributes;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Graphics;
 using Ixtarex.Engine.UI.Flash.Display;

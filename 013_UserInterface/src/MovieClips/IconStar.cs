@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Game.Components;
 using Game.DataTables;
-using Ixtarex.Aspects.Fast;
 using Game.Managers;
 using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.UI.Flash.Display;

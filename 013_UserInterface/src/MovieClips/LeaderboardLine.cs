@@ -24,8 +24,8 @@ namespace UserInterface.MovieClips
 	using Game.Scripts.MonoScriptables;
 	using Game.Scripts.Tremor;
 	using UserInterface.Screens;
-	using UserInterface.Screens.Leaderboard;
-	using UserInterface.Screens.Narrative;
+	using static UserInterface.Screens.Leaderboard;
+	using static UserInterface.Screens.Narrative;
 
 	/// <summary>
 	/// One leaderboard row whose place, name, score, chest and profile icon are child clips.

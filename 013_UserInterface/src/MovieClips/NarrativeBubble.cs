@@ -7,7 +7,7 @@ namespace UserInterface.MovieClips
 	using Ixtarex.Engine.UI.Flash.Text;
 
 	using UserInterface;
-	using UserInterface.Screens.Narrative;
+	using static UserInterface.Screens.Narrative;
 
 	using Game.Scripts;
 	using Game.Scripts.Analytics;

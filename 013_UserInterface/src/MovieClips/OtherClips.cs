@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Attributes;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util.Panels;

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Attributes;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util.Panels;
 using UserInterface.Components;

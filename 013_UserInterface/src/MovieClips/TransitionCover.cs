@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Attributes;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Attributes;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Graphics;
 using Ixtarex.Engine.UI.Controls;

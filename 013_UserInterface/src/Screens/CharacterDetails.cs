@@ -26,7 +26,7 @@ namespace UserInterface.Screens
 	using Game.Agent;
 	using Game.Bgd;
 	using Game.Cameras;
-	using Game.Constants;
+	using static Game.Constants;
 	using Game.DataTables;
 	using Game.Debugging;
 	using Game.Effects;
@@ -39,7 +39,7 @@ namespace UserInterface.Screens
 	using Game.Promotion;
 	using Game.Reward;
 	using Game.Sound;
-	using PhotoWall;
+	using static PhotoWall;
 	using UserInterface.MovieClips;
 	using UserInterface.Components;
 	using UserInterface.Gallery;

@@ -10,7 +10,7 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Flash.Events;
 	using Ixtarex.Engine.UI.Flash.Text;
 	using Ixtarex.US.SDK;
-	using Game.Constants;
+	using static Game.Constants;
 	using Game.Debugging;
 	using Game.Gui;
 	using Game.Rewards;

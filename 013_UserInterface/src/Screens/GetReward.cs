@@ -3,7 +3,7 @@ namespace UserInterface.Screens
     using System;
     using System.Threading.Tasks;
 
-    using Aspects;
+    using Ixtarex.Aspects;
 
     using Buttons;
 

@@ -1,6 +1,6 @@
 namespace UserInterface.Screens
 {
-    using Aspects;
+    using Ixtarex.Aspects;
 
     using Buttons;
 

@@ -2,7 +2,7 @@ namespace UserInterface.Screens
 {
     using System;
 
-    using Aspects;
+    using Ixtarex.Aspects;
 
     using Buttons;
     

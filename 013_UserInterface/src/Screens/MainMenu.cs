@@ -24,7 +24,7 @@ using Game.Components.Interactibles;
 using Game.DataTables;
 using Game.Levels;
 using Game.Online;
-using Game.Online.EasyOnlineComponent;
+using static Game.Online.EasyOnlineComponent;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;

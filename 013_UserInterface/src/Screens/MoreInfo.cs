@@ -1,7 +1,7 @@
 namespace UserInterface.Screens
 {
     using Game;
-    using Game.Constants;
+    using static Game.Constants;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Text;
     using Ixtarex.Templates.UserInterface.Categories;

@@ -18,7 +18,7 @@ using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Popups.OpenChest;
 using UserInterface.Redirections;
-using UserInterface.Tutorial;
+using static UserInterface.Tutorial;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using Point = Ixtarex.Engine.Math2D.Point;
 using Rectangle = Ixtarex.Engine.Math2D.Rectangle;

@@ -5,7 +5,7 @@ using Manhattan.NET.API;
 using UserInterface.Components;
 using UserInterface.MainMenuCommands;
 using UserInterface.ScreenCommands;
-using UserInterface.Screens.BattlePass;
+using static UserInterface.Screens.BattlePass;
 
 namespace UserInterface.Screens
 {

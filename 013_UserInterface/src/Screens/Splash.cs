@@ -27,7 +27,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.VSSFramework;
 using Manhattan;

@@ -5,7 +5,7 @@ namespace Game.Components.CampaignMap
     using Game.Services.Campaign.Camera;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.InputManager;
+    using static Ixtarex.Engine.InputManager;
     using Ixtarex.VSSFramework.Animations;
     using Ixtarex.VSSFramework.Concurrency;
     using Vector3 = Ixtarex.Engine.Vector3;

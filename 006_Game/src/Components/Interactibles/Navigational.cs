@@ -1,4 +1,4 @@
-using Game.Components.CampaignMap.Map;
+using static Game.Components.CampaignMap.Map;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

@@ -19,7 +19,6 @@ using Game.Telemetry;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System;
-using Ixtarex.Aspects.Rules;
 using Game.Rewards;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -5,7 +5,7 @@ using Game.Scripts.BoardElements;
 using Game.Scripts.Data;
 using Game.Scripts.Destructible;
 using Game.Scripts.Premium;
-using Game.Scripts.Rewarding;
+using static Game.Scripts.Rewarding;
 using Ixtarex.Engine;
 
 namespace Game.Scripts.Lamp

@@ -2,7 +2,7 @@ using System;
 using Game.Scripts.Guards;
 using Game.Scripts.LevelMechanics;
 using Game.Utils;
-using Game.Utils.BallColorUtils;
+using static Game.Utils.BallColorUtils;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

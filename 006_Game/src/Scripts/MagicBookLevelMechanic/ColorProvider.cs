@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Game.Scripts.Destructible;
-using Game.Utils.BallColorUtils;
+using static Game.Utils.BallColorUtils;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

@@ -5,7 +5,7 @@ using Game.Scripts.LevelMechanics;
 using Game.Scripts.Shuffling.Strategies;
 using Game.Scripts.Tweening;
 using Game.Utils;
-using Game.Utils.BallColorUtils;
+using static Game.Utils.BallColorUtils;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

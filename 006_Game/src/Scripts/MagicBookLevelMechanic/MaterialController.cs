@@ -3,7 +3,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
 using Game.Scripts.ColorMixerLevelMechanic;
-using Game.Utils.BallColorUtils;
+using static Game.Utils.BallColorUtils;
 using Ixtarex.Util;
 
 using System.Runtime.CompilerServices;

@@ -1,5 +1,5 @@
 using Game.Scripts.ObjectiveMechanic;
-using Game.Utils.BallColorUtils;
+using static Game.Utils.BallColorUtils;
 using Ixtarex.Aspects;
 
 namespace Game.Scripts.PaintArea {

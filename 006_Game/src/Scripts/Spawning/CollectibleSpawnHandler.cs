@@ -8,7 +8,7 @@ using Game.DataTables;
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using HippoLogs;
-using Component = Ixtarex.Engine.Component;
+using DebugAttribute = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Scripts.Spawning
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Game.DataTables;
-using Game.Scripts.GameLogic;
+using static Game.Scripts.GameLogic;
 using Game.Scripts.Stages;
 using Game.Scripts.TileGenerators;
 using Game.Utils;

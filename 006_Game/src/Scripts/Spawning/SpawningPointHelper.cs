@@ -1,5 +1,5 @@
 using Game.DataTables;
-using Game.Scripts.GameLogic;
+using static Game.Scripts.GameLogic;
 using Ixtarex.Engine;
 using static Game.Scripts.Spawning.SpawningPoint;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game.DataTables;
-using Game.Scripts.GameLogic;
+using static Game.Scripts.GameLogic;
 using Game.Utils;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -1,4 +1,4 @@
-using Game.Scripts.GameLogic;
+using static Game.Scripts.GameLogic;
 using Game.Scripts.Spawning.SpecialSpawnerSubComponents;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

@@ -9,7 +9,7 @@ using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using HippoLogs;
-using Component = Ixtarex.Engine.Component;
+using DebugAttribute = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Scripts.Stages
 {

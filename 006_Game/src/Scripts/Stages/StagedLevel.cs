@@ -8,7 +8,7 @@ using Game.StateMachine;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using HippoLogs;
-using Component = Ixtarex.Engine.Component;
+using DebugAttribute = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Scripts.Stages
 {

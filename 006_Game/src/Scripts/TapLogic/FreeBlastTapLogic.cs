@@ -15,7 +15,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
 using Ixtarex.Engine.AssetManagement;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Ui;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.UI.Animation.Tween;
+using static Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Logs;
 using Ixtarex.Aspects;
 

@@ -16,7 +16,7 @@ using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using Ixtarex.Engine.Animation;
 
 using Ixtarex.Engine.UI.Projection;
-using Ixtarex.Util.Logging;
+using static Ixtarex.Util.Logging;
 
 using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Space3D;

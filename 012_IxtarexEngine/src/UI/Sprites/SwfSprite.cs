@@ -5,7 +5,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.Animation;
 using Ixtarex.Engine.EngineAsset;
 using Ixtarex.Sequences.RDS.Runtime.Evaluators;
-using Ixtarex.Util.Logging;
+using static Ixtarex.Util.Logging;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;
 using System.Collections.Generic;

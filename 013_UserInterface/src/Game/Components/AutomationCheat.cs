@@ -2,7 +2,6 @@
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Ixtarex.FastTokenAttribute;
 using Game.Scripts.Customisation;
 using Game.Scripts.Progression;
 using Game.Scripts;

@@ -1,7 +1,7 @@
 using System;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 
 namespace Game.Components.CampaignMap.Locations
 {

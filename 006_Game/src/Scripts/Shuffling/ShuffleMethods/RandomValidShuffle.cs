@@ -1,5 +1,5 @@
 using System;
-using Game.Random;
+using static Game.Random;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Engine;

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using Ixtarex.Engine.Native;
+using static Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Native.Data;

@@ -5,7 +5,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
 using Ixtarex.Logs.Messages;
-using Ixtarex.Engine.Native;
+using static Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
 using Ixtarex.Math;
 using Ixtarex.Media;

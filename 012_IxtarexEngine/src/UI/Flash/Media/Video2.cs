@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Native;
+using static Ixtarex.Engine.Native;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;

@@ -1,5 +1,4 @@
 #region
-using Ixtarex.FastTokenAttribute;
 
 using System.Runtime.CompilerServices;
 
