@@ -1,3 +1,4 @@
+global using Component = Ixtarex.Engine.Component; // the engine's Component in every file, not System.ComponentModel's
 namespace Ixtarex.Engine
 {
 	using System;
