@@ -17,7 +17,7 @@ namespace UserInterface
     /// Container that keeps its content inside the screen's safe area and takes part in fast
     /// access.
     /// </summary>
-    [Aspect (Aspects.FastAccess)]
+    [Aspect(typeof(FastAccess))]
     public class SafeArea : ContainerControl, IFastAccess
     {
         /// <summary>

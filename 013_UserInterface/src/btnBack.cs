@@ -14,7 +14,7 @@ namespace UserInterface
     /// <summary>
     /// Back button built on the shared UIButton, and it also takes part in fast access.
     /// </summary>
-    [Aspect (Aspects.FastAccess)]
+    [Aspect(typeof(FastAccess))]
     public class btnBack : Components.UIButton, IFastAccess
     {
         [MethodImpl (MethodImplOptions.NoInlining)]

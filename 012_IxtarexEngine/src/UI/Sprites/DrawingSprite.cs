@@ -12,7 +12,6 @@ using System;
 using System.ComponentModel;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {

@@ -22,7 +22,6 @@ using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Space3D;
 using Ixtarex.Aspects;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {

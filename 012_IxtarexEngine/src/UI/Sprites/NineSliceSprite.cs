@@ -10,7 +10,6 @@ using Ixtarex.Util;
 using System;
 using System.ComponentModel;
 using Ixtarex.Aspects;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {

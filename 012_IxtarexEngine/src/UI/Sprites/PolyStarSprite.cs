@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.DisplayObjectSelection;
 using Ixtarex.Engine.UI.Drawing.Fill;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {

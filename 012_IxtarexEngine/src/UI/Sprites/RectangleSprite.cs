@@ -10,7 +10,6 @@ using Ixtarex.Engine.UI.DisplayObjectSelection;
 using System.ComponentModel;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {

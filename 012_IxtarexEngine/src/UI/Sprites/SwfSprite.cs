@@ -9,7 +9,6 @@ using static Ixtarex.Util.Logging;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;
 using System.Collections.Generic;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {
