@@ -64,6 +64,11 @@ namespace Ixtarex.Logs
             Write(new LogEntry(LogLevel.Info, message));
         }
 
+        public static void Info(string category, string message)
+        {
+            Write(new LogEntry(LogLevel.Info, category, message, null));
+        }
+
         /// <summary>
         /// An entry at Info level.
         /// </summary>
@@ -90,6 +95,11 @@ namespace Ixtarex.Logs
             Write(new LogEntry(LogLevel.Warning, category, message, null));
         }
 
+        public static void LogWarning(string message)
+        {
+            Warning(message);
+        }
+
         public static void LogWarning(string category, string message)
         {
             Warning(category, message);
@@ -111,6 +121,11 @@ namespace Ixtarex.Logs
         public static void Error(string category, string format, params object[] args)
         {
             Error(category, string.Format(format, args));
+        }
+
+        public static void LogError(string message)
+        {
+            Error(message);
         }
 
         public static void LogError(string category, string message)
