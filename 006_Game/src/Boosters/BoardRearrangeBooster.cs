@@ -12,7 +12,6 @@ namespace Game.Boosters
 	using Game.Scripts.VFX;
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Logging;
 	using Ixtarex.Engine.UI.Diagnostics;
 	using Ixtarex.Util;
 	

@@ -1,4 +1,3 @@
-using Game.Logs;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Context;

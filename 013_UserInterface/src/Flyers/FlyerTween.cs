@@ -8,7 +8,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Engine.GameObjects;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;

@@ -4,7 +4,6 @@ using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Tween;
-using Ixtarex.VSSFramework.NETWrappers.Logging;
 using Ixtarex.VSSFramework.NETWrappers.Online.Leaderboard;
 using System;
 using TweenEngine;

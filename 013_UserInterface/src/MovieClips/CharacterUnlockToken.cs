@@ -4,7 +4,6 @@ using Game.DataTables;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Logs;
 using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;

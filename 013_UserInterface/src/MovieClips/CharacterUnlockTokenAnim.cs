@@ -8,7 +8,6 @@ using Game.Components;
 using Game.DataTables;
 using Game.Managers;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Logs;
 using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;

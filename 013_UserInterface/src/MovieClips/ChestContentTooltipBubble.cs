@@ -30,7 +30,6 @@ using Game.Views;
 using Game.PlayerProfiles;
 using Ixtarex.Logs;
 using Game.UI.WinStreakEvent;
-using Ixtarex.Logs.Utils;
 using UserInterface.MovieClips.Buttons;
 using Newtonsoft.Json;
 using ScrollRectEx = Ixtarex.Engine.UI.Controls.ScrollRectEx;

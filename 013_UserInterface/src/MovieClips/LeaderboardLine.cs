@@ -18,7 +18,6 @@ namespace UserInterface.MovieClips
 	using Game.Scripts.Utils;
 	using Game.Scripts.DataTables;
 	using Game.Scripts.DataTables.Models;
-	using Game.Scripts.Utils.Logger;
 	using Game.Scripts.Levels;
 	using Game.Scripts.GameFlow;
 	using Game.Scripts.MonoScriptables;

@@ -9,7 +9,6 @@ using Game.Characters;
 using Game.Characters.Animators;
 using Game.Components;
 using Game.LevelEnd;
-using Game.Logs;
 using Game.Mechanics.Turret;
 using Game.Scripts;
 using Game.Scripts.CharacterSkills;

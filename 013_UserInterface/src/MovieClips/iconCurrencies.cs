@@ -2,7 +2,6 @@ using Ixtarex.Aspects;
 using Game.Components;
 using Game.DataTables;
 using Game.Managers;
-using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Collections.Engine;

@@ -15,8 +15,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Input;
 using Ixtarex.Engine.UI.Util;
-using Ixtarex.Logging;
-using Ixtarex.Logging.Channels;
 using Ixtarex.VSSFramework.Localization;
 using Math;
 using PlanetaState;

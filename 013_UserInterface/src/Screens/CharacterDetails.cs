@@ -19,7 +19,6 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Animation;
 	using Ixtarex.Engine.UI.Animation.Easing;
-	using Ixtarex.Engine.Logs;
 	using Ixtarex.Util;
 	using Ixtarex.Util.Improbability;
 	using Game;

@@ -5,7 +5,6 @@ namespace UserInterface.Screens
 	using System.Threading;
 	using System.Runtime.CompilerServices;
 	using Ixtarex.Aspects;
-	using Ixtarex.Engine.Logs;
 	using Ixtarex.Engine.UI;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash;

@@ -3,7 +3,6 @@ namespace UserInterface.Screens
 	using System;
 	using System.Runtime.CompilerServices;
 	using System.Collections.Generic;
-	using Ixtarex.Engine.Logs;
 	using Ixtarex.Engine.UI;
 	using Ixtarex.Engine.UI.Flash;
 	using Ixtarex.Engine.UI.Flash.Display;

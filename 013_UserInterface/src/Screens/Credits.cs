@@ -8,8 +8,6 @@ namespace UserInterface.Screens
 	using Engine.UI.Flash;
 	using Engine.UI.Flash.Display;
 	using Engine.UI.Flash.Text;
-
-	using Logs;
 	using Engine.Rendering;
 	using Game.GameStandalones;
 	using Game.DataTables;

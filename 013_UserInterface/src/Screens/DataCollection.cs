@@ -12,8 +12,6 @@ namespace UserInterface.Screens
 	using Engine.UI.Flash.Text;
 
 	using Manhattan;
-
-	using Logs;
 	using Game.DataTables;
 	using Game.Audio;
 	using Game.Localization;

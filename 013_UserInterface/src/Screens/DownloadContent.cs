@@ -17,8 +17,6 @@ namespace UserInterface.Screens
 	using Game.Utils;
 	using Game.GameStandalones;
 
-	using Logs;
-
 	using UserInterface.Components;
 	using MovieClips;
 

@@ -23,7 +23,6 @@ namespace UserInterface.Screens
     using Game.DataTables;
     using Game.HeartSystem;
     using Game.LevelDesign;
-    using Game.Logs;
     using Game.Rendering.Effects;
     using Game.Services.Asset.Characters;
     using Game.UI;

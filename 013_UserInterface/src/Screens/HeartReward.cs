@@ -24,7 +24,6 @@ namespace UserInterface.Screens
     using Game.HeartSystem;
     using Game.LevelDesign;
     using Game.LevelDesign.Packages;
-    using Game.Logs;
     using Game.Rendering.Effects;
     using Game.Rewards;
     using Game.Transactions;

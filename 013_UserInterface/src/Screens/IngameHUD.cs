@@ -29,8 +29,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Logs.Collections;
-using Ixtarex.Logs.Testing;
 using JetBrains.Annotations;
 using Manhattan.Karma;
 using UserInterface.Buttons;

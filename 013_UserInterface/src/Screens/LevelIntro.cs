@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Combined;
 using CrazyList;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logging;
 using Ixtarex.Engine.Manhattan;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;

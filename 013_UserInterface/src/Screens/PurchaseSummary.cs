@@ -11,7 +11,6 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
 using Version = Ixtarex.Engine.Version;
-using Ixtarex.Engine.Logs;
 
 
 #pragma warning disable 108 // new keyword hiding

@@ -6,7 +6,6 @@ using Ixtarex.VSSFramework;
 using UserInterface.Buttons;
 using Game.Components;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logs;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -8,8 +8,6 @@ using Game.Components.CampaignMap;
 using Game.Components.Settings;
 using Game.I18nExtension;
 using Game.Levels;
-using Game.Logs;
-using Game.Logs.Events;
 using Game.Scripts.TenLevelChallengePianoFeature;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent.ProgressBar;

@@ -1,8 +1,6 @@
 using System;
 using Game.Collections;
 using Game.I18nExtension;
-using Game.Logs;
-using Game.Logs.Events;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Extensions.Rx.Flash.Display;

@@ -1,4 +1,3 @@
-using Game.Logs.Tutorials;
 using Game.Scripts;
 using UserInterface.Screens;
 using Timer = Ixtarex.Engine.Util.Timer;

@@ -1,5 +1,4 @@
 using Game.Events;
-using Game.Logs.Tutorials;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Ixtarex.Engine.UI.Controls;

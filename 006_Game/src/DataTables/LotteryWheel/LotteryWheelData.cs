@@ -1,6 +1,5 @@
 using Game.Components;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logs;
 using Game.Scripts.Networking;
 using Game.Online;
 using Game.WebServices;

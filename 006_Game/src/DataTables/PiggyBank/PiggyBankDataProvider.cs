@@ -7,7 +7,6 @@ using Game.Online;
 using Game.WebServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Games.CaptainPlanet.Logs;
 using Game.UI;
 using Game.Zepi;
 using Game.SaveData;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using CaptainPlanet.Logs;
 using Game.DataTables;
 using Ixtarex.Engine;
 using Util = Ixtarex.Util.Util;

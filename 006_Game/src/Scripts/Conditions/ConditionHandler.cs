@@ -5,7 +5,6 @@ using Game.Scripts.Stages;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
-using CaptainPlanet.Logs;
 using Game.Scripts.Conditions.StageConditions;
 using Ixtarex.VSSFramework;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using CaptainPlanet.Logs;
 using Game.DataTables;
 using Game.Scripts.Conditions.StageConditions;
 using Ixtarex.Engine;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using CaptainPlanet.Logs;
 using Game.Components;
 using Game.Scripts.Events;
 using Game.Scripts.Events.Parsers;

@@ -1,5 +1,4 @@
 using Game.Components;
-using Game.Logging;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Game.Logging;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Engine;

@@ -1,4 +1,3 @@
-using Game.Logging;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Ixtarex.Engine;

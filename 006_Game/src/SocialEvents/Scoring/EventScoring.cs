@@ -2,7 +2,7 @@ using System.Linq;
 using System.Reactive.Subjects;
 using Game.Scripts.Events;
 using Game.SocialEvents.TemplateReaders;
-using Ixtarex.CaptainPlanet.Logger;
+using Ixtarex.Logs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;

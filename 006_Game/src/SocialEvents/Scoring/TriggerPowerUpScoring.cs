@@ -6,7 +6,6 @@ using Game.Scripts;
 using Game.Scripts.Communication;
 using Game.Scripts.Communication.Messages;
 using Game.Scripts.Events;
-using Ixtarex.Log;
 using Newtonsoft.Json.Linq;
 
 namespace Game.SocialEvents.Scoring

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using Ixtarex.CaptainPlanet.Logger;
+using Ixtarex.Logs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Ixtarex.CaptainPlanet.Logger;
+using Ixtarex.Logs;
 using Newtonsoft.Json.Linq;
 
 namespace Game.SocialEvents.Types

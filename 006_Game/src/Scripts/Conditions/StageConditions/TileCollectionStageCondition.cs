@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using CaptainPlanet.Logs;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
-using Ixtarex.Logs.Messages;
 using static Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
 using Ixtarex.Math;
