@@ -3,7 +3,7 @@ namespace UserInterface.Screens
     using System;
     using System.Collections.Generic;
 
-    using Aspects;
+    using Ixtarex.Aspects;
 
     using Buttons;
 
@@ -23,7 +23,6 @@ namespace UserInterface.Screens
     using Game.DataTables;
     using Game.HeartSystem;
     using Game.LevelDesign;
-    using Game.Logs;
     using Game.Rendering.Effects;
     using Game.Services.Asset.Characters;
     using Game.UI;

@@ -6,7 +6,6 @@ using Game.Online;
 using Game.WebServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Games.CaptainPlanet.Logs;
 using Game.UI;
 using Game.Zepi;
 using Game.SaveData;

@@ -16,13 +16,12 @@ using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using Ixtarex.Engine.Animation;
 
 using Ixtarex.Engine.UI.Projection;
-using Ixtarex.Util.Logging;
+using static Ixtarex.Util.Logging;
 
 using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Space3D;
 using Ixtarex.Aspects;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
-using Section = global::Ixtarex.Aspects.Section;
 
 namespace Ixtarex.Engine.UI.Sprites
 {
