@@ -339,11 +339,9 @@ namespace Ixtarex.Sequences
 		public virtual BlockMacroizableType Macroizable => BlockMacroizableType.Block;
 
 		/// <summary>
-		/// The flow connection the block is entered through, and the one it leaves through.
+		/// The flow connection the block is entered through.
 		/// </summary>
 		public Connection Inputs => ConnectionsList.FirstOrDefault(connection => connection.Type == ConnectionType.EventIn);
-
-		public Connection Outputs { get; protected set; }
 
 		/// <summary>
 		/// The event and the condition of a transition block.

@@ -1,4 +1,4 @@
-using Ixtarex.Engine.Math;
+using Ixtarex.Engine;
 using System;
 
 namespace Ixtarex.Sequences

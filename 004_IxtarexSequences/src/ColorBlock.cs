@@ -1,5 +1,5 @@
 using System;
-using Ixtarex.Engine.Math;
+using Ixtarex.Engine;
 using Ixtarex.Util;
 
 namespace Ixtarex.Sequences

@@ -15,14 +15,14 @@ namespace Ixtarex.Sequences
         /// </summary>
         public IfBlock()
         {
-        	InConnection = new Connection("In", this, ConnectionType.EventIn);
-        	BoolConnection = new Connection("Bool", this, ConnectionType.Data, typeof(bool));
-        	TrueConnection = new Connection("True", this, ConnectionType.EventOut);
-        	FalseConnection = new Connection("False", this, ConnectionType.EventOut);
-        	AddConnection(InConnection);
-        	AddConnection(BoolConnection);
-        	AddConnection(TrueConnection);
-        	AddConnection(FalseConnection);
+            InConnection = new Connection("In", this, ConnectionType.EventIn);
+            BoolConnection = new Connection("Bool", this, ConnectionType.Data, typeof(bool));
+            TrueConnection = new Connection("True", this, ConnectionType.EventOut);
+            FalseConnection = new Connection("False", this, ConnectionType.EventOut);
+            AddConnection(InConnection);
+            AddConnection(BoolConnection);
+            AddConnection(TrueConnection);
+            AddConnection(FalseConnection);
         }
 
         #endregion
@@ -37,7 +37,7 @@ namespace Ixtarex.Sequences
         /// <param name="result"><see cref="RunResult"/> to pass to the next block.</param>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-        	result.Set(BoolConnection.GetValue<bool>(context) ? TrueConnection : FalseConnection);
+            result.Set(BoolConnection.GetValue<bool>(context) ? TrueConnection : FalseConnection);
         }
 
         #endregion

@@ -36,15 +36,15 @@ namespace Ixtarex.Sequences
         /// </summary>
         public LoopBlock()
         {
-        	inConnection = new Connection("In", this, ConnectionType.EventIn);
-        	outConnection = new Connection("Out", this, ConnectionType.EventOut);
-        	loopConnection = new Connection("Loop", this, ConnectionType.EventOut);
-        	indexConnection = new Connection("Index", this, ConnectionType.Data, typeof(int));
-        	numberOfLoops = new SequenceProperty<int> { Name = "NumberOfLoops" };
-        	AddConnection(inConnection);
-        	AddConnection(outConnection);
-        	AddConnection(loopConnection);
-        	AddConnection(indexConnection);
+            inConnection = new Connection("In", this, ConnectionType.EventIn);
+            outConnection = new Connection("Out", this, ConnectionType.EventOut);
+            loopConnection = new Connection("Loop", this, ConnectionType.EventOut);
+            indexConnection = new Connection("Index", this, ConnectionType.Data, typeof(int));
+            numberOfLoops = new SequenceProperty<int> { Name = "NumberOfLoops" };
+            AddConnection(inConnection);
+            AddConnection(outConnection);
+            AddConnection(loopConnection);
+            AddConnection(indexConnection);
         }
 
         #endregion
@@ -57,9 +57,9 @@ namespace Ixtarex.Sequences
         /// <param name="context">Context to use.</param>
         public override void Init(IScriptContext context)
         {
-        	// Each turn runs as a flow of its own, which the context starts.
-        	EventTriggered -= context.scriptContext_EventTriggered;
-        	EventTriggered += context.scriptContext_EventTriggered;
+            // Each turn runs as a flow of its own, which the context starts.
+            EventTriggered -= context.scriptContext_EventTriggered;
+            EventTriggered += context.scriptContext_EventTriggered;
         }
 
         /// <summary>
@@ -70,11 +70,11 @@ namespace Ixtarex.Sequences
         /// <param name="result"><see cref="RunResult"/> to pass to the next block.</param>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-        	// One event a turn, carrying the turn's index; then the flow goes on after the loop.
-        	var count = numberOfLoops.Value;
-        	for (var index = 0; index < count; index++)
-        	    EventTriggered?.Invoke(this, new EventTriggeredEventArgs(loopConnection, null, new System.Collections.Generic.Dictionary<Connection, object> { { indexConnection, index } }));
-        	result.Set(outConnection);
+            // One event a turn, carrying the turn's index; then the flow goes on after the loop.
+            var count = numberOfLoops.Value;
+            for (var index = 0; index < count; index++)
+                EventTriggered?.Invoke(this, new EventTriggeredEventArgs(loopConnection, null, new System.Collections.Generic.Dictionary<Connection, object> { { indexConnection, index } }));
+            result.Set(outConnection);
         }
 
         #endregion

@@ -40,14 +40,14 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Init()
     {
-    	InConnection = new Connection("In", this, ConnectionType.EventIn);
-    	OutConnection = new Connection("Out", this, ConnectionType.EventOut);
-    	VariableConnection = new Connection("Variable", this, ConnectionType.Data, typeof(string));
-    	ValueConnection = new Connection("Value", this, ConnectionType.Data, typeof(object));
-    	AddConnection(InConnection);
-    	AddConnection(OutConnection);
-    	AddConnection(VariableConnection);
-    	AddConnection(ValueConnection);
+        InConnection = new Connection("In", this, ConnectionType.EventIn);
+        OutConnection = new Connection("Out", this, ConnectionType.EventOut);
+        VariableConnection = new Connection("Variable", this, ConnectionType.Data, typeof(string));
+        ValueConnection = new Connection("Value", this, ConnectionType.Data, typeof(object));
+        AddConnection(InConnection);
+        AddConnection(OutConnection);
+        AddConnection(VariableConnection);
+        AddConnection(ValueConnection);
     }
 
     /// <summary>
@@ -65,9 +65,9 @@ namespace Ixtarex.Sequences
     /// <param name="result">Set the result of the block.</param>
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
-    	// The variable is declared in the sequence scope when it has not been yet.
-    	context.SetValue(VariableConnection.GetValue<string>(context), ValueConnection.GetValue<object>(context));
-    	result.Set(OutConnection);
+        // The variable is declared in the sequence scope when it has not been yet.
+        context.SetValue(VariableConnection.GetValue<string>(context), ValueConnection.GetValue<object>(context));
+        result.Set(OutConnection);
     }
   }
 }

@@ -48,13 +48,8 @@ namespace Ixtarex.Sequences
     [BlockProperty]
     public string State
     {
-    	get
-    	{
-    		return state;
-    	}
-      set {
-    		state = value;
-    	}
+      get { return state; }
+      set { state = value; }
     }
 
     #endregion

@@ -16,14 +16,8 @@ namespace Ixtarex.Sequences
     [BlockProperty]
     public System.Collections.Generic.List<string> Outputs
     {
-    	get
-    	{
-    		return outputs;
-    	}
-      set{
-    		outputs = value;
-    		OnOutputsChanged();
-    	}
+      get { return outputs; }
+      set { outputs = value; OnOutputsChanged(); }
     }
 
     /// <summary>
@@ -80,28 +74,28 @@ namespace Ixtarex.Sequences
     /// </summary>
     protected virtual void OnOutputsChanged()
     {
-    	// One output connection a case, named after the case.
-    	var connections = new List<Connection>();
-    	foreach (var output in outputs ?? new List<string>())
-    	{
-    	    var connection = ConnectionsList.Find(c => c.Name == output && c.Type == ConnectionType.EventOut) ?? new Connection(output, this, ConnectionType.EventOut);
-    	    AddConnection(connection);
-    	    connections.Add(connection);
-    	}
-    	outConnections = connections;
+        // One output connection a case, named after the case.
+        var connections = new List<Connection>();
+        foreach (var output in outputs ?? new List<string>())
+        {
+            var connection = ConnectionsList.Find(c => c.Name == output && c.Type == ConnectionType.EventOut) ?? new Connection(output, this, ConnectionType.EventOut);
+            AddConnection(connection);
+            connections.Add(connection);
+        }
+        outConnections = connections;
     }
     /// <summary>
     ///   Initializes this object instance.
     /// </summary>
     public override void Init()
     {
-    	inConnection = new Connection("In", this, ConnectionType.EventIn);
-    	valueToCompareConnection = new Connection("Value", this, ConnectionType.Data, typeof(object));
-    	defaultConnection = new Connection("Default", this, ConnectionType.EventOut);
-    	AddConnection(inConnection);
-    	AddConnection(valueToCompareConnection);
-    	AddConnection(defaultConnection);
-    	OnOutputsChanged();
+        inConnection = new Connection("In", this, ConnectionType.EventIn);
+        valueToCompareConnection = new Connection("Value", this, ConnectionType.Data, typeof(object));
+        defaultConnection = new Connection("Default", this, ConnectionType.EventOut);
+        AddConnection(inConnection);
+        AddConnection(valueToCompareConnection);
+        AddConnection(defaultConnection);
+        OnOutputsChanged();
     }
 
     /// <summary>
@@ -120,13 +114,13 @@ namespace Ixtarex.Sequences
     /// <param name="result">Set the result of the block.</param>
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
-    	// The output named like the value, else the default output.
-    	var value = Convert.ToString(valueToCompareConnection.GetValue<object>(context), System.Globalization.CultureInfo.InvariantCulture);
-    	Connection next = defaultConnection;
-    	foreach (var connection in outConnections)
-    	    if (connection.Name == value)
-    	        next = connection;
-    	result.Set(next);
+        // The output named like the value, else the default output.
+        var value = Convert.ToString(valueToCompareConnection.GetValue<object>(context), System.Globalization.CultureInfo.InvariantCulture);
+        Connection next = defaultConnection;
+        foreach (var connection in outConnections)
+            if (connection.Name == value)
+                next = connection;
+        result.Set(next);
     }
     #endregion
   }

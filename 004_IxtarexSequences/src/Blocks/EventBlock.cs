@@ -39,6 +39,11 @@ namespace Ixtarex.Sequences.Blocks
 				Trigger(this);
 		}
 
+		/// <summary>
+		/// The output the flow leaves through when the event fires.
+		/// </summary>
+		public Connection Outputs { get; private set; }
+
 		[BlockProperty(Order = 1)]
 		public string EventName { get; set; }
 

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ixtarex.Sequences;
+using Ixtarex.Sequences.Blocks;
+using Xunit;
+
+namespace Program.Tests.Sequences
+{
+	/// <summary>
+	/// L13: a sequence file loaded, then run by a host step by step.
+	/// </summary>
+	public class SequenceRunTests
+	{
+		const string Graph = @"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Set variable' id='set' Variable='mode' Value='hard'/>
+  <Block type='Variable' id='modeVar' VariableName='mode'/>
+  <Block type='Switch' id='switch' Outputs='easy,hard'/>
+  <Block type='Tracker' id='easy'/>
+  <Block type='Loop' id='loop' NumberOfLoops='3'/>
+  <Block type='Tracker' id='turn'/>
+  <Block type='Change state' id='win' State='Won'/>
+  <Block type='Event' id='onWon' EventName='Won'/>
+  <Block type='Tracker' id='won'/>
+  <Link id='1' source='start.Out' target='set.In'/>
+  <Link id='2' source='set.Out' target='switch.In'/>
+  <Link id='3' source='modeVar.Get' target='switch.Value'/>
+  <Link id='4' source='switch.easy' target='easy.In'/>
+  <Link id='5' source='switch.hard' target='loop.In'/>
+  <Link id='6' source='loop.Loop' target='turn.In'/>
+  <Link id='7' source='loop.Out' target='win.In'/>
+  <Link id='8' source='onWon.Out' target='won.In'/>
+</Sequence>";
+
+		internal static string WriteFile(string content)
+		{
+			var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
+			File.WriteAllText(path, content);
+			return path;
+		}
+
+		static int Count(Sequence sequence, string id)
+		{
+			return sequence.Blocks.OfType<TrackerBlock>().Single(block => block.Id == id).Count;
+		}
+
+		[Fact]
+		public void RunsAGraphStepByStepToItsEnd()
+		{
+			var sequence = new Sequence(WriteFile(Graph));
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+
+			var steps = 0;
+			while (host.Step())
+				Assert.True(++steps < 20);
+
+			Assert.Equal("hard", host.GetVariable("mode"));
+			Assert.Equal(0, Count(sequence, "easy"));
+			Assert.Equal(3, Count(sequence, "turn"));
+			Assert.Equal("Won", host.StateMachine.State);
+			Assert.Equal(1, Count(sequence, "won"));
+		}
+
+		[Fact]
+		public void StopsAtABreakpointUntilContinued()
+		{
+			var sequence = new Sequence(WriteFile(Graph));
+			var reached = new List<string>();
+			sequence.DebugContext.BreakpointReached += (sender, e) => reached.Add(e.BlockId);
+			sequence.DebugContext.AddBreakpoint(new Breakpoint("switch") { Enabled = true });
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+
+			for (var i = 0; i < 5; i++)
+				host.Step();
+			Assert.Equal(new[] { "switch" }, reached);
+			Assert.Equal("hard", host.GetVariable("mode"));
+			Assert.Equal(0, Count(sequence, "turn"));
+
+			sequence.DebugContext.OnContinue();
+			while (host.Step())
+			{
+			}
+			Assert.Equal(3, Count(sequence, "turn"));
+		}
+
+		[Fact]
+		public void ABadFileIsRefused()
+		{
+			Assert.Throws<SequenceException>(() => new Sequence(WriteFile("<Sequence><Block type='Event'")));
+			var unknown = Assert.Throws<SequenceException>(() => new Sequence(WriteFile("<Sequence><Block type='Teleport' id='a'/></Sequence>")));
+			Assert.Contains("Teleport", unknown.Message);
+			Assert.Throws<SequenceException>(() => new Sequence(WriteFile("<Sequence><Block type='Event' id='a'/><Link id='1' source='a.Out' target='b.In'/></Sequence>")));
+		}
+
+		/// <summary>
+		/// The object the host runs the sequence for.
+		/// </summary>
+		class Owner : IScriptComponent
+		{
+			public string Id => "owner";
+			public Sequence Sequence => null;
+			public float DeltaTime => 0;
+			public IEnumerable<SubStateMachineBlock> SubStateMachineBlocksStack => Enumerable.Empty<SubStateMachineBlock>();
+			public void InitVariable(string name, object value, VariableContext context = VariableContext.Sequence) { }
+			public void SetVariable(string name, object value, VariableContext context = VariableContext.Sequence) { }
+			public object GetVariable(string name, VariableContext context = VariableContext.Sequence) { return null; }
+			public void SetValue(string name, object value) { }
+			public void SetPublicConnectionValue(Connection connection, object value) { }
+			public void scriptContext_EventTriggered(object sender, EventTriggeredEventArgs e) { }
+		}
+	}
+}
