@@ -370,6 +370,8 @@ namespace Ixtarex.Sequences
 
         bool passBreakpoint;
 
+        bool breakAtNext;
+
         /// <summary>
         /// True once every node has run to its end.
         /// </summary>
@@ -381,6 +383,16 @@ namespace Ixtarex.Sequences
         public void Resume()
         {
             passBreakpoint = true;
+            breakAtNext = false;
+        }
+
+        /// <summary>
+        /// Lets the fiber run the block it stopped before, and stops it again before the next one.
+        /// </summary>
+        public void StepOver()
+        {
+            passBreakpoint = true;
+            breakAtNext = true;
         }
 
         /// <summary>
@@ -404,7 +416,7 @@ namespace Ixtarex.Sequences
                     continue;
                 }
 
-                if (!passBreakpoint && Sequence.DebugContext.BreakpointList.Any(b => b.Enabled && b.BlockId == block.Id))
+                if (!passBreakpoint && (breakAtNext || Sequence.DebugContext.BreakpointList.Any(b => b.Enabled && b.BlockId == block.Id)))
                 {
                     BreakpointBlock = block;
                     Sequence.DebugContext.OnBreak(block.SequenceParent?.DebugContext.Path ?? string.Empty, block.Id);

@@ -591,7 +591,9 @@ namespace Ixtarex.Sequences
 
         protected void OnBlockAdded (Block block)
         {
-
+            // Event blocks are the sequence's entry points.
+            if (block is EventBlock && !eventBlocks.Contains (block))
+                eventBlocks.Add (block);
         }
 
         protected void OnBlockChanged (Block block)
@@ -606,7 +608,7 @@ namespace Ixtarex.Sequences
 
         protected void OnBlockRemoved (Block block)
         {
-
+            eventBlocks.Remove (block);
         }
         protected void OnLinkAdded (Link link)
         {

@@ -61,6 +61,7 @@ namespace Ixtarex.Sequences
             if (Sequence != null)
             {
                 Sequence.DebugContext.Continue -= debugContext_Continue;
+                Sequence.DebugContext.Step -= debugContext_Step;
                 Sequence.OnStop(this);
             }
             Sequence = sequence;
@@ -70,6 +71,7 @@ namespace Ixtarex.Sequences
             if (sequence == null)
                 return;
             sequence.DebugContext.Continue += debugContext_Continue;
+            sequence.DebugContext.Step += debugContext_Step;
             sequence.Init(this);
             BindEvents(sequence, stateMachine.State ?? "");
             sequence.OnStart();
@@ -117,6 +119,15 @@ namespace Ixtarex.Sequences
         private void debugContext_Continue(object sender, EventArgs e)
         {
             currentDebugFiber?.Resume();
+            currentDebugFiber = null;
+        }
+
+        /// <summary>
+        /// The fiber at the breakpoint runs one block, and stops before the next.
+        /// </summary>
+        private void debugContext_Step(object sender, EventArgs e)
+        {
+            currentDebugFiber?.StepOver();
             currentDebugFiber = null;
         }
 

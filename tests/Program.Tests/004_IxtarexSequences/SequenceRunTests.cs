@@ -65,7 +65,7 @@ namespace Program.Tests.Sequences
 		}
 
 		[Fact]
-		public void StopsAtABreakpointUntilContinued()
+		public void StopsAtABreakpointStepsAndContinues()
 		{
 			var sequence = new Sequence(WriteFile(Graph));
 			var reached = new List<string>();
@@ -80,11 +80,18 @@ namespace Program.Tests.Sequences
 			Assert.Equal("hard", host.GetVariable("mode"));
 			Assert.Equal(0, Count(sequence, "turn"));
 
+			sequence.DebugContext.OnStep();
+			host.Step();
+			host.Step();
+			Assert.Equal(new[] { "switch", "loop" }, reached);
+			Assert.Equal(0, Count(sequence, "turn"));
+
 			sequence.DebugContext.OnContinue();
 			while (host.Step())
 			{
 			}
 			Assert.Equal(3, Count(sequence, "turn"));
+			Assert.Equal(new[] { "switch", "loop" }, reached);
 		}
 
 		[Fact]
