@@ -96,6 +96,12 @@ namespace Ixtarex.Templates
         public string DefaultTypeName => TryGet(TypeName)?.AsString ?? DeclaredType;
 
         /// <summary>
+        /// The type of the objects the template makes, as the type resolvers find the type it
+        /// names; null when it names none or an unknown one.
+        /// </summary>
+        public Type Type => DefaultTypeName == null ? null : TemplateActivator.DefaultContext.ResolveType(DefaultTypeName);
+
+        /// <summary>
         /// The template this one is based on.
         /// </summary>
         public TObject ParentTemplate => Base as TObject;
