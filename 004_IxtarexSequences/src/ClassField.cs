@@ -12,11 +12,19 @@ namespace Ixtarex.Sequences
 
 		public ClassField(string value) : base(value)
 		{
+			UpdateClassType();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void UpdateClassType()
 		{
+			// The type of that full name, in whichever loaded assembly holds it.
+			ClassType = null;
+			if (string.IsNullOrEmpty(Value))
+				return;
+			ClassType = Type.GetType(Value);
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+				ClassType = ClassType ?? assembly.GetType(Value);
 		}
 
 		public Type ClassType

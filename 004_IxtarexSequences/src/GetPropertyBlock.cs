@@ -41,6 +41,14 @@ namespace Ixtarex.Sequences
         /// Initializes a new instance of <see cref="GetPropertyBlock"/>.
         /// </summary>
         public GetPropertyBlock() {
+            InConnection = new Connection("In", this, ConnectionType.EventIn);
+            InstanceConnection = new Connection("Instance", this, ConnectionType.Data, typeof(object), true);
+            OutConnection = new Connection("Out", this, ConnectionType.EventOut);
+            ResultConnection = new Connection("Result", this, ConnectionType.Data, typeof(object));
+            AddConnection(InConnection);
+            AddConnection(InstanceConnection);
+            AddConnection(OutConnection);
+            AddConnection(ResultConnection);
         }
         #endregion
 
@@ -71,6 +79,10 @@ namespace Ixtarex.Sequences
         /// <param name="context">Context to use for resolving the class and property name.</param>
         /// <param name="result"><see cref="RunResult"/> to pass to the next block.</param>
         public override void Run(Connection input, IScriptContext context, RunResult result) {
+            // Read anew at each run: the blocks linked to Result get the value the property has now.
+            ResolveProperty(context);
+            ResultConnection.Value = property.GetValue(obj);
+            result.Set(OutConnection);
         }
 
         /// <summary>
@@ -86,22 +98,30 @@ namespace Ixtarex.Sequences
         /// <param name="throwException">If <strong>true</strong>, a <see cref="SequenceException"/> will be thrown if the instance, class or property doesn't exist.</param>
         /// <param name="context">Context to use for resolving the class and property name.</param>
         protected virtual void ResolveProperty(IScriptContext context, bool throwException = true) {
+            obj = InstanceConnection.Connected ? InstanceConnection.GetValue<object>(context) : instanceName?.Get(context);
+            classType = obj?.GetType() ?? className?.ClassType;
+            property = FieldOrPropertyInfo.Find(classType, propertyName?.Value);
+            if (property == null && throwException)
+                throw new SequenceException(this, string.Format("No property {0} on {1}", propertyName?.Value, classType?.FullName ?? instanceName?.Value));
         }
 
         /// <summary>
         /// Called when the value of <see cref="InstanceName"/> has changed.
         /// </summary>
         protected virtual void OnInstanceNameChanged() {
+            InstanceNameChanged?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Called when the value of <see cref="ClassName"/> has changed.
         /// </summary>
         protected virtual void OnTypeNameChanged() {
+            TypeNameChanged?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Called when the value of <see cref="PropertyName"/> has changed.
         /// </summary>
         protected virtual void OnPropertyNameChanged() {
+            PropertyNameChanged?.Invoke(this, EventArgs.Empty);
         }
         #endregion
 
@@ -113,8 +133,8 @@ namespace Ixtarex.Sequences
         public InstanceField InstanceName {
             // Setter of the Order = 1 property. A change here is reported through
             // OnInstanceNameChanged and the InstanceNameChanged event.
-            set {
-            }
+            get { return instanceName; }
+            set { instanceName = value; OnInstanceNameChanged(); }
         }
 
         /// <summary>
@@ -125,8 +145,8 @@ namespace Ixtarex.Sequences
             // Changes to the class name are reported through OnTypeNameChanged and
             // TypeNameChanged, not through a hook named after ClassName. Subclasses and listeners
             // must use those names.
-            set {
-            }
+            get { return className; }
+            set { className = value; OnTypeNameChanged(); }
         }
 
         /// <summary>
@@ -136,8 +156,8 @@ namespace Ixtarex.Sequences
         public PropertyField PropertyName {
             // Setter of the Order = 3 property, the last of the three in order. Changes are
             // reported through OnPropertyNameChanged and PropertyNameChanged.
-            set {
-            }
+            get { return propertyName; }
+            set { propertyName = value; OnPropertyNameChanged(); }
         }
 
         /// <summary>

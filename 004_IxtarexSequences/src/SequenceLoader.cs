@@ -245,6 +245,8 @@ namespace Ixtarex.Sequences
                 return new List<string>(text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
             if (type == typeof(object) || type == typeof(string))
                 return text;
+            if (typeof(CustomField).IsAssignableFrom(type))
+                return Activator.CreateInstance(type, text);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
             return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);

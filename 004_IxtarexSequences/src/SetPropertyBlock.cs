@@ -40,8 +40,8 @@ namespace Ixtarex.Sequences
     /// </summary>
     public event System.EventHandler<System.EventArgs> InstanceNameChanged
     {
-      add{ }
-      remove{ }
+      add { instanceNameChanged += value; }
+      remove { instanceNameChanged -= value; }
     }
 
     /// <summary>
@@ -49,14 +49,14 @@ namespace Ixtarex.Sequences
     /// </summary>
     public event System.EventHandler<System.EventArgs> TypeNameChanged
     {
-      add { }
-      remove { }
+      add { typeNameChanged += value; }
+      remove { typeNameChanged -= value; }
     }
 
     public event System.EventHandler<System.EventArgs> PropertyNameChanged
     {
-      add { }
-      remove { }
+      add { propertyNameChanged += value; }
+      remove { propertyNameChanged -= value; }
     }
 
     #endregion
@@ -68,21 +68,21 @@ namespace Ixtarex.Sequences
     /// </summary>
     [BlockProperty(Order = 1)]
     public InstanceField InstanceName
-    { set { } }
+    { get { return instanceName; } set { instanceName = value; hasTriedToResolve = false; OnInstanceNameChanged(); } }
 
     /// <summary>
     /// The class named here is the type in which PropertyName is looked up.
     /// </summary>
     [BlockProperty(Order = 2)]
     public ClassField ClassName
-    { set { } }
+    { get { return className; } set { className = value; hasTriedToResolve = false; OnTypeNameChanged(); } }
 
     /// <summary>
     ///   Gets or sets the name of the property to modify.
     /// </summary>
     [BlockProperty(Order = 3)]
     public PropertyField PropertyName
-    { set { } }
+    { get { return propertyName; } set { propertyName = value; hasTriedToResolve = false; OnPropertyNameChanged(); } }
 
     #endregion
 
@@ -132,6 +132,14 @@ namespace Ixtarex.Sequences
     /// </summary>
     public SetPropertyBlock()
     {
+      InConnection = new Connection("In", this, ConnectionType.EventIn);
+      InstanceConnection = new Connection("Instance", this, ConnectionType.Data, typeof(object), true);
+      ValueConnection = new Connection("Value", this, ConnectionType.Data, typeof(object));
+      OutConnection = new Connection("Out", this, ConnectionType.EventOut);
+      AddConnection(InConnection);
+      AddConnection(InstanceConnection);
+      AddConnection(ValueConnection);
+      AddConnection(OutConnection);
     }
 
     #endregion
@@ -152,6 +160,10 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
+      // The instance may change from run to run, so the property is found again each time.
+      ResolveProperty(context);
+      property.SetValue(obj, ValueConnection.GetValue<object>(context));
+      result.Set(OutConnection);
     }
 
     public override String Text
@@ -168,6 +180,12 @@ namespace Ixtarex.Sequences
     /// </summary>
     protected virtual void ResolveProperty(IScriptContext context, bool throwException = true)
     {
+      hasTriedToResolve = true;
+      obj = InstanceConnection.Connected ? InstanceConnection.GetValue<object>(context) : instanceName?.Get(context);
+      classType = obj?.GetType() ?? className?.ClassType;
+      property = FieldOrPropertyInfo.Find(classType, propertyName?.Value);
+      if (property == null && throwException)
+        throw new SequenceException(this, string.Format("No property {0} on {1}", propertyName?.Value, classType?.FullName ?? instanceName?.Value));
     }
 
     /// <summary>
@@ -175,6 +193,7 @@ namespace Ixtarex.Sequences
     /// </summary>
     protected virtual void OnInstanceNameChanged()
     {
+      instanceNameChanged?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -182,6 +201,7 @@ namespace Ixtarex.Sequences
     /// </summary>
     protected virtual void OnTypeNameChanged()
     {
+      typeNameChanged?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -189,6 +209,7 @@ namespace Ixtarex.Sequences
     /// </summary>
     protected virtual void OnPropertyNameChanged()
     {
+      propertyNameChanged?.Invoke(this, EventArgs.Empty);
     }
 
     #endregion

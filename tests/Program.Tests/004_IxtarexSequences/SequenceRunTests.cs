@@ -94,6 +94,36 @@ namespace Program.Tests.Sequences
 			Assert.Equal(new[] { "switch", "loop" }, reached);
 		}
 
+		public class Player
+		{
+			public int Score { get; set; }
+		}
+
+		[Fact]
+		public void SetsAndGetsAPropertyOfAnObject()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Set property' id='set' InstanceName='player' PropertyName='Score' Value='7'/>
+  <Block type='Get property' id='get' InstanceName='player' PropertyName='Score'/>
+  <Block type='Set variable' id='copy' Variable='score'/>
+  <Link id='1' source='start.Out' target='set.In'/>
+  <Link id='2' source='set.Out' target='get.In'/>
+  <Link id='3' source='get.Out' target='copy.In'/>
+  <Link id='4' source='get.Result' target='copy.Value'/>
+</Sequence>"));
+			var player = new Player();
+			var host = new SequenceHost(new Owner());
+			host.InitVariable("player", player, VariableContext.Host);
+			host.SetSequence(sequence);
+			while (host.Step())
+			{
+			}
+
+			Assert.Equal(7, player.Score);
+			Assert.Equal(7, host.GetVariable("score"));
+		}
+
 		[Fact]
 		public void ABadFileIsRefused()
 		{
