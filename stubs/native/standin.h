@@ -5,6 +5,7 @@
 #define STANDIN_H
 
 #include <stddef.h>
+#include <stdio.h>
 #include <stdint.h>
 #include <string.h>
 #include <stdlib.h>
@@ -33,5 +34,8 @@ char* standin_dup_str(const void* self, const char* key);
 /* A malloc'd copy of S (NULL for NULL): what a function returning a string to .NET must give,
    since the marshaller frees it. */
 char* standin_dup(const char* s);
+
+/* Whether PATH names a file, looked up as the file system's entry points look it up. */
+int standin_file_exists(const char* path);
 
 #endif
