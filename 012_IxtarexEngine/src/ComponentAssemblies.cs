@@ -88,6 +88,11 @@ namespace Ixtarex.Engine
         static void ReadGameAssembliesInfo(string file)
         {
             GameAssembliesInfo.Clear();
+            if (!File.Exists(file))
+            {
+                Ixtarex.Logs.Log.Warning("ComponentAssemblies", "No list of game assemblies: " + file + " is missing");
+                return;
+            }
             foreach (JObject item in JArray.Parse(File.ReadAllText(file)))
             {
                 var dllName = (string)item["DllName"];

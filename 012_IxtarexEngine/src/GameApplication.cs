@@ -273,13 +273,13 @@ namespace Ixtarex.Engine {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(Logger.LogFunction))]
 		private static void NativeLog(Logger.LogLevel logLevel, string category, string log) {
-			// The native levels run from Fatal (0) to Debug (4).
+			// The native levels run from Fatal (0) to Debug (4), the managed ones the other way.
 			switch (logLevel) {
-				case Logger.LogLevel.Fatal:
-				case Logger.LogLevel.Error: Log.Error(category, log); break;
-				case Logger.LogLevel.Warning: Log.Warning(category, log); break;
-				case Logger.LogLevel.Info: Log.Info(category, log); break;
-				default: Log.Debug(category, log); break;
+				case Logger.LogLevel.Fatal: Log.LogFormat(category, LogLevel.Fatal, log); break;
+				case Logger.LogLevel.Error: Log.LogFormat(category, LogLevel.Error, log); break;
+				case Logger.LogLevel.Warning: Log.LogFormat(category, LogLevel.Warning, log); break;
+				case Logger.LogLevel.Info: Log.LogFormat(category, LogLevel.Info, log); break;
+				default: Log.LogFormat(category, LogLevel.Debug, log); break;
 			}
 		}
 		/// <summary>
@@ -324,8 +324,8 @@ namespace Ixtarex.Engine {
 				_LoadingThreadPool = null;
 			}
 			Destroy_private();
+			Log.Info("Application destroyed");
 			GameLog.RemoveLoggers();
-			Log.Info("GameApplication", "Application destroyed");
 			if (_Instance == this)
 				Instance = null;
 		}
@@ -373,7 +373,7 @@ namespace Ixtarex.Engine {
 			SetSignalTask_private(_SignalTaskDelegate);
 			Disposing += GameApplication_Disposing;
 			DataChanged += GameApplication_DataChanged;
-			Log.Info("GameApplication", "Application created" + (Args.Headless ? " (headless)" : ""));
+			Log.Info("Application created" + (Args.Headless ? " (headless)" : ""));
 
 			_LoadingThreadPool = new Ixtarex.Util.ThreadPool(ThreadPoolSize, LoadingThreadPoolInitialization_private, LoadingThreadPoolTermination_private);
 			CreateSystems();
@@ -494,16 +494,16 @@ namespace Ixtarex.Engine {
 			worldCreated = true;
 
 			World = new World(Args.Headless, true, Args.Server);
-			World.LoadedScene += (sender, e) => Log.Info("GameApplication", "Level loaded: " + e.Parameters.Path);
+			World.LoadedScene += (sender, e) => Log.Info("Level loaded: " + e.Parameters.Path);
 			World.LoadingError += (parameters, e) => Log.Error("GameApplication", "Level " + parameters.Path + " could not be loaded: " + e.Message);
-			Log.Info("GameApplication", "World created");
+			Log.Info("World created");
 
 			var level = Args.Level ?? GameDefinition?.GetComponent<LevelsComponent>()?.Levels?.FirstOrDefault();
 			if (level == null) {
 				Log.Warning("GameApplication", "No level to load");
 				return;
 			}
-			Log.Info("GameApplication", "Loading level " + level);
+			Log.Info("Loading level " + level);
 			World.LoadLevel(new LevelArguments(level));
 		}
 
@@ -1140,7 +1140,7 @@ namespace Ixtarex.Engine {
 						if (system is INativeReference native && native.Self != IntPtr.Zero)
 							AddSystem_private(native.Self);
 						system.OnCreate();
-						Log.Info("GameApplication", "System created: " + type.Name);
+						Log.Info("System created: " + type.Name);
 					}
 					systemsToCreate.Clear();
 				}
@@ -1188,7 +1188,7 @@ namespace Ixtarex.Engine {
 			if (system is INativeReference native && native.Self != IntPtr.Zero)
 				RemoveSystem_private(native.Self);
 			(system as IDisposable)?.Dispose();
-			Log.Info("GameApplication", "System destroyed: " + system.GetType().Name);
+			Log.Info("System destroyed: " + system.GetType().Name);
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -68,7 +68,7 @@ namespace Ixtarex.Engine
 			}
 			this.GameDefinitionComponent = this.GameDefinition.GetComponent<GameDefinitionComponent>();
 			this.Settings = this.GameDefinition.GetChild(SettingsName);
-			Log.Info("GameDefinitionSystem", "Game definition loaded: " + this.GameName);
+			Log.Info("Game definition loaded: " + this.GameName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
