@@ -1105,6 +1105,8 @@ namespace Ixtarex.Engine {
 			AddSystem<SystemLoader>();
 			AddSystem<TemplateSystem>();
 			AddSystem<GameDefinitionSystem>();
+			AddSystem<SequenceSystem>();
+			AddSystem<InputManager>();
 			AddSystem<PerformanceOptionSystem>();
 			CreatePendingSystems();
 			FindSystem<TemplateSystem>()?.SetThreadPool(_LoadingThreadPool);
