@@ -75,12 +75,10 @@ namespace Ixtarex.Engine
 		void ISystem.OnDestroy()
 		{
 			this.loading = null;
-			if (this.gameDefinitionWorld != null)
-			{
-				GameApplication.Instance.Worlds.Remove(this.gameDefinitionWorld);
+			// The application disposes the worlds it still holds when it is destroyed itself.
+			if (this.gameDefinitionWorld != null && GameApplication.Instance.Worlds.Remove(this.gameDefinitionWorld))
 				this.gameDefinitionWorld.Dispose();
-				this.gameDefinitionWorld = null;
-			}
+			this.gameDefinitionWorld = null;
 			this.gameDefinition = null;
 		}
 
