@@ -1,0 +1,6 @@
+namespace Ixtarex.Engine
+{
+	public class PostUpdateEventArgs : RoutedEventArgs
+	{
+	}
+}
