@@ -609,24 +609,32 @@ namespace Ixtarex.Engine
 			}
 		}
 
-		IRoutedEventNode IRoutedEventNode.Parent { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		/// <summary>
+		/// A component's events go on to its game object.
+		/// </summary>
+		IRoutedEventNode IRoutedEventNode.Parent { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
 			where T : RoutedEventArgs
 		{
+			this.handlers = RoutedEventNode.AddHandler(this.handlers, routedEvent, handler);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
 			where T : RoutedEventArgs
 		{
+			this.handlers = RoutedEventNode.RemoveHandler(this.handlers, routedEvent, handler);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
 			where T : RoutedEventArgs
 		{
+			// As the world does: the component is the sender its handlers see.
+			args.Node = this;
+			RoutedEventNode.RaiseEvent(this.handlers, routedEvent, args);
 		}
 
 		public CancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] get; }
