@@ -68,19 +68,17 @@ namespace Ixtarex.Engine
 			}
 			this.GameDefinitionComponent = this.GameDefinition.GetComponent<GameDefinitionComponent>();
 			this.Settings = this.GameDefinition.GetChild(SettingsName);
-			Log.Info("GameDefinitionSystem", "Game definition loaded: " + this.GameName);
+			Log.Info("Game definition loaded: " + this.GameName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ISystem.OnDestroy()
 		{
 			this.loading = null;
-			if (this.gameDefinitionWorld != null)
-			{
-				GameApplication.Instance.Worlds.Remove(this.gameDefinitionWorld);
+			// The application disposes the worlds it still holds when it is destroyed itself.
+			if (this.gameDefinitionWorld != null && GameApplication.Instance.Worlds.Remove(this.gameDefinitionWorld))
 				this.gameDefinitionWorld.Dispose();
-				this.gameDefinitionWorld = null;
-			}
+			this.gameDefinitionWorld = null;
 			this.gameDefinition = null;
 		}
 

@@ -3,7 +3,7 @@ namespace UserInterface.Screens
     using System;
     using System.Collections.Generic;
 
-    using Aspects;
+    using Ixtarex.Aspects;
 
     using Buttons;
 
@@ -24,7 +24,6 @@ namespace UserInterface.Screens
     using Game.HeartSystem;
     using Game.LevelDesign;
     using Game.LevelDesign.Packages;
-    using Game.Logs;
     using Game.Rendering.Effects;
     using Game.Rewards;
     using Game.Transactions;

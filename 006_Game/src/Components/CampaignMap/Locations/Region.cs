@@ -1,6 +1,6 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 
 namespace Game.Components.CampaignMap.Locations
 {
