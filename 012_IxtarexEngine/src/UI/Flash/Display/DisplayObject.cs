@@ -38,6 +38,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		private bool needsAdvance;
 		private Dictionary<string, List<Delegate>> listeners;
 
+		public static readonly DisplayGlobal Global = new DisplayGlobal();
+
 		public event EventHandler AddedToStage;
 		public event EventHandler RemovedFromStage;
 
@@ -186,6 +188,24 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			var local = GlobalToLocal(new Vector2(global.x, global.y));
 			return new Point(local.x, local.y);
+		}
+
+		/// <summary>
+		/// This object's placement on the stage: its parents' scales and positions with its own.
+		/// </summary>
+		public Geom.Matrix GlobalMatrix
+		{
+			get
+			{
+				var origin = LocalToGlobal(Vector2.Zero);
+				float sx = scaleX, sy = scaleY;
+				for (var p = parent; p != null; p = p.parent)
+				{
+					sx *= p.scaleX;
+					sy *= p.scaleY;
+				}
+				return Geom.Matrix.ScaleRotationTranslationMatrix(new Vector3(sx, sy, 1), new Vector3(0, 0, 0), new Vector3(origin.x, origin.y, 0));
+			}
 		}
 
 		public Vector2 LocalToGlobal(Vector2 local)

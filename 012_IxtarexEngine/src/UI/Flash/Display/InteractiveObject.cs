@@ -34,7 +34,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public InteractiveObject() : base()
 		{
 			hitShapeVisible = false;
-			hitRect = null;
+			hitRect = Rectangle.Invalid;
 			hitShape = null;
 			allowDrop = false;
 			isDragTarget = false;
@@ -238,6 +238,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		private class DragState
 		{
 			public int touchID;
+			public Vector2 position;
 			public object data;
 			public InteractiveObject currentDropTarget;
 		}
@@ -304,6 +305,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				return;
 
 			// find potential drop target
+			dragState.position = touchEvent.GlobalPosition;
 			InteractiveObject locatedTarget = SearchForDropTarget();
 
 			DragEventArgs dragEvent;
@@ -368,6 +370,41 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		#endregion
 
+		/// <summary>
+		/// The topmost object under the drag that allows drops, this object excepted.
+		/// </summary>
+		private InteractiveObject SearchForDropTarget()
+		{
+			for (var hit = Stage?.HitTestPoint(dragState.position.x, dragState.position.y); hit != null; hit = hit.Parent)
+			{
+				if (hit != this && hit.allowDrop)
+					return hit;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Hands a drag event to the matching handler of this target.
+		/// </summary>
+		public void DispatchEvent(DragEventArgs dragEvent)
+		{
+			switch (dragEvent.Kind)
+			{
+				case DragEventArgs.DragEventKind.Enter:
+					OnDragEnter(dragEvent);
+					break;
+				case DragEventArgs.DragEventKind.Over:
+					OnDragOver(dragEvent);
+					break;
+				case DragEventArgs.DragEventKind.Leave:
+					OnDragLeave(dragEvent);
+					break;
+				default:
+					OnDragDrop(dragEvent);
+					break;
+			}
+		}
+
 		#region Drag-Drop virtual methods on drop target
 		/// <summary>
 		/// Unlike the touch events, the drag events start as null, so each raise checks for
@@ -416,7 +453,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				//  HitRect
 					if (level == 2)
 					{
-						this.hitRect	= value as Rectangle;
+						this.hitRect	= value is Rectangle rect ? rect : Rectangle.Invalid;
 					}
 					else if (level == 1)
 					{

@@ -130,6 +130,67 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 			R = this.Rotation;
 		}
 
+		/// <summary>
+		/// The Flash names of the translation, which stands in the fourth row.
+		/// </summary>
+		public float tx { get { return M41; } }
+
+		public float ty { get { return M42; } }
+
+		public Vector3 Translation { get { return new Vector3(M41, M42, M43); } }
+
+		/// <summary>
+		/// The lengths of the first three rows.
+		/// </summary>
+		public Vector3 Scale
+		{
+			get
+			{
+				return new Vector3(
+					(float)System.Math.Sqrt(M11 * M11 + M12 * M12 + M13 * M13),
+					(float)System.Math.Sqrt(M21 * M21 + M22 * M22 + M23 * M23),
+					(float)System.Math.Sqrt(M31 * M31 + M32 * M32 + M33 * M33));
+			}
+		}
+
+		/// <summary>
+		/// The rotation about X, then Y, then Z, in radians, that ScaleRotationTranslationMatrix
+		/// builds.
+		/// </summary>
+		public Vector3 Rotation
+		{
+			get
+			{
+				var s = Scale;
+				float r01 = s.X != 0 ? M12 / s.X : 0, r00 = s.X != 0 ? M11 / s.X : 1, r02 = s.X != 0 ? M13 / s.X : 0;
+				float r12 = s.Y != 0 ? M23 / s.Y : 0, r22 = s.Z != 0 ? M33 / s.Z : 1;
+				return new Vector3(
+					(float)System.Math.Atan2(r12, r22),
+					(float)System.Math.Asin(System.Math.Max(-1f, System.Math.Min(1f, -r02))),
+					(float)System.Math.Atan2(r01, r00));
+			}
+		}
+
+		public void Copy(Matrix m)
+		{
+			this = m;
+		}
+
+		/// <summary>
+		/// Scales, then rotates about X, Y and Z (radians), then translates, for row vectors.
+		/// </summary>
+		public static Matrix ScaleRotationTranslationMatrix(Vector3 s, Vector3 r, Vector3 t)
+		{
+			float cx = (float)System.Math.Cos(r.X), sx = (float)System.Math.Sin(r.X);
+			float cy = (float)System.Math.Cos(r.Y), sy = (float)System.Math.Sin(r.Y);
+			float cz = (float)System.Math.Cos(r.Z), sz = (float)System.Math.Sin(r.Z);
+			return new Matrix(
+				s.X * cy * cz, s.X * cy * sz, -s.X * sy, 0,
+				s.Y * (sx * sy * cz - cx * sz), s.Y * (sx * sy * sz + cx * cz), s.Y * sx * cy, 0,
+				s.Z * (cx * sy * cz + sx * sz), s.Z * (cx * sy * sz - sx * cz), s.Z * cx * cy, 0,
+				t.X, t.Y, t.Z, 1);
+		}
+
         void IFastAccess.SetFastValue(int token, int level, object value) { }
     }
 }

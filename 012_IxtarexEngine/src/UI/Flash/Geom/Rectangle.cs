@@ -3,12 +3,9 @@ using System.ComponentModel;
 using static Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Native.Data;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
-using Buffer = Ixtarex.Engine.Native.Data.Buffer;
-using Point = Ixtarex.Engine.Point;
 
 namespace Ixtarex.Engine.UI.Flash.Geom
 {
@@ -24,17 +21,19 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 		/// </summary>
 		public static readonly Rectangle Invalid = new Rectangle(float.MaxValue, float.MaxValue, 0, 0);
 
-		private float x;
+		public float x;
 		[Browsable(false)]
 		public float X
 		{
+			get { return this.x; }
 			set { this.x = value; }
 		}
 
-        private float y;
+        public float y;
         [Browsable(false)]
         public float Y
         {
+            get { return this.y; }
             set { this.y = value; }
         }
         
@@ -42,6 +41,7 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         [Browsable(false)]
 		public float Right
 		{
+			get { return this.x + this.width; }
 			set
 			{
 				// Moves the rectangle and keeps its width. For example, width 50 with Right = 200
@@ -54,23 +54,26 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         [TemplateIgnore(true)]
 		public float Bottom
 		{
+			get { return this.y + this.height; }
 			set
 			{
 				this.y = value - this.height;
 			}
 		}
 
-        private float width;
+        public float width;
         [Browsable(false)]
         public float Width
         {
+            get { return width; }
             set { width = value; }
         }
 
-        private float height;
+        public float height;
         [Browsable(false)]
         public float Height
         {
+            get { return height; }
             set { height = value; }
         }
 
@@ -86,6 +89,13 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         public float Left
         {
             set { X = value; }
+        }
+
+        [TemplateIgnore(true)]
+        public Point Location
+        {
+            get { return new Point(x, y); }
+            set { x = value.x; y = value.y; }
         }
 
         [TemplateIgnore(true)]
