@@ -218,7 +218,17 @@ namespace Ixtarex.Engine.UI.Animation
 		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] get { return duration; } }
 		public bool Loop { [MethodImpl(MethodImplOptions.NoInlining)] set { loop = value; } }
 		public float CurrentTime { [MethodImpl(MethodImplOptions.NoInlining)] get { return TimerUtils.Time - startTime; } }
-		public TweenCancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] set { cancellationToken = value; } }
+		public TweenCancellationToken CancellationToken
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// The sequence listens to the token it holds, so it moves its subscription along.
+				cancellationToken.CancellationEvent -= CancellationToken_CancellationEvent;
+				cancellationToken = value ?? new TweenCancellationToken();
+				cancellationToken.CancellationEvent += CancellationToken_CancellationEvent;
+			}
+		}
 
 		public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return tweens.Count; } }
 		public bool IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get; }
