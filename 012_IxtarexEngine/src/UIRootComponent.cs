@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
 		protected SWFFile SWFFile
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			set { }
+			set { swfFile = value; }
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace Ixtarex.Engine
 		public string File
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			set { }
+			set { file = value; shouldCreate = true; }
 		}
 
 		private string rootClassName;
@@ -68,7 +68,7 @@ namespace Ixtarex.Engine
 		public string RootClassName
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			set { }
+			set { rootClassName = value; shouldCreate = true; }
 		}
 
 		public string RenderLayers
@@ -80,39 +80,82 @@ namespace Ixtarex.Engine
 		public event EventHandler RootCreated;
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected internal virtual void CreateRoot() { }
+		protected internal virtual void CreateRoot()
+		{
+			root = new DisplayObjectContainer();
+			RootCreated?.Invoke(this, EventArgs.Empty);
+		}
 
 		public event EventHandler RootDestroyed;
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		internal virtual void DestroyRoot() { }
+		internal virtual void DestroyRoot()
+		{
+			if (root == null)
+				return;
+			root.Dispose();
+			root = null;
+			RootDestroyed?.Invoke(this, EventArgs.Empty);
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected virtual void Advance() { }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		private void UpdateCreate() { }
+		private void UpdateCreate()
+		{
+			// A new file or root class rebuilds the root on the next update.
+			if (!shouldCreate)
+				return;
+			shouldCreate = false;
+			DestroyRoot();
+			CreateRoot();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnUpdate() { }
+		public override void OnUpdate()
+		{
+			UpdateCreate();
+			Advance();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnEditorUpdate() { }
+		public override void OnEditorUpdate()
+		{
+			UpdateCreate();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy() { }
+		protected override void OnDestroy()
+		{
+			DestroyRoot();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnActivate() { }
+		public override void OnActivate()
+		{
+			if (root != null)
+				root.Visible = true;
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnDeactivate() { }
+		public override void OnDeactivate()
+		{
+			if (root != null)
+				root.Visible = false;
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected override void ConstructNative() { }
+		protected override void ConstructNative()
+		{
+			self = UIRootComponent_Construct();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void BindSceneNode(IntPtr gameObject) { }
+		public void BindSceneNode(IntPtr gameObject)
+		{
+			UIRootComponent_BindSceneNode(CachedPointer, gameObject);
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void HandleCallback(object x) { }

@@ -6,14 +6,12 @@ using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Ui;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.Input;
 using static Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Logs;
 using Ixtarex.Aspects;
 
-using FLA;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -55,6 +53,11 @@ namespace Ixtarex.Engine.UI.Controls
 		public bool SingleInstanceOnTop { protected set; get; }
 
 		public bool DisposeOnRemove { protected set; get; }
+
+		/// <summary>
+		/// The container the menu stack shows this menu in.
+		/// </summary>
+		public DisplayObjectContainer ParentContainer { get { return this.Parent; } }
 		/// <summary>
 		/// Write-only: it sets the parent container's visibility, so ParentContainer must be
 		/// non-null before it is assigned.
@@ -209,6 +212,22 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private void OnTap(object sender, TouchEventArgs touchEvent)
 		{
+		}
+
+		private void ChangeFocusedState(bool inFocus)
+		{
+			this.isInFocus = inFocus;
+		}
+
+		/// <summary>
+		/// Initializes the menu once, the first time it reaches the stage.
+		/// </summary>
+		private void CheckInit()
+		{
+			if (!this.isInitialized)
+			{
+				this.Init_private();
+			}
 		}
 
 		// Menu hooks:

@@ -313,7 +313,7 @@ namespace Ixtarex.Engine.UI.Controls
 
         private ViewsStackActionArgs<T> NewActionArgs(T item)
         {
-            return new ViewsStackActionArgs<T> { Action = currentAction, Target = item, Args = currentArgs, Stack = this };
+            return new ViewsStackActionArgs<T>(item, currentAction) { Args = currentArgs, Stack = this };
         }
 
         private void GetFocus(T item)

@@ -24,7 +24,8 @@ namespace Ixtarex.Engine.UI.Controls
             PopAllAbove,
             Remove,
             Shift,
-            Unshift
+            Unshift,
+            Add
         }
         private ViewsStackActionArgs<T>.ActionType action;
 
@@ -33,6 +34,12 @@ namespace Ixtarex.Engine.UI.Controls
         private object[] args;
 
         private ViewsStack<T> stack;
+
+        public ViewsStackActionArgs(T target, ViewsStackActionArgs<T>.ActionType action)
+        {
+            this.target = target;
+            this.action = action;
+        }
 
         public ViewsStackActionArgs<T>.ActionType Action
         {
