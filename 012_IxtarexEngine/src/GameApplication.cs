@@ -623,7 +623,10 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.AppMinimizedFunction _AppMinimizedDelegate = _OnAppMinimized;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppMinimized() { _AppMinimized?.Invoke(); }
+		protected void OnAppMinimized() {
+			_AppMinimized?.Invoke();
+			AppLifecycle.OnApplicationMinimized();
+		}
 	
 		System.Action _AppResumed;
 	
@@ -641,7 +644,10 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.AppResumedFunction _OnAppResumedDelegate = _OnAppResumed;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppResumed() { _AppResumed?.Invoke(); }
+		protected void OnAppResumed() {
+			_AppResumed?.Invoke();
+			AppLifecycle.OnApplicationResumed();
+		}
 	
 		System.Action _AppFocusLost;
 	
@@ -659,7 +665,10 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.AppFocusLostFunction _OnAppFocusLostDelegate = _OnAppFocusLost;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppFocusLost() { _AppFocusLost?.Invoke(); }
+		protected void OnAppFocusLost() {
+			_AppFocusLost?.Invoke();
+			AppLifecycle.OnApplicationWindowFocusLost();
+		}
 	
 		System.Action _AppFocusGained;
 	
@@ -677,7 +686,10 @@ namespace Ixtarex.Engine {
 		static readonly GameApplication.AppFocusGainedFunction _OnAppFocusGainedDelegate = _OnAppFocusGained;
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void OnAppFocusGained() { _AppFocusGained?.Invoke(); }
+		protected void OnAppFocusGained() {
+			_AppFocusGained?.Invoke();
+			AppLifecycle.OnApplicationWindowFocusGained();
+		}
 	
 		System.Action _AppWillCreateSurface;
 	
