@@ -431,7 +431,7 @@ namespace Ixtarex.Engine {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Worlds_ItemAdded(IndexedListItemArgs<World> e) {
 			e.Item.PlayModeChanged += World_PlayModeChanged;
-			eWorldAdded?.Invoke(this, e.Item);
+			eWorldAdded?.Invoke(this, new ItemEventArgs<World>(e.Item));
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -439,7 +439,7 @@ namespace Ixtarex.Engine {
 			e.Item.PlayModeChanged -= World_PlayModeChanged;
 			if (_World == e.Item)
 				_World = null;
-			eWorldRemoved?.Invoke(this, e.Item);
+			eWorldRemoved?.Invoke(this, new ItemEventArgs<World>(e.Item));
 		}
 	
 		/// <summary>
