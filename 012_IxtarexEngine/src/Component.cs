@@ -1,3 +1,4 @@
+global using Component = Ixtarex.Engine.Component; // the engine's Component in every file, not System.ComponentModel's
 namespace Ixtarex.Engine
 {
 	using System;
@@ -101,7 +102,7 @@ namespace Ixtarex.Engine
 		private TObject template;
 		private ITemplateConverter templateConverter;
 		private string templateLayer;
-		private HashSet<TName> overrides;
+		private Ixtarex.Collections.HashSet<TName> overrides;
 		/// <summary>
 		/// Static, holding one default template per component type for all instances.
 		/// </summary>

@@ -1,12 +1,9 @@
 using Ixtarex.Aspects;
 using Game.Components;
 using Game.DataTables;
-using Ixtarex.Aspects.Fast;
 using Game.Managers;
-using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Components.Button;

@@ -1,13 +1,11 @@
 using Game.Components;
 using Manhattan;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Game.Scripts.Networking;
 using Game.Online;
 using Game.WebServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Games.CaptainPlanet.Logs;
 using Game.UI;
 using Game.Zepi;
 using Game.SaveData;

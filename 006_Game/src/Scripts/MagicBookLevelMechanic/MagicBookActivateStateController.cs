@@ -5,11 +5,10 @@ using Game.Scripts.LevelMechanics;
 using Game.Scripts.Shuffling.Strategies;
 using Game.Scripts.Tweening;
 using Game.Utils;
-using Game.Utils.BallColorUtils;
+using static Game.Utils.BallColorUtils;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Game.Scripts.MagicBookLevelMechanic {

@@ -1,13 +1,11 @@
 using System;
 using System.ComponentModel;
-using Ixtarex.Engine.Native;
+using static Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Native.Data;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Logs;
-using Ixtarex.Math;
-using Ixtarex.Math.Fixed;
 using Ixtarex.Templates;
 using Buffer = Ixtarex.Engine.Native.Data.Buffer;
 using Point = Ixtarex.Engine.Point;
