@@ -5,7 +5,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game.Scripts.FB;

@@ -9,7 +9,6 @@ using Game.DataTables;
 using Game.Managers;
 using Ixtarex.Engine.Input;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Components.Button;
 using Ixtarex.Engine.UI.Fx;

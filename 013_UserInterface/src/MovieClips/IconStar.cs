@@ -5,7 +5,6 @@ using Game.Managers;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Collections.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 
 using Ixtarex.Engine.UI.Flash.Events;

@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
 using static Ixtarex.Engine.Native;
 using Ixtarex.Aspects;
-using Ixtarex.Math;
 using Ixtarex.Media;
 using Ixtarex.Util;
 using SubtitlesParser.Classes;
