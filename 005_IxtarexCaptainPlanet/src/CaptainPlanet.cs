@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using System.Linq;
 using Newtonsoft.Json;
-using MonoTouch;
 
 namespace Ixtarex.CaptainPlanet
 {
@@ -1606,7 +1605,7 @@ namespace Ixtarex.CaptainPlanet
         /// adapter target. requestHandle is opaque to managed code and must go back to native
         /// exactly as received.
         /// </summary>
-        [MonoPInvokeCallback(typeof(GaiaRequestAdapterCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(GaiaRequestAdapterCallback))]
         public static void CompleteGaiaRequest(IntPtr gaiaRequestHandle, int responseCode, string responseStr)
         {
             if (gaiaRequestHandle == IntPtr.Zero)
@@ -1623,19 +1622,19 @@ namespace Ixtarex.CaptainPlanet
         /// Being static, these callbacks have no this, so instance state must be reached through a
         /// static path.
         /// </summary>
-        [MonoPInvokeCallback(typeof(GaiaInitializedCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(GaiaInitializedCallback))]
         private static void GaiaInitialized(ConnectionStatus configStatus, string banMessage)
         {
             Instance?.onGaiaInitializedActions?.Invoke(configStatus, banMessage);
         }
 
-        [MonoPInvokeCallback(typeof(GaiaFastInitializedCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(GaiaFastInitializedCallback))]
         private static void GaiaFastInitialized(string federationUrl)
         {
             Instance?.onGaiaFastInitializedAction?.Invoke(federationUrl);
         }
 
-        [MonoPInvokeCallback(typeof(UserAliasAvailableCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(UserAliasAvailableCallback))]
         private static void UserAliasAvailable(string alias)
         {
             Instance?.onUserAliasAvailableAction?.Invoke(alias);
@@ -1643,7 +1642,7 @@ namespace Ixtarex.CaptainPlanet
         #endregion GaiaPublicFunctions
 
         #region InGameBrowserPublicFunctions
-        [MonoPInvokeCallback(typeof(IGB_UnreadNewsChangedCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(IGB_UnreadNewsChangedCallback))]
         private static void IGB_UnreadNewsChanged(Int32 unreadNewsNumber)
         {
             Instance?.onUnreadNewsChangedAction?.Invoke(unreadNewsNumber);
@@ -1656,31 +1655,31 @@ namespace Ixtarex.CaptainPlanet
         /// type, not this method's signature. That delegate's I1 attribute makes native pass a
         /// one-byte bool, and an attribute on this method's parameter would not change it.
         /// </summary>
-        [MonoPInvokeCallback(typeof(CompliancyCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(CompliancyCallback))]
         private static void CompliancyFinishedCallback(int errorCode, bool isAgeGateNeeded)
         {
             Instance?.onCompliancyCheckedAction?.Invoke(errorCode, isAgeGateNeeded);
         }
 
-        [MonoPInvokeCallback(typeof(DidomiCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(DidomiCallback))]
         private static void DidomiSDKReadyCallback()
         {
             Instance?.onDidomiReadyAction?.Invoke();
         }
 
-        [MonoPInvokeCallback(typeof(ATTrackingCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(ATTrackingCallback))]
         private static void ATTracking(InformationTrackingStatus status)
         {
             Instance?.onATTrackingStatusChangedAction?.Invoke(status);
         }
 
-        [MonoPInvokeCallback(typeof(RedirectFromPopupCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(RedirectFromPopupCallback))]
         private static void PopUps_RedirectFromPopupCallback(String action)
         {
             Instance?.onRedirectFromPopupAction?.Invoke(action);
         }
 
-        [MonoPInvokeCallback(typeof(IGB_ErrCodeChangedCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(IGB_ErrCodeChangedCallback))]
         private static void IGB_ErrCodeChanged(Int32 errCode)
         {
             Instance?.onIGBErrCodeChangedAction?.Invoke(errCode);
@@ -1721,13 +1720,13 @@ namespace Ixtarex.CaptainPlanet
             UpdateCanApplyStashedHestiaConfig();
         }
 
-        [MonoPInvokeCallback(typeof(AutomationEventCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(AutomationEventCallback))]
         private static void OnAutomationEventCallback(string parameters)
         {
             Instance?.onAutomationEventAction?.Invoke(parameters);
         }
 
-        [MonoPInvokeCallback(typeof(GameCenterLoginCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(GameCenterLoginCallback))]
         private static void OnGameCenterLoginCallback()
         {
             Instance?.onGameCenterLoginAction?.Invoke();

@@ -529,7 +529,7 @@ namespace Ixtarex.CaptainPlanet
 		/// compilation. The event is delivered to the object returned by GetInstance.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallbackAttribute(typeof(Ixtarex.CaptainPlanet.SocialManager.ConnectionCallback))]
+		[Manhattan.MonoPInvokeCallbackAttribute(typeof(Ixtarex.CaptainPlanet.SocialManager.ConnectionCallback))]
 		private static void ConnectionCheckedCallback(Ixtarex.CaptainPlanet.SocialManager.SNSType type)
 		{
 			Ixtarex.CaptainPlanet.SocialManager instance = Ixtarex.CaptainPlanet.SocialManager.GetInstance();
@@ -537,7 +537,7 @@ namespace Ixtarex.CaptainPlanet
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallbackAttribute(typeof(Ixtarex.CaptainPlanet.SocialManager.FacebookAvatarDownloadedCallback))]
+		[Manhattan.MonoPInvokeCallbackAttribute(typeof(Ixtarex.CaptainPlanet.SocialManager.FacebookAvatarDownloadedCallback))]
 		private static void FacebookAvatarDownloaded(Ixtarex.CaptainPlanet.SocialManager.SNSType type)
 		{
 			Ixtarex.CaptainPlanet.SocialManager instance = Ixtarex.CaptainPlanet.SocialManager.GetInstance();
@@ -545,7 +545,7 @@ namespace Ixtarex.CaptainPlanet
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallbackAttribute(typeof(Ixtarex.CaptainPlanet.SocialManager.LoginFinishedCallback))]
+		[Manhattan.MonoPInvokeCallbackAttribute(typeof(Ixtarex.CaptainPlanet.SocialManager.LoginFinishedCallback))]
 		private static void LoginFinished(Ixtarex.CaptainPlanet.SocialManager.SNSType type)
 		{
 			Ixtarex.CaptainPlanet.SocialManager instance = Ixtarex.CaptainPlanet.SocialManager.GetInstance();

@@ -1,7 +1,6 @@
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using MonoTouch;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Concurrent;
@@ -851,7 +850,7 @@ namespace Ixtarex.VSS
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(LogFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(LogFunc))]
 		private static void NativeLog(string category, LogLevel errorLevel, string log)
 		{
 			// Level values outside the known range map to None.
@@ -883,7 +882,7 @@ namespace Ixtarex.VSS
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(FileSystemCloseFileFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(FileSystemCloseFileFunc))]
 		private static void CloseFile(nint file)
 		{
 			// A zero handle is ignored.
@@ -907,7 +906,7 @@ namespace Ixtarex.VSS
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(TcpListenerDestroyFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(TcpListenerDestroyFunc))]
 		private static void TcpListenerDestroy(nint tcpListener)
 		{
 			if (tcpListener == 0 || !s_tcpListenerInstances.TryGetValue(tcpListener, out System.Net.Sockets.TcpListener value) || value == null)
@@ -927,7 +926,7 @@ namespace Ixtarex.VSS
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(TcpClientCloseFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(TcpClientCloseFunc))]
 		private static void TcpClientClose(nint tcpClient)
 		{
 			if (tcpClient == 0 || !s_tcpClientInstances.TryGetValue(tcpClient, out TcpClient value) || value == null)

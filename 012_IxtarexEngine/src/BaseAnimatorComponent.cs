@@ -117,13 +117,13 @@ namespace Ixtarex.Engine
         /// Methods invoked from native code must be static and carry MonoPInvokeCallback, so the
         /// ahead-of-time compiler emits a native entry point for them.
         /// </summary>
-        [MonoTouch.MonoPInvokeCallback(typeof(BaseAnimatorComponent.UnregisterUidCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(BaseAnimatorComponent.UnregisterUidCallback))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void UnregisterUid(int uid)
         {
         }
 
-        [MonoTouch.MonoPInvokeCallback(typeof(BaseAnimatorComponent.DispatchEventCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(BaseAnimatorComponent.DispatchEventCallback))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DispatchEvent(int uid, string eventName, float elapsedTime)
         {

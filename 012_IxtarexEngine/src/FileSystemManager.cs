@@ -200,7 +200,7 @@ namespace Ixtarex.Engine
         /// marked MonoPInvokeCallback. This entry point therefore has no instance and looks up the
         /// registered FileSystemManager instead.
         /// </summary>
-        [MonoTouch.MonoPInvokeCallback(typeof(FileOpenedFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(FileOpenedFunc))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void _OnFileOpened(string path, OpenMode openMode)
         {
@@ -210,7 +210,7 @@ namespace Ixtarex.Engine
             fsystem?.OnFileOpened(path, openMode);
         }
 
-        [MonoTouch.MonoPInvokeCallback(typeof(FileClosedFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(FileClosedFunc))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void _OnFileClosed(string path)
         {

@@ -10,7 +10,6 @@ using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using MonoTouch;
 namespace Ixtarex.Engine {
 	/// <summary>
 	/// Managed side of a native application object reached through the self handle, which
@@ -271,7 +270,7 @@ namespace Ixtarex.Engine {
 		string _CrashesLogDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.AppDomain.CurrentDomain.FriendlyName);
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(Logger.LogFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(Logger.LogFunction))]
 		private static void NativeLog(Logger.LogLevel logLevel, string category, string log) {
 			// The native levels run from Fatal (0) to Debug (4), the managed ones the other way.
 			switch (logLevel) {
@@ -448,7 +447,7 @@ namespace Ixtarex.Engine {
 		/// point. Instance methods cannot be passed this way.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.UpdateAppStateFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.UpdateAppStateFunction))]
 		private static void _UpdateAppState() { _Instance?.UpdateAppState(); }
 		/// <summary>
 		/// Kept in a static readonly field so the delegate handed to native code stays reachable
@@ -475,7 +474,7 @@ namespace Ixtarex.Engine {
 		/// gone or interrupted, and the loop then stops.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.UpdateWorldsFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.UpdateWorldsFunction))]
 		private static bool _UpdateWorlds(double frameTime, double dt) {
 			return _Instance != null && _Instance.UpdateWorlds(frameTime, dt);
 		}
@@ -611,7 +610,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppMinimizedFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppMinimizedFunction))]
 		private static void _OnAppMinimized() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAppMinimized();
@@ -636,7 +635,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppResumedFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppResumedFunction))]
 		private static void _OnAppResumed() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAppResumed();
@@ -657,7 +656,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
 		private static void _OnAppFocusLost() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAppFocusLost();
@@ -678,7 +677,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppFocusGainedFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppFocusGainedFunction))]
 		private static void _OnAppFocusGained() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAppFocusGained();
@@ -699,7 +698,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
 		private static void _OnAppWillCreateSurface() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAppWillCreateSurface();
@@ -717,7 +716,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
 		private static void _OnAppSurfaceCreated() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAppSurfaceCreated();
@@ -735,7 +734,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppFocusLostFunction))]
 		private static void _OnAudioDeviceChangedCreated() {
 			// Native code calls in without an instance; the call is dropped before the application exists.
 			_Instance?.OnAudioDeviceChangedCreated();
@@ -769,7 +768,7 @@ namespace Ixtarex.Engine {
 		}
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(GameApplication.AppFocusGainedFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(GameApplication.AppFocusGainedFunction))]
 		private static void _SignalTask() { _Instance?.SignalTask(); }
 		/// <summary>
 		/// Kept alive statically because it is handed to native code through

@@ -356,7 +356,7 @@ namespace Ixtarex.Engine
 		/// the mouse is connected; the keyboard event is always simulated.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(OnDeviceConnectionChangedFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(OnDeviceConnectionChangedFunction))]
 		private static void OnDeviceConnectionChangedCallback ()
 		{
 			InputManager.instance.CheckConnectedDevices ();
@@ -405,7 +405,7 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(KeyboardVisibilityCallback))]
+		[Manhattan.MonoPInvokeCallback(typeof(KeyboardVisibilityCallback))]
 		public static void OnKeyboardWillShow ( int screenWidth, int screenHeight, int keyboardX, int keyboardY, int keyboardWidth, int keyboardHeight )
 		{
 			// The arguments are reordered from the callback's. Native code supplies the screen
@@ -427,7 +427,7 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(KeyboardVisibilityCallback))]
+		[Manhattan.MonoPInvokeCallback(typeof(KeyboardVisibilityCallback))]
 		public static void OnKeyboardWillHide ( int screenWidth, int screenHeight, int keyboardX, int keyboardY, int keyboardWidth, int keyboardHeight )
 		{
 			var keyboardArgs = new KeyboardEventArgs (

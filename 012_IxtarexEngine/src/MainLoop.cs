@@ -195,7 +195,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Calls the ended function
         /// </summary>
-        [MonoTouch.MonoPInvokeCallback(typeof(OnEndedFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnEndedFunction))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnEnded()
         {

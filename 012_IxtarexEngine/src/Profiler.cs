@@ -559,7 +559,7 @@ namespace Ixtarex.Engine
 		/// static and carry this attribute to get a callable entry point.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(EventTypesFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(EventTypesFunction))]
 		private static void EventTypesDelegate(string context, [MarshalAs(UnmanagedType.U1)] bool enabled)
 		{
 		}

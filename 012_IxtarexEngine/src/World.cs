@@ -13,7 +13,6 @@ namespace Ixtarex.Engine
     using System.Threading;
     using System.Threading.Tasks;
 
-    using MonoTouch;
 
     using Ixtarex.Logs;
     using Ixtarex.Sequences;
@@ -2572,7 +2571,7 @@ namespace Ixtarex.Engine
         /// and finds its world by handle.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(RenderLayerHandlerCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(RenderLayerHandlerCallback))]
         static void _BeginRenderLayer(nint worldHandle, int renderLayer)
         {
             // The native handle is looked up in nativeWorlds, which Start fills. The dictionary
@@ -2583,7 +2582,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(RenderLayerHandlerCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(RenderLayerHandlerCallback))]
         static void _EndRenderLayer(nint worldHandle, int renderLayer)
         {
             World world = nativeWorlds[worldHandle];
@@ -2632,7 +2631,7 @@ namespace Ixtarex.Engine
         public delegate void OnSplashScreenCompleted();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(OnBeginRenderFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnBeginRenderFunction))]
         static void _OnBeginRender(nint worldHandle)
         {
             World world = nativeWorlds[worldHandle];
@@ -2640,7 +2639,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(OnEndRenderFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnEndRenderFunction))]
         static void _OnEndRender(nint worldHandle)
         {
             World world = nativeWorlds[worldHandle];
@@ -2648,7 +2647,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(OnRenderLoadingFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnRenderLoadingFunction))]
         static void _OnRenderLoading(nint worldHandle)
         {
             // Loading-screen renders from native code go through the world registered for the
@@ -2658,7 +2657,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(OnBeginPostProcessFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnBeginPostProcessFunction))]
         static void _OnBeginPostProcess(nint worldHandle, nint targetHandle)
         {
             // Post-process callbacks still need the world to be registered, because the handle
@@ -2669,7 +2668,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoTouch.MonoPInvokeCallback(typeof(OnEndPostProcessFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnEndPostProcessFunction))]
         static void _OnEndPostProcess(nint worldHandle)
         {
             World world = nativeWorlds[worldHandle];

@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using MonoTouch;
 
 namespace Game.Components
 {
@@ -75,7 +74,7 @@ namespace Game.Components
 		/// This is static because native code calls it through a function pointer. It looks up the
 		/// live SoundManager and passes the event on.
 		/// </summary>
-		[MonoPInvokeCallback(typeof(CaptainPlanet.AudioInterruptionCallbackFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(CaptainPlanet.AudioInterruptionCallbackFunc))]
         private static void HandleAudioInterruption(bool isBegun , bool shouldResume)
         {
             var armObj = GameObject.FindObjectOfType<SoundManager>();
@@ -86,7 +85,7 @@ namespace Game.Components
             }
         }
 
-        [MonoPInvokeCallback(typeof(CaptainPlanet.OnApplicationBecomeActiveCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(CaptainPlanet.OnApplicationBecomeActiveCallback))]
         private static void HandleBecomeActive() {
             // Only the SoundManager on the GameRoot object receives this event. Nothing happens
             // when that object is absent.

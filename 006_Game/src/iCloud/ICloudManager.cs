@@ -8,7 +8,6 @@ using Game.Scripts.Events;
 using Game.UserInputs;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
-using MonoTouch;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -776,7 +775,7 @@ namespace Game.iCloud
         /// Static because native code calls it. Instance state is reached through SettingsManager.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void SaveCallbackFunc(bool status, string filename, string data)
         {
             Debug.Log("SaveCallbackFunc -> status " + status);
@@ -903,7 +902,7 @@ namespace Game.iCloud
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void LoadCallbackFunc(bool status, string filename, string data)
         {
             // These two file names are handled separately and return early, so they never reach
@@ -1073,7 +1072,7 @@ namespace Game.iCloud
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void DeleteCallbackFunc(bool status, string filename, string data)
         {
             if (status)
@@ -1109,7 +1108,7 @@ namespace Game.iCloud
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void UserChangesCallbackFunc(bool status, string filename, string data)
         {
             Debug.Log($"user settings change ok");
@@ -1125,7 +1124,7 @@ namespace Game.iCloud
             }
         }
 
-        [MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.CloudQuotaExceededCallbackFunc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.CloudQuotaExceededCallbackFunc))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void CloudQuotaExceededbackFunc(bool isFull)
         {

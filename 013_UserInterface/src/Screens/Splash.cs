@@ -193,7 +193,7 @@ namespace UserInterface.Screens
         /// compilation it has to be static and carry this attribute. It therefore has no instance
         /// of this screen to work on.
         /// </summary>
-        [MonoTouch.MonoPInvokeCallback(typeof(CaptainPlanet.AASplashScreenCompletedCallback))]
+        [Manhattan.MonoPInvokeCallback(typeof(CaptainPlanet.AASplashScreenCompletedCallback))]
         private static void OnAASPlashScreenCompleted()
         {
             
