@@ -62,6 +62,8 @@ namespace Ixtarex.Engine.UI.Animation
 		internal bool immediateRender;
 		TweenProperties properties;
 		Util.FieldOrPropertyInfo[] targetPropertyInfos;
+		string[] propertyNames;
+		Plugin.TweenPlugin[] plugins;
 		object parameters;
 		InterpolateMethod[] interpolators;
 		EaseDelegate ease;
@@ -369,6 +371,8 @@ namespace Ixtarex.Engine.UI.Animation
 			var targetType = target.GetType();
 			targetPropertyInfos = new Util.FieldOrPropertyInfo[names.Count];
 			interpolators = new InterpolateMethod[names.Count];
+			propertyNames = names.ToArray();
+			plugins = new Plugin.TweenPlugin[names.Count];
 			if (setFrom || !from.ContainsKey(target))
 				from[target] = new Dictionary<string, object>();
 			if (setTo || !to.ContainsKey(target))
@@ -379,6 +383,18 @@ namespace Ixtarex.Engine.UI.Animation
 			for (int i = 0; i < names.Count; i++)
 			{
 				var name = names[i];
+				// A key that an activated plugin handles is the plugin's, not a member's.
+				plugins[i] = Plugin.TweenPlugin.GetActivated(name);
+				if (plugins[i] != null)
+				{
+					var specifiedFrom = fromSource == target ? null : fromSource.GetType().GetFieldOrProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(fromSource);
+					plugins[i].SetFromTo(target, this, specifiedFrom, toByName[name], out var pluginFrom, out var pluginTo);
+					if (setFrom)
+						from[target][name] = pluginFrom;
+					if (setTo)
+						to[target][name] = pluginTo;
+					continue;
+				}
 				var info = targetType.GetFieldOrProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 				if (info == null)
 					throw new ArgumentException("The tween target has no member " + name);
@@ -440,11 +456,16 @@ namespace Ixtarex.Engine.UI.Animation
 		private void InterpolateValues(double timeRatio)
 		{
 			double ratio = ease(timeRatio, 0, 1, 1);
-			if (targetPropertyInfos != null)
+			if (propertyNames != null)
 			{
-				for (int i = 0; i < targetPropertyInfos.Length; i++)
+				for (int i = 0; i < propertyNames.Length; i++)
 				{
-					var name = targetPropertyInfos[i].Name;
+					var name = propertyNames[i];
+					if (plugins[i] != null)
+					{
+						plugins[i].SetValue(target, this, from[target][name], to[target][name], ratio, timeRatio);
+						continue;
+					}
 					var value = interpolators[i](from[target][name], to[target][name], ratio);
 					targetPropertyInfos[i].SetValue(target, value);
 				}

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Threading;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Animation.Easing;
+using Ixtarex.Engine.UI.Animation.Plugin;
 using Xunit;
 
 namespace Program.Tests.UI
@@ -90,6 +91,51 @@ namespace Program.Tests.UI
 			Assert.Equal(10f, finished.X);
 			Assert.Equal(7, finished.Count);
 			Assert.Equal(2, completions);
+		}
+
+		public class Fader
+		{
+			public bool visible { get; set; }
+			public float alpha { get; set; }
+			public float X { get; set; }
+		}
+
+		/// <summary>
+		/// Handles the key doubleX: the target's X moves at twice the tweened number.
+		/// </summary>
+		public class DoubleXPlugin : TweenPlugin
+		{
+			public DoubleXPlugin()
+			{
+				propertyName = "doubleX";
+			}
+
+			public override void SetFromTo(object target, Tween tween, object specifiedFrom, object specifiedTo, out object from, out object to)
+			{
+				from = 0.0;
+				to = specifiedTo;
+			}
+
+			public override void SetValue(object target, Tween tween, object from, object to, double ratio, double linearRatio)
+			{
+				((Fader)target).X = (float)(2 * System.Convert.ToDouble(to) * ratio);
+			}
+		}
+
+		[Fact]
+		public void ActivatedPluginsHandleTheirKeys()
+		{
+			AutoAlphaPlugin.Activate();
+			TweenPlugin.Activate(typeof(DoubleXPlugin));
+			var fader = new Fader { alpha = 1f, visible = false };
+
+			var tween = new Tween(fader, 100f, new TweenProperties(new { autoAlpha = 0.0, doubleX = 5.0 }));
+			tween.Play();
+			tween.ProgressRatio = 0.25f;
+
+			Assert.True(fader.visible);
+			Assert.Equal(0.75f, fader.alpha, 4);
+			Assert.Equal(2.5f, fader.X, 4);
 		}
 
 		[Fact]

@@ -51,6 +51,16 @@ namespace Ixtarex.Engine.UI.Animation.Interpolators
 			return (from, to, ratio) => ratio < 1.0 ? from : to;
 		}
 
+		/// <summary>
+		/// The number between two numbers at the ratio.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double Interpolate(object from, object to, double ratio)
+		{
+			double start = Convert.ToDouble(from);
+			return start + (Convert.ToDouble(to) - start) * ratio;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Interpolator()
 		{

@@ -19,7 +19,7 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Activate()
 		{
-
+			TweenPlugin.Activate(new AutoAlphaPlugin());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -28,6 +28,13 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 
 			from = 1.0;
 			to = 1.0;
+			// Without a given start the target's own alpha is the start.
+			if (specifiedFrom != null)
+				from = Convert.ToDouble(specifiedFrom);
+			else if (target.GetType().GetProperty("alpha") != null)
+				from = Convert.ToDouble(target.GetType().GetProperty("alpha").GetValue(target));
+			if (specifiedTo != null)
+				to = Convert.ToDouble(specifiedTo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

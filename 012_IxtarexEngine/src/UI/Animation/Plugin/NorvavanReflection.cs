@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine.UI.Animation.Plugin
@@ -10,7 +11,7 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 			// Looks up a public property by its exact name; a missing one leaves pInfo null.
 			System.Reflection.PropertyInfo pInfo = target.GetType().GetProperty(propertyName);
 
-			pInfo.SetValue(target, value, null);
+			pInfo.SetValue(target, Convert.ChangeType(value, pInfo.PropertyType), null);
 		}
 	}
 }

@@ -21,9 +21,10 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public TweenPlugin()
 		{
-			// Every plugin construction replaces the shared static map with an empty one, dropping
-			// earlier entries.
-			activatedPlugins = new Dictionary<string, TweenPlugin>();
+			// The map is shared by every plugin and made once, so activating a plugin keeps the
+			// ones activated before it.
+			if (activatedPlugins == null)
+				activatedPlugins = new Dictionary<string, TweenPlugin>();
 		}
 
 		#endregion
@@ -32,13 +33,26 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Activate(TweenPlugin plugin)
 		{
-
+			// A tween then hands the key that the plugin handles to it instead of to a member of
+			// its target.
+			activatedPlugins[plugin.PropertyName] = plugin;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Activate(Type pluginType)
 		{
+			Activate((TweenPlugin)Activator.CreateInstance(pluginType));
+		}
 
+		/// <summary>
+		/// The plugin activated for the key, or null.
+		/// </summary>
+		internal static TweenPlugin GetActivated(string propertyName)
+		{
+			TweenPlugin plugin = null;
+			if (activatedPlugins != null)
+				activatedPlugins.TryGetValue(propertyName, out plugin);
+			return plugin;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

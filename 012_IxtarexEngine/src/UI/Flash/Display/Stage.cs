@@ -119,8 +119,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		/// <summary>
 		/// The resync flag is read once per call and applied to every object. dt is passed by
-		/// reference, so any change an object makes is seen by the later objects and by World.Step.
-		/// Animations run before the physics step, which takes seconds: 16 ms becomes 0.016.
+		/// reference, so any change an object makes is seen by the later objects and by World.Update.
+		/// Animations run before the world's update, which takes seconds: 16 ms becomes 0.016.
 		/// </summary>
 		public void DoAdvance(ref TimeSpan dt)
 		{
@@ -131,7 +131,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				obj.ExecuteAnimations(ref dt, resync);
 			}
 
-			World.Step((float)(dt.TotalMilliseconds / 1000));
+			World.Update(dt.TotalMilliseconds / 1000);
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
