@@ -26,7 +26,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		internal bool matrixDirty;
 
 		private DisplayObjectContainer parent;
-		private Stage stage;
+		private Stage _stage;
 		private bool _visible = true;
 		private float _x;
 		private float _y;
@@ -55,7 +55,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// <summary>
 		/// The stage this object is shown on, or null while it is off the display list.
 		/// </summary>
-		public Stage Stage { get { return stage; } }
+		public Stage Stage { get { return _stage; } }
+
+		public Stage stage { get { return Stage; } }
 
 		public int Index { get { return _index; } }
 
@@ -113,8 +115,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				if (needsAdvance == value)
 					return;
 				needsAdvance = value;
-				if (stage != null)
-					stage.OnDisplayObjectAdvancingStatusChanged(this, value);
+				if (_stage != null)
+					_stage.OnDisplayObjectAdvancingStatusChanged(this, value);
 			}
 		}
 
@@ -124,17 +126,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		internal virtual void SetStage(Stage value)
 		{
-			if (stage == value)
+			if (_stage == value)
 				return;
 
-			var old = stage;
+			var old = _stage;
 			if (old != null)
 			{
 				if (needsAdvance)
 					old.OnDisplayObjectAdvancingStatusChanged(this, false);
 				old.OnHierarchyChanged(this, false);
 			}
-			stage = value;
+			_stage = value;
 			if (value != null)
 			{
 				if (needsAdvance)

@@ -38,6 +38,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		public int NumChildren { get { return this.children != null ? children.Count : 0; } }
 
+		public int numChildren { get { return NumChildren; } }
+
 		/// <summary>
 		/// Returns a copy, so changing the array does not change the display list. Null until the
 		/// first child is added, and an empty array once all children have been removed.
@@ -186,6 +188,100 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					RemoveChild(child);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The child with the name, or null. A dotted name walks down the children: "hud.btnStart"
+		/// is btnStart inside the child named hud.
+		/// </summary>
+		public DisplayObject GetChildByName(string name)
+		{
+			if (this.children == null || name == null)
+			{
+				return null;
+			}
+
+			int dot = name.IndexOf('.');
+			string first = dot < 0 ? name : name.Substring(0, dot);
+			foreach (DisplayObject child in this.children)
+			{
+				if (child.Name == first)
+				{
+					if (dot < 0)
+					{
+						return child;
+					}
+					var container = child as DisplayObjectContainer;
+					if (container != null)
+					{
+						return container.GetChildByName(name.Substring(dot + 1));
+					}
+				}
+			}
+			return null;
+		}
+
+		public T GetChildByName<T>(string name) where T : DisplayObject
+		{
+			return GetChildByName(name) as T;
+		}
+
+		public DisplayObject getChildByName(string name)
+		{
+			return GetChildByName(name);
+		}
+
+		public T getChildByName<T>(string name) where T : DisplayObject
+		{
+			return GetChildByName<T>(name);
+		}
+
+		/// <summary>
+		/// An index outside the children throws.
+		/// </summary>
+		public DisplayObject GetChildAt(int index)
+		{
+			if (this.children == null || index < 0 || index >= this.children.Count)
+			{
+				throw new ArgumentOutOfRangeException(nameof(index));
+			}
+			return this.children[index];
+		}
+
+		public DisplayObject getChildAt(int index)
+		{
+			return GetChildAt(index);
+		}
+
+		/// <summary>
+		/// -1 for an object this container does not hold.
+		/// </summary>
+		public int GetChildIndex(DisplayObject child)
+		{
+			return child != null && child.Parent == this ? child.Index : -1;
+		}
+
+		/// <summary>
+		/// The child placed at the depth, or null.
+		/// </summary>
+		public DisplayObject GetChildAtDepth(int depth)
+		{
+			return this.children != null ? this.children.Find(child => child.OriginalDepth == depth) : null;
+		}
+
+		public void addChild(DisplayObject child)
+		{
+			AddChild(child);
+		}
+
+		public void addChildAt(DisplayObject child, int index)
+		{
+			AddChildAt(child, index);
+		}
+
+		public void removeChild(DisplayObject child)
+		{
+			RemoveChild(child);
 		}
 
 		/// <summary>

@@ -122,6 +122,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			GotoAndPlay(label);
 			Stop();
 		}
+
+		public void gotoAndStop(int frame)
+		{
+			GotoAndStop(frame);
+		}
+
+		public void gotoAndStop(string label)
+		{
+			GotoAndStop(label);
+		}
 		/// <summary>
 		/// Sends the playhead to the next frame.
 		/// </summary>
