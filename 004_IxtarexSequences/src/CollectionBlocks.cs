@@ -87,40 +87,39 @@ namespace Ixtarex.Sequences
                     throw new SequenceException(this, "Name can't be null");
                 }
 
-                // Assigning the instance already held does nothing. A different instance gets its
-                // Changed event forwarded to VectorChanged, so edits to its components are
-                // reported.
+                // Assigning the vector already held does nothing. A different vector is stored and
+                // reported through VectorChanged.
                 if (this.value != value)
                 {
                     this.value = value;
-                    this.value.Changed += this.Vector3Block_VectorChanged;
+                    this.OnVectorChanged();
                 }
             }
         }
 
         /// <summary>
-        /// X, Y and Z are write-only and write into the vector currently held by Value, so Value
-        /// must be assigned before any of them.
+        /// X, Y and Z are write-only and change one component of the vector held by Value, which
+        /// is reported through VectorChanged.
         /// </summary>
         [BlockPropertyAttribute]
         public float X
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.Value.X = value; }
+            set { this.value.X = value; this.OnVectorChanged(); }
         }
 
         [BlockPropertyAttribute]
         public float Y
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.Value.Y = value; }
+            set { this.value.Y = value; this.OnVectorChanged(); }
         }
 
         [BlockPropertyAttribute]
         public float Z
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.Value.Z = value; }
+            set { this.value.Z = value; this.OnVectorChanged(); }
         }
 
         /// <summary>
@@ -183,7 +182,7 @@ namespace Ixtarex.Sequences
     {
         public Connection InConnection { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
         public Connection OutConnection { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        private string timeElapsedVarName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        private string timeElapsedVarName { [MethodImpl(MethodImplOptions.NoInlining)] get { return "_TIME_ELAPSED_" + Id; } }
         private SequenceProperty<float> timeProperty;
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WaitTimeBlock()
@@ -212,14 +211,14 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // A missing input value counts as zero elapsed time.
+            // No elapsed time stored yet counts as zero.
             float timeElapsed = 0;
-            float? timeCaller = input.GetValue<float?>(context);
+            float? timeCaller = context.GetVariable(timeElapsedVarName) as float?;
             if (timeCaller.HasValue)
                 timeElapsed = timeCaller.Value;
 
             // Uses >=, so a Delay of zero or less passes straight through on the first run. With
-            // Delay 2 and an input value of 2.0, Out fires at once. With 1.5, the block stores 1.5
+            // Delay 2 and a stored elapsed time of 2.0, Out fires at once. With 1.5, the block stores 1.5
             // + DeltaTime and waits.
             if (timeElapsed >= timeProperty.Value)
             {

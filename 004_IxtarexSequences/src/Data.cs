@@ -12,6 +12,8 @@ namespace Ixtarex.Sequences
 		public Data(string name, Block block, SequenceProperty property, Type dataType) : base(name, block, ConnectionType.Data, dataType)
 		{
 			this.property = property;
+			if (property != null)
+				property.Connection = this;
 		}
 
 		/// <summary>

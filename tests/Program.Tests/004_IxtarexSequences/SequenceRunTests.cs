@@ -125,6 +125,29 @@ namespace Program.Tests.Sequences
 		}
 
 		[Fact]
+		public void WaitsForItsDelay()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Wait time' id='wait' Delay='1'/>
+  <Block type='Tracker' id='done'/>
+  <Link id='1' source='start.Out' target='wait.In'/>
+  <Link id='2' source='wait.Out' target='done.In'/>
+</Sequence>"));
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+			var frames = 0;
+			while (host.Step())
+			{
+				host.Update(0.25f);
+				frames++;
+			}
+
+			Assert.Equal(1, Count(sequence, "done"));
+			Assert.InRange(frames, 5, 7);
+		}
+
+		[Fact]
 		public void ABadFileIsRefused()
 		{
 			Assert.Throws<SequenceException>(() => new Sequence(WriteFile("<Sequence><Block type='Event'")));
