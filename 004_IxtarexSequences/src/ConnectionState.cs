@@ -298,7 +298,7 @@ namespace Ixtarex.Sequences
             var source = IsData ? Target : null;
             var value = Value;
             if (value == null && source != null && context != null)
-                value = source.ParentBlock is ValueBlock ? context.GetVariable(source.ParentBlock.Name) : context.GetVariable(source.Name, VariableContext.Fiber);
+                value = source.ParentBlock is ValueBlock ? (source.ParentBlock.Name == null ? null : context.GetVariable(source.ParentBlock.Name)) : context.GetVariable(source.Name, VariableContext.Fiber);
             if (value == null && source != null)
                 value = source.Value;
             if (value == null)

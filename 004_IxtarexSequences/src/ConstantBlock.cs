@@ -11,6 +11,11 @@ namespace Ixtarex.Sequences
 		private string constantValueStr;
 		private object constantValue;
 
+		/// <summary>
+		/// The output the constant is read through.
+		/// </summary>
+		private Connection valueConnection;
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public ConstantBlock()
 		{
@@ -19,6 +24,9 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void Init()
 		{
+			valueConnection = new Data("Value", this, null, typeof(object));
+			valueConnection.Value = constantValue;
+			AddConnection(valueConnection);
 		}
 
 		/// <summary>
@@ -44,18 +52,33 @@ namespace Ixtarex.Sequences
 		[BlockProperty(Exposable = true)]
 		public string ConstantValue
 		{
+			get
+			{
+				return constantValueStr;
+			}
+			
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				constantValueStr = value;
+				constantValue = value;
+				if (valueConnection != null)
+					valueConnection.Value = value;
 			}
 		}
 
 		[BlockProperty]
 		public override string Name
 		{
+			get
+			{
+				return base.Name;
+			}
+			
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
+				base.Name = value;
 			}
 		}
 	}

@@ -37,6 +37,14 @@ namespace Ixtarex.Sequences
         /// </summary>
         public InvertBooleanBlock()
         {
+            inConnection = new Connection("In", this, ConnectionType.EventIn);
+            outConnection = new Connection("Out", this, ConnectionType.EventOut);
+            parameterConnection = new Connection("Parameter", this, ConnectionType.Data, typeof(bool));
+            resultConnection = new Connection("Result", this, ConnectionType.Data, typeof(bool));
+            AddConnection(inConnection);
+            AddConnection(outConnection);
+            AddConnection(parameterConnection);
+            AddConnection(resultConnection);
         }
 
         #endregion
@@ -51,6 +59,8 @@ namespace Ixtarex.Sequences
         /// <param name="result"><see cref="RunResult"/> to pass to the next block.</param>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            resultConnection.Value = !parameterConnection.GetValue<bool>(context);
+            result.Set(outConnection);
         }
 
 

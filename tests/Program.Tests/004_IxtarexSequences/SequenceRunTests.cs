@@ -24,6 +24,11 @@ namespace Program.Tests.Sequences
   <Block type='Change state' id='win' State='Won'/>
   <Block type='Event' id='onWon' EventName='Won'/>
   <Block type='Tracker' id='won'/>
+  <Block type='Constant' id='no' ConstantValue='false'/>
+  <Block type='Invert Boolean' id='not'/>
+  <Block type='If' id='if'/>
+  <Block type='Tracker' id='yes'/>
+  <Block type='Tracker' id='else'/>
   <Link id='1' source='start.Out' target='set.In'/>
   <Link id='2' source='set.Out' target='switch.In'/>
   <Link id='3' source='modeVar.Get' target='switch.Value'/>
@@ -32,6 +37,12 @@ namespace Program.Tests.Sequences
   <Link id='6' source='loop.Loop' target='turn.In'/>
   <Link id='7' source='loop.Out' target='win.In'/>
   <Link id='8' source='onWon.Out' target='won.In'/>
+  <Link id='9' source='win.Out' target='not.In'/>
+  <Link id='10' source='no.Value' target='not.Parameter'/>
+  <Link id='11' source='not.Out' target='if.In'/>
+  <Link id='12' source='not.Result' target='if.Bool'/>
+  <Link id='13' source='if.True' target='yes.In'/>
+  <Link id='14' source='if.False' target='else.In'/>
 </Sequence>";
 
 		internal static string WriteFile(string content)
@@ -62,6 +73,8 @@ namespace Program.Tests.Sequences
 			Assert.Equal(3, Count(sequence, "turn"));
 			Assert.Equal("Won", host.StateMachine.State);
 			Assert.Equal(1, Count(sequence, "won"));
+			Assert.Equal(1, Count(sequence, "yes"));
+			Assert.Equal(0, Count(sequence, "else"));
 		}
 
 		[Fact]
