@@ -95,7 +95,15 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init()
         {
-
+            inConnection = new Connection("In", this, ConnectionType.EventIn);
+            outConnection = new Connection("Out", this, ConnectionType.EventOut);
+            instanceConnection = new Connection("Instance", this, ConnectionType.Data, typeof(object), true);
+            resultConnection = new Connection("Result", this, ConnectionType.Data, typeof(object));
+            AddConnection(inConnection);
+            AddConnection(outConnection);
+            AddConnection(instanceConnection);
+            AddConnection(resultConnection);
+            SetMethodPropertiesFromPropertyGrid();
         }
 
         /// <summary>
@@ -228,7 +236,8 @@ namespace Ixtarex.Sequences
         /// <param name="result"><see cref="RunResult"/> to pass to the next block.</param>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            
+            ExecuteMethod(context);
+            result.Set(outConnection);
         }
 
         /// <summary>
@@ -236,7 +245,24 @@ namespace Ixtarex.Sequences
         /// </summary>
         void SetMethodPropertiesFromPropertyGrid()
         {
-          
+            // The method of that name in the named class, with one data connection a parameter; an
+            // argument that nothing gives takes the parameter's default value.
+            method = className?.ClassType?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m => m.Name == methodName?.Value);
+            classType = className?.ClassType;
+            if (method == null || inConnection == null)
+                return;
+            var connections = new List<Connection>();
+            methodDefaultValues = new Dictionary<string, object>();
+            foreach (var parameter in method.GetParameters())
+            {
+                var connection = ConnectionsList.Find(c => c.Name == parameter.Name) ?? new Connection(parameter.Name, this, ConnectionType.Data, parameter.ParameterType, parameter.HasDefaultValue);
+                AddConnection(connection);
+                connections.Add(connection);
+                if (parameter.HasDefaultValue)
+                    methodDefaultValues[parameter.Name] = parameter.DefaultValue;
+            }
+            parameterConnections = connections;
+            numParametersMethodCalled = connections.Count;
         }
 
         /// <summary>
@@ -244,7 +270,19 @@ namespace Ixtarex.Sequences
         /// </summary>
         void ExecuteMethod(IScriptContext context)
         {
-         
+            if (method == null)
+                throw new SequenceException(this, string.Format("No method {0} in {1}", methodName?.Value, className?.Value));
+            instance = method.IsStatic ? null : instanceConnection.Connected ? instanceConnection.GetValue<object>(context) : instanceName?.Get(context);
+            var arguments = new List<object>();
+            foreach (var connection in parameterConnections)
+            {
+                object value = connection.GetValue<object>(context);
+                if (value == null)
+                    methodDefaultValues.TryGetValue(connection.Name, out value);
+                var info = method.GetParameters()[arguments.Count];
+                arguments.Add(value == null || info.ParameterType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, info.ParameterType, System.Globalization.CultureInfo.InvariantCulture));
+            }
+            resultConnection.Value = method.Invoke(instance, arguments.ToArray());
         }
 
         #endregion
@@ -265,18 +303,23 @@ namespace Ixtarex.Sequences
         /// </summary>
         protected virtual void OnClassNameChanged()
         {
+            SetMethodPropertiesFromPropertyGrid();
+            ClassNameChanged?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Called when the value of <see cref="MethodName"/> has changed.
         /// </summary>
         protected virtual void OnMethodNameChanged()
         {
+            SetMethodPropertiesFromPropertyGrid();
+            MethodNameChanged?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Called when the value of <see cref="InstanceName"/> has changed.
         /// </summary>
         protected virtual void OnInstanceNameChanged()
         {
+            InstanceNameChanged?.Invoke(this, EventArgs.Empty);
         }
         #endregion
         #region Private methods
@@ -302,9 +345,8 @@ namespace Ixtarex.Sequences
             // Setter of the Order = 2 property, reported through OnClassNameChanged and
             // ClassNameChanged. For static methods, instance holds the class Type rather than an
             // object.
-            set
-            {
-            }
+            get { return className; }
+            set { className = value; OnClassNameChanged(); }
         }
 
         /// <summary>
@@ -315,9 +357,8 @@ namespace Ixtarex.Sequences
         {
             // Setter of the Order = 3 property, reported through OnMethodNameChanged and
             // MethodNameChanged.
-            set
-            {
-            }
+            get { return methodName; }
+            set { methodName = value; OnMethodNameChanged(); }
         }
 
         /// <summary>
@@ -328,10 +369,8 @@ namespace Ixtarex.Sequences
         {
             // Setter of the Order = 1 property, reported through OnInstanceNameChanged and
             // InstanceNameChanged.
-            set
-            {
-           
-            }
+            get { return instanceName; }
+            set { instanceName = value; OnInstanceNameChanged(); }
         }
 
         /// <summary>

@@ -110,18 +110,25 @@ namespace Program.Tests.Sequences
 		public class Player
 		{
 			public int Score { get; set; }
+
+			public int Add(int points)
+			{
+				return Score += points;
+			}
 		}
 
 		[Fact]
-		public void SetsAndGetsAPropertyOfAnObject()
+		public void SetsCallsAndGetsOnAnObject()
 		{
 			var sequence = new Sequence(WriteFile(@"<Sequence>
   <Block type='Event' id='start' EventName='Start'/>
   <Block type='Set property' id='set' InstanceName='player' PropertyName='Score' Value='7'/>
+  <Block type='Method' id='add' InstanceName='player' ClassName='Program.Tests.Sequences.SequenceRunTests+Player' MethodName='Add' points='3'/>
   <Block type='Get property' id='get' InstanceName='player' PropertyName='Score'/>
   <Block type='Set variable' id='copy' Variable='score'/>
   <Link id='1' source='start.Out' target='set.In'/>
-  <Link id='2' source='set.Out' target='get.In'/>
+  <Link id='2' source='set.Out' target='add.In'/>
+  <Link id='5' source='add.Out' target='get.In'/>
   <Link id='3' source='get.Out' target='copy.In'/>
   <Link id='4' source='get.Result' target='copy.Value'/>
 </Sequence>"));
@@ -133,8 +140,8 @@ namespace Program.Tests.Sequences
 			{
 			}
 
-			Assert.Equal(7, player.Score);
-			Assert.Equal(7, host.GetVariable("score"));
+			Assert.Equal(10, player.Score);
+			Assert.Equal(10, host.GetVariable("score"));
 		}
 
 		[Fact]
