@@ -1176,10 +1176,10 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         private void LoadOfflineStore()
         {
-            if (!System.IO.File.Exists(SocialManager.k_snsJsonFilename))
+            string snsConfig = SocialManager.ReadSnsConfig();
+            if (snsConfig == null)
                 return;
-            OfflineStoreData storeData = new OfflineStoreData(JToken.Parse(System.IO.File.ReadAllText(SocialManager.k_snsJsonFilename)));
-            onOfflineStoreLoadedAction?.Invoke(storeData);
+            onOfflineStoreLoadedAction?.Invoke(new OfflineStoreData(JToken.Parse(snsConfig)));
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace Ixtarex.CaptainPlanet
 		/// </summary>
 		private bool autoDestroy;
 		private bool disposed;
-		internal const string k_snsJsonFilename = "Config/snsconfig.json";
+		private const string k_snsJsonFilename = "Config/snsconfig.json";
 		/// <summary>
 		/// These fields keep the delegates handed to SocialManager_Construct reachable. Without
 		/// them the garbage collector could collect the delegates while native code still holds
@@ -485,8 +485,20 @@ namespace Ixtarex.CaptainPlanet
 		/// </summary>
 		private void OnCreate()
 		{
-			if (System.IO.File.Exists(k_snsJsonFilename))
-				this.SetSnsConfig_private(System.IO.File.ReadAllText(k_snsJsonFilename));
+			string snsConfig = ReadSnsConfig();
+			if (snsConfig != null)
+				this.SetSnsConfig_private(snsConfig);
+		}
+
+		/// <summary>
+		/// The text of Config/snsconfig.json in the program's data paths; null when they hold none.
+		/// It also holds the offline store catalogue.
+		/// </summary>
+		internal static string ReadSnsConfig()
+		{
+			GameApplication application = GameApplication.Instance;
+			string path = application != null ? application.FindSystem<FileSystemManager>()?.FindDataFile(k_snsJsonFilename) : null;
+			return path != null ? System.IO.File.ReadAllText(path) : null;
 		}
 
 		private void OnDestroy()
