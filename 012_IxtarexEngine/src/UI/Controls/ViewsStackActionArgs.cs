@@ -24,7 +24,8 @@ namespace Ixtarex.Engine.UI.Controls
             PopAllAbove,
             Remove,
             Shift,
-            Unshift
+            Unshift,
+            Add
         }
         private ViewsStackActionArgs<T>.ActionType action;
 
@@ -34,31 +35,57 @@ namespace Ixtarex.Engine.UI.Controls
 
         private ViewsStack<T> stack;
 
+        public ViewsStackActionArgs(T target, ViewsStackActionArgs<T>.ActionType action)
+        {
+            this.target = target;
+            this.action = action;
+        }
+
         public ViewsStackActionArgs<T>.ActionType Action
         {
+            get
+            {
+                return action;
+            }
             set
             {
+                action = value;
             }
         }
 
         public T Target
         {
+            get
+            {
+                return target;
+            }
             set
             {
+                target = value;
             }
         }
 
         public object[] Args
         {
+            get
+            {
+                return args;
+            }
             set
             {
+                args = value;
             }
         }
 
         public ViewsStack<T> Stack
         {
+            get
+            {
+                return stack;
+            }
             set
             {
+                stack = value;
             }
         }
     }
