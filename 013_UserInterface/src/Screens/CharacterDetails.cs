@@ -19,14 +19,13 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Animation;
 	using Ixtarex.Engine.UI.Animation.Easing;
-	using Ixtarex.Engine.Logs;
 	using Ixtarex.Util;
 	using Ixtarex.Util.Improbability;
 	using Game;
 	using Game.Agent;
 	using Game.Bgd;
 	using Game.Cameras;
-	using Game.Constants;
+	using static Game.Constants;
 	using Game.DataTables;
 	using Game.Debugging;
 	using Game.Effects;
@@ -39,7 +38,7 @@ namespace UserInterface.Screens
 	using Game.Promotion;
 	using Game.Reward;
 	using Game.Sound;
-	using PhotoWall;
+	using static PhotoWall;
 	using UserInterface.MovieClips;
 	using UserInterface.Components;
 	using UserInterface.Gallery;
