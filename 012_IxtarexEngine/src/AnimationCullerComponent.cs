@@ -103,11 +103,19 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected void InitSelf(System.IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				AnimationCullerComponent_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -117,6 +125,11 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
 		bool disposed = false;
@@ -124,6 +137,7 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}		
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -134,11 +148,13 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected void Start_private(System.IntPtr gameObjectOwner)
 		{
+			AnimationCullerComponent_Start_private(self, gameObjectOwner);
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected void Stop_private()
 		{
+			AnimationCullerComponent_Stop_private(self);
 		}
 
 		#endregion

@@ -11,7 +11,7 @@ namespace Ixtarex.Engine
 
         public System.IntPtr Handle {
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return handle; }
         }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "AnimationDictionary_Destruct")]
@@ -38,19 +38,21 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public AnimationDictionary(AnimationSet animationSet)
 		{
+			InitSelf(AnimationDictionary_Create_private(animationSet.Handle));
 		}		
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void AddClip(string clipName, int databaseID, int clipID)
 		{
+			AddClip_private(self, clipName, databaseID, clipID);
 		}
 		
 		[TemplateIgnore(true)]
-    	System.IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get; }
+    	System.IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return self; } }
 
 		#region Handle dispose
 
-		protected event System.Action Disposing { [MethodImplAttribute(MethodImplOptions.NoInlining)] add { } [MethodImplAttribute(MethodImplOptions.NoInlining)] remove { } }
+		protected event System.Action Disposing { [MethodImplAttribute(MethodImplOptions.NoInlining)] add { disposingHandler += value; } [MethodImplAttribute(MethodImplOptions.NoInlining)] remove { disposingHandler -= value; } }
 
         /// <summary>
         /// IntPtr.Zero here means no native dictionary is attached yet.
@@ -67,20 +69,37 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected void InitSelf(System.IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			handle = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != System.IntPtr.Zero)
+			{
+				disposed = true;
+				disposingHandler?.Invoke();
+				AnimationDictionary_Destruct(self);
+				self = System.IntPtr.Zero;
+				handle = System.IntPtr.Zero;
+			}
 		}
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
 		void System.IDisposable.Dispose() {
+			Dispose();
 		}
 		
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				System.GC.SuppressFinalize(this);
+			}
 		}
 
 		bool disposed = false;
@@ -88,6 +107,7 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}		
 
 		/// <summary>
@@ -96,6 +116,16 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected static void AddClip_private(System.IntPtr animationDictionary, string clipName, int databaseID, int clipID)
 		{
+			System.IntPtr name = string.IsNullOrEmpty(clipName) ? System.IntPtr.Zero : Marshal.StringToHGlobalAnsi(clipName);
+			try
+			{
+				AnimationDictionary_AddClip_private(animationDictionary, name, databaseID, clipID);
+			}
+			finally
+			{
+				if (name != System.IntPtr.Zero)
+					Marshal.FreeHGlobal(name);
+			}
 		}
 
 		#endregion

@@ -65,18 +65,29 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return IntPtr.Zero;
+				return self;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			handle = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				Disposing?.Invoke();
+				AnimationSet_Destruct(self);
+				self = IntPtr.Zero;
+				handle = IntPtr.Zero;
+			}
 		}
 
 		/// <summary>
@@ -86,26 +97,35 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void AddAnimationLibrary_private(IntPtr animationSet, IntPtr animationDatabase)
 		{
+			AnimationSet_AddAnimationLibrary_private(animationSet, animationDatabase);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void Compile_private(IntPtr animationSet)
 		{
+			AnimationSet_Compile_private(animationSet);
 		}
 
 		/// <summary>
@@ -114,6 +134,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void EnableRetargetingFeature([MarshalAs(UnmanagedType.U1)] bool enable)
 		{
+			AnimationSet_EnableRetargetingFeature(enable);
 		}
 
 		public IntPtr Handle
@@ -121,23 +142,26 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return IntPtr.Zero;
+				return handle;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AnimationSet()
 		{
+			InitSelf(AnimationSet_Create_private());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddAnimationLibrary(ColladaDatabase database)
 		{
+			AddAnimationLibrary_private(self, database.Handle);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Compile()
 		{
+			Compile_private(self);
 		}
 	}
 }

@@ -421,6 +421,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void Update_private (float dtMs)
 		{
+			AnimatorComponent_Update_private(self, dtMs);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -430,6 +431,15 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void LoadDatabase_private (string databasePath)
 		{
+			IntPtr databasePathPtr = databasePath == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(databasePath);
+			try
+			{
+				AnimatorComponent_LoadDatabase_private(self, databasePathPtr);
+			}
+			finally
+			{
+				if (databasePathPtr != IntPtr.Zero) Marshal.FreeHGlobal(databasePathPtr);
+			}
 		}
 
 		/// <summary>

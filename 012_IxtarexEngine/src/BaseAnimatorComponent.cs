@@ -182,16 +182,25 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                BaseAnimatorComponent_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         private bool disposed = false;
@@ -199,11 +208,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                GC.SuppressFinalize(this);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -216,16 +231,19 @@ namespace Ixtarex.Engine
 [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetUid(int uid)
     {
+        BaseAnimatorComponent_SetUid(self, uid);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetCallbacks(UnregisterUidCallback unregisterUid, DispatchEventCallback dispatchEvent)
     {
+        BaseAnimatorComponent_SetCallbacks(unregisterUid, dispatchEvent);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void UpdateAnimatorBindings_private(IntPtr colladaRoot)
     {
+        BaseAnimatorComponent_UpdateAnimatorBindings_private(colladaRoot);
     }
    }
 }

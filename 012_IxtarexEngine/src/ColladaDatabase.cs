@@ -121,18 +121,29 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return IntPtr.Zero;
+				return self;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			handle = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				Disposing?.Invoke();
+				ColladaDatabase_Destruct(self);
+				self = IntPtr.Zero;
+				handle = IntPtr.Zero;
+			}
 		}
 
 		/// <summary>
@@ -142,16 +153,23 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 
 		/// <summary>
@@ -165,11 +183,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void ReleaseScene_private(IntPtr scene)
 		{
+			ColladaDatabase_ReleaseScene_private(scene);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void PreloadShaders_private(IntPtr db)
 		{
+			ColladaDatabase_PreloadShaders_private(db);
 		}
 
 		/// <summary>

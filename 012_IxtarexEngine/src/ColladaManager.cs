@@ -129,26 +129,41 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitSelf(IntPtr _self, bool autoDestroy = true)
     {
+        self = _self;
+        this.autoDestroy = autoDestroy;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void CloseHandle()
     {
+        if (self != IntPtr.Zero)
+        {
+            disposed = true;
+            ColladaManager_Destruct(self);
+            self = IntPtr.Zero;
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IDisposable.Dispose()
     {
+        Dispose();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Dispose()
     {
+        if (!disposed && autoDestroy)
+        {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void Dispose2(bool disposing)
     {
+        CloseHandle();
     }
 
     /// <summary>
@@ -167,6 +182,15 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ReleaseDatabase(string fileName)
     {
+        IntPtr fileNamePtr = fileName == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(fileName);
+        try
+        {
+            ColladaManager_ReleaseDatabase(self, fileNamePtr);
+        }
+        finally
+        {
+            if (fileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(fileNamePtr);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -177,6 +201,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ReleaseAllDatabases()
     {
+        ColladaManager_ReleaseAllDatabases(self);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -84,7 +84,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return IntPtr.Zero;
+				return self;
 			}
 		}
 
@@ -124,11 +124,22 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			handle = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				Disposing?.Invoke();
+				ColladaMaterial_Destruct(self);
+				self = IntPtr.Zero;
+				handle = IntPtr.Zero;
+			}
 		}
 
 		/// <summary>
@@ -138,16 +149,23 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -29,6 +29,11 @@ namespace Ixtarex.Engine
 
         public Curve(Curve other)
         {
+            foreach (var key in other.keys)
+                keys.Add(new CurveKey(key.Value, key.Position) { Interpolation = key.Interpolation, Id = key.Id });
+
+            beforeWrapMode = other.beforeWrapMode;
+            afterWrapMode = other.afterWrapMode;
         }
 
 
@@ -38,13 +43,33 @@ namespace Ixtarex.Engine
             // The new Id is one more than the largest existing Id, so Ids stay unique even after
             // removals leave gaps. For example, keys with Ids 0 and 3 give the next key Id 4; an
             // empty curve starts at 0.
-            Add(new CurveKey() { Interpolation = interpolation, Id = keys.Count == 0 ? 0 : keys.Max(k => k.Id) + 1 });
+            Add(new CurveKey(value.Y, value.X), interpolation);
+        }
+
+
+
+        /// <summary>
+        /// Adds a key built by the caller, with the interpolation of the segment that it starts.
+        /// </summary>
+        public void Add(CurveKey key, CurveInterpolation interpolation)
+        {
+            key.Interpolation = interpolation;
+            key.Id = keys.Count == 0 ? 0 : keys.Max(k => k.Id) + 1;
+            Add(key);
+        }
+
+
+
+        public float Calculate(float argument)
+        {
+            return this[argument];
         }
         
 
         private void Add(CurveKey key)
         {
             keys.Add(key);
+            InsertKey(key);
             OnKeyAdded(key);
         }
         
@@ -68,8 +93,16 @@ namespace Ixtarex.Engine
 
 
 
+        /// <summary>
+        /// Moves the key to its place in argument order; a key on the same argument as others goes
+        /// after them.
+        /// </summary>
         private void InsertKey(CurveKey key)
         {
+            keys.Remove(key);
+
+            var index = keys.FindIndex(k => k.Position > key.Position);
+            keys.Insert(index < 0 ? keys.Count : index, key);
         }
 
 
@@ -138,7 +171,7 @@ namespace Ixtarex.Engine
         /// </summary>
         protected void OnKeyAdded(CurveKey key)
         {
-            keyAdded?.Invoke(this, key);
+            keyAdded?.Invoke(this, new Util.ItemEventArgs<CurveKey>(key));
             OnChanged();
         }
 
@@ -156,7 +189,7 @@ namespace Ixtarex.Engine
 
         protected void OnKeyRemoved(CurveKey key)
         {
-            keyRemoved?.Invoke(this, key);
+            keyRemoved?.Invoke(this, new Util.ItemEventArgs<CurveKey>(key));
             OnChanged();
         }
 
@@ -174,7 +207,7 @@ namespace Ixtarex.Engine
 
         protected void OnKeyChanged(CurveKey oldKey, CurveKey newKey)
         {
-            keyChanged?.Invoke(this, oldKey, newKey);
+            keyChanged?.Invoke(this, new Util.ValueChangedEventArgs<CurveKey>(oldKey, newKey));
             OnChanged();
         }
         #endregion //Events
@@ -204,6 +237,27 @@ namespace Ixtarex.Engine
             secondKey = null;
             firstKeyIndex = -1;
             secondKeyIndex = -1;
+
+            if (keys.Count == 0)
+                return;
+
+            // Outside the keys' range both wrap modes clamp to the nearest end key.
+            if (argument <= keys[0].Position)
+            {
+                firstKeyIndex = secondKeyIndex = 0;
+            }
+            else if (argument >= keys[keys.Count - 1].Position)
+            {
+                firstKeyIndex = secondKeyIndex = keys.Count - 1;
+            }
+            else
+            {
+                secondKeyIndex = keys.FindIndex(k => k.Position > argument);
+                firstKeyIndex = secondKeyIndex - 1;
+            }
+
+            firstKey = keys[firstKeyIndex];
+            secondKey = keys[secondKeyIndex];
         }
 
 
@@ -251,7 +305,7 @@ namespace Ixtarex.Engine
 
 
 
-        public IEnumerable<CurveKey> Keys
+        public IList<CurveKey> Keys
         {
             get
             {
@@ -288,6 +342,20 @@ namespace Ixtarex.Engine
     {
         public CurveInterpolation Interpolation;
         public int Id;
+        public float Value;
+        public float Position;
+
+
+        public CurveKey()
+        {
+        }
+
+
+        public CurveKey(float value, float position)
+        {
+            Value = value;
+            Position = position;
+        }
     }
     
 
@@ -309,7 +377,28 @@ namespace Ixtarex.Engine
         {
             get
             {
-                return 0;
+                if (Key1 == null)
+                    return 0;
+
+                if (Key1 == Key2 || Key2.Position == Key1.Position)
+                    return Key1.Value;
+
+                var t = (Factor - Key1.Position) / (Key2.Position - Key1.Position);
+
+                if (Key1.Interpolation == CurveInterpolation.Linear)
+                    return Key1.Value + (Key2.Value - Key1.Value) * t;
+
+                // Cubic: a Catmull-Rom spline through the pair, its tangents taken from the keys on
+                // either side (an end key stands in for a missing neighbour).
+                var keys = Curve.Keys;
+                var p0 = keys[System.Math.Max(KeyIndex1 - 1, 0)].Value;
+                var p1 = Key1.Value;
+                var p2 = Key2.Value;
+                var p3 = keys[System.Math.Min(KeyIndex2 + 1, keys.Count - 1)].Value;
+                var t2 = t * t;
+                var t3 = t2 * t;
+
+                return 0.5f * (2 * p1 + (p2 - p0) * t + (2 * p0 - 5 * p1 + 4 * p2 - p3) * t2 + (3 * p1 - p0 - 3 * p2 + p3) * t3);
             }
         }
     }

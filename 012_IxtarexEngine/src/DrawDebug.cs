@@ -86,7 +86,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		protected virtual void Dispose2(bool disposing)
 		{
-
+			CloseHandle();
 		}
 
 		private void CloseHandle()

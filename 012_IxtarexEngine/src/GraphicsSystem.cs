@@ -47,26 +47,42 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                Disposing?.Invoke();
+                GraphicsSystem_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                GC.SuppressFinalize(this);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -115,6 +131,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Init_private()
         {
+            GraphicsSystem_Init_private(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -148,6 +165,15 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowSplashScreen(string splashscreenFileName)
         {
+            IntPtr splashscreenFileNamePtr = splashscreenFileName == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(splashscreenFileName);
+            try
+            {
+                GraphicsSystem_ShowSplashScreen(self, splashscreenFileNamePtr);
+            }
+            finally
+            {
+                if (splashscreenFileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(splashscreenFileNamePtr);
+            }
         }
 
         /// <summary>
@@ -179,6 +205,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SetPostProcessManager_private(IntPtr instance)
         {
+            GraphicsSystem_SetPostProcessManager_private(self, instance);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_CommitRenderWarmup")]
@@ -187,6 +214,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CommitRenderWarmup()
         {
+            GraphicsSystem_CommitRenderWarmup(self);
         }
 
         /// <summary>
@@ -199,6 +227,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void DisableFeature(GraphicsSystem.VideoDriverFeature feature)
         {
+            GraphicsSystem_DisableFeature(feature);
         }
 
         /// <summary>
@@ -409,6 +438,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Run_private()
         {
+            GraphicsSystem_Run_private(self);
         }
 
         /// <summary>
@@ -434,6 +464,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SetRenderTarget_private(System.IntPtr target, GraphicsSystem.ThreadMode mode, System.IntPtr state, ClearBufferBit clearBuffers)
         {
+            GraphicsSystem_SetRenderTarget_private(self, target, mode, state, clearBuffers);
         }
 
         /// <summary>
@@ -461,6 +492,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void UnsetRenderTarget_private()
         {
+            GraphicsSystem_UnsetRenderTarget_private(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -482,6 +514,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void BeginSubpass(IntPtr state, ClearBufferBit clearBuffers)
         {
+            GraphicsSystem_BeginSubpass(self, state, clearBuffers);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -498,6 +531,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void EndSubpass()
         {
+            GraphicsSystem_EndSubpass(self);
         }
 
         /// <summary>
@@ -515,6 +549,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void DestroyRenderPassState_private(IntPtr state)
         {
+            GraphicsSystem_DestroyRenderPassState_private(state);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateMaterialTechniqueMap_private")]
@@ -526,6 +561,15 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateMaterialTechniqueMap_private(IntPtr state, string value)
         {
+            IntPtr valuePtr = value == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(value);
+            try
+            {
+                GraphicsSystem_SetRenderPassStateMaterialTechniqueMap_private(state, valuePtr);
+            }
+            finally
+            {
+                if (valuePtr != IntPtr.Zero) Marshal.FreeHGlobal(valuePtr);
+            }
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateViewport_private")]
@@ -559,6 +603,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateClearDepth_private(IntPtr state, float value)
         {
+            GraphicsSystem_SetRenderPassStateClearDepth_private(state, value);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateClearStencil_private")]
@@ -570,6 +615,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateClearStencil_private(IntPtr state, int value)
         {
+            GraphicsSystem_SetRenderPassStateClearStencil_private(state, value);
         }
 
         /// <summary>
@@ -776,6 +822,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void CopyCurrentRenderPassState_private(IntPtr state, IntPtr currentTarget)
         {
+            GraphicsSystem_CopyCurrentRenderPassState_private(self, state, currentTarget);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_CopyRenderPassState_private")]
@@ -784,6 +831,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void CopyRenderPassState_private(IntPtr dst, IntPtr src)
         {
+            GraphicsSystem_CopyRenderPassState_private(dst, src);
         }
 
         /// <summary>
@@ -802,6 +850,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void UnloadTechniqueMaps_private()
         {
+            GraphicsSystem_UnloadTechniqueMaps_private(self);
         }
 
         /// <summary>
@@ -814,6 +863,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void LoadTechniqueMapsFromText_private(IntPtr text, int len)
         {
+            GraphicsSystem_LoadTechniqueMapsFromText_private(self, text, len);
         }
 
         /// <summary>

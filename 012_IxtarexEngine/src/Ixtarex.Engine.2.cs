@@ -492,6 +492,7 @@ public static  bool UseSampler2DShadow
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected void SetDepthPixelFormat_private(int pixelFormat)
 {
+	ShadowMapComponent_SetDepthPixelFormat_private(self, pixelFormat);
 }
 /// <summary>
 /// @param[in] value Vector3
@@ -503,38 +504,47 @@ public void SetDirection(global::Ixtarex.Engine.Vector3 value)
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetConstantOffset(float value)
 {
+	ShadowMapComponent_SetConstantOffset(self, value);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetNormalOffset(float value)
 {
+	ShadowMapComponent_SetNormalOffset(self, value);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetCascadeCount(int cascadeCount)
 {
+	ShadowMapComponent_SetCascadeCount(self, cascadeCount);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetCascadeSplit(int cascadeIdx, float value)
 {
+	ShadowMapComponent_SetCascadeSplit(self, cascadeIdx, value);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetCascadeIntersticeSize(float intersticeSize)
 {
+	ShadowMapComponent_SetCascadeIntersticeSize(self, intersticeSize);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected void UpdateCascades_private(nint cameraComponent)
 {
+	ShadowMapComponent_UpdateCascades_private(self, cameraComponent);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected void RenderDebug_private()
 {
+	ShadowMapComponent_RenderDebug_private(self);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected void OnActivate_private()
 {
+	ShadowMapComponent_OnActivate_private(self);
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected void OnDeactivate_private()
 {
+	ShadowMapComponent_OnDeactivate_private(self);
 }
 #endregion
 
@@ -563,14 +573,23 @@ protected event System.Action Disposing
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected void InitSelf(nint _self, bool autoDestroy = true)
 {
+	self = _self;
+	this.autoDestroy = autoDestroy;
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 private void CloseHandle()
 {
+	if (self != IntPtr.Zero)
+	{
+		disposed = true;
+		ShadowMapComponent_Destruct(self);
+		self = IntPtr.Zero;
+	}
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 void System.IDisposable.Dispose()
 {
+	Dispose();
 }
 /// <summary>
 /// Calls made through an IDisposable reference, including a using statement, reach the explicit
@@ -580,10 +599,16 @@ void System.IDisposable.Dispose()
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void Dispose()
 {
+	if (!disposed && autoDestroy)
+	{
+		Dispose2(true);
+		GC.SuppressFinalize(this);
+	}
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected virtual void Dispose2(bool disposing)
 {
+	CloseHandle();
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected virtual void ConstructNative()

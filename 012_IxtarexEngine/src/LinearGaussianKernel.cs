@@ -16,7 +16,7 @@ namespace Ixtarex.Engine
         private float loss;
 
         /// <summary>
-        /// Protected, so instances come only from derived types. A sigma of 0 gives non-finite
+        /// Protected; other types call the (sigma, size) form below. A sigma of 0 gives non-finite
         /// weights. A negative size leaves no taps, and the final index lookup throws.
         /// </summary>
         protected LinearGaussianKernel(int size, float sigma)
@@ -83,6 +83,13 @@ namespace Ixtarex.Engine
             this.SampleCount = linearWeights.Count;
             // Index w is the r = 0 tap, so Loss holds the normalized centre weight.
             this.Loss = gaussianWeights[w];
+        }
+
+        /// <summary>
+        /// The form that Bloom calls: sigma first, then the number of taps.
+        /// </summary>
+        public LinearGaussianKernel(float sigma, int size) : this(size, sigma)
+        {
         }
 
         public int KernelSize

@@ -334,11 +334,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                MaterialUserData_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         /// <summary>
@@ -359,11 +367,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
         /// <summary>
@@ -372,6 +386,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         #endregion Destructors
 

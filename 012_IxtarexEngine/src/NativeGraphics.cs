@@ -109,6 +109,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         private bool autoDestroy;
@@ -116,6 +118,12 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                NativeGraphics_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         private bool disposed;
@@ -127,16 +135,23 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                GC.SuppressFinalize(this);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -162,11 +177,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void beginGradientFill(GradientType type, IntPtr colors, IntPtr ratios, int colorCount, IntPtr matrix4)
         {
+            NativeGraphics_beginGradientFill(self, type, colors, ratios, colorCount, matrix4);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void endFill()
         {
+            NativeGraphics_endFill(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -177,16 +194,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void moveTo(float x, float y)
         {
+            NativeGraphics_moveTo(self, x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void lineTo(float x, float y)
         {
+            NativeGraphics_lineTo(self, x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void clear()
         {
+            NativeGraphics_clear(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -133,6 +133,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetTimesAndValues_private(IntPtr sampler, IntPtr times, IntPtr values, int count)
         {
+            PS3AnimationSampler_SetTimesAndValues_private(sampler, times, values, count);
         }
 
         public float DiscretizationStep 
@@ -159,11 +160,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                PS3AnimationSampler_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         [Ixtarex.Templates.TemplateIgnore(true)]
@@ -180,16 +189,23 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         #endregion Destructors
     } // PS3AnimationSampler

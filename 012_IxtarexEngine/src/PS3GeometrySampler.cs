@@ -46,11 +46,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void SetVertexAttribute_private(IntPtr sampler, glitch.video.E_VERTEX_ATTRIBUTE attr)
 		{
+			PS3GeometrySampler_SetVertexAttribute_private(sampler, attr);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void SetMesh_private(IntPtr sampler, IntPtr mesh)
 		{
+			PS3GeometrySampler_SetMesh_private(sampler, mesh);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -74,11 +76,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                PS3GeometrySampler_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         [Ixtarex.Templates.TemplateIgnore(true)]
@@ -95,16 +105,23 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         #endregion Destructors
     } // PS3GeometrySampler

@@ -271,6 +271,7 @@ namespace Ixtarex.Engine
 		void
 		SetMaterial_private (int bufferIndex, System.IntPtr handle)
 		{
+			ParticleSystem3Component_SetMaterial_private(self, bufferIndex, handle);
 		}
 
 		#endregion // Native delegate constructor

@@ -720,6 +720,7 @@ namespace Ixtarex.Engine
 
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         protected virtual void ConstructNative(int displayId)

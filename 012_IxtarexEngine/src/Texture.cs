@@ -524,12 +524,21 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitSelf(nint _self, bool autoDestroy = true)
 		{
-    }
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void CloseHandle()
 		{
-    }
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				Disposing?.Invoke();
+				Texture_Destruct(self);
+				self = IntPtr.Zero;
+			}
+		}
 
     /// <summary>
     /// A using statement, or any call through an IDisposable reference, runs this method. A direct
@@ -538,84 +547,120 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IDisposable.Dispose()
     {
+        Dispose();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Dispose()
     {
+        if (!disposed && autoDestroy)
+        {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void Dispose2(bool disposing)
     {
+        CloseHandle();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void LoadGlitchSubTexture_private(nint texture, nint subTexture, int slice)
     {
+        Texture_LoadGlitchSubTexture_private(texture, subTexture, slice);
     }
 
     #region properties
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetDebugName_private(nint texture, string value)
     {
+        IntPtr valuePtr = value == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(value);
+        try
+        {
+            Texture_SetDebugName_private(texture, valuePtr);
+        }
+        finally
+        {
+            if (valuePtr != IntPtr.Zero) Marshal.FreeHGlobal(valuePtr);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetName_private(nint texture, string name)
     {
+        IntPtr namePtr = name == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(name);
+        try
+        {
+            Texture_SetName_private(texture, namePtr);
+        }
+        finally
+        {
+            if (namePtr != IntPtr.Zero) Marshal.FreeHGlobal(namePtr);
+        }
     }
     #endregion
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetPixels_private(nint texture, int level, nint data)
     {
+        Texture_SetPixels_private(texture, level, data);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetCubePixels_private(nint texture, int level, glitch.video.E_TEXTURE_CUBE_MAP_FACE face, nint data)
     {
+        Texture_SetCubePixels_private(texture, level, face, data);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void GetPixels_private(nint texture, int level, nint data)
     {
+        Texture_GetPixels_private(texture, level, data);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void GetCubePixels_private(nint texture, int level, glitch.video.E_TEXTURE_CUBE_MAP_FACE face, nint data)
     {
+        Texture_GetCubePixels_private(texture, level, face, data);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void GenerateMipMaps_private(nint texture)
     {
+        Texture_GenerateMipMaps_private(texture);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void Release_private(nint texture)
     {
+        Texture_Release_private(texture);
     }
 
     #region texture filter
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetMagFilter_private(nint texture, glitch.video.E_TEXTURE_FILTER_TYPE filterType)
     {
+        Texture_SetMagFilter_private(texture, filterType);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetMinFilter_private(nint texture, glitch.video.E_TEXTURE_FILTER_TYPE filterType)
     {
+        Texture_SetMinFilter_private(texture, filterType);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetAnisotropy_private(nint texture, float value)
     {
+        Texture_SetAnisotropy_private(texture, value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetTextureFilter_private(nint texture, glitch.video.E_TEXTURE_FILTER_TYPE magFilterType, glitch.video.E_TEXTURE_FILTER_TYPE minFilterType, float anisotropy)
     {
+        Texture_SetTextureFilter_private(texture, magFilterType, minFilterType, anisotropy);
     }
     #endregion
 
@@ -623,6 +668,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetWrapMode_private(nint texture, glitch.video.E_TEXTURE_CLAMP r, glitch.video.E_TEXTURE_CLAMP s, glitch.video.E_TEXTURE_CLAMP t)
     {
+        Texture_SetWrapMode_private(texture, r, s, t);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -634,16 +680,35 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void Bind_private(nint texture, BindFlag flags)
     {
+        Texture_Bind_private(texture, flags);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void Save_private(nint texture, string fileName)
     {
+        IntPtr fileNamePtr = fileName == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(fileName);
+        try
+        {
+            Texture_Save_private(texture, fileNamePtr);
+        }
+        finally
+        {
+            if (fileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(fileNamePtr);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void OnDataChanged(string fileName)
     {
+        IntPtr fileNamePtr = fileName == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(fileName);
+        try
+        {
+            Texture_OnDataChanged(fileNamePtr);
+        }
+        finally
+        {
+            if (fileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(fileNamePtr);
+        }
     }
 
     /// <summary>

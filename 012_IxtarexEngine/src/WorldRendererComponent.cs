@@ -75,6 +75,11 @@ namespace Ixtarex.Engine
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)] public void Dispose()
 			{
+				if (!disposed && autoDestroy)
+				{
+					Dispose2(true);
+					GC.SuppressFinalize(this);
+				}
 			}
 			/// <summary>
 			/// Optional defaults are copied into each call site at compile time. A call made
@@ -210,9 +215,17 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] private void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				WorldRendererComponent_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 		/// <summary>
 		/// Calls made through an IDisposable reference, including a using statement, land here
@@ -220,12 +233,14 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] public void Dispose()
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative()
 		{

@@ -515,11 +515,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void BindToNewSceneNodeCube_private(IntPtr gameObject)
 		{
+			MeshComponent_BindToNewSceneNodeCube_private(self, gameObject);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void BindToNewSceneNodeSphere_private(IntPtr gameObject)
 		{
+			MeshComponent_BindToNewSceneNodeSphere_private(self, gameObject);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -530,11 +532,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void Clear_private()
 		{
+			MeshComponent_Clear_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetPrimitiveCount_private(int bufferIndex, int value)
 		{
+			MeshComponent_SetPrimitiveCount_private(self, bufferIndex, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -545,6 +549,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void BindVertexBuffer_private(int bufferIndex)
 		{
+			MeshComponent_BindVertexBuffer_private(self, bufferIndex);
 		}
 
 		/// <summary>
@@ -553,11 +558,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BindAllVertexBuffers()
 		{
+			MeshComponent_BindAllVertexBuffers(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void BindIndexBuffer_private(int bufferIndex)
 		{
+			MeshComponent_BindIndexBuffer_private(self, bufferIndex);
 		}
 
 		/// <summary>
@@ -566,21 +573,25 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BindAllIndexBuffers()
 		{
+			MeshComponent_BindAllIndexBuffers(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void UnsharedVertexAttribute_private(glitch.video.E_VERTEX_ATTRIBUTE attribute)
 		{
+			MeshComponent_UnsharedVertexAttribute_private(self, attribute);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetMaterial_private(int bufferIndex, IntPtr handle)
 		{
+			MeshComponent_SetMaterial_private(self, bufferIndex, handle);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateBoundingBox()
 		{
+			MeshComponent_UpdateBoundingBox(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -599,11 +610,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AttachSkeleton(IntPtr skeletonRoot)
 		{
+			MeshComponent_AttachSkeleton(self, skeletonRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AttachSkeletonByUID(IntPtr skeletonRoot)
 		{
+			MeshComponent_AttachSkeletonByUID(self, skeletonRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -629,31 +642,37 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateCachedTransformation()
 		{
+			MeshComponent_UpdateCachedTransformation(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetAutomaticCulling(glitch.scene.E_CULLING_TYPE cullingType)
 		{
+			MeshComponent_SetAutomaticCulling(self, cullingType);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetupHardwareSkinning_private(int meshBufferIdx)
 		{
+			MeshComponent_SetupHardwareSkinning_private(self, meshBufferIdx);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetSkinningMode_private(int meshBufferIdx, SkinningMode mode)
 		{
+			MeshComponent_SetSkinningMode_private(self, meshBufferIdx, mode);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void Warmup_private()
 		{
+			MeshComponent_Warmup_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnBeforeRender_private()
 		{
+			MeshComponent_OnBeforeRender_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
