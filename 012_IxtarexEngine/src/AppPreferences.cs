@@ -120,36 +120,51 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        disposingHandler += value;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        disposingHandler -= value;
       }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitSelf(IntPtr _self, bool autoDestroy = true)
     {
+      self = _self;
+      this.autoDestroy = autoDestroy;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void CloseHandle()
     {
+      if (disposed)
+        return;
+      disposingHandler?.Invoke();
+      disposed = true;
+      if (autoDestroy && self != IntPtr.Zero)
+        AppPreferences_Destruct(self);
+      self = IntPtr.Zero;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IDisposable.Dispose()
     {
+      Dispose();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Dispose()
     {
+      Dispose2(true);
+      GC.SuppressFinalize(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void Dispose2(bool disposing)
     {
+      CloseHandle();
     }
 
     /// <summary>
@@ -159,21 +174,59 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue)
     {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        AppPreferences_SetPreference(keyPtr, defaultValue);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, int defaultValue)
     {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        AppPreferences_SetPreference0(keyPtr, defaultValue);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, float defaultValue)
     {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        AppPreferences_SetPreference1(keyPtr, defaultValue);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, string defaultValue)
     {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      IntPtr valuePtr = Utils.PointerHelper.PointerFromString(defaultValue);
+      try
+      {
+        AppPreferences_SetPreference2(keyPtr, valuePtr);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+        Utils.PointerHelper.Free(valuePtr);
+      }
     }
   }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using MonoTouch;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 
@@ -22,7 +21,7 @@ namespace Ixtarex.Engine
 		/// Native code calls this through a function pointer, so it must stay static and carry
 		/// MonoPInvokeCallback for ahead-of-time compilation on iOS.
 		/// </summary>
-		[MonoTouch.MonoPInvokeCallback(typeof(ShowTextAlertCallback))]
+		[Manhattan.MonoPInvokeCallback(typeof(ShowTextAlertCallback))]
 		internal static void OnShowEmailAlert(string text) {
 			// dispatch.  
 			if (instance != null && instance.showEmailAlertSource != null) {
@@ -75,10 +74,10 @@ namespace Ixtarex.Engine
 		#endregion
 		//--------------------------------------------
 		#region INativeObject
-		[Templates.TemplateIgnore(true)]
+		[Ixtarex.Templates.TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
-		[Templates.TemplateIgnore(true)]
+		[Ixtarex.Templates.TemplateIgnore(true)]
 		private IntPtr self;
 		protected event Action Disposing;
 

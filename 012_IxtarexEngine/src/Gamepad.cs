@@ -8,7 +8,6 @@ using Ixtarex.Templates;
 
 namespace Ixtarex.Engine
 {
-	using MonoTouch;
 
 	public partial class Gamepad : IInputDevice, IDisposable, INativeReference
 	{
@@ -325,7 +324,7 @@ namespace Ixtarex.Engine
 		/// other index are dropped.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(OnButtonChangedFunction))]
+		[Manhattan.MonoPInvokeCallback(typeof(OnButtonChangedFunction))]
 		private static void OnButtonChangedCallback(OnButtonChangedArgs args)
 		{
 			var gamepadIndex = args.gamepadIndex;
@@ -485,6 +484,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         #endregion
 

@@ -23,15 +23,15 @@ namespace Ixtarex.Engine
         nint INativeReference.Self
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         protected event Action Disposing
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            add{ }
+            add{ dgp += value; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            remove{ }
+            remove{ dgp -= value; }
         }
         
         private Action dgp;
@@ -43,6 +43,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(nint _self, bool autoDestroy=true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         [DllImport("__Internal", EntryPoint = "GamepadEvents_Destruct", CallingConvention = CallingConvention.Cdecl)]
@@ -52,11 +54,19 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            dgp?.Invoke();
+            disposed = true;
+            if (autoDestroy && self != IntPtr.Zero)
+                GamepadEvents_Destruct(self);
+            self = IntPtr.Zero;
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
         
         /// <summary>
@@ -84,11 +94,14 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -29,6 +29,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				m_Alignment = value;
 			}
 		}
 
@@ -40,11 +41,18 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private LocAlignment(string alignment)
 		{
+			Alignment = alignment;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static LocAlignment()
 		{
+			Default = new LocAlignment("Default");
+			Right = new LocAlignment("Right");
+			Left = new LocAlignment("Left");
+			Center = new LocAlignment("Center");
+			Justify = new LocAlignment("Justify");
+			All = new List<LocAlignment> { Default, Right, Left, Center, Justify };
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				m_Direction = value;
 			}
 		}
 
@@ -36,11 +37,16 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private LocDirection(string direction)
 		{
+			Direction = direction;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static LocDirection()
 		{
+			Default = new LocDirection("Default");
+			LeftToRight = new LocDirection("LeftToRight");
+			RightToLeft = new LocDirection("RightToLeft");
+			All = new List<LocDirection> { Default, LeftToRight, RightToLeft };
 		}
 	}
 }

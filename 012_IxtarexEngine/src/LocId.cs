@@ -31,37 +31,37 @@ namespace Ixtarex.Engine
 		public string Tag
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return m_Tag; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { m_Tag = value; }
 		}
 
 		public string TableId
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return m_TableId; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { m_TableId = value; }
 		}
 
 		public string StringId
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return m_StringId; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { m_StringId = value; }
 		}
 
 		public string FullId
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return string.IsNullOrEmpty(m_TableId) ? m_StringId : m_TableId + Separator + m_StringId; }
 		}
 
 		public bool Valid
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return !string.IsNullOrEmpty(m_StringId); }
 		}
 
 		public bool IsMoney
@@ -69,8 +69,7 @@ namespace Ixtarex.Engine
 			get { return m_IsMoney; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal set
-			{
-			}
+			{ m_IsMoney = value; }
 		}
 
 		public bool IsNumber
@@ -78,8 +77,7 @@ namespace Ixtarex.Engine
 			get { return m_IsNumber; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal set
-			{
-			}
+			{ m_IsNumber = value; }
 		}
 
 		public bool IsUrl
@@ -87,8 +85,7 @@ namespace Ixtarex.Engine
 			get { return m_IsUrl; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal set
-			{
-			}
+			{ m_IsUrl = value; }
 		}
 
 		public bool IsName
@@ -102,8 +99,7 @@ namespace Ixtarex.Engine
 			get { return m_Number; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal set
-			{
-			}
+			{ m_Number = value; }
 		}
 
 		public bool IsInteger
@@ -111,8 +107,7 @@ namespace Ixtarex.Engine
 			get { return m_IsInteger; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal set
-			{
-			}
+			{ m_IsInteger = value; }
 		}
 
 		/// <summary>
@@ -123,12 +118,52 @@ namespace Ixtarex.Engine
 		public LocId(string tableId, string stringId)
 			: this()
 		{
+			m_TableId = tableId;
+			m_StringId = stringId;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LocId(string fullId)
 			: this()
 		{
+			int separator = fullId == null ? -1 : fullId.IndexOf(Separator);
+			if (separator < 0)
+			{
+				m_StringId = fullId;
+			}
+			else
+			{
+				m_TableId = fullId.Substring(0, separator);
+				m_StringId = fullId.Substring(separator + 1);
+			}
+		}
+
+		/// <summary>
+		/// The id with no table and no string: not Valid.
+		/// </summary>
+		public static readonly LocId None = new LocId();
+
+		/// <summary>
+		/// Separates the table id from the string id in a full id ("table:string").
+		/// </summary>
+		public const char Separator = ':';
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static LocId FromString(string fullId)
+		{
+			return new LocId(fullId);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int CompareTo(LocId other)
+		{
+			return string.CompareOrdinal(FullId, other.FullId);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		int IComparable.CompareTo(object obj)
+		{
+			return obj is LocId other ? CompareTo(other) : 1;
 		}
 	}
 }

@@ -20,41 +20,54 @@ namespace Ixtarex.Engine
 
 		public LocAlignment Alignment
 		{
+			get { return alignment; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				alignment = value;
 			}
 		}
 
 		public LocDirection Direction
 		{
+			get { return direction; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				direction = value;
 			}
 		}
 
 		public LocFormattingType LocFormattingType
 		{
+			get { return locFormattingType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				locFormattingType = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LocParams()
 		{
+			alignment = LocAlignment.Default;
+			direction = LocDirection.Default;
+			locFormattingType = LocFormattingType.Smart;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LocParams(LocAlignment alignment, LocDirection direction, LocFormattingType locFormattingType)
 		{
+			this.alignment = alignment;
+			this.direction = direction;
+			this.locFormattingType = locFormattingType;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static LocParams()
 		{
+			Default = new LocParams();
 		}
 	}
 }

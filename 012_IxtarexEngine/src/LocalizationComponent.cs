@@ -218,22 +218,29 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{
-			}
+			{ m_Disposing += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{
-			}
+			{ m_Disposing -= value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (disposed)
+				return;
+			m_Disposing?.Invoke();
+			disposed = true;
+			if (autoDestroy && self != IntPtr.Zero)
+				LocalizationComponent_Destruct(self);
+			self = IntPtr.Zero;
 		}
 
 		/// <summary>
@@ -243,21 +250,26 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			Dispose2(true);
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative()
 		{
+			InitSelf(LocalizationComponent_Construct());
 		}
 
 		[TemplateIgnore(true)]

@@ -27,15 +27,15 @@ namespace Ixtarex.Engine
         nint INativeReference.Self
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         protected event Action Disposing
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            add{ }
+            add{ dgo += value; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            remove{ }
+            remove{ dgo -= value; }
         }
         
         private Action dgo;
@@ -47,6 +47,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(nint _self, bool autoDestroy=true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         /// <summary>
@@ -61,11 +63,19 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            dgo?.Invoke();
+            disposed = true;
+            if (autoDestroy && self != IntPtr.Zero)
+                MemoryMonitor_Destruct(self);
+            self = IntPtr.Zero;
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
         
         /// <summary>
@@ -110,11 +120,14 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -153,13 +153,13 @@ namespace Ixtarex.Engine
         /// MonoPInvokeCallback to be called from native code. That is why each callback is a static
         /// method that forwards to Instance.
         /// </summary>
-        [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.PopZip))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.PopZip))]
         private static void popZip()
         {
 
         }
 
-        [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnGameSwfRenderProc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnGameSwfRenderProc))]
         private static void _OnGameSwfBeforeRender()
         {
             MenuManager.Instance.OnGameSwfBeforeRender();
@@ -177,7 +177,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnGameSwfRenderProc))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnGameSwfRenderProc))]
         private static void _OnGameSwfAfterRender()
         {
             MenuManager.Instance.OnGameSwfAfterRender();
@@ -195,7 +195,7 @@ namespace Ixtarex.Engine
 
 
         // Redirect from native callback
-        [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnLoading))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnLoading))]
         internal static void _BeginLoading()
         {
             MenuManager.Instance.BeginLoading();
@@ -207,7 +207,7 @@ namespace Ixtarex.Engine
         }
 
          // Redirect from native callback
-        [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnLoading))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnLoading))]
         internal static void _EndLoading()
         {
             MenuManager.Instance.EndLoading();
@@ -223,7 +223,7 @@ namespace Ixtarex.Engine
         }
 
 
-        [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnScreenConnectedFunction))]
+        [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnScreenConnectedFunction))]
         internal static void _OnScreenConnected()
         {
             MenuManager.Instance.OnScreenConnected();
@@ -241,7 +241,7 @@ namespace Ixtarex.Engine
                 ScreenConnected();
         }
 		
-		 [MonoTouch.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnScreenDisconnectedFunction))]
+		 [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnScreenDisconnectedFunction))]
         internal static void _OnScreenDisconnected()
         {
             MenuManager.Instance.OnScreenDisconnected();

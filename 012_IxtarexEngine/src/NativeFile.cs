@@ -56,11 +56,13 @@ namespace Ixtarex.Engine
 
         private Action disposingHandlers;
 
-        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { } [MethodImpl(MethodImplOptions.NoInlining)] remove { } }
+        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { disposingHandlers += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { disposingHandlers -= value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         private bool autoDestroy;
@@ -68,6 +70,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            disposingHandlers?.Invoke();
+            disposed = true;
+            if (autoDestroy && self != IntPtr.Zero)
+                NativeFile_Destruct(self);
+            self = IntPtr.Zero;
         }
 
         private bool disposed;
@@ -79,16 +88,20 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -23,15 +23,15 @@ namespace Ixtarex.Engine
         nint INativeReference.Self
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         protected event Action Disposing
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            add{ }
+            add{ dgr += value; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            remove{ }
+            remove{ dgr -= value; }
         }
         
         private Action dgr;
@@ -43,6 +43,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(nint _self, bool autoDestroy=true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         [DllImport("__Internal", EntryPoint = "NativeFileSystem_Destruct", CallingConvention = CallingConvention.Cdecl)]
@@ -74,21 +76,32 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            dgr?.Invoke();
+            disposed = true;
+            if (autoDestroy && self != IntPtr.Zero)
+                NativeFileSystem_Destruct(self);
+            self = IntPtr.Zero;
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         
         /// <summary>

@@ -74,7 +74,7 @@ namespace Ixtarex.Engine
 		/// is swallowed so none unwinds into the native caller.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(DeviceTokenReceivedFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(DeviceTokenReceivedFunc))]
 		static void DispatchDeviceTokenReceived(int id, string deviceToken)
 		{
 			try
@@ -88,7 +88,7 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(NotificationReceivedFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(NotificationReceivedFunc))]
 		static void DispatchNotificationReceived(int id, IntPtr notif)
 		{
 			try
@@ -107,7 +107,7 @@ namespace Ixtarex.Engine
 		/// <param name="id">ID for instance for which alert was dismissed.</param>
 		/// <param name="tag">Tag of the alert that was dismissed.</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoTouch.MonoPInvokeCallback(typeof(AlertWasDismissedFunc))]
+		[Manhattan.MonoPInvokeCallback(typeof(AlertWasDismissedFunc))]
 		static void DispatchAlertWasDismissed(int id, int tag)
 		{
 			try

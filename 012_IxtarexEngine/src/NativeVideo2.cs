@@ -117,7 +117,7 @@ namespace Ixtarex.Engine
         /// INativeReference reference.
         /// </summary>
         [TemplateIgnore(true)]
-        IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get; }
+        IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return self; } }
 
         /// <summary>
         /// The return is marshalled as one byte to match a C++ bool, because the default
@@ -127,16 +127,25 @@ namespace Ixtarex.Engine
         [return: MarshalAs(UnmanagedType.U1)]
         public delegate bool GenericFunc(IntPtr instance, VideoCallbacks id, IntPtr data);
 
-        protected event Action Disposing { [MethodImplAttribute(MethodImplOptions.NoInlining)] add { } [MethodImplAttribute(MethodImplOptions.NoInlining)] remove { } }
+        protected event Action Disposing { [MethodImplAttribute(MethodImplOptions.NoInlining)] add { disposingHandlers += value; } [MethodImplAttribute(MethodImplOptions.NoInlining)] remove { disposingHandlers -= value; } }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            disposingHandlers?.Invoke();
+            disposed = true;
+            if (autoDestroy && self != IntPtr.Zero)
+                NativeVideo2_Destruct(self);
+            self = IntPtr.Zero;
         }
 
         //------------------------------------------------------------------------------------------------------------------//
@@ -145,6 +154,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         /// <summary>
@@ -154,6 +164,8 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -163,6 +175,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         //------------------------------------------------------------------------------------------------------------------//
@@ -177,6 +190,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative()
         {
+            InitSelf(NativeVideo2_Construct());
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -32,11 +32,16 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            base.OnCreate();
+            // Registered for the component's whole life; OnDestroy removes it again.
+            GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.AddApplier(this);
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.RemoveApplier(this);
+            base.OnDestroy();
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -49,6 +54,16 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         public PerformanceOptionApplierComponent()
         {
+        }
+
+        /// <summary>
+        /// Applies no option of its own: a derived component overrides this for the settings it
+        /// knows, and answers false for the others.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual bool ApplyPerformanceOption(string setting, object value)
+        {
+            return false;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Ixtarex.Engine
     /// The instance carries a native address, but the device queries are static and need no
     /// instance.
     /// </summary>
-    public class PlatformInfo : System.IDisposable, Ixtarex.Templates.INativeReference
+    public class PlatformInfo : System.IDisposable, Ixtarex.Engine.INativeReference
     {
         [TemplateIgnore(true)]
         private System.IntPtr self;
@@ -46,6 +46,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    left = value;
                 }
             }
 
@@ -54,6 +55,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    right = value;
                 }
             }
 
@@ -62,6 +64,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    top = value;
                 }
             }
 
@@ -70,17 +73,26 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    bottom = value;
                 }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public SafeAreaInsets(System.Int32 left, System.Int32 right, System.Int32 top, System.Int32 bottom)
             {
+                this.left = left;
+                this.right = right;
+                this.top = top;
+                this.bottom = bottom;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public SafeAreaInsets(SafeAreaInsets area)
             {
+                left = area.left;
+                right = area.right;
+                top = area.top;
+                bottom = area.bottom;
             }
         }
 
@@ -156,13 +168,11 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-            {
-            }
+            { disposingHandlers += value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-            {
-            }
+            { disposingHandlers -= value; }
         }
 
         /// <summary>
@@ -172,6 +182,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(System.IntPtr _self, System.Boolean autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         /// <summary>
@@ -179,12 +191,12 @@ namespace Ixtarex.Engine
         /// reference, not as a public member of PlatformInfo.
         /// </summary>
         [TemplateIgnore(true)]
-        System.IntPtr Ixtarex.Templates.INativeReference.Self
+        System.IntPtr Ixtarex.Engine.INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IntPtr);
+                return self;
             }
         }
 
@@ -383,7 +395,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetAllTalrolinInfo_private());
             }
         }
 
@@ -392,7 +404,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceModel_private());
             }
         }
 
@@ -401,7 +413,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetMacAddress_private());
             }
         }
 
@@ -410,7 +422,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetIdfv_private());
             }
         }
 
@@ -419,7 +431,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetIdfa_private());
             }
         }
 
@@ -428,7 +440,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetManufacturer_private());
             }
         }
 
@@ -437,7 +449,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Int32);
+                return PlatformInfo_GetDeviceCores();
             }
         }
 
@@ -446,7 +458,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetDeviceCPUFMax();
             }
         }
 
@@ -455,7 +467,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceGPU_private());
             }
         }
 
@@ -464,7 +476,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetDeviceGPUMaxFreq();
             }
         }
 
@@ -473,7 +485,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceBuildDevice_private());
             }
         }
 
@@ -482,7 +494,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceBuildProduct_private());
             }
         }
 
@@ -491,7 +503,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceChipset_private());
             }
         }
 
@@ -500,7 +512,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceSoc_private());
             }
         }
 
@@ -509,7 +521,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceArchitecture_private());
             }
         }
 
@@ -518,7 +530,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceMicroArch_private());
             }
         }
 
@@ -527,7 +539,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceUserFolder_private());
             }
         }
 
@@ -536,7 +548,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Int32);
+                return PlatformInfo_GetGraphicsFeatureLevel();
             }
         }
 
@@ -545,7 +557,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(PlatformInfo.PlatformType);
+                return PlatformInfo_GetCurrentPlatform();
             }
         }
 
@@ -554,7 +566,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceName());
             }
         }
 
@@ -563,7 +575,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceModel_private());
             }
         }
 
@@ -572,7 +584,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetFirmware_private());
             }
         }
 
@@ -581,7 +593,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.UInt64);
+                return PlatformInfo_GetPhysicalMemory();
             }
         }
 
@@ -590,7 +602,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.UInt64);
+                return PlatformInfo_GetVirtualMemory();
             }
         }
 
@@ -599,7 +611,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Int32);
+                return PlatformInfo_GetScreenPixelWidth();
             }
         }
 
@@ -608,7 +620,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Int32);
+                return PlatformInfo_GetScreenPixelHeight();
             }
         }
 
@@ -617,7 +629,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetScreenScale();
             }
         }
 
@@ -626,7 +638,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(PlatformInfo.Orientation);
+                return PlatformInfo_GetCurrentOrientation();
             }
         }
 
@@ -635,7 +647,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceRegion());
             }
         }
 
@@ -644,7 +656,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetMacAddress_private());
             }
         }
 
@@ -653,7 +665,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetIdfa_private());
             }
         }
 
@@ -662,7 +674,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetIdfv_private());
             }
         }
 
@@ -671,7 +683,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Boolean);
+                return PlatformInfo_GetIdfaOptout();
             }
         }
 
@@ -680,7 +692,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IntPtr);
+                return PlatformInfo_GetAndroidMainActivity();
             }
         }
 
@@ -689,7 +701,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.IntPtr);
+                return PlatformInfo_GetAndroidJavaVM();
             }
         }
 
@@ -698,7 +710,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetScreenInchWidth();
             }
         }
 
@@ -707,7 +719,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetScreenInchHeight();
             }
         }
 
@@ -716,7 +728,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetDeviceWidth();
             }
         }
 
@@ -725,7 +737,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Single);
+                return PlatformInfo_GetDeviceHeight();
             }
         }
 
@@ -734,7 +746,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Int32);
+                return PlatformInfo_GetDensityDpi();
             }
         }
 
@@ -743,7 +755,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetAllTalrolinInfo_private());
             }
         }
 
@@ -770,7 +782,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetFirmware_private());
             }
         }
 
@@ -779,7 +791,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetManufacturer_private());
             }
         }
 
@@ -788,7 +800,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceGPU_private());
             }
         }
 
@@ -797,7 +809,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceBuildDevice_private());
             }
         }
 
@@ -806,7 +818,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceBuildProduct_private());
             }
         }
 
@@ -815,7 +827,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceChipset_private());
             }
         }
 
@@ -824,7 +836,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceSoc_private());
             }
         }
 
@@ -833,7 +845,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceArchitecture_private());
             }
         }
 
@@ -842,7 +854,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceMicroArch_private());
             }
         }
 
@@ -851,7 +863,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(PlatformInfo_GetDeviceUserFolder_private());
             }
         }
 
@@ -872,6 +884,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void System.IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
@@ -891,16 +904,26 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (disposed)
+                return;
+            disposingHandlers?.Invoke();
+            disposed = true;
+            if (autoDestroy && self != IntPtr.Zero)
+                PlatformInfo_Destruct(self);
+            self = IntPtr.Zero;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(System.Boolean disposing)
         {
+            CloseHandle();
         }
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
@@ -914,11 +937,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void KeepScreenOn([MarshalAs(UnmanagedType.U1)] System.Boolean keepScreenOn)
         {
+            PlatformInfo_KeepScreenOn(keepScreenOn);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetRenderScaleFactor(System.Single ScaleFactor)
         {
+            PlatformInfo_SetRenderScaleFactor(ScaleFactor);
         }
 
         /// <summary>
@@ -932,6 +957,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void GetDiskSpaceInfo_private(System.IntPtr total, System.IntPtr available)
         {
+            PlatformInfo_GetDiskSpaceInfo_private(total, available);
         }
 
         /// <summary>
@@ -946,16 +972,29 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void StartProcess(System.String command, System.String workDir, [MarshalAs(UnmanagedType.U1)] System.Boolean inheritHandles)
         {
+            System.IntPtr commandPtr = Utils.PointerHelper.PointerFromString(command);
+            System.IntPtr workDirPtr = Utils.PointerHelper.PointerFromString(workDir);
+            try
+            {
+                PlatformInfo_StartProcess(commandPtr, workDirPtr, inheritHandles);
+            }
+            finally
+            {
+                Utils.PointerHelper.Free(commandPtr);
+                Utils.PointerHelper.Free(workDirPtr);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Exit()
         {
+            PlatformInfo_Exit();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Minimize()
         {
+            PlatformInfo_Minimize();
         }
 
         /// <summary>

@@ -58,44 +58,55 @@ namespace Ixtarex.Engine
 		IntPtr INativeReference.Self
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{
-			}
+			{ onDisposing += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{
-			}
+			{ onDisposing -= value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (disposed)
+				return;
+			onDisposing?.Invoke();
+			disposed = true;
+			if (autoDestroy && self != IntPtr.Zero)
+				RecordingComponent_Destruct(self);
+			self = IntPtr.Zero;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			Dispose2(true);
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -106,5 +106,56 @@ namespace Ixtarex.Engine
 		public SecureStorage()
 		{
 		}
+
+		/// <summary>
+		/// Saves value under key in the device's secure store.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public static StorageError SaveValue(string key, string value)
+		{
+			IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+			IntPtr valuePtr = Utils.PointerHelper.PointerFromString(value);
+			try
+			{
+				return SecureStorage_SaveValue(keyPtr, valuePtr);
+			}
+			finally
+			{
+				Utils.PointerHelper.Free(keyPtr);
+				Utils.PointerHelper.Free(valuePtr);
+			}
+		}
+
+		/// <summary>
+		/// The value saved under key, or null when there is none.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public static string GetValue(string key)
+		{
+			IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+			try
+			{
+				IntPtr value = SecureStorage_GetValue_private(keyPtr);
+				return value == IntPtr.Zero ? null : Marshal.PtrToStringAnsi(value);
+			}
+			finally
+			{
+				Utils.PointerHelper.Free(keyPtr);
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public static StorageError DeleteValue(string key)
+		{
+			IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+			try
+			{
+				return SecureStorage_DeleteValue(keyPtr);
+			}
+			finally
+			{
+				Utils.PointerHelper.Free(keyPtr);
+			}
+		}
     }
 }

@@ -15,17 +15,18 @@ namespace Ixtarex.Engine
 
 		public string TableId
 		{
+			get;
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			set;
 		}
 
 		public Dictionary<string, string> StringMap
 		{
+			get { return numberedStringMap; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				numberedStringMap = value ?? new Dictionary<string, string>();
 			}
 		}
 
@@ -33,6 +34,17 @@ namespace Ixtarex.Engine
 		public StringTable()
 			: base()
 		{
+			numberedStringMap = new Dictionary<string, string>();
+		}
+
+		/// <summary>
+		/// The text of stringId in this table, or null when the table holds no such id.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetString(string stringId)
+		{
+			string text;
+			return stringId != null && numberedStringMap.TryGetValue(stringId, out text) ? text : null;
 		}
 	}
 }

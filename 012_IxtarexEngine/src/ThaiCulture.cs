@@ -23,15 +23,15 @@ namespace Ixtarex.Engine
 				YearMonthPattern = "MMMM yyyy",
 				AbbreviatedDayNames = new string[7] { "อา.", "จ.", "อ.", "พ.", "พฤ.", "ศ.", "ส." },
 				DayNames = new string[7] { "อาทิตย์", "จันทร์", "อังคาร", "พุธ", "พฤหัสบดี", "ศุกร์", "เสาร์" },
-				AbbreviatedMonthGenitiveNames = new string[12]
+				AbbreviatedMonthGenitiveNames = new string[13]
 				{
 					"ม.ค.", "ก.พ.", "มี.ค.", "เม.ย.", "พ.ค.", "มิ.ย.", "ก.ค.", "ส.ค.", "ก.ย.", "ต.ค.",
-					"พ.ย.", "ธ.ค."
+					"พ.ย.", "ธ.ค.", ""
 				},
-				MonthGenitiveNames = new string[12]
+				MonthGenitiveNames = new string[13]
 				{
 					"มกราคม", "กุมภาพันธ์", "มีนาคม", "เมษายน", "พฤษภาคม", "มิถุนายน", "กรกฎาคม", "สิงหาคม", "กันยายน", "ตุลาคม",
-					"พฤศจิกายน", "ธันวาคม"
+					"พฤศจิกายน", "ธันวาคม", ""
 				},
 				AbbreviatedMonthNames = new string[13]
 				{
@@ -46,11 +46,18 @@ namespace Ixtarex.Engine
 				FirstDayOfWeek = DayOfWeek.Sunday
 			};
 			new CultureInfo("th-TH") { DateTimeFormat = dateTimeFormat };
+			thaiDateTimeFormat = dateTimeFormat;
 		}
+
+		/// <summary>
+		/// The Thai names and patterns on the Gregorian calendar, which every ThaiCulture takes.
+		/// </summary>
+		private static readonly DateTimeFormatInfo thaiDateTimeFormat;
 
 		public ThaiCulture()
 			: base("th-TH")
 		{
+			DateTimeFormat = (DateTimeFormatInfo)thaiDateTimeFormat.Clone();
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using MonoTouch;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -56,7 +55,7 @@ namespace Ixtarex.Engine
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(OnDidFinishLaunchingWithOptions))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnDidFinishLaunchingWithOptions))]
         static private void DidFinishLaunchingWithOptions(IntPtr application, IntPtr launchOptions)
         {
             // Plugins are called in HashSet enumeration order, which is unspecified. Adding or
@@ -69,7 +68,7 @@ namespace Ixtarex.Engine
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(OnContinueUserActivity))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnContinueUserActivity))]
         static private void ContinueUserActivity(IntPtr application, IntPtr userActivity, IntPtr restorationHandler)
         {
             foreach (iOSPlugin plugin in plugins)
@@ -79,7 +78,7 @@ namespace Ixtarex.Engine
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(OnDidRegisterForRemoteNotificationsWithDeviceToken))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnDidRegisterForRemoteNotificationsWithDeviceToken))]
         static private void DidRegisterForRemoteNotificationsWithDeviceToken(IntPtr application, IntPtr deviceToken)
         {
             foreach (iOSPlugin plugin in plugins)
@@ -89,7 +88,7 @@ namespace Ixtarex.Engine
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(OnDidReceiveRemoteNotification))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnDidReceiveRemoteNotification))]
         static private void DidReceiveRemoteNotification(IntPtr application, IntPtr userInfo, IntPtr completionHandler)
         {
             foreach (iOSPlugin plugin in plugins)
@@ -99,7 +98,7 @@ namespace Ixtarex.Engine
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(OnApplicationDidBecomeActive))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnApplicationDidBecomeActive))]
         static private void ApplicationDidBecomeActive(IntPtr application)
         {
             foreach (iOSPlugin plugin in plugins)
@@ -109,7 +108,7 @@ namespace Ixtarex.Engine
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        [MonoPInvokeCallback(typeof(OnOpenURL))]
+        [Manhattan.MonoPInvokeCallback(typeof(OnOpenURL))]
         static private void OpenURL(IntPtr application, string url, string sourceApplication, IntPtr annotation)
         {
             foreach (iOSPlugin plugin in plugins)
@@ -119,7 +118,7 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[MonoPInvokeCallback(typeof(OnLog))]
+		[Manhattan.MonoPInvokeCallback(typeof(OnLog))]
 		static private void Log(string format, IntPtr valist)
 		{
 			foreach (iOSPlugin plugin in plugins)

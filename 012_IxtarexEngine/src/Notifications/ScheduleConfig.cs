@@ -42,6 +42,7 @@ namespace Ixtarex.Engine.Notifications
         private string _MenuRedirection;
         public string MenuRedirection
         {
+            get { return _MenuRedirection; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _MenuRedirection, value); }
         }
@@ -49,6 +50,7 @@ namespace Ixtarex.Engine.Notifications
         private long _Delay;
         public long Delay
         {
+            get { return _Delay; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _Delay, value); }
         }
@@ -56,6 +58,7 @@ namespace Ixtarex.Engine.Notifications
         private long _Timeout;
         public long Timeout
         {
+            get { return _Timeout; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _Timeout, value); }
         }
@@ -63,6 +66,7 @@ namespace Ixtarex.Engine.Notifications
         private string _LocalizedMessageId;
         public string LocalizedMessageId
         {
+            get { return _LocalizedMessageId; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _LocalizedMessageId, value); }
         }
@@ -70,6 +74,7 @@ namespace Ixtarex.Engine.Notifications
         private SchedulingPlacement _Placement;
         public SchedulingPlacement Placement
         {
+            get { return _Placement; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _Placement, value); }
         }
@@ -77,6 +82,7 @@ namespace Ixtarex.Engine.Notifications
         private bool _IsMessageTimeAbsolute;
         public bool IsMessageTimeAbsolute
         {
+            get { return _IsMessageTimeAbsolute; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _IsMessageTimeAbsolute, value); }
         }
@@ -84,6 +90,7 @@ namespace Ixtarex.Engine.Notifications
         private bool _Enabled;
         public bool Enabled
         {
+            get { return _Enabled; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetAndNotify(out _Enabled, value); }
         }
@@ -92,7 +99,8 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScheduleConfig(string key, string regex = null)
         {
-
+            Key = key;
+            Regex = regex;
         }
 
         /// <summary>

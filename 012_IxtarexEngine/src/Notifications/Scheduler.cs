@@ -32,13 +32,16 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Scheduler(INotificationSystem system)
         {
-
+            this.system = system;
+            PendingScheduleRequests = new Queue<Action>();
+            ruleSet = new RuleSet<TConfig>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Schedule(NotificationArgs args, bool cancelPrevious = true)
         {
-
+            PendingScheduleRequests.Enqueue(() => system.ScheduleLocalNotification(args, cancelPrevious));
+            ConsumeScheduleRequest();
         }
         /// <summary>
         /// Looks the config up by key; all dates and the default message are optional.
@@ -48,7 +51,10 @@ namespace Ixtarex.Engine.Notifications
         DateTime? displayDate = null,
         string defaultMsg = null)
         {
-
+            TConfig cfg = ruleSet.Find(cfgKey);
+            if (cfg == null)
+                return;
+            Schedule(cfg, cfg.Key == cfgKey ? null : cfgKey, eventDate, displayDate, defaultMsg);
         }
 
 
@@ -57,7 +63,33 @@ namespace Ixtarex.Engine.Notifications
             DateTime? displayDate = null,
             string defaultMsg = null)
         {
+            if (cfg == null || !cfg.Enabled)
+                return;
 
+            // The notification shows at the display date when there is one, else after the
+            // config's delay (in seconds) from the event's date, or from now.
+            DateTime now = DateTime.Now;
+            DateTime from = cfg.Placement == SchedulingPlacement.FromEventDate && eventDate.HasValue ? eventDate.Value : now;
+            DateTime fireDate = displayDate ?? from.AddSeconds(cfg.Delay);
+            TimeSpan offset = fireDate - now;
+            if (offset < TimeSpan.Zero)
+            {
+                // A time already past is shown at once, unless the scheduler was told to drop it.
+                if (!isAlwaysScheduleIfInPast)
+                    return;
+                offset = TimeSpan.Zero;
+            }
+
+            string key = custom_type ?? cfg.Key;
+            NotificationArgs args = new NotificationArgs
+            {
+                Key = key,
+                Offset = offset,
+                Message = defaultMsg ?? cfg.LocalizedMessageId,
+                Action = cfg.MenuRedirection,
+                Data = new Newtonsoft.Json.Linq.JObject { [Notification.ScheduleKeyField] = key },
+            };
+            Schedule(args);
         }
 
 
@@ -69,7 +101,7 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Cancel(string cfgKey, bool forceOnMainContext=true)
         {
-
+            system.CancelLocalNotification(cfgKey);
         }
 
 
@@ -77,7 +109,9 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConsumeScheduleRequest()
         {
-
+            // Requests wait until the scheduler is ready, then go out in the order they came.
+            while (_ReadyToSchedule && PendingScheduleRequests.Count > 0)
+                PendingScheduleRequests.Dequeue()();
         }
 
         /// <summary>
@@ -88,7 +122,8 @@ namespace Ixtarex.Engine.Notifications
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-
+                _ReadyToSchedule = value;
+                ConsumeScheduleRequest();
             }
         }
         public bool IsDelayReduced
@@ -122,6 +157,7 @@ namespace Ixtarex.Engine.Notifications
         /// </summary>
         public RuleSet<TConfig> RuleSet
         {
+            get { return ruleSet; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

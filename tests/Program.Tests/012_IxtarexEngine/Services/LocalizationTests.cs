@@ -1,0 +1,45 @@
+using System;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.Services
+{
+	/// <summary>
+	/// Text ids name a table and a string ("table:string"), or a string alone; an id with no string
+	/// is not valid. Thai dates keep the Gregorian year with Thai names.
+	/// </summary>
+	public class LocalizationTests
+	{
+		[Fact]
+		public void FullIdSplitsIntoTableAndStringAndBack()
+		{
+			LocId id = LocId.FromString("Menus:UI_YES");
+
+			Assert.Equal("Menus", id.TableId);
+			Assert.Equal("UI_YES", id.StringId);
+			Assert.Equal("Menus:UI_YES", id.FullId);
+			Assert.True(id.Valid);
+			Assert.Equal(0, id.CompareTo(new LocId("Menus", "UI_YES")));
+		}
+
+		[Fact]
+		public void IdWithoutTableOrStringFollowsTheRules()
+		{
+			LocId plain = LocId.FromString("Characters_1_Name");
+			Assert.Null(plain.TableId);
+			Assert.Equal("Characters_1_Name", plain.FullId);
+
+			Assert.False(LocId.None.Valid);
+			Assert.False(LocId.FromString("Menus:").Valid);
+			Assert.False(new LocId(null).Valid);
+		}
+
+		[Fact]
+		public void ThaiCultureWritesThaiMonthsOnTheGregorianYear()
+		{
+			string text = new DateTime(2024, 1, 5).ToString("d MMMM yyyy", new ThaiCulture());
+
+			Assert.Equal("5 มกราคม 2024", text);
+		}
+	}
+}
