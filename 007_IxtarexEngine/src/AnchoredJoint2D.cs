@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Debug = Ixtarex.Util.DebugUtils;
+using PhysicsBox2D;
 
 namespace Ixtarex.Engine
 {
@@ -18,9 +18,9 @@ namespace Ixtarex.Engine
 		public event Action OnConnectedBodyChanged
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { }
+			add { y += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { }
+			remove { y -= value; }
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -70,9 +70,44 @@ namespace Ixtarex.Engine
 		);
 
 		// Properties
-		public RigidBody2D ConnectedBody { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Vector2 Anchor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Vector2 ConnectedAnchor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		/// <summary>
+		/// A joint already made is made again between the bodies as they are now. Null joins the
+		/// body to the world.
+		/// </summary>
+		public RigidBody2D ConnectedBody
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				connectedBody = value;
+				if (jointCreated)
+				{
+					CreateJoint();
+				}
+				if (y != null)
+				{
+					y();
+				}
+			}
+		}
+		public Vector2 Anchor
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				using (TempAllocator @__value_tempalloc = new TempAllocator(value))
+					AnchoredJoint2D_SetAnchor((this as INativeReference).Self, @__value_tempalloc.handle.AddrOfPinnedObject());
+			}
+		}
+		public Vector2 ConnectedAnchor
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				using (TempAllocator @__value_tempalloc = new TempAllocator(value))
+					AnchoredJoint2D_SetConnectedAnchor((this as INativeReference).Self, @__value_tempalloc.handle.AddrOfPinnedObject());
+			}
+		}
 
 		// Variables
 		private RigidBody2D connectedBody;
@@ -91,18 +126,43 @@ namespace Ixtarex.Engine
 		/// Set once the native joint has been released, so that release happens only once.
 		/// </summary>
 		private bool disposed;
+		/// <summary>
+		/// Set while the native joint joins the bodies: from OnStart to OnStop.
+		/// </summary>
+		private bool jointCreated;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected AnchoredJoint2D() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnStart() { }
+		public override void OnStart()
+		{
+			CreateJoint();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnStop() { }
+		public override void OnStop()
+		{
+			jointCreated = false;
+		}
 
+		/// <summary>
+		/// Joins the body of this game object to the connected body (or to the world). A joint on a
+		/// game object with no body joins nothing and says so.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CreateJoint() { }
+		private void CreateJoint()
+		{
+			RigidBody2D anchoredBody = GameObject == null ? null : GameObject.GetComponent<RigidBody2D>();
+			if (anchoredBody == null)
+			{
+				jointCreated = false;
+				Logs.Log.Error(GetType().Name, "The joint has no RigidBody2D on its game object to anchor to");
+				return;
+			}
+			CreateJointBetweenBodies_private((anchoredBody as INativeReference).Self, connectedBody == null ? IntPtr.Zero : (connectedBody as INativeReference).Self);
+			jointCreated = true;
+		}
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
@@ -110,22 +170,53 @@ namespace Ixtarex.Engine
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { }
+			add { z += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { }
+			remove { z -= value; }
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CloseHandle() { }
+		private void CloseHandle()
+		{
+			if (autoDestroy)
+			{
+				AnchoredJoint2D_Destruct(self);
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void IDisposable.Dispose() { }
+		void IDisposable.Dispose()
+		{
+			Dispose();
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Dispose() { }
+		public void Dispose()
+		{
+			Dispose2(true);
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void Dispose2(bool disposing) { }
+		protected virtual void Dispose2(bool disposing)
+		{
+			if (!disposed)
+			{
+				if (disposing && z != null)
+				{
+					z();
+				}
+				CloseHandle();
+				InitSelf(IntPtr.Zero);
+				disposed = true;
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void CreateJointBetweenBodies_private(IntPtr anchoredBody, IntPtr connectedBody) { }
+		protected void CreateJointBetweenBodies_private(IntPtr anchoredBody, IntPtr connectedBody)
+		{
+			AnchoredJoint2D_CreateJointBetweenBodies_private((this as INativeReference).Self, anchoredBody, connectedBody);
+		}
 
 	}
 }

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices.ComTypes;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Debug = Ixtarex.Util.DebugUtils;
+using PhysicsBox2D;
 
 namespace Ixtarex.Engine
 {
@@ -158,14 +158,17 @@ namespace Ixtarex.Engine
 			[In] IntPtr body
 		);
 
-		public List<Vector2> Points { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float Length { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public Vector2 ShapeSize { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		/// <summary>
+		/// The rope hangs between the first and the last point.
+		/// </summary>
+		public List<Vector2> Points { [MethodImpl(MethodImplOptions.NoInlining)] set { points = value; CallSetPoints(); } }
+		public float Length { [MethodImpl(MethodImplOptions.NoInlining)] set { SetLength_private(value); } }
+		public Vector2 ShapeSize { [MethodImpl(MethodImplOptions.NoInlining)] set { SetShapeSize_private(value); } }
 		/// <summary>
 		/// The value is a percentage, not a fraction: 25 means a quarter, not 0.25.
 		/// </summary>
 		[Range(0d, 100d)]
-		public float ShapeOverlapPercentage { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float ShapeOverlapPercentage { [MethodImpl(MethodImplOptions.NoInlining)] set { SetShapeOverlapPercentage_private(value); } }
 
 		/// <summary>
 		/// Native chain object; every Catenary2D_ extern takes it as its first argument.
@@ -181,23 +184,74 @@ namespace Ixtarex.Engine
 		/// Set once the native object has been released, so that release happens only once.
 		/// </summary>
 		private bool disposed;
+		private List<Vector2> points;
+		/// <summary>
+		/// The number of slices the rope had at the last update, so that a cut is told once.
+		/// </summary>
+		private int sliceCount;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Catenary2D() { }
+		public Catenary2D()
+		{
+			ConstructNative();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnCreate() { }
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			OnStatusChanged += Catenary2D_OnStatusChanged;
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void OnDestroy() { }
+		protected override void OnDestroy()
+		{
+			OnStatusChanged -= Catenary2D_OnStatusChanged;
+			base.OnDestroy();
+		}
+		/// <summary>
+		/// The rope's bodies are made when it starts, between the anchors its points give.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnStart() { }
+		public override void OnStart()
+		{
+			CallSetPoints();
+			CreateBodies_private();
+			sliceCount = Catenary2D_GetSliceCount(self);
+		}
+		/// <summary>
+		/// A rope that was cut since the last update has a new shape: its listeners hear of it once.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnUpdate() { }
+		public override void OnUpdate()
+		{
+			int count = Catenary2D_GetSliceCount(self);
+			if (count != sliceCount)
+			{
+				sliceCount = count;
+				InvokeShapeChanged();
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void Catenary2D_OnStatusChanged(object sender, StatusChangedArgs e) { }
+		void Catenary2D_OnStatusChanged(object sender, StatusChangedArgs e)
+		{
+			if (e.ActiveChanged)
+			{
+				Simulated = e.IsActive;
+			}
+		}
 
+		/// <summary>
+		/// Fewer than two points give no anchors, and nothing reaches native code.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CallSetPoints() { }
+		private void CallSetPoints()
+		{
+			if (points == null || points.Count < 2)
+			{
+				return;
+			}
+			SetAnchors_private(points[0], points[points.Count - 1]);
+		}
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
@@ -205,53 +259,113 @@ namespace Ixtarex.Engine
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { }
+			add { w += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { }
+			remove { w -= value; }
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CloseHandle() { }
+		private void CloseHandle()
+		{
+			if (self != IntPtr.Zero)
+			{
+				if (autoDestroy)
+				{
+					Catenary2D_Destruct(self);
+				}
+				self = IntPtr.Zero;
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void IDisposable.Dispose() { }
+		void IDisposable.Dispose()
+		{
+			if (!disposed)
+			{
+				if (w != null)
+				{
+					w();
+				}
+				CloseHandle();
+				disposed = true;
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Dispose() { }
+		public void Dispose()
+		{
+			(this as IDisposable).Dispose();
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing) { }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void ConstructNative() { }
+		protected virtual void ConstructNative()
+		{
+			InitSelf(Catenary2D_Construct());
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetShapeSize_private(Vector2 newSize) { }
+		protected void SetShapeSize_private(Vector2 newSize)
+		{
+			using (TempAllocator @__newSize_tempalloc = new TempAllocator(newSize))
+				Catenary2D_SetShapeSize_private(self, @__newSize_tempalloc.handle.AddrOfPinnedObject());
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetLength_private(float s) { }
+		protected void SetLength_private(float s)
+		{
+			Catenary2D_SetLength_private(self, s);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetShapeOverlapPercentage_private(float s) { }
+		protected void SetShapeOverlapPercentage_private(float s)
+		{
+			Catenary2D_SetShapeOverlapPercentage_private(self, s);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetAnchors_private(Vector2 anchorA, Vector2 anchorB) { }
+		protected void SetAnchors_private(Vector2 anchorA, Vector2 anchorB)
+		{
+			using (TempAllocator @__anchorA_tempalloc = new TempAllocator(anchorA))
+			using (TempAllocator @__anchorB_tempalloc = new TempAllocator(anchorB))
+				Catenary2D_SetAnchors_private(self, @__anchorA_tempalloc.handle.AddrOfPinnedObject(), @__anchorB_tempalloc.handle.AddrOfPinnedObject());
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void CreateBodies_private() { }
+		protected void CreateBodies_private()
+		{
+			Catenary2D_CreateBodies_private(self);
+		}
 
+		/// <summary>
+		/// Cuts the rope at the link nearest to position.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SliceAtNearest(Vector2 position) { }
+		public void SliceAtNearest(Vector2 position)
+		{
+			using (TempAllocator @__position_tempalloc = new TempAllocator(position))
+				Catenary2D_SliceAtNearest(self, @__position_tempalloc.handle.AddrOfPinnedObject());
+		}
 
 		/// <summary>
 		/// body is a raw native handle, such as the value a wrapper exposes through
 		/// INativeReference.Self, rather than a RigidBody2D.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void AttachToNearest(Vector2 position, IntPtr body) { }
+		public void AttachToNearest(Vector2 position, IntPtr body)
+		{
+			using (TempAllocator @__position_tempalloc = new TempAllocator(position))
+				Catenary2D_AttachToNearest(self, @__position_tempalloc.handle.AddrOfPinnedObject(), body);
+		}
 
-		public bool Simulated { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool Simulated { [MethodImpl(MethodImplOptions.NoInlining)] set { Catenary2D_SetSimulated(self, value); } }
 
-		public bool CollideConnected { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool CollideConnected { [MethodImpl(MethodImplOptions.NoInlining)] set { Catenary2D_SetCollideConnected(self, value); } }
 
-		public float LinearDamping { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float LinearDamping { [MethodImpl(MethodImplOptions.NoInlining)] set { Catenary2D_SetLinearDamping(self, value); } }
 
-		public float AngularDamping { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float AngularDamping { [MethodImpl(MethodImplOptions.NoInlining)] set { Catenary2D_SetAngularDamping(self, value); } }
 	}
 }

@@ -113,6 +113,8 @@ namespace Ixtarex.Engine
 		public bool IsTrigger
 		{
 			[MethodImpl (MethodImplOptions.NoInlining)]
+			get { return Collider2D_GetIsTrigger_private((this as INativeReference).Self); }
+			[MethodImpl (MethodImplOptions.NoInlining)]
 			set { SetIsTrigger_private(value); }
 		}
 
@@ -224,6 +226,7 @@ namespace Ixtarex.Engine
 		protected override void OnCreate()
 		{
 			OnStatusChanged += Collider2D_OnStatusChanged;
+			colliderHandles[(this as INativeReference).Self] = this;
 		}
 
 		/// <summary>
@@ -234,6 +237,7 @@ namespace Ixtarex.Engine
 		protected override void OnDestroy()
 		{
 			OnStatusChanged -= Collider2D_OnStatusChanged;
+			colliderHandles.Remove((this as INativeReference).Self);
 
 			(this as IDisposable).Dispose();
 		}
@@ -245,7 +249,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void Collider2D_OnStatusChanged(object sender, StatusChangedArgs e)
 		{
-			if (e.currentStatus == Component.Status.ACTIVE)
+			if (e.ActiveChanged && e.IsActive)
 			{
 				ReloadMaterialFromLibrary();
 			}
@@ -358,11 +362,11 @@ namespace Ixtarex.Engine
 		/// A null material is ignored, and the previous material stays in effect.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public void SetCurrentPhysicsMaterial(PhysicsMaterial material)
+		public void SetCurrentPhysicsMaterial(PhysicsMaterial? material)
 		{
 			if (material != null)
 			{
-				Collider2D_SetCurrentPhysicsMaterial ((this as INativeReference).Self, material);
+				Collider2D_SetCurrentPhysicsMaterial ((this as INativeReference).Self, material.Value);
 			}
 		}
 

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using PhysicsBox2D;
 using PhysicsBox2D.Script;
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManagement;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 
@@ -18,6 +17,10 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public CollisionData2D(ContactData2D data)
 		{
+			Collider2D.colliderHandles.TryGetValue(data.colliderA, out collider);
+			Collider2D.colliderHandles.TryGetValue(data.colliderB, out incomingCollider);
+			rigidBody = collider == null || collider.GameObject == null ? null : collider.GameObject.GetComponent<RigidBody2D>();
+			incomingRigidBody = incomingCollider == null || incomingCollider.GameObject == null ? null : incomingCollider.GameObject.GetComponent<RigidBody2D>();
 		}
 
 		/// <summary>

@@ -98,7 +98,7 @@ namespace Ixtarex.Engine
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl (MethodImplOptions.NoInlining)] get { return self; } }
-		protected event Action Disposing { [MethodImpl (MethodImplOptions.NoInlining)] add {} [MethodImpl (MethodImplOptions.NoInlining)] remove {}  }
+		protected event Action Disposing { [MethodImpl (MethodImplOptions.NoInlining)] add { disposingHandler += value; } [MethodImpl (MethodImplOptions.NoInlining)] remove { disposingHandler -= value; }  }
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{

@@ -1,5 +1,4 @@
 using Ixtarex.Util;
-using Debug = Ixtarex.Util.DebugUtils;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
@@ -15,8 +14,8 @@ namespace Ixtarex.Engine
 		private float lowerAngle;
 		private float upperAngle;
 
-		public Angle LowerAngle { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Angle LowerAngle { [MethodImpl(MethodImplOptions.NoInlining)] set { lowerAngle = value.Degrees / (180f / (float)System.Math.PI); } }
 
-		public Angle UpperAngle { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Angle UpperAngle { [MethodImpl(MethodImplOptions.NoInlining)] set { upperAngle = value.Degrees / (180f / (float)System.Math.PI); } }
 	}
 }

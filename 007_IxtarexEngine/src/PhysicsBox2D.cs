@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
+using PhysicsBox2D;
+using PhysicsBox2D.Script;
 
 namespace Ixtarex.Engine
 {
@@ -197,28 +199,32 @@ namespace Ixtarex.Engine
         /// None of the native functions take a world handle. Settings therefore apply to one
         /// process-wide world shared by every instance of this component.
         /// </summary>
-        public static void SetGravity(Vector2 gravity) { }
-        public static void SetVelocityIterations(int iterations) { }
-        public static void SetPositionIterations(int iterations) { }
-        public static void SetLinearSlop(float value) { }
-        public static void SetAngularSlop(float value) { }
-        public static void SetVelocityThreshold(float value) { }
-        public static void SetMaxLinearCorrection(float value) { }
-        public static void SetMaxAngularCorrection(float value) { }
-        public static void SetBaumgarteScale(float value) { }
-        public static void SetBaumgarteTimeOfImpactScale(float value) { }
-        public static void SetTimeToSleep(float value) { }
-        public static void SetLinearSleepTolerance(float value) { }
-        public static void SetAngularSleepTolerance(float value) { }
-        public static void SetPhysicsWorldScale(float value) { }
-        public static void SetAllowSleeping(bool flag) { }
+        public static void SetGravity(Vector2 gravity)
+        {
+            using (TempAllocator @__gravity_tempalloc = new TempAllocator(gravity))
+                PhysicsBox2D_SetGravity(@__gravity_tempalloc.handle.AddrOfPinnedObject());
+        }
+        public static void SetVelocityIterations(int iterations) { PhysicsBox2D_SetVelocityIterations(iterations); }
+        public static void SetPositionIterations(int iterations) { PhysicsBox2D_SetPositionIterations(iterations); }
+        public static void SetLinearSlop(float value) { PhysicsBox2D_SetLinearSlop(value); }
+        public static void SetAngularSlop(float value) { PhysicsBox2D_SetAngularSlop(value); }
+        public static void SetVelocityThreshold(float value) { PhysicsBox2D_SetVelocityThreshold(value); }
+        public static void SetMaxLinearCorrection(float value) { PhysicsBox2D_SetMaxLinearCorrection(value); }
+        public static void SetMaxAngularCorrection(float value) { PhysicsBox2D_SetMaxAngularCorrection(value); }
+        public static void SetBaumgarteScale(float value) { PhysicsBox2D_SetBaumgarteScale(value); }
+        public static void SetBaumgarteTimeOfImpactScale(float value) { PhysicsBox2D_SetBaumgarteTimeOfImpactScale(value); }
+        public static void SetTimeToSleep(float value) { PhysicsBox2D_SetTimeToSleep(value); }
+        public static void SetLinearSleepTolerance(float value) { PhysicsBox2D_SetLinearSleepTolerance(value); }
+        public static void SetAngularSleepTolerance(float value) { PhysicsBox2D_SetAngularSleepTolerance(value); }
+        public static void SetPhysicsWorldScale(float value) { PhysicsBox2D_SetPhysicsWorldScale(value); }
+        public static void SetAllowSleeping(bool flag) { PhysicsBox2D_SetAllowSleeping(flag); }
 
-        public static void Update(float dt) { }
-        public static void UpdateContactsOnly() { }
+        public static void Update(float dt) { PhysicsBox2D_Update(dt); }
+        public static void UpdateContactsOnly() { PhysicsBox2D_UpdateContactsOnly(); }
 
-        public static void SetCollectingActiveImpulses(bool value) { }
+        public static void SetCollectingActiveImpulses(bool value) { PhysicsBox2D_SetCollectingActiveImpulses(value); }
 
-        protected static void SetCollisionMasks_private(IntPtr masks, int count) { }
+        protected static void SetCollisionMasks_private(IntPtr masks, int count) { PhysicsBox2D_SetCollisionMasks_private(masks, count); }
 
         #endregion
 
@@ -228,37 +234,37 @@ namespace Ixtarex.Engine
         /// The instance properties here are write-only and expose no getter, even though the native
         /// layer provides one for most settings.
         /// </summary>
-        public UpdateState PhysicsUpdateState { set { } }
-        public Vector2 Gravity { set { } }
+        public UpdateState PhysicsUpdateState { set { updateState = value; } }
+        public Vector2 Gravity { set { SetGravity(value); } }
         [Description("The number of iterations of the physics solver when considering objects' velocities.")]
-        public int VelocityIterations { set { } }
+        public int VelocityIterations { set { SetVelocityIterations(value); } }
         [Description("The number of iterations of the physics solver when considering objects' positions.")]
-        public int PositionIterations { set { } }
+        public int PositionIterations { set { SetPositionIterations(value); } }
         [Description("A small length used as a collision and constraint tolerance. Usually it is chosen to be numerically significant, but visually insignificant.")]
-        public float LinearSlop { set { } }
+        public float LinearSlop { set { SetLinearSlop(value); } }
         [Description("A small angle used as a collision and constraint tolerance. Usually it is chosen to be numerically significant, but visually insignificant.")]
-        public float AngularSlop { set { } }
+        public float AngularSlop { set { SetAngularSlop(value); } }
         [Description("Any collision with a relative linear velocity below this threshold will be treated as inelastic.")]
-        public float VelocityThreshold { set { } }
+        public float VelocityThreshold { set { SetVelocityThreshold(value); } }
         [Description("The maximum linear position correction used when solving constraints. This helps to prevent overshoot.")]
-        public float MaxLinearCorrection { set { } }
+        public float MaxLinearCorrection { set { SetMaxLinearCorrection(value); } }
         [Description("The maximum angular position correction used when solving constraints. This helps to prevent overshoot.")]
-        public float MaxAngularCorrection { set { } }
+        public float MaxAngularCorrection { set { SetMaxAngularCorrection(value); } }
         [Description("This scale factor controls how fast overlap is resolved. Ideally this would be 1 so that overlap is removed in one time step. However using values close to 1 often lead to overshoot.")]
-        public float BaumgarteScale { set { } }
+        public float BaumgarteScale { set { SetBaumgarteScale(value); } }
         [Description("This scale factor controls how fast TOI overlap is resolved. Ideally this would be 1 so that overlap is removed in one time step. However using values close to 1 often lead to overshoot.")]
-        public float BaumgarteTimeOfImpactScale { set { } }
+        public float BaumgarteTimeOfImpactScale { set { SetBaumgarteTimeOfImpactScale(value); } }
         [Description("The time in seconds that a body must be still before it will go to sleep.")]
-        public float TimeToSleep { set { } }
+        public float TimeToSleep { set { SetTimeToSleep(value); } }
         [Description("A rigidbody cannot sleep if its linear velocity is above this tolerance.")]
-        public float LinearSleepTolerance { set { } }
+        public float LinearSleepTolerance { set { SetLinearSleepTolerance(value); } }
         [Description("A rigidbody cannot sleep if its angular velocity is above this tolerance.")]
-        public float AngularSleepTolerance { set { } }
-        public int CollisionResultMaxCount { set { } }
+        public float AngularSleepTolerance { set { SetAngularSleepTolerance(value); } }
+        public int CollisionResultMaxCount { set { collisionResultMaxCount = value; } }
         [Description("Multiply the physics world's scale, to manipulate the feel and behaviour of the objects. USE IT RESPONSIBLY!")]
-        public float PhysicsWorldScale { set { } }
+        public float PhysicsWorldScale { set { SetPhysicsWorldScale(value); } }
         [Description("Enable/disable sleep.")]
-        public bool AllowSleeping { set { } }
+        public bool AllowSleeping { set { SetAllowSleeping(value); } }
 
         protected override void OnCreate()
         {
@@ -268,8 +274,25 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// One physics step as the update state says (a full step, contacts only, or none), then the
+        /// contacts that began and ended in it go to their colliders.
+        /// </summary>
         public override void UpdatePhysics(float dt)
         {
+            switch (updateState)
+            {
+                case UpdateState.Enabled:
+                    Update(dt);
+                    break;
+                case UpdateState.ContactsOnly:
+                    UpdateContactsOnly();
+                    break;
+                default:
+                    return;
+            }
+            HandleCollisionBegins();
+            HandleCollisionEnds();
         }
 
         private void CollisionMatrix_Changed()
@@ -278,10 +301,69 @@ namespace Ixtarex.Engine
 
         private void HandleCollisionBegins()
         {
+            int count = PhysicsBox2D_GetContactsBeginCount();
+            for (int i = 0; i < count; i++)
+            {
+                using (TempAllocator @__contact_tempalloc = new TempAllocator(new ContactData2D()))
+                {
+                    PhysicsBox2D_GetContactsBeginData(i, @__contact_tempalloc.handle.AddrOfPinnedObject());
+                    DispatchContact((ContactData2D)@__contact_tempalloc.handle.Target, true);
+                }
+            }
         }
 
         private void HandleCollisionEnds()
         {
+            int count = PhysicsBox2D_GetContactsEndCount();
+            for (int i = 0; i < count; i++)
+            {
+                using (TempAllocator @__contact_tempalloc = new TempAllocator(new ContactData2D()))
+                {
+                    PhysicsBox2D_GetContactsEndData(i, @__contact_tempalloc.handle.AddrOfPinnedObject());
+                    DispatchContact((ContactData2D)@__contact_tempalloc.handle.Target, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each of the two colliders hears of the other: as a trigger event when either of them is
+        /// a trigger, else as a collision whose first pair is its own side.
+        /// </summary>
+        private static void DispatchContact(ContactData2D contact, bool begins)
+        {
+            CollisionData2D data = new CollisionData2D(contact);
+            if (data.collider == null || data.incomingCollider == null)
+            {
+                return;
+            }
+            Collider2D collider = data.collider;
+            Collider2D incomingCollider = data.incomingCollider;
+            if (collider.IsTrigger || incomingCollider.IsTrigger)
+            {
+                if (begins)
+                {
+                    collider.InvokeTriggerEnter2D(incomingCollider);
+                    incomingCollider.InvokeTriggerEnter2D(collider);
+                }
+                else
+                {
+                    collider.InvokeTriggerExit2D(incomingCollider);
+                    incomingCollider.InvokeTriggerExit2D(collider);
+                }
+                return;
+            }
+            CollisionData2D incomingData = new CollisionData2D(contact);
+            incomingData.SwapComponents();
+            if (begins)
+            {
+                collider.InvokeCollisionEnter2D(data);
+                incomingCollider.InvokeCollisionEnter2D(incomingData);
+            }
+            else
+            {
+                collider.InvokeCollisionExit2D(data);
+                incomingCollider.InvokeCollisionExit2D(incomingData);
+            }
         }
 
         #endregion

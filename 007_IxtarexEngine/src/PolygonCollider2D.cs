@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using Ixtarex.Templates;
-using Debug = Ixtarex.Util.DebugUtils;
+using PhysicsBox2D;
 
 namespace Ixtarex.Engine
 {
@@ -33,7 +33,9 @@ namespace Ixtarex.Engine
 			[In] int pointCount
 		);
 		
-		public List<Vector2> Points { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public List<Vector2> Points { [MethodImpl(MethodImplOptions.NoInlining)] set { points = value; CallSetPoints(); } }
+
+		private List<Vector2> points;
 
 		/// <summary>
 		/// Handle to the native collider; every extern above takes it as its first argument.
@@ -47,10 +49,20 @@ namespace Ixtarex.Engine
 		private bool autoDestroy;
 		private bool disposed;
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CallSetPoints() { }
+		private void CallSetPoints()
+		{
+			if (points == null)
+			{
+				return;
+			}
+			SetPoints_private(points.ToTempVector2dArray(), points.Count);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public PolygonCollider2D() { }
+		public PolygonCollider2D()
+		{
+			ConstructNative();
+		}
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
@@ -58,23 +70,57 @@ namespace Ixtarex.Engine
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { }
+			add { v += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { }
+			remove { v -= value; }
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CloseHandle() { }
+		private void CloseHandle()
+		{
+			if (self != IntPtr.Zero)
+			{
+				if (autoDestroy)
+				{
+					PolygonCollider2D_Destruct(self);
+				}
+				self = IntPtr.Zero;
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void IDisposable.Dispose() { }
+		void IDisposable.Dispose()
+		{
+			if (!disposed)
+			{
+				if (v != null)
+				{
+					v();
+				}
+				CloseHandle();
+				disposed = true;
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Dispose() { }
+		public void Dispose()
+		{
+			(this as IDisposable).Dispose();
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing) { }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void ConstructNative() { }
+		protected virtual void ConstructNative()
+		{
+			InitSelf(PolygonCollider2D_Construct());
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetPoints_private(IntPtr points, int pointCount) { }
+		protected void SetPoints_private(IntPtr points, int pointCount)
+		{
+			PolygonCollider2D_SetPoints_private((this as INativeReference).Self, points, pointCount);
+		}
 	}
 }

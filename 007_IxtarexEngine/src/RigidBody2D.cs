@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using ComponentModel = System.ComponentModel;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using PhysicsBox2D;
 
 namespace Ixtarex.Engine
 {
@@ -210,7 +211,7 @@ namespace Ixtarex.Engine
 		public RigidBodyType2D BodyType
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { SetBodyType_private(value); }
 		}
 
 		/// <summary>
@@ -221,7 +222,7 @@ namespace Ixtarex.Engine
 		public bool FreezeRotation
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { SetFreezeRotation_private(value); }
 		}
 
 		/// <summary>
@@ -231,19 +232,19 @@ namespace Ixtarex.Engine
 		bool IsDynamic
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return bodyType == RigidBodyType2D.Dynamic; }
 		}
 
 		public bool IsKinematic
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return bodyType == RigidBodyType2D.Kinematic; }
 		}
 
 		public bool IsStatic
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return bodyType == RigidBodyType2D.Static; }
 		}
 
 		/// <summary>
@@ -252,51 +253,107 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RigidBody2D()
 		{
+			ConstructNative();
 		}
 
+		/// <summary>
+		/// Follows the component's status: an active body is simulated, an inactive one is not.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			OnStatusChanged += RigidBody2D_OnStatusChanged;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
+			OnStatusChanged -= RigidBody2D_OnStatusChanged;
+
+			(this as IDisposable).Dispose();
 		}
 
+		/// <summary>
+		/// The body starts where its game object is, with the colliders of that game object
+		/// attached.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
+			SetPositionAndRotationFromGameObject();
+			if (GameObject != null)
+			{
+				foreach (Collider2D collider in GameObject.GetComponents<Collider2D>())
+				{
+					AttachCollider((collider as INativeReference).Self);
+				}
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
+			ClearAttachedColliders();
 		}
 
+		/// <summary>
+		/// A body the simulation moves (dynamic or kinematic) carries its game object along: the
+		/// game object takes the body's position (keeping its own depth) and its rotation about Z.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnUpdate()
 		{
+			if (IsStatic || GameObject == null)
+			{
+				return;
+			}
+			Vector2 position = new Vector2();
+			using (TempAllocator @__position_tempalloc = new TempAllocator(position))
+			{
+				RigidBody2D_GetPosition_private((this as INativeReference).Self, @__position_tempalloc.handle.AddrOfPinnedObject());
+				position = (Vector2)@__position_tempalloc.handle.Target;
+			}
+			float rotation = RigidBody2D_GetRotation_private((this as INativeReference).Self);
+			GameObject.WorldPosition = new Vector3(position.X, position.Y, GameObject.WorldPosition.Z);
+			GameObject.WorldRotation = new Quaternion(new Vector3(0, 0, 1), new Angle(rotation));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetPosition( Vector2 pos )
 		{
+			SetPosition_private(pos);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetRotation( Angle angle )
 		{
+			SetRotation_private(angle.Degrees / (180f / (float)Math.PI));
 		}
 
+		/// <summary>
+		/// The body's position is the game object's X and Y; its rotation is the game object's
+		/// rotation about Z.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void SetPositionAndRotationFromGameObject()
 		{
+			if (GameObject == null)
+			{
+				return;
+			}
+			Vector3 position = GameObject.WorldPosition;
+			Quaternion rotation = GameObject.WorldRotation;
+			SetPosition(new Vector2(position.X, position.Y));
+			SetRotation_private((float)Math.Atan2(2 * (rotation.W * rotation.Z + rotation.X * rotation.Y), 1 - 2 * (rotation.Y * rotation.Y + rotation.Z * rotation.Z)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RigidBody2D_OnStatusChanged( object sender, StatusChangedArgs e )
 		{
+			if (e.ActiveChanged)
+			{
+				Simulated = e.IsActive;
+			}
 		}
 	}
 
@@ -314,16 +371,16 @@ namespace Ixtarex.Engine
 		IntPtr INativeReference.Self
 		{
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			get { return default( IntPtr ); }
+			get { return self; }
 		}
 
 		protected event System.Action Disposing
 		{
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			add { }
+			add { ap += value; }
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			remove { }
+			remove { ap -= value; }
 		}
 
 		System.Action ap;
@@ -335,16 +392,27 @@ namespace Ixtarex.Engine
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		protected void InitSelf( IntPtr _self, bool autoDestroy = true )
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				if (autoDestroy)
+				{
+					RigidBody2D_Destruct(self);
+				}
+				self = IntPtr.Zero;
+			}
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		/// <summary>
@@ -354,6 +422,7 @@ namespace Ixtarex.Engine
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void Dispose()
 		{
+			Dispose2(true);
 		}
 
 		/// <summary>
@@ -364,11 +433,21 @@ namespace Ixtarex.Engine
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		protected virtual void Dispose2( bool disposing )
 		{
+			if (!disposed)
+			{
+				if (disposing && ap != null)
+				{
+					ap();
+				}
+				CloseHandle();
+				disposed = true;
+			}
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		protected virtual void ConstructNative()
 		{
+			InitSelf(RigidBody2D_Construct());
 		}
 	}
 
@@ -378,21 +457,28 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetBodyType_private(RigidBodyType2D value)
 		{
+			bodyType = value;
+			RigidBody2D_SetBodyType_private((this as INativeReference).Self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetFreezeRotation_private(bool value)
 		{
+			isFreezedRotation = value;
+			RigidBody2D_SetFreezeRotation_private((this as INativeReference).Self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetPosition_private(Vector2 newPos)
 		{
+			using (TempAllocator @__newPos_tempalloc = new TempAllocator(newPos))
+				RigidBody2D_SetPosition_private((this as INativeReference).Self, @__newPos_tempalloc.handle.AddrOfPinnedObject());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetRotation_private(float value)
 		{
+			RigidBody2D_SetRotation_private((this as INativeReference).Self, value);
 		}
 	}
 
@@ -405,31 +491,40 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
+			using (TempAllocator @__force_tempalloc = new TempAllocator(force))
+				RigidBody2D_AddForce((this as INativeReference).Self, @__force_tempalloc.handle.AddrOfPinnedObject(), mode);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode)
 		{
+			using (TempAllocator @__force_tempalloc = new TempAllocator(force))
+			using (TempAllocator @__position_tempalloc = new TempAllocator(position))
+				RigidBody2D_AddForceAtPosition((this as INativeReference).Self, @__force_tempalloc.handle.AddrOfPinnedObject(), @__position_tempalloc.handle.AddrOfPinnedObject(), mode);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddTorque(float torque, ForceMode2D mode)
 		{
+			RigidBody2D_AddTorque((this as INativeReference).Self, torque, mode);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AttachCollider(IntPtr collider)
 		{
+			RigidBody2D_AttachCollider((this as INativeReference).Self, collider);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DetachCollider(IntPtr collider)
 		{
+			RigidBody2D_DetachCollider((this as INativeReference).Self, collider);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClearAttachedColliders()
 		{
+			RigidBody2D_ClearAttachedColliders((this as INativeReference).Self);
 		}
 	}
 
@@ -439,13 +534,13 @@ namespace Ixtarex.Engine
 		public bool Simulated
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetSimulated((this as INativeReference).Self, value); }
 		}
 
 		public bool SleepingAllowed
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetSleepingAllowed((this as INativeReference).Self, value); }
 		}
 
 		/// <summary>
@@ -456,14 +551,14 @@ namespace Ixtarex.Engine
 		public float LinearDrag
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetLinearDrag((this as INativeReference).Self, value); }
 		}
 
 		[VisibleIf("IsDynamic")]
 		public float AngularDrag
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetAngularDrag((this as INativeReference).Self, value); }
 		}
 
 		/// <summary>
@@ -475,7 +570,11 @@ namespace Ixtarex.Engine
 		public Vector2 LinearVelocity
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set
+			{
+				using (TempAllocator @__value_tempalloc = new TempAllocator(value))
+					RigidBody2D_SetLinearVelocity((this as INativeReference).Self, @__value_tempalloc.handle.AddrOfPinnedObject());
+			}
 		}
 
 		[ComponentModel.Browsable( false )]
@@ -483,28 +582,32 @@ namespace Ixtarex.Engine
 		public float AngularVelocity
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetAngularVelocity((this as INativeReference).Self, value); }
 		}
 
 		[VisibleIfNot("IsStatic")]
 		public CollisionDetectionMode2D CollisionDetectionMode
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetCollisionDetectionMode((this as INativeReference).Self, value); }
 		}
 
 		[VisibleIf("IsDynamic")]
 		public float GravityScale
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { RigidBody2D_SetGravityScale((this as INativeReference).Self, value); }
 		}
 
 		[VisibleIf("IsDynamic")]
 		public Vector2 ContinuousForce
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set
+			{
+				using (TempAllocator @__value_tempalloc = new TempAllocator(value))
+					RigidBody2D_SetContinuousForce((this as INativeReference).Self, @__value_tempalloc.handle.AddrOfPinnedObject());
+			}
 		}
 
 		/// <summary>
@@ -513,13 +616,13 @@ namespace Ixtarex.Engine
 		public float Inertia
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return RigidBody2D_GetInertia((this as INativeReference).Self); }
 		}
 
 		public float Mass
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return RigidBody2D_GetMass((this as INativeReference).Self); }
 		}
 	}
 }
