@@ -21,8 +21,24 @@ namespace Ixtarex.VSS
             set { m_action = value; }
         }
 
+        /// <summary>
+        /// Starts the action once, on the game object's sound actor, or on the global actor when
+        /// it has none.
+        /// </summary>
         public override void OnStart()
         {
+            if (m_triggered || m_action == null)
+                return;
+            m_triggered = true;
+            AudioActorComponent actor = gameObject.GetComponent<AudioActorComponent>();
+            if (actor != null)
+                actor.StartAction(m_action);
+            else
+            {
+                AudioGlobalActorComponent globalActor = gameObject.GetComponent<AudioGlobalActorComponent>();
+                if (globalActor != null)
+                    globalActor.StartAction(m_action);
+            }
         }
     }
 }

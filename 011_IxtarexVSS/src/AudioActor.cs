@@ -80,7 +80,7 @@ namespace Ixtarex.VSS
             set
             {
                 if (m_velocity != null)
-                    m_velocity.VelocityFrameCount = value;
+                    m_velocity.AverageFrameCount = value;
             }
         }
 

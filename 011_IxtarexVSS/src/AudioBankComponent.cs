@@ -39,16 +39,16 @@ namespace Ixtarex.VSS
             {
                 if (m_bankPath != null)
                     m_bankId = VssInteropApi.LoadFileBank(m_bankPath);
-                m_fileSystemChangeListener = VssFileSystemListener.GetInstance().FindVssFileSystemListener(Path.GetDirectoryName(m_bankPath), Path.GetFileName(m_bankPath));
+                m_fileSystemChangeListener = VssFileSystemListener.GetInstance().FindVssFileSystemListener(System.IO.Path.GetDirectoryName(m_bankPath), System.IO.Path.GetFileName(m_bankPath));
                 if (m_fileSystemChangeListener == null)
                 {
-                    m_fileSystemChangeListener = VssFileSystemListener.GetInstance().AddVssFileSystemListener(Path.GetDirectoryName(m_bankPath), Path.GetFileName(m_bankPath));
+                    m_fileSystemChangeListener = VssFileSystemListener.GetInstance().AddVssFileSystemListener(System.IO.Path.GetDirectoryName(m_bankPath), System.IO.Path.GetFileName(m_bankPath));
                 }
                 m_fileSystemChangeListener.RegisterFileSystemChangeHandler(this);
             }
             catch (Exception ex)
             {
-                Logs.Logger.LogError(GetType().Name, ex.Message);
+                Ixtarex.Logs.Log.LogError(GetType().Name, ex.Message);
             }
         }
 
@@ -68,12 +68,12 @@ namespace Ixtarex.VSS
 
         public void OnChanged(FileSystemEventArgs e)
         {
-            m_gameObject.Scheduler.CallOnce(ReloadBankOnChange, e);
+            gameObject.Scheduler.CallOnce(ReloadBankOnChange, e);
         }
 
         public void OnRenamed(RenamedEventArgs e)
         {
-            m_gameObject.Scheduler.CallOnce(ReloadBankOnRename, e);
+            gameObject.Scheduler.CallOnce(ReloadBankOnRename, e);
         }
 
         public void OnError(ErrorEventArgs e)

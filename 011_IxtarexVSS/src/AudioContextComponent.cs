@@ -14,8 +14,35 @@ namespace Ixtarex.VSS
         /// </summary>
         int m_pauseCount;
 
+        /// <summary>
+        /// The id the sound system gives its default audio context.
+        /// </summary>
+        public const ulong DefaultContextId = 9223262936789245078uL;
+
         public ulong Id { get; private set; }
         internal ulong GlobalActorId { get; private set; }
+
+        /// <summary>
+        /// The listeners made in this context, which the sound system forgets one by one as it
+        /// destroys them.
+        /// </summary>
+        private readonly System.Collections.Generic.HashSet<ulong> m_listenerIds = new System.Collections.Generic.HashSet<ulong>();
+
+        internal void AddListener(ulong listenerId)
+        {
+            lock (m_listenerIds)
+            {
+                m_listenerIds.Add(listenerId);
+            }
+        }
+
+        internal bool TryRemoveListener(ulong listenerId)
+        {
+            lock (m_listenerIds)
+            {
+                return m_listenerIds.Remove(listenerId);
+            }
+        }
 
         private void Instance_AppFocusLost()
         {
@@ -34,28 +61,30 @@ namespace Ixtarex.VSS
             m_pauseCount = 0;
             ApplicationLink.Instance.AppFocusGained += Instance_AppFocusGained;
             ApplicationLink.Instance.AppFocusLost += Instance_AppFocusLost;
+            World.PlayModeChanged += OnPlayModeChanged;
         }
 
         protected override void OnDestroy()
         {
             ApplicationLink.Instance.AppFocusLost -= Instance_AppFocusLost;
             ApplicationLink.Instance.AppFocusGained -= Instance_AppFocusGained;
+            World.PlayModeChanged -= OnPlayModeChanged;
 
             base.OnDestroy();
         }
 
         private void OnPlayModeChanged(object sender, PlayModeChangedEventArgs e)
         {
-            ProcessPlayMode(e.CurrentMode);
+            ProcessPlayMode(e.PlayMode);
         }
 
         void ProcessPlayMode(PlayMode mode)
         {
-            if (mode == PlayMode.PlayPaused || mode == PlayMode.PlayStopped)
+            if (mode == PlayMode.PlayingPaused || mode == PlayMode.Stopped)
             {
                 PauseAudioRendering();
             }
-            else if (mode == PlayMode.Edit || mode == PlayMode.Play)
+            else if (mode == PlayMode.Playing)
             {
                 ResumeAudioRendering();
             }
@@ -81,13 +110,13 @@ namespace Ixtarex.VSS
 
             // Matches the pause state to the play mode: paused or stopped pauses, edit or play
             // resumes.
-            ProcessPlayMode(GameEngine.Instance.PlayMode.Mode);
+            ProcessPlayMode(World.PlayMode);
         }
 
         public override void OnDeactivate()
         {
             // Runs before the context is destroyed, while Id still refers to it.
-            ProcessPlayMode(GameEngine.Instance.PlayMode.Mode);
+            ProcessPlayMode(World.PlayMode);
 
             if (!gameObject.Persistent)
             {

@@ -38,7 +38,7 @@ namespace Ixtarex.VSS
             set
             {
                 if (m_velocity != null)
-                    m_velocity.VelocityFrameCount = value;
+                    m_velocity.AverageFrameCount = value;
             }
         }
 
@@ -57,7 +57,7 @@ namespace Ixtarex.VSS
             if (m_id != 0)
             {
                 m_velocity = new VssVelocity(m_id, gameObject, null);
-                m_velocity.VelocityFrameCount = 0;
+                m_velocity.AverageFrameCount = 0;
             }
         }
 

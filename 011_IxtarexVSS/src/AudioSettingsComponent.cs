@@ -27,7 +27,7 @@ namespace Ixtarex.VSS
         {
             set
             {
-                VssInteropApi.LogLevel logLevel;
+                VoxSoundSystemFramework.LogLevel logLevel;
                 Logs.Logs.LogLevelMap.TryGetValue(value, out logLevel);
                 VssInteropApi.SetLogLevel((int)logLevel);
                 Logger.LogLevel = value;

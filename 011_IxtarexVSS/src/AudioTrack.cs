@@ -42,10 +42,15 @@ namespace Ixtarex.VSS
 
         public void Pause()
         {
+            if (m_referenceInstanceId != 0)
+            {
+                VssInteropApi.PauseContainer(m_referenceInstanceId);
+            }
         }
 
         public void Dispose()
         {
+            Unload();
         }
 
         private readonly String m_targetActionLabel;

@@ -1,5 +1,6 @@
 using Ixtarex.Collections;
 using Ixtarex.Engine;
+using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json.Linq;
 using System;
@@ -10,7 +11,6 @@ using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
-using UnityEngine;
 namespace Ixtarex.VSS
 {
 	public partial class VoxSoundSystemFramework : IDisposable, INativeReference
@@ -530,9 +530,9 @@ namespace Ixtarex.VSS
 		{
 			// A null component is ignored silently. A duplicate contextId keeps the first
 			// component and only logs.
-			if (audioContextComponent != null && !audioContextComponents.TryAdd(audioContextComponent.contextId, audioContextComponent))
+			if (audioContextComponent != null && !audioContextComponents.TryAdd(audioContextComponent.Id, audioContextComponent))
 			{
-				Logs.Warning($"AudioContextComponent with contextId {audioContextComponent.contextId} already exists!");
+				Log.Warning($"AudioContextComponent with contextId {audioContextComponent.Id} already exists!");
 			}
 		}
 
@@ -541,7 +541,7 @@ namespace Ixtarex.VSS
 		{
 			if (!audioContextComponents.TryRemove(audioContextComponentId, out AudioContextComponent _))
 			{
-				Logs.Warning($"AudioContextComponent with contextId {audioContextComponentId} not found in audioContextComponents!");
+				Log.Warning($"AudioContextComponent with contextId {audioContextComponentId} not found in audioContextComponents!");
 			}
 		}
 
@@ -555,7 +555,7 @@ namespace Ixtarex.VSS
 				// destroyed whether or not it was found there.
 				if (AudioContextComponents.TryGetValue(9223262936789245078uL, out AudioContextComponent value) && value != null && !value.TryRemoveListener(listenerID))
 				{
-					Logs.Warning($"Listener with ID '{listenerID}' not found in default audio context");
+					Log.Warning($"Listener with ID '{listenerID}' not found in default audio context");
 				}
 				DestroyListener_private(listenerID);
 			}
@@ -574,7 +574,7 @@ namespace Ixtarex.VSS
 			// Unity's bool conversion is false both for a null and for a destroyed asset.
 			if ((bool)textAsset)
 			{
-				Logs.Debug("Parsing setupBank JSON data...");
+				Log.Debug("Parsing setupBank JSON data...");
 				// Parse errors are not caught here and propagate to the caller.
 				JObject jObject = JObject.Parse(textAsset.text);
 				FillActorTemplateDictionaries(jObject);
@@ -586,7 +586,7 @@ namespace Ixtarex.VSS
 			}
 			else
 			{
-				Logs.Error("Failed to load JSON from file: " + setupBankFileName);
+				Log.Error("Failed to load JSON from file: " + setupBankFileName);
 			}
 		}
 
@@ -603,7 +603,7 @@ namespace Ixtarex.VSS
 			TextAsset textAsset = Resources.Load<TextAsset>("Ixtarex/VoxSoundSystem/" + Path.GetFileNameWithoutExtension(bankFileName));
 			if ((bool)textAsset)
 			{
-				Logs.Debug("Parsing " + bankFileName + " JSON data...");
+				Log.Debug("Parsing " + bankFileName + " JSON data...");
 				JObject jObject = JObject.Parse(textAsset.text);
 				FillActorTemplateDictionaries(jObject);
 				FillActionDictionaries(jObject);
@@ -614,7 +614,7 @@ namespace Ixtarex.VSS
 			}
 			else
 			{
-				Logs.Error("Failed to load JSON from file: " + bankFileName);
+				Log.Error("Failed to load JSON from file: " + bankFileName);
 			}
 			// The bank is unloaded as soon as its JSON tables have been read, so only the label
 			// tables remain from it.
@@ -640,11 +640,11 @@ namespace Ixtarex.VSS
 				// warning. A null label or GUID makes TryAdd throw.
 				if (!platformProfilesLabeltoGUID.TryAdd(text, (string)item["GUID"]))
 				{
-					Logs.Warning("Conversion of " + text + " to GUID already exists!");
+					Log.Warning("Conversion of " + text + " to GUID already exists!");
 				}
 				if (!platformProfilesGUIDtoLabel.TryAdd((string)item["GUID"], text))
 				{
-					Logs.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
+					Log.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
 				}
 			}
 		}
@@ -675,7 +675,7 @@ namespace Ixtarex.VSS
 						profileGuid = (string)item["profileGUID"],
 					}))
 					{
-						Logs.Warning("Game Parameter with label '" + text + "' already exists!");
+						Log.Warning("Game Parameter with label '" + text + "' already exists!");
 					}
 				}
 			}
@@ -699,7 +699,7 @@ namespace Ixtarex.VSS
 						profileGuid = (string)item["profileGUID"],
 					}))
 					{
-						Logs.Warning("State Set with label '" + text + "' already exists!");
+						Log.Warning("State Set with label '" + text + "' already exists!");
 					}
 				}
 			}
@@ -718,11 +718,11 @@ namespace Ixtarex.VSS
 					string text = (string)item["label"];
 					if (!containerLabeltoGUID.TryAdd(text, (string)item["GUID"]))
 					{
-						Logs.Warning("Conversion of " + text + " to GUID already exists!");
+						Log.Warning("Conversion of " + text + " to GUID already exists!");
 					}
 					if (!containerGUIDtoLabel.TryAdd((string)item["GUID"], text))
 					{
-						Logs.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
+						Log.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
 					}
 				}
 			}
@@ -741,11 +741,11 @@ namespace Ixtarex.VSS
 					string text = (string)item["label"];
 					if (!actionLabeltoGUID.TryAdd(text, (string)item["GUID"]))
 					{
-						Logs.Warning("Conversion of " + text + " to GUID already exists!");
+						Log.Warning("Conversion of " + text + " to GUID already exists!");
 					}
 					if (!actionGUIDtoLabel.TryAdd((string)item["GUID"], text))
 					{
-						Logs.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
+						Log.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
 					}
 				}
 			}
@@ -764,11 +764,11 @@ namespace Ixtarex.VSS
 					string text = (string)item["label"];
 					if (!actorTemplateLabeltoGUID.TryAdd(text, (string)item["GUID"]))
 					{
-						Logs.Warning("Conversion of " + text + " to GUID already exists!");
+						Log.Warning("Conversion of " + text + " to GUID already exists!");
 					}
 					if (!actorTemplateGUIDtoLabel.TryAdd((string)item["GUID"], text))
 					{
-						Logs.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
+						Log.Warning("Conversion of " + (string)item["GUID"] + " to label already exists!");
 					}
 				}
 			}
@@ -790,14 +790,14 @@ namespace Ixtarex.VSS
 				}
 				if (!actionLabeltoGUID.TryGetValue(actionLabel, out value))
 				{
-					Logs.Error("Failed to convert from Action label '" + actionLabel + "'to Action GUID");
+					Log.Error("Failed to convert from Action label '" + actionLabel + "'to Action GUID");
 					return;
 				}
 				// Any GUID beginning with "Action 0" is refused with a warning and nothing is
 				// started.
 				if (value.StartsWith("Action 0"))
 				{
-					Logs.Warning("Empathy attempted to start Action 0");
+					Log.Warning("Empathy attempted to start Action 0");
 					return;
 				}
 				// The engine receives the GUID wrapped in braces as an ANSI string, e.g. "1A2B" is
@@ -830,19 +830,19 @@ namespace Ixtarex.VSS
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void StartActionFromLabel(string actionLabel, ulong actorId)
+		internal static void StartActionFromLabel(string actionLabel, ulong actorId)
 		{
 			// Unlike StartVssAction, this path has no default label, no "Action 0" check and no
 			// lock. An empty label is looked up as it is.
 			if (actionLabel == null)
 			{
-				Logs.Error("actionLabel cannot be null");
+				Log.Error("actionLabel cannot be null");
 				return;
 			}
 			string value = null;
 			if (!actionLabeltoGUID.TryGetValue(actionLabel, out value))
 			{
-				Logs.Error("Failed to convert from Action label '" + actionLabel + "'to Action GUID");
+				Log.Error("Failed to convert from Action label '" + actionLabel + "'to Action GUID");
 				return;
 			}
 			nint inActionGUID = Marshal.StringToHGlobalAnsi("{" + value + "}");
@@ -868,7 +868,7 @@ namespace Ixtarex.VSS
 			// native output only through this comparison.
 			if (logLevel >= s_currentLogLevel)
 			{
-				Logs.LogFormat(category, logLevel, log);
+				Log.LogFormat(category, logLevel, log);
 			}
 		}
 
@@ -982,7 +982,7 @@ namespace Ixtarex.VSS
 			an = null;
 			if (!(self == 0))
 			{
-				Logs.Debug($"Destroying INativeReference [{self:X}]");
+				Log.Debug($"Destroying INativeReference [{self:X}]");
 				// self is zeroed before the native destructor runs, so a second or reentrant call
 				// finds zero and skips it. The destructor therefore runs at most once per pointer.
 				nint num = self;
@@ -1026,7 +1026,7 @@ namespace Ixtarex.VSS
 				}
 				catch (Exception value)
 				{
-					Logs.Error(value);
+					Log.Error(value.ToString());
 				}
 			}
 			// Marked disposed even when called with disposing false; in that case the native

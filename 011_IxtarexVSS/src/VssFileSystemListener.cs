@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Debug;
 using Ixtarex.Logs;
 
 namespace Ixtarex.VSS
@@ -25,6 +24,15 @@ namespace Ixtarex.VSS
         /// Static, so all listeners share one lock rather than each having its own.
         /// </summary>
         private static readonly object m_locker = new object();
+        private static readonly VssFileSystemListenerRegistry s_registry = new VssFileSystemListenerRegistry();
+
+        /// <summary>
+        /// The listeners shared by the audio components.
+        /// </summary>
+        public static VssFileSystemListenerRegistry GetInstance()
+        {
+            return s_registry;
+        }
 
         /// <summary>
         /// The directory must exist, because setting Path on a FileSystemWatcher throws otherwise.

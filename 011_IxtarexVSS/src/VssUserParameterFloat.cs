@@ -16,6 +16,31 @@ namespace Ixtarex.VSS
             m_floatValue = initialValue;
         }
 
+        public Type GetPropertyType()
+        {
+            return typeof(float);
+        }
+
+        public VssUserParameterType GetParameterType()
+        {
+            return m_parameterType;
+        }
+
+        public VssUserParameterDefinition GetParameterDefinition()
+        {
+            return m_parameterDefinition;
+        }
+
+        public Object GetParameterValue()
+        {
+            return m_floatValue;
+        }
+
+        public System.Collections.Generic.IEnumerable<Attribute> GetParameterAttributes()
+        {
+            return new Attribute[0];
+        }
+
         /// <summary>
         /// Only float values are accepted, and other types are ignored. An unchanged value skips
         /// the settings call.
