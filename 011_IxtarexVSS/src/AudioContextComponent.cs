@@ -100,6 +100,8 @@ namespace Ixtarex.VSS
                 if (Id == 0)
                 {
                     Id = VssInteropApi.CreateContext();
+                    if (Id != 0)
+                        VoxSoundSystemFramework.AddContext(this);
                 }
             }
 
@@ -108,7 +110,7 @@ namespace Ixtarex.VSS
             VssInteropApi.SetActorPosition(GlobalActorId, gameObject.Transform.WorldLocation);
             VssInteropApi.SetActorDirection(GlobalActorId, gameObject.Transform.Forward);
 
-            // Matches the pause state to the play mode: paused or stopped pauses, edit or play
+            // Matches the pause state to the play mode: paused or stopped pauses, playing
             // resumes.
             ProcessPlayMode(World.PlayMode);
         }
@@ -124,6 +126,7 @@ namespace Ixtarex.VSS
                 StopAllContainers();
                 if (Id != 0)
                 {
+                    VoxSoundSystemFramework.RemoveContext(Id);
                     VssInteropApi.DestroyContext(Id);
                     Id = 0;
                 }

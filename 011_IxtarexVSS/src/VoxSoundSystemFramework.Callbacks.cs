@@ -6,16 +6,41 @@ using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Ixtarex.Engine;
 using Ixtarex.Logs;
 
 namespace Ixtarex.VSS
 {
 	/// <summary>
-	/// The callbacks through which the native sound system reads its banks and talks to the
-	/// authoring tool, and the calls that hand the native system's ids back to managed code.
+	/// The sound system as one of the engine's systems: started with the others (native callbacks
+	/// handed over, the native system started, the setup bank's tables read), committed each
+	/// frame, shut down at the end. Also the callbacks through which the native sound system reads
+	/// its banks and talks to the authoring tool, and the calls that hand the native system's ids
+	/// back to managed code.
 	/// </summary>
-	public partial class VoxSoundSystemFramework
+	public partial class VoxSoundSystemFramework : ISystem
 	{
+		void ISystem.OnCreate()
+		{
+			Initialize();
+			InitializeVss();
+			IVssUserParameter setupBankPath;
+			if (GetUserParameters().TryGetValue(VssUserParameterDefinition.SetupBankPath.ToString(), out setupBankPath) && !string.IsNullOrEmpty(setupBankPath.GetParameterValue() as string))
+			{
+				LoadEditorSetupInfo((string)setupBankPath.GetParameterValue());
+			}
+		}
+
+		void ISystem.OnUpdate(double dt)
+		{
+			Commit();
+		}
+
+		void ISystem.OnDestroy()
+		{
+			CleanShutdown();
+		}
+
 		/// <summary>
 		/// Hands the log, file and socket callbacks to the native system, then starts it. The
 		/// result is the native system's (0 for success).
