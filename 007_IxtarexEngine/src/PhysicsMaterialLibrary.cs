@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Util;
+using PhysicsBox2D.Script;
 
 namespace Ixtarex.Engine
 {
@@ -33,7 +34,7 @@ class PhysicsMaterialLibrary : TableComponent
 	private Dictionary<string, PhysicsMaterial> materialDatabase;
 	private Action materialsLoadedHandler;
 	
-	public event Action OnMaterialsLoaded { [MethodImpl(MethodImplOptions.NoInlining)] add {} [MethodImpl(MethodImplOptions.NoInlining)] remove {} }
+	public event Action OnMaterialsLoaded { [MethodImpl(MethodImplOptions.NoInlining)] add { materialsLoadedHandler += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { materialsLoadedHandler -= value; } }
 	
 	public IEnumerable<String> KnownMaterials {
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -49,7 +50,24 @@ class PhysicsMaterialLibrary : TableComponent
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public PhysicsMaterialLibrary () {}
 	
+	/// <summary>
+	/// The table's rows become the known materials, which the colliders then find by name; the
+	/// row named "default" is also the default material.
+	/// </summary>
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	protected override void OnTableRefreshed () {}
+	protected override void OnTableRefreshed ()
+	{
+		materialDatabase = new Dictionary<string, PhysicsMaterial>();
+		foreach (MaterialEntry entry in Refresh<Dictionary<string, MaterialEntry>, MaterialEntry>().Values)
+		{
+			PhysicsMaterial material = new PhysicsMaterial { bounciness = entry.bounciness, friction = entry.friction };
+			materialDatabase[entry.id] = material;
+			PhysicsData.instance.AddPhysicsMaterial(entry.id, material);
+			if (entry.id == defaultMaterialName)
+				defaultMaterial = material;
+		}
+		if (materialsLoadedHandler != null)
+			materialsLoadedHandler();
+	}
 }
 }
