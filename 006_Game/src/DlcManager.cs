@@ -11,11 +11,6 @@ using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.Localization;
-using Ixtarex.Engine.UI.UIManager;
-using Ixtarex.Engine.UI.UIManager.Popups;
-using Ixtarex.Engine.UI.UIManager.Screens;
-using Ixtarex.Engine.UI.WebPopup;
 using static Ixtarex.Engine.World;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
@@ -25,7 +20,6 @@ using Ixtarex.Util;
 using Game.DataTables;
 using Game.Tracking;
 using Manhattan;
-using Manhattan.TocCreator;
 
 
 namespace Game

@@ -1,4 +1,3 @@
-using Ixtarex.Android;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
@@ -8,7 +7,6 @@ using System.Security.Cryptography;
 using Game;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.MobileAdaptingSDK.Analytics;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 

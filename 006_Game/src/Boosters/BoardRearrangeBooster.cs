@@ -1,15 +1,11 @@
 namespace Game.Boosters
 {
 	using System;
-	using Game.Aspects;
 	using Game.Components;
 	using Game.Inventories;
 	using Game.Items;
-	using Game.Persistence;
 	using Game.Scripts;
-	using Game.Scripts.Sound;
 	using Game.Scripts.Shuffling;
-	using Game.Scripts.VFX;
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
 	using Ixtarex.Engine.UI.Diagnostics;

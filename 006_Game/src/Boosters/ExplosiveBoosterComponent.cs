@@ -1,7 +1,6 @@
 namespace Game.Boosters
 {
 	using Game.Scripts;
-	using Game.Scripts.VFX;
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
 	using Ixtarex.Util;

@@ -1,8 +1,6 @@
 using Ixtarex;
 using Game.Inventories;
 using Game.Localization;
-using Game.Meta;
-using Game.Sounds;
 using Game.Utils;
 using Newtonsoft.Json;
 

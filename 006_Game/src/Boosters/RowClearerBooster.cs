@@ -1,7 +1,5 @@
 using Game.Inventories;
 using Game.Localization;
-using Game.Meta;
-using Game.Sounds;
 using Game.Utils;
 using Ixtarex;
 using Ixtarex.Engine.UI.Diagnostics;

@@ -1,7 +1,4 @@
-using Game.GameModes;
 using Game.Inventories;
-using Game.Meta;
-using Game.ResourceManagement;
 using Ixtarex;
 using Ixtarex.Engine;
 using System;

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Game.Scripts.ComponentStorages;
 using Game.Scripts.TapLogic;
 
 namespace Game.CharacterSkills

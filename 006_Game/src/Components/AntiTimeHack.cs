@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Game.Components;
 using Game.Tracking;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Debugs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

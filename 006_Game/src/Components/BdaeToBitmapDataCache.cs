@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Debugs;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
-using Ixtarex.ObjectSaver.Context;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IOPath = System.IO.Path;

@@ -1,5 +1,3 @@
-using Game.Booster;
-using Game.Common;
 using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -1,6 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Game.Common;
-using Game.Common.TournamentGenerator;
 using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Ixtarex.Util;

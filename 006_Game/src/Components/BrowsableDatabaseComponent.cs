@@ -1,5 +1,4 @@
 using System;
-using Game.Scripts.Common;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;

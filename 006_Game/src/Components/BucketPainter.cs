@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Board;
 using Game.Scripts.Events;
-using Ixtarex.Engine.Math2D;
 using Ixtarex.Util;
 
 namespace Game.Components

@@ -1,4 +1,3 @@
-using Game.Board;
 using Game.LevelEnd;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -2,7 +2,6 @@ using Ixtarex.Aspects;
 using System.Collections.Generic;
 using System.Linq;
 using Game.DataTables;
-using Game.Events;
 using Ixtarex.Logs;
 
 namespace Game.Components

@@ -5,7 +5,6 @@ using Ixtarex.Aspects;
 
 namespace Game.Components
 {
-    using Sequences;
 
     /// <summary>
     /// Draws a textured rope from a Catenary2D. The texture is registered by path on start and

@@ -7,7 +7,6 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using System.Threading.Tasks;
-using GameFSM;
 
 namespace Game.Components
 {

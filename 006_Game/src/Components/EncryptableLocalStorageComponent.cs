@@ -2,12 +2,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using Ixtarex.Social.Models;
-using Ixtarex.Social;
-using Game.Scripts.Store.Analytics;
 using static Ixtarex.Engine.World;
-using Game.Scripts.GameManagment;
-using Game.Modals;
 using Ixtarex.Engine.UI;
 using System.Runtime.CompilerServices;
 

@@ -5,10 +5,7 @@
 #define UNITY_5
 #define UNITY_IPHONE
 #define UNITY_2018_2
-using Game.Grid;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Editor;
-using Ixtarex.Engine.Util;
 using Object = UnityEngine.Object;
 
 namespace Game.Components

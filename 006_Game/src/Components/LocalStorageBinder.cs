@@ -1,9 +1,5 @@
 namespace Game.Components
 {
-	using Game.DevelopmentParameters;
-	using Ixtarex.Engine.SaveSystem;
-	using UnityEngine;
-	using Util;
 
 	/// <summary>
 	/// Only K is used, as SaveCache's parameter.

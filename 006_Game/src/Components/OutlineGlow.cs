@@ -3,7 +3,6 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using JetBrains.Annotations;
-using Ixtarex.Engine.Rendering;
 using static Game.Components.OutlineGlow;
 
 namespace Game.Components

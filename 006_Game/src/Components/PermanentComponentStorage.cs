@@ -1,17 +1,10 @@
 using Ixtarex.Engine;
-using Ixtarex.Social;
-using Game.Scripts.GameManagment;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
-using Game.Scripts.BackEnd.MessageData;
 using Game.Scripts.TapLogic;
-using Game.Modals;
-using Ixtarex.Analytics.Plus;
-using Ixtarex.SocialConnectivity;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
-using UnityEngine.Assertions;
 
 namespace Game.Components
 {

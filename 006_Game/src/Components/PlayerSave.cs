@@ -4,7 +4,6 @@ using Game.Boosters;
 using Game.SaveData;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Game.Tasks;
 using GameUtils = SpaceShooter.GameUtils;
 
 namespace Game.Components

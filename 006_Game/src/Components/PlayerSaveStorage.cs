@@ -1,20 +1,13 @@
 using Ixtarex.Engine;
-using Ixtarex.Social;
 using System;
-using Game.Scripts.GameManagment;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
-using Game.Scripts.BackEnd.MessageData;
 using Game.Scripts.TapLogic;
-using Game.Modals;
 using Game.Online;
-using Ixtarex.Analytics.Plus;
-using Ixtarex.SocialConnectivity;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
-using UnityEngine.Assertions;
 
 namespace Game.Components
 {

@@ -1,11 +1,9 @@
 using Game.DataTables;
-using Game.Events;
 using Game.Inventories;
 using Game.Online;
 using Game.Rewards;
 using Game.SaveData;
 using Game.Scripts;
-using Game.Scripts.BoardGame;
 using Game.Scripts.Quests;
 using Ixtarex.Engine;
 using System.Collections.Generic;
@@ -13,8 +11,6 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Game.Scripts.Events;
 using Game.Boosters;
-using Game.Narrative.Conditions;
-using Game.Scripts.Events.EventRewards;
 using Game.Narrative;
 
 namespace Game.Components

@@ -1,5 +1,4 @@
 using Game.DataTables;
-using Game.Extensions;
 using Game.Inventories;
 using Game.SaveData;
 using Game.Scripts.Quests;

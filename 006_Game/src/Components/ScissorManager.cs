@@ -1,6 +1,5 @@
 using Game.DataTables;
 using Game.Scripts.Events;
-using Game.Scripts.Map;
 using Game.Utils;
 using Ixtarex.Engine;
 using System.Diagnostics;

@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using MonoTouch;
 
 namespace Game.Components
 {

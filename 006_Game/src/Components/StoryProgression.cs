@@ -4,10 +4,7 @@ namespace Game.Components {
 	using System.Collections.Generic;
 	using System.Linq;
 	using Game.DataTables;
-	using Game.Saves;
-	using Game.Saves.Progressions;
 	using Game.Scripts.Events;
-	using Game.Scripts.Narratives;
 	using Ixtarex.Engine;
 	using Newtonsoft.Json;
 	using Ixtarex.Aspects;

@@ -1,6 +1,5 @@
 namespace Game.Components {
 	using System.Collections.Generic;
-	using Game.Saves.Progressions;
 	using Ixtarex.Engine;
 	using User = Game.SaveData.TenDailyChallengeSaveData;
 	using Ixtarex.Aspects;

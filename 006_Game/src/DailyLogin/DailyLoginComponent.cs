@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Game.Code;
 using Game.Components;
 using Game.DataTables;
-using Game.DataTables.Columns;
 using Game.Online;
 using Game.Rewards;
-using Game.Rewards.OutcomeSolver;
-using Game.Scripts.Components.SaveDataComponent;
 using Game.Scripts.Events;
-using Game.SourceFarming;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;

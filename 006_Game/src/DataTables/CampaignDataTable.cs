@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
-using Game.Runtime;
 
 namespace Game.DataTables
 {

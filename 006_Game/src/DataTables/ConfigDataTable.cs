@@ -3,7 +3,6 @@ using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using UnityEngine.Assertions;
 
 namespace Game.DataTables
 {

@@ -5,11 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Ixtarex.CaptainPlanet.CheatConsole;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 
 namespace Game.DataTables {
 	[Component("DataTables/HourlyRewardDataTable", true)]

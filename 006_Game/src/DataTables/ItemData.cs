@@ -1,9 +1,7 @@
 using System;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 namespace Game.DataTables {
 /// <summary>
 /// One row of the item table. The template and icon fields are optional, so readers must allow them

@@ -1,9 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;

@@ -1,8 +1,6 @@
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 namespace Game.DataTables {
 /// <summary>
 /// A separate row type holding one simplified mesh template per Id.

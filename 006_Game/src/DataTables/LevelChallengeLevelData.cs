@@ -1,8 +1,6 @@
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 namespace Game.DataTables {
 public class LevelChallengeLevelData : LevelData {
 public string VisualSoftTutorial { get; set; }

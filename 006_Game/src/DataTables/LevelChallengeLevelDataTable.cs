@@ -1,12 +1,9 @@
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 using System;
 using System.Collections.Generic;
-using General;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Game.DataTables {

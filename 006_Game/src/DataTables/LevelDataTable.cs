@@ -1,18 +1,12 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.GenericTypes;
 using Game.DataTables;
-using Game.Level;
-using Game.Quests;
 using Game.Rewards;
 using Game.Tutorials;
 using Newtonsoft.Json;
-using Game.LevelMap;
-using Game.O8E;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Logs;
-using Ixtarex.Text.Wildcards;
 using Ixtarex.Util;
 using JsonSerializer = Newtonsoft.Json.JsonSerializer;
 using System.Linq;

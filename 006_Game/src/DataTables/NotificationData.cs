@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.DataTables;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using JetBrains.Annotations;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Game.HelpModule.ViewControllers;
 using Ixtarex.Engine.TableLoader;
 
 namespace Game.DataTables

@@ -1,8 +1,6 @@
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 namespace Game.DataTables {
 /// <summary>
 /// Pairs a pattern Id and category with a reward pool name.

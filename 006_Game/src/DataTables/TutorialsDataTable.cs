@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Game.Analytics;
-using Game.Skills;
-using Game.Testing.QA;
 using Game.Tutorials;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;

@@ -3,7 +3,6 @@ using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.VFX;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Newtonsoft.Json;

@@ -2,25 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Game.Collectibles;
 using Game.Components;
 using Game.Flyer;
-using Game.FX;
-using Game.Garbage;
-using Game.Gui;
-using Game.Gui.InGame;
-using Game.Gui.Objectives;
-using Game.Newsletter;
 using Game.Scripts;
-using Game.Scripts.SBS;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Game.TileComponents;
-using Game.Scripts.Store;
-using Game.Utility;
 using Logger = Ixtarex.Logs.Logger;
 
 

@@ -5,17 +5,11 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using Game.Components;
-using Game.Core.CRMDataTables;
 using Game.DataTables;
-using Game.Gui;
-using Game.Newsletter;
 using Game.Scripts.Events;
-using Game.Scripts.StarChallenge;
-using Game.Scripts.Store;
 using Game.Tutorials;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Event;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 

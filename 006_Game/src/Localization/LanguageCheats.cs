@@ -1,4 +1,3 @@
-using Game.Libraries;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Collections.Generic;

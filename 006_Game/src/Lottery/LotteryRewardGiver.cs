@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using Game.DataTables;
 using Game.Items.AdTokens;
-using Game.Items.Currencies;
-using Game.Libraries;
 using Game.Online;
 using Game.Rewards;
 using Game.SaveData;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Services.Analytics;
 
 namespace Game.Lottery
 {

@@ -1,11 +1,8 @@
 using Game.Components;
 using Game.DataTables;
-using Game.DataTables.Entries;
 using Game.Inventories;
 using Game.Items;
-using Game.Scripts.Rewards;
 using Game.SaveData;
-using Game.Utilities;
 using Ixtarex.Aspects;
 
 namespace Game.Rewards

@@ -1,8 +1,6 @@
 using Game.Inventories;
 using Game.Rewards;
 using Game.DataTables;
-using Game.DataTables.Entries;
-using Game.Scripts.Utilities;
 using Ixtarex.Engine;
 
 #region Game.Rewards

@@ -2,13 +2,7 @@ using System;
 using Game.Components;
 using Game.Inventories;
 using Game.Online;
-using Game.Rewards.CharacterRewards;
-using Game.Rewards.CharacterRewards.Holders;
-using Game.Rewards.Holders;
-using Game.Scripts.Rewards;
 using Game.SaveData;
-using Game.Types.Rarities;
-using Game.Utilities;
 using Ixtarex.Aspects;
 using UnwrapChestCharacterRewards = Game.Rewards.CharacterRewards.UnwrapChestCharacterRewards;
 

@@ -6,8 +6,6 @@ using Game.Items;
 using Game.Online;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Game.Scripts.Managers;
-using Game.Scripts.Utilities;
 using static Game.Online.NetworkMessagePacking;
 
 namespace Game.Rewards

@@ -1,5 +1,4 @@
 using System.Linq;
-using Game.Aspects;
 using Ixtarex.Aspects;
 using Game.Components;
 using Ixtarex.Engine;

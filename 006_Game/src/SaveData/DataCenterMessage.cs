@@ -1,4 +1,3 @@
-using Game.DataCenterLogic;
 using Newtonsoft.Json;
 
 namespace Game.SaveData

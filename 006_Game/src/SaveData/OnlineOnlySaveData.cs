@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Id;
 using Game.SocialEvents;
 using Game.Utils;
 using Newtonsoft.Json;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Game.SideProgress;
-using Ixtarex.ObjectSaver.Context;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Ixtarex.ObjectSaver.Context;
 
 namespace Game.SaveData
 {

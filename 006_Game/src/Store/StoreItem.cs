@@ -1,10 +1,6 @@
 using System.Runtime.CompilerServices;
-using DataTables;
 using Game.Components;
 using Game.DataTables;
-using Game.MatchThree;
-using Game.MatchThree.Components;
-using Game.MatchThree.Components.LevelElements;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine.TableLoader;
 

@@ -5,7 +5,6 @@ using Ixtarex.Logs;
 using Ixtarex.Templates;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using DataTables;
 
 namespace Game.Store
 {

@@ -2,12 +2,9 @@ namespace Game.Components.CampaignMap
 {
     using System;
     using System.Collections.Generic;
-    using Game.Services.Campaign.Camera;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
     using static Ixtarex.Engine.InputManager;
-    using Ixtarex.VSSFramework.Animations;
-    using Ixtarex.VSSFramework.Concurrency;
     using Vector3 = Ixtarex.Engine.Vector3;
     using Game.Scripts;
     using Game.Tutorials;

@@ -12,7 +12,6 @@ using Game.DataTables;
 using Game.Localization;
 using Game.SaveData;
 using Game.Scripts.Events;
-using Game.Scripts.Messages;
 using Task = System.Threading.Tasks.Task;
 
 namespace Game.Components.CampaignMap

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GameStates;
 using Ixtarex.Engine.UI.Diagnostics;
 using Game;
 using Game.DataTables;

@@ -1,5 +1,3 @@
-using Game.Gui;
-using Game.Gui.Inventory;
 using Game.Items;
 
 namespace Game.Components.PiggyBank

@@ -1,6 +1,4 @@
 using System;
-using Game.Components.EntryPoint;
-using Game.Components.Frustum;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;

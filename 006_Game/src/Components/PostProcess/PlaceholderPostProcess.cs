@@ -1,5 +1,4 @@
 using System;
-using Game.Components.EntryPoint;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;

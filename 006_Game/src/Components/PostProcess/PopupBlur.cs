@@ -1,12 +1,7 @@
-using Game.Components.EntryPoint;
-using Game.Components.H5;
-using Game.Components.Scene;
-using Game.Gui;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Logs;
-using Ixtarex.Templates.Async;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;

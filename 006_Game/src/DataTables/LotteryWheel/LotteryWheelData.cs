@@ -1,8 +1,6 @@
 using Game.Components;
 using Ixtarex.Engine;
-using Game.Scripts.Networking;
 using Game.Online;
-using Game.WebServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

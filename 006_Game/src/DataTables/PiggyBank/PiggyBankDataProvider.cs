@@ -1,15 +1,10 @@
 using Game.Components;
 using Manhattan;
 using Ixtarex.Engine;
-using Game.Scripts.Networking;
 using Game.Online;
-using Game.WebServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Game.UI;
-using Game.Zepi;
 using Game.SaveData;
-using Game.Scripts.Components.SaveDataComponent;
 
 namespace Game.DataTables.PiggyBank
 {

@@ -1,4 +1,3 @@
-using Game.Scripts.Abilities.Skills.Conditions.Data;
 
 namespace Game.DataTables.Quests
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Skills;
 using Ixtarex.Engine.TableLoader;
 using Ixtarex.Util;
 

@@ -1,4 +1,3 @@
-using Game.Skills;
 using Ixtarex.Engine.TableLoader;
 
 namespace Game.DataTables.Skills
