@@ -7,6 +7,9 @@ namespace Game
         private int _;
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void set(int value) => this._ = value ^ 25405460;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int get() => this._ ^ 25405460;
     }
 
     internal static class R
@@ -34,6 +37,7 @@ namespace Game
         private void init()
         {
             s = new W();
+            k = new W();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -54,9 +58,8 @@ namespace Game
         public Pint()
         {
             init();
-            // set XORs again, so this stores 0 in the field.
-            s.set(0 ^ 25405460);
-            k.set(0 ^ 25405460);
+            s.set(0);
+            k.set(0);
         }
 
         // ReSharper disable once InconsistentNaming
@@ -68,5 +71,14 @@ namespace Game
             k.set(v);
             deinit();
         }
+
+        /// <summary>
+        /// The value, read back from the holder that Set leaves in place.
+        /// </summary>
+        public static implicit operator int(Pint value) => value.s.get();
+
+        public static implicit operator Pint(int value) => new Pint(value);
+
+        public override string ToString() => ((int)this).ToString();
     }
 }

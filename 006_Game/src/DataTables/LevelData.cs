@@ -15,6 +15,6 @@ public string PostProgressCategory { get; set; }
 /// Currency spent to play a level. It is virtual so subclasses such as LevelChallengeLevelData can
 /// spend a different one.
 /// </summary>
-public virtual CurrencyType LifeType => CurrencyType.LIFE;
+public virtual CurrencyType LifeType => CurrencyType.Life;
 }
 }
