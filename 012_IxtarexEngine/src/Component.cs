@@ -14,7 +14,6 @@ namespace Ixtarex.Engine
 	using System.Threading;
 	using Ixtarex.Aspects;
 	using Ixtarex.Collections;
-	using Ixtarex.Math;
 	using Ixtarex.Sequences;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -26,35 +25,19 @@ namespace Ixtarex.Engine
 	public abstract partial class Component : IGameNode,  ITemplatable, IVolatileObject, IEngineFriendComponent, ILockable, IRoutedEventNode, IFastAccess
 	{
 		/// <summary>
-		/// Default names keyed by exact Type, so a subclass does not match its base type's entry,
-		/// and types not listed have no entry. Most names equal the type name, but GraphicsCmp maps
-		/// to "Graphics", RectTransform to "CanvasComponent" and AudioSourceCmp to "AudioSource".
-		/// The map is static, hence the concurrent dictionary.
+		/// Default names keyed by exact Type, so a subclass does not match its base type's entry;
+		/// a type with no entry is named after itself, and takes that entry on first use. The map
+		/// is static, hence the concurrent dictionary. (The platform components that the first
+		/// commit listed here, Transform, GraphicsCmp, Rigidbody and the like, exist nowhere in
+		/// this program, so they have no entries.)
 		/// </summary>
-		private static ConcurrentDictionary<Type, string> defaultNames = new ConcurrentDictionary<Type, string>(new KeyValuePair<Type, string>[]
-		{
-			new KeyValuePair<Type, string>(typeof(Transform), "Transform"),
-			new KeyValuePair<Type, string>(typeof(GraphicsCmp), "Graphics"),
-			new KeyValuePair<Type, string>(typeof(RectTransform), "CanvasComponent"),
-			new KeyValuePair<Type, string>(typeof(Rigidbody), "Rigidbody"),
-			new KeyValuePair<Type, string>(typeof(Camera), "Camera"),
-			new KeyValuePair<Type, string>(typeof(Light), "Light"),
-			new KeyValuePair<Type, string>(typeof(VideoPlayerCmp), "VideoPlayer"),
-			new KeyValuePair<Type, string>(typeof(WebviewCmp), "WebviewCmp"),
-			new KeyValuePair<Type, string>(typeof(TextGUICmp), "TextGUICmp"),
-			new KeyValuePair<Type, string>(typeof(ImageGUICmp), "ImageGUICmp"),
-			new KeyValuePair<Type, string>(typeof(BoxCollider), "BoxCollider"),
-			new KeyValuePair<Type, string>(typeof(SphereCollider), "SphereCollider"),
-			new KeyValuePair<Type, string>(typeof(MeshCollider), "MeshCollider"),
-			new KeyValuePair<Type, string>(typeof(CapsuleCollider), "CapsuleCollider"),
-			new KeyValuePair<Type, string>(typeof(AudioSourceCmp), "AudioSource"),
-		});
+		private static ConcurrentDictionary<Type, string> defaultNames = new ConcurrentDictionary<Type, string>();
 
 		/// <summary>
 		/// Holds the GameObjects currently creating components on this thread; the top entry
 		/// becomes the owner of each new Component.
 		/// </summary>
-		internal static System.Threading.ThreadLocal<Stack<GameObject>> ConstructorOwnerStack;
+		internal static System.Threading.ThreadLocal<Stack<GameObject>> ConstructorOwnerStack = new System.Threading.ThreadLocal<Stack<GameObject>>(() => new Stack<GameObject>());
 
 		/// <summary>
 		/// Gets the <see cref="GameObject"/> the <see cref="Component"/> is attached to. May return <c>null</c>.
@@ -117,6 +100,7 @@ namespace Ixtarex.Engine
 			// is per thread, components built on two threads at once each see their own owner, and
 			// nested creation sees the innermost owner.
 			this.gameobject = ConstructorOwnerStack.Value.Peek();
+			this.status = StatusFlags.Enabled;
 		}
 
 		/// <summary>
@@ -125,17 +109,29 @@ namespace Ixtarex.Engine
 		[Browsable(true), Category("000.Component"), TemplateIgnore(true), NodeName, AllowEmpty(false), AllowNull(false)]
 		public virtual string Name
 		{
-			get;
+			get { return this.name ?? defaultNames.GetOrAdd(this.GetType(), type => type.Name); }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set;
+			set { this.SetName(value); }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetName(string newName, bool renameDuplicate = false)
 		{
+			// With renameDuplicate, a name that another component of the same game object already has
+			// takes a number: "Timer", "Timer1", "Timer2"...
+			if (renameDuplicate && this.GameObject != null)
+			{
+				var baseName = newName;
+				for (int i = 1; this.GameObject.Components.Any(c => c != this && c.Name == newName); i++)
+					newName = baseName + i;
+			}
+			if (this.name == newName)
+				return;
+			this.name = newName;
+			this.OnPropertyChanged(nameof(Name));
 		}
 
-		GameObject IGameNode.ParentNode { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		GameObject IGameNode.ParentNode { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.gameobject; } }
 
 		/// <summary>
 		/// Gets the <see cref="GameObject"/> the <see cref="Component"/> is attached to. May return <c>null</c>.
@@ -143,9 +139,17 @@ namespace Ixtarex.Engine
 		[Browsable(false)]
 		public GameObject GameObject
 		{
-			get;
+			get { return this.gameobject; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			private set;
+			private set { this.gameobject = value; }
+		}
+
+		/// <summary>
+		/// The game object that adds this component to its list takes it.
+		/// </summary>
+		internal void SetGameObject(GameObject owner)
+		{
+			this.GameObject = owner;
 		}
 
 		/// <summary>
@@ -175,14 +179,20 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IEngineFriendComponent.Attach()
 		{
+			// Added to a game object: created, and started if the object is active.
+			this.status &= ~StatusFlags.Detached;
+			this.InvokeCreate();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IEngineFriendComponent.Detach()
 		{
+			// Removed from its game object: stopped and destroyed.
+			this.InvokeDestroy();
+			this.status |= StatusFlags.Detached;
 		}
 
-		public World World { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public World World { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject?.World; } }
 
 		/// <summary>
 		/// Gets or sets whether this <see cref="Component"/> is enabled or not.
@@ -190,9 +200,15 @@ namespace Ixtarex.Engine
 		[Category("000.Component")]
 		public bool Enabled
 		{
-			get;
+			get { return (this.status & StatusFlags.Enabled) != 0; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set;
+			set
+			{
+				if (this.Enabled == value)
+					return;
+				this.SetStatus(StatusFlags.Enabled, value);
+				this.UpdateActive();
+			}
 		}
 
 		bool ILockable.Locked
@@ -242,7 +258,17 @@ namespace Ixtarex.Engine
 		/// Gets the path to this <see cref="Component"/>, formatted like a file system path. For example: <code>/GameObject/ChildObject|2/Transform</code>.
 		/// </summary>
 		[PassCheckSum]
-		public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get => null;}
+		public string Path
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (this.GameObject == null)
+					return this.Name;
+				var objectPath = this.GameObject.Path;
+				return (objectPath == "/" ? objectPath : objectPath + "/") + this.Name;
+			}
+		}
 
 		/// <summary>
 		///  Gets wether this <see cref="Component"/> is supposed to be exported with a specific game.
@@ -260,6 +286,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetExtension(string key, object value)
 		{
+			if (this.extensions == null)
+				this.extensions = new Dictionary<string, object>();
+			this.extensions[key] = value;
 		}
 
 		/// <summary>
@@ -497,6 +526,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStatus(StatusFlags flag, bool value)
 		{
+			var old = this.status;
+			this.status = value ? old | flag : old & ~flag;
+			if (old == this.status)
+				return;
+			var handler = this.onStatusChanged;
+			if (handler != null)
+				handler(this, new StatusChangedArgs { OldFlags = old, NewFlags = this.status });
 		}
 
 		[TemplateIgnore(true), Browsable(false)]
@@ -543,6 +579,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitEventBinder()
 		{
+			this.events = new EventBinder(this);
+			this.events.Destroying += this.componentEventBinder_Destroying;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -585,7 +623,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnPropertyChanged(string propertyName)
 		{
-
+			this.propertyChanged?.Invoke(this, propertyName);
 		}
 
 		/// <summary>
@@ -594,6 +632,10 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void Notify<T>(T value, [CallerMemberName]string name = null)
 		{
+			// The listeners of the property learn of it, then OnChanged and Changed.
+			this.OnPropertyChanged(name);
+			this.OnChanged();
+			this.changed?.Invoke(this, EventArgs.Empty);
 		}
 
 		public event PropertyChangedDelegate PropertyChanged
@@ -638,7 +680,19 @@ namespace Ixtarex.Engine
 			RoutedEventNode.RaiseEvent(this.handlers, routedEvent, args);
 		}
 
-		public CancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		/// <summary>
+		/// Cancelled when the component is destroyed.
+		/// </summary>
+		public CancellationToken CancellationToken
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (this.source == null)
+					this.source = new CancellationTokenSource();
+				return this.source.Token;
+			}
+		}
 
 		public event Action<Component> Destroying
 		{
@@ -700,51 +754,91 @@ namespace Ixtarex.Engine
 		/// Gets a value for logging, per instance.
 		/// </summary>
 		[PassCheckSum]
-		public ComponentLog Log { [MethodImpl(MethodImplOptions.NoInlining)] get => null;}
+		public ComponentLog Log { [MethodImpl(MethodImplOptions.NoInlining)] get => new ComponentLog(this); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void UpdateActive()
 		{
+			// Active: created, not destroyed, enabled, on an active game object. Turning active, a
+			// component starts the first time and is activated after that; turning inactive, it is
+			// deactivated.
+			bool active = (this.status & (StatusFlags.Created | StatusFlags.Destroyed | StatusFlags.Enabled)) == (StatusFlags.Created | StatusFlags.Enabled)
+				&& this.GameObject != null && this.GameObject.Active;
+			if (active == this.Active)
+				return;
+			this.SetStatus(StatusFlags.Active, active);
+			this.OnActiveChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnActiveChanged()
 		{
+			if (this.Active)
+			{
+				if (!this.Started)
+					this.InvokeStart();
+				else
+					this.OnActivate();
+			}
+			else
+				this.OnDeactivate();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void InvokeCreate()
 		{
+			if (this.Created || this.Destroyed)
+				return;
+			this.SetStatus(StatusFlags.Created, true);
+			this.OnCreate();
+			this.UpdateActive();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void InvokeDestroy()
 		{
+			if (!this.Created || this.Destroyed)
+				return;
+			this.InvokeStop();
+			this.SetStatus(StatusFlags.Active, false);
+			this.destroying?.Invoke(this);
+			this.OnDestroy();
+			this.SetStatus(StatusFlags.Destroyed, true);
+			this.source?.Cancel();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void InvokeStart()
 		{
+			this.SetStatus(StatusFlags.Started, true);
+			this.OnStart();
+			this.InvokePostStart();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void InvokePostStart()
 		{
+			this.SetStatus(StatusFlags.PostStarted, true);
+			this.OnPostStart();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void InvokeStop()
 		{
+			if (!this.Started)
+				return;
+			this.OnStop();
+			this.SetStatus(StatusFlags.Started | StatusFlags.PostStarted, false);
 		}
 
 		[TemplateIgnore(true)]
-		public bool Active { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Active { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.status & StatusFlags.Active) != 0; } }
 
 		[TemplateIgnore(true)]
-		public bool Created { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Created { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.status & StatusFlags.Created) != 0; } }
 
-		public bool Started { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-		public bool Destroyed { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Started { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.status & StatusFlags.Started) != 0; } }
+		public bool Destroyed { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.status & StatusFlags.Destroyed) != 0; } }
 
 
 		[TemplateIgnore(true), Browsable(false)]
@@ -874,6 +968,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public EventBinder(Component component)
 			{
+				this.component = component;
 			}
 
 			public Component Component { [MethodImpl(MethodImplOptions.NoInlining)] set { this.component = value; } }
@@ -881,6 +976,15 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void AddBinding(EventBinding binding, int index = -1)
 			{
+				// -1 adds at the end. The binding is registered once it is complete, and again each time
+				// it changes.
+				if (index < 0)
+					index = this.bindings.Count;
+				this.bindings.Insert(index, binding);
+				binding.Completed += this.Binding_Completed;
+				binding.Changed += this.Binding_Changed;
+				if (binding.IsComplete)
+					this.RegisterBinding(binding);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -892,6 +996,21 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void RegisterBinding(EventBinding binding)
 			{
+				// The handler component's bindings are kept per component, so that they are torn down
+				// together when it is destroyed.
+				var handler = binding.HandlerComponent;
+				if (handler == null)
+					return;
+				List<EventBinding> eventBindings;
+				if (!this.boundComponents.TryGetValue(handler, out eventBindings))
+				{
+					eventBindings = new List<EventBinding>();
+					this.boundComponents.Add(handler, eventBindings);
+					handler.Destroying += Component_Destroying;
+				}
+				if (!eventBindings.Contains(binding))
+					eventBindings.Add(binding);
+				binding.Register();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1053,6 +1172,14 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Dispose()
 			{
+				foreach (var binding in this.bindings)
+				{
+					binding.Unregister();
+					binding.Completed -= this.Binding_Completed;
+					binding.Changed -= this.Binding_Changed;
+				}
+				this.destroying?.Invoke(this.component);
+				this.Reset();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1069,7 +1196,88 @@ namespace Ixtarex.Engine
 				}
 			}
 
-			public IEnumerable<EventBinding> Bindings { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public IEnumerable<EventBinding> Bindings { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.bindings; } }
+
+			private Action<Component> destroying;
+
+			/// <summary>
+			/// Raised with the binder's component when the binder is disposed.
+			/// </summary>
+			public event Action<Component> Destroying { add { this.destroying += value; } remove { this.destroying -= value; } }
+
+			public int Count { get { return this.bindings.Count; } }
+
+			public void Add(EventBinding item)
+			{
+				this.AddBinding(item);
+			}
+
+			public void Clear()
+			{
+				this.Dispose();
+			}
+
+			public bool Contains(EventBinding item)
+			{
+				return this.bindings.Contains(item);
+			}
+
+			public int IndexOf(EventBinding item)
+			{
+				return this.bindings.IndexOf(item);
+			}
+
+			public bool Remove(EventBinding item)
+			{
+				int index = this.bindings.IndexOf(item);
+				if (index < 0)
+					return false;
+				this.RemoveAt(index);
+				return true;
+			}
+
+			/// <summary>
+			/// The binding is unregistered and forgotten, with the handler component's entry.
+			/// </summary>
+			public void RemoveAt(int index)
+			{
+				var binding = this.bindings[index];
+				binding.Unregister();
+				binding.Completed -= this.Binding_Completed;
+				binding.Changed -= this.Binding_Changed;
+				this.bindings.RemoveAt(index);
+				foreach (var entry in this.boundComponents.Where(entry => entry.Value.Remove(binding) && entry.Value.Count == 0).ToList())
+				{
+					this.boundComponents.Remove(entry.Key);
+					entry.Key.Destroying -= Component_Destroying;
+				}
+			}
+
+			public IEnumerator<EventBinding> GetEnumerator()
+			{
+				return this.bindings.GetEnumerator();
+			}
+
+			IEnumerator IEnumerable.GetEnumerator()
+			{
+				return this.bindings.GetEnumerator();
+			}
+
+			int IList.Add(object value)
+			{
+				this.AddBinding((EventBinding)value);
+				return this.bindings.Count - 1;
+			}
+
+			bool IList.Contains(object value)
+			{
+				return this.bindings.Contains(value as EventBinding);
+			}
+
+			int IList.IndexOf(object value)
+			{
+				return this.bindings.IndexOf(value as EventBinding);
+			}
 
 			public class EventBinding
 			{
@@ -1097,6 +1305,13 @@ namespace Ixtarex.Engine
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				public EventBinding(string eventName, Component eventComponent, string method, Component handlerComponent, ParameterBinding[] parameters)
 				{
+					this.eventName = eventName;
+					this.eventComponent = eventComponent;
+					this.methodName = method;
+					this.handlerComponent = handlerComponent;
+					this.parameters = parameters != null ? new List<ParameterBinding>(parameters) : new List<ParameterBinding>();
+					this.UpdateEvent();
+					this.UpdateHandler();
 				}
 
 				#endregion
@@ -1113,7 +1328,7 @@ namespace Ixtarex.Engine
 						// changes. The event is looked up again only when one was already resolved
 						// and the new component is not null. Assigning null leaves eventInfo as it
 						// was.
-						Assert.IsFalse(this.registered);
+						Ixtarex.Logs.Log.Assert(!this.registered);
 						this.eventComponent = value;
 						if (eventInfo != null && eventComponent != null)
 							UpdateEvent();
@@ -1126,12 +1341,17 @@ namespace Ixtarex.Engine
 					[MethodImpl(MethodImplOptions.NoInlining)]
 					set
 					{
+						Ixtarex.Logs.Log.Assert(!this.registered);
+						this.eventName = value;
+						this.UpdateEvent();
 					}
 				}
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				private void UpdateEvent()
 				{
+					this.EventInfo = this.eventComponent != null && this.eventName != null ? this.eventComponent.GetType().GetEvent(this.eventName) : null;
+					this.OnChanged();
 				}
 
 				public EventInfo EventInfo
@@ -1151,12 +1371,13 @@ namespace Ixtarex.Engine
 
 				public Component HandlerComponent
 				{
+					get { return this.handlerComponent; }
 					[MethodImpl(MethodImplOptions.NoInlining)]
 					set
 					{
 						// Same rule as EventComponent: unregister first. The handler is resolved
 						// again only once a method name is known.
-						Assert.IsFalse(this.registered);
+						Ixtarex.Logs.Log.Assert(!this.registered);
 						this.handlerComponent = value;
 						if (this.methodName != null)
 							UpdateHandler();
@@ -1169,6 +1390,10 @@ namespace Ixtarex.Engine
 					[MethodImpl(MethodImplOptions.NoInlining)]
 					set
 					{
+						Ixtarex.Logs.Log.Assert(!this.registered);
+						this.methodInfo = value;
+						this.methodName = value?.Name;
+						this.OnChanged();
 					}
 				}
 
@@ -1177,12 +1402,19 @@ namespace Ixtarex.Engine
 					[MethodImpl(MethodImplOptions.NoInlining)]
 					set
 					{
+						Ixtarex.Logs.Log.Assert(!this.registered);
+						this.methodName = value;
+						this.UpdateHandler();
 					}
 				}
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				private void UpdateHandler()
 				{
+					this.methodInfo = this.handlerComponent != null && this.methodName != null
+						? this.handlerComponent.GetType().GetMethod(this.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+						: null;
+					this.OnChanged();
 				}
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1223,21 +1455,37 @@ namespace Ixtarex.Engine
 					}
 				}
 
-				public bool IsComplete { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+				/// <summary>
+				/// Both ends are known: the event on its component and the method on its handler.
+				/// </summary>
+				public bool IsComplete { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.eventComponent != null && this.eventInfo != null && this.handlerComponent != null && this.methodInfo != null; } }
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				private void CreateDelegate()
 				{
+					this.HandlerDelegate = Delegate.CreateDelegate(this.eventInfo.EventHandlerType, this.handlerComponent, this.methodInfo, false);
 				}
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				public void Register()
 				{
+					// A method that doesn't fit the event's handler type is not registered.
+					if (this.registered || !this.IsComplete)
+						return;
+					this.CreateDelegate();
+					if (this.handlerDelegate == null)
+						return;
+					this.eventInfo.AddEventHandler(this.eventComponent, this.handlerDelegate);
+					this.registered = true;
 				}
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				public void Unregister()
 				{
+					if (!this.registered)
+						return;
+					this.eventInfo.RemoveEventHandler(this.eventComponent, this.handlerDelegate);
+					this.registered = false;
 				}
 
 				[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1248,6 +1496,9 @@ namespace Ixtarex.Engine
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				protected virtual void OnChanged()
 				{
+					if (this.IsComplete)
+						this.completed?.Invoke(this);
+					this.changed?.Invoke(this);
 				}
 
 				public Delegate HandlerDelegate
@@ -1336,7 +1587,7 @@ namespace Ixtarex.Engine
 			{
 				public int ParameterIndex;
 				public object Value;
-				public PropertyReference Property;
+				public FieldOrPropertyInfo Property;
 			}
 		}
 
@@ -1355,23 +1606,23 @@ namespace Ixtarex.Engine
 
 			public StatusFlags NewFlags { [MethodImpl(MethodImplOptions.NoInlining)] set { this.newFlags = value; } }
 			
-			public bool EnableChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool EnableChanged { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.WasEnabled != this.IsEnabled; } }
 
-			public bool WasEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool WasEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.oldFlags & StatusFlags.Enabled) != 0; } }
 
-			public bool IsEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool IsEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.newFlags & StatusFlags.Enabled) != 0; } }
 
-			public bool ActiveChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool ActiveChanged { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.WasActive != this.IsActive; } }
 
-			public bool WasActive { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool WasActive { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.oldFlags & StatusFlags.Active) != 0; } }
 
-			public bool IsActive { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool IsActive { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.newFlags & StatusFlags.Active) != 0; } }
 
-			public bool CreatedChanged { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool CreatedChanged { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.WasCreated != this.IsCreated; } }
 
-			public bool WasCreated { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool WasCreated { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.oldFlags & StatusFlags.Created) != 0; } }
 
-			public bool IsCreated { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+			public bool IsCreated { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.newFlags & StatusFlags.Created) != 0; } }
 
 		}
 
@@ -1450,6 +1701,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public ComponentLog(Component component)
 			{
+				this.data = new WeakReference(component);
 			}
 
 			/// <summary>
@@ -1460,57 +1712,77 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Assert(bool test, string text = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				if (!test)
+					Ixtarex.Logs.Log.Error(this.Category(null), (text ?? "Assertion failed") + " (" + member + ", " + System.IO.Path.GetFileName(file) + ":" + line + ")");
+			}
+
+			/// <summary>
+			/// The category a message goes under: the one given, else the component's path.
+			/// </summary>
+			private string Category(string category)
+			{
+				return category ?? (this.data?.Target as Component)?.Path ?? "Component";
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Debug(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Debug(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			[Conditional("ENABLE_LOGGER")]
 			public void Debug<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Debug(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Server(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Info(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Server<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Info(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Info(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Info(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Info<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Info(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Warning(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Warning(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Warning<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Warning(this.Category(category), exception == null ? message : message + ": " + exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Error(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Error(this.Category(category), message, exception);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining), Conditional("ENABLE_LOGGER")]
 			public void Error<T>(string message, string category = null, Exception exception = null, [CallerFilePath]string file = "", [CallerMemberName]string member = "", [CallerLineNumber]int line = 0)
 			{
+				Ixtarex.Logs.Log.Error(this.Category(category), message, exception);
 			}
 		}
 

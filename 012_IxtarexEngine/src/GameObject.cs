@@ -258,10 +258,191 @@ namespace Ixtarex.Engine
 			/// </summary>
 			private static IndexedGameObjectListItemArgs _forceInstance;
 
+			static ObservableGameObjectList()
+			{
+				_emptyArray = new GameObject[0];
+			}
+
+			public ObservableGameObjectList(GameObject owner) : base(owner)
+			{
+				this.list = _emptyArray;
+				this.raiseChange = true;
+			}
+
+			public event Action Changing { add { this.changingEvent += value; } remove { this.changingEvent -= value; } }
+			public event Action Changed { add { this.changedEvent += value; } remove { this.changedEvent -= value; } }
+			public event IndexedGameObjectListItemDelegate ItemAdded { add { this.itemAddedHandler += value; } remove { this.itemAddedHandler -= value; } }
+			public event IndexedGameObjectListItemDelegate ItemRemoved { add { this.itemRemovedHandler += value; } remove { this.itemRemovedHandler -= value; } }
+			public event IndexedGameObjectListItemDelegate BeforeItemAdded { add { this.beforeItemAddedHandler += value; } remove { this.beforeItemAddedHandler -= value; } }
+			public event IndexedGameObjectListItemDelegate BeforeItemRemoved { add { this.beforeItemRemovedHandler += value; } remove { this.beforeItemRemovedHandler -= value; } }
+
+			public int Count { get { return this._size; } }
+
+			public GameObject this[int index]
+			{
+				get
+				{
+					if ((uint)index >= (uint)this._size)
+						throw new ArgumentOutOfRangeException("index");
+					return this.list[index];
+				}
+				set
+				{
+					this.RemoveAt(index);
+					this.Insert(index, value);
+				}
+			}
+
+			public void Add(GameObject item)
+			{
+				this.Insert(this._size, item);
+			}
+
+			public void Insert(int index, GameObject item)
+			{
+				if (item == null)
+					throw new ArgumentNullException("item");
+				if ((uint)index > (uint)this._size)
+					throw new ArgumentOutOfRangeException("index");
+				var args = new IndexedGameObjectListItemArgs(item, index);
+				this.OnChanging();
+				this.beforeItemAddedHandler?.Invoke(args);
+				if (this._size == this.list.Length)
+				{
+					var grown = new GameObject[this.list.Length == 0 ? _defaultCapacity : this.list.Length * 2];
+					Array.Copy(this.list, grown, this._size);
+					this.list = grown;
+				}
+				if (index < this._size)
+					Array.Copy(this.list, index, this.list, index + 1, this._size - index);
+				this.list[index] = item;
+				this._size++;
+				this.itemAddedHandler?.Invoke(args);
+				this.OnChanged();
+			}
+
+			public bool Remove(GameObject item)
+			{
+				int index = this.IndexOf(item);
+				if (index < 0)
+					return false;
+				this.RemoveAt(index);
+				return true;
+			}
+
+			public void RemoveAt(int index)
+			{
+				if ((uint)index >= (uint)this._size)
+					throw new ArgumentOutOfRangeException("index");
+				var args = new IndexedGameObjectListItemArgs(this.list[index], index);
+				this.OnChanging();
+				this.beforeItemRemovedHandler?.Invoke(args);
+				this._size--;
+				if (index < this._size)
+					Array.Copy(this.list, index + 1, this.list, index, this._size - index);
+				this.list[this._size] = null;
+				this.itemRemovedHandler?.Invoke(args);
+				this.OnChanged();
+			}
+
+			/// <summary>
+			/// Removes the children one by one from the last, each with its events; Changing and
+			/// Changed are raised once around the whole.
+			/// </summary>
+			public void Clear()
+			{
+				this.OnChanging();
+				this.raiseChange = false;
+				try
+				{
+					while (this._size > 0)
+						this.RemoveAt(this._size - 1);
+				}
+				finally
+				{
+					this.raiseChange = true;
+				}
+				this.OnChanged();
+			}
+
+			public int IndexOf(GameObject item)
+			{
+				return Array.IndexOf(this.list, item, 0, this._size);
+			}
+
+			public bool Contains(GameObject item)
+			{
+				return this.IndexOf(item) >= 0;
+			}
+
+			public void CopyTo(GameObject[] array, int arrayIndex)
+			{
+				Array.Copy(this.list, 0, array, arrayIndex, this._size);
+			}
+
+			private void OnChanging()
+			{
+				if (this.raiseChange)
+					this.changingEvent?.Invoke();
+			}
+
+			private void OnChanged()
+			{
+				if (this.raiseChange)
+					this.changedEvent?.Invoke();
+			}
+
+			public IEnumerator<GameObject> GetEnumerator()
+			{
+				return new ObservableGameObjectEnumerator(this);
+			}
+
+			IEnumerator IEnumerable.GetEnumerator()
+			{
+				return this.GetEnumerator();
+			}
+
+			bool ICollection<GameObject>.IsReadOnly { get { return false; } }
+			bool IList.IsReadOnly { get { return false; } }
+			bool IList.IsFixedSize { get { return false; } }
+			bool ICollection.IsSynchronized { get { return false; } }
+			object ICollection.SyncRoot { get { return this; } }
+			object IList.this[int index] { get { return this[index]; } set { this[index] = (GameObject)value; } }
+			int IList.Add(object value) { this.Add((GameObject)value); return this._size - 1; }
+			bool IList.Contains(object value) { return this.Contains(value as GameObject); }
+			int IList.IndexOf(object value) { return this.IndexOf(value as GameObject); }
+			void IList.Insert(int index, object value) { this.Insert(index, (GameObject)value); }
+			void IList.Remove(object value) { this.Remove(value as GameObject); }
+			void ICollection.CopyTo(Array array, int index) { Array.Copy(this.list, 0, array, index, this._size); }
+
 			private partial struct ObservableGameObjectEnumerator : IEnumerator<GameObject>
 			{
 				public int index;
 				private GameObject.ObservableGameObjectList list;
+
+				internal ObservableGameObjectEnumerator(GameObject.ObservableGameObjectList list)
+				{
+					this.list = list;
+					this.index = -1;
+				}
+
+				public GameObject Current { get { return this.list.list[this.index]; } }
+
+				object IEnumerator.Current { get { return this.Current; } }
+
+				public bool MoveNext()
+				{
+					return ++this.index < this.list._size;
+				}
+
+				public void Reset()
+				{
+					this.index = -1;
+				}
+
+				public void Dispose()
+				{
+				}
 			}
 		}
 
@@ -333,6 +514,846 @@ namespace Ixtarex.Engine
 
 		// convert values set by reflection to supported fast types
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		#region Construction
+
+		/// <summary>
+		/// A game object of no world, until it is added under one that has a world.
+		/// </summary>
+		public GameObject() : this((World)null, null)
+		{
+		}
+
+		public GameObject(string name) : this((World)null, name)
+		{
+		}
+
+		/// <summary>
+		/// Creates the native object and binds it to a new scene node of the world.
+		/// </summary>
+		public GameObject(World world, string name)
+		{
+			this.self = GameObject_Construct();
+			this.autoDestroy = true;
+			this.statusFlags = StatusFlags.Enabled | StatusFlags.Created;
+			this.components = new ObservableComponentList(this);
+			this.components.BeforeItemAdded += this.components_BeforeItemAdded;
+			this.components.ItemAdded += this.components_ItemAdded;
+			this.components.ItemRemoved += this.components_ItemRemoved;
+			this.children = new ObservableGameObjectList(this);
+			this.children.BeforeItemAdded += this.children_BeforeItemAdded;
+			this.children.ItemAdded += this.children_ItemAdded;
+			this.children.ItemRemoved += this.children_ItemRemoved;
+			this.world = world;
+			if (world != null)
+				GameObject_BindToNewSceneNode_private(this.self, ((INativeReference)world).Self);
+			this.Name = name ?? typeof(GameObject).Name;
+		}
+
+		#endregion
+
+		#region Native
+
+		IntPtr INativeReference.Self { get { return this.self; } }
+
+		public IntPtr Self { get { return this.self; } }
+
+		public event Action Disposing { add { this.disposingHandler += value; } remove { this.disposingHandler -= value; } }
+
+		/// <summary>
+		/// Destroys the object; the native object is freed once, by the first call.
+		/// </summary>
+		public void Dispose()
+		{
+			this.Destroy();
+		}
+
+		private void DisposeNative()
+		{
+			if (this.disposed)
+				return;
+			this.disposed = true;
+			this.disposingHandler?.Invoke();
+			if (this.autoDestroy && this.self != IntPtr.Zero)
+				GameObject_Destruct(this.self);
+			this.self = IntPtr.Zero;
+		}
+
+		#endregion
+
+		#region Name and path
+
+		/// <summary>
+		/// The name; the native scene node takes it too.
+		/// </summary>
+		public string Name
+		{
+			get { return this.name; }
+			set
+			{
+				if (this.name == value)
+					return;
+				this.name = value;
+				if (this.self != IntPtr.Zero)
+				{
+					var native = Marshal.StringToHGlobalAnsi(value);
+					try
+					{
+						GameObject_OnNameChanged_private(this.self, native);
+					}
+					finally
+					{
+						Marshal.FreeHGlobal(native);
+					}
+				}
+				this.OnChanged();
+			}
+		}
+
+		/// <summary>
+		/// The path from the top of the tree, like a file system path: "/" for the top object,
+		/// "/Level/Board" for its child Level's child Board.
+		/// </summary>
+		public string Path
+		{
+			get
+			{
+				if (this.parent == null)
+					return "/";
+				var parentPath = this.parent.Path;
+				return (parentPath == "/" ? parentPath : parentPath + "/") + this.name;
+			}
+		}
+
+		/// <summary>
+		/// The object at a path: "a/b" from this object's children, "/a/b" from the top of its tree;
+		/// "." is this object and ".." its parent. With recursive, the first name is looked for
+		/// among all descendants, depth first. Null when nothing is there.
+		/// </summary>
+		public GameObject Find(string path, bool recursive = false)
+		{
+			if (path == null)
+				return null;
+			var current = this;
+			if (path.StartsWith("/", StringComparison.Ordinal))
+			{
+				current = this.Root;
+				recursive = false;
+			}
+			foreach (var part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (part == ".")
+					continue;
+				if (part == "..")
+					current = current.parent;
+				else if (recursive)
+					current = current.Descendants.FirstOrDefault(go => go.name == part);
+				else
+					current = current.GetChild(part);
+				recursive = false;
+				if (current == null)
+					return null;
+			}
+			return current;
+		}
+
+		/// <summary>
+		/// The object at a path in the application's world: "/" is its root.
+		/// </summary>
+		public static GameObject Find(string path)
+		{
+			var world = GameApplication.Instance?.World;
+			return world?.Root?.Find(path);
+		}
+
+		/// <summary>
+		/// The first child of that name, or null.
+		/// </summary>
+		public GameObject GetChild(string name)
+		{
+			for (int i = 0; i < this.children.Count; i++)
+			{
+				if (this.children[i].name == name)
+					return this.children[i];
+			}
+			return null;
+		}
+
+		#endregion
+
+		#region Tree
+
+		public World World { get { return this.world; } }
+
+		public GameObject Parent
+		{
+			get { return this.parent; }
+			set
+			{
+				if (value == this.parent)
+					return;
+				if (value == null)
+					this.parent.RemoveChild(this);
+				else
+					value.AddChild(this);
+			}
+		}
+
+		GameObject IGameNode.ParentNode { get { return this.parent; } }
+
+		IRoutedEventNode IRoutedEventNode.Parent { get { return this.parent != null ? (IRoutedEventNode)this.parent : this.world; } }
+
+		/// <summary>
+		/// The top object of this object's tree (the object itself when it has no parent).
+		/// </summary>
+		public GameObject Root
+		{
+			get
+			{
+				var current = this;
+				while (current.parent != null)
+					current = current.parent;
+				return current;
+			}
+		}
+
+		public bool IsRoot { get { return this.parent == null; } }
+
+		public IList<GameObject> Children { get { return this.children; } }
+
+		IEnumerable<GameObject> ITraversable<GameObject>.Children { get { return this.children; } }
+
+		/// <summary>
+		/// The parent, its parent, and so on up to the top.
+		/// </summary>
+		public IEnumerable<GameObject> Parents
+		{
+			get
+			{
+				for (var current = this.parent; current != null; current = current.parent)
+					yield return current;
+			}
+		}
+
+		/// <summary>
+		/// All objects below this one, depth first, each before its children.
+		/// </summary>
+		public IEnumerable<GameObject> Descendants
+		{
+			get
+			{
+				for (int i = 0; i < this.children.Count; i++)
+				{
+					var child = this.children[i];
+					yield return child;
+					foreach (var descendant in child.Descendants)
+						yield return descendant;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Adds the object as the last child. An object under another parent is moved here; an
+		/// object cannot go under itself or its own descendants.
+		/// </summary>
+		public void AddChild(GameObject child)
+		{
+			this.InsertChild(this.children.Count, child);
+		}
+
+		public void InsertChild(int index, GameObject child)
+		{
+			if (child == null)
+				throw new ArgumentNullException("child");
+			if (child == this || this.Parents.Contains(child))
+				throw new InvalidOperationException("A game object cannot be its own descendant: " + child.Path);
+			if (child.parent == this)
+			{
+				this.children.Remove(child);
+				index = System.Math.Min(index, this.children.Count);
+			}
+			else if (child.parent != null)
+				child.parent.children.Remove(child);
+			this.children.Insert(index, child);
+		}
+
+		/// <summary>
+		/// Takes a child out; false when it isn't a child of this object.
+		/// </summary>
+		public bool RemoveChild(GameObject child)
+		{
+			return this.children.Remove(child);
+		}
+
+		/// <summary>
+		/// Destroys every child.
+		/// </summary>
+		public void RemoveAllChildren()
+		{
+			while (this.children.Count > 0)
+				this.children[this.children.Count - 1].Destroy();
+		}
+
+		private void children_BeforeItemAdded(IndexedGameObjectListItemArgs e)
+		{
+			if (e.Item.parent != null && e.Item.parent != this)
+				throw new InvalidOperationException(e.Item.Path + " already has a parent");
+		}
+
+		private void children_ItemAdded(IndexedGameObjectListItemArgs e)
+		{
+			var child = e.Item;
+			bool wasActive = child.Active;
+			child.parent = this;
+			child.childIndex = e.Index;
+			if (child.self != IntPtr.Zero)
+				GameObject_OnParentChanged_private(child.self, this.self);
+			child.SetWorld(this.world);
+			if (child.Active != wasActive)
+				child.UpdateActive();
+			var args = new GameObjectListItemArgs(child, this);
+			for (var current = this; current != null; current = current.parent)
+				current.anyChildGameObjectAddedHandler?.Invoke(current, args);
+			this.world?.OnAnyObjectAdded(args);
+			this.OnChanged();
+		}
+
+		private void children_ItemRemoved(IndexedGameObjectListItemArgs e)
+		{
+			var child = e.Item;
+			bool wasActive = child.Active;
+			child.parent = null;
+			child.childIndex = -1;
+			if (child.self != IntPtr.Zero)
+				GameObject_OnParentChanged_private(child.self, IntPtr.Zero);
+			if (child.Active != wasActive)
+				child.UpdateActive();
+			var args = new GameObjectListItemArgs(child, this);
+			for (var current = this; current != null; current = current.parent)
+				current.anyChildGameObjectRemovedHandler?.Invoke(current, args);
+			this.world?.OnAnyObjectRemoved(args);
+			this.OnChanged();
+		}
+
+		/// <summary>
+		/// An object takes the world of the tree it joins, and so do its descendants.
+		/// </summary>
+		private void SetWorld(World newWorld)
+		{
+			if (newWorld == null || this.world == newWorld)
+				return;
+			this.world = newWorld;
+			for (int i = 0; i < this.children.Count; i++)
+				this.children[i].SetWorld(newWorld);
+		}
+
+		/// <summary>
+		/// Every game object of the world, the root first, in the order asked for.
+		/// </summary>
+		public static IEnumerable<GameObject> FromWorld(World world, Recursion recursion)
+		{
+			var root = world?.Root;
+			if (root == null)
+				return Enumerable.Empty<GameObject>();
+			return root.SelfAndDescendants(recursion);
+		}
+
+		private IEnumerable<GameObject> SelfAndDescendants(Recursion recursion)
+		{
+			if (recursion != Recursion.PostOrder)
+				yield return this;
+			for (int i = 0; i < this.children.Count; i++)
+			{
+				foreach (var descendant in this.children[i].SelfAndDescendants(recursion))
+					yield return descendant;
+			}
+			if (recursion == Recursion.PostOrder)
+				yield return this;
+		}
+
+		#endregion
+
+		#region Components
+
+		public IList<Component> Components { get { return this.components; } }
+
+		/// <summary>
+		/// Creates a component of the type on this object: the new component is owned by this
+		/// object from its constructor on, then added to the list.
+		/// </summary>
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)this.AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+				throw new ArgumentException(type + " is not a component type that can be created", "type");
+			Component component;
+			var owners = Component.ConstructorOwnerStack.Value;
+			owners.Push(this);
+			try
+			{
+				component = (Component)Activator.CreateInstance(type, true);
+			}
+			finally
+			{
+				owners.Pop();
+			}
+			this.components.Add(component);
+			return component;
+		}
+
+		/// <summary>
+		/// Adds a component that was made for this object, or moves one from another object here.
+		/// </summary>
+		public void AddComponent(Component component)
+		{
+			this.InsertComponentAt(component, this.components.Count);
+		}
+
+		public void InsertComponentAt(Component component, int index)
+		{
+			if (component == null)
+				throw new ArgumentNullException("component");
+			var holder = component.GameObject;
+			if (holder != null && holder.components.Contains(component))
+			{
+				if (holder == this)
+				{
+					int current = this.components.IndexOf(component);
+					if (current == index)
+						return;
+					this.components.RemoveAt(current);
+					index = System.Math.Min(index, this.components.Count);
+				}
+				else
+					holder.components.Remove(component);
+			}
+			this.components.Insert(index, component);
+		}
+
+		/// <summary>
+		/// Removes and destroys the component; false when this object doesn't hold it.
+		/// </summary>
+		public bool RemoveComponent(Component component)
+		{
+			return component != null && this.components.Remove(component);
+		}
+
+		public bool RemoveComponent<T>() where T : Component
+		{
+			return this.RemoveComponent(this.GetComponent<T>());
+		}
+
+		private void components_BeforeItemAdded(IndexedComponentListItemArgs e)
+		{
+			var holder = e.Item.GameObject;
+			if (holder != null && holder != this && holder.components.Contains(e.Item))
+				throw new InvalidOperationException(e.Item.Path + " belongs to another game object");
+		}
+
+		private void components_ItemAdded(IndexedComponentListItemArgs e)
+		{
+			var component = e.Item;
+			component.SetGameObject(this);
+			((IEngineFriendComponent)component).Attach();
+			var args = new ComponentListItemArgs(component, this);
+			this.componentAddedHandler?.Invoke(this, args);
+			for (var current = this; current != null; current = current.parent)
+				current.anyChildComponentAddedHandler?.Invoke(current, args);
+			this.world?.OnAnyComponentAdded(args);
+			this.OnChanged();
+		}
+
+		private void components_ItemRemoved(IndexedComponentListItemArgs e)
+		{
+			var component = e.Item;
+			var args = new ComponentListItemArgs(component, this);
+			((IEngineFriendComponent)component).Detach();
+			this.componentRemovedHandler?.Invoke(this, args);
+			for (var current = this; current != null; current = current.parent)
+				current.anyChildComponentRemovedHandler?.Invoke(current, args);
+			this.world?.OnAnyComponentRemoved(args);
+			this.OnChanged();
+		}
+
+		/// <summary>
+		/// The components of this object, in order.
+		/// </summary>
+		public IEnumerable<Component> GetComponents()
+		{
+			return this.components;
+		}
+
+		/// <summary>
+		/// The components of the type or derived from it; includeDisabled false leaves out those
+		/// that are not enabled.
+		/// </summary>
+		public IEnumerable<T> GetComponents<T>(bool includeDisabled = true) where T : class
+		{
+			for (int i = 0; i < this.components.Count; i++)
+			{
+				if (this.components[i] is T found && (includeDisabled || this.components[i].Enabled))
+					yield return found;
+			}
+		}
+
+		public IEnumerable<Component> GetComponents(Type type, bool includeDisabled = true)
+		{
+			return this.GetComponents<Component>(includeDisabled).Where(component => type.IsInstanceOfType(component));
+		}
+
+		/// <summary>
+		/// The first component of the type or derived from it, or null.
+		/// </summary>
+		public T GetComponent<T>(bool includeDisabled = true) where T : class
+		{
+			return this.GetComponents<T>(includeDisabled).FirstOrDefault();
+		}
+
+		public Component GetComponent(Type type, bool includeDisabled = true)
+		{
+			return this.GetComponents(type, includeDisabled).FirstOrDefault();
+		}
+
+		public bool HasComponent<T>() where T : class
+		{
+			return this.GetComponent<T>() != null;
+		}
+
+		/// <summary>
+		/// The component of that name on this object; false when there is none.
+		/// </summary>
+		public bool TryGetComponent(string name, out Component component)
+		{
+			component = this.components.FirstOrDefault(c => c.Name == name);
+			return component != null;
+		}
+
+		/// <summary>
+		/// The component of that name on this object or below it, depth first.
+		/// </summary>
+		public bool TryGetComponentRecursive(string name, out Component component)
+		{
+			component = this.GetComponentsInChildren<Component>().FirstOrDefault(c => c.Name == name);
+			return component != null;
+		}
+
+		/// <summary>
+		/// The components of the type on this object and all objects below it, depth first.
+		/// </summary>
+		public IEnumerable<T> GetComponentsInChildren<T>(bool includeDisabled = true) where T : class
+		{
+			return this.SelfAndDescendants(Recursion.PreOrder).SelectMany(go => go.GetComponents<T>(includeDisabled));
+		}
+
+		public T GetComponentInChildren<T>(bool includeDisabled = true) where T : class
+		{
+			return this.GetComponentsInChildren<T>(includeDisabled).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// The components below this object, this object's own included, that pass the filter.
+		/// </summary>
+		public IEnumerable<Component> GetComponentsRecursive(Func<Component, bool> filter)
+		{
+			return this.GetComponentsInChildren<Component>().Where(filter);
+		}
+
+		/// <summary>
+		/// The children at a relative path ("a/b"): the object there, or nothing.
+		/// </summary>
+		public IEnumerable<GameObject> GetComponentsInChildren(string path)
+		{
+			var found = this.Find(path);
+			if (found != null)
+				yield return found;
+		}
+
+		/// <summary>
+		/// The objects below this one, at any depth, whose name is the given one.
+		/// </summary>
+		public IEnumerable<GameObject> GetComponentsInChildrenRecursive(string name)
+		{
+			return this.Descendants.Where(go => go.name == name);
+		}
+
+		public IEnumerable<GameObject> GetComponentsInChildren(Func<GameObject, bool> filter)
+		{
+			return this.children.Where(filter);
+		}
+
+		public IEnumerable<GameObject> GetComponentsInChildrenRecursive(Func<GameObject, bool> filter)
+		{
+			return this.Descendants.Where(filter);
+		}
+
+		#endregion
+
+		#region Status
+
+		/// <summary>
+		/// The object's own switch: an object is active only when it and all its parents are
+		/// enabled.
+		/// </summary>
+		public bool Enabled
+		{
+			get { return (this.statusFlags & StatusFlags.Enabled) != 0; }
+			set
+			{
+				if (this.Enabled == value)
+					return;
+				this.SetStatus(StatusFlags.Enabled, value);
+				if (this.self != IntPtr.Zero)
+					GameObject_SetEnabled_private(this.self, value);
+				this.UpdateActive();
+			}
+		}
+
+		public bool ActiveSelf { get { return this.Enabled; } }
+
+		public void SetActive(bool value)
+		{
+			this.Enabled = value;
+		}
+
+		/// <summary>
+		/// Enabled, with every parent enabled, and not destroyed.
+		/// </summary>
+		public bool Active
+		{
+			get
+			{
+				for (var current = this; current != null; current = current.parent)
+				{
+					if ((current.statusFlags & (StatusFlags.Enabled | StatusFlags.Destroyed)) != StatusFlags.Enabled)
+						return false;
+				}
+				return true;
+			}
+		}
+
+		public bool Destroyed { get { return (this.statusFlags & StatusFlags.Destroyed) != 0; } }
+
+		public FlagsType Flags { get { return this.flags; } set { this.flags = value; } }
+
+		public bool VisibleInPlayMode { get { return (this.flags & FlagsType.EditorOnly) == 0; } }
+
+		public bool VisibleInStopMode { get { return true; } }
+
+		public bool IsGameSpecific { get { return (this.flags & FlagsType.CanSave) != 0; } }
+
+		public event EventHandler StatusChanged { add { this.statusChangedHandler += value; } remove { this.statusChangedHandler -= value; } }
+
+		private void SetStatus(StatusFlags flag, bool value)
+		{
+			var old = this.statusFlags;
+			this.statusFlags = value ? old | flag : old & ~flag;
+			if (old != this.statusFlags)
+				this.statusChangedHandler?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Tells the components here and below that the object's activity may have changed.
+		/// </summary>
+		private void UpdateActive()
+		{
+			for (int i = 0; i < this.components.Count; i++)
+				this.components[i].UpdateActive();
+			for (int i = 0; i < this.children.Count; i++)
+				this.children[i].UpdateActive();
+		}
+
+		/// <summary>
+		/// Destroys the children, then the components, takes the object from its parent and frees
+		/// the native object. A second call does nothing.
+		/// </summary>
+		public void Destroy()
+		{
+			if (this.Destroyed)
+				return;
+			while (this.children.Count > 0)
+				this.children[this.children.Count - 1].Destroy();
+			for (int i = this.components.Count - 1; i >= 0; i--)
+				this.components.RemoveAt(i);
+			this.SetStatus(StatusFlags.Destroyed, true);
+			this.parent?.children.Remove(this);
+			this.DisposeNative();
+		}
+
+		bool ILockable.Locked { get { return (this.statusFlags & StatusFlags.Locked) != 0; } }
+
+		event EventHandler ILockable.LockedChanged { add { this.lockedChanged += value; } remove { this.lockedChanged -= value; } }
+
+		event ValueChangedEventHandler<object> IVolatileObject.ReferenceChanged { add { this.referenceChanged += value; } remove { this.referenceChanged -= value; } }
+
+		void IVolatileObject.OnReferenceChanged(object newReference)
+		{
+			this.referenceChanged?.Invoke(this, new ValueChangedEventArgs<object>(newReference));
+		}
+
+		#endregion
+
+		#region Events
+
+		public event EventHandler Changed { add { this.changedHandler += value; } remove { this.changedHandler -= value; } }
+
+		private void OnChanged()
+		{
+			this.changedHandler?.Invoke(this, EventArgs.Empty);
+		}
+
+		public event EventHandler<ComponentListItemArgs> ComponentAdded { add { this.componentAddedHandler += value; } remove { this.componentAddedHandler -= value; } }
+
+		public event EventHandler<ComponentListItemArgs> ComponentRemoved { add { this.componentRemovedHandler += value; } remove { this.componentRemovedHandler -= value; } }
+
+		/// <summary>
+		/// Raised on this object and each of its parents when a component is added anywhere below.
+		/// </summary>
+		public event EventHandler<ComponentListItemArgs> AnyChildComponentAdded { add { this.anyChildComponentAddedHandler += value; } remove { this.anyChildComponentAddedHandler -= value; } }
+
+		public event EventHandler<ComponentListItemArgs> AnyChildComponentRemoved { add { this.anyChildComponentRemovedHandler += value; } remove { this.anyChildComponentRemovedHandler -= value; } }
+
+		public event EventHandler<GameObjectListItemArgs> AnyChildGameObjectAdded { add { this.anyChildGameObjectAddedHandler += value; } remove { this.anyChildGameObjectAddedHandler -= value; } }
+
+		public event EventHandler<GameObjectListItemArgs> AnyChildGameObjectRemoved { add { this.anyChildGameObjectRemovedHandler += value; } remove { this.anyChildGameObjectRemovedHandler -= value; } }
+
+		public void AddHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
+			where T : RoutedEventArgs
+		{
+			this.handlers = RoutedEventNode.AddHandler(this.handlers, routedEvent, handler);
+		}
+
+		public void RemoveHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
+			where T : RoutedEventArgs
+		{
+			this.handlers = RoutedEventNode.RemoveHandler(this.handlers, routedEvent, handler);
+		}
+
+		public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
+			where T : RoutedEventArgs
+		{
+			args.Node = this;
+			RoutedEventNode.RaiseEvent(this.handlers, routedEvent, args);
+		}
+
+		#endregion
+
+		#region Transform
+
+		public unsafe Vector3 LocalPosition
+		{
+			get { Vector3 value; GameObject_GetLocalPosition_private(this.self, (IntPtr)(&value)); return value; }
+			set { GameObject_SetLocalPosition_private(this.self, (IntPtr)(&value)); }
+		}
+
+		public unsafe Quaternion LocalRotation
+		{
+			get { Quaternion value; GameObject_GetLocalRotation_private(this.self, (IntPtr)(&value)); return value; }
+			set { GameObject_SetLocalRotation_private(this.self, (IntPtr)(&value)); }
+		}
+
+		public unsafe Vector3 LocalScale
+		{
+			get { Vector3 value; GameObject_GetLocalScale_private(this.self, (IntPtr)(&value)); return value; }
+			set { GameObject_SetLocalScale_private(this.self, (IntPtr)(&value)); }
+		}
+
+		public unsafe Vector3 WorldPosition
+		{
+			get { Vector3 value; GameObject_GetWorldPosition_private(this.self, (IntPtr)(&value)); return value; }
+			set { GameObject_SetWorldPosition_private(this.self, (IntPtr)(&value)); }
+		}
+
+		public unsafe Quaternion WorldRotation
+		{
+			get { Quaternion value; GameObject_GetWorldRotation_private(this.self, (IntPtr)(&value)); return value; }
+			set { GameObject_SetWorldRotation_private(this.self, (IntPtr)(&value)); }
+		}
+
+		public unsafe Vector3 WorldScale
+		{
+			get { Vector3 value; GameObject_GetWorldScale_private(this.self, (IntPtr)(&value)); return value; }
+			set { GameObject_SetWorldScale_private(this.self, (IntPtr)(&value)); }
+		}
+
+		#endregion
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			FastAccess.SetFastValue<GameObject>(__FastAccessMap, this, token, level, value);
+		}
+
+		public override string ToString()
+		{
+			return this.Path;
+		}
+
+		public partial class ComponentSceneOrderComparer : IComparer<Component>
+		{
+			public ComponentSceneOrderComparer()
+			{
+				this.gameObjectComparer = new GameObjectSceneOrderComparer();
+			}
+
+			/// <summary>
+			/// Components in the order of their objects in the scene, then in their object's list.
+			/// </summary>
+			public int Compare(Component x, Component y)
+			{
+				if (x == y)
+					return 0;
+				int result = this.gameObjectComparer.Compare(x.GameObject, y.GameObject);
+				if (result != 0 || x.GameObject == null)
+					return result;
+				return x.GameObject.components.IndexOf(x).CompareTo(y.GameObject.components.IndexOf(y));
+			}
+		}
+
+		public partial class GameObjectSceneOrderComparer : IComparer<GameObject>
+		{
+			public GameObjectSceneOrderComparer()
+			{
+				this.indices1 = new int[MaxDepth];
+				this.indices2 = new int[MaxDepth];
+			}
+
+			/// <summary>
+			/// Objects in the scene's depth-first order: a parent before its children, siblings
+			/// by their index. Each object's indices from the top are gathered, then compared.
+			/// </summary>
+			public int Compare(GameObject x, GameObject y)
+			{
+				if (x == y)
+					return 0;
+				if (x == null)
+					return -1;
+				if (y == null)
+					return 1;
+				this.indicesCount1 = Gather(x, this.indices1);
+				this.indicesCount2 = Gather(y, this.indices2);
+				int count = System.Math.Min(this.indicesCount1, this.indicesCount2);
+				for (int i = 0; i < count; i++)
+				{
+					if (this.indices1[i] != this.indices2[i])
+						return this.indices1[i].CompareTo(this.indices2[i]);
+				}
+				return this.indicesCount1.CompareTo(this.indicesCount2);
+			}
+
+			private static int Gather(GameObject gameObject, int[] indices)
+			{
+				int depth = 0;
+				for (var current = gameObject; current.parent != null && depth < MaxDepth; current = current.parent)
+					depth++;
+				int count = depth;
+				for (var current = gameObject; current.parent != null && depth > 0; current = current.parent)
+					indices[--depth] = current.parent.children.IndexOf(current);
+				return count;
+			}
+		}
 
 		public partial class ComponentSceneOrderComparer : IComparer<Component>
 		{
