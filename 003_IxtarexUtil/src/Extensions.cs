@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Ixtarex.Util
+{
+	public static class Extensions
+	{
+		/// <summary>
+		/// The public instance properties and fields of a type, by name; a base type's member hidden by
+		/// one of the same name is left out.
+		/// </summary>
+		public static IEnumerable<KeyValuePair<string, PropertyReference>> GetProperties(Type type)
+		{
+			var names = new HashSet<string>();
+			foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+				if (property.GetIndexParameters().Length == 0 && names.Add(property.Name))
+					yield return new KeyValuePair<string, PropertyReference>(property.Name, new PropertyReference(property));
+			foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+				if (names.Add(field.Name))
+					yield return new KeyValuePair<string, PropertyReference>(field.Name, new PropertyReference(field));
+		}
+	}
+}
