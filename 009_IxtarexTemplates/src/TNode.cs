@@ -79,7 +79,10 @@ namespace Ixtarex.Templates
 
         public TNode Base => declaredBase?.Resolve();
 
-        public TNode Root => parent == null ? this : parent.Root;
+        /// <summary>
+        /// The template the node belongs to: the topmost node, when it was read from a source.
+        /// </summary>
+        public TNode Root => parent == null ? (SourceName != null ? this : null) : parent.Root;
         public bool IsRoot => this.Root == this;
 
         public TNode DeclaredBase

@@ -262,7 +262,7 @@ namespace Ixtarex.Templates
 					continue;
 
 				TObject root = this.unresolvedReferences[i].ReferencedRoot as TObject;
-				var resolved = root ?? TemplateLoader.LoadFromNamespace(root.DefaultTypeName, root.ParentTemplate);
+				var resolved = root ?? TemplateLoader.LoadFromNamespace(this.DefaultTypeName, null);
 
 				object target;
 				if (resolved.ResolveReference(this.unresolvedReferences[i].ReferencedPath, this,
