@@ -204,7 +204,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CorrectUv(Material material, Texture source, Texture target, bool integralScale)
         {
-            if (material.Parameters.ContainsParameter("SampleUv"))
+            if (material.Parameters.Contains("SampleUv"))
             {
                 Vector2 uv = source.ComputeShaderUv(target, integralScale);
                 material.Parameters["SampleUv"].Value = new Vector4(uv.X, uv.Y, 0, 0);

@@ -459,6 +459,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SetRenderTarget_private(System.IntPtr target, GraphicsSystem.ThreadMode mode, Color clearColor, ClearBufferBit clearBuffers)
         {
+            unsafe
+            {
+                GraphicsSystem_SetRenderTarget_private(self, target, mode, (IntPtr)(&clearColor), clearBuffers);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -581,6 +585,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateViewport_private(IntPtr state, AxisBox2 value)
         {
+            unsafe
+            {
+                GraphicsSystem_SetRenderPassStateViewport_private(state, (IntPtr)(&value));
+            }
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateClearColor_private")]
@@ -592,6 +600,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateClearColor_private(IntPtr state, Color value)
         {
+            unsafe
+            {
+                GraphicsSystem_SetRenderPassStateClearColor_private(state, (IntPtr)(&value));
+            }
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateClearDepth_private")]
@@ -661,6 +673,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateScissor_private(IntPtr state, AxisBox2 value)
         {
+            unsafe
+            {
+                GraphicsSystem_SetRenderPassStateScissor_private(state, (IntPtr)(&value));
+            }
         }
 
         public enum TransformState : int
@@ -679,6 +695,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateTransform_private(IntPtr state, GraphicsSystem.TransformState s, Matrix4 m)
         {
+            unsafe
+            {
+                GraphicsSystem_SetRenderPassStateTransform_private(state, s, (IntPtr)(&m));
+            }
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_SetRenderPassStateColorMask_private")]

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.Graphics;
 
 namespace Ixtarex.Engine
 {
@@ -11,16 +12,17 @@ namespace Ixtarex.Engine
     /// </summary>
     public struct BlendMode
 	{
-        private bool enabled;
-        private Blend sourceBlend;
-        private Blend destBlend;
-        private BlendFunction function;
+        internal bool enabled;
+        internal Blend sourceBlend;
+        internal Blend destBlend;
+        internal BlendFunction function;
 
 		public bool Enabled
 		{
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	enabled = value;
 			 }
 		} 
 
@@ -29,6 +31,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	sourceBlend = value;
 			 }
 		}
         
@@ -37,6 +40,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	destBlend = value;
 			 }
 		} 
 
@@ -45,6 +49,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	function = value;
 			 }
 		}
 		
@@ -68,6 +73,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static BlendMode()
         {
+            Opaque = new BlendMode { SourceBlend = Blend.One, DestBlend = Blend.Zero };
+            Alpha = new BlendMode { Enabled = true, SourceBlend = Blend.SourceAlpha, DestBlend = Blend.InverseSourceAlpha };
+            Additive = new BlendMode { Enabled = true, SourceBlend = Blend.SourceAlpha, DestBlend = Blend.One };
+            Premultiplied = new BlendMode { Enabled = true, SourceBlend = Blend.One, DestBlend = Blend.InverseSourceAlpha };
+            Screen = new BlendMode { Enabled = true, SourceBlend = Blend.One, DestBlend = Blend.InverseSourceColor };
         }
     } // BlendMode
 
@@ -77,20 +87,21 @@ namespace Ixtarex.Engine
     [FastAccess]
     public struct StencilMode : IFastAccess
 	{
-        private bool enabled;
-        private CompareFunction testFunction;
-        private uint testMask;
-        private uint writeMask;
-        private uint value;
-        private StencilOperation testFailOperation;
-        private StencilOperation depthFailOperation;
-        private StencilOperation depthPassOperation;
+        internal bool enabled;
+        internal CompareFunction testFunction;
+        internal uint testMask;
+        internal uint writeMask;
+        internal uint value;
+        internal StencilOperation testFailOperation;
+        internal StencilOperation depthFailOperation;
+        internal StencilOperation depthPassOperation;
 
 		public bool Enabled
 		{
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	enabled = value;
 			 }
 		} 
 
@@ -99,6 +110,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	testFunction = value;
 			 }
 		}
         
@@ -107,6 +119,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	testMask = value;
 			 }
 		} 
 
@@ -115,6 +128,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	writeMask = value;
 			 }
 		} 
 
@@ -123,6 +137,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	this.value = value;
 			 }
 		} 
 
@@ -131,6 +146,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	testFailOperation = value;
 			 }
 		}
         
@@ -139,6 +155,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	depthFailOperation = value;
 			 }
 		} 
 
@@ -147,6 +164,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	depthPassOperation = value;
 			 }
 		}
         
@@ -195,6 +213,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public MaterialStates(BlendMode blendMode, bool depthEnabled = true, CullMode cullMode = Engine.CullMode.CullClockwise) : this()
 		{
+			this.blendMode = blendMode;
+			depthTestEnabled = depthEnabled;
+			depthWriteEnabled = depthEnabled;
+			this.cullMode = cullMode;
 		}
 		 
 		public BlendMode BlendMode
@@ -202,6 +224,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	blendMode = value;
 			 }
 		} 
 
@@ -210,6 +233,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	stencil = value;
 			 }
 		}
         
@@ -218,6 +242,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	cullMode = value;
 			 }
 		} 
 
@@ -226,6 +251,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	depthTestEnabled = value;
 			 }
 		} 
 
@@ -234,6 +260,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	depthWriteEnabled = value;
 			 }
 		} 
 
@@ -242,6 +269,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	depthFunction = value;
 			 }
 		} 
 
@@ -250,6 +278,7 @@ namespace Ixtarex.Engine
 			 [MethodImpl(MethodImplOptions.NoInlining)]
 			 set
 			 {
+			 	polygonMode = value;
 			 }
 		}
 
@@ -262,6 +291,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static MaterialStates()
         {
+            Opaque = new MaterialStates(BlendMode.Opaque);
+            Alpha = new MaterialStates(BlendMode.Alpha, false);
         }
 	} // MaterialStates
 	
@@ -307,15 +338,18 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                MaterialUserData_SetSortByMaterial(self, value);
             }
         }
 
         /// <summary>
-        /// The constructor is private, so instances come only from code inside this class.
+        /// Internal, so instances come only from the engine (Material.UserData) and this class.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private MaterialUserData(IntPtr self)
+        internal MaterialUserData(IntPtr self)
         {
+            // The pointer stays its owner's; this wrapper never destructs it.
+            InitSelf(self, false);
         }
 		
         protected event Action Disposing
@@ -323,10 +357,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposing -= value;
             }
         }
 
@@ -344,6 +380,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 MaterialUserData_Destruct(self);
                 self = IntPtr.Zero;
             }
@@ -393,6 +430,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative()
 		{
+			InitSelf(MaterialUserData_Construct());
 		}
 		
 	} // MaterialUserData

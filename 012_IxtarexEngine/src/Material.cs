@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Collections;
+using Ixtarex.Engine.Graphics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
@@ -71,6 +72,17 @@ namespace Ixtarex.Engine
 			public void SetValue(Vector4[] value) { }
 			public void SetValue(Matrix4[] value) { }
 			public void SetValueTexture(IntPtr value) { }
+			public int GetInt() { return 0; }
+			public float GetFloat() { return 0; }
+			public Matrix4 GetMatrix4() { return default(Matrix4); }
+			public Texture GetTexture() { return null; }
+			public int[] GetIntArray() { return new int[0]; }
+			public float[] GetFloatArray() { return new float[0]; }
+			public int GetArraySize() { return 0; }
+			public int GetValueIntArrayIndex(int index) { return 0; }
+			public float GetValueFloatArrayIndex(int index) { return 0; }
+			public Type GetValueType() { return null; }
+			public string GetMetadata(string key) { return null; }
 		}
 
 		private class MaterialParameter : IMaterialParameter
@@ -101,7 +113,7 @@ namespace Ixtarex.Engine
 			public void SetValue(Vector4 value) { SetValueVector4_private(EMPTY(), id, value); }
 			public void SetValue(Color value) { Material_SetValueColor_private(EMPTY(), id, NATIVE(value)); }
 			public void SetValue(Color32 value) { Material_SetValueColor32_private(EMPTY(), id, NATIVE(value)); }
-			public void SetValue(Texture value) { Material_SetValueTexture_private(EMPTY(), id, NATIVE(value)); }
+			public void SetValue(Texture value) { texture = value; Material_SetValueTexture_private(EMPTY(), id, NATIVE(value)); }
 
 			/// <summary>
 			/// The count comes from value.Length. An empty array sends a count of 0, and a null
@@ -118,6 +130,47 @@ namespace Ixtarex.Engine
 			public void SetValue(Matrix4[] value) { Material_SetValueMatrix4Array_private(EMPTY(), id, NATIVE(value), value.Length); }
 
 			public void SetValueTexture(IntPtr value) { Material_SetValueTexture_private(EMPTY(), id, value); }
+
+			public int GetInt() { return Material_GetValueInt_private(EMPTY(), id); }
+			public float GetFloat() { return Material_GetValueFloat_private(EMPTY(), id); }
+			public Matrix4 GetMatrix4() { Matrix4 ret; unsafe { Material_GetValueMatrix4_private(EMPTY(), id, (IntPtr)(&ret)); } return ret; }
+			/// <summary>
+			/// The texture last given to SetValue, while the native material still holds it.
+			/// </summary>
+			public Texture GetTexture() { return texture != null && ((INativeReference)texture).Self == Material_GetValueTexture_private(EMPTY(), id) ? texture : null; }
+			public int GetArraySize() { return Material_GetSizeArray_private(EMPTY(), id); }
+			public int GetValueIntArrayIndex(int index) { return Material_GetValueIntArrayIndex_private(EMPTY(), id, index); }
+			public float GetValueFloatArrayIndex(int index) { return Material_GetValueFloatArrayIndex_private(EMPTY(), id, index); }
+
+			public int[] GetIntArray()
+			{
+				var values = new int[GetArraySize()];
+				unsafe { fixed (int* ptr = values) Material_GetValueIntArray_private(EMPTY(), id, (IntPtr)ptr); }
+				return values;
+			}
+
+			public float[] GetFloatArray()
+			{
+				var values = new float[GetArraySize()];
+				unsafe { fixed (float* ptr = values) Material_GetValueFloatArray_private(EMPTY(), id, (IntPtr)ptr); }
+				return values;
+			}
+
+			/// <summary>
+			/// The managed type that the native value type stands for, or null when the native side
+			/// names a type that no setter here takes.
+			/// </summary>
+			public Type GetValueType() { return null; }
+
+			public string GetMetadata(string key) { return null; }
+
+			/// <summary>
+			/// The parameter's own material, or the empty pointer by which the native side reaches
+			/// a global parameter.
+			/// </summary>
+			private IntPtr EMPTY() { return material != null ? material.Handle : IntPtr.Zero; }
+
+			private Texture texture;
 
 			public static NullMaterialParameter NullParameter { get { return nullParameter; } }
 		}
@@ -153,7 +206,7 @@ namespace Ixtarex.Engine
 		private static Func<string, MetadataHandler> metadataHandlerGenerator;
 		private static Dictionary<string, IMaterialParameter> globalParameters;
 		private string name;
-		private static Cache<string, string[]> shaderNamesPerFile;
+		private static ConcurrentCache<string, string[]> shaderNamesPerFile;
 		protected MaterialUserData userData;
 		private IntPtr nativeHandle;
 		private bool autoDestroy;
@@ -459,6 +512,43 @@ namespace Ixtarex.Engine
 		/// wrapper with a zero Handle and no resource handle. Dispose on such a wrapper skips both
 		/// the resource handle and the release.
 		/// </summary>
+		/// <summary>
+		/// A new material of the native default kind.
+		/// </summary>
+		public Material()
+		{
+			InitSelf(Material_CreateDefaultMaterial_private(default(glitch.video.E_MATERIAL_TYPE)));
+			InitModifiers();
+		}
+
+		/// <summary>
+		/// The material that the file of that name describes.
+		/// </summary>
+		public Material(string fileName)
+		{
+			fileNames = new[] { fileName };
+			InitSelf(Material_CreateMaterialFromFile_private(NATIVE(fileName)));
+			InitModifiers();
+		}
+
+		/// <summary>
+		/// After the data files changed, a material read from a file is read again; its parameter
+		/// ids may have changed, so they are looked up anew and the kept values handed on again.
+		/// </summary>
+		private void InitAfterResourceUnload()
+		{
+			if (fileNames != null && fileNames.Length > 0)
+			{
+				CloseHandle();
+				InitSelf(Material_CreateMaterialFromFile_private(NATIVE(fileNames[0])));
+				InitModifiers();
+				parameters = null;
+				parameterValues?.MarkChanged();
+				UploadParameters();
+			}
+			dataChanged?.Invoke();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Material(Material material)
 		{
@@ -540,8 +630,8 @@ namespace Ixtarex.Engine
 			set
 			{
 				Material_SetBlendEnabled_private(Handle, true);
-				Material_SetSourceBlend_private(Handle, value.source);
-				Material_SetDestBlend_private(Handle, value.dest);
+				Material_SetSourceBlend_private(Handle, value.sourceBlend);
+				Material_SetDestBlend_private(Handle, value.destBlend);
 				Material_SetBlendFunction_private(Handle, value.function);
 			}
 		}
@@ -556,13 +646,13 @@ namespace Ixtarex.Engine
 			set
 			{
 				Material_SetStencilTestEnabled_private(Handle, true);
-				Material_SetStencilFunc_private(Handle, value.func);
-				Material_SetStencilFuncRef_private(Handle, value.refValue);
-				Material_SetStencilFuncMask_private(Handle, value.funcMask);
-				Material_SetStencilOpFail_private(Handle, value.opFail);
-				Material_SetStencilOpZFail_private(Handle, value.opZFail);
-				Material_SetStencilOpZPass_private(Handle, value.opZPass);
-				Material_SetStencilMask_private(Handle, value.mask);
+				Material_SetStencilFunc_private(Handle, value.testFunction);
+				Material_SetStencilFuncRef_private(Handle, (int)value.value);
+				Material_SetStencilFuncMask_private(Handle, (int)value.testMask);
+				Material_SetStencilOpFail_private(Handle, value.testFailOperation);
+				Material_SetStencilOpZFail_private(Handle, value.depthFailOperation);
+				Material_SetStencilOpZPass_private(Handle, value.depthPassOperation);
+				Material_SetStencilMask_private(Handle, (int)value.writeMask);
 			}
 		}
 		#endregion
@@ -636,14 +726,14 @@ namespace Ixtarex.Engine
 				bool needsNoInit = dataChanged == null;
 				dataChanged += value;
 				if (needsNoInit)
-					GameApplication.DataChanged += GameApplication_DataChanged;
+					GameApplication.Instance.DataChanged += GameApplication_DataChanged;
 			}
 
 			remove
 			{
 				dataChanged -= value;
 				if (dataChanged == null)
-					GameApplication.DataChanged -= GameApplication_DataChanged;
+					GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
 			}
 		}
 		private event Action dataChanged;
@@ -679,7 +769,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public IEnumerable<string> ShaderNames
 		{
-			get { return shaderNamesPerFile.GetValue(FileName); }
+			get { return shaderNamesPerFile[FileName]; }
 		}
 
 		/// <summary>
@@ -811,10 +901,135 @@ namespace Ixtarex.Engine
 		static Material()
 		{
 			allMetadataPerFile = new Dictionary<string, MetadataHandler>();
+			// The native side lists a file's shaders in one string, separated by semicolons.
+			shaderNamesPerFile = new ConcurrentCache<string, string[]>(fileName =>
+				(STRING(Material_GetMaterialShaders_private(NATIVE(fileName))) ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
 		}
 
 		private static bool cacheParameters;
 		private Dictionary<string, IMaterialParameter> parameters;
+		private MaterialParameterValues parameterValues;
+
+		/// <summary>
+		/// The parameter of this material by that name, or the null parameter (IsValid false) when
+		/// the material has none. Parameters found are kept, so a name is looked up once.
+		/// </summary>
+		public IMaterialParameter GetParameter(string name)
+		{
+			if (parameters != null && parameters.TryGetValue(name, out var parameter))
+				return parameter;
+
+			var id = Material_GetParameterId_private(Handle, NATIVE(name));
+			parameter = id == -1 ? (IMaterialParameter)MaterialParameter.NullParameter : new MaterialParameter(this, id);
+			if (parameter.IsValid)
+				(parameters ?? (parameters = new Dictionary<string, IMaterialParameter>()))[name] = parameter;
+			return parameter;
+		}
+
+		/// <summary>
+		/// Values kept by name until UploadParameters hands them to the native material.
+		/// </summary>
+		public MaterialParameterValues Parameters { get { return parameterValues ?? (parameterValues = new MaterialParameterValues(this)); } }
+
+		/// <summary>
+		/// Hands every kept value that changed since the last upload to its parameter.
+		/// </summary>
+		public void UploadParameters()
+		{
+			if (parameterValues != null)
+				parameterValues.Upload();
+		}
+
+		/// <summary>
+		/// Keeps the value and hands it to the parameter at once.
+		/// </summary>
+		public void Set(string name, object value)
+		{
+			Parameters[name].Value = value;
+			Parameters.Upload();
+		}
+
+		/// <summary>
+		/// A shader define is switched through the technique modifier of the same name.
+		/// </summary>
+		public void SetDefine(string name, bool enabled)
+		{
+			SetTechniqueModifierEnabled(name, enabled);
+		}
+
+		public bool IsValid { get { return Handle != IntPtr.Zero; } }
+
+		/// <summary>
+		/// Hands a kept value to its parameter through the setter of the value's type.
+		/// </summary>
+		internal static void SetValueObject(IMaterialParameter parameter, object value)
+		{
+			var materialParameter = parameter as MaterialParameter;
+			switch (value)
+			{
+				case int v: parameter.SetValue(v); break;
+				case float v: parameter.SetValue(v); break;
+				case bool v: parameter.SetValue(v ? 1 : 0); break;
+				case Matrix4 v: parameter.SetValue(v); break;
+				case Texture v: parameter.SetValue(v); break;
+				case int[] v: parameter.SetValue(v); break;
+				case float[] v: parameter.SetValue(v); break;
+				case Matrix4[] v: parameter.SetValue(v); break;
+				case Vector2 v: materialParameter?.SetValue(v); break;
+				case Vector3 v: materialParameter?.SetValue(v); break;
+				case Vector4 v: materialParameter?.SetValue(v); break;
+				case Color v: materialParameter?.SetValue(v); break;
+				case Color32 v: materialParameter?.SetValue(v); break;
+				case Vector2[] v: materialParameter?.SetValue(v); break;
+				case Vector3[] v: materialParameter?.SetValue(v); break;
+				case Vector4[] v: materialParameter?.SetValue(v); break;
+				default: throw new ArgumentException("No material parameter takes a " + (value == null ? "null" : value.GetType().Name) + ".", nameof(value));
+			}
+		}
+
+		#region marshalling
+		/// <summary>
+		/// Native copies of the last values handed to native calls. Each native call takes at most a
+		/// few pointers and uses them only while it runs, so a copy is freed once eight newer ones
+		/// have been made on the same thread.
+		/// </summary>
+		[ThreadStatic]
+		private static IntPtr[] nativeCopies;
+		[ThreadStatic]
+		private static int nextNativeCopy;
+
+		private static IntPtr Keep(IntPtr copy)
+		{
+			if (nativeCopies == null)
+				nativeCopies = new IntPtr[8];
+			var slot = nextNativeCopy++ % nativeCopies.Length;
+			if (nativeCopies[slot] != IntPtr.Zero)
+				Marshal.FreeHGlobal(nativeCopies[slot]);
+			nativeCopies[slot] = copy;
+			return copy;
+		}
+
+		private static IntPtr NATIVE(string value) { return value == null ? IntPtr.Zero : Keep(Marshal.StringToHGlobalAnsi(value)); }
+
+		private static IntPtr NATIVE(Texture value) { return value == null ? IntPtr.Zero : ((INativeReference)value).Self; }
+
+		private static unsafe IntPtr NATIVE<T>(T value) where T : unmanaged
+		{
+			var copy = Keep(Marshal.AllocHGlobal(sizeof(T)));
+			*(T*)copy = value;
+			return copy;
+		}
+
+		private static unsafe IntPtr NATIVE<T>(T[] value) where T : unmanaged
+		{
+			var copy = Keep(Marshal.AllocHGlobal(System.Math.Max(1, sizeof(T) * value.Length)));
+			for (var i = 0; i < value.Length; i++)
+				((T*)copy)[i] = value[i];
+			return copy;
+		}
+
+		private static string STRING(IntPtr value) { return value == IntPtr.Zero ? null : Marshal.PtrToStringAnsi(value); }
+		#endregion
 
 		/// <summary>
 		/// Static forwarders that take a raw handle instead of using Handle. They pass their

@@ -167,6 +167,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void beginFill(Color32 color)
         {
+            unsafe
+            {
+                NativeGraphics_beginFill(self, (IntPtr)(&color));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -189,6 +193,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void lineStyle(Color32 color, float thickness)
         {
+            unsafe
+            {
+                NativeGraphics_lineStyle(self, (IntPtr)(&color), thickness);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -150,57 +150,122 @@ namespace Ixtarex.Engine {
         #region Native methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetName_private(IntPtr material, string name) { }
+        protected static void SetName_private(IntPtr material, string name)
+        {
+            IntPtr namePtr = name == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(name);
+            try
+            {
+                PS3Kernel_SetName_private(material, namePtr);
+            }
+            finally
+            {
+                if (namePtr != IntPtr.Zero) Marshal.FreeHGlobal(namePtr);
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueInt_private(IntPtr kernel, int id, int value) { }
+        protected static void SetValueInt_private(IntPtr kernel, int id, int value)
+        {
+            PS3Kernel_SetValueInt_private(kernel, id, value);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueFloat_private(IntPtr kernel, int id, float value) { }
+        protected static void SetValueFloat_private(IntPtr kernel, int id, float value)
+        {
+            PS3Kernel_SetValueFloat_private(kernel, id, value);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueVector2_private(IntPtr kernel, int id, Vector2 value) { }
+        protected static void SetValueVector2_private(IntPtr kernel, int id, Vector2 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueVector2_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueVector3_private(IntPtr kernel, int id, Vector3 value) { }
+        protected static void SetValueVector3_private(IntPtr kernel, int id, Vector3 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueVector3_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector4_private(IntPtr kernel, int id, Vector4 value) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueMatrix4_private(IntPtr kernel, int id, Matrix4 value) { }
+        protected static void SetValueMatrix4_private(IntPtr kernel, int id, Matrix4 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueMatrix4_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueColor_private(IntPtr kernel, int id, Color value) { }
+        protected static void SetValueColor_private(IntPtr kernel, int id, Color value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueColor_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueColor32_private(IntPtr kernel, int id, Color32 value) { }
+        protected static void SetValueColor32_private(IntPtr kernel, int id, Color32 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueColor32_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueFloatArray_private(nint kernel, int id, IntPtr value, int count) { }
+        protected static void SetValueFloatArray_private(nint kernel, int id, IntPtr value, int count)
+        {
+            PS3Kernel_SetValueFloatArray_private(kernel, id, value, count);
+        }
 
         /// <summary>
         /// This overload takes the matrix by pointer instead of by value. It is told apart from the
         /// Matrix4 overload by the type of its third parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueMatrix4_private(nint kernel, int id, IntPtr value) { }
+        protected static void SetValueMatrix4_private(nint kernel, int id, IntPtr value)
+        {
+            PS3Kernel_SetValueMatrix4_private(kernel, id, value);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueMatrix4Array_private(nint kernel, int id, IntPtr value, int count) { }
+        protected static void SetValueMatrix4Array_private(nint kernel, int id, IntPtr value, int count)
+        {
+            PS3Kernel_SetValueMatrix4Array_private(kernel, id, value, count);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueSampler_private(nint kernel, int id, IntPtr sampler) { }
+        protected static void SetValueSampler_private(nint kernel, int id, IntPtr sampler)
+        {
+            PS3Kernel_SetValueSampler_private(kernel, id, sampler);
+        }
 
         /// <summary>
         /// The native object is reference counted, so each AddRef on a pointer should be balanced
         /// by one Release on the same pointer.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AddRef(IntPtr kernel) { }
+        public static void AddRef(IntPtr kernel)
+        {
+            PS3Kernel_AddRef(kernel);
+        }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Release(IntPtr kernel) { }
+        public static void Release(IntPtr kernel)
+        {
+            PS3Kernel_Release(kernel);
+        }
         
         #endregion
         #region External methods

@@ -678,6 +678,10 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetBoundingBox_private(AxisBox3 boundingBox)
 		{
+			unsafe
+			{
+				MeshComponent_SetBoundingBox_private(self, (IntPtr)(&boundingBox));
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
