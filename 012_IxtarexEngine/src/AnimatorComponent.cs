@@ -95,28 +95,28 @@ namespace Ixtarex.Engine
 		[FileName("Collada Databases", "*.bdae")]
 		public string DatabasePath {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { databasePath = value; }
 		}
 
 		/// <summary>Retargeting animation database path</summary>
 		[FileName("Collada Databases", "*.bdae")]
 		public string RetargetingDatabasePath {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { retargetingDatabasePath = value; }
 		}
 
 		/// <summary>The character name used</summary>
 		[Choice("CharacterNames")]
 		public string Character {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { character = value; }
 		}
 
 		/// <summary>The animation package used</summary>
 		[Choice("AnimationPackageNames")]
 		public string AnimationPackage {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { animationPackage = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -200,7 +200,7 @@ namespace Ixtarex.Engine
 		[Choice("AnimationStateMachineNames")]
 		public string RootStateMachine {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { rootStateMachine = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -571,7 +571,7 @@ namespace Ixtarex.Engine
 		/// <summary>Force a context update while changing dependencies instead of waiting for the next frame synchronization. This option is needed when scripting a behavior to force behavior definition before causing behavior transitions.</summary>
 		public bool ForceUpdateOnContextChange {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { forceUpdateOnContextChange = value; }
 		}
 
 		/// <summary>The available animation events</summary>
@@ -613,7 +613,7 @@ namespace Ixtarex.Engine
 		[Choice("DictionariesDatabase")]
 		public List<string> Dictionaries {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { dictionaries = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -639,7 +639,7 @@ namespace Ixtarex.Engine
 		public List<string> IgnoredTargets
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { ignoredTargets = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

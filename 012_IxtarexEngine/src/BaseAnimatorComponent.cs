@@ -28,11 +28,11 @@ namespace Ixtarex.Engine
         {
         }
 
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)]set { name = value; } }
 
-        public List<string> Arguments { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public List<string> Arguments { [MethodImpl(MethodImplOptions.NoInlining)]set { arguments = value; } }
 
-        public float ElapsedTime { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public float ElapsedTime { [MethodImpl(MethodImplOptions.NoInlining)]set { elapsedTime = value; } }
     }
 
     [Component("Graphics/Base Animator", true)]
@@ -109,7 +109,7 @@ namespace Ixtarex.Engine
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         [Scriptable]
-        public event AnimatorEventHandler EventHandlers { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+        public event AnimatorEventHandler EventHandlers { [MethodImpl(MethodImplOptions.NoInlining)]add { eventHandlers += value; } [MethodImpl(MethodImplOptions.NoInlining)]remove { eventHandlers -= value; } }
 
         public static event AnimatorEventHandler GlobalEventHandler { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
 
@@ -168,7 +168,7 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)]get { return self; } }
 
-        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)]add { disposing += value; } [MethodImpl(MethodImplOptions.NoInlining)]remove { disposing -= value; } }
 
         #endregion Properties
 
@@ -192,6 +192,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 BaseAnimatorComponent_Destruct(self);
                 self = IntPtr.Zero;
             }

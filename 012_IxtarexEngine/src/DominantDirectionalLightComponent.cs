@@ -33,7 +33,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[Browsable(false)]
 		[Templates.TemplateIgnore(true)]
-		public Usage LightUsage { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public Usage LightUsage { [MethodImpl(MethodImplOptions.NoInlining)] set { lightUsage = value; } }
 
 		/// <summary>
 		/// These overrides discard the value, so assigning colour or intensity here never reaches

@@ -913,8 +913,8 @@ namespace Ixtarex.Engine
         private System.Collections.Generic.Dictionary<System.String, GraphicsSystem.RefCountedTechMapModule> techniqueMapsModules;
         private class RefCountedTechMapModule
         {
-            public TechniqueMapModule Module { [MethodImpl(MethodImplOptions.NoInlining)]set{}}
-            public int RefCounter { [MethodImpl(MethodImplOptions.NoInlining)]set{}}
+            public TechniqueMapModule Module { [MethodImpl(MethodImplOptions.NoInlining)]set{ module = value; }}
+            public int RefCounter { [MethodImpl(MethodImplOptions.NoInlining)]set{ refCounter = value; }}
             private TechniqueMapModule module;
             private int refCounter;
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -961,7 +961,7 @@ namespace Ixtarex.Engine
         /// Two ways to pick the current map: by integer index here, or by name through
         /// CurrentTechniqueMap.
         /// </summary>
-        public int CurrentMaterialTechniqueMap { [MethodImpl(MethodImplOptions.NoInlining)]set{}}
+        public int CurrentMaterialTechniqueMap { [MethodImpl(MethodImplOptions.NoInlining)]set{ currentMaterialTechniqueMap = value; }}
         public string CurrentTechniqueMap { [MethodImpl(MethodImplOptions.NoInlining)]set{}}
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveTechniqueMapModule(string fileName)
@@ -988,6 +988,6 @@ namespace Ixtarex.Engine
         {
         }
 
-        public TechniqueMapModule TechniqueMapsModule { [MethodImpl(MethodImplOptions.NoInlining)]set{}}
+        public TechniqueMapModule TechniqueMapsModule { [MethodImpl(MethodImplOptions.NoInlining)]set{ techniqueMapsModule = value; }}
     }
 }

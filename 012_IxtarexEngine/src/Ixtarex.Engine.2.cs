@@ -750,7 +750,7 @@ public global::Ixtarex.Engine.Color32 Color
 [global::System.ComponentModel.Category("Texture"), global::Ixtarex.Util.FileName("Texture", "*.tga;*.png")]
 public string TextureName
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ textureName = value; }
 }
 
 [global::System.ComponentModel.Description("Creates the texture with SRGB format")]
@@ -763,14 +763,14 @@ public bool UseSRGB
 [global::System.ComponentModel.Category("General")]
 public float Opacity
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ opacity = value; }
 }
 
 
 [global::System.ComponentModel.Category("Orientation")]
 public bool FaceCamera
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ faceCamera = value; }
 }
 
 
@@ -791,7 +791,7 @@ public global::Ixtarex.Engine.Angle Orientation
 [global::System.ComponentModel.Category("Orientation"), global::Ixtarex.Util.VisibleIf("FaceCamera")]
 public bool CenterOriented
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ centerOriented = value; }
 }
 
 
@@ -826,21 +826,21 @@ public global::Ixtarex.Engine.Vector2 UVScale
 [global::System.ComponentModel.Category("General")]
 public float FlareFactor
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ flareFactor = value; }
 }
 
 
 [global::System.ComponentModel.Category("Material")]
 public bool DepthTestEnabled
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ depthTestEnabled = value; }
 }
 
 
 [global::System.ComponentModel.Category("Material")]
 public SpriteTechnique Technique
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ technique = value; }
 }
 
 #endregion

@@ -45,13 +45,13 @@ namespace Ixtarex.Engine
 		public int MaxLightCount
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set {}
+			set { maxLightCount = value; }
 		}
 
 		public int LightCount
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set {}
+			set { lightCount = value; }
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -95,14 +95,14 @@ namespace Ixtarex.Engine
         public int LightVolumeRenderLayer
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { lightVolumeRenderLayer = value; }
         }
 
         [System.ComponentModel.Category("LightVolume")]
         public float LightVolumeRadiusThreshold
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { lightVolumeRadiusThreshold = value; }
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -120,7 +120,7 @@ namespace Ixtarex.Engine
         public bool UseLightVolumes
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { useLightVolumes = value; }
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -183,7 +183,7 @@ namespace Ixtarex.Engine
 			public LightComponent Light
 			{
 				[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-				set {}
+				set { light = value; }
 			}
 
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -31,7 +31,7 @@ namespace Ixtarex.Engine
 		public Ixtarex.Engine.Irradiance.IrradiancePoint Point
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set {}
+			set { point = value; }
 		}
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace Ixtarex.Engine
 		public float TubeRadius
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set {}
+			set { tubeRadius = value; }
 		}
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
 
@@ -18,20 +19,38 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PS3AnimationTrack()
         {
+            m_curve.Changed += Curve_Changed;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PS3AnimationTrack(Curve curve)
         {
+            Curve = curve;
         }
 
         [AllowNull(false)]
         public Curve Curve 
         { 
+            get
+            {
+                return m_curve;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             { 
+                m_curve.Changed -= Curve_Changed;
+                m_curve = value;
+                m_curve.Changed += Curve_Changed;
+                changed?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// A change of the curve's keys is a change of the track.
+        /// </summary>
+        private void Curve_Changed(object sender, EventArgs e)
+        {
+            changed?.Invoke(this, e);
         }
 
         public event EventHandler Changed
@@ -39,10 +58,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                changed += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                changed -= value;
             }
         }
             
@@ -82,6 +103,11 @@ namespace Ixtarex.Engine
 		#endregion Native call
         
         private float m_discretizationStep = 0.034f;
+
+        /// <summary>
+        /// The native sampler last bound, bound again when a track changes.
+        /// </summary>
+        private IntPtr boundSampler;
         
         [AllowNull(false)]
         [List(false, false, true)]
@@ -90,6 +116,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set 
             {
+                foreach (var track in m_curves)
+                    track.Changed -= OnCurveChanged;
+                m_curves = value;
+                foreach (var track in m_curves)
+                    track.Changed += OnCurveChanged;
+                OnCurveChanged(this, EventArgs.Empty);
             }
         }
 
@@ -110,6 +142,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnCurveChanged(object o, EventArgs e)
 		{
+			if (boundSampler != IntPtr.Zero)
+				Bind(boundSampler, false);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -124,6 +158,31 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Bind(IntPtr glitchSampler, bool init)
         {
+            boundSampler = glitchSampler;
+
+            // Every track is sampled at the same times, one step apart from the earliest key to
+            // the latest; the values hold one entry per track at each time.
+            var keys = m_curves.SelectMany(track => track.Curve.Keys).ToList();
+            var start = keys.Count == 0 ? 0 : keys.Min(key => key.Position);
+            var end = keys.Count == 0 ? 0 : keys.Max(key => key.Position);
+            var count = m_discretizationStep > 0 ? (int)System.Math.Floor((end - start) / m_discretizationStep) + 1 : 1;
+            if (count > 1 && start + (count - 1) * m_discretizationStep < end)
+                count++;
+
+            var times = new float[count];
+            var values = new float[count * m_curves.Count];
+            for (int i = 0; i < count; i++)
+            {
+                times[i] = System.Math.Min(start + i * m_discretizationStep, end);
+                for (int c = 0; c < m_curves.Count; c++)
+                    values[i * m_curves.Count + c] = m_curves[c].Curve[times[i]];
+            }
+
+            unsafe
+            {
+                fixed (float* timesPtr = times, valuesPtr = values)
+                    SetTimesAndValues_private(glitchSampler, (IntPtr)timesPtr, (IntPtr)valuesPtr, count);
+            }
         }
         
         /// <summary>
@@ -141,6 +200,8 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set 
             {
+                m_discretizationStep = value;
+                OnCurveChanged(this, EventArgs.Empty);
             }
         }
 
@@ -150,10 +211,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposing -= value;
             }
         }
 
@@ -170,6 +233,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 PS3AnimationSampler_Destruct(self);
                 self = IntPtr.Zero;
             }

@@ -34,8 +34,11 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set 
             { 
+                this.value = value;
             }
         }
+
+        private Vector4 value;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PS3ConstantSampler()
@@ -49,6 +52,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Bind(IntPtr glitchSampler, bool init)
         {
+            SetValue_private(glitchSampler, value);
         }
 
         #region Destructors
@@ -57,10 +61,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposing -= value;
             }
         }
 
@@ -77,6 +83,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 PS3ConstantSampler_Destruct(self);
                 self = IntPtr.Zero;
             }

@@ -66,10 +66,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposing -= value;
             }
         }
 
@@ -86,6 +88,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 PS3GeometrySampler_Destruct(self);
                 self = IntPtr.Zero;
             }

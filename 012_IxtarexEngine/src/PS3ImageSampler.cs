@@ -45,6 +45,15 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Bind(IntPtr glitchSampler, bool init)
         {
+            IntPtr path = m_imagePath == null ? IntPtr.Zero : System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(m_imagePath);
+            try
+            {
+                PS3ImageSampler_SetImagePath_private(glitchSampler, path);
+            }
+            finally
+            {
+                if (path != IntPtr.Zero) System.Runtime.InteropServices.Marshal.FreeHGlobal(path);
+            }
         }
 
         /// <summary>
@@ -57,6 +66,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set 
             { 
+                m_imagePath = value;
             }
         }
 
@@ -66,10 +76,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposing -= value;
             }
         }
 
@@ -86,6 +98,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 PS3ImageSampler_Destruct(self);
                 self = IntPtr.Zero;
             }

@@ -10,9 +10,17 @@ namespace Ixtarex.Engine {
     {
         #region Constructors
 
-        [MethodImpl(MethodImplOptions.NoInlining)] public PS3Kernel(PS3Kernel kernel) { }
+        /// <summary>
+        /// Wraps the same native kernel as the source, with a reference of its own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public PS3Kernel(PS3Kernel kernel) : this(kernel.Handle, true) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected PS3Kernel(IntPtr glitchMaterial, bool autoRelease) { }
+        protected PS3Kernel(IntPtr glitchMaterial, bool autoRelease)
+        {
+            AddRef(glitchMaterial);
+            this.autoRelease = autoRelease;
+            InitSelf(glitchMaterial);
+        }
 
         #endregion
 
@@ -23,7 +31,7 @@ namespace Ixtarex.Engine {
         /// Sets the name.
         /// </summary>
         /// <value>The name.</value>
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { SetName_private(Handle, value); } }
 
 
         private IntPtr handle = IntPtr.Zero;
@@ -76,7 +84,13 @@ namespace Ixtarex.Engine {
         #region Methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+            self = _self;
+            handle = _self;
+            this.autoDestroy = autoDestroy;
+            resourceHandle = ResourceHandle.Create(this, PS3Kernel_Destruct);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
@@ -470,6 +484,18 @@ namespace Ixtarex.Engine {
             public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
             public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+            public int GetInt() { return 0; }
+            public float GetFloat() { return 0; }
+            public Matrix4 GetMatrix4() { return default(Matrix4); }
+            public Texture GetTexture() { return null; }
+            public int[] GetIntArray() { return new int[0]; }
+            public float[] GetFloatArray() { return new float[0]; }
+            public int GetArraySize() { return 0; }
+            public int GetValueIntArrayIndex(int index) { return 0; }
+            public float GetValueFloatArrayIndex(int index) { return 0; }
+            public Type GetValueType() { return null; }
+            public string GetMetadata(string key) { return null; }
         }
 
         private class KernelParameter : IKernelParameter, IMaterialParameter
@@ -487,91 +513,174 @@ namespace Ixtarex.Engine {
             private object CachedValue;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public KernelParameter(PS3Kernel kernel, int id) { }
+            public KernelParameter(PS3Kernel kernel, int id)
+            {
+                this.kernel = kernel;
+                this.id = id;
+                kernelHandle = kernel.Handle;
+            }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
             {
+                CachedValue = value;
+                SetValueInt_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float value)
             {
+                CachedValue = value;
+                SetValueFloat_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector2 value)
             {
+                CachedValue = value;
+                SetValueVector2_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector3 value)
             {
+                CachedValue = value;
+                SetValueVector3_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector4 value)
             {
+                CachedValue = value;
+                SetValueVector4_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Color value)
             {
+                CachedValue = value;
+                SetValueColor_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Color32 value)
             {
+                CachedValue = value;
+                SetValueColor32_private(kernelHandle, id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(PS3Sampler value)
+            {
+                // The kernel holds a native sampler in this slot; the managed sampler writes its settings
+                // into it, all of them the first time.
+                var init = !ReferenceEquals(CachedValue, value);
+                CachedValue = value;
+                var sampler = PS3Kernel_GetValueSampler_private(kernelHandle, id);
+                if (value != null && sampler != IntPtr.Zero)
+                    value.Bind(sampler, init);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Texture value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float[] value)
             {
+                CachedValue = value;
+                unsafe
+                {
+                    fixed (float* ptr = value)
+                        SetValueFloatArray_private(kernelHandle, id, (IntPtr)ptr, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector2[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector3[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector4[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4 value)
             {
+                CachedValue = value;
+                SetValueMatrix4_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4[] value)
             {
+                CachedValue = value;
+                unsafe
+                {
+                    fixed (Matrix4* ptr = value)
+                        SetValueMatrix4Array_private(kernelHandle, id, (IntPtr)ptr, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value)
             {
+                CachedValue = value;
             }
 
-            public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get { return id != -1; } }
 
-            public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get { return false; } }
+
+            public int GetInt() { return PS3Kernel_GetValueInt_private(kernelHandle, id); }
+            public float GetFloat() { return PS3Kernel_GetValueFloat_private(kernelHandle, id); }
+            public Matrix4 GetMatrix4() { Matrix4 ret; unsafe { PS3Kernel_GetValueMatrix4_private(kernelHandle, id, (IntPtr)(&ret)); } return ret; }
+            /// <summary>
+            /// The kernel keeps no texture of its own; this is the texture last given to SetValue.
+            /// </summary>
+            public Texture GetTexture() { return CachedValue as Texture; }
+            public int GetArraySize() { return PS3Kernel_GetSizeArray_private(kernelHandle, id); }
+            public int GetValueIntArrayIndex(int index) { return PS3Kernel_GetValueIntArrayIndex_private(kernelHandle, id, index); }
+            public float GetValueFloatArrayIndex(int index) { return PS3Kernel_GetValueFloatArrayIndex_private(kernelHandle, id, index); }
+
+            public int[] GetIntArray()
+            {
+                var values = new int[GetArraySize()];
+                unsafe { fixed (int* ptr = values) PS3Kernel_GetValueIntArray_private(kernelHandle, id, (IntPtr)ptr); }
+                return values;
+            }
+
+            public float[] GetFloatArray()
+            {
+                var values = new float[GetArraySize()];
+                unsafe { fixed (float* ptr = values) PS3Kernel_GetValueFloatArray_private(kernelHandle, id, (IntPtr)ptr); }
+                return values;
+            }
+
+            /// <summary>
+            /// The type of the value last set, or null before any.
+            /// </summary>
+            public Type GetValueType() { return CachedValue?.GetType(); }
+
+            public string GetMetadata(string key) { return null; }
 
             /// <summary>
             /// One shared instance is enough because NullKernelParameter holds no state.

@@ -3,7 +3,6 @@ namespace Ixtarex.Engine
     using System;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
-    using glitch.math;
     using glitch.ps3;
 
     /// <summary>
@@ -472,6 +471,24 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Bind(nint glitchSampler, bool init)
         {
+            PS3NoiseSampler_SetSeed_private(glitchSampler, seed);
+            PS3NoiseSampler_SetNoiseType_private(glitchSampler, noiseType);
+            PS3NoiseSampler_SetPerturbType_private(glitchSampler, perturbationType);
+            PS3NoiseSampler_SetPerturbAmp_private(glitchSampler, perturbationAmplitude);
+            PS3NoiseSampler_SetPerturbFrequency_private(glitchSampler, perturbationFrequency);
+            PS3NoiseSampler_SetPerturbNormaliseLength_private(glitchSampler, perturbationNormalizeLength);
+            PS3NoiseSampler_SetFractalOctaves_private(glitchSampler, fractalOctaves);
+            PS3NoiseSampler_SetFractalLacunarity_private(glitchSampler, fractalLacunarity);
+            PS3NoiseSampler_SetFractalGain_private(glitchSampler, fractalGain);
+            PS3NoiseSampler_SetFractalType_private(glitchSampler, fractalType);
+            PS3NoiseSampler_SetCellularReturnType_private(glitchSampler, cellularReturnType);
+            PS3NoiseSampler_SetCellularDistanceFunction_private(glitchSampler, cellularDistanceFunction);
+            PS3NoiseSampler_SetCellularNoiseLookupType_private(glitchSampler, cellularNoiseLookupType);
+            PS3NoiseSampler_SetCellularNoiseLookupFrequency_private(glitchSampler, cellularNoiseLookupFrequency);
+            PS3NoiseSampler_SetCellularJitter_private(glitchSampler, cellularJitter);
+            PS3NoiseSampler_SetPerturbFractalOctaves_private(glitchSampler, perturbationFractalOctaves);
+            PS3NoiseSampler_SetPerturbFractalLacunarity_private(glitchSampler, perturbationFractalLacunarity);
+            PS3NoiseSampler_SetPerturbFractalGain_private(glitchSampler, perturbationFractalGain);
         }
 
     }

@@ -57,7 +57,7 @@ namespace Ixtarex.Engine
 
         [Choice("Labels", Editable = true)]
         [Description("Batch all Game Object that match this Label.")]
-        public string Label { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public string Label { [MethodImpl(MethodImplOptions.NoInlining)]set { label = value; } }
 
         /// <summary>
         /// The Choice attribute on Label refers to this member by the name "Labels". Renaming it
@@ -69,7 +69,7 @@ namespace Ixtarex.Engine
         private BatchContent content;
 
         [Description("If all game objects in this batch are not animated or transformed, choose Fixed. In case of doubt, choose Animatable.")]
-        public BatchContent Content { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public BatchContent Content { [MethodImpl(MethodImplOptions.NoInlining)]set { content = value; } }
 
         [Description("Show batches by tinting all batches with a different color. NOTE: Due to the current implementation, multiple batches may share the same color.")]
         [Category("Debugging")]
@@ -203,7 +203,7 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)]get { return self; } }
 
-        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)]add { disposing += value; } [MethodImpl(MethodImplOptions.NoInlining)]remove { disposing -= value; } }
 
         #endregion Properties
 
@@ -227,6 +227,7 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 disposed = true;
+                disposing?.Invoke();
                 RunTimeBatcherComponent_Destruct(self);
                 self = IntPtr.Zero;
             }

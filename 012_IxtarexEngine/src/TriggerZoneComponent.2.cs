@@ -100,6 +100,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				target = value;
 			}
 		}
 
@@ -124,6 +125,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				applyToWorldRotation = value;
 			}
 		}
 

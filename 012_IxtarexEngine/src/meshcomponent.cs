@@ -340,6 +340,7 @@ namespace Ixtarex.Engine
   			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				advanced = value;
 			}
 		}
 
@@ -353,6 +354,7 @@ namespace Ixtarex.Engine
   			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				instancingCount = value;
 			}
 		}
 
@@ -870,6 +872,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                	material = value;
                 }
             }
 
