@@ -52,7 +52,7 @@ namespace Ixtarex.Engine
 		/// no state, so the single instance behind MaterialParameter.NullParameter serves every
 		/// caller.
 		/// </summary>
-		private class NullMaterialParameter : IMaterialParameter
+		internal class NullMaterialParameter : IMaterialParameter
 		{
 			public bool IsValid { get; } = false;
 			public bool IsGlobal { get; } = true;

@@ -394,7 +394,10 @@ namespace Ixtarex.Engine {
 
         #region KernelParameter
 
-        private class NullKernelParameter : IKernelParameter, IMaterialParameter
+        /// <summary>
+        /// Reads like the material's null parameter, which it extends with the kernel's setters.
+        /// </summary>
+        private class NullKernelParameter : Material.NullMaterialParameter, IKernelParameter, IMaterialParameter
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
@@ -484,18 +487,6 @@ namespace Ixtarex.Engine {
             public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
             public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-
-            public int GetInt() { return 0; }
-            public float GetFloat() { return 0; }
-            public Matrix4 GetMatrix4() { return default(Matrix4); }
-            public Texture GetTexture() { return null; }
-            public int[] GetIntArray() { return new int[0]; }
-            public float[] GetFloatArray() { return new float[0]; }
-            public int GetArraySize() { return 0; }
-            public int GetValueIntArrayIndex(int index) { return 0; }
-            public float GetValueFloatArrayIndex(int index) { return 0; }
-            public Type GetValueType() { return null; }
-            public string GetMetadata(string key) { return null; }
         }
 
         private class KernelParameter : IKernelParameter, IMaterialParameter
