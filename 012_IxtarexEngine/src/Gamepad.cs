@@ -484,6 +484,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         #endregion
 
