@@ -1,4 +1,3 @@
-using SubtitlesParser.Classes.Parsers;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Util;

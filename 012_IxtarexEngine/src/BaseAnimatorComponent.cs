@@ -111,7 +111,7 @@ namespace Ixtarex.Engine
         [Scriptable]
         public event AnimatorEventHandler EventHandlers { [MethodImpl(MethodImplOptions.NoInlining)]add { eventHandlers += value; } [MethodImpl(MethodImplOptions.NoInlining)]remove { eventHandlers -= value; } }
 
-        public static event AnimatorEventHandler GlobalEventHandler { [MethodImpl(MethodImplOptions.NoInlining)]add { } [MethodImpl(MethodImplOptions.NoInlining)]remove { } }
+        public static event AnimatorEventHandler GlobalEventHandler { [MethodImpl(MethodImplOptions.NoInlining)]add { globalEventHandler += value; } [MethodImpl(MethodImplOptions.NoInlining)]remove { globalEventHandler -= value; } }
 
         /// <summary>
         /// Methods invoked from native code must be static and carry MonoPInvokeCallback, so the

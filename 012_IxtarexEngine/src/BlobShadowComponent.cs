@@ -1,5 +1,4 @@
 using Ixtarex.Util;
-using Mathf = Ixtarex.Engine.MathEx;
 
 namespace Ixtarex.Engine
 {

@@ -962,6 +962,29 @@ namespace Ixtarex.Engine
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public RenderLayersComparer() {
 }
+
+/// <summary>
+/// Two layer lists are equal when they hold the same layers in the same order.
+/// </summary>
+public bool Equals(int[] x, int[] y)
+{
+    if (ReferenceEquals(x, y))
+        return true;
+    if (x == null || y == null || x.Length != y.Length)
+        return false;
+    for (int i = 0; i < x.Length; i++)
+        if (x[i] != y[i])
+            return false;
+    return true;
+}
+
+public int GetHashCode(int[] layers)
+{
+    var hash = new global::System.HashCode();
+    foreach (var layer in layers)
+        hash.Add(layer);
+    return hash.ToHashCode();
+}
 }
 }
 #pragma warning restore CS1591

@@ -25,10 +25,18 @@ namespace Ixtarex.Engine
 	
     <ingroup>Scene Object - Physx - Colliders</ingroup>
     */
-    [KeepInHeadlessMode]
+    [KeepInHeadlessMode(true)]
     [Component("Physics/Legacy/Legacy Axis Box Collider")]
     public class LegacyAxisBoxColliderComponent : LegacyColliderComponent, ITrianglesProvider, IFastAccess
     {
+        /// <summary>
+        /// A box has six faces of two triangles each.
+        /// </summary>
+        public int GetTrianglesCount()
+        {
+            return 12;
+        }
+
         /// <summary>
         /// Bounds come from either an explicit box or a mesh component. Both setters only store the
         /// value.

@@ -8,7 +8,7 @@ namespace Ixtarex.Engine
 	/// <summary>
 	/// The class is abstract, so only derived types can be instantiated.
 	/// </summary>
-	public abstract class LegacyColliderComponent : Component, ICollisionHandler, ICollider, IFastAccess
+	public abstract partial class LegacyColliderComponent : Component, ICollisionHandler, ICollider, IFastAccess
 	{
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Collections;
 
 namespace Ixtarex.Engine
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Ixtarex.Assets;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Logs;

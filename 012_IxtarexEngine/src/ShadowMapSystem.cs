@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Collections;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -11,5 +11,14 @@ namespace Ixtarex.Engine
 		public string   Renderer;
 		public string   SourceTechnique;
 		public string   TargetTechnique;
+
+		/// <summary>
+		/// Rules are equal when all four fields are; the technique names compare by ordinal.
+		/// </summary>
+		public bool Equals(TechniqueMapRule other)
+		{
+			return Group == other.Group && Renderer == other.Renderer
+				&& SourceTechnique == other.SourceTechnique && TargetTechnique == other.TargetTechnique;
+		}
 	}
 }

@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Render;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using glitch.video;

@@ -358,11 +358,14 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected Texture(nint glitchTexture, bool autoRelease)
 		{
+      InitHandle(glitchTexture, autoRelease);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitHandle(nint glitchTexture, bool autoRelease)
     {
+      InitSelf(glitchTexture, autoRelease);
+      resourceHandle = ResourceHandle.Create(this, ReleaseTextureHandle);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -374,6 +377,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static void ReleaseTextureHandle(nint handle)
 		{
+      Texture_Release_private(handle);
     }
     #endregion
 
@@ -383,6 +387,9 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected Texture(PixelFormat pixelFormat = PixelFormat.Unknown)
     {
+      Format = pixelFormat;
+      InitHandle();
+      InitSurfaces();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -398,16 +405,19 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Bind(BindFlag flags)
     {
+      Bind_private(Handle, flags);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Bind()
     {
+      Bind(BindFlag.None);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Save(string fileName)
     {
+      Save_private(Handle, fileName);
     }
 
     public string SourceFileName
@@ -418,31 +428,31 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void GenerateMipMaps()
     {
+      GenerateMipMaps_private(Handle);
     }
 
     public int LevelCount
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return Texture_GetLevelCount_private(self); }
     }
     /// <summary>
-    /// Get-only auto-properties can be assigned only in a constructor or initializer, so they hold
-    /// the values set at construction.
+    /// Read from the native texture on every access.
     /// </summary>
     public int Width
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return Texture_GetWidth_private(self); }
     }
     public int Height
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return Texture_GetHeight_private(self); }
     }
     public int Size
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return Texture_GetSizeInBytes_private(self); }
     }
     public PixelFormat Format
     {
@@ -455,26 +465,32 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        SetName_private(Handle, value);
       }
     }
 
     public bool HasMipmaps
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return Texture_GetHasMipmaps_private(self); }
     }
 
     public bool IsBound
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return Texture_GetIsBound_private(self); }
     }
 
     protected nint Handle
     {
+      get
+      {
+        return self;
+      }
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        self = value;
       }
     }
 
@@ -497,6 +513,7 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        SetWrapMode_private(Handle, (glitch.video.E_TEXTURE_CLAMP)value.R, (glitch.video.E_TEXTURE_CLAMP)value.S, (glitch.video.E_TEXTURE_CLAMP)value.T);
       }
     }
 
@@ -508,6 +525,7 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        SetCompare_private(Handle, value.Item1, (glitch.video.E_COMPARE_FUNC)value.Item2);
       }
     }
 
@@ -518,7 +536,7 @@ namespace Ixtarex.Engine
     nint INativeReference.Self
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return self; }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,11 @@
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Which draw layers a pass renders.
+	/// </summary>
+	[System.Flags]
+	public enum DrawLayerFilter
+	{
+		All = ~0,
+	}
+}

@@ -1,0 +1,11 @@
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// The pixel format of a texture.
+	/// </summary>
+	public enum PixelFormat
+	{
+		Unknown,
+		RGBA8,
+	}
+}
