@@ -158,7 +158,7 @@ namespace Ixtarex.Engine
         public static void UpdateAnimatorBindings(GameObject colladaRoot)
         {
             // Native code receives the root's unwrapped pointer, not the managed GameObject.
-            UpdateAnimatorBindings_private(TemplateLink.Unwrap(colladaRoot));
+            UpdateAnimatorBindings_private(((INativeReference)colladaRoot).Self);
         }
 
         #region INativeReference
