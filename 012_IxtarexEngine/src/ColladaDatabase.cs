@@ -201,7 +201,34 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				yield break;
+				foreach (var node in ReadNodes((children, max) => ColladaDatabase_GetRootChildren_private(self, children, max)))
+					yield return node;
+			}
+		}
+
+		/// <summary>
+		/// The children of a scene node of any database.
+		/// </summary>
+		internal static IEnumerable<ColladaDatabaseNode> GetNodeChildren(IntPtr node)
+		{
+			return ReadNodes((children, max) => ColladaDatabase_GetNodeChildren_private(node, children, max));
+		}
+
+		/// <summary>
+		/// Lets the native side fill the shared work buffer, then copies out the nodes it wrote, so
+		/// the buffer is free again before anyone enumerates them.
+		/// </summary>
+		private static unsafe ColladaDatabaseNode[] ReadNodes(Func<IntPtr, int, int> read)
+		{
+			lock (workBuffer)
+			{
+				int count;
+				fixed (ColladaDatabaseNode* buffer = workBuffer)
+					count = read((IntPtr)buffer, workBufferSize);
+
+				var nodes = new ColladaDatabaseNode[Math.Max(0, Math.Min(count, workBufferSize))];
+				Array.Copy(workBuffer, nodes, nodes.Length);
+				return nodes;
 			}
 		}
 
@@ -210,7 +237,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return IntPtr.Zero;
+				return self;
 			}
 		}
 
@@ -219,7 +246,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return sourceName;
 			}
 		}
 
@@ -230,6 +257,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void ReleaseScene(IntPtr scene)
 		{
+			ReleaseScene_private(scene);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -244,6 +272,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static ColladaDatabase()
 		{
+			workBuffer = new ColladaDatabaseNode[workBufferSize];
+			nodeHandles = new ThreadLocal<SceneNodeUID[]>(() => new SceneNodeUID[workBufferSize]);
 		}
 	}
 }

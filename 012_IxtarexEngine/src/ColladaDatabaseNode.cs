@@ -15,9 +15,9 @@ namespace Ixtarex.Engine
 		IntPtr name;
 		public SceneNodeType Type;
 
-		public string UID { [MethodImpl(MethodImplOptions.NoInlining)]get; }
-		public string Name { [MethodImpl(MethodImplOptions.NoInlining)]get; }
-		public IEnumerable<ColladaDatabaseNode> Children { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public string UID { [MethodImpl(MethodImplOptions.NoInlining)]get { return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(uid); } }
+		public string Name { [MethodImpl(MethodImplOptions.NoInlining)]get { return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(name); } }
+		public IEnumerable<ColladaDatabaseNode> Children { [MethodImpl(MethodImplOptions.NoInlining)]get { return ColladaDatabase.GetNodeChildren(Node); } }
 	}
 
 	/// <summary>
@@ -28,6 +28,6 @@ namespace Ixtarex.Engine
 		public IntPtr SceneNode;
 		IntPtr colladaUID;
 
-		public string ColladaUID { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public string ColladaUID { [MethodImpl(MethodImplOptions.NoInlining)]get { return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(colladaUID); } }
 	}
 }

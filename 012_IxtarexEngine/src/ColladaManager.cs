@@ -81,16 +81,22 @@ namespace Ixtarex.Engine
     [Preserve]
     public ColladaManager()
     {
+        ConstructNative();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     void ISystem.OnCreate()
     {
+        // A data file that changes on disk is read again the next time it is asked for.
+        GameApplication.Instance.DataChanged += FileSystem_DataChanged;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     void ISystem.OnDestroy()
     {
+        GameApplication.Instance.DataChanged -= FileSystem_DataChanged;
+        ReleaseAllDatabases(true);
+        Dispose();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -105,6 +111,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void FileSystem_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
     {
+        ReleaseDatabase(e.FilePath, true);
     }
 
     [TemplateIgnore(true)]
@@ -119,10 +126,12 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+          disposingHandler += value;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+          disposingHandler -= value;
       }
     }
 
@@ -139,6 +148,7 @@ namespace Ixtarex.Engine
         if (self != IntPtr.Zero)
         {
             disposed = true;
+            disposingHandler?.Invoke();
             ColladaManager_Destruct(self);
             self = IntPtr.Zero;
         }
@@ -173,6 +183,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void ConstructNative()
     {
+        InitSelf(ColladaManager_Construct());
     }
 
     /// <summary>
@@ -196,6 +207,15 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ReleaseDatabase(string fileName, [MarshalAs(UnmanagedType.U1)] bool forceRemoveFromCache)
     {
+        IntPtr fileNamePtr = fileName == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(fileName);
+        try
+        {
+            ColladaManager_ReleaseDatabase0(self, fileNamePtr, forceRemoveFromCache);
+        }
+        finally
+        {
+            if (fileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(fileNamePtr);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -207,11 +227,13 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ReleaseAllDatabases([MarshalAs(UnmanagedType.U1)] bool clearAllDatabase)
     {
+        ColladaManager_ReleaseAllDatabases0(self, clearAllDatabase);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void KeepInCache([MarshalAs(UnmanagedType.U1)] bool keep)
     {
+        ColladaManager_KeepInCache(self, keep);
     }
   }
 }
