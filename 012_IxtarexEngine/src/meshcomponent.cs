@@ -340,6 +340,7 @@ namespace Ixtarex.Engine
   			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				advanced = value;
 			}
 		}
 
@@ -353,6 +354,7 @@ namespace Ixtarex.Engine
   			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				instancingCount = value;
 			}
 		}
 
@@ -678,6 +680,10 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetBoundingBox_private(AxisBox3 boundingBox)
 		{
+			unsafe
+			{
+				MeshComponent_SetBoundingBox_private(self, (IntPtr)(&boundingBox));
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -866,6 +872,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                	material = value;
                 }
             }
 
