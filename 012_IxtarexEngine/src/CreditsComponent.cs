@@ -98,22 +98,25 @@ public class CreditsComponent : Component, IFastAccess
         private Engine.LanguageInfo _Language;
         public LanguageInfo Language
         {
+            get { return _Language; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Language = value; }
         }
 
         private string _Country;
         public string Country
         {
+            get { return _Country; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Country = value; }
         }
 
         private System.Globalization.CultureInfo _CultureInfo;
         public System.Globalization.CultureInfo CultureInfo
         {
+            get { return _CultureInfo; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _CultureInfo = value; }
         }
 
         public string CultureCode
@@ -128,6 +131,10 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Culture(LanguageInfo language, string country = null, System.Globalization.CultureInfo info = null) : this()
         {
+            _Language = language;
+            _Country = country;
+            CultureCode = language == null ? null : string.IsNullOrEmpty(country) ? language.LanguageCode : language.LanguageCode + "-" + country;
+            _CultureInfo = info ?? CultureManager.Instance.GetCultureInfo(CultureCode);
         }
 
         /// <summary>
@@ -137,6 +144,36 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Culture(string cultureCode) : this()
         {
+            // The language is the longest known code that starts the culture code ("fr-CA" is
+            // Canadian French, "fr-BE" French of country BE); what follows it is the country.
+            LanguageInfo language = null;
+            foreach (LanguageInfo candidate in LanguageInfo.Languages)
+            {
+                string code = candidate.LanguageCode;
+                if (string.IsNullOrEmpty(code) || cultureCode == null)
+                    continue;
+                bool starts = string.Equals(cultureCode, code, StringComparison.OrdinalIgnoreCase)
+                    || cultureCode.StartsWith(code + "-", StringComparison.OrdinalIgnoreCase);
+                if (starts && (language == null || code.Length > language.LanguageCode.Length))
+                    language = candidate;
+            }
+            _Language = language;
+            if (language != null && cultureCode.Length > language.LanguageCode.Length)
+                _Country = cultureCode.Substring(language.LanguageCode.Length + 1);
+            CultureCode = cultureCode;
+            _CultureInfo = CultureManager.Instance.GetCultureInfo(cultureCode);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int CompareTo(Culture other)
+        {
+            return string.CompareOrdinal(CultureCode, other.CultureCode);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        int IComparable.CompareTo(object obj)
+        {
+            return obj is Culture other ? CompareTo(other) : 1;
         }
     }
 
@@ -148,13 +185,13 @@ public class CreditsComponent : Component, IFastAccess
         private static CultureManager Manager
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Manager = value; }
         }
 
         public static CultureManager Instance
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return _Manager ?? _Instance; }
         }
 
         /// <summary>
@@ -169,6 +206,9 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         private CultureManager()
         {
+            Cultures = new Dictionary<string, System.Globalization.CultureInfo>(StringComparer.OrdinalIgnoreCase);
+            NotFoundCultures = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            LoadAllCultures();
         }
 
         /// <summary>
@@ -178,6 +218,7 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         static CultureManager()
         {
+            _Instance = new CultureManager();
         }
 
         #endregion
@@ -188,11 +229,36 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void LoadAllCultures()
         {
+            foreach (System.Globalization.CultureInfo info in System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.AllCultures))
+            {
+                if (!string.IsNullOrEmpty(info.Name))
+                    Cultures[info.Name] = info;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PrintError(string cultureCode)
         {
+            if (NotFoundCultures.Add(cultureCode ?? string.Empty))
+                Console.Error.WriteLine("Culture not found: " + cultureCode);
+        }
+
+        /// <summary>
+        /// The culture of code, else that of its language alone, else null (reported once).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public System.Globalization.CultureInfo GetCultureInfo(string cultureCode)
+        {
+            if (string.IsNullOrEmpty(cultureCode))
+                return null;
+            System.Globalization.CultureInfo info;
+            if (Cultures.TryGetValue(cultureCode, out info))
+                return info;
+            int dash = cultureCode.IndexOf('-');
+            if (dash > 0 && Cultures.TryGetValue(cultureCode.Substring(0, dash), out info))
+                return info;
+            PrintError(cultureCode);
+            return null;
         }
     }
 
@@ -201,8 +267,9 @@ public class CreditsComponent : Component, IFastAccess
         private List<IGramticalRule> _Rules;
         public List<IGramticalRule> Rules
         {
+            get { return _Rules; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Rules = value ?? new List<IGramticalRule>(); }
         }
 
         /// <summary>
@@ -213,11 +280,34 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Add(IGramticalRule rule)
         {
+            _Rules.Add(rule);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GrammaticalRules()
         {
+            _Rules = new List<IGramticalRule>();
+        }
+
+        /// <summary>
+        /// The text with every rule applied, in the order they were added.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Apply(string text)
+        {
+            foreach (IGramticalRule rule in _Rules)
+                text = rule.Apply(text);
+            return text;
+        }
+
+        public IEnumerator<IGramticalRule> GetEnumerator()
+        {
+            return _Rules.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return _Rules.GetEnumerator();
         }
     }
 
@@ -241,6 +331,17 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         static FrenchNonBreakingSpaceGrammaticalRule()
         {
+            Regex = new System.Text.RegularExpressions.Regex(Pattern);
+        }
+
+        /// <summary>
+        /// The space before each matched mark becomes a non-breaking one, so the mark never starts
+        /// a line.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Apply(string text)
+        {
+            return text == null ? null : Regex.Replace(text, match => LanguageInfo.NBSP + match.Value.Substring(1));
         }
     }
 
@@ -263,6 +364,17 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         static CanadianFrenchNonBreakingSpaceGrammaticalRule()
         {
+            Regex = new System.Text.RegularExpressions.Regex(Pattern);
+        }
+
+        /// <summary>
+        /// The space before each matched mark becomes a non-breaking one, so the mark never starts
+        /// a line.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Apply(string text)
+        {
+            return text == null ? null : Regex.Replace(text, match => LanguageInfo.NBSP + match.Value.Substring(1));
         }
     }
 
@@ -290,6 +402,20 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         static ChineseCommaAndExclamationMarkGrammaticalRule()
         {
+            Regex = new System.Text.RegularExpressions.Regex(Pattern);
+        }
+
+        /// <summary>
+        /// Commas and exclamation marks become their full-width forms, and the space before the
+        /// other marks a non-breaking one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Apply(string text)
+        {
+            if (text == null)
+                return null;
+            text = text.Replace(',', Comma).Replace('!', ExclamationMark);
+            return Regex.Replace(text, match => LanguageInfo.NBSP + match.Value.Substring(1));
         }
     }
 
@@ -312,6 +438,17 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         static ThaiNonBreakingSpaceBeforeMaiyamokRule()
         {
+            Regex = new System.Text.RegularExpressions.Regex(Pattern);
+        }
+
+        /// <summary>
+        /// The space before each matched mark becomes a non-breaking one, so the mark never starts
+        /// a line.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Apply(string text)
+        {
+            return text == null ? null : Regex.Replace(text, match => LanguageInfo.NBSP + match.Value.Substring(1));
         }
     }
 
@@ -321,6 +458,15 @@ public class CreditsComponent : Component, IFastAccess
         public ThaiForeignWordsGrammaticalRule()
         {
         }
+
+        /// <summary>
+        /// Thai text is left as written: foreign words keep their own spacing.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Apply(string text)
+        {
+            return text;
+        }
     }
 
     public class UnicodeRange
@@ -328,20 +474,23 @@ public class CreditsComponent : Component, IFastAccess
         private int _UnicodeBegin;
         public int UnicodeBegin
         {
+            get { return _UnicodeBegin; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _UnicodeBegin = value; }
         }
         private int _UnicodeEnd;
         public int UnicodeEnd
         {
+            get { return _UnicodeEnd; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _UnicodeEnd = value; }
         }
         private string _BlockName;
         public string BlockName
         {
+            get { return _BlockName; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _BlockName = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -412,26 +561,30 @@ public class CreditsComponent : Component, IFastAccess
         private string _Exonym;
         public string Exonym
         {
+            get { return _Exonym; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Exonym = value; }
         }
         private string _Endonym;
         public string Endonym
         {
+            get { return _Endonym; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Endonym = value; }
         }
         private string _LanguageCode;
         public string LanguageCode
         {
+            get { return _LanguageCode; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _LanguageCode = value; }
         }
         private int _LanguageIndex;
         public int LanguageIndex
         {
+            get { return _LanguageIndex; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _LanguageIndex = value; }
         }
         private List<UnicodeRange> _UnicodeRanges;
         /// <summary>
@@ -439,20 +592,23 @@ public class CreditsComponent : Component, IFastAccess
         /// </summary>
         public List<UnicodeRange> UnicodeRanges
         {
+            get { return _UnicodeRanges; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _UnicodeRanges = value; }
         }
         private int _GroupNumbersAbove;
         public int GroupNumbersAbove
         {
+            get { return _GroupNumbersAbove; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _GroupNumbersAbove = value; }
         }
         private double _GroupFloatNumbersAbove;
         public double GroupFloatNumbersAbove
         {
+            get { return _GroupFloatNumbersAbove; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _GroupFloatNumbersAbove = value; }
         }
         /// <summary>
         /// Doubles and integers get separate NumberFormatInfo instances, so decimal settings for
@@ -461,14 +617,16 @@ public class CreditsComponent : Component, IFastAccess
         private System.Globalization.NumberFormatInfo _DoubleNumberFormat;
         public System.Globalization.NumberFormatInfo DoubleNumberFormat
         {
+            get { return _DoubleNumberFormat; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _DoubleNumberFormat = value; }
         }
         private System.Globalization.NumberFormatInfo _IntegerNumberFormat;
         public System.Globalization.NumberFormatInfo IntegerNumberFormat
         {
+            get { return _IntegerNumberFormat; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _IntegerNumberFormat = value; }
         }
         /// <summary>
         /// Kept as a plain string because NumberFormatInfo has group and decimal separators but no
@@ -477,50 +635,66 @@ public class CreditsComponent : Component, IFastAccess
         private string _NumberFormatTimeSeparator;
         public string NumberFormatTimeSeparator
         {
+            get { return _NumberFormatTimeSeparator; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _NumberFormatTimeSeparator = value; }
         }
         private bool _Supported;
         public bool Supported
         {
+            get { return _Supported; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Supported = value; }
         }
         private LocDirection _Direction;
         public LocDirection Direction
         {
+            get { return _Direction; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Direction = value; }
         }
         private LocAlignment _Alignment;
         public LocAlignment Alignment
         {
+            get { return _Alignment; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Alignment = value; }
         }
         private GrammaticalRules _Rules;
         public GrammaticalRules Rules
         {
+            get { return _Rules; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _Rules = value; }
         }
         private GrammaticalRules _NameRules;
         public GrammaticalRules NameRules
         {
+            get { return _NameRules; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { _NameRules = value; }
         }
 
         public LocParams DefaultLocParams
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return new LocParams(_Alignment, _Direction, LocFormattingType.Smart); }
         }
 
+        /// <summary>
+        /// The code with its country: "en" alone reads "en-US", a code that names one stays as it is.
+        /// </summary>
         public string ExpandedLanguageCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get
+            {
+                System.Globalization.CultureInfo info = CultureManager.Instance.GetCultureInfo(_LanguageCode);
+                if (info == null || !info.IsNeutralCulture)
+                    return _LanguageCode;
+                string specific = System.Globalization.CultureInfo.CreateSpecificCulture(info.Name).Name;
+                return string.IsNullOrEmpty(specific) ? _LanguageCode : specific;
+            }
         }
 
         /// <summary>
@@ -530,7 +704,7 @@ public class CreditsComponent : Component, IFastAccess
         public System.Globalization.CultureInfo CultureInfo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return CultureManager.Instance.GetCultureInfo(_LanguageCode); }
         }
 
         #endregion
@@ -541,17 +715,33 @@ public class CreditsComponent : Component, IFastAccess
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private LanguageInfo()
+            : this(",", ".", ":")
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private LanguageInfo(string numberFormatGroupingSeparator, string numberFormatDecimalSeparator, string numberFormatTimeSeparator)
         {
+            _DoubleNumberFormat = new System.Globalization.NumberFormatInfo { NumberGroupSeparator = numberFormatGroupingSeparator, NumberDecimalSeparator = numberFormatDecimalSeparator };
+            _IntegerNumberFormat = new System.Globalization.NumberFormatInfo { NumberGroupSeparator = numberFormatGroupingSeparator, NumberDecimalSeparator = numberFormatDecimalSeparator, NumberDecimalDigits = 0 };
+            _NumberFormatTimeSeparator = numberFormatTimeSeparator;
+            _UnicodeRanges = new List<UnicodeRange>();
+            _Direction = LocDirection.LeftToRight;
+            _Alignment = LocAlignment.Left;
+            _Rules = new GrammaticalRules();
+            _NameRules = new GrammaticalRules();
+            _GroupNumbersAbove = 9999;
+            _GroupFloatNumbersAbove = 9999;
         }
 
+        /// <summary>
+        /// Marks as supported the languages whose code is in the list, and no other.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void UpdateLanguages(List<string> supportedLanguages)
         {
+            foreach (LanguageInfo language in Languages)
+                language.Supported = supportedLanguages != null && supportedLanguages.Contains(language.LanguageCode);
         }
 
         /// <summary>
@@ -560,6 +750,44 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         static LanguageInfo()
         {
+            Any = new LanguageInfo { Exonym = "Any", Endonym = "Any", LanguageCode = "" };
+            Currencies = new LanguageInfo { Exonym = "Currencies", Endonym = "Currencies", LanguageCode = "currencies" };
+            English = new LanguageInfo(",", ".", ":") { Exonym = "English", Endonym = "English", LanguageCode = "en" };
+            French = new LanguageInfo("\u00A0", ",", ":") { Exonym = "French", Endonym = "Français", LanguageCode = "fr", Rules = new GrammaticalRules { new FrenchNonBreakingSpaceGrammaticalRule() } };
+            German = new LanguageInfo(".", ",", ":") { Exonym = "German", Endonym = "Deutsch", LanguageCode = "de" };
+            Italian = new LanguageInfo(".", ",", ":") { Exonym = "Italian", Endonym = "Italiano", LanguageCode = "it" };
+            Spanish = new LanguageInfo(".", ",", ":") { Exonym = "Spanish", Endonym = "Español", LanguageCode = "es" };
+            Japanese = new LanguageInfo(",", ".", ":") { Exonym = "Japanese", Endonym = "日本語", LanguageCode = "ja" };
+            Korean = new LanguageInfo(",", ".", ":") { Exonym = "Korean", Endonym = "한국어", LanguageCode = "ko" };
+            ChineseSimplifiedMandarin = new LanguageInfo(",", ".", ":") { Exonym = "Chinese (Simplified)", Endonym = "简体中文", LanguageCode = "zh-Hans", Rules = new GrammaticalRules { new ChineseCommaAndExclamationMarkGrammaticalRule() } };
+            Portuguese = new LanguageInfo(".", ",", ":") { Exonym = "Portuguese", Endonym = "Português", LanguageCode = "pt" };
+            Russian = new LanguageInfo("\u00A0", ",", ":") { Exonym = "Russian", Endonym = "Русский", LanguageCode = "ru" };
+            Turkish = new LanguageInfo(".", ",", ":") { Exonym = "Turkish", Endonym = "Türkçe", LanguageCode = "tr" };
+            ArabicModernStandard = new LanguageInfo(",", ".", ":") { Exonym = "Arabic", Endonym = "العربية", LanguageCode = "ar", Direction = LocDirection.RightToLeft, Alignment = LocAlignment.Right };
+            Thai = new LanguageInfo(",", ".", ":") { Exonym = "Thai", Endonym = "ไทย", LanguageCode = "th", Rules = new GrammaticalRules { new ThaiNonBreakingSpaceBeforeMaiyamokRule(), new ThaiForeignWordsGrammaticalRule() } };
+            Indonesian = new LanguageInfo(".", ",", ":") { Exonym = "Indonesian", Endonym = "Bahasa Indonesia", LanguageCode = "id" };
+            Vietnamese = new LanguageInfo(".", ",", ":") { Exonym = "Vietnamese", Endonym = "Tiếng Việt", LanguageCode = "vi" };
+            ChineseTraditionalCantonese = new LanguageInfo(",", ".", ":") { Exonym = "Chinese (Traditional)", Endonym = "繁體中文", LanguageCode = "zh-Hant", Rules = new GrammaticalRules { new ChineseCommaAndExclamationMarkGrammaticalRule() } };
+            Dutch = new LanguageInfo(".", ",", ":") { Exonym = "Dutch", Endonym = "Nederlands", LanguageCode = "nl" };
+            AmericanEnglish = new LanguageInfo(",", ".", ":") { Exonym = "American English", Endonym = "English (US)", LanguageCode = "en-US" };
+            AustralianEnglish = new LanguageInfo(",", ".", ":") { Exonym = "Australian English", Endonym = "English (Australia)", LanguageCode = "en-AU" };
+            BritishEnglish = new LanguageInfo(",", ".", ":") { Exonym = "British English", Endonym = "English (UK)", LanguageCode = "en-GB" };
+            CanadianFrench = new LanguageInfo("\u00A0", ",", ":") { Exonym = "Canadian French", Endonym = "Français (Canada)", LanguageCode = "fr-CA", Rules = new GrammaticalRules { new CanadianFrenchNonBreakingSpaceGrammaticalRule() } };
+            FranceFrench = new LanguageInfo("\u00A0", ",", ":") { Exonym = "French (France)", Endonym = "Français (France)", LanguageCode = "fr-FR", Rules = new GrammaticalRules { new FrenchNonBreakingSpaceGrammaticalRule() } };
+            BrazilianPortuguese = new LanguageInfo(".", ",", ":") { Exonym = "Brazilian Portuguese", Endonym = "Português (Brasil)", LanguageCode = "pt-BR" };
+            PortugalPortuguese = new LanguageInfo("\u00A0", ",", ":") { Exonym = "Portuguese (Portugal)", Endonym = "Português (Portugal)", LanguageCode = "pt-PT" };
+#pragma warning disable 612
+            DefaultLanguage = English;
+#pragma warning restore 612
+            Languages = new List<LanguageInfo>
+            {
+                English, French, German, Italian, Spanish, Japanese,
+                Korean, ChineseSimplifiedMandarin, Portuguese, Russian, Turkish, ArabicModernStandard,
+                Thai, Indonesian, Vietnamese, ChineseTraditionalCantonese, Dutch, AmericanEnglish,
+                AustralianEnglish, BritishEnglish, CanadianFrench, FranceFrench, BrazilianPortuguese, PortugalPortuguese,
+            };
+            for (int i = 0; i < Languages.Count; ++i)
+                Languages[i].LanguageIndex = i;
         }
     }
 }

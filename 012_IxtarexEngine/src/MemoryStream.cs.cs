@@ -153,6 +153,7 @@ namespace Ixtarex.Engine
 			, IntPtr buffer
 		)
 		{
+			InitSelf(TalrolinMemoryStream_private_Construct(deleteWhenDestroyed, size, buffer));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -163,6 +164,30 @@ namespace Ixtarex.Engine
 				self
 				, length
 			);
+		}
+
+		/// <summary>
+		/// Reads up to count bytes into buffer at offset; answers the number read.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int Read(IntPtr buffer, int offset, int count)
+		{
+			return TalrolinMemoryStream_private_Read(self, buffer, offset, count);
+		}
+
+		/// <summary>
+		/// Moves to pos from seekOrigin (a SeekOrigin value); answers the new position.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int Seek(int pos, int seekOrigin)
+		{
+			return TalrolinMemoryStream_private_Seek(self, pos, seekOrigin);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IntPtr TalrolinMemoryStream_private_GetInternalStreamHandle()
+		{
+			return TalrolinMemoryStream_private_GetInternalStreamHandle(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -357,6 +382,24 @@ namespace Ixtarex.Engine
 		public override void Flush()
 		{
 			mNativeStream.Flush();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override int Read(byte[] buffer, int offset, int count)
+		{
+			unsafe
+			{
+				fixed ( byte* p_buffer = buffer )
+				{
+					return mNativeStream.Read((IntPtr)p_buffer, offset, count);
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override long Seek(long offset, SeekOrigin origin)
+		{
+			return mNativeStream.Seek((int)offset, (int)origin);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -110,6 +110,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void CloseFile(IntPtr file)
         {
+            NativeFileSystem_CloseFile(file);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

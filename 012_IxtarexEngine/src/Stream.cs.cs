@@ -181,6 +181,39 @@ namespace Ixtarex.Engine
 			, OpenMode mode
 		)
 		{
+			InitSelf
+			(
+				TalrolinStream_private_Construct
+				(
+					relativePath != null ? Marshal.StringToHGlobalAnsi(relativePath) : IntPtr.Zero
+					, location
+					, mode
+				)
+			);
+		}
+
+		/// <summary>
+		/// Reads up to count bytes into buffer at offset; answers the number read.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int Read(IntPtr buffer, int offset, int count)
+		{
+			return TalrolinStream_private_Read(self, buffer, offset, count);
+		}
+
+		/// <summary>
+		/// Moves to pos from seekOrigin (a SeekOrigin value); answers the new position.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int Seek(int pos, int seekOrigin)
+		{
+			return TalrolinStream_private_Seek(self, pos, seekOrigin);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IntPtr TalrolinStream_private_GetInternalStreamHandle()
+		{
+			return TalrolinStream_private_GetInternalStreamHandle(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

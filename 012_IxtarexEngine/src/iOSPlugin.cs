@@ -59,6 +59,6 @@ namespace Ixtarex.Engine
 		{
 		}
 
-		public IntPtr AppDelegate { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public IntPtr AppDelegate { [MethodImpl(MethodImplOptions.NoInlining)]get { return iOSPluginManager.Instance.AppDelegate; } }
 	}
 }

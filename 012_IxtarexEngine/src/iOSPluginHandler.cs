@@ -104,6 +104,16 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative(OnDidFinishLaunchingWithOptions didFinishLaunchingWithOptionsCallback, OnContinueUserActivity continueUserActivityCallback, OnDidRegisterForRemoteNotificationsWithDeviceToken didRegisterForRemoteNotificationsWithDeviceTokenCallback, OnDidReceiveRemoteNotification didReceiveRemoteNotificationCallback, OnApplicationDidBecomeActive applicationDidBecomeActiveCallback, OnOpenURL openURLCallback, OnLog logCallback)
         {
+            InitSelf(iOSPluginHandler_Construct(didFinishLaunchingWithOptionsCallback, continueUserActivityCallback, didRegisterForRemoteNotificationsWithDeviceTokenCallback, didReceiveRemoteNotificationCallback, applicationDidBecomeActiveCallback, openURLCallback, logCallback));
+        }
+
+        /// <summary>
+        /// The application delegate of the native host.
+        /// </summary>
+        public IntPtr AppDelegate
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return iOSPluginHandler_GetAppDelegate(self); }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -30,7 +30,33 @@ namespace Ixtarex.Engine
             SetApplicationDidBecomeActive(ApplicationDidBecomeActive);
             SetOpenURL(OpenURL);
             SetLog(Log);
+            ConstructNative(OnDidFinishLaunchingWithOptionsDelegate, OnContinueUserActivityDelegate, OnDidRegisterForRemoteNotificationsWithDeviceTokenDelegate, OnDidReceiveRemoteNotificationDelegate, OnApplicationDidBecomeActiveDelegate, OnOpenURLDelegate, OnLogDelegate);
         }
+
+        /// <summary>
+        /// Each setter keeps its callback in a static field, so the delegate handed to native code
+        /// stays reachable for as long as native code may call it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetDidFinishLaunchingWithOptions(OnDidFinishLaunchingWithOptions callback) { OnDidFinishLaunchingWithOptionsDelegate = callback; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetContinueUserActivity(OnContinueUserActivity callback) { OnContinueUserActivityDelegate = callback; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetDidRegisterForRemoteNotificationsWithDeviceToken(OnDidRegisterForRemoteNotificationsWithDeviceToken callback) { OnDidRegisterForRemoteNotificationsWithDeviceTokenDelegate = callback; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetDidReceiveRemoteNotification(OnDidReceiveRemoteNotification callback) { OnDidReceiveRemoteNotificationDelegate = callback; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetApplicationDidBecomeActive(OnApplicationDidBecomeActive callback) { OnApplicationDidBecomeActiveDelegate = callback; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetOpenURL(OnOpenURL callback) { OnOpenURLDelegate = callback; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetLog(OnLog callback) { OnLogDelegate = callback; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPlugin(iOSPlugin plugin)
