@@ -172,6 +172,83 @@ namespace Ixtarex.Engine
     /// the one-byte U1 layout.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool PreferenceExists(string key)
+    {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        return AppPreferences_PreferenceExists(keyPtr);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
+    }
+
+    /// <summary>
+    /// The getters pair with the setters by value type, and answer defaultValue for a key that
+    /// was never set.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool GetPreference(string key, bool defaultValue)
+    {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        return AppPreferences_GetPreferenceAsBool(keyPtr, defaultValue);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int GetPreference(string key, int defaultValue)
+    {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        return AppPreferences_GetPreferenceAsInt(keyPtr, defaultValue);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static float GetPreference(string key, float defaultValue)
+    {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      try
+      {
+        return AppPreferences_GetPreferenceAsFloat(keyPtr, defaultValue);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetPreference(string key, string defaultValue)
+    {
+      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
+      IntPtr defaultPtr = Utils.PointerHelper.PointerFromString(defaultValue);
+      try
+      {
+        IntPtr value = AppPreferences_GetPreferenceAsString(keyPtr, defaultPtr);
+        return value == IntPtr.Zero ? null : Marshal.PtrToStringAnsi(value);
+      }
+      finally
+      {
+        Utils.PointerHelper.Free(keyPtr);
+        Utils.PointerHelper.Free(defaultPtr);
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue)
     {
       IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);

@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Ixtarex.Engine.Debug;
 using Ixtarex.Engine.Notifications;
 using Ixtarex.Logs;
 using System;
@@ -26,12 +25,12 @@ namespace Ixtarex.Engine
 		public event EventHandler<Notification> NotificationReceived;
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected void NotifyNotificationReceived(Notification notification) { }
+		protected void NotifyNotificationReceived(Notification notification) { NotificationReceived?.Invoke(this, notification); }
 
 		public event EventHandler<int> AlertWasDismissed;
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected void NotifyAlertWasDismissed(int tag) { }
+		protected void NotifyAlertWasDismissed(int tag) { AlertWasDismissed?.Invoke(this, tag); }
 
 		private string _DeviceToken;
 
@@ -89,31 +88,31 @@ namespace Ixtarex.Engine
 		public IEnumerable<Notification> LaunchedNotifications
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return LaunchNotifications; }
 		}
 
 		public virtual IEnumerable<Notification> LaunchNotifications
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return System.LaunchNotifications; }
 		}
 
 		public virtual bool IsRegistered
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return DeviceToken != null; }
 		}
 
 		public int BadgeCount
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return Badges == null ? 0 : Badges.Count; }
 		}
 
 		public string SoundName
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			set { }
+			set { System.SoundName = value; }
 		}
 
 		protected MainThreadInvoker Invoker;
@@ -131,16 +130,48 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnStart() { }
+		public override void OnStart()
+		{
+			base.OnStart();
+			Badges = new BadgeManager(System);
+			if (Scheduler == null)
+				Scheduler = new Scheduler<ScheduleConfig>(System);
+			System.DeviceTokenReceived += OnSystemDeviceTokenReceived;
+			System.NotificationReceived += OnSystemNotificationReceived;
+			System.AlertWasDismissed += OnSystemAlertWasDismissed;
+			StartReceivingNotifications();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnStop() { }
+		public override void OnStop()
+		{
+			PauseReceivingNotifications();
+			System.DeviceTokenReceived -= OnSystemDeviceTokenReceived;
+			System.NotificationReceived -= OnSystemNotificationReceived;
+			System.AlertWasDismissed -= OnSystemAlertWasDismissed;
+			base.OnStop();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public override void OnUpdate() { }
+		public override void OnUpdate()
+		{
+			base.OnUpdate();
+			InvokeActions();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnSystemDeviceTokenReceived(object sender, string token) { }
+		protected virtual void OnSystemDeviceTokenReceived(object sender, string token)
+		{
+			// The system may report from any thread; the component tells its handlers from the update.
+			Invoker.Post(() =>
+			{
+				string previous = DeviceToken;
+				DeviceToken = token;
+				DeviceTokenReceived?.Invoke(this, token);
+				if (previous != null && previous != token)
+					OnSystemDeviceTokenChanged(sender, token);
+			});
+		}
 
 		/// <summary>
 		/// The first parameter is typed INotificationSystem, so this handler cannot bind to an
@@ -148,50 +179,91 @@ namespace Ixtarex.Engine
 		/// unregistered handler.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnSystemDeviceRegistered(INotificationSystem system, string token) { }
+		protected virtual void OnSystemDeviceRegistered(INotificationSystem system, string token)
+		{
+			Invoker.Post(() => Registered?.Invoke(this, token));
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnSystemDeviceUnregistered(INotificationSystem system, string token) { }
+		protected virtual void OnSystemDeviceUnregistered(INotificationSystem system, string token)
+		{
+			Invoker.Post(() => Unregistered?.Invoke(this, token));
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnSystemNotificationReceived(object sender, Notification notification) { }
+		protected virtual void OnSystemNotificationReceived(object sender, Notification notification)
+		{
+			Invoker.Post(() => NotifyNotificationReceived(notification));
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnSystemAlertWasDismissed(object sender, int tag) { }
+		protected virtual void OnSystemAlertWasDismissed(object sender, int tag)
+		{
+			Invoker.Post(() => OnAlertWasDismissed(tag));
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnSystemDeviceTokenRevoked(object sender, string token) { }
+		protected virtual void OnSystemDeviceTokenRevoked(object sender, string token)
+		{
+			Invoker.Post(() => DeviceTokenRevoked?.Invoke(this, token));
+		}
 
 		/// <summary>
 		/// Private and non-virtual, unlike the other system handlers, so subclasses cannot override
 		/// how a token change is handled.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		private void OnSystemDeviceTokenChanged(object sender, string token) { }
+		private void OnSystemDeviceTokenChanged(object sender, string token)
+		{
+			DeviceTokenChanged?.Invoke(this, token);
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void StartReceivingNotifications() { }
+		public void StartReceivingNotifications()
+		{
+			System.Start();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void PauseReceivingNotifications() { }
+		public void PauseReceivingNotifications()
+		{
+			System.Pause();
+		}
 
 		/// <summary>
 		/// cancelPrevious defaults to true. Optional defaults are compiled into each call site, so
 		/// changing the default reaches callers only after they are rebuilt.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void ScheduleLocalNotification(NotificationArgs settings, bool cancelPrevious = true) { }
+		public void ScheduleLocalNotification(NotificationArgs settings, bool cancelPrevious = true)
+		{
+			if (settings.SoundName == null)
+				settings.SoundName = System.SoundName;
+			System.ScheduleLocalNotification(settings, cancelPrevious);
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void CancelAllLocalNotifications() { }
+		public void CancelAllLocalNotifications()
+		{
+			System.CancelAllLocalNotifications();
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void CancelLocalNotification(string key) { }
+		public void CancelLocalNotification(string key)
+		{
+			System.CancelLocalNotification(key);
+		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		private void InvokeActions() { }
+		private void InvokeActions()
+		{
+			Invoker.InvokeActions();
+		}
 
-		protected BaseNotificationComponent() { }
+		protected BaseNotificationComponent()
+		{
+			Invoker = new MainThreadInvoker();
+		}
 
 		/// <summary>
 		/// Explicit interface implementation, so it is callable only through an IFastAccess
@@ -201,7 +273,10 @@ namespace Ixtarex.Engine
 		void IFastAccess.SetFastValue(int token, int level, object value) { }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		protected virtual void OnAlertWasDismissed(int tag) { }
+		protected virtual void OnAlertWasDismissed(int tag)
+		{
+			NotifyAlertWasDismissed(tag);
+		}
 
 		/// <summary>
 		/// Static with no initializer, so there is one map for this class, null until assigned.

@@ -57,10 +57,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				m_LanguageChangedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				m_LanguageChangedHandler -= value;
 			}
 		}
 
@@ -69,10 +71,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				m_LanguagePostChangedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				m_LanguagePostChangedHandler -= value;
 			}
 		}
 
@@ -81,10 +85,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				m_LanguageChangedAsyncHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				m_LanguageChangedAsyncHandler -= value;
 			}
 		}
 
@@ -93,6 +99,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				SetLanguage(value);
 			}
 		}
 
@@ -102,6 +109,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				m_Culture = value;
 			}
 		}
 
@@ -114,18 +122,16 @@ namespace Ixtarex.Engine
 
 		public bool DefaultArgumentsPassingIsDictionary
 		{
+			get;
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			set;
 		}
 
 		public bool MustFormatArguments
 		{
+			get;
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			set;
 		}
 
 		public IDataProvider DataProvider
@@ -133,6 +139,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				m_DataProvider = value;
 			}
 		}
 
@@ -164,46 +171,120 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			base.OnCreate();
+			ConstructNative();
+			InitLanguage();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void InitLanguage()
 		{
+			if (m_InitLanguage)
+				return;
+			m_InitLanguage = true;
+			// The language saved last time, else the device's, else English.
+			string saved = m_DataProvider?.Get(LanguageKey)?.ToString();
+			LanguageInfo language = FindLanguage(saved) ?? FindLanguage(DeviceLanguageName) ?? LanguageInfo.English;
+			LanguagePromptNeeded = FindLanguage(saved) == null;
+			SilentlySetLanguage(language);
+			m_IsInitDone = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClearForcedLanguage()
 		{
+			m_ForceLanguageInternal = false;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetForcedLanguage(LanguageInfo lang)
 		{
+			m_ForceLanguageInternal = true;
+			SetLanguage(lang, true, false);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetLanguage(string languageCode, bool forceUpdate = false)
 		{
+			// A code that names no language changes nothing.
+			SetLanguage(FindLanguage(languageCode), forceUpdate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetLanguage(LanguageInfo lang, bool forceUpdate = false, bool saveChange = true)
 		{
+			if (lang == null)
+				return;
+			if (!forceUpdate && m_Culture.Language == lang)
+				return;
+			Culture? from = m_IsInitDone && m_Culture.Language != null ? m_Culture : (Culture?)null;
+			Culture = new Culture(lang);
+			LocalizationManager.MainLanguage = lang;
+			if (saveChange && m_DataProvider != null)
+				m_DataProvider.Set(LanguageKey, lang.LanguageCode);
+			SetMenuManagerLanguageThreadSafe(lang.LanguageCode);
+			m_LanguageChangedHandler?.Invoke(from, m_Culture);
+			m_LanguagePostChangedHandler?.Invoke(from, m_Culture);
+			if (m_LanguageChangedAsyncHandler != null)
+				foreach (LanguageChangedAsyncHandler handler in m_LanguageChangedAsyncHandler.GetInvocationList())
+					handler(m_Culture);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SilentlySetLanguage(string languageCode)
 		{
+			SilentlySetLanguage(FindLanguage(languageCode));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SilentlySetLanguage(LanguageInfo lang)
 		{
+			// The language changes with no handler told and nothing saved.
+			if (lang == null)
+				return;
+			Culture = new Culture(lang);
+			LocalizationManager.MainLanguage = lang;
+		}
+
+		/// <summary>
+		/// The key under which the data provider keeps the chosen language's code.
+		/// </summary>
+		public const string LanguageKey = "Language";
+
+		/// <summary>
+		/// The language of the device, as the native side names it ("fr-CA", "en", ...).
+		/// </summary>
+		public string DeviceLanguageName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Marshal.PtrToStringAnsi(LocalizationComponent_GetDeviceLanguageName(self)); }
+		}
+
+		/// <summary>
+		/// The language of code (its exact code first, then its language part: "fr-BE" is French),
+		/// or null when it names none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static LanguageInfo FindLanguage(string code)
+		{
+			if (string.IsNullOrEmpty(code))
+				return null;
+			LanguageInfo language = LanguageInfo.Languages.Find(l => string.Equals(l.LanguageCode, code, StringComparison.OrdinalIgnoreCase));
+			int dash = code.IndexOf('-');
+			return language ?? (dash > 0 ? FindLanguage(code.Substring(0, dash)) : null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetMenuManagerLanguageThreadSafe(string language)
 		{
+			MenuManager menuManager = GameApplication.Instance?.FindSystem<MenuManager>();
+			if (menuManager == null)
+				return;
+			GameApplication application = GameApplication.Instance;
+			if (application.GameApplicationThread == System.Threading.Thread.CurrentThread)
+				menuManager.SetLanguage(language);
+			else
+				application.Context.Post(delegate { menuManager.SetLanguage(language); }, null);
 		}
 
 		[TemplateIgnore(true)]

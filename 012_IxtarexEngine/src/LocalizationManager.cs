@@ -14,5 +14,11 @@ namespace Ixtarex.Engine
 		public LocalizationManager()
 		{
 		}
+
+		/// <summary>
+		/// The language the application shows its text in, set by the localization component and
+		/// cleared when the main loop closes.
+		/// </summary>
+		internal static LanguageInfo MainLanguage { get; set; }
 	}
 }

@@ -155,19 +155,19 @@ namespace Ixtarex.Engine
 		public IntPtr NativePtr { [MethodImpl(MethodImplOptions.NoInlining)] get { return MarshalledNotification_GetNativePtr(self); } }
 		public global::Ixtarex.Engine.NotificationType Type { [MethodImpl(MethodImplOptions.NoInlining)] get { return MarshalledNotification_GetType(self); } [MethodImpl(MethodImplOptions.NoInlining)] set { MarshalledNotification_SetType(self, value); } }
 		/// <summary>
-		/// The setter marshals value into a UTF-8 buffer that is disposed as soon as the native
+		/// The setter marshals value into a native copy that is disposed as soon as the native
 		/// call returns, so native code has to copy the text to keep it. The getter returns null
 		/// for a null native pointer.
 		/// </summary>
-		public string Text { [MethodImpl(MethodImplOptions.NoInlining)] get { return global::System.Runtime.InteropServices.Marshal.PtrToStringAuto(MarshalledNotification_GetText(self)); } [MethodImpl(MethodImplOptions.NoInlining)] set { using (var marshaled = global::Ixtarex.Engine.Marshal.AsUtf8String(value)) MarshalledNotification_SetText(self, marshaled.self); } }
+		public string Text { [MethodImpl(MethodImplOptions.NoInlining)] get { return global::System.Runtime.InteropServices.Marshal.PtrToStringAuto(MarshalledNotification_GetText(self)); } [MethodImpl(MethodImplOptions.NoInlining)] set { using (var marshaled = (TalrolinString)value) MarshalledNotification_SetText(self, marshaled); } }
 		public bool HasText { [MethodImpl(MethodImplOptions.NoInlining)] get { return MarshalledNotification_GetHasText(self); } }
 		public bool WasAppLaunchedFromNotification { [MethodImpl(MethodImplOptions.NoInlining)] get { return MarshalledNotification_GetWasAppLaunchedFromNotification(self); } [MethodImpl(MethodImplOptions.NoInlining)] set { MarshalledNotification_SetWasAppLaunchedFromNotification(self, value); } }
 		public bool WasInBackground { [MethodImpl(MethodImplOptions.NoInlining)] get { return MarshalledNotification_GetWasInBackground(self); } [MethodImpl(MethodImplOptions.NoInlining)] set { MarshalledNotification_SetWasInBackground(self, value); } }
 		/// <summary>
-		/// Marshalled the same way as Text: a temporary UTF-8 buffer on set, and null on get when
+		/// Marshalled the same way as Text: a temporary native copy on set, and null on get when
 		/// native code returns a null pointer.
 		/// </summary>
-		public string UserData { [MethodImpl(MethodImplOptions.NoInlining)] get { return global::System.Runtime.InteropServices.Marshal.PtrToStringAuto(MarshalledNotification_GetUserData(self)); } [MethodImpl(MethodImplOptions.NoInlining)] set { using (var marshaled = global::Ixtarex.Engine.Marshal.AsUtf8String(value)) MarshalledNotification_SetUserData(self, marshaled.self); } }
+		public string UserData { [MethodImpl(MethodImplOptions.NoInlining)] get { return global::System.Runtime.InteropServices.Marshal.PtrToStringAuto(MarshalledNotification_GetUserData(self)); } [MethodImpl(MethodImplOptions.NoInlining)] set { using (var marshaled = (TalrolinString)value) MarshalledNotification_SetUserData(self, marshaled); } }
 		public bool HasUserData { [MethodImpl(MethodImplOptions.NoInlining)] get { return MarshalledNotification_GetHasUserData(self); } }
 	}
 }

@@ -21,7 +21,7 @@ namespace Ixtarex.Engine
 		private static int currentId = 0;
 		private int selfId;
 
-		[MethodImpl(MethodImplOptions.NoInlining)] protected override void OnDestroy() {}
+		[MethodImpl(MethodImplOptions.NoInlining)] protected override void OnDestroy() { UnassignId(); Dispose(); base.OnDestroy(); }
 
 		/// <summary>
 		/// Registers this instance under the lowest free id at or above currentId. currentId never
@@ -52,9 +52,18 @@ namespace Ixtarex.Engine
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] public NativeNotificationComponent() {}
+		/// <summary>
+		/// The native object is made with this instance's id, so the native callbacks find it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public NativeNotificationComponent()
+		{
+			AssignId();
+			ConstructNative(selfId, DeviceTokenReceivedDelegate, NotificationReceivedDelegate, AlertWasDismissedDelegate);
+			NativeNotificationSystem.InstancePtr = self;
+		}
 
-		public override INotificationSystem System { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public override INotificationSystem System { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeNotificationSystem.Instance; } }
 
 		/// <summary>
 		/// Signatures the native plugin calls back with. instance_ID is the key into instances.
@@ -67,7 +76,7 @@ namespace Ixtarex.Engine
 		private Action onDisposing;
 		private bool autoDestroy;
 		private bool disposed;
-		public bool Disposed { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Disposed { [MethodImpl(MethodImplOptions.NoInlining)] get { return disposed; } }
 
 		/// <summary>
 		/// Entry point from native code. An unknown or removed id is dropped, and every exception
@@ -98,7 +107,7 @@ namespace Ixtarex.Engine
 					return;
 				// The wrapper gets autoDestroy false and does not own the record, so disposing it
 				// never destructs the native notification passed in.
-				x.OnNotificationReceived(new MarshalledNotification(notif));
+				x.OnNotificationReceived(new Notifications.Notification(new MarshalledNotification(notif), x.System.Context));
 			}
 			catch {}
 		}
@@ -115,6 +124,7 @@ namespace Ixtarex.Engine
 				NativeNotificationComponent x;
 				if (!NativeNotificationComponent.instances.TryGetValue(id, out x) || null == x)
 					return;
+				NativeNotificationSystem.Instance.OnAlertWasDismissed(tag);
 			}
 			catch {}
 		}
@@ -124,11 +134,8 @@ namespace Ixtarex.Engine
 		{
 			try
 			{
-				// Copied to a local so a handler removed between the null check and the call
-				// cannot lead to a call on null.
-				var onDeviceTokenReceived = DeviceTokenReceived;
-				if (null != onDeviceTokenReceived)
-					onDeviceTokenReceived(deviceToken);
+				// The system tells its listeners, this component among them.
+				NativeNotificationSystem.Instance.OnDeviceTokenReceived(deviceToken);
 			}
 			catch {}
 		}
@@ -138,9 +145,7 @@ namespace Ixtarex.Engine
 		{
 			try
 			{
-				var onNotificationReceived = NotificationReceived;
-				if (null != onNotificationReceived)
-					onNotificationReceived(notification);
+				NativeNotificationSystem.Instance.OnNotificationReceived(notification);
 			}
 			catch {}
 		}

@@ -44,36 +44,48 @@ namespace Ixtarex.Engine
         [UserPreferenceAttribute(true, "MasterVolume")]
         public float MasterVolume
         {
+            get { return masterVolume; }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                masterVolume = value;
+                NativeSetUserPreference("MasterVolume", value);
             }
         }
         
         [UserPreferenceAttribute(true, "MusicVolume")]
         public float MusicVolume
         {
+            get { return musicVolume; }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                musicVolume = value;
+                NativeSetUserPreference("MusicVolume", value);
             }
         }
         
         [UserPreferenceAttribute(true, "SFXVolume")]
         public float SFXVolume
         {
+            get { return sfxVolume; }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                sfxVolume = value;
+                NativeSetUserPreference("SFXVolume", value);
             }
         }
         
         [UserPreferenceAttribute(true, "VOVolume")]
         public float VOVolume
         {
+            get { return voVolume; }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                voVolume = value;
+                NativeSetUserPreference("VOVolume", value);
             }
         }
         
@@ -89,10 +101,12 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                userPreferencesChanged += value;
             }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                userPreferencesChanged -= value;
             }
         }
         
@@ -106,10 +120,12 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                userPreferencesSaved += value;
             }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                userPreferencesSaved -= value;
             }
         }
         
@@ -122,7 +138,7 @@ namespace Ixtarex.Engine
             public string Name
             {
                 [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
-                get;
+                get { return name; }
             }
             
             private readonly string name;
@@ -130,7 +146,7 @@ namespace Ixtarex.Engine
             public bool NotifyChanged
             {
                 [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
-                get;
+                get { return notifyChanged; }
             }
             
             private readonly bool notifyChanged;
@@ -143,17 +159,23 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             public UserPreferenceAttribute(bool notifyChanged = false, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
             {
+                this.notifyChanged = notifyChanged;
+                this.name = name;
             }
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            base.OnCreate();
+            InitializeFromLocalStorage();
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            NativeSaveUserPreferences();
+            base.OnDestroy();
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -177,21 +199,44 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void InitializeFromLocalStorage()
         {
+            // Each preference takes the value kept on the device, or keeps its own when none is kept.
+            foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                UserPreferenceAttribute attribute = property.GetCustomAttribute<UserPreferenceAttribute>();
+                if (attribute == null || property.PropertyType != typeof(float) || !AppPreferences.PreferenceExists(attribute.Name))
+                    continue;
+                property.SetValue(this, AppPreferences.GetPreference(attribute.Name, (float)property.GetValue(this)));
+            }
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void NativeSetUserPreference(string propertyName, object value)
         {
+            PropertyInfo property = GetType().GetProperty(propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            UserPreferenceAttribute attribute = property?.GetCustomAttribute<UserPreferenceAttribute>();
+            string name = attribute?.Name ?? propertyName;
+            if (value is float)
+                AppPreferences.SetPreference(name, (float)value);
+            else if (value is int)
+                AppPreferences.SetPreference(name, (int)value);
+            else if (value is bool)
+                AppPreferences.SetPreference(name, (bool)value);
+            else
+                AppPreferences.SetPreference(name, value?.ToString());
+            if (attribute != null && attribute.NotifyChanged)
+                userPreferencesChanged?.Invoke(this, property);
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void NativeSaveUserPreferences()
         {
+            userPreferencesSaved?.Invoke(this, EventArgs.Empty);
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void NativeRevertUserPreferences()
         {
+            InitializeFromLocalStorage();
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]

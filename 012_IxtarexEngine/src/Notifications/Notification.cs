@@ -150,7 +150,13 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Notification(string key, NotificationType type, string body, bool wasAppLaunchedFromNotification, bool wasInBackground, JObject data=null)
         {
-
+            this._Key = key;
+            this._Type = type;
+            this._Message = body;
+            this._wasAppLaunchedFromNotification = wasAppLaunchedFromNotification;
+            this._wasInBackground = wasInBackground;
+            this._Data = data;
+            this._Action = (string)data?[ActionField];
         }
 
 
@@ -160,7 +166,15 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal Notification(MarshalledNotification notif, INotificationSystemContext context)
         {
-
+            this._Type = notif.Type;
+            this._Message = notif.HasText ? notif.Text : null;
+            this._wasAppLaunchedFromNotification = notif.WasAppLaunchedFromNotification;
+            this._wasInBackground = notif.WasInBackground;
+            this._Data = notif.HasUserData && !string.IsNullOrEmpty(notif.UserData) ? JObject.Parse(notif.UserData) : null;
+            // A local notification carries the key it was scheduled under in its data; a remote
+            // one has none and stays anonymous.
+            this._Key = (string)this._Data?[ScheduleKeyField];
+            this._Action = (string)this._Data?[ActionField];
         }
     }
 
