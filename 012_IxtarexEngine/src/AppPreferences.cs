@@ -171,18 +171,31 @@ namespace Ixtarex.Engine
     /// The public overloads pair with the native setters by argument type; the bool overload keeps
     /// the one-byte U1 layout.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public static bool PreferenceExists(string key)
+    /// <summary>
+    /// Calls native code with a native copy of key, freed once the call has returned.
+    /// </summary>
+    private static T WithKey<T>(string key, Func<IntPtr, T> call)
     {
       IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
       try
       {
-        return AppPreferences_PreferenceExists(keyPtr);
+        return call(keyPtr);
       }
       finally
       {
         Utils.PointerHelper.Free(keyPtr);
       }
+    }
+
+    private static void WithKey(string key, Action<IntPtr> call)
+    {
+      WithKey(key, keyPtr => { call(keyPtr); return true; });
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool PreferenceExists(string key)
+    {
+      return WithKey(key, AppPreferences_PreferenceExists);
     }
 
     /// <summary>
@@ -192,43 +205,19 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool GetPreference(string key, bool defaultValue)
     {
-      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
-      try
-      {
-        return AppPreferences_GetPreferenceAsBool(keyPtr, defaultValue);
-      }
-      finally
-      {
-        Utils.PointerHelper.Free(keyPtr);
-      }
+      return WithKey(key, keyPtr => AppPreferences_GetPreferenceAsBool(keyPtr, defaultValue));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int GetPreference(string key, int defaultValue)
     {
-      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
-      try
-      {
-        return AppPreferences_GetPreferenceAsInt(keyPtr, defaultValue);
-      }
-      finally
-      {
-        Utils.PointerHelper.Free(keyPtr);
-      }
+      return WithKey(key, keyPtr => AppPreferences_GetPreferenceAsInt(keyPtr, defaultValue));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static float GetPreference(string key, float defaultValue)
     {
-      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
-      try
-      {
-        return AppPreferences_GetPreferenceAsFloat(keyPtr, defaultValue);
-      }
-      finally
-      {
-        Utils.PointerHelper.Free(keyPtr);
-      }
+      return WithKey(key, keyPtr => AppPreferences_GetPreferenceAsFloat(keyPtr, defaultValue));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,43 +240,19 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue)
     {
-      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
-      try
-      {
-        AppPreferences_SetPreference(keyPtr, defaultValue);
-      }
-      finally
-      {
-        Utils.PointerHelper.Free(keyPtr);
-      }
+      WithKey(key, keyPtr => AppPreferences_SetPreference(keyPtr, defaultValue));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, int defaultValue)
     {
-      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
-      try
-      {
-        AppPreferences_SetPreference0(keyPtr, defaultValue);
-      }
-      finally
-      {
-        Utils.PointerHelper.Free(keyPtr);
-      }
+      WithKey(key, keyPtr => AppPreferences_SetPreference0(keyPtr, defaultValue));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetPreference(string key, float defaultValue)
     {
-      IntPtr keyPtr = Utils.PointerHelper.PointerFromString(key);
-      try
-      {
-        AppPreferences_SetPreference1(keyPtr, defaultValue);
-      }
-      finally
-      {
-        Utils.PointerHelper.Free(keyPtr);
-      }
+      WithKey(key, keyPtr => AppPreferences_SetPreference1(keyPtr, defaultValue));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -83,6 +83,91 @@ namespace Ixtarex.Engine
 		public Gamepad() { }
 
 		/// <summary>
+		/// The input manager's pad: the first one, read through the mapper of the platform's
+		/// controllers.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Gamepad(InputManager inputManager)
+			: this(0, new GamepadSettings(), IsAppleController() ? (IGamepadMapper)new iOSGameControllerMapper() : new XboxMapper())
+		{
+		}
+
+		private static bool IsAppleController()
+		{
+			var platform = PlatformInfo.CurrentPlatform;
+			return platform == PlatformInfo.PlatformType.iOS || platform == PlatformInfo.PlatformType.tvOS || platform == PlatformInfo.PlatformType.macOS;
+		}
+
+		/// <summary>
+		/// Pads are told apart by their index.
+		/// </summary>
+		public int Id
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return gamepadIndex; }
+		}
+
+		/// <summary>
+		/// A pad has no keyboard keys to tell of.
+		/// </summary>
+		event Action<Keyboard.Key, bool> IInputDevice.KeyChanged { add { } remove { } }
+
+		/// <summary>
+		/// Hands the changes queued since the last frame to the bindings listening to them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void DispatchInputEvents()
+		{
+			DispatchChanges();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SimulateConnectionChangedEvent()
+		{
+			inputReceived(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The input manager's callbacks for the native pad events. A button event reaches the pad
+		/// of its index; connection and pause events only tell that input came.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool OnButtonEvent(uint type, OnButtonChangedArgs args)
+		{
+			if (instance == null || instance.GamepadIndex != args.gamepadIndex)
+				return false;
+			instance.OnButtonChanged(args.buttonIndex, args.pressState);
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool OnConnectionEvent(uint type, OnConnectionChangedArgs args)
+		{
+			if (instance == null || instance.GamepadIndex != args.gamepadIndex)
+				return false;
+			instance.SimulateConnectionChangedEvent();
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool OnPauseEvent(uint type, OnPausedArgs args)
+		{
+			if (instance == null || instance.GamepadIndex != args.gamepadIndex)
+				return false;
+			instance.inputReceived(instance, EventArgs.Empty);
+			return true;
+		}
+
+		/// <summary>
+		/// A pad's cursor is not one of its sources; the event is left to others.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool OnCursorEvent(uint type, OnCursorChangedArgs args)
+		{
+			return false;
+		}
+
+		/// <summary>
 		/// Both native callbacks are registered here. ConstructNative closes any handle already
 		/// held before storing the new one.
 		/// </summary>
@@ -489,6 +574,10 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Constructor / Destructor
+        [DllImport ("__Internal", EntryPoint = "Gamepad_Construct", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern IntPtr ConstructNative1 (int gamepadIndex, OnButtonChangedFunction buttonChangedCallback, OnSensorChangedFunction sensorChangedCallback);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative(int gamepadIndex, OnButtonChangedFunction buttonChangedCallback, OnSensorChangedFunction stickChangedCallback)
         {
@@ -741,6 +830,22 @@ namespace Ixtarex.Engine
         };
 
         public delegate void OnButtonChangedFunction(OnButtonChangedArgs args);
+
+        /// <summary>
+        /// One sensor's new reading: sticks use value1 and value2, accelerometers and gyroscopes
+        /// all three, single axes value1 alone.
+        /// </summary>
+        public struct OnSensorChangedArgs {
+            public int gamepadIndex;
+            public int gamepadType;
+            public int sensorType;
+            public int sensorIndex;
+            public float value1;
+            public float value2;
+            public float value3;
+        };
+
+        public delegate void OnSensorChangedFunction(OnSensorChangedArgs args);
 
         public struct OnConnectionChangedArgs {
             public int gamepadIndex;

@@ -124,16 +124,45 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative(OnRenderForScreenshot renderForScreenshotCallback)
         {
+            InitSelf(NativeScreenshot_Construct(renderForScreenshotCallback));
         }
 
+        /// <summary>
+        /// The shared capturer that the automation's screenshots read.
+        /// </summary>
+        internal static readonly NativeScreenshot instance = new NativeScreenshot();
+
+        /// <summary>
+        /// Raised once a capture is taken, when its pixels can be read.
+        /// </summary>
+        public event Action<NativeScreenshot> OnScreenshotTaken;
+
+        /// <summary>
+        /// Captures the screen now; the pixels and their layout are read from this object after.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Take()
         {
+            NativeScreenshot_Take(self);
+            OnScreenshotTaken?.Invoke(this);
         }
+
+        public int Size { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeScreenshot_GetSize(self); } }
+
+        public int Width { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeScreenshot_GetWidth(self); } }
+
+        public int Height { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeScreenshot_GetHeight(self); } }
+
+        public int Stride { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeScreenshot_GetStride(self); } }
+
+        public IntPtr Data { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeScreenshot_GetData(self); } }
+
+        public E_PIXEL_FORMAT PixelFormat { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeScreenshot_GetPixelFormat(self); } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NativeScreenshot()
         {
+            ConstructNative(OnRenderForScreenshotDelegate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -343,6 +343,14 @@ namespace Ixtarex.Engine
 		public int Position
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return TalrolinStream_private_GetPosition
+				(
+					self
+				);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				TalrolinStream_private_SetPosition

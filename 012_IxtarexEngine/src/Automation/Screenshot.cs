@@ -27,23 +27,18 @@ namespace Ixtarex.Engine.Automation
 		public void Take()
 		{
 			// The properties change only when the OnScreenshotTaken callback fires.
-			nativeScreenshot.TakeScreenshot();
+			nativeScreenshot.Take();
 		}
 		
 		private void OnScreenshotTaken(NativeScreenshot sender)
 		{
-			// The texture is locked before its fields are read; Data receives the texture's
-			// pointer, not copied pixels.
-			sender.Texture.Lock();			
-			Data = sender.Texture.data;
-			Size = sender.Texture.dataSize;
-			Width = sender.Texture.width;
-			Height = sender.Texture.height;
-			Stride = sender.Texture.stride;
-			
-			glitch.video.TextureEditor texEditor;	
-			texEditor = new glitch.video.TextureEditor(sender.Texture);
-			PixelFormat = texEditor.Format;			
+			// Data receives the capture's pointer, not copied pixels.
+			Data = sender.Data;
+			Size = sender.Size;
+			Width = sender.Width;
+			Height = sender.Height;
+			Stride = sender.Stride;
+			PixelFormat = sender.PixelFormat;
 		}
 		
 		/// <summary>

@@ -14,7 +14,9 @@ namespace Ixtarex.Engine.Input
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GameInputPreset(string presetName)
-        {}
+        {
+            PresetName = presetName;
+        }
 
         private string _PresetName;
         public string PresetName
@@ -27,6 +29,7 @@ namespace Ixtarex.Engine.Input
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddBinding(string actionName, IInputSourceBinding map)
         {
+            Bindings.Add(new Binding(actionName, map));
         }
 
         /// <summary>
@@ -36,6 +39,7 @@ namespace Ixtarex.Engine.Input
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddBinding(string actionName, Keyboard.Key key, params Keyboard.Key[] keys)
         {
+            AddBinding(actionName, new Keyboard.Binding(key, keys));
         }
 
         /// <summary>
@@ -44,17 +48,26 @@ namespace Ixtarex.Engine.Input
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddBinding(string actionName, Mouse.InputSource mouseInput, params Mouse.InputSource[] mouseInputs)
         {
+            AddBinding(actionName, new Mouse.Binding(mouseInput, mouseInputs));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BindDevice(IInputDevice device, IBindableInput bindableInput)
         {
-
+            // A binding whose action the input lacks binds nothing.
+            foreach (var binding in Bindings)
+            {
+                var listener = bindableInput.GetSourceListener(binding.Action);
+                if (listener != null)
+                    binding.InputSource.Bind(device, listener);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnbindAll()
         {
+            foreach (var binding in Bindings)
+                binding.InputSource.UnbindAll();
         }
 
 

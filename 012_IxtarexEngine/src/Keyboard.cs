@@ -1,0 +1,295 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.Input;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// The keyboard as an input device. The native core reports each key through OnKeyEvent; the
+	/// key is told to KeyChanged at once, and to the bindings listening to it when the input
+	/// manager dispatches the frame's input.
+	/// </summary>
+	public class Keyboard : IInputDevice
+	{
+		/// <summary>
+		/// The keys, numbered as the native core numbers them, from 0 with no gap.
+		/// </summary>
+		public enum Key
+		{
+			Number0 = 0,
+			Number1 = 1,
+			Number2 = 2,
+			Number3 = 3,
+			Number4 = 4,
+			Number5 = 5,
+			Number6 = 6,
+			Number7 = 7,
+			Number8 = 8,
+			Number9 = 9,
+			A = 10,
+			B = 11,
+			C = 12,
+			D = 13,
+			E = 14,
+			F = 15,
+			G = 16,
+			H = 17,
+			I = 18,
+			J = 19,
+			K = 20,
+			L = 21,
+			M = 22,
+			N = 23,
+			O = 24,
+			P = 25,
+			Q = 26,
+			R = 27,
+			S = 28,
+			T = 29,
+			U = 30,
+			V = 31,
+			W = 32,
+			X = 33,
+			Y = 34,
+			Z = 35,
+			Up = 36,
+			Right = 37,
+			Down = 38,
+			Left = 39,
+			F1 = 40,
+			F2 = 41,
+			F3 = 42,
+			F4 = 43,
+			F5 = 44,
+			F6 = 45,
+			F7 = 46,
+			F8 = 47,
+			F9 = 48,
+			F10 = 49,
+			F11 = 50,
+			F12 = 51,
+			Esc = 52,
+			Tab = 53,
+			Back = 54,
+			Return = 55,
+			Numpad0 = 56,
+			Numpad1 = 57,
+			Numpad2 = 58,
+			Numpad3 = 59,
+			Numpad4 = 60,
+			Numpad5 = 61,
+			Numpad6 = 62,
+			Numpad7 = 63,
+			Numpad8 = 64,
+			Numpad9 = 65,
+			NumpadPlus = 66,
+			NumpadMinus = 67,
+			NumpadDiv = 68,
+			NumpadMult = 69,
+			NumpadEnter = 70,
+			NumpadPeriod = 71,
+			Pause = 72,
+			Space = 73,
+			Plus = 74,
+			Minus = 75,
+			Period = 76,
+			Slash = 77,
+			Hash = 78,
+			Equal = 79,
+			Quote = 80,
+			BackQuote = 81,
+			Semicolon = 82,
+			LeftBracket = 83,
+			RightBracket = 84,
+			BackSlash = 85,
+			Comma = 86,
+			Insert = 87,
+			Delete = 88,
+			Home = 89,
+			End = 90,
+			PageUp = 91,
+			PageDown = 92,
+			LeftControl = 93,
+			RightControl = 94,
+			LeftAlt = 95,
+			RightAlt = 96,
+			LeftWindows = 97,
+			RightWindows = 98,
+			LeftShift = 99,
+			RightShift = 100,
+			CapsLock = 101,
+			NumLock = 102
+		}
+
+		static Keyboard instance;
+
+		readonly InputManager inputManager;
+		readonly Queue<KeyValuePair<Key, bool>> changes = new Queue<KeyValuePair<Key, bool>>();
+		readonly Dictionary<Key, Action<float>> listeners = new Dictionary<Key, Action<float>>();
+		readonly bool[] pressed = new bool[Enum.GetNames(typeof(Key)).Length];
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Keyboard(InputManager inputManager)
+		{
+			this.inputManager = inputManager;
+			instance = this;
+		}
+
+		public bool IsConnected
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return inputManager.IsDeviceConnected(InputManager.InputDevice.Keyboard); }
+		}
+
+		public event EventHandler InputReceived;
+
+		public event Action<Key, bool> KeyChanged;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsKeyDown(Key key)
+		{
+			return pressed[(int)key];
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsModifierKey(Key key)
+		{
+			switch (key)
+			{
+				case Key.LeftControl:
+				case Key.RightControl:
+				case Key.LeftAlt:
+				case Key.RightAlt:
+				case Key.LeftShift:
+				case Key.RightShift:
+				case Key.LeftWindows:
+				case Key.RightWindows:
+					return true;
+				default:
+					return false;
+			}
+		}
+
+		/// <summary>
+		/// Called from the native core for each key event; answers whether the keyboard took it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool OnKeyEvent(uint type, ushort character, int key, int modifiers, int rawKeyCode)
+		{
+			if (instance == null || key < 0 || key >= instance.pressed.Length)
+				return false;
+			if (type == (uint)InputManager.InputEventType.Key_Pressed)
+				instance.OnKeyChanged((Key)key, true);
+			else if (type == (uint)InputManager.InputEventType.Key_Released)
+				instance.OnKeyChanged((Key)key, false);
+			else
+				return false;
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void OnKeyChanged(Key key, bool isDown)
+		{
+			pressed[(int)key] = isDown;
+			lock (changes)
+				changes.Enqueue(new KeyValuePair<Key, bool>(key, isDown));
+			InputReceived?.Invoke(this, EventArgs.Empty);
+			KeyChanged?.Invoke(key, isDown);
+		}
+
+		/// <summary>
+		/// Hands the keys changed since the last frame to their listeners: 1 pressed, 0 released.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void DispatchInputEvents()
+		{
+			while (true)
+			{
+				KeyValuePair<Key, bool> change;
+				lock (changes)
+				{
+					if (changes.Count == 0)
+						return;
+					change = changes.Dequeue();
+				}
+				Action<float> listener;
+				if (listeners.TryGetValue(change.Key, out listener) && listener != null)
+					listener(change.Value ? 1f : 0f);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SimulateConnectionChangedEvent()
+		{
+			InputReceived?.Invoke(this, EventArgs.Empty);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddListener(Key key, Action<float> listener)
+		{
+			Action<float> listeners;
+			this.listeners.TryGetValue(key, out listeners);
+			this.listeners[key] = listeners + listener;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RemoveListener(Key key, Action<float> listener)
+		{
+			Action<float> listeners;
+			if (this.listeners.TryGetValue(key, out listeners))
+				this.listeners[key] = listeners - listener;
+		}
+
+		/// <summary>
+		/// Binds a chord of keys to an action: its value is 1 while every key is down, else 0.
+		/// </summary>
+		public class Binding : IInputSourceBinding
+		{
+			public readonly Key[] Keys;
+
+			readonly List<KeyValuePair<Keyboard, Action<float>[]>> records = new List<KeyValuePair<Keyboard, Action<float>[]>>();
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Binding(Key key, params Key[] keys)
+			{
+				Keys = new Key[keys.Length + 1];
+				Keys[0] = key;
+				keys.CopyTo(Keys, 1);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Bind(IInputDevice device, Action<float> action)
+			{
+				var keyboard = device as Keyboard;
+				if (keyboard == null)
+					return;
+				var down = new bool[Keys.Length];
+				var listeners = new Action<float>[Keys.Length];
+				for (int i = 0; i < Keys.Length; ++i)
+				{
+					int index = i;
+					listeners[i] = value =>
+					{
+						bool before = Array.TrueForAll(down, d => d);
+						down[index] = value != 0f;
+						bool after = Array.TrueForAll(down, d => d);
+						if (before != after)
+							action(after ? 1f : 0f);
+					};
+					keyboard.AddListener(Keys[i], listeners[i]);
+				}
+				records.Add(new KeyValuePair<Keyboard, Action<float>[]>(keyboard, listeners));
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void UnbindAll()
+			{
+				foreach (var record in records)
+					for (int i = 0; i < Keys.Length; ++i)
+						record.Key.RemoveListener(Keys[i], record.Value[i]);
+				records.Clear();
+			}
+		}
+	}
+}
