@@ -125,8 +125,7 @@ namespace Ixtarex.Engine
 		static Keyboard instance;
 
 		readonly InputManager inputManager;
-		readonly Queue<KeyValuePair<Key, bool>> changes = new Queue<KeyValuePair<Key, bool>>();
-		readonly Dictionary<Key, Action<float>> listeners = new Dictionary<Key, Action<float>>();
+		readonly InputSourceListeners<Key> listeners = new InputSourceListeners<Key>();
 		readonly bool[] pressed = new bool[Enum.GetNames(typeof(Key)).Length];
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -192,8 +191,7 @@ namespace Ixtarex.Engine
 		internal void OnKeyChanged(Key key, bool isDown)
 		{
 			pressed[(int)key] = isDown;
-			lock (changes)
-				changes.Enqueue(new KeyValuePair<Key, bool>(key, isDown));
+			listeners.Enqueue(key, isDown ? 1f : 0f);
 			InputReceived?.Invoke(this, EventArgs.Empty);
 			KeyChanged?.Invoke(key, isDown);
 		}
@@ -204,19 +202,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DispatchInputEvents()
 		{
-			while (true)
-			{
-				KeyValuePair<Key, bool> change;
-				lock (changes)
-				{
-					if (changes.Count == 0)
-						return;
-					change = changes.Dequeue();
-				}
-				Action<float> listener;
-				if (listeners.TryGetValue(change.Key, out listener) && listener != null)
-					listener(change.Value ? 1f : 0f);
-			}
+			listeners.Dispatch();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -228,17 +214,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddListener(Key key, Action<float> listener)
 		{
-			Action<float> listeners;
-			this.listeners.TryGetValue(key, out listeners);
-			this.listeners[key] = listeners + listener;
+			listeners.Add(key, listener);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveListener(Key key, Action<float> listener)
 		{
-			Action<float> listeners;
-			if (this.listeners.TryGetValue(key, out listeners))
-				this.listeners[key] = listeners - listener;
+			listeners.Remove(key, listener);
 		}
 
 		/// <summary>

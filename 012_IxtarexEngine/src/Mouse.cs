@@ -31,8 +31,7 @@ namespace Ixtarex.Engine
 		static Mouse instance;
 
 		readonly InputManager inputManager;
-		readonly Queue<KeyValuePair<InputSource, float>> changes = new Queue<KeyValuePair<InputSource, float>>();
-		readonly Dictionary<InputSource, Action<float>> listeners = new Dictionary<InputSource, Action<float>>();
+		readonly InputSourceListeners<InputSource> listeners = new InputSourceListeners<InputSource>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Mouse(InputManager inputManager)
@@ -95,27 +94,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void OnInputChanged(InputSource source, float value)
 		{
-			lock (changes)
-				changes.Enqueue(new KeyValuePair<InputSource, float>(source, value));
+			listeners.Enqueue(source, value);
 			InputReceived?.Invoke(this, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DispatchInputEvents()
 		{
-			while (true)
-			{
-				KeyValuePair<InputSource, float> change;
-				lock (changes)
-				{
-					if (changes.Count == 0)
-						return;
-					change = changes.Dequeue();
-				}
-				Action<float> listener;
-				if (listeners.TryGetValue(change.Key, out listener) && listener != null)
-					listener(change.Value);
-			}
+			listeners.Dispatch();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -127,17 +113,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddListener(InputSource source, Action<float> listener)
 		{
-			Action<float> listeners;
-			this.listeners.TryGetValue(source, out listeners);
-			this.listeners[source] = listeners + listener;
+			listeners.Add(source, listener);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveListener(InputSource source, Action<float> listener)
 		{
-			Action<float> listeners;
-			if (this.listeners.TryGetValue(source, out listeners))
-				this.listeners[source] = listeners - listener;
+			listeners.Remove(source, listener);
 		}
 
 		/// <summary>
