@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Text;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.Services
+{
+	/// <summary>
+	/// Captured audio is written as a WAVE file: the RIFF block, the format block and one data
+	/// block a call, each with its length, odd lengths padded; samples need the header first.
+	/// </summary>
+	public class CaptureTests
+	{
+		[Fact]
+		public void WaveFileHoldsHeaderFormatAndSamplesWithTheirLengths()
+		{
+			var stream = new MemoryStream();
+			using (var wav = new WavWriter(stream, true))
+			{
+				wav.WriteHeader(WavWriter.AudioFormat.PCM, 2, 16, 44100);
+				wav.WriteSampleData(new byte[] { 1, 2, 3, 4 });
+			}
+			var reader = new BinaryReader(new MemoryStream(stream.ToArray()));
+
+			Assert.Equal("RIFF", Encoding.ASCII.GetString(reader.ReadBytes(4)));
+			Assert.Equal(4 + 8 + 16 + 8 + 4, reader.ReadInt32());
+			Assert.Equal("WAVE", Encoding.ASCII.GetString(reader.ReadBytes(4)));
+			Assert.Equal("fmt ", Encoding.ASCII.GetString(reader.ReadBytes(4)));
+			Assert.Equal(16, reader.ReadInt32());
+			Assert.Equal(1, reader.ReadUInt16());
+			Assert.Equal(2, reader.ReadUInt16());
+			Assert.Equal(44100, reader.ReadInt32());
+			Assert.Equal(176400, reader.ReadInt32());
+			Assert.Equal(4, reader.ReadUInt16());
+			Assert.Equal(16, reader.ReadUInt16());
+			Assert.Equal("data", Encoding.ASCII.GetString(reader.ReadBytes(4)));
+			Assert.Equal(4, reader.ReadInt32());
+			Assert.Equal(new byte[] { 1, 2, 3, 4 }, reader.ReadBytes(4));
+			Assert.Equal(stream.Length, reader.BaseStream.Position);
+		}
+
+		[Fact]
+		public void SamplesBeforeTheHeaderAreRefusedAndOddBlocksArePadded()
+		{
+			var stream = new MemoryStream();
+			var wav = new WavWriter(stream, true);
+			Assert.Throws<InvalidOperationException>(() => wav.WriteSampleData(new byte[] { 1 }));
+
+			wav.WriteHeader(WavWriter.AudioFormat.Float, 1, 32, 8000);
+			wav.WriteSampleData(new byte[] { 7, 8, 9 });
+			wav.Close();
+			byte[] bytes = stream.ToArray();
+
+			Assert.Equal(12 + 24 + 8 + 3 + 1, bytes.Length);
+			Assert.Equal(bytes.Length - 8, BitConverter.ToInt32(bytes, 4));
+			Assert.Equal(3, BitConverter.ToInt32(bytes, 40));
+			Assert.Equal(0, bytes[bytes.Length - 1]);
+		}
+	}
+}
