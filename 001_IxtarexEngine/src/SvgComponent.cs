@@ -30,9 +30,11 @@ namespace Ixtarex.Engine
         [Range(0.1, 10d)]
         public float PathQuality
         {
+            get { return pathQuality; }
             set 
             {
-
+                pathQuality = value;
+                UpdatePathPoints();
             }
         }
 
@@ -42,44 +44,75 @@ namespace Ixtarex.Engine
         [Range(0.1, 10d)]
         public float VisualQuality 
         {
+            get { return visualQuality; }
             set
             {
-
+                visualQuality = value;
+                UpdateVisualPoints();
             }
         }
 
         public bool IsInnerShape 
         {
+            get { return isInnerShape; }
             set
             {
-                
+                isInnerShape = value;
             }
         }
 
         public bool ReversePathPoints
         {
+            get { return reversePathPoints; }
             set 
             {
-                
+                reversePathPoints = value;
+                UpdatePathPoints();
             }
         }
 
+        /// <summary>
+        /// The shape's cubic Bézier segments end to end: a start point, then two control points and
+        /// an end point for each segment.
+        /// </summary>
         public List<Vector2> ControlPoints 
         {
+            get { return controlPoints; }
             set
             {
-                
+                controlPoints = value;
+                UpdatePathPoints();
+                UpdateVisualPoints();
             }
         }
 
+        /// <summary>
+        /// The outline as a polyline at the path quality, reversed when asked.
+        /// </summary>
         public void UpdatePathPoints()
         {
-
+            pathPoints = Flatten(pathQuality);
+            if (reversePathPoints)
+                pathPoints.Reverse();
         }
 
+        /// <summary>
+        /// The outline as a polyline at the visual quality.
+        /// </summary>
         public void UpdateVisualPoints()
         {
+            visualPoints = Flatten(visualQuality);
+        }
 
+        List<Vector2> Flatten(float quality)
+        {
+            var points = new List<Vector2>();
+            if (controlPoints == null || controlPoints.Count == 0)
+                return points;
+            points.Add(controlPoints[0]);
+            for (int i = 0; i + 3 < controlPoints.Count; i += 3)
+                CubicBez(controlPoints[i], controlPoints[i + 1], controlPoints[i + 2], controlPoints[i + 3], 0, quality, points);
+            return points;
         }
 
         /// <summary>
@@ -88,7 +121,33 @@ namespace Ixtarex.Engine
         /// </summary>
         void CubicBez(Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4, int level, float pathQuality, List<Vector2> points)
         {
+            // The curve is split in halves until its control points lie within the tolerance of
+            // the chord (a tenth of a unit at quality 1, finer as quality grows); each flat piece
+            // adds its end point.
+            const int MaxLevel = 12;
+            float dx = p4.x - p1.x;
+            float dy = p4.y - p1.y;
+            float d2 = Math.Abs((p2.x - p4.x) * dy - (p2.y - p4.y) * dx);
+            float d3 = Math.Abs((p3.x - p4.x) * dy - (p3.y - p4.y) * dx);
+            float tolerance = 0.1f / Math.Max(pathQuality, 0.1f);
+            float chord = dx * dx + dy * dy;
+            bool flat = chord > 1e-12f
+                ? (d2 + d3) * (d2 + d3) <= tolerance * tolerance * chord
+                : (p2 - p1).LengthSq + (p3 - p1).LengthSq <= tolerance * tolerance;
+            if (level >= MaxLevel || flat)
+            {
+                points.Add(p4);
+                return;
+            }
 
+            Vector2 p12 = (p1 + p2) * 0.5f;
+            Vector2 p23 = (p2 + p3) * 0.5f;
+            Vector2 p34 = (p3 + p4) * 0.5f;
+            Vector2 p123 = (p12 + p23) * 0.5f;
+            Vector2 p234 = (p23 + p34) * 0.5f;
+            Vector2 p1234 = (p123 + p234) * 0.5f;
+            CubicBez(p1, p12, p123, p1234, level + 1, pathQuality, points);
+            CubicBez(p1234, p234, p34, p4, level + 1, pathQuality, points);
         }
     }
 }

@@ -1,4 +1,3 @@
-using GameApplication;
 using System;
 
 namespace Ixtarex.Engine

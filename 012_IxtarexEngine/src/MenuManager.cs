@@ -123,12 +123,23 @@ namespace Ixtarex.Engine
         public MenuManager()
 		
         {
-			
+            ConstructNative();
+            Instance = this;
         }
 
-         void ISystem.OnCreate()
+        /// <summary>
+        /// The native menus are set up and told of the static callbacks, which reach this instance.
+        /// </summary>
+        void ISystem.OnCreate()
         {
-                }
+            Initialize_private();
+            gameSwfBeforeRenderCallback = _OnGameSwfBeforeRender;
+            gameSwfAfterRenderCallback = _OnGameSwfAfterRender;
+            SetOnGameSwfRenderEventProc(gameSwfBeforeRenderCallback, gameSwfAfterRenderCallback);
+            SetOnLoading(_BeginLoading, _EndLoading);
+            SetPopZip(popZip);
+            SetScreenConnectionCallbacks(_OnScreenConnected, _OnScreenDisconnected);
+        }
 
         void ISystem.OnUpdate(double dt)
         {
@@ -136,7 +147,16 @@ namespace Ixtarex.Engine
 
         void ISystem.OnDestroy()
         {
+            Dispose();
+            if (Instance == this)
+                Instance = null;
         }
+
+        /// <summary>
+        /// The render callbacks handed to native code, kept reachable for as long as it may call them.
+        /// </summary>
+        static OnGameSwfRenderProc gameSwfBeforeRenderCallback;
+        static OnGameSwfRenderProc gameSwfAfterRenderCallback;
 
         /// <summary>
         /// Every static callback below forwards to this instance, so it has to refer to the live
@@ -145,6 +165,7 @@ namespace Ixtarex.Engine
         static MenuManager Instance
         {
             get;
+            set;
         }
 
 
@@ -156,7 +177,9 @@ namespace Ixtarex.Engine
         [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.PopZip))]
         private static void popZip()
         {
-
+            // The menus are done with the zip they asked for last.
+            if (pushedZipCount > 0)
+                --pushedZipCount;
         }
 
         [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.Engine.MenuManager.OnGameSwfRenderProc))]

@@ -185,6 +185,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal static void SetCallback(GenericFunc cb)
         {
+            NativeVideo2_SetCallback(cb);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -196,41 +197,50 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void SetFocus(int hasFocus)
         {
+            NativeVideo2_SetFocus(self, hasFocus);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void SetDisplaySize(int width, int height)
         {
+            NativeVideo2_SetDisplaySize(self, width, height);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void SetBufferSize(int maxFramesToBuffer)
         {
+            NativeVideo2_SetBufferSize(self, maxFramesToBuffer);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void EnableAudio(int isEnabled)
         {
+            NativeVideo2_EnableAudio(self, isEnabled);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void Load(string path)
         {
+            using (var pathPtr = (TalrolinString)path)
+                NativeVideo2_Load(self, pathPtr);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void Play()
         {
+            NativeVideo2_Play(self);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void Stop()
         {
+            NativeVideo2_Stop(self);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void Pause()
         {
+            NativeVideo2_Pause(self);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -251,31 +261,60 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         static NativeVideo2()
         {
+            audioHandlersMap = new Dictionary<IntPtr, IAudioTrack>();
+            DispatchCallbackPtr = DispatchCallback;
+            SetCallback(DispatchCallbackPtr);
+        }
+
+        /// <summary>
+        /// Native code asks a video's sound to load, start, stop, unload or tell where it is; the
+        /// answer to GetPosition is written to data as a GetPositionData.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private static bool DispatchCallback(IntPtr instance, VideoCallbacks id, IntPtr data)
+        {
+            var request = new CallbackRequest { instance = instance, id = id };
+            request.Dispatch(null);
+            if (id == VideoCallbacks.GetPosition && data != IntPtr.Zero)
+                Marshal.StructureToPtr(new GetPositionData { position = request.position, status = (int)request.status }, data, false);
+            return request.success;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal NativeVideo2()
         {
+            ConstructNative();
+            Disposing += NativeVideo_Disposing;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void NativeVideo2_AppFocusGained()
         {
+            SetFocus(1);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void NativeVideo2_AppFocusLost()
         {
+            SetFocus(0);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void NativeVideo_Disposing()
         {
+            Stop();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void SetAudioTrack(IAudioTrack audioTrack)
         {
+            lock (audioHandlersMap)
+            {
+                if (audioTrack == null)
+                    audioHandlersMap.Remove(self);
+                else
+                    audioHandlersMap[self] = audioTrack;
+            }
         }
 
         /// <summary>
@@ -303,6 +342,34 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             internal void Dispatch(object state)
             {
+                IAudioTrack track;
+                lock (audioHandlersMap)
+                    audioHandlersMap.TryGetValue(instance, out track);
+                success = track != null;
+                if (track != null)
+                {
+                    switch (id)
+                    {
+                        case VideoCallbacks.Start:
+                            track.Start();
+                            status = AudioTrackStatus.Playing;
+                            break;
+                        case VideoCallbacks.Stop:
+                            track.Pause();
+                            status = AudioTrackStatus.Paused;
+                            break;
+                        case VideoCallbacks.Unload:
+                            track.Unload();
+                            status = AudioTrackStatus.Stopped;
+                            break;
+                        case VideoCallbacks.GetPosition:
+                            // The sound system does not tell where a track is; the video keeps
+                            // its own clock.
+                            success = false;
+                            break;
+                    }
+                }
+                isResultReady = true;
             }
         }
     }

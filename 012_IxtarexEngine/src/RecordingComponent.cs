@@ -112,6 +112,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(int instanceId)
 		{
+			InitSelf(RecordingComponent_Construct(instanceId));
 		}
 
 		/// <summary>
@@ -120,6 +121,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void StartRecording()
 		{
+			RecordingComponent_StartRecording();
 		}
 
 		/// <summary>
@@ -128,11 +130,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void StartRecordingWithMicrophone()
 		{
+			RecordingComponent_StartRecordingWithMicrophone();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void StopRecording()
 		{
+			RecordingComponent_StopRecording();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -41,15 +41,17 @@ namespace Ixtarex.Engine.Text
         public Font(string filepath)
             : this()
         {
-
+            FilePath = filepath;
         }
 
         private string _FilePath;
         public string FilePath
         {
+            get { return _FilePath; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _FilePath = value;
             }
         }
 
@@ -69,14 +71,16 @@ namespace Ixtarex.Engine.Text
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-
+                _MetaFileData = value;
+                UpdateLookupTable();
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddIgnoredCharacter(char chr)
         {
-
+            if (IgnoredCharacters.Add(chr))
+                UpdateLookupTable();
         }
         /// <summary>
         /// The name is kept as it stands; callers refer to it as RemovedIgnoredCharacter.
@@ -84,12 +88,15 @@ namespace Ixtarex.Engine.Text
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemovedIgnoredCharacter(char chr)
         {
+            if (IgnoredCharacters.Remove(chr))
+                UpdateLookupTable();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateLookupTable()
         {
-
+            // The characters the font draws change, so whoever lays text out with it is told.
+            OnFontChanged?.Invoke(this);
         }
     }
 
