@@ -140,6 +140,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(ShowTextAlertCallback showTextAlertCallback)
 		{
+			InitSelf(DeviceEventDispatcherComponent_Construct(showTextAlertCallback));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
