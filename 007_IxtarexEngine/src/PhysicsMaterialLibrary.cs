@@ -15,9 +15,9 @@ class PhysicsMaterialLibrary : TableComponent
 		private float bounciness;
 		private float friction;
 		
-		public String Id { [MethodImpl(MethodImplOptions.NoInlining)] set { id = value; } } 
-		public float Bounciness { [MethodImpl(MethodImplOptions.NoInlining)] set { bounciness = value; } }
-		public float Friction { [MethodImpl(MethodImplOptions.NoInlining)] set { friction = value; } }
+		public String Id { get { return id; } [MethodImpl(MethodImplOptions.NoInlining)] set { id = value; } } 
+		public float Bounciness { get { return bounciness; } [MethodImpl(MethodImplOptions.NoInlining)] set { bounciness = value; } }
+		public float Friction { get { return friction; } [MethodImpl(MethodImplOptions.NoInlining)] set { friction = value; } }
 		
 		[Preserve]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -60,10 +60,10 @@ class PhysicsMaterialLibrary : TableComponent
 		materialDatabase = new Dictionary<string, PhysicsMaterial>();
 		foreach (MaterialEntry entry in Refresh<Dictionary<string, MaterialEntry>, MaterialEntry>().Values)
 		{
-			PhysicsMaterial material = new PhysicsMaterial { bounciness = entry.bounciness, friction = entry.friction };
-			materialDatabase[entry.id] = material;
-			PhysicsData.instance.AddPhysicsMaterial(entry.id, material);
-			if (entry.id == defaultMaterialName)
+			PhysicsMaterial material = new PhysicsMaterial { bounciness = entry.Bounciness, friction = entry.Friction };
+			materialDatabase[entry.Id] = material;
+			PhysicsData.instance.AddPhysicsMaterial(entry.Id, material);
+			if (entry.Id == defaultMaterialName)
 				defaultMaterial = material;
 		}
 		if (materialsLoadedHandler != null)

@@ -30,12 +30,12 @@ namespace Ixtarex.VSS
             if (m_triggered || m_action == null)
                 return;
             m_triggered = true;
-            AudioActorComponent actor = gameObject.GetComponent<AudioActorComponent>();
+            AudioActorComponent actor = GameObject.GetComponent<AudioActorComponent>();
             if (actor != null)
                 actor.StartAction(m_action);
             else
             {
-                AudioGlobalActorComponent globalActor = gameObject.GetComponent<AudioGlobalActorComponent>();
+                AudioGlobalActorComponent globalActor = GameObject.GetComponent<AudioGlobalActorComponent>();
                 if (globalActor != null)
                     globalActor.StartAction(m_action);
             }

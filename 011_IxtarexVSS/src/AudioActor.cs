@@ -117,10 +117,10 @@ namespace Ixtarex.VSS
         protected override void OnCreate()
         {
             base.OnCreate();
-            gameObject.GetComponent<AudioGlobalActorComponent>();
+            GameObject.GetComponent<AudioGlobalActorComponent>();
 
             // Persistent objects create their actor here; non-persistent ones wait for OnActivate.
-            if (gameObject.Persistent)
+            if (GameObject.Persistent)
             {
                 CreateActor();
             }
@@ -130,7 +130,7 @@ namespace Ixtarex.VSS
         {
             base.OnActivate();
 
-            if (!gameObject.Persistent)
+            if (!GameObject.Persistent)
             {
                 CreateActor();
             }
@@ -142,7 +142,7 @@ namespace Ixtarex.VSS
 
             // Only non-persistent objects release their actor here, matching the creation in
             // OnActivate.
-            if (!gameObject.Persistent)
+            if (!GameObject.Persistent)
             {
                 DestroyActor();
             }
@@ -160,12 +160,12 @@ namespace Ixtarex.VSS
                 // ones are created without a transform.
                 if (m_canMove)
                 {
-                    VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(gameObject.Transform.WorldLocation, gameObject.Transform.Forward, gameObject.Transform.Up, gameObject.Transform.Xform.GetScale());
+                    VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.Transform.WorldLocation, GameObject.Transform.Forward, GameObject.Transform.Up, GameObject.Transform.Xform.GetScale());
 
                     m_id = VssInteropApi.CreateActor(m_templateLabel, null, parameters);
                     // Velocity tracking needs a valid id and is only set up for movable actors.
                     if (m_id != 0 && m_hasVelocity)
-                        m_velocity = new VssVelocity(m_id, gameObject, null);
+                        m_velocity = new VssVelocity(m_id, GameObject, null);
                 }
                 else
                     m_id = VssInteropApi.CreateActor(m_templateLabel, null);
@@ -191,10 +191,10 @@ namespace Ixtarex.VSS
             // following; direction also needs CanRotate.
             if (m_canMove && m_followGameObject)
             {
-                VssInteropApi.SetActorPosition(m_id, gameObject.Transform.WorldLocation);
+                VssInteropApi.SetActorPosition(m_id, GameObject.Transform.WorldLocation);
                 if (m_canRotate)
                 {
-                    VssInteropApi.SetActorDirection(m_id, gameObject.Transform.Forward);
+                    VssInteropApi.SetActorDirection(m_id, GameObject.Transform.Forward);
                 }
             }
         }

@@ -68,12 +68,12 @@ namespace Ixtarex.VSS
 
         public void OnChanged(FileSystemEventArgs e)
         {
-            gameObject.Scheduler.CallOnce(ReloadBankOnChange, e);
+            GameObject.Scheduler.CallOnce(ReloadBankOnChange, e);
         }
 
         public void OnRenamed(RenamedEventArgs e)
         {
-            gameObject.Scheduler.CallOnce(ReloadBankOnRename, e);
+            GameObject.Scheduler.CallOnce(ReloadBankOnRename, e);
         }
 
         public void OnError(ErrorEventArgs e)

@@ -95,7 +95,7 @@ namespace Ixtarex.VSS
             base.OnActivate();
 
             // Only non-persistent objects create a context here, and only when none exists yet.
-            if (!gameObject.Persistent)
+            if (!GameObject.Persistent)
             {
                 if (Id == 0)
                 {
@@ -107,8 +107,8 @@ namespace Ixtarex.VSS
 
             // The global actor is moved to this object's transform on every activation.
             GlobalActorId = VssInteropApi.GetGlobalActor(Id);
-            VssInteropApi.SetActorPosition(GlobalActorId, gameObject.Transform.WorldLocation);
-            VssInteropApi.SetActorDirection(GlobalActorId, gameObject.Transform.Forward);
+            VssInteropApi.SetActorPosition(GlobalActorId, GameObject.Transform.WorldLocation);
+            VssInteropApi.SetActorDirection(GlobalActorId, GameObject.Transform.Forward);
 
             // Matches the pause state to the play mode: paused or stopped pauses, playing
             // resumes.
@@ -120,7 +120,7 @@ namespace Ixtarex.VSS
             // Runs before the context is destroyed, while Id still refers to it.
             ProcessPlayMode(World.PlayMode);
 
-            if (!gameObject.Persistent)
+            if (!GameObject.Persistent)
             {
                 // Containers are stopped before their context is destroyed.
                 StopAllContainers();

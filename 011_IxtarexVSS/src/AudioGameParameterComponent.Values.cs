@@ -17,7 +17,7 @@ namespace Ixtarex.VSS
             }
             MinValue = m_parameter.min;
             MaxValue = m_parameter.max;
-            AudioGlobalActorComponent globalActor = GetComponent<AudioGlobalActorComponent>();
+            AudioGlobalActorComponent globalActor = GameObject.GetComponent<AudioGlobalActorComponent>();
             if (globalActor != null)
             {
                 globalActor.SetVariable(m_parameter.label, m_value);

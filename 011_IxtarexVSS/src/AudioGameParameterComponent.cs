@@ -48,10 +48,10 @@ namespace Ixtarex.VSS
             {
                 Dictionary<string, AudioVariableDefinition> parameterList = new Dictionary<string, AudioVariableDefinition>();
 
-                String bankPath = GetComponent<AudioSettingsComponent>().BankPath;
+                String bankPath = GameObject.GetComponent<AudioSettingsComponent>().BankPath;
                 AudioVariableType type = AudioVariableType.GAME_VARIABLE_TYPE;
                 AudioVariableScope scope = AudioVariableScope.GLOBAL_VARIABLE_SCOPE;
-                Vector3 pos = gameObject.Transform.WorldLocation; //GLOBAL doesn't require a position
+                Vector3 pos = GameObject.Transform.WorldLocation; //GLOBAL doesn't require a position
                 GetVariableDefinitions(parameterList, bankPath, type, scope, pos);
 
                 return parameterList;

@@ -16,7 +16,7 @@ namespace Ixtarex.VSS
         {
             if (m_contextId == 0)
             {
-                AudioContextComponent context = gameObject.GetComponent<AudioContextComponent>();
+                AudioContextComponent context = GameObject.GetComponent<AudioContextComponent>();
                 if (context != null)
                 {
                     m_contextId = context.GlobalActorId;

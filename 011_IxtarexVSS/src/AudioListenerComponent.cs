@@ -45,8 +45,8 @@ namespace Ixtarex.VSS
         protected override void OnCreate()
         {
             base.OnCreate();
-            AudioGlobalActorComponent globalActor = gameObject.GetComponent<AudioGlobalActorComponent>();
-            VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(gameObject.Transform.WorldLocation, gameObject.Transform.Forward, gameObject.Transform.Up, gameObject.Transform.Scale);
+            AudioGlobalActorComponent globalActor = GameObject.GetComponent<AudioGlobalActorComponent>();
+            VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.Transform.WorldLocation, GameObject.Transform.Forward, GameObject.Transform.Up, GameObject.Transform.Scale);
 
             // The fixed string "AudioListener.Listener" is used as both the template and the
             // label.
@@ -56,7 +56,7 @@ namespace Ixtarex.VSS
             // Every created listener gets velocity tracking, starting with a frame count of zero.
             if (m_id != 0)
             {
-                m_velocity = new VssVelocity(m_id, gameObject, null);
+                m_velocity = new VssVelocity(m_id, GameObject, null);
                 m_velocity.AverageFrameCount = 0;
             }
         }
@@ -99,8 +99,8 @@ namespace Ixtarex.VSS
             base.OnPostUpdate();
             // Position and direction are sent every frame; there is no follow or rotate switch as
             // in AudioActorComponent.
-            VssInteropApi.SetActorPosition(m_id, gameObject.Transform.WorldLocation);
-            VssInteropApi.SetActorDirection(m_id, gameObject.Transform.Forward);
+            VssInteropApi.SetActorPosition(m_id, GameObject.Transform.WorldLocation);
+            VssInteropApi.SetActorDirection(m_id, GameObject.Transform.Forward);
         }
 
     }

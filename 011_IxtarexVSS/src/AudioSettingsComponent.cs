@@ -107,7 +107,7 @@ namespace Ixtarex.VSS
         public void OnChanged(FileSystemEventArgs e)
         {
             OnPropertyProviderChanged(this, null);
-            gameObject.Scheduler.CallOnce(ReloadBankScheduled, e);
+            GameObject.Scheduler.CallOnce(ReloadBankScheduled, e);
         }
 
         public void OnRenamed(RenamedEventArgs e)

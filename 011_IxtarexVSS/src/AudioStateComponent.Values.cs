@@ -13,7 +13,7 @@ namespace Ixtarex.VSS
             {
                 return;
             }
-            AudioGlobalActorComponent globalActor = GetComponent<AudioGlobalActorComponent>();
+            AudioGlobalActorComponent globalActor = GameObject.GetComponent<AudioGlobalActorComponent>();
             if (globalActor != null)
             {
                 globalActor.SetState(m_stateSet.label, m_state);

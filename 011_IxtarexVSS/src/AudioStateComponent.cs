@@ -45,7 +45,7 @@ namespace Ixtarex.VSS
             {
                 Dictionary<string, AudioStateSetDefinition> stateSetList = new Dictionary<string, AudioStateSetDefinition>();
 
-                String bankPath = GetComponent<AudioSettingsComponent>().BankPath;
+                String bankPath = GameObject.GetComponent<AudioSettingsComponent>().BankPath;
                 GetStateDefinitions(stateSetList, bankPath);
 
                 return stateSetList;
