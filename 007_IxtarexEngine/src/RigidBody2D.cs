@@ -297,13 +297,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// A body the simulation moves (dynamic or kinematic) carries its game object along: the
-		/// game object takes the body's position (keeping its own depth) and its rotation about Z.
+		/// A body the simulation moves (dynamic or kinematic, and awake) carries its game object
+		/// along: the game object takes the body's position (keeping its own depth) and its
+		/// rotation about Z. A sleeping body hasn't moved.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnUpdate()
 		{
-			if (IsStatic || GameObject == null)
+			if (IsStatic || GameObject == null || !RigidBody2D_IsAwake((this as INativeReference).Self))
 			{
 				return;
 			}
