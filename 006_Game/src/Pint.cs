@@ -21,8 +21,9 @@ namespace Game
     }
 
     /// <summary>
-    /// Each value is written into two W holders.
+    /// Each value is written into two W holders. Save data writes it as a plain number.
     /// </summary>
+    [Newtonsoft.Json.JsonConverter(typeof(Game.Utils.JsonConverters.PintConverter))]
     public class Pint
     {
         private W s;

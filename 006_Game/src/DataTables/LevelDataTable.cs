@@ -96,7 +96,7 @@ namespace Game.DataTables
                 return;
             }
             
-            Logger.Warning("Trying to override level with id: " + overriddenLevel.Id + " but level not found\nConfigured only for: "+Config.LevelOverride.LevelOverrideStartTime+"--"+Config.LevelOverride.LevelOverrideEndTime);
+            Log.Warning("Trying to override level with id: " + overriddenLevel.Id + " but level not found\nConfigured only for: "+Config.LevelOverride.LevelOverrideStartTime+"--"+Config.LevelOverride.LevelOverrideEndTime);
         }
 
         private void Validate()
@@ -109,14 +109,14 @@ namespace Game.DataTables
             if (!GameLevelDataLoader.LoadFromCrmTable(JsonData.Tables.Levels, out List<LevelData> levelDatas))
             {
                 Levels = levelDatas;
-                Logger.Warning("[LevelDataTable] RefreshLevelData - Failed to load from CrmTable");
+                Log.Warning("[LevelDataTable] RefreshLevelData - Failed to load from CrmTable");
             }
             Levels = levelDatas;
 
             if (!GameLevelDataLoader.LoadFromCrmTable(JsonData.Tables.PostProgressUnlocks, out List<PostProgressPatternData> postProgressData))
             {
                 PostProgressPatterns = postProgressData;
-                Logger.Warning("[LevelDataTable] RefreshLevelData - Failed to load PostProgress CrmTable");
+                Log.Warning("[LevelDataTable] RefreshLevelData - Failed to load PostProgress CrmTable");
             }
             PostProgressPatterns = postProgressData;
 
@@ -168,7 +168,7 @@ namespace Game.DataTables
             // Rewards
             if (TryLoadOrderedDict(JsonData.Tables.RewardPool, out Dictionary<string, List<List<RewardData>>> pools))
                 RewardPools = ConvertRewardPoolsFormat(pools);
-            else Logger.Error("[LevelDataTable] RefreshLevelData - Failed to load RewardPools");
+            else Log.Error("[LevelDataTable] RefreshLevelData - Failed to load RewardPools");
 
             // The optional loss and all-complete tables fall back to empty lists, so these two
             // properties are never null after a load.
@@ -209,7 +209,7 @@ namespace Game.DataTables
                     List<List<RewardData>> postProgressJyroRewardPoolData = null;
                     
                     if (!TryLoadList(postProgressData0.RewardPoolsTable, out postProgressJyroRewardPoolData))
-                        Logger.Error("[LevelDataTable] RefreshLevelData - Failed to load RewardPools for PostProgress: " + postProgressData0.Name);
+                        Log.Error("[LevelDataTable] RefreshLevelData - Failed to load RewardPools for PostProgress: " + postProgressData0.Name);
                     
                     if (levelsJyro.Any())
                     {
@@ -242,7 +242,7 @@ namespace Game.DataTables
                     else
                     {
                         if (!TryLoadList(postProgressData0.LevelsTable, out List<LevelData> postProgressLevelData))
-                            Logger.Error("[LevelDataTable] RefreshLevelData - Failed to load Levels for PostProgress: " + postProgressData0.Name);
+                            Log.Error("[LevelDataTable] RefreshLevelData - Failed to load Levels for PostProgress: " + postProgressData0.Name);
                         
 
                         // The levels table is registered only when its reward pools load, so both
@@ -263,7 +263,7 @@ namespace Game.DataTables
                         }
                         else
                         {
-                            Logger.Error("[LevelDataTable] RefreshLevelData - Failed to load RewardPools for PostProgress: " + postProgressData0.Name);
+                            Log.Error("[LevelDataTable] RefreshLevelData - Failed to load RewardPools for PostProgress: " + postProgressData0.Name);
                         }
                     }
                 }

@@ -42,13 +42,13 @@ namespace Game.DataTables
         #endregion
 
         /// <summary>
-        /// Fast-access writes tagged with this token are forwarded unchanged to the static
-        /// CrmTableComponent.SetFastValue.
+        /// Fast-access writes tagged with this token are forwarded unchanged to
+        /// CrmTableComponent.SetFastValue, the base class's.
         /// </summary>
         [FastToken(-394126160, 0)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            CrmTableComponent.SetFastValue(token, level, value);
+            base.SetFastValue(token, level, value);
         }
     }
 }

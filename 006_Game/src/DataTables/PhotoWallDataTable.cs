@@ -38,13 +38,13 @@ namespace Game.DataTables
         #endregion
 
         /// <summary>
-        /// Fast-access writes for this token are forwarded unchanged to the static
-        /// CrmTableComponent.SetFastValue.
+        /// Fast-access writes for this token are forwarded unchanged to
+        /// CrmTableComponent.SetFastValue, the base class's.
         /// </summary>
         [FastToken(1375465361, 0)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            CrmTableComponent.SetFastValue(token, level, value);
+            base.SetFastValue(token, level, value);
         }
     }
 }

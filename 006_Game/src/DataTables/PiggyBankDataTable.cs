@@ -38,7 +38,7 @@ namespace Game.DataTables
         [FastToken(-1164280754, 0)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            CrmTableComponent.SetFastValue(token, level, value);
+            base.SetFastValue(token, level, value);
         }
     }
 }

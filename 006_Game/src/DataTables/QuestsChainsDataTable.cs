@@ -75,7 +75,7 @@ namespace Game.DataTables
         [FastToken(399823747, 0)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            CrmTableComponent.SetFastValue(token, level, value);
+            base.SetFastValue(token, level, value);
         }
     }
 }

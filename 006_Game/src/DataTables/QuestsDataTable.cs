@@ -142,7 +142,7 @@ namespace Game.DataTables
         [FastToken(631678501, 0)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            CrmTableComponent.SetFastValue(token, level, value);
+            base.SetFastValue(token, level, value);
         }
     }
 }

@@ -142,7 +142,7 @@ namespace Game.DataTables
 
         #region IFastAccess
 
-        void IFastAccess.SetFastValue(int token, int level, object value) { }
+        void IFastAccess.SetFastValue(int token, int level, object value) { FastAccess.SetFastValue<TutorialsDataTable>(__FastAccessMap, this, token, level, value); }
 
 #endregion
     }

@@ -44,7 +44,7 @@ namespace Game.DataTables
                 // EffectManager fails here.
                 if(EffectManager.Instance.GetEffect(entry.Value.Filename) == null)
                 {
-                    DebugLog.Error(LogTag.VFXDataTable, "VFXDataTable validation", "Effect not found in PackTable! \r\n" +
+                    Ixtarex.Logs.Log.Error(LogTag.VFXDataTable.ToString(), "VFXDataTable validation: " + "Effect not found in PackTable! \r\n" +
                         " effect ID = " + entry.Key + ", effect filename = " + entry.Value.Filename);
                 }
             }
@@ -52,7 +52,7 @@ namespace Game.DataTables
 
         #region IFastAccess
 
-        void IFastAccess.SetFastValue(int token, int level, object value) { }
+        void IFastAccess.SetFastValue(int token, int level, object value) { FastAccess.SetFastValue<VFXDataTable>(__FastAccessMap, this, token, level, value); }
 
 #endregion
     }

@@ -6,7 +6,7 @@ using Game.SaveData;
 using Ixtarex.Aspects;
 using System;
 using System.Reactive.Subjects;
-using Logger = Ixtarex.Engine.Logger;
+using Ixtarex.Logs;
 
 namespace Game.Levels
 {
@@ -39,7 +39,7 @@ namespace Game.Levels
             this.saveData = saveData;
             LevelsCompleted = GetProgress(levelType);
 
-            Logger.LogWarning("LevelLine", $@"
+            Log.LogWarning("LevelLine", $@"
             Completed: {GetProgress(levelType)}
             NextLevelIndex: {NextLevelIndex}
             LastLevelIndex: {LastLevelIndex}", 

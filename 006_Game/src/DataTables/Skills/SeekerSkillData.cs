@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine.TableLoader;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using Logger = Ixtarex.Logs.DebugLog;
+using Logger = Ixtarex.Logs.Log;
 
 namespace Game.DataTables.Skills
 {
