@@ -74,10 +74,10 @@ namespace Ixtarex.Engine
 		#endregion
 		//--------------------------------------------
 		#region INativeObject
-		[Templates.TemplateIgnore(true)]
+		[Ixtarex.Templates.TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
-		[Templates.TemplateIgnore(true)]
+		[Ixtarex.Templates.TemplateIgnore(true)]
 		private IntPtr self;
 		protected event Action Disposing;
 
