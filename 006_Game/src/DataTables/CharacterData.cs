@@ -15,10 +15,10 @@ namespace Game.DataTables
 	{
 
 		/// <summary>
-		/// The getter is private, so outside code reaches the id only through the localization keys
-		/// built from it below.
+		/// The character's id: the inventory and the rewards know the character by it, and the
+		/// localization keys below are built from it.
 		/// </summary>
-		public String Id { private get; set; }
+		public String Id { get; set; }
 
 		/// <summary>
 		/// The asset bundle and mesh to use for the "Card" mode representation of this character.
@@ -113,6 +113,24 @@ namespace Game.DataTables
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		String tle;
 		public String TLE { private get { return this.tle; } set { this.tle = value; } }
+
+		/// <summary>
+		/// An inventory item is this character when it has the same id.
+		/// </summary>
+		public bool Equals(IInventoryItem other)
+		{
+			return other != null && this.Id == other.Id;
+		}
+
+		public override bool Equals(object obj)
+		{
+			return this.Equals(obj as IInventoryItem);
+		}
+
+		public override int GetHashCode()
+		{
+			return this.Id == null ? 0 : this.Id.GetHashCode();
+		}
 	}
 	        
     public class IPData : GenericElement<String>

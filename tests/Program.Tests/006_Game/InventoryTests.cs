@@ -1,0 +1,38 @@
+using Game.DataTables;
+using Game.SaveData;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G16: the amounts the player's inventory holds (the arithmetic Inventory.AddItem, RemoveItem,
+	/// RemoveAllItem and InitStartingInventory run on).
+	/// </summary>
+	public class InventoryTests
+	{
+		[Fact]
+		public void AmountsAddUpByItemIdAndItemsLeaveAtZero()
+		{
+			var data = new InventorySaveData();
+			Assert.True(data == new InventorySaveData());
+
+			data.SetItem(new CharacterData { Id = "hero" }, offset: 2);
+			data.SetItem(new CharacterData { Id = "hero" }, offset: 3);
+			data.SetItem(new CharacterData { Id = "minion" }, offset: 1);
+			Assert.Equal(5, (int)data.Items[new CharacterData { Id = "hero" }]);
+			Assert.False(data == new InventorySaveData());
+
+			data.SetItem(new CharacterData { Id = "hero" }, offset: -1);
+			Assert.Equal(4, (int)data.Items[new CharacterData { Id = "hero" }]);
+
+			data.SetItem(new CharacterData { Id = "minion" }, offset: -1);
+			data.SetItem(new CharacterData { Id = "hero" }, value: 0);
+			Assert.Empty(data.Items);
+			Assert.True(data == new InventorySaveData());
+
+			data.SetItem(new CharacterData { Id = "hero" }, offset: 7);
+			data.Reset();
+			Assert.Empty(data.Items);
+		}
+	}
+}
