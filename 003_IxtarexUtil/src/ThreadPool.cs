@@ -13,6 +13,11 @@ namespace Ixtarex.Util
     public class ThreadPool : IDisposable
     {
         private BlockingCollection<Task> workQueue;
+
+        /// <summary>
+        /// How long an idle worker blocks on the empty queue before it checks cancellation again.
+        /// </summary>
+        private const int IdleWait = 100;
         private CancellationTokenSource cancellation;
 
         public ThreadPool()
@@ -61,12 +66,12 @@ namespace Ixtarex.Util
                     if (initialization != null)
                         initialization();
     
-                    // TryTake without a timeout returns at once when the queue is empty, so
-                    // cancellation is re-checked on every pass, even while idle.
+                    // An idle worker waits up to IdleWait milliseconds for a task, then checks
+                    // cancellation again.
                     while (this.cancellation.IsCancellationRequested == false)
                     {
                         Task task;
-                        this.workQueue.TryTake(out task);
+                        this.workQueue.TryTake(out task, IdleWait);
                         if (task != null)
                         {
                             // A failing task body is stored on the task, not thrown here; any
@@ -107,7 +112,7 @@ namespace Ixtarex.Util
                 while (this.cancellation.IsCancellationRequested == false)
                 {
                     Task task;
-                    this.workQueue.TryTake(out task);
+                    this.workQueue.TryTake(out task, IdleWait);
                     if (task != null)
                     {
                         task.RunSynchronously();

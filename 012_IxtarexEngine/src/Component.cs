@@ -195,6 +195,15 @@ namespace Ixtarex.Engine
 		public World World { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject?.World; } }
 
 		/// <summary>
+		/// Takes the component from its game object, which stops and destroys it.
+		/// </summary>
+		public void Destroy()
+		{
+			if (this.GameObject == null || !this.GameObject.RemoveComponent(this))
+				this.InvokeDestroy();
+		}
+
+		/// <summary>
 		/// Gets or sets whether this <see cref="Component"/> is enabled or not.
 		/// </summary>
 		[Category("000.Component")]
@@ -1587,7 +1596,7 @@ namespace Ixtarex.Engine
 			{
 				public int ParameterIndex;
 				public object Value;
-				public FieldOrPropertyInfo Property;
+				public Ixtarex.Util.FieldOrPropertyInfo Property;
 			}
 		}
 

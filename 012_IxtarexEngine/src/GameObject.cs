@@ -552,6 +552,11 @@ namespace Ixtarex.Engine
 
 		#endregion
 
+		/// <summary>
+		/// The template the object was made from, if any.
+		/// </summary>
+		public TObject Template { get { return this.template; } }
+
 		#region Native
 
 		IntPtr INativeReference.Self { get { return this.self; } }
