@@ -1,8 +1,6 @@
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ComponentModel;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Task;
 namespace Game.DataTables {
 public class LevelData : GenericElement<string> {
 public string Id { get; set; }
@@ -17,6 +15,6 @@ public string PostProgressCategory { get; set; }
 /// Currency spent to play a level. It is virtual so subclasses such as LevelChallengeLevelData can
 /// spend a different one.
 /// </summary>
-public virtual CurrencyType LifeType => CurrencyType.LIFE;
+public virtual CurrencyType LifeType => CurrencyType.Life;
 }
 }

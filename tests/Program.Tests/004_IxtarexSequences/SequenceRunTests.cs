@@ -24,6 +24,11 @@ namespace Program.Tests.Sequences
   <Block type='Change state' id='win' State='Won'/>
   <Block type='Event' id='onWon' EventName='Won'/>
   <Block type='Tracker' id='won'/>
+  <Block type='Constant' id='no' ConstantValue='false'/>
+  <Block type='Invert Boolean' id='not'/>
+  <Block type='If' id='if'/>
+  <Block type='Tracker' id='yes'/>
+  <Block type='Tracker' id='else'/>
   <Link id='1' source='start.Out' target='set.In'/>
   <Link id='2' source='set.Out' target='switch.In'/>
   <Link id='3' source='modeVar.Get' target='switch.Value'/>
@@ -32,6 +37,12 @@ namespace Program.Tests.Sequences
   <Link id='6' source='loop.Loop' target='turn.In'/>
   <Link id='7' source='loop.Out' target='win.In'/>
   <Link id='8' source='onWon.Out' target='won.In'/>
+  <Link id='9' source='win.Out' target='not.In'/>
+  <Link id='10' source='no.Value' target='not.Parameter'/>
+  <Link id='11' source='not.Out' target='if.In'/>
+  <Link id='12' source='not.Result' target='if.Bool'/>
+  <Link id='13' source='if.True' target='yes.In'/>
+  <Link id='14' source='if.False' target='else.In'/>
 </Sequence>";
 
 		internal static string WriteFile(string content)
@@ -62,6 +73,8 @@ namespace Program.Tests.Sequences
 			Assert.Equal(3, Count(sequence, "turn"));
 			Assert.Equal("Won", host.StateMachine.State);
 			Assert.Equal(1, Count(sequence, "won"));
+			Assert.Equal(1, Count(sequence, "yes"));
+			Assert.Equal(0, Count(sequence, "else"));
 		}
 
 		[Fact]
@@ -97,18 +110,25 @@ namespace Program.Tests.Sequences
 		public class Player
 		{
 			public int Score { get; set; }
+
+			public int Add(int points)
+			{
+				return Score += points;
+			}
 		}
 
 		[Fact]
-		public void SetsAndGetsAPropertyOfAnObject()
+		public void SetsCallsAndGetsOnAnObject()
 		{
 			var sequence = new Sequence(WriteFile(@"<Sequence>
   <Block type='Event' id='start' EventName='Start'/>
   <Block type='Set property' id='set' InstanceName='player' PropertyName='Score' Value='7'/>
+  <Block type='Method' id='add' InstanceName='player' ClassName='Program.Tests.Sequences.SequenceRunTests+Player' MethodName='Add' points='3'/>
   <Block type='Get property' id='get' InstanceName='player' PropertyName='Score'/>
   <Block type='Set variable' id='copy' Variable='score'/>
   <Link id='1' source='start.Out' target='set.In'/>
-  <Link id='2' source='set.Out' target='get.In'/>
+  <Link id='2' source='set.Out' target='add.In'/>
+  <Link id='5' source='add.Out' target='get.In'/>
   <Link id='3' source='get.Out' target='copy.In'/>
   <Link id='4' source='get.Result' target='copy.Value'/>
 </Sequence>"));
@@ -120,8 +140,31 @@ namespace Program.Tests.Sequences
 			{
 			}
 
-			Assert.Equal(7, player.Score);
-			Assert.Equal(7, host.GetVariable("score"));
+			Assert.Equal(10, player.Score);
+			Assert.Equal(10, host.GetVariable("score"));
+		}
+
+		[Fact]
+		public void WaitsForItsDelay()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Wait time' id='wait' Delay='1'/>
+  <Block type='Tracker' id='done'/>
+  <Link id='1' source='start.Out' target='wait.In'/>
+  <Link id='2' source='wait.Out' target='done.In'/>
+</Sequence>"));
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+			var frames = 0;
+			while (host.Step())
+			{
+				host.Update(0.25f);
+				frames++;
+			}
+
+			Assert.Equal(1, Count(sequence, "done"));
+			Assert.InRange(frames, 5, 7);
 		}
 
 		[Fact]
