@@ -17,6 +17,14 @@ namespace Ixtarex.Engine
         public event Action PreDataChanged;
         public event Action PostDataChanged;
 
+        /// <summary>
+        /// Game objects are built from templates with their components and children.
+        /// </summary>
+        static TemplateSystem()
+        {
+            TemplateActivator.AddConverter(new Templates.GameObjectConverter());
+        }
+
         [Preserve]
         public TemplateSystem()
         {
