@@ -62,7 +62,7 @@ namespace Ixtarex.Engine
         {
             foreach (ComponentGroup group in groups)
             {
-                world.RemoveComponentGroup(group);
+                this.World.RemoveComponentGroup(group);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            
+        	FastAccess.SetFastValue<ComponentSystem>(__FastAccessMap, this, token, level, value);
         }
     }
 
@@ -138,13 +138,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnComponentAdded(Component component, ComponentGroup group)
         {
-            OnComponentAdded((T)component, group);
+            OnComponentAdded((T)(object)component, group);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnComponentRemoved(Component component, ComponentGroup group)
         {
-            OnComponentRemoved((T)component, group);
+            OnComponentRemoved((T)(object)component, group);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnComponentAdded(T component, ComponentGroup group)
@@ -166,6 +166,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+        	FastAccess.SetFastValue<ComponentSystem<T>>(__FastAccessMap, this, token, level, value);
         }
     }
 }

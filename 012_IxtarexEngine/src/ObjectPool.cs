@@ -76,7 +76,7 @@ namespace Ixtarex.Engine
 
             if (info.Poolable != null)
             {
-                info.Poolable.OnFree();
+                info.Poolable.Free();
             }
 
             free.Enqueue(info);
@@ -307,7 +307,7 @@ namespace Ixtarex.Engine
             public PooledObjectInfo(T instance)
             {
                 Instance = instance;
-                // Null when T does not implement IPoolable; FreeObject then skips the OnFree
+                // Null when T does not implement IPoolable; FreeObject then skips the Free
                 // callback.
                 Poolable = instance as IPoolable;
             }
