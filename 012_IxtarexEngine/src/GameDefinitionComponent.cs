@@ -434,6 +434,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             private set
             {
+                this.glueConfig = value;
             }
         }
         
