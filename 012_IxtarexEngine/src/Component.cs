@@ -1596,7 +1596,7 @@ namespace Ixtarex.Engine
 			{
 				public int ParameterIndex;
 				public object Value;
-				public Ixtarex.Util.FieldOrPropertyInfo Property;
+				public PropertyReference Property;
 			}
 		}
 
