@@ -1142,6 +1142,24 @@ namespace Ixtarex.Engine
 
 		public bool Destroyed { get { return (this.statusFlags & StatusFlags.Destroyed) != 0; } }
 
+		/// <summary>
+		/// The names of the render layers the object is drawn in; RenderLayersChanged tells of a
+		/// change.
+		/// </summary>
+		public string RenderLayers
+		{
+			get { return this.renderLayers; }
+			set
+			{
+				if (this.renderLayers == value)
+					return;
+				this.renderLayers = value;
+				this.renderLayerChangedHandler?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		public event EventHandler RenderLayersChanged { add { this.renderLayerChangedHandler += value; } remove { this.renderLayerChangedHandler -= value; } }
+
 		public FlagsType Flags { get { return this.flags; } set { this.flags = value; } }
 
 		public bool VisibleInPlayMode { get { return (this.flags & FlagsType.EditorOnly) == 0; } }
