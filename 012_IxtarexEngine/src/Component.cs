@@ -851,25 +851,32 @@ namespace Ixtarex.Engine
 
 
 		[TemplateIgnore(true), Browsable(false)]
-		TObject ITemplatable.DefaultTemplate { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		TObject ITemplatable.DefaultTemplate { [MethodImpl(MethodImplOptions.NoInlining)] get { TObject template; return defaultTemplates.TryGetValue(this.GetType(), out template) ? template : null; } }
 
 		[Browsable(false)]
-		public TObject Template { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public TObject Template { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.template; } }
 
 		[TemplateIgnore(true), Browsable(false)]
-		TObject ITemplatable.Template { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		TObject ITemplatable.Template { [MethodImpl(MethodImplOptions.NoInlining)] set { this.template = value; } }
 
 		[Browsable(false), TemplateIgnore(true)]
-		ITemplateConverter ITemplatable.TemplateConverter { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		ITemplateConverter ITemplatable.TemplateConverter { [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateConverter = value; } }
 
 
 		[Browsable(false), TemplateIgnore(true)]
-		string ITemplatable.TemplateLayer { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		string ITemplatable.TemplateLayer { [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateLayer = value; } }
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetTemplateOverride(TName name, bool value)
 		{
+			// An overridden member keeps its own value when the template is applied again.
+			if (this.overrides == null)
+				this.overrides = new Ixtarex.Collections.HashSet<TName>(TName.Comparer);
+			if (value)
+				this.overrides.Add(name);
+			else
+				this.overrides.Remove(name);
 		}
 
 

@@ -557,6 +557,25 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public TObject Template { get { return this.template; } }
 
+		TObject ITemplatable.DefaultTemplate { get { return defaultTemplate; } }
+
+		TObject ITemplatable.Template { set { this.template = value; } }
+
+		ITemplateConverter ITemplatable.TemplateConverter { set { this.templateConverter = value; } }
+
+		string ITemplatable.TemplateLayer { set { this.templateLayer = value; } }
+
+		/// <summary>
+		/// An overridden member keeps its own value when the template is applied again.
+		/// </summary>
+		public void SetTemplateOverride(TName name, bool value)
+		{
+			if (value)
+				this.overrides.Add(name);
+			else
+				this.overrides.Remove(name);
+		}
+
 		#region Native
 
 		IntPtr INativeReference.Self { get { return this.self; } }
