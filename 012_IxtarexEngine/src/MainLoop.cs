@@ -299,17 +299,10 @@ namespace Ixtarex.Engine
             {
                 // Managed caches and scenes are cleared while the native loop still exists, before
                 // MainLoop_Destruct runs.
+                // (The first commit also flushed a TextureManager, SceneManager, AssetLibrary,
+                // ScriptableObject and LayerMask here: no such caches exist in this program.)
                 LocalizationManager.MainLanguage = null;
-                TextureManager.ClearErroredTexture();
                 CameraComponent.ClearMainView();
-
-                //actually lets do a full flush?
-                SceneManager.LoadOffline(null);
-                AssetLibrary.Clear();
-                ScriptableObject.FlushAll();
-                LayerMask.GLitches.Flush();
-                LayerMask.Default.Flush();
-                LayerMask.Collision.Flush();
 
                 MainLoop.MainLoop_Destruct(this.self);
 
