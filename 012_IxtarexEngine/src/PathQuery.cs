@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Util.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,6 +45,34 @@ namespace Ixtarex.Engine
                 }
 
             }
+            /// <summary>
+            /// The kind of object a query's target names: "Object", "Component" or "Property", in
+            /// any case.
+            /// </summary>
+            static PathObjectType GetObjectType(string name)
+            {
+                PathObjectType type;
+                if (!Enum.TryParse(name, true, out type))
+                    throw new ArgumentException("A path query starts with Object, Component or Property, not " + name);
+                return type;
+            }
+
+            /// <summary>
+            /// The public instance property or field of that name, or null.
+            /// </summary>
+            static PropertyReference GetProperty(object instance, string name)
+            {
+                return Extensions.GetProperties(instance.GetType()).Where(entry => entry.Key == name).Select(entry => entry.Value).FirstOrDefault();
+            }
+
+            /// <summary>
+            /// The first public instance property or field of that type, or null.
+            /// </summary>
+            static PropertyReference GetPropertyByType(object instance, Type type)
+            {
+                return Extensions.GetProperties(instance.GetType()).Select(entry => entry.Value).FirstOrDefault(property => type != null && type.IsAssignableFrom(property.Type));
+            }
+
             public static CompiledPath Compile(string query)
             {
                 CompiledPath result = new CompiledPath();
@@ -67,12 +94,12 @@ namespace Ixtarex.Engine
                     return result;
 
                 string sourcePath = query.Substring(i);
-                // A leading '/' makes the source GameObject. Otherwise the source equals the
-                // target, and a Component target may not be re-specialised.
+                // A leading '/' makes the source GameObject; it stays as the first token's
+                // separator. Otherwise the source equals the target, and a Component target may
+                // not be re-specialised.
                 if (sourcePath.StartsWith("/"))
                 {
-                    result.Source = PathObjectType.GameObject;
-                    sourcePath = sourcePath.Substring(1);
+                    result.Source = PathObjectType.Object;
                 }
                 else
                 {
@@ -84,7 +111,7 @@ namespace Ixtarex.Engine
 
                 var pathTokens = new List<PathToken>();
 
-                for (i = 0; i < sourcePath.Length; i += sourcePath[i + 1] + 2)
+                for (i = 0; i < sourcePath.Length;)
                 {
                     // Whitespace before a separator is skipped.
                     while (Char.IsWhiteSpace(sourcePath[i]))
@@ -98,17 +125,20 @@ namespace Ixtarex.Engine
                     var identifier = slashRegex.Match(sourcePath, i);
 
                     pathTokens.Add(new PathToken(separator, identifier.Value));
+                    // The next token starts after this identifier (at the end when no identifier
+                    // follows).
+                    i = identifier.Success ? identifier.Index + identifier.Length : sourcePath.Length;
                 }
 
                 int index = 0;
-                if (result.Source == PathObjectType.GameObject)
+                if (result.Source == PathObjectType.Object)
                 {
                     result.GameObjectsSelectors = new List<Func<GameObject, IEnumerable<GameObject>>>();
 
                     // Tokens up to the first '.' select game objects. '/' selects by child path
                     // and '&' searches recursively. '@' tests a regex on direct children's paths,
                     // and '*' tests one recursively.
-                    while (pathTokens[index].Separator != '.')
+                    while (index < pathTokens.Count && pathTokens[index].Separator != '.')
                     {
                         PathToken token = pathTokens[index];
                         switch (token.Separator)
@@ -150,7 +180,7 @@ namespace Ixtarex.Engine
                 {
                     // Each token here assigns ComponentsSelector anew, so only the last component
                     // token before '.' takes effect.
-                    while (pathTokens[index].Separator != '.')
+                    while (index < pathTokens.Count && pathTokens[index].Separator != '.')
                     {
                         PathToken token = pathTokens[index];
                         switch (token.Separator)
@@ -160,9 +190,9 @@ namespace Ixtarex.Engine
                                     var path = token.Value;
                                     result.ComponentsSelector = comp =>
                                     {
-                                        if (comp.Owner.TryGetComponent(path, out var cmp))
-                                            return cmp.ToEnumerable();
-                                        return EmptyEnumerable<Component>.Empty;
+                                        if (comp.TryGetComponent(path, out var cmp))
+                                            return new[] { cmp };
+                                        return Enumerable.Empty<Component>();
                                     };
                                     break;
                                 }
@@ -171,9 +201,9 @@ namespace Ixtarex.Engine
                                     var path = token.Value;
                                     result.ComponentsSelector = comp =>
                                     {
-                                        if (comp.Owner.TryGetComponentRecursive(path, out var cmp))
-                                            return cmp.ToEnumerable();
-                                        return EmptyEnumerable<Component>.Empty;
+                                        if (comp.TryGetComponentRecursive(path, out var cmp))
+                                            return new[] { cmp };
+                                        return Enumerable.Empty<Component>();
                                     };
                                     break;
                                 }
@@ -181,14 +211,14 @@ namespace Ixtarex.Engine
                                 {
                                     // The component type is resolved by name once, at compile
                                     // time.
-                                    var type = Component.GetComponentType(pathTokens[index].Value);
-                                    result.ComponentsSelector = comp => comp.Owner.GetComponents(type);
+                                    var type = PropertyReference.SearchForType(pathTokens[index].Value);
+                                    result.ComponentsSelector = comp => comp.GetComponents(type);
                                     break;
                                 }
                             case '*':
                                 {
                                     var regex = new Regex(token.Value);
-                                    result.ComponentsSelector = comp => comp.Owner.GetComponentsRecursive(cmp => regex.IsMatch(cmp.GetType().Name));
+                                    result.ComponentsSelector = comp => comp.GetComponentsRecursive(cmp => regex.IsMatch(cmp.GetType().Name));
                                     break;
                                 }
                             default:
@@ -209,13 +239,13 @@ namespace Ixtarex.Engine
                             case '.':
                                 {
                                     var path = token.Value;
-                                    result.PropertySelector = comp => comp.GetProperty(path);
+                                    result.PropertySelector = comp => GetProperty(comp, path);
                                     break;
                                 }
                             case ':':
                                 {
                                     var type = PropertyReference.SearchForType(token.Value);
-                                    result.PropertySelector = comp => comp.GetPropertyByType(type);
+                                    result.PropertySelector = comp => GetPropertyByType(comp, type);
                                     break;
                                 }
                             default:
