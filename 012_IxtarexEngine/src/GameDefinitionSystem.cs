@@ -90,6 +90,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Save()
 		{
+			// The definition is written back to the template file it was made from.
+			var template = this.GameDefinition?.Template;
+			if (template == null)
+			{
+				Log.Warning("GameDefinitionSystem", "No game definition template to save");
+				return;
+			}
+			template.Save();
 		}
 
 		/// <summary>
