@@ -552,6 +552,30 @@ namespace Ixtarex.Engine
 
 		#endregion
 
+		/// <summary>
+		/// The template the object was made from, if any.
+		/// </summary>
+		public TObject Template { get { return this.template; } }
+
+		TObject ITemplatable.DefaultTemplate { get { return defaultTemplate; } }
+
+		TObject ITemplatable.Template { set { this.template = value; } }
+
+		ITemplateConverter ITemplatable.TemplateConverter { set { this.templateConverter = value; } }
+
+		string ITemplatable.TemplateLayer { set { this.templateLayer = value; } }
+
+		/// <summary>
+		/// An overridden member keeps its own value when the template is applied again.
+		/// </summary>
+		public void SetTemplateOverride(TName name, bool value)
+		{
+			if (value)
+				this.overrides.Add(name);
+			else
+				this.overrides.Remove(name);
+		}
+
 		#region Native
 
 		IntPtr INativeReference.Self { get { return this.self; } }
@@ -1136,6 +1160,24 @@ namespace Ixtarex.Engine
 		}
 
 		public bool Destroyed { get { return (this.statusFlags & StatusFlags.Destroyed) != 0; } }
+
+		/// <summary>
+		/// The names of the render layers the object is drawn in; RenderLayersChanged tells of a
+		/// change.
+		/// </summary>
+		public string RenderLayers
+		{
+			get { return this.renderLayers; }
+			set
+			{
+				if (this.renderLayers == value)
+					return;
+				this.renderLayers = value;
+				this.renderLayerChangedHandler?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		public event EventHandler RenderLayersChanged { add { this.renderLayerChangedHandler += value; } remove { this.renderLayerChangedHandler -= value; } }
 
 		public FlagsType Flags { get { return this.flags; } set { this.flags = value; } }
 
