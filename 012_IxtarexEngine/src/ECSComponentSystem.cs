@@ -113,7 +113,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-        	FastAccess.SetFastValue<ComponentSystem>(__FastAccessMap, this, token, level, value);
+            FastAccess.SetFastValue<ComponentSystem>(__FastAccessMap, this, token, level, value);
         }
     }
 
@@ -166,7 +166,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-        	FastAccess.SetFastValue<ComponentSystem<T>>(__FastAccessMap, this, token, level, value);
+            FastAccess.SetFastValue<ComponentSystem<T>>(__FastAccessMap, this, token, level, value);
         }
     }
 }

@@ -140,6 +140,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.SetClientIDPart(0, value);
             }
         }
         
@@ -149,6 +150,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.SetClientIDPart(1, value);
             }
         }
         
@@ -158,6 +160,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.SetClientIDPart(2, value);
             }
         }
         
@@ -167,6 +170,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.SetClientIDPart(3, value);
             }
         }
         
@@ -176,6 +180,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                this.SetClientIDPart(4, value);
             }
         }
         
@@ -203,6 +208,7 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             private set
             {
+                this.clientID = value;
             }
         }
         
@@ -516,6 +522,13 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void SetClientIDPart(int id, string part)
         {
+            // The client id is its parts in order, PID, GGI, version, platform and store, joined by
+            // ':'; setting one part keeps the others.
+            var parts = new System.Collections.Generic.List<string>((this.clientID ?? string.Empty).Split(':'));
+            while (parts.Count <= id)
+                parts.Add(string.Empty);
+            parts[id] = part ?? string.Empty;
+            this.ClientID = string.Join(":", parts);
         }
         private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
     }
