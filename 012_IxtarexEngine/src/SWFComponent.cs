@@ -6,7 +6,6 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
-using Ixtarex.Engine.UI.Flash.Ui;
 using Ixtarex.Engine.UI.Display;
 using System.ComponentModel;
 using gl_fx;
@@ -40,15 +39,13 @@ namespace Ixtarex.Engine
         {
             get
             {
-                // Matches the exact type, so a subclass of EngineIntProviderObject is not found.
-                var engineIntProvider = AdapterManager.PeekServices().FirstOrDefault(s => s.GetType() == typeof(EngineIntProviderObject)) as EngineIntProviderObject;
-                return engineIntProvider.MenuManager;
+                return GameApplication.Instance?.FindSystem<MenuManager>();
             }
         }
 
         void AppFocusGainedHandler()
         {
-            GODebug.Log("SWF component app focus gained.");
+            Log.Info("SWF component app focus gained.");
         }
 
         ScaleModes scaleMode;
@@ -204,12 +201,12 @@ namespace Ixtarex.Engine
                     }
                     catch (Exception e)
                     {
-                        GODebug.LogException(e);
+                        Ixtarex.Logs.Log.Error("UI", e.Message, e);
                     }
                 }
                 // Hover runs only with no active touches on Win32. hoverController must be set by
                 // then, since its lastMoveEventTime is read unconditionally.
-                if (activeControllers.Count == 0 && PlatformWrapper.Platform == Platform.Win32) //desktop platforms
+                if (activeControllers.Count == 0 && PlatformWrapper.Platform == gl_fx.Platform.Win32) //desktop platforms
                     ProcessHover(Focus, hoverController, hoverController.lastMoveEventTime.HasValue ? new MouseEvent { AltKey = false, ButtonDown = false, CtrlKey = false, ShiftKey = false, Timestamp = component.Stage.getTimer(), localX = (float)InputDispatchBridge.TouchX(InputDispatchBridge.PrimaryTouchID()), localY = (float)InputDispatchBridge.TouchY(InputDispatchBridge.PrimaryTouchID()), relatedEvent = null } : null);
             }
 
@@ -269,7 +266,7 @@ namespace Ixtarex.Engine
         public bool MultiThreadedRender
         {
             // Setting true only logs a warning and changes nothing.
-            set { if (value) GODebug.LogWarning("Engine does not yet support multithreaded rendering of flash files."); }
+            set { if (value) Log.Warning("Engine does not yet support multithreaded rendering of flash files."); }
         }
 
         private IntPtr displayContext;
@@ -285,12 +282,52 @@ namespace Ixtarex.Engine
             Stage.StageResized += Stage_StageResized;
         }
 
+        /// <summary>
+        /// The camera the UI is drawn for: the world's main camera.
+        /// </summary>
+        CameraComponent camera => World?.MainCamera;
+
+        /// <summary>
+        /// Makes the stage that holds the root, the touch manager that feeds it, and hands the
+        /// stage to the raycaster.
+        /// </summary>
+        void SetupRendering()
+        {
+            Stage = new UI.Flash.Display.Stage(this);
+            stage = Stage;
+            if (root != null)
+                Stage.AddChild(root);
+            touchManager = new TouchManager(this);
+            rm?.SetStage(Stage);
+        }
+
+        /// <summary>
+        /// Lays out again every text field on the stage, so their glyphs follow the font scale and
+        /// the language.
+        /// </summary>
+        void RecreateTextFields()
+        {
+            if (Stage != null)
+                RecreateTextFields(Stage);
+        }
+
+        static void RecreateTextFields(UI.Flash.Display.DisplayObjectContainer container)
+        {
+            foreach (var child in container.Children)
+            {
+                if (child is UI.Flash.Text.Textfield textfield)
+                    textfield.FormatText();
+                else if (child is UI.Flash.Display.DisplayObjectContainer inner)
+                    RecreateTextFields(inner);
+            }
+        }
+
         void Stage_StageResized(object sender, System.EventArgs e)
         {
             UpdateScale();
             // Distance is 0.5 * near / tan(angle). For example, a near plane of 0.1 at 45 degrees
             // gives 0.05.
-            CameraDistance = 0.5f * camera.nearClippingPlane/(float)Math.Tan(Vector2.DegToRad(camera.zNearVerticalViewAngle));
+            CameraDistance = 0.5f * camera.Near/(float)Math.Tan(Mathf.Deg2Rad(camera.FOV.Degrees));
         }
 
         internal override void DestroyRoot()
@@ -301,6 +338,10 @@ namespace Ixtarex.Engine
         [Browsable(false)]
         [TemplateIgnore(true)]
         public bool VisibleInAllViews { set; get; }
+
+        [Browsable(false)]
+        [TemplateIgnore(true)]
+        public bool UpdateOnLoad { set; get; }
 
         public bool ManualInput { set; private get; }
 
@@ -367,9 +408,19 @@ namespace Ixtarex.Engine
             previousTransform = null;
         }
 
+        /// <summary>
+        /// Each frame steps the touches, the stage's animations and its world, and the UI timers
+        /// by the frame's time.
+        /// </summary>
         protected override void Advance()
         {
             base.Advance();
+            if (Stage == null)
+                return;
+            touchManager?.ProcessUpdates();
+            var dt = TimeSpan.FromSeconds(Time.DeltaTime);
+            Stage.DoAdvance(ref dt);
+            FlashEngine.Instance?.UpdateActiveTimers(Time.DeltaTime);
         }
 
         Profiler.EventType SWFEventType = Profiler.EventType.None;
@@ -409,7 +460,7 @@ namespace Ixtarex.Engine
         {
             // Text fields are rebuilt on the language change. Menus are notified only in the
             // post-change step.
-            fontProvider.RecreateFields();
+            RecreateTextFields();
         }
 
         private void Localization_PostLanguageChanged(Culture? from, Culture to)

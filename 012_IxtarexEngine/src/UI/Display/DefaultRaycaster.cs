@@ -29,13 +29,13 @@ namespace Ixtarex.Engine.UI.Display
 			// bounds before any invalidation.
 			if (e.Added)
 			{
-				e.Object.CacheInvalidated += DisplayObject_CacheInvalidated;
-				DisplayObject_CacheInvalidated(e.Object as DisplayObject, null);
+				e.DisplayObject.CacheInvalidated += DisplayObject_CacheInvalidated;
+				DisplayObject_CacheInvalidated(e.DisplayObject as DisplayObject, null);
 			}
 
-			if (e.Removed)
+			if (!e.Added)
 			{
-				e.Object.CacheInvalidated -= DisplayObject_CacheInvalidated;
+				e.DisplayObject.CacheInvalidated -= DisplayObject_CacheInvalidated;
 			}
 		}
 

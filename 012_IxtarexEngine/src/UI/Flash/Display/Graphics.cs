@@ -60,14 +60,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		public void BeginFill(Color32 color)
 		{
-			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, null);
+			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, Matrix.Identity);
 		}
 
 		public void BeginFill(uint rgb)
 		{
-			Color32 color = new Color32();
-			color.color = rgb;
-			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, null);
+			// rgb is 0xRRGGBB, drawn opaque.
+			Color32 color = new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
+			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, Matrix.Identity);
 		}
 
 		public void BeginBitmapFill(BitmapData data, Matrix matrix2d, bool repeat = false)
@@ -90,35 +90,35 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public void BeginGradientFill(GradientType gradientType, Color32[] colors, float[] ratios, Rectangle bounds, Matrix? matrix2d = null)
 		{
 			// A null matrix falls back to identity.
-			BeginGradientFill(gradientType, colors, ratios, matrix2d ?? Matrix.identity);
+			BeginGradientFill(gradientType, colors, ratios, matrix2d ?? Matrix.Identity);
 		}
 
 		public void EndFill()
 		{
 			// Only moves the pen back to the origin.
-			graphics.MoveTo(0, 0);
+			graphics.moveTo(0, 0);
 		}
 
 		public void LineStyle(Color32 color, float thickness = 1.0f)
 		{
-			graphics.LineStyle(color, thickness);
+			graphics.lineStyle(color, thickness);
 		}
 
 		public void LineStyle(uint rgb = 0, float thickness = 1f)
 		{
-			Color32 color = new Color32();
-			color.color = rgb;
-			graphics.LineStyle(color, thickness);
+			// rgb is 0xRRGGBB, drawn opaque.
+			Color32 color = new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
+			graphics.lineStyle(color, thickness);
 		}
 
 		public void MoveTo(float x, float y)
 		{
-			graphics.MoveTo(x, y);
+			graphics.moveTo(x, y);
 		}
 
 		public void LineTo(float x, float y)
 		{
-			graphics.LineTo(x, y);
+			graphics.lineTo(x, y);
 		}
 
 		public void DrawEllipse(float x, float y, float width, float height)
@@ -158,7 +158,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			{
 				float startX = Mathf.Cos(startAngle) * xr;
 				float startY = Mathf.Sin(startAngle) * yr;
-				graphics.MoveTo(cx + startX, cy + startY);
+				graphics.moveTo(cx + startX, cy + startY);
 			}
 
 			// draw arc
@@ -173,7 +173,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				float curY = Mathf.Sin(startAngle + curAngRad) * yr;
 
 				// set vert
-				graphics.LineTo(cx + curX, cy + curY);
+				graphics.lineTo(cx + curX, cy + curY);
 
 				curAng += angStep;
 			}
@@ -189,7 +189,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				float curY = Mathf.Sin(startAngle + curAngRad) * yr;
 
 				// set vert
-				graphics.LineTo(cx + curX, cy + curY);
+				graphics.lineTo(cx + curX, cy + curY);
 			}
 		}
 
@@ -197,14 +197,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			float x1 = x0 + width;
 			float y1 = y0 + height;
-			graphics.MoveTo(x0, y0);
+			graphics.moveTo(x0, y0);
 			// The native rectangle call is followed by the four edges, drawn as separate line
 			// segments.
 			graphics.DrawRect(x0, y0, width, height);
-			graphics.LineTo(x1, y0);
-			graphics.LineTo(x1, y1);
-			graphics.LineTo(x0, y1);
-			graphics.LineTo(x0, y0);
+			graphics.lineTo(x1, y0);
+			graphics.lineTo(x1, y1);
+			graphics.lineTo(x0, y1);
+			graphics.lineTo(x0, y0);
 		}
 
 		public void DrawRect(Rectangle rect)
@@ -227,13 +227,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			// Each corner arc has a box twice the ellipse size, so ellipseWidth acts as a radius:
 			// 5 gives a 10-wide arc box.
 			DrawEllipseRegion(x0, y0, ellipseWidth * 2, ellipseHeight * 2, 90f, 180f, true);
-			graphics.LineTo(x1 - ellipseWidth, y0);
+			graphics.lineTo(x1 - ellipseWidth, y0);
 			DrawEllipseRegion(x1 - ellipseWidth * 2, y0, ellipseWidth * 2, ellipseHeight * 2, 0, 90f, false);
-			graphics.LineTo(x1, y1 - ellipseHeight);
+			graphics.lineTo(x1, y1 - ellipseHeight);
 			DrawEllipseRegion(x1 - ellipseWidth * 2, y1 - ellipseHeight * 2, ellipseWidth * 2, ellipseHeight * 2, 270f, 360f, false);
-			graphics.LineTo(x0 + ellipseWidth, y1);
+			graphics.lineTo(x0 + ellipseWidth, y1);
 			DrawEllipseRegion(x0, y1 - ellipseHeight * 2, ellipseWidth * 2, ellipseHeight * 2, 180f, 270f, false);
-			graphics.LineTo(x0, y0 + ellipseHeight);
+			graphics.lineTo(x0, y0 + ellipseHeight);
 			// The first corner is traced again without a MoveTo so the outline joins back to its
 			// start.
 			DrawEllipseRegion(x0, y0, ellipseWidth * 2, ellipseHeight * 2, 90f, 180f, false);
@@ -251,12 +251,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		public void Clear()
 		{
-			graphics.Clear();
+			graphics.clear();
 		}
 
 		public bool EnableAntiAliasing
 		{
-			set { graphics.EnableAntiAliasing = value; }
+			set { graphics.enableAntiAliasing(value); }
 		}
 
 		#endregion

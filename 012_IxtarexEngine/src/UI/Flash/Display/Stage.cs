@@ -72,6 +72,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			World = new World();
 		}
 
+		private readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
+		/// <summary>
+		/// Milliseconds since the stage was made, as the time of its input events.
+		/// </summary>
+		public long getTimer()
+		{
+			return clock.ElapsedMilliseconds;
+		}
+
 		/// <summary>
 		/// The viewport keeps its origin. StageResized fires only when the whole-pixel width or
 		/// height differs, so repeating the same size is silent. A width of 800.5 compares as 800.

@@ -20,6 +20,7 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 		/// float.MaxValue is used as the position with zero size.
 		/// </summary>
 		public static readonly Rectangle Invalid = new Rectangle(float.MaxValue, float.MaxValue, 0, 0);
+		public static readonly Rectangle EmptyRect = new Rectangle();
 
 		public float x;
 		[Browsable(false)]
