@@ -333,6 +333,11 @@ namespace Ixtarex.Engine
             /// Owners are tracked weakly, so registration alone does not keep them alive.
             /// </summary>
             public WeakReference val;
+
+            public bool Equals(NativeObjectEntry other)
+            {
+                return key == other.key && val == other.val;
+            }
         }
         
         private class DynamicArray<T>
@@ -527,7 +532,7 @@ namespace Ixtarex.Engine
             }
 
             // A Graphics object gets its render handle before its entry is recorded.
-            if (nativeObject is Graphics g)
+            if (nativeObject is Ixtarex.Engine.UI.Flash.Display.Graphics g)
                 g.ConstructRenderHandle();
             
             // The native object is held strongly, but its owner only weakly. An owner that has
@@ -544,7 +549,7 @@ namespace Ixtarex.Engine
         {
             // Graphics objects are only queued here and are released during engine disposal. Other
             // native objects are torn down immediately.
-            if (nativeObject is Graphics)
+            if (nativeObject is Ixtarex.Engine.UI.Flash.Display.Graphics)
                 this.DisposeNativeObjectDeferred(nativeObject);
             else if (nativeObject is NativeObject o)
                 o.Destroy();

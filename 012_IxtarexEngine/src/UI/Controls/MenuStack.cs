@@ -159,7 +159,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public static void PopAllAboveMenu(this Ixtarex.Engine.UI.Flash.Display.DisplayObject fromTarget, Type type)
 		{
-			MenuStack stack = Game.MenuStack;
+			MenuStack stack = global::UserInterface.Root.Instance.MenuStack;
 			Menu menu;
 			do
 			{
@@ -181,9 +181,9 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public static void ClearMenus(this Ixtarex.Engine.UI.Flash.Display.DisplayObject fromTarget)
 		{
-			while (!Game.MenuStack.IsEmpty())
+			while (!global::UserInterface.Root.Instance.MenuStack.IsEmpty())
 			{
-				Game.MenuStack.Pop();
+				global::UserInterface.Root.Instance.MenuStack.Pop();
 			}
 		}
 	}
