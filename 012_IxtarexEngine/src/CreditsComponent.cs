@@ -55,10 +55,10 @@ public class CreditsComponent : Component, IFastAccess
   /// Static, so one map is shared by every CreditsComponent.
   /// </summary>
   private static Dictionary<FastTokenKey, int> __FastAccessMap;
-  public string CreditsTableId { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-  public string CreditsHtmlFile { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-  public bool ReadCreditsHtmlFile { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-  public bool ReadCreditsTableId { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+  public string CreditsTableId { [MethodImpl(MethodImplOptions.NoInlining)] set { _creditsTableId = value; } }
+  public string CreditsHtmlFile { [MethodImpl(MethodImplOptions.NoInlining)] set { _creditsHtmlFile = value; } }
+  public bool ReadCreditsHtmlFile { [MethodImpl(MethodImplOptions.NoInlining)] set { _readCreditsHtmlFile = value; } }
+  public bool ReadCreditsTableId { [MethodImpl(MethodImplOptions.NoInlining)] set { _readCreditsTableId = value; } }
   [MethodImpl(MethodImplOptions.NoInlining)]
   public CreditsComponent()
   {
@@ -501,6 +501,9 @@ public class CreditsComponent : Component, IFastAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UnicodeRange(int begin, int end, string blockName = "")
         {
+            _UnicodeBegin = begin;
+            _UnicodeEnd = end;
+            _BlockName = blockName;
         }
     }
 
