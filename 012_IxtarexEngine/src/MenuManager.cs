@@ -13,6 +13,7 @@ namespace Ixtarex.Engine
     [DependsOnAttribute(typeof(Ixtarex.Engine.InputManager))]
     [DependsOnAttribute(typeof(Ixtarex.Engine.GraphicsSystem))]
     [DependsOnAttribute(typeof(Ixtarex.Engine.GameDefinitionSystem)) ]
+    [DependsOnAttribute(typeof(Ixtarex.Engine.CommandPoolingSystem))]
     public class MenuManager : Ixtarex.Engine.ISystem, System.IDisposable, INativeReference
     {
         #region Public Event Definitions
