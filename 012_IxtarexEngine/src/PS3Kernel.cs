@@ -10,9 +10,17 @@ namespace Ixtarex.Engine {
     {
         #region Constructors
 
-        [MethodImpl(MethodImplOptions.NoInlining)] public PS3Kernel(PS3Kernel kernel) { }
+        /// <summary>
+        /// Wraps the same native kernel as the source, with a reference of its own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public PS3Kernel(PS3Kernel kernel) : this(kernel.Handle, true) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected PS3Kernel(IntPtr glitchMaterial, bool autoRelease) { }
+        protected PS3Kernel(IntPtr glitchMaterial, bool autoRelease)
+        {
+            AddRef(glitchMaterial);
+            this.autoRelease = autoRelease;
+            InitSelf(glitchMaterial);
+        }
 
         #endregion
 
@@ -23,7 +31,7 @@ namespace Ixtarex.Engine {
         /// Sets the name.
         /// </summary>
         /// <value>The name.</value>
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { SetName_private(Handle, value); } }
 
 
         private IntPtr handle = IntPtr.Zero;
@@ -76,7 +84,13 @@ namespace Ixtarex.Engine {
         #region Methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+            self = _self;
+            handle = _self;
+            this.autoDestroy = autoDestroy;
+            resourceHandle = ResourceHandle.Create(this, PS3Kernel_Destruct);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
@@ -150,57 +164,122 @@ namespace Ixtarex.Engine {
         #region Native methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetName_private(IntPtr material, string name) { }
+        protected static void SetName_private(IntPtr material, string name)
+        {
+            IntPtr namePtr = name == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(name);
+            try
+            {
+                PS3Kernel_SetName_private(material, namePtr);
+            }
+            finally
+            {
+                if (namePtr != IntPtr.Zero) Marshal.FreeHGlobal(namePtr);
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueInt_private(IntPtr kernel, int id, int value) { }
+        protected static void SetValueInt_private(IntPtr kernel, int id, int value)
+        {
+            PS3Kernel_SetValueInt_private(kernel, id, value);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueFloat_private(IntPtr kernel, int id, float value) { }
+        protected static void SetValueFloat_private(IntPtr kernel, int id, float value)
+        {
+            PS3Kernel_SetValueFloat_private(kernel, id, value);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueVector2_private(IntPtr kernel, int id, Vector2 value) { }
+        protected static void SetValueVector2_private(IntPtr kernel, int id, Vector2 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueVector2_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueVector3_private(IntPtr kernel, int id, Vector3 value) { }
+        protected static void SetValueVector3_private(IntPtr kernel, int id, Vector3 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueVector3_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector4_private(IntPtr kernel, int id, Vector4 value) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueMatrix4_private(IntPtr kernel, int id, Matrix4 value) { }
+        protected static void SetValueMatrix4_private(IntPtr kernel, int id, Matrix4 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueMatrix4_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueColor_private(IntPtr kernel, int id, Color value) { }
+        protected static void SetValueColor_private(IntPtr kernel, int id, Color value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueColor_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueColor32_private(IntPtr kernel, int id, Color32 value) { }
+        protected static void SetValueColor32_private(IntPtr kernel, int id, Color32 value)
+        {
+            unsafe
+            {
+                PS3Kernel_SetValueColor32_private(kernel, id, (IntPtr)(&value));
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueFloatArray_private(nint kernel, int id, IntPtr value, int count) { }
+        protected static void SetValueFloatArray_private(nint kernel, int id, IntPtr value, int count)
+        {
+            PS3Kernel_SetValueFloatArray_private(kernel, id, value, count);
+        }
 
         /// <summary>
         /// This overload takes the matrix by pointer instead of by value. It is told apart from the
         /// Matrix4 overload by the type of its third parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueMatrix4_private(nint kernel, int id, IntPtr value) { }
+        protected static void SetValueMatrix4_private(nint kernel, int id, IntPtr value)
+        {
+            PS3Kernel_SetValueMatrix4_private(kernel, id, value);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueMatrix4Array_private(nint kernel, int id, IntPtr value, int count) { }
+        protected static void SetValueMatrix4Array_private(nint kernel, int id, IntPtr value, int count)
+        {
+            PS3Kernel_SetValueMatrix4Array_private(kernel, id, value, count);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void SetValueSampler_private(nint kernel, int id, IntPtr sampler) { }
+        protected static void SetValueSampler_private(nint kernel, int id, IntPtr sampler)
+        {
+            PS3Kernel_SetValueSampler_private(kernel, id, sampler);
+        }
 
         /// <summary>
         /// The native object is reference counted, so each AddRef on a pointer should be balanced
         /// by one Release on the same pointer.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AddRef(IntPtr kernel) { }
+        public static void AddRef(IntPtr kernel)
+        {
+            PS3Kernel_AddRef(kernel);
+        }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Release(IntPtr kernel) { }
+        public static void Release(IntPtr kernel)
+        {
+            PS3Kernel_Release(kernel);
+        }
         
         #endregion
         #region External methods
@@ -315,7 +394,10 @@ namespace Ixtarex.Engine {
 
         #region KernelParameter
 
-        private class NullKernelParameter : IKernelParameter, IMaterialParameter
+        /// <summary>
+        /// Reads like the material's null parameter, which it extends with the kernel's setters.
+        /// </summary>
+        private class NullKernelParameter : Material.NullMaterialParameter, IKernelParameter, IMaterialParameter
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
@@ -422,91 +504,174 @@ namespace Ixtarex.Engine {
             private object CachedValue;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public KernelParameter(PS3Kernel kernel, int id) { }
+            public KernelParameter(PS3Kernel kernel, int id)
+            {
+                this.kernel = kernel;
+                this.id = id;
+                kernelHandle = kernel.Handle;
+            }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
             {
+                CachedValue = value;
+                SetValueInt_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float value)
             {
+                CachedValue = value;
+                SetValueFloat_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector2 value)
             {
+                CachedValue = value;
+                SetValueVector2_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector3 value)
             {
+                CachedValue = value;
+                SetValueVector3_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector4 value)
             {
+                CachedValue = value;
+                SetValueVector4_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Color value)
             {
+                CachedValue = value;
+                SetValueColor_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Color32 value)
             {
+                CachedValue = value;
+                SetValueColor32_private(kernelHandle, id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(PS3Sampler value)
+            {
+                // The kernel holds a native sampler in this slot; the managed sampler writes its settings
+                // into it, all of them the first time.
+                var init = !ReferenceEquals(CachedValue, value);
+                CachedValue = value;
+                var sampler = PS3Kernel_GetValueSampler_private(kernelHandle, id);
+                if (value != null && sampler != IntPtr.Zero)
+                    value.Bind(sampler, init);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Texture value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float[] value)
             {
+                CachedValue = value;
+                unsafe
+                {
+                    fixed (float* ptr = value)
+                        SetValueFloatArray_private(kernelHandle, id, (IntPtr)ptr, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector2[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector3[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Vector4[] value)
             {
+                CachedValue = value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4 value)
             {
+                CachedValue = value;
+                SetValueMatrix4_private(kernelHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4[] value)
             {
+                CachedValue = value;
+                unsafe
+                {
+                    fixed (Matrix4* ptr = value)
+                        SetValueMatrix4Array_private(kernelHandle, id, (IntPtr)ptr, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value)
             {
+                CachedValue = value;
             }
 
-            public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get { return id != -1; } }
 
-            public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get { return false; } }
+
+            public int GetInt() { return PS3Kernel_GetValueInt_private(kernelHandle, id); }
+            public float GetFloat() { return PS3Kernel_GetValueFloat_private(kernelHandle, id); }
+            public Matrix4 GetMatrix4() { Matrix4 ret; unsafe { PS3Kernel_GetValueMatrix4_private(kernelHandle, id, (IntPtr)(&ret)); } return ret; }
+            /// <summary>
+            /// The kernel keeps no texture of its own; this is the texture last given to SetValue.
+            /// </summary>
+            public Texture GetTexture() { return CachedValue as Texture; }
+            public int GetArraySize() { return PS3Kernel_GetSizeArray_private(kernelHandle, id); }
+            public int GetValueIntArrayIndex(int index) { return PS3Kernel_GetValueIntArrayIndex_private(kernelHandle, id, index); }
+            public float GetValueFloatArrayIndex(int index) { return PS3Kernel_GetValueFloatArrayIndex_private(kernelHandle, id, index); }
+
+            public int[] GetIntArray()
+            {
+                var values = new int[GetArraySize()];
+                unsafe { fixed (int* ptr = values) PS3Kernel_GetValueIntArray_private(kernelHandle, id, (IntPtr)ptr); }
+                return values;
+            }
+
+            public float[] GetFloatArray()
+            {
+                var values = new float[GetArraySize()];
+                unsafe { fixed (float* ptr = values) PS3Kernel_GetValueFloatArray_private(kernelHandle, id, (IntPtr)ptr); }
+                return values;
+            }
+
+            /// <summary>
+            /// The type of the value last set, or null before any.
+            /// </summary>
+            public Type GetValueType() { return CachedValue?.GetType(); }
+
+            public string GetMetadata(string key) { return null; }
 
             /// <summary>
             /// One shared instance is enough because NullKernelParameter holds no state.
