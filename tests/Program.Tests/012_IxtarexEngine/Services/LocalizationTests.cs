@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Engine;
 using Xunit;
 
@@ -32,6 +33,19 @@ namespace Program.Tests.Services
 			Assert.False(LocId.None.Valid);
 			Assert.False(LocId.FromString("Menus:").Valid);
 			Assert.False(new LocId(null).Valid);
+		}
+
+		[Fact]
+		public void StringTableFindsItsTextsAndNoneForAMissingId()
+		{
+			var table = new StringTable { TableId = "Menus", StringMap = new Dictionary<string, string> { { "UI_YES", "Yes" } } };
+
+			Assert.Equal("Yes", table.GetString(LocId.FromString("Menus:UI_YES").StringId));
+			Assert.Null(table.GetString("UI_NO"));
+			Assert.Null(table.GetString(null));
+
+			table.StringMap = null;
+			Assert.Null(table.GetString("UI_YES"));
 		}
 
 		[Fact]
