@@ -54,7 +54,7 @@ namespace Ixtarex.Engine
         }
 
         public virtual bool PostProcessEnabled => true;
-        public string RenderLayer { set => renderLayer = value; }
+        public string RenderLayer { get => renderLayer; set => renderLayer = value; }
         public virtual int PostProcessPassCount => 1;
 
         /// <summary>
