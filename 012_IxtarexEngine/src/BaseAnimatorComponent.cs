@@ -28,11 +28,11 @@ namespace Ixtarex.Engine
         {
         }
 
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)]set { name = value; } }
+        public string Name { get { return name; } [MethodImpl(MethodImplOptions.NoInlining)]set { name = value; } }
 
-        public List<string> Arguments { [MethodImpl(MethodImplOptions.NoInlining)]set { arguments = value; } }
+        public List<string> Arguments { get { return arguments; } [MethodImpl(MethodImplOptions.NoInlining)]set { arguments = value; } }
 
-        public float ElapsedTime { [MethodImpl(MethodImplOptions.NoInlining)]set { elapsedTime = value; } }
+        public float ElapsedTime { get { return elapsedTime; } [MethodImpl(MethodImplOptions.NoInlining)]set { elapsedTime = value; } }
     }
 
     [Component("Graphics/Base Animator", true)]

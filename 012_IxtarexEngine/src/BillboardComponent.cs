@@ -119,25 +119,25 @@ namespace Ixtarex.Engine
         [FastMethod]
         protected override void ConstructNative()
         {
-            this.nativePtr = BillboardComponent_Construct();
+            CachedPointer = BillboardComponent_Construct();
         }
 
         [FastMethod]
         public void SetBillboardType(int type)
         {
-            BillboardComponent_SetBillboardType(this.nativePtr, type);
+            BillboardComponent_SetBillboardType(CachedPointer, type);
         }
 
         [FastMethod]
         public void SetBillboardOrientation(int orientation)
         {
-            BillboardComponent_SetBillboardOrientation(this.nativePtr, orientation);
+            BillboardComponent_SetBillboardOrientation(CachedPointer, orientation);
         }
 
         [FastMethod]
         protected void Update_private()
         {
-            BillboardComponent_Update_private(this.nativePtr);
+            BillboardComponent_Update_private(CachedPointer);
         }
 
 
@@ -145,13 +145,13 @@ namespace Ixtarex.Engine
         {
             // The pointer refers to the setter's own copy of value and is valid only for the
             // duration of this native call.
-            set { unsafe { BillboardComponent_SetFront(this.nativePtr, (System.IntPtr)(&value)); } }
+            set { unsafe { BillboardComponent_SetFront(CachedPointer, (System.IntPtr)(&value)); } }
         }
 
 
         public Vector3 Up
         {
-            set { unsafe { BillboardComponent_SetUp(this.nativePtr, (System.IntPtr)(&value)); } }
+            set { unsafe { BillboardComponent_SetUp(CachedPointer, (System.IntPtr)(&value)); } }
         }
     }
 }

@@ -219,6 +219,7 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_SetAspectRatio(System.IntPtr self, float value);
 		public float AspectRatio {
+			get { return CameraComponent_GetAspectRatio(self); }
 			set {
 				CameraComponent_SetAspectRatio(self, value);
 			}
@@ -229,6 +230,7 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern FOVModeType CameraComponent_GetFOVMode(System.IntPtr self);
 		public FOVModeType FOVMode {
+			get { return CameraComponent_GetFOVMode(self); }
 			set {
 				CameraComponent_SetFOVMode(self, value);
 			}
@@ -239,6 +241,7 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern float CameraComponent_GetFOV_private(System.IntPtr self);
 		protected float FOV_private {
+			get { return CameraComponent_GetFOV_private(self); }
 			set {
 				CameraComponent_SetFOV_private(self, value);
 			}
@@ -247,6 +250,7 @@ namespace Ixtarex.Engine {
 		/// Native receives the field of view in degrees.
 		/// </summary>
 		public Angle FOV {
+			get { return Angle.FromDegrees(FOV_private); }
 			set {
 				FOV_private = value.DegreeValue;
 			}
@@ -263,6 +267,7 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern float CameraComponent_GetTargetAspectRatio(System.IntPtr self);
 		public float TargetAspectRatio {
+			get { return CameraComponent_GetTargetAspectRatio(self); }
 			set {
 				CameraComponent_SetTargetAspectRatio(self, value);
 			}
@@ -278,6 +283,7 @@ namespace Ixtarex.Engine {
 		[return: MarshalAs(UnmanagedType.U1)]
 		private static extern bool CameraComponent_GetClear(System.IntPtr self);
 		public bool Clear {
+			get { return CameraComponent_GetClear(self); }
 			set {
 				CameraComponent_SetClear(self, value);
 			}
@@ -299,6 +305,7 @@ namespace Ixtarex.Engine {
 		[return: MarshalAs(UnmanagedType.U1)]
 		private static extern bool CameraComponent_GetIsOrthogonal(System.IntPtr self);
 		public bool IsOrthogonal {
+			get { return CameraComponent_GetIsOrthogonal(self); }
 			set {
 				CameraComponent_SetIsOrthogonal(self, value);
 			}

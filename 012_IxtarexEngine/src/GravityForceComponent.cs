@@ -25,12 +25,12 @@ namespace Ixtarex.Engine
         static extern IntPtr GravityForceComponent_Construct();
 
         /// <summary>
-        /// Creates the native object. Every setter below passes Native.Handle, so none of them may
+        /// Creates the native object. Every setter below passes CachedPointer, so none of them may
         /// run before this.
         /// </summary>
         protected override void ConstructNative()
         {
-            Native = new NativeHandle(GravityForceComponent_Construct());
+            CachedPointer = GravityForceComponent_Construct();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Write-only: the value goes straight to the native object and no managed copy is kept.
         /// </summary>
-        public float Strength { set { GravityForceComponent_SetStrength(Native.Handle, value); } }
+        public float Strength { set { GravityForceComponent_SetStrength(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "GravityForceComponent_GetDecay", CallingConvention = CallingConvention.Cdecl)]
         private static extern float GravityForceComponent_GetDecay(IntPtr self);
@@ -54,7 +54,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "GravityForceComponent_SetDecay", CallingConvention = CallingConvention.Cdecl)]
         private static extern void GravityForceComponent_SetDecay(IntPtr self, float value);
 
-        public float Decay { set { GravityForceComponent_SetDecay(Native.Handle, value); } }
+        public float Decay { set { GravityForceComponent_SetDecay(CachedPointer, value); } }
 
         /// <summary>
         /// The enum crosses the boundary as its underlying integer, so its values must match the
@@ -66,7 +66,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "GravityForceComponent_SetType", CallingConvention = CallingConvention.Cdecl)]
         private static extern void GravityForceComponent_SetType(IntPtr self, glitch.collada.ps.E_GRAVITY_TYPE value);
 
-        public glitch.collada.ps.E_GRAVITY_TYPE Type { set { GravityForceComponent_SetType(Native.Handle, value); } }
+        public glitch.collada.ps.E_GRAVITY_TYPE Type { set { GravityForceComponent_SetType(CachedPointer, value); } }
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ namespace Ixtarex.Engine
         protected override void ConstructNative()
         {
             // The setters below dereference Native, so they need this to have run first.
-            Native = new NativeHandle(DeflectorForceComponent_Construct());
+            CachedPointer = DeflectorForceComponent_Construct();
         }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetBounce", CallingConvention = CallingConvention.Cdecl)]
@@ -99,7 +99,7 @@ namespace Ixtarex.Engine
         /// Bounce, Variation, Chaos, Friction, InheritVelocity, Width and Length are all write-only
         /// and have no range checks on the managed side.
         /// </summary>
-        public float Bounce { set { DeflectorForceComponent_SetBounce(Native.Handle, value); } }
+        public float Bounce { set { DeflectorForceComponent_SetBounce(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetVariation", CallingConvention = CallingConvention.Cdecl)]
         private static extern float DeflectorForceComponent_GetVariation(IntPtr self);
@@ -107,7 +107,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_SetVariation", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeflectorForceComponent_SetVariation(IntPtr self, float value);
 
-        public float Variation { set { DeflectorForceComponent_SetVariation(Native.Handle, value); } }
+        public float Variation { set { DeflectorForceComponent_SetVariation(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetChaos", CallingConvention = CallingConvention.Cdecl)]
         private static extern float DeflectorForceComponent_GetChaos(IntPtr self);
@@ -115,7 +115,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_SetChaos", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeflectorForceComponent_SetChaos(IntPtr self, float value);
 
-        public float Chaos { set { DeflectorForceComponent_SetChaos(Native.Handle, value); } }
+        public float Chaos { set { DeflectorForceComponent_SetChaos(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetFriction", CallingConvention = CallingConvention.Cdecl)]
         private static extern float DeflectorForceComponent_GetFriction(IntPtr self);
@@ -123,7 +123,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_SetFriction", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeflectorForceComponent_SetFriction(IntPtr self, float value);
 
-        public float Friction { set { DeflectorForceComponent_SetFriction(Native.Handle, value); } }
+        public float Friction { set { DeflectorForceComponent_SetFriction(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetInheritVelocity", CallingConvention = CallingConvention.Cdecl)]
         private static extern float DeflectorForceComponent_GetInheritVelocity(IntPtr self);
@@ -131,7 +131,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_SetInheritVelocity", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeflectorForceComponent_SetInheritVelocity(IntPtr self, float value);
 
-        public float InheritVelocity { set { DeflectorForceComponent_SetInheritVelocity(Native.Handle, value); } }
+        public float InheritVelocity { set { DeflectorForceComponent_SetInheritVelocity(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetWidth", CallingConvention = CallingConvention.Cdecl)]
         private static extern float DeflectorForceComponent_GetWidth(IntPtr self);
@@ -139,7 +139,7 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_SetWidth", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeflectorForceComponent_SetWidth(IntPtr self, float value);
 
-        public float Width { set { DeflectorForceComponent_SetWidth(Native.Handle, value); } }
+        public float Width { set { DeflectorForceComponent_SetWidth(CachedPointer, value); } }
 
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_GetLength", CallingConvention = CallingConvention.Cdecl)]
         private static extern float DeflectorForceComponent_GetLength(IntPtr self);
@@ -147,6 +147,6 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", EntryPoint = "DeflectorForceComponent_SetLength", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeflectorForceComponent_SetLength(IntPtr self, float value);
 
-        public float Length { set { DeflectorForceComponent_SetLength(Native.Handle, value); } }
+        public float Length { set { DeflectorForceComponent_SetLength(CachedPointer, value); } }
     }
 }

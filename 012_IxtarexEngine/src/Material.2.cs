@@ -335,6 +335,7 @@ namespace Ixtarex.Engine
 
         public bool SortByMaterial 
         {
+            get { return MaterialUserData_GetSortByMaterial(self); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

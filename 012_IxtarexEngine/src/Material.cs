@@ -606,14 +606,14 @@ namespace Ixtarex.Engine
 		private Blend DestBlend { set { Material_SetDestBlend_private(Handle, value); } }
 		private BlendFunction BlendFunction { set { Material_SetBlendFunction_private(Handle, value); } }
 
-		public CullMode CullMode { set { Material_SetCullMode_private(Handle, value); } }
-		public bool DepthTestEnabled { set { Material_SetDepthTestEnabled_private(Handle, value); } }
-		public bool DepthWriteEnabled { set { Material_SetDepthWriteEnabled_private(Handle, value); } }
-		public CompareFunction DepthFunction { set { Material_SetDepthFunction_private(Handle, value); } }
-		public PolygonMode PolygonMode { set { Material_SetPolygonMode_private(Handle, value); } }
-		public DepthOffset DepthOffset { set { Material_SetDepthOffset_private(Handle, value); } }
-		public float LineWidth { set { Material_SetLineWidth_private(Handle, value); } }
-		public float PointSize { set { Material_SetPointSize_private(Handle, value); } }
+		public CullMode CullMode { get { return Material_GetCullMode_private(Handle); } set { Material_SetCullMode_private(Handle, value); } }
+		public bool DepthTestEnabled { get { return Material_GetDepthTestEnabled_private(Handle); } set { Material_SetDepthTestEnabled_private(Handle, value); } }
+		public bool DepthWriteEnabled { get { return Material_GetDepthWriteEnabled_private(Handle); } set { Material_SetDepthWriteEnabled_private(Handle, value); } }
+		public CompareFunction DepthFunction { get { return Material_GetDepthFunction_private(Handle); } set { Material_SetDepthFunction_private(Handle, value); } }
+		public PolygonMode PolygonMode { get { return Material_GetPolygonMode_private(Handle); } set { Material_SetPolygonMode_private(Handle, value); } }
+		public DepthOffset DepthOffset { get { return Material_GetDepthOffset_private(Handle); } set { Material_SetDepthOffset_private(Handle, value); } }
+		public float LineWidth { get { return Material_GetLineWidth_private(Handle); } set { Material_SetLineWidth_private(Handle, value); } }
+		public float PointSize { get { return Material_GetPointSize_private(Handle); } set { Material_SetPointSize_private(Handle, value); } }
 
 		private bool StencilTestEnabled { set { Material_SetStencilTestEnabled_private(Handle, value); } }
 		private CompareFunction StencilFunc { set { Material_SetStencilFunc_private(Handle, value); } }

@@ -217,6 +217,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public float BirthRate
         {
+            get { return ParticleSystemComponent_GetBirthRate(CachedPointer); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -226,6 +227,7 @@ namespace Ixtarex.Engine
 
         public bool BirthEnabled
         {
+            get { return ParticleSystemComponent_GetBirthEnabled(CachedPointer); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -239,6 +241,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public uint MaximumParticles
         {
+            get { return ParticleSystemComponent_GetMaximumParticles(CachedPointer); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -261,6 +264,7 @@ namespace Ixtarex.Engine
 
         public float Lifetime
         {
+            get { return ParticleSystemComponent_GetLifetime(CachedPointer); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -270,6 +274,7 @@ namespace Ixtarex.Engine
 
         public float TimeScale
         {
+            get { return ParticleSystemComponent_GetTimeScale(CachedPointer); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -279,6 +284,7 @@ namespace Ixtarex.Engine
 
         public ParticleAnimationSchedule AnimationSchedule
         {
+            get { return ParticleSystemComponent_GetAnimationSchedule(CachedPointer); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

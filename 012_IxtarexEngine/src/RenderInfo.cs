@@ -54,6 +54,7 @@ namespace Ixtarex.Engine
 
         public CameraComponent Camera
         {
+            get { return _camera; }
             set
             {
                 _camera = value;
@@ -80,6 +81,7 @@ namespace Ixtarex.Engine
 
         public int Width
         {
+            get { return _width; }
             set
             {
                 _width = value;
@@ -87,6 +89,7 @@ namespace Ixtarex.Engine
         }
         public int Height
         {
+            get { return _height; }
             set
             {
                 _height = value;

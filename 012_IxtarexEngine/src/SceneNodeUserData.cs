@@ -219,11 +219,13 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public SceneNodeCullMode CullMode
 		{
+			get { return SceneNodeUserData_GetCullMode(self); }
 			[MethodImplAttribute(MethodImplOptions.NoInlining)] set { SceneNodeUserData_SetCullMode(self, value); }
 		}
 
 		public SceneNodeUsageType UsageType
 		{
+			get { return SceneNodeUserData_GetUsageType(self); }
 			[MethodImplAttribute(MethodImplOptions.NoInlining)] set { SceneNodeUserData_SetUsageType(self, value); }
 		}
 

@@ -8,14 +8,14 @@ namespace Ixtarex.Engine
     public class VortexForceComponent : SceneNodeComponent, Ixtarex.Aspects.IFastAccess
     {
         /// <summary>
-        /// Stores the native handle in Native. Every setter below passes that handle, so a setter
+        /// Stores the native handle in CachedPointer. Every setter below passes that handle, so a setter
         /// only reaches this component's native vortex after this has run.
         /// </summary>
         protected override void ConstructNative()
         {
             // The handle is stored as returned. A zero result is not rejected here and would be
             // passed to every later setter.
-            base.Native = VortexForceComponent_Construct();
+            CachedPointer = VortexForceComponent_Construct();
         }
 
         /// <summary>
@@ -24,97 +24,109 @@ namespace Ixtarex.Engine
         /// </summary>
         public float AxialDrop
         {
+            get { return VortexForceComponent_GetAxialDrop(CachedPointer); }
             set
             {
-                VortexForceComponent_SetAxialDrop(base.Native, value);
+                VortexForceComponent_SetAxialDrop(CachedPointer, value);
             }
         }
 
         public float AxialDropRange
         {
+            get { return VortexForceComponent_GetAxialDropRange(CachedPointer); }
             set
             {
-                VortexForceComponent_SetAxialDropRange(base.Native, value);
+                VortexForceComponent_SetAxialDropRange(CachedPointer, value);
             }
         }
 
         public float AxialDropFalloff
         {
+            get { return VortexForceComponent_GetAxialDropFalloff(CachedPointer); }
             set
             {
-                VortexForceComponent_SetAxialDropFalloff(base.Native, value);
+                VortexForceComponent_SetAxialDropFalloff(CachedPointer, value);
             }
         }
 
         public float AxialDropDamping
         {
+            get { return VortexForceComponent_GetAxialDropDamping(CachedPointer); }
             set
             {
-                VortexForceComponent_SetAxialDropDamping(base.Native, value);
+                VortexForceComponent_SetAxialDropDamping(CachedPointer, value);
             }
         }
 
         public float OrbitalSpeed
         {
+            get { return VortexForceComponent_GetOrbitalSpeed(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalSpeed(base.Native, value);
+                VortexForceComponent_SetOrbitalSpeed(CachedPointer, value);
             }
         }
 
         public float OrbitalSpeedRange
         {
+            get { return VortexForceComponent_GetOrbitalSpeedRange(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalSpeedRange(base.Native, value);
+                VortexForceComponent_SetOrbitalSpeedRange(CachedPointer, value);
             }
         }
 
         public float OrbitalSpeedFalloff
         {
+            get { return VortexForceComponent_GetOrbitalSpeedFalloff(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalSpeedFalloff(base.Native, value);
+                VortexForceComponent_SetOrbitalSpeedFalloff(CachedPointer, value);
             }
         }
 
         public float OrbitalSpeedDamping
         {
+            get { return VortexForceComponent_GetOrbitalSpeedDamping(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalSpeedDamping(base.Native, value);
+                VortexForceComponent_SetOrbitalSpeedDamping(CachedPointer, value);
             }
         }
 
         public float OrbitalMotionAngularVelocity
         {
+            get { return VortexForceComponent_GetOrbitalMotionAngularVelocity(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalMotionAngularVelocity(base.Native, value);
+                VortexForceComponent_SetOrbitalMotionAngularVelocity(CachedPointer, value);
             }
         }
 
         public float OrbitalMotionRange
         {
+            get { return VortexForceComponent_GetOrbitalMotionRange(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalMotionRange(base.Native, value);
+                VortexForceComponent_SetOrbitalMotionRange(CachedPointer, value);
             }
         }
 
         public float OrbitalMotionFalloff
         {
+            get { return VortexForceComponent_GetOrbitalMotionFalloff(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalMotionFalloff(base.Native, value);
+                VortexForceComponent_SetOrbitalMotionFalloff(CachedPointer, value);
             }
         }
 
         public float OrbitalMotionDamping
         {
+            get { return VortexForceComponent_GetOrbitalMotionDamping(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalMotionDamping(base.Native, value);
+                VortexForceComponent_SetOrbitalMotionDamping(CachedPointer, value);
             }
         }
 
@@ -124,9 +136,10 @@ namespace Ixtarex.Engine
         /// </summary>
         public int OrbitalMotionType
         {
+            get { return VortexForceComponent_GetOrbitalMotionType(CachedPointer); }
             set
             {
-                VortexForceComponent_SetOrbitalMotionType(base.Native, value);
+                VortexForceComponent_SetOrbitalMotionType(CachedPointer, value);
             }
         }
 
@@ -136,17 +149,19 @@ namespace Ixtarex.Engine
         /// </summary>
         public bool Clockwise
         {
+            get { return VortexForceComponent_GetClockwise(CachedPointer); }
             set
             {
-                VortexForceComponent_SetClockwise(base.Native, value);
+                VortexForceComponent_SetClockwise(CachedPointer, value);
             }
         }
 
         public bool LimitedRange
         {
+            get { return VortexForceComponent_GetLimitedRange(CachedPointer); }
             set
             {
-                VortexForceComponent_SetLimitedRange(base.Native, value);
+                VortexForceComponent_SetLimitedRange(CachedPointer, value);
             }
         }
 

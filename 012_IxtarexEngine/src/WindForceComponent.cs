@@ -7,12 +7,12 @@ namespace Ixtarex.Engine
     public class WindForceComponent : SceneNodeComponent, Ixtarex.Aspects.IFastAccess
     {
         /// <summary>
-        /// Fills Native, which every setter passes on. Setters only reach this component's native
+        /// Fills CachedPointer, which every setter passes on. Setters only reach this component's native
         /// wind after this has run.
         /// </summary>
         protected override void ConstructNative()
         {
-            base.Native = WindForceComponent_Construct();
+            CachedPointer = WindForceComponent_Construct();
         }
 
         /// <summary>
@@ -21,17 +21,19 @@ namespace Ixtarex.Engine
         /// </summary>
         public float Strength
         {
+            get { return WindForceComponent_GetStrength(CachedPointer); }
             set
             {
-                WindForceComponent_SetStrength(base.Native, value);
+                WindForceComponent_SetStrength(CachedPointer, value);
             }
         }
 
         public float Decay
         {
+            get { return WindForceComponent_GetDecay(CachedPointer); }
             set
             {
-                WindForceComponent_SetDecay(base.Native, value);
+                WindForceComponent_SetDecay(CachedPointer, value);
             }
         }
 
@@ -42,33 +44,37 @@ namespace Ixtarex.Engine
         /// </summary>
         public glitch.collada.ps.E_WIND_TYPE Type
         {
+            get { return WindForceComponent_GetType(CachedPointer); }
             set
             {
-                WindForceComponent_SetType(base.Native, value);
+                WindForceComponent_SetType(CachedPointer, value);
             }
         }
 
         public float Turbulence
         {
+            get { return WindForceComponent_GetTurbulence(CachedPointer); }
             set
             {
-                WindForceComponent_SetTurbulence(base.Native, value);
+                WindForceComponent_SetTurbulence(CachedPointer, value);
             }
         }
 
         public float Frequency
         {
+            get { return WindForceComponent_GetFrequency(CachedPointer); }
             set
             {
-                WindForceComponent_SetFrequency(base.Native, value);
+                WindForceComponent_SetFrequency(CachedPointer, value);
             }
         }
 
         public float Scale
         {
+            get { return WindForceComponent_GetScale(CachedPointer); }
             set
             {
-                WindForceComponent_SetScale(base.Native, value);
+                WindForceComponent_SetScale(CachedPointer, value);
             }
         }
 
