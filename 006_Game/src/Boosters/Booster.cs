@@ -8,6 +8,6 @@ namespace Game.Boosters
 		/// Abstract and get-only: each subclass supplies its type through a read-only override.
 		/// </summary>
 		public abstract BoosterType Type {get;}
-		public override string Id {get;}
+		public override string Id {get {return Type.ToString();}}
 	}
 }

@@ -2,6 +2,6 @@ namespace Game.Boosters
 {
 	public partial class BoosterBombDiscoBall : Booster
 	{
-		public override BoosterType Type {get {return default;}}
+		public override BoosterType Type {get {return BoosterType.BombDiscoBall;}}
 	}
 }

@@ -2,6 +2,6 @@ namespace Game.Boosters
 {
 	public partial class BoosterRowClearer : Booster
 	{
-		public override BoosterType Type {get {return default;}}
+		public override BoosterType Type {get {return BoosterType.RowClearer;}}
 	}
 }

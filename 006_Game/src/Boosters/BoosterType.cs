@@ -2,8 +2,8 @@ namespace Game.Boosters
 {
 	/// <summary>
 	/// The kinds of booster: the pre-level boosters first (bomb, rocket, disco ball), then the
-	/// in-level ones (hammer, row and column clearers, board rearrange, skill charge) and the
-	/// boosters that events give. NumBoosters is not a booster: slots use it for "none".
+	/// in-level ones (hammer, row and column clearers, board rearrange, skill charge), the
+	/// pre-level combinations and the boosters that events give. NumBoosters is not a booster: slots use it for "none".
 	/// The upper-case names are the same values under the spelling some callers use.
 	/// </summary>
 	public enum BoosterType
@@ -16,6 +16,10 @@ namespace Game.Boosters
 		ColumnClearer,
 		BoardRearrange,
 		SkillCharge,
+		BombDiscoBall,
+		RocketBomb,
+		RocketDiscoBall,
+		RocketBombDiscoBall,
 		BOMB,
 		LIGHT,
 		LINE_BLAST,

@@ -19,7 +19,7 @@ namespace Game.Inventories
         /// <summary>
         /// Contains the items on the player inventory.
         /// </summary>
-        public IReadOnlyDictionary<IInventoryItem, Pint> Items => this.Data.Items;
+        public IReadOnlyDictionary<IInventoryItem, Pint> Items => this.SaveData.Items;
 
         /// <summary>
         /// Awards the item to the player inventory adding or updating its possession.
@@ -27,21 +27,21 @@ namespace Game.Inventories
         /// <param name="item">The item to be awared.</param>
         /// <param name="amount">The amount to be awared.</param>
         public void AddItem(IInventoryItem item, int amount = 1) =>
-            this.Data.SetItem(item, offset: amount);
+            this.SaveData.SetItem(item, offset: amount);
 
         /// <summary>
         /// Removes the item from the player inventory.
         /// </summary>
         /// <param name="item">The item to be removed.</param>
         public void RemoveItem(IInventoryItem item) =>
-            this.Data.SetItem(item, offset: -1);
+            this.SaveData.SetItem(item, offset: -1);
 
         /// <summary>
         /// Removes all instances of this item from the player inventory.
         /// </summary>
         /// <param name="item">The item to be removed.</param>
         public void RemoveAllItem(IInventoryItem item) =>
-            this.Data.SetItem(item, value: 0);
+            this.SaveData.SetItem(item, value: 0);
 
         /// <summary>
         /// Initialize the inventory with the starting data from the DataTable.
@@ -50,7 +50,7 @@ namespace Game.Inventories
         {
             // Data is reset first because AddItem adds an offset. Without the reset, configured
             // amounts would add to existing counts instead of replacing them.
-            this.Data.Reset();
+            this.SaveData.Reset();
             var dataTable = this.Engine.GetManager<ConfigDataTable>();
 
             var key = "StartingInventory";
@@ -85,7 +85,7 @@ namespace Game.Inventories
             base.OnStart();
 
             // Gets values for starting inventory from DataTables only when creating a new SaveData
-            if (this.Data == new InventorySaveData())
+            if (this.SaveData == new InventorySaveData())
             {
                 // This runs only when the loaded data equals a new InventorySaveData under that
                 // type's == operator.

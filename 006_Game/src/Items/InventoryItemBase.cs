@@ -31,5 +31,13 @@ namespace Game.Items
         /// Gets the inventory which the components will own.
         /// </summary>
         protected Inventory Inventory => this.inventory;
+
+        /// <summary>
+        /// Two items with the same Id are the same item, so that the amounts of a new instance
+        /// add up with those the inventory holds.
+        /// </summary>
+        public override bool Equals(object obj) => obj is IInventoryItem item && item.Id == this.Id;
+
+        public override int GetHashCode() => this.Id?.GetHashCode() ?? 0;
     }
 }
