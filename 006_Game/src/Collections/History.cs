@@ -11,9 +11,9 @@ namespace Game.Collections
 	{
 		private readonly List<T> items;
 		/// <summary>
-		/// Get-only with no setter, so only a constructor can assign Top.
+		/// The latest item added; the default value when the history is empty.
 		/// </summary>
-		public T Top { get; }
+		public T Top => items.Count == 0 ? default(T) : items[items.Count - 1];
 
 		public History ()
 			: this(Enumerable.Empty<T>())
@@ -22,14 +22,17 @@ namespace Game.Collections
 
 		public History(IEnumerable<T> collection)
 		{
+			items = new List<T>(collection);
 		}
 
 		public void Clear()
 		{
+			items.Clear();
 		}
 
 		public void Add(T item)
 		{
+			items.Add(item);
 		}
 
 		/// <summary>
