@@ -21,6 +21,7 @@ namespace Game.DataTables
 
         public string Id
         {
+            get { return id; }
             set { id = value; }
         }
 

@@ -18,38 +18,38 @@ namespace Game.DataTables
         /// </summary>
         public class ConfigData
         {
-            public int LastActionPointReminderLevel { get; private set; }
-            public string LastActionPointReminderStory { get; private set; }
+            public int LastActionPointReminderLevel { get; internal set; }
+            public string LastActionPointReminderStory { get; internal set; }
 
             /// <summary>
             /// Filled from the row "ABTest_HardTutorial"; the property name and the row key differ.
             /// </summary>
-            public int ABTest_HardTutorial_B { get; private set; }
+            public int ABTest_HardTutorial_B { get; internal set; }
 
-            public int QuestUnlockLevel { get; private set; }
+            public int QuestUnlockLevel { get; internal set; }
 
-            public float ConnectionTimeoutInSeconds { get; private set; }
+            public float ConnectionTimeoutInSeconds { get; internal set; }
 
-            public bool SkipExtraStepInGameplayTuto { get; private set; }
+            public bool SkipExtraStepInGameplayTuto { get; internal set; }
 
-            public bool SkipExtraStepInPowerupTuto { get; private set; }
+            public bool SkipExtraStepInPowerupTuto { get; internal set; }
 
-            public bool ShowCharactersBeforeUnlock { get; private set; }
+            public bool ShowCharactersBeforeUnlock { get; internal set; }
 
             /// <summary>
             /// Null means no "AvailableLevels" row was read; any row present, even with a null
             /// value, makes it non-null.
             /// </summary>
-            public int? AvailableLevels { get; private set; }
+            public int? AvailableLevels { get; internal set; }
 
-            public string LastAvailableNarrative { get; private set; }
+            public string LastAvailableNarrative { get; internal set; }
 
-            public bool EnableCharacterFilter { get; private set; }
+            public bool EnableCharacterFilter { get; internal set; }
 
             /// <summary>
             /// Filled from the row "SingularEnabled".
             /// </summary>
-            public bool IsSingularEnabled { get; private set; }
+            public bool IsSingularEnabled { get; internal set; }
 
             /// <summary>
             /// Outside ConfigData these three can be assigned but not read.
@@ -60,66 +60,66 @@ namespace Game.DataTables
 
             public int NotificationPopUpUnlockLevelAmount { set; private get; }
 
-            public int NotificationPopUpAmountAtOutOfLife { get; private set; }
+            public int NotificationPopUpAmountAtOutOfLife { get; internal set; }
 
-            public int NotificationPopUpAmountDailyReward { get; private set; }
+            public int NotificationPopUpAmountDailyReward { get; internal set; }
 
-            public int LocalNotificationStartTime { get; private set; }
+            public int LocalNotificationStartTime { get; internal set; }
 
-            public int LocalNotificationStopTime { get; private set; }
+            public int LocalNotificationStopTime { get; internal set; }
 
             /// <summary>
             /// Filled from "DailyRewardsRequiredLevel". Negative input throws OverflowException in
             /// Convert.ToUInt32, so these unsigned levels need no range assert.
             /// </summary>
-            public uint DailyRewardRequiredLevel { get; private set; }
+            public uint DailyRewardRequiredLevel { get; internal set; }
 
-            public uint ShopRequiredLevel { get; private set; }
+            public uint ShopRequiredLevel { get; internal set; }
 
-            public uint LotteryWheelRequiredLevel { get; private set; }
+            public uint LotteryWheelRequiredLevel { get; internal set; }
 
-            public int RandomBoosterUnlockLevel { get; private set; }
+            public int RandomBoosterUnlockLevel { get; internal set; }
 
             /// <summary>
             /// Filled from the row "InterstitialsUnlockLevel".
             /// </summary>
-            public int InterstitialUnlockLevel { get; private set; }
+            public int InterstitialUnlockLevel { get; internal set; }
 
-            public bool EnableMapDarkening { get; private set; }
+            public bool EnableMapDarkening { get; internal set; }
 
-            public int ShowRateGamePopUp { get; private set; }
+            public int ShowRateGamePopUp { get; internal set; }
 
-            public int RateGameMaxCount { get; private set; }
+            public int RateGameMaxCount { get; internal set; }
 
-            public int RateGameDelayDays { get; private set; }
+            public int RateGameDelayDays { get; internal set; }
 
-            public int ShowDataCollectionPopUp { get; private set; }
+            public int ShowDataCollectionPopUp { get; internal set; }
 
-            public int CleanupEventAfterEndInDays { get; private set; }
+            public int CleanupEventAfterEndInDays { get; internal set; }
 
-            public bool EnableWhatsNewPopup { get; private set; }
+            public bool EnableWhatsNewPopup { get; internal set; }
 
-            public bool StopWhenInterupted { get; private set; }
+            public bool StopWhenInterupted { get; internal set; }
 
-            public bool EnableTimeHack { get; private set; }
-
-            // this is in millis
-            public double TolleranceInMillis { get; private set; }
+            public bool EnableTimeHack { get; internal set; }
 
             // this is in millis
-            public double TimeStepInMillis { get; private set; }
+            public double TolleranceInMillis { get; internal set; }
 
-            public int FinishTutorialFailSafe { get; private set; }
+            // this is in millis
+            public double TimeStepInMillis { get; internal set; }
 
-            public int WinStreakEventRequiredLevel { get; private set; }
+            public int FinishTutorialFailSafe { get; internal set; }
 
-            public int ProgressEventRequiredLevel { get; private set; }
+            public int WinStreakEventRequiredLevel { get; internal set; }
 
-            public int CollectionEventRequiredLevel { get; private set; }
+            public int ProgressEventRequiredLevel { get; internal set; }
 
-            public bool UseOriginalSkillDisplay { get; private set; }
+            public int CollectionEventRequiredLevel { get; internal set; }
 
-            public int BuyBoosterReminderLevelFailedCount { get; private set; }
+            public bool UseOriginalSkillDisplay { get; internal set; }
+
+            public int BuyBoosterReminderLevelFailedCount { get; internal set; }
 
             public long AvailableActionPointCost { get; internal set; }
 
@@ -137,42 +137,41 @@ namespace Game.DataTables
             /// <summary>
             /// Filled from the row "HourlyRewardsRequiredLevel".
             /// </summary>
-            public int HourlyRewardUnlockLevel { get; private set; }
+            public int HourlyRewardUnlockLevel { get; internal set; }
 
-            public int RefillLivesLevelsPlayed { get; private set; }
-            public int LoseReward { get; private set; }
+            public int RefillLivesLevelsPlayed { get; internal set; }
+            public int LoseReward { get; internal set; }
 
-            public int CloudQuotaExceededWarningTime { get; private set; }
+            public int CloudQuotaExceededWarningTime { get; internal set; }
 
             /// <summary>
             /// Filled from the row "WelcomeGiftRequiredLevel".
             /// </summary>
-            public int WelcomeGiftUnlockLevel { get; private set; }
+            public int WelcomeGiftUnlockLevel { get; internal set; }
             
             /// <summary>
             /// Filled from the row "SubscriberIDRequiredLevel".
             /// </summary>
-            public int AliasIdInfoShowLevel { get; private set; }
+            public int AliasIdInfoShowLevel { get; internal set; }
         }
 
         /// <summary>
-        /// Runs only after every row is parsed, so each check sees the final value. The checks are
-        /// compiled only when UNITY_ASSERTIONS is defined, and Config keeps its values whether a
-        /// check passes or not.
+        /// Runs only after every row is parsed, so each check sees the final value. A failed check
+        /// is logged, and Config keeps its values whether a check passes or not.
         /// </summary>
         private void Validate()
         {
             // Zero passes, and NaN also passes because NaN < 0 is false.
-            Assert.IsFalse(Config.ConnectionTimeoutInSeconds < 0f,  "ConfigDataTable: ConnectionTimeoutInSeconds cannot be lower than 0");
-            Assert.IsTrue(Config.RateGameDelayDays >= 0, "ConfigDataTable: RateGameDelayDays cannot be lower than 0");
-            Assert.IsTrue(Config.RateGameMaxCount >= 0, "ConfigDataTable: RateGameMaxCount cannot be lower than 0");
-            Assert.IsTrue(Config.FinishTutorialFailSafe >= 0, "ConfigDataTable: FinishTutorialFailSafe cannot be lower than 0");
-            Assert.IsTrue(Config.AvailableActionPointCost >= 0L, "ConfigDataTable: AvailableActionPointCost cannot be lower than 0");
-            Assert.IsTrue(Config.LeaderboardQueryMinutes >= 0, "ConfigDataTable: LeaderboardQueryMinutes cannot be lower than 0");
-            Assert.IsTrue(Config.NotificationPopupFatigueHours >= 0, "ConfigDataTable: NotificationPopupFatigueHours cannot be lower than 0");
+            Log.Assert(!(Config.ConnectionTimeoutInSeconds < 0f), "ConfigDataTable: ConnectionTimeoutInSeconds cannot be lower than 0");
+            Log.Assert(Config.RateGameDelayDays >= 0, "ConfigDataTable: RateGameDelayDays cannot be lower than 0");
+            Log.Assert(Config.RateGameMaxCount >= 0, "ConfigDataTable: RateGameMaxCount cannot be lower than 0");
+            Log.Assert(Config.FinishTutorialFailSafe >= 0, "ConfigDataTable: FinishTutorialFailSafe cannot be lower than 0");
+            Log.Assert(Config.AvailableActionPointCost >= 0L, "ConfigDataTable: AvailableActionPointCost cannot be lower than 0");
+            Log.Assert(Config.LeaderboardQueryMinutes >= 0, "ConfigDataTable: LeaderboardQueryMinutes cannot be lower than 0");
+            Log.Assert(Config.NotificationPopupFatigueHours >= 0, "ConfigDataTable: NotificationPopupFatigueHours cannot be lower than 0");
             // The explicit null test is needed: for a null int?, "AvailableLevels >= 0" is false
             // and would fail the assert.
-            Assert.IsTrue(Config.AvailableLevels == null || Config.AvailableLevels >= 0, "ConfigDataTable: AvailableLevels cannot be lower than 0");
+            Log.Assert(Config.AvailableLevels == null || Config.AvailableLevels >= 0, "ConfigDataTable: AvailableLevels cannot be lower than 0");
         }
 
         public ConfigData Config { get; private set; }

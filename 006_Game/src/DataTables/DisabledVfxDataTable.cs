@@ -28,7 +28,13 @@ namespace Game.DataTables
 		/// </summary>
 		protected override void OnTableRefreshed()
 		{
+			Items = Refresh<Dictionary<string, DisabledVfxData>, DisabledVfxData>();
 			Validate();
 		}
+
+		/// <summary>
+		/// Checks the rows; a part of this class may implement it.
+		/// </summary>
+		partial void Validate();
 	}
 }

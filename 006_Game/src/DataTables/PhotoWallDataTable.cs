@@ -35,6 +35,11 @@ namespace Game.DataTables
         {
             TriggerOnRefreshed();
         }
+
+        private void TriggerOnRefreshed()
+        {
+            OnRefreshed?.Invoke();
+        }
         #endregion
 
         /// <summary>
