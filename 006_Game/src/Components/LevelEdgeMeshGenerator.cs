@@ -12,12 +12,6 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using JetBrains.Annotations;
 using Rect2D = Ixtarex.Engine.Rect;
-using MathProMatrix4x4 = Manhattan.Matrix4x4;
-using MathProSingular = Manhattan.Singular;
-using MathProAxisAngle = Manhattan.AxisAngle;
-using MathProDouble = Manhattan.Double;
-using MathProComplex = Manhattan.Complex;
-using Erasmus = Manhattan.Erasmus;
 using Debug = UnityEngine.Debug;
 
 namespace Game.Components

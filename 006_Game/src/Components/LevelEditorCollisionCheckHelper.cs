@@ -6,7 +6,6 @@
 #define UNITY_IPHONE
 #define UNITY_2018_2
 using Ixtarex.Engine;
-using Object = UnityEngine.Object;
 
 namespace Game.Components
 {

@@ -29,7 +29,7 @@ namespace Game.Components
 
 		public TSaveData SaveData => (TSaveData) PermanentData;
 
-		bool IPermanentComponent.IsStarted => IsStarted;
+		bool IPermanentComponent.IsStarted => Started;
 
 		public PermanentComponent()
 		{

@@ -10,7 +10,6 @@ using Game.Components;
 using Game.Online;
 using Game.Boosters;
 using Game.Scripts.TapLogic;
-using ModalWindowMessageBox = Game.Scripts.ModalWindow.ModalWindow;
 
 using System.Runtime.CompilerServices;
 

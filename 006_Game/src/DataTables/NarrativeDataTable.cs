@@ -3,7 +3,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Logs;
-using ZipUtil = Ixtarex.Util.ZipUtil;
 
 namespace Game.DataTables
 {

@@ -10,7 +10,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Logger = Ixtarex.Logs.Logger;
 
 
 namespace Game.LevelEnd

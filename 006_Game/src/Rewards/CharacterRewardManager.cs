@@ -4,7 +4,6 @@ using Game.Inventories;
 using Game.Online;
 using Game.SaveData;
 using Ixtarex.Aspects;
-using UnwrapChestCharacterRewards = Game.Rewards.CharacterRewards.UnwrapChestCharacterRewards;
 
 namespace Game.Rewards
 {

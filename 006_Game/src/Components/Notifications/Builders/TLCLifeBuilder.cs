@@ -1,6 +1,5 @@
 using Ixtarex;
 using Ixtarex.Engine;
-using Setting = Game.DataTables.Setting;
 
 namespace Game.Components.Notifications.Builders {
     public class TLCLifeBuilder : INotificationDataBuilder {
