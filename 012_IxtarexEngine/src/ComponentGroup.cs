@@ -18,8 +18,12 @@ namespace Ixtarex.Engine
         private bool ordered;
         private object keyObject;
         private World world;
-        private OrderedSet<Component> orderedComponents;
-        private UnorderedSet<Component> unorderedComponents;
+        private LinkedHashSet<Component> orderedComponents;
+        private System.Collections.Generic.HashSet<Component> unorderedComponents;
+        private List<Component> localComponents = new List<Component>();
+        private bool dirty;
+        private bool started;
+        private bool destroyed;
         private Action<Component, ComponentGroup> componentAdded;
         private Action<Component, ComponentGroup> componentRemoved;
 
@@ -31,6 +35,8 @@ namespace Ixtarex.Engine
         {
             private bool activeOnly;
             private IStructuralEquatable keys;
+            private Func<Type, bool> query;
+            private ComponentGroupOptions options;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Key(object key, bool activeOnly)
@@ -39,7 +45,25 @@ namespace Ixtarex.Engine
                 // null. All such keys then compare equal for the same flag.
                 this.keys = key as IStructuralEquatable;
                 this.activeOnly = activeOnly;
+                this.query = null;
+                this.options = activeOnly ? ComponentGroupOptions.ActiveOnly : ComponentGroupOptions.None;
             }
+
+            /// <summary>
+            /// The key of a group that the world makes on request: the query picks the component
+            /// types of the group; the query itself is not part of the key.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public Key(object key, Func<Type, bool> query, ComponentGroupOptions options)
+                : this(key, (options & ComponentGroupOptions.ActiveOnly) != 0)
+            {
+                this.query = query;
+                this.options = options;
+            }
+
+            public Func<Type, bool> Query { get { return this.query; } }
+
+            public ComponentGroupOptions Options { get { return this.options; } }
 
             public class EqualityComparer : IEqualityComparer<Key>
             {
@@ -85,7 +109,7 @@ namespace Ixtarex.Engine
                 // Any bit besides ActiveOnly, Ordered and Permanent is rejected.
                 if ((options & ~(ComponentGroupOptions.ActiveOnly | ComponentGroupOptions.Ordered | ComponentGroupOptions.Permanent)) != ComponentGroupOptions.None)
                 {
-                    throw new ArgumentIncorrectException("A ComponentGroup type is incorrect", "options");
+                    throw new ArgumentException("A ComponentGroup type is incorrect", "options");
                 }
 
                 permanent = (options & ComponentGroupOptions.Permanent) != 0;
@@ -107,11 +131,11 @@ namespace Ixtarex.Engine
             // Only the set matching the flag is created; the other stays null.
             if (ordered)
             {
-                orderedComponents = new OrderedSet<Component>();
+                orderedComponents = new LinkedHashSet<Component>();
             }
             else
             {
-                unorderedComponents = new UnorderedSet<Component>();
+                unorderedComponents = new System.Collections.Generic.HashSet<Component>();
             }
         }
 
@@ -137,6 +161,7 @@ namespace Ixtarex.Engine
             {
                 unorderedComponents.Add(component);
             }
+            dirty = true;
             componentAdded?.Invoke(component, this);
         }
 
@@ -153,8 +178,118 @@ namespace Ixtarex.Engine
             {
                 unorderedComponents.Remove(component);
             }
+            dirty = true;
             componentRemoved?.Invoke(component, this);
         }
+
+        /// <summary>
+        /// Whether components of the type belong in this group.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal bool Query(Type componentType)
+        {
+            return typeSelector(componentType);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Contains(Component component)
+        {
+            return ordered ? orderedComponents.Contains(component) : unorderedComponents.Contains(component);
+        }
+
+        /// <summary>
+        /// Adds a member. The local collection, which updates walk, takes it at once when asked
+        /// to, else at the next flush.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Add(Component component, bool forceAssignLocalCollection)
+        {
+            if (ordered)
+                orderedComponents.Add(component);
+            else
+                unorderedComponents.Add(component);
+            dirty = true;
+            if (forceAssignLocalCollection)
+                flushToLocalCollection(ifDirty: true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Remove(Component component)
+        {
+            if (ordered)
+                orderedComponents.Remove(component);
+            else
+                unorderedComponents.Remove(component);
+            dirty = true;
+        }
+
+        /// <summary>
+        /// Copies the members into the local collection: always, or only when they changed since
+        /// the last copy.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void flushToLocalCollection(bool ifDirty)
+        {
+            if (ifDirty && !dirty)
+                return;
+            localComponents = new List<Component>(Components);
+            dirty = false;
+        }
+
+        /// <summary>
+        /// The members as of the last flush; a member added or removed meanwhile shows at the next.
+        /// </summary>
+        public IReadOnlyList<Component> LocalComponents
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return localComponents; }
+        }
+
+        /// <summary>
+        /// Tells the handlers that the component joined or left the group.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void DispatchSync(Component component, GroupMembershipChangedEventArgs args)
+        {
+            if (destroyed)
+                return;
+            if (args.Joined)
+                componentAdded?.Invoke(component, this);
+            else
+                componentRemoved?.Invoke(component, this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Start()
+        {
+            started = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Stop()
+        {
+            started = false;
+        }
+
+        /// <summary>
+        /// Empties the group and drops its handlers; a destroyed group tells no one of changes.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Destroy()
+        {
+            destroyed = true;
+            if (ordered)
+                orderedComponents.Clear();
+            else
+                unorderedComponents.Clear();
+            localComponents = new List<Component>();
+            componentAdded = null;
+            componentRemoved = null;
+        }
+
+        public bool Started { get { return started; } }
+
+        public bool Destroyed { get { return destroyed; } }
 
         public IEnumerable<Component> Components
         {
@@ -198,7 +333,7 @@ namespace Ixtarex.Engine
             {
                 return;
             }
-            orderedComponents = new OrderedSet<Component>();
+            orderedComponents = new LinkedHashSet<Component>();
             foreach (Component component in unorderedComponents)
             {
                 orderedComponents.Add(component);

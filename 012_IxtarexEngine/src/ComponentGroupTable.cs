@@ -22,6 +22,7 @@ namespace Ixtarex.Engine
             this.World = world;
             // Created before subscribing, so a handler never finds it null.
             groups = new HashSet<ComponentGroup>();
+            isUngroupableComponent = typeof(IUngroupableComponent).IsAssignableFrom(type);
             World.ComponentGroupAdded += World_ComponentGroupAdded;
             World.ComponentGroupRemoved += World_ComponentGroupRemoved;
         }
@@ -53,6 +54,34 @@ namespace Ixtarex.Engine
                 componentRemoved: group.OnComponentRemoved);
             }
             groups.Remove(group);
+        }
+
+        /// <summary>
+        /// The table of a component type, holding the groups found for it so far.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static ComponentGroupTable Create(World world, Type type, IEnumerable<ComponentGroup> componentGroups)
+        {
+            var table = new ComponentGroupTable(world, type);
+            foreach (var group in componentGroups)
+                table.groups.Add(group);
+            return table;
+        }
+
+        /// <summary>
+        /// Hands the component each group of the table that takes it: an ungroupable component is
+        /// asked for each group.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Visit(Component component, Action<Component, ComponentGroup> visitor)
+        {
+            var ungroupable = component as IUngroupableComponent;
+            foreach (var group in new List<ComponentGroup>(groups))
+            {
+                if (!group.Query(component.GetType()) || (ungroupable != null && !ungroupable.IsGroupMember(group)))
+                    continue;
+                visitor(component, group);
+            }
         }
 
         public Type Type { get { return type; } [MethodImpl(MethodImplOptions.NoInlining)] private set { type = value; } }

@@ -18,6 +18,7 @@ namespace Ixtarex.Engine
     using Ixtarex.Sequences;
     using Ixtarex.Templates;
     using Ixtarex.Util;
+    using TypeAttributes = System.Attribute;
 
     [Scriptable]
     public partial class World : IDisposable, INativeReference, IRoutedEventNode
@@ -133,9 +134,20 @@ namespace Ixtarex.Engine
         private            HashSet<Type>          processedComponentTypes = new HashSet<Type>();
         private            Dictionary<Type, ComponentSystemAttribute> allComponentSystems = new Dictionary<Type, ComponentSystemAttribute>();
         private            ConcurrentDictionary<Type, Component> globalComponents = new ConcurrentDictionary<Type, Component>();
-        private            GameObject             levelComponents;
-        private            GameObject             worldComponents;
+        private            TObject                levelComponents;
+        private            TObject                worldComponents;
         private            string                 worldComponentsFile;
+
+        private            string                 levelPath;
+        private            TObject                levelTemplate;
+        private            ILevelManager.ILevelInfo currentLevel;
+        private            Dictionary<int, LevelArguments> levelArgumentsToPrefabMap = new Dictionary<int, LevelArguments>();
+        private            Stack<LevelArguments>  levelArguments = new Stack<LevelArguments>();
+        private            int                    loadingTemplatsCount;
+        private            bool                   running;
+        private            GameObject             layerScanObject;
+        private readonly   WorldTimeManager       timeManager = new WorldTimeManager();
+        private readonly   ConcurrentDictionary<Type, List<Tuple<Action<Component>, Action<Component>>>> ungroupedHandlers = new ConcurrentDictionary<Type, List<Tuple<Action<Component>, Action<Component>>>>();
 
         public partial struct ObjectRootInfo : IEqualityComparer<ObjectRootInfo>
         {
@@ -151,6 +163,16 @@ namespace Ixtarex.Engine
                 this.StackTrace = Environment.StackTrace;
                 this.PreviousPath = previousPath;
                 this.GameObject = gameObject;
+            }
+
+            public bool Equals(ObjectRootInfo x, ObjectRootInfo y)
+            {
+                return x.GameObject == y.GameObject && x.PreviousPath == y.PreviousPath;
+            }
+
+            public int GetHashCode(ObjectRootInfo obj)
+            {
+                return obj.GameObject == null ? 0 : obj.GameObject.GetHashCode();
             }
         }
         #endregion
@@ -742,7 +764,7 @@ namespace Ixtarex.Engine
                 // unchanged.
                 if (server ?? false)
                     this.SupportsLegacyColliders = true;
-                this.OpaqueSortingMethod = OpaqueSortingMethod.FRONT_TO_BACK;
+                this.OpaqueSortingMethod = OpaqueSortingMethod.FrontToBackDistanceFirst;
                 this.Headless = headless;
                 this.Root = new GameObject(this, "root");
                 this.isCompiling = false;
@@ -756,7 +778,7 @@ namespace Ixtarex.Engine
 
                 // The command queues are created last. DryUpdateAnimations and Render index them
                 // by this world and expect them to exist.
-                NativeCommandQueue.CreateWorldCommandQueues(this.self);
+                NativeCommandQueue.CreateWorldCommandQueues(this);
             }
 
             this.beginRenderComponents = new List<Component>();
@@ -1030,6 +1052,7 @@ namespace Ixtarex.Engine
             }
 
             TimelineUpdater.Dispatch();
+            this.CompleteNextFrameTask();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1099,7 +1122,7 @@ namespace Ixtarex.Engine
             {
                 // The paused flag blocks this step and the frame stepping below. pauseNow blocks
                 // only the frame stepping.
-                this.UpdateUnhandled(Time.Seconds(this.totalTime));
+                this.Update(Time.FromSeconds(this.time));
             }
             
             using (DiagnoseUtils.SyncContextBlock())
@@ -1158,7 +1181,7 @@ namespace Ixtarex.Engine
             ++this.totalConstantFrames;
             // The step length is recomputed from TargetFPS on every constant update. A change to
             // TargetFPS therefore takes effect on the next step.
-            this.ConstantDeltaTime = Time.Seconds(1.0 / TargetFPS);
+            this.ConstantDeltaTime = Time.FromSeconds(1.0 / TargetFPS);
 
             this.UpdateAnimations();
 
@@ -1320,7 +1343,7 @@ namespace Ixtarex.Engine
         {
             // The template must have an Owner. The preload is queued on that owner, not on the
             // world.
-            Assertion.Check(template.Owner != null);
+            Log.Assert(template.Owner != null);
 
             template.Owner.levelPreloads.Add(new Tuple<TObject, int>(template, count));
         }
@@ -1555,7 +1578,7 @@ namespace Ixtarex.Engine
         {
             // Ending an unload loads the level scene right away. BeginUnload does no work before
             // it.
-            Scene.LoadLevelScene();
+            Scene.LoadLevelScene(this);
         }
 
         public ILoadingScreenProvider LoadingMenu
@@ -1700,7 +1723,7 @@ namespace Ixtarex.Engine
                     // near the end of the load, and only if it has no Owner.
                     this.loadedTemplate = parameters.Clear ? this.levelTemplate : this.loadedTemplate;
                     this.levelTemplate = levelInfo.Template;
-                    Logs.Assertion.Check(this.levelTemplate != null);
+                    Log.Assert(this.levelTemplate != null);
                     if (parameters.Clear)
                     {
                         // A cleared load works on a weak clone, so changes made while building the
@@ -1724,7 +1747,7 @@ namespace Ixtarex.Engine
                     {
                         GameObject childToDestroy = this.Root.Children[0];
                         this.Root.RemoveChild(childToDestroy);
-                        childToDestroy.DestroyHierarchy();
+                        childToDestroy.Destroy();
                     }
 
                     var preloads = new List<Tuple<TObject, int>>();
@@ -1776,7 +1799,7 @@ namespace Ixtarex.Engine
                     // Any Level of -1 or more becomes the current levelStack count. For example,
                     // with two levels on the stack, both -1 and 5 become 2. Only values below -1
                     // are kept as given.
-                    parameters.Level = parameters.Level >= -1 ? this.levelStack.Count : parameters.Level;
+                    parameters.Level = parameters.Level >= -1 ? this.levelArguments.Count : parameters.Level;
                     this.levelArgumentsToPrefabMap[parameters.Level] = parameters;
                     // The arguments are recorded under their final level index and pushed before
                     // the level object is created.
@@ -1956,7 +1979,19 @@ namespace Ixtarex.Engine
             // Component groups are created on first request for a key, using that key's query and
             // options.
             this.groupTables = new ConcurrentDictionary<Type, ComponentGroupTable>();
-            this.groups = new ConcurrentCache<ComponentGroup.Key, ComponentGroup>(key => new ComponentGroup(key.Query, key.Options));
+            this.groups = new ConcurrentCache<ComponentGroup.Key, ComponentGroup>(key => new ComponentGroup(this, key.Query, key, key.Options), new ComponentGroup.Key.EqualityComparer());
+            // The built-in groups: the components whose type overrides each per-frame hook.
+            var methodGroupOptions = ComponentGroupOptions.ActiveOnly | ComponentGroupOptions.Ordered | ComponentGroupOptions.Permanent;
+            this.updateMethodGroup = this.GetMethodGroup(nameof(Component.OnUpdate), methodGroupOptions);
+            this.physicsUpdateMethodGroup = this.GetMethodGroup(nameof(Component.OnPhysicsUpdate), methodGroupOptions);
+            this.postUpdateMethodGroup = this.GetMethodGroup(nameof(Component.OnPostUpdate), methodGroupOptions);
+            this.constantUpdateMethodGroup = this.GetMethodGroup(nameof(Component.OnConstantUpdate), methodGroupOptions);
+            this.editorUpdateMethodGroup = this.GetMethodGroup(nameof(Component.OnEditorUpdate), methodGroupOptions);
+            this.beforeRenderMethodGroup = this.GetMethodGroup(nameof(Component.OnBeforeRender), methodGroupOptions);
+            this.renderMethodGroup = this.GetMethodGroup(nameof(Component.OnRender), methodGroupOptions);
+            this.postRenderMethodGroup = this.GetMethodGroup(nameof(Component.OnPostRender), methodGroupOptions);
+            this.beginRenderLayerMethodGroup = this.GetMethodGroup(nameof(Component.OnBeginRenderLayer), methodGroupOptions);
+            this.endRenderLayerMethodGroup = this.GetMethodGroup(nameof(Component.OnEndRenderLayer), methodGroupOptions);
             this.AnyComponentAdded += (w, e) => this.OnGroupComponentAdded(e.Component);
             this.AnyComponentRemoved += (w, e) => this.OnGroupComponentRemoved(e.Component);
             // After a level loads, these groups copy pending membership changes into their local
@@ -1973,9 +2008,11 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnGroupComponentActiveChanged(Component component)
+        private void OnGroupComponentActiveChanged(object sender, Component.StatusChangedArgs e)
         {
-            if (component.active) this.OnGroupComponentAdded(component);
+            var component = (Component)sender;
+            if (!e.ActiveChanged) return;
+            if (component.Active) this.OnGroupComponentAdded(component);
             else this.OnGroupComponentRemoved(component);
         }
 
@@ -1984,9 +2021,14 @@ namespace Ixtarex.Engine
         {
             // The active-state monitor is attached even to inactive components, so a later
             // activation reaches OnGroupComponentActiveChanged and joins the groups.
-            component.monitor += this.OnGroupComponentActiveChanged;
+            component.OnStatusChanged += this.OnGroupComponentActiveChanged;
+            if (component is IUngroupableComponent ungroupable)
+            {
+                ungroupable.GroupMembershipChanged -= this.OnUngroupableMembershipChanged;
+                ungroupable.GroupMembershipChanged += this.OnUngroupableMembershipChanged;
+            }
 
-            if (!component.active) return;
+            if (!component.Active) return;
 
             // For a component type seen before, its cached table decides group membership. The
             // first component of a new type raises KeyNotFoundException. That path scans every
@@ -1998,7 +2040,7 @@ namespace Ixtarex.Engine
 
                 var componentGroups = new List<ComponentGroup>();
                 var componentType = component.GetType();
-                foreach (var group in this.groups.values)
+                foreach (var group in this.groups.Values)
                 {
                     if (group.Query(componentType))
                     {
@@ -2012,7 +2054,7 @@ namespace Ixtarex.Engine
 
                 // If another thread stored a table for the type first, TryAdd keeps that one. The
                 // table built here is still used for this component.
-                this.groupTables.TryAdd(componentType, table = ComponentGroupTable.Create(componentType, componentGroups));
+                this.groupTables.TryAdd(componentType, table = ComponentGroupTable.Create(this, componentType, componentGroups));
                 table.Visit(component, this.World_GroupMembershipChanged);
             }
         }
@@ -2045,9 +2087,11 @@ namespace Ixtarex.Engine
             // removed from any group.
             if (this.groupTables.TryGetValue(component.GetType(), out table))
             {
-                component.monitor -= this.OnGroupComponentActiveChanged;
+                component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
+                if (component is IUngroupableComponent ungroupable)
+                    ungroupable.GroupMembershipChanged -= this.OnUngroupableMembershipChanged;
 
-                foreach (var group in table.groups)
+                foreach (var group in table.Groups)
                 {
                     counterCheck = group.Contains(component);
                     if (!counterCheck)
@@ -2072,7 +2116,7 @@ namespace Ixtarex.Engine
             else if (group == this.endRenderLayerMethodGroup) this.OnEndRenderLayerMethodGroupLocalMembershipChanged(component);
         }
 
-        public IEnumerable<ComponentGroup> Groups { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.groups.values; } }
+        public IEnumerable<ComponentGroup> Groups { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.groups.Values; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnComponentGroupCreated(ComponentGroup group)
@@ -2092,13 +2136,13 @@ namespace Ixtarex.Engine
         {
             // Every group is stopped before it is destroyed. The method group references are then
             // cleared, so stale groups are not used.
-            foreach (var group in this.groups.values)
+            foreach (var group in this.groups.Values)
             {
                 group.Stop();
                 group.Destroy();
             }
 
-            this.groups.clear();
+            this.groups.Clear();
             this.groupTables.Clear();
 
             this.updateMethodGroup = null;
@@ -2185,20 +2229,20 @@ namespace Ixtarex.Engine
             {
                 // Null pool entries are skipped and do not count toward the total.
                 var qe = this.gameObjectPools.GetEnumerator();
-                Debug.Log("Logging total pools");
+                Log.Info("Logging total pools");
                 int itemCount = 0;
 
                 while (qe.MoveNext())
                 {
                     if (qe.Current.Value != null)
                     {
-                        Debug.Log("Total in Pool: " + qe.Current.Value.totalSize + " Pool: " + qe.Current.Key.Name);
+                        Log.Info("Total in Pool: " + qe.Current.Value.totalSize + " Pool: " + qe.Current.Key.Name);
 
                         itemCount += qe.Current.Value.totalSize;
                     }
                 }
 
-                Debug.Log("Total pool item: " + itemCount);
+                Log.Info("Total pool item: " + itemCount);
             }
 
             return;
@@ -2332,9 +2376,9 @@ namespace Ixtarex.Engine
                             {
                                 renderInfo.CurrentCullingLayer = cullingLayer;
                                 renderInfo.SetState(renderInfo.CullingState);
-                                renderInfo.camera.SetState(renderInfo.CullingState);
+                                renderInfo.Camera.SetState(renderInfo.CullingState);
 
-                                this.Render(target, renderInfo.camera, filter, root, cullingLayer);
+                                this.Render(target, renderInfo.Camera, filter, root, cullingLayer);
                                 renderInfo.SetState(default(RenderInfo.State));
                                 // The native work queue is swapped after every pass, both per
                                 // culling layer and after the final default pass.
@@ -2344,8 +2388,8 @@ namespace Ixtarex.Engine
                             // The final pass runs on the default layer with the render info and
                             // camera state reset.
                             renderInfo.ResetState();
-                            renderInfo.camera.SetState();
-                            this.Render(target, renderInfo.camera, filter, root, RenderLayer.Default);
+                            renderInfo.Camera.SetState();
+                            this.Render(target, renderInfo.Camera, filter, root, RenderLayer.Default);
 
                             this.SwapRenderWorkQueue_private();
                         }
@@ -2400,7 +2444,7 @@ namespace Ixtarex.Engine
 
             using (this.levelLoading.WaitReadOnlyGuard())
             {
-                var mainCamera = renderInfo.camera;
+                var mainCamera = renderInfo.Camera;
                 // The world's render filter mask and opaque sorting method follow the main camera
                 // of this render info on every frame.
                 this.RenderFilterMask = mainCamera.RenderFilterMask;
@@ -2416,7 +2460,7 @@ namespace Ixtarex.Engine
                     var component = this.beginRenderComponents[i];
                     if (component.Destroyed == false)
                     {
-                        component.OnBeginRender();
+                        component.OnBeforeRender(renderInfo);
                     }
                     else
                     {
@@ -2433,7 +2477,7 @@ namespace Ixtarex.Engine
                     // render info carries a non-empty culling state.
                     if (!renderInfo.CullingState.Empty)
                     {
-                        this.SetFrustumCullingEnabled(true);
+                        this.SetSharedFrustumCullerActive(true);
 
                         this.Renderer.SortRenderList(mainCamera, renderInfo, RenderLayer.Default);
                     }
@@ -2456,7 +2500,7 @@ namespace Ixtarex.Engine
                 var component = this.endRenderComponents[i];
                 if (component.Destroyed == false)
                 {
-                    component.OnEndRender();
+                    component.OnPostRender(this.RenderInfo);
                 }
                 else
                 {
@@ -2465,7 +2509,7 @@ namespace Ixtarex.Engine
                 }
             }
 
-            this.RenderInfo = null;
+            this.RenderInfo = default;
         }
 
 
@@ -2490,7 +2534,7 @@ namespace Ixtarex.Engine
                 var component = this.beginRenderLayerComponents[i];
                 if (component.Destroyed == false)
                 {
-                    component.OnBeginRenderLayer(renderLayer);
+                    component.OnBeginRenderLayer(this.RenderInfo);
                 }
                 else
                 {
@@ -2508,7 +2552,7 @@ namespace Ixtarex.Engine
                 var component = this.endRenderLayerComponents[i];
                 if (component.Destroyed == false)
                 {
-                    component.OnEndRenderLayer(renderLayer);
+                    component.OnEndRenderLayer(this.RenderInfo);
                 }
                 else
                 {
@@ -2614,7 +2658,7 @@ namespace Ixtarex.Engine
         public void TakeScreenshot(CameraComponent camera, string fileName, int width = 4096, int height = 0, bool menuVisible = false)
         {
             // The camera must not be null.
-            Assertion.CheckNotNull(camera);
+            Log.Assert(camera != null);
             this.Renderer.TakeScreenShot(camera, fileName, width, height, menuVisible);
         }
         #endregion
@@ -2883,7 +2927,7 @@ namespace Ixtarex.Engine
             {
                 foreach (var rootInfo in this.unrootedObjects)
                 {
-                    Debug.LogError(string.Format("GameObject {0} was created but has no root GameObject.. have you missed calling LinkTo(world.Root)?\nObject was created at:\n{1}", rootInfo.GameObject.GetStructuralPath(), rootInfo.StackTrace), rootInfo.GameObject.Source);
+                    Log.Error("World", string.Format("GameObject {0} was created but has no root GameObject.. have you missed calling LinkTo(world.Root)?\nObject was created at:\n{1}", rootInfo.GameObject.Path, rootInfo.StackTrace));
                 }
 
                 // The set is dropped after logging, so each unrooted object is reported once.
@@ -2903,7 +2947,7 @@ namespace Ixtarex.Engine
             // systems.
             this.processedComponentTypes = new HashSet<Type>();
 
-            this.AnyObjectAdded += (w, e) => this.CreateRequiredSystems(e.GameObject);
+            this.AnyObjectAdded += (w, e) => this.CreateRequiredSystems(e.Item);
             this.AnyComponentAdded += (w, e) => this.CreateRequiredSystems(e.Component);
             this.AnyComponentAdded += (w, e) => this.AddGlobalComponent(e.Component.GetType());
 
@@ -2914,7 +2958,7 @@ namespace Ixtarex.Engine
                 if (go.World == this)
                 {
                     this.CreateRequiredSystems(go);
-                    foreach (var component in go.GetAllComponents())
+                    foreach (var component in go.GetComponents())
                         this.CreateRequiredSystems(component);
                 }
             };
@@ -2924,7 +2968,7 @@ namespace Ixtarex.Engine
                 if (c.GameObject?.World == this)
                 {
                     this.CreateRequiredSystems(c);
-                    foreach (var component in c.GameObject.GetAllComponents())
+                    foreach (var component in c.GameObject.GetComponents())
                         this.CreateRequiredSystems(component);
                 }
             };
@@ -3044,7 +3088,7 @@ namespace Ixtarex.Engine
                     {
                         var component = componentEntry.ElementAt(i).component;
                         var comp = this.CreateAsync(component.Template, options: new CreateOptions { TryCreatePool = false }).Result;
-                        var go = comp.GameObject;
+                        var go = comp;
                         LayerInfo layer;
                         // The layer is reassigned for as long as TryGetLayer keeps returning true.
                         while (TryGetLayer(go, it => LayerInfo.FromGlobalName(GlobalExcludeLayers[i]), out layer) == true)
@@ -3181,12 +3225,12 @@ namespace Ixtarex.Engine
             {
                 // A GameObject is its own attachment target. Any other component attaches to the
                 // object that owns it.
-                var go2Attach = component is GameObject ? component : component.GameObject;
+                var go2Attach = component.GameObject;
                 Component systemComponent = null;
                 if (this.globalComponents.TryGetValue(component.GetType(), out systemComponent) == false)
                 {
                     var comp = this.CreateAsync(component.Template, options: new CreateOptions() { TryCreatePool = false }).Result;
-                    var go = comp.GameObject;
+                    var go = comp;
 
                     long includeBits = 0, excludeBits = 0;
 
@@ -3198,7 +3242,7 @@ namespace Ixtarex.Engine
                     {
                         it = it.Contains(".") ? it.Substring(it.IndexOf(".") + 1) : it;
                         var glob = it.Contains("-") ? it.Substring(it.IndexOf("-") + 1) : it;
-                        if (this.levelComponents.Children.FirstOrDefault(it2 => it2.Name.Contains(glob)) is TObject child)
+                        if (this.levelComponents.Children.FirstOrDefault(it2 => it2.NodeName.Contains(glob)) is TObject child)
                         {
                             var prefab = child.CreateInstance() as GameObject;
                             var includeLayer = prefab.GetComponent<IncludeLayerComponent>();
@@ -3286,7 +3330,7 @@ namespace Ixtarex.Engine
 
                     var comp = this.CreateAsync(component.Template, options: new CreateOptions() { TryCreatePool = false }).Result;
 
-                    systemComponent = comp as Component ?? comp.GetComponent(component.GetType());
+                    systemComponent = comp.GetComponent(component.GetType());
 
                     // set layers
                     if (attribute.Layer != 0)
@@ -3295,7 +3339,7 @@ namespace Ixtarex.Engine
                         // gets the system's layer. Otherwise only the system's own object does.
                         if (attribute.AllLayers)
                         {
-                            foreach (var go in systemComponent.GameObject.GetChildren(RecursionType.All, true))
+                            foreach (var go in systemComponent.GameObject.Descendants)
                             {
                                 go.Layer = attribute.Layer;
                             }
@@ -3313,7 +3357,7 @@ namespace Ixtarex.Engine
                 if (attribute.Global)
                 {
                     if (systemComponent.GameObject.World == null)
-                        systemComponent.GameObject.LinkTo(this.LevelComponents.GetChildByIndex<int>(0));
+                        systemComponent.GameObject.LinkTo(this.Root.Children[0]);
                 }
                 else
                 {
@@ -3339,18 +3383,479 @@ namespace Ixtarex.Engine
 
         #endregion
         #region Public Properties
-        public GameObject LevelComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.levelComponents; } }
-        public GameObject WorldComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.worldComponents; } }
+        public TObject LevelComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.levelComponents; } }
+        public TObject WorldComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.worldComponents; } }
         [Obsolete("Use WorldComponents instead")]
         public GameObject SceneComponents { [MethodImpl(MethodImplOptions.NoInlining)]get; }
 
         private string WorldComponentsFile { [MethodImpl(MethodImplOptions.NoInlining)] set { this.worldComponentsFile = value; } get { return this.worldComponentsFile; } }
         #endregion
+        #region World services
+        /// <summary>
+        /// The world's native side is gone (never made, or closed): nothing may reach it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool Unhandled()
+        {
+            return this.self == IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// A disposed world takes no more updates.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool Stopped()
+        {
+            return this.disposed || this.Unhandled();
+        }
+
+        /// <summary>
+        /// The rate of the constant (fixed step) updates, in frames a second.
+        /// </summary>
+        public int TargetFPS { get; set; } = 60;
+
+        public WorldTimeManager TimeManager { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.timeManager; } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GameObject GetRootObject()
+        {
+            return this.Root;
+        }
+
+        /// <summary>
+        /// Hands the exception to the ExceptionOccured handlers; one that none of them cancels is
+        /// logged.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnExceptionOccured(Exception e)
+        {
+            var args = new ExceptionOccuredArgs(e);
+            this.exceptionOccured?.Invoke(this, args);
+            if (!args.Cancel)
+                Log.Error("World", e.Message, e);
+        }
+
+        /// <summary>
+        /// Runs the native work queued for this world.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FlushNativeQueue()
+        {
+            NativeCommandQueue queue;
+            lock (NativeCommandQueue.worldCommandQueues)
+                NativeCommandQueue.worldCommandQueues.TryGetValue(this, out queue);
+            queue?.Flush();
+        }
+
+        /// <summary>
+        /// Raises the routed event on the world, then on every game object and component of its
+        /// tree, parents before children.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DiliverRoutedEvent<T>(RoutedEvent<T> routedEvent, T args) where T : RoutedEventArgs
+        {
+            this.RaiseEvent(routedEvent, args);
+            foreach (var gameObject in GameObject.FromWorld(this, Recursion.PreOrder).ToArray())
+            {
+                gameObject.RaiseEvent(routedEvent, args);
+                foreach (var component in gameObject.Components.ToArray())
+                    component.RaiseEvent(routedEvent, args);
+            }
+        }
+
+        /// <summary>
+        /// One frame of the components' updates: the frame's time is set (Time.DeltaTime) and
+        /// added to the world's total time, then each running component of the update group
+        /// updates.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Update(Time dt)
+        {
+            Time.DeltaTime = dt;
+            this.totalTime += dt.Seconds;
+            this.RunMethodGroup(this.updateMethodGroup, component => component.OnUpdate());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void EditorUpdate(Time dt)
+        {
+            Time.DeltaTime = dt;
+            this.RunMethodGroup(this.editorUpdateMethodGroup, component => component.OnEditorUpdate());
+        }
+
+        /// <summary>
+        /// The components' post-updates, then the editor step of the frame.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PostUpdate(Action<Time> editorUpdate)
+        {
+            this.RunMethodGroup(this.postUpdateMethodGroup, component => component.OnPostUpdate());
+            editorUpdate(Time.DeltaTime);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void FixedUpdatePhysics()
+        {
+            this.RunMethodGroup(this.physicsUpdateMethodGroup, component => component.OnPhysicsUpdate());
+        }
+
+        /// <summary>
+        /// The shapes of the physics step are the objects' transforms, handed to the native side.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CollectShapes()
+        {
+            this.SynchronizeTransformations_private();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void FixedUpdateShapes()
+        {
+            this.UpdateTransformations_private();
+        }
+
+        /// <summary>
+        /// Calls the hook of each running member of the group (as of its last flush); a hook that
+        /// throws goes to OnExceptionOccured and the others still run.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RunMethodGroup(ComponentGroup group, Action<Component> hook)
+        {
+            if (group == null)
+                return;
+            foreach (var component in group.LocalComponents)
+            {
+                if (component.Destroyed || !component.IsRunning)
+                    continue;
+                try
+                {
+                    hook(component);
+                }
+                catch (Exception e)
+                {
+                    this.OnExceptionOccured(e);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The group of components whose type overrides the Component method of the name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ComponentGroup GetMethodGroup(string methodName, ComponentGroupOptions options)
+        {
+            return this.GetComponentGroup(type => OverridesComponentMethod(type, methodName), new object[] { methodName }, options);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool OverridesComponentMethod(Type type, string methodName)
+        {
+            foreach (var method in type.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (method.Name == methodName && method.DeclaringType != typeof(Component) && method.GetBaseDefinition().DeclaringType == typeof(Component))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The world's group of the key, made on first request: its members are the active
+        /// components whose type the query accepts. The key is compared element by element (an
+        /// array or a tuple); the query is not part of it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ComponentGroup GetComponentGroup(Func<Type, bool> query, object key, ComponentGroupOptions options = ComponentGroupOptions.ActiveOnly)
+        {
+            var groupKey = new ComponentGroup.Key(key, query, options);
+            var existed = this.groups.Keys.Contains(groupKey, new ComponentGroup.Key.EqualityComparer());
+            var group = this.groups[groupKey];
+            if (!existed)
+                group.Initialize();
+            return group;
+        }
+
+        /// <summary>
+        /// A new group takes the active components of the world that it accepts, starts, and is
+        /// announced (the type tables take it).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void AddComponentGroup(ComponentGroup group)
+        {
+            foreach (var obj in GameObject.FromWorld(this, Recursion.PreOrder))
+            {
+                foreach (var component in obj.Components)
+                {
+                    if (component.Active && group.Query(component.GetType()))
+                        group.Add(component, forceAssignLocalCollection: false);
+                }
+            }
+
+            this.OnComponentGroupCreated(group);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void RemoveComponentGroup(ComponentGroup group)
+        {
+            group.Stop();
+            group.Destroy();
+            this.groups.Clean(it => it == group);
+            this.componentGroupRemoved?.Invoke(group);
+        }
+
+        /// <summary>
+        /// For a type whose components choose their groups (IUngroupableComponent): the group's
+        /// add and remove handlers, called when such a component tells of a change for that group.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SubscribeComponentGroupEvents(Type type, Action<Component> componentAdded, Action<Component> componentRemoved)
+        {
+            var handlers = this.ungroupedHandlers.GetOrAdd(type, it => new List<Tuple<Action<Component>, Action<Component>>>());
+            lock (handlers)
+                handlers.Add(Tuple.Create(componentAdded, componentRemoved));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void UnsubscribeComponentGroupEvents(Type type, Action<Component> componentAdded, Action<Component> componentRemoved)
+        {
+            List<Tuple<Action<Component>, Action<Component>>> handlers;
+            if (this.ungroupedHandlers.TryGetValue(type, out handlers))
+            {
+                lock (handlers)
+                    handlers.RemoveAll(it => it.Item1 == componentAdded && it.Item2 == componentRemoved);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnUngroupableMembershipChanged(Component component, ComponentGroup group)
+        {
+            List<Tuple<Action<Component>, Action<Component>>> handlers;
+            if (!this.ungroupedHandlers.TryGetValue(component.GetType(), out handlers))
+                return;
+            var member = ((IUngroupableComponent)component).IsGroupMember(group);
+            Tuple<Action<Component>, Action<Component>>[] current;
+            lock (handlers)
+                current = handlers.ToArray();
+            foreach (var it in current)
+            {
+                if (it.Item1.Target == group)
+                    (member ? it.Item1 : it.Item2)(component);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnUpdateMethodGroupLocalMembershipChanged(Component component)
+        {
+            if (!this.paused)
+                this.updateMethodGroup.flushToLocalCollection(ifDirty: true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPhysicsUpdateMethodGroupLocalMembershipChanged(Component component)
+        {
+            if (!this.paused)
+                this.physicsUpdateMethodGroup.flushToLocalCollection(ifDirty: true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnEditorUpdateMethodGroupLocalMembershipChanged(Component component)
+        {
+            if (!this.paused)
+                this.editorUpdateMethodGroup.flushToLocalCollection(ifDirty: true);
+        }
+
+        /// <summary>
+        /// A rendering component takes the begin and end hooks of the frame's render.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnRenderMethodGroupLocalMembershipChanged(Component component)
+        {
+            if (!this.beginRenderComponents.Contains(component))
+                this.beginRenderComponents.Add(component);
+            if (!this.endRenderComponents.Contains(component))
+                this.endRenderComponents.Add(component);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnBeginRenderLayerMethodGroupLocalMembershipChanged(Component component)
+        {
+            if (!this.beginRenderLayerComponents.Contains(component))
+                this.beginRenderLayerComponents.Add(component);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnEndRenderLayerMethodGroupLocalMembershipChanged(Component component)
+        {
+            if (!this.endRenderLayerComponents.Contains(component))
+                this.endRenderLayerComponents.Add(component);
+        }
+
+        /// <summary>
+        /// The sort key of a component on the root object: its execution order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int m_order2(Component component)
+        {
+            return component.ExecutionOrder;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool RemovePool(TObject template)
+        {
+            GameObjectPool pool;
+            return this.gameObjectPools != null && this.gameObjectPools.TryRemove(template, out pool);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RegisterPool(TObject template, int increment, int maxSize)
+        {
+            if (this.gameObjectPools == null)
+                this.gameObjectPools = new ConcurrentDictionary<TObject, GameObjectPool>();
+            this.gameObjectPools.GetOrAdd(template, it => new GameObjectPool(this, it, increment, maxSize));
+        }
+
+        /// <summary>
+        /// One render pass of the layer: the target, seen through the camera, of the objects under
+        /// the root (the whole world when null).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Render(RenderTarget target, CameraComponent camera, RenderFilter filter, GameObject root, RenderLayer layer)
+        {
+            this.Render_private(NativeSelf(target), NativeSelf(camera), (int)filter, default(Color), (int)layer, root != null ? root.Self : IntPtr.Zero);
+        }
+
+        private static IntPtr NativeSelf(object value)
+        {
+            var reference = value as INativeReference;
+            return reference != null ? reference.Self : IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// The default handlers of the static render layer hooks: they do nothing until replaced or
+        /// combined.
+        /// </summary>
+        private static void OnBeginRenderLayerStatic(int renderLayer)
+        {
+        }
+
+        private static void OnEndRenderLayerStatic(int renderLayer)
+        {
+        }
+
+        /// <summary>
+        /// The layer that the selector gives for the object's name, when it differs from the
+        /// object's own layer.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool TryGetLayer(GameObject gameObject, Func<string, LayerInfo> selector, out LayerInfo layer)
+        {
+            layer = selector(gameObject.Name);
+            return layer != null && layer.Layer != gameObject.Layer;
+        }
+
+        /// <summary>
+        /// The layers that the selector gives for the object's name: answered once for an object,
+        /// then false, so a scan loop ends.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool TryGetLayers(GameObject gameObject, Func<string, LayerInfo> selector, out LayerInfo[] layers)
+        {
+            if (this.layerScanObject == gameObject)
+            {
+                this.layerScanObject = null;
+                layers = null;
+                return false;
+            }
+            this.layerScanObject = gameObject;
+            var layer = selector(gameObject.Name);
+            layers = layer != null ? new[] { layer } : new LayerInfo[0];
+            return true;
+        }
+
+        /// <summary>
+        /// An object joining the world creates the systems that its components need.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void CreateRequiredSystems(GameObject gameObject)
+        {
+            foreach (var component in gameObject.GetComponents().ToArray())
+                this.CreateRequiredSystems(component);
+        }
+
+        /// <summary>
+        /// Resumes on this world's synchronization context (at once when already on it).
+        /// </summary>
+        public SynchronizationContextAwaitable RenderingSynchronizeContext
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return new SynchronizationContextAwaitable(this.context); }
+        }
+
+        /// <summary>
+        /// Completes when the world's next frame has been updated.
+        /// </summary>
+        public Task NextFrame { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.NextFrameAsync(); } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task NextFrameAsync()
+        {
+            var source = this.nextFrameTask;
+            if (source == null)
+            {
+                source = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                source = Interlocked.CompareExchange(ref this.nextFrameTask, source, null) ?? source;
+            }
+            return source.Task;
+        }
+
+        /// <summary>
+        /// The object of the template: the template system builds it (with its components and
+        /// children). A template that could not be read gives MissingTemplateException.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Task<GameObject> CreateWithCancelAsync(TObject template, string name, CreateOptions options, IProgress<float> progress, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            if (template == null)
+                throw new ArgumentNullException(nameof(template));
+            if (template.LoadError != TObject.Error.None)
+                throw new MissingTemplateException(template);
+
+            var gameObject = template.ConvertToNodeType(new TemplateContext(), typeof(GameObject)) as GameObject;
+            if (gameObject == null)
+                throw new MissingTemplateException(template);
+            if (name != "NoName")
+                gameObject.Name = name;
+            progress?.Report(1.0f);
+            return Task.FromResult(gameObject);
+        }
+
+        /// <summary>
+        /// The object of the template file; null when the file can't be read.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<GameObject> CreateWithCancelAsync(string path, string name, CreateOptions options, IProgress<float> progress, CancellationToken cancellationToken)
+        {
+            var template = await TemplateManager.Default.Load(path);
+            if (template.LoadError != TObject.Error.None)
+                return null;
+            return await this.CreateWithCancelAsync(template, name, options, progress, cancellationToken);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Task<GameObject> CreateWithCancelAsync(string path, string name, CreateOptions options, Stream stream, string sourceName, IProgress<float> progress, CancellationToken cancellationToken)
+        {
+            TObject template;
+            using (var reader = new JsonTemplateReader(stream, sourceName ?? path, null))
+                template = reader.ReadDefaultTemplate();
+            return this.CreateWithCancelAsync(template, name, options, progress, cancellationToken);
+        }
+        #endregion
+
         #region Object creation methods
 
         [Scriptable]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<GameObject> CreateAsync(Templates.TObject template, string name = "NoName", CreateOptions options = default, IProgress<float> progress = null, CancellationToken cancellationToken = default)
+        public async Task<GameObject> CreateAsync(TObject template, string name = "NoName", CreateOptions options = default, IProgress<float> progress = null, CancellationToken cancellationToken = default)
         {
             // Creation always resumes on the rendering context before any work starts.
             await this.RenderingSynchronizeContext;

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Game objects made from one template and kept for reuse in a world, growing by Increment up
+	/// to MaxSize. Each frame the world updates it (objects destroyed elsewhere leave it); a
+	/// stopped pool destroys what it keeps.
+	/// </summary>
+	public class GameObjectPool
+	{
+		private readonly Stack<GameObject> free = new Stack<GameObject>();
+
+		public int totalSize;
+
+		public GameObjectPool(World world, TObject template, int increment, int maxSize)
+		{
+			this.World = world;
+			this.Template = template;
+			this.Increment = increment;
+			this.MaxSize = maxSize;
+		}
+
+		public World World { get; }
+
+		public TObject Template { get; }
+
+		public int Increment { get; }
+
+		public int MaxSize { get; }
+
+		public bool Destroyed { get; private set; }
+
+		/// <summary>
+		/// Drops the kept objects that were destroyed since the last update.
+		/// </summary>
+		public void Update()
+		{
+			if (this.Destroyed)
+				return;
+			var alive = new List<GameObject>(this.free);
+			alive.RemoveAll(go => go.Destroyed);
+			this.totalSize -= this.free.Count - alive.Count;
+			this.free.Clear();
+			for (int i = alive.Count - 1; i >= 0; i--)
+				this.free.Push(alive[i]);
+		}
+
+		public void Stop()
+		{
+			while (this.free.Count > 0)
+			{
+				var go = this.free.Pop();
+				if (!go.Destroyed)
+					go.Destroy();
+			}
+			this.totalSize = 0;
+			this.Destroyed = true;
+		}
+	}
+}
