@@ -134,8 +134,8 @@ namespace Ixtarex.Engine
         private            HashSet<Type>          processedComponentTypes = new HashSet<Type>();
         private            Dictionary<Type, ComponentSystemAttribute> allComponentSystems = new Dictionary<Type, ComponentSystemAttribute>();
         private            ConcurrentDictionary<Type, Component> globalComponents = new ConcurrentDictionary<Type, Component>();
-        private            TObject                levelComponents;
-        private            TObject                worldComponents;
+        private            TObjectAsset           levelComponents;
+        private            TObjectAsset           worldComponents;
         private            string                 worldComponentsFile;
 
         private            string                 levelPath;
@@ -1137,14 +1137,14 @@ namespace Ixtarex.Engine
                 while (this.time > 0)
                 {
                     // Constant updates are attempted only when a maximum frame count is set. Each
-                    // pass subtracts one ConstantDeltaTime.Nanoseconds from the remaining time.
-                    // The inner loop stops when no more than one step is left.
+                    // pass subtracts one ConstantDeltaTime (in seconds, as the frame's time) from
+                    // the remaining time. The inner loop stops when no more than one step is left.
                     if(maxConstantFramesInOneUpdate != 0)
                     {
-                        while (this.time > this.ConstantDeltaTime.Nanoseconds)
+                        while (this.time > this.ConstantDeltaTime.Seconds)
                         {
                             this.ConstantUpdate();
-                            this.time -= this.ConstantDeltaTime.Nanoseconds;
+                            this.time -= this.ConstantDeltaTime.Seconds;
                         }
                     }
 
@@ -2927,7 +2927,7 @@ namespace Ixtarex.Engine
             {
                 foreach (var rootInfo in this.unrootedObjects)
                 {
-                    Log.Error("World", string.Format("GameObject {0} was created but has no root GameObject.. have you missed calling LinkTo(world.Root)?\nObject was created at:\n{1}", rootInfo.GameObject.Path, rootInfo.StackTrace));
+                    Log.Error("World", string.Format("GameObject {0} was created but has no root GameObject.. have you missed adding it under world.Root?\nObject was created at:\n{1}", rootInfo.GameObject.Path, rootInfo.StackTrace));
                 }
 
                 // The set is dropped after logging, so each unrooted object is reported once.
@@ -3040,7 +3040,7 @@ namespace Ixtarex.Engine
             // level template.
             foreach (var componentSystem in AllComponentSystems ?? new Dictionary<Type, ComponentSystemAttribute>())
             {
-                var object_ = new TObject();
+                var object_ = new TObjectAsset();
                 object_.Type = typeof(GameObject);
                 object_.Name = componentSystem.Key.Name + "Layer";
                 object_.Path = this.levelComponents.Path + "/" + "System" + "/" + object_.Name;
@@ -3048,7 +3048,7 @@ namespace Ixtarex.Engine
                 object_.Initialize();
                 if (componentSystem.Value.Global)
                 {
-                    var c = new TObject();
+                    var c = new TObjectAsset();
                     c.Type = componentSystem.Key;
                     object_.AddChild(c);
                     this.levelComponents.AddChild(object_);
@@ -3076,7 +3076,7 @@ namespace Ixtarex.Engine
                 // This snapshot holds the current global component instances. Components already
                 // in it are left out of the query.
                 var globalComponents = new HashSet<Component>(this.globalComponents.Select(it => it.Value));
-                foreach (var componentEntry in from component in levelContent.GetAllComponents()
+                foreach (var componentEntry in from component in levelContent.GetComponentsInChildren<Component>()
                                                where component is GameObject == false && ((bit >> component.GameObject.Layer) & 1) != 0
                                                let globalEntry = this.globalComponents.FirstOrDefault(it => it.Value.GetType() == component.GetType())
                                                where globalEntry.Key != null && component == globalEntry.Value &&
@@ -3116,12 +3116,12 @@ namespace Ixtarex.Engine
             // Otherwise it is placed under a "Temp" object at that index.
             if (GlobalExcludeLayers.Count == 0)
             {
-                this.Root.LinkTo(levelContent, 0);
+                this.Root.InsertChild(0, levelContent);
             }
             else
             {
-                this.Root.LinkTo(new GameObject(this, "Temp"), 0);
-                this.Root.Children[0].LinkTo(levelContent, default(LinkOptions));
+                this.Root.InsertChild(0, new GameObject(this, "Temp"));
+                this.Root.Children[0].AddChild(levelContent);
             }
         }
 
@@ -3242,7 +3242,7 @@ namespace Ixtarex.Engine
                     {
                         it = it.Contains(".") ? it.Substring(it.IndexOf(".") + 1) : it;
                         var glob = it.Contains("-") ? it.Substring(it.IndexOf("-") + 1) : it;
-                        if (this.levelComponents.Children.FirstOrDefault(it2 => it2.NodeName.Contains(glob)) is TObject child)
+                        if (this.levelComponents.Children.FirstOrDefault(it2 => it2.NodeName.Contains(glob)) is TObjectAsset child)
                         {
                             var prefab = child.CreateInstance() as GameObject;
                             var includeLayer = prefab.GetComponent<IncludeLayerComponent>();
@@ -3275,7 +3275,7 @@ namespace Ixtarex.Engine
 
                             // The temporary prefab is detached from its template before it is
                             // destroyed.
-                            prefab.Template = null;
+                            ((ITemplatable)prefab).Template = null;
                             prefab.Destroy();
                         }
 
@@ -3326,7 +3326,7 @@ namespace Ixtarex.Engine
                 if (systemComponent == null || systemComponent.Destroyed == true)
                 {
                     if (go2Attach.World == null)
-                        go2Attach.LinkTo(this.Root);
+                        this.Root.AddChild(go2Attach);
 
                     var comp = this.CreateAsync(component.Template, options: new CreateOptions() { TryCreatePool = false }).Result;
 
@@ -3351,17 +3351,17 @@ namespace Ixtarex.Engine
                     }
                 }
 
-                // Global systems are linked under the first child of LevelComponents, and only
-                // when they are not already in a world. Other systems are attached to their owner
-                // without a relative transform.
+                // Global systems are linked under the level components' object (the first child
+                // of Root), and only when they are not already in a world. Other systems are
+                // attached to their owner.
                 if (attribute.Global)
                 {
                     if (systemComponent.GameObject.World == null)
-                        systemComponent.GameObject.LinkTo(this.Root.Children[0]);
+                        this.Root.Children[0].AddChild(systemComponent.GameObject);
                 }
                 else
                 {
-                    systemComponent.GameObject.LinkTo(go2Attach, options: new LinkOptions { RelativeTransform = false });
+                    go2Attach.AddChild(systemComponent.GameObject);
                 }
 
                 // A previously cached instance of this type has its object destroyed before the
@@ -3383,8 +3383,8 @@ namespace Ixtarex.Engine
 
         #endregion
         #region Public Properties
-        public TObject LevelComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.levelComponents; } }
-        public TObject WorldComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.worldComponents; } }
+        public TObjectAsset LevelComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.levelComponents; } }
+        public TObjectAsset WorldComponents { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.worldComponents; } }
         [Obsolete("Use WorldComponents instead")]
         public GameObject SceneComponents { [MethodImpl(MethodImplOptions.NoInlining)]get; }
 
