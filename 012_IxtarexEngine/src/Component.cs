@@ -64,6 +64,7 @@ namespace Ixtarex.Engine
 		private string name;
 		private FlagsType flags;
 		private StatusFlags status;
+		private bool paused;
 		private EventBinder events;
 		private PropertyChangedDelegate propertyChanged;
 		private Action<Component> destroying;
@@ -848,6 +849,44 @@ namespace Ixtarex.Engine
 
 		public bool Started { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.status & StatusFlags.Started) != 0; } }
 		public bool Destroyed { [MethodImpl(MethodImplOptions.NoInlining)] get { return (this.status & StatusFlags.Destroyed) != 0; } }
+
+		/// <summary>
+		/// Started, active and not paused by the world.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public bool IsRunning { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.Started && this.Active && !this.paused; } }
+
+		/// <summary>
+		/// Stops the component running until Resume; the world pauses its running components so.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Pause()
+		{
+			this.paused = true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Resume()
+		{
+			this.paused = false;
+		}
+
+		/// <summary>
+		/// The component's place among its object's components, which run in that order; -1 when
+		/// it has no object.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public int ExecutionOrder { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Components.IndexOf(this) : -1; } }
+
+		/// <summary>
+		/// Raised for a component made from a scene's template, with that template.
+		/// </summary>
+		public static event Action<Component, TObject> LoadedScene;
+
+		internal static void OnLoadedScene(Component component, TObject template)
+		{
+			LoadedScene?.Invoke(component, template);
+		}
 
 
 		[TemplateIgnore(true), Browsable(false)]

@@ -24,6 +24,33 @@ namespace Ixtarex.Engine
         }
 
         public ComponentSystemCreationMode CreateMode { get { return createMode; } [MethodImpl(MethodImplOptions.NoInlining)] set { createMode = value; } }
+
+        /// <summary>
+        /// A global system stands once in the world, under the level components, for every
+        /// component type of its scope.
+        /// </summary>
+        public bool Global { get; set; }
+
+        /// <summary>
+        /// The component types a global system serves: its scope type and the types derived from it.
+        /// </summary>
+        public Type Scope { get; set; } = typeof(Component);
+
+        /// <summary>
+        /// The system is made, from the component's template, when a component of its type joins
+        /// the world.
+        /// </summary>
+        public bool Attached { get; set; }
+
+        /// <summary>
+        /// The layer (1 to 31) the system's object is put in; 0 for none.
+        /// </summary>
+        public int Layer { get; set; }
+
+        /// <summary>
+        /// The layer is given to every object below the system's object as well.
+        /// </summary>
+        public bool AllLayers { get; set; }
     }
 
     /// <summary>
@@ -51,7 +78,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AddGroup<T>()
         {
-            
+            var group = this.World.GetComponentGroup(type => typeof(T).IsAssignableFrom(type), typeof(T));
+            group.ComponentAdded += this.OnComponentAddedInternal;
+            group.ComponentRemoved += this.OnComponentRemovedInternal;
+            groups.Add(group);
         }
 
         /// <summary>

@@ -504,6 +504,8 @@ namespace Ixtarex.Engine
 		private TObject template = null;
 		private string templateLayer;
 
+		private int layer;
+
 		/// <summary>
 		/// Membership in this set follows TName.Comparer, not default equality. Two names that the
 		/// comparer treats as equal count as one entry.
@@ -555,7 +557,26 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The template the object was made from, if any.
 		/// </summary>
-		public TObject Template { get { return this.template; } }
+		public TObject Template { get { return this.template; } set { this.template = value; } }
+
+		/// <summary>
+		/// The type name that a scene's template carries; a scene is loaded as a level, never
+		/// preloaded as a prefab.
+		/// </summary>
+		public const string SceneType = "Scene";
+
+		/// <summary>
+		/// Raised for an object made from a scene's template: the object, the prefab it was made
+		/// from, and the template.
+		/// </summary>
+		public static event Action<GameObject, GameObject, TObject> LoadedScene;
+
+		internal static void OnLoadedScene(GameObject gameObject, GameObject prefab, TObject template)
+		{
+			LoadedScene?.Invoke(gameObject, prefab, template);
+			foreach (var component in gameObject.GetComponents())
+				Component.OnLoadedScene(component, component.Template);
+		}
 
 		TObject ITemplatable.DefaultTemplate { get { return defaultTemplate; } }
 
@@ -800,6 +821,27 @@ namespace Ixtarex.Engine
 				child.parent.children.Remove(child);
 			this.children.Insert(index, child);
 		}
+
+		/// <summary>
+		/// Puts this object under the parent, at the index (last when negative). Unless the
+		/// options ask for a relative transform, the object keeps its place in the world.
+		/// </summary>
+		public void LinkTo(GameObject parent, int index = -1, LinkOptions options = default(LinkOptions))
+		{
+			var position = this.WorldPosition;
+			var rotation = this.WorldRotation;
+			parent.InsertChild(index < 0 ? parent.children.Count : index, this);
+			if (!options.RelativeTransform)
+			{
+				this.WorldPosition = position;
+				this.WorldRotation = rotation;
+			}
+		}
+
+		/// <summary>
+		/// The layer (0 to 31) that the layer masks of systems and levels test.
+		/// </summary>
+		public int Layer { get { return this.layer; } set { this.layer = value; } }
 
 		/// <summary>
 		/// Takes a child out; false when it isn't a child of this object.

@@ -186,6 +186,37 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public static readonly EventType DefaultEventType;
 
+		/// <summary>
+		/// The events of the world's physics step, and the number of its last frame.
+		/// </summary>
+		public static readonly PhysicsEvents UpdatePhysics = new PhysicsEvents();
+
+		public class PhysicsEvents
+		{
+			public int Frame { get; private set; }
+
+			/// <summary>
+			/// An event around a stage of the step, ended by Dispose.
+			/// </summary>
+			public IDisposable Start(string eventName)
+			{
+				return new ScopedEvent(eventName);
+			}
+
+			public void PhysicsFrame(int frame)
+			{
+				this.Frame = frame;
+			}
+		}
+
+		/// <summary>
+		/// A native copy of the text, kept for the program's life, for the native profiler's events.
+		/// </summary>
+		public static IntPtr CreateString(string text)
+		{
+			return Marshal.StringToHGlobalAnsi(text);
+		}
+
 		private static PassThroughPostProcess passThroughPostProcess;
 
 		/// <summary>

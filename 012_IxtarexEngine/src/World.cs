@@ -1809,6 +1809,7 @@ namespace Ixtarex.Engine
                     progress?.Report(0.5f);
                     levelObject.Name = "Level";
                     this.Root.AddChild(levelObject);
+                    GameObject.OnLoadedScene(levelObject, levelObject, this.levelTemplate);
 
                     // The native root is set only after the level object is attached, so the
                     // native side sees the full tree.
@@ -3076,7 +3077,7 @@ namespace Ixtarex.Engine
                 // This snapshot holds the current global component instances. Components already
                 // in it are left out of the query.
                 var globalComponents = new HashSet<Component>(this.globalComponents.Select(it => it.Value));
-                foreach (var componentEntry in from component in levelContent.GetAllComponents()
+                foreach (var componentEntry in from component in levelContent.GetComponentsInChildren<Component>()
                                                where component is GameObject == false && ((bit >> component.GameObject.Layer) & 1) != 0
                                                let globalEntry = this.globalComponents.FirstOrDefault(it => it.Value.GetType() == component.GetType())
                                                where globalEntry.Key != null && component == globalEntry.Value &&
@@ -3116,12 +3117,12 @@ namespace Ixtarex.Engine
             // Otherwise it is placed under a "Temp" object at that index.
             if (GlobalExcludeLayers.Count == 0)
             {
-                this.Root.LinkTo(levelContent, 0);
+                this.Root.InsertChild(0, levelContent);
             }
             else
             {
-                this.Root.LinkTo(new GameObject(this, "Temp"), 0);
-                this.Root.Children[0].LinkTo(levelContent, default(LinkOptions));
+                this.Root.InsertChild(0, new GameObject(this, "Temp"));
+                this.Root.Children[0].AddChild(levelContent);
             }
         }
 
@@ -3184,7 +3185,7 @@ namespace Ixtarex.Engine
                     // A name is added again each time an unprocessed type reaches this loop.
                     if (componentSystem.Layer != 0)
                     {
-                        GlobalExcludeLayers.Add(componentSystem.Layer.ToEnumName().ToUpper());
+                        GlobalExcludeLayers.Add(componentSystem.Layer.ToString().ToUpper());
                     }
                 }
 
