@@ -7,6 +7,14 @@ namespace Ixtarex.Util
 	public static class Extensions
 	{
 		/// <summary>
+		/// True for a null reference, and for a JSON token that holds null.
+		/// </summary>
+		public static bool IsNull(this object value)
+		{
+			return value == null || (value is Newtonsoft.Json.Linq.JToken token && token.Type == Newtonsoft.Json.Linq.JTokenType.Null);
+		}
+
+		/// <summary>
 		/// The public instance properties and fields of a type, by name; a base type's member hidden by
 		/// one of the same name is left out.
 		/// </summary>

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
