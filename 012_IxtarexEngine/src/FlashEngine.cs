@@ -575,7 +575,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void UnregisterFile(SWFFile swfFile)
         {
-            var fname = swfFile.Filename;
+            var fname = swfFile.filename;
             if (fname != null)
                 this.swfFiles.Remove(fname);
 
@@ -612,7 +612,7 @@ namespace Ixtarex.Engine
                 fileStream.Read(header, 0, 3);
 
                 // A signature other than FWS, CWS or ZWS is not rejected here. It leaves
-                // isCompressed false and falls through to SWFFile.FromFile.
+                // isCompressed false and falls through to loading the file by name.
                 if (header[0] == 'F' && header[1] == 'W' && header[2] == 'S')
                     ofsToHeader = ofsSWF;
                 else if (header[0] == 'C' && header[1] == 'W' && header[2] == 'S')
@@ -676,7 +676,7 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    swfFile = SWFFile.FromFile(fileName);
+                    swfFile = new SWFFile(fileName);
                 }
                 
                 // Dictionary.Add throws ArgumentException if this file name is already registered.

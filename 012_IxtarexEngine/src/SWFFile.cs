@@ -234,7 +234,7 @@ namespace Ixtarex.Engine
 		nint INativeReference.Self
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		/// <summary>
@@ -246,26 +246,37 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				disposingHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				disposingHandler -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SWFFile_Disposing()
 		{
+			Unload();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != 0)
+			{
+				disposed = true;
+				SWFFile_Destruct(self);
+				self = 0;
+			}
 		}
 
 		/// <summary>
@@ -275,31 +286,71 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			disposingHandler?.Invoke();
+			disposingHandler = null;
+			CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative()
 		{
+			InitSelf(SWFFile_Construct());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SWFFile(string file)
 		{
+			ConstructNative();
+			Disposing += SWFFile_Disposing;
+			filename = file;
+			frameTime = defaultFrameTime;
+			load(file);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetSWFDataFromNative()
 		{
+			// The file's own frame rate sets its frame time; a file that gives none keeps the
+			// default.
+			int fps = SWFFile_GetFPS(self);
+			FrameTime = fps > 0 ? TimeSpan.FromSeconds(1.0 / fps) : DefaultFrameTime;
+
+			definitions = new Dictionary<int, CharacterDefinition>();
+			symbolMapping = new Dictionary<int, string>();
+
+			// Exported symbols: the character ids first, then each one's name.
+			int count = SWFFile_getSymbolCount(self);
+			if (count <= 0)
+				return;
+			var ids = new int[count];
+			unsafe
+			{
+				fixed (int* p = ids)
+					getSymbols((nint)p);
+			}
+			var name = new StringBuilder(256);
+			foreach (var id in ids)
+			{
+				name.Clear();
+				getSymbol(id, name, name.Capacity);
+				symbolMapping[id] = name.ToString();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -307,64 +358,102 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// A movie given as bytes. The native loader reads files by name, so the bytes are written
+		/// to a temporary file first and loaded from there.
+		/// </summary>
+		public static SWFFile FromRawData(System.IO.Stream data, IntPtr context)
+		{
+			string path = System.IO.Path.GetTempFileName();
+			using (var file = System.IO.File.Create(path))
+			{
+				data.CopyTo(file);
+			}
+			return new SWFFile(path);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void load(string fname)
 		{
+			nint name = Marshal.StringToHGlobalAnsi(fname);
+			try
+			{
+				SWFFile_load(self, name);
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(name);
+			}
+			GetSWFDataFromNative();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Unload()
 		{
+			SWFFile_Unload(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void getCharacterIds(nint ids)
 		{
+			SWFFile_getCharacterIds(self, ids);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void getCharacterTypes(nint types)
 		{
+			SWFFile_getCharacterTypes(self, types);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void getFrameLabel(int id, int frame, nint label)
 		{
+			SWFFile_getFrameLabel(self, id, frame, label);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void getSymbols(nint s)
 		{
+			SWFFile_getSymbols(self, s);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void getSymbol(int id, [MarshalAs(UnmanagedType.LPStr)] StringBuilder symb, int length)
 		{
+			SWFFile_getSymbol(self, id, symb, length);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginRender(AxisBox2 viewport)
 		{
+			unsafe
+			{
+				SWFFile_BeginRender(self, (nint)(&viewport));
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EndRender()
 		{
+			SWFFile_EndRender(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginPreRender()
 		{
+			SWFFile_BeginPreRender(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EndPreRender()
 		{
+			SWFFile_EndPreRender(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ResetGlyphTextureCaches()
 		{
+			SWFFile_ResetGlyphTextureCaches(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -375,6 +464,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GetBound(int id, IntPtr bound)
 		{
+			SWFFile_GetBound(self, id, bound);
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Flash.Stats;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Flash.Display
@@ -34,6 +33,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		internal IntPtr BitmapInfoHandle { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		internal NativeBitmapData NativeBitmapData { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		/// <summary>
+		/// True once Dispose has released the native bitmap.
+		/// </summary>
+		public bool IsDisposed => NativeBitmapData == null;
     
 		/// <summary>
 		/// The public constructor always uses the DEFAULT wrap mode.
@@ -44,7 +48,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			this.Width = width;
 			this.Height = height;
 			this.Transparent = transparent;
-			this.NativeBitmapData = new NativeBitmapData(width, height, transparent, BitmapDataWrapMode.DEFAULT);
+			this.NativeBitmapData = new NativeBitmapData();
+			this.NativeBitmapData.Init(width, height, transparent, BitmapDataWrapMode.DEFAULT);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,7 +58,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			this.Width = width;
 			this.Height = height;
 			this.Transparent = transparent;
-			this.NativeBitmapData = new NativeBitmapData(width, height, transparent, wrapMode);
+			this.NativeBitmapData = new NativeBitmapData();
+			this.NativeBitmapData.Init(width, height, transparent, wrapMode);
 		}
 
 		/// <summary>
@@ -84,10 +90,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				{
 					return;
 				}
-				this.NativeBitmapData.SetRegion(x1, y1, x2, y2);
+				this.NativeBitmapData.SetRegion(new Vector2(x1, y1), new Vector2(x2, y2));
         this.Width = (int)(x2 - x1);
         this.Height = (int)(y2 - y1);
 			});
+			FlashEngine.Instance?.QueueDirtyBitmapData(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -109,6 +116,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         this.Width = width;
         this.Height = height;
 			});
+			FlashEngine.Instance?.QueueDirtyBitmapData(this);
 		}
 
 		public static BitmapData OpaqueIcon { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -185,13 +193,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			{
 				return;
 			}
-			if (rect == null)
-			{
-				throw new UIInvalidArgument("Rectangle cannot be null.");
-			}
-			// The Color32 overload passes the packed colour value, and the uint overload passes
-			// rgb unchanged.
-			this.NativeBitmapData.FillRect(rect.x, rect.y, rect.width, rect.height, color.value);
+			// The uint overload reads rgb as 0xRRGGBB, drawn opaque.
+			this.NativeBitmapData.FillRect(rect.x, rect.y, rect.width, rect.height, color);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -201,11 +204,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			{
 				return;
 			}
-			if (rect == null)
-			{
-				throw new UIInvalidArgument("Rectangle cannot be null.");
-			}
-			this.NativeBitmapData.FillRect(rect.x, rect.y, rect.width, rect.height, rgb);
+			this.NativeBitmapData.FillRect(rect.x, rect.y, rect.width, rect.height, new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -244,7 +243,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			// Begin and End bracket the native draw and must stay paired.
 			RenderProxyIface.BeginDisplayData();
-			this.NativeBitmapData.Draw(renderHandler);
+			this.NativeBitmapData.RenderList(renderHandler);
 			RenderProxyIface.EndDisplayData();
 		}
 
@@ -283,6 +282,20 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		}
 
 		private List<Action> pendingOps;
+
+		/// <summary>
+		/// Runs the changes queued since the last upload, in order; FlashEngine calls it for each
+		/// bitmap it was told is dirty.
+		/// </summary>
+		internal void UploadPixelData()
+		{
+			var ops = pendingOps;
+			pendingOps = null;
+			if (ops == null)
+				return;
+			foreach (var op in ops)
+				op();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void DisposeResources()

@@ -217,6 +217,33 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		}
 
 		/// <summary>
+		/// Raised on this object and each of its parents when its bounds change.
+		/// </summary>
+		public event EventHandler CacheInvalidated;
+
+		internal void NotifyParentBoundChanged()
+		{
+			for (DisplayObject o = this; o != null; o = o.parent)
+				o.CacheInvalidated?.Invoke(o, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// This object's bounds in the space of targetCoordinateSpace (the stage when null).
+		/// </summary>
+		public Rectangle GetBounds(DisplayObject targetCoordinateSpace, bool includeStrokes = false)
+		{
+			var a = LocalToGlobal(Vector2.Zero);
+			var b = LocalToGlobal(new Vector2(width, height));
+			if (targetCoordinateSpace != null)
+			{
+				a = targetCoordinateSpace.GlobalToLocal(a);
+				b = targetCoordinateSpace.GlobalToLocal(b);
+			}
+			float left = Math.Min(a.x, b.x), top = Math.Min(a.y, b.y);
+			return new Rectangle(left, top, Math.Abs(b.x - a.x), Math.Abs(b.y - a.y));
+		}
+
+		/// <summary>
 		/// Whether a point in this object's own space falls inside its bounds.
 		/// </summary>
 		protected virtual bool HitTestLocal(float localX, float localY)

@@ -8,16 +8,11 @@ using Ixtarex.Aspects;
 namespace Ixtarex.Engine.UI.Flash.Display
 {
 	[global::System.ComponentModel.TypeConverter(typeof(global::System.ComponentModel.ExpandableObjectConverter))]
-	public class Graphics : IDisposable
+	public class Graphics : NativeObject
 	{
 		NativeGraphics graphics = null;
 		WeakReference<DisplayObject> owner = null;
 		Rectangle bounds = new Rectangle();
-		/// <summary>
-		/// Texture widths used for rasterised gradients: 256 texels for linear, 64 for radial.
-		/// </summary>
-		const int LinearGradientWidth = 256;
-		const int RadialGradientWidth = 64;
 
 		#region Properties
 
@@ -44,15 +39,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// After this call, any drawing method dereferences a null native object and throws
 		/// NullReferenceException.
 		/// </summary>
-		public void Dispose()
+		public override void Dispose()
 		{
 			if (graphics != null)
 			{
-				graphics.resource = null;
+				graphics.Dispose();
 				graphics = null;
 			}
 
-			GC.SuppressFinalize(this);
+			base.Dispose();
 		}
 
 		/// <summary>
@@ -75,7 +70,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			// A null bitmap is ignored and no fill begins.
 			if (data != null)
 			{
-				graphics.BeginBitmapFill(data.resource, matrix2d, repeat);
+				using (MarshalingUtils.MarshalObjToPointer(matrix2d, out var matrix4))
+					graphics.beginBitmapFill(data.BitmapInfoHandle, matrix4, repeat);
 			}
 		}
 
@@ -83,7 +79,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			if (data != null)
 			{
-				graphics.BeginBitmapFill(data.resource, bounds, repeat);
+				// The bitmap is stretched over the bounds.
+				var matrix2d = Matrix.ScaleRotationTranslationMatrix(new Vector3(data.Width != 0 ? bounds.width / data.Width : 1, data.Height != 0 ? bounds.height / data.Height : 1, 1), new Vector3(0, 0, 0), new Vector3(bounds.x, bounds.y, 0));
+				BeginBitmapFill(data, matrix2d, repeat);
 			}
 		}
 
@@ -268,6 +266,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			this.owner = new WeakReference<DisplayObject>(owner);
 		}
 
+		/// <summary>
+		/// The handle FlashEngine keeps for this object is its native graphics' handle.
+		/// </summary>
+		internal void ConstructRenderHandle()
+		{
+			Self = ((INativeReference)graphics).Self;
+		}
+
 		internal void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
 		{
 			graphics.DoDisplay(renderHandler, displayParams);
@@ -287,15 +293,29 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		#region Private functions
 		private void BeginGradientFill(GradientType gradientType, Color32[] colors, float[] ratios, Matrix matrix2d)
 		{
-			// The gradient is rasterised into a cached bitmap keyed by the gradient type name and
-			// then drawn as a bitmap fill.
-			int bitmapID = RasterTileCache.LoadGradientData(gradientType.ToString(), colors, ratios, (gradientType == GradientType.FILL_STYLE_RADIAL) ? RadialGradientWidth : LinearGradientWidth);
-
-			// A negative id means no bitmap is available, and the call begins no fill.
-			if (bitmapID >= 0)
+			// One colour is a solid fill; more are a gradient that the native graphics draws,
+			// linear or radial, at evenly spread ratios when none are given.
+			if (gradientType == GradientType.FILL_STYLE_SOLID || colors.Length == 1)
 			{
-				graphics.BeginBitmapFill(bitmapID, matrix2d);
-				graphics.ClearCachedData(); // normaly we would not need to call this
+				graphics.beginFill(colors[0]);
+				return;
+			}
+
+			if (ratios == null)
+			{
+				ratios = new float[colors.Length];
+				for (int i = 0; i < ratios.Length; i++)
+					ratios[i] = (float)i / (ratios.Length - 1);
+			}
+
+			unsafe
+			{
+				fixed (Color32* c = colors)
+				fixed (float* r = ratios)
+				using (MarshalingUtils.MarshalObjToPointer(matrix2d, out var matrix4))
+				{
+					graphics.beginGradientFill(gradientType == GradientType.FILL_STYLE_RADIAL ? NativeGraphics.GradientType.Radial : NativeGraphics.GradientType.Linear, (IntPtr)c, (IntPtr)r, Math.Min(colors.Length, ratios.Length), matrix4);
+				}
 			}
 		}
 		#endregion
