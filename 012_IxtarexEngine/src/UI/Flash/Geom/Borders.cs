@@ -20,6 +20,10 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         /// </summary>
         public float Top
         {
+            get
+            {
+                return top;
+            }
             set
             {
                 top = value;
@@ -32,6 +36,10 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         /// </summary>
         public float Right
         {
+            get
+            {
+                return right;
+            }
             set
             {
                 right = value;
@@ -44,6 +52,10 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         /// </summary>
         public float Bottom
         {
+            get
+            {
+                return bottom;
+            }
             set
             {
                 bottom = value;
@@ -56,6 +68,10 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         /// </summary>
         public float Left
         {
+            get
+            {
+                return left;
+            }
             set
             {
                 left = value;
@@ -105,6 +121,35 @@ namespace Ixtarex.Engine.UI.Flash.Geom
             this.right = right;
             this.bottom = bottom;
             this.left = left;
+        }
+
+        public bool Equals(Borders other)
+        {
+            return top == other.top && right == other.right && bottom == other.bottom && left == other.left;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Borders other && Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(top, right, bottom, left);
+        }
+
+        /// <summary>
+        /// Orders by top, then right, bottom and left.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            if (!(obj is Borders other))
+                return 1;
+            int c = top.CompareTo(other.top);
+            if (c == 0) c = right.CompareTo(other.right);
+            if (c == 0) c = bottom.CompareTo(other.bottom);
+            if (c == 0) c = left.CompareTo(other.left);
+            return c;
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value) { }

@@ -82,6 +82,7 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         [TemplateIgnore(true)]
         public float Top
         {
+            get { return Y; }
             set { Y = value; }
         }
 
@@ -89,6 +90,7 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         [Browsable(false)]
         public float Left
         {
+            get { return X; }
             set { X = value; }
         }
 
