@@ -475,7 +475,7 @@ namespace Game
 					var dlcData = settings.CachedParamsData.Get<DLCData>(installation.MainBundle.name);
 					if (dlcData == null)
 					{
-						Debug.LogError($"Can not find DLCData object with id {installation.MainBundle.name}", this);
+						Log.Error($"Can not find DLCData object with id {installation.MainBundle.name}");
 						return;
 					}
 

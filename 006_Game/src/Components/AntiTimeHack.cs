@@ -126,7 +126,7 @@ namespace Game.Components
 			// Without a profile id, the check returns before reading device time.
 			if (gaiaSnapshot.ProfileId == null)
 			{
-				Debug.Log("Gaia not connected or logged in, skipping AntiTimeHack");
+				Log.Debug("Gaia not connected or logged in, skipping AntiTimeHack");
 				return;
 			}
 
@@ -134,12 +134,12 @@ namespace Game.Components
 			bool toContinue = false;
 			if (gaiaSnapshot.ConnectivityStatus == "CONNECTED")
 			{
-				Debug.Log("Gaia is CONNECTED so continue and not show AntiTimeHack");
+				Log.Debug("Gaia is CONNECTED so continue and not show AntiTimeHack");
 				toContinue = true;
 			} 
 			else 
 			{
-				Debug.Log("Gaia is NOT CONNECTED so show AntiTimeHack");
+				Log.Debug("Gaia is NOT CONNECTED so show AntiTimeHack");
 			}
 
 			float t;
@@ -162,17 +162,17 @@ namespace Game.Components
 			// With StopWhenInterupted false, the loop is cancelled whatever the connectivity, and
 			// no report is sent.
 			if (!_pauseWhenInterupted || toContinue == true) {
-				Debug.Log ("Parameter StopWhenInterupted is false OR Gaia if CONNECTED so continue");
+				Log.Debug ("Parameter StopWhenInterupted is false OR Gaia if CONNECTED so continue");
 				if (NeverEndingTask != null)
 				{
 					this.cts?.Cancel();
 				}
 			} else {
-				Debug.Log ("Show AntiTimeHack");
+				Log.Debug ("Show AntiTimeHack");
 				long hackedCheatingTime = (long)Math.Abs (deviceTime - clientTime);
 				// Example: 90000 ms gives 1.5 minutes.
 				double hackedCheatingTimeInMinute = (double)(hackedCheatingTime * 0.001 / 60.0);
-				Debug.Log ("Time Hack detected." +
+				Log.Debug ("Time Hack detected." +
 					System.Environment.NewLine + "DeviceTime: " + deviceTime +
 					System.Environment.NewLine + "ClientTime: " + clientTime +
 					System.Environment.NewLine + "HackedCheatingTime: " + hackedCheatingTime + " milliseconds" +
@@ -192,7 +192,7 @@ namespace Game.Components
 		void ActiveAntiTimeHack()
 		{
 
-			Debug.Log("[AntiTimeHack.OnCreate] Activating NeverEndingTask");
+			Log.Debug("[AntiTimeHack.OnCreate] Activating NeverEndingTask");
 			if (!HasStateObserver())
 			{
 				// Resolves the observer on first use, because the loop reads its CurrentState.
@@ -233,7 +233,7 @@ namespace Game.Components
 					}
 					else
 					{
-						Debug.Log("Skipping time check");
+						Log.Debug("Skipping time check");
 						// While not online, the state is re-checked every 10 s without calling
 						// postCheck.
 						Thread.Sleep(10000); 

@@ -69,7 +69,7 @@ namespace Game.Components
 			var cacheInfoContent = this.FileSystem.ReadText(this.CacheInfoFile);
 			if (cacheInfoContent == null)
 			{
-				Debug.LogUnhandledError("[BdaeToBitmapDataCache] CacheInfo file is missing !");
+				Log.Error("[BdaeToBitmapDataCache] CacheInfo file is missing !");
 				// A missing file is parsed as an empty object, so the version falls back to the
 				// default below.
 				cacheInfoContent = "{}";
@@ -78,7 +78,7 @@ namespace Game.Components
 			var cacheInfo = new SaveDataContext(this.FileSystem).FromTextScriptFormat(cacheInfoContent);
 			if (cacheInfo.IsNull() || cacheInfo.ContainsKey("CacheInfo") == false)
 			{
-				Debug.LogUnhandledError("[BdaeToBitmapDataCache] CacheInfo save data is invalid !");
+				Log.Error("[BdaeToBitmapDataCache] CacheInfo save data is invalid !");
 			}
 
 			// The cached version is read from the "CacheInfo" key.
@@ -106,7 +106,7 @@ namespace Game.Components
 					continue;
 				}
 
-				Debug.Log("[BdaeToBitmapDataCache.OnStart] Delete folder: " + folderPath);
+				Log.Debug("[BdaeToBitmapDataCache.OnStart] Delete folder: " + folderPath);
 				this.FileSystem.DeleteDirectory(folderPath);
 			}
 		}

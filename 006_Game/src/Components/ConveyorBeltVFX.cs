@@ -318,7 +318,7 @@ namespace Game.Components
 
 		private void LogMissingMeshWarning()
 		{
-			Logs.MissingReference(this, "Mesh");
+			Ixtarex.Logs.Log.Warning(nameof(DottedLine), "Missing reference: Mesh");
 		}
 
 		public DottedLine()
@@ -386,7 +386,7 @@ namespace Game.Components
 		{
 			// The amount must be non-negative and below long.MaxValue. The resulting sum with the
 			// current balance is not range-checked here.
-			Logs.Assert(amount >= 0 && amount < long.MaxValue, this, "Currency amount exceeds maximum value", null);
+			Ixtarex.Logs.Log.Assert(amount >= 0 && amount < long.MaxValue, "Currency amount exceeds maximum value");
 			this.SetBalance(currency, this.worldSaveData.Balances[currency] + amount);
 		}
 
@@ -747,8 +747,8 @@ namespace Game.Components
 
 		private void BodyEnteredField(RigidBody2D body, ForceField gravityField)
 		{
-			Logs.AssertNonNull(this, "received null body", body);
-			Logs.AssertNonNull(this, "received null gravity field", gravityField);
+			Ixtarex.Logs.Log.Assert(body != null, "received null body");
+			Ixtarex.Logs.Log.Assert(gravityField != null, "received null gravity field");
 			ForceFieldManager.BodyState bodyState;
 			// Only the first field a body enters records its original drag, adds the upward force
 			// and raises drag. Overlapping fields do not stack these.
@@ -782,8 +782,8 @@ namespace Game.Components
 
 		private void BodyExitedField(RigidBody2D body, ForceField gravityField)
 		{
-			Logs.AssertNonNull(this, "received null body", body);
-			Logs.AssertNonNull(this, "received null gravity field", gravityField);
+			Ixtarex.Logs.Log.Assert(body != null, "received null body");
+			Ixtarex.Logs.Log.Assert(gravityField != null, "received null gravity field");
 			ForceFieldManager.BodyState bodyState;
 			if(this.bodyStates.TryGetValue(body, out bodyState))
 			{

@@ -27,7 +27,7 @@ namespace Game.DataTables
             // clearing it.
             if (piggyBankData == null)
             {
-                Debug.LogError("Parsed value is not of expected type :" + typeof(IPiggyBankDataProvider));
+                Log.Error("Parsed value is not of expected type :" + typeof(IPiggyBankDataProvider));
                 return;
             }
 

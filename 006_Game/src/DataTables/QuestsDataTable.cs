@@ -36,7 +36,7 @@ namespace Game.DataTables
             quests = value as Dictionary<string, QuestData>;
             if (quests == null)
             {
-                Debug.LogError("DataTables Error - The parse value of QuestsDataTable is expected to be of type Dictionary<string,QuestData>\nActual type:" + (value != null ? value.GetType().ToString() : "null"));
+                Log.Error("DataTables Error - The parse value of QuestsDataTable is expected to be of type Dictionary<string,QuestData>\nActual type:" + (value != null ? value.GetType().ToString() : "null"));
                 return;
             }
             //Quest groups: Same behaviour but with Templates
@@ -85,7 +85,7 @@ namespace Game.DataTables
                                     }
                                     catch (Exception e)
                                     {
-                                        Debug.LogError("DataTables Error - " + e.Message);
+                                        Log.Error("DataTables Error - " + e.Message);
                                     }
                                 }
                             }

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Game.Boosters;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
+using Ixtarex.Logs;
 
 namespace Game.Inventories
 {
@@ -134,7 +135,7 @@ namespace Game.Inventories
 				MatchManager.Instance.RemoveBooster(item);
 			}
 
-			Debug.Log("Removed all bombs and line bombs from the inventory.");
+			Log.Debug("Removed all bombs and line bombs from the inventory.");
 		}
 
 		/// <summary>

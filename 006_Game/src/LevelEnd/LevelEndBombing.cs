@@ -378,7 +378,7 @@ namespace Game.LevelEnd
 
             // Each tile may be merged into only one replacement; a repeat would add it to
             // affectedTiles twice.
-            Debug.Assert(!replacedTo.MergedTiles.Exists(x => affectedTiles.Contains(x)), "same tiles got replaced multiple times!");
+            System.Diagnostics.Debug.Assert(!replacedTo.MergedTiles.Exists(x => affectedTiles.Contains(x)), "same tiles got replaced multiple times!");
             affectedTiles.AddRange(replacedTo.MergedTiles);
             replaceCounter += 1;
         }

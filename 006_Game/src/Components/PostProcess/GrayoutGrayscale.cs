@@ -79,7 +79,7 @@ namespace Game.Components.PostProcess
 
             if (insideMaterial == null || outsideMaterial == null)
             {
-                Logs.E("Failed to create materials for GrayoutGrayscale", LogsChannels.Render);
+                Ixtarex.Logs.Log.Error("Render", "Failed to create materials for GrayoutGrayscale");
             }
         }
 

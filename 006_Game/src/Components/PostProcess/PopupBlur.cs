@@ -405,7 +405,7 @@ namespace Game.Components.PostProcess
 
                 if (blurHMaterial == null || blurVMaterial == null || mixMaterial == null)
                 {
-                    Logs.E("Failed to create materials for PopupBlur", LogsChannels.Render);
+                    Ixtarex.Logs.Log.Error("Render", "Failed to create materials for PopupBlur");
                 }
 
                 // as we do now have an Update function for the post process effects, we need to perform
