@@ -30,7 +30,7 @@ namespace Ixtarex.Engine {
 		/// null throws.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void ProcessNode(Templates.TObject obj, ColladaDatabaseNode node) {
+		public void ProcessNode(Ixtarex.Templates.TObject obj, ColladaDatabaseNode node) {
 			string nodeName = node.Name;
 			foreach (var rule in templateRules) {
 				if (rule.NameRegEx.IsMatch(nodeName)) {
@@ -39,11 +39,11 @@ namespace Ixtarex.Engine {
 					// then reused.
 					var templatePath = Directory.GetCurrentDirectory() + "/" + rule.TemplateFileName;
 					string tID = templatePath.Replace('/','.').Replace('\\', '.');
-					string templateID = Templates.TemplateManager.GetRegisteredTemplate(tID);
+					string templateID = Ixtarex.Templates.TemplateManager.GetRegisteredTemplate(tID);
 					if (templateID == null) {
-						templateID = Templates.Import.TInclude.Include(templatePath, null, new Templates.ObjectParams(), "ColladaInclude", tID);
+						templateID = Ixtarex.Templates.Import.TInclude.Include(templatePath, null, new Ixtarex.Templates.ObjectParams(), "ColladaInclude", tID);
 					}
-					obj.AddBehavior(templateID, null, new Templates.ObjectParams());
+					obj.AddBehavior(templateID, null, new Ixtarex.Templates.ObjectParams());
 					break;
 				}
 			}

@@ -32,7 +32,7 @@ namespace Ixtarex.Engine
 		/// discarded.
 		/// </summary>
 		[Browsable(false)]
-		[Templates.TemplateIgnore(true)]
+		[Ixtarex.Templates.TemplateIgnore(true)]
 		public Usage LightUsage { [MethodImpl(MethodImplOptions.NoInlining)] set { lightUsage = value; } }
 
 		/// <summary>

@@ -203,7 +203,7 @@ namespace Ixtarex.Engine
 		{
 			// Every extern call below passes this handle, so it must be set before any property is
 			// written.
-			NativeObject = LightComponent_Construct();
+			CachedPointer = LightComponent_Construct();
 		}
 
 		[Category("General")]
@@ -217,7 +217,7 @@ namespace Ixtarex.Engine
 		public float LightRadius
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get => LightComponent_GetLightRadius(NativeObject);
+			get => LightComponent_GetLightRadius(CachedPointer);
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set => SetLightRadius(value);
 		}
@@ -284,7 +284,7 @@ namespace Ixtarex.Engine
 
 			// Managed properties are rewritten before the native type changes, so native already
 			// holds the converted values when it switches type.
-			LightComponent_SetLightType_private(NativeObject, lightType);
+			LightComponent_SetLightType_private(CachedPointer, lightType);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -292,43 +292,43 @@ namespace Ixtarex.Engine
 		{
 			// The pointer refers to the by-value parameter and is only valid during this call.
 			// Native code has to copy the colour, not keep the pointer.
-			LightComponent_SetLightColor(NativeObject, (IntPtr)(&color));
+			LightComponent_SetLightColor(CachedPointer, (IntPtr)(&color));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetLightRadius(float radius)
 		{
-			LightComponent_SetLightRadius(NativeObject, radius);
+			LightComponent_SetLightRadius(CachedPointer, radius);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetLightIntensity(float intensity)
 		{
-			LightComponent_SetLightIntensity(NativeObject, intensity);
+			LightComponent_SetLightIntensity(CachedPointer, intensity);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetRadiosityMultiplier(float multiplier)
 		{
-			LightComponent_SetRadiosityMultiplier(NativeObject, multiplier);
+			LightComponent_SetRadiosityMultiplier(CachedPointer, multiplier);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetCastShadows([MarshalAs(UnmanagedType.U1)] bool castShadows)
 		{
-			LightComponent_SetCastShadows(NativeObject, castShadows);
+			LightComponent_SetCastShadows(CachedPointer, castShadows);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetGenerateLightMask([MarshalAs(UnmanagedType.U1)] bool generateLightMask)
 		{
-			LightComponent_SetGenerateLightMask(NativeObject, generateLightMask);
+			LightComponent_SetGenerateLightMask(CachedPointer, generateLightMask);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetDisableDirectLighting([MarshalAs(UnmanagedType.U1)] bool disableDirectLighting)
 		{
-			LightComponent_SetDisableDirectLighting(NativeObject, disableDirectLighting);
+			LightComponent_SetDisableDirectLighting(CachedPointer, disableDirectLighting);
 		}
 
 		[Category("800.Advanced(Collapsed)")]
@@ -364,7 +364,7 @@ namespace Ixtarex.Engine
 			get
 			{
 				//if the light is not active, it has no volume
-				if (NativeObject == IntPtr.Zero || !IsReallyActive)
+				if (CachedPointer == IntPtr.Zero || !IsReallyActive)
 				{
 					// An inactive light, or one without a native object, reports an empty box so
 					// it culls nothing.

@@ -63,7 +63,7 @@ namespace Ixtarex.Engine
         /// The Choice attribute on Label refers to this member by the name "Labels". Renaming it
         /// breaks the editor's list of label choices.
         /// </summary>
-        [Templates.TemplateIgnore(true)]
+        [Ixtarex.Templates.TemplateIgnore(true)]
         private Dictionary<String, String> Labels { [MethodImpl(MethodImplOptions.NoInlining)]get; }
 
         private BatchContent content;

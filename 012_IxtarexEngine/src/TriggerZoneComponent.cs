@@ -75,7 +75,7 @@ namespace Ixtarex.Engine
 			var items = enteredTargets.ToList();
 			foreach (var target in items)
 			{
-				if (target.IsActive() == false)
+				if (target.Active == false)
 				{
 					exited?.Invoke(this, new TriggerZoneEventArgs(target));
 					targetsAlreadyTriggeredEntered.Remove(target);
