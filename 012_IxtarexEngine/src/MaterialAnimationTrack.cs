@@ -37,11 +37,26 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public float LastValue { get; set; }
 
+        /// <summary>
+        /// Evaluates the curve at the time since the track's start; a looping track starts over
+        /// after its last key.
+        /// </summary>
         public void UpdateLastValue(Time time)
         {
+            if (curve == null)
+                return;
+
+            var t = time.ToSeconds() - startTime;
+            var end = curve.Empty ? 0 : curve.Keys[curve.KeyCount - 1].Position;
+            if (loop && end > 0)
+                t = ((t % end) + end) % end;
+
+            LastValue = curve[t];
         }
 
-        public bool Loop { set { } }
+        bool loop;
+
+        public bool Loop { set { loop = value; } }
 
         /// <summary>
         /// This name is matched against material semantics both as given and with the "_xyz" and

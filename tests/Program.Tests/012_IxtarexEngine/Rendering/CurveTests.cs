@@ -9,7 +9,8 @@ namespace Program.Tests.Rendering
 {
 	/// <summary>
 	/// Curves keep their keys in argument order and evaluate between them: straight lines for
-	/// linear segments, a spline through the keys for cubic ones, the end keys' values outside.
+	/// linear segments, a spline through the keys for cubic ones, the end keys' values outside; a
+	/// material animation track reads its value from its curve.
 	/// </summary>
 	public class CurveTests
 	{
@@ -61,6 +62,24 @@ namespace Program.Tests.Rendering
 			Assert.Equal(new[] { "added 1", "curve", "added 2", "curve", "changed 1>3", "curve" }, seen);
 			Assert.Equal(new[] { 1f, 2f }, curve.Keys.Select(k => k.Position));
 			Assert.Throws<ArgumentException>(() => curve.SetKey(first, new CurveKey()));
+		}
+
+		[Fact]
+		public void MaterialAnimationTrackFollowsItsCurveAndLoopsAfterTheLastKey()
+		{
+			var curve = new Curve();
+			curve.Add(new CurveKey(0f, 0f), CurveInterpolation.Linear);
+			curve.Add(new CurveKey(10f, 2f), CurveInterpolation.Linear);
+			var track = new MaterialAnimationTrack { Curve = curve };
+
+			track.UpdateLastValue(Time.FromSeconds(1));
+			Assert.Equal(5f, track.LastValue, 4);
+			track.UpdateLastValue(Time.FromSeconds(3));
+			Assert.Equal(10f, track.LastValue, 4);
+
+			track.Loop = true;
+			track.UpdateLastValue(Time.FromSeconds(3));
+			Assert.Equal(5f, track.LastValue, 4);
 		}
 	}
 }
