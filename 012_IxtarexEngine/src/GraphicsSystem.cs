@@ -88,6 +88,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative()
         {
+            InitSelf(GraphicsSystem_Construct());
         }
 
         /// <summary>
@@ -137,6 +138,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Init_private(GraphicsSystem.ReportLevel reportLevel, GraphicsSystem.CreationFlags creationFlags)
         {
+            GraphicsSystem_Init_private0(self, reportLevel, creationFlags);
         }
 
         /// <summary>
@@ -894,6 +896,7 @@ namespace Ixtarex.Engine
         [Preserve]
         public GraphicsSystem()
         {
+            ConstructNative();
         }
 
         /// <summary>
@@ -932,11 +935,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EnableParallelRendering([MarshalAs(UnmanagedType.I1)] bool value)
         {
+            GraphicsSystem_EnableParallelRendering(self, value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ISystem.OnCreate()
         {
+            Init_private();
         }
 
         private int currentMaterialTechniqueMap;
@@ -948,13 +953,17 @@ namespace Ixtarex.Engine
 
         public event System.Action OnBeforeDestroy
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]add{}
-            [MethodImpl(MethodImplOptions.NoInlining)]remove{}
+            [MethodImpl(MethodImplOptions.NoInlining)]add{ onBeforeDestroy += value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]remove{ onBeforeDestroy -= value; }
         }
+
+        private System.Action onBeforeDestroy;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ISystem.OnDestroy()
         {
+            onBeforeDestroy?.Invoke();
+            Dispose();
         }
 
         /// <summary>
@@ -962,7 +971,22 @@ namespace Ixtarex.Engine
         /// CurrentTechniqueMap.
         /// </summary>
         public int CurrentMaterialTechniqueMap { [MethodImpl(MethodImplOptions.NoInlining)]set{ currentMaterialTechniqueMap = value; }}
-        public string CurrentTechniqueMap { [MethodImpl(MethodImplOptions.NoInlining)]set{}}
+        public string CurrentTechniqueMap
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                IntPtr name = value == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(value);
+                try
+                {
+                    CurrentMaterialTechniqueMap = GraphicsSystem_GetTechniqueMapIndex_private(self, name);
+                }
+                finally
+                {
+                    if (name != IntPtr.Zero) Marshal.FreeHGlobal(name);
+                }
+            }
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveTechniqueMapModule(string fileName)
         {
