@@ -28,6 +28,22 @@ namespace Ixtarex.Engine
 		public Op Operation { get; set; }
 
 		/// <summary>
+		/// The name of a global layer's index, or the index itself when no name has it.
+		/// </summary>
+		public static string NameOf(int layer)
+		{
+			lock (globalLayers)
+			{
+				foreach (var entry in globalLayers)
+				{
+					if (entry.Value == layer)
+						return entry.Key;
+				}
+			}
+			return layer.ToString();
+		}
+
+		/// <summary>
 		/// The global layer of the name; the same name always gives the same index.
 		/// </summary>
 		public static LayerInfo FromGlobalName(string name)

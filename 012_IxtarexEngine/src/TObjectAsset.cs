@@ -15,9 +15,15 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public new Type Type
 		{
-			get { return base.Type; }
-			set { this.SetNode(TypeName, new TValue(value.FullName)); }
+			get { return this.type ?? base.Type; }
+			set
+			{
+				this.type = value;
+				this.SetNode(TypeName, new TValue(value.FullName));
+			}
 		}
+
+		private Type type;
 
 		/// <summary>
 		/// The asset's path, which Initialize makes the template's source.

@@ -147,6 +147,7 @@ namespace Ixtarex.Engine
         private            bool                   running;
         private            GameObject             layerScanObject;
         private readonly   WorldTimeManager       timeManager = new WorldTimeManager();
+        private readonly   HashSet<Component>     groupedComponents = new HashSet<Component>();
         private readonly   ConcurrentDictionary<Type, List<Tuple<Action<Component>, Action<Component>>>> ungroupedHandlers = new ConcurrentDictionary<Type, List<Tuple<Action<Component>, Action<Component>>>>();
 
         public partial struct ObjectRootInfo : IEqualityComparer<ObjectRootInfo>
@@ -1994,6 +1995,10 @@ namespace Ixtarex.Engine
             this.endRenderLayerMethodGroup = this.GetMethodGroup(nameof(Component.OnEndRenderLayer), methodGroupOptions);
             this.AnyComponentAdded += (w, e) => this.OnGroupComponentAdded(e.Component);
             this.AnyComponentRemoved += (w, e) => this.OnGroupComponentRemoved(e.Component);
+            // An object joining or leaving the tree brings or takes its components (and those of
+            // its children) with it.
+            this.AnyObjectAdded += (w, e) => this.OnGroupObjectChanged(e.Item, true);
+            this.AnyObjectRemoved += (w, e) => this.OnGroupObjectChanged(e.Item, false);
             // After a level loads, these groups copy pending membership changes into their local
             // collections, but only if those changes are marked dirty.
             this.LoadedScene += (w, e) =>
@@ -2019,8 +2024,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGroupComponentAdded(Component component)
         {
+            this.groupedComponents.Add(component);
             // The active-state monitor is attached even to inactive components, so a later
             // activation reaches OnGroupComponentActiveChanged and joins the groups.
+            component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
             component.OnStatusChanged += this.OnGroupComponentActiveChanged;
             if (component is IUngroupableComponent ungroupable)
             {
@@ -2060,6 +2067,21 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnGroupObjectChanged(GameObject gameObject, bool added)
+        {
+            foreach (var obj in new[] { gameObject }.Concat(gameObject.Descendants).ToArray())
+            {
+                foreach (var component in obj.Components.ToArray())
+                {
+                    if (added && !this.groupedComponents.Contains(component))
+                        this.OnGroupComponentAdded(component);
+                    else if (!added && this.groupedComponents.Contains(component))
+                        this.OnGroupComponentRemoved(component);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void World_GroupMembershipChanged(Component component, ComponentGroup group)
         {
             // A component already in the group is not added again. Both branches update the local
@@ -2080,6 +2102,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGroupComponentRemoved(Component component)
         {
+            this.groupedComponents.Remove(component);
             var counterCheck = false;
 
             ComponentGroupTable table;
@@ -2632,6 +2655,22 @@ namespace Ixtarex.Engine
             World world = nativeWorlds[worldHandle];
             world.OnEndRenderLayer(renderLayer);
             EndRenderLayer?.Invoke(renderLayer);
+        }
+
+        /// <summary>
+        /// The render layers of a scene node, as SceneNodeUserData.RenderLayers takes them: the
+        /// layer's name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string BitMask(RenderLayer renderLayer)
+        {
+            return renderLayer.ToString();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string BitMask(int renderLayer)
+        {
+            return BitMask((RenderLayer)renderLayer);
         }
 
         public enum RenderLayer
@@ -3515,14 +3554,18 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Calls the hook of each running member of the group (as of its last flush); a hook that
-        /// throws goes to OnExceptionOccured and the others still run.
+        /// Calls the hook of each running member of the group (its local collection, brought up to
+        /// date unless paused); a hook that throws goes to OnExceptionOccured and the others still
+        /// run.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RunMethodGroup(ComponentGroup group, Action<Component> hook)
         {
             if (group == null)
                 return;
+            // Membership changes made while paused reach the local collection once running.
+            if (!this.paused)
+                group.flushToLocalCollection(ifDirty: true);
             foreach (var component in group.LocalComponents)
             {
                 if (component.Destroyed || !component.IsRunning)

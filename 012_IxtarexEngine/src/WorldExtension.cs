@@ -46,6 +46,25 @@ namespace Ixtarex.Engine
             return ReadGuard.Instance;
         }
 
+        /// <summary>
+        /// The name of a global layer index (LayerInfo).
+        /// </summary>
+        public static string ToEnumName(this int layer)
+        {
+            return LayerInfo.NameOf(layer);
+        }
+
+        extension(World.RenderLayer)
+        {
+            /// <summary>
+            /// The render layer of a name (any case) or a number.
+            /// </summary>
+            public static World.RenderLayer ParseValue(string value)
+            {
+                return Enum.Parse<World.RenderLayer>(value, true);
+            }
+        }
+
         private sealed class ReadGuard : IDisposable
         {
             public static readonly ReadGuard Instance = new ReadGuard();

@@ -1,0 +1,138 @@
+// Compiled once World is in the build (define WORLD_IN_BUILD, or drop this guard, when it enters).
+#if WORLD_IN_BUILD
+using System;
+using System.Linq;
+using System.Threading;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.World
+{
+	/// <summary>
+	/// A world on the native stand-in: its objects and their components as they join and leave
+	/// the tree, the per-frame update (time, pause and resume), and a level that isn't there.
+	/// </summary>
+	public class WorldTests : IDisposable
+	{
+		private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
+		private readonly Ixtarex.Engine.World world;
+
+		public WorldTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(Ixtarex.Engine.World).Assembly);
+			SynchronizationContext.SetSynchronizationContext(new GameSynchronizationContext());
+			this.world = new Ixtarex.Engine.World(headless: true);
+		}
+
+		public void Dispose()
+		{
+			this.world.Dispose();
+			SynchronizationContext.SetSynchronizationContext(this.previousContext);
+		}
+
+		class Counter : Component
+		{
+			public int Updates;
+			public Time LastDelta;
+
+			public override void OnUpdate()
+			{
+				this.Updates++;
+				this.LastDelta = Time.DeltaTime;
+			}
+		}
+
+		private Counter AddCounter(string name)
+		{
+			var gameObject = new GameObject(this.world, name);
+			var counter = gameObject.AddComponent<Counter>();
+			this.world.Root.AddChild(gameObject);
+			return counter;
+		}
+
+		[Fact]
+		public void ObjectsAddedAreFoundAndUpdatedAndObjectsRemovedAreNeither()
+		{
+			GameObject added = null, removed = null;
+			this.world.AnyObjectAdded += (sender, e) => added = e.Item;
+			this.world.AnyObjectRemoved += (sender, e) => removed = e.Item;
+			var group = this.world.GetComponentGroup(type => typeof(Counter).IsAssignableFrom(type), Tuple.Create("counters"));
+
+			var counter = this.AddCounter("a");
+			var gameObject = counter.GameObject;
+
+			Assert.Same(gameObject, added);
+			Assert.Contains(gameObject, GameObject.FromWorld(this.world, Recursion.PreOrder));
+			Assert.True(group.Contains(counter));
+			this.world.Update(0.1);
+			Assert.Equal(1, counter.Updates);
+
+			this.world.Root.RemoveChild(gameObject);
+			this.world.Update(0.1);
+
+			Assert.Same(gameObject, removed);
+			Assert.DoesNotContain(gameObject, GameObject.FromWorld(this.world, Recursion.PreOrder));
+			Assert.False(group.Contains(counter));
+			Assert.Equal(1, counter.Updates);
+		}
+
+		[Fact]
+		public void UpdateSetsTheFrameTimeAndAdvancesTheWorldClock()
+		{
+			var counter = this.AddCounter("a");
+			bool ran = false;
+			this.world.TimeManager.Add(Time.FromSeconds(0.3), () => ran = true);
+
+			this.world.Update(0.25);
+			Assert.Equal(0.25, counter.LastDelta.Seconds, 5);
+			Assert.Equal(0.25, Time.DeltaTime.Seconds, 5);
+			Assert.False(ran);
+
+			this.world.Update(0.25);
+			Assert.Equal(0.5, this.world.TimeManager.Now, 5);
+			Assert.True(ran);
+		}
+
+		[Fact]
+		public void PauseNowStopsTheComponentsUntilResumeNowWhichCallsTheDelegateOnce()
+		{
+			var counter = this.AddCounter("a");
+			int resumed = 0;
+
+			this.world.PauseNow(() => resumed++);
+			this.world.PauseNow(() => resumed += 10);
+			this.world.Update(0.1);
+			Assert.Equal(0, counter.Updates);
+
+			this.world.ResumeNow();
+			this.world.ResumeNow();
+			this.world.Update(0.1);
+			Assert.Equal(1, counter.Updates);
+			Assert.Equal(1, resumed);
+
+			this.world.Pause();
+			this.world.Update(0.1);
+			this.world.Unpause();
+			this.world.Update(0.1);
+			Assert.Equal(2, counter.Updates);
+		}
+
+		[Fact]
+		public void ALevelThatIsNotThereRaisesLoadingErrorAndNotLoadedScene()
+		{
+			LevelArguments failed = null;
+			Exception error = null;
+			bool loaded = false;
+			this.world.LoadingError += (parameters, e) => { failed = parameters; error = e; };
+			this.world.LoadedScene += (sender, e) => loaded = true;
+			var arguments = new LevelArguments("Levels/NoSuchLevel");
+
+			this.world.LoadLevel(arguments);
+
+			Assert.Same(arguments, failed);
+			Assert.NotNull(error);
+			Assert.False(loaded);
+		}
+	}
+}
+#endif
