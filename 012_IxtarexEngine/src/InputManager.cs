@@ -142,6 +142,44 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The connected gamepads, in the order they were found.
+		/// </summary>
+		public System.Collections.Generic.IEnumerable<Gamepad> Gamepads
+		{
+			get {
+				return System.Linq.Enumerable.OfType<Gamepad> ( connectedDevices );
+			}
+		}
+
+		public static InputManager Instance
+		{
+			get {
+				return instance;
+			}
+		}
+
+		/// <summary>
+		/// A new gamepad for each index the native core reports connected, counting from 0 until
+		/// one is not.
+		/// </summary>
+		public static System.Collections.Generic.List<Gamepad> GetGamepads ()
+		{
+			var gamepads = new System.Collections.Generic.List<Gamepad> ();
+			if ( instance == null )
+				return gamepads;
+
+			for ( int i = 0; InputManager_IsGamepadConnected ( instance.self, i ); i++ )
+				gamepads.Add ( new Gamepad ( i, instance.GamepadSettings, null ) );
+			return gamepads;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsDeviceConnected ( InputDevice device )
+		{
+			return InputManager_IsDeviceConnected ( this.self, device );
+		}
+
 		public event System.Action<IInputDevice> OnDeviceConnect
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -190,6 +228,7 @@ namespace Ixtarex.Engine
 			connectedDevices = new System.Collections.Generic.List<IInputDevice> ();
 
 			self = IntPtr.Zero;
+			instance = this;
 			// ConstructNative fills self, and Initialize_private passes self to native code, so
 			// these two calls must stay in this order.
 			ConstructNative ();
@@ -461,6 +500,9 @@ namespace Ixtarex.Engine
 		public delegate bool OnGamepadCursorEvent ( uint type, Gamepad.OnCursorChangedArgs args );
 
 		[return: MarshalAs(UnmanagedType.U1)]
+		public delegate bool OnGamepadSensorEvent ( uint type, Gamepad.OnSensorChangedArgs args );
+
+		[return: MarshalAs(UnmanagedType.U1)]
 		public delegate bool OnTouchPadEvent ( uint type, int touchPadIndex, ulong touchId, float touchForce, short pointX, short pointY, long timestampMS );
 
 		/// <summary>
@@ -543,6 +585,11 @@ namespace Ixtarex.Engine
 		private System.EventHandler<KeyboardEventArgs> keyboardWillShow;
 		private System.EventHandler<KeyboardEventArgs> keyboardWillHide;
 		private System.Action onDisposing;
+
+		/// <summary>
+		/// The last manager made; the native callbacks reach it through this field.
+		/// </summary>
+		private static InputManager instance;
 
 		private Mouse mouse;
 		private Keyboard keyboard;
@@ -797,6 +844,15 @@ namespace Ixtarex.Engine
 			{
 				this.hook = inputHook;
 				this.priority = inputPriority;
+				this.world = componentWorld;
+				this.inputManager = InputManager.instance;
+
+				if ( this.world != null )
+				{
+					this.world.PlayModeChanged += this.PlayModeChanged;
+					if ( this.world.PlayMode == PlayMode.Playing || this.world.PlayMode == PlayMode.PlayingPaused )
+						HookInput ();
+				}
 			}
 
 			/// <summary>
@@ -809,7 +865,7 @@ namespace Ixtarex.Engine
 				UnHookInput ();
 
 				if ( this.world != null )
-					this.world.Playback.PlayModeChanged -= this.PlayModeChanged;
+					this.world.PlayModeChanged -= this.PlayModeChanged;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -842,9 +898,9 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void PlayModeChanged ( object sender, PlayModeChangedEventArgs e )
 			{
-				// The hook is attached in Running and RunningNoUpdate, and detached in every other
-				// state.
-				if ( e.State == PlayModeState.Running || e.State == PlayModeState.RunningNoUpdate )
+				// The hook is attached while the world plays, paused or not, and detached in every
+				// other mode.
+				if ( e.PlayMode == PlayMode.Playing || e.PlayMode == PlayMode.PlayingPaused )
 					HookInput ();
 				else
 					UnHookInput ();
@@ -1009,6 +1065,10 @@ namespace Ixtarex.Engine
 		[DllImport("__Internal", EntryPoint = "InputManager_Initialize_private", CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private extern static void InputManager_Initialize_private(IntPtr self) ;
+
+		[DllImport("__Internal", EntryPoint = "InputManager_RegisterInputCallbacks", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private extern static void InputManager_RegisterInputCallbacks(IntPtr self, OnMouseEvent mouseCallback, OnKeyboardEvent keyboardCallback, OnGamepadConnectionEvent gamepadConnectionCallback, OnGamepadPauseEvent gamepadPauseCallback, OnGamepadButtonEvent gamepadButtonCallback, OnGamepadCursorEvent gamepadCursorCallback, OnGamepadSensorEvent gamepadSensorCallback, OnTouchPadEvent touchPadCallback) ;
 
 		[DllImport("__Internal", EntryPoint = "InputManager_UnregisterInputCallbacks", CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1182,7 +1242,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterInputCallbacks ( OnMouseEvent mouseCallback, OnKeyboardEvent keyboardCallback, OnGamepadConnectionEvent gamepadConnectionCallback, OnGamepadPauseEvent gamepadPauseCallback, OnGamepadButtonEvent gamepadButtonCallback, OnGamepadCursorEvent gamepadCursorCallback, OnGamepadSensorEvent gamepadSensorCallback, OnTouchPadEvent touchPadCallback )
 		{
-			Input.RegisterInputCallbacks ( mouseCallback, keyboardCallback,gamepadConnectionCallback,gamepadPauseCallback,gamepadButtonCallback,gamepadCursorCallback,gamepadSensorCallback, touchPadCallback);
+			InputManager_RegisterInputCallbacks ( this.self, mouseCallback, keyboardCallback,gamepadConnectionCallback,gamepadPauseCallback,gamepadButtonCallback,gamepadCursorCallback,gamepadSensorCallback, touchPadCallback);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
