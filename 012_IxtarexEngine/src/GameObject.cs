@@ -823,22 +823,6 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Puts this object under the parent, at the index (last when negative). Unless the
-		/// options ask for a relative transform, the object keeps its place in the world.
-		/// </summary>
-		public void LinkTo(GameObject parent, int index = -1, LinkOptions options = default(LinkOptions))
-		{
-			var position = this.WorldPosition;
-			var rotation = this.WorldRotation;
-			parent.InsertChild(index < 0 ? parent.children.Count : index, this);
-			if (!options.RelativeTransform)
-			{
-				this.WorldPosition = position;
-				this.WorldRotation = rotation;
-			}
-		}
-
-		/// <summary>
 		/// The layer (0 to 31) that the layer masks of systems and levels test.
 		/// </summary>
 		public int Layer { get { return this.layer; } set { this.layer = value; } }
