@@ -27,9 +27,11 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Default names keyed by exact Type, so a subclass does not match its base type's entry;
 		/// a type with no entry is named after itself, and takes that entry on first use. The map
-		/// is static, hence the concurrent dictionary. (The platform components that the first
-		/// commit listed here, Transform, GraphicsCmp, Rigidbody and the like, exist nowhere in
-		/// this program, so they have no entries.)
+		/// is static, hence the concurrent dictionary. (The first commit seeded the map with 15
+		/// entries, for Transform, GraphicsCmp, RectTransform, Rigidbody, Camera, Light,
+		/// VideoPlayerCmp, WebviewCmp, TextGUICmp, ImageGUICmp, BoxCollider, SphereCollider,
+		/// MeshCollider, CapsuleCollider and AudioSourceCmp. None of these types exists anywhere
+		/// in this program, so those entries cannot compile and are left out.)
 		/// </summary>
 		private static ConcurrentDictionary<Type, string> defaultNames = new ConcurrentDictionary<Type, string>();
 

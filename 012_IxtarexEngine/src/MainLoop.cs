@@ -299,8 +299,9 @@ namespace Ixtarex.Engine
             {
                 // Managed caches and scenes are cleared while the native loop still exists, before
                 // MainLoop_Destruct runs.
-                // (The first commit also flushed a TextureManager, SceneManager, AssetLibrary,
-                // ScriptableObject and LayerMask here: no such caches exist in this program.)
+                // (The first commit also flushed five caches here: TextureManager, SceneManager,
+                // AssetLibrary, ScriptableObject and LayerMask. None of these types exists anywhere
+                // in this program, so those five calls cannot compile and are left out.)
                 LocalizationManager.MainLanguage = null;
                 CameraComponent.ClearMainView();
 
