@@ -8,16 +8,11 @@ using Ixtarex.Aspects;
 namespace Ixtarex.Engine.UI.Flash.Display
 {
 	[global::System.ComponentModel.TypeConverter(typeof(global::System.ComponentModel.ExpandableObjectConverter))]
-	public class Graphics : IDisposable
+	public class Graphics : NativeObject
 	{
 		NativeGraphics graphics = null;
 		WeakReference<DisplayObject> owner = null;
 		Rectangle bounds = new Rectangle();
-		/// <summary>
-		/// Texture widths used for rasterised gradients: 256 texels for linear, 64 for radial.
-		/// </summary>
-		const int LinearGradientWidth = 256;
-		const int RadialGradientWidth = 64;
 
 		#region Properties
 
@@ -44,15 +39,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// After this call, any drawing method dereferences a null native object and throws
 		/// NullReferenceException.
 		/// </summary>
-		public void Dispose()
+		public override void Dispose()
 		{
 			if (graphics != null)
 			{
-				graphics.resource = null;
+				graphics.Dispose();
 				graphics = null;
 			}
 
-			GC.SuppressFinalize(this);
+			base.Dispose();
 		}
 
 		/// <summary>
@@ -60,14 +55,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		public void BeginFill(Color32 color)
 		{
-			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, null);
+			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, Matrix.Identity);
 		}
 
 		public void BeginFill(uint rgb)
 		{
-			Color32 color = new Color32();
-			color.color = rgb;
-			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, null);
+			// rgb is 0xRRGGBB, drawn opaque.
+			Color32 color = new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
+			BeginGradientFill(GradientType.FILL_STYLE_SOLID, new Color32[] { color }, null, Matrix.Identity);
 		}
 
 		public void BeginBitmapFill(BitmapData data, Matrix matrix2d, bool repeat = false)
@@ -75,7 +70,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			// A null bitmap is ignored and no fill begins.
 			if (data != null)
 			{
-				graphics.BeginBitmapFill(data.resource, matrix2d, repeat);
+				using (MarshalingUtils.MarshalObjToPointer(matrix2d, out var matrix4))
+					graphics.beginBitmapFill(data.BitmapInfoHandle, matrix4, repeat);
 			}
 		}
 
@@ -83,42 +79,44 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			if (data != null)
 			{
-				graphics.BeginBitmapFill(data.resource, bounds, repeat);
+				// The bitmap is stretched over the bounds.
+				var matrix2d = Matrix.ScaleRotationTranslationMatrix(new Vector3(data.Width != 0 ? bounds.width / data.Width : 1, data.Height != 0 ? bounds.height / data.Height : 1, 1), new Vector3(0, 0, 0), new Vector3(bounds.x, bounds.y, 0));
+				BeginBitmapFill(data, matrix2d, repeat);
 			}
 		}
 
 		public void BeginGradientFill(GradientType gradientType, Color32[] colors, float[] ratios, Rectangle bounds, Matrix? matrix2d = null)
 		{
 			// A null matrix falls back to identity.
-			BeginGradientFill(gradientType, colors, ratios, matrix2d ?? Matrix.identity);
+			BeginGradientFill(gradientType, colors, ratios, matrix2d ?? Matrix.Identity);
 		}
 
 		public void EndFill()
 		{
 			// Only moves the pen back to the origin.
-			graphics.MoveTo(0, 0);
+			graphics.moveTo(0, 0);
 		}
 
 		public void LineStyle(Color32 color, float thickness = 1.0f)
 		{
-			graphics.LineStyle(color, thickness);
+			graphics.lineStyle(color, thickness);
 		}
 
 		public void LineStyle(uint rgb = 0, float thickness = 1f)
 		{
-			Color32 color = new Color32();
-			color.color = rgb;
-			graphics.LineStyle(color, thickness);
+			// rgb is 0xRRGGBB, drawn opaque.
+			Color32 color = new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
+			graphics.lineStyle(color, thickness);
 		}
 
 		public void MoveTo(float x, float y)
 		{
-			graphics.MoveTo(x, y);
+			graphics.moveTo(x, y);
 		}
 
 		public void LineTo(float x, float y)
 		{
-			graphics.LineTo(x, y);
+			graphics.lineTo(x, y);
 		}
 
 		public void DrawEllipse(float x, float y, float width, float height)
@@ -158,7 +156,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			{
 				float startX = Mathf.Cos(startAngle) * xr;
 				float startY = Mathf.Sin(startAngle) * yr;
-				graphics.MoveTo(cx + startX, cy + startY);
+				graphics.moveTo(cx + startX, cy + startY);
 			}
 
 			// draw arc
@@ -173,7 +171,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				float curY = Mathf.Sin(startAngle + curAngRad) * yr;
 
 				// set vert
-				graphics.LineTo(cx + curX, cy + curY);
+				graphics.lineTo(cx + curX, cy + curY);
 
 				curAng += angStep;
 			}
@@ -189,7 +187,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				float curY = Mathf.Sin(startAngle + curAngRad) * yr;
 
 				// set vert
-				graphics.LineTo(cx + curX, cy + curY);
+				graphics.lineTo(cx + curX, cy + curY);
 			}
 		}
 
@@ -197,14 +195,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			float x1 = x0 + width;
 			float y1 = y0 + height;
-			graphics.MoveTo(x0, y0);
+			graphics.moveTo(x0, y0);
 			// The native rectangle call is followed by the four edges, drawn as separate line
 			// segments.
 			graphics.DrawRect(x0, y0, width, height);
-			graphics.LineTo(x1, y0);
-			graphics.LineTo(x1, y1);
-			graphics.LineTo(x0, y1);
-			graphics.LineTo(x0, y0);
+			graphics.lineTo(x1, y0);
+			graphics.lineTo(x1, y1);
+			graphics.lineTo(x0, y1);
+			graphics.lineTo(x0, y0);
 		}
 
 		public void DrawRect(Rectangle rect)
@@ -227,13 +225,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			// Each corner arc has a box twice the ellipse size, so ellipseWidth acts as a radius:
 			// 5 gives a 10-wide arc box.
 			DrawEllipseRegion(x0, y0, ellipseWidth * 2, ellipseHeight * 2, 90f, 180f, true);
-			graphics.LineTo(x1 - ellipseWidth, y0);
+			graphics.lineTo(x1 - ellipseWidth, y0);
 			DrawEllipseRegion(x1 - ellipseWidth * 2, y0, ellipseWidth * 2, ellipseHeight * 2, 0, 90f, false);
-			graphics.LineTo(x1, y1 - ellipseHeight);
+			graphics.lineTo(x1, y1 - ellipseHeight);
 			DrawEllipseRegion(x1 - ellipseWidth * 2, y1 - ellipseHeight * 2, ellipseWidth * 2, ellipseHeight * 2, 270f, 360f, false);
-			graphics.LineTo(x0 + ellipseWidth, y1);
+			graphics.lineTo(x0 + ellipseWidth, y1);
 			DrawEllipseRegion(x0, y1 - ellipseHeight * 2, ellipseWidth * 2, ellipseHeight * 2, 180f, 270f, false);
-			graphics.LineTo(x0, y0 + ellipseHeight);
+			graphics.lineTo(x0, y0 + ellipseHeight);
 			// The first corner is traced again without a MoveTo so the outline joins back to its
 			// start.
 			DrawEllipseRegion(x0, y0, ellipseWidth * 2, ellipseHeight * 2, 90f, 180f, false);
@@ -251,12 +249,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		public void Clear()
 		{
-			graphics.Clear();
+			graphics.clear();
 		}
 
 		public bool EnableAntiAliasing
 		{
-			set { graphics.EnableAntiAliasing = value; }
+			set { graphics.enableAntiAliasing(value); }
 		}
 
 		#endregion
@@ -266,6 +264,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			this.graphics = new NativeGraphics();
 			this.owner = new WeakReference<DisplayObject>(owner);
+		}
+
+		/// <summary>
+		/// The handle FlashEngine keeps for this object is its native graphics' handle.
+		/// </summary>
+		internal void ConstructRenderHandle()
+		{
+			Self = ((INativeReference)graphics).Self;
 		}
 
 		internal void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
@@ -287,15 +293,29 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		#region Private functions
 		private void BeginGradientFill(GradientType gradientType, Color32[] colors, float[] ratios, Matrix matrix2d)
 		{
-			// The gradient is rasterised into a cached bitmap keyed by the gradient type name and
-			// then drawn as a bitmap fill.
-			int bitmapID = RasterTileCache.LoadGradientData(gradientType.ToString(), colors, ratios, (gradientType == GradientType.FILL_STYLE_RADIAL) ? RadialGradientWidth : LinearGradientWidth);
-
-			// A negative id means no bitmap is available, and the call begins no fill.
-			if (bitmapID >= 0)
+			// One colour is a solid fill; more are a gradient that the native graphics draws,
+			// linear or radial, at evenly spread ratios when none are given.
+			if (gradientType == GradientType.FILL_STYLE_SOLID || colors.Length == 1)
 			{
-				graphics.BeginBitmapFill(bitmapID, matrix2d);
-				graphics.ClearCachedData(); // normaly we would not need to call this
+				graphics.beginFill(colors[0]);
+				return;
+			}
+
+			if (ratios == null)
+			{
+				ratios = new float[colors.Length];
+				for (int i = 0; i < ratios.Length; i++)
+					ratios[i] = (float)i / (ratios.Length - 1);
+			}
+
+			unsafe
+			{
+				fixed (Color32* c = colors)
+				fixed (float* r = ratios)
+				using (MarshalingUtils.MarshalObjToPointer(matrix2d, out var matrix4))
+				{
+					graphics.beginGradientFill(gradientType == GradientType.FILL_STYLE_RADIAL ? NativeGraphics.GradientType.Radial : NativeGraphics.GradientType.Linear, (IntPtr)c, (IntPtr)r, Math.Min(colors.Length, ratios.Length), matrix4);
+				}
 			}
 		}
 		#endregion
