@@ -20,7 +20,7 @@ namespace Game.Scripts
         {
             // Writes one JSON trace per evaluated area for test hooks. Each tile is printed as
             // color[row, column] so boards compare as text.
-            Logs.TestHooks.TestHooksLog.LogTraceInformation(JsonConvert.SerializeObject(new
+            Ixtarex.Logs.Log.Debug("TestHooks", JsonConvert.SerializeObject(new
             {
                 Log = "EvaluateArea",
                 EffectId = $"{this.GameObject.Name}",

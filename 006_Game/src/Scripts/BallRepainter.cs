@@ -8,7 +8,7 @@ using Game.Levels.Action_Masks_for_Tiles;
 using Game.Levels.Tiles;
 using Game.Utils;
 using Ixtarex.Engine;
-using Debugger = Ixtarex.Logs.Debugger;
+using Ixtarex.Logs;
 
 namespace Game.Scripts {
   public partial class BallRepainter {
@@ -37,7 +37,7 @@ namespace Game.Scripts {
 
       TargetBalls = new List<Tile>(tilesWithTargetColorAndNoMask);
       #if DEBUG || DEVELOPMENT
-      Debugger.Log(targetBallColor + " | tilesWithTargetColorAndNoMask=" + TargetBalls.Count);
+      Log.Debug(targetBallColor + " | tilesWithTargetColorAndNoMask=" + TargetBalls.Count);
       #endif
     }
 
@@ -103,7 +103,7 @@ namespace Game.Scripts {
     }
 
     void InitTargetBallTagName() {
-      Debugger.AssertNotNull(targetBallColor);
+      Log.Assert(targetBallColor != null);
       var grayBallColorTag = targetBallColor.GetGrayColorTag(); //gray_ball
       var grayBallColor = BallColorUtils.FromTag(grayBallColorTag);
       var randomAllowedBallColor = BallColorUtils.RandomColor(grayBallColor, false);
@@ -112,17 +112,17 @@ namespace Game.Scripts {
     }
 
     void InitNewTileItemData() {
-      Debugger.AssertNotNull(targetBallColor);
+      Log.Assert(targetBallColor != null);
 
       var sequence = BallLairConverter.CAMEOGrayBallConversionToColored;
       var template = LevelDataManager.Instance.GetBallTemplateFile();
       var ballAssetKey = BallData.GetAssetKeys(targetBallColor.config, false, sequence);
 
-      Debugger.AssertTrue(ballAssetKey != null && ballAssetKey.Count > 0);
+      Log.Assert(ballAssetKey != null && ballAssetKey.Count > 0);
 
       NewBallItemData = GameLogic.CreateItem(template, ballAssetKey[0]);
       NewBallItemData.SetColor(colorTagName: TargetBallTagName);
-      Debugger.AssertNotNull(NewBallItemData);
+      Log.Assert(NewBallItemData != null);
     }
 
     public BallRepainter() {

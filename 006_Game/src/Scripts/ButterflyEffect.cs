@@ -4,7 +4,7 @@ using Game.DataTables.Skills;
 using Game.Levels;
 using Ixtarex.Engine;
 using HappyTween;
-using Debugger = Ixtarex.Logs.Debugger;
+using Ixtarex.Logs;
 
 namespace Game.Scripts {
   public partial class ButterflyEffect {
@@ -47,8 +47,8 @@ namespace Game.Scripts {
 
     void CreateFlyerTo(GameObject flyerTarget) {
       var butterfly = World.InstantiatePrefab(Data.FlyerTemplateFileName);
-      Debugger.Log(Data.Delay.ValueInMilliseconds);
-      Debugger.Log(Data.Duration.ValueInMilliseconds);
+      Log.Debug(Data.Delay.ValueInMilliseconds.ToString());
+      Log.Debug(Data.Duration.ValueInMilliseconds.ToString());
 
       // Both positions are read once at creation, so the flyer does not follow a target that moves
       // afterwards.

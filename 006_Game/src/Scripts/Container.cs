@@ -8,6 +8,7 @@ using Ixtarex.Util;
 using Ixtarex.VSSFramework;
 using Game.DataTables;
 using Game.Scripts.TapLogic;
+using Game.Scripts.Collectors;
 using Ixtarex.Sequences;
 
 namespace Game.Scripts

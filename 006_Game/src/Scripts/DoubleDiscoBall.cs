@@ -44,7 +44,7 @@ namespace Game.Scripts
 
             if (this.coroutine != null)
             {
-                Debug.LogError("Coroutine is already started");
+                Log.Error("Coroutine is already started");
             }
 
             IEnumerator Coroutine()

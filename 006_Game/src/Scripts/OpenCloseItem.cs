@@ -14,6 +14,7 @@ namespace Game.Scripts
     using Game.Scripts.LevelGenerator;
     using Game.DataTables;
     using Game.Scripts.BoardElements;
+    using Game.Scripts.Collectors;
 
     [Component("Scripts/OpenCloseItem", false)]
     public partial class OpenCloseItem : Attachment, IDarkenable, IReleaseable

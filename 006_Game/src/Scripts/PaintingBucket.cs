@@ -154,6 +154,8 @@ namespace Game.Scripts
             }
         }
 
+        bool IBoardActivity.IsExecuting => isExecuting;
+
         protected override void OnStopPowerup()
         {
             base.OnStopPowerup();

@@ -77,6 +77,7 @@ namespace Game.Scripts
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<ScreenMesh>(__FastAccessMap, this, token, level, value);
         }
 
         #endregion

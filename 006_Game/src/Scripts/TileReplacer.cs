@@ -59,7 +59,7 @@ namespace Game.Scripts
 
             // vfx must have been set by CreateVfx before the delay ends.
             var replaceVfxTileGo = vfx.GetParent(typeof(Tile)) as GameObject;
-            (Disposer.DisposableGameObject(replaceVfxTileGo)).Subscribe(_ => Debug.Log("Item with id destroied"),() =>
+            (Disposer.DisposableGameObject(replaceVfxTileGo)).Subscribe(_ => Log.Debug("Item with id destroied"),() =>
             {
                 // The special gem is created only when disposal of the VFX tile completes.
                 BoardUtils.CreateSpecialGemFromMove(x, y, z,Parent as Tile);

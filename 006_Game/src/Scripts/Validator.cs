@@ -23,7 +23,7 @@ namespace Game.Scripts
 
         private void LogAssert()
         {
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
         }
     }
 }

@@ -176,6 +176,8 @@ namespace Game.Scripts.Beaver
 
         public bool IsExecuting { private get; set; }
 
+        bool Game.BoardElements.IBoardActivity.IsExecuting => IsExecuting;
+
         event System.EventHandler Game.BoardElements.IBoardActivity.OnExecutingChanged
         {
             add { onExecutingChanged += value; }

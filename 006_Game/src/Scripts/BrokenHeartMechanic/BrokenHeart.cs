@@ -197,7 +197,7 @@ namespace Game.Scripts.BrokenHeartMechanic
             {
                 // The event is expected to arrive while this component is disabled. It is
                 // re-enabled here.
-                Debugger.Assert(!this.Enabled, "BrokenHeart component is disabled by Step 2, should be enabled");
+                Log.Assert(!this.Enabled, "BrokenHeart component is disabled by Step 2, should be enabled");
                 this.Enabled = true;
 
                 // joinedTile is only set in TriggerEntered, so this event arriving before any

@@ -48,7 +48,7 @@ namespace Game.Scripts.CharacterSkills
             if (areaCollider2DWithTag.Count == 1)
                 areaCollider2DWithTag[0].enabled = true;
             if (areaCollider2DWithTag.Count > 1)
-                Debug.LogWarningFormat("More than one [{0}] GoalArea found! Please fix this bug.", TargetTag);
+                Log.Warning(string.Format("More than one [{0}] GoalArea found! Please fix this bug.", TargetTag));
             GameObject.Destroy(path);
         }
 
@@ -73,7 +73,7 @@ namespace Game.Scripts.CharacterSkills
             List<BoxCollider2D> areaCollider2DWithTag = CharacterSkillHelper.GetAreaCollider2DWithTag(world, TargetTag);
             colliderPath = path.GetComponent<EdgeCollider2D>();
             if (areaCollider2DWithTag.Count > 1)
-                Debug.LogWarningFormat("More than one [{0}] GoalArea found! Please fix this bug.", TargetTag);
+                Log.Warning(string.Format("More than one [{0}] GoalArea found! Please fix this bug.", TargetTag));
             // When several areas match, the last one is used. With no match the index is -1, and
             // the list indexer throws.
             int index = areaCollider2DWithTag.Count - 1;

@@ -54,7 +54,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 			// warning.
 			if (!colorContained)
 			{
-				Logs.Logs.LogWarning("The selected ball color '" + this.BallColor + "' was not included in the container.");
+				Log.Warning("The selected ball color '" + this.BallColor + "' was not included in the container.");
 				return;
 			}
 

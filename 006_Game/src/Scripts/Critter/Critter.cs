@@ -128,6 +128,8 @@ namespace Game.Scripts.Critter
         
         private bool isExecuting = false;
         public bool IsExecuting { set => isExecuting = value; }
+
+        bool IBoardActivity.IsExecuting => isExecuting;
         
         event EventHandler IBoardActivity.OnExecutingChanged
         {

@@ -55,7 +55,7 @@ namespace Game.Scripts.Destructible
                 // Check health does not exceed limit
                 if(Health > scaleLevels.Count)
                 {
-                    Debug.LogWarning("Health exceeded max index!");
+                    Log.Warning("Health exceeded max index!");
                     return;
                 }
 

@@ -236,6 +236,7 @@ namespace Game.Scripts.Fan
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<Fan>(__FastAccessMap, this, token, level, value);
         }
     }
 }

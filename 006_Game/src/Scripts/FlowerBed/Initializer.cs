@@ -52,6 +52,7 @@ namespace Game.Scripts.FlowerBed
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<Initializer>(__FastAccessMap, this, token, level, value);
         }
     }
 }

@@ -43,82 +43,82 @@ namespace Game.Scripts.LightningMechanic
         [Category(configCategory)]
         public bool ClockWiseRotation
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         [Category(configCategory)]
         public List<Directions> UsedDirections
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         [Category(configCategory)]
         public int CurrentDirectionIndex
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         [Category(configCategory)]
         public float RotationTimeMS
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public GameObject CloudObject
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public GameObject ArrowObject
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public float DegreeRotation
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public float OffsetRotation
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public string InsideClamClipName
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         protected override void OnCreate()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public override void OnStart()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public override void OnActivate()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public override void OnDeactivate()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public override void OnStop()
         {
         }
@@ -127,17 +127,17 @@ namespace Game.Scripts.LightningMechanic
         /// OnLevelStarted and OnStageTransitionFinished are private, so they can run only from
         /// inside this class or through delegates it hands out, such as event subscriptions.
         /// </summary>
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void OnLevelStarted()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void OnStageTransitionFinished(Stage obj)
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         /// <summary>
         /// Updates the rotation of the arrow according to the UsedDirections and the CurrentDirectionIndex
         /// </summary>
@@ -145,7 +145,7 @@ namespace Game.Scripts.LightningMechanic
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public void SetPropertiesOverriden()
         {
         }
@@ -155,7 +155,7 @@ namespace Game.Scripts.LightningMechanic
         /// PositionArrowToNextState is private, so only this one can be invoked from outside the
         /// class.
         /// </summary>
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         [Verb]
         [Category(configCategory)]
         public void PositionArrowToNextStateEditor()
@@ -166,17 +166,17 @@ namespace Game.Scripts.LightningMechanic
         /// OnExploded and OnMoveEnded are private. They can run only from inside this class or
         /// through delegates it creates, such as event subscriptions.
         /// </summary>
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void OnExploded()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void OnMoveEnded()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         /// <summary>
         /// Updates the arrow rotation to point to the next state and overrides the current animation to play
         /// </summary>
@@ -184,17 +184,17 @@ namespace Game.Scripts.LightningMechanic
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void ChangeCurrentDirectionIndex()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public void ChangeAnimation()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public Lightning()
         {
         }

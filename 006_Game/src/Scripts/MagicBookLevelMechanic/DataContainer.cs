@@ -30,16 +30,16 @@ namespace Game.Scripts.MagicBookLevelMechanic
 
         public Data Data
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         protected override void OnCreate()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public DataContainer()
         {
         }

@@ -22,19 +22,19 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         public DataContainer DataContainer
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public GameObject AreaGameObject
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public GameObject TileGameObject
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
@@ -44,48 +44,48 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         private Data Data
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public override void OnStart()
         {
         }
 
         [Verb, Exposed]
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public void SetPropertiesOverriden()
         {
 
         }
 
         [Verb, Exposed]
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public void InitAreaFromData()
         {
         }
 
         [Verb, Exposed]
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public void InitData(Data data)
         {
         }
 
         [Verb, Exposed]
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public void InitWithRandomSymbolsData()
         {
 
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         [Verb, Exposed]
         public void InitWithFourRandomSymbols()
 		{
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         [Verb, Exposed]
         public void InitWithRandomSymbols()
 		{
@@ -95,13 +95,13 @@ namespace Game.Scripts.MagicBookLevelMechanic
 		/// Overload of the parameterless InitWithRandomSymbols; a call with an int argument binds
 		/// here, one without an argument binds to the other.
 		/// </summary>
-		[Ixtarex.Util.Advice.Preserve]
+		[Ixtarex.Util.Preserve]
         [Verb, Exposed]
         public void InitWithRandomSymbols(int count)
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public Initializer()
         {
         }
@@ -120,23 +120,23 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         public List<Game.Utils.BallColorUtils.BallColor> SymbolColors
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public bool HasRandomSymbolColors
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public Vector3 AreaWorldPosition
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public Data()
         {
         }

@@ -24,13 +24,13 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         public ColorProvider ColorProvider
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public Game.Scripts.ColorMixerLevelMechanic.ValueByBallColorContainer TagNameByBallColorContainer
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
@@ -40,17 +40,17 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         private Game.Utils.BallColorUtils.BallColor Color
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             get { return default(Game.Utils.BallColorUtils.BallColor); }
         }
 
         public string TagName
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             get { return ""; }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public TagNameProvider()
         {
         }

@@ -28,13 +28,13 @@ namespace Game.Scripts.MagicBookLevelMechanic
 
         public MaterialBallColorHandler BookColorHandler
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public MaterialBallColorHandler CurrentSymbolColorHandler
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
@@ -44,7 +44,7 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         public List<MaterialBallColorHandler> SymbolColorHandlers
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
@@ -54,64 +54,64 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         public List<SymbolFillController> SymbolFillHandlers
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public Game.Utils.BallColorUtils.BallColor BookColor
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public List<Game.Utils.BallColorUtils.BallColor> SymbolColors
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public int FilledSymbolCount
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         protected override void OnCreate()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public override void OnStart()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void Init()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void UpdateBookColor()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void UpdateSymbolColors()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void UpdateSymbolColor(MaterialBallColorHandler symbolColorHandler)
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void UpdateSymbolFillings()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public MaterialController()
         {
         }

@@ -21,13 +21,13 @@ namespace Game.Scripts.MagicBookLevelMechanic
     {
         public MaterialPropertyHandler MaterialPropertyHandler
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public SymbolFillData FillData
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
@@ -36,31 +36,31 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         private object MaterialProperty
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             get { return null; }
         }
 
-        [Ixtarex.Util.Advice.Preserve, Verb()]
+        [Ixtarex.Util.Preserve, Verb()]
         public void Fill()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve, Verb()]
+        [Ixtarex.Util.Preserve, Verb()]
         public void Empty()
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void Assert(bool hasMaterialPropertyHandler, bool hasFillData, bool isMaterialPropertyVector2)
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         private void SetMaterialPropertyVector2Y(float y)
         {
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public SymbolFillController()
         {
         }

@@ -18,17 +18,17 @@ namespace Game.Scripts.MagicBookLevelMechanic
         /// </summary>
         public float FillOffset
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
         public float EmptyOffset
         {
-            [Ixtarex.Util.Advice.Preserve]
+            [Ixtarex.Util.Preserve]
             set { }
         }
 
-        [Ixtarex.Util.Advice.Preserve]
+        [Ixtarex.Util.Preserve]
         public SymbolFillData()
         {
         }

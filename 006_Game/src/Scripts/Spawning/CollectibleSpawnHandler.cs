@@ -7,7 +7,7 @@ using System.Reactive;
 using Game.DataTables;
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
-using HippoLogs;
+using Ixtarex.Logs;
 using DebugAttribute = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Scripts.Spawning
@@ -118,14 +118,14 @@ namespace Game.Scripts.Spawning
 
                 if(index == -1)
                 {
-                    HLog.LogWarning($"{itemData.name}'s spawnTag doesn't match any available collectible item.");
+                    Log.Warning($"{itemData.name}'s spawnTag doesn't match any available collectible item.");
                     return;
                 }
 
                 var item = itemDataTable.GetItemDataListFiltered()[index];
                 if(item == null)
                 {
-                    HLog.LogWarning($"{itemData.name}'s spawnTag is empty.");
+                    Log.Warning($"{itemData.name}'s spawnTag is empty.");
                     return;
                 }
 

@@ -5,7 +5,7 @@ using static Game.Scripts.Spawning.SpawningPoint;
 
 namespace Game.Scripts.Spawning
 {
-    public class SpawningPointEditorHelper : System.IDisposable
+    public partial class SpawningPointEditorHelper : System.IDisposable
     {
         private System.Action OnChanged_;
 

@@ -13,7 +13,6 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using ConditionHandler = Game.Scripts.Conditions.ConditionHandler;
 using Enum = System.Enum;
-using Logger = Ixtarex.Logs.Logger;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 namespace Game.Scripts.Stages

@@ -8,7 +8,7 @@ using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using HippoLogs;
+using Ixtarex.Logs;
 using DebugAttribute = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Scripts.Stages
@@ -63,7 +63,7 @@ namespace Game.Scripts.Stages
             set
             {
                 followedTile = value;
-                HLog.LogWarning("New followed tile is: " + value?.GameObject + " Pos: " + followedTile?.transform.position);
+                Log.Warning("New followed tile is: " + value?.GameObject + " Pos: " + followedTile?.transform.position);
             }
         }
         

@@ -184,7 +184,7 @@ namespace Game.Scripts.TapLogic
         {
             // Changes only the element delays, e.g. 0.2 scaled by 0.5 gives 0.1. CurrentMaxDelay
             // keeps its old value until the next AddElement.
-            clusterElements?.ForEachSafe(clusterElement => clusterElement.CollectionDelay *= scale);
+            clusterElements?.ForEach(clusterElement => clusterElement.CollectionDelay *= scale);
         }
 
         /// <inheritdoc />

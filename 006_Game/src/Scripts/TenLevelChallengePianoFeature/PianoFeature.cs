@@ -65,7 +65,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 
         private void StartHandleKeysOnCharacterJump()
         {
-            LogPM.Print("handle key on start");
+            Log.Debug("handle key on start");
             CharacterEventHandler.OnAnimJump += SetNextAsCurrentKeyPosition;
         }
 
@@ -76,13 +76,13 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 
         private void SetNextAsCurrentKeyPosition()
         {
-            LogPM.Print("SetNextAsCurrentKeyPosition");
+            Log.Debug("SetNextAsCurrentKeyPosition");
             // Order matters. The release has to use the old index before it is overwritten, and
             // the controller needs the new index before the press.
             PianoController.ReleaseCurrentKey();
             CurrentKeyPositionIndex = NextKeyPositionIndex;
             PianoController.CurrentKeyPositionIndex = CurrentKeyPositionIndex;
-            LogPM.Print("PressCurrentKey");
+            Log.Debug("PressCurrentKey");
             PressCurrentPianoKey();
             StopHandleKeysOnCharacterJump();
         }

@@ -15,12 +15,12 @@ namespace Game.Scripts.Turtle
 
         public void CreateVfx()
         {
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
         }
 
         public void CreateVfxImmediately()
         {
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Game.Scripts.VfxModifier
         {
             // The animator is looked up on the passed effect object each call, not cached.
             AnimatorComponent animatedVfxPlayer = vfxGameObject.GetComponent<AnimatorComponent>();
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Scripts.VfxModifier
         public Action<GameObject> Action { get; }
         public void Rotate(GameObject gameObject)
         {
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
         }
     }
 }

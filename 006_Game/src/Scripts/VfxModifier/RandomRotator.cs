@@ -1,7 +1,6 @@
 using System;
 using Ixtarex.Engine;
 using Object = System.Object;
-using Debug = Ixtarex.Engine.Debug;
 
 namespace Game.Scripts.VfxModifier
 {
@@ -15,9 +14,9 @@ namespace Game.Scripts.VfxModifier
         public Action<GameObject> Action { get; }
         public void Rotate(GameObject gameObject)
         {
-            Ixtarex.Engine.Debug.Log("");
-            Ixtarex.Engine.Debug.Log("");
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
+            Ixtarex.Logs.Log.Debug("");
+            Ixtarex.Logs.Log.Debug("");
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Game.Scripts.VfxModifier
         public Action<GameObject> Action { get; }
         public void ResetRotation(GameObject gameObject)
         {
-            Ixtarex.Engine.Debug.Log("");
+            Ixtarex.Logs.Log.Debug("");
         }
     }
 }

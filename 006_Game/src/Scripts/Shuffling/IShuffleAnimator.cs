@@ -1,0 +1,9 @@
+namespace Game.Scripts.Shuffling
+{
+    /// <summary>
+    /// Shows a shuffle of the board's tiles.
+    /// </summary>
+    public interface IShuffleAnimator
+    {
+    }
+}
