@@ -359,6 +359,16 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Takes back a movie clip definition a sprite no longer uses. The file's own definitions
+		/// stay for the next sprite; any other is released.
+		/// </summary>
+		public void ReleaseMovieClip(MovieClipDefinition definition)
+		{
+			if (definitions == null || !definitions.ContainsValue(definition))
+				definition.Dispose();
+		}
+
+		/// <summary>
 		/// A movie given as bytes. The native loader reads files by name, so the bytes are written
 		/// to a temporary file first and loaded from there.
 		/// </summary>
@@ -473,6 +483,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static SWFFile()
 		{
+			// 30 frames a second until a file gives its own rate.
+			DefaultFrameTime = TimeSpan.FromSeconds(1.0 / 30);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -26,12 +26,38 @@ namespace Ixtarex.Engine.UI.Flash
 		}
 
 		public SWFFile SwfFile { get; private set; }
+
+		/// <summary>
+		/// The name the file exports this character under, or null.
+		/// </summary>
+		public string ExportName
+		{
+			get
+			{
+				string name = null;
+				SwfFile?.symbolMapping?.TryGetValue(CharacterID, out name);
+				return name;
+			}
+		}
 	}
 
 
 	public partial class BitmapDefinition : CharacterDefinition
 	{
 		BitmapData bitmapData = null;
+
+		public BitmapDefinition(SWFFile swfFile, int charID, BitmapData bitmapData) : base(swfFile, charID)
+		{
+			this.bitmapData = bitmapData;
+		}
+
+		/// <summary>
+		/// A bitmap showing this character's image; the definition keeps the image.
+		/// </summary>
+		public override DisplayObject CreateInstance()
+		{
+			return new Bitmap(bitmapData);
+		}
 
 		public override void Dispose()
 		{

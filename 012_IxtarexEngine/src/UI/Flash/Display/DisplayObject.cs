@@ -24,6 +24,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		internal int id;
 		internal string name;
 		internal bool matrixDirty;
+		internal DisplayObjectFlags flags;
 
 		private DisplayObjectContainer parent;
 		private Stage _stage;
@@ -103,6 +104,24 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public int ClipDepth { get; set; }
 
 		public DisplayObject Mask { get; set; }
+
+		public Filters.Filter[] filters { get; set; }
+
+		internal void SetMatrix(Geom.Matrix matrix)
+		{
+			Matrix = matrix;
+			matrixDirty = true;
+		}
+
+		internal void SetColorTransform(ColorTransform colorTransform)
+		{
+			ColorTransform = colorTransform;
+		}
+
+		internal void SetFilters(Filters.Filter[] filters)
+		{
+			this.filters = filters;
+		}
 
 		/// <summary>
 		/// While true and on a stage, the stage steps this object's animations each advance.

@@ -46,6 +46,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		public DisplayObject[] Children { get { return this.children != null ? children.ToArray() : null; } }
 
+		/// <summary>
+		/// The children themselves, in drawing order, for the subclasses that walk them.
+		/// </summary>
+		protected List<DisplayObject> displayList { get { return this.children ?? (this.children = new List<DisplayObject>()); } }
+
 
 		public event DisplayListEventHandler ChildAdded
 		{
@@ -133,6 +138,37 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					_childAdded(this, new DisplayListEventArgs(DisplayListEvents.Added, child));
 				}
 			}
+		}
+
+		/// <summary>
+		/// Adds a child at a timeline depth: it is drawn above the children of lower depths and
+		/// keeps the depth it was placed at.
+		/// </summary>
+		public void AddChild(DisplayObject child, int depth)
+		{
+			if (child == null)
+				return;
+			if (child.Parent != null)
+				child.Parent.RemoveChild(child);
+			int index = 0;
+			if (this.children != null)
+			{
+				while (index < this.children.Count && this.children[index].OriginalDepth < depth)
+					index++;
+			}
+			AddChildAt(child, index);
+			child._depth = depth;
+		}
+
+		/// <summary>
+		/// Removes the child at the index and, when dispose is set, releases it.
+		/// </summary>
+		public void RemoveChildAt(int index, bool dispose)
+		{
+			DisplayObject child = GetChildAt(index);
+			RemoveChildAt(index);
+			if (dispose && child != null)
+				child.Dispose();
 		}
 
 		public void RemoveChild(DisplayObject child)

@@ -29,7 +29,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public int CurrentFrame { get { return currentFrameNumber; } internal set { currentFrameNumber = value; } }
 
 		[Category("MovieClip")]
-		public int TotalFrames { get; }
+		public int TotalFrames { get { return Character != null ? Character.FrameCount : 0; } }
 
 		[Category("MovieClip")]
 		public string CurrentFrameLabel { get; }
@@ -62,7 +62,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		/** @internal */
 		public MovieClip() : this(null) {}
-		public MovieClip(MovieClipDefinition movieDef = null)
+		public MovieClip(MovieClipDefinition movieDef = null) : base(movieDef ?? MovieClipDefinition.EMPTY)
 		{
             this.isPlaying = false;
 			this.currentFrameNumber = 0;
@@ -171,7 +171,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			get
 			{
-				return null;
+				return Character?.FrameToLabel;
 			}
 		}
         // the label maps to the frame number
@@ -179,7 +179,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			get
 			{
-				return null;
+				return Character?.LabelToFrame;
 			}
 		}
 		/** @internal */

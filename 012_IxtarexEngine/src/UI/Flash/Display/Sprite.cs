@@ -1,8 +1,6 @@
 using System;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Core;
-using Ixtarex.Engine.UI.Core.Tags;
-using Ixtarex.Engine.UI.Flash.Display.Shapes;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -87,19 +85,55 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		}
 
 		/// <summary>
+		/// The movie clip definition this sprite plays.
+		/// </summary>
+		protected MovieClipDefinition Character => movieDef;
+
+		private void CreateGraphics()
+		{
+			graphics = new Graphics(this);
+		}
+
+		/// <summary>
+		/// The name an object placed without one gets, as Flash names them: "instance" and this
+		/// sprite's id.
+		/// </summary>
+		protected string GetValidName()
+		{
+			return "instance" + id;
+		}
+
+		/// <summary>
+		/// Takes off the empty placeholder sprite of that name, if one stands in for a missing
+		/// object.
+		/// </summary>
+		protected void RemoveEmptyAt(string name)
+		{
+			if (GetChildByName(name) is Sprite empty && empty.movieDef == MovieClipDefinition.EMPTY && empty.NumChildren == 0)
+				RemoveChild(empty);
+		}
+
+		/// <summary>
+		/// Clears what the sprite has drawn.
+		/// </summary>
+		protected void Erase()
+		{
+			graphics?.Clear();
+		}
+
+		/// <summary>
 		/// Runs the frame's tags in the half-open range [startIndex, endIndex), in order. For
 		/// example, 4 and 7 run entries 4, 5 and 6, and equal indexes run nothing. stateOnly routes
 		/// removals through ExecuteState.
 		/// </summary>
 		protected void ExecuteFrameTags(int frame, bool stateOnly = false)
 		{
-			int start = movieDef.Playlist[frame].startIndex;
-			int end = movieDef.Playlist[frame].endIndex;
+			var tags = movieDef.Tags[frame];
 
 			PlaylistData item;
-			for (int i = start; i < end; i++)
+			for (int i = 0; i < tags.Length; i++)
 			{
-				item = movieDef.PlaylistData[i];
+				item = tags[i];
 				if (!stateOnly)
 				{
 					Execute(item);
@@ -117,13 +151,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		protected void ExecuteFrameTagsReverse(int frame)
 		{
-			int start = movieDef.Playlist[frame].startIndex;
-			int end = movieDef.Playlist[frame].endIndex;
+			var tags = movieDef.Tags[frame];
 
 			PlaylistData item;
-			for (int i = end - 1; i >= start; i--)
+			for (int i = tags.Length - 1; i >= 0; i--)
 			{
-				item = movieDef.PlaylistData[i];
+				item = tags[i];
 				ExecuteStateReverse(item, frame);
 			}
 		}
@@ -331,11 +364,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 			if (matrix != null)
 			{
-				newDispObj.SetMatrix(matrix ?? new Matrix(Vector2.one, Vector2.zero, 0));
+				newDispObj.SetMatrix(matrix ?? Matrix.Identity);
 			}
 			if (cxform != null)
 			{
-				newDispObj.SetColorTransform(cxform ?? new ColorTransform(1, 1, 1, 1, 0, 0, 0, 0));
+				newDispObj.SetColorTransform(cxform ?? ColorTransform.Default);
 			}
 			if (filters != null)
 			{
@@ -390,7 +423,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 			if ((flags & DisplayObjectFlags.HasGraphics) != 0)
 			{
-				graphics.Draw(renderHandler, displayParams);
+				graphics.DoDisplay(renderHandler, displayParams);
 			}
 			else
 			{

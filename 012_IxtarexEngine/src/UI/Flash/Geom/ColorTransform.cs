@@ -12,27 +12,56 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 	[FastAccess]
 	public struct ColorTransform : IFastAccess
 	{
+		/// <summary>
+		/// Each channel as (multiplier, offset): the drawn value is value * x + y.
+		/// </summary>
+		public Vector2 r;
+		public Vector2 g;
+		public Vector2 b;
+		public Vector2 a;
+
+		/// <summary>
+		/// The transform that changes nothing.
+		/// </summary>
+		public static readonly ColorTransform Default;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ColorTransform(Vector2 r, Vector2 g, Vector2 b, Vector2 a)
 		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
 		}
 
+		/// <summary>
+		/// Sets the alpha multiplier.
+		/// </summary>
 		public float Alpha
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				a = new Vector2(value, a.y);
 			}
 		}
 
+		/// <summary>
+		/// data holds the red, green, blue and alpha multipliers, then the four offsets.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ColorTransform(float[] data)
 		{
+			r = new Vector2(data[0], data[4]);
+			g = new Vector2(data[1], data[5]);
+			b = new Vector2(data[2], data[6]);
+			a = new Vector2(data[3], data[7]);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static ColorTransform()
 		{
+			Default = new ColorTransform(new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0));
 		}
 
 		/// <summary>
