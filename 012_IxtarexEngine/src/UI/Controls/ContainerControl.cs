@@ -19,7 +19,9 @@ namespace Ixtarex.Engine.UI.Controls
             }
             set
             {
-                
+                layout = value;
+                if (layout != null)
+                    layout.Container = this;
             }
         }
 
@@ -57,6 +59,15 @@ namespace Ixtarex.Engine.UI.Controls
             // Registers OnFirstFrame as the script for frame 0, so it runs once the clip reaches
             // its first frame.
             this.AddFrameScript(0, OnFirstFrame);
+        }
+
+        /// <summary>
+        /// The script of the first frame: the controls are in place, so the container lays itself
+        /// out.
+        /// </summary>
+        protected virtual void OnFirstFrame()
+        {
+            UpdateLayout();
         }
 
         protected virtual void AnimShow(MovieClip movie)

@@ -146,13 +146,7 @@ namespace Ixtarex.Engine.UI.Controls
                 // Rejected values are logged and leave the bounds unchanged.
                 if (this.anchorReference != AnchorReference.Custom)
                 {
-                    UnityEngine.Debug.LogError("[CONTROL_ANCHORING] Cannot set AnchorBounds if AnchorReference is not Custom");
-                    return;
-                }
-
-                if (value == null)
-                {
-                    UnityEngine.Debug.LogError("[CONTROL_ANCHORING] Cannot set AnchorBounds to null, use Rectangle.Empty");
+                    Ixtarex.Logs.Log.Error("[CONTROL_ANCHORING] Cannot set AnchorBounds if AnchorReference is not Custom");
                     return;
                 }
 

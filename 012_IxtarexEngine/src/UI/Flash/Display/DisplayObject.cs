@@ -31,8 +31,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		private bool _visible = true;
 		private float _x;
 		private float _y;
-		private float width;
-		private float height;
+		protected internal float width;
+		protected internal float height;
 		private float scaleX = 1;
 		private float scaleY = 1;
 		private float _alpha = 1;

@@ -28,7 +28,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					return new Rectangle(graphics.boundsMin.x, graphics.boundsMin.y, graphics.boundsMax.x - graphics.boundsMin.x, graphics.boundsMax.y - graphics.boundsMin.y);
 				}
 
-				return Rectangle.EmptyRect;
+				return Rectangle.Empty;
 			}
 		}
 		#endregion

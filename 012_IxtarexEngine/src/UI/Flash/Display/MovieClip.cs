@@ -189,6 +189,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// applies the same offset.
 		/// </summary>
 		public void AddFrameScript(int frame, FrameScript frameScript) { frameScripts[frame - 1] = frameScript; }
+
+		public void AddFrameScript(int frame, Action script) { AddFrameScript(frame, new FrameScript(script)); }
         // decompiling swf files doesn't provide us with frame labels ... therefore this is most important to use
 		public void AddFrameScript(string label, FrameScript frameScript)
 		{

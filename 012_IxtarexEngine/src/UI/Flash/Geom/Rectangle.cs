@@ -20,7 +20,7 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 		/// float.MaxValue is used as the position with zero size.
 		/// </summary>
 		public static readonly Rectangle Invalid = new Rectangle(float.MaxValue, float.MaxValue, 0, 0);
-		public static readonly Rectangle EmptyRect = new Rectangle();
+		public static readonly Rectangle Empty = new Rectangle();
 
 		public float x;
 		[Browsable(false)]
@@ -92,6 +92,25 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         {
             get { return X; }
             set { X = value; }
+        }
+
+        /// <summary>
+        /// Takes the position and size of another rectangle.
+        /// </summary>
+        public void Copy(Rectangle other)
+        {
+            x = other.x;
+            y = other.y;
+            width = other.width;
+            height = other.height;
+        }
+
+        public void SetTo(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
         }
 
         [TemplateIgnore(true)]

@@ -1,0 +1,4 @@
+namespace Ixtarex.Engine.UI.Layout
+{
+	public delegate void LayoutEndDelegate(object sender, LayoutEndEventArgs e);
+}
