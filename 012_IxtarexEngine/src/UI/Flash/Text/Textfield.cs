@@ -252,6 +252,11 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public string HtmlText
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.metrics.HtmlText;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // The native field gets the markup first, then text is reformatted, then the
@@ -278,7 +283,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 bool flag = value == null;
                 if (flag)
                 {
-                    FlashLogManager.LogError("Set Textfield.Text to null", null);
+                    Log.Error("Set Textfield.Text to null");
                     if (Ixtarex.Util.Debug.Enabled)
                     {
                         value = ":null:";
@@ -299,6 +304,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
 
         [Category("TextMetrics")]
+        public string text { get { return Text; } set { Text = value; } }
+
+        public string htmlText { get { return HtmlText; } set { HtmlText = value; } }
+
+        public bool wordWrap { set { WordWrap = value; } }
+
+        public bool multiline { set { Multiline = value; } }
+
         public int Length
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -551,7 +564,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
                 else
                 {
-                    FlashLogManager.LogError(string.Format("[Textfield]UIFont '{0}' not found", tf.Font), null);
+                    Log.Error(string.Format("[Textfield]UIFont '{0}' not found", tf.Font));
                     this.nativeTextfield.FontName = "";
                 }
             }
