@@ -15,6 +15,20 @@ namespace Ixtarex.Engine
 		AxisBox3 zone;
 		public AxisBox3 Zone { set => zone = value; }
 
+		/// <summary>
+		/// The targets inside the box, which is placed relative to this object.
+		/// </summary>
+		protected override IEnumerable<GameObject> GetTargets()
+		{
+			if (targets == null)
+				yield break;
+
+			var origin = GameObject.WorldPosition;
+			foreach (var target in targets)
+				if (zone.Contains(target.WorldPosition - origin))
+					yield return target;
+		}
+
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
 		void IFastAccess.SetFastValue(int token, int level, object value)

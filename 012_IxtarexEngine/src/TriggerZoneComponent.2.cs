@@ -43,7 +43,7 @@ namespace Ixtarex.Engine
 		{
 			// Null or empty paths leave targets null, not an empty list. Paths that resolve to
 			// nothing are dropped, so targets can be shorter than targetPaths.
-			targets = ((targetPaths != null && targetPaths.Count > 0) ? (from gameObject in Map.FindObjects<GameObject>(targetPaths)
+			targets = ((targetPaths != null && targetPaths.Count > 0) ? (from gameObject in targetPaths.Select(GameObject.Find)
 				where gameObject != null
 				select gameObject).ToList() : null);
 		}
@@ -80,7 +80,23 @@ namespace Ixtarex.Engine
 		[Radius]
 		public float Radius
 		{
-			set => radius = value;
+			set
+			{
+				radius = value;
+				radiusSQ = value * value;
+			}
+		}
+
+		/// <summary>
+		/// The targets within the radius of this object.
+		/// </summary>
+		protected override IEnumerable<GameObject> GetTargets()
+		{
+			if (targets == null)
+				return Enumerable.Empty<GameObject>();
+
+			var center = GameObject.WorldPosition;
+			return targets.Where(target => (target.WorldPosition - center).LengthSq <= radiusSQ);
 		}
 	}
 
