@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Linq;
-using static Ixtarex.Engine.Mesh;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
@@ -95,8 +95,8 @@ namespace Ixtarex.Engine
             /// </summary>
             public static void GetRangeEdgeKeys(AxisBox2 box, float cellSize, out Key minKey, out Key maxKey)
             {
-                minKey = new Key(box.min, cellSize);
-                maxKey = new Key(box.max, cellSize);
+                minKey = new Key(box.Min, cellSize);
+                maxKey = new Key(box.Max, cellSize);
             }
         }
     }
