@@ -74,6 +74,7 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public LightShadowMapCascade(int index, int cascadeCount, float frustumNear, float frustumFar, int shadowMapWidth, int shadowMapHeight)
         {
+            ConstructNative(index, cascadeCount, frustumNear, frustumFar, shadowMapWidth, shadowMapHeight);
         }
         
         /// <summary>
@@ -84,7 +85,7 @@ namespace Ixtarex.Engine
         global::System.IntPtr Ixtarex.Engine.INativeReference.Self
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         protected event global::System.Action Disposing
@@ -92,10 +93,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                disposingHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                disposingHandler -= value;
             }
         }
         
@@ -106,11 +109,20 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected void InitSelf(global::System.IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != global::System.IntPtr.Zero)
+            {
+                disposed = true;
+                disposingHandler?.Invoke();
+                LightShadowMapCascade_Destruct(self);
+                self = global::System.IntPtr.Zero;
+            }
         }
         
         /// <summary>
@@ -120,11 +132,17 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void global::System.IDisposable.Dispose()
         {
+            Dispose();
         }
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                global::System.GC.SuppressFinalize(this);
+            }
         }
         
         /// <summary>
@@ -134,6 +152,7 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         
         /// <summary>
@@ -143,6 +162,7 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative(int index, int cascadeCount, float frustumNear, float frustumFar, int shadowMapWidth, int shadowMapHeight)
         {
+            InitSelf(LightShadowMapCascade_Construct(index, cascadeCount, frustumNear, frustumFar, shadowMapWidth, shadowMapHeight));
         }
         
         /// <summary>
@@ -152,6 +172,7 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ComputeMatrices(global::System.IntPtr light, global::System.IntPtr viewCamera, global::Ixtarex.Engine.ProjectionMethod projection, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool useLISPSM, float constantBias)
         {
+            LightShadowMapCascade_ComputeMatrices(self, light, viewCamera, projection, useLISPSM, constantBias);
         }
         
         /// <summary>
@@ -160,6 +181,7 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ApplyRenderPassState(global::System.IntPtr passState)
         {
+            LightShadowMapCascade_ApplyRenderPassState(self, passState);
         }
     }
 }
