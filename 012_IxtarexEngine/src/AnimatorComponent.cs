@@ -769,6 +769,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetBoolValue (int idx, [MarshalAs(UnmanagedType.U1)] bool value)
 		{
+			AnimatorComponent_SetBoolValue(self, idx, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

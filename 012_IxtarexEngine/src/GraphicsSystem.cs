@@ -664,6 +664,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateScissorTestEnable_private(IntPtr state, [MarshalAs(UnmanagedType.I1)] bool value)
         {
+            GraphicsSystem_SetRenderPassStateScissorTestEnable_private(state, value);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateScissor_private")]
@@ -709,6 +710,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateColorMask_private(IntPtr state, [MarshalAs(UnmanagedType.I1)] bool r, [MarshalAs(UnmanagedType.I1)] bool g, [MarshalAs(UnmanagedType.I1)] bool b, [MarshalAs(UnmanagedType.I1)] bool a)
         {
+            GraphicsSystem_SetRenderPassStateColorMask_private(state, r, g, b, a);
         }
 
         /// <summary>

@@ -176,6 +176,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void beginBitmapFill(IntPtr bitmapInfo, IntPtr matrix4, [MarshalAs(UnmanagedType.U1)] bool repeat)
         {
+            NativeGraphics_beginBitmapFill(self, bitmapInfo, matrix4, repeat);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -220,6 +221,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void enableAntiAliasing([MarshalAs(UnmanagedType.U1)] bool enable)
         {
+            NativeGraphics_enableAntiAliasing(self, enable);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

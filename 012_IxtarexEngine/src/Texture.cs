@@ -692,6 +692,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected static void SetCompare_private(nint texture, [MarshalAs(UnmanagedType.U1)] bool compareRToTexture, glitch.video.E_COMPARE_FUNC compareMode)
     {
+        Texture_SetCompare_private(texture, compareRToTexture, compareMode);
     }
     #endregion
 

@@ -529,6 +529,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetReceiveShadow_private([MarshalAs(UnmanagedType.U1)] bool value)
 		{
+			MeshComponent_SetReceiveShadow_private(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -599,6 +600,15 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetTechniqueModifierEnable(string techniqueModifier, [MarshalAs(UnmanagedType.U1)] bool enable)
 		{
+			IntPtr techniqueModifierPtr = techniqueModifier == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(techniqueModifier);
+			try
+			{
+				MeshComponent_SetTechniqueModifierEnable(self, techniqueModifierPtr, enable);
+			}
+			finally
+			{
+				if (techniqueModifierPtr != IntPtr.Zero) Marshal.FreeHGlobal(techniqueModifierPtr);
+			}
 		}
 
 		/// <param name="partIdx">Index of this mesh part</param>
@@ -624,21 +634,25 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetSkinningEnabled([MarshalAs(UnmanagedType.U1)] bool enable)
 		{
+			MeshComponent_SetSkinningEnabled(self, enable);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetTransformSceneNodePulseDirty([MarshalAs(UnmanagedType.U1)] bool dirty)
 		{
+			MeshComponent_SetTransformSceneNodePulseDirty(self, dirty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetTransformSceneNodeIsNeverDirty([MarshalAs(UnmanagedType.U1)] bool isNeverDirty)
 		{
+			MeshComponent_SetTransformSceneNodeIsNeverDirty(self, isNeverDirty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetTransformSceneNodeActive([MarshalAs(UnmanagedType.U1)] bool active)
 		{
+			MeshComponent_SetTransformSceneNodeActive(self, active);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -689,6 +703,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetIsInstanciable_private([MarshalAs(UnmanagedType.U1)] bool value)
 		{
+			MeshComponent_SetIsInstanciable_private(self, value);
 		}
 
 		/// <summary>
