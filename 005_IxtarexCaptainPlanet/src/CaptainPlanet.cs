@@ -1285,6 +1285,15 @@ namespace Ixtarex.CaptainPlanet
                 GaiaInitialized(ConnectionStatus.Error, null);
         }
 
+        /// <summary>
+        /// Calls listener once Gaia has started: with true when it started, false when it reported
+        /// an error. A listener added after that is called at once.
+        /// </summary>
+        public void ListenInitialized(Action<bool> listener)
+        {
+            gaiaInitializedSource.Task.ContinueWith(task => listener(task.Result), TaskContinuationOptions.ExecuteSynchronously);
+        }
+
         public void initAfterGameCenterLogin()
         {
             InitOnlineLibs();
