@@ -1810,6 +1810,7 @@ namespace Ixtarex.Engine
                     progress?.Report(0.5f);
                     levelObject.Name = "Level";
                     this.Root.AddChild(levelObject);
+                    GameObject.OnLoadedScene(levelObject, levelObject, this.levelTemplate);
 
                     // The native root is set only after the level object is attached, so the
                     // native side sees the full tree.
@@ -3223,7 +3224,7 @@ namespace Ixtarex.Engine
                     // A name is added again each time an unprocessed type reaches this loop.
                     if (componentSystem.Layer != 0)
                     {
-                        GlobalExcludeLayers.Add(componentSystem.Layer.ToEnumName().ToUpper());
+                        GlobalExcludeLayers.Add(componentSystem.Layer.ToString().ToUpper());
                     }
                 }
 
