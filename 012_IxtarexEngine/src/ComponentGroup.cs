@@ -10,7 +10,7 @@ namespace Ixtarex.Engine
     /// Set of components whose type passes the selector. Exactly one of the two sets is non-null,
     /// matching ordered.
     /// </summary>
-    public class ComponentGroup
+    public class ComponentGroup : IEnumerable<Component>
     {
         private Func<Type, bool> typeSelector;
         private bool activeOnly;
@@ -303,6 +303,44 @@ namespace Ixtarex.Engine
                 }
                 return unorderedComponents;
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerator<Component> GetEnumerator()
+        {
+            return Components.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// The members that are of the type and enabled.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<T> GetEnabledComponents<T>() where T : class
+        {
+            foreach (Component component in Components)
+            {
+                if (component.Enabled && component is T)
+                    yield return component as T;
+            }
+        }
+
+        /// <summary>
+        /// The first member of the type, or null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T GetComponent<T>() where T : class
+        {
+            foreach (Component component in Components)
+            {
+                if (component is T)
+                    return component as T;
+            }
+            return null;
         }
 
         public event Action<Component, ComponentGroup> ComponentAdded
