@@ -55,11 +55,13 @@ namespace Ixtarex.Util
         }
 
         /// <summary>
-        /// Initialization and termination run once per worker, not once per pool.
+        /// Initialization and termination run once per worker, not once per pool. Each worker
+        /// has a thread of its own, so the pool's waiting workers never hold the threads that
+        /// other tasks of the process run on.
         /// </summary>
         public void Start(int count, Action initialization = null, Action termination = null)
         {
-            Enumerable.Range(0, count).ToList().ForEach(x => Task.Run(new Action(() => 
+            Enumerable.Range(0, count).ToList().ForEach(x => Task.Factory.StartNew(new Action(() => 
             {
                 try
                 {
@@ -91,7 +93,7 @@ namespace Ixtarex.Util
                         termination();
                 }
 
-            })).ConfigureAwait(false));
+            }), TaskCreationOptions.LongRunning).ConfigureAwait(false));
         }
 
         /// <summary>

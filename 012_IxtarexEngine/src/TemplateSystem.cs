@@ -36,6 +36,8 @@ namespace Ixtarex.Engine
         /// </summary>
         void ISystem.OnCreate()
         {
+            // The loading pool is there before the systems that load templates are created.
+            this.threadPool = GameApplication.LoadingThreadPool;
             InitTemplates();
             GameApplication.Instance.DataChanged += TemplateSystem_DataChanged;
         }

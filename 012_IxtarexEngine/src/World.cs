@@ -3028,10 +3028,12 @@ namespace Ixtarex.Engine
             {
                 // With no prefab given, a default level template is built at
                 // "World/Level.prefab.json".
+                // The name goes first: renaming a template whose declared type equals its old
+                // name (both none here) drops its type entry.
                 this.levelComponents = new TObjectAsset();
-                this.levelComponents.Type = typeof(GameObject);
                 // Create a root to hold everything.
                 this.levelComponents.Name = "level";
+                this.levelComponents.Type = typeof(GameObject);
                 this.levelComponents.Path = "World/Level.prefab.json";
                 this.levelComponents.Initialize();
             }
@@ -3042,8 +3044,8 @@ namespace Ixtarex.Engine
             foreach (var componentSystem in AllComponentSystems ?? new Dictionary<Type, ComponentSystemAttribute>())
             {
                 var object_ = new TObjectAsset();
-                object_.Type = typeof(GameObject);
                 object_.Name = componentSystem.Key.Name + "Layer";
+                object_.Type = typeof(GameObject);
                 object_.Path = this.levelComponents.Path + "/" + "System" + "/" + object_.Name;
 
                 object_.Initialize();
