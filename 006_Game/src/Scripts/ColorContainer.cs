@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;

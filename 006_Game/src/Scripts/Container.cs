@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;

@@ -5,7 +5,6 @@ namespace Game.Scripts
     using Game.Scripts.Stages;
     using Game.Scripts.TapLogic;
     using Ixtarex.Engine;
-    using Pause;
     using System.Collections;
 
     /// <summary>

@@ -1,5 +1,3 @@
-using Game.Scripts.Constants;
-using Ixtarex.CaptainPlanet.Tweening;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 

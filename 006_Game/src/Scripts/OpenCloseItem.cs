@@ -10,7 +10,6 @@ namespace Game.Scripts
     using Ixtarex.Templates;
     using System.Diagnostics;
     using Game.Scripts.Stages;
-    using Game.Components.Stages;
     using Game.Scripts.LevelGenerator;
     using Game.DataTables;
     using Game.Scripts.BoardElements;

@@ -3,7 +3,6 @@ namespace Game.Scripts
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
-    using Game.Scripts.ClusterProviders;
     using Game.Scripts.Conditions;
     using Game.Scripts.Destructible;
     using Game.Scripts.TapLogic;

@@ -7,11 +7,6 @@ namespace Game.Scripts.BoardElements
     using Ixtarex.Engine;
     using Ixtarex.Util;
     using Manhattan;
-    using Mover;
-    using Optional;
-    using Plugins.VFX;
-    using Provider;
-    using Scripts.Debugging;
     using Scripts.BoardElements;
     using Utils;
     using Component = Ixtarex.Engine.Component;

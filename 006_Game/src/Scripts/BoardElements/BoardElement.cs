@@ -2,7 +2,6 @@ namespace Game.Scripts.BoardElements
 {
     using System.ComponentModel;
     using Components;
-    using Debugging;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
     using Ixtarex.Util;

@@ -5,7 +5,6 @@ namespace Game.Scripts.BrokenHeartMechanic
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
     using Ixtarex.Util;
-    using global::Scripts.Debugging;
     using Scripts.Events;
     using TapLogic;
     using Utils;

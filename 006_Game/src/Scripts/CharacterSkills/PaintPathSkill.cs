@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Game.DataTables.Skills;
-using Game.Scripts.CharacterSkills.PreModifiers.ComboCrune;
 using Game.Scripts.Common.Utils.Random;
 using Game.Scripts.GhostedTiles.GhostMovement;
 using Game.Scripts.Stages;

@@ -1,11 +1,6 @@
 using System.ComponentModel;
 using Game.DataTables.Skills;
-using Game.Scripts.Common.Services;
 using Game.Scripts.Conditions;
-using Game.Scripts.Configuration.Localization;
-using Game.Scripts.ContinueScreen;
-using Game.Scripts.Helpers;
-using Game.Scripts.Popups;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 

@@ -1,5 +1,4 @@
 using Game.DataTables.Skills;
-using Game.Scripts.Common.Services;
 using Game.Scripts.Conditions;
 using Game.Scripts.TapLogic;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.Components.Attachables;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

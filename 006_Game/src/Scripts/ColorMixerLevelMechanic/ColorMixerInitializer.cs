@@ -1,4 +1,3 @@
-using Game.Components.Attachables;
 using Ixtarex.Engine;
 using Game.Utils;
 using static Game.Utils.BallColorUtils;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Brewtopia.Scripts;
 using Game.BoardEffects;
 using Game.BoardElements;
 using Game.Components;

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Game.Components;
 using Game.Scripts.Events;
-using Game.Scripts.Events.Parsers;
-using Game.Scripts.Events.Path;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
 using Ixtarex.VSSFramework;

@@ -72,7 +72,7 @@ namespace Game.Scripts.Destructible
 			this.OnHealthReachedZero += this.DestroyItem;
 			// Snaps x and z to the cell offset of the tile's grid position and keeps the current
 			// y.
-			base.Manager.Position = new Ixtarex.Engine.Math.Vector3(Level.Instance.GetGridCellOffset(this.Tile.GridCellPosition), base.Manager.Position.y, Level.Instance.GetGridCellOffset(this.Tile.GridCellPosition));
+			base.Manager.Position = new Vector3(Level.Instance.GetGridCellOffset(this.Tile.GridCellPosition), base.Manager.Position.y, Level.Instance.GetGridCellOffset(this.Tile.GridCellPosition));
 			// Runs once now, so the item is refreshed even when no later transition event arrives.
 			this.OnLevelTransitionFinished();
 			this.EventManager.LevelTransitionFinished += this.OnLevelTransitionFinished;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Game.Scripts.Events;
-using Game.Scripts.Progress;
 using Game.Scripts.TapLogic;
-using Game.Scripts.Tutorial;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -1,5 +1,4 @@
 using Game.Components;
-using Game.Scripts.Progress;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Reactive.Linq;
-using Game.Common.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Synchronization;
 using Ixtarex.Util;
 using EventHandler = System.EventHandler;
 using Time = Ixtarex.Engine.Time;

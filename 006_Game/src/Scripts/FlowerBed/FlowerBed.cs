@@ -1,4 +1,3 @@
-using Game.Scripts.Input;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

@@ -1,15 +1,9 @@
 using System.Collections.Generic;
 using Game.BoardElements;
-using Game.Common.HandTags;
-using Game.Components.HandTag;
-using Game.Data;
 using Game.Scripts.BoardElements;
 using Game.Scripts.Camera;
 using Game.Scripts.Events;
-using Game.Scripts.Input;
 using Game.Scripts.LightningMechanic;
-using Game.Scripts.Playground.BoardControl;
-using Game.Scripts.Shared;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

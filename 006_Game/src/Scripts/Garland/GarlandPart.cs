@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
-using Game.Common.Aspects;
-using Game.Data;
 using Game.Scripts.BoardElements;
-using Game.Scripts.Input;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Time = Ixtarex.Engine.Time;

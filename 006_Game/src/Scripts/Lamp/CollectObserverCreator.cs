@@ -1,5 +1,4 @@
 using Game.Common;
-using Game.Common.Aspects;
 using Ixtarex.Engine;
 
 namespace Game.Scripts.Lamp

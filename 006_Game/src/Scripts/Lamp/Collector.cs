@@ -1,10 +1,6 @@
 using Game.Common;
-using Game.Common.Aspects;
-using Game.Scripts.Audio;
 using Game.Scripts.BoardElements;
-using Game.Scripts.Data;
 using Game.Scripts.Destructible;
-using Game.Scripts.Premium;
 using static Game.Scripts.Rewarding;
 using Ixtarex.Engine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Game.Components;
-using Game.Scripts.Coin;
 using Game.Scripts.ConditionLevelMechanic;
 using Game.Scripts.Powerups;
 using Game.Scripts.Stages;

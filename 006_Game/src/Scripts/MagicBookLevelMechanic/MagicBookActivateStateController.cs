@@ -2,7 +2,6 @@ using System;
 using Game.Components;
 using Game.Scripts.Destructible;
 using Game.Scripts.LevelMechanics;
-using Game.Scripts.Shuffling.Strategies;
 using Game.Scripts.Tweening;
 using Game.Utils;
 using static Game.Utils.BallColorUtils;

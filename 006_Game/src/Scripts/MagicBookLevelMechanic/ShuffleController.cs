@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Components;
 using Game.Scripts.Shuffling;
-using Game.Scripts.Shuffling.Strategies;
 using Game.Scripts.Shuffling.ShuffleMethods;
 using Ixtarex;
 using Ixtarex.Aspects;

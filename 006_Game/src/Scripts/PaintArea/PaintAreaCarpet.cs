@@ -1,4 +1,3 @@
-using Game.Scripts.ObjectiveMechanic;
 using static Game.Utils.BallColorUtils;
 using Ixtarex.Aspects;
 

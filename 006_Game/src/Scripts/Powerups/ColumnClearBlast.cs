@@ -1,8 +1,5 @@
 using Game.Components;
-using Game.DataTables.Machinations;
-using Game.FX;
 using Game.Scripts.Events;
-using Game.Scripts.Horde;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Ui;
 using Ixtarex.Aspects;

@@ -1,7 +1,5 @@
 using Game.DataTables.Comic;
 using Game.DataTables.Logic;
-using Game.DataTables.Machinations;
-using Game.FX;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;

@@ -1,5 +1,4 @@
 using Game.DataTables.Comic;
-using Game.DataTables.Machinations;
 using Game.DataTables.Quests;
 using Game.Scripts;
 using Ixtarex.Engine;

@@ -1,10 +1,7 @@
 using Game.DataTables.Comic;
 using Game.DataTables.Logic;
-using Game.DataTables.Machinations;
-using Game.FX;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Horde;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

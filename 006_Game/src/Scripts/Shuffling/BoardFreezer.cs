@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Scripts.Events;
-using Game.Scripts.TilePooling;
 using Game.Utils;
 using Ixtarex.Engine;
 

@@ -6,7 +6,6 @@ using Game.Cluster;
 using Game.Scripts.Shuffling.ShuffleMethods;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Tiles;
-using Game.Scripts.TilePooling;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Curves;
 using Ixtarex.Engine.UI.Diagnostics;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game.Scripts.TilePooling;
 using Game.Utils;
 using Ixtarex.Engine;
 

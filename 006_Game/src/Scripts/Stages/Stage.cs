@@ -7,7 +7,6 @@ using Game.Scripts.Garland;
 using Game.Scripts.Spawning;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collider;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Ixtarex.Aspects;

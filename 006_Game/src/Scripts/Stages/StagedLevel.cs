@@ -7,7 +7,6 @@ using Ixtarex.Util;
 using Game.StateMachine;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
-using HippoLogs;
 using DebugAttribute = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Scripts.Stages

@@ -8,7 +8,6 @@ using Ixtarex.Util;
 using Vector3 = System.Numerics.Vector3;
 using Game.DataTables;
 using Random = System.Random;
-using Ixtarex.Engine.Templates.TiledBoardGame;
 
 namespace Game.Scripts.SurpriseContainer
 {

@@ -1,5 +1,4 @@
 using Game.Components;
-using Game.UI.Jasper;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.GameObjects;

@@ -1,7 +1,6 @@
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Localization;
 
 
 namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Game.Scripts.Saves;
 
 namespace Game.Scripts.Spawning.SpecialSpawnerSubComponents
 {

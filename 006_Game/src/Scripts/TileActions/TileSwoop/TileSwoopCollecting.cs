@@ -12,7 +12,6 @@ using Game.Animation;
 using Game.BoardEffects;
 using TileRewards;
 using Ixtarex.Aspects;
-using Game.Scripts.ComboSystem;
 using Game.Scripts.Events;
 
 namespace Game.Scripts.TileActions.TileSwoop
