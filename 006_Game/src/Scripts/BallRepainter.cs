@@ -51,7 +51,7 @@ namespace Game.Scripts {
     /// <summary> Reserve one tile to be repainted soon </summary>
     public void ReserveTile(Tile tile) {
       tile.ActionMask = new ReservedTileMask(tile);
-      tile.gameObject.EnableComponent<FrameAnimation2DPlayer>("BallReservedAnim");
+      tile.GameObject.EnableComponent<FrameAnimation2DPlayer>("BallReservedAnim");
       var cluster = PowerupCombinator.FindCluster(tile);
       if (cluster != null)
         PowerupCombinator.UpdateClusterState(cluster);
@@ -99,7 +99,7 @@ namespace Game.Scripts {
       Level.TripleCataComponent.collectionSchema.UpdateTileColorCollectionData(tile);
       GameLogic.SwapItemFromSequence(tile, newItemDataKey, "Item");
       if (previousBallData.characterData != null)
-        tile.gameObject.DestroyGameObject("CAMEOColoredAuraAnim");
+        tile.GameObject.DestroyGameObject("CAMEOColoredAuraAnim");
     }
 
     void InitTargetBallTagName() {

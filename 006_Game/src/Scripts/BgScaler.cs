@@ -41,7 +41,7 @@ namespace Game.Scripts
         /// </summary>
         void UpdateScale()
         {
-            Matrix2D nativeMatrix = new Matrix2D(gameObject.transform.Matrix);
+            Matrix2D nativeMatrix = new Matrix2D(GameObject.transform.Matrix);
             Vector2 objSize = new Vector2(nativeMatrix.Row1.x, nativeMatrix.Row2.y);
             float scaleX = Engine.Width / objSize.x;
             float scaleY = Engine.Height / objSize.y;
@@ -83,7 +83,7 @@ namespace Game.Scripts
             // transform.
             Matrix2x3 matrix = new Matrix2x3(new Vector2(scaleX, 0), new Vector2(0, scaleY), Vector2.zero) *
                 new Matrix2x3(new Vector2(zoom, 0), new Vector2(0, zoom), Vector2.zero);
-            gameObject.transform.Matrix = matrix;
+            GameObject.transform.Matrix = matrix;
         }
     }
 }

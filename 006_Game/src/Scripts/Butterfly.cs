@@ -14,7 +14,7 @@ namespace Game.Scripts {
     public Time WaitBeforeFly  { set => butterflyEffect.Data.Delay = value; }
     public List<SeekerSkillData.TargetChance> SeekerPriorities { set; private get; }
 
-    Tile Tile => gameObject.GetComponent<Tile>();
+    Tile Tile => GameObject.GetComponent<Tile>();
     
     
     /// <summary>

@@ -33,16 +33,16 @@ namespace Game.Scripts {
 
     void CollectTile(Tile tile) {
       // Target is added on demand, so tiles without it can still be collected.
-      var targetComponent = tile.gameObject.GetComponent<Target>();
+      var targetComponent = tile.GameObject.GetComponent<Target>();
 
       if (targetComponent == null)
       {
-        targetComponent = (Target)tile.gameObject.EnableComponent("Target");
+        targetComponent = (Target)tile.GameObject.EnableComponent("Target");
       }
 
       targetComponent.OnCollect(playerRequest: false, comboState: null, intersectedMasks: null);
 
-      CreateFlyerTo(tile.gameObject);
+      CreateFlyerTo(tile.GameObject);
     }
 
     void CreateFlyerTo(GameObject flyerTarget) {

@@ -73,7 +73,7 @@ namespace Game.Scripts
 
                     Service.Get<EventManager>().FireAddTileToGameWorld(mugShotName);
 
-                    Tile mugShotTile = (Tile)gameObject.FindChildrenByName(mugShotName).GetComponent(typeof(Tile));
+                    Tile mugShotTile = (Tile)GameObject.FindChildrenByName(mugShotName).GetComponent(typeof(Tile));
 
                     Action<Tile, int> onTileAdd = null;
 

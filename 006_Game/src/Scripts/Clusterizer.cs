@@ -100,7 +100,7 @@ namespace Game.Scripts {
         if (!clusters.Contains(allClusters[tile])) {
           allClusters.Remove(tile);
         } 
-        else if(tile.gameObject.NotNull(TAGS.GENERATED) || tile.gameObject.HaveTag("Retired")) {
+        else if(tile.GameObject.NotNull(TAGS.GENERATED) || tile.GameObject.HaveTag("Retired")) {
           allClusters.Remove(tile);
         }
       }
@@ -239,7 +239,7 @@ namespace Game.Scripts {
           if (!powerupCombinator.IsAllowedType(ball.Tile, candidate.type)) continue;
           // a "cluster" is a set of adjacent tiles with the same type, non of which is a tile with a power
           Cluster newCluster = new Cluster();
-          if ((candidate.type == ObjectType.Item || candidate.type == ObjectType.Ball || candidate.type == ObjectType.Tile) && !candidate.gameObject.NotNull(TAGS.GENERATED)) {
+          if ((candidate.type == ObjectType.Item || candidate.type == ObjectType.Ball || candidate.type == ObjectType.Tile) && !candidate.GameObject.NotNull(TAGS.GENERATED)) {
             // search the Tiles around the Ball to find a powerupComboCluster
             TileConnectionData data = TileConnectionDataTable.Value.GetConnectionDataForTile(candidate);
             if (data == null) continue;

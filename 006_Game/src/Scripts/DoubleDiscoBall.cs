@@ -60,7 +60,7 @@ namespace Game.Scripts
                 var boardClearTile = stage.CreateChild(this.boardClearTemplate, "ReshufflerBall_NewBoardClear") as Tile;
                 var grid = Service.Get<GameLogic>().Grid;
                 // The board-clear cell stays blocked until the added tile arrives.
-                grid.AssignBlocker(boardClearTile.GridCell, boardClearTile.gameObject);
+                grid.AssignBlocker(boardClearTile.GridCell, boardClearTile.GameObject);
                 var cluster = new Cluster(boardClearTile);
                 GameObject tileAddedEvent = null;
                 // The listener name includes this object's id, so each ball waits on its own
@@ -72,12 +72,12 @@ namespace Game.Scripts
                 // Both events share one cluster: the parent goes first, then the board-clear tile
                 // after clearDelay, raising the listener once added.
                 queue.StackEvent(cluster, this.Parent.gameObject);
-                queue.StackEvent(cluster, boardClearTile.gameObject, onTileAddedListener, this.clearDelay);
+                queue.StackEvent(cluster, boardClearTile.GameObject, onTileAddedListener, this.clearDelay);
 
                 while (tileAddedEvent == null || tileAddedEvent.IsDestroied()) yield return null;
 
                 // Reached only after the listener has delivered a tile that is not destroyed.
-                grid.RevokeBlocker(boardClearTile.GridCell, boardClearTile.gameObject);
+                grid.RevokeBlocker(boardClearTile.GridCell, boardClearTile.GameObject);
 
                 world.StartCoroutine(coroutine);
                 // Clearing the field lets a later health event start a new run.

@@ -58,7 +58,7 @@ namespace Game.Scripts
             }
             _Applied = true;
 
-            EmbeddedAnimatorComponent animator = gameObject.GetComponent<EmbeddedAnimatorComponent>();
+            EmbeddedAnimatorComponent animator = GameObject.GetComponent<EmbeddedAnimatorComponent>();
             // Store the animator before HandleAnimations, which returns without playing when none
             // is stored.
             this.animator = animator;
@@ -66,9 +66,9 @@ namespace Game.Scripts
             HandleAnimations();
 
             // Shifts the current position by the offset; a default offset leaves it unchanged.
-            gameObject.transform.position = new Vector3(gameObject.transform.position.x + MovieClipOffset.x,
-                                                        gameObject.transform.position.y + MovieClipOffset.y,
-                                                        gameObject.transform.position.z);
+            GameObject.WorldPosition = new Vector3(GameObject.WorldPosition.x + MovieClipOffset.x,
+                                                        GameObject.WorldPosition.y + MovieClipOffset.y,
+                                                        GameObject.WorldPosition.z);
         }
 
         public void Apply(MovieClip render, Vector2? offset = null)

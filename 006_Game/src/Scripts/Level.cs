@@ -348,7 +348,7 @@ namespace Game.Scripts
 
                     Tile tile = AllTiles.FirstOrDefault(t => t.SpawningPoint == spawningPoint);
                     if (tile != null)
-                        tile.transform.position = spawningPoint.GetTransform(false).Position;
+                        tile.GameObject.WorldPosition = spawningPoint.GetTransform(false).Position;
                 }
             }
 
@@ -507,7 +507,7 @@ namespace Game.Scripts
             // add tile relations if destructible in weakspot
             ParentObject.gameObject.RecursiveFindComponentsOfType<DestructibleItem>().ForEach(dCogweel =>
             {
-                dCogweel.RelationList.Add(tile.gameObject);
+                dCogweel.RelationList.Add(tile.GameObject);
             });
 
             if (tile.CanBeUsedForSkill)
@@ -597,7 +597,7 @@ namespace Game.Scripts
             // copy local rotation
             if (copyOrientation && tileToReplace != null)
             {
-                newTile.transform.SetLocalRotation(tileToReplace.transform.LocalRotation.Copy());
+                newTile.transform.SetLocalRotation(tileToReplace.GameObject.LocalRotation.Copy());
             }
 
             // A replacement for a tile that was being collected plays its destroy animation right
@@ -858,7 +858,7 @@ namespace Game.Scripts
         private void OnTileReplaced(Tile collectedTile, Cluster clusterCollected, string replaceTo, bool tap, Action<Tile> OnTileReplaced)
         {
 
-            var newTile = BoardInitializer.TryInitializeTile(collectedTile.transform.position);
+            var newTile = BoardInitializer.TryInitializeTile(collectedTile.GameObject.WorldPosition);
 
             if (newTile == null) return;
             if (tap) newTile.tileReplaceMatchCount = clusterCollected.Size;
@@ -867,7 +867,7 @@ namespace Game.Scripts
 
             if (clip != null && enableShuffleVFX)
             {
-                State.SpawnEffect(clip.Prefab, collectedTile.transform.position);
+                State.SpawnEffect(clip.Prefab, collectedTile.GameObject.WorldPosition);
             }
 
             ReplaceTile(newTile, collectedTile);
@@ -913,14 +913,14 @@ namespace Game.Scripts
             var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_DwarfShuffle_Cast);
             if (clip != null && enableShuffleVFX)
             {
-                State.SpawnEffect(clip.Prefab, tile.transform.position);
+                State.SpawnEffect(clip.Prefab, tile.GameObject.WorldPosition);
             }
 
             // The collection is deferred by MathConstants.EPSILON, so it runs after the
             // replacement below.
             tile.DOTweenDelayedCall(MathConstants.EPSILON, () => CollectTile(tile, Time.ZERO, providerType));
 
-            var newTile = BoardInitializer.TryInitializeTile(tile.transform.position);
+            var newTile = BoardInitializer.TryInitializeTile(tile.GameObject.WorldPosition);
             if (newTile == null) return;
 
             // A tile outside any cluster records a match count of 0.
@@ -977,7 +977,7 @@ namespace Game.Scripts
                 // spawning point lies inside it.
                 if (levelBoundingBox.Value.Contains3(tile.SpawningPoint.transform.position.WithZ(0))) ResetLevelBoundingBox();
             }
-            Destroy(tile.gameObject);
+            Destroy(tile.GameObject);
             tile.RemoveFromParent();
             // Also unsubscribes OnDestroyed, so the tile does not call back into this method.
             RemoveTile(tile);

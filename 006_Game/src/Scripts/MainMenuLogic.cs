@@ -88,7 +88,7 @@ namespace Game.Scripts
             if (!Game.Scripts.GameProcessingAspect.NarrativeQueue.HasUnusedOccurrence(narrativeID))
                 return true;
 
-            HintHotspot hotspot = _campaignCamera.gameObject.AddComponent<HintHotspot>();
+            HintHotspot hotspot = _campaignCamera.GameObject.AddComponent<HintHotspot>();
             hotspot.PoiHint = poiAndCustomization;
 
             campaign.Manager.SetTutorial("Announcement", campaign.gameObject);

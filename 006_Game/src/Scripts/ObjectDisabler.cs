@@ -49,7 +49,7 @@ namespace Game.Scripts
         [Verb]
         public void Enable()
         {
-            var scene = Owner.Scene;
+            var scene = GameObject.Scene;
 
             // Exception objects are set first and then skipped by the sweep, so they end in the
             // same state as the rest. ToList materializes the query before any SetActive call, so
@@ -71,7 +71,7 @@ namespace Game.Scripts
         [Verb]
         public void Disable()
         {
-            var scene = Owner.Scene;
+            var scene = GameObject.Scene;
 
             exceptionObjects.ForEach(c => c.SetActive(false, false));
             scene.DescendantsT<GameObject>()

@@ -124,7 +124,7 @@ namespace Game.Scripts
                 }
                 else if (this.tileLightUp == null)
                 {
-                    this.TileLightUp = this.ContainedTile.GetComponent<TileLightUp>();
+                    this.TileLightUp = this.ContainedTile.GameObject.GetComponent<TileLightUp>();
                 }
             }
         }
@@ -204,13 +204,13 @@ namespace Game.Scripts
         {
             base.OnAttach(tile);
 
-            Owner.GetComponent<MoveableTile>().OnMoveEnded += OnMoveEnded;
+            GameObject.GetComponent<MoveableTile>().OnMoveEnded += OnMoveEnded;
         }
 
         public override void OnDetach(Tile to) {
             base.OnDetach(to);
 
-            Owner.GetComponent<MoveableTile>().OnMoveEnded -= OnMoveEnded;
+            GameObject.GetComponent<MoveableTile>().OnMoveEnded -= OnMoveEnded;
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace Game.Scripts
         /// </summary>
         private void OnMoveEnded()
         {
-            var cbds = Owner.GetComponents<OpenCloseItem>();
+            var cbds = GameObject.GetComponents<OpenCloseItem>();
             foreach(var cb in cbds)
             {
                 cb.UpdateState();
@@ -242,8 +242,8 @@ namespace Game.Scripts
         /// Callbacks run before the prefab swap, so handlers still see the previous prefab.
         /// </summary>
         private void UpdateState() {
-            var tile = Owner as Tile;
-            var prefabComponent = tile.GetComponent<PrefabComponent>();
+            var tile = GameObject.GetComponent<Tile>();
+            var prefabComponent = tile.GameObject.GetComponent<PrefabComponent>();
 
             var opened = IsOpen;
             if (opened)
@@ -269,7 +269,7 @@ namespace Game.Scripts
                 {
                     if (this.tileLightUp == null)
                     {
-                        this.TileLightUp = this.ContainedTile.GetComponent<TileLightUp>();
+                        this.TileLightUp = this.ContainedTile.GameObject.GetComponent<TileLightUp>();
                     }
                 }
                 else
@@ -291,7 +291,7 @@ namespace Game.Scripts
             var content = ContainedTile;
             if (content != null) {
                 ContainedTile = null;
-                content.GetComponent<TileLightUp>().Release();
+                content.GameObject.GetComponent<TileLightUp>().Release();
             }
         }
 
@@ -304,10 +304,10 @@ namespace Game.Scripts
             set
             {
                 tileLightUp = value;
-                containedTile = Owner as Tile;
+                containedTile = GameObject.GetComponent<Tile>();
                 if (ContainedTile != null)
                 {
-                    ContainedTile.GetComponent<TileLightUp>().Tag = this;
+                    ContainedTile.GameObject.GetComponent<TileLightUp>().Tag = this;
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace Game.Scripts
             if (ContainedTile != null)
             {
                 // Alpha 0x7f is 127 of 255, about half-opaque black; ResetDarkening uses alpha 0.
-                ContainedTile.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x7f));
+                ContainedTile.GameObject.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x7f));
             }
         }
 
@@ -325,7 +325,7 @@ namespace Game.Scripts
         {
             if (ContainedTile != null)
             {
-                ContainedTile.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x00));
+                ContainedTile.GameObject.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x00));
             }
         }
 
@@ -333,7 +333,7 @@ namespace Game.Scripts
         {
             if (ContainedTile != null)
             {
-                ContainedTile.GetComponent<TileLightUp>().SetFadeColor(fadeTo);
+                ContainedTile.GameObject.GetComponent<TileLightUp>().SetFadeColor(fadeTo);
             }
         }
     }

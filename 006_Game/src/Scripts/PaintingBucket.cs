@@ -88,9 +88,9 @@ namespace Game.Scripts
         {
             get
             {
-                if (Owner != null)
+                if (GameObject != null)
                 {
-                    return Owner.Parent.Parent.Components.Get<Game.Components.InputHandler>(true);
+                    return GameObject.Parent.Parent.Components.Get<Game.Components.InputHandler>(true);
                 }
                 else
                 {
@@ -104,9 +104,9 @@ namespace Game.Scripts
             base.OnStart();
             // The destructible lives on the parent and is unsubscribed in OnStopPowerup and
             // OnDestroy.
-            destructible = Owner.Parent.Components.Get<Destructible.DestructibleItem>();
+            destructible = GameObject.Parent.Components.Get<Destructible.DestructibleItem>();
             destructible.OnBeforeDestroyed += OnBeforeHit;
-            tapExecutionDelay = Owner.GetComponent<TapExecutionDelay>();
+            tapExecutionDelay = GameObject.GetComponent<TapExecutionDelay>();
 
             // Resolves the item here when no tag was assigned through TagToPaint.
             if (itemToPaint == null)
@@ -132,7 +132,7 @@ namespace Game.Scripts
                     {
                         foreach (var tile in PaintableTiles)
                         {
-                            var component = tile.GetComponent<TileLightUp>();
+                            var component = tile.GameObject.GetComponent<TileLightUp>();
                             component?.DarkenOnlyIfTileIsLit();
                         }
                     }
@@ -140,7 +140,7 @@ namespace Game.Scripts
                     {
                         foreach (var tile in PaintableTiles)
                         {
-                            var component = tile.GetComponent<TileLightUp>();
+                            var component = tile.GameObject.GetComponent<TileLightUp>();
                             component?.ResetDarkening();
                         }
                     }
@@ -184,7 +184,7 @@ namespace Game.Scripts
                 OnStopPowerup(); // hide powerup
             }
 
-            var bucketComponent = di.GetComponent<BucketComponent>();
+            var bucketComponent = di.GameObject.GetComponent<BucketComponent>();
             if (bucketComponent != null && isExecuting == false)
             {
                 bucketComponent.AddCollectionSource(this);
@@ -221,10 +221,10 @@ namespace Game.Scripts
                     var sources = BallTapLogic.collectSourcesToCluster;
                     // Trail rotation is -90 when a "BucketR" descendant exists, else 90, and is
                     // passed to the template as text.
-                    var rot = Owner.Parent.Parent.Descendant("BucketR") != null ? -90.0f : 90.0f;
-                    var dmgs = Owner.Parent.Components.Get<Destructible.DestructibleItem>().DestructionABCompatible.EnumerateComponents<DestructibleSubItem>();
+                    var rot = GameObject.Parent.Parent.Descendant("BucketR") != null ? -90.0f : 90.0f;
+                    var dmgs = GameObject.Parent.Components.Get<Destructible.DestructibleItem>().DestructionABCompatible.EnumerateComponents<DestructibleSubItem>();
 
-                    var tgtBall = Owner.Parent.Components.Get<DestructibleAction>().Target;
+                    var tgtBall = GameObject.Parent.Components.Get<DestructibleAction>().Target;
                     var tilesCollidedWithObjectBucketDestructible = dmgs.Where(dsi => tgtBall.Collides(dsi.View)).Select(dsi => dsi.Subject);
                     var distinctTilesCollidedWithObjBucket = tilesCollidedWithObjectBucketDestructible.Distinct();
 
@@ -286,18 +286,18 @@ namespace Game.Scripts
                         Chain chain = new Chain();
                         chain.Add(targetTile);
                         chain.Color = tagToPaint;
-                        Owner.StartTemplate(Template.Get(PowerupEvents.FX_TEMPLATE_LL + trailTemplateName), false, rot.ToString(), "" + targetTile.ID, trailTemplateName);
-                        this.level.StartCoroutine(UpdateTrail(Owner, targetTile, chain));
+                        GameObject.StartTemplate(Template.Get(PowerupEvents.FX_TEMPLATE_LL + trailTemplateName), false, rot.ToString(), "" + targetTile.ID, trailTemplateName);
+                        this.level.StartCoroutine(UpdateTrail(GameObject, targetTile, chain));
                     }
                     break;
 
                 case PowerupEvents.FX_SPLASH:
                     var pickTile = BallTapLogic.collectSourcesToCluster.FirstOrDefault(t => t.Owner.Tag.Equals(tagToPaint));
-                    bool bucketDestrRender = Owner.Parent.Components.Get<Destructible.DestructibleItem>().DestructionABCompatible.GetComponent<RenderComponent>().Running;
-                    bool bucketRender = Owner.Parent.GetComponent<RenderComponent>().Running;
+                    bool bucketDestrRender = GameObject.Parent.Components.Get<Destructible.DestructibleItem>().DestructionABCompatible.GetComponent<RenderComponent>().Running;
+                    bool bucketRender = GameObject.Parent.GetComponent<RenderComponent>().Running;
                     if (bucketRender == true && bucketDestrRender == true && (pickTile != null || BallTapLogic.collectSourcesToCluster == null))
                     {
-                        Owner.StartTemplate(Template.Get(PowerupEvents.FX_TEMPLATE_LL + splashTemplateName), false);
+                        GameObject.StartTemplate(Template.Get(PowerupEvents.FX_TEMPLATE_LL + splashTemplateName), false);
                     }
                     // Counts every splash, whether or not a ball was recolored.
                     ++replacedBalls;
@@ -305,18 +305,18 @@ namespace Game.Scripts
                     {
                         if (pickTile != null && pickTile.Tag.Equals(PowerupEvents.BUCKET_BLINK))  //seagull was picked before the bucket, replace with regular ball if just swapped
                         {
-                            tile.GetComponent<BallComponent>().Tag = "Painted" + itemToPaint.tag;
+                            tile.GameObject.GetComponent<BallComponent>().Tag = "Painted" + itemToPaint.tag;
                         }
                         else
                         {
-                            tile.GetComponent<BallComponent>().Tag = itemToPaint.tag;
+                            tile.GameObject.GetComponent<BallComponent>().Tag = itemToPaint.tag;
                             GameSFX.Play("PaintedBallSplash", 0.4f, false, 0.8f);
                         }
                     }
                     if (--remainingNumOfPaint == 0)
                     {
                         // The bucket destroys itself once its last paint is used.
-                        var destruction = Owner.Parent.Components.Get<Destructible.DestructibleItem>();
+                        var destruction = GameObject.Parent.Components.Get<Destructible.DestructibleItem>();
                         DestructibleManager.Destroy(destruction, AttackCommand.FLAGS_NOT_ANIM_TIME_SIZE);
                     }
 

@@ -48,7 +48,7 @@ namespace Game.Scripts
             // disabled.
             if (DestroyOnStop)
             {
-                Scene.DestroyGameObject(Owner);
+                Scene.DestroyGameObject(GameObject);
             }
             else
             {

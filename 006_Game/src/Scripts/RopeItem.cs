@@ -75,7 +75,7 @@ namespace Game.Scripts
             // The object must carry a DestructibleItem, because the hit handler is attached to it
             // without a null check.
             SetParentTile();
-            destructible = GetComponent<Destructible.DestructibleItem>();
+            destructible = GameObject.GetComponent<Destructible.DestructibleItem>();
             
             destructible.OnBeforeHit += OnBeforeHit;
         }
@@ -142,7 +142,7 @@ namespace Game.Scripts
         private void OnBeforeHit(DestructibleItem obj)
         {
             // A hit leaves no tile behind when there is no Tag component or no parent tile.
-            var tag = GetComponent<Tag>();
+            var tag = GameObject.GetComponent<Tag>();
             
             if (tag == null) return;
 
@@ -188,13 +188,13 @@ namespace Game.Scripts
         private void SetupContainedTileClone(Tile containedTile)
         {
             // The clone has no collider, mesh renderer or gizmo renderer of its own.
-            var collider = containedTile.GetComponent<MeshCollider2D>();
+            var collider = containedTile.GameObject.GetComponent<MeshCollider2D>();
             if (collider != null) containedTile.RemoveComponent<MeshCollider2D>();
             
-            var renderer = containedTile.GetComponent<MeshRenderer2D>();
+            var renderer = containedTile.GameObject.GetComponent<MeshRenderer2D>();
             if(renderer != null) containedTile.RemoveComponent<MeshRenderer2D>();
             
-            var gizmosRenderer = containedTile.GetComponent<TileGizmosRenderer>();
+            var gizmosRenderer = containedTile.GameObject.GetComponent<TileGizmosRenderer>();
             if(gizmosRenderer != null) containedTile.RemoveComponent<TileGizmosRenderer>();
         }
     };

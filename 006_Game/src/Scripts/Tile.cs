@@ -265,16 +265,16 @@ namespace Game.Scripts
         {
             this.IsTappable = true;
             // TileLightUp is null when the object has no such component.
-            this.TileLightUp = this.gameObject.GetComponentOrNull<BoardEffects.TileLightUp>();
+            this.TileLightUp = this.GameObject.GetComponentOrNull<BoardEffects.TileLightUp>();
             
             // The collider is looked up only when it is not cached. OnStop clears the reference,
             // so the next OnCreate looks it up again and adds a BoxCollider2D if none exists.
             if (this.collider == null)
             {
-                this.collider = this.gameObject.GetComponent<Collider2D>();
+                this.collider = this.GameObject.GetComponent<Collider2D>();
                 if (this.collider == null)
                 {
-                    this.collider = this.gameObject.AddComponent<BoxCollider2D>();
+                    this.collider = this.GameObject.AddComponent<BoxCollider2D>();
                 }
             }
 
@@ -285,14 +285,14 @@ namespace Game.Scripts
 
             if (this.rigidBody == null)
             {
-                this.rigidBody = this.gameObject.GetComponentOrNull<RigidBody2D>();
+                this.rigidBody = this.GameObject.GetComponentOrNull<RigidBody2D>();
             }
 
 
             // GetValue(0) throws if there is no MaterialComponent among the children, inactive
             // ones included, so at least one is required. The comparison runs before TileMaterial
             // is reassigned, so a changed material is still detected.
-            Array tileMaterials = this.gameObject.CachedTransform.GetComponentsInChildren<MaterialComponent>(true);
+            Array tileMaterials = this.GameObject.GetComponentsInChildren<MaterialComponent>(true);
             // In case tile material has changed, reset darkening
             if (this.TileMaterial != (MaterialComponent)tileMaterials.GetValue(0) ||
                 this.currentColorIndex != 0)
@@ -304,7 +304,7 @@ namespace Game.Scripts
 
             this.spriteColors.Clear();
             // The list is cleared first so repeated OnCreate calls do not accumulate entries.
-            this.gameObject.CachedTransform.GetComponentsInChildren<MaterialComponent>(true, this.spriteColors);
+            this.GameObject.GetComponentsInChildren<MaterialComponent>(true, this.spriteColors);
             // reset values
             this.baseColor = ColorConstants.White;
         }
@@ -316,7 +316,7 @@ namespace Game.Scripts
             else
                 this.attachments.Clear();
             
-            this.attachments.AddRange(this.gameObject.GetComponentsInChildren<Attachment>());
+            this.attachments.AddRange(this.GameObject.GetComponentsInChildren<Attachment>());
             // Re-attaching with preservePosition keeps each child's world transform. The Contains
             // check in Attach stops the entries just added from being listed twice.
             for (int i = 0; i < this.attachments.Count; i++)
@@ -455,7 +455,7 @@ namespace Game.Scripts
                 if (obj == null)
                     continue;
                 
-                obj.CachedTransform.LocalPosition = pos;
+                obj.LocalPosition = pos;
             }
         }
         
@@ -475,7 +475,7 @@ namespace Game.Scripts
             // remove current attachment from attachments
             this.attachments.Remove(attachment);
             
-            attachment.gameObject.RemoveComponent<BoardElements.HolderComponent>();
+            attachment.GameObject.RemoveComponent<BoardElements.HolderComponent>();
         }
 
         // preservePosition - keeps the world position of the given attachment
@@ -492,15 +492,15 @@ namespace Game.Scripts
                     this.attachments = new System.Collections.Generic.List<Attachment>();
 
                 // set this to hold the attachment
-                attachment.SetHolder(this.gameObject);
+                attachment.SetHolder(this.GameObject);
                 
                 // in case we don't preserve position, it'll be placed on top of this
                 if (!preservePosition)
-                    attachment.CachedTransform.ChangeParent(this.gameObject.CachedTransform);
+                    attachment.CachedTransform.ChangeParent(this.GameObject.CachedTransform);
                 else
                 {
                     // change parent in world position
-                    attachment.CachedTransform.ChangeParent(this.gameObject.CachedTransform, true);
+                    attachment.CachedTransform.ChangeParent(this.GameObject.CachedTransform, true);
                 }
                 
                 // add/refresh attachment in list
@@ -611,7 +611,7 @@ namespace Game.Scripts
 			// With no destination, a new instance with this object's ID is spawned from the pool
 			// even if nobody is subscribed. Subscribers get the destination tile, not this one.
 			if (destinationTile == null)
-				destinationTile = (Tile)this.GameObjectPool.GetInstance().Spawn(this.gameObject.ID);
+				destinationTile = (Tile)this.GameObjectPool.GetInstance().Spawn(this.GameObject.ID);
 			
 			Action<Tile> beingShuffled = this.OnBeingShuffled;
             if (beingShuffled != null)
@@ -698,7 +698,7 @@ namespace Game.Scripts
         {
             // Uses the first MaterialComponent among the children, inactive ones included, and
             // sets only its _Color. Other materials keep their color.
-            MaterialComponent tileMaterial = this.gameObject.CachedTransform.GetComponentInChildren<MaterialComponent>(true);
+            MaterialComponent tileMaterial = this.GameObject.GetComponentInChildren<MaterialComponent>(true);
             if (tileMaterial != null)
             {
                 Vector3 colorToVector = ColorConstants.DarkerTileColor;
@@ -711,7 +711,7 @@ namespace Game.Scripts
         /// </summary>
         public void ResetDarkening()
         {
-            MaterialComponent tileMaterial = this.gameObject.CachedTransform.GetComponentInChildren<MaterialComponent>(true);
+            MaterialComponent tileMaterial = this.GameObject.GetComponentInChildren<MaterialComponent>(true);
             if (tileMaterial != null)
             {
                 Vector3 colorToVector = ColorConstants.White;
@@ -751,8 +751,8 @@ namespace Game.Scripts
                 // position so it sits where the old meshes were. Without a container the object is
                 // neither reparented nor added to visuals.
                 this.meshesContainer.Visible = false;
-                itemToShow.CachedTransform.ChangeParent(this.gameObject.CachedTransform);
-                itemToShow.CachedTransform.LocalPosition = Vector3.zero + this.meshesContainer.LocalPosition;
+                itemToShow.CachedTransform.ChangeParent(this.GameObject.CachedTransform);
+                itemToShow.LocalPosition = Vector3.zero + this.meshesContainer.LocalPosition;
                 itemToShow.Visible = true;
                 // Set up this new mesh so that it fits the position of the ones we are dropping
                 this.visuals.Clear();
@@ -793,7 +793,7 @@ namespace Game.Scripts
                 if (x != this)
                 {
                     x.CachedTransform.ChangeParent(this.CachedTransform);
-                    x.SetHolder(this.gameObject);
+                    x.SetHolder(this.GameObject);
                     this.attachments.Add(x);
                 }
             });
@@ -806,7 +806,7 @@ namespace Game.Scripts
                 x.SetHolder(null);
                 // The name match is exact and case-sensitive. For any other tile the attachment is
                 // also unparented.
-                if (tileToReplace.gameObject.Name == "RuneTile")
+                if (tileToReplace.GameObject.Name == "RuneTile")
                 {
                     // We are going to remove the rune tile later, so we don't want to detach the attachments otherwise it destroy them as well
                     return;
@@ -861,7 +861,7 @@ namespace Game.Scripts
                 layers.Add(FixedToFloat.ToFixedFloat(obj.ToString()));
 
             List<MeshRendererComponent> mrc = new List<MeshRendererComponent>();
-            this.gameObject.GetComponentsInChildren<MeshRendererComponent>(true, mrc);
+            this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true, mrc);
 
             // With no renderer found, nothing changes.
             if (mrc.Count >= 1)

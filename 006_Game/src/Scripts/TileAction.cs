@@ -32,7 +32,7 @@ namespace Game.Scripts
 
             // The tile is looked up here, so Init must run before the delay ends and Act reads
             // Tile.
-            this.Tile = this.GetComponent<Tile>();
+            this.Tile = this.GameObject.GetComponent<Tile>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,9 +40,9 @@ namespace Game.Scripts
         {
             base.OnStart();
 
-            if (this.transform.parent == null)
+            if (this.GameObject.Parent == null)
             {
-                Log.Warning("[TileAction] OnStart, transform.parent is null, gameObject: " + this.gameObject.name + "" + ", instanceId: " + this.gameObject.GetInstanceID());
+                Log.Warning("[TileAction] OnStart, transform.parent is null, gameObject: " + this.GameObject.name + "" + ", instanceId: " + this.GameObject.GetInstanceID());
             }
         }
 

@@ -54,8 +54,8 @@ namespace Game.Scripts
         {
             GameObject vfx = flyer.GameObject.CreateChild(templateFileName).GameObject;
             // The impact VFX takes the flyer's scale and rotation.
-            vfx.transform.localScale = flyer.GameObject.transform.localScale;
-            vfx.transform.rotation = flyer.GameObject.transform.rotation;
+            vfx.LocalScale = flyer.GameObject.transform.localScale;
+            vfx.WorldRotation = flyer.GameObject.transform.rotation;
 
             if (vfx != null)
             {

@@ -25,7 +25,7 @@ namespace Game.Scripts.Beaver
         /// <summary>
         /// Looked up on every access, not cached.
         /// </summary>
-        private Level Level => GetComponent<Level>();
+        private Level Level => GameObject.GetComponent<Level>();
 
         private Stub CurrentStub => CurrentStubGameObject.GetComponent<Stub>();
 
@@ -58,13 +58,13 @@ namespace Game.Scripts.Beaver
         private void AttachBeaverToCurrentStub()
         {
             GameObject.name = "Beaver" + "_Stub" + CurrentStub.Number;
-            gameObject.transform.position = CurrentStubGameObject.transform.position;
+            GameObject.WorldPosition = CurrentStubGameObject.WorldPosition;
             CurrentStubGameObject.GetComponent<AnimationActivator>().AnimationActivated();
-            var pos = transform.localPosition;
+            var pos = GameObject.LocalPosition;
             // Set after the world position is copied, so the stub's z is replaced by
             // ObstacleSittingOffset.
             pos.z = ObstacleSittingOffset;
-            transform.localPosition = pos;
+            GameObject.LocalPosition = pos;
         }
 
         public async void StartJumpAnimationCoroutine(Tile previousStubTile)
@@ -92,15 +92,15 @@ namespace Game.Scripts.Beaver
             {                
                 // First a side hop, then the move onto the stub. The second move's callback takes
                 // the input block that DestroyObstacle later releases.
-                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(gameObject, Tile.Right, JumpTime, null, false), ParallelCoroutinesCompletion.Continue);
-                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(gameObject, CurrentStubGameObject.GetComponent<Stub>().Tile, JumpTime, 
+                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(GameObject, Tile.Right, JumpTime, null, false), ParallelCoroutinesCompletion.Continue);
+                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(GameObject, CurrentStubGameObject.GetComponent<Stub>().Tile, JumpTime, 
                     ()=> { inputBlock = new Game.Components.InputBlockScope(); isMoving = true; },
                     true), ParallelCoroutinesCompletion.Break);
             }
             else
             {
-                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(gameObject, Tile.Left, JumpTime, null, false), ParallelCoroutinesCompletion.Continue);
-                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(gameObject, CurrentStubGameObject.GetComponent<Stub>().Tile, JumpTime, 
+                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(GameObject, Tile.Left, JumpTime, null, false), ParallelCoroutinesCompletion.Continue);
+                jumpCoroutine.AppendCoroutine(TilePositionMover.ManhattanMoveCoroutine(GameObject, CurrentStubGameObject.GetComponent<Stub>().Tile, JumpTime, 
                     () => { inputBlock = new Game.Components.InputBlockScope(); isMoving = true; },
                     true), ParallelCoroutinesCompletion.Break);
             }
@@ -136,7 +136,7 @@ namespace Game.Scripts.Beaver
         private async void TryDestroyObstacle(Tile removableStubTile)
         {
             if (removableStubTile == null ||
-                removableStubTile.Attachments.Find(x => x.GetComponent<Obstacle>() != null) == null)
+                removableStubTile.Attachments.Find(x => x.GameObject.GetComponent<Obstacle>() != null) == null)
             {
                 KillBeaver();
             }

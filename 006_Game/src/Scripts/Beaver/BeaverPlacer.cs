@@ -33,7 +33,7 @@ namespace Game.Scripts.Beaver
         /// </summary>
         private void OnLevelStarted()
         {
-            var mapSign = UtilityFunctions.FindBeaverMapSign(gameObject, TemplateFileName);
+            var mapSign = UtilityFunctions.FindBeaverMapSign(GameObject, TemplateFileName);
              
             var leftPair = TapLogic.Swap.SwapPairFinder.GetPair(mapSign.Tile, -1, 0, -1, 0);
             var downPair = TapLogic.Swap.SwapPairFinder.GetPair(mapSign.Tile, 0, 1, -1, 0);
@@ -64,7 +64,7 @@ namespace Game.Scripts.Beaver
                 }
                 var beaver = stub.Tile.PlaceTemplate("Game/create_AND2_33_pool/Beaver.json", BoardLayer.Main)?.GetComponent<Beaver>();
                 var tileLightUp = beaver.GetComponent<Game.BoardEffects.TileLightUp>();
-                tileLightUp.Activator = GetComponent<Game.BoardEffects.TileEffectsActivator>();
+                tileLightUp.Activator = GameObject.GetComponent<Game.BoardEffects.TileEffectsActivator>();
                 beaver.TileLightUp = tileLightUp;
                 var obstacle = stub.Tile.PlaceTemplate("Game/BeaverTetris/Obstacles.json", BoardLayer.Main);
                 // Tied to the tile's ZOrder so the obstacle keeps its place relative to that tile.

@@ -13,8 +13,8 @@ namespace Game.Scripts.Beaver
         /// <summary>
         /// Needs an Attachment component on the same object.
         /// </summary>
-        public Tile Tile => GetComponent<BoardElements.Attachment>().Tile;
-        public AnimationActivator AnimationActivator => GetComponent<AnimationActivator>();
+        public Tile Tile => GameObject.GetComponent<BoardElements.Attachment>().Tile;
+        public AnimationActivator AnimationActivator => GameObject.GetComponent<AnimationActivator>();
         
         /// <summary>
         /// A hit triggers the stub's animation only while a beaver sits on its tile; otherwise
@@ -22,7 +22,7 @@ namespace Game.Scripts.Beaver
         /// </summary>
         public void Hit(ClusterProviderType clusterProviderType)
         {
-            if (Tile.Attachments.Exists(x => x.GetComponent<Beaver>() != null))
+            if (Tile.Attachments.Exists(x => x.GameObject.GetComponent<Beaver>() != null))
             {
                 AnimationActivator.AnimationActivated();
             }

@@ -43,7 +43,7 @@ namespace Game.Scripts.BoardElements
 
         public Vector3 LocalScale
         {
-            set => this.transform.localScale = value;
+            set => this.GameObject.LocalScale = value;
         }
 
         private EventManager eventManager
@@ -87,7 +87,7 @@ namespace Game.Scripts.BoardElements
         public virtual void SetEnabled(bool enabled)
         {
             // Does nothing when the object has no EmbeddedAnimatorComponent.
-            GetComponent<EmbeddedAnimatorComponent>(ComponentCache.Options.None)
+            GameObject.GetComponent<EmbeddedAnimatorComponent>(ComponentCache.Options.None)
                 ?.SetEnabled(enabled);
         }
 
@@ -126,18 +126,18 @@ namespace Game.Scripts.BoardElements
             {
                 targetTransform = Tile.Transform,
                 ShouldRefresh = this.refreshable,
-                startPosition = transform.position,
-                FlyDestination = transform.position,
+                startPosition = GameObject.WorldPosition,
+                FlyDestination = GameObject.WorldPosition,
                 onStart = additionalOnStart
             };
 
             // The flyer is created only after this notification completes. Because the method is
             // async void, the caller returns at this await, and exceptions never reach it.
-            await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, transform.parent);
+            await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, GameObject.Parent);
 
             // transform.parent must be set. A parent without a Tile falls back to the "RandomTile"
             // tag.
-            var tile = transform.parent.GetComponent<Tile>(ComponentCache.Options.None);
+            var tile = GameObject.Parent.GetComponent<Tile>(ComponentCache.Options.None);
             var tag = tile == null ? "RandomTile" : tile.Tag;
             // Self-destroy happens only when the caller asks for it and neither
             // DestroyMoverOnComplete nor AutoDestroyLast is set. For example,
@@ -193,8 +193,8 @@ namespace Game.Scripts.BoardElements
 
             var data = new Scripts.Events.EventManager.FlyerParameters(this.flyerPathTemplateFileName)
             {
-                startPosition = transform.position,
-                FlyDestination = transform.position,
+                startPosition = GameObject.WorldPosition,
+                FlyDestination = GameObject.WorldPosition,
                 targetTransform = Tile.Transform,
                 vectorToTargetDiference = diffTargetPosition,
                 onStart = additionalOnStart,
@@ -210,15 +210,15 @@ namespace Game.Scripts.BoardElements
             };
             // As in the other overload, the flyer waits for this notification, and the caller has
             // already returned.
-            await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, transform.parent);
+            await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, GameObject.Parent);
             var itemData = DataTableManager.items.Get(this.flyerPathTemplateFileName);
-            var tile = transform.parent.GetComponent<Tile>(ComponentCache.Options.None);
+            var tile = GameObject.Parent.GetComponent<Tile>(ComponentCache.Options.None);
             // "RandomTile" is used when the parent has no Tile.
             var tag = tile == null ? "RandomTile" : tile.Tag;
 
             // Options are passed through unchanged here. ShouldDestroySeqOnComplete is not added,
             // and destroyOnComplete is not gated by the options.
-            this.eventManager.CreateFlyerFromTarget(ref data, delayMS, tag, startDestination.transform.position, diffTargetPosition, flyDuration, moverCreateOptions);
+            this.eventManager.CreateFlyerFromTarget(ref data, delayMS, tag, startDestination.WorldPosition, diffTargetPosition, flyDuration, moverCreateOptions);
         }
     }
 }

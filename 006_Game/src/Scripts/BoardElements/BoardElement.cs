@@ -34,7 +34,7 @@ namespace Game.Scripts.BoardElements
                 
                 // The Tag property reads this field, so it throws until MeshObj has been set.
                 this.tag = this.meshObj.GetComponent<Tag>(ComponentCache.Options.IncludeInactive);
-                var assertableComponentAdapter = GetComponent<AssertableComponentAdapter>(ComponentCache.Options.None);
+                var assertableComponentAdapter = GameObject.GetComponent<AssertableComponentAdapter>(ComponentCache.Options.None);
                 if (assertableComponentAdapter == null)
                 {
                     // Without an adapter, only the tag is set and no removal callback is

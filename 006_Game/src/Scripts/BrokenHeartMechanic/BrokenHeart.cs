@@ -159,7 +159,7 @@ namespace Game.Scripts.BrokenHeartMechanic
 
         public void StartJoining(Vector3 centerPoint)
         {
-            transform.position = centerPoint;
+            GameObject.WorldPosition = centerPoint;
             this.animator.SetClip(this.joinAnimationClipName);
             // Scales playback so the clip lasts mergingTimeInSeconds. For example, a 2 s clip with
             // 0.5 s of merging plays at 4x. A merging time of zero divides by zero.
@@ -186,7 +186,7 @@ namespace Game.Scripts.BrokenHeartMechanic
         {
             // Both pieces move by the same offset along Vector3.Up, so they stay level with each
             // other.
-            this.joinedTile.transform.position += Vector3.Up * this.joiningZPosition;
+            this.joinedTile.GameObject.WorldPosition += Vector3.Up * this.joiningZPosition;
             this.animator.transform.position += Vector3.Up * this.joiningZPosition;
         }
 
@@ -224,7 +224,7 @@ namespace Game.Scripts.BrokenHeartMechanic
         {
             var itemData = DataTableManager.items.Get(this.flyerObjectTemplateName);
             var data = new Scripts.Events.EventManager.FlyerParameters(itemData, this.flyerTag,
-                this.joinedTile.transform.position);
+                this.joinedTile.GameObject.WorldPosition);
 
             data.withName = this.tile.GameObject.name;
             data.FlyDestination = this.transform.position;

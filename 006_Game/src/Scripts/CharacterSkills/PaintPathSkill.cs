@@ -79,7 +79,7 @@ namespace Game.Scripts.CharacterSkills
             // The step distance is picked once per preparation and shared by every step.
             stepDistance = PaintUtils.RandomStepDistance(skillData.MinStepPaintRatio, skillData.MaxStepPaintRatio,
                 skillData.MinStepPaintDistance);
-            path.transform.position = (Vector2) areaCollider2DWithTag[index].transform.position;
+            path.WorldPosition = (Vector2) areaCollider2DWithTag[index].transform.position;
             pathMover = path.AddComponent<PathMover>();
             pathMover.Radius = PathRadius;
             pathMover.PaintRadius = skillData.PaintRadius;

@@ -135,7 +135,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             // List order is notification order, so BallCollectAnimationHandler hears each ball
             // before this mixer. Entries that don't implement IBallCollectedHandler are skipped by
             // the prioritizer.
-            gameObject.Behaviour<BallCollectPrioritizer>().PrioritizedHandlers = new List<Component>
+            GameObject.Behaviour<BallCollectPrioritizer>().PrioritizedHandlers = new List<Component>
             {
                 BallCollectAnimationHandler,
                 this,

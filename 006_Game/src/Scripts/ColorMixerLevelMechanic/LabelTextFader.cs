@@ -75,8 +75,8 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         [Exposed]
         public void UpdateTargetFadeAlpha()
         {
-            var colorMixer = gameObject.ParentGameObject().Behaviour<ColorMixer>();
-            var repainter = gameObject.ParentGameObject().Behaviour<Repainter>();
+            var colorMixer = GameObject.ParentGameObject().Behaviour<ColorMixer>();
+            var repainter = GameObject.ParentGameObject().Behaviour<Repainter>();
 
             // The label fades in if the trigger matches the repainter colour name, the mix colour
             // name or "Field". Otherwise the state is left unchanged; nothing here fades out.

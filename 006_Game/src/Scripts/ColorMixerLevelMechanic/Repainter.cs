@@ -68,7 +68,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 		{
 			this.RepaintTile(targetTile);
 
-			this.CreateImpactVfx(targetTile.GameObject.transform.WorldPosition, (go) => this.UpdateGameObjectBallColor(go));
+			this.CreateImpactVfx(targetTile.GameObject.WorldPosition, (go) => this.UpdateGameObjectBallColor(go));
 
 			// The pop comes after the repaint, and input is unblocked once the stack is empty.
 			this.ballRepainter.ColoredTileStack.Pop();
@@ -113,7 +113,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 		private void OnStartingRepaint()
 		{
 			InputBlocker.AddBlocker(this);
-			this.inputBlocker = GetComponent<InputBlocker>();
+			this.inputBlocker = GameObject.GetComponent<InputBlocker>();
 		}
 
 		private void OnFinishingRepaint()

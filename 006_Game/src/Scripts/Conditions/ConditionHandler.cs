@@ -94,7 +94,7 @@ namespace Game.Scripts.Conditions
 
         void ChildComponentAdded(object sender, ComponentListItemArgs e)
         {
-            var condition = e.Item.GetComponent<Condition>();
+            var condition = e.Item.GameObject.GetComponent<Condition>();
             if (condition != null)
             {
                 ConditionAdded(condition);

@@ -254,12 +254,12 @@ namespace Game.Scripts.Critter
         {
             // Disabling the collider keeps taps off the critter. Setting hasStage turns on the
             // polling in OnUpdate.
-            GetComponent<SphereCollider>().Enabled = false;
+            GameObject.GetComponent<SphereCollider>().Enabled = false;
             hasStage = true;
         }
         public void EnableCritter(bool isCritterOnPreviousStage = false)
         {
-            GetComponent<SphereCollider>().Enabled = true;
+            GameObject.GetComponent<SphereCollider>().Enabled = true;
             hasStage = false;
 
             // Weird bug, when we change stage and the critter lands on this tile, he will trigger input and load next level instaead of retry
@@ -324,7 +324,7 @@ namespace Game.Scripts.Critter
                 if (CritterUtil.CritterBrewAffectTile(tile, CurrentTile, this, critterUtil, _TileLightUp))
                 {
                     OnMoved(tile);
-                    MoveToTileGameObject(tile.gameObject);
+                    MoveToTileGameObject(tile.GameObject);
                     delayedJump = false;
                 }
             }
@@ -348,7 +348,7 @@ namespace Game.Scripts.Critter
         }
         private void MoveToTileGameObject(GameObject target)
         {
-            var direction = target.transform.position - (Vector3)GameObject.transform.position;
+            var direction = target.WorldPosition - (Vector3)GameObject.WorldPosition;
             var directionNormalized = direction.Normalized();
 
             // The axis with the larger component wins, and ties go to the vertical axis. For

@@ -19,7 +19,7 @@ namespace Game.Scripts.Critter
             
             level = Level;
             
-            stagedLevel = stagedLevel == null ? level.GetComponent<StagedLevel>() : null;
+            stagedLevel = stagedLevel == null ? level.GameObject.GetComponent<StagedLevel>() : null;
         }
 
         public static int GetStageCrittersNumber()

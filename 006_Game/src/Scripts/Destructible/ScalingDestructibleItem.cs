@@ -64,7 +64,7 @@ namespace Game.Scripts.Destructible
                 var newScale = scaleLevels[Health - 1]; // Scale level index is one lower that the current health value
                 // Health is 1-based, so health 3 uses scaleLevels[2]. A health above Count is
                 // caught earlier and leaves the scale unchanged.
-                transform.localScale = new Vector3(newScale, newScale, newScale);
+                GameObject.LocalScale = new Vector3(newScale, newScale, newScale);
 
                 if(circleCollider != null)
                 {

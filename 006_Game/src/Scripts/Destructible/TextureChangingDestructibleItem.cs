@@ -40,7 +40,7 @@ namespace Game.Scripts.Destructible
             // Base
             base.OnCreate();
             // Store sprite ref
-            sprite = GetComponent<SpriteComponent>();
+            sprite = GameObject.GetComponent<SpriteComponent>();
         }
         protected override void RefreshItem()
         {

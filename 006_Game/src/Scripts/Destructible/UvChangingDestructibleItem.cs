@@ -62,7 +62,7 @@ namespace Game.Scripts.Destructible
             materials[Health - 1].gameObject.SetActive(true);
             // Health n activates material n-1 and moves this transform to offset n-1. Materials
             // activated by earlier health values are not deactivated here.
-            transform.localPosition = _uvOffsets[Health - 1];
+            GameObject.LocalPosition = _uvOffsets[Health - 1];
         }
         #endregion
         #region Constructor

@@ -35,7 +35,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         {
             get
             {
-                return Owner.GetComponent<InputHandler>();
+                return GameObject.GetComponent<InputHandler>();
             }
         }
 

@@ -50,7 +50,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
             BlockInput();
             
             // The animator follows this owner's transform during the shuffle.
-            _shuffleAnimator.Ref.SetFollowTransform(Owner);
+            _shuffleAnimator.Ref.SetFollowTransform(GameObject);
             
             // Null entries and tiles not flagged Shuffleable are left out.
             List<Tile> elementsToShuffle = _areaCollider.CollidingItems<Tile>(tile => tile != null && tile.Shuffleable);
@@ -59,7 +59,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
 
         void BlockInput()
         {
-            inputBlock = new InputBlockScope(Owner.GetComponent<InputHandler>());
+            inputBlock = new InputBlockScope(GameObject.GetComponent<InputHandler>());
         }
 
         void FreeInput()

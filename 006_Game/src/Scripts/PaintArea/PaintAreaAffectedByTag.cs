@@ -20,7 +20,7 @@ namespace Game.Scripts.PaintArea
         /// <summary>
         /// Read from TagDataTable again on every access.
         /// </summary>
-        private Dictionary<string, string> Tags => Owner.GetComponent<TagDataTable>().Tags;
+        private Dictionary<string, string> Tags => GameObject.GetComponent<TagDataTable>().Tags;
 
         public PaintAreaAffectedByTag()
         {

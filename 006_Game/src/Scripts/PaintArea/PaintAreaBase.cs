@@ -57,7 +57,7 @@ namespace Game.Scripts.PaintArea {
                 _radius = value;
                 if (_areaCollider == null)
                 {
-                    _areaCollider = Owner.AddComponent<Collider2D>();
+                    _areaCollider = GameObject.AddComponent<Collider2D>();
                 }
                 var circleCollider = _areaCollider as  CircleCollider;
                 if (circleCollider != null)
@@ -71,7 +71,7 @@ namespace Game.Scripts.PaintArea {
         protected override void OnCreate()
         {
             // ApplyState writes to this sprite, so it must not run before OnCreate.
-            sprite = Owner.AddComponent<SpriteComponent>();
+            sprite = GameObject.AddComponent<SpriteComponent>();
             sprite.Material = Resources.LoadMaterial("level_prefab/carpet_0");
         }
 

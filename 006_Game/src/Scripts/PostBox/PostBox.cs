@@ -53,8 +53,8 @@ namespace Game.Scripts.PostBox
 
         public GameObject FlyerStartingPoint { set => flyerStartingPoint = value; }
 
-        EventManager EventManager => Owner.Scene.Game.Get<EventManager>();
-        Level Level => Owner.GetComponent<Level>();
+        EventManager EventManager => GameObject.Scene.Game.Get<EventManager>();
+        Level Level => GameObject.GetComponent<Level>();
         int MarksOnLevel => Level.GetLevelMetaData<int>("MarkCreamOnLevel");
         int MarksNeededForCondition => Level.GetLevelMetaData<int>("MarkCreamInCondition");
         /// <summary>
@@ -70,11 +70,11 @@ namespace Game.Scripts.PostBox
             if (markTag == null)
                 SetupMarkCreamTag();
 
-            var playerData = Owner.Scene.Game.Get<LevelPlayerData>();
+            var playerData = GameObject.Scene.Game.Get<LevelPlayerData>();
 
 
             // The event subscription is deferred to the owner's OnStart event.
-            Owner.OnStart += (owner) =>
+            GameObject.OnStart += (owner) =>
             {
                 EventManager.Subscribe(this, GameEventType.SessionProgressed, (eventType, args) =>
                 {
@@ -117,7 +117,7 @@ namespace Game.Scripts.PostBox
         public override void OnStop()
         {
             // Conditions are fetched again here to detach the handler added in SetupMarkCreamTag.
-            conditions = Owner.GetComponentsInChildren<TileCollectionCondition>();
+            conditions = GameObject.GetComponentsInChildren<TileCollectionCondition>();
             foreach (var c in conditions)
             {
                 c.OnStateChanged -= TileConditionFulfilled;
@@ -140,7 +140,7 @@ namespace Game.Scripts.PostBox
         {
             if (string.Equals(tag, markTag))
             {
-                Owner.SetActive(true);
+                GameObject.SetActive(true);
 
                 Hit(ClusterProviderType.Bomb);
             }
@@ -151,7 +151,7 @@ namespace Game.Scripts.PostBox
         /// </summary>
         private void SetupMarkCreamTag()
         {
-            var collectionConditions = Owner.GetComponentsInChildren<TileCollectionCondition>();
+            var collectionConditions = GameObject.GetComponentsInChildren<TileCollectionCondition>();
 
             foreach (var c in collectionConditions)
             {
@@ -181,7 +181,7 @@ namespace Game.Scripts.PostBox
             )
             {
                 // post box IS a tile
-                var liveTile = (Tile)Owner.Scene.GetLiveObject(parentTile.Token);
+                var liveTile = (Tile)GameObject.Scene.GetLiveObject(parentTile.Token);
 
                 if (liveTile != null)
                 {
@@ -208,7 +208,7 @@ namespace Game.Scripts.PostBox
             else
             {
                 // standalone object
-                Owner.Scene.Immediate(() =>
+                GameObject.Scene.Immediate(() =>
                 {
                     createFunc(default(Tile));
                 }, new Time(boardFlyerDelayMS, 0));
@@ -217,21 +217,21 @@ namespace Game.Scripts.PostBox
 
         private void CreateFlyer()
         {
-            activator = Owner.GetComponent<AnimationActivator>();
+            activator = GameObject.GetComponent<AnimationActivator>();
             if (activator != null)
             {
                 activator.Custom.FireDelegate(markName);
             }
 
-            var spawnPointX = Owner.Transform.Position.X;
-            var spawnPointY = Owner.Transform.Position.Y;
+            var spawnPointX = GameObject.Transform.Position.X;
+            var spawnPointY = GameObject.Transform.Position.Y;
 
             // A zero fly-duration override starts the flyer at the starting point's world
             // position. Otherwise it starts at the owner's position.
             if (flyDurationOverride == Time.Zero)
             {
-                spawnPointX = flyerStartingPoint.Transform.WorldPosition.X;
-                spawnPointY = flyerStartingPoint.Transform.WorldPosition.Y;
+                spawnPointX = flyerStartingPoint.WorldPosition.X;
+                spawnPointY = flyerStartingPoint.WorldPosition.Y;
             }
 
             Action<GameObject> onComplete = go =>
@@ -262,7 +262,7 @@ namespace Game.Scripts.PostBox
                 }
             };
 
-            Owner.Scene.Prototype(Ixtarex.Logs.MethodSignature.Create(() => new ProtoCollectable(onComplete)), go =>
+            GameObject.Scene.Prototype(Ixtarex.Logs.MethodSignature.Create(() => new ProtoCollectable(onComplete)), go =>
               {
                   // The flyer stays inactive while it is parented and placed at z -1, and is
                   // activated on the next Immediate tick.
@@ -288,14 +288,14 @@ namespace Game.Scripts.PostBox
 
         private void OnClipEnd()
         {
-            Owner.Immediate(() =>
+            GameObject.Immediate(() =>
             {
             });
         }
 
         private void DisableCollecting()
         {
-            var collectionConditions = Owner.GetComponentsInChildren<TileCollectionCondition>();
+            var collectionConditions = GameObject.GetComponentsInChildren<TileCollectionCondition>();
             foreach (var c in collectionConditions)
             {
                 c.IsProvidingCollected = false;

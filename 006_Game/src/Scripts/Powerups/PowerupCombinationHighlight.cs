@@ -40,7 +40,7 @@ namespace Game.Scripts.Powerups
         /// </summary>
         protected override void OnStartActionHelper()
         {
-            var level 	= Owner.GetComponent<Level>();
+            var level 	= GameObject.GetComponent<Level>();
             int levelWidth = 0, levelHeight = 0;
             level.GetLevelSize(out levelWidth, out levelHeight);
 
@@ -52,11 +52,11 @@ namespace Game.Scripts.Powerups
 
         protected override void Help()
         {
-            var level                   = Owner.GetComponent<Level>();
-            var stagedLevel             = Owner.GetComponent<StagedLevel>();
-            var clusterHighlighter      = Owner.GetComponent<ClusterHighlighter>();
-            var comboDataTable          = Owner.GetComponent<PowerupComboDataTable>();
-            var itemDataTable           = Owner.GetComponent<ItemDataTable>();
+            var level                   = GameObject.GetComponent<Level>();
+            var stagedLevel             = GameObject.GetComponent<StagedLevel>();
+            var clusterHighlighter      = GameObject.GetComponent<ClusterHighlighter>();
+            var comboDataTable          = GameObject.GetComponent<PowerupComboDataTable>();
+            var itemDataTable           = GameObject.GetComponent<ItemDataTable>();
 
 
             // spawn indiciators
@@ -97,7 +97,7 @@ namespace Game.Scripts.Powerups
                         itemDataObj["callbacks"]    = new JObject();
                         itemDataObj["callbacks"]["onRemoved"] = "b38481b02dd8a79438b41c70ce2b450e";
                         itemDataObj["dontSaveState"] = true;
-                        var tileHighlightEffect     = tile.SpawnItem(Owner, itemDataObj);
+                        var tileHighlightEffect     = tile.SpawnItem(GameObject, itemDataObj);
                         comboTiles[tile]            = tileHighlightEffect;
 
                         hasHighlighted = true;
@@ -117,7 +117,7 @@ namespace Game.Scripts.Powerups
                     // powerupData.
                     vfx_ObjectData["tid"] = itemDataTable.GetItemDataID("vfxPowerupText" + cluster.powerupData);
                     var vfx_Parent = new GameObject($"vfxPowerupText{cluster.powerupData}");
-                    vfx_Parent.Load(vfx_ObjectData, Owner);
+                    vfx_Parent.Load(vfx_ObjectData, GameObject);
                     vfx_Parent.Activate();
                     vfx_Parent.Transform.SetLocalPosition(clusterCenter);
 

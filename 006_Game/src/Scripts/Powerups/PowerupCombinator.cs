@@ -48,10 +48,10 @@ namespace Game.Scripts.Powerups
 
         public override void OnStart()
         {
-            level					     = Owner.GetComponent<Level>();
-            stagedLevel = Owner.GetComponent<StagedLevel>();
-            tileConnectionDataTable      = Owner.GetComponent<TileConnectionDataTable>();
-            itemDataTable                = Owner.GetComponent<ItemDataTable>();
+            level					     = GameObject.GetComponent<Level>();
+            stagedLevel = GameObject.GetComponent<StagedLevel>();
+            tileConnectionDataTable      = GameObject.GetComponent<TileConnectionDataTable>();
+            itemDataTable                = GameObject.GetComponent<ItemDataTable>();
         }
 
         /// <summary>
@@ -64,10 +64,10 @@ namespace Game.Scripts.Powerups
             if (IsMerging)
                 return;
 
-            var clusterHighlighter = Owner.GetComponent<ClusterHighlighter>();
+            var clusterHighlighter = GameObject.GetComponent<ClusterHighlighter>();
 
-            var level              = Owner.GetComponent<Level>();
-            var stagedLevel        = Owner.GetComponent<StagedLevel>();
+            var level              = GameObject.GetComponent<Level>();
+            var stagedLevel        = GameObject.GetComponent<StagedLevel>();
             
             int levelWidth = 0, levelHeight = 0;
             level.GetLevelSize(out levelWidth, out levelHeight);
@@ -83,7 +83,7 @@ namespace Game.Scripts.Powerups
 
             // run all powerup combos over all tiles
             var tileConnectors      = new TileConnectors(level);
-            foreach (var cluster in Owner.GetComponent<PowerupComboDataTable>().GetPowerupCombos())
+            foreach (var cluster in GameObject.GetComponent<PowerupComboDataTable>().GetPowerupCombos())
             {
                 // For each combo in table order, every cluster with at least one matching node is
                 // a candidate.
@@ -169,7 +169,7 @@ namespace Game.Scripts.Powerups
             // The final effect, with count -1, covers whatever nodes remain.
             var vfxObj = SpawnVfxOverCluster(baseClusterz, vfxToSpawn, vfx2, -1);
 
-            var inputBlock = Owner.GetScope<InputBlockScope>("InputBlock");
+            var inputBlock = GameObject.GetScope<InputBlockScope>("InputBlock");
 
             // Input stays blocked from the moment the final effect activates until it stops.
             vfxObj.OnActivate += (vfx) => inputBlock.IsBlocked = true;

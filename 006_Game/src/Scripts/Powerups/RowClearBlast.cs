@@ -29,7 +29,7 @@ namespace Game.Scripts.Powerups
             {
                 if (minEdgeOfLevel == null)
                 {
-                    var level = Owner.Parent.GetComponent<Level>();
+                    var level = GameObject.Parent.GetComponent<Level>();
 
                     // Example with no rotation, FirstTile.X = 2 and TileSize = 100: 2*100*0.9 + 50
                     // - 20 = 210.
@@ -54,9 +54,9 @@ namespace Game.Scripts.Powerups
         protected override void OnActivatePowerupFx(Cluster cluster)
         {
             Activator.SetActive(false);
-            Owner.SetActive(false);
+            GameObject.SetActive(false);
 
-            Owner.Scene.Game.Get<PlayerProfileManager>().ResetStat(GlobalProfileStat.CounterRowClearUsed);
+            GameObject.Scene.Game.Get<PlayerProfileManager>().ResetStat(GlobalProfileStat.CounterRowClearUsed);
         }
     }
 }

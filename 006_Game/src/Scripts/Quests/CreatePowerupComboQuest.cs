@@ -81,7 +81,7 @@ namespace Game.Scripts.Quests
 
         private void ComboSpawned(Tile comboTile)
         {
-            ClusterProvider powerupProvider = (ClusterProvider)comboTile.GetComponent("PowerupProvider");
+            ClusterProvider powerupProvider = (ClusterProvider)comboTile.GameObject.GetComponent("PowerupProvider");
 
             // This is a substring test on the tags string, not an exact tag match.
             if (targetTags.Contains(powerupProvider.Tag))

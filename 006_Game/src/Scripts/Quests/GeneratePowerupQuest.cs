@@ -87,7 +87,7 @@ namespace Game.Scripts.Quests
         {
             // The reward's WhenCollected names the tile component whose provider tag is matched.
             TapRewardProtoDef reward = (TapRewardProtoDef)rewardTile.GetProtoComponent("TapReward");
-            ClusterProvider provider = (ClusterProvider)rewardTile.GetComponent(reward.WhenCollected);
+            ClusterProvider provider = (ClusterProvider)rewardTile.GameObject.GetComponent(reward.WhenCollected);
 
             // This is a substring test on the tags string, not an exact tag match.
             if (targetTags.Contains(provider.Tag))

@@ -28,10 +28,10 @@ namespace Game.Scripts.Shuffling
 
         protected override void OnStartMoveHelper()
         {
-            tapLogic      = GetComponent<FreeBlastTapLogic>();
-            level         = GetComponent<Level>();
-            shuffleMethod = GetComponent<GraphBasedShuffleMethod>();
-            shuffleAnimator = GetComponent<IShuffleAnimator>();
+            tapLogic      = GameObject.GetComponent<FreeBlastTapLogic>();
+            level         = GameObject.GetComponent<Level>();
+            shuffleMethod = GameObject.GetComponent<GraphBasedShuffleMethod>();
+            shuffleAnimator = GameObject.GetComponent<IShuffleAnimator>();
 
             World world = Game.Instance.World;
             // The init entry starts the regular check with interrupted set to false.

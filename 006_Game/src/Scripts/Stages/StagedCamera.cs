@@ -109,11 +109,11 @@ namespace Game.Scripts.Stages
         {
             if (currentStage != null)
             {
-                currentStage.gameObject.SetActive(false);
+                currentStage.GameObject.SetActive(false);
                 currentStage.OnDeactivate(OnCameraMoveComplete == null);
             }
             currentStage = stage;
-            currentStage.gameObject.SetActive(true);
+            currentStage.GameObject.SetActive(true);
             currentStage.OnActivate(OnCameraMoveComplete == null);
 
             HorizontalFollowLock = OnCameraMoveComplete == null;
@@ -158,7 +158,7 @@ namespace Game.Scripts.Stages
                         // fov converted from degrees. For fov 60 and d 10 that is -(2 * 0.577 *
                         // 10), about -11.5.
                         deltaView = (-(2 * Mathf.Tan((currentStage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) 
-                            * Vector3.Distance(firstStage.transform.position, transform.position)));
+                            * Vector3.Distance(firstStage.GameObject.WorldPosition, GameObject.WorldPosition)));
                     }
 
                     if (stage != currentStage)
@@ -182,7 +182,7 @@ namespace Game.Scripts.Stages
                         HorizontalFollowLock = true;
                         // The camera jumps along x by deltaView before panning, which is leftward
                         // whenever deltaView is negative.
-                        transform.position = transform.position + new Vector3(deltaView, 0, 0);
+                        GameObject.WorldPosition = GameObject.WorldPosition + new Vector3(deltaView, 0, 0);
                         var iCurrentDist = 0f;
                         cameraMovementSpeed = 12;
 
@@ -192,8 +192,8 @@ namespace Game.Scripts.Stages
                             // stage. The step is proportional to the gap, so the pan slows as it
                             // closes in. A gap of 4 at speed 12 and a 1/60 s frame gives a step of
                             // 0.8.
-                            var vMovement = Mathf.Abs(stage.transform.position.x + 2) -
-                                             Mathf.Abs(transform.position.x);
+                            var vMovement = Mathf.Abs(stage.GameObject.WorldPosition.x + 2) -
+                                             Mathf.Abs(GameObject.WorldPosition.x);
                             var v1 = Mathf.Abs(vMovement);
                             iCurrentDist = v1 * Time.deltaTime * cameraMovementSpeed;
                             if (vMovement > 0)
@@ -203,7 +203,7 @@ namespace Game.Scripts.Stages
 
                             // The loop ends only once the camera is within FlashPoint.x + 2 of the
                             // stage on x; until then it yields once per frame.
-                            if (Mathf.Abs(transform.position.x - stage.transform.position.x) <= stage.FlashPoint.x + 2)
+                            if (Mathf.Abs(GameObject.WorldPosition.x - stage.GameObject.WorldPosition.x) <= stage.FlashPoint.x + 2)
                                 break;
 
                             yield return null;
@@ -212,7 +212,7 @@ namespace Game.Scripts.Stages
 
                         // Recomputed from the stage just reached, for the jump before the next
                         // stage.
-                        deltaView = (-(2 * Mathf.Tan((stage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) * Vector3.Distance(stage.transform.position, transform.position)));
+                        deltaView = (-(2 * Mathf.Tan((stage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) * Vector3.Distance(stage.GameObject.WorldPosition, GameObject.WorldPosition)));
 
                         x = leveledgeMeshGenerator.NoChangeEntityMask;
                         stage.SetAllChildrenActive(true, x);
@@ -248,22 +248,22 @@ namespace Game.Scripts.Stages
                     targetStage.EnableUniqueCamera();
                     targetStage.UpdateProjection();
 
-                    if(transform.position.x < 0) 
-                        transform.position = transform.position 
+                    if(GameObject.WorldPosition.x < 0) 
+                        GameObject.WorldPosition = GameObject.WorldPosition 
                                              + new Vector3((-(2 * Mathf.Tan((targetStage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) *
-                                                            Vector3.Distance(transform.position, targetStage.transform.position))), 0, 0);
+                                                            Vector3.Distance(GameObject.WorldPosition, targetStage.GameObject.WorldPosition))), 0, 0);
                     else
-                        transform.position = transform.position 
+                        GameObject.WorldPosition = GameObject.WorldPosition 
                                              + new Vector3((-(2 * Mathf.Tan((targetStage.UniqueCamera.fieldOfView * Mathf.PI / 180) * 0.5f) *
-                                                            Vector3.Distance(transform.position, targetStage.transform.position))), 0, 0);
+                                                            Vector3.Distance(GameObject.WorldPosition, targetStage.GameObject.WorldPosition))), 0, 0);
 
                     var iCurrentDist = 0f;
 
                     HorizontalFollowLock = true;
                     while (true)
                     {
-                        var vMovement = Mathf.Abs(targetStage.transform.position.x + 2) -
-                                         Mathf.Abs(transform.position.x);
+                        var vMovement = Mathf.Abs(targetStage.GameObject.WorldPosition.x + 2) -
+                                         Mathf.Abs(GameObject.WorldPosition.x);
                         var v1 = Mathf.Abs(vMovement);
                         iCurrentDist = v1 * Time.deltaTime * cameraMovementSpeed;
                         if(vMovement > 0)
@@ -271,7 +271,7 @@ namespace Game.Scripts.Stages
                         else
                             transform.Translate(Vector3.left * iCurrentDist);
 
-                        if (Mathf.Abs(transform.position.x - targetStage.transform.position.x) <= targetStage.FlashPoint.x + 2)
+                        if (Mathf.Abs(GameObject.WorldPosition.x - targetStage.GameObject.WorldPosition.x) <= targetStage.FlashPoint.x + 2)
                             break;
 
                         yield return null;
@@ -327,16 +327,16 @@ namespace Game.Scripts.Stages
 
 
                 if(isReversed)
-                    newStage.transform.position = lastStage.transform.position - lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
+                    newStage.GameObject.WorldPosition = lastStage.GameObject.WorldPosition - lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
                 else
-                    newStage.transform.position = lastStage.transform.position + lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
+                    newStage.GameObject.WorldPosition = lastStage.GameObject.WorldPosition + lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
 
                 newStage.StageSize = new Vector2(3, 1);
                 newStage.DisableAllChildren();
 
                 currentStage.SetAllChildrenActive(false);
 
-                while (Mathf.Abs((isReversed ? -1 : 1) * (transform.position.x - (newStage.transform.position.x))) > 1 + 1f)
+                while (Mathf.Abs((isReversed ? -1 : 1) * (GameObject.WorldPosition.x - (newStage.GameObject.WorldPosition.x))) > 1 + 1f)
                 {
                     transform.Translate(transform.right * Time.deltaTime * cameraMovementSpeed*1.2f);
                     yield return null;
@@ -361,14 +361,14 @@ namespace Game.Scripts.Stages
             }
             if(horizontalFollowLock)
             {
-                newPos = Vector3.Lerp(transform.position, followedTile.transform.position + positionOffset,
+                newPos = Vector3.Lerp(GameObject.WorldPosition, followedTile.GameObject.WorldPosition + positionOffset,
                     cameraFollowSpeed * Time.deltaTime);
-                newPos.x = transform.position.x;
+                newPos.x = GameObject.WorldPosition.x;
             }
             else
             {
-                var distance = Vector3.Distance(transform.position,
-                    followedTile.transform.position + positionOffset);
+                var distance = Vector3.Distance(GameObject.WorldPosition,
+                    followedTile.GameObject.WorldPosition + positionOffset);
 
                 var cameraSpeedMultiplier = distance - targetMinFollowDistance;
 
@@ -392,7 +392,7 @@ namespace Game.Scripts.Stages
                 }
 
                 newPos =
-                    Vector3.Lerp(transform.position, followedTile.transform.position + positionOffset,
+                    Vector3.Lerp(GameObject.WorldPosition, followedTile.GameObject.WorldPosition + positionOffset,
                         cameraFollowSpeed * cameraSpeedMultiplier * Time.deltaTime);
             }
 
@@ -406,7 +406,7 @@ namespace Game.Scripts.Stages
         /// </summary>
         private void SetNewWorldPosition(Vector3 worldPos)
         {
-            transform.position = worldPos;
+            GameObject.WorldPosition = worldPos;
             UniqueCamera.transform.position = worldPos;
             
             var currentCameraToLevelTransformOffset = leveledgeMeshGenerator.LevelPosition - currentStage.UniqueCamera.transform.position;
@@ -437,7 +437,7 @@ namespace Game.Scripts.Stages
                 if(!tileToFollow)
                 {
                     Log(
-                        $"Tag to follow was not set for stage object {currentStage.gameObject.name}, or a tile with that tag could not be found.",
+                        $"Tag to follow was not set for stage object {currentStage.GameObject.name}, or a tile with that tag could not be found.",
                         DebugType.Warning);
                 }
                 else

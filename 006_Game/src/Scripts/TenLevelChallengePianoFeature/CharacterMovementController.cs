@@ -62,8 +62,8 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		{
 			// Movement.InitTransitionNodes reads these scales as the first and last scale nodes.
 			// Set them before that runs.
-			_movement.KeyPositions[_jumpFromKeyPositionIndex].transform.localScale = new Vector3(1.0f, 0.5f, 1.0f);
-			_movement.KeyPositions[_jumpToKeyPositionIndex].transform.localScale = new Vector3(1.2f, 0.6f, 1.2f);
+			_movement.KeyPositions[_jumpFromKeyPositionIndex].LocalScale = new Vector3(1.0f, 0.5f, 1.0f);
+			_movement.KeyPositions[_jumpToKeyPositionIndex].LocalScale = new Vector3(1.2f, 0.6f, 1.2f);
 
 			// Both indices must lie within Movement.KeyPositions.
 			_movement.StartKeyIndex = _jumpFromKeyPositionIndex;

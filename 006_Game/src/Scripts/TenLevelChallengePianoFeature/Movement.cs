@@ -85,8 +85,8 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 				// Reads each key's current local position and scale, including those set by
 				// CharacterMovementController.
 				var gameObject = _keyPositions[_startKeyIndex + i];
-				PositionTransitioning.Settings.AddNode(new AbsoluteNodePositionSettings.Data(gameObject.Node, gameObject.transform.localPosition));
-				ScaleTransitioning.Settings.AddNode(new AbsoluteNodeScaleSettings.Data(gameObject.Node, gameObject.transform.localScale));
+				PositionTransitioning.Settings.AddNode(new AbsoluteNodePositionSettings.Data(gameObject.Node, gameObject.LocalPosition));
+				ScaleTransitioning.Settings.AddNode(new AbsoluteNodeScaleSettings.Data(gameObject.Node, gameObject.LocalScale));
 			}
 		}
 

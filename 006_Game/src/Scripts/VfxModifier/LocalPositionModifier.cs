@@ -13,7 +13,7 @@ namespace Game.Scripts.VfxModifier
         /// </summary>
         public void SetToTargetLocalPosition(GameObject gameObject)
         {
-            gameObject.transform.localPosition = TargetLocalPosition;
+            gameObject.LocalPosition = TargetLocalPosition;
         }
     }
 }

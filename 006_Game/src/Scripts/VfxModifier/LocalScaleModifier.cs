@@ -14,7 +14,7 @@ namespace Game.Scripts.VfxModifier
         /// </summary>
         public void SetToTargetLocalScale(GameObject gameObject)
         {
-            gameObject.transform.localScale = TargetLocalScale;
+            gameObject.LocalScale = TargetLocalScale;
         }
     }
 }

@@ -27,8 +27,8 @@ namespace Game.Scripts.Powerups.VFX
 		/// </summary>
 		public void Init(Vector3 targetWorldPosition, Time collectionTime)
 		{
-			Owner.OnUpdate += OnUpdate;
-			Owner.Transform.SetPosition(targetWorldPosition, true);
+			GameObject.OnUpdate += OnUpdate;
+			GameObject.Transform.SetPosition(targetWorldPosition, true);
 
 			SpawnTargetGlow();
 		}
@@ -44,9 +44,9 @@ namespace Game.Scripts.Powerups.VFX
 
 			var projectileVFX = new GameObject();
 			// The glow is loaded under the owner and placed at the owner's world position.
-			projectileVFX.Load(projectileVFXrData, Owner);
+			projectileVFX.Load(projectileVFXrData, GameObject);
 			projectileVFX.Activate();
-			projectileVFX.Transform.SetPosition(Owner.Transform.Position, true);
+			projectileVFX.Transform.SetPosition(GameObject.Transform.Position, true);
 		}
 	}
 }

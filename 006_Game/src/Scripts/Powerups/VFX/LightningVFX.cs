@@ -49,17 +49,17 @@ namespace Game.Scripts.Powerups.VFX
 		/// </summary>
 		public void Init(Vector3 targetWorldPosition, Time startTime)
 		{
-			Owner.OnUpdate += OnUpdate;
-			Owner.Transform.SetPosition(targetWorldPosition, true);
+			GameObject.OnUpdate += OnUpdate;
+			GameObject.Transform.SetPosition(targetWorldPosition, true);
 
 			var projectileVFXrData = new JObject();
 			projectileVFXrData["tname"] = projectileVFXTemplateName;
 
 			var projectileVFX = new GameObject();
 			// The modifier gets the loaded object, hooks its animator and starts "effect".
-			projectileVFX.Load(projectileVFXrData, Owner, vfx => ProjectileVfxModifier(vfx));
+			projectileVFX.Load(projectileVFXrData, GameObject, vfx => ProjectileVfxModifier(vfx));
 			projectileVFX.Activate();
-			projectileVFX.Transform.SetPosition(Owner.Transform.Position, true);
+			projectileVFX.Transform.SetPosition(GameObject.Transform.Position, true);
 		}
 
 		private void ProjectileVfxModifier(GameObject obj)
@@ -85,11 +85,11 @@ namespace Game.Scripts.Powerups.VFX
 			hitVfxObjData["tname"] = hitVFXTemplate;
 
 			var hitVfxObj = new GameObject();
-			hitVfxObj.Load(hitVfxObjData, Owner);
+			hitVfxObj.Load(hitVfxObjData, GameObject);
 			// The hit effect destroys itself when it stops.
 			hitVfxObj.OnStop += (vfx) => vfx.Destroy();
 			hitVfxObj.Activate();
-			hitVfxObj.Transform.SetPosition(Owner.Transform.Position, true);
+			hitVfxObj.Transform.SetPosition(GameObject.Transform.Position, true);
 			hitVfxObj.GetComponent<EmbeddedAnimatorComponent>().Play("effect");
 
 			glowSpawnedSpawned = true;
@@ -102,7 +102,7 @@ namespace Game.Scripts.Powerups.VFX
 
 			// The target glow spawns once, on the first update where owner time has passed
 			// ShowTargetGlowAt. The flag stops it from spawning again.
-			if (!glowSpawnedSpawned && ShowTargetGlowAt < Owner.Time)
+			if (!glowSpawnedSpawned && ShowTargetGlowAt < GameObject.Time)
 			{
 				SpawnTargetGlow();
 			}

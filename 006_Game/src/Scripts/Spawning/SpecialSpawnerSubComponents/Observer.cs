@@ -45,7 +45,7 @@ namespace Game.Scripts.Spawning.SpecialSpawnerSubComponents
 		/// <summary>
 		/// Gets the TileSpawner corresponding to the SpawningPoint the SpecialSpawner is subscribed to.
 		/// </summary>
-		private TileSpawner TileSpawner => spawningPoint.GetComponent<TileSpawner>();
+		private TileSpawner TileSpawner => spawningPoint.GameObject.GetComponent<TileSpawner>();
 		
 		/// <summary>
 		/// Gets the level the SpecialSpawner is a part of. 

@@ -104,7 +104,7 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
         {
             // Moved up to this object's parent before animating, which detaches it from this
             // object.
-            reward.CachedTransform.Parent = GameObject.CachedTransform.Parent;
+            reward.Parent = GameObject.Parent;
             AddAnimation(reward);
         }
 
@@ -118,7 +118,7 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
             animator.CurveType = AnimatorBehaviours.CurveType.Linear;
             // The target is three times the current local position, a linear move outward along
             // the same line. For example, (1, 2, 0) goes to (3, 6, 0).
-            animator.To(gameObject.CachedTransform.LocalPosition.v3 * 3);
+            animator.To(gameObject.LocalPosition.v3 * 3);
             animator.Start();
         }
 
