@@ -4,7 +4,6 @@ using Ixtarex.Engine;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.VSSFramework;
 using Game.DataTables;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Collectors;

@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.VSSFramework;
 using Game.DataTables;
 using Game.Scripts.BoardElements;
 using Game.Scripts.TapLogic;

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using Game.DataTables;
 using Ixtarex.Engine;
-using Util = Ixtarex.Util.Util;
-using Ixtarex.VSSFramework;
 
 namespace Game.Scripts.Conditions
 {
@@ -16,8 +14,8 @@ namespace Game.Scripts.Conditions
     {
         protected const string kConfigCategory = "Config";
         private bool fullFilled;
-        private Pint progress;
-        private Pint targetAmount;
+        private Pint progress = new Pint();
+        private Pint targetAmount = new Pint();
 
         public bool Fulfilled
         {
@@ -44,7 +42,7 @@ namespace Game.Scripts.Conditions
             protected set
             {
                 // Clamped to 0..TargetAmount. With a target of 20, 25 becomes 20 and -3 becomes 0.
-                progress.Value = Math.Min(Math.Max(value, 0), targetAmount.Value);
+                progress.Set(Math.Min(Math.Max(value, 0), targetAmount));
                 Fulfilled = progress >= targetAmount;
             }
         }
@@ -53,14 +51,14 @@ namespace Game.Scripts.Conditions
         public int TargetAmount
         {
             get { return targetAmount; }
-            set { targetAmount.Value = value; }
+            set { targetAmount.Set(value); }
         }
 
         public event Action ConditionChanged;
 
         internal void ForceFulfill()
         {
-            progress.Value = targetAmount.Value;
+            progress.Set(targetAmount);
             Fulfilled = true;
         }
     }

@@ -6,7 +6,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game.Scripts.Conditions.StageConditions;
-using Ixtarex.VSSFramework;
 
 namespace Game.Scripts.Conditions
 {

@@ -5,7 +5,6 @@ using Game.Components;
 using Game.Scripts.Events;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
 
 namespace Game.Scripts.Critter
 {

@@ -20,6 +20,7 @@ using Game.Scripts.TapLogic;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Reactive.Linq;
+using Stage = Game.Scripts.Stages.Stage;
 
 namespace Game.Scripts.Events
 {

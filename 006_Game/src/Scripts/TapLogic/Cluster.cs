@@ -225,7 +225,7 @@ namespace Game.Scripts.TapLogic
             }
 
             // Example: delays 0.1, 0.3 and 0.2 give a CurrentMaxDelay of 0.3.
-            CurrentMaxDelay = clusterElements.Max(clusterElem => clusterElem.CollectionDelay).TotalTime;
+            CurrentMaxDelay = clusterElements.Max(clusterElem => clusterElem.CollectionDelay);
         }
     }
 }

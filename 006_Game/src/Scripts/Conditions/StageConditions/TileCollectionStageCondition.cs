@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.VSSFramework;
 
 namespace Game.Scripts.Conditions.StageConditions
 {
