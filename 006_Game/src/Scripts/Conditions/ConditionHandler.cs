@@ -6,7 +6,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game.Scripts.Conditions.StageConditions;
-using Ixtarex.VSSFramework;
 
 namespace Game.Scripts.Conditions
 {
@@ -94,7 +93,7 @@ namespace Game.Scripts.Conditions
 
         void ChildComponentAdded(object sender, ComponentListItemArgs e)
         {
-            var condition = e.Item.GetComponent<Condition>();
+            var condition = e.Item.GameObject.GetComponent<Condition>();
             if (condition != null)
             {
                 ConditionAdded(condition);

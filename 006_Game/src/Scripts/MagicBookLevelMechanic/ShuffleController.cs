@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Components;
 using Game.Scripts.Shuffling;
-using Game.Scripts.Shuffling.Strategies;
 using Game.Scripts.Shuffling.ShuffleMethods;
 using Ixtarex;
 using Ixtarex.Aspects;
@@ -51,7 +50,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
             BlockInput();
             
             // The animator follows this owner's transform during the shuffle.
-            _shuffleAnimator.Ref.SetFollowTransform(Owner);
+            _shuffleAnimator.Ref.SetFollowTransform(GameObject);
             
             // Null entries and tiles not flagged Shuffleable are left out.
             List<Tile> elementsToShuffle = _areaCollider.CollidingItems<Tile>(tile => tile != null && tile.Shuffleable);
@@ -60,7 +59,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
 
         void BlockInput()
         {
-            inputBlock = new InputBlockScope(Owner.GetComponent<InputHandler>());
+            inputBlock = new InputBlockScope(GameObject.GetComponent<InputHandler>());
         }
 
         void FreeInput()

@@ -6,7 +6,6 @@ using Game.Cluster;
 using Game.Scripts.Shuffling.ShuffleMethods;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Tiles;
-using Game.Scripts.TilePooling;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Curves;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -29,10 +28,10 @@ namespace Game.Scripts.Shuffling
 
         protected override void OnStartMoveHelper()
         {
-            tapLogic      = GetComponent<FreeBlastTapLogic>();
-            level         = GetComponent<Level>();
-            shuffleMethod = GetComponent<GraphBasedShuffleMethod>();
-            shuffleAnimator = GetComponent<IShuffleAnimator>();
+            tapLogic      = GameObject.GetComponent<FreeBlastTapLogic>();
+            level         = GameObject.GetComponent<Level>();
+            shuffleMethod = GameObject.GetComponent<GraphBasedShuffleMethod>();
+            shuffleAnimator = GameObject.GetComponent<IShuffleAnimator>();
 
             World world = Game.Instance.World;
             // The init entry starts the regular check with interrupted set to false.
