@@ -2,7 +2,6 @@ using System;
 using Game.Components;
 using Game.Scripts.Destructible;
 using Game.Scripts.LevelMechanics;
-using Game.Scripts.Shuffling.Strategies;
 using Game.Scripts.Tweening;
 using Game.Utils;
 using static Game.Utils.BallColorUtils;
@@ -36,7 +35,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         {
             get
             {
-                return Owner.GetComponent<InputHandler>();
+                return GameObject.GetComponent<InputHandler>();
             }
         }
 

@@ -1,11 +1,7 @@
 using Game.DataTables.Comic;
 using Game.DataTables.Logic;
-using Game.DataTables.Machinations;
-using Game.FX;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Horde;
-using Game.Scripts.Levels;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Tiles;
 using Ixtarex.Engine;
@@ -85,7 +81,7 @@ namespace Game.Scripts.Quests
 
         private void ComboSpawned(Tile comboTile)
         {
-            ClusterProvider powerupProvider = (ClusterProvider)comboTile.GetComponent("PowerupProvider");
+            ClusterProvider powerupProvider = (ClusterProvider)comboTile.GameObject.GetComponent("PowerupProvider");
 
             // This is a substring test on the tags string, not an exact tag match.
             if (targetTags.Contains(powerupProvider.Tag))
