@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using Game.Characters;
 using Game.Scripts.Stages;
-using Game.Scripts.Utils;
 using Ixtarex.Aspects;
 
 namespace Game.Scripts

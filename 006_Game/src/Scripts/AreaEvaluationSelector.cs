@@ -3,7 +3,6 @@ using Ixtarex.Util;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Collections;
-using Game.Scripts.Extensions;
 using System.Linq;
 using Game.Scripts.Stages;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Characters;
 using Game.CharacterSkills;
-using Game.Common;
 using Game.Components;
 using Game.DataTables;
 using Game.Levels;

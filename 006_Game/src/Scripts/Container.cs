@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Game.DataTables;

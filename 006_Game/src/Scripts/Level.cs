@@ -1,7 +1,5 @@
 using Game.Components;
 using Game.DataTables;
-using Game.Scripts.Actions;
-using Game.Scripts.Components;
 using Game.Scripts.Conditions;
 using Game.Scripts.Destructible;
 using Game.Scripts.Events;
@@ -9,10 +7,8 @@ using Game.Scripts.Powerups;
 using Game.Scripts.Spawning;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
-using Game.Scripts.UI;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Util.Extensions;
 using System;

@@ -3,7 +3,6 @@ namespace Game.Scripts
     using Game.BoardEffects;
     using Game.Components;
     using Game.Loader;
-    using Game.Scripts.Managers;
     using Game.Scripts.PaintArea;
     using Ixtarex.Engine;
     using Ixtarex.Util;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Game.BoardEffects;
-using Game.Common;
 using Game.Components;
 using Game.Scripts.BoardElements;
 using Game.Scripts.Events;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Diagnostics;
 using Ixtarex.Engine;
 using Exception = System.Exception;
 using Object = System.Object;

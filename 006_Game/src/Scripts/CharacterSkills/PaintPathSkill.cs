@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Game.DataTables.Skills;
-using Game.Scripts.Common.Utils.Random;
 using Game.Scripts.GhostedTiles.GhostMovement;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
 using Game.Scripts.TileActions;
-using Game.Scripts.Utils;
 using Game.Utils;
 using Ixtarex.Engine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Game.Levels.ColorMixerLevel;
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

@@ -4,6 +4,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 {
     using Ixtarex.Engine;
     using Ixtarex.Util;
+    using Ixtarex.Logs;
 
     /// <summary>
     /// Input stays blocked from BlockInput until FreeInput disposes the held scope.
@@ -22,14 +23,14 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 
         public void BlockInput()
         {
-            $"Block input for {BlockerId}".Log();
+            Log.Debug($"Block input for {BlockerId}");
 
             inputBlockScope = new InputBlockScope();
         }
 
         public void FreeInput()
         {
-            $"Free input for {BlockerId}".Log();
+            Log.Debug($"Free input for {BlockerId}");
 
             // Without a prior BlockInput, or on a second call, this only logs.
             inputBlockScope?.Dispose();

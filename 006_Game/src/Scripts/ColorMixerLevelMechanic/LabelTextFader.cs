@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Game.Extensions;
 using Game.Levels.ColorMixerLevel;
 using Game.Labels;
 using Ixtarex.Aspects;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game.BoardElements;
 using Game.Scripts.BoardElements;
-using Game.Scripts.Camera;
 using Game.Scripts.Events;
 using Game.Scripts.LightningMechanic;
 using Ixtarex.Aspects;

@@ -1,4 +1,3 @@
-using Game.Common;
 using Ixtarex.Engine;
 
 namespace Game.Scripts.Lamp

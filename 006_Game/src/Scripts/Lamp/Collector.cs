@@ -1,4 +1,3 @@
-using Game.Common;
 using Game.Scripts.BoardElements;
 using Game.Scripts.Destructible;
 using static Game.Scripts.Rewarding;

@@ -1,6 +1,5 @@
 using System;
 using Game.Scripts.Guards;
-using Game.Scripts.LevelMechanics;
 using Game.Utils;
 using static Game.Utils.BallColorUtils;
 using Ixtarex;

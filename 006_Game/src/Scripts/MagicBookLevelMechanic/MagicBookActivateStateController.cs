@@ -1,7 +1,6 @@
 using System;
 using Game.Components;
 using Game.Scripts.Destructible;
-using Game.Scripts.LevelMechanics;
 using Game.Scripts.Tweening;
 using Game.Utils;
 using static Game.Utils.BallColorUtils;

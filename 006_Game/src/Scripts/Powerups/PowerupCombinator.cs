@@ -10,10 +10,8 @@ using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Powerups;
 using Game.Scripts;
-using Game.Scripts.Components;
 using Game.Scripts.Actions;
 using Game.Scripts.Stages;
-using Game.Scripts.Managers;
 using Game.DataTables;
 using Ixtarex.Aspects;
 

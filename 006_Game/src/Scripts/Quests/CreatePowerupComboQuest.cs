@@ -1,9 +1,7 @@
-using Game.DataTables.Comic;
 using Game.DataTables.Logic;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
-using Game.Scripts.Tiles;
 using Ixtarex.Engine;
 using System;
 using Ixtarex.Aspects;

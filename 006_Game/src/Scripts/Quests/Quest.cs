@@ -1,4 +1,3 @@
-using Game.DataTables.Comic;
 using Game.DataTables.Quests;
 using Game.Scripts;
 using Ixtarex.Engine;

@@ -1,4 +1,3 @@
-using Game.DataTables.Comic;
 using Game.DataTables.Logic;
 using Game.Scripts;
 using Game.Scripts.Events;

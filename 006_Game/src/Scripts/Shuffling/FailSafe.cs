@@ -2,14 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Cluster;
 using Game.Scripts.Shuffling.ShuffleMethods;
 using Game.Scripts.TapLogic;
-using Game.Scripts.Tiles;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Curves;
 using Ixtarex.Engine.UI.Diagnostics;
-using Game.Scripts.Utils;
 
 namespace Game.Scripts.Shuffling
 {

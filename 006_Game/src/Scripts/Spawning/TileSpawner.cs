@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Cluster;
 using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Events;
@@ -9,9 +8,7 @@ using Game.Scripts.Pooling;
 using Game.Scripts.Shuffling;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
-using Game.Scripts.Tiles;
 using Game.Scripts.TileGenerators;
-using Game.Scripts.Utils;
 using Game.Utils;
 using Ixtarex.Engine;
 using Game.Characters;

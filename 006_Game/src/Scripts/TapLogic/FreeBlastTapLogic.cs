@@ -2,7 +2,6 @@ using Game.BoardEffects;
 using Game.Boosters;
 using Game.Components;
 using Game.Labels;
-using Game.Scripts.Boosters;
 using Game.Scripts.Events;
 using Game.Scripts.Powerups;
 using Game.Scripts.Stages;

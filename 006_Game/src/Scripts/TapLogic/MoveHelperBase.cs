@@ -1,7 +1,6 @@
 using Game.Components;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GameObjects;
 
 namespace Game.Scripts.TapLogic
 {

@@ -1,4 +1,3 @@
-using Ixtarex.CaptainPlanet.Common.Extensions;
 using Ixtarex.Engine;
 using System;
 using System.Threading.Tasks;

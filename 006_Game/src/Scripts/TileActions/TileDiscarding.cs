@@ -5,7 +5,6 @@ using Ixtarex.Engine;
 using Game.Scripts.BoardController;
 using Game.Scripts.Events;
 using Game.Scripts.TileActions.FlyerCreators;
-using Game.Scripts.Tiles;
 using Ixtarex.Util;
 using Game.Scripts.TapLogic;
 

@@ -4,8 +4,6 @@ using Game.Transitions;
 using Game.Scripts.BoardController;
 using Game.Scripts.Conditions;
 using Game.Animation;
-using Game.Scripts.Tiles;
-using Game.Scripts.Utils;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;
 using Game.Scripts.TapLogic;

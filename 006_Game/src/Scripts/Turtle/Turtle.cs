@@ -1,4 +1,3 @@
-using Ixtarex.Diagnostics;
 using Game.Components;
 using Game.DataTables;
 using Game.Scripts;
@@ -10,7 +9,6 @@ using Game.Utils;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Loaders;
-using Ixtarex.Engine.Vfx;
 
 namespace Game.Scripts.Turtle
 {

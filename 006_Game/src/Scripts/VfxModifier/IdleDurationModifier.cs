@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Vfx;
 using System;
 
 namespace Game.Scripts.VfxModifier

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Game.Managers;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 

@@ -1,4 +1,3 @@
-using Game.Managers;
 using Ixtarex.Engine;
 
 namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents

@@ -1,5 +1,4 @@
 using System;
-using Game.Managers;
 using Game.Scripts.Conditions;
 using Game.Scripts.Events;
 using Ixtarex.Engine;

@@ -1,5 +1,4 @@
 using Game.Scripts.Events;
-using Game.Scripts.Tiles;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;

@@ -1,7 +1,5 @@
 using Game.Animation;
 using Game.Scripts.Events;
-using Game.Scripts.Tiles;
-using Game.Scripts.Utils;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -1,7 +1,5 @@
-using Game.Scripts.Tiles;
 using Ixtarex.Engine;
 using Game.Scripts.TileActions.FlyerCreators;
-using Game.Scripts.Utils;
 using Game.Transitions;
 using System.Runtime.CompilerServices;
 using Game.Scripts.BoardController;

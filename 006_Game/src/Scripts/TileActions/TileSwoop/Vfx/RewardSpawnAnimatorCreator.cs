@@ -1,5 +1,4 @@
 using Game.Scripts.Events;
-using Game.Scripts.Tiles;
 using Ixtarex.Engine;
 using Game.Scripts.TileActions.TileSwoop.Settings.RewardSpawn;
 using Game.Transitions;

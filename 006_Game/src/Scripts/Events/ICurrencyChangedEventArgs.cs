@@ -1,0 +1,9 @@
+namespace Game.Scripts.Events
+{
+    /// <summary>
+    /// The payload of a change in a currency's amount (<see cref="CurrencyChangedEventArgs"/>).
+    /// </summary>
+    public interface ICurrencyChangedEventArgs
+    {
+    }
+}
