@@ -188,7 +188,7 @@ namespace Game.Scripts.BoardElements
             CreateOptions moverCreateOptions = CreateOptions.SetActive | CreateOptions.AutoDisable,
             System.Action additionalOnStart = null, System.Action additionalOnComplete = null)
         {
-            var flyDistance = Time.Seconds((float)DataTableManager.animation_Info.Get(flyerPathTemplateFileName).duration);
+            var flyDistance = Time.FromSeconds((float)DataTableManager.animation_Info.Get(flyerPathTemplateFileName).duration);
             flyDuration = flyDistance;
 
             var data = new Scripts.Events.EventManager.FlyerParameters(this.flyerPathTemplateFileName)
