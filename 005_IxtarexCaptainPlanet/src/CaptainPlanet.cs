@@ -1228,6 +1228,8 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         void ISystem.OnCreate()
         {
+            // The CRM's game options join the engine's performance options.
+            GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.AddProvider(this);
             Init();
         }
 
@@ -1241,6 +1243,7 @@ namespace Ixtarex.CaptainPlanet
 
         void ISystem.OnDestroy()
         {
+            GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.RemoveProvider(this);
             Kill();
         }
 
