@@ -148,6 +148,7 @@ namespace Ixtarex.Engine
         private            GameObject             layerScanObject;
         private readonly   WorldTimeManager       timeManager = new WorldTimeManager();
         private readonly   HashSet<Component>     groupedComponents = new HashSet<Component>();
+        private readonly   List<object>           componentVisitHandlers = new List<object>();
         private readonly   ConcurrentDictionary<Type, List<Tuple<Action<Component>, Action<Component>>>> ungroupedHandlers = new ConcurrentDictionary<Type, List<Tuple<Action<Component>, Action<Component>>>>();
 
         public partial struct ObjectRootInfo : IEqualityComparer<ObjectRootInfo>
@@ -1881,13 +1882,24 @@ namespace Ixtarex.Engine
             private readonly LevelArguments parameters;
             private readonly TimeSpan loadingTime;
 
+            /// <summary>
+            /// Before the level is built (Pre), or once it is (Post, with the loading time).
+            /// </summary>
+            public enum eType
+            {
+                Pre,
+                Post
+            }
+
             public LevelArguments Parameters { get; }
             public TimeSpan LoadingTime { get; }
+            public eType Phase { get; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public LoadingEventArgs(LevelArguments parameters)
             {
                 this.Parameters = parameters;
+                this.Phase = eType.Pre;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1895,6 +1907,7 @@ namespace Ixtarex.Engine
             {
                 this.Parameters = parameters;
                 this.LoadingTime = loadingTime;
+                this.Phase = eType.Post;
             }
         }
 
@@ -3431,6 +3444,38 @@ namespace Ixtarex.Engine
         private string WorldComponentsFile { [MethodImpl(MethodImplOptions.NoInlining)] set { this.worldComponentsFile = value; } get { return this.worldComponentsFile; } }
         #endregion
         #region World services
+        /// <summary>
+        /// Registers an object (a display object on the world's stage) to be visited by
+        /// VisitTilComponent; one registered twice is visited once.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddComponentVisitHandlers(object handler)
+        {
+            if (!this.componentVisitHandlers.Contains(handler))
+                this.componentVisitHandlers.Add(handler);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveComponentVisitHandlers(object handler)
+        {
+            this.componentVisitHandlers.Remove(handler);
+        }
+
+        /// <summary>
+        /// Hands each registered object of the type to the visitor, in the order they were
+        /// registered; the visitor may register or remove objects meanwhile.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void VisitTilComponent<T>(Action<T> visitor) where T : class
+        {
+            foreach (var handler in this.componentVisitHandlers.ToArray())
+            {
+                var target = handler as T;
+                if (target != null)
+                    visitor(target);
+            }
+        }
+
         /// <summary>
         /// The world's native side is gone (never made, or closed): nothing may reach it.
         /// </summary>

@@ -118,17 +118,20 @@ namespace Program.Tests.World
 		}
 
 		[Fact]
-		public void ALevelThatIsNotThereRaisesLoadingErrorAndNotLoadedScene()
+		public void ALevelThatIsNotThereRaisesLoadingSceneThenLoadingErrorAndNotLoadedScene()
 		{
 			LevelArguments failed = null;
 			Exception error = null;
 			bool loaded = false;
+			var phase = (Ixtarex.Engine.World.LoadingEventArgs.eType?)null;
+			this.world.LoadingScene += (sender, e) => phase = e.Phase;
 			this.world.LoadingError += (parameters, e) => { failed = parameters; error = e; };
 			this.world.LoadedScene += (sender, e) => loaded = true;
 			var arguments = new LevelArguments("Levels/NoSuchLevel");
 
 			this.world.LoadLevel(arguments);
 
+			Assert.Equal(Ixtarex.Engine.World.LoadingEventArgs.eType.Pre, phase);
 			Assert.Same(arguments, failed);
 			Assert.NotNull(error);
 			Assert.False(loaded);
