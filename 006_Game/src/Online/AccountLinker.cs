@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Game.Save;
-using Game.Util;
 using Newtonsoft.Json.Linq;
 
 namespace Game.Online {

@@ -3,7 +3,6 @@ using Game.Characters;
 using Game.Components;
 using Game.SaveData;
 using Game.Scripts;
-using Game.Scripts.Debugging;
 using Game.Scripts.Events;
 using Ixtarex.Engine;
 

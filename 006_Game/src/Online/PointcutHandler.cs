@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game.EventSystem;
-using Game.Missions;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Analytics.Aspects;
 using Game.Archetypes;
 using Game.Components;
 using Game.DataTables;

@@ -1,20 +1,11 @@
-using Game.Logics;
-using Game.Drones.TNR;
 using Game.Gameplay;
-using Game.Player;
-using Game.SocialEvents.TLE;
 using Ixtarex.Engine;
 using Ixtarex.Engine.OResult;
 using Ixtarex.Logs;
 using Game.Levels;
 using Ixtarex.Aspects;
-using Game.Achievement;
-using Ixtarex.Localization;
-using Game.DataFramework.DTO;
 using Game.Tracking;
-using Game.WCommon;
 using Newtonsoft.Json.Linq;
-using Game.Maps;
 
 using static Game.Tracking.GameTrackingComponent;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Game.Logics;
 using System.Collections.Generic;
 using Game.Networking;
 using Game.Online;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using dUI;
 using Game.Components;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;

@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using Game.Components;
-using Game.Debugs;
 using Game.Online;
 using Game.Rewards;
 using Game.SaveData;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using Game.Debugs;
 using Game.Online;
 using Game.Rewards;
 using Game.SocialEvents.Json;

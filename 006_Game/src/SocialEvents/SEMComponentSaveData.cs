@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Game.Debugs;
 using Game.SaveData;
 using Game.SocialEvents.Json;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using dUI;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;

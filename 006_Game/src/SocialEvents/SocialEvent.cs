@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
-using Game.DataTables.HomePage;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using Ixtarex.CaptainPlanet.Online.Models;
 using Newtonsoft.Json;
 
 namespace Game.SocialEvents

@@ -1,9 +1,7 @@
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Game.Utils.DataManagment;
 using Game.Components;
 using static Game.Scripts.GameLogic;
-using Game.Scripts.Sidekicks;
 using Game.Scripts;
 using static Ixtarex.Util.Logger;
 using System.Runtime.CompilerServices;

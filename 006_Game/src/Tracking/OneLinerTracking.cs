@@ -2,33 +2,19 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Game.Boosters;
 using Game.Components;
-using Game.Live;
 using Game.Scenes;
-using Game.Scenes.Boosters;
-using Game.Scenes.Booster_TakeReward;
-using Game.Scenes.SettingsMenu;
 using Game.Scripts;
-using Game.Scripts.BackEnd;
-using Game.Scripts.BackEnd.MessageData;
 using Game.Scripts.CharacterSkills;
 using static Game.Scripts.GameLogic;
 using Game.Scripts.GameLogic.QuestManagement;
-using Game.Scripts.Helpers;
-using Game.Scripts.Leaderboard;
 using Game.Scripts.ModalWindow;
-using Game.Scripts.Store.Promotion;
 using Game.Scripts.TapLogic;
-using Game.Tutorial;
-using Ixtarex.Analytics.Helpers;
-using Ixtarex.Analytics.Plus.Tracking.Definitions;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using static Ixtarex.Engine.World;
 using Ixtarex.Logs;
-using Ixtarex.SDKCommon;
 using Ixtarex.Sequences;
-using Ixtarex.SocialConnectivity;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
@@ -37,7 +23,6 @@ using Newtonsoft.Json.Linq;
 using UnityTranslation;
 
 using static Ixtarex.Util.Logger;
-using Game.Scripts.GameManagment;
 
 namespace Game.Tracking
 {

@@ -1,7 +1,6 @@
 using System;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Game.States;
 
 namespace Game.Utils
 {

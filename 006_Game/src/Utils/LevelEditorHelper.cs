@@ -1,5 +1,4 @@
 using Game.Components;
-using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
 
 namespace Game.Utils

@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Database;
 
 namespace Game.Utils
 {

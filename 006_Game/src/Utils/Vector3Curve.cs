@@ -9,6 +9,6 @@ namespace Game.Utils
 		/// </summary>
 		private readonly Curve[] curves = new Curve[3];
 
-		public void Add(float t, Vector3 value, CurveInterpolation interpolation = CurveInterpolation.CUBIC) { }
+		public void Add(float t, Vector3 value, CurveInterpolation interpolation = CurveInterpolation.Cubic) { }
 	}
 }

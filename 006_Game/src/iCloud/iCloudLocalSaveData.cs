@@ -6,9 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Game.Components;
 using Game.DataTables;
-using Game.ResearchAndTrade;
 using Game.SaveData;
-using Game.Upgrades;
 using Newtonsoft.Json.Linq;
 
 namespace Game.iCloud

@@ -1,7 +1,5 @@
-using Game.SourceGeneratedByDataholder;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Game.LuckyBoxes;
 using Game.Online;
 using Game.Rewards;
 

@@ -5,7 +5,6 @@ using Game.Components;
 using Game.DataTables;
 using Ixtarex.Engine;
 using Ixtarex.VSSFramework;
-using Game.LuckyBoxes;
 using Game.Rewards;
 
 namespace Game.SideProgress.BattlePass

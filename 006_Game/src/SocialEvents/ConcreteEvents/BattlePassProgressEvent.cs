@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Rewards;
-using Game.SocialEvents.Instantiating;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
 using Ixtarex.Iris.Common;
-using Ixtarex.Iris.Unity3D.Interop;
-using GameStateManagerStates;
 using Newtonsoft.Json;
 
 namespace Game.SocialEvents.ConcreteEvents

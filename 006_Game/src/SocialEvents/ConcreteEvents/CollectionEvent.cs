@@ -1,7 +1,6 @@
 using Ixtarex.Iris.Common;
 using Game.Rewards;
 using Game.SocialEvents.Scoring;
-using Game.SocialEvents.Instantiating;
 using System.Collections.Generic;
 using Ixtarex.Logs;
 using Ixtarex.Util;

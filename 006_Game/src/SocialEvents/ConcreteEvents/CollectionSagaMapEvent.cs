@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Game.Rewards;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using Game.Templates.GameplayCalendar;
 using Newtonsoft.Json;
 
 namespace Game.SocialEvents.ConcreteEvents

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Game.DynamicSequences.Pools;
-using Game.Events.StickerRace;
-using Game.Quests;
 using Game.Rewards;
 using Game.SocialEvents.BattlePass;
 using Game.SocialEvents.Rewarding;

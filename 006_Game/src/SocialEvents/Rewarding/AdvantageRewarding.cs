@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Rewards;
-using Game.SEM.TemplateReaders;
 using Game.SocialEvents.TemplateReaders;
 using Newtonsoft.Json.Linq;
 

@@ -4,22 +4,13 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using Game.Feature.EventManagement;
 using Game.Rewards;
 using Game.SaveData;
-using Game.SocialEvents.Requirements;
 using Game.SocialEvents.TemplateReaders;
-using Game.SocialEvents.Tooltips;
-using Game.SocialEvents.UIData;
 using Game.SideProgress;
 using Game.SideProgress.BattlePass;
-using Game.Tournament;
-using Bridges;
 using Game.Extensions;
-using Game.Popups;
 using Game.Tracking;
-using Services;
-using Toolkit.Reactive;
 using UserProfile;
 
 namespace Game.SocialEvents.Rewarding

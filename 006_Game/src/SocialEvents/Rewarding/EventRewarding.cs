@@ -1,10 +1,7 @@
 using System;
 using Ixtarex.Games.Logging;
-using Game.Feature.SocialEvents;
-using Game.SocialEvents.Requirements;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Services;
 
 namespace Game.SocialEvents.Rewarding
 {

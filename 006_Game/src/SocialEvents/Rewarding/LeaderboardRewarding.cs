@@ -1,13 +1,8 @@
-using Bridges;
-using Game.Popups.Rewards;
-using Game.SocialEvents.Requirements;
 using Game.SocialEvents.TemplateReaders;
 using Game.SocialEvents.Types;
-using Game.Tournament;
 using I2.Loc;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Services;
 using UserProfile;
 
 namespace Game.SocialEvents.Rewarding

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using Game.DataTables;
-using Game.Scripts.PowerUp;
 using System.Collections.Generic;
 using Game.Scripts;
 using System;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Components;
 using Game.Scripts;
-using Game.Scripts.Communication;
-using Game.Scripts.Communication.Messages;
 using Game.Scripts.Events;
 using Newtonsoft.Json.Linq;
 

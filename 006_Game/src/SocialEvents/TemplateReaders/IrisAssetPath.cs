@@ -1,11 +1,8 @@
 using Game.Components;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
-using Iris;
-using Iris.Files;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Project.Runtime.LayoutComponent;
 
 namespace Game.SocialEvents.TemplateReaders
 {

@@ -1,4 +1,3 @@
-using DataTables;
 using System.Runtime.CompilerServices;
 using Game.Components;
 using Newtonsoft.Json;

@@ -1,10 +1,8 @@
 using Ixtarex.Engine;
 using Game.Scripts;
 using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
-using Ixtarex.Templates.Scripts.Events;
 
 using ColliderType = Ixtarex.Engine.ColliderType;
-using Manhattan.NET;
 using VxColor = Ixtarex.Engine.Color;
 namespace Game.Utils.Collider
 {
