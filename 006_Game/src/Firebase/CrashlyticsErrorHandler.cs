@@ -39,6 +39,10 @@ namespace Game.Firebase
 
         void ITemplateErrorHandler.OnTemplateException(TObject tobject, string fileName, Exception e)
         {
+            // Logged only when LogException is set; the exception also goes on to ErrorHandler.
+            if (_logException)
+                FirebaseCrashlytics.LogError($"Template exception in {fileName}: {e}");
+            _errorHandler?.OnTemplateException(tobject, fileName, e);
         }
     }
 }
