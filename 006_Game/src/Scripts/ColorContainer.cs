@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.VSSFramework;
 using Game.DataTables;
 using Game.Scripts.BoardElements;
 using Game.Scripts.TapLogic;

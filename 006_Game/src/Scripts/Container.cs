@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Box2DFramework;
 using Ixtarex.Engine;
 using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.VSSFramework;
 using Game.DataTables;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Collectors;

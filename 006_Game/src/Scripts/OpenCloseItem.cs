@@ -10,7 +10,6 @@ namespace Game.Scripts
     using Ixtarex.Templates;
     using System.Diagnostics;
     using Game.Scripts.Stages;
-    using Game.Components.Stages;
     using Game.Scripts.LevelGenerator;
     using Game.DataTables;
     using Game.Scripts.BoardElements;
@@ -125,7 +124,7 @@ namespace Game.Scripts
                 }
                 else if (this.tileLightUp == null)
                 {
-                    this.TileLightUp = this.ContainedTile.GetComponent<TileLightUp>();
+                    this.TileLightUp = this.ContainedTile.GameObject.GetComponent<TileLightUp>();
                 }
             }
         }
@@ -205,13 +204,13 @@ namespace Game.Scripts
         {
             base.OnAttach(tile);
 
-            Owner.GetComponent<MoveableTile>().OnMoveEnded += OnMoveEnded;
+            GameObject.GetComponent<MoveableTile>().OnMoveEnded += OnMoveEnded;
         }
 
         public override void OnDetach(Tile to) {
             base.OnDetach(to);
 
-            Owner.GetComponent<MoveableTile>().OnMoveEnded -= OnMoveEnded;
+            GameObject.GetComponent<MoveableTile>().OnMoveEnded -= OnMoveEnded;
         }
 
         /// <summary>
@@ -232,7 +231,7 @@ namespace Game.Scripts
         /// </summary>
         private void OnMoveEnded()
         {
-            var cbds = Owner.GetComponents<OpenCloseItem>();
+            var cbds = GameObject.GetComponents<OpenCloseItem>();
             foreach(var cb in cbds)
             {
                 cb.UpdateState();
@@ -243,8 +242,8 @@ namespace Game.Scripts
         /// Callbacks run before the prefab swap, so handlers still see the previous prefab.
         /// </summary>
         private void UpdateState() {
-            var tile = Owner as Tile;
-            var prefabComponent = tile.GetComponent<PrefabComponent>();
+            var tile = GameObject.GetComponent<Tile>();
+            var prefabComponent = tile.GameObject.GetComponent<PrefabComponent>();
 
             var opened = IsOpen;
             if (opened)
@@ -270,7 +269,7 @@ namespace Game.Scripts
                 {
                     if (this.tileLightUp == null)
                     {
-                        this.TileLightUp = this.ContainedTile.GetComponent<TileLightUp>();
+                        this.TileLightUp = this.ContainedTile.GameObject.GetComponent<TileLightUp>();
                     }
                 }
                 else
@@ -292,7 +291,7 @@ namespace Game.Scripts
             var content = ContainedTile;
             if (content != null) {
                 ContainedTile = null;
-                content.GetComponent<TileLightUp>().Release();
+                content.GameObject.GetComponent<TileLightUp>().Release();
             }
         }
 
@@ -305,10 +304,10 @@ namespace Game.Scripts
             set
             {
                 tileLightUp = value;
-                containedTile = Owner as Tile;
+                containedTile = GameObject.GetComponent<Tile>();
                 if (ContainedTile != null)
                 {
-                    ContainedTile.GetComponent<TileLightUp>().Tag = this;
+                    ContainedTile.GameObject.GetComponent<TileLightUp>().Tag = this;
                 }
             }
         }
@@ -318,7 +317,7 @@ namespace Game.Scripts
             if (ContainedTile != null)
             {
                 // Alpha 0x7f is 127 of 255, about half-opaque black; ResetDarkening uses alpha 0.
-                ContainedTile.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x7f));
+                ContainedTile.GameObject.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x7f));
             }
         }
 
@@ -326,7 +325,7 @@ namespace Game.Scripts
         {
             if (ContainedTile != null)
             {
-                ContainedTile.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x00));
+                ContainedTile.GameObject.GetComponent<TileLightUp>().SetFadeColor(Color.RGBA(0, 0, 0, 0x00));
             }
         }
 
@@ -334,7 +333,7 @@ namespace Game.Scripts
         {
             if (ContainedTile != null)
             {
-                ContainedTile.GetComponent<TileLightUp>().SetFadeColor(fadeTo);
+                ContainedTile.GameObject.GetComponent<TileLightUp>().SetFadeColor(fadeTo);
             }
         }
     }
