@@ -36,15 +36,6 @@ namespace Ixtarex.Engine
 				this.commands.Enqueue(command);
 		}
 
-		public int Count
-		{
-			get
-			{
-				lock (this.commands)
-					return this.commands.Count;
-			}
-		}
-
 		/// <summary>
 		/// Runs the work queued so far, in order, under the guard.
 		/// </summary>
