@@ -25,11 +25,11 @@ namespace Game
 
         public override void OnReadyForDownload(AssetReadyForDownloadContext i_context)
         {
-            Verbose.LogWarning("Strategy => OnReadyForDownload => " + i_context.AssetToDownload.Name);
+            Log.Warning("Strategy => OnReadyForDownload => " + i_context.Asset.Name);
             // The attempt is counted even for Default groups that are skipped below.
-            IncrementRetryCount(i_context.AssetToDownload.Name);
+            IncrementRetryCount(i_context.Asset.Name);
             // Avoid installing Default groups automatically
-            if (mDLCManager.CheckIfGroupIsDefault(i_context.AssetToDownload.Name) == false)
+            if (mDLCManager.CheckIfGroupIsDefault(i_context.Asset.Name) == false)
             {
                 mDLCManager.eventLockStep = EventLockStep.EVENT_STEP_DOWNLOADING;
                 base.OnReadyForDownload(i_context);
@@ -38,33 +38,33 @@ namespace Game
 
         public override void OnDownloadStarted(AssetDownloadStartedContext i_context)
         {
-            Verbose.LogWarning("Strategy => OnDownloadStarted => " + i_context.InstalledAsset.Name);
+            Log.Warning("Strategy => OnDownloadStarted => " + i_context.Asset.Name);
             base.OnDownloadStarted(i_context);
         }
 
         public override void OnReadyForPostProcess(AssetReadyForPostProcessContext i_context)
         {
-            Verbose.LogWarning("Strategy => OnReadyForPostProcess => " + i_context.InstalledAsset.Name);
+            Log.Warning("Strategy => OnReadyForPostProcess => " + i_context.Asset.Name);
             mDLCManager.eventLockStep = EventLockStep.EVENT_STEP_INSTALLING;
             base.OnReadyForPostProcess(i_context);
         }
 
         public override void OnDownloadError(AssetDownloadErrorContext i_context)
         {
-            Verbose.LogWarning("Strategy => OnDownloadError => " + i_context.AssetDownloading.Name + " =>1 " + i_context.ErrorInfo.ErrorDescription + ",  ErrorCode : " + i_context.ErrorInfo.ErrorCode);
+            Log.Warning("Strategy => OnDownloadError => " + i_context.Asset.Name + " =>1 " + i_context.Result.Description + ",  ErrorCode : " + i_context.Result.Code);
 
             // For these three error codes the step is set only while the count is at most
             // kmaxNumberOfRetries. With 10, failures on attempts 1 to 11 set it and later ones do
             // not. Every other error code always sets it.
-            if (i_context.ErrorInfo.ErrorCode == AssetError.AssetError_DownloadFailed ||
-            i_context.ErrorInfo.ErrorCode == AssetError.AssetError_InstallFailed ||
-            i_context.ErrorInfo.ErrorCode == AssetError.AssetError_NetworkError)
+            if (i_context.Result.Code == ResultCode.ErrorDownloadingAsset ||
+            i_context.Result.Code == ResultCode.ErrorInstallingAsset ||
+            i_context.Result.Code == ResultCode.ErrorNoConnection)
             {
                 // This lookup needs an entry made by OnReadyForDownload; for a name never seen
                 // here the indexer throws.
-                if (mRetryCountMap[i_context.AssetDownloading.Name] <= kmaxNumberOfRetries)
+                if (mRetryCountMap[i_context.Asset.Name] <= kmaxNumberOfRetries)
                 {
-                    Verbose.LogWarning("Strategy Retrying Download for :" + i_context.AssetDownloading.Name + "Retry Count : " + mRetryCountMap[i_context.AssetDownloading.Name]);
+                    Log.Warning("Strategy Retrying Download for :" + i_context.Asset.Name + "Retry Count : " + mRetryCountMap[i_context.Asset.Name]);
                     mDLCManager.SetDLCStep(GameDLCStep.STATE_DOWNLOAD_ERROR);
                 }
             }
@@ -79,16 +79,16 @@ namespace Game
 
         public override void OnPostProcessError(AssetPostProcessErrorContext i_context)
         {
-            Verbose.LogWarning("Strategy => OnPostProcessError => " + i_context.AssetToPostProcess.Name + ",  ErrorCode : " + i_context.ErrorInfo.ErrorCode);
+            Log.Warning("Strategy => OnPostProcessError => " + i_context.Asset.Name + ",  ErrorCode : " + i_context.Result.Code);
             mDLCManager.SetDLCStep(GameDLCStep.STATE_DOWNLOAD_ERROR);
             base.OnPostProcessError(i_context);
         }
 
         public override void OnInstalled(AssetInstalledContext i_context)
         {
-            Verbose.LogWarning("Strategy => OnInstalled => " + i_context.InstalledAsset.Name);
-            ResetRetryCount(i_context.InstalledAsset.Name);
-            mDLCManager.HandleOnInstalled(i_context.InstalledAsset.Name);
+            Log.Warning("Strategy => OnInstalled => " + i_context.Asset.Name);
+            ResetRetryCount(i_context.Asset.Name);
+            mDLCManager.HandleOnInstalled(i_context.Asset.Name);
             base.OnInstalled(i_context);
         }
 

@@ -227,14 +227,14 @@ namespace Game
 
 		private void ContinueInstallation(Installation installation)
 		{
-			if (installation.IsDone)
+			if (installation.IsFinished)
 				return;
 
 			if(installationState[installation] == InstallationState.Started)
 				return; // Installation proccess can be issued more than one time... lets give some initial time to finish!
 
-			if(installation.Paused)
-				installation.Continue();
+			if(installation.IsPaused)
+				installation.Resume();
 			else
 				installation.Start();
 		}
@@ -304,7 +304,7 @@ namespace Game
 
 				case InstallationState.Started:
 					if(!installation.CanBeCancelled)
-						installation.Continue();
+						installation.Resume();
 					break;
 
 				case InstallationState.Paused:
@@ -329,7 +329,7 @@ namespace Game
 			// Id to the latest byte count.
 			lock (progresses)
 			{
-				progresses[currentInstallation.Id] = e.ActualBytes;
+				progresses[currentInstallation.Id] = e.Progress.CurrentValue;
 			}
 			installationState[(Installation) sender] = InstallationState.Started;
 		}
@@ -763,7 +763,7 @@ namespace Game
 				inactiveInstallations.AddRange(activeInstallations.Keys);
 				foreach (var installation in activeInstallations.Values)
 				{
-					if (!installation.IsDone)
+					if (!installation.IsFinished)
 						if (!cancelledInstallations.Contains(installation.Id))
 							installation.Pause();
 				}
@@ -1101,7 +1101,7 @@ namespace Game
 
 
 		public override void OnInitializationError(InitializationErrorContext i_context)
-			=> assetManagerDelagete.OnInitializationFailed(i_context.ActualResult);
+			=> assetManagerDelagete.OnInitializationFailed(i_context.Result);
 
 
 		public override void OnUpdateCheckOk(UpdateContext updateContext)
@@ -1109,7 +1109,7 @@ namespace Game
 
 
 		public override void OnUpdateCheckError(UpdateErrorContext i_context)
-			=> assetManagerDelagete.OnTocUpdateFailed(i_context.ActualResult.AssertError());
+			=> assetManagerDelagete.OnTocUpdateFailed(i_context.Result.AssertError());
 
 
 		public override void OnSwitchedToUpdateOk(SwitchedToUpdateContext i_context)
@@ -1117,6 +1117,6 @@ namespace Game
 
 
 		public override void OnSwitchedToUpdateError(SwitchedToUpdateErrorContext i_context)
-			=> assetManagerDelagete.OnTocUpdateFailed(i_context.ActualResult.AssertError());
+			=> assetManagerDelagete.OnTocUpdateFailed(i_context.Result.AssertError());
 	}
 }
