@@ -43,7 +43,7 @@ namespace Game.SideProgress
 
 		public SideProgressEvent ActiveEvent { [MethodImpl(MethodImplOptions.NoInlining)] private set => activeEvent = value; get => activeEvent; }
 		public SideProgressEvent ConfiguredEvent { [MethodImpl(MethodImplOptions.NoInlining)] private set => configuredEvent = value; get => configuredEvent; }
-		EventState IBattlePassDataProvider.EventCheckState { [MethodImpl(MethodImplOptions.NoInlining)] set => SaveData.EventState = value; }
+		EventState IBattlePassDataProvider.EventCheckState { [MethodImpl(MethodImplOptions.NoInlining)] set => SaveData.EventCheckState = value; }
 		public BattlePassManager BattlePass { [MethodImpl(MethodImplOptions.NoInlining)] private set => battlepass = value; get => battlepass; }
 		string IBattlePassDataProvider.Id { [MethodImpl(MethodImplOptions.NoInlining)] get => "SideProgressEvent"; }
 		string IBattlePassDataProvider.UIEventId { [MethodImpl(MethodImplOptions.NoInlining)] get => "SideProgressEvent"; }
