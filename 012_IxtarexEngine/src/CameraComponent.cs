@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
@@ -7,13 +9,73 @@ namespace Ixtarex.Engine {
 	[Scriptable]
 	[Component("Graphics/Camera", false), KeepInHeadlessMode(false)]
 	public partial class CameraComponent : SceneNodeComponent, IFastAccess {
+		#region Cameras and their views
+		private static readonly List<CameraComponent> all = new List<CameraComponent>();
+
+		/// <summary>
+		/// Every camera created and not yet destroyed, in the order they were created. A copy, so
+		/// the caller may destroy cameras while it walks them.
+		/// </summary>
+		public static IEnumerable<CameraComponent> All {
+			get { lock (all) return all.ToArray(); }
+		}
+
+		/// <summary>
+		/// The first camera of All, or null when there is none.
+		/// </summary>
+		public static CameraComponent Any() {
+			return Any<CameraComponent>();
+		}
+
+		/// <summary>
+		/// The first camera of All that is a T, or null when there is none.
+		/// </summary>
+		public static T Any<T>() where T : CameraComponent {
+			return All.OfType<T>().FirstOrDefault();
+		}
+
+		/// <summary>
+		/// The view this camera was last rendered into (GameView.Render sets it); null until then.
+		/// </summary>
+		internal GameView view;
+
+		/// <summary>
+		/// Drops the main view: no camera points to it any more, and its native view is destroyed.
+		/// MainLoop calls it while closing, before the native loop goes.
+		/// </summary>
+		public static void ClearMainView() {
+			GameView mainView = MainView.View;
+			MainView.View = null;
+			if (mainView == null)
+				return;
+			foreach (CameraComponent camera in All) {
+				if (camera.view == mainView)
+					camera.view = null;
+			}
+			mainView.Dispose();
+		}
+
+		protected override void OnDestroy() {
+			lock (all) all.Remove(this);
+		}
+		#endregion
+
 		#region Perform-Time-Changeable Functions
 		/// <summary>
 		/// Runs at creation and again at every activation, so a reactivated camera gets its fast
 		/// value methods set again.
 		/// </summary>
 		protected override void OnCreate() {
+			lock (all) all.Add(this);
 			SetFastValueMethods ();
+		}
+
+		/// <summary>
+		/// The fast values of a camera (Near, Far, FOV, ...) go straight to its native camera, so
+		/// that camera is made here, before the first of them is set.
+		/// </summary>
+		private void SetFastValueMethods() {
+			self = CachedPointer;
 		}
 		public override void OnActivate() {
 			SetFastValueMethods ();
@@ -79,25 +141,44 @@ namespace Ixtarex.Engine {
 		/// the camera is instead pulled onto RenderScene.Plane along its viewing axis, and it does
 		/// not move at all when that ray misses the plane.
 		/// </summary>
+		/// <summary>
+		/// A camera stands where its game object stands.
+		/// </summary>
+		public Vector3 WorldPosition {
+			get { return GameObject.WorldPosition; }
+		}
+
+		public Vector3 RightVector {
+			get { Vector3 ret; unsafe { CameraComponent_GetRightVector(self, (System.IntPtr)(&ret)); } return ret; }
+		}
+
+		public Vector3 UpVector {
+			get { Vector3 ret; unsafe { CameraComponent_GetUpVector(self, (System.IntPtr)(&ret)); } return ret; }
+		}
+
+		public Vector3 FrontVector {
+			get { Vector3 ret; unsafe { CameraComponent_GetFrontVector(self, (System.IntPtr)(&ret)); } return ret; }
+		}
+
 		public void Move(float right, float up, float forward, bool lockPlane = false) {
 			Vector3 displacement = RightVector * right + UpVector * up + FrontVector * forward;
 
 			if (lockPlane) {
 				Vector3 point;
 				// A forward of zero or less casts the ray backwards along -FrontVector.
-				if (RenderScene.Plane.IntersectionTest(this.AbsolutePosition, forward > 0.0f ? FrontVector : -FrontVector, out point)) {
+				if (RenderScene.Plane.IntersectionTest(this.WorldPosition, forward > 0.0f ? FrontVector : -FrontVector, out point)) {
 					// Pure forward motion lands exactly on the hit point; only the sign of forward
 					// matters here, not its size.
 					if (right == 0 && up == 0) {
-						displacement = (point - AbsolutePosition);
+						displacement = (point - WorldPosition);
 					}
 					else
-						displacement = (point - AbsolutePosition) + RightVector * right + UpVector * up;
+						displacement = (point - WorldPosition) + RightVector * right + UpVector * up;
 				} else
 					displacement = Vector3.Zero;
 			}
 
-			Position = Position + displacement;
+			GameObject.LocalPosition = GameObject.LocalPosition + displacement;
 		}
 
 		/// <summary>
@@ -105,11 +186,11 @@ namespace Ixtarex.Engine {
 		/// moved by (0,1,0), gets Position (3,1,0).
 		/// </summary>
 		public void MoveWorldPosition(Vector3 direction) {
-			Vector3 worldPos = AbsolutePosition;
-			if (Parent != null)
-				worldPos -= Parent.AbsolutePosition;
+			Vector3 worldPos = WorldPosition;
+			if (GameObject.Parent != null)
+				worldPos -= GameObject.Parent.WorldPosition;
 
-			Position = worldPos + direction;
+			GameObject.LocalPosition = worldPos + direction;
 		}
 
 		/// <summary>
@@ -121,7 +202,7 @@ namespace Ixtarex.Engine {
 			pitch = Angle.FromClamped(pitch.DegreeValue, -maxPitch.DegreeValue, maxPitch.DegreeValue);
 
 			// LocalRotation is replaced outright, so any previous roll is lost.
-			this.LocalRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
+			GameObject.LocalRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
 		}
 		
 		
@@ -132,17 +213,25 @@ namespace Ixtarex.Engine {
 		public void Orbit(Vector3 aroundPoint, Angle yaw, Angle pitch, Angle maxPitch) {
 			pitch = Angle.FromClamped(pitch.DegreeValue, -maxPitch.DegreeValue, maxPitch.DegreeValue);
 
-			this.LocalAbsoluteRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
-			FixedDistanceMoveTo(aroundPoint, AbsolutePosition, WorldPosition);
+			GameObject.WorldRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
+			FixedDistanceMoveTo(aroundPoint, WorldPosition);
 		}
 		
+		/// <summary>
+		/// Keeps the camera as far from point as it is from position, and places it on its own
+		/// viewing axis, so it looks at point from there.
+		/// </summary>
+		private void FixedDistanceMoveTo(Vector3 point, Vector3 position) {
+			GameObject.WorldPosition = point - FrontVector * Vector3.Distance(point, position);
+		}
+
 		/// <summary>
 		/// Aims the camera at point in two steps: an axis-angle turn taking +Z onto the view
 		/// direction, then a roll about the camera's forward axis that lines its up vector up with
 		/// the requested one.
 		/// </summary>
 		public void LookAt(Vector3 point, Vector3 up) {
-			Vector3 dir = point - this.AbsolutePosition;
+			Vector3 dir = point - this.WorldPosition;
 			// Check for 0-length normals
 			float tpsTest = dir.x * dir.x + dir.y * dir.y + dir.z * dir.z; 
 			// A squared length under 0.0001 means the point is closer than 0.01 units; the
@@ -155,7 +244,7 @@ namespace Ixtarex.Engine {
 			// When dir and up are parallel their cross product is zero, so a helper vector is
 			// built from dir instead. For dir (0,1,0) the helper is (0,0,-1), giving right
 			// (-1,0,0) and up (0,0,-1).
-			if (dirXUp.Magnitude() == 0) { // N & Up are parallel
+			if (dirXUp.Length == 0) { // N & Up are parallel
 				Vector3 right = Vector3.Cross (dir, new Vector3 (dir.x, dir.z, -dir.y));
 				up = Vector3.Cross (right, dir);
 			} else {
@@ -169,17 +258,17 @@ namespace Ixtarex.Engine {
 			cross.Normalize();
 			float angle = (float)System.Math.Acos(Vector3.Dot((new Vector3(0,0,1)), dir));
 			Quaternion rotation;
-			LocalAbsoluteRotation = rotation = new Quaternion(cross, angle);
+			GameObject.WorldRotation = rotation = new Quaternion(cross, Angle.FromRadians(angle));
 			
 			Vector3 camUp = rotation * new Vector3(0,1,0); 
 			Vector3 camForward = rotation * new Vector3(0,0,-1);
 			
 			// Signed angle from the wanted up to the camera's current up, measured about its
 			// forward axis; rolling by its negative closes that gap.
-			float rightAngle = Vector3.SignedAngle(up, camUp, camForward);
+			float rightAngle = (float)System.Math.Atan2(Vector3.Dot(Vector3.Cross(up, camUp), camForward), Vector3.Dot(up, camUp));
 			Angle rollImprovement = Angle.FromRadians(-rightAngle);
 
-			LocalRotation = new Quaternion(rollImprovement, 0, 0, 1) * LocalRotation;	
+			GameObject.LocalRotation = new Quaternion(new Vector3(0, 0, 1), rollImprovement) * GameObject.LocalRotation;	
 		}
 		#endregion
 
@@ -293,9 +382,9 @@ namespace Ixtarex.Engine {
 		private static extern void CameraComponent_SetClearColor(System.IntPtr self, System.IntPtr value);
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_GetClearColor(System.IntPtr self, System.IntPtr ret);
-		public Color ClearColor {
+		public unsafe Color ClearColor {
 			set {
-				CameraComponent_SetClearColor(self, Marshalling.ToNative(value));
+				CameraComponent_SetClearColor(self, (System.IntPtr)(&value));
 			}
 		}
 		
@@ -332,51 +421,51 @@ namespace Ixtarex.Engine {
 		/// Native writes the matrix into a buffer allocated here, and ToManaged reads it back. The
 		/// matrix getters below follow the same pattern, and each read makes a fresh native call.
 		/// </summary>
-		public Matrix4 Projection { 
+		public unsafe Matrix4 Projection { 
 			get {
-				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
-				CameraComponent_GetProjection(self, retPtr);
-				return Marshalling.ToManaged<Matrix4>(retPtr);
+				Matrix4 ret;
+				CameraComponent_GetProjection(self, (System.IntPtr)(&ret));
+				return ret;
 			}
 		}
 		
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_GetView(System.IntPtr self, System.IntPtr ret);
-		public Matrix4 View { 
+		public unsafe Matrix4 View { 
 			get {
-				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
-				CameraComponent_GetView(self, retPtr);
-				return Marshalling.ToManaged<Matrix4>(retPtr);
+				Matrix4 ret;
+				CameraComponent_GetView(self, (System.IntPtr)(&ret));
+				return ret;
 			}
 		}
 		
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_GetViewProjection(System.IntPtr self, System.IntPtr ret);
-		public Matrix4 ViewProjection { 
+		public unsafe Matrix4 ViewProjection { 
 			get {
-				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
-				CameraComponent_GetViewProjection(self, retPtr);
-				return Marshalling.ToManaged<Matrix4>(retPtr);
+				Matrix4 ret;
+				CameraComponent_GetViewProjection(self, (System.IntPtr)(&ret));
+				return ret;
 			}
 		}
 		
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_GetViewProjectionInverse(System.IntPtr self, System.IntPtr ret);
-		public Matrix4 ViewProjectionInverse { 
+		public unsafe Matrix4 ViewProjectionInverse { 
 			get {
-				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
-				CameraComponent_GetViewProjectionInverse(self, retPtr);
-				return Marshalling.ToManaged<Matrix4>(retPtr);
+				Matrix4 ret;
+				CameraComponent_GetViewProjectionInverse(self, (System.IntPtr)(&ret));
+				return ret;
 			}
 		}
 		
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_GetProjectionInverse(System.IntPtr self, System.IntPtr ret);
-		public Matrix4 ProjectionInverse { 
+		public unsafe Matrix4 ProjectionInverse { 
 			get {
-				System.IntPtr retPtr = Marshalling.MarshalAllocStruct<Matrix4>();
-				CameraComponent_GetProjectionInverse(self, retPtr);
-				return Marshalling.ToManaged<Matrix4>(retPtr);
+				Matrix4 ret;
+				CameraComponent_GetProjectionInverse(self, (System.IntPtr)(&ret));
+				return ret;
 			}
 		}
 
@@ -422,9 +511,9 @@ namespace Ixtarex.Engine {
 		private static extern void CameraComponent_GetProjectionOffset_private(System.IntPtr self, System.IntPtr ret);
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_SetProjectionOffset_private(System.IntPtr self, System.IntPtr value);
-		protected Vector2 ProjectionOffset_private {
+		protected unsafe Vector2 ProjectionOffset_private {
 			set {
-				CameraComponent_SetProjectionOffset_private(self, Marshalling.ToNative(value));
+				CameraComponent_SetProjectionOffset_private(self, (System.IntPtr)(&value));
 			}
 		}
 		public void SetProjectionOffset(Vector2 offset) {
@@ -455,8 +544,8 @@ namespace Ixtarex.Engine {
 		/// <summary>
 		/// This overload marshals the render pass state and hands it to native along with the bits.
 		/// </summary>
-		public void ApplyTransform(CameraTransformBit transformBits, GraphicsSystem.RenderPassState state) {
-			ApplyTransform_private(transformBits, Marshalling.ToNative(state));
+		public unsafe void ApplyTransform(CameraTransformBit transformBits, GraphicsSystem.RenderPassState state) {
+			ApplyTransform_private(transformBits, (System.IntPtr)(&state));
 		}
 
 		#endregion

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using Ixtarex.Templates;
+using Ixtarex.Engine.Editor;
 
 namespace Ixtarex.Engine
 {
@@ -13,6 +15,8 @@ namespace Ixtarex.Engine
         bool mainView = false;
         bool editorView = false;
         RenderTarget viewTarget;
+        RenderTarget deferredViewTarget;
+        static readonly List<GameView> views = new List<GameView>();
 
         World world;
         bool renderInProgress = false;
@@ -53,6 +57,47 @@ namespace Ixtarex.Engine
             // Dispose raises Disposing before CloseHandle, so this handler can still destroy the
             // view target while the native view exists.
             this.Disposing += this.GameView_Disposing;
+            lock (GameView.views)
+                GameView.views.Add(this);
+        }
+
+        /// <summary>
+        /// Swaps the buffers of every view not yet disposed.
+        /// </summary>
+        public static void SwapAllView()
+        {
+            GameView[] all;
+            lock (GameView.views)
+                all = GameView.views.ToArray();
+            foreach (GameView view in all)
+                view.SwapBuffers();
+        }
+
+        /// <summary>
+        /// The screen target of this view's display, made when first asked for.
+        /// </summary>
+        public RenderTarget ViewTarget
+        {
+            get { return this.viewTarget ?? (this.viewTarget = new RenderTarget(GameView.GameView_GetDisplayId_private(this.self))); }
+        }
+
+        /// <summary>
+        /// The second screen target of this view's display, which deferred rendering draws into,
+        /// made when first asked for.
+        /// </summary>
+        public RenderTarget DeferredViewTarget
+        {
+            get { return this.deferredViewTarget ?? (this.deferredViewTarget = new RenderTarget(GameView.GameView_GetDisplayId_private(this.self))); }
+        }
+
+        /// <summary>
+        /// Hands the size of this view, in pixels, to action.
+        /// </summary>
+        public unsafe void GetSize(Action<Vector2> action)
+        {
+            Vector2 size;
+            GameView.GameView_GetSize(this.self, (IntPtr)(&size));
+            action(size);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -91,6 +136,59 @@ namespace Ixtarex.Engine
             get
             {
                 return this.world;
+            }
+        }
+
+        /// <summary>
+        /// The post process this view made for itself, or null.
+        /// </summary>
+        public SSAOPostProcess PostProcess { get; private set; }
+
+        /// <summary>
+        /// The screen capture of the main view in progress, or null; removing a component finishes it.
+        /// </summary>
+        public ScreenCapture MainViewCaptureOn { get; private set; }
+
+        /// <summary>
+        /// Starts capturing this view into file; the capture is finished when a component of the
+        /// world is removed. False when the native view refuses.
+        /// </summary>
+        public bool BeginCaptureScreen(string file = DefaultCaptureFile)
+        {
+            if (!GameView.GameView_BeginCaptureScreen(this.self))
+                return false;
+            this.MainViewCaptureOn = new ScreenCapture(this, file);
+            return true;
+        }
+
+        /// <summary>
+        /// A capture of a view under way, written to its file when finished.
+        /// </summary>
+        public class ScreenCapture
+        {
+            readonly GameView view;
+            readonly string file;
+
+            internal ScreenCapture(GameView view, string file)
+            {
+                this.view = view;
+                this.file = file;
+            }
+
+            /// <summary>
+            /// Ends the capture and writes the file; false when the native view could not.
+            /// </summary>
+            public bool Finish()
+            {
+                IntPtr filename = StringMarshaler.Instance.ConvertManagedToNative(this.file);
+                try
+                {
+                    return GameView.GameView_EndCaptureScreen_private(this.view.self, filename);
+                }
+                finally
+                {
+                    StringMarshaler.Instance.CleanUpNativeData(filename);
+                }
             }
         }
 
@@ -163,7 +261,7 @@ namespace Ixtarex.Engine
         /// </summary>
         /// <param name="c">The c.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void world_AnyComponentRemoved(ComponentListItemArgs c)
+        private void world_AnyComponentRemoved(object sender, ComponentListItemArgs c)
         {
             // Any component removal, camera or not, finishes and clears an active main-view
             // capture.
@@ -173,9 +271,9 @@ namespace Ixtarex.Engine
                 this.MainViewCaptureOn = null;
             }
             // Only camera removals trigger picking a replacement camera.
-            if (c.Component.IsFromType<CameraComponent>())   //other cameras dont matter
+            if (c.Component is CameraComponent)   //other cameras dont matter
             {
-                if (c.Component.IsFromType<MainCameraComponent>())
+                if (c.Component is MainCameraComponent)
                     this.camera = null;
 
                 // Prefers MainCameraComponent.Any, then falls back to CameraComponent.Any; if both
@@ -202,7 +300,7 @@ namespace Ixtarex.Engine
             {
                 // The view follows its camera: the world becomes the camera's owner, and the
                 // camera points back here so its view targets can be found later.
-                this.World = this.camera.Components.Owner;
+                this.World = this.camera.World;
                 this.camera.view = this;
             }
 
@@ -338,6 +436,8 @@ namespace Ixtarex.Engine
         {
             //dispose managed objs
             if (this.Disposing != null) { this.Disposing(); this.Disposing = null; };
+            lock (GameView.views)
+                GameView.views.Remove(this);
             // Disposing handlers run first, while the native handle is still valid.
             this.CloseHandle();
 

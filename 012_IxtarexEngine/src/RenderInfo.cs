@@ -73,7 +73,7 @@ namespace Ixtarex.Engine
         /// Derived rather than stored: true only while the handle set through ViewId equals
         /// Engine.MainView.
         /// </summary>
-        public bool IsMainView { get { return _view == Engine.MainView; } }
+        public bool IsMainView { get { return _view == Engine.MainView.Self; } }
         /// <summary>
         /// Set independently of ViewId; nothing here keeps it consistent with IsMainView.
         /// </summary>

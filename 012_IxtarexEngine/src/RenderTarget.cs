@@ -676,6 +676,8 @@ namespace Ixtarex.Engine
             }
         }
 
+        public void Destroy() { this.Dispose(); }
+
         public void Dispose()
         {
             ((IDisposable)this).Dispose();
