@@ -55,6 +55,23 @@ namespace Ixtarex.Engine {
 			mainView.Dispose();
 		}
 
+		/// <summary>
+		/// The native camera, made when first asked for.
+		/// </summary>
+		public System.IntPtr Self {
+			get { return CachedPointer; }
+		}
+
+		/// <summary>
+		/// What the world renders while this is its main camera (RenderFilter bits); at first all.
+		/// </summary>
+		public int RenderFilterMask { get; set; } = (int)RenderFilter.All;
+
+		/// <summary>
+		/// How the world sorts opaque objects while this is its main camera.
+		/// </summary>
+		public OpaqueSortingMethod OpaqueSortingMethod { get; set; } = OpaqueSortingMethod.FrontToBackDistanceFirst;
+
 		protected override void OnDestroy() {
 			lock (all) all.Remove(this);
 		}
@@ -79,6 +96,8 @@ namespace Ixtarex.Engine {
 		}
 		public override void OnActivate() {
 			SetFastValueMethods ();
+			if (main && World != null)
+				World.MainCamera = this;
 		}
 		public override void OnDeactivate() {
 		}
@@ -278,11 +297,13 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern float CameraComponent_GetNear_private(System.IntPtr self);
 		protected float Near_private {
+			get { return CameraComponent_GetNear_private(self); }
 			set {
 				CameraComponent_SetNear_private(self, value);
 			}
 		}
 		public float Near {
+			get { return Near_private; }
 			set {
 				Near_private = value;
 			}
@@ -293,11 +314,13 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern float CameraComponent_GetFar_private(System.IntPtr self);
 		protected float Far_private {
+			get { return CameraComponent_GetFar_private(self); }
 			set {
 				CameraComponent_SetFar_private(self, value);
 			}
 		}
 		public float Far {
+			get { return Far_private; }
 			set {
 				Far_private = value;
 			}
@@ -383,6 +406,11 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_GetClearColor(System.IntPtr self, System.IntPtr ret);
 		public unsafe Color ClearColor {
+			get {
+				Color ret;
+				CameraComponent_GetClearColor(self, (System.IntPtr)(&ret));
+				return ret;
+			}
 			set {
 				CameraComponent_SetClearColor(self, (System.IntPtr)(&value));
 			}
@@ -405,11 +433,13 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern float CameraComponent_GetMagnification_private(System.IntPtr self);
 		protected float Magnification_private {
+			get { return CameraComponent_GetMagnification_private(self); }
 			set {
 				CameraComponent_SetMagnification_private(self, value);
 			}
 		}
 		public float Magnification {
+			get { return Magnification_private; }
 			set {
 				Magnification_private = value;
 			}
@@ -520,8 +550,18 @@ namespace Ixtarex.Engine {
 			ProjectionOffset_private = offset;
 		}
 
+		private bool main;
+
+		/// <summary>
+		/// A main camera is its world's main camera: set at once when the camera has a world, and
+		/// again each time it is activated.
+		/// </summary>
 		public bool Main {
+			get { return main; }
 			set {
+				main = value;
+				if (main && World != null)
+					World.MainCamera = this;
 			}
 		}
 

@@ -927,6 +927,44 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The texture of the material's DiffuseTexture parameter.
+		/// </summary>
+		public Texture DiffuseTexture
+		{
+			get { return GetParameter("DiffuseTexture").GetTexture(); }
+			set { GetParameter("DiffuseTexture").SetValue(value); }
+		}
+
+		/// <summary>
+		/// The texture of the material's BumpTexture parameter.
+		/// </summary>
+		public Texture BumpTexture
+		{
+			get { return GetParameter("BumpTexture").GetTexture(); }
+			set { GetParameter("BumpTexture").SetValue(value); }
+		}
+
+		/// <summary>
+		/// The material's Color parameter; the value set last is kept with the other values by name.
+		/// </summary>
+		public Color Color
+		{
+			get { object value = Parameters["Color"].Value; return value is Color ? (Color)value : default(Color); }
+			set { Parameters["Color"].Value = value; SetValueObject(GetParameter("Color"), value); }
+		}
+
+		private static Material clearMaterial;
+
+		/// <summary>
+		/// The material render targets clear with (a blit that draws nothing but the clear colour),
+		/// shared by all of them and made when first asked for.
+		/// </summary>
+		public static Material ClearMaterial
+		{
+			get { return clearMaterial ?? (clearMaterial = new Material()); }
+		}
+
+		/// <summary>
 		/// Values kept by name until UploadParameters hands them to the native material.
 		/// </summary>
 		public MaterialParameterValues Parameters { get { return parameterValues ?? (parameterValues = new MaterialParameterValues(this)); } }

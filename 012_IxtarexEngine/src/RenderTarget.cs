@@ -292,7 +292,7 @@ namespace Ixtarex.Engine
                 fixed (IntPtr* names = namePointers)
                 {
                     RenderTarget_Init_private(self, width, height, new IntPtr(formats), new IntPtr(loads), new IntPtr(stores), num, (int)depthFormat, new IntPtr(names),
-                        (options & RenderTargetOptions.DepthAsTexture) != 0,
+                        (options & RenderTargetOptions.DepthTexture) != 0,
                         (options & RenderTargetOptions.Mipmaps) != 0,
                         (options & RenderTargetOptions.CanRead) != 0,
                         (options & RenderTargetOptions.CubeMap) != 0);
@@ -341,6 +341,27 @@ namespace Ixtarex.Engine
         public void ShareDepthFrom(RenderTarget other)
         {
             ShareDepthFromTarget_private(other?.self ?? IntPtr.Zero);
+        }
+
+        /// <summary>
+        /// The target the worlds render into by default: the screen target, made for display 0
+        /// when first asked for if the engine has not assigned one.
+        /// </summary>
+        public static RenderTarget Main
+        {
+            get { return screenRenderTarget ?? (screenRenderTarget = new RenderTarget()); }
+        }
+
+        /// <summary>
+        /// A wrapper with no native target yet; InitSelf gives it the one the native side hands over.
+        /// </summary>
+        internal static RenderTarget New()
+        {
+            return new RenderTarget(false);
+        }
+
+        private RenderTarget(bool constructNative)
+        {
         }
 
         /// <summary>
@@ -425,7 +446,7 @@ namespace Ixtarex.Engine
         {
             // Sends -1 for all eight rectangle values through the rectangle entry point. The two-
             // and three-texture overloads without rectangles use a separate entry point instead.
-            BlitTexture_private(texture0 != null ? texture0.Self : IntPtr.Zero, -1, -1, -1, -1, -1, -1, -1, -1, material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(texture0 != null ? ((INativeReference)texture0).Self : IntPtr.Zero, -1, -1, -1, -1, -1, -1, -1, -1, ((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         public void BlitTexture(Texture texture0, Texture texture1, Material material, BlitTextureOptions options = BlitTextureOptions.None)
@@ -433,30 +454,30 @@ namespace Ixtarex.Engine
             // Texture binding writes onto the material itself, so the change persists after the
             // blit. The material must be non-null whenever a second or third texture is given.
             BindTextures(material, texture1, null);
-            BlitTexture_private(texture0 != null ? texture0.Self : IntPtr.Zero, material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(texture0 != null ? ((INativeReference)texture0).Self : IntPtr.Zero, ((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         public void BlitTexture(Texture texture0, Texture texture1, Texture texture2, Material material, BlitTextureOptions options = BlitTextureOptions.None)
         {
             BindTextures(material, texture1, texture2);
-            BlitTexture_private(texture0 != null ? texture0.Self : IntPtr.Zero, material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(texture0 != null ? ((INativeReference)texture0).Self : IntPtr.Zero, ((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         public void BlitTexture(Texture texture0, RectInt sourceRect, RectInt destRect, Material material, BlitTextureOptions options = BlitTextureOptions.None)
         {
-            BlitTexture_private(texture0 != null ? texture0.Self : IntPtr.Zero, sourceRect.x, sourceRect.y, sourceRect.width, sourceRect.height, destRect.x, destRect.y, destRect.width, destRect.height, material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(texture0 != null ? ((INativeReference)texture0).Self : IntPtr.Zero, sourceRect.x, sourceRect.y, sourceRect.width, sourceRect.height, destRect.x, destRect.y, destRect.width, destRect.height, ((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         public void BlitTexture(Texture texture0, Texture texture1, RectInt sourceRect, RectInt destRect, Material material, BlitTextureOptions options = BlitTextureOptions.None)
         {
             BindTextures(material, texture1, null);
-            BlitTexture_private(texture0 != null ? texture0.Self : IntPtr.Zero, sourceRect.x, sourceRect.y, sourceRect.width, sourceRect.height, destRect.x, destRect.y, destRect.width, destRect.height, material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(texture0 != null ? ((INativeReference)texture0).Self : IntPtr.Zero, sourceRect.x, sourceRect.y, sourceRect.width, sourceRect.height, destRect.x, destRect.y, destRect.width, destRect.height, ((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         public void BlitTexture(Texture texture0, Texture texture1, Texture texture2, RectInt sourceRect, RectInt destRect, Material material, BlitTextureOptions options = BlitTextureOptions.None)
         {
             BindTextures(material, texture1, texture2);
-            BlitTexture_private(texture0 != null ? texture0.Self : IntPtr.Zero, sourceRect.x, sourceRect.y, sourceRect.width, sourceRect.height, destRect.x, destRect.y, destRect.width, destRect.height, material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(texture0 != null ? ((INativeReference)texture0).Self : IntPtr.Zero, sourceRect.x, sourceRect.y, sourceRect.width, sourceRect.height, destRect.x, destRect.y, destRect.width, destRect.height, ((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         /// <summary>
@@ -482,7 +503,7 @@ namespace Ixtarex.Engine
 
         public void BlitTexture(Material material, BlitTextureOptions options = BlitTextureOptions.None)
         {
-            BlitTexture_private(material?.Self ?? IntPtr.Zero, options | forceOptions);
+            BlitTexture_private(((INativeReference)material)?.Self ?? IntPtr.Zero, options | forceOptions);
         }
 
         public void Clear(ClearBufferBit clearBuffers = ClearBufferBit.All)
@@ -529,7 +550,7 @@ namespace Ixtarex.Engine
                 long item = target.colorTexture.NativeHandle.ElementAt(0);
                 if (!handles.Contains(item) || !target.colorTexture.IsValid())
                 {
-                    ConcurrentLogger.LogError("Tried to release a target that was already released");
+                    Log.Error("Tried to release a target that was already released");
                     return;
                 }
                 // The target moves from used to free, and then its handle is dropped. The added
@@ -599,7 +620,7 @@ namespace Ixtarex.Engine
                     {
                         if (!handles.Contains(handle) || !current.Target.colorTexture.IsValid())
                         {
-                            ConcurrentLogger.LogError("Error");
+                            Log.Error("Error");
                         }
                         handles.Remove(handle);
                     }
@@ -646,7 +667,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        protected internal void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
             this.self = _self;
             this.autoDestroy = autoDestroy;

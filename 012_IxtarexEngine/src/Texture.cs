@@ -361,6 +361,30 @@ namespace Ixtarex.Engine
       InitHandle(glitchTexture, autoRelease);
     }
 
+    /// <summary>
+    /// A texture around a native texture that the native side owns, or null for a zero handle.
+    /// </summary>
+    public static Texture FromNative(nint glitchTexture)
+    {
+      return glitchTexture == IntPtr.Zero ? null : new Texture(glitchTexture, false);
+    }
+
+    /// <summary>
+    /// The native handles of this texture; the render target pool keys its targets by the first.
+    /// </summary>
+    public System.Collections.Generic.IEnumerable<long> NativeHandle
+    {
+      get { return new long[] { (long)self }; }
+    }
+
+    /// <summary>
+    /// True while this texture has a native texture and is not disposed.
+    /// </summary>
+    public bool IsValid()
+    {
+      return self != IntPtr.Zero && !disposed;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitHandle(nint glitchTexture, bool autoRelease)
     {
