@@ -69,7 +69,7 @@ namespace Game.AI
             snapshotsRoot = new GameObject("SnapshotsRoot");
             Snapshots = new List<GameObject>();
 #else
-            Debug.LogError("Snapshot manager is internal.");
+            Ixtarex.Logs.Log.LogError("Snapshot manager is internal.");
 #endif
         }
 

@@ -306,7 +306,7 @@ namespace Game.BoardEffects
             // Effectors added while the component is inactive are dropped, not queued.
             if (!IsActive)
             {
-                Debug.LogWarning("TileMovementEffect is not active - AddExplosionEffector skipped");
+                Ixtarex.Logs.Log.LogWarning("TileMovementEffect is not active - AddExplosionEffector skipped");
                 return;
             }
 

@@ -101,7 +101,7 @@ namespace Game.Narrative
             if(CurrentStep == null)
             {
                 NarrativeComponent.Complete(NarrativeId);
-                LoggerAPI.LogError("OnActivate narrative but no current step " + NarrativeId);
+                Ixtarex.Logs.Log.LogError("OnActivate narrative but no current step " + NarrativeId);
                 return;
             }
 
@@ -141,12 +141,12 @@ namespace Game.Narrative
                 if (NarrativeDataTable.HasId(SaveData.NarrativeStepId))
                 {
                     CurrentStep = NarrativeDataTable.Get(SaveData.NarrativeStepId);
-                    LoggerAPI.Log("Last narrative step is: " + SaveData.NarrativeStepId);
+                    Ixtarex.Logs.Log.Info("Last narrative step is: " + SaveData.NarrativeStepId);
                 }
                 else
                 {
                     SetLastInteractedNarrative(string.Empty);
-                    LoggerAPI.LogError("Invalid narrative step id " + SaveData.NarrativeStepId + ". Using current step " + currentStepId);
+                    Ixtarex.Logs.Log.LogError("Invalid narrative step id " + SaveData.NarrativeStepId + ". Using current step " + currentStepId);
                 }
             }
         }
@@ -402,7 +402,7 @@ namespace Game.Narrative
             ShaderManager.Instance.SetParameter("_parameters", MapController.Instance.ShipCoLDShaderConfiguration.Levels[tied_intencity].ParametersValue);
             if(plattformConfiguration.PreventColorShaderChange)
             {
-                Ixtarex.Logs.LoggerAPI.LogWarning("Color parameters for android are disabled, reverting to defaults");
+                Ixtarex.Logs.Log.LogWarning("Color parameters for android are disabled, reverting to defaults");
                 ShaderManager.Instance.SetParameter("_fusion_weights", ShaderManager.Instance?.GetParameter("_parameters_book"));
             }
             else
@@ -432,7 +432,7 @@ namespace Game.Narrative
 
         public void SetupPhotoMode(Poi poi)
         {
-            Ixtarex.Logs.LoggerAPI.Log($"SetupPhotoMode bypass with Poi", LogLevel.Development);
+            Ixtarex.Logs.Log.Info($"SetupPhotoMode bypass with Poi");
 
             SetupPhotoMode();
         }
@@ -451,8 +451,8 @@ namespace Game.Narrative
 
         private void InitCurrentMesh()
         {
-            Ixtarex.Logs.LoggerAPI.Assert(narrativeTable != null, "NarrativeMode.narrativeTable should not be null!");
-            Ixtarex.Logs.LoggerAPI.Assert(CurrentStep != null, "NarrativeMode.CurrentStep should not be null!");
+            Ixtarex.Logs.Log.Assert(narrativeTable != null, "NarrativeMode.narrativeTable should not be null!");
+            Ixtarex.Logs.Log.Assert(CurrentStep != null, "NarrativeMode.CurrentStep should not be null!");
 
             if(string.IsNullOrEmpty(CurrentStep.Mesh) == false)
             {
@@ -461,10 +461,10 @@ namespace Game.Narrative
             else
             {
                 NarrativeDataTable table = narrativeTable.Table;
-                Ixtarex.Logs.LoggerAPI.Assert(table != null, $"CampaignDataTable '{narrativeTable.Id}' is null!");
+                Ixtarex.Logs.Log.Assert(table != null, $"CampaignDataTable '{narrativeTable.Id}' is null!");
 
                 CurrentMesh = table.CategoryToMeshes.Values.First(CurrentStep.Categories.Contains);
-                Ixtarex.Logs.LoggerAPI.Assert(string.IsNullOrEmpty(CurrentMesh) == false
+                Ixtarex.Logs.Log.Assert(string.IsNullOrEmpty(CurrentMesh) == false
                                              , $"Mesh for '{CurrentStep.Categories}' categories not found on '{narrativeTable.Id}' table!");
             }
         }

@@ -96,7 +96,7 @@ namespace Game.Narrative
             if(narrativeCameraPositionData == null)
             {
 #if DEBUG || DEVELOPMENT
-                LoggerAPI.LogWarning($"Narrative {dataTable.Id} failed to find valid camera position");
+                Ixtarex.Logs.Log.LogWarning($"Narrative {dataTable.Id} failed to find valid camera position");
 #endif
                 var camera = map.MapController.Camera;
                 camera.transform.position = camera.GetPositionFromPercentages(CurrentStep.CameraZoom, CurrentStep.Target.x, CurrentStep.Target.y);

@@ -237,7 +237,7 @@ namespace Game.PhotoWall
             if (!(locationData.PhotoWall is LocationDataValues locationPhotoWall))
             {
                 if(Debug.Enabled)
-                    Debug.Log($"[Photo Wall] Other location type activated. Photo Wall---delete---" );
+                    Ixtarex.Logs.Log.Debug($"[Photo Wall] Other location type activated. Photo Wall---delete---" );
 
                 return;
             }
@@ -258,7 +258,7 @@ namespace Game.PhotoWall
             if (!(locationData.PhotoWall is LocationDataValues locationPhotoWall))
             {
                 if(Debug.Enabled)
-                    Debug.Log($"[Photo Wall] Other location type activated. Photo Wall---delete---" );
+                    Ixtarex.Logs.Log.Debug($"[Photo Wall] Other location type activated. Photo Wall---delete---" );
 
                 return;
             }
@@ -274,7 +274,7 @@ namespace Game.PhotoWall
                     // Collections[0] is read only after IsCollectionsAvalible is checked.
                     string collectionName = collection.IsCollectionsAvalible ? collection.Collections[0].GameObject.name : "no collections";
 
-                    Debug.LogWarning($"[Photo Wall] Collection or Map is not active when PreLoading Photos." +
+                    Ixtarex.Logs.Log.LogWarning($"[Photo Wall] Collection or Map is not active when PreLoading Photos." +
                                      $"\n\t- Collection Active: {isCollectionActive} ({collectionName})" +
                                      $"\n\t- Map Active: {isMapActive}");
                 }
@@ -434,7 +434,7 @@ namespace Game.PhotoWall
             if (map == null)
             {
                 // Without a map, nothing subscribes and location changes never close the page.
-                Debug.LogError("[Photo Wall] No map found. Can't listen to location changes.");
+                Ixtarex.Logs.Log.LogError("[Photo Wall] No map found. Can't listen to location changes.");
             }
             else
             {

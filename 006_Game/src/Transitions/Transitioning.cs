@@ -36,7 +36,7 @@ namespace Game.Transitions
 			#if !PRODUCTION
 			if(!easeFunctionFound)
 			{
-				Debug.LogError($"Could not find ease function with Base Function '{baseFunction}' and direction '{direction}'!");
+				Ixtarex.Logs.Log.LogError($"Could not find ease function with Base Function '{baseFunction}' and direction '{direction}'!");
 			}
 			#endif
 		}

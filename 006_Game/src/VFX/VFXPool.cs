@@ -10,7 +10,6 @@ using System.Linq;
 using Ixtarex.Len;
 using Game.Len;
 using Ixtarex.Templates;
-using Math = Ixtarex.Engine.Math;
 
 namespace Game.VFX
 {
@@ -167,7 +166,7 @@ namespace Game.VFX
                     pausedParticleSystems.Add(particleSystem, particleSystem.main.simulationSpeed.Value);
                     // Scales to a tiny non-zero speed rather than 0; speed 2 becomes 0.0002 and
                     // speed 0 becomes 0.0001.
-                    particleSystem.main.simulationSpeed = Math.Mathf.Approximately(0f, pausedParticleSystems[particleSystem]) ? 0.0001f : 0.0001f * pausedParticleSystems[particleSystem];
+                    particleSystem.main.simulationSpeed = Mathf.Approximately(0f, pausedParticleSystems[particleSystem]) ? 0.0001f : 0.0001f * pausedParticleSystems[particleSystem];
                 }
             }
 

@@ -28,7 +28,7 @@ namespace Game.Animation.FlyerAnimator.Movement
             // here.
             if (Animator == null)
             {
-                Logger.LogWarning("Embedded movement animator, for Object " + GameObject.GetRuntimePath() + " doesn't exist. Linear movement is used instead. \nCheck the movement dictionary. ");
+                Ixtarex.Logs.Log.LogWarning("Embedded movement animator, for Object " + GameObject.GetRuntimePath() + " doesn't exist. Linear movement is used instead. \nCheck the movement dictionary. ");
                 return;
             }
 

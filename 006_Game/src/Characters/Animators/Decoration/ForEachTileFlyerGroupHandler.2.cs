@@ -10,20 +10,6 @@ using System;
 
 namespace Game.Characters.Animators.Decoration
 {
-    #region Classes
-
-    /// <summary>
-    /// Timing for animation clips: the clip names, a time, and whether the clips loop.
-    /// </summary>
-    public struct AnimationClipTiming
-    {
-        public List<string> AnimationClipNames{[MethodImpl( MethodImplOptions.NoInlining )] set{} }
-        public Time Time{[MethodImpl( MethodImplOptions.NoInlining )] set{} }
-        public bool Loop{[MethodImpl( MethodImplOptions.NoInlining )] set{} }
-    }
-
-    #endregion
-		
     [Component("Animations/CharacterAnimationControllerDecorators/ForEachTileFlyerGroupHandler", false)]
     public class ForEachTileFlyerGroupHandler : ForEachTileFlyerHandler
     {

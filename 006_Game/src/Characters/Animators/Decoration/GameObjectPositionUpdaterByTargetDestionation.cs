@@ -56,7 +56,7 @@ namespace Game.Characters.Animators.Decoration
             if (TargetGameObject != null)
             {
                 owner.Transform.Position.SetValue(TargetGameObject.Transform.WorldPosition + PositionOffset);
-                Logger.Construct.Tag(GetType().Name).Tag("UpdatePosition").UILog("Update position to=" + owner.Transform.Position.GetValue());
+                Ixtarex.Logs.Log.Debug(GetType().Name, "Update position to=" + owner.Transform.Position.GetValue());
             }
         }
 

@@ -24,7 +24,7 @@ namespace Game.Characters.Animators.Decoration
                 if (value != null)
                     materialBallColorHandler = value;
                 else
-                    Logger.Construct.Tag(GetType().Name).Error("Course unit material ball color handler is probably null");
+                    Ixtarex.Logs.Log.Error(GetType().Name, "Course unit material ball color handler is probably null");
             }
         }
         

@@ -48,9 +48,9 @@ namespace Game.Characters.Animators.Decoration
             flyerHandler.TargetDestination = tile.transform;
             
             // Diagnostic logs of the flyer destination and the character and target positions.
-            Logger.Construct.Tag(GetType().Name).Log($"FlyerHandler=[{flyerHandler.TargetDestination}], Target tile transform=[{tile.transform.Position}], charPosition=[{locationsManager.Character.Transform.WorldPosition}]");
-            Logger.Construct.Tag(GetType().Name).Log($"Enemy Transform=[{locationsManager.Target.Transform.WorldPosition}], displacement from char = {locationsManager.Character.GetTransform().GetWorldDisplacement(locationsManager.Target.Transform)}");
-            Logger.Construct.Tag(GetType().Name).Log($"Is char hierarchy updated? {locationsManager.Character.Transform.IsHierarchyUpdated}");
+            Ixtarex.Logs.Log.Debug(GetType().Name, $"FlyerHandler=[{flyerHandler.TargetDestination}], Target tile transform=[{tile.transform.Position}], charPosition=[{locationsManager.Character.Transform.WorldPosition}]");
+            Ixtarex.Logs.Log.Debug(GetType().Name, $"Enemy Transform=[{locationsManager.Target.Transform.WorldPosition}], displacement from char = {locationsManager.Character.GetTransform().GetWorldDisplacement(locationsManager.Target.Transform)}");
+            Ixtarex.Logs.Log.Debug(GetType().Name, $"Is char hierarchy updated? {locationsManager.Character.Transform.IsHierarchyUpdated}");
             
             flyerHandler.FlyerStartingDelay = StartFlyerDelay;
             flyer.SetActive(true);
