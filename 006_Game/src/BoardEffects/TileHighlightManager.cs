@@ -38,7 +38,7 @@ namespace Game.BoardEffects
 
             // assert that the origin has a darkenable perentOutter
             DarkenableAspect originShaderParentOutOfChain = origin.GetAspect<DarkenableAspect>();
-            Debug.Assert(
+            Ixtarex.Logs.Log.Assert(
                 originShaderParentOutOfChain != null,
                 $"A Tile object without a {nameof(DarkenableAspect)} found");
 

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using Game.Components;
 using Game.Scripts.Extensions;
 using Ixtarex.Engine;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 using EaseDelegate = System.Func<float, float>;
 
 namespace Game.Transitions

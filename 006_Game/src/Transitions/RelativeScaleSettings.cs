@@ -5,7 +5,6 @@ using Game.Scripts.Drawing;
 using Game.Utils;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 using EaseDelegate = System.Func<float, float>;
 
 namespace Game.Transitions

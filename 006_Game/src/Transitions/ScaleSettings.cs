@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Game.Components;
 using Ixtarex.Engine;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 
 namespace Game.Transitions
 {

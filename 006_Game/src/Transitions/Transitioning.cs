@@ -5,7 +5,6 @@ using Game.Utils;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 using EaseDelegate = System.Func<float, float>;
 using EaseFunction = Game.Utils.EaseHelper.BaseFunction;
 
@@ -77,6 +76,7 @@ namespace Game.Transitions
 		private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>();
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			Ixtarex.Aspects.FastAccess.SetFastValue<Transitioning>(__FastAccessMap, this, token, level, value);
 		}
 		#endregion
 	}

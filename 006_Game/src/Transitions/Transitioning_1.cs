@@ -35,6 +35,7 @@ namespace Game.Transitions
 		private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>();
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			Ixtarex.Aspects.FastAccess.SetFastValue<Transitioning<TValue>>(__FastAccessMap, this, token, level, value);
 		}
 		#endregion
 	}

@@ -4,7 +4,6 @@ using Game.Scripts.UI;
 using Game.Tutorials;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 
 namespace Game.Tutorials
 {

@@ -17,7 +17,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using Templates;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
+using Debug = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Tutorials
 {
@@ -420,13 +420,10 @@ namespace Game.Tutorials
 #endregion
 
 #region FastAccess
-		/// <summary>
-		/// The map is empty and SetFastValue does nothing, so this class takes no fast-access
-		/// writes.
-		/// </summary>
 		private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>();
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			Ixtarex.Aspects.FastAccess.SetFastValue<TutorialManager>(__FastAccessMap, this, token, level, value);
 		}
 #endregion
 	}

@@ -3,7 +3,6 @@ using Game.Utils;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
 using static Game.Transitions.Builder.ReferenceMode;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 
 namespace Game.Transitions.Builder
 {

@@ -33,6 +33,7 @@ namespace Game.Characters.Animators.Decoration
 
 		void IFastAccess.SetFastValue (int token, int level, object value)
 		{
+			FastAccess.SetFastValue<Decorator>(__FastAccessMap, this, token, level, value);
 		}
 
 

@@ -6,7 +6,7 @@ namespace Game.Characters.Animators.Decoration
     /// <summary>
     /// Pushes the configured SelectorType onto the owner's FlyerTemplateNameSelector once at start.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/FlyerTemplateNameSelectorModifier")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/FlyerTemplateNameSelectorModifier")]
     public class FlyerTemplateNameSelectorModifier : Decorator
     {
         #region Variables

@@ -12,7 +12,7 @@ namespace Game.Characters.Animators.Decoration
     /// Spreads the cluster's tiles over groups. Each group launches one flyer per entry in its
     /// FlyerSettings, and all of them share that group's StartDelay.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/ForEachTileFlyerGroupHandler")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/ForEachTileFlyerGroupHandler")]
     public class ForEachTileFlyerGroupHandler : ForEachTileFlyerHandler
     {
         #region Nested Classes

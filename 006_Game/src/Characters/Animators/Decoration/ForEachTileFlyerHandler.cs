@@ -7,7 +7,6 @@ using Game.Scripts.Characters.Utils;
 using Game.Scripts.TapLogic;
 using Ixtarex.CaptainPlanet.EncodedJSON;
 using Ixtarex.Engine;
-using Logger = Ixtarex.Util.Logger;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -15,7 +14,7 @@ namespace Game.Characters.Animators.Decoration
     /// Launches one flyer per tile of an activated skill cluster, each aimed at its tile after
     /// StartFlyersDelay.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/ForEachTileFlyerHandler")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/ForEachTileFlyerHandler")]
     public class ForEachTileFlyerHandler : Decorator
     {
         #region Variables

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Logger = Ixtarex.Util.Logger;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -7,7 +6,7 @@ namespace Game.Characters.Animators.Decoration
     /// When TriggerEventName arrives, moves the owner to TargetGameObject's world position plus
     /// PositionOffset.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/GameObjectPositionUpdaterByTargetDestionation")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/GameObjectPositionUpdaterByTargetDestionation")]
     public class GameObjectPositionUpdaterByTargetDestionation : Decorator
     {
         #region Variables

@@ -6,7 +6,7 @@ namespace Game.Characters.Animators.Decoration
     /// Relays one animator event into another. When HandleEventName arrives, it fires
     /// TriggerEventName on the owner's AnimatorController.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/HandleEvent")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/HandleEvent")]
     public class HandleEvent : Decorator
     {
         #region Variables

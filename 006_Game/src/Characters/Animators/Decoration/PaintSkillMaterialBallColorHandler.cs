@@ -1,6 +1,5 @@
 using Game.Scripts.ColorMixerLevelMechanic;
 using Ixtarex.Engine;
-using Logger = Ixtarex.Util.Logger;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -8,7 +7,7 @@ namespace Game.Characters.Animators.Decoration
     /// Refreshes the ball material through the assigned MaterialBallColorHandler when
     /// TriggerEventName arrives.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/PaintSkillMaterialBallColorHandler")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/PaintSkillMaterialBallColorHandler")]
     public class PaintSkillMaterialBallColorHandler : Decorator
     {
         #region Variables

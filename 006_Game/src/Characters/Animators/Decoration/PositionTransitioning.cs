@@ -2,7 +2,6 @@ using Game.Transitions;
 using Ixtarex.Engine;
 using Vector3Curve = Ixtarex.Engine.Animation.Curve<Ixtarex.Engine.Vector3>;
 using Vector3Keyframe = Ixtarex.Engine.Animation.Keyframe<Ixtarex.Engine.Vector3>;
-using Logger = Ixtarex.Util.Logger;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -10,7 +9,7 @@ namespace Game.Characters.Animators.Decoration
     /// Runs a Transitioning on the owner from StartEventName to EndEventName. When it ends or
     /// completes, the owner's original local transform is restored.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/PositionTransitioning")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/PositionTransitioning")]
     public class PositionTransitioning : Decorator
     {
         #region Variables

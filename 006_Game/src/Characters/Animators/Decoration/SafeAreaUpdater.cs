@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Logger = Ixtarex.Util.Logger;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -7,7 +6,7 @@ namespace Game.Characters.Animators.Decoration
     /// Listens for TriggerEventName and calls UpdateSafeAreas. MagicOffsetTop and MagicOffsetBottom
     /// are configured values.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/SafeAreaUpdater")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/SafeAreaUpdater")]
     public class SafeAreaUpdater : Decorator
     {
         #region Variables

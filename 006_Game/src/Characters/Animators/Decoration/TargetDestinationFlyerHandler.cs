@@ -2,7 +2,6 @@ using Game.Scripts.TapLogic;
 using Ixtarex.CaptainPlanet.EncodedJSON;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Logger = Ixtarex.Util.Logger;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -11,7 +10,7 @@ namespace Game.Characters.Animators.Decoration
     /// toward the target tile that GameObjectLocationsManager reports for the owner's current
     /// target.
     /// </summary>
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationFlyerHandler")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationFlyerHandler")]
     public class TargetDestinationFlyerHandler : Decorator
     {
         #region Variables

@@ -7,7 +7,7 @@ using Ixtarex.Engine;
 
 namespace Game.Characters.Animators.Decoration
 {
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterBySkillArea")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterBySkillArea")]
     public class TargetDestinationUpdaterByCluster : Decorator
     {
         public bool IsBallFilterEnabled { private get; set; }

@@ -11,7 +11,7 @@ namespace Game.Characters.Animators.Decoration
     /// Steps the owner through the cluster's tiles one at a time. The first target is set on
     /// activation and the next on each TriggerEventName.
     /// </summary>
-    [Engine.Component
+    [Ixtarex.Engine.Component
     (
         "Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterByEachTile"
     )]

@@ -5,7 +5,7 @@ using Ixtarex.Engine;
 
 namespace Game.Characters.Animators.Decoration
 {
-    [Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterBySkillArea")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterBySkillArea")]
     public class TargetDestinationUpdaterBySkillArea : Decorator
     {
         #region Mono Methods
