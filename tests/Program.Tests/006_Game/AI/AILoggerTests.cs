@@ -6,8 +6,11 @@ using Xunit;
 namespace Program.Tests.AI
 {
 	/// <summary>
-	/// The AI run's CSV log: entries reach it through the log router, one line each.
+	/// The AI run's CSV log: entries reach it through the log router, one line each. Run alone,
+	/// since the router is shared and other tests log through it.
 	/// </summary>
+	[Collection("AILog")]
+	[CollectionDefinition("AILog", DisableParallelization = true)]
 	public class AILoggerTests
 	{
 		[Fact]
