@@ -470,7 +470,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SetRenderTarget_private(System.IntPtr target, GraphicsSystem.ThreadMode mode, System.IntPtr state, ClearBufferBit clearBuffers)
         {
-            GraphicsSystem_SetRenderTarget_private(self, target, mode, state, clearBuffers);
+            GraphicsSystem_SetRenderTarget_private0(self, target, mode, state, clearBuffers);
         }
 
         /// <summary>
@@ -490,6 +490,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetRenderTarget(RenderTarget target, GraphicsSystem.ThreadMode mode, GraphicsSystem.RenderPassState state, ClearBufferBit clearBuffers = ClearBufferBit.All)
         {
+            Func<GraphicsSystem.RenderPassState, GraphicsSystem.RenderPassState> tweak;
+            while (this.tweaks.TryDequeue(out tweak))
+                state = tweak(state);
+            this.SetRenderTarget_private(target == null ? IntPtr.Zero : ((INativeReference)target).Self, mode, state.Handle, clearBuffers);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_UnsetRenderTarget_private")]
@@ -730,9 +734,14 @@ namespace Ixtarex.Engine
 
             internal System.IntPtr Handle
             {
+                get
+                {
+                    return this.handle;
+                }
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    this.handle = value;
                 }
             }
 
@@ -899,6 +908,23 @@ namespace Ixtarex.Engine
         public GraphicsSystem()
         {
             ConstructNative();
+            GraphicsSystem.Instance = this;
+        }
+
+        /// <summary>
+        /// The graphics system last made (the application makes one).
+        /// </summary>
+        public static GraphicsSystem Instance { get; private set; }
+
+        private readonly System.Collections.Concurrent.ConcurrentQueue<Func<GraphicsSystem.RenderPassState, GraphicsSystem.RenderPassState>> tweaks = new System.Collections.Concurrent.ConcurrentQueue<Func<GraphicsSystem.RenderPassState, GraphicsSystem.RenderPassState>>();
+
+        /// <summary>
+        /// Queues a change to the state of the next render pass that is set with a state; each
+        /// tweak is applied once, in the order queued.
+        /// </summary>
+        public void EnqueueTweak(Func<GraphicsSystem.RenderPassState, GraphicsSystem.RenderPassState> tweak)
+        {
+            this.tweaks.Enqueue(tweak);
         }
 
         /// <summary>
