@@ -121,6 +121,155 @@ namespace Ixtarex.Templates
             return true;
         }
 
+        /// <summary>
+        /// The owners of the templates read from a source, by source name.
+        /// </summary>
+        static readonly Dictionary<string, Ixtarex.Engine.TBackendOwner> owners = new Dictionary<string, Ixtarex.Engine.TBackendOwner>();
+
+        Ixtarex.Engine.TBackendOwner owner;
+
+        /// <summary>
+        /// The content pack that backs the template; null for a template that no pack holds. A
+        /// template read from a source is found again by TryGetOwner under its source name.
+        /// </summary>
+        public Ixtarex.Engine.TBackendOwner Owner
+        {
+            get { return this.owner; }
+            set
+            {
+                this.owner = value;
+                if (SourceName != null)
+                    lock (owners)
+                    {
+                        if (value != null)
+                            owners[SourceName] = value;
+                        else
+                            owners.Remove(SourceName);
+                    }
+            }
+        }
+
+        /// <summary>
+        /// The owner of the template read from the path; false when no pack holds one.
+        /// </summary>
+        public static bool TryGetOwner(string path, out Ixtarex.Engine.TBackendOwner owner)
+        {
+            lock (owners)
+                return owners.TryGetValue(path ?? string.Empty, out owner);
+        }
+
+        /// <summary>
+        /// A copy of the template, its children copied too, that can be changed apart from it.
+        /// The resources that its reference values name are shared with the template (Weak) or
+        /// found again in the copy (Deep); with keepOwner the copy stays in the template's pack.
+        /// </summary>
+        public TObject Clone(Ixtarex.Engine.ResourceCloningType resourceCloning, bool keepOwner)
+        {
+            var clone = (TObject)this.Copy();
+            if (resourceCloning == Ixtarex.Engine.ResourceCloningType.Deep)
+            {
+                foreach (var value in ReferenceValues(clone))
+                {
+                    var reference = (ReferenceValue)value.Value;
+                    value.Value = new ReferenceValue(reference.ReferencedPath);
+                    if (reference.Reference != null)
+                        clone.LoadResource(value);
+                }
+            }
+            if (keepOwner)
+                clone.owner = this.owner;
+            return clone;
+        }
+
+        /// <summary>
+        /// Resolves the reference values of the template that are not resolved yet to what their
+        /// paths name in it.
+        /// </summary>
+        public void LoadResources()
+        {
+            foreach (var value in ReferenceValues(this))
+                if (((ReferenceValue)value.Value).Reference == null)
+                    LoadResource(value);
+        }
+
+        void LoadResource(TValue value)
+        {
+            var reference = (ReferenceValue)value.Value;
+            object target;
+            if (ResolveReference(reference.ReferencedPath, null, null, value, out target, false))
+                reference.Reference = target;
+        }
+
+        static List<TValue> ReferenceValues(TNode node)
+        {
+            var values = new List<TValue>();
+            foreach (var child in node)
+            {
+                if (child is TValue && ((TValue)child).Value is ReferenceValue)
+                    values.Add((TValue)child);
+                values.AddRange(ReferenceValues(child));
+            }
+            return values;
+        }
+
+        /// <summary>
+        /// What QueryAllFromTemplateDependencies hands its filter and its output: a template that
+        /// this one depends on.
+        /// </summary>
+        public class DependencyQueryArgs
+        {
+            /// <summary>
+            /// The node that a node of the template is based on.
+            /// </summary>
+            public TNode Template;
+
+            /// <summary>
+            /// True when that node is a template of its own, read from a source, rather than a node
+            /// inside another template.
+            /// </summary>
+            public bool OutputFilter;
+
+            /// <summary>
+            /// The template handed to the output.
+            /// </summary>
+            public TObject Output;
+        }
+
+        /// <summary>
+        /// Visits the templates that this one depends on, each once: the bases of its nodes, and in
+        /// turn theirs. Those that the filter passes go to the output.
+        /// </summary>
+        public void QueryAllFromTemplateDependencies(Func<DependencyQueryArgs, bool> filter, Action<DependencyQueryArgs> output)
+        {
+            var visited = new HashSet<TNode> { this };
+            var pending = new Stack<TNode>();
+            pending.Push(this);
+            while (pending.Count != 0)
+            {
+                var node = pending.Pop();
+                var dependency = node.Base;
+                if (dependency != null && visited.Add(dependency))
+                {
+                    var args = new DependencyQueryArgs { Template = dependency, OutputFilter = dependency.IsRoot, Output = dependency as TObject };
+                    if (filter(args))
+                        output(args);
+                    pending.Push(dependency);
+                }
+                foreach (var child in node)
+                    pending.Push(child);
+            }
+        }
+
+        /// <summary>
+        /// Releases the template once nothing is made from it any more: it leaves its parent and
+        /// drops its children.
+        /// </summary>
+        public void Destroy()
+        {
+            this.RemoveSelf();
+            this.Clear();
+        }
+
         class NodeNameComparer : IEqualityComparer<TNode>
         {
             public bool Equals(TNode a, TNode b)

@@ -17,6 +17,33 @@ namespace Ixtarex.Engine
         private bool _isEditorView;
         private int _width;
         private int _height;
+        private World.RenderLayer[] _cullingLayers;
+        private World.RenderLayer _currentCullingLayer;
+        private State _cullingState;
+        private State _state;
+        private Time _renderDeltaTime;
+
+        /// <summary>
+        /// What a pass culls against: the view and projection of a culling layer. The default
+        /// state is empty, and a pass with it culls against its camera's own view.
+        /// </summary>
+        public struct State
+        {
+            private bool _set;
+
+            public State(Matrix4 view, Matrix4 projection)
+            {
+                View = view;
+                Projection = projection;
+                _set = true;
+            }
+
+            public Matrix4 View { get; }
+
+            public Matrix4 Projection { get; }
+
+            public bool Empty { get { return !_set; } }
+        }
 
         /// <summary>
         /// show editor in game
@@ -93,6 +120,66 @@ namespace Ixtarex.Engine
             set
             {
                 _height = value;
+            }
+        }
+
+        /// <summary>
+        /// The layers drawn in passes of their own, each culled with the culling state, before the
+        /// default layer; none unless set.
+        /// </summary>
+        public World.RenderLayer[] CullingLayers
+        {
+            get { return _cullingLayers ?? System.Array.Empty<World.RenderLayer>(); }
+            set
+            {
+                _cullingLayers = value;
+            }
+        }
+
+        public World.RenderLayer CurrentCullingLayer
+        {
+            get { return _currentCullingLayer; }
+            set
+            {
+                _currentCullingLayer = value;
+            }
+        }
+
+        public State CullingState
+        {
+            get { return _cullingState; }
+            set
+            {
+                _cullingState = value;
+            }
+        }
+
+        /// <summary>
+        /// The state the current pass is drawn with.
+        /// </summary>
+        public void SetState(State state)
+        {
+            _state = state;
+        }
+
+        /// <summary>
+        /// Back to the default layer with an empty state, for the final pass.
+        /// </summary>
+        public void ResetState()
+        {
+            _state = default(State);
+            _currentCullingLayer = World.RenderLayer.Default;
+        }
+
+        /// <summary>
+        /// The time since the previous frame was drawn.
+        /// </summary>
+        public Time RenderDeltaTime
+        {
+            get { return _renderDeltaTime; }
+            set
+            {
+                _renderDeltaTime = value;
             }
         }
     }
