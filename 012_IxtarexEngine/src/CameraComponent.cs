@@ -72,6 +72,16 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		public OpaqueSortingMethod OpaqueSortingMethod { get; set; } = OpaqueSortingMethod.FrontToBackDistanceFirst;
 
+		/// <summary>
+		/// The culling state the world draws this camera's passes with; empty for the camera's own view.
+		/// </summary>
+		public RenderInfo.State CullingState { get; private set; }
+
+		public void SetState(RenderInfo.State state = default(RenderInfo.State))
+		{
+			CullingState = state;
+		}
+
 		protected override void OnDestroy() {
 			lock (all) all.Remove(this);
 		}
