@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Linq;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
 
