@@ -3914,6 +3914,8 @@ namespace Ixtarex.Engine
             var gameObject = template.ConvertToNodeType(new TemplateContext(), typeof(GameObject)) as GameObject;
             if (gameObject == null)
                 throw new MissingTemplateException(template);
+            // The object keeps the template it was made from, which saving writes back.
+            gameObject.Template = template;
             if (name != "NoName")
                 gameObject.Name = name;
             progress?.Report(1.0f);
