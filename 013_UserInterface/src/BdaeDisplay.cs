@@ -2,14 +2,9 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Media;
 using Game;
-using Game.Collection;
-using Ixtarex.Engine.Display.RenderTarget;
-using Ixtarex.Engine.Extensions;
-using Ixtarex.Engine.Managers;
 using Ixtarex.Logs;
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Animation;
 
 
 namespace UserInterface

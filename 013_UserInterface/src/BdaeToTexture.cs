@@ -1,14 +1,10 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Display;
 
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Managers.Cache.Bdae;
 using Ixtarex.Logs;
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Display.RenderTarget;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Resources;
 
 
 namespace UserInterface

@@ -2,8 +2,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Rendering;
-using Game.Scripts.DataModels;
 using Ixtarex.Engine;
 using Game.Scripts;
 using System.Diagnostics;

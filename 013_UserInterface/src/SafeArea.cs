@@ -4,8 +4,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.VSSFramework;
-using LemonSpawn.Extensions;
 using System.Runtime.CompilerServices;
 
 

@@ -1,7 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Interactions;
-using Game.Scripts.Progression;
 
 namespace UserInterface
 {

@@ -1,4 +1,3 @@
-using Ixtarex.Engine.UI.Filter;
 using System.Runtime.CompilerServices;
 
 namespace UserInterface

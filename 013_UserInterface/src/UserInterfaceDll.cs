@@ -5,12 +5,9 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Filter;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Translation;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Logs;
-using Ixtarex.VSSFramework;
 using Ixtarex.Util;
 
 namespace UserInterface

@@ -1,6 +1,4 @@
 using Game;
-using Game.Commands.Equinox;
-using Game.Preload;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

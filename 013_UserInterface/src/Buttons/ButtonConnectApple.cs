@@ -1,7 +1,6 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.Utils.Platform;
 
 namespace UserInterface.Buttons
 {

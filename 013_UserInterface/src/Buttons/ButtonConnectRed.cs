@@ -1,7 +1,5 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Logger = GameLogger.Logger;
-using UserInterface.Utils.Platform;
 using Ixtarex.Aspects;
 using UserInterface.Components;
 

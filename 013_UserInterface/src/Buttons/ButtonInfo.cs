@@ -1,8 +1,5 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Logger = GameLogger.Logger;
-using Ixtarex.VSSFramework;
-using Ixtarex.Engine.UI.Flash.Delegates;
 using Ixtarex.Aspects;
 using UserInterface.Components;
 

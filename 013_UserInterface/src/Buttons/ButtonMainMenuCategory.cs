@@ -1,8 +1,6 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Controls;
-using Logger = GameLogger.Logger;
-using SharedLocalization;
 using Ixtarex.Aspects;
 using UserInterface.MovieClips;
 

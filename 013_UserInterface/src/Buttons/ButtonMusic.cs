@@ -1,11 +1,7 @@
-using Ixtarex.Engine.Util;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Paths;
 using System.Diagnostics;
 using Ixtarex.Engine.UI.Controls;
-using Logger = GameLogger.Logger;
-using Environment = AS3.System.Environment;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Aspects;
 using UserInterface.Components;

@@ -1,12 +1,8 @@
 using Ixtarex.Collections;
 
 using Ixtarex.Aspects;
-using Game.Managers;
 
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Components.TabContent;
-using Ixtarex.Engine.UI.Components.Button;
-using Ixtarex.Engine.UI.Components.ButtonBuy;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
 

@@ -1,5 +1,4 @@
 using Game.Components;
-using Game.Managers;
 using UserInterface.Components;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;

@@ -1,8 +1,6 @@
-using SharedLocalization.Shared;
 using UserInterface.Utils;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.CaptainPlanet.Templates;
 using Ixtarex.Aspects;
 using UserInterface.Components;
 using UserInterface.MovieClips;

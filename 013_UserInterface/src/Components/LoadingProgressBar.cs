@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Aspects;
+using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 
 namespace UserInterface.Components
@@ -23,6 +24,7 @@ namespace UserInterface.Components
         public void SetMaxValue(float value)
         {
             maxValue = value;
+            MaxValue = value;
         }
 
         /// <summary>
@@ -36,7 +38,7 @@ namespace UserInterface.Components
 
         public void StartAutoIncreaseValue()
         {
-            Logs.Log(string.Format("LOADING ... {0}", CurrentValue));
+            Log.Info(string.Format("LOADING ... {0}", CurrentValue));
             AutoIncreaseValue();
         }
 
@@ -55,7 +57,7 @@ namespace UserInterface.Components
             CurrentValue++;
             delayIncrease += 3;
 
-            Debug.Log(typeof(LoadingProgressBar), "Auto Increase " + CurrentValue + " For " + delayIncrease);
+            Log.Debug(typeof(LoadingProgressBar).Name, "Auto Increase " + CurrentValue + " For " + delayIncrease);
             AutoIncreaseValue();
         }
 
@@ -65,7 +67,7 @@ namespace UserInterface.Components
         /// </summary>
         async Task SetValuePerSecond(float value)
         {
-            Logs.Log(string.Format("SAVE DATA : {0}", value));
+            Log.Info(string.Format("SAVE DATA : {0}", value));
             CanSetValue = false;
             while(CurrentValue < value)
             {
@@ -82,7 +84,7 @@ namespace UserInterface.Components
         {
             float percent = CurrentValue / MaxValue * 100;
 
-            tf.SetHTML(percent.ToString("0"));
+            tf.HtmlText = percent.ToString("0");
         }
     }
 }

@@ -1,8 +1,6 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Unity;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Errors;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Aspects;

@@ -1,8 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Managers;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Events;
 using System;
 
 namespace UserInterface.Components

@@ -1,12 +1,9 @@
 using Game;
-using Game.Configuration;
 using Game.Flyer;
-using Game.Managers;
 using Game.Scripts.Events;
 using Game.Utils;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GameObjects;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;

@@ -1,4 +1,3 @@
-using Game.Configuration;
 using Game.Flyer;
 using Game.Scripts.Events;
 using Ixtarex.Collections;

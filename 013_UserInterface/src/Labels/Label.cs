@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Game.Labels;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Ixtarex.Engine.UI.Flash.Threading;
 
 namespace UserInterface.Labels
 {

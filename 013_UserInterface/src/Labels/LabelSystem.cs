@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game.Labels;
 using Ixtarex.Engine;
-using Ixtarex.Ixtarex.Engine.UI.Flash.Threading;
 
 namespace UserInterface.Labels
 {

@@ -3,9 +3,7 @@ using System.Runtime.CompilerServices;
 using Game.Components;
 using Game.DataTables;
 using Game.Labels;
-using Game.Scripts.Managers;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Ixtarex.Engine.UI.Flash.Threading;
 
 namespace UserInterface.Labels
 {

@@ -3,12 +3,9 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Engine;
-using Game.Scripts.Managers;
 using Ixtarex.Logs;
 using Manhattan;
-using Game.Services.Network;
 using Game.Scripts.Events;
-using Game.Scripts.Events.CustomEvents;
 
 namespace UserInterface.Login
 {

@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using Game.Services.Network;
-using Game.Scripts.Managers;
 using static Game.Scripts.Core.GameManager;
 using static Game.App.GlobalData;
 using Game.Components;

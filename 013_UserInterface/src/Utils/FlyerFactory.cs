@@ -4,11 +4,7 @@ using System.Runtime.CompilerServices;
 
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.VFXs;
-using ScriptTemplates;
-using Assets;
 
-using Ixtarex.VSSFramework;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine;
@@ -17,8 +13,6 @@ using Ixtarex.Logs;
 using UserInterface.Flyers;
 using Ixtarex.Util;
 
-using Vector2f = Ixtarex.Engine.Math.Vector2f;
-using Rectangle = Ixtarex.Engine.Math.Rectangle;
 
 namespace UserInterface.Utils
 {

@@ -1,5 +1,4 @@
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Filter;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Logs;
 using Ixtarex.Engine;

@@ -2,7 +2,6 @@ using System.Reactive;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using Ixtarex.Engine.UI.Animation;
-using Routines;
 using Ixtarex.Logs;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;

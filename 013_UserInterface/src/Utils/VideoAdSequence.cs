@@ -4,8 +4,6 @@ using Game.Items;
 using Game.Inventories;
 using Game.Online;
 using Game.Rewards;
-using Game.Training;
-using Game.Analytics;
 
 namespace UserInterface.Utils
 {

@@ -2,8 +2,6 @@
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Game.Scripts.Customisation;
-using Game.Scripts.Progression;
 using Game.Scripts;
 #endregion AutomationCheat
 namespace Game.Components
