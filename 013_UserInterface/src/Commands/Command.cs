@@ -11,6 +11,19 @@ namespace UserInterface.Commands
 
         public event EventHandler CanExecuteChanged;
 
+        public virtual bool CanExecute()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The parameter is ignored.
+        /// </summary>
+        public bool CanExecute(object parameter)
+        {
+            return this.CanExecute();
+        }
+
         /// <summary>
         /// The parameter is ignored.
         /// </summary>
@@ -38,6 +51,11 @@ namespace UserInterface.Commands
         public abstract void Execute(TParameter parameter);
 
         public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
 
         public void Execute(object parameter)
         {

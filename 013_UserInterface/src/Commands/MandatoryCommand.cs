@@ -27,6 +27,11 @@ namespace UserInterface.Commands
             remove { this.DecoratedCommand.CanExecuteChanged -= value; }
         }
 
+        public bool CanExecute(object parameter)
+        {
+            return this.DecoratedCommand.CanExecute(parameter);
+        }
+
         public void Execute(object parameter)
         {
             this.DecoratedCommand.Execute(parameter);

@@ -1,5 +1,6 @@
 using Ixtarex.Engine.UI.Controls;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Ixtarex.Logs;
 using Ixtarex.Aspects;
@@ -14,5 +15,12 @@ namespace UserInterface.Commands
     {
         private readonly Menu owner;
         private readonly List<ICommand> mandatoryCommands;
+
+        public MenuCommandExecutor(Menu owner, IEnumerable<ICommand> commands)
+            : base(commands)
+        {
+            this.owner = owner;
+            this.mandatoryCommands = new List<ICommand>(commands.OfType<MandatoryCommand>());
+        }
     }
 }
