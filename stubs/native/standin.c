@@ -1,5 +1,6 @@
 /* Stands in for the native core's object and property bookkeeping: handles given out by
-   *_Construct and freed by *_Destruct, and the values that setters keep per handle. */
+   *_Construct and freed by *_Destruct, the values that setters keep per handle, and the functions
+   that standin_set_override puts in place of generated entries. */
 #include "standin.h"
 
 #include <pthread.h>
@@ -184,4 +185,55 @@ void* standin_get_ptr(const void* self, const char* key)
 char* standin_dup(const char* s)
 {
 	return s ? strdup(s) : NULL;
+}
+
+/* The overrides: one node a name, made on the name's first lookup or setting and never freed, so
+   that an entry can keep a pointer to its node; only the node's function changes. */
+#define OVERRIDE_BUCKETS 1024
+
+struct StandinOverride
+{
+	struct StandinOverride* next;
+	char* entry;
+	void* function;
+};
+
+static StandinOverride* overrides[OVERRIDE_BUCKETS];
+
+static StandinOverride* find_override(const char* entry)
+{
+	uint32_t h = 2166136261u;
+	for (const char* c = entry; *c; c++)
+		h = (h ^ (unsigned char)*c) * 16777619u;
+	StandinOverride** bucket = &overrides[h % OVERRIDE_BUCKETS];
+	pthread_mutex_lock(&lock);
+	StandinOverride* o = *bucket;
+	while (o && strcmp(o->entry, entry) != 0)
+		o = o->next;
+	if (!o)
+	{
+		o = calloc(1, sizeof(StandinOverride));
+		o->entry = strdup(entry);
+		o->next = *bucket;
+		*bucket = o;
+	}
+	pthread_mutex_unlock(&lock);
+	return o;
+}
+
+void* standin_override(StandinOverride** slot, const char* entry)
+{
+	StandinOverride* o = __atomic_load_n(slot, __ATOMIC_ACQUIRE);
+	if (!o)
+	{
+		o = find_override(entry);
+		__atomic_store_n(slot, o, __ATOMIC_RELEASE);
+	}
+	return __atomic_load_n(&o->function, __ATOMIC_ACQUIRE);
+}
+
+STANDIN_EXPORT void standin_set_override(const char* entry, void* function)
+{
+	if (entry)
+		__atomic_store_n(&find_override(entry)->function, function, __ATOMIC_RELEASE);
 }

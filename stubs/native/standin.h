@@ -1,6 +1,7 @@
 /* Stands in for the native core's shared runtime: what the stand-in's C files (hand-written and
    generated) use to give out handles and to keep the values that setters hand in, so that the
-   matching getters give them back. See Native.targets. */
+   matching getters give them back, and to let a generated entry hand its call to a function put in
+   its place. See Native.targets. */
 #ifndef STANDIN_H
 #define STANDIN_H
 
@@ -34,6 +35,15 @@ char* standin_dup_str(const void* self, const char* key);
 /* A malloc'd copy of S (NULL for NULL): what a function returning a string to .NET must give,
    since the marshaller frees it. */
 char* standin_dup(const char* s);
+
+/* An entry point's override: the function that standin_set_override put in its place. */
+typedef struct StandinOverride StandinOverride;
+/* The function that replaces ENTRY, or NULL. SLOT is the entry's own cache (a static pointer,
+   NULL at first) of ENTRY's place in the table, so that only its first call looks the name up. */
+void* standin_override(StandinOverride** slot, const char* entry);
+/* Puts FUNCTION (with ENTRY's C signature) in place of the generated entry ENTRY; NULL gives it
+   back its own answer. Exported for the online services' stand-ins (stubs/online). */
+STANDIN_EXPORT void standin_set_override(const char* entry, void* function);
 
 /* Whether PATH names a file, looked up as the file system's entry points look it up. */
 int standin_file_exists(const char* path);

@@ -11,7 +11,8 @@ namespace NativeGen
 	/// <summary>
 	/// An entry point with its C signature. Its name says what it does: X_Construct* and X_Create*
 	/// give a fresh handle, X_Destruct* frees it, X_SetP keeps a value that X_GetP and X_IsP give
-	/// back (per handle; "_private" and the like don't count), anything else answers zero.
+	/// back (per handle; "_private" and the like don't count), anything else answers zero; a
+	/// function put in its place by standin_set_override answers instead.
 	/// </summary>
 	sealed class Entry
 	{
@@ -93,6 +94,7 @@ namespace NativeGen
 			var text = new StringBuilder();
 			text.Append("STANDIN_EXPORT ").AppendLine(Declaration());
 			text.AppendLine("{");
+			text.Append(Override());
 			if (Return.Kind != CType.Kinds.Void)
 				text.Append('\t').Append(Return.Name).Append(" result = ").Append(Zero(Return)).AppendLine(";");
 			foreach (Param p in Params.Where(p => p.IsOut && p.Target != null && p.Target.Kind != CType.Kinds.Void))
@@ -101,6 +103,26 @@ namespace NativeGen
 			if (Return.Kind != CType.Kinds.Void)
 				text.AppendLine("\treturn result;");
 			text.AppendLine("}");
+			return text.ToString();
+		}
+
+		/// <summary>
+		/// The call of the function that standin_set_override put in this entry's place, if any, with
+		/// the same arguments; its result is the entry's.
+		/// </summary>
+		string Override()
+		{
+			string types = Params.Count == 0 ? "void" : string.Join(", ", Params.Select(p => p.Type.Name));
+			string arguments = string.Join(", ", Params.Select(p => p.Name));
+			var text = new StringBuilder();
+			text.AppendLine("\tstatic StandinOverride* slot;");
+			text.Append('\t').Append(Return.Name).Append(" (*override)(").Append(types).Append(") = (")
+				.Append(Return.Name).Append(" (*)(").Append(types).Append("))standin_override(&slot, \"").Append(Name).AppendLine("\");");
+			text.AppendLine("\tif (override)");
+			if (Return.Kind == CType.Kinds.Void)
+				text.Append("\t{\n\t\toverride(").Append(arguments).Append(");\n\t\treturn;\n\t}\n");
+			else
+				text.Append("\t\treturn override(").Append(arguments).Append(");\n");
 			return text.ToString();
 		}
 
