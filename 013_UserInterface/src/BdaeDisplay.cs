@@ -113,6 +113,7 @@ namespace UserInterface
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
     }
 }

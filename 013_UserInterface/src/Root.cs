@@ -21,6 +21,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -163,7 +164,7 @@ namespace UserInterface
 
         private static void UpdateFpsCounter(object sender, System.EventArgs e)
         {
-            Debug.Log($"Total: {GC.GetTotalMemory(true)} bytes");
+            Log.Info($"Total: {GC.GetTotalMemory(true)} bytes");
         }
 
         public void ShowFloatingText(Vector2 stagePos, string text)

@@ -33,6 +33,7 @@ namespace UserInterface
         [MethodImpl (MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue (int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]

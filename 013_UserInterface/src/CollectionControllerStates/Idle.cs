@@ -1,6 +1,7 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
+using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 
 namespace UserInterface.CollectionControllerStates
@@ -31,7 +32,7 @@ namespace UserInterface.CollectionControllerStates
 
         public void TouchBegin(object sender, TouchEventArgs args)
         {
-            Logs.Log("TouchBegin");
+            Log.Info("TouchBegin");
             // This reads the context's state, set by whichever state was created last. If that is
             // still Dragging only the origin resets; otherwise Stretching takes over and gets this
             // touch.

@@ -94,6 +94,7 @@ namespace UserInterface.Components
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Game.Components
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			global::Ixtarex.Aspects.FastAccess.SetFastValue<AutomationCheat>(__FastAccessMap, this, token, level, value);
 		}
 		#endregion
 	}
