@@ -2,14 +2,9 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Media;
 using Game;
-using Game.Collection;
-using Ixtarex.Engine.Display.RenderTarget;
-using Ixtarex.Engine.Extensions;
-using Ixtarex.Engine.Managers;
 using Ixtarex.Logs;
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Animation;
 
 
 namespace UserInterface
@@ -118,6 +113,7 @@ namespace UserInterface
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
     }
 }

@@ -8,33 +8,23 @@ using System.Threading.Tasks;
 using Game.Components;
 using Game.Components.CampaignMap;
 using Game.DataTables;
-using Game.Definitions;
-using Game.Definitions.Level;
 using Game.Inventories;
 using Game.Levels;
-using Game.Managers;
-using Game.Models.Rule.Common;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Serialization;
-using Game.Settings;
 using Game.Store;
 using Game.Tutorials;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.Geometry;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Asset;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Extensibility;
+using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.UserInterface;
 using static Ixtarex.Engine.World;
 using Ixtarex.VSS;
 using Newtonsoft.Json;
@@ -174,7 +164,7 @@ namespace UserInterface
 
         private static void UpdateFpsCounter(object sender, System.EventArgs e)
         {
-            Debug.Log($"Total: {GC.GetTotalMemory(true)} bytes");
+            Log.Info($"Total: {GC.GetTotalMemory(true)} bytes");
         }
 
         public void ShowFloatingText(Vector2 stagePos, string text)
@@ -1248,13 +1238,13 @@ namespace UserInterface
             MenuStack.Register("ii_announcement_menu", container.getChildByName("AnnouncementMenu"));
             MenuStack.RegisterProvider("ii_announcement_menu", () => new AnnouncementMenu());
             MenuStack.Register("ii_game_menu", container.getChildByName("GameMenu"));
-            MenuStack.RegisterProvider("ii_game_menu", () => new GameMenu());
+            MenuStack.RegisterProvider("ii_game_menu", () => new PauseMenu());
             MenuStack.Register("ii_gameover_tleunlocked", container.getChildByName("GameOver_TLEUnlocked"));
             MenuStack.RegisterProvider("ii_gameover_tleunlocked", () => new GameOverTLEUnlocked());
             MenuStack.Register("ii_tle_challenge_pop_offer", container.getChildByName("TLE_Challenge_PopOffer"));
             MenuStack.RegisterProvider("ii_tle_challenge_pop_offer", () => new TLEChallengePopOffer());
             MenuStack.Register("ii_loading", container.getChildByName("LoadingScreen"));
-            MenuStack.RegisterProvider("ii_loading", () => new Loading());
+            MenuStack.RegisterProvider("ii_loading", () => new IngameLoading());
             MenuStack.Register("ii_splash", container.getChildByName("Splash"));
             MenuStack.RegisterProvider("ii_splash", () => new Splash());
             MenuStack.Register("ii_title", container.getChildByName("TitleMenu"));
@@ -1323,14 +1313,14 @@ namespace UserInterface
             MenuStack.Register("ii_sp_store_item_6", container.getChildByName("StoreStarterPackPopup"));
             MenuStack.RegisterProvider("ii_sp_store_item_6", () => new StoreStarterPackPopup());
             MenuStack.Register("ii_settings_menu", container.getChildByName("PlayerControllerUI"));
-            MenuStack.RegisterProvider("ii_settings_menu", () => new PlayerControllerUI());
+            MenuStack.RegisterProvider("ii_settings_menu", () => new Options());
             MenuStack.Register("ii_data_choice_menu", container.getChildByName("DataChoiceMenu"));
-            MenuStack.RegisterProvider("ii_data_choice_menu", () => new DataChoiceMenu());
+            MenuStack.RegisterProvider("ii_data_choice_menu", () => new DataCollection());
             MenuStack.Register("ii_campaign_map", container.getChildByName("Campaign"));
             MenuStack.RegisterProvider("ii_campaign_map", () => new CampaignMap());
             MenuStack.Register("ii_campaign_map_zombie", container.getChildByName("CampaignZombie"));
             MenuStack.Register("ii_level_start", container.getChildByName("LevelStart"));
-            MenuStack.RegisterProvider("ii_level_start", () => new LevelStart());
+            MenuStack.RegisterProvider("ii_level_start", () => new LevelIntro());
             MenuStack.Register("ii_level_packs", container.getChildByName("LevelPacks"));
             MenuStack.RegisterProvider("ii_level_packs", () => new LevelPacks());
             MenuStack.Register("ii_servers_updated", container.getChildByName("ServersUpdated"));

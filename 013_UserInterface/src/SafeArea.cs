@@ -4,8 +4,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.VSSFramework;
-using LemonSpawn.Extensions;
 using System.Runtime.CompilerServices;
 
 
@@ -35,6 +33,7 @@ namespace UserInterface
         [MethodImpl (MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue (int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]

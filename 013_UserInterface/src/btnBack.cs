@@ -1,6 +1,4 @@
 using Game;
-using Game.Commands.Equinox;
-using Game.Preload;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
@@ -25,6 +23,7 @@ namespace UserInterface
         [MethodImpl (MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue (int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
     }
 }

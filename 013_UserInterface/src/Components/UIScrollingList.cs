@@ -1,8 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Managers;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Events;
 using System;
 
 namespace UserInterface.Components
@@ -96,6 +94,7 @@ namespace UserInterface.Components
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            this.FastSetFallback(token, level, value);
         }
     }
 }

@@ -2,8 +2,6 @@
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Game.Scripts.Customisation;
-using Game.Scripts.Progression;
 using Game.Scripts;
 #endregion AutomationCheat
 namespace Game.Components
@@ -33,6 +31,7 @@ namespace Game.Components
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			global::Ixtarex.Aspects.FastAccess.SetFastValue<AutomationCheat>(__FastAccessMap, this, token, level, value);
 		}
 		#endregion
 	}
