@@ -25,10 +25,10 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
-            boardFader = GetComponent<BoardFader>();
-            radialFader = GetComponent<RadialFader>();
-            tileHighlightManager = GetComponent<TileHighlightManager>();
-            tileMovementEffect = GetComponent<TileMovementEffect>();
+            boardFader = GameObject.GetComponent<BoardFader>();
+            radialFader = GameObject.GetComponent<RadialFader>();
+            tileHighlightManager = GameObject.GetComponent<TileHighlightManager>();
+            tileMovementEffect = GameObject.GetComponent<TileMovementEffect>();
 
             if (boardFader == null) throw new MissingReferenceException("Missing board fader");
             if (radialFader == null) throw new MissingReferenceException("Missing radial fader");
@@ -40,20 +40,20 @@ namespace Game.BoardEffects
         {
             // The event manager is optional. Without it the level-load handler is never attached,
             // so the tile added and collected callbacks are not hooked either.
-            eventManager = GetComponent<EventManager>();
+            eventManager = GameObject.GetComponent<EventManager>();
             if (eventManager)
             {
                 eventManager.Events["Level_OnLevelLoaded"] += Level_OnLevelLoaded;
             }
 
-            boardWaveController = GetComponent<BoardWaveController>();
+            boardWaveController = GameObject.GetComponent<BoardWaveController>();
             
             // These lists are created at start, so the hint and selection methods must not run
             // before OnStart.
             hintHighlightedTiles = new List<IDarkenable>();
             selectionTiles = new List<Tile>();
 
-            gameLogic = GetComponent<GameLogic>();
+            gameLogic = GameObject.GetComponent<GameLogic>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -75,7 +75,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
-            gameLogic = GetComponent<GameLogic>();
+            gameLogic = GameObject.GetComponent<GameLogic>();
             if (eventManager)
             {
                 eventManager.Events["Level_OnLevelLoaded"] -= Level_OnLevelLoaded;
@@ -179,7 +179,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HideHintInstantly()
         {
-            TileHighlightManager highlight = GetComponent<TileHighlightManager>();
+            TileHighlightManager highlight = GameObject.GetComponent<TileHighlightManager>();
             highlight.UpdateHighlightedTiles(
                 gameLogic.CurrentLevel.BottomRow
                     .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
@@ -219,7 +219,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HideHint()
         {
-            TileHighlightManager highlight = GetComponent<TileHighlightManager>();
+            TileHighlightManager highlight = GameObject.GetComponent<TileHighlightManager>();
             highlight.UpdateHighlightedTiles(
                 gameLogic.CurrentLevel.BottomRow
                     .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)

@@ -52,9 +52,9 @@ namespace Game.BoardEffects
             // instance.
             level = new Level();
 
-            boardEdgeFade = FindComponent<BoardEdgeFade>();
+            boardEdgeFade = GameObject.FindComponent<BoardEdgeFade>();
             // May be null. The level-object fades dereference it without a check.
-            lemg = FindComponent<LevelEdgeMeshGenerator>();
+            lemg = GameObject.FindComponent<LevelEdgeMeshGenerator>();
         }
 
         protected override void OnDestroy()

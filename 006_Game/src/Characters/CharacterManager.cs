@@ -167,7 +167,7 @@ namespace Game.Characters
     private void LevelStarted()
     {
       var characterObject = CharacterFactory.Instance.GetCharacterObject(SelectedCharacter);
-      GetComponentInChildren<CharacterLanding>().LandCharacter(characterObject);
+      GameObject.GetComponentInChildren<CharacterLanding>().LandCharacter(characterObject);
       InitCharacter(characterObject);
 
       GameState.Instance.OnLevelStarted -= LevelStarted;

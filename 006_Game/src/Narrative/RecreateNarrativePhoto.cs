@@ -24,11 +24,11 @@ namespace Game.Narrative
         {
             base.OnStart();
             
-            campaign = GetComponent<Campaign>();
+            campaign = GameObject.GetComponent<Campaign>();
             
             // The Map lives on the owner of CampaignMapArt, not on this object; if that owner is
             // not a GameObject, the next line throws on null.
-            var campaignMapArtHook = GetComponent<CampaignMapArt>();
+            var campaignMapArtHook = GameObject.GetComponent<CampaignMapArt>();
             var campaignMapArtHookGameObject = campaignMapArtHook.Owner as GameObject;
             
             map = campaignMapArtHookGameObject.GetComponent<Map>();

@@ -30,10 +30,10 @@ namespace Game.PhotoWall
         {
             base.OnStart();
 
-            materialDiffuseTex = gameObject.GetComponent<MaterialNormal>().GetParameter("diffuse_tex");
+            materialDiffuseTex = GameObject.GetComponent<MaterialNormal>().GetParameter("diffuse_tex");
             materialDiffuseTex.TextureFilter = MaterialTextureFilter.MTF_LINEAR;
 
-            materialTexOffset = gameObject.GetComponent<MaterialNormal>().GetParameter("diffuse_tex_offset");
+            materialTexOffset = GameObject.GetComponent<MaterialNormal>().GetParameter("diffuse_tex_offset");
             materialTexOffset.Set(new Vector4(0.4375f, 0.0f, 0.125f, 0.125f));
         }
 
@@ -44,7 +44,7 @@ namespace Game.PhotoWall
         public void Init(Story story)
         {
             story.SetupStoryPhotoPurchase(PhotoPurchaseReference.PhotoFrameShaderTexture);
-            story.Init(gameObject, CharacterReference, TransportPoiScale);
+            story.Init(GameObject, CharacterReference, TransportPoiScale);
             
             if (story is ExclamationStory)
             {
@@ -57,21 +57,21 @@ namespace Game.PhotoWall
 
             // Locked is only ever set to true here, and only when the parent was visible; the
             // parent is then hidden.
-            if(gameObject.HasParent && (bool)gameObject.Parent.GetAttribute("visible"))
+            if(GameObject.HasParent && (bool)GameObject.Parent.GetAttribute("visible"))
             {
-                Locked = (bool)gameObject.Parent.GetAttribute("visible");
-                gameObject.Parent.SetAttribute("visible", false);
+                Locked = (bool)GameObject.Parent.GetAttribute("visible");
+                GameObject.Parent.SetAttribute("visible", false);
             }
         }
 
         private void SetupExclamationPhoto()
         {
-            gameObject.GetChildByName("lock_icon").IsEnabled = false;
+            GameObject.GetChildByName("lock_icon").IsEnabled = false;
         }
 
         private void SetupTLEPhoto(TLEStory tleStory)
         {
-            GameObject lockIcon = gameObject.GetChildByName("lock_icon");
+            GameObject lockIcon = GameObject.GetChildByName("lock_icon");
             lockIcon.IsEnabled = true;
 
             // A TLE photo keeps its lock icon unless its event configuration is active. In that

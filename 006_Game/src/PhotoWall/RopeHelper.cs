@@ -40,7 +40,7 @@ namespace Game.PhotoWall
 
         private void InitPhoto(string photoNodeName, string characterNodeName, Story story)
         {
-            var characterNode = gameObject.GetChildByName(characterNodeName);
+            var characterNode = GameObject.GetChildByName(characterNodeName);
 
             // Cancellation is checked after the node is created, so a node finished after
             // cancellation is destroyed, not attached.
@@ -57,7 +57,7 @@ namespace Game.PhotoWall
 
                 // The node is registered under the slot name before any picture is set, so
                 // UpdatePhoto can look it up later.
-                gameObject.SetChildByName(photoNodeName, photoNode);
+                GameObject.SetChildByName(photoNodeName, photoNode);
 
                 // Placeholders and empty slots only hang the bare photo.
                 if (story == null || isPlaceholder)
@@ -72,12 +72,12 @@ namespace Game.PhotoWall
             if (story == null)
             {
                 // An empty slot uses the placeholder template and a token that is never cancelled.
-                setChildPhotoAsNode(gameObject.GetAttribute<string>("PhotoPlaceholderTemplate"),true, CancellationToken.None);
+                setChildPhotoAsNode(GameObject.GetAttribute<string>("PhotoPlaceholderTemplate"),true, CancellationToken.None);
             }
             else
             {
                 // The story chooses the template and calls back into setChildPhotoAsNode.
-                story.SetupStoryPhoto(gameObject.GetAttribute<string>("PhotoTemplateName"),setChildPhotoAsNode);
+                story.SetupStoryPhoto(GameObject.GetAttribute<string>("PhotoTemplateName"),setChildPhotoAsNode);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Game.PhotoWall
         {
             // Any name other than the left character maps to the right photo.
             var photoNodeName = characterNodeName == CharacterLeftNodeName ? PhotoLeftNodeName : PhotoRightNodeName;
-            var photo = gameObject.GetChildByName(photoNodeName);
+            var photo = GameObject.GetChildByName(photoNodeName);
 
             SetPictureOnPhoto(photo, characterNodeName, story);
         }
@@ -100,7 +100,7 @@ namespace Game.PhotoWall
                 // set the poi for the photo
                 var photoPicture = photo.GetChildByName(PhotoObjName);
                 var photoPictureComponent = photoPicture.GetComponent<PhotoWallPicture>();
-                photoPictureComponent.CharacterReference = gameObject.GetChildByName(characterNodeName);
+                photoPictureComponent.CharacterReference = GameObject.GetChildByName(characterNodeName);
                 photoPictureComponent.Alignment = photo.GetAttribute<Alignment>("photo_alignment");
                 photoPictureComponent.TransportPoiScale = photo.GetAttribute<float>("transport_poi_scale");
                 photoPictureComponent.PhotoPurchaseReference = PhotoWall.PhotoPurchaseReference;

@@ -41,7 +41,7 @@ namespace Game.VFX
             if (e.EventName.Equals(poofEvent))
             {
                 // The sound plays before the object is recycled.
-                gameObject.PlaySoundEvent(SoundEvents.BALL_POP_LIMIT);
+                GameObject.PlaySoundEvent(SoundEvents.BALL_POP_LIMIT);
                 Recycle();
             }
         }

@@ -55,7 +55,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			base.OnStart ();
 
-			cameraShake = GetComponent<FullscreenCameraShake> ();
+			cameraShake = GameObject.GetComponent<FullscreenCameraShake> ();
 		}
 
 		/// <summary>

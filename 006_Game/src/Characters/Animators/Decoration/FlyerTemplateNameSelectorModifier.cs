@@ -32,7 +32,7 @@ namespace Game.Characters.Animators.Decoration
         /// </summary>
         public void UpdateFlyerTemplarteNameSelector()
         {
-            FlyerTemplateNameSelector selector = owner.GetComponent<FlyerTemplateNameSelector>();
+            FlyerTemplateNameSelector selector = GameObject.GetComponent<FlyerTemplateNameSelector>();
 
             // An owner without a selector is left untouched and nothing is logged.
             if (selector != null)

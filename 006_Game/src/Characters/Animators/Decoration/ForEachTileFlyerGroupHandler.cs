@@ -84,7 +84,7 @@ namespace Game.Characters.Animators.Decoration
             
             ForEachTileSettings flyerSetting = FlyerSettings[index % FlyerSettings.Count];
             
-            UnitObjectCreator unitObjectCreator = owner.FindComponent<UnitObjectCreator>();
+            UnitObjectCreator unitObjectCreator = GameObject.FindComponent<UnitObjectCreator>();
             GameObject flyer = unitObjectCreator.CreateFromEncodedJson(flyerSetting.UnitObjectCreationData);
             // Kept inactive until the target, delay and selector index are assigned.
             flyer.SetActive(false);

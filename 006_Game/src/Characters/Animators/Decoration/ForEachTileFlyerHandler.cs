@@ -67,7 +67,7 @@ namespace Game.Characters.Animators.Decoration
             // index is fixed at 0 to match.
             ForEachTileSettings flyerSetting = FlyerSettings[0];
             
-            UnitObjectCreator unitObjectCreator = owner.FindComponent<UnitObjectCreator>();
+            UnitObjectCreator unitObjectCreator = GameObject.FindComponent<UnitObjectCreator>();
             GameObject flyer = unitObjectCreator.CreateFromEncodedJson(flyerSetting.UnitObjectCreationData);
             // Inactive while the target and delay are assigned, then activated at the end.
             flyer.SetActive(false);

@@ -54,8 +54,8 @@ namespace Game.Characters.Animators.Decoration
             // Does nothing while TargetGameObject is unset.
             if (TargetGameObject != null)
             {
-                owner.Transform.Position.SetValue(TargetGameObject.Transform.WorldPosition + PositionOffset);
-                Ixtarex.Logs.Log.Debug(GetType().Name, "Update position to=" + owner.Transform.Position.GetValue());
+                GameObject.Transform.Position.SetValue(TargetGameObject.Transform.WorldPosition + PositionOffset);
+                Ixtarex.Logs.Log.Debug(GetType().Name, "Update position to=" + GameObject.Transform.Position.GetValue());
             }
         }
 

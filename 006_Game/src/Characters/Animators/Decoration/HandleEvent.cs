@@ -42,13 +42,13 @@ namespace Game.Characters.Animators.Decoration
 
         private void TriggerEventDelayed()
         {
-            AnimatorController animatorController = owner.GetComponent<AnimatorController>();
+            AnimatorController animatorController = GameObject.GetComponent<AnimatorController>();
             animatorController.UpdateEvent(TriggerEventName, TriggerEventDelay);
         }
 
         private void TriggerEvent()
         {
-            AnimatorController animatorController = owner.GetComponent<AnimatorController>();
+            AnimatorController animatorController = GameObject.GetComponent<AnimatorController>();
             animatorController.UpdateEvent(TriggerEventName);
         }
 

@@ -57,7 +57,7 @@ namespace Game.Characters.Animators.Decoration
             transitioning = new Transitioning();
             // The settings object is shared, and its Target is overwritten with the owner on every
             // start.
-            TransitioningSettings.Target = owner;
+            TransitioningSettings.Target = GameObject;
             transitioning.Settings = TransitioningSettings;
 
             // Subscribed before Start so a completion raised from inside Start is still handled.
@@ -74,7 +74,7 @@ namespace Game.Characters.Animators.Decoration
             }
 
             // Stopping also resets the owner's time scale to 1.
-            owner.TimeScale.SetValue(1.0f);
+            GameObject.TimeScale.SetValue(1.0f);
 
             ResetWorldPositionToOriginal();
             
@@ -106,7 +106,7 @@ namespace Game.Characters.Animators.Decoration
         private void ResetWorldPositionToOriginal()
         {
             // It restors the original transform of the gameobject because it is transformed by the Transitioning
-            owner.Transform.SetLocalTransform(
+            GameObject.Transform.SetLocalTransform(
                 TransitioningSettings.OriginalSrcTransform.LocalPosition,
                 TransitioningSettings.OriginalSrcTransform.LocalScale,
                 TransitioningSettings.OriginalSrcTransform.LocalRotation);

@@ -36,13 +36,13 @@ namespace Game.Characters.Animators.Decoration
             // The activated cluster is not used here; the destination comes only from
             // GameObjectLocationsManager.
             ForEachTileSettings flyerSetting = FlyerSettings[0];
-            UnitObjectCreator unitObjectCreator = owner.FindComponent<UnitObjectCreator>();
+            UnitObjectCreator unitObjectCreator = GameObject.FindComponent<UnitObjectCreator>();
             GameObject flyer = unitObjectCreator.CreateFromEncodedJson(flyerSetting.UnitObjectCreationData);
             // Kept inactive until the destination and delay are set.
             flyer.SetActive(false);
             
-            GameObjectLocationsManager locationsManager = owner.FindComponent<GameObjectLocationsManager>();
-            Tile tile = locationsManager.GetTile(Locations.TargetTile, owner.GameObjectMediator.Target);
+            GameObjectLocationsManager locationsManager = GameObject.FindComponent<GameObjectLocationsManager>();
+            Tile tile = locationsManager.GetTile(Locations.TargetTile, GameObject.GameObjectMediator.Target);
             GameObjectFlyerHandler flyerHandler = flyer.GetComponent<GameObjectFlyerHandler>();
             flyerHandler.TargetDestination = tile.transform;
             

@@ -22,7 +22,7 @@ namespace Game.Characters.Animators.Decoration
         {
             base.OnSkillClusterActivated(cluster);
             
-            GameObjectLocationsManager gameObjectLocationsManager = owner.FindComponent<GameObjectLocationsManager>();
+            GameObjectLocationsManager gameObjectLocationsManager = GameObject.FindComponent<GameObjectLocationsManager>();
 
             if (IsBallFilterEnabled)
             {

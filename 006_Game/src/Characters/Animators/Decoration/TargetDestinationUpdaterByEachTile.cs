@@ -74,10 +74,10 @@ namespace Game.Characters.Animators.Decoration
 
         private void UpdateTargetDestination()
         {
-            GameObjectLocationsManager gameObjectLocationsManager = owner.FindComponent<GameObjectLocationsManager>();
+            GameObjectLocationsManager gameObjectLocationsManager = GameObject.FindComponent<GameObjectLocationsManager>();
             gameObjectLocationsManager.NextTargetPosition = positions.Dequeue();
 
-            UnitDestinationAttribute destination = owner.GetComponent<UnitDestinationAttribute>();
+            UnitDestinationAttribute destination = GameObject.GetComponent<UnitDestinationAttribute>();
             destination.UpdateDestination();
         }
 

@@ -18,7 +18,7 @@ namespace Game.Characters.Animators.Decoration
         {
             base.OnSkillClusterActivated(cluster);
             
-            GameObjectLocationsManager gameObjectLocationsManager = owner.FindComponent<GameObjectLocationsManager>();
+            GameObjectLocationsManager gameObjectLocationsManager = GameObject.FindComponent<GameObjectLocationsManager>();
             gameObjectLocationsManager.TargetSkillCluster = cluster;
         }
 

@@ -52,7 +52,7 @@ namespace Game.Characters.Animators.Decoration
         {
             // The offset is added each time the anchor position is queried, so it stays constant
             // relative to a moving target. Rotation comes from this object.
-            VfxManager.Instance.SpawnVfxByPositionAnchored(vfxTemplateName, () => worldPositionProvider() + worldPositionOffset, rotation: gameObject.GetRotationInternal())
+            VfxManager.Instance.SpawnVfxByPositionAnchored(vfxTemplateName, () => worldPositionProvider() + worldPositionOffset, rotation: GameObject.GetRotationInternal())
                 .Each(vfxModifier.Action);
         }
     }
