@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Game.Components;
-using Game.Scripts.Extensions;
 using Ixtarex.Engine;
 using EaseDelegate = System.Func<float, float>;
 
@@ -15,5 +14,7 @@ namespace Game.Transitions
 		public GameObject FromNode { private get; set; }
 
 		public GameObject ToNode { private get; set; }
+
+		protected Time _delay;
 	}
 }

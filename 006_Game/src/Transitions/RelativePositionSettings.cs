@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Game.Components;
-using Game.Scripts.Drawing;
 using Game.Utils;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
