@@ -19,13 +19,17 @@ namespace UserInterface
 
         public UIButtonDescriptor(string ID, string LabelID, TouchEventHandler Callback)
         {
+            this.ID = ID;
+            this.LabelID = LabelID;
         }
 
         /// <summary>
         /// This overload is the only constructor that accepts a colour choice.
         /// </summary>
         public UIButtonDescriptor(string ID, string LabelID, TouchEventHandler Callback, ColorType colorType)
+            : this(ID, LabelID, Callback)
         {
+            this.colorType = colorType;
         }
     }
 }

@@ -15,13 +15,13 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// A button on the given clip's place: it takes the clip's name and position.
+        /// A button that a popup builds from its descriptor: the descriptor's id names it and its
+        /// label id gives its text.
         /// </summary>
-        public UIButton(DisplayObject clip)
+        public UIButton(UIButtonDescriptor descriptor)
         {
-            this.Name = clip.Name;
-            this.x = clip.x;
-            this.y = clip.y;
+            this.Name = descriptor.ID;
+            this.LabelID = descriptor.LabelID;
         }
 
         protected override void OnTap(object sender, TouchEventArgs touchEvent)
