@@ -119,6 +119,8 @@ namespace UserInterface
             uiComponentsRoot.AddComponent<TestStoreController>();
 #endif
 
+            AddedToStage += Root_AddedToStage;
+
             fpsCounter = new Textfield(true);
             fpsCounter.defaultTextFormat.textColorIndex = 1;
             PositionFPSCounter();
@@ -280,6 +282,7 @@ namespace UserInterface
 
         private void Root_AddedToStage(object sender, System.EventArgs e)
         {
+            RegisterMenus();
             Action a = SubscribeGameEvents;
             EventManager.Instance.FireEvent(new ActionEventArgs(a));
 
