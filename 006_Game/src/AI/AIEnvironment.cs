@@ -47,6 +47,11 @@ namespace Game.AI
         private readonly ISnapshotManager snapshotManager;
         public ISnapshotManager SnapshotManager => snapshotManager;
 
+        /// <summary>
+        /// The level this environment plays: the Level component above it, as SnapshotManager finds it.
+        /// </summary>
+        public Level Level => GameObject.GetComponentInAncestor<Level>();
+
         private AILogger logger;
 
         public AIEnvironment(ISnapshotManager snapshotManager)

@@ -35,12 +35,12 @@ namespace Game.AI
                 {
                     //Tile touched.
                     Tile t = originals.Keys.Select(o => o.GetComponent<Tile>()).FirstOrDefault(tile => tile != null && tile.Players.Count > 0);
-                    GameObject clone = originals[t.Owner];
+                    GameObject clone = originals[t.GameObject];
                     ctAction.AIEnvironment.Level.onTileTouched.Invoke(clone.GetComponent<Tile>());
                 }
                 else if (action is UseSkillAIAction usdAction)
                 {
-                    Owner.GetComponentInAncestor<PlayerList>().SetSkillAvlaible(GameLogic.Player.SkillStatus.Available);
+                    GameObject.GetComponentInAncestor<PlayerList>().SetSkillAvlaible(GameLogic.Player.SkillStatus.Available);
                     Level level = usdAction.AIEnvironment.Level;
                     CharacterSkillBase cSkill = level.GetFirstComponentInChildren<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null).primaryCharacterData.Skill;
                     cSkill.TestSkill(usdAction.AIEnvironment.Level);
@@ -76,9 +76,9 @@ namespace Game.AI
         public void CreateSnapshot(IAIAction action)
         {
             SnapshotInfo snapshotResult = SnapshotsRoot.AddComponent<SnapshotInfo>();
-            IDictionary<GameObject, GameObject> originals = GameObject.AddGameObjectCloneOverrides(Owner.GetComponentInAncestor<Level>(), snapshotResult, o => (o != null));
+            IDictionary<GameObject, GameObject> originals = GameObject.AddGameObjectCloneOverrides(GameObject.GetComponentInAncestor<Level>(), snapshotResult, o => (o != null));
 
-            snapshots.Add(snapshotResult.Owner);
+            snapshots.Add(snapshotResult.GameObject);
 
             if (action is ClickTileAIAction) 
             {
