@@ -93,6 +93,14 @@ namespace Game.Characters.Animators
 
         private string loopSecondAnimationName;
 
+        private Vector3 safeAreaMax;
+
+        private Vector3 safeAreaMin;
+
+        private Vector3 targetDestinationAbsolute;
+
+        private bool isStopped;
+
         protected EventHandler onExecutingChanged;
 
         protected bool isExecuting;
