@@ -1063,6 +1063,20 @@ namespace Ixtarex.Engine
 			return this.GetComponents<T>(includeDisabled).FirstOrDefault();
 		}
 
+		/// <summary>
+		/// The first component of the type on this object or the nearest of its parents, or null.
+		/// </summary>
+		public T GetComponentInParent<T>() where T : class
+		{
+			for (GameObject node = this; node != null; node = node.parent)
+			{
+				T component = node.GetComponent<T>();
+				if (component != null)
+					return component;
+			}
+			return null;
+		}
+
 		public Component GetComponent(Type type, bool includeDisabled = true)
 		{
 			return this.GetComponents(type, includeDisabled).FirstOrDefault();

@@ -34,7 +34,7 @@ namespace Ixtarex.Engine
         public override void OnActivate()
         {
             // With no EnvironmentComponent found, the probe is never registered and nothing fails.
-            var environmentComponent = owner.GetComponentInParent<EnvironmentComponent>();
+            var environmentComponent = GameObject.GetComponentInParent<EnvironmentComponent>();
             if (environmentComponent != null) {
                 environmentComponent.AddProbe(this);
             }
@@ -45,7 +45,7 @@ namespace Ixtarex.Engine
         {
             // The lookup is repeated here, so if the object was reparented in between, removal
             // goes to whatever component is found now.
-            var environmentComponent = owner.GetComponentInParent<EnvironmentComponent>();
+            var environmentComponent = GameObject.GetComponentInParent<EnvironmentComponent>();
             if (environmentComponent != null) {
                 environmentComponent.RemoveProbe(this);
             }
@@ -55,6 +55,23 @@ namespace Ixtarex.Engine
         public void LoadEnvMap()
         {
         }
+
+        /// <summary>
+        /// Renders the probe's cube map from PanoramaPath or EnvGameObject at EnvMapSize. That
+        /// is the renderer's work, which this program does not hold, so it leaves EnvMap as it
+        /// is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void GenerateEnvMap()
+        {
+        }
+
+        /// <summary>
+        /// The point of interest that the IBL manager hands to every registered probe; its
+        /// position is the probe centre when maps are blended.
+        /// </summary>
+        [Browsable(false)]
+        public GameObject POI { get; set; }
 
         #endregion
 

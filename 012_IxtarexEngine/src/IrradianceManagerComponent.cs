@@ -126,8 +126,8 @@ namespace Ixtarex.Engine
 			}
 			catch (Exception ex)
 			{
-				Logs.Error($"Irradiance module {moduleFileName} is wrong, there is no bounding box in the scene and no volume");
-				Logs.Exception(ex, LogsFlags.Misc);
+				Log.Error($"Irradiance module {moduleFileName} is wrong, there is no bounding box in the scene and no volume");
+				Log.Error("Misc", ex.Message, ex);
 			}
 		}
 		#endregion
@@ -281,6 +281,12 @@ namespace Ixtarex.Engine
 				public Entry(Component component)
 				{
 					MaterialProvider = component as IMaterialProvider;
+					UpdateParameters();
+				}
+
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public void UpdateParameters()
+				{
 					// One SHR parameter is kept per material that also has SHG, SHB, DomLight and
 					// DomDir. Others are dropped, so the array can be shorter than the material
 					// list. Example: three materials, one lacking DomDir, give two entries.
@@ -289,6 +295,19 @@ namespace Ixtarex.Engine
 								 && m.Parameters.Contains("DomLight") && m.Parameters.Contains("DomDir")
 								? m.Parameters.Get<IMaterialParameter>("SHR") : null)
 						.Where(m => m != null).ToArray();
+				}
+
+				/// <summary>
+				/// Writes the folded coefficients (order × order per channel, the channels one after
+				/// the other) to the SHR parameter of each admitted material.
+				/// </summary>
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				public void SetParametersValue(float[] foldedParameters, Vector3 dominantDirection, Color dominantColor, float dominantMultiplier)
+				{
+					foreach (IMaterialParameter parameter in Parameters)
+					{
+						parameter.SetValue(foldedParameters);
+					}
 				}
 			}
 

@@ -199,6 +199,20 @@ namespace Ixtarex.Engine
 		public Action<LightComponent> OnShadowSettingChanged;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected LightComponent()
+		{
+		}
+
+		/// <summary>
+		/// Wraps an existing native scene node instead of constructing a new one.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected LightComponent(IntPtr sceneNode)
+		{
+			CachedPointer = sceneNode;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ConstructNative()
 		{
 			// Every extern call below passes this handle, so it must be set before any property is
@@ -323,6 +337,12 @@ namespace Ixtarex.Engine
 		public void SetGenerateLightMask([MarshalAs(UnmanagedType.U1)] bool generateLightMask)
 		{
 			LightComponent_SetGenerateLightMask(CachedPointer, generateLightMask);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetDirectionalSpread(float directionalSpread)
+		{
+			LightComponent_SetDirectionalSpread(CachedPointer, directionalSpread);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
