@@ -53,9 +53,9 @@ namespace Ixtarex.Engine
         void UpdateMaterials()
         {
             if (envMapBlendMaterial == null) {
-                envMapBlendMaterial = new Material(typeof(IBLManagerComponent));
+                envMapBlendMaterial = new Material(typeof(IBLManagerComponent).Name);
             }
-            envMapBlendMaterial.FragmentConstants.SetNamedConstant("emissivityScale", emissivityScale);
+            envMapBlendMaterial.Set("emissivityScale", emissivityScale);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -82,10 +82,10 @@ namespace Ixtarex.Engine
             // all of them are released and rebuilt.
             if (envMapBlendTargets != null) {
                 foreach (var t in envMapBlendTargets) {
-                    Texture tex = ((t.GetBindings().depthStencilTarget != null)
-                                       ? t.GetBindings().depthStencilTarget
-                                       : t.GetBindings().colorTargets[0]);
-                    if (tex.GetSize().x == blendedEnvMapSize)
+                    Texture tex = ((t.DepthTexture != null)
+                                       ? t.DepthTexture
+                                       : t.ColorTexture);
+                    if (tex.Width == blendedEnvMapSize)
                         return;
                 }
 
@@ -94,21 +94,13 @@ namespace Ixtarex.Engine
 
             envMapBlendTargets = new List<RenderTarget>();
 
-            RenderTarget.Settings rtSettings = RenderTarget.Settings.Default;
-            rtSettings.depthWriteMode = RenderTarget.DepthWriteMode.Disabled;
-            rtSettings.gammaWriteMode = RenderTarget.GammaWriteMode.Linear;
-            rtSettings.colorFormat = Texture.ARGBFloat16;
-            rtSettings.mipsAutoUpdate = false;
-
-            var type = Texture.Type.Cube;
+            var cube = new RenderTarget(blendedEnvMapSize, blendedEnvMapSize, PixelFormat.RGBA8, DepthFormat.None, RenderTargetOptions.CubeMap);
 
             int mipMapLevel = 0;
             // Six targets, one per cube face, all at mip 0. The order +X, -X, +Y, -Y, +Z, -Z must
             // match the AddInputTexture calls in BlendEnvMaps.
             for (int side = 0; side < 6; ++side) {
-                rtSettings.attachmentIndexing = new AttachmentIdx(side, mipMapLevel);
-                envMapBlendTargets.Add(new RenderTarget(new Vector2u(blendedEnvMapSize, blendedEnvMapSize), type,
-                                                        RenderTarget.Format.FORMAT_FLOAT16, 1, rtSettings));
+                envMapBlendTargets.Add(new RenderTarget(cube, (TextureCubeFace)side, mipMapLevel));
             }
         }
         
@@ -159,10 +151,10 @@ namespace Ixtarex.Engine
             set {
                 if (this.m_GlobalProbe != value) {
                     if (this.m_GlobalProbe != null)
-                        this.m_GlobalProbe.enabled = false;
+                        this.m_GlobalProbe.Enabled = false;
                     this.m_GlobalProbe = value;
                     if (this.m_GlobalProbe != null) {
-                        this.m_GlobalProbe.enabled = true;
+                        this.m_GlobalProbe.Enabled = true;
                     }
                 }
             }
@@ -211,7 +203,7 @@ namespace Ixtarex.Engine
             if (!Probes.Contains(probe)) {
                 if (probe is IBLGlobalProbeComponent) {
                     if (m_GlobalProbe != null) {
-                        Logs.Debug.Log("There can be only at most one global IBL probe per scene. Ignoring this one.", LogLevel.WARNING);
+                        Ixtarex.Logs.Log.Warning("There can be only at most one global IBL probe per scene. Ignoring this one.");
                         return;
                     } else {
                         GlobalProbe = probe as IBLGlobalProbeComponent;
@@ -279,11 +271,11 @@ namespace Ixtarex.Engine
             var sc = renderer.RenderingSettings.ToneMapSettings;
             // Only positive channels are raised to the Saturation power. For example, 0.25 with
             // saturation 0.5 becomes 0.5. Zero and negative channels are kept as they are.
-            avgColor.x = avgColor.x > 0.0f ? MathUtils.Pow(avgColor.x, sc.Saturation) : avgColor.x;
-            avgColor.y = avgColor.y > 0.0f ? MathUtils.Pow(avgColor.y, sc.Saturation) : avgColor.y;
-            avgColor.z = avgColor.z > 0.0f ? MathUtils.Pow(avgColor.z, sc.Saturation) : avgColor.z;
+            avgColor.R = avgColor.R > 0.0f ? MathUtils.Pow(avgColor.R, sc.Saturation) : avgColor.R;
+            avgColor.G = avgColor.G > 0.0f ? MathUtils.Pow(avgColor.G, sc.Saturation) : avgColor.G;
+            avgColor.B = avgColor.B > 0.0f ? MathUtils.Pow(avgColor.B, sc.Saturation) : avgColor.B;
             Shader.SetGlobal("envGenMap", envMap);
-            var p = new Vector4(avgColor, 1.0f);
+            var p = new Vector4(avgColor.R, avgColor.G, avgColor.B, 1.0f);
             Shader.SetGlobal("globalAmbient", p);
         }
 
@@ -348,14 +340,14 @@ namespace Ixtarex.Engine
                 int postface = idx;
                 inputProbes.SetNamedConstant(envMapParamNames[idx], entries[idx].Probe.EnvMap);
                 inputWeights.SetNamedConstant(weightParamNames[idx], entries[idx].BlendWeight);
-                probeCenters[idx].Set(entries[idx].Probe.POI.transform.GetPosition());
+                probeCenters[idx].Set(entries[idx].Probe.POI.WorldPosition);
                 ++idx;
                 if (idx < entries.Count) {
                     inputProbes = negFacesTechMod.Set("negFaces").FragmentConstants;
                     inputWeights = negFacesTechMod.Set("negFaces").FragmentConstants;
                     inputProbes.SetNamedConstant(envMapParamNames[idx - postface], entries[idx].Probe.EnvMap);
                     inputWeights.SetNamedConstant(weightParamNames[idx - postface], entries[idx].BlendWeight);
-                    probeCenters[idx].Set(entries[idx].Probe.POI.transform.GetPosition());
+                    probeCenters[idx].Set(entries[idx].Probe.POI.WorldPosition);
                 }
 
                 // AddIfNotPresent keeps each modifier listed once, even when the loop runs twice.
@@ -371,7 +363,7 @@ namespace Ixtarex.Engine
             // The weight lies between 0.5 and 1. With the usual lerp definitions, a second probe
             // straight below the first (dot -1) gives t = 4/4.2, about 0.95, and a weight of about
             // 0.98.
-            float weight = MathUtils.Lerp(0.5f, 1f, MathUtils.InverseLerp(-5f, -0.8f, Vector3.Dot(wWorld.normalized, Vector3.UnitY)));
+            float weight = MathUtils.Lerp(0.5f, 1f, MathUtils.InverseLerp(-5f, -0.8f, Vector3.Dot(Vector3.Normalize(wWorld), Vector3.UnitY)));
             IBLGlobalProbeComponent.SetAnimalWorldNormal(probeCenters[idx - 1]);
             inputProbes.SetNamedConstant("miniProbePosWorld", probeCenters[idx - 1]);
             inputWeights.SetNamedConstant("miniProbeWeight", weight);
