@@ -369,9 +369,9 @@ namespace Ixtarex.Engine
             inputWeights.SetNamedConstant("miniProbeWeight", weight);
 
             // Rendering goes into the +X face target, or into its depth attachment if it has one.
-            var bindings = envMapBlendTargets[0].GetBindings();
+            var bindings = envMapBlendTargets[0];
 
-            var envMap = (bindings.depthStencilTarget != null)? bindings.depthStencilTarget : bindings.colorTargets[0];
+            var envMap = (bindings.DepthTexture != null)? bindings.DepthTexture : bindings.ColorTexture;
 
             RenderInfo renderInfo = new RenderInfo(envMap);
             renderInfo.TechniqueName = new RenderTechnique.TechniqueName("textureLoadPosXFace");
