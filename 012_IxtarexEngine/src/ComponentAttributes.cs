@@ -51,6 +51,7 @@ namespace Ixtarex.Engine
 		private string categoryAndName;
 		private bool hidden;
 		private string defaultIcon;
+		private bool autoCreate;
 
 		public string CategoryAndName
 		{
@@ -76,11 +77,23 @@ namespace Ixtarex.Engine
 			private set { defaultIcon = value; }
 		}
 
+		/// <summary>
+		/// True for a component that the world creates itself.
+		/// </summary>
+		public bool AutoCreate
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return autoCreate; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { autoCreate = value; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ComponentAttribute(string categoryAndName, bool hidden = false)
+		public ComponentAttribute(string categoryAndName, bool hidden = false, bool autoCreate = false)
 		{
 			CategoryAndName = categoryAndName;
 			Hidden = hidden;
+			AutoCreate = autoCreate;
 		}
 	}
 }

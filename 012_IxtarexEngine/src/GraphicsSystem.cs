@@ -916,6 +916,11 @@ namespace Ixtarex.Engine
         /// </summary>
         public static GraphicsSystem Instance { get; private set; }
 
+        /// <summary>
+        /// Technique map modules loaded by TechniqueMapComponents, by file name.
+        /// </summary>
+        public Dictionary<string, TechniqueMapModule> GlobalTechniqueMap { get; } = new Dictionary<string, TechniqueMapModule>();
+
         private readonly System.Collections.Concurrent.ConcurrentQueue<Func<GraphicsSystem.RenderPassState, GraphicsSystem.RenderPassState>> tweaks = new System.Collections.Concurrent.ConcurrentQueue<Func<GraphicsSystem.RenderPassState, GraphicsSystem.RenderPassState>>();
 
         /// <summary>

@@ -141,6 +141,7 @@ namespace Ixtarex.Engine
 		public
 		OutlineManagerComponent ()
 		{
+			OutlinedMeshes = new Dictionary <MeshComponent, SOutlineInfo> ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -148,13 +149,19 @@ namespace Ixtarex.Engine
 		void
 		OnDestroy ()
 		{
+			RemoveAllOutlines ();
 		}
 
 
+		/// <summary>
+		/// A mesh removed from the world loses its outline.
+		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void
-		World_AnyComponentRemoved (ComponentListItemArgs e)
+		World_AnyComponentRemoved (object sender, ComponentListItemArgs e)
 		{
+			if (e.Component is MeshComponent mesh)
+				RemoveOutline (mesh);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -163,6 +170,14 @@ namespace Ixtarex.Engine
 			bool		enable
 		)
 		{
+			if (World != null)
+			{
+				World.AnyComponentRemoved -= World_AnyComponentRemoved;
+				if (enable)
+					World.AnyComponentRemoved += World_AnyComponentRemoved;
+			}
+			foreach (var it in OutlinedMeshes)
+				SetupMaterials (it.Key, it.Value, enable);
 		}
 
 		/// <summary>
@@ -208,6 +223,7 @@ namespace Ixtarex.Engine
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			set
 			{
+				viewDependentOutlineScale = value;
 			}
 		}
 
@@ -219,6 +235,9 @@ namespace Ixtarex.Engine
 			SOutlineInfo		info
 		)
 		{
+			OutlinedMeshes[mesh] = info;
+			if (Active)
+				SetupMaterials (mesh, info, enable: true);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -228,6 +247,12 @@ namespace Ixtarex.Engine
 			MeshComponent		mesh
 		)
 		{
+			SOutlineInfo info;
+			if (OutlinedMeshes.TryGetValue (mesh, out info))
+			{
+				OutlinedMeshes.Remove (mesh);
+				SetupMaterials (mesh, info, enable: false);
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -235,6 +260,9 @@ namespace Ixtarex.Engine
 		void
 		RemoveAllOutlines ()
 		{
+			foreach (var it in OutlinedMeshes)
+				SetupMaterials (it.Key, it.Value, enable: false);
+			OutlinedMeshes.Clear ();
 		}
 		#endregion // Methods[Public]
 

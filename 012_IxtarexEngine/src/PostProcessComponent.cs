@@ -19,6 +19,13 @@ namespace Ixtarex.Engine
 
         bool IPostProcess.ForceUseTargetDepth => useDepth;
 
+        /// <summary>
+        /// No material file: the pass copies the source as it is.
+        /// </summary>
+        protected PostProcessComponent() : this(null)
+        {
+        }
+
         protected PostProcessComponent(string materialFileName, bool useDepth = false)
         {
             this.materialFileName = materialFileName;
@@ -40,7 +47,7 @@ namespace Ixtarex.Engine
             {
                 material.DataChanged -= material_DataChanged;
             }
-            material = Resources.Get<Material>(materialFileName);
+            material = new Material(materialFileName);
             material.DataChanged += material_DataChanged;
             UpdateMaterialParameters(material);
         }
@@ -50,7 +57,7 @@ namespace Ixtarex.Engine
             // The depth texture is passed even when useDepth is false.
             RenderTempTargets.InitRenderParams(target, source.ColorTexture, source.DepthTexture);
 
-            RenderTarget.Blit(source.ColorTexture, target, material);
+            target.BlitTexture(source.ColorTexture, material);
         }
 
         public virtual bool PostProcessEnabled => true;
@@ -62,6 +69,14 @@ namespace Ixtarex.Engine
         /// </summary>
         protected virtual void UpdateMaterialParameters(Material material)
         {
+        }
+
+        /// <summary>
+        /// Base of the fast-access chain: subclasses hand tokens they have no case for to this.
+        /// </summary>
+        public virtual void SetFastValue(int token, int level, object value)
+        {
+            this.FastSetFallback(token, level, value);
         }
 
         public virtual void Dispose()

@@ -191,6 +191,12 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public Boolean AddLayer(Int32 layer)
+		{
+			return SceneNodeUserData_AddLayer(self, layer);
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void RemoveLayer(Int32 layer)
 		{
 			SceneNodeUserData_RemoveLayer(self, layer);

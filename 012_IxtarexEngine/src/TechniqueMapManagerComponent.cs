@@ -9,7 +9,7 @@ namespace Ixtarex.Engine
 	[Component("Global Components/Technique Map Manager", true)]
 	public partial class TechniqueMapManagerComponent : Component
 	{
-		private static GraphicsSystem graphicSystem { get { return m_ActiveScene.WorldGraphics; } }
+		private static GraphicsSystem graphicSystem { get { return GraphicsSystem.Instance; } }
 
 		[Choice("CurrentChoices")]
 		public string Current

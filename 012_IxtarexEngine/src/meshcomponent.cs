@@ -747,6 +747,28 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The primitives of all parts.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetTrianglesCount()
+		{
+			int count = 0;
+			for (int i = 0; i < MeshComponent_GetPartCount_private(self); i++)
+				count += MeshComponent_GetPrimitiveCount_private(self, i);
+			return count;
+		}
+
+		/// <summary>
+		/// A mesh belongs to every group its type matches, but to the before-render group only when
+		/// its type needs the mesh's OnBeforeRender.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsGroupMember(ComponentGroup group)
+		{
+			return group != this.BeforeRenderComponentGroup || useMeshBeforeRenderComponentGroup.GetOrAdd(this.GetType(), shouldBeInMeshOnBeforeRenderComponentGroup);
+		}
+
+		/// <summary>
 		/// An explicit static constructor makes the runtime run it just before the first use of the
 		/// type, and that is when the static fields above receive their values.
 		/// </summary>
