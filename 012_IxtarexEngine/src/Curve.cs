@@ -27,6 +27,22 @@ namespace Ixtarex.Engine
 
 
 
+        /// <summary>
+        /// A new S-shaped response curve from (0, 0) to (1, 1): slow at both ends, steepest in the middle.
+        /// </summary>
+        public static Curve S
+        {
+            get
+            {
+                var curve = new Curve();
+                curve.Add(new Vector2(0f, 0f));
+                curve.Add(new Vector2(0.25f, 0.1f));
+                curve.Add(new Vector2(0.75f, 0.9f));
+                curve.Add(new Vector2(1f, 1f));
+                return curve;
+            }
+        }
+
         public Curve(Curve other)
         {
             foreach (var key in other.keys)

@@ -237,6 +237,34 @@ namespace Ixtarex.Engine
 		}
 
 		[Category("General")]
+		public float PointRadius
+		{
+			get => LightComponent_GetPointRadius(CachedPointer);
+			set => SetPointRadius(value);
+		}
+
+		[Category("General")]
+		public float ConeAngle
+		{
+			get => LightComponent_GetConeAngle(CachedPointer);
+			set => LightComponent_SetConeAngle(CachedPointer, value);
+		}
+
+		[Category("General")]
+		public float InnerConeAngle
+		{
+			get => LightComponent_GetInnerConeAngle(CachedPointer);
+			set => LightComponent_SetInnerConeAngle(CachedPointer, value);
+		}
+
+		[Category("General")]
+		public float DirectionalSpread
+		{
+			get => LightComponent_GetDirectionalSpread(CachedPointer);
+			set => SetDirectionalSpread(value);
+		}
+
+		[Category("General")]
 		public virtual float LightIntensity { [MethodImpl(MethodImplOptions.NoInlining)] set => SetLightIntensity(value); }
 
 		[Category("General")]
@@ -345,6 +373,11 @@ namespace Ixtarex.Engine
 			LightComponent_SetDirectionalSpread(CachedPointer, directionalSpread);
 		}
 
+		public void SetPointRadius(float pointRadius)
+		{
+			LightComponent_SetPointRadius(CachedPointer, pointRadius);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetDisableDirectLighting([MarshalAs(UnmanagedType.U1)] bool disableDirectLighting)
 		{
@@ -378,13 +411,13 @@ namespace Ixtarex.Engine
 			get { return specularEnabled ? specularAmount : 0; }
 		}
 
-		public override AxisBox3 WorldBoundingBox
+		public virtual AxisBox3 WorldBoundingBox
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				//if the light is not active, it has no volume
-				if (CachedPointer == IntPtr.Zero || !IsReallyActive)
+				if (CachedPointer == IntPtr.Zero || !Active)
 				{
 					// An inactive light, or one without a native object, reports an empty box so
 					// it culls nothing.
@@ -394,7 +427,7 @@ namespace Ixtarex.Engine
 				// This is the radius needed to cover the cone's rim at LightRadius. With cone 120
 				// the half-angle is 60 and cos is 0.5, so radius 10 gives 20. Half-angles of 90 or
 				// more give 0, avoiding a zero or negative cosine.
-				float spotRadius = ConeAngle * 0.5f < 90 ? LightRadius / MathF.Cos(Math.Deg2Rad * ConeAngle * 0.5f) : 0;
+				float spotRadius = ConeAngle * 0.5f < 90 ? LightRadius / MathF.Cos(Mathf.Deg2Rad(ConeAngle * 0.5f)) : 0;
 				// A negative point radius counts as 0.
 				float pointRadius = Math.Max(0, PointRadius);
 				float r = Math.Max(pointRadius, spotRadius);
@@ -404,11 +437,11 @@ namespace Ixtarex.Engine
 				if (r == 0 || ConeAngle <= 0 || ConeAngle >= 180)
 				{
 					const float Infinity = 1000000;
-					return new AxisBox3(SceneNode.WorldPosition, new Vector3(Infinity));
+					return new AxisBox3(GameObject.WorldPosition, new Vector3(Infinity));
 				}
 				else
 				{
-					return new AxisBox3(SceneNode.WorldPosition, new Vector3(r));
+					return new AxisBox3(GameObject.WorldPosition, new Vector3(r));
 				}
 			}
 		}

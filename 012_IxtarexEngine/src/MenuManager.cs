@@ -227,7 +227,7 @@ namespace Ixtarex.Engine
 
         internal void BeginLoading()
         {
-            Logger.LogVerbose(LogCategory.RSG, "MenuManager.BeginLoading");
+            Log.Debug("RSG", "MenuManager.BeginLoading");
         }
 
          // Redirect from native callback
@@ -239,7 +239,7 @@ namespace Ixtarex.Engine
 
         internal void EndLoading()
         {
-            Logger.LogVerbose(LogCategory.RSG, "MenuManager.EndLoading");
+            Log.Debug("RSG", "MenuManager.EndLoading");
 			
 			// The end of loading is queued as a named command rather than handled inside the
 			// native callback.
@@ -255,7 +255,7 @@ namespace Ixtarex.Engine
 
         internal void OnScreenConnected()
         {
-            Logger.LogVerbose(LogCategory.RSG, "MenuManager.OnScreenConnected");
+            Log.Debug("RSG", "MenuManager.OnScreenConnected");
 			
 			// MGMoreGames is notified before any managed subscriber runs.
 			MGMoreGames.NotifyNativeScreenConnectionState(true);
@@ -273,7 +273,7 @@ namespace Ixtarex.Engine
 
         internal void OnScreenDisconnected()
         {
-            Logger.LogVerbose(LogCategory.RSG, "MenuManager.OnScreenDisconnected");
+            Log.Debug("RSG", "MenuManager.OnScreenDisconnected");
 			
 			MGMoreGames.NotifyNativeScreenConnectionState(false);
 
