@@ -101,6 +101,10 @@ namespace Ixtarex.Engine
         RenderTarget target;
         LightShadowMapCascade[] cascades;
 
+        public CascadedLightShadowMap(ShadowMapSystem system, LightComponent light) : base(system, light)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void ReleaseResources()
         {
