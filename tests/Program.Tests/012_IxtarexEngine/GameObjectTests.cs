@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Xunit;
+
+namespace Program.Tests.Engine
+{
+	/// <summary>
+	/// The rules of the game-object tree that the engine and the game rest on: one parent, paths,
+	/// components found by type, and the components' lifecycle following the objects' flags.
+	/// </summary>
+	public class GameObjectTests
+	{
+		class Recorder : Component
+		{
+			public readonly List<string> Calls = new List<string>();
+			protected override void OnCreate() { Calls.Add("create"); }
+			public override void OnStart() { Calls.Add("start"); }
+			public override void OnActivate() { Calls.Add("activate"); }
+			public override void OnDeactivate() { Calls.Add("deactivate"); }
+			public override void OnStop() { Calls.Add("stop"); }
+			protected override void OnDestroy() { Calls.Add("destroy"); }
+		}
+
+		class Other : Component
+		{
+		}
+
+		public GameObjectTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+		}
+
+		[Fact]
+		public void AddingAChildMovesItFromItsParentAndRefusesCycles()
+		{
+			var root = new GameObject("root");
+			var a = new GameObject("a");
+			var b = new GameObject("b");
+			var c = new GameObject("c");
+			root.AddChild(a);
+			root.AddChild(b);
+			a.AddChild(c);
+
+			b.AddChild(c);
+
+			Assert.Same(b, c.Parent);
+			Assert.Empty(a.Children);
+			Assert.Equal(new[] { c }, b.Children);
+			Assert.Throws<InvalidOperationException>(() => c.AddChild(b));
+		}
+
+		[Fact]
+		public void PathsFindObjectsFromHereFromTheTopAndBelow()
+		{
+			var root = new GameObject("root");
+			var level = new GameObject("Level");
+			var board = new GameObject("Board");
+			root.AddChild(level);
+			level.AddChild(board);
+
+			Assert.Equal("/Level/Board", board.Path);
+			Assert.Same(board, root.Find("Level/Board"));
+			Assert.Same(level, board.Find("/Level"));
+			Assert.Same(level, board.Find(".."));
+			Assert.Same(board, root.Find("Board", true));
+			Assert.Null(root.Find("Level/Missing"));
+		}
+
+		[Fact]
+		public void ComponentsAreFoundByTheirTypeOrABaseTypeAndOnlyTheHolderRemovesThem()
+		{
+			var holder = new GameObject("holder");
+			var stranger = new GameObject("stranger");
+			var recorder = holder.AddComponent<Recorder>();
+			var other = stranger.AddComponent<Other>();
+
+			Assert.Same(holder, recorder.GameObject);
+			Assert.Same(recorder, holder.GetComponent<Recorder>());
+			Assert.Same(recorder, holder.GetComponent<Component>());
+			Assert.Null(holder.GetComponent<Other>());
+			Assert.False(holder.RemoveComponent(other));
+			Assert.Same(stranger, other.GameObject);
+			Assert.Contains(other, stranger.Components);
+		}
+
+		[Fact]
+		public void AComponentStartsStopsAndIsDestroyedWithItsObjectsFlags()
+		{
+			var parent = new GameObject("parent");
+			var child = new GameObject("child");
+			parent.AddChild(child);
+			var recorder = child.AddComponent<Recorder>();
+
+			parent.Enabled = false;
+			Assert.False(recorder.Active);
+			parent.Enabled = true;
+			Assert.True(child.RemoveComponent(recorder));
+
+			Assert.Equal(new[] { "create", "start", "deactivate", "activate", "stop", "destroy" }, recorder.Calls);
+			Assert.True(recorder.Destroyed);
+		}
+
+		[Fact]
+		public void ATemplateBuildsTheObjectWithItsComponentsAndChildren()
+		{
+			// The template system registers the game-object converter when it is first used.
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TemplateSystem).TypeHandle);
+			var template = new TObject(
+				new TValue(TNode.TypeName, typeof(GameObject).FullName),
+				new TValue("Name", "Definition"),
+				Array("Components", new TObject(new TValue(TNode.TypeName, typeof(LevelsComponent).FullName), new TValue("Name", "Levels"))),
+				Array("Children", new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", "Child"))));
+
+			var built = (GameObject)template.ConvertToNodeType(new TemplateContext(), typeof(GameObject));
+
+			Assert.Equal("Definition", built.Name);
+			Assert.Equal("Levels", built.GetComponent<LevelsComponent>().Name);
+			Assert.Same(built, built.GetChild("Child").Parent);
+		}
+
+		static TArray Array(string name, TNode item)
+		{
+			var array = new TArray(name);
+			array.SetNode("0", item);
+			return array;
+		}
+	}
+}
