@@ -1,5 +1,3 @@
-// Compiled once World is in the build (define WORLD_IN_BUILD, or drop this guard, when it enters).
-#if WORLD_IN_BUILD
 using System;
 using System.Linq;
 using System.Threading;
@@ -136,6 +134,24 @@ namespace Program.Tests.World
 			Assert.NotNull(error);
 			Assert.False(loaded);
 		}
+
+		/// <summary>
+		/// The cameras the render thread walks when it stops: each camera added to a game object is
+		/// listed until it is destroyed.
+		/// </summary>
+		[Fact]
+		public void CamerasAreListedFromCreationUntilDestroyed()
+		{
+			var gameObject = new GameObject(this.world, "camera");
+			this.world.Root.AddChild(gameObject);
+			var camera = gameObject.AddComponent<CameraComponent>();
+
+			Assert.Contains(camera, CameraComponent.All);
+			Assert.NotEqual(IntPtr.Zero, camera.Self);
+
+			camera.Destroy();
+
+			Assert.DoesNotContain(camera, CameraComponent.All);
+		}
 	}
 }
-#endif
