@@ -50,6 +50,10 @@ namespace Ixtarex.Engine
         {
             GameApplication.Instance.DataChanged -= TemplateSystem_DataChanged;
             templateInitialized = false;
+            // The hooks reach this application's file system and loading pool, which end with it.
+            TemplateReader.FileExists = null;
+            TemplateReader.FileOpenRead = null;
+            TemplateManager.RunHandler = null;
         }
 
         internal void SetThreadPool(Ixtarex.Util.ThreadPool threadPool)
