@@ -3,12 +3,16 @@ using System;
 namespace Ixtarex.Engine.UI.Diagnostics
 {
     /// <summary>
-    /// Marks a method or property for the debug menu under the given category string.
+    /// Marks a method, property or field for the debug menu under the given category string.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field)]
     public class DebugAttribute : Attribute
     {
         public string Category { get; private set; }
+
+        public DebugAttribute()
+        {
+        }
 
         public DebugAttribute(string category)
         {
