@@ -191,8 +191,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             name = ToString();
 
-            // The control starts visible exactly when VisiblePhysics is false.
-            CachedTransform.Visible = !CachedTransform.VisiblePhysics;
+            Visible = true;
             
             spritesManager = new SpritesManager(this, managedSpritesNames);
             spritesManager.SpriteAdded += OnManagedSpriteAdded;
@@ -256,7 +255,7 @@ namespace Ixtarex.Engine.UI.Controls
             // A null on either side always counts as a change. Otherwise Equals decides, unless
             // force is set.
             if (force || previousValue == null || newValue == null || !newValue.Equals(previousValue))
-                Stage.EventManager.AddEventListener(this, EventType.VALUE_UPDATE);
+                valueChange(this, new ValueChangeEventArgs<T>(valueId, previousValue, newValue));
         }
 
         /// <summary>
@@ -352,10 +351,10 @@ namespace Ixtarex.Engine.UI.Controls
                 switch (anchorReference)
                 {
                     case AnchorReference.Parent:
-                        reference.Copy(Parent.CachedTransform.PivotedBounds);
+                        reference.Copy(Parent.GetBounds(Parent));
                         break;
                     case AnchorReference.Viewport:
-                        reference.Copy(this.Stage.VisibleBounds);
+                        reference.Copy(this.Stage.GlobalViewport);
                         break;
                     case AnchorReference.ReferenceResolution:
                         reference.SetTo(0f, 0f, LayoutManager.Strategy.ReferenceSize.x, LayoutManager.Strategy.ReferenceSize.y);
@@ -431,12 +430,12 @@ namespace Ixtarex.Engine.UI.Controls
 
         public virtual void Show()
         {
-            CachedTransform.Visible = true;
+            Visible = true;
         }
 
         public virtual void Hide()
         {
-            CachedTransform.Visible = false;
+            Visible = false;
         }
 
         [System.Obsolete("Now accessed through the GetManagedSpritesNames method")]

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 
+using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Logs;
 
 namespace Ixtarex.Engine.UI.Controls
@@ -50,10 +52,142 @@ namespace Ixtarex.Engine.UI.Controls
 
 		#endregion
 
+		#region Menus by key
+
+		private readonly Dictionary<string, MenuStackItem> items = new Dictionary<string, MenuStackItem>();
+
+		/// <summary>
+		/// The registration of the menu on top, or null when the top menu was not pushed by a key.
+		/// </summary>
+		public MenuStackItem top
+		{
+			get
+			{
+				Menu menu = this.Top;
+				if (menu == null)
+					return null;
+				foreach (MenuStackItem item in this.items.Values)
+				{
+					if (item.menu == menu)
+						return item;
+				}
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Registers the clip that shows the menu of the key.
+		/// </summary>
+		public MenuStackItem Register(string key, DisplayObject display)
+		{
+			MenuStackItem item = this.GetItem(key);
+			item.display = display;
+			return item;
+		}
+
+		/// <summary>
+		/// Registers what makes the menu of the key; each push by the key makes a new one.
+		/// </summary>
+		public MenuStackItem RegisterProvider(string key, Func<Menu> provider)
+		{
+			MenuStackItem item = this.GetItem(key);
+			item.provider = provider;
+			return item;
+		}
+
+		public bool IsRegistered(string key)
+		{
+			return this.items.ContainsKey(key);
+		}
+
+		/// <summary>
+		/// Pushes the menu registered under the key: the provider's menu holding the registered
+		/// clip, else the clip itself when it is a menu. An unknown key pushes nothing.
+		/// </summary>
+		public Menu Push(string key, params object[] args)
+		{
+			MenuStackItem item;
+			if (!this.items.TryGetValue(key, out item))
+			{
+				Log.Warning("MenuStack: no menu is registered as " + key);
+				return null;
+			}
+
+			Menu menu = item.provider != null ? item.provider() : item.display as Menu;
+			if (menu == null)
+			{
+				Log.Warning("MenuStack: the menu " + key + " has neither a provider nor a menu clip");
+				return null;
+			}
+			if (item.display != null && item.display != menu && item.display.Parent != menu)
+				menu.AddChild(item.display);
+			if (menu.Name == null)
+				menu.Name = key;
+
+			item.menu = menu;
+			this.Push(menu, args);
+			return menu;
+		}
+
+		/// <summary>
+		/// Pushes the menu of the key on behalf of the caller, who is handed on to the menu with
+		/// its name.
+		/// </summary>
+		public Menu Push(string callerName, string key, object caller)
+		{
+			return this.Push(key, callerName, caller);
+		}
+
+		public Menu PeekMenu()
+		{
+			return this.Top;
+		}
+
+		/// <summary>
+		/// Takes the menu pushed by the key, or else named so, out of the stack.
+		/// </summary>
+		public bool TryRemoveMenu(string name)
+		{
+			MenuStackItem item;
+			Menu menu = null;
+			if (this.items.TryGetValue(name, out item) && item.menu != null && this.Contains(item.menu))
+				menu = item.menu;
+			else
+				menu = this.stack.FindLast(m => m.Name == name);
+
+			if (menu == null)
+				return false;
+			this.RemoveAt(this.IndexOf(menu));
+			return true;
+		}
+
+		/// <summary>
+		/// Pops every menu but the bottom one.
+		/// </summary>
+		public void PopToRoot()
+		{
+			while (this.Count > 1)
+				this.Pop();
+		}
+
+		private MenuStackItem GetItem(string key)
+		{
+			MenuStackItem item;
+			if (!this.items.TryGetValue(key, out item))
+			{
+				item = new MenuStackItem(key);
+				this.items.Add(key, item);
+			}
+			return item;
+		}
+
+		#endregion
+
 		#region IViewsStackItem<Menu> Members
 
 		internal override void ViewAdded(Menu item)
 		{
+			item.MenuStack = this;
 			if (this.onChanged != null)
 			{
 				// Every StackChanged notification passes a null param and MenuAction.Invalid, so
@@ -64,10 +198,12 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 		internal override void ViewPushed(Menu item, params object[] args)
 		{
+			item.MenuStack = this;
 			if (this.onChanged != null)
 			{
 				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Push, null, MenuStackEventArgs.MenuAction.Invalid));
 			}
+			item.OnMenuStackPush(args != null && args.Length > 0 ? args[0] : null);
 		}
 		internal override void ViewGotFocus(Menu item)
 		{
@@ -75,6 +211,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				this.onChanged(this, new MenuStackEventArgs(MenuEvent.FocusIn, null, MenuStackEventArgs.MenuAction.Invalid));
 			}
+			item.OnFocusIn();
 			// Hiding runs after StackChanged subscribers have been notified.
 			this.HideMenusBelow();
 		}
@@ -84,6 +221,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				this.onChanged(this, new MenuStackEventArgs(MenuEvent.FocusOut, null, MenuStackEventArgs.MenuAction.Invalid));
 			}
+			item.OnFocusOut();
 		}
 		internal override void ViewPopped(Menu item)
 		{
@@ -91,6 +229,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Pop, null, MenuStackEventArgs.MenuAction.Invalid));
 			}
+			item.OnMenuStackPop();
 		}
 		internal override void ViewRemoved(Menu item)
 		{

@@ -25,6 +25,31 @@ namespace Ixtarex.Engine.UI.Controls
             
             addedByManager = new List<DisplayObject>(5);
             sprites = new Dictionary<string, DisplayObject>(5);
+
+            container.ChildAdded += OnChildAdded;
+            container.ChildRemoved += OnChildRemoved;
+        }
+
+        /// <summary>
+        /// Puts the sprite in the container under the name, in place of the one the name held.
+        /// </summary>
+        internal void SetSprite(DisplayObject sprite, string spriteName)
+        {
+            DisplayObject previous;
+            if (sprites.TryGetValue(spriteName, out previous) && previous != null && previous != sprite)
+            {
+                if (previous.Parent == container)
+                    container.RemoveChild(previous);
+                addedByManager.Remove(previous);
+            }
+
+            sprites[spriteName] = sprite;
+            if (sprite != null && sprite.Parent != container)
+            {
+                sprite.Name = spriteName;
+                addedByManager.Add(sprite);
+                container.AddChild(sprite);
+            }
         }
 
         private void OnChildAdded(DisplayObjectContainer sender, DisplayListEventArgs eventArgs)
@@ -36,7 +61,7 @@ namespace Ixtarex.Engine.UI.Controls
             if (addedByManager.Contains(eventArgs.Child))
                 return;
 
-            string spriteName = eventArgs.Child.CachedTransform.name;
+            string spriteName = eventArgs.Child.Name;
 
             if (spritesNames.Contains(spriteName))
             {
@@ -54,7 +79,7 @@ namespace Ixtarex.Engine.UI.Controls
             if (spritesNames == null)
                 return;
 
-            string spriteName = eventArgs.Child.CachedTransform.name;
+            string spriteName = eventArgs.Child.Name;
 
             if (spritesNames.Contains(spriteName))
             {

@@ -1,0 +1,24 @@
+using System;
+
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+	/// <summary>
+	/// A menu registered on a MenuStack under its key: the clip that shows it, the provider that
+	/// makes its menu, and the menu the last push by this key made.
+	/// </summary>
+	public class MenuStackItem
+	{
+		public readonly string key;
+		public DisplayObject display;
+		public Func<Menu> provider;
+		public Menu menu;
+		public float stackActivityTransparency;
+
+		public MenuStackItem(string key)
+		{
+			this.key = key;
+		}
+	}
+}
