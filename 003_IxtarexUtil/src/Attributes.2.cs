@@ -349,6 +349,7 @@ namespace Ixtarex.Util
             Auto,
             DropDown,
             Radio,
+            ListView,
         }
 
         public ViewTypes ViewType { get { return viewType; } [MethodImpl(MethodImplOptions.NoInlining)] private set { viewType = value; } }
