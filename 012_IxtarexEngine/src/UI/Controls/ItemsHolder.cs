@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Extensions;
 
 namespace Ixtarex.Engine.UI.Controls
 {

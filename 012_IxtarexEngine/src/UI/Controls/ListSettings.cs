@@ -66,7 +66,7 @@ namespace Ixtarex.Engine.UI.Controls
             this.listBounds = listBounds;
 
             // Elastic bounds are on only when the view and list rectangles compare unequal.
-            this.UseElasticBounds = this.viewBounds != this.listBounds;
+            this.UseElasticBounds = !this.viewBounds.Equals(this.listBounds);
 
             this.itemScale = itemScale;
             this.rowSpacing = rowSpacing;

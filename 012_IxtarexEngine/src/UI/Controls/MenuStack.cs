@@ -33,7 +33,15 @@ namespace Ixtarex.Engine.UI.Controls
 			get; private set;
 		}
 
-		public MenuStack() : base() { }
+		/// <summary>
+		/// The stack made last: the game's, which its UI root makes.
+		/// </summary>
+		public static MenuStack Instance { get; private set; }
+
+		public MenuStack() : base()
+		{
+			Instance = this;
+		}
 
 		/// <summary>
 		/// Only raises Destroyed; it neither pops nor disposes the menus in the stack.
@@ -298,7 +306,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public static void PopAllAboveMenu(this Ixtarex.Engine.UI.Flash.Display.DisplayObject fromTarget, Type type)
 		{
-			MenuStack stack = global::UserInterface.Root.Instance.MenuStack;
+			MenuStack stack = MenuStack.Instance;
 			Menu menu;
 			do
 			{
@@ -320,9 +328,9 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public static void ClearMenus(this Ixtarex.Engine.UI.Flash.Display.DisplayObject fromTarget)
 		{
-			while (!global::UserInterface.Root.Instance.MenuStack.IsEmpty())
+			while (!MenuStack.Instance.IsEmpty())
 			{
-				global::UserInterface.Root.Instance.MenuStack.Pop();
+				MenuStack.Instance.Pop();
 			}
 		}
 	}

@@ -10,7 +10,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
 	{
 		public string UID { get; private set; }
 		public string Label { get; private set; }
-		public string Category { get; private set; }
+		public string Category { get; internal set; }
 
 		#region Public methods
 		public abstract Control CreateControl();

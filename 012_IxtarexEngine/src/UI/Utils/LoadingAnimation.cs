@@ -119,7 +119,7 @@ namespace Ixtarex.Engine.UI.Utils
 		private void UpdateCircles()
 		{
 			// The old circles are dropped first, so repeated calls never stack duplicates.
-			circles.RemoveChildren();
+			circles.RemoveAllChildren();
 
 			for ( int i = 0; i < circleCount; i++ )
 			{
@@ -136,7 +136,7 @@ namespace Ixtarex.Engine.UI.Utils
 			if ( tweenCancellationToken != null )
 			{
 				// Cancelled and cleared on removal; the next stage entry creates a new token.
-				tweenCancellationToken.Cancel();
+				tweenCancellationToken.Invoke();
 				tweenCancellationToken = null;
 			}
 		}
