@@ -77,6 +77,56 @@ namespace Ixtarex.Engine.UI.Data.List
             }
         }
 
+        public int Size => this.Count;
+
+        object IDataListSource.this[int index] => this[index];
+
+        public virtual int IndexOf(T item)
+        {
+            return this.entries.IndexOf(item);
+        }
+
+        public virtual bool Contains(T item)
+        {
+            return this.entries.Contains(item);
+        }
+
+        public virtual bool Remove(T item)
+        {
+            int index = this.IndexOf(item);
+            if (index < 0)
+                return false;
+            this.RemoveAt(index);
+            return true;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return this.entries.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+
+        protected void OnDataAdded(object data, int index = -1)
+        {
+            this.DataAdded?.Invoke(this, new ListDataEventArgs(data, index));
+        }
+
+        protected void OnDataRemoved(object data, int index)
+        {
+            this.DataRemoved?.Invoke(this, new ListDataEventArgs(data, index));
+        }
+
+        /// <summary>
+        /// An empty list.
+        /// </summary>
+        public DataListSource() : this(null)
+        {
+        }
+
     }
 
     public class ListDataEventArgs : EventArgs
