@@ -13,7 +13,6 @@ using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Templates;
 using System.Drawing;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Extensions;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -350,14 +349,43 @@ namespace Ixtarex.Engine.UI.Controls
 
             // A non-null source is installed, so the dataSource null checks in the touch handlers
             // pass after Init.
-            dataSource = new Array();
+            dataSource = new DataListSource<object>(null);
 
-            Interactive = true;
+            MouseEnabled = true;
             // Every child added from here on is inserted into items at its child index.
             ChildAdded += OnChildAdded;
         }
 
         protected virtual void OnDataSourceChange(IDataListSource dataSource, IDataListSource previousDataSource) { }
+
+        /// <summary>
+        /// The item count follows the data source's size, and the list is shown again.
+        /// </summary>
+        protected void SetItemCountFromDatasource()
+        {
+            itemCount = dataSource.Size;
+            OnItemCountSet();
+        }
+
+        /// <summary>
+        /// A new item is handed its entry of the data source, when the source has one.
+        /// </summary>
+        protected virtual void OnItemCreated(object sender, ListViewItemEventArgs e)
+        {
+            if (itemData != null && dataSource != null && e.ItemIndex >= 0 && e.ItemIndex < dataSource.Size)
+            {
+                e.Data = dataSource[e.ItemIndex];
+                itemData(this, e);
+            }
+        }
+
+        /// <summary>
+        /// The item at the index, or null outside the list.
+        /// </summary>
+        public DisplayObject GetItemAt(int index)
+        {
+            return index >= 0 && index < items.Count ? items[index] : null;
+        }
 
         void OnChildAdded(DisplayObjectContainer sender, DisplayListEventArgs eventArgs)
         {
@@ -401,7 +429,8 @@ namespace Ixtarex.Engine.UI.Controls
             // Both positions are read before the item leaves the container, since afterwards
             // neither lookup can find it.
             int itemIndexFound = items.IndexOf(item);
-            int itemIndexToSelfFound = RemoveChild(item);
+            int itemIndexToSelfFound = GetChildIndex(item);
+            RemoveChild(item);
 
             itemIndex = itemIndex == INVALID_INDEX ? itemIndexFound : itemIndex;
 
@@ -421,7 +450,7 @@ namespace Ixtarex.Engine.UI.Controls
             {
                 // Raised when RemoveChild returns a negative index, meaning the item was not a
                 // child.
-                LogUtils.FailHard("ListView is trying to remove the item at index '{0}' {1}.", itemIndex,
+                Log.Error("ListView", "ListView is trying to remove the item at index '{0}' {1}.", itemIndex,
                     itemIndexToSelfFound < 0 ? "which does not belong to it" : "from within itself");
             }
 
@@ -442,7 +471,7 @@ namespace Ixtarex.Engine.UI.Controls
             int index = GetChildIndex(itemTouched);
 
             // Stops the touch from also reaching containers further up.
-            touchEvent.StopPropagation();
+            touchEvent.StopPropaggation();
 
             if (this.itemTouchEnd != null)
             {
@@ -465,7 +494,7 @@ namespace Ixtarex.Engine.UI.Controls
             DisplayObject itemTouched = (DisplayObject)sender;
             int index = GetChildIndex(itemTouched);
 
-            touchEvent.StopPropagation();
+            touchEvent.StopPropaggation();
 
             // With no tap listener, ItemTouchEnd listeners receive the tap instead. A tap never
             // changes the selection.
@@ -514,7 +543,7 @@ namespace Ixtarex.Engine.UI.Controls
             {
                 int selectedIndex = selectedIndexes[index];
 
-                if (Extensions.ListUtils.IndexOf(indexes, selectedIndex) < 0)
+                if (System.Array.IndexOf(indexes, selectedIndex) < 0)
                 {
                     DeselectItemAt(selectedIndex);
                 }
