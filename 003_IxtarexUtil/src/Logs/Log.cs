@@ -33,10 +33,12 @@ namespace Ixtarex.Logs
         }
 
         /// <summary>
-        /// Hands the entry to every logger.
+        /// Hands the entry to every logger, unless it is below the log level.
         /// </summary>
         public static void Write(LogEntry entry)
         {
+            if (entry.Level < LogLevel)
+                return;
             foreach (ILogger logger in loggers)
                 logger.EntryAdded(entry);
         }
@@ -141,5 +143,11 @@ namespace Ixtarex.Logs
             if (!condition)
                 Write(new LogEntry(LogLevel.Assert, message));
         }
+
+        /// <summary>
+        /// The program's log level: entries below it are dropped. Invalid, the lowest, lets every
+        /// entry through.
+        /// </summary>
+        public static LogLevel LogLevel { get; set; } = LogLevel.Invalid;
     }
 }
