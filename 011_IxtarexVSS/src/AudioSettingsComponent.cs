@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Ixtarex.Engine;
+using Ixtarex.Engine.Editor;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -28,9 +29,9 @@ namespace Ixtarex.VSS
             set
             {
                 VoxSoundSystemFramework.LogLevel logLevel;
-                Logs.Logs.LogLevelMap.TryGetValue(value, out logLevel);
+                VoxSoundSystemFramework.LogLevelMap.TryGetValue(value, out logLevel);
                 VssInteropApi.SetLogLevel((int)logLevel);
-                Logger.LogLevel = value;
+                Ixtarex.Logs.Log.LogLevel = value;
                 EditorProperties.Instance.InvalidateValues();
             }
         }
@@ -50,10 +51,10 @@ namespace Ixtarex.VSS
         {
             base.OnCreate();
 
-            m_fileSystemChangeListener = VssFileSystemListener.GetInstance().FindVssFileSystemListener(Application.Application.Instance.Name, "Settings.vsssettings");
+            m_fileSystemChangeListener = VssFileSystemListener.GetInstance().FindVssFileSystemListener(GameApplication.Instance.DataPath, "Settings.vsssettings");
             if (m_fileSystemChangeListener == null)
             {
-                m_fileSystemChangeListener = VssFileSystemListener.GetInstance().AddVssFileSystemListener(Application.Application.Instance.Name, "Settings.vsssettings");
+                m_fileSystemChangeListener = VssFileSystemListener.GetInstance().AddVssFileSystemListener(GameApplication.Instance.DataPath, "Settings.vsssettings");
             }
             m_fileSystemChangeListener.RegisterFileSystemChangeHandler(this);
 

@@ -31,7 +31,7 @@ namespace Ixtarex.VSS
         {
             if (m_referenceInstanceId == 0)
             {
-                m_referenceInstanceId = VssInteropApi.CreateContainerInstance(AudioManager.GetDefaultContext(), m_targetActionLabel);
+                m_referenceInstanceId = VssInteropApi.CreateContainerInstance(AudioContextComponent.DefaultContextId, m_targetActionLabel);
 
                 if (m_referenceInstanceId != 0)
                 {

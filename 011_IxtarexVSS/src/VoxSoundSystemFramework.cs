@@ -162,6 +162,20 @@ namespace Ixtarex.VSS
 		/// </summary>
 		private static Ixtarex.Logs.LogLevel s_currentLogLevel = Ixtarex.Logs.LogLevel.Info;
 
+		/// <summary>
+		/// The sound system's level for each level of the program's log (Assert has none).
+		/// </summary>
+		public static readonly IReadOnlyDictionary<Ixtarex.Logs.LogLevel, LogLevel> LogLevelMap = new Dictionary<Ixtarex.Logs.LogLevel, LogLevel>
+		{
+			{ Ixtarex.Logs.LogLevel.Invalid, LogLevel.Invalid },
+			{ Ixtarex.Logs.LogLevel.Debug, LogLevel.Debug },
+			{ Ixtarex.Logs.LogLevel.Info, LogLevel.Info },
+			{ Ixtarex.Logs.LogLevel.Warning, LogLevel.Warning },
+			{ Ixtarex.Logs.LogLevel.Error, LogLevel.Error },
+			{ Ixtarex.Logs.LogLevel.Fatal, LogLevel.Fatal },
+			{ Ixtarex.Logs.LogLevel.None, LogLevel.None },
+		};
+
 		[TemplateIgnore(true)]
 		private nint self;
 

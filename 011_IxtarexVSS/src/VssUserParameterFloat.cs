@@ -47,8 +47,9 @@ namespace Ixtarex.VSS
         /// </summary>
         public void SetParameterValue(String label, Object value)
         {
-            // Finds the settings on the game object with the application GUID on every call.
-            AudioSettingsComponent audioSettings = Game.Instance.GetGameObject(new Guid(VssInteropApi.APPLICATION_GUID)).GetComponent<AudioSettingsComponent>();
+            // Finds the settings on the application's settings object (the game definition's
+            // Settings) on every call.
+            AudioSettingsComponent audioSettings = GameApplication.Instance.FindSystem<GameDefinitionSystem>().Settings.GetComponent<AudioSettingsComponent>();
 
             if(value is float)
             {
