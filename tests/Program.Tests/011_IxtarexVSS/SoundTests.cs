@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.VSS;
+using Program.Tests.OnlineServices;
+using Xunit;
+
+namespace Program.Tests.VSS
+{
+	/// <summary>
+	/// The sound system in the started program (L20, L21): a bank's label tables read from its JSON
+	/// resource, actors made from its templates, actions started by label, the context's pauses, a
+	/// bank reloaded when its file changes, and the settings' log level. The native sound system is
+	/// the stand-in; NativeCalls records what the front hands it.
+	/// </summary>
+	[Collection("Start")]
+	public class SoundTests : IDisposable
+	{
+		const string Bank = @"{
+			""Actor Templates"": [ { ""type"": ""VssActorTemplate"", ""label"": ""AudioListener.Listener"", ""GUID"": ""g-listener"" } ],
+			""Actions"": [
+				{ ""type"": ""VssCue"", ""label"": ""Jump"", ""GUID"": ""g-jump"" },
+				{ ""type"": ""VssCue"", ""label"": ""Actions \\Playback\\All Containers\\Pause"", ""GUID"": ""g-pause"" },
+				{ ""type"": ""VssCue"", ""label"": ""Actions \\Playback\\All Containers\\Resume"", ""GUID"": ""g-resume"" } ],
+			""Containers"": [], ""State Sets"": [], ""Game Parameters"": [], ""Platform Profiles"": [] }";
+
+		const string OtherBank = @"{
+			""Actor Templates"": [],
+			""Actions"": [ { ""type"": ""VssCue"", ""label"": ""Run"", ""GUID"": ""g-run"" }, { ""type"": ""Folder"", ""label"": ""Walk"", ""GUID"": ""g-walk"" } ],
+			""Containers"": [], ""State Sets"": [], ""Game Parameters"": [], ""Platform Profiles"": [] }";
+
+		readonly string folder = Path.Combine(Path.GetTempPath(), "sound-" + Guid.NewGuid().ToString("N"));
+
+		public SoundTests()
+		{
+			string resources = Path.Combine(folder, "Ixtarex", "VoxSoundSystem");
+			Directory.CreateDirectory(resources);
+			File.WriteAllText(Path.Combine(folder, "Init.bnk"), "bank");
+			File.WriteAllText(Path.Combine(resources, "Init.json"), Bank);
+			File.WriteAllText(Path.Combine(folder, "Other.bnk"), "bank");
+			File.WriteAllText(Path.Combine(resources, "Other.json"), OtherBank);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(folder, true);
+		}
+
+		class Recorder : ILogger
+		{
+			public readonly List<string> Messages = new List<string>();
+			public void EntryAdded(LogEntry entry) { lock (Messages) Messages.Add(entry.Message); }
+		}
+
+		/// <summary>
+		/// Loads the bank, makes a persistent object of the world (one kept from level to level)
+		/// with an actor, which it makes when the actor is created, and a listener, and starts the
+		/// action "Jump" on the actor; gives the actor and what was logged.
+		/// </summary>
+		List<string> PlayJump(string bank, NativeCalls calls, out AudioActorComponent actor)
+		{
+			var recorder = new Recorder();
+			AudioActorComponent made = null;
+			Log.AddLogger(recorder);
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					VoxSoundSystemFramework.LoadEditorSetupInfo(bank);
+					var sound = new GameObject(application.World, "Sound");
+					sound.Flags = GameObject.FlagsType.KeepOnLoad;
+					made = sound.AddComponent<AudioActorComponent>();
+					sound.AddComponent(typeof(VoxSoundSystemFramework).Assembly.GetType("Ixtarex.VSS.AudioListenerComponent"));
+					application.World.Root.AddChild(sound);
+					calls.Clear();
+					made.StartAction("Jump");
+				});
+			}
+			finally
+			{
+				Log.RemoveLogger(recorder);
+			}
+			actor = made;
+			return recorder.Messages;
+		}
+
+		[Fact]
+		public void L20_APersistentObjectsActorPlaysAnActionByItsLabel()
+		{
+			using var calls = new NativeCalls();
+			List<string> messages = PlayJump("Init.bnk", calls, out AudioActorComponent actor);
+
+			Assert.NotEqual(0ul, actor.Id);
+			Assert.Equal("AudioActor", VssInteropApi.GetActorLabel(actor.Id));
+			Assert.Equal(new[] { "start {g-jump} on " + actor.Id }, calls.Calls);
+			Assert.DoesNotContain(messages, message => message.StartsWith("Failed", StringComparison.Ordinal));
+		}
+
+		[Fact]
+		public void AnActionOrTemplateThatNoBankHoldsStartsNothingAndIsLogged()
+		{
+			using var calls = new NativeCalls();
+			List<string> messages = PlayJump("Other.bnk", calls, out AudioActorComponent actor);
+
+			Assert.NotEqual(0ul, actor.Id);
+			Assert.Empty(calls.Calls);
+			Assert.Contains("Failed to convert from Actor Template label 'AudioListener.Listener' to Actor Template GUID", messages);
+			Assert.Contains("Failed to convert from Action label 'Jump'to Action GUID", messages);
+		}
+
+		[Fact]
+		public void EachBankReplacesTheLabelsOfTheOneBeforeAndAMissingBankChangesNothing()
+		{
+			using var calls = new NativeCalls();
+			StartedProgram.Run(folder, application =>
+			{
+				VoxSoundSystemFramework.LoadEditorSetupInfo("Init.bnk");
+				calls.Clear();
+				VoxSoundSystemFramework.LoadEditorBankInfo("Other.bnk");
+				// Read once its tables are in: the bank itself is unloaded.
+				Assert.Single(calls.Calls, call => call.StartsWith("unload ", StringComparison.Ordinal) && call != "unload 0");
+				calls.Clear();
+				VoxSoundSystemFramework.LoadEditorBankInfo("Missing.bnk");
+			});
+
+			Assert.Equal(new[] { "Run" }, VoxSoundSystemFramework.ActionLabeltoGUID.Keys);
+			Assert.Empty(VoxSoundSystemFramework.ActorTemplateLabeltoGUID);
+			Assert.Empty(calls.Calls);
+		}
+
+		[Fact]
+		public void PausesOfTheContextNestAndOnlyTheLastResumeResumesIt()
+		{
+			using var calls = new NativeCalls();
+			AudioContextComponent context = null;
+			StartedProgram.Run(folder, application =>
+			{
+				VoxSoundSystemFramework.LoadEditorSetupInfo("Init.bnk");
+				var sound = new GameObject(application.World, "Context");
+				context = sound.AddComponent<AudioContextComponent>();
+				application.World.Root.AddChild(sound);
+				// Its context is made when the object is activated again (the first time it starts).
+				sound.Enabled = false;
+				sound.Enabled = true;
+				calls.Clear();
+				context.PauseAudioRendering();
+				context.PauseAudioRendering();
+				context.ResumeAudioRendering();
+				Assert.Single(calls.Calls);
+				context.ResumeAudioRendering();
+				context.ResumeAudioRendering();
+			});
+
+			ulong globalActor = VssInteropApi.GetGlobalActor(context.Id);
+			Assert.NotEqual(0ul, globalActor);
+			Assert.Equal(new[] { "start {g-pause} on " + globalActor, "start {g-resume} on " + globalActor }, calls.Calls);
+		}
+
+		[Fact]
+		public void L21_ABankChangedOnDiskIsReloadedOnceOnTheNextFrame()
+		{
+			using var calls = new NativeCalls();
+			Type bankType = typeof(VoxSoundSystemFramework).Assembly.GetType("Ixtarex.VSS.AudioBankComponent");
+			Component bank = null;
+			MethodInfo onChanged = bankType.GetMethod("OnChanged");
+			var change = new FileSystemEventArgs(WatcherChangeTypes.Changed, folder, "Init.bnk");
+			StartedProgram.Run(folder,
+				application =>
+				{
+					// Made as a level's template makes it: the component has its bank before it joins.
+					RuntimeHelpers.RunClassConstructor(typeof(TemplateSystem).TypeHandle);
+					var components = new TArray("Components");
+					components.SetNode("0", new TObject(new TValue(TNode.TypeName, bankType.FullName), new TValue("BankPath", Path.Combine(folder, "Init.bnk"))));
+					var sound = (GameObject)new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", "Bank"), components)
+						.ConvertToNodeType(new TemplateContext(), typeof(GameObject));
+					application.World.Root.AddChild(sound);
+					bank = sound.GetComponent<Component>();
+					calls.Clear();
+					onChanged.Invoke(bank, new object[] { change });
+					onChanged.Invoke(bank, new object[] { change });
+					Assert.Empty(calls.Calls);
+				},
+				application => { });
+
+			Assert.Single(calls.Calls, call => call.StartsWith("unload ", StringComparison.Ordinal));
+		}
+
+		[Fact]
+		public void TheSettingsLogLevelFiltersTheSoundSystemsNativeLog()
+		{
+			var recorder = new Recorder();
+			var nativeLog = (VoxSoundSystemFramework.LogFunc)typeof(VoxSoundSystemFramework).GetField("NativeLogDelegate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Log.AddLogger(recorder);
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					var settings = new GameObject(application.World, "Settings").AddComponent<AudioSettingsComponent>();
+					lock (recorder.Messages)
+						recorder.Messages.Clear();
+					settings.CurrentLogLevel = Ixtarex.Logs.LogLevel.Warning;
+					nativeLog("VSS", VoxSoundSystemFramework.LogLevel.Info, "quiet");
+					nativeLog("VSS", VoxSoundSystemFramework.LogLevel.Error, "loud");
+					Log.Info("program quiet");
+					Log.LogLevel = Ixtarex.Logs.LogLevel.Invalid;
+					nativeLog("VSS", VoxSoundSystemFramework.LogLevel.Info, "sound still quiet");
+				});
+			}
+			finally
+			{
+				Log.RemoveLogger(recorder);
+				Log.LogLevel = Ixtarex.Logs.LogLevel.Invalid;
+				VoxSoundSystemFramework.SetLogLevel(Ixtarex.Logs.LogLevel.Info);
+			}
+
+			Assert.Equal("loud", recorder.Messages[0]);
+			Assert.DoesNotContain(recorder.Messages, message => message.Contains("quiet"));
+		}
+	}
+}
