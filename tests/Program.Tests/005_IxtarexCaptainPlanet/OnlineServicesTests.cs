@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Newtonsoft.Json.Linq;
+using Stubs.Online;
+using Xunit;
+
+namespace Program.Tests.OnlineServices
+{
+	/// <summary>
+	/// The online services (005) in the started program, where the engine creates CaptainPlanet and
+	/// SocialManager as systems (C01-C07). Their hosts are the stand-ins: no account, no network,
+	/// nothing bought; cloud saves and the CRM's stored configs in folders of the test's own. Where a
+	/// host answers through a callback, the test calls the callback that 005 handed it, as the host
+	/// would.
+	/// </summary>
+	[Collection("Start")]
+	public class OnlineServicesTests : IDisposable
+	{
+		readonly string folder = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid().ToString("N"));
+		readonly string cloudFolder = CloudSaveStandIn.Folder;
+		readonly string hestiaFolder = HestiaStorageStandIn.Folder;
+
+		public OnlineServicesTests()
+		{
+			Directory.CreateDirectory(folder);
+			CloudSaveStandIn.Folder = Path.Combine(folder, "Cloud");
+			HestiaStorageStandIn.Folder = Path.Combine(folder, "Hestia");
+		}
+
+		public void Dispose()
+		{
+			CloudSaveStandIn.Folder = cloudFolder;
+			HestiaStorageStandIn.Folder = hestiaFolder;
+			Directory.Delete(folder, true);
+		}
+
+		/// <summary>
+		/// The delegate that the wrapper handed the native library under that field, as the library
+		/// holds it.
+		/// </summary>
+		static T HandedToNative<T>(object wrapper, string field) where T : Delegate
+		{
+			return (T)wrapper.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wrapper);
+		}
+
+		[Fact]
+		public void C01_TheStartedServicesFindNoAccountAndAreGoneWithTheProgram()
+		{
+			CaptainPlanet services = null;
+			CaptainPlanet.ConnectionStatus status = CaptainPlanet.ConnectionStatus.Success;
+			bool? started = null;
+			StartedProgram.Run(folder, application =>
+			{
+				services = CaptainPlanet.Instance;
+				Assert.Same(services, application.FindSystem<CaptainPlanet>());
+				services.OnGaiaInitialized += (connection, banMessage) => status = connection;
+				services.InitOnlineLibs();
+				services.ListenInitialized(ok => started = ok);
+				Assert.Null(services.AccessToken);
+				Assert.Null(services.FedId);
+			});
+
+			Assert.Equal(CaptainPlanet.ConnectionStatus.Error, status);
+			Assert.False(started);
+			Assert.Null(CaptainPlanet.Instance);
+		}
+
+		[Fact]
+		public void C02_BillingStartsWithTheStoreCatalogueOfTheSocialSettings()
+		{
+			Directory.CreateDirectory(Path.Combine(folder, "Config"));
+			File.WriteAllText(Path.Combine(folder, "Config", "snsconfig.json"), @"{ ""items"": [
+				{ ""item"": ""gems_small"", ""quantity"": 50, ""category"": [""gems""],
+				  ""platform"": [ { ""name"": ""AppStore"", ""type"": ""iap"", ""price"": [ { ""currency"": ""USD"", ""price"": 1.99 } ] } ] } ] }");
+			OfflineStoreData store = null;
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet.Instance.OnOfflineStoreLoaded += loaded => store = loaded;
+				CaptainPlanet.Instance.InitOnlineLibs();
+			});
+
+			Assert.Equal("gems_small", Assert.Single(store.Items).Name);
+		}
+
+		[Fact]
+		public void C03_ComplianceEndsWithTheLibrarysAnswerOrFailsWithItsErrorCode()
+		{
+			Task<bool> initialized = null, registered = null;
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet services = CaptainPlanet.Instance;
+				var answer = HandedToNative<CaptainPlanet.CompliancyCallback>(services, "CompliancyFinishedCallbackDelegate");
+				initialized = services.InitCompliancy("{}");
+				Assert.False(initialized.IsCompleted);
+				answer(0, true);
+				registered = services.RegisterCompliancy(12, CaptainPlanet.Gender.Female);
+				answer(7, false);
+			});
+
+			Assert.True(initialized.Result);
+			var failure = Assert.IsType<CaptainPlanet.CompliancyRegistrationException>(registered.Exception.InnerException);
+			Assert.Equal(7, failure.errorCode);
+		}
+
+		[Fact]
+		public void C04_TheBrowsersNewsAndErrorsReachTheServicesUntilTheyAreGone()
+		{
+			var news = new List<int>();
+			int error = 0;
+			CaptainPlanet.IGB_UnreadNewsChangedCallback unreadNews = null;
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet services = CaptainPlanet.Instance;
+				services.OnUnreadNewsChanged += news.Add;
+				services.OnIGBErrCodeChanged += code => error = code;
+				unreadNews = HandedToNative<CaptainPlanet.IGB_UnreadNewsChangedCallback>(services, "IGB_UnreadNewsChangedCallbackDelegate");
+				unreadNews(3);
+				HandedToNative<CaptainPlanet.IGB_ErrCodeChangedCallback>(services, "IGB_ErrCodeCallbackDelegate")(-2);
+			});
+			// A late answer of the browser, once the program is gone, is dropped.
+			unreadNews(4);
+
+			Assert.Equal(new[] { 3 }, news);
+			Assert.Equal(-2, error);
+		}
+
+		[Fact]
+		public void C05_ACloudSaveIsLoadedBackAndGoneOnceDeleted()
+		{
+			var answers = new List<string>();
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet services = CaptainPlanet.Instance;
+				services.RegisterSaveCloudCallback((status, file, data) => answers.Add("saved " + status + " " + file));
+				services.RegisterLoadCloudCallback((status, file, data) => answers.Add("loaded " + status + " " + file + " " + data));
+				services.RegisterDeleteCloudCallback((status, file, data) => answers.Add("deleted " + status + " " + file));
+				services.SaveCloudData("slot1", "{\"level\":12}");
+				services.LoadCloudData("slot1");
+				services.DeleteCloudData("slot1");
+				services.LoadCloudData("slot1");
+			});
+
+			Assert.Equal(new[]
+			{
+				"saved True slot1", "loaded True slot1 {\"level\":12}", "deleted True slot1", "loaded False slot1 ",
+			}, answers);
+		}
+
+		[Fact]
+		public void C06_AStashedRemoteConfigIsKeptForTheNextStart()
+		{
+			var changes = new List<bool>();
+			bool atNextStart = false;
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet services = CaptainPlanet.Instance;
+				Assert.False(services.CanApplyStashedHestiaConfig);
+				services.CanApplyStashedHestiaConfigChanged += (sender, e) => changes.Add(services.CanApplyStashedHestiaConfig);
+				services.StashHestiaConfig(JObject.Parse("{ \"version\": 3, \"offers\": [] }"));
+			});
+			StartedProgram.Run(folder, application => atNextStart = CaptainPlanet.Instance.CanApplyStashedHestiaConfig);
+
+			// Stashed: it can be applied; the services gone at the end: it can't.
+			Assert.Equal(new[] { true, false }, changes);
+			Assert.True(atNextStart);
+		}
+
+		[Fact]
+		public void TheCrmConfigsOptionsAreReadByTheirTypeAndItsTablesAreNoOptions()
+		{
+			IReadOnlyDictionary<string, object> options = null;
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet services = CaptainPlanet.Instance;
+				services.CrmGameConfig = JObject.Parse(@"{ ""lives"": 5, ""speed"": 1.5, ""hints"": true, ""theme"": ""spring"", ""Offers"": { ""a"": 1 } }");
+				options = ((IPerformanceOptionProvider)services).Options;
+				Assert.True(services.HasGameConfig);
+			});
+
+			Assert.Equal(new[] { "hints", "lives", "speed", "theme" }, new SortedSet<string>(options.Keys));
+			Assert.IsType<int>(options["lives"]);
+			Assert.IsType<float>(options["speed"]);
+			Assert.IsType<bool>(options["hints"]);
+		}
+
+		[Fact]
+		public void C07_ASocialLoginEndsThroughTheLibrarysCallbackAndNoAvatarIsThere()
+		{
+			var finished = new List<SocialManager.SNSType>();
+			StartedProgram.Run(folder, application =>
+			{
+				SocialManager social = SocialManager.GetInstance();
+				Assert.Same(social, application.FindSystem<SocialManager>());
+				social.OnLoginFinished += finished.Add;
+				social.Login(SocialManager.SNSType.Facebook);
+				HandedToNative<SocialManager.LoginFinishedCallback>(social, "LoginFinishedCallbackDelegate")(SocialManager.SNSType.Facebook);
+				Assert.Throws<InvalidOperationException>(() => social.FacebookAvatarCachePath);
+			});
+
+			Assert.Equal(new[] { SocialManager.SNSType.Facebook }, finished);
+		}
+	}
+}
