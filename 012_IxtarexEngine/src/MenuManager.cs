@@ -511,5 +511,17 @@ namespace Ixtarex.Engine
             MenuManager_hidePlusOneButton(self);
         }
         #endregion
+
+        [DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        static extern void MenuManager_PostLocalizationChanged(global::System.IntPtr self);
+
+        /// <summary>
+        /// After the language has changed and the text fields were laid out again: the native
+        /// menus follow.
+        /// </summary>
+        public void PostLocalizationChanged()
+        {
+            MenuManager_PostLocalizationChanged(self);
+        }
     }
 }

@@ -81,6 +81,11 @@ namespace Ixtarex.Engine
 			public void PopEvent()
 			{
 			}
+
+			/// <summary>
+			/// No event type: what a type is until it is added.
+			/// </summary>
+			public static readonly EventType None = null;
 		}
 
 		/// <summary>
@@ -632,6 +637,32 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Profiler()
 		{
+		}
+
+		private static int eventIdCount;
+
+		/// <summary>
+		/// A fresh id for a group of events added later with AddEvent.
+		/// </summary>
+		public static int CreateEventId(string name)
+		{
+			return System.Threading.Interlocked.Increment(ref eventIdCount);
+		}
+
+		/// <summary>
+		/// An event type of the group eventId, timed on each of threadCount threads.
+		/// </summary>
+		public static EventType AddEvent(int eventId, string name, int threadCount)
+		{
+			return new EventType(name, true);
+		}
+
+		/// <summary>
+		/// A scope that times the event type until it is disposed.
+		/// </summary>
+		public static ScopedEvent GetScope(EventType eventType)
+		{
+			return new ScopedEvent(eventType?.Context);
 		}
 	}
 }

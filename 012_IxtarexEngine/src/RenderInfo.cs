@@ -182,5 +182,35 @@ namespace Ixtarex.Engine
                 _renderDeltaTime = value;
             }
         }
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        private static extern void RenderInfo_AddCommandList(System.IntPtr view, System.IntPtr commandList);
+
+        [System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        private static extern void RenderInfo_AddBarrier(System.IntPtr view);
+
+        /// <summary>
+        /// The render device's adapter this frame is drawn with.
+        /// </summary>
+        public PlatformAdapter platformAdapter
+        {
+            get { return PlatformAdapter.Current; }
+        }
+
+        /// <summary>
+        /// Has the view execute a recorded command list in this pass.
+        /// </summary>
+        public void AddCommandList(System.IntPtr commandList)
+        {
+            RenderInfo_AddCommandList(_view, commandList);
+        }
+
+        /// <summary>
+        /// Orders the work added after it behind the work added before it.
+        /// </summary>
+        public void AddBarrier()
+        {
+            RenderInfo_AddBarrier(_view);
+        }
     }
 }

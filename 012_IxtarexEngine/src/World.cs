@@ -2603,6 +2603,7 @@ namespace Ixtarex.Engine
 
         public CameraComponent MainCamera
         {
+            get { return this.mainCamera; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
