@@ -23,7 +23,7 @@ namespace Ixtarex.Engine
         nint INativeReference.Self
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         protected event Action Disposing
@@ -43,6 +43,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(nint _self, bool autoDestroy=true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         [DllImport("__Internal", EntryPoint = "NativeBitmapData_Destruct", CallingConvention = CallingConvention.Cdecl)]
@@ -123,21 +125,34 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                NativeBitmapData_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                GC.SuppressFinalize(this);
+            }
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
         
         /// <summary>
@@ -197,6 +212,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Init(Int32 width, Int32 height, [MarshalAs(UnmanagedType.U1)] Boolean transparent)
         {
+            NativeBitmapData_Init(self, width, height, transparent);
         }
         
         /// <summary>
@@ -206,51 +222,67 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal void Init(Int32 width, Int32 height, [MarshalAs(UnmanagedType.U1)] Boolean transparent, BitmapDataWrapMode wrapMode)
         {
+            NativeBitmapData_Init0(self, width, height, transparent, wrapMode);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void BeginBufferedRender()
         {
+            NativeBitmapData_BeginBufferedRender(self);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void EndBufferedRender()
         {
+            NativeBitmapData_EndBufferedRender(self);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void RenderList(IntPtr renderHandler)
         {
+            NativeBitmapData_RenderList(self, renderHandler);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Render(IntPtr renderHandler, RenderNativeData data)
         {
+            NativeBitmapData_Render(self, renderHandler, ref data);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void RenderAlphaMask(IntPtr renderHandler, RenderNativeData data, RenderNativeData maskData, IntPtr maskBitmapData)
         {
+            NativeBitmapData_RenderAlphaMask(self, renderHandler, ref data, ref maskData, maskBitmapData);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Clear()
         {
+            NativeBitmapData_Clear(self);
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void FillRect(float x, float y, float w, float h, Ixtarex.Engine.Color32 color)
         {
+            unsafe
+            {
+                NativeBitmapData_FillRect(self, x, y, w, h, (IntPtr)(&color));
+            }
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void SetRegion(Ixtarex.Engine.Vector2 uvMin, Ixtarex.Engine.Vector2 uvMax)
         {
+            unsafe
+            {
+                NativeBitmapData_SetRegion(self, (IntPtr)(&uvMin), (IntPtr)(&uvMax));
+            }
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void SetDisplaySize(Int32 width, Int32 height)
         {
+            NativeBitmapData_SetDisplaySize(self, width, height);
         }
         
         /// <summary>
@@ -260,18 +292,124 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Save(string filename)
         {
+            IntPtr name = StringMarshaler.Instance.ConvertManagedToNative(filename);
+            try
+            {
+                NativeBitmapData_Save(self, name);
+            }
+            finally
+            {
+                StringMarshaler.Instance.CleanUpNativeData(name);
+            }
         }
         
         public Boolean CanUseTextureAtlas
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            set{}
+            set { NativeBitmapData_SetCanUseTextureAtlas(self, value); }
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public NativeBitmapData()
         {
+            InitSelf(NativeBitmapData_Construct());
         }
-        
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_Render", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern void NativeBitmapData_Render(nint self, IntPtr renderHandler, ref RenderNativeData data);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_RenderAlphaMask", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern void NativeBitmapData_RenderAlphaMask(nint self, IntPtr renderHandler, ref RenderNativeData data, ref RenderNativeData maskData, IntPtr maskBitmapData);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_CopyPixels", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern void NativeBitmapData_CopyPixels(nint self, IntPtr renderHandler, ref RenderNativeData data);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_Draw", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern void NativeBitmapData_Draw(nint self, nint source, ref RenderNativeData data);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_SetPixel", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern void NativeBitmapData_SetPixel(nint self, Single x, Single y, IntPtr color);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_Scroll", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern void NativeBitmapData_Scroll(nint self, Int32 x, Int32 y);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_GetDisplayXOff", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern Single NativeBitmapData_GetDisplayXOff(nint self);
+
+        [DllImport("__Internal", EntryPoint = "NativeBitmapData_GetDisplayYOff", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static extern Single NativeBitmapData_GetDisplayYOff(nint self);
+
+        public string Path { get { return Marshal.PtrToStringUTF8(NativeBitmapData_GetPath(self)); } }
+
+        public IntPtr TextureHandle { get { return NativeBitmapData_GetTextureHandle(self); } }
+
+        public IntPtr BitmapInfoHandle { get { return NativeBitmapData_GetBitmapInfoHandle(self); } }
+
+        /// <summary>
+        /// Where the image is drawn from its display object's origin, in bitmap units.
+        /// </summary>
+        public float DisplayXOff { get { return NativeBitmapData_GetDisplayXOff(self); } }
+
+        public float DisplayYOff { get { return NativeBitmapData_GetDisplayYOff(self); } }
+
+        /// <summary>
+        /// Draws what the render handler holds, placed where its display object was last shown,
+        /// into this bitmap.
+        /// </summary>
+        internal void CopyPixels(IntPtr renderHandler, UI.Flash.Geom.Matrix? matrix, UI.Flash.Geom.ColorTransform? colorTransform, UI.Flash.Display.DisplayParams? display)
+        {
+            var data = new RenderNativeData(display ?? default);
+            data.Matrix = matrix ?? UI.Flash.Geom.Matrix.Identity;
+            data.ColorTransform = colorTransform ?? UI.Flash.Geom.ColorTransform.Default;
+            NativeBitmapData_CopyPixels(self, renderHandler, ref data);
+        }
+
+        /// <summary>
+        /// Draws another bitmap into this one. The blend mode is the renderer's state, set apart
+        /// (FlashEngine.SetBlendMode).
+        /// </summary>
+        internal void Draw(NativeBitmapData source, UI.Flash.Geom.Matrix? matrix, UI.Flash.Geom.ColorTransform? colorTransform, BlendMode blendMode)
+        {
+            var data = new RenderNativeData { Matrix = matrix ?? UI.Flash.Geom.Matrix.Identity, ColorTransform = colorTransform ?? UI.Flash.Geom.ColorTransform.Default };
+            NativeBitmapData_Draw(self, source.self, ref data);
+        }
+
+        public void SetPixel(float x, float y, Ixtarex.Engine.Color32 color)
+        {
+            unsafe
+            {
+                NativeBitmapData_SetPixel(self, x, y, (IntPtr)(&color));
+            }
+        }
+
+        public void Scroll(int x, int y)
+        {
+            NativeBitmapData_Scroll(self, x, y);
+        }
+
+        /// <summary>
+        /// Draws the bitmap with the display parameters, its matrix scaled by scaleX and scaleY.
+        /// </summary>
+        internal void Display(IntPtr renderHandler, UI.Flash.Display.DisplayParams displayParams, float scaleX, float scaleY)
+        {
+            var data = new RenderNativeData(displayParams);
+            data.Matrix.M11 *= scaleX;
+            data.Matrix.M22 *= scaleY;
+            Render(renderHandler, data);
+        }
+
+        internal void DisplayAlphaMask(IntPtr renderHandler, UI.Flash.Display.DisplayParams displayParams, NativeBitmapData mask, IntPtr maskBitmapInfo, UI.Flash.Geom.Matrix maskWorldMatrix)
+        {
+            var maskData = new RenderNativeData { Matrix = maskWorldMatrix, ColorTransform = UI.Flash.Geom.ColorTransform.Default };
+            RenderAlphaMask(renderHandler, new RenderNativeData(displayParams), maskData, maskBitmapInfo);
+        }
     }
 }

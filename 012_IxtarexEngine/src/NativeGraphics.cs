@@ -92,6 +92,14 @@ namespace Ixtarex.Engine
         [return: MarshalAs(UnmanagedType.U1)]
         static extern bool NativeGraphics_hitTest(IntPtr self, float x, float y);
 
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern void NativeGraphics_drawRect(IntPtr self, float x, float y, float width, float height);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static extern void NativeGraphics_Render(IntPtr self, IntPtr renderHandler, ref RenderNativeData data);
+
         /// <summary>
         /// The explicit implementation keeps the native handle off the public surface, so callers
         /// reach it only through INativeReference.
@@ -162,6 +170,45 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Render(IntPtr renderHandler, RenderNativeData data)
         {
+            NativeGraphics_Render(self, renderHandler, ref data);
+        }
+
+        internal void DoDisplay(IntPtr renderHandler, UI.Flash.Display.DisplayParams displayParams)
+        {
+            Render(renderHandler, new RenderNativeData(displayParams));
+        }
+
+        /// <summary>
+        /// The corners of what has been drawn since the last clear, in the drawing's own space.
+        /// </summary>
+        public Vector2 boundsMin;
+        public Vector2 boundsMax;
+        private bool hasBounds;
+
+        private void Include(float x, float y)
+        {
+            if (!hasBounds)
+            {
+                boundsMin = boundsMax = new Vector2(x, y);
+                hasBounds = true;
+                return;
+            }
+            boundsMin = new Vector2(Math.Min(boundsMin.x, x), Math.Min(boundsMin.y, y));
+            boundsMax = new Vector2(Math.Max(boundsMax.x, x), Math.Max(boundsMax.y, y));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DrawRect(float x, float y, float width, float height)
+        {
+            Include(x, y);
+            Include(x + width, y + height);
+            NativeGraphics_drawRect(self, x, y, width, height);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool hitTest(float x, float y)
+        {
+            return NativeGraphics_hitTest(self, x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -203,18 +250,22 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void moveTo(float x, float y)
         {
+            Include(x, y);
             NativeGraphics_moveTo(self, x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void lineTo(float x, float y)
         {
+            Include(x, y);
             NativeGraphics_lineTo(self, x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void clear()
         {
+            hasBounds = false;
+            boundsMin = boundsMax = Vector2.Zero;
             NativeGraphics_clear(self);
         }
 
@@ -227,6 +278,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NativeGraphics()
         {
+            InitSelf(NativeGraphics_Construct());
         }
     }
 }

@@ -270,6 +270,11 @@ namespace Ixtarex.Engine
         }
 
         private IntPtr displayContext;
+
+        /// <summary>
+        /// The render handler the stage's objects are drawn with.
+        /// </summary>
+        internal IntPtr DisplayContext => displayContext;
         private Ixtarex.Engine.UI.Display.IRaycaster rm;
         public Ixtarex.Engine.UI.Display.IRaycaster Raycaster { set { rm = value; } }
 
@@ -315,9 +320,8 @@ namespace Ixtarex.Engine
         {
             foreach (var child in container.Children)
             {
-                if (child is UI.Flash.Text.Textfield textfield)
-                    textfield.FormatText();
-                else if (child is UI.Flash.Display.DisplayObjectContainer inner)
+                child.RecreateText();
+                if (child is UI.Flash.Display.DisplayObjectContainer inner)
                     RecreateTextFields(inner);
             }
         }

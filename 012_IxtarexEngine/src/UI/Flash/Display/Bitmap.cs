@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Flash.Stats;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Flash.Display
@@ -23,8 +22,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		private BitmapData bitmapData;
 		private bool autoDisposeBitmapData = false;
 
-		public BitmapData BitmapData
+		public new BitmapData BitmapData
 		{
+			get { return this.bitmapData; }
 			set
 			{
 				// Assigning the same data again is a no-op, so it neither disposes anything nor
@@ -138,6 +138,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
     	{new FastTokenKey("scale9Grid",String.Empty),5},
     	{new FastTokenKey("softkeys",String.Empty),6}
     };
+
+    private void ApplyBitmapData(BitmapData value)
+    {
+      this.BitmapData = value;
+    }
 
     void IFastAccess.SetFastValue(int token, int level, object value)
     {

@@ -24,13 +24,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		public bool Transparent { [MethodImpl(MethodImplOptions.NoInlining)] private set { this.transparent = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return this.transparent; } }
 
-		public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeBitmapData?.Path; } }
 
-		public IntPtr TextureHandle { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public IntPtr TextureHandle { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeBitmapData != null ? NativeBitmapData.TextureHandle : IntPtr.Zero; } }
 
-		public bool CanUseTextureAtlas { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool CanUseTextureAtlas { [MethodImpl(MethodImplOptions.NoInlining)] set { if (NativeBitmapData != null) NativeBitmapData.CanUseTextureAtlas = value; } }
 
-		internal IntPtr BitmapInfoHandle { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		internal IntPtr BitmapInfoHandle { [MethodImpl(MethodImplOptions.NoInlining)] get { return NativeBitmapData != null ? NativeBitmapData.BitmapInfoHandle : IntPtr.Zero; } }
 
 		internal NativeBitmapData NativeBitmapData { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
@@ -147,7 +147,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			BitmapData sourceData = source.BitmapData;
 			// Data held in the main texture is first copied into a temporary transparent bitmap of
 			// the same size and drawn from there. The temporary is disposed after the draw.
-			if (sourceData != null && sourceData.TextureHandle == Application.Singleton.MainTexture)
+			if (sourceData != null && sourceData.TextureHandle == ((INativeReference)RenderTarget.Main?.ColorTexture)?.Self)
 			{
 				bmpData = new BitmapData(sourceData.Width, sourceData.Height, transparent: true);
 				bmpData.CopyPixels(source);
@@ -212,7 +212,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			if (!this.IsDisposed)
 			{
-				this.NativeBitmapData.SetPixel(x, y, color.value);
+				this.NativeBitmapData.SetPixel(x, y, color);
 			}
 		}
 

@@ -192,6 +192,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		internal virtual void DoHitShape(IntPtr renderHandler, DisplayParams displayParams)
 		{
 		}
+
+		/// <summary>
+		/// Lays out again the text this object shows, after the font scale or the language changed;
+		/// text fields do.
+		/// </summary>
+		internal virtual void RecreateText()
+		{
+		}
 		#endregion
 
 		#region Coordinates and hit tests
@@ -403,10 +411,122 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			if (parent != null)
 				parent.RemoveChild(this);
 			listeners = null;
+			IsDisposed = true;
 			AddedToStage = null;
 			RemovedFromStage = null;
 			base.Dispose();
 		}
+
+		#region Drawing
+		/// <summary>
+		/// Where this object was last drawn on the screen, or null before it is drawn.
+		/// </summary>
+		internal DisplayParams? Display { get; private set; }
+
+		internal void UpdateRenderCoords(DisplayParams displayParams)
+		{
+			Display = displayParams;
+		}
+
+		/// <summary>
+		/// The image this object shows, when it is a bitmap.
+		/// </summary>
+		public BitmapData BitmapData { get { return (this as Bitmap)?.BitmapData; } }
+
+		/// <summary>
+		/// The render handler this object is drawn with: its stage's display context, or none while
+		/// it is off the display list.
+		/// </summary>
+		internal IntPtr GetRenderHandler()
+		{
+			return _stage?.Component != null ? _stage.Component.DisplayContext : IntPtr.Zero;
+		}
+
+		/// <summary>
+		/// What has to be prepared again before this object is drawn next.
+		/// </summary>
+		internal RenderInvalidationState renderInvalidation;
+
+		internal void Invalidate(RenderInvalidationState state)
+		{
+			renderInvalidation |= state;
+		}
+
+		/// <summary>
+		/// The scale-9 grid this object is stretched by, and the bitmap it is cut from when it has
+		/// its own.
+		/// </summary>
+		internal Scale9Data internalScale9Data;
+
+		internal class Scale9Data
+		{
+			internal Rectangle Grid;
+			internal BitmapData BitmapData;
+		}
+
+		public bool IsDisposed { get; private set; }
+		#endregion
+
+		#region Movie clip fields
+		/// <summary>
+		/// The types of the movie clip fields that a movie sets by name (_focusrect, softkeys).
+		/// </summary>
+		public static class MovieClipField
+		{
+			public enum Focusrect
+			{
+				Default,
+				Hide,
+				Show,
+			}
+
+			public struct Softkeys
+			{
+				public string Label;
+			}
+		}
+
+		public string TargetPath { get; private set; }
+
+		public string RootName { get; private set; }
+
+		public MovieClipField.Focusrect FocusRect { get; private set; }
+
+		public MovieClipField.Softkeys[] SoftKeys { get; private set; }
+
+		protected void ApplyFilters(Filters.Filter[] value)
+		{
+			SetFilters(value);
+		}
+
+		protected void ApplyTargetPath(string value)
+		{
+			TargetPath = value;
+		}
+
+		protected void ApplyRoot(string value)
+		{
+			RootName = value;
+		}
+
+		protected void ApplyFocusrect(MovieClipField.Focusrect value)
+		{
+			FocusRect = value;
+		}
+
+		protected void ApplyScale9Grid(Rectangle value)
+		{
+			if (internalScale9Data == null)
+				internalScale9Data = new Scale9Data();
+			internalScale9Data.Grid = value;
+			Invalidate(RenderInvalidationState.Scale9);
+		}
+
+		protected void ApplySoftkeys(MovieClipField.Softkeys[] value)
+		{
+			SoftKeys = value;
+		}
+		#endregion
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{

@@ -19,6 +19,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		internal float RenderX;
 		internal float RenderY;
+		internal float RenderWidth;
+		internal float RenderHeight;
 
 		/// <summary>
 		/// When omitted, displayCallbackList defaults to null and displayMode defaults to Normal.
@@ -34,6 +36,38 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			DisplayMode = displayMode;
 			RenderX = 0;
 			RenderY = 0;
+			RenderWidth = 0;
+			RenderHeight = 0;
+		}
+
+		/// <summary>
+		/// Where and how large an object was drawn on the screen, with no transform of its own.
+		/// </summary>
+		internal DisplayParams(float renderX, float renderY, float renderWidth, float renderHeight, bool matrixHasChanged)
+			: this(Matrix.Identity, ColorTransform.Default, default(BlendMode), matrixHasChanged)
+		{
+			RenderX = renderX;
+			RenderY = renderY;
+			RenderWidth = renderWidth;
+			RenderHeight = renderHeight;
+		}
+
+		/// <summary>
+		/// These parameters with an object's own colour transform applied before the one they
+		/// carry: each channel is multiplied by both, the object's offset scaled by the carried
+		/// multiplier.
+		/// </summary>
+		internal DisplayParams PatchColorTransform(ColorTransform own)
+		{
+			var result = this;
+			var carried = ColorTransform;
+			result.ColorTransform = new ColorTransform(Patch(own.r, carried.r), Patch(own.g, carried.g), Patch(own.b, carried.b), Patch(own.a, carried.a));
+			return result;
+		}
+
+		private static Vector2 Patch(Vector2 own, Vector2 carried)
+		{
+			return new Vector2(own.x * carried.x, own.y * carried.x + carried.y);
 		}
 	}
 }

@@ -752,6 +752,15 @@ namespace Ixtarex.Engine.UI.Flash.Text
             }
         }
 
+        /// <summary>
+        /// The font scale or the language changed: the text is formatted again.
+        /// </summary>
+        internal override void RecreateText()
+        {
+            this.formatText = true;
+            this.FormatText();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateMetrics()
         {
