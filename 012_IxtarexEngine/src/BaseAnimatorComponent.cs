@@ -26,6 +26,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AnimatorEventArgs(string eventStr, float elapsedTime)
         {
+            this.name = eventStr;
+            this.arguments = new List<string>();
+            this.elapsedTime = elapsedTime;
         }
 
         public string Name { get { return name; } [MethodImpl(MethodImplOptions.NoInlining)]set { name = value; } }
@@ -72,6 +75,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<BaseAnimatorComponent>(__FastAccessMap, this, token, level, value);
         }
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -121,17 +125,33 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void UnregisterUid(int uid)
         {
+            InstanceByUid.TryRemove(uid, out _);
         }
 
         [Manhattan.MonoPInvokeCallback(typeof(BaseAnimatorComponent.DispatchEventCallback))]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DispatchEvent(int uid, string eventName, float elapsedTime)
         {
+            BaseAnimatorComponent animator;
+            if (InstanceByUid.TryGetValue(uid, out animator))
+                animator.RaiseAnimatorEvent(new AnimatorEventArgs(eventName, elapsedTime));
+        }
+
+        /// <summary>
+        /// Hands an animation event to this animator's handlers, then to the global ones.
+        /// </summary>
+        protected virtual void RaiseAnimatorEvent(AnimatorEventArgs e)
+        {
+            this.eventHandlers?.Invoke(this, e);
+            globalEventHandler?.Invoke(this, e);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static BaseAnimatorComponent()
         {
+            UnregisterUidCallbackDelegate = UnregisterUid;
+            DispatchEventCallbackDelegate = DispatchEvent;
+            SetCallbacks(UnregisterUidCallbackDelegate, DispatchEventCallbackDelegate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

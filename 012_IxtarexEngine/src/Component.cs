@@ -147,6 +147,18 @@ namespace Ixtarex.Engine
 			private set { this.gameobject = value; }
 		}
 
+		public GameObject gameObject { get { return this.gameobject; } }
+
+		public Transform transform { get { return this.gameobject?.Transform; } }
+
+		/// <summary>
+		/// A component of the given type on this component's game object, or null.
+		/// </summary>
+		public T GetComponent<T>() where T : class
+		{
+			return this.gameobject?.GetComponent<T>();
+		}
+
 		/// <summary>
 		/// The game object that adds this component to its list takes it.
 		/// </summary>

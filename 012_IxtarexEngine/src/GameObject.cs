@@ -1361,7 +1361,26 @@ namespace Ixtarex.Engine
 			set { GameObject_SetWorldScale_private(this.self, (IntPtr)(&value)); }
 		}
 
+		private Transform transformView;
+
+		/// <summary>
+		/// The object's placement (position, rotation, scale, parent) as one value.
+		/// </summary>
+		public Transform Transform { get { return this.transformView ?? (this.transformView = new Transform(this)); } }
+
+		public Transform transform { get { return this.Transform; } }
+
 		#endregion
+
+		/// <summary>
+		/// Whether the object is kept when another scene loads.
+		/// </summary>
+		public bool Persistent { get { return (this.flags & FlagsType.KeepOnLoad) != 0; } }
+
+		/// <summary>
+		/// The scheduler of the object's world, which runs put-off calls at its next update.
+		/// </summary>
+		public Scheduler Scheduler { get { return this.world?.Scheduler; } }
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{

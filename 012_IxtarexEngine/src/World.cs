@@ -1038,6 +1038,11 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Updating
+        /// <summary>
+        /// Calls put off to the next update (<see cref="Scheduler.CallOnce"/>).
+        /// </summary>
+        public Scheduler Scheduler { get; } = new Scheduler();
+
         public int ConstantFramesInThisUpdate { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1054,6 +1059,7 @@ namespace Ixtarex.Engine
             }
 
             TimelineUpdater.Dispatch();
+            this.Scheduler.Run();
             this.CompleteNextFrameTask();
         }
 

@@ -92,6 +92,24 @@ namespace Program.Tests.World
 		}
 
 		[Fact]
+		public void ACallAskedForTwiceBeforeTheNextUpdateRunsOnceThen()
+		{
+			var gameObject = this.AddCounter("a").GameObject;
+			var calls = new System.Collections.Generic.List<object>();
+			Action<object> reload = argument => calls.Add(argument);
+
+			gameObject.Scheduler.CallOnce(reload, "bank");
+			gameObject.Scheduler.CallOnce(reload, "bank");
+			gameObject.Scheduler.CallOnce(reload, "other");
+			Assert.Empty(calls);
+
+			this.world.Update(0.1);
+			Assert.Equal(new object[] { "bank", "other" }, calls);
+			this.world.Update(0.1);
+			Assert.Equal(2, calls.Count);
+		}
+
+		[Fact]
 		public void PauseNowStopsTheComponentsUntilResumeNowWhichCallsTheDelegateOnce()
 		{
 			var counter = this.AddCounter("a");

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// An animator that plays the clips embedded in its object's model (a VFX, a character, a UI
+	/// movie): one clip at a time, looped or once, at a time scale, paused and resumed. The native
+	/// animator reports the clip's events (<see cref="AnimatorEventArgs.ClipEnd"/> when it ends) to
+	/// <see cref="BaseAnimatorComponent.EventHandlers"/>.
+	/// </summary>
+	[Component("Animation/Embedded Animator", false)]
+	public class EmbeddedAnimatorComponent : BaseAnimatorComponent, IFastAccess
+	{
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		private string clip;
+		private bool playing;
+		private bool paused;
+		private bool loop = true;
+		private float timeScale = 1f;
+		private float elapsed;
+
+		/// <summary>
+		/// The animator itself: callers reach the animator of a holder through it.
+		/// </summary>
+		public EmbeddedAnimatorComponent Animator { get { return this; } }
+
+		/// <summary>
+		/// The clip playing or last played.
+		/// </summary>
+		public string Clip { get { return this.clip; } set { this.clip = value; } }
+
+		public bool Loop { get { return this.loop; } set { this.loop = value; } }
+
+		public float TimeScale { get { return this.timeScale; } set { this.timeScale = value; } }
+
+		public bool Paused { get { return this.paused; } set { this.paused = value; } }
+
+		public bool IsPlaying { get { return this.playing && !this.paused; } }
+
+		/// <summary>
+		/// Seconds (scaled) since the clip started.
+		/// </summary>
+		public float ElapsedTime { get { return this.elapsed; } }
+
+		/// <summary>
+		/// Plays the clip from its start (the current clip when none is named).
+		/// </summary>
+		public void Play(string clipName = null, float timeScale = 1f)
+		{
+			if (clipName != null)
+				this.clip = clipName;
+			this.timeScale = timeScale;
+			this.elapsed = 0f;
+			this.paused = false;
+			this.playing = this.clip != null;
+		}
+
+		public void Stop()
+		{
+			this.playing = false;
+			this.paused = false;
+		}
+
+		public void Pause(bool pause)
+		{
+			this.paused = pause;
+		}
+
+		public bool IsPlayingClip(string clipName)
+		{
+			return this.IsPlaying && this.clip == clipName;
+		}
+
+		/// <summary>
+		/// True once the clip has ended (and did not loop) or was stopped.
+		/// </summary>
+		public bool IsDone()
+		{
+			return !this.playing;
+		}
+
+		public void AddEventHandler(AnimatorEventHandler handler)
+		{
+			this.EventHandlers += handler;
+		}
+
+		public void RemoveEventHandler(AnimatorEventHandler handler)
+		{
+			this.EventHandlers -= handler;
+		}
+
+		public override void OnUpdate()
+		{
+			if (this.IsPlaying)
+				this.elapsed += (float)Time.DeltaTime.Seconds * this.timeScale;
+		}
+
+		/// <summary>
+		/// A clip that ends and does not loop is done.
+		/// </summary>
+		protected override void RaiseAnimatorEvent(AnimatorEventArgs e)
+		{
+			if (e.Name == AnimatorEventArgs.ClipEnd)
+			{
+				if (this.loop)
+					this.elapsed = 0f;
+				else
+					this.playing = false;
+			}
+			base.RaiseAnimatorEvent(e);
+		}
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			FastAccess.SetFastValue<EmbeddedAnimatorComponent>(__FastAccessMap, this, token, level, value);
+		}
+	}
+}
