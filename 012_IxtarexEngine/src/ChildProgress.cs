@@ -11,5 +11,8 @@ namespace Ixtarex.Engine
 	/// </summary>
 	public class ChildProgress : ActionProgress<float>
 	{
+		public ChildProgress(System.Action<float> action) : base(action)
+		{
+		}
 	}
 }

@@ -12,5 +12,12 @@ namespace Ixtarex.Engine
 		public static readonly DefaultRegistrationValidator Default;
 
 		[MethodImpl(MethodImplOptions.NoInlining)] static DefaultRegistrationValidator() { Default = new DefaultRegistrationValidator(); }
+
+		/// <summary>
+		/// The device tokens are always registered, as when no validator is set.
+		/// </summary>
+		public bool ShouldRegister(INotificationSystem system) { return true; }
+
+		public bool ShouldUnregister(INotificationSystem system) { return true; }
 	}
 }

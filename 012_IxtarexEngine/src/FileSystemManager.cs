@@ -323,6 +323,19 @@ namespace Ixtarex.Engine
             return null;
         }
 
+        /// <summary>
+        /// The full path of a resource of the application's data: the data path's file that holds
+        /// it, else where it goes under the main data path. A rooted path, or one with no file
+        /// system running, is taken as it is.
+        /// </summary>
+        public static string GetResourcePath(string relativePath)
+        {
+            var fsystem = GameApplication.Instance?.FindSystem<FileSystemManager>();
+            if (fsystem?.DataPath == null || Path.IsPathRooted(relativePath))
+                return relativePath;
+            return fsystem.FindDataFile(relativePath) ?? Path.Combine(fsystem.DataPath, relativePath);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)] void ISystem.OnUpdate(double dt) { }
         [MethodImpl(MethodImplOptions.NoInlining)] void ISystem.OnDestroy() { }
 

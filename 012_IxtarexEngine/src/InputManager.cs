@@ -1159,6 +1159,38 @@ namespace Ixtarex.Engine
 			 InputManager_MouseWheelEvent ( this.self, id, delta );
 		}
 
+		/// <summary>
+		/// Feeds one input event as the device would: a mouse button, move or wheel (y is the
+		/// wheel's delta), a key (inputId is the key), or a touch (inputId is the finger).
+		/// </summary>
+		public void SimulateInputEvent ( InputEventType type, int inputId, int x, int y, TransformPosition transformFlag, int rawKeyCode = 0, ModifierCode modifiers = ModifierCode.NoKey )
+		{
+			switch ( type )
+			{
+				case InputEventType.Mouse_Button_Down:
+				case InputEventType.Mouse_Button_Up:
+					MousePressEvent ( type == InputEventType.Mouse_Button_Down, inputId, x, y, transformFlag );
+					break;
+				case InputEventType.Mouse_Moved:
+					MouseMoveEvent ( x, y, transformFlag );
+					break;
+				case InputEventType.Mouse_Wheel:
+					MouseWheelEvent ( inputId, y );
+					break;
+				case InputEventType.Key_Pressed:
+				case InputEventType.Key_Released:
+					KeyboardEvent ( type == InputEventType.Key_Pressed, inputId, rawKeyCode, modifiers );
+					break;
+				case InputEventType.Touchpad_Began:
+				case InputEventType.Touchpad_Ended:
+					TouchPressEvent ( type == InputEventType.Touchpad_Began, inputId, x, y );
+					break;
+				case InputEventType.Touchpad_Moved:
+					TouchMoveEvent ( inputId, x, y );
+					break;
+			}
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void TouchMoveEvent ( int Id, int X, int Y )
 		{

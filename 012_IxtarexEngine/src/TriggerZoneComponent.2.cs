@@ -51,12 +51,28 @@ namespace Ixtarex.Engine
 		protected TriggerZoneComponent()
 		{
 		}
+
+		/// <summary>
+		/// Sets the member that the token names; subclasses hand on the tokens they have no case for.
+		/// </summary>
+		public virtual void SetFastValue(int token, int level, object value)
+		{
+			this.FastSetFallback(token, level, value);
+		}
 	}
 
 	[Component("Scripting/Trigger Zone Radius", false)]
 	[Scriptable]
 	public class TriggerZoneRadiusComponent : TriggerZoneComponent, IFastAccess
 	{
+		/// <summary>
+		/// The fast-access tokens of the members that SetFastValue sets (FastTokenKey of each name).
+		/// </summary>
+		private enum Token
+		{
+			Radius = 981537235,
+		}
+
 		private float radius;
 		private float radiusSQ;
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
@@ -200,6 +216,14 @@ namespace Ixtarex.Engine
 
 	public abstract class GeometryMeshComponent : MeshComponent, IFastAccess
 	{
+		/// <summary>
+		/// The fast-access tokens of the members that SetFastValue sets (FastTokenKey of each name).
+		/// </summary>
+		private enum Token
+		{
+			Color = -441172744,
+		}
+
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
@@ -241,6 +265,14 @@ namespace Ixtarex.Engine
 	[Component("Geometry/Cube Mesh", false)]
 	public class CubeMeshComponent : GeometryMeshComponent, IFastAccess
 	{
+		/// <summary>
+		/// The fast-access tokens of the members that SetFastValue sets (FastTokenKey of each name).
+		/// </summary>
+		private enum Token
+		{
+			AxisBox = -1019137891,
+		}
+
 		private AxisBox3 axisBox = new AxisBox3(-1f, 1f, -1f, 1f, -1f, 1f);
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
@@ -270,6 +302,17 @@ namespace Ixtarex.Engine
 	[Component("Geometry/Cylinder Mesh", false)]
 	public class CylinderMeshComponent : GeometryMeshComponent, IFastAccess
 	{
+		/// <summary>
+		/// The fast-access tokens of the members that SetFastValue sets (FastTokenKey of each name).
+		/// </summary>
+		private enum Token
+		{
+			Radius = 981537235,
+			UniformRadius = -60240895,
+			EndRadius = 137873352,
+			Capped = -1552059128,
+		}
+
 		private float radius;
 		private bool uniformRadius;
 		private float endRadius;
@@ -332,6 +375,14 @@ namespace Ixtarex.Engine
 	[Component("Geometry/Sphere Mesh", false)]
 	public class SphereMeshComponent : GeometryMeshComponent, IFastAccess
 	{
+		/// <summary>
+		/// The fast-access tokens of the members that SetFastValue sets (FastTokenKey of each name).
+		/// </summary>
+		private enum Token
+		{
+			Radius = 981537235,
+		}
+
 		/// <summary>
 		/// Defaults to 1, while the cylinder radius starts at 0.
 		/// </summary>

@@ -8,7 +8,7 @@ namespace Ixtarex.Engine.Automation
         {
             // The singleton is read again on every call rather than cached at construction, so a
             // replaced instance is picked up.
-            inputManager = InputManager.instance;
+            inputManager = InputManager.Instance;
             inputManager.SimulateInputEvent(type, inputId, x, y, transformFlag, rawKeyCode, modifiers);
         }
     }
