@@ -9,8 +9,8 @@ namespace Ixtarex.Engine
         private float nearDistance;
         private float farDistance;
         private float intensity;
-        private Texture2D qualitativeTexture;
-        private Texture2D sequentialTexture;
-        private Texture2D divergingTexture;
+        private Texture qualitativeTexture;
+        private Texture sequentialTexture;
+        private Texture divergingTexture;
     }
 }

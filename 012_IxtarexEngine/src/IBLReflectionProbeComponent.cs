@@ -21,5 +21,13 @@ namespace Ixtarex.Engine
 		public IBLReflectionProbeComponent()
 		{
 		}
+
+		/// <summary>
+		/// The volume within which the probe's reflection applies.
+		/// </summary>
+		private void SetInfluenceVolume(VolumeComponent value)
+		{
+			volume = value;
+		}
 	}
 }

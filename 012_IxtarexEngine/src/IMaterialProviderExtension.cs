@@ -51,39 +51,39 @@ namespace Ixtarex.Engine
 		public static void SetParameter(this IEnumerable<Material> materials, string name, float value)
 		{
 			// Every material gets the same name and value. What happens on a material without that
-			// parameter is decided by Material.SetParameter.
+			// parameter is decided by Material.Set.
 			materials
-				.ForEach(m => m.SetParameter(name, value));
+				.ForEach(m => m.Set(name, value));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetParameter(this IEnumerable<Material> materials, string name, Vector2 value)
 		{
 			materials
-				.ForEach(m => m.SetParameter(name, value));
+				.ForEach(m => m.Set(name, value));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetParameter(this IEnumerable<Material> materials, string name, Vector3 value)
 		{
 			materials
-				.ForEach(m => m.SetParameter(name, value));
+				.ForEach(m => m.Set(name, value));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetParameter(this IEnumerable<Material> materials, string name, Color value)
 		{
 			materials
-				.ForEach(m => m.SetParameter(name, value));
+				.ForEach(m => m.Set(name, value));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetParameter(this IEnumerable<Material> materials, string name, Color32 value)
 		{
 			materials
-				.ForEach(m => m.SetParameter(name, value));
+				.ForEach(m => m.Set(name, value));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetParameter(this IEnumerable<Material> materials, string name, Texture value)
 		{
 			materials
-				.ForEach(m => m.SetParameter(name, value));
+				.ForEach(m => m.Set(name, value));
 		}
 	}
 }

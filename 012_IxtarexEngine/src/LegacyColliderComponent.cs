@@ -19,6 +19,11 @@ namespace Ixtarex.Engine
 
         protected LegacyColliderComponent() : base() { }
 
+        /// <summary>
+        /// The physics component of the collider's world, which names the collision layers.
+        /// </summary>
+        private BasePhysics bpComp { get { return World?.Physics; } }
+
         [System.ComponentModel.Browsable(false)]
         [TemplateIgnore(true)]
         public CollisionLayer CollisionLayer

@@ -1,5 +1,6 @@
 using System;
 using Ixtarex.Templates;
+using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine
 {
@@ -51,6 +52,32 @@ namespace Ixtarex.Engine
 		/// </summary>
 		protected virtual void ConstructNative()
 		{
+		}
+
+		/// <summary>
+		/// The native scene node as it stands (zero until constructed), without constructing it.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public IntPtr SceneNode
+		{
+			get { return self; }
+			protected set { self = value; }
+		}
+
+		/// <summary>
+		/// Whether the node draws something; the renderable subclasses say so.
+		/// </summary>
+		public virtual bool IsRenderable
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// Sets the member that the token names; subclasses hand on the tokens they have no case for.
+		/// </summary>
+		public virtual void SetFastValue(int token, int level, object value)
+		{
+			this.FastSetFallback(token, level, value);
 		}
 	}
 }

@@ -2,7 +2,6 @@ using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Collections;
 using Ixtarex.Templates;
-using SubtitlesParser.Classes.Parsers;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using Ixtarex.Aspects;

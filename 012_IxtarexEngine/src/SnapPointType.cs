@@ -7,6 +7,10 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Both is its own value, not a bit combination of the others.
 		/// </summary>
-		Both
+		Both,
+		/// <summary>
+		/// A point that snaps to a mesh's vertex: the snap component's default.
+		/// </summary>
+		VERTEX
 	}
 }

@@ -892,8 +892,11 @@ namespace Ixtarex.Engine
         [Obsolete("Use GetStaticBatching()")]
         public StaticBatchingComponent StaticBatchingComponent { get; }
 
+        /// <summary>
+        /// The world's physics component (on its root or below), or null.
+        /// </summary>
         [Obsolete("Use GetPhysics()")]
-        public BasePhysics Physics { get; }
+        public BasePhysics Physics { get { return this.Root?.GetComponentInChildren<BasePhysics>(); } }
 
         [Obsolete("Use GetVisibilityManager()")]
         public PvsManager VisibilityManager { get; }
