@@ -892,8 +892,11 @@ namespace Ixtarex.Engine
         [Obsolete("Use GetStaticBatching()")]
         public StaticBatchingComponent StaticBatchingComponent { get; }
 
+        /// <summary>
+        /// The world's physics component (on its root or below), or null.
+        /// </summary>
         [Obsolete("Use GetPhysics()")]
-        public BasePhysics Physics { get; }
+        public BasePhysics Physics { get { return this.Root?.GetComponentInChildren<BasePhysics>(); } }
 
         [Obsolete("Use GetVisibilityManager()")]
         public PvsManager VisibilityManager { get; }
@@ -1038,6 +1041,11 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Updating
+        /// <summary>
+        /// Calls put off to the next update (<see cref="Scheduler.CallOnce"/>).
+        /// </summary>
+        public Scheduler Scheduler { get; } = new Scheduler();
+
         public int ConstantFramesInThisUpdate { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1054,6 +1062,7 @@ namespace Ixtarex.Engine
             }
 
             TimelineUpdater.Dispatch();
+            this.Scheduler.Run();
             this.CompleteNextFrameTask();
         }
 
