@@ -89,11 +89,23 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ComponentAttribute(string categoryAndName, bool hidden = false, bool autoCreate = false)
+		public ComponentAttribute(string categoryAndName, bool hidden = false, bool autoCreate = false, bool isSingleton = false, bool isPrototypable = false)
 		{
 			CategoryAndName = categoryAndName;
 			Hidden = hidden;
 			AutoCreate = autoCreate;
+			IsSingleton = isSingleton;
+			IsPrototypable = isPrototypable;
 		}
+
+		/// <summary>
+		/// True for a component of which a world holds one.
+		/// </summary>
+		public bool IsSingleton { get; private set; }
+
+		/// <summary>
+		/// True for a component that a prototype may carry.
+		/// </summary>
+		public bool IsPrototypable { get; private set; }
 	}
 }
