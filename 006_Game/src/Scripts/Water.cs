@@ -1,8 +1,6 @@
-using Ixtarex.Diagnostics;
 using Game.Scripts;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using MeshExtensions = GlobalScriptsNamespace.MeshExtensions;
 using Mathf = Ixtarex.Engine.Mathf;
 
 namespace Game.Scripts
