@@ -25,7 +25,7 @@ namespace Game.Scripts
                 EffectId = $"{this.GameObject.Name}",
                 SelectedAreaPosition = area.LocalPosition.ToVector3(),
                 AvailableTiles = availableTiles.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
-                AffectedTiles = affectedTiles.Tiles.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
+                AffectedTiles = affectedTiles.TilesInCluster.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
                 Score = score,
             }));
         }

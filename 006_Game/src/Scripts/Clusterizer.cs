@@ -155,7 +155,7 @@ namespace Game.Scripts {
           if (!seenTiles.Contains(tile)) {
             Cluster cluster = freeBlastTapLogic.CheckTile(tile, currentState);
             if (cluster != null && cluster.IsValid()) {
-              allClusters.AddRange(cluster.Tiles.Where(
+              allClusters.AddRange(cluster.TilesInCluster.Where(
                   t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
               var clusterCandidates = freeBlastTapLogic.FindTileCandidates(tile, currentState);
               clusterCandidates = clusterCandidates.FindAll(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL));
@@ -181,7 +181,7 @@ namespace Game.Scripts {
       // Iterating backwards keeps RemoveAt from skipping the next entry. Every cached cluster must
       // have at least one tile.
       for (int k = uniqueBallClusters.Count - 1; k >= 0; k--) {
-        if (!allClusters.ContainsKey(uniqueBallClusters[k].Tiles[0])) {
+        if (!allClusters.ContainsKey(uniqueBallClusters[k].TilesInCluster.First())) {
           uniqueBallClusters.RemoveAt(k);
         }
       }
@@ -209,7 +209,7 @@ namespace Game.Scripts {
             cachedCluster.UpdateClusterTileTypesListStorage();
           if (cachedCluster.ClusterTileTypesListStorage.Contains(candidate.type)) {
             if (cachedCluster.PowerupPower <= levelManager.CurrentPowerupPower) {
-              if (cachedCluster.Tiles.Count >= powerupCombinator.MinClusterSize) {
+              if (cachedCluster.Count >= powerupCombinator.MinClusterSize) {
                 if (cachedCluster.GetState() != PowerupState.HeavyBlast) {
                   int lowerClusterSize = powerupCombinator.MinClusterSize;
                   if (cachedCluster.GetState() != PowerupState.ShortComboTime)
@@ -254,20 +254,20 @@ namespace Game.Scripts {
           }
           if (newCluster != null && newCluster.PowerupPower <= levelManager.CurrentPowerupPower) {
             newCluster.ResetHasBallCache();
-            if (newCluster.Tiles.Count >= powerupCombinator.MinClusterSize) {
+            if (newCluster.Count >= powerupCombinator.MinClusterSize) {
               if (newCluster.GetState() != PowerupState.HeavyBlast) {
                 int lowerClusterSize = powerupCombinator.MinClusterSize;
                 if (newCluster.GetState() != PowerupState.ShortComboTime)
                   lowerClusterSize = powerupCombinator.MinComboClusterSize;
                 bool fixes = true;
-                if (candidate.HaveTag(TAGS.FIXED_BALL) && newCluster.Tiles.Count <= 1)
+                if (candidate.HaveTag(TAGS.FIXED_BALL) && newCluster.Count <= 1)
                   fixes = false;
                 // While a FILTER character is on the map, a new cluster needs at least 3 tiles.
-                if (fixes && characterManager.IsCharacterOnMap(CharacterData.CharacterType.FILTER) && newCluster.Tiles.Count < 3)
+                if (fixes && characterManager.IsCharacterOnMap(CharacterData.CharacterType.FILTER) && newCluster.Count < 3)
                   fixes = false;
                 // This applies the same threshold rule as for cached clusters, but against the new
                 // cluster's own tile count.
-                if (fixes && (newCluster.ClusterTileTypesListStorage.Contains(candidate.type) && (newCluster.Tiles.Count >= lowerClusterSize)))
+                if (fixes && (newCluster.ClusterTileTypesListStorage.Contains(candidate.type) && (newCluster.Count >= lowerClusterSize)))
                   fixes = false;
                 if (fixes) {
                   allClusters[candidate] = newCluster;
@@ -296,7 +296,7 @@ namespace Game.Scripts {
         if (!seenTiles.Contains(tile2)) {
           Cluster cluster = tapLogic.CheckTile(tile2, PowerupState.PlacementPower);
           if (cluster != null && cluster.IsValid()) {
-            allClusters.AddRange(cluster.Tiles.Where(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
+            allClusters.AddRange(cluster.TilesInCluster.Where(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
             var clusterCandidates = tapLogic.FindTileCandidates(tile2, PowerupState.PlacementPower);
             clusterCandidates = clusterCandidates.FindAll(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL));
             candidates = candidates.Union(clusterCandidates).ToList();

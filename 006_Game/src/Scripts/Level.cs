@@ -752,7 +752,7 @@ namespace Game.Scripts
             if (firstTile == null)
                 return;
 
-            firstTile.LogEventIfValidSource($"Started collecting cluster of size {cluster.Size}");
+            firstTile.LogEventIfValidSource($"Started collecting cluster of size {cluster.Count}");
 
             var firstCollectable = firstTile.ReferencedComponentOfType<Collectable>();
             var analyticsManager = State.GetAnalyticsManager();
@@ -834,7 +834,7 @@ namespace Game.Scripts
             // tile.OnCollected; with a single-element cluster tile.OnCollected must not be null.
             var onCollected = tile.OnCollected;
 
-            if (clusterCollected.Size > 1)
+            if (clusterCollected.Count > 1)
                 onCollected += (t, c) => CheckIfClusterCollected(clusterCollected);
 
             onCollected(tile, sourceCluster);
@@ -857,7 +857,7 @@ namespace Game.Scripts
             var newTile = BoardInitializer.TryInitializeTile(collectedTile.GameObject.WorldPosition);
 
             if (newTile == null) return;
-            if (tap) newTile.tileReplaceMatchCount = clusterCollected.Size;
+            if (tap) newTile.tileReplaceMatchCount = clusterCollected.Count;
 
             var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_CaptainShuffle_Cast);
 
@@ -944,7 +944,7 @@ namespace Game.Scripts
             if (connectedCluster != null && !connectedCluster.Collected)
                 CollectCluster(connectedCluster, false);
 
-            if (clusterCollected.Size > 1)
+            if (clusterCollected.Count > 1)
                 CheckIfClusterCollected(clusterCollected);
 
             DiscardTile(discardedTile);

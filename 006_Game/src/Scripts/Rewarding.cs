@@ -61,7 +61,7 @@ namespace Game.Scripts
             
             // Only the tile count decides the reward. The combo count is added only for the popup
             // text.
-            var chainLength = cluster.Tiles.Count;
+            var chainLength = cluster.Count;
 
             if (IsItemRequiredForChainLength(chainLength, out var reward))
             {
@@ -96,7 +96,7 @@ namespace Game.Scripts
             itemComponent.ForceReleaseContentEnabled = false;
             itemComponent.ParentTileGameObject = winner.GameObject;
             // For example, 6 tiles with a combo count of 2 show "8".
-            item.GetComponent<RewardPopup>()?.SetText((baseCluster.Tiles.Count + baseCluster.ComboCount).ToString());
+            item.GetComponent<RewardPopup>()?.SetText((baseCluster.Count + baseCluster.ComboCount).ToString());
             var tilePos = level.Board.GetRealWorldPositionFromBoardSpace(
                 baseCluster.GetCenterTile().Position
             );

@@ -91,7 +91,7 @@ namespace Game.Scripts.Quests
         {
             // Only regular skills count. Unlike UseSkillQuest, counting continues after the target
             // is reached.
-            if (skillCluster.ClusterProviderType == ClusterProviderType.RegularSkill)
+            if (skillCluster.ProviderType == ClusterProviderType.RegularSkill)
             {
                 unaccountedAmount++;
                 TrackQuest();

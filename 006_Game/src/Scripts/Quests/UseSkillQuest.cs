@@ -64,7 +64,7 @@ namespace Game.Scripts.Quests
         {
             // Stops counting once the saved amount reaches target. Pending uses can still
             // overshoot, for example target 3, saved 2, three uses ends at 5.
-            if (cluster.ClusterProviderType == ClusterProviderType.RegularSkill && UsedAmount < _target)
+            if (cluster.ProviderType == ClusterProviderType.RegularSkill && UsedAmount < _target)
             {
                 unaccountedAmount++;
 
