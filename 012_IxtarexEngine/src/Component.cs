@@ -22,7 +22,7 @@ namespace Ixtarex.Engine
 
 	[FastAccessAttribute]
 	[DebuggerDisplay("{Path}")]
-	public abstract partial class Component : IGameNode,  ITemplatable, IVolatileObject, IEngineFriendComponent, ILockable, IRoutedEventNode, IFastAccess
+	public abstract partial class Component : IGameNode,  ITemplatable, IVolatileObject, IEngineFriendComponent, ILockable, IRoutedEventNode, IFastAccess, IComponent
 	{
 		/// <summary>
 		/// Default names keyed by exact Type, so a subclass does not match its base type's entry;
@@ -1875,6 +1875,11 @@ namespace Ixtarex.Engine
 			/// </summary>
 			Unordered = 1 << 4,
 		}
+
+		/// <summary>
+		/// The game object that holds this component.
+		/// </summary>
+		GameObject IComponent.GetParent() => this.GameObject;
 
 		public delegate void PropertyChangedDelegate(Component sender, string propertyName);
 
