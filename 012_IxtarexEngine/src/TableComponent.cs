@@ -79,5 +79,15 @@ namespace Ixtarex.Engine
 				return this.rows.Cast<JObject>().Select(row => new KeyValuePair<string, object>((string)row["Id"], (row["Value"] as JValue)?.Value)).ToList();
 			}
 		}
+
+		/// <summary>
+		/// The "Value" of the key-value table's row whose "Id" is the key, read into T (an array or
+		/// an object as well as a plain value); T's default when no row holds the key.
+		/// </summary>
+		public T TryGetValue<T>(string key)
+		{
+			JToken value = this.rows.Cast<JObject>().FirstOrDefault(row => (string)row["Id"] == key)?["Value"];
+			return value == null ? default(T) : value.ToObject<T>();
+		}
 	}
 }
