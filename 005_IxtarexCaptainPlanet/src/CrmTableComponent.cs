@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -10,6 +12,19 @@ namespace Ixtarex.CaptainPlanet
 		/// </summary>
 		protected override void OnTableRefreshed()
 		{
+		}
+
+		/// <summary>
+		/// The table's raw values that fast access writes, by their place in the table.
+		/// </summary>
+		protected readonly List<object> protectedCrmData = new List<object>();
+
+		/// <summary>
+		/// The fast-access write that derived tables hand on to their base.
+		/// </summary>
+		public virtual void SetFastValue(int token, int level, object value)
+		{
+			this.FastSetFallback(token, level, value);
 		}
 	}
 }
