@@ -9,6 +9,7 @@ namespace Game.Components
 	public interface IPermanentComponent : IComponent
 	{
 		bool IsStarted { get; }
+		string SerializedName { get; }
 		void OnAfterDeserialize();
 		void OnBeforeSerialize();
 	}
@@ -28,6 +29,11 @@ namespace Game.Components
 		public virtual string SerializedName => GetType().Name;
 
 		public TSaveData SaveData => (TSaveData) PermanentData;
+
+		/// <summary>
+		/// The storage that keeps the data of the world's permanent components.
+		/// </summary>
+		protected PermanentComponentStorage persistence => World.Root.GetComponentInChildren<PermanentComponentStorage>();
 
 		bool IPermanentComponent.IsStarted => Started;
 

@@ -3,6 +3,7 @@ using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game.Scripts.TapLogic;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
 
@@ -23,5 +24,59 @@ namespace Game.Components
         protected PermanentComponentStorage() { }
 
         #endregion // In-game managment
+
+        #region Permanent components
+
+        /// <summary>
+        /// The started permanent components of the world, by their serialized name.
+        /// </summary>
+        private readonly Dictionary<string, IPermanentComponent> components = new Dictionary<string, IPermanentComponent>();
+
+        /// <summary>
+        /// Takes in a started component and gives it the data saved under its name.
+        /// </summary>
+        public void Add(IPermanentComponent component)
+        {
+            this.components[component.SerializedName] = component;
+            this.Deserialize(component);
+        }
+
+        /// <summary>
+        /// Keeps the data of a stopping component and lets it go.
+        /// </summary>
+        public void Remove(IPermanentComponent component)
+        {
+            this.Serialize(component);
+            this.components.Remove(component.SerializedName);
+        }
+
+        /// <summary>
+        /// The named component's data has changed: it is kept now, and written to the file at once
+        /// when immediately is set.
+        /// </summary>
+        public void MarkAsDirty(string serializedName, bool immediately = false)
+        {
+            IPermanentComponent component;
+            if (this.components.TryGetValue(serializedName, out component))
+            {
+                this.Serialize(component);
+                if (immediately)
+                {
+                    this.Save();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the component's saved data into it.
+        /// </summary>
+        public abstract void Deserialize(IPermanentComponent component);
+
+        /// <summary>
+        /// Writes the component's data to the storage.
+        /// </summary>
+        public abstract void Serialize(IPermanentComponent component);
+
+        #endregion // Permanent components
     }
 }

@@ -51,7 +51,7 @@ namespace Game.Inventories
             // Data is reset first because AddItem adds an offset. Without the reset, configured
             // amounts would add to existing counts instead of replacing them.
             this.SaveData.Reset();
-            var dataTable = this.Engine.GetManager<ConfigDataTable>();
+            var dataTable = Find.First<ConfigDataTable>();
 
             var key = "StartingInventory";
             // A missing key falls back to an empty array, which leaves the inventory empty after
