@@ -9,7 +9,12 @@ namespace Ixtarex.Engine.TableLoader
 		/// <summary>
 		/// The row's key, which the loader takes from its "Id" column.
 		/// </summary>
-		public TKey Key { get; set; }
+		public TKey Key { get { return this.mTableKey; } set { this.mTableKey = value; } }
+
+		/// <summary>
+		/// The key's field, which a row's own key column may set.
+		/// </summary>
+		protected TKey mTableKey;
 
 		public GenericElement()
 		{
