@@ -29,7 +29,7 @@ namespace Game.DataTables
 
         protected override void OnTableRefreshed()
         {
-            Credits = GenerateList<CreditsData>();
+            Credits = Refresh<List<CreditsData>, CreditsData>();
         }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;

@@ -25,6 +25,7 @@ namespace Game.Components.PostProcess
 
 		public string RenderLayer
 		{
+			get => this.renderLayer;
 			set => this.renderLayer = value;
 		}
 

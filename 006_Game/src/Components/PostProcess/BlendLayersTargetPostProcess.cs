@@ -26,7 +26,7 @@ namespace Game.Components.PostProcess
 		/// </summary>
 		public int PostProcessPassCount { get; } = 1;
 
-		public string RenderLayer { set => this.renderLayer = value; }
+		public string RenderLayer { get => this.renderLayer; set => this.renderLayer = value; }
 
 		public bool ForceUseTargetDepth { get; }
 

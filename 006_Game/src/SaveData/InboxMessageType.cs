@@ -1,0 +1,9 @@
+namespace Game.SaveData
+{
+	/// <summary>
+	/// The kind of an inbox message (its "type" in the server's JSON, a number).
+	/// </summary>
+	public enum InboxMessageType
+	{
+	}
+}

@@ -1,0 +1,78 @@
+using System.IO;
+using Game.Components;
+using Game.DataTables;
+using Game.Inventories;
+using Game.Items.AdTokens;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// The config table read from its file in the running world: its rows parsed into the config,
+	/// and the starting inventory that a new player's inventory takes from it (G16).
+	/// </summary>
+	[Collection("Start")]
+	public class ConfigDataTableTests
+	{
+		const string Rows = @"[
+			{ ""Id"": ""QuestUnlockLevel"", ""Value"": 7 },
+			{ ""Id"": ""SingularEnabled"", ""Value"": ""1"" },
+			{ ""Id"": ""EnableCharacterFilter"", ""Value"": ""true"" },
+			{ ""Id"": ""ConnectionTimeoutInSeconds"", ""Value"": 2.5 },
+			{ ""Id"": ""QuestUnlockLevel"", ""Value"": 9 },
+			{ ""Id"": ""StartingInventory"", ""Value"": [
+				{ ""Id"": ""lottery_token"", ""Amount"": 2 },
+				{ ""Id"": ""random_booster_token"", ""Amount"": 1 },
+				{ ""Id"": ""lottery_token"", ""Amount"": 3 } ] }
+		]";
+
+		static ConfigDataTable AddTable(GameApplication application, string rows)
+		{
+			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
+			File.WriteAllText(file, rows);
+			var tables = new GameObject(application.World, "Tables");
+			application.World.Root.AddChild(tables);
+			var table = tables.AddComponent<ConfigDataTable>();
+			table.FileName = file;
+			table.RefreshTable();
+			File.Delete(file);
+			return table;
+		}
+
+		[Fact]
+		public void RowsAreParsedByKeyWithOnlyOneCountingAsTrueAndTheLastRowWinning()
+		{
+			GameRun.InWorld(application =>
+			{
+				var config = AddTable(application, Rows).Config;
+
+				Assert.Equal(9, config.QuestUnlockLevel);
+				Assert.True(config.IsSingularEnabled);
+				Assert.False(config.EnableCharacterFilter);
+				Assert.Equal(2.5f, config.ConnectionTimeoutInSeconds);
+				Assert.Null(config.AvailableLevels);
+			});
+		}
+
+		[Fact]
+		public void ANewInventoryTakesTheStartingItemsAddingUpRepeatedIds()
+		{
+			GameRun.InWorld(application =>
+			{
+				AddTable(application, Rows);
+				var player = new GameObject(application.World, "Player");
+				application.World.Root.AddChild(player);
+				player.AddComponent<PlayerSaveStorage>();
+				var inventory = player.AddComponent<Inventory>();
+
+				Assert.Equal(5, (int)inventory.Items[new LotteryToken()]);
+				Assert.Equal(1, (int)inventory.Items[new RandomBoosterToken()]);
+
+				inventory.RemoveItem(new LotteryToken());
+				inventory.InitStartingInventory();
+				Assert.Equal(5, (int)inventory.Items[new LotteryToken()]);
+			});
+		}
+	}
+}
