@@ -60,6 +60,13 @@ namespace Game
 #region References
         public const string kReferencesCategory                         = "References";
 #endregion
+
+#region Tracking
+        /// <summary>
+        /// What a tracking record's int field reports until it is set, so that it differs from a real zero.
+        /// </summary>
+        public const int UnknownTrackingValue                           = -1;
+#endregion
     }
 
     /// <summary>
