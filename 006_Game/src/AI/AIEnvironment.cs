@@ -1,13 +1,10 @@
-using Game.UI.Screens;
 using Game.DataTables;
 using Game.Components;
 using Game.CharacterSkills;
 using Game.Scripts;
-using Game.GameLogic;
 using Game.Characters;
 using System.Collections.Generic;
 using Game.AI.Extractors;
-using Ixtarex.Engine.Value.EventValue;
 using Game.AI.Agents;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;

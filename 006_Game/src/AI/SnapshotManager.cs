@@ -1,8 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Value.EventValue;
 using Game.CharacterSkills;
-using Game.GameLogic;
-using Ixtarex.Engine.Pool;
 using Ixtarex.Aspects;
 using System.Linq;
 using System.Collections.Generic;

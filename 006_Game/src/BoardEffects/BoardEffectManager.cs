@@ -4,13 +4,9 @@ using Ixtarex.Sequences;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game.BoardEffects;
-using Game.BoardEffects.ComponentColors;
 using Game.LevelEnd;
-using Game.Reactive.Operators.Storage.Caches;
 using Game.Scripts;
-using Game.Scripts.Cells;
 using Game.Scripts.Events;
-using Game.Scripts.ScriptableObjects.BoardEffects;
 using Game.Scripts.TapLogic;
 using Vector4 = System.Numerics.Vector4;
 

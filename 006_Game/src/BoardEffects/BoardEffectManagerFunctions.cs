@@ -4,19 +4,9 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
 using Game.BoardEffects;
-using Game.BoardEffects.ComponentColors;
 using Game.LevelEnd;
-using Game.Reactive.Operators.Storage.Caches;
-using Game.Scripts.BoosterBehaviours;
-using Game.Scripts.BoosterBehaviours.TransformExplosion;
-using Game.Scripts.Cells;
 using Game.Scripts.Events;
-using Game.Scripts.ItemAttachments;
-using Game.Scripts.ScriptableObjects;
-using Game.Scripts.ScriptableObjects.BoardEffects;
 using Game.Scripts.TapLogic;
-using Game.Scripts.ScreenTransitions;
-using Game.Scripts.TapLogic.Scripts;
 
 namespace Game.BoardEffects
 {

@@ -1,4 +1,3 @@
-using Ixtarex.SvgSystem;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
@@ -7,10 +6,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Game.BoardEffects;
 using Game.LevelEnd;
-using Game.ScreenTransitions.Svg;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.ScriptableObjects.BoardEffects;
 using Vector4 = System.Numerics.Vector4;
 using VectorMath = System.Numerics.Vector4;
 

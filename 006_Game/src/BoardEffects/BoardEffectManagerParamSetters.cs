@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Game.Scripts.TapLogic.Scripts;
 
 namespace Game.BoardEffects
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Components;
-using Game.Meta;
 using Game.Scripts;
 using Game.Utils.Transitioning;
 using Ixtarex.Engine.UI.Diagnostics;

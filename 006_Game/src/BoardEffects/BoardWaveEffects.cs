@@ -1,7 +1,6 @@
 using Game.Scripts;
 using Ixtarex;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
 using System.Collections.Generic;
 
 namespace Game.BoardEffects

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.Meta;
 using Game.Scripts;
 using Game.Utils.Transitioning;
 using Ixtarex.Engine;

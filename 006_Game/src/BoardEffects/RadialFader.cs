@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Game.Utils.Transitioning;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Game.Gameplay.UI;
 
 namespace Game.BoardEffects
 {

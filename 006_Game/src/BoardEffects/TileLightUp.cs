@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Game.Templates;
 
 namespace Game.BoardEffects
 {

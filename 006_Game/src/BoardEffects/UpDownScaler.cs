@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Game.Templates;
 using Game.Transitions;
 
 namespace Game.BoardEffects

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.DownloadableRessources;
 
 namespace Game.Characters
 {

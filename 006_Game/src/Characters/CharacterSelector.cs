@@ -10,10 +10,7 @@ using Game.Components;
 using Game.Inventories;
 using Game.Scripts;
 using Game.Tutorials;
-using Segments.Generators.MapGen;
 using Rotator = Game.Characters.Animators.Rotator;
-using Game.Fever;
-using Segments.ObjectPooling.Abstract;
 using Ixtarex.Aspects;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game.Components.CampaignMap;
-using Game.Components.UI;
 using Game.Grayout.ErasingStrategies;
 using Ixtarex.Engine;
 

@@ -2,17 +2,10 @@ using Ixtarex.Engine;
 using static Ixtarex.Engine.InputManager;
 using System;
 using System.Linq;
-using Ixtarex.Manhattan;
-using Ixtarex.Engine.Services;
 using System.Collections.Generic;
-using Ixtarex.Util.Services;
-using Game.Entities;
 using Game.Components.CampaignMap;
 using Game.Components.CampaignMap.Locations;
-using Ixtarex.Engine.UI.FlashWrapper;
 using Game.Components;
-using Game.Config;
-using Game.Services;
 using Ixtarex.Aspects;
 
 

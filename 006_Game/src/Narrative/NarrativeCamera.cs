@@ -1,13 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Context;
 using static Ixtarex.Engine.InputManager;
-using Ixtarex.Engine.Services;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.FlashWrapper;
-using Ixtarex.Manhattan.AppKernel;
-using Ixtarex.Manhattan.JSON.CppProtocol.System.Kernel.Application.Services;
-using Ixtarex.Manhattan.JSON.CppProtocol.System.Kernel.Application.Services.Photo;
 using System;
 
 

@@ -1,8 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Util.Services;
-using Game.Utilities;
 
 
 namespace Game.Narrative

@@ -1,32 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Cameras;
-using Game.Cinematics;
 using Game.Components;
 using Game.Components.CampaignMap;
 using Game.Components.CampaignMap.Locations;
-using Game.Components.HeroService;
 using Game.Components.PostProcess;
-using Game.Components.Sequences;
-using Game.Components.UI;
 using Game.DataTables;
-using Game.Effects.SoundFX;
-using Game.Sequences;
 using Game.SaveData;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Materials;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
-using Ixtarex.Templates.RequestHandler;
-using Ixtarex.Templates.RequestHandler.Services;
 using Game.Rewards;
-using Game.GameSettings;
-using Ixtarex.LocationObjectSpawner3D;
 
 namespace Game.Narrative
 {

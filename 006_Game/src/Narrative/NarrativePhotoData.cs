@@ -7,14 +7,9 @@ using Newtonsoft.Json;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Game.Rewards;
 using Ixtarex.Engine.UI.Flash.Display;
-using Game.Utilities;
 using Game.Components.CampaignMap.Locations;
-using Game.GameSettings;
-using Game.Cameras;
-using Game.Sequences;
 using Game.Tracking;
 using Game.Tracking.DataClasses;
-using Manhattan.Utilities;
 using Ixtarex.Logs;
 
 namespace Game.Narrative

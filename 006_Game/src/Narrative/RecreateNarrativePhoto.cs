@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Game.Components;
 using Game.Components.CampaignMap;
 using Game.Components.CampaignMap.Locations;
-using Game.Views;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Game.Save;
 using Newtonsoft.Json.Linq;
 
 namespace Game.Online {

@@ -19,10 +19,8 @@ using Game.Tracking;
 using Ixtarex.Engine.UI.Diagnostics;
 using Newtonsoft.Json.Linq;
 using Ixtarex.CaptainPlanet;
-using Game.UI;
 using Game.Components;
 using System.Runtime.CompilerServices;
-using Ixtarex.Assets;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 namespace Game.Online

@@ -5,7 +5,6 @@ using System.Linq;
 using Game.Components;
 using Game.SaveData;
 using Game.Scripts;
-using Game.Scripts.Bootloader;
 
 using Ixtarex;
 using Ixtarex.Aspects;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Game.EventSystem;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.LiveOps;
 using Game.Scripts.Stages;
 using Game.Tracking;
 using Ixtarex.Engine;

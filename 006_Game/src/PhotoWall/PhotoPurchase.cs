@@ -1,11 +1,7 @@
-using Game.Analytics.Aspects.Events;
-using Game.Archetypes;
 using Game.Components;
 using Game.Labels;
-using Game.Scripts.Aspects;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Game.Aspects;
 
 namespace Game.PhotoWall
 {

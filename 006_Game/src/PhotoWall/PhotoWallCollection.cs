@@ -3,28 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Game.Audio;
-using Game.Camera.PhotoWall;
-using Game.CampaignMap;
-using Game.Collectibles.Narratives;
-using Game.Collection;
 using Game.Components;
-using Game.Components.Labels;
 using Game.DataTables;
 using Game.Labels;
 using Game.Components.CampaignMap;
-using Game.Components.Promotions;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using static Game.Scripts.CommonUtilities;
-using Game.Aspects;
 using Game.Scripts;
 using Game.Animation;
-using Game.Concurrency;
-using Game.Sprites;
 using Game.Utils;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Reactive.ReactiveObjects;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 namespace Game.PhotoWall

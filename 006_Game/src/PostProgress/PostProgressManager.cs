@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Archetypes;
 using Game.Components;
 using Game.DataTables;
 using Game.Online;
-using Game.Progress;
 using Game.SaveData;
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
@@ -13,7 +11,6 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using static Game.Analytics.AnalyticsAgent;
-using Game.Aspects;
 using Game.Levels;
 using static Game.Levels.LevelLine;
 

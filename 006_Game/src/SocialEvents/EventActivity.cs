@@ -1,6 +1,4 @@
-using Game.Gameplay;
 using Ixtarex.Engine;
-using Ixtarex.Engine.OResult;
 using Ixtarex.Logs;
 using Game.Levels;
 using Ixtarex.Aspects;
@@ -8,7 +6,6 @@ using Game.Tracking;
 using Newtonsoft.Json.Linq;
 
 using static Game.Tracking.GameTrackingComponent;
-using UnityEngine;
 using Game.Online;
 
 namespace Game.SocialEvents

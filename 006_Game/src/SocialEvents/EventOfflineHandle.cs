@@ -1,15 +1,11 @@
 using System.Collections.Generic;
-using Game.Networking;
 using Game.Online;
-using Game.UI;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.OResult;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 
 namespace Game.SocialEvents
 {

@@ -10,7 +10,6 @@ using Game.Components;
 using Game.Online;
 using Game.Rewards;
 using Game.SaveData;
-using Game.SocialEvents.Json;
 using Game.SocialEvents.Rewarding;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

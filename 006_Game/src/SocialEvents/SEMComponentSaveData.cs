@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Game.SaveData;
-using Game.SocialEvents.Json;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using I2.Loc;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Game.Networking;
 using Game.Tracking;
 using Ixtarex.Sequences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using static Game.Tracking.GameTrackingComponent;
 
 namespace Game.SocialEvents

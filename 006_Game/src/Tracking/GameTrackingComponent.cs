@@ -1,7 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Game.Components;
-using static Game.Scripts.GameLogic;
 using Game.Scripts;
 using static Ixtarex.Util.Logger;
 using System.Runtime.CompilerServices;
@@ -11,6 +10,35 @@ namespace Game.Tracking
 {
     public class GameTrackingComponent : Component
     {
+        #region Tracked values
+        // The values that the tracking records name; each enum holds the members they use.
+        public enum ItemName { NONE, Flame_Wings, Ascended_Ice_Rocket }
+        public enum Chapter { None }
+        public enum DlcAssetName { Background, Cancel, Error_Character, Error_Content, NotAvailable, Success, Success_Character, Success_Content, Update }
+        public enum DlcDownloadLocation { Main, Popup }
+        public enum GameLanguage { English }
+        public enum IncomeCriteria { Content_Item_Obt, MiniEvent }
+        public enum IncomeSource { Level_Win }
+        public enum InternetConnection { None, Mobile, Wi_Fi }
+        public enum InventoryTrigger { Game_load }
+        public enum LocationList { LocationInternetPopup }
+        public enum Narrative { PoiCityPark }
+        public enum ObjectiveStatus { CullCandy }
+        public enum PhotoStatus { Before_blurring }
+        public enum PlayerStatus { NotLoggedIn, LoggedIn }
+        public enum PoiId { BtnInGameShop }
+        public enum QuestStatus { Started }
+        public enum QuestType { Mr_Clean }
+        public enum RepeatReason { Technical }
+        public enum Result { Failed }
+        public enum Screen { Unknown }
+        public enum SpendAction { Wheel }
+        public enum TutorialAction { IntroCompleted }
+        public enum TutorialProgress { pre0 }
+        public enum UiAction { cancel }
+        public enum WinStreakEventType { End }
+        #endregion
+
         /// <summary>
         /// Request handler whose payload is a JSON object, assigned through JSonData.
         /// </summary>

@@ -2,12 +2,10 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Game.Boosters;
 using Game.Components;
-using Game.Scenes;
 using Game.Scripts;
 using Game.Scripts.CharacterSkills;
 using static Game.Scripts.GameLogic;
 using Game.Scripts.GameLogic.QuestManagement;
-using Game.Scripts.ModalWindow;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
@@ -20,7 +18,6 @@ using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using UnityTranslation;
 
 using static Ixtarex.Util.Logger;
 

@@ -17,6 +17,13 @@ namespace Game.Transitions
 		readonly Func<TValue> fromValueProvider;
 		readonly Func<TValue> toValueProvider;
 
+		protected Transitioning(Func<TValue> fromValueProvider, Func<TValue> toValueProvider, Time duration, BaseFunction baseFunction = defaultBaseFunction, Direction direction = defaultDirection)
+			: base(duration, baseFunction, direction)
+		{
+			this.fromValueProvider = fromValueProvider;
+			this.toValueProvider = toValueProvider;
+		}
+
 		/// <summary>
 		/// Sealed, so subclasses supply only Interpolate and UpdateValue. The from-provider is
 		/// called before the to-provider.

@@ -1,6 +1,5 @@
 using System;
 using Game.Scripts;
-using Game.Scripts.UI;
 using Game.Tutorials;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Ixtarex.Aspects;
 using Game.DataTables;
 using Game.Inventories;
-using Game.Inventories.Implementations;
 using Game.Scripts;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;

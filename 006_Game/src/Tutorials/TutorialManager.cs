@@ -3,20 +3,14 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Game.Components;
 using Ixtarex.Aspects;
-using Game.Resources.Utils;
 using Game.SaveData;
 using Game.Scripts;
-using Game.Scripts.CompanionSystem;
 using Game.Scripts.Events;
-using Game.Scripts.Levelling.Stepping;
 using Game.Scripts.Quests;
-using Game.Scripts.Social;
-using Game.Templates.Scripts.Events;
 using Game.Tracking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Templates;
 using Debug = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 
 namespace Game.Tutorials

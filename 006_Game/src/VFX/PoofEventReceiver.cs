@@ -1,4 +1,3 @@
-using Ixtarex.Android;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using System.Linq;

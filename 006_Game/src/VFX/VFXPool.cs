@@ -1,14 +1,11 @@
 using Game.BoardElements;
 using Game.DataTables;
 using Game.Utils;
-using Ixtarex.Android;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Len;
-using Game.Len;
 using Ixtarex.Templates;
 
 namespace Game.VFX

@@ -1,11 +1,9 @@
 using Game.BoardElements;
 using Game.DataTables;
-using Ixtarex.Android;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using Ixtarex.Templates;
-using Game.Len;
 
 namespace Game.VFX
 {

@@ -5,7 +5,6 @@ using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Game.Scripts.Events;
-using Game.UserInputs;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Game.Components;
-using Game.GameLogic;
 using Game.Scripts;
 
 namespace Game.AI.Agents

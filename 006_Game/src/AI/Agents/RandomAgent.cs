@@ -1,5 +1,4 @@
 using Game.CharacterSkills;
-using Game.GameLogic;
 using Game.Scripts;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Game.CharacterSkills;
 using Game.Scripts;
-using Game.Characters.Skills;
 
 namespace Game.AI.Extractors
 {

@@ -1,5 +1,4 @@
 using System.IO;
-using Game.UI.Screens;
 using Game.Components;
 using Game.Scripts;
 

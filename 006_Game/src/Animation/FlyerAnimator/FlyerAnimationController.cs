@@ -1,7 +1,6 @@
 using System;
 using Game.Animation.FlyerAnimator.Movement;
 using Game.Flyer;
-using Game.Service;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 

@@ -14,11 +14,7 @@ namespace Game.Characters.Animators
     using Game.Characters.Utils;
     using Game.Scripts;
     using Game.Scripts.CharacterSkills;
-    using Game.Scripts.RunningVariable;
     using Game.Scripts.TapLogic;
-    using Game.Scripts.Trophy;
-    using Game.Scripts.UtilityComponent;
-    using Game.Scripts.Visual;
 
     [Component("Animations/CharacterAnimationController", true)]
     public partial class CharacterAnimationController : Component, IBoardActivity

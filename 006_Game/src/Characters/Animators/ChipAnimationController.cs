@@ -4,11 +4,8 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Game.Utils;
-using Game.Scripts.Io;
 using Game.Scripts.TapLogic;
-using Game.Input.Events;
 using Game.Characters.Animators.Decoration;
-using Game.Characters.Animators.SkillAttachments;
 
 namespace Game.Characters.Animators
 {

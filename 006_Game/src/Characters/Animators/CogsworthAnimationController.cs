@@ -2,10 +2,8 @@ using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using Game.Scripts.TapLogic;
 using Game.Labels;
-using Game.Scripts.Io;
 using Game.Scripts;
 using System;
-using Game.Characters.Exceptions;
 
 namespace Game.Characters.Animators
 {

@@ -1,7 +1,6 @@
 using Game.Labels;
 using Game.Scripts.Conditions;
 using Game.Scripts.Events;
-using Game.Scripts.Io;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 

@@ -1,5 +1,4 @@
 using Game.Characters.Animators.Decoration;
-using Game.Input.Events;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;

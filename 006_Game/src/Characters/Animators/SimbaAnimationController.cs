@@ -2,7 +2,6 @@ using Game.Characters.Animators.Decoration;
 using Game.Components;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
-using Game.Scripts.Utils;
 using Ixtarex.Engine;
 
 namespace Game.Characters.Animators

@@ -1,5 +1,4 @@
 using Game.Scripts.TapLogic;
-using Game.Scripts.Utils;
 using Ixtarex.Engine;
 
 namespace Game.Characters.Animators

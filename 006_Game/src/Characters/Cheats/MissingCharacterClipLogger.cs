@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using Game.DataTables;
-using Game.DataTables.DataInterfaces;
 using Game.Scripts;
 using Ixtarex.Engine;
 

@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game.Components;
 using Game.Rewards;
-using Game.Utilities;
 using System.Collections.Generic;
 
 namespace Game.PhotoWall.EntrySetter

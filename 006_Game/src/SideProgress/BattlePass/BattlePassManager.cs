@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
-using Game.AppFramework;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Engine;

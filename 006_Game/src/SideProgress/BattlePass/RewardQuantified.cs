@@ -1,5 +1,4 @@
 using Game.DataTables;
-using Game.Extensions;
 using Game.Online;
 using Game.Rewards;
 

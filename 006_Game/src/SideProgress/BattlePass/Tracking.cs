@@ -1,10 +1,7 @@
 using Game.Tracking.DataClasses;
-using Game.Tracking.Managers;
-using Game.AppFramework;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
 using Game.Rewards;
 
 namespace Game.SideProgress.BattlePass

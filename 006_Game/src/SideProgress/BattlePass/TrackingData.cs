@@ -1,10 +1,8 @@
-using Game.AppFramework;
 using Game.Components;
 using Game.DataTables;
 using Game.Tracking.DataClasses;
 using Game.Utils;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
 
 namespace Game.SideProgress.BattlePass
 {

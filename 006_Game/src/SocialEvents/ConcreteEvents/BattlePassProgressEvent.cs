@@ -3,7 +3,6 @@ using System.Linq;
 using Game.Rewards;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using Ixtarex.Iris.Common;
 using Newtonsoft.Json;
 
 namespace Game.SocialEvents.ConcreteEvents

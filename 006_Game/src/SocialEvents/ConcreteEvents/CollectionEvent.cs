@@ -1,4 +1,3 @@
-using Ixtarex.Iris.Common;
 using Game.Rewards;
 using Game.SocialEvents.Scoring;
 using System.Collections.Generic;

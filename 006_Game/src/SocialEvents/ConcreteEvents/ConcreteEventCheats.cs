@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Rewards;
-using Game.SocialEvents.BattlePass;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
 using Ixtarex.Engine.UI.Diagnostics;

@@ -9,9 +9,7 @@ using Game.SaveData;
 using Game.SocialEvents.TemplateReaders;
 using Game.SideProgress;
 using Game.SideProgress.BattlePass;
-using Game.Extensions;
 using Game.Tracking;
-using UserProfile;
 
 namespace Game.SocialEvents.Rewarding
 {

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Games.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

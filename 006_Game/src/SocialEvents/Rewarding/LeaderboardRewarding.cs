@@ -1,9 +1,7 @@
 using Game.SocialEvents.TemplateReaders;
 using Game.SocialEvents.Types;
-using I2.Loc;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UserProfile;
 
 namespace Game.SocialEvents.Rewarding
 {

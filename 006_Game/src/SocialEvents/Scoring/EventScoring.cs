@@ -12,7 +12,6 @@ using Game.Scripts;
 using System;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using Ixtarex.CaptainPlanet.Template;
 using Game.Utils;
 using Game.Cooldowns;
 using Game.Components;

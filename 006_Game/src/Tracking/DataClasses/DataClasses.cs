@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using Game.Components;
 using Newtonsoft.Json;
+using Game.DataTables;
 
 namespace Game.Tracking.DataClasses
 {
@@ -80,7 +81,7 @@ namespace Game.Tracking.DataClasses
 		/// There is no parameterless constructor, so every instance must name a currency and an
 		/// amount up front.
 		/// </summary>
-		public CurrencySpentArgs(GameTrackingComponent.Currency currency, int currency_paid)
+		public CurrencySpentArgs(CurrencyType currency, int currency_paid)
 		{
 			this.currency = currency;
 			this.currency_paid = currency_paid;
@@ -89,7 +90,7 @@ namespace Game.Tracking.DataClasses
 		/// <summary>
 		/// Private setters keep the constructor's values for the life of the object.
 		/// </summary>
-		public GameTrackingComponent.Currency currency { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+		public CurrencyType currency { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 		public int currency_paid { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 	}
 

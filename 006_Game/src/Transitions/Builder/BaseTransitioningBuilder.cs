@@ -1,4 +1,3 @@
-using Game.Scripts.Drawing;
 using Game.Utils;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Game.Scripts.Drawing;
 using static Game.Utils.EaseHelper;
 using Ixtarex.Engine;
 using static Game.Transitions.Builder.ReferenceMode;

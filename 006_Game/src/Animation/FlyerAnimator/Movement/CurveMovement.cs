@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game.Flyer;
 using Ixtarex.Engine;
-using Plugin.Iterator;
 
 namespace Game.Animation.FlyerAnimator.Movement
 {

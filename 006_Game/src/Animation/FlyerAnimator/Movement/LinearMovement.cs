@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Game.Flyer;
 using Ixtarex.Engine;
-using Plugin.Iterator;
 
 namespace Game.Animation.FlyerAnimator.Movement
 {

@@ -1,8 +1,6 @@
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using Game.Scripts.TapLogic;
-using Game.Tiles.Behaviors;
-using Game.Utils.Extensions;
 using Game.Scripts;
 using Ixtarex.Aspects;
 

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using Ixtarex.Engine;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
@@ -29,6 +31,20 @@ namespace Game.Characters.Animators.Decoration
 
 		protected Decorator()
 		{
+		}
+
+		/// <summary>
+		/// Builds, on the first instance, the fast-access map of this decorator's class and of each
+		/// decorator class between it and Decorator whose map is still unset.
+		/// </summary>
+		protected void InitFastAccess()
+		{
+			for (Type type = GetType(); type != null && typeof(Decorator).IsAssignableFrom(type); type = type.BaseType)
+			{
+				FieldInfo mapField = type.GetField(nameof(__FastAccessMap), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (mapField != null && mapField.GetValue(null) == null)
+					mapField.SetValue(null, IFastAccessHelpers.CreateMap(null, type));
+			}
 		}
 
 		void IFastAccess.SetFastValue (int token, int level, object value)

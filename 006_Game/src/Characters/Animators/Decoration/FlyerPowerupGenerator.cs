@@ -6,9 +6,7 @@ using Game.Scripts.TapLogic;
 using Ixtarex.Util;
 using Game.Animation;
 using Game.Characters.Animators.Decoration.FlyerPowerupGeneration;
-using Game.Components.ClusterElement;
 using Game.Scripts.CharacterSkills;
-using Game.Utils.Extensions;
 using ClusterElement = Game.Scripts.TapLogic.ClusterElement;
 using Ixtarex.Aspects;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Game.Scripts;
-using Game.Scripts.Characters.Components.Flying;
-using Game.Scripts.Characters.Components.Movement;
-using Ixtarex.CaptainPlanet.EncodedJSON;
 using Ixtarex.Engine;
 
 namespace Game.Characters.Animators.Decoration

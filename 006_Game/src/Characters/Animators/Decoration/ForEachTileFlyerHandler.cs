@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Game.Scripts;
-using Game.Scripts.Characters.Components;
-using Game.Scripts.Characters.Components.Flying;
-using Game.Scripts.Characters.Utils;
 using Game.Scripts.TapLogic;
-using Ixtarex.CaptainPlanet.EncodedJSON;
 using Ixtarex.Engine;
 
 namespace Game.Characters.Animators.Decoration

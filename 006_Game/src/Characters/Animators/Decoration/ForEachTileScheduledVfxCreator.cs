@@ -4,7 +4,6 @@ using Game.CharacterSkills;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Reflection;
 
 namespace Game.Characters.Animators.Decoration
 {

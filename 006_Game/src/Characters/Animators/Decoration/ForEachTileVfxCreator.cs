@@ -2,7 +2,6 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.Reflection;
 
 namespace Game.Characters.Animators.Decoration
 {

@@ -1,5 +1,4 @@
 using Game.Scripts.TapLogic;
-using Ixtarex.CaptainPlanet.EncodedJSON;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 

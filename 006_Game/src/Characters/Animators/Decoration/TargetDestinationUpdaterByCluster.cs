@@ -1,8 +1,6 @@
 using System.Linq;
 using Game.Scripts;
-using Game.Scripts.Characters.Components;
 using Game.Scripts.TapLogic;
-using Ixtarex.CaptainPlanet.EncodedJSON.Tsr;
 using Ixtarex.Engine;
 
 namespace Game.Characters.Animators.Decoration

@@ -1,7 +1,6 @@
 using System;
 using Game.Characters.Utils;
 using Game.Scripts;
-using Game.Scripts.Characters.Components;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 

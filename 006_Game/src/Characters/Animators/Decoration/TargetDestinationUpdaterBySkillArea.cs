@@ -1,5 +1,4 @@
 using Game.Scripts;
-using Game.Scripts.Characters.Components;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 

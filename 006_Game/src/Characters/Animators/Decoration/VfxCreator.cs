@@ -2,8 +2,6 @@ using System.Diagnostics;
 using Game.CharacterSkills;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using TapVfx;
-using Game.Events;
 using Game.Scripts.Events;
 using Game.Scripts.VfxModifier;
 

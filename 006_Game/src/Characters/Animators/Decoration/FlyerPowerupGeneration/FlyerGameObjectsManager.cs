@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Game.Scripts.CharacterSkills;
-using Game.Scripts.Generators;
 using Game.Scripts.Spawning;
 using Game.Scripts.TileActions.FlyerCreators;
 using Ixtarex.Engine;

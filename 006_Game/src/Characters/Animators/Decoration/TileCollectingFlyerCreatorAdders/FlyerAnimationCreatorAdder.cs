@@ -3,7 +3,6 @@ using Ixtarex.Aspects;
 using Game.Animation.FlyerAnimator;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.ReferenceContainerControllers;
 using Game.Scripts.TileActions.FlyerCreators;
 using Game.Scripts.VfxModifier;
 
