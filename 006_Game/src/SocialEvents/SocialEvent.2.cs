@@ -104,7 +104,7 @@ namespace Game.SocialEvents
 
             if (string.IsNullOrEmpty(Tag))
             {
-                Log.PrintError<LogChannelsFramework>($"Event {Id}'s Tag is not set by server");
+                Log.Error($"Event {Id}'s Tag is not set by server");
             }
 
             ReadTournament(eventJson[nameof(Tournament)]);
@@ -159,7 +159,7 @@ namespace Game.SocialEvents
 
         private void SendConnectionEventStateChanged()
         {
-            Log.PrintVerbose<LogChannelsFramework>("Sam Lee - Send state Event " + Tag);
+            Log.Debug("Sam Lee - Send state Event " + Tag);
             // Reported as "offline" when the connection is offline, otherwise "end". The start is
             // sent as StartTime.Ticks.
             string connection_status = "end";
@@ -207,7 +207,7 @@ namespace Game.SocialEvents
             {
                 if (lastBundle != null && lastBundle.evt.Id == Id)
                 {
-                    Log.PrintError<LogChannelsFramework>("already has config for last event" + Id);
+                    Log.Error("already has config for last event" + Id);
                 }
                 return true;
             }

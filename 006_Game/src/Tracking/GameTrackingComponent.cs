@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Game.Components;
 using Game.Scripts;
-using static Ixtarex.Util.Logger;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 

@@ -4,7 +4,7 @@ using Game.Rewards;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
 using Ixtarex.Engine.UI.Diagnostics;
-using MathUtils = Ixtarex.Engine.Math.MathUtils;
+using MathUtils = Ixtarex.Engine.MathUtils;
 
 namespace Game.SocialEvents.ConcreteEvents
 {

@@ -87,7 +87,7 @@ namespace Game.SocialEvents.Scoring
             if (!EventManager.IsRunning)
             {
                 PlayerSave.CompletedEmptyEvents++;
-                Log.Blue($"Account PowerUp Empty Events. Completed Empty Events = {PlayerSave.CompletedEmptyEvents}");
+                Log.Info($"Account PowerUp Empty Events. Completed Empty Events = {PlayerSave.CompletedEmptyEvents}");
             }
         }
 
