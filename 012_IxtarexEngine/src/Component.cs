@@ -22,7 +22,7 @@ namespace Ixtarex.Engine
 
 	[FastAccessAttribute]
 	[DebuggerDisplay("{Path}")]
-	public abstract partial class Component : IGameNode,  ITemplatable, IVolatileObject, IEngineFriendComponent, ILockable, IRoutedEventNode, IFastAccess
+	public abstract partial class Component : IGameNode,  ITemplatable, IVolatileObject, IEngineFriendComponent, ILockable, IRoutedEventNode, IFastAccess, IComponent
 	{
 		/// <summary>
 		/// Default names keyed by exact Type, so a subclass does not match its base type's entry;
@@ -145,6 +145,18 @@ namespace Ixtarex.Engine
 			get { return this.gameobject; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set { this.gameobject = value; }
+		}
+
+		public GameObject gameObject { get { return this.gameobject; } }
+
+		public Transform transform { get { return this.gameobject?.Transform; } }
+
+		/// <summary>
+		/// A component of the given type on this component's game object, or null.
+		/// </summary>
+		public T GetComponent<T>() where T : class
+		{
+			return this.gameobject?.GetComponent<T>();
 		}
 
 		/// <summary>
@@ -1875,6 +1887,11 @@ namespace Ixtarex.Engine
 			/// </summary>
 			Unordered = 1 << 4,
 		}
+
+		/// <summary>
+		/// The game object that holds this component.
+		/// </summary>
+		GameObject IComponent.GetParent() => this.GameObject;
 
 		public delegate void PropertyChangedDelegate(Component sender, string propertyName);
 
