@@ -9,8 +9,6 @@ using System.Runtime.CompilerServices;
 
 namespace UserInterface
 {
-    using LogicName = Game.Player;
-
     /// <summary>
     /// Container that keeps its content inside the screen's safe area and takes part in fast
     /// access.

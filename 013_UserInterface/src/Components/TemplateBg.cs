@@ -15,13 +15,15 @@ namespace UserInterface.Components
         private GameObject gameObjectValue;
 
         /// <summary>
-        /// Only a private setter and no getter, so only TemplateBg itself can assign it.
+        /// A private setter, so only TemplateBg itself can assign it.
         /// </summary>
         public GameObject gameObject
         {
+            get { return gameObjectValue; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
+                gameObjectValue = value;
             }
         }
 

@@ -23,14 +23,14 @@ namespace UserInterface.Components
             {
                 _IsThisOn = value;
                 
-                if(value) gotoAndPlay(frameOn);
-                else gotoAndPlay(frameOff);
+                if(value) GotoAndPlay(frameOn);
+                else GotoAndPlay(frameOff);
             }
         }
 
         public UISwitch() 
         {
-            addEventListener(TouchEventArgs.TOUCH_TAP, UISwitch_TouchTap);
+            TouchTap += UISwitch_TouchTap;
         }
 
         /// <summary>
@@ -40,8 +40,8 @@ namespace UserInterface.Components
         {
             set 
             {
-                if (value) gotoAndPlay("enable");
-                else gotoAndPlay("disable");
+                if (value) GotoAndPlay("enable");
+                else GotoAndPlay("disable");
             }
         }
 
@@ -53,11 +53,11 @@ namespace UserInterface.Components
         {
             if (!_IsThisOn)
             {
-                gotoAndPlay("change");
+                GotoAndPlay("change");
             }
             else
             {
-                gotoAndPlay("change1");
+                GotoAndPlay("change1");
             }
 
             _IsThisOn = !_IsThisOn;

@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Aspects;
+using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 
 namespace UserInterface.Components
@@ -31,8 +32,8 @@ namespace UserInterface.Components
         {
             // The culture subscription is tied to stage presence, so labels that are off stage are
             // not refreshed.
-            this.addEventListener(DisplayObject.ADDED_TO_STAGE, this.AddedToStageHandler);
-            this.addEventListener(DisplayObject.REMOVED_FROM_STAGE, this.RemovedFromStageHandler);
+            this.AddedToStage += this.AddedToStageHandler;
+            this.RemovedFromStage += this.RemovedFromStageHandler;
         }
 
         public virtual string Label
@@ -67,7 +68,7 @@ namespace UserInterface.Components
         {
             if(tf == null)
             {
-                Logs.LogWarning("RemovedFromStageHandler type: " + this.GetType());
+                Log.Warning("RemovedFromStageHandler type: " + this.GetType());
                 return;
             }
 

@@ -45,7 +45,7 @@ namespace UserInterface.Screens
 
 			// The panel scales from (400,150,100) to (100,100,100) over 250 ms with elastic
 			// easing. This runs in parallel with the 250 ms fade.
-			Ixtarex.Engine.UI.Animation.IndividualTween.Begin(panel).Scale(new Ixtarex.Engine.Math.TypeStruct.Vector3(400f, 150f, 100f), new Ixtarex.Engine.Math.TypeStruct.Vector3(100f, 100f, 100f), TimeSpan.FromMilliseconds(250), Ixtarex.Engine.UI.Animation.EasingFunctionFactory.Elastic);
+			Ixtarex.Engine.UI.Animation.IndividualTween.Begin(panel).Scale(new Ixtarex.Engine.Vector3(400f, 150f, 100f), new Ixtarex.Engine.Vector3(100f, 100f, 100f), TimeSpan.FromMilliseconds(250), Ixtarex.Engine.UI.Animation.EasingFunctionFactory.Elastic);
 		}
 
 		private void StartHideAnimation()

@@ -8,7 +8,7 @@ namespace UserInterface.Utils
         /// <summary>
         /// Read-only, so a redirecting screen exposes its target but callers cannot replace it.
         /// </summary>
-        IRedirectionTarget Redirection { [System.Runtime.CompilerServices.MethodImpl(
+        UserInterface.Redirections.Redirection Redirection { [System.Runtime.CompilerServices.MethodImpl(
             System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get; }
     }
 }

@@ -13,14 +13,14 @@ namespace UserInterface.Utils
     {
         
         /// <summary>
-        /// The task finishes only when OnCompleted fires. Cancel and abort events are not listened
+        /// The task finishes only when Complete fires. Cancel and abort events are not listened
         /// for here.
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public static async Task Completion(this Tween tw)
         {            
             var promise = new TaskCompletionSource<bool>();
-            tw.OnCompleted += delegate (object param)
+            tw.Complete += delegate (object param)
             {
                 // TrySetResult ignores a second completion instead of throwing.
                 promise.TrySetResult(true);
