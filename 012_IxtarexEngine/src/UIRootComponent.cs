@@ -82,7 +82,10 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected internal virtual void CreateRoot()
 		{
-			root = new DisplayObjectContainer();
+			// The root is an instance of the class that RootClassName names (the game's UI root),
+			// or a plain container when none is named.
+			Type rootType = string.IsNullOrEmpty(rootClassName) ? null : PropertyReference.SearchForType(rootClassName);
+			root = rootType != null ? (DisplayObjectContainer)Activator.CreateInstance(rootType) : new DisplayObjectContainer();
 			RootCreated?.Invoke(this, EventArgs.Empty);
 		}
 
