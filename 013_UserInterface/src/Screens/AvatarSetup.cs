@@ -80,8 +80,8 @@ namespace UserInterface.Screens
 
 		public AvatarSetup(bool ShowCancelButton = false)
 		{
-			Log.Print_Platform("NEW AvatarSetup 00", LogType.Debug);
-			Log.Print_Platform("AvatarSetup 01", LogType.Debug);
+			Log.Debug("NEW AvatarSetup 00");
+			Log.Debug("AvatarSetup 01");
 			// Do not show back button to the player in the end of tutorial forced avatar setup.
 			if (!ShowCancelButton)
 			{
@@ -90,7 +90,7 @@ namespace UserInterface.Screens
 
 			// Prevent tap through to the preload frame
 			InputBlocker = new MovieClip();
-			Log.Print_Platform("AvatarSetup 02", LogType.Debug);
+			Log.Debug("AvatarSetup 02");
 			enabledAvatars = Singleton.Instance.DataTable.AvatarDataTable.GetAll().Where(avatarData => avatarData.Enable).ToList();
 			// Stays -1 when the saved AvatarId is absent or belongs to a disabled avatar.
 			// InitAvatar and HandleNoInternet index enabledAvatars with it, so they need it in
@@ -98,16 +98,16 @@ namespace UserInterface.Screens
 			selectedAvatarIndex = enabledAvatars.FindIndex(i => i.ID == Singleton.Instance.SaveData.AvatarId);
 
 
-			Log.Print_Platform("AvatarSetup 03", LogType.Debug);
-			Log.Print_Platform("AvatarSetup 04", LogType.Debug);
+			Log.Debug("AvatarSetup 03");
+			Log.Debug("AvatarSetup 04");
 		}
 
 		protected override void OnAddedToStage(object sender, EventArgs e)
 		{
-			Log.Print_Platform("AvatarSetup 90", LogType.Debug);
+			Log.Debug("AvatarSetup 90");
 
 			base.OnAddedToStage(sender, e);
-			Log.Print_Platform("AvatarSetup 91", LogType.Debug);
+			Log.Debug("AvatarSetup 91");
 			// The name is editable only if renaming is not forbidden and either no name was ever
 			// set or the time limit has passed. Otherwise it is shown read-only.
 			if (!IsNameChangeForbidden && (!onlineOnlySaveData.IsProfileNameSet || isNameChangeTimeLimitReached))
@@ -124,27 +124,27 @@ namespace UserInterface.Screens
 				bgAvatarName.TouchTap -= AvatarName_FocusIn;
 				avatarName.FocusIn -= AvatarName_FocusIn;
 			}
-			Log.Print_Platform("AvatarSetup 92", LogType.Debug);
+			Log.Debug("AvatarSetup 92");
 
 			// In the editable case the current name stays visible until the first focus clears it.
 			avatarName.Text = onlineOnlySaveData.ProfileName;
 
 			scrollArea.TweenGoToFrame(2f, 1);
 			scrollArea.activateTopAlphaOn(topMask, topCover, bottomMask);
-			Log.Print_Platform("AvatarSetup 93", LogType.Debug);
+			Log.Debug("AvatarSetup 93");
 
 			render.visible = false;
-			Log.Print_Platform("AvatarSetup 94", LogType.Debug);
+			Log.Debug("AvatarSetup 94");
 
 
 
 			notifyFocusIn();
-			Log.Print_Platform("AvatarSetup 95", LogType.Debug);
+			Log.Debug("AvatarSetup 95");
 		}
 
 		public override void OnFocusIn(ViewsStackActionArgs<Menu> actionArgs)
 		{
-			Log.Print_Platform("AvatarSetup 96", LogType.Debug);
+			Log.Debug("AvatarSetup 96");
 			base.OnFocusIn(actionArgs);
 
 			topMask.IgnoreDrag = false;
@@ -152,7 +152,7 @@ namespace UserInterface.Screens
 
 		private void AvatarName_FocusIn(object sender, FocusEventArgs e)
 		{
-			Log.Print_Platform("AvatarSetup 97", LogType.Debug);
+			Log.Debug("AvatarSetup 97");
 			// The prefilled name is cleared only once. Both handlers are removed so a later focus
 			// keeps what the player typed.
 			avatarName.Text = "";
@@ -162,12 +162,12 @@ namespace UserInterface.Screens
 
 		private void ScrollingList_ItemTap(object sender, ListViewItemEventArgs e)
 		{
-			Log.Print_Platform("AvatarSetup 98", LogType.Debug);
+			Log.Debug("AvatarSetup 98");
 		}
 
 		private void BtnOk_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-			Log.Print_Platform("AvatarSetup 99", LogType.Debug);
+			Log.Debug("AvatarSetup 99");
 			// Taps while offline do nothing, and the button stays enabled.
 			if (Singleton.Instance.Network.IsConnected)
 			{
@@ -181,7 +181,7 @@ namespace UserInterface.Screens
 
 		private void BtnCancel_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-			Log.Print_Platform("AvatarSetup 100", LogType.Debug);
+			Log.Debug("AvatarSetup 100");
 			Close();
 		}
 
@@ -214,13 +214,13 @@ namespace UserInterface.Screens
 
 		private void Close()
 		{
-			Log.Print_Platform("AvatarSetup 101", LogType.Debug);
+			Log.Debug("AvatarSetup 101");
 			ViewsStack.Pop();
 		}
 
 		protected override void OnRemovedFromStage(object sender, EventArgs e)
 		{ 
-			Log.Print_Platform("AvatarSetup 102", LogType.Debug);
+			Log.Debug("AvatarSetup 102");
 			base.OnRemovedFromStage(sender, e);
 		}
 
@@ -228,7 +228,7 @@ namespace UserInterface.Screens
 		{
 			get
 			{
-				Log.Print_Platform("AvatarSetup 103", LogType.Debug);
+				Log.Debug("AvatarSetup 103");
 				return btnCancel;
 			}
 		}

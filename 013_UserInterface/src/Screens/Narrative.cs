@@ -19,6 +19,7 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Logs;
 using Ixtarex.VSSFramework.Texts;
 using Ixtarex.VSSFramework.UI;
 using UserInterface.Buttons;
@@ -280,7 +281,7 @@ namespace UserInterface.Screens
         {
             // The button is disabled first so repeated taps cannot queue several advances.
             btnSkip.Enabled = false;
-            Logger.Info($"Narrative skipped by tap on {BaseState.MainAppBase.screenGame.designController.onVisibleScreenText}");
+            Log.Info($"Narrative skipped by tap on {BaseState.MainAppBase.screenGame.designController.onVisibleScreenText}");
 
             // LONG_INTRO closes the whole narrative. Other modes advance with skipToActionPrompt,
             // which ignores the VO wait and uses the 0.3 s delay.
@@ -332,14 +333,14 @@ namespace UserInterface.Screens
             map.poiController.OnNarrativeChanged();
 
             // Play the proper VO
-            Logger.Info($"Narrative {NarrativeController.CurrentNarrative.Id} step {narrativeStep.stepId}");
+            Log.Info($"Narrative {NarrativeController.CurrentNarrative.Id} step {narrativeStep.stepId}");
 
             // "-1" marks an absent sound, so these are logged only when at least one sound is set.
             if (narrativeStep.voice != "-1" || narrativeStep.introSound != "-1" || narrativeStep.outroSound != "-1")
             {
-                Logger.Info("VO", narrativeStep.voice);
-                Logger.Info("Intro SFX", narrativeStep.introSound);
-                Logger.Info("Outro SFX", narrativeStep.outroSound);
+                Log.Info("VO", narrativeStep.voice);
+                Log.Info("Intro SFX", narrativeStep.introSound);
+                Log.Info("Outro SFX", narrativeStep.outroSound);
             }
 
             narrativeController.PlayStepVoice();
@@ -488,7 +489,7 @@ namespace UserInterface.Screens
                 }
                 default:
                 {
-                    Logger.Error($"onStepEnter {narrativeStep.onStepEnter.ToString()} not supoerted in Narrative!");
+                    Log.Error($"onStepEnter {narrativeStep.onStepEnter.ToString()} not supoerted in Narrative!");
                     break;
                 }
             }
@@ -527,13 +528,13 @@ namespace UserInterface.Screens
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            Logger.Info($"Narrative closed by clicking on {BaseState.MainAppBase.screenGame.designController.onVisibleScreenText}");
+            Log.Info($"Narrative closed by clicking on {BaseState.MainAppBase.screenGame.designController.onVisibleScreenText}");
             Close();
         }
 
         private void TapDisabledButton(object sender, TouchEventArgs touchEvent)
         {
-            Logger.Info($"Narrative skipped by clicking on {BaseState.MainAppBase.screenGame.designController.onVisibleScreenText}");
+            Log.Info($"Narrative skipped by clicking on {BaseState.MainAppBase.screenGame.designController.onVisibleScreenText}");
             ToNextNarrativeStep();
         }
 
@@ -777,7 +778,7 @@ namespace UserInterface.Screens
             {
                 var notificationController = BaseState.MainAppBase.campaignScene.notificationController;
 
-                Logger.Info(narrativeId, notificationController.IsNotificationEnabled(GroupFlag.STORY));
+                Log.Info(narrativeId, notificationController.IsNotificationEnabled(GroupFlag.STORY).ToString());
 
                 // Only ftue_6 and ftue_7, when they are story triggers with STORY enabled, ask for
                 // system notification permission. That branch does not request the photo shoot.
@@ -785,7 +786,7 @@ namespace UserInterface.Screens
                     notificationController.IsStoryTrigger(narrativeId) &&
                     notificationController.IsNotificationEnabled(GroupFlag.STORY))
                 {
-                    Logger.Info("need to ask for permisions for STORY notificaitons");
+                    Log.Info("need to ask for permisions for STORY notificaitons");
 
                     NotificationGroup[] categoriesToShowSwitch =
                     {
@@ -796,7 +797,7 @@ namespace UserInterface.Screens
                 }
                 else
                 {
-                    Logger.Info("No need to ask for permisions. Going to shoot Photo.");
+                    Log.Info("No need to ask for permisions. Going to shoot Photo.");
                     Camera.RequestShootPhoto(narrativeId);
                 }
             });

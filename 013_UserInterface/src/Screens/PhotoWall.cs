@@ -4,7 +4,6 @@ using Game.Narrative;
 using Game.PhotoWall;
 using Game.Tracking.DataClasses;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math2D;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -20,8 +19,8 @@ using UserInterface.Popups.OpenChest;
 using UserInterface.Redirections;
 using static UserInterface.Tutorial;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
-using Point = Ixtarex.Engine.Math2D.Point;
-using Rectangle = Ixtarex.Engine.Math2D.Rectangle;
+using Point = Ixtarex.Engine.UI.Flash.Geom.Point;
+using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 
 namespace UserInterface.Screens
 {

@@ -5,7 +5,7 @@ using Game.Boosters;
 using Game.Scripts.Rounds;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Conditions;
-using Ixtarex.Engine.Maths;
+using Ixtarex.Engine;
 using Ixtarex.Engine.Events;
 using Game.Scripts.BoardLogic;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -109,7 +109,7 @@ namespace UserInterface.Tutorials
                     Booster booster = Context.BoosterApplyEvent.Value.args.booster;
                     if (booster.GetType() != typeof(PreUsedPowerUpBooster))
                     {
-                        Ixtarex.Aspects.Logger.Crash("[TUTORIAL] Now what?", this);
+                        Ixtarex.Logs.Log.Error("[TUTORIAL] Now what?");
                     }
 
                     // Each collected cluster resets the narrative during this step.

@@ -1,6 +1,6 @@
 using Game.Boosters;
 using Game.Inventories;
-using Game.Logs.Tutorials;
+using Ixtarex.Logs;
 using Game.Scripts.Conditions;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
@@ -200,7 +200,7 @@ namespace UserInterface.Tutorials
                     // cases.
                     if (colorBalls.Count <= 0)
                     {
-                        Logger.Error("Not color goals found in this level!", this);
+                        Log.Error("Not color goals found in this level!");
                         break;
                     }
                     break;

@@ -2,7 +2,7 @@ using System;
 using System.Reactive.Linq;
 using System.Threading;
 using Game.Events;
-using Game.Logs.Tutorials;
+using Ixtarex.Logs;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Ixtarex.Aspects;
@@ -348,9 +348,9 @@ namespace UserInterface.Tutorials
                 var mainMenu = Context.MainMenu;
                 var photoWall = mainMenu.PhotoWall;
                 var poiMagic = mainMenu.TabView.stackPages.POI_Menu;
-                Logger.LogMethodCall();
-                Logger.Debug("photoWallEntered = " + photoWall.IsEntered);
-                Logger.Debug("poiMagic enabled? = " + poiMagic.IsEnabled);
+                Log.Info(nameof(MenuStackChanged));
+                Log.Debug("photoWallEntered = " + photoWall.IsEntered);
+                Log.Debug("poiMagic enabled? = " + poiMagic.IsEnabled);
 
                 // Both must hold before the popup is watched.
                 if (poiMagic.IsEnabled && photoWall.IsEntered)
@@ -382,7 +382,7 @@ namespace UserInterface.Tutorials
             void Check() {
                 var photoWall = Context.MainMenu.PhotoWall;
             
-                Logger.Debug("photoWallEntered = " + photoWall.IsEntered);
+                Log.Debug("photoWallEntered = " + photoWall.IsEntered);
                 
                 
                 var popupPOI = photoWall.PoiButtonBankMessageDispMessage;

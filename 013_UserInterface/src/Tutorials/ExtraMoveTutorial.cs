@@ -2,7 +2,7 @@ using Game.Events;
 using Game.Scripts;
 using Game.Scripts.Rounds;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.Maths;
+using Ixtarex.Engine;
 using Ixtarex.Engine.Events;
 using Game.Scripts.BoardLogic;
 using Ixtarex.Engine.UI.Flash.Display;

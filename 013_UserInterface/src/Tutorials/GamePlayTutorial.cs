@@ -5,6 +5,7 @@ using Game.Scripts;
 using Game.Scripts.Conditions;
 using Game.Utils.Transitioning;
 using Ixtarex.Aspects;
+using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Screens;
 using Game.Events;
@@ -68,7 +69,7 @@ namespace UserInterface.Tutorials
 
         public GamePlayTutorial(TutorialABTestVersion abTestVersion) : base()
         {
-            Logger.LogMethodCall();
+            Log.Info(nameof(GamePlayTutorial));
             this.abTestVersion = abTestVersion;
             isMickeyCooAssumingPosition = true;
             isMickeyCooAssumingPositionEnabled = true;

@@ -9,9 +9,8 @@ using Game.Scripts.Conditions;
 using Game.Scripts.TapLogic;
 using Game.Scripts.BoardLogic;
 using Ixtarex.Aspects;
-using static Ixtarex.Aspects.Logger;
 using Button = UserInterface.MovieClips.Button;
-using Ixtarex.Engine.Maths;
+using Ixtarex.Engine;
 using UserInterface.Screens;
 using UserInterface.Components;
 

@@ -9,7 +9,7 @@ using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
-using L = Game.Logs.Logger;
+using L = Ixtarex.Logs.Log;
 
 namespace UserInterface.Tutorials
 {

@@ -5,7 +5,7 @@ using Game.Components;
 using Game.Components.Actions;
 using Game.Scripts.Events;
 using Ixtarex.Engine.UI.Types;
-using L = Game.Logs.Logger;
+using L = Ixtarex.Logs.Log;
 using Game.Detached.Components;
 using Ixtarex.Engine;
 using Game.DataTables;

@@ -6,7 +6,7 @@ using UI.Util;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Screens;
-using L = Game.Logs.Logger;
+using L = Ixtarex.Logs.Log;
 using LevelChange = Game.Scripts.SceneManager.LevelChange;
 using UserInterface.Controls;
 using System.Threading;
