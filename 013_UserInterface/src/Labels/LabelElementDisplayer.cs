@@ -6,7 +6,6 @@ using Game.DataTables;
 using Game.Labels;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using InteractionMode = Ixtarex.Engine.UI.Flash.Display.InteractionMode;
 
 namespace UserInterface.Labels
 {
