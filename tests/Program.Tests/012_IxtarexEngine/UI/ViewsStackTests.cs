@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Xunit;
+
+namespace Program.Tests.UI
+{
+	/// <summary>
+	/// A views stack shows the view it takes in its type's container, gives the top view the focus
+	/// and hands it back to the view below when the top one leaves.
+	/// </summary>
+	public class ViewsStackTests
+	{
+		public class View : Sprite, IViewsStackItem<View>
+		{
+			public readonly List<string> Log;
+
+			public View(string name, List<string> log)
+			{
+				Name = name;
+				Log = log;
+			}
+
+			public void OnPush(ViewsStackActionArgs<View> actionArgs, params object[] args) { Log.Add(Name + " push"); }
+			public void OnFocusIn(ViewsStackActionArgs<View> actionArgs) { Log.Add(Name + " in"); }
+			public void OnFocusOut(ViewsStackActionArgs<View> actionArgs) { Log.Add(Name + " out"); }
+			public void OnPop(ViewsStackActionArgs<View> actionArgs) { Log.Add(Name + " pop"); }
+			public void OnAddedToStack(ViewsStackActionArgs<View> actionArgs) { Log.Add(Name + " added"); }
+			public void OnRemovedFromStack(ViewsStackActionArgs<View> actionArgs) { Log.Add(Name + " removed"); }
+		}
+
+		public class OtherView : View
+		{
+			public OtherView(string name, List<string> log) : base(name, log) { }
+		}
+
+		[Fact]
+		public void PushAndPopMoveTheFocusAndShowTheTopViewsInTheirContainers()
+		{
+			var log = new List<string>();
+			var stack = new ViewsStack<View>();
+			var screens = new Sprite();
+			var popups = new Sprite();
+			stack.DefaultContainer = screens;
+			stack.RegisterTypeContainer(typeof(OtherView), popups);
+			var a = new View("a", log);
+			var b = new OtherView("b", log);
+
+			stack.Push(a);
+			stack.Push(b);
+
+			Assert.Same(b, stack.Top);
+			Assert.Same(screens, a.Parent);
+			Assert.Same(popups, b.Parent);
+			Assert.Equal(new[] { "a push", "a in", "a out", "b push", "b in" }, log);
+
+			log.Clear();
+			Assert.Same(b, stack.Pop());
+			Assert.Null(b.Parent);
+			Assert.Same(a, stack.Top);
+			Assert.Equal(new[] { "b out", "b pop", "a in" }, log);
+
+			stack.Pop();
+			Assert.True(stack.IsEmpty());
+			Assert.Null(stack.Pop());
+		}
+
+		[Fact]
+		public void InsertBelowTheTopAndRemoveFromTheMiddleLeaveTheFocusAlone()
+		{
+			var log = new List<string>();
+			var stack = new ViewsStack<View>();
+			stack.DefaultContainer = new Sprite();
+			var a = new View("a", log);
+			var b = new View("b", log);
+			var c = new View("c", log);
+			stack.Push(a);
+			stack.Push(b);
+			log.Clear();
+
+			stack.Insert(0, c);
+			Assert.Equal(new[] { "c added" }, log);
+			Assert.Same(c, stack[0]);
+			Assert.Same(b, stack.Top);
+
+			log.Clear();
+			stack.Remove((object)a);
+			Assert.Equal(new[] { "a removed" }, log);
+			Assert.Null(a.Parent);
+			Assert.Equal(new View[] { c, b }, stack);
+
+			log.Clear();
+			stack.RemoveAt(1);
+			Assert.Equal(new[] { "b out", "b removed", "c in" }, log);
+			Assert.Same(c, stack.Top);
+		}
+
+		[Fact]
+		public void PopAllAboveStopsAtTheViewOfTheType()
+		{
+			var log = new List<string>();
+			var stack = new ViewsStack<View>();
+			var a = new OtherView("a", log);
+			stack.Push(a);
+			stack.Push(new View("b", log));
+			stack.Push(new View("c", log));
+
+			stack.PopAllAbove(typeof(OtherView));
+
+			Assert.Same(a, stack.Top);
+			Assert.Single(stack);
+		}
+	}
+}
