@@ -49,9 +49,13 @@ namespace Ixtarex.Engine.UI.Controls
             
         }
 
+        /// <summary>
+        /// The container anchors itself, then its layout places its children.
+        /// </summary>
         public override void UpdateLayout()
         {
-            
+            base.UpdateLayout();
+            (layout as UILayout)?.UpdateLayout();
         }
 
         protected virtual void AddScriptToFrames()

@@ -19,6 +19,10 @@ namespace Ixtarex.Engine.UI.Layout
 		/// </summary>
 		public override void UpdateLayout()
 		{
+			if ( IsLayoutSuspended || LayoutContainer == null )
+				return;
+
+			Distribute( LaidOutObjects(), ContainerBounds, false, true, vAnchor, hAnchor );
 		}
 	}
 }

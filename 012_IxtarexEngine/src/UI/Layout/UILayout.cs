@@ -29,7 +29,7 @@ namespace Ixtarex.Engine.UI.Layout
 		float vSpacing;
 		bool autoHSpacing;
 		bool autoVSpacing;
-		HorizontalAnchor hAnchor;
+		protected internal HorizontalAnchor hAnchor;
 		/// <summary>
 		/// Protected internal so subclasses can read the anchor directly, because the VAnchor
 		/// property only has a setter.
@@ -47,7 +47,7 @@ namespace Ixtarex.Engine.UI.Layout
 		/// </summary>
 		[Browsable(false)]
 		[TemplateIgnore(true)]
-		public DisplayObjectContainer Container { set { } }
+		public DisplayObjectContainer Container { set { container = value; } }
 
 		/// <summary>
 		/// The setter is private, so an override of SuspendLayout or ResumeLayout that skips the
@@ -62,7 +62,7 @@ namespace Ixtarex.Engine.UI.Layout
 		/// spacing between each cell.
 		/// </summary>
 		/// <value>The horizontal spacing.</value>
-		public virtual float HSpacing { set { } }
+		public virtual float HSpacing { set { hSpacing = value; } }
 
 		/// <summary>
 		/// The spacing between the elements, vertically. When using a horizontal layout, this is the spacing between
@@ -71,35 +71,89 @@ namespace Ixtarex.Engine.UI.Layout
 		/// spacing between each cell.
 		/// </summary>
 		/// <value>The horizontal spacing.</value>
-		public virtual float VSpacing { set { } }
+		public virtual float VSpacing { set { vSpacing = value; } }
 
 		/// <summary>
 		/// If true, the <see cref="HSpacing"/> is calculated automatically based on the objects encompass size.
 		/// This only has an effect when using a vertical layout.
 		/// </summary>
 		/// <value><c>true</c> if automatic horizontal spacing; otherwise, <c>false</c>.</value>
-		public virtual bool AutoHSpacing { set { } }
+		public virtual bool AutoHSpacing { set { autoHSpacing = value; } }
 
 		/// <summary>
 		/// If true, the <see cref="VSpacing"/> is calculated automatically based on the objects encompass size.
 		/// This only has an effect when using a horizontal layout.
 		/// </summary>
 		/// <value><c>true</c> if automatic vertical spacing; otherwise, <c>false</c>.</value>
-		public virtual bool AutoVSpacing { set { } }
+		public virtual bool AutoVSpacing { set { autoVSpacing = value; } }
 
 		/// <summary>
 		/// Gets or sets the horizontal anchor used when placing objects in the container space.
 		/// </summary>
 		/// <value>The horizontal anchor.</value>
-		public HorizontalAnchor HAnchor { set { } }
+		public HorizontalAnchor HAnchor { set { hAnchor = value; } }
 		/// <summary>
 		/// Gets or sets the vertical anchor used when placing objects in the container space.
 		/// </summary>
 		/// <value>The vertical anchor.</value>
-		public VerticalAnchor VAnchor { set { } }
+		public VerticalAnchor VAnchor { set { vAnchor = value; } }
 
 		public UILayout()
 		{
+		}
+
+		/// <summary>
+		/// The container whose children are placed, and its bounds in its own space.
+		/// </summary>
+		protected DisplayObjectContainer LayoutContainer { get { return container; } }
+
+		protected Rectangle ContainerBounds { get { return new Rectangle(0, 0, container.Width, container.Height); } }
+
+		protected float HorizontalSpacing { get { return hSpacing; } }
+
+		protected float VerticalSpacing { get { return vSpacing; } }
+
+		/// <summary>
+		/// The children that the layout places, in their order in the container.
+		/// </summary>
+		protected List<DisplayObject> LaidOutObjects()
+		{
+			var objects = new List<DisplayObject>();
+			for (int i = 0; i < container.NumChildren; i++)
+				objects.Add(container.GetChildAt(i));
+			return objects;
+		}
+
+		/// <summary>
+		/// Places the objects one after another along an axis from the start of the bounds: the
+		/// spacing between them is the given one, or with automatic spacing the one that spreads
+		/// them over the bounds (never less than the given one). The row they make is then aligned
+		/// in the bounds by the anchor of that axis.
+		/// </summary>
+		static void Spread(List<DisplayObject> objects, float start, float length, float spacing, bool auto, bool horizontal, int anchor)
+		{
+			float total = 0;
+			foreach (DisplayObject obj in objects)
+				total += horizontal ? obj.Width : obj.Height;
+			if (auto && objects.Count > 1)
+				spacing = System.Math.Max(spacing, (length - total) / (objects.Count - 1));
+			total += spacing * System.Math.Max(0, objects.Count - 1);
+
+			// anchor: 0 start, 1 center, 2 end.
+			float position = start + (anchor == 1 ? (length - total) / 2 : anchor == 2 ? length - total : 0);
+			foreach (DisplayObject obj in objects)
+			{
+				if (horizontal)
+				{
+					obj.X = position;
+					position += obj.Width + spacing;
+				}
+				else
+				{
+					obj.Y = position;
+					position += obj.Height + spacing;
+				}
+			}
 		}
 
 		/// <summary>
@@ -111,6 +165,45 @@ namespace Ixtarex.Engine.UI.Layout
 		/// <param name="hAnchor">The horizontal anchor. If refBounds is Rectangle.empty, it'll default to TopLeft.</param>
 		protected void Align( DisplayObject obj, Rectangle refBounds, VerticalAnchor vAnchor = VerticalAnchor.None, HorizontalAnchor hAnchor = HorizontalAnchor.None )
 		{
+			if ( refBounds.Width == 0 && refBounds.Height == 0 )
+			{
+				vAnchor = VerticalAnchor.Top;
+				hAnchor = HorizontalAnchor.Left;
+			}
+
+			switch ( hAnchor )
+			{
+				case HorizontalAnchor.Left:
+					obj.X = refBounds.Left;
+					break;
+				case HorizontalAnchor.Center:
+					obj.X = refBounds.Left + ( refBounds.Width - obj.Width ) / 2;
+					break;
+				case HorizontalAnchor.Right:
+					obj.X = refBounds.Right - obj.Width;
+					break;
+				case HorizontalAnchor.Stretch:
+					obj.X = refBounds.Left;
+					obj.Width = refBounds.Width;
+					break;
+			}
+
+			switch ( vAnchor )
+			{
+				case VerticalAnchor.Top:
+					obj.Y = refBounds.Top;
+					break;
+				case VerticalAnchor.Center:
+					obj.Y = refBounds.Top + ( refBounds.Height - obj.Height ) / 2;
+					break;
+				case VerticalAnchor.Bottom:
+					obj.Y = refBounds.Bottom - obj.Height;
+					break;
+				case VerticalAnchor.Stretch:
+					obj.Y = refBounds.Top;
+					obj.Height = refBounds.Height;
+					break;
+			}
 		}
 
 		/// <summary>
@@ -128,6 +221,21 @@ namespace Ixtarex.Engine.UI.Layout
 		protected void Distribute( IEnumerable<DisplayObject> objects, Rectangle refBounds, bool vertically = false, bool horizontally = false,
 			VerticalAnchor vAnchor = VerticalAnchor.None, HorizontalAnchor hAnchor = HorizontalAnchor.None )
 		{
+			var list = new List<DisplayObject>( objects );
+			if ( horizontally )
+			{
+				Spread( list, refBounds.Left, refBounds.Width, hSpacing, autoHSpacing, true,
+					hAnchor == HorizontalAnchor.Center ? 1 : hAnchor == HorizontalAnchor.Right ? 2 : 0 );
+				foreach ( DisplayObject obj in list )
+					Align( obj, refBounds, vAnchor, HorizontalAnchor.None );
+			}
+			if ( vertically )
+			{
+				Spread( list, refBounds.Top, refBounds.Height, vSpacing, autoVSpacing, false,
+					vAnchor == VerticalAnchor.Center ? 1 : vAnchor == VerticalAnchor.Bottom ? 2 : 0 );
+				foreach ( DisplayObject obj in list )
+					Align( obj, refBounds, VerticalAnchor.None, hAnchor );
+			}
 		}
 
 		/// <summary>
@@ -139,10 +247,12 @@ namespace Ixtarex.Engine.UI.Layout
 
 		public virtual void SuspendLayout()
 		{
+			IsLayoutSuspended = true;
 		}
 
 		public virtual void ResumeLayout()
 		{
+			IsLayoutSuspended = false;
 		}
 
 		/// <summary>

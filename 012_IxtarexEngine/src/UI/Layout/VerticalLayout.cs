@@ -20,6 +20,10 @@ namespace Ixtarex.Engine.UI.Layout
 		/// </summary>
 		public override void UpdateLayout( )
 		{
+			if ( IsLayoutSuspended || LayoutContainer == null )
+				return;
+
+			Distribute( LaidOutObjects(), ContainerBounds, true, false, vAnchor, hAnchor );
 		}
 	}
 }
