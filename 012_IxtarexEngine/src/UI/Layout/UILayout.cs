@@ -171,39 +171,34 @@ namespace Ixtarex.Engine.UI.Layout
 				hAnchor = HorizontalAnchor.Left;
 			}
 
-			switch ( hAnchor )
+			AlignAxis( obj, true, hAnchor == HorizontalAnchor.Left ? 1 : hAnchor == HorizontalAnchor.Center ? 2 : hAnchor == HorizontalAnchor.Right ? 3 : hAnchor == HorizontalAnchor.Stretch ? 4 : 0,
+				refBounds.Left, refBounds.Width );
+			AlignAxis( obj, false, vAnchor == VerticalAnchor.Top ? 1 : vAnchor == VerticalAnchor.Center || vAnchor == VerticalAnchor.Middle ? 2 : vAnchor == VerticalAnchor.Bottom ? 3 : vAnchor == VerticalAnchor.Stretch ? 4 : 0,
+				refBounds.Top, refBounds.Height );
+		}
+
+		/// <summary>
+		/// Aligns the object on one axis in the span from start over length. anchor: 0 leaves it,
+		/// 1 at the start, 2 centered, 3 at the end, 4 stretched over the span.
+		/// </summary>
+		static void AlignAxis( DisplayObject obj, bool horizontal, int anchor, float start, float length )
+		{
+			if ( anchor == 0 )
+				return;
+			if ( anchor == 4 )
 			{
-				case HorizontalAnchor.Left:
-					obj.X = refBounds.Left;
-					break;
-				case HorizontalAnchor.Center:
-					obj.X = refBounds.Left + ( refBounds.Width - obj.Width ) / 2;
-					break;
-				case HorizontalAnchor.Right:
-					obj.X = refBounds.Right - obj.Width;
-					break;
-				case HorizontalAnchor.Stretch:
-					obj.X = refBounds.Left;
-					obj.Width = refBounds.Width;
-					break;
+				if ( horizontal )
+					obj.Width = length;
+				else
+					obj.Height = length;
 			}
 
-			switch ( vAnchor )
-			{
-				case VerticalAnchor.Top:
-					obj.Y = refBounds.Top;
-					break;
-				case VerticalAnchor.Center:
-					obj.Y = refBounds.Top + ( refBounds.Height - obj.Height ) / 2;
-					break;
-				case VerticalAnchor.Bottom:
-					obj.Y = refBounds.Bottom - obj.Height;
-					break;
-				case VerticalAnchor.Stretch:
-					obj.Y = refBounds.Top;
-					obj.Height = refBounds.Height;
-					break;
-			}
+			float size = horizontal ? obj.Width : obj.Height;
+			float position = anchor == 2 ? start + ( length - size ) / 2 : anchor == 3 ? start + length - size : start;
+			if ( horizontal )
+				obj.X = position;
+			else
+				obj.Y = position;
 		}
 
 		/// <summary>
