@@ -326,11 +326,13 @@ namespace Ixtarex.Engine.UI.Controls
 
         public ListView()
         {
+            Init();
         }
 
         public ListView(Type itemType)
         {
             ItemType = itemType;
+            Init();
         }
 
         /// <summary>
