@@ -7,9 +7,11 @@ namespace Program.Tests.UI
 {
 	/// <summary>
 	/// A views stack shows the view it takes in its type's container, gives the top view the focus
-	/// and hands it back to the view below when the top one leaves.
+	/// and hands it back to the view below when the top one leaves. A list view's children are its
+	/// items; setting the selected indexes deselects the others and selects the new ones, and a new
+	/// item is handed its entry of the data source.
 	/// </summary>
-	public class ViewsStackTests
+	public class ControlsTests
 	{
 		public class View : Sprite, IViewsStackItem<View>
 		{
@@ -109,6 +111,32 @@ namespace Program.Tests.UI
 
 			Assert.Same(a, stack.Top);
 			Assert.Single(stack);
+		}
+
+		[Fact]
+		public void ChildrenBecomeItemsAndTheSelectionFollowsTheSelectedIndexes()
+		{
+			var list = new ListView();
+			var data = new List<object>();
+			list.ItemData += (sender, e) => data.Add(e.Data);
+			list.DataSource = new Ixtarex.Engine.UI.Data.List.DataListSource<string>(new[] { "a", "b", "c" });
+			var deselected = new List<int>();
+			list.ItemDeselect += (sender, e) => deselected.Add(e.ItemIndex);
+
+			for (int i = 0; i < 3; i++)
+				list.AddChild(new Sprite());
+
+			Assert.Equal(new object[] { "a", "b", "c" }, data);
+			Assert.Same(list.GetChildAt(2), list.GetItemAt(2));
+			Assert.Null(list.GetItemAt(3));
+			Assert.Equal(new[] { 0, 1, 2 }, list.selectedIndexes);
+
+			list.SelectedIndexes = new[] { 1 };
+			Assert.Equal(new[] { 1 }, list.selectedIndexes);
+			Assert.Equal(new[] { 2, 0 }, deselected);
+
+			list.SelectedIndexes = null;
+			Assert.Empty(list.selectedIndexes);
 		}
 	}
 }
