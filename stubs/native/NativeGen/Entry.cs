@@ -47,6 +47,12 @@ namespace NativeGen
 			{ "GameObject_SetWorldScale_private", 12 }, { "GameObject_GetWorldScale_private", 12 },
 			{ "GameObject_SetLocalRotation_private", 16 }, { "GameObject_GetLocalRotation_private", 16 },
 			{ "GameObject_SetWorldRotation_private", 16 }, { "GameObject_GetWorldRotation_private", 16 },
+			{ "RigidBody2D_SetPosition_private", 8 }, { "RigidBody2D_GetPosition_private", 8 },
+			{ "RigidBody2D_SetLinearVelocity", 8 }, { "RigidBody2D_GetLinearVelocity", 8 },
+			{ "RigidBody2D_SetContinuousForce", 8 }, { "RigidBody2D_GetContinuousForce", 8 },
+			{ "TargetJoint2D_SetAnchor", 8 }, { "TargetJoint2D_GetAnchor", 8 },
+			{ "TargetJoint2D_SetTarget", 8 }, { "TargetJoint2D_GetTarget", 8 },
+			{ "PhysicsBox2D_SetGravity", 8 }, { "PhysicsBox2D_GetGravity", 8 },
 		};
 
 		static readonly Regex Verb = new Regex("^(Construct|Destruct|Create|Set|Get|Is)([A-Z0-9_]|$)");

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Program.Tests.Physics;
 
 namespace Program.Tests.VSS
 {
 	/// <summary>
 	/// Records what the sound front hands the native sound system: the actions it starts (with the
 	/// GUID it sends and the actor) and the banks it unloads, by putting recorders in place of those
-	/// entries of the native stand-in (its standin_set_override) until Dispose.
+	/// entries of the native stand-in until Dispose.
 	/// </summary>
 	internal sealed unsafe class NativeCalls : IDisposable
 	{
@@ -17,16 +17,12 @@ namespace Program.Tests.VSS
 
 		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank" };
 
-		readonly delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void> setOverride;
-
 		public NativeCalls()
 		{
 			lock (calls)
 				calls.Clear();
-			IntPtr library = NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, Stubs.NativeStandIn.FileName));
-			setOverride = (delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)NativeLibrary.GetExport(library, "standin_set_override");
-			Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, ulong, ulong>)&StartAction);
-			Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, ulong, ulong>)&StartAction);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
 		}
 
 		public List<string> Calls
@@ -47,20 +43,7 @@ namespace Program.Tests.VSS
 		public void Dispose()
 		{
 			foreach (string entry in entries)
-				Set(entry, IntPtr.Zero);
-		}
-
-		void Set(string entry, IntPtr function)
-		{
-			IntPtr name = Marshal.StringToCoTaskMemUTF8(entry);
-			try
-			{
-				setOverride(name, function);
-			}
-			finally
-			{
-				Marshal.FreeCoTaskMem(name);
-			}
+				StandInOverrides.Set(entry, IntPtr.Zero);
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]

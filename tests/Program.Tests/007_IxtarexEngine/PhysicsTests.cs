@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine;
+using PhysicsBox2D.Script;
+using Xunit;
+
+namespace Program.Tests.Physics
+{
+	/// <summary>
+	/// 2D physics (E10) on the native core's stand-in: a body starts where its object is with the
+	/// object's colliders, and carries the object along while the simulation has it awake; the
+	/// physics step hands each contact to both colliders. Where the simulation answers (a body
+	/// awake, the contacts of a step), the test answers in the native core's place.
+	/// </summary>
+	public unsafe class PhysicsTests : IDisposable
+	{
+		static readonly List<IntPtr> attached = new List<IntPtr>();
+		static IntPtr contactA, contactB;
+		static int contacts;
+		static byte awake;
+
+		static readonly string[] entries =
+		{
+			"RigidBody2D_AttachCollider", "RigidBody2D_IsAwake", "PhysicsBox2D_GetContactsBeginCount", "PhysicsBox2D_GetContactsBeginData",
+		};
+
+		public PhysicsTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(RigidBody2D).Assembly);
+			attached.Clear();
+			contacts = 0;
+			awake = 1;
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&AttachCollider);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&IsAwake);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<int>)&ContactsBeginCount);
+			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<int, IntPtr, void>)&ContactsBeginData);
+		}
+
+		public void Dispose()
+		{
+			foreach (string entry in entries)
+				StandInOverrides.Set(entry, IntPtr.Zero);
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void AttachCollider(IntPtr body, IntPtr collider)
+		{
+			attached.Add(collider);
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static byte IsAwake(IntPtr body)
+		{
+			return awake;
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int ContactsBeginCount()
+		{
+			return contacts;
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void ContactsBeginData(int index, IntPtr data)
+		{
+			*(ContactData2D*)data = new ContactData2D { colliderA = contactA, colliderB = contactB };
+		}
+
+		static IntPtr Native(object wrapper)
+		{
+			return ((INativeReference)wrapper).Self;
+		}
+
+		[Fact]
+		public void E10_ABodyStartsAtItsObjectWithItsCollidersAndCarriesItAlongWhileAwake()
+		{
+			var ball = new GameObject("ball");
+			ball.WorldPosition = new Vector3(1, 2, 5);
+			var box = ball.AddComponent<BoxCollider2D>();
+			var circle = ball.AddComponent<CircleCollider2D>();
+			var body = ball.AddComponent<RigidBody2D>();
+
+			Assert.Equal(new[] { Native(box), Native(circle) }, attached);
+
+			// The simulation moves the body; the object follows, keeping its depth.
+			body.SetPosition(new Vector2(3, 4));
+			body.SetRotation(Angle.FromDegrees(90));
+			body.OnUpdate();
+
+			Assert.Equal(new Vector3(3, 4, 5), ball.WorldPosition);
+			Vector3 right = ball.WorldRotation * Vector3.Right;
+			Assert.Equal(0f, right.X, 4);
+			Assert.Equal(1f, right.Y, 4);
+		}
+
+		[Fact]
+		public void ASleepingOrStaticBodyLeavesItsObjectWhereItIs()
+		{
+			var ball = new GameObject("ball");
+			ball.WorldPosition = new Vector3(1, 2, 5);
+			var body = ball.AddComponent<RigidBody2D>();
+			body.SetPosition(new Vector2(3, 4));
+
+			awake = 0;
+			body.OnUpdate();
+			Assert.Equal(new Vector3(1, 2, 5), ball.WorldPosition);
+
+			awake = 1;
+			body.BodyType = RigidBodyType2D.Static;
+			body.OnUpdate();
+			Assert.Equal(new Vector3(1, 2, 5), ball.WorldPosition);
+		}
+
+		[Fact]
+		public void AContactReachesBothCollidersEachWithItsOwnSideFirstOrAsATrigger()
+		{
+			var physics = new GameObject("physics").AddComponent<Ixtarex.Engine.PhysicsBox2D>();
+			var ball = new GameObject("ball");
+			var ballCollider = ball.AddComponent<CircleCollider2D>();
+			var ballBody = ball.AddComponent<RigidBody2D>();
+			var wall = new GameObject("wall").AddComponent<BoxCollider2D>();
+			var seen = new List<string>();
+			ballCollider.OnCollisionEnter2D += data => seen.Add((data.collider == ballCollider) + " " + (data.incomingCollider == wall) + " " + (data.rigidBody == ballBody));
+			wall.OnCollisionEnter2D += data => seen.Add((data.collider == wall) + " " + (data.incomingCollider == ballCollider) + " " + (data.incomingRigidBody == ballBody));
+			ballCollider.OnTriggerEnter2D += other => seen.Add("ball triggered by wall: " + (other == wall));
+			wall.OnTriggerEnter2D += other => seen.Add("wall triggered by ball: " + (other == ballCollider));
+
+			contacts = 1;
+			contactA = Native(ballCollider);
+			contactB = Native(wall);
+			physics.UpdatePhysics(1 / 30f);
+			Assert.Equal(new[] { "True True True", "True True True" }, seen);
+
+			seen.Clear();
+			wall.IsTrigger = true;
+			physics.UpdatePhysics(1 / 30f);
+			Assert.Equal(new[] { "ball triggered by wall: True", "wall triggered by ball: True" }, seen);
+
+			// A disabled world steps nothing; a contact with a collider it doesn't know is dropped.
+			seen.Clear();
+			physics.PhysicsUpdateState = Ixtarex.Engine.PhysicsBox2D.UpdateState.Disabled;
+			physics.UpdatePhysics(1 / 30f);
+			physics.PhysicsUpdateState = Ixtarex.Engine.PhysicsBox2D.UpdateState.Enabled;
+			contactB = (IntPtr)0x1234;
+			physics.UpdatePhysics(1 / 30f);
+			Assert.Empty(seen);
+		}
+	}
+}
