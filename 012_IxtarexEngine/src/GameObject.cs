@@ -1525,16 +1525,5 @@ namespace Ixtarex.Engine
 			SuspendCreate = 128,
 			Rooted = 256,
 		}
-
-		/// <summary>
-		/// A persistent object is kept when a level is loaded (its KeepOnLoad flag).
-		/// </summary>
-		public bool Persistent { get { return (this.flags & FlagsType.KeepOnLoad) != 0; } }
-
-		/// <summary>
-		/// Where work for this object is queued from other threads: its world's context, which the
-		/// engine thread runs once a frame; null while the object has no world.
-		/// </summary>
-		public GameSynchronizationContext Scheduler { get { return this.world?.Context; } }
 	}
 }

@@ -107,23 +107,5 @@ namespace Ixtarex.Engine
 				SynchronizationContext.SetSynchronizationContext(previous);
 			}
 		}
-
-		/// <summary>
-		/// Queues d to run at the next Update, unless the same callback is already waiting there:
-		/// a burst of calls runs it once, with the first call's state.
-		/// </summary>
-		public void CallOnce(SendOrPostCallback d, object state)
-		{
-			lock (this.queue)
-			{
-				foreach (KeyValuePair<SendOrPostCallback, object> work in this.queue)
-				{
-					if (work.Key == d)
-						return;
-				}
-				this.queue.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state));
-			}
-			this.SynchronizationInserted?.Invoke();
-		}
 	}
 }
