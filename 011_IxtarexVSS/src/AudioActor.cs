@@ -160,7 +160,7 @@ namespace Ixtarex.VSS
                 // ones are created without a transform.
                 if (m_canMove)
                 {
-                    VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.WorldPosition, GameObject.WorldRotation * Vector3.Forward, GameObject.WorldRotation * Vector3.Up, GameObject.WorldScale);
+                    VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.Transform.WorldLocation, GameObject.Transform.Forward, GameObject.Transform.Up, GameObject.Transform.Scale);
 
                     m_id = VssInteropApi.CreateActor(m_templateLabel, null, parameters);
                     // Velocity tracking needs a valid id and is only set up for movable actors.
@@ -191,10 +191,10 @@ namespace Ixtarex.VSS
             // following; direction also needs CanRotate.
             if (m_canMove && m_followGameObject)
             {
-                VssInteropApi.SetActorPosition(m_id, GameObject.WorldPosition);
+                VssInteropApi.SetActorPosition(m_id, GameObject.Transform.WorldLocation);
                 if (m_canRotate)
                 {
-                    VssInteropApi.SetActorDirection(m_id, GameObject.WorldRotation * Vector3.Forward);
+                    VssInteropApi.SetActorDirection(m_id, GameObject.Transform.Forward);
                 }
             }
         }

@@ -107,8 +107,8 @@ namespace Ixtarex.VSS
 
             // The global actor is moved to this object's transform on every activation.
             GlobalActorId = VssInteropApi.GetGlobalActor(Id);
-            VssInteropApi.SetActorPosition(GlobalActorId, GameObject.WorldPosition);
-            VssInteropApi.SetActorDirection(GlobalActorId, GameObject.WorldRotation * Vector3.Forward);
+            VssInteropApi.SetActorPosition(GlobalActorId, GameObject.Transform.WorldLocation);
+            VssInteropApi.SetActorDirection(GlobalActorId, GameObject.Transform.Forward);
 
             // Matches the pause state to the play mode: paused or stopped pauses, playing
             // resumes.

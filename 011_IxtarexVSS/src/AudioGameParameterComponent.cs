@@ -51,7 +51,7 @@ namespace Ixtarex.VSS
                 String bankPath = GameObject.GetComponent<AudioSettingsComponent>().BankPath;
                 AudioVariableType type = AudioVariableType.GAME_VARIABLE_TYPE;
                 AudioVariableScope scope = AudioVariableScope.GLOBAL_VARIABLE_SCOPE;
-                Vector3 pos = GameObject.WorldPosition; //GLOBAL doesn't require a position
+                Vector3 pos = GameObject.Transform.WorldLocation; //GLOBAL doesn't require a position
                 GetVariableDefinitions(parameterList, bankPath, type, scope, pos);
 
                 return parameterList;

@@ -46,7 +46,7 @@ namespace Ixtarex.VSS
         {
             base.OnCreate();
             AudioGlobalActorComponent globalActor = GameObject.GetComponent<AudioGlobalActorComponent>();
-            VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.WorldPosition, GameObject.WorldRotation * Vector3.Forward, GameObject.WorldRotation * Vector3.Up, GameObject.WorldScale);
+            VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.Transform.WorldLocation, GameObject.Transform.Forward, GameObject.Transform.Up, GameObject.Transform.Scale);
 
             // The fixed string "AudioListener.Listener" is used as both the template and the
             // label.
@@ -99,8 +99,8 @@ namespace Ixtarex.VSS
             base.OnPostUpdate();
             // Position and direction are sent every frame; there is no follow or rotate switch as
             // in AudioActorComponent.
-            VssInteropApi.SetActorPosition(m_id, GameObject.WorldPosition);
-            VssInteropApi.SetActorDirection(m_id, GameObject.WorldRotation * Vector3.Forward);
+            VssInteropApi.SetActorPosition(m_id, GameObject.Transform.WorldLocation);
+            VssInteropApi.SetActorDirection(m_id, GameObject.Transform.Forward);
         }
 
     }
