@@ -8,14 +8,14 @@ namespace Program.Tests.VSS
 {
 	/// <summary>
 	/// Records what the sound front hands the native sound system: the actions it starts (with the
-	/// GUID it sends and the actor) and the banks it unloads, by putting recorders in place of those
+	/// GUID it sends and the actor), the variables it sets and the banks it unloads, by putting recorders in place of those
 	/// entries of the native stand-in until Dispose.
 	/// </summary>
 	internal sealed unsafe class NativeCalls : IDisposable
 	{
 		static readonly List<string> calls = new List<string>();
 
-		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank" };
+		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank", "VoxSoundSystemFramework_SetVariable0" };
 
 		public NativeCalls()
 		{
@@ -23,6 +23,7 @@ namespace Program.Tests.VSS
 				calls.Clear();
 			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, ulong, ulong>)&StartAction);
 			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, float, ulong, void>)&SetVariable);
 		}
 
 		public List<string> Calls
@@ -52,6 +53,13 @@ namespace Program.Tests.VSS
 			lock (calls)
 				calls.Add("start " + Marshal.PtrToStringAnsi(actionGuid) + " on " + actorId);
 			return 0;
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetVariable(IntPtr label, float value, ulong objectId)
+		{
+			lock (calls)
+				calls.Add("set " + Marshal.PtrToStringAnsi(label) + "=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " on " + objectId);
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]

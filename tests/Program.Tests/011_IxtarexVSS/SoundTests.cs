@@ -27,7 +27,10 @@ namespace Program.Tests.VSS
 				{ ""type"": ""VssCue"", ""label"": ""Jump"", ""GUID"": ""g-jump"" },
 				{ ""type"": ""VssCue"", ""label"": ""Actions \\Playback\\All Containers\\Pause"", ""GUID"": ""g-pause"" },
 				{ ""type"": ""VssCue"", ""label"": ""Actions \\Playback\\All Containers\\Resume"", ""GUID"": ""g-resume"" } ],
-			""Containers"": [], ""State Sets"": [], ""Game Parameters"": [], ""Platform Profiles"": [] }";
+			""Containers"": [], ""State Sets"": [], ""Platform Profiles"": [],
+			""Game Parameters"": [
+				{ ""type"": ""VssGameParameter"", ""label"": ""Speed"", ""isGlobal"": true, ""defaultValue"": 0.5, ""min"": 0, ""max"": 2, ""bContinue"": true, ""id"": 1 },
+				{ ""type"": ""VssGameParameter"", ""label"": ""Distance"", ""isGlobal"": false, ""defaultValue"": 3, ""min"": 0, ""max"": 9, ""bContinue"": true, ""id"": 2 } ] }";
 
 		const string OtherBank = @"{
 			""Actor Templates"": [],
@@ -159,6 +162,36 @@ namespace Program.Tests.VSS
 			ulong globalActor = VssInteropApi.GetGlobalActor(context.Id);
 			Assert.NotEqual(0ul, globalActor);
 			Assert.Equal(new[] { "start {g-pause} on " + globalActor, "start {g-resume} on " + globalActor }, calls.Calls);
+		}
+
+		[Fact]
+		public void AChosenGlobalGameParameterStartsAtItsDefaultOnTheContextsGlobalActor()
+		{
+			using var calls = new NativeCalls();
+			AudioContextComponent context = null;
+			AudioGameParameterComponent parameter = null;
+			Dictionary<string, AudioVariableDefinition> offered = null;
+			StartedProgram.Run(folder, application =>
+			{
+				VoxSoundSystemFramework.LoadEditorSetupInfo("Init.bnk");
+				var sound = new GameObject(application.World, "Music");
+				context = sound.AddComponent<AudioContextComponent>();
+				sound.AddComponent<AudioGlobalActorComponent>();
+				sound.AddComponent<AudioSettingsComponent>();
+				parameter = sound.AddComponent<AudioGameParameterComponent>();
+				application.World.Root.AddChild(sound);
+				sound.Enabled = false;
+				sound.Enabled = true;
+				offered = parameter.GameParameters;
+				calls.Clear();
+				parameter.Parameter = offered["Speed"];
+				parameter.CurrentValue = 1.5f;
+			});
+
+			ulong globalActor = VssInteropApi.GetGlobalActor(context.Id);
+			Assert.Equal(new[] { "Speed" }, offered.Keys);
+			Assert.Equal(new[] { "set Speed=0.5 on " + globalActor, "set Speed=1.5 on " + globalActor }, calls.Calls);
+			Assert.Equal(2f, parameter.MaxValue);
 		}
 
 		[Fact]
