@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Engine;
+using Ixtarex.Templates;
 using PhysicsBox2D.Script;
+using Program.Tests.OnlineServices;
 using Xunit;
 
 namespace Program.Tests.Physics
@@ -12,11 +15,14 @@ namespace Program.Tests.Physics
 	/// 2D physics (E10) on the native core's stand-in: a body starts where its object is with the
 	/// object's colliders, and carries the object along while the simulation has it awake; the
 	/// physics step hands each contact to both colliders. Where the simulation answers (a body
-	/// awake, the contacts of a step), the test answers in the native core's place.
+	/// awake, the contacts of a step), the test answers in the native core's place; the physics
+	/// materials come from the library's table.
 	/// </summary>
+	[Collection("Start")]
 	public unsafe class PhysicsTests : IDisposable
 	{
 		static readonly List<IntPtr> attached = new List<IntPtr>();
+		static readonly List<string> materials = new List<string>();
 		static IntPtr contactA, contactB;
 		static int contacts;
 		static byte awake;
@@ -24,18 +30,21 @@ namespace Program.Tests.Physics
 		static readonly string[] entries =
 		{
 			"RigidBody2D_AttachCollider", "RigidBody2D_IsAwake", "PhysicsBox2D_GetContactsBeginCount", "PhysicsBox2D_GetContactsBeginData",
+			"Collider2D_SetCurrentPhysicsMaterial",
 		};
 
 		public PhysicsTests()
 		{
 			Stubs.NativeStandIn.Map(typeof(RigidBody2D).Assembly);
 			attached.Clear();
+			materials.Clear();
 			contacts = 0;
 			awake = 1;
 			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&AttachCollider);
 			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&IsAwake);
 			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<int>)&ContactsBeginCount);
 			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<int, IntPtr, void>)&ContactsBeginData);
+			StandInOverrides.Set(entries[4], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, PhysicsMaterial, void>)&SetCurrentPhysicsMaterial);
 		}
 
 		public void Dispose()
@@ -68,6 +77,12 @@ namespace Program.Tests.Physics
 			*(ContactData2D*)data = new ContactData2D { colliderA = contactA, colliderB = contactB };
 		}
 
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetCurrentPhysicsMaterial(IntPtr collider, PhysicsMaterial material)
+		{
+			materials.Add(material.bounciness.ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + material.friction.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		}
+
 		static IntPtr Native(object wrapper)
 		{
 			return ((INativeReference)wrapper).Self;
@@ -93,6 +108,38 @@ namespace Program.Tests.Physics
 			Vector3 right = ball.WorldRotation * Vector3.Right;
 			Assert.Equal(0f, right.X, 4);
 			Assert.Equal(1f, right.Y, 4);
+		}
+
+		[Fact]
+		public void CollidersTakeTheLibrarysMaterialsByNameAndRefuseAnUnknownOne()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "physics-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "PhysicsMaterials.json"),
+				@"[ { ""Id"": ""default"", ""Bounciness"": 0.25, ""Friction"": 0.5 }, { ""Id"": ""ice"", ""Bounciness"": 0, ""Friction"": 0.125 } ]");
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					// The library as a level's template makes it, with its table's file.
+					RuntimeHelpers.RunClassConstructor(typeof(TemplateSystem).TypeHandle);
+					var components = new TArray("Components");
+					components.SetNode("0", new TObject(new TValue(TNode.TypeName, "Ixtarex.Engine.PhysicsMaterialLibrary"), new TValue("FileName", "PhysicsMaterials.json")));
+					application.World.Root.AddChild((GameObject)new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", "Physics"), components)
+						.ConvertToNodeType(new TemplateContext(), typeof(GameObject)));
+
+					var wall = new GameObject("wall").AddComponent<BoxCollider2D>();
+					wall.Material = "ice";
+					var failure = Assert.Throws<Exception>(() => wall.Material = "lava");
+					Assert.Contains("\"lava\"", failure.Message);
+				});
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+
+			Assert.Equal(new[] { "0/0.125" }, materials);
 		}
 
 		[Fact]
