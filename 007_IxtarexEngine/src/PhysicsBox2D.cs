@@ -295,6 +295,15 @@ namespace Ixtarex.Engine
             HandleCollisionEnds();
         }
 
+        /// <summary>
+        /// The world calls this once each physics frame: the physics world takes its step over the
+        /// frame's time.
+        /// </summary>
+        public override void OnPhysicsUpdate()
+        {
+            UpdatePhysics(Time.DeltaTime);
+        }
+
         private void CollisionMatrix_Changed()
         {
         }

@@ -111,6 +111,33 @@ namespace Program.Tests.Physics
 		}
 
 		[Fact]
+		public void E10_EachPhysicsFrameOfTheWorldStepsThePhysicsAndHandsOnItsContacts()
+		{
+			var seen = new List<string>();
+			StartedProgram.Run(Path.GetTempPath(),
+				application =>
+				{
+					var root = application.World.Root;
+					root.AddChild(new GameObject(application.World, "Physics"));
+					root.GetChild("Physics").AddComponent<Ixtarex.Engine.PhysicsBox2D>();
+					var ball = new GameObject(application.World, "Ball");
+					root.AddChild(ball);
+					var wall = new GameObject(application.World, "Wall");
+					root.AddChild(wall);
+					var ballCollider = ball.AddComponent<CircleCollider2D>();
+					var wallCollider = wall.AddComponent<BoxCollider2D>();
+					ballCollider.OnCollisionEnter2D += data => seen.Add(data.collider.GameObject.Name + " hit " + data.incomingCollider.GameObject.Name);
+					wallCollider.OnCollisionEnter2D += data => seen.Add(data.collider.GameObject.Name + " hit " + data.incomingCollider.GameObject.Name);
+					contactA = Native(ballCollider);
+					contactB = Native(wallCollider);
+					contacts = 1;
+				},
+				application => contacts = 0);
+
+			Assert.Equal(new[] { "Ball hit Wall", "Wall hit Ball" }, seen);
+		}
+
+		[Fact]
 		public void CollidersTakeTheLibrarysMaterialsByNameAndRefuseAnUnknownOne()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "physics-" + Guid.NewGuid().ToString("N"));
