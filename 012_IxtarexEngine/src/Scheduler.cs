@@ -12,15 +12,18 @@ namespace Ixtarex.Engine
 		private List<KeyValuePair<Action<object>, object>> calls = new List<KeyValuePair<Action<object>, object>>();
 
 		/// <summary>
-		/// Calls the method with the argument at the next update, unless it is already waiting.
+		/// Calls the method with the argument at the next update, unless it is already waiting. Any thread may call it.
 		/// </summary>
 		public void CallOnce(Action<object> method, object argument)
 		{
 			if (method == null)
 				throw new ArgumentNullException("method");
 			var call = new KeyValuePair<Action<object>, object>(method, argument);
-			if (!this.calls.Contains(call))
-				this.calls.Add(call);
+			lock (this)
+			{
+				if (!this.calls.Contains(call))
+					this.calls.Add(call);
+			}
 		}
 
 		/// <summary>
@@ -28,10 +31,14 @@ namespace Ixtarex.Engine
 		/// </summary>
 		internal void Run()
 		{
-			if (this.calls.Count == 0)
-				return;
-			var due = this.calls;
-			this.calls = new List<KeyValuePair<Action<object>, object>>();
+			List<KeyValuePair<Action<object>, object>> due;
+			lock (this)
+			{
+				if (this.calls.Count == 0)
+					return;
+				due = this.calls;
+				this.calls = new List<KeyValuePair<Action<object>, object>>();
+			}
 			foreach (var call in due)
 				call.Key(call.Value);
 		}
