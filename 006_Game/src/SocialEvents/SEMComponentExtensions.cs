@@ -20,7 +20,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void AssertMaxOne<T>(IEnumerable<T> events, string name)
         {
-            ContractsDebug.Expect(events.Count() <= 1, message: name + " should only be one at a given moment!");
+            Ixtarex.Logs.Log.Assert(events.Count() <= 1, name + " should only be one at a given moment!");
         }
     }
 }
