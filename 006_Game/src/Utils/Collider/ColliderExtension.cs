@@ -1,8 +1,6 @@
 using Ixtarex.Engine;
 using Game.Scripts;
-using Debug = Ixtarex.Engine.UI.Diagnostics.Debug;
 
-using ColliderType = Ixtarex.Engine.ColliderType;
 using VxColor = Ixtarex.Engine.Color;
 namespace Game.Utils.Collider
 {
