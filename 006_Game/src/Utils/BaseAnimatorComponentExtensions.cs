@@ -17,7 +17,7 @@ namespace Game.Utils
             // A null component quietly attaches nothing.
             if (component == null) return;
             
-            component.AnimatorEvent += h;
+            component.EventHandlers += h;
         }
 
         public static void OnAnimatorEventReceived(this BaseAnimatorComponent component, string eventNameFilter, string sourceName, Action<AnimatorEventArgs> handler)
@@ -25,13 +25,13 @@ namespace Game.Utils
             AnimatorEventHandler h = (s, a) =>
             {
                 // A null sourceName accepts events from any GameObject.
-                if (a.EventName == eventNameFilter && (sourceName == null || a.GameObject.name == sourceName))
+                if (a.Name == eventNameFilter && (sourceName == null || a.GameObject.name == sourceName))
                     handler(a);
             };
             
             if (component == null) return;
             
-            component.AnimatorEvent += h;
+            component.EventHandlers += h;
         }
 
         public static IObservable<AnimatorEventArgs> AnimatorEventReceivedObservable(this BaseAnimatorComponent component)
@@ -39,18 +39,18 @@ namespace Game.Utils
             // Attaches a handler on each subscribe and detaches it when that subscription is
             // disposed.
             return Observable
-                .FromEventPattern<AnimatorEventHandler, AnimatorEventArgs>(h => component.AnimatorEvent += h,
-                    h => component.AnimatorEvent -= h)
+                .FromEventPattern<AnimatorEventHandler, AnimatorEventArgs>(h => component.EventHandlers += h,
+                    h => component.EventHandlers -= h)
                 .Select(e => e.EventArgs);
         }
 
         public static IObservable<AnimatorEventArgs> AnimatorEventReceivedObservable(this BaseAnimatorComponent component, string eventNameFilter, string sourceName)
         {
             return Observable
-                .FromEventPattern<AnimatorEventHandler, AnimatorEventArgs>(h => component.AnimatorEvent += h,
-                    h => component.AnimatorEvent -= h)
+                .FromEventPattern<AnimatorEventHandler, AnimatorEventArgs>(h => component.EventHandlers += h,
+                    h => component.EventHandlers -= h)
                 .Select(e => e.EventArgs)
-                .Where(e => e.EventName == eventNameFilter && (sourceName == null || e.GameObject.name == sourceName));
+                .Where(e => e.Name == eventNameFilter && (sourceName == null || e.GameObject.name == sourceName));
         }
     }
 }

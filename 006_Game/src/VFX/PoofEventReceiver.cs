@@ -37,7 +37,7 @@ namespace Game.VFX
         private void PoofEventHandler(object sender, AnimatorEventArgs e)
         {
             // Equals compares case-sensitively.
-            if (e.EventName.Equals(poofEvent))
+            if (e.Name.Equals(poofEvent))
             {
                 // The sound plays before the object is recycled.
                 GameObject.PlaySoundEvent(SoundEvents.BALL_POP_LIMIT);

@@ -128,7 +128,7 @@ namespace Game.VFX
 
         void AnimatorEventHandler(object sender, AnimatorEventArgs e)
         {
-            if (e.EventName.Equals(GameStateManager.DEAD)) {
+            if (e.Name.Equals(GameStateManager.DEAD)) {
                 AddToInternalCollection(e.GameObject);
             }
         }

@@ -16,7 +16,7 @@ namespace Game.Characters.Animators.Decoration
         {
             // The trigger is handled before the base, and the base still receives every event,
             // matching or not.
-            if (eventArgs.EventName == triggerEventName)
+            if (eventArgs.Name == triggerEventName)
             {
                 OnTriggerEvent();
             }

@@ -19,7 +19,7 @@ namespace Game.Characters.Animators.Decoration.Decorators
         {
             // The clip is chosen and applied before the base runs. Every event still reaches the
             // base.
-            if (triggerEventName == eventArgs.EventName)
+            if (triggerEventName == eventArgs.Name)
             {
                 int idleClipIndex = GetIdleClipIndex();
                 GoToIdleClipByIndex(idleClipIndex);
