@@ -60,6 +60,13 @@ namespace Game
 #region References
         public const string kReferencesCategory                         = "References";
 #endregion
+
+#region Tracking
+        /// <summary>
+        /// The value a tracking record's int field reports while unset, so that it differs from a real zero.
+        /// </summary>
+        public const int UnknownTrackingValue                           = -1;
+#endregion
     }
 
     /// <summary>

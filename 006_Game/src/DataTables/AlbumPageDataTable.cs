@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.CaptainPlanet;
@@ -38,6 +39,22 @@ namespace Game.DataTables
         
         public AlbumPageDataTable()
         {
+        }
+
+        /// <summary>
+        /// The localization id of the album page of the character type.
+        /// </summary>
+        public string GetLocalizedTitle(CharacterType characterType)
+        {
+            return LocIds.First(row => row.Id == characterType).LocId;
+        }
+
+        /// <summary>
+        /// The photo id that the album page of the character type shows.
+        /// </summary>
+        public string GetPageMaterial(CharacterType characterType)
+        {
+            return PhotoIds.First(row => row.Id == characterType).PhotoId;
         }
 
 

@@ -13,11 +13,13 @@ namespace Game.DataTables
 
         public CharacterType Id
         {
+            get { return id; }
             set { id = value; }
         }
 
         public string LocId
         {
+            get { return locId; }
             set { locId = value; }
         }
         

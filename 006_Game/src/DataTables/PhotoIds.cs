@@ -13,11 +13,13 @@ namespace Game.DataTables
 
         public CharacterType Id
         {
+            get { return id; }
             set { id = value; }
         }
 
         public string PhotoId
         {
+            get { return photoId; }
             set { photoId = value; }
         }
         
