@@ -63,7 +63,7 @@ namespace Game
 
 #region Tracking
         /// <summary>
-        /// The value a tracking record's int field reports while unset, so that it differs from a real zero.
+        /// What a tracking record's int field reports until it is set, so that it differs from a real zero.
         /// </summary>
         public const int UnknownTrackingValue                           = -1;
 #endregion
