@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Rotator = Game.Characters.Animators.Rotator;
 using Ixtarex.Aspects;
 
 namespace Game.Characters

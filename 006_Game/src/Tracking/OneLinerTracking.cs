@@ -5,7 +5,6 @@ using Game.Components;
 using Game.Scripts;
 using Game.Scripts.CharacterSkills;
 using static Game.Scripts.GameLogic;
-using Game.Scripts.GameLogic.QuestManagement;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
@@ -19,7 +18,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 
-using static Ixtarex.Util.Logger;
 
 namespace Game.Tracking
 {

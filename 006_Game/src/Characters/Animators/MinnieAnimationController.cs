@@ -1,7 +1,6 @@
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
-using Params = Game.Helpers.TweenParams;
 
 namespace Game.Characters.Animators
 {

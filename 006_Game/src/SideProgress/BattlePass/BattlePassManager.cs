@@ -5,7 +5,7 @@ using System.Reactive.Linq;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Engine;
-using Ixtarex.Util.Extensions;
+using static Ixtarex.Util.Extensions;
 using Game.Rewards;
 using Game.SaveData;
 using Game.SocialEvents.Rewarding;

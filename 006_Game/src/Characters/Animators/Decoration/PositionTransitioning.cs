@@ -1,7 +1,5 @@
 using Game.Transitions;
 using Ixtarex.Engine;
-using Vector3Curve = Ixtarex.Engine.Animation.Curve<Ixtarex.Engine.Vector3>;
-using Vector3Keyframe = Ixtarex.Engine.Animation.Keyframe<Ixtarex.Engine.Vector3>;
 
 namespace Game.Characters.Animators.Decoration
 {
