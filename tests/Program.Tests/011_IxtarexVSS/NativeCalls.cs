@@ -1,32 +1,29 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Program.Tests.Physics;
 
 namespace Program.Tests.VSS
 {
 	/// <summary>
 	/// Records what the sound front hands the native sound system: the actions it starts (with the
-	/// GUID it sends and the actor) and the banks it unloads, by putting recorders in place of those
-	/// entries of the native stand-in (its standin_set_override) until Dispose.
+	/// GUID it sends and the actor), the variables it sets and the banks it unloads, by putting recorders in place of those
+	/// entries of the native stand-in until Dispose.
 	/// </summary>
 	internal sealed unsafe class NativeCalls : IDisposable
 	{
 		static readonly List<string> calls = new List<string>();
 
-		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank" };
-
-		readonly delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void> setOverride;
+		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank", "VoxSoundSystemFramework_SetVariable0" };
 
 		public NativeCalls()
 		{
 			lock (calls)
 				calls.Clear();
-			IntPtr library = NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, Stubs.NativeStandIn.FileName));
-			setOverride = (delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)NativeLibrary.GetExport(library, "standin_set_override");
-			Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, ulong, ulong>)&StartAction);
-			Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, ulong, ulong>)&StartAction);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, float, ulong, void>)&SetVariable);
 		}
 
 		public List<string> Calls
@@ -47,20 +44,7 @@ namespace Program.Tests.VSS
 		public void Dispose()
 		{
 			foreach (string entry in entries)
-				Set(entry, IntPtr.Zero);
-		}
-
-		void Set(string entry, IntPtr function)
-		{
-			IntPtr name = Marshal.StringToCoTaskMemUTF8(entry);
-			try
-			{
-				setOverride(name, function);
-			}
-			finally
-			{
-				Marshal.FreeCoTaskMem(name);
-			}
+				StandInOverrides.Set(entry, IntPtr.Zero);
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
@@ -69,6 +53,13 @@ namespace Program.Tests.VSS
 			lock (calls)
 				calls.Add("start " + Marshal.PtrToStringAnsi(actionGuid) + " on " + actorId);
 			return 0;
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetVariable(IntPtr label, float value, ulong objectId)
+		{
+			lock (calls)
+				calls.Add("set " + Marshal.PtrToStringAnsi(label) + "=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " on " + objectId);
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
