@@ -22,6 +22,7 @@ using Ixtarex.CaptainPlanet;
 using Game.Components;
 using System.Runtime.CompilerServices;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+using Game.Levels;
 
 namespace Game.Online
 {

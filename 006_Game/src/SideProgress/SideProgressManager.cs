@@ -17,6 +17,7 @@ using Ixtarex.Engine;
 using Game.Online;
 using Game.SocialEvents;
 using Ixtarex.Engine.UI.Diagnostics;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SideProgress
 {

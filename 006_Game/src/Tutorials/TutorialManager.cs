@@ -12,6 +12,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using Debug = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
+using Game.Levels;
 
 namespace Game.Tutorials
 {

@@ -5,6 +5,7 @@ using Ixtarex.Logs;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Game.SocialEvents.Rewarding;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents
 {

@@ -3,6 +3,7 @@ using Game.Rewards;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
 using Newtonsoft.Json;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents
 {

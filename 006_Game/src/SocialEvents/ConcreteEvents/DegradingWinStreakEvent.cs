@@ -1,6 +1,7 @@
 using Game.Rewards;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents
 {

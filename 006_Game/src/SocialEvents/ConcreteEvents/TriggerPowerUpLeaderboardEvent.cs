@@ -1,5 +1,6 @@
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents
 {

@@ -15,6 +15,7 @@ using System.Reactive.Linq;
 using Game.Utils;
 using Game.Cooldowns;
 using Game.Components;
+using Game.Levels;
 
 namespace Game.SocialEvents.Scoring
 {

@@ -8,6 +8,7 @@ using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent
 {
