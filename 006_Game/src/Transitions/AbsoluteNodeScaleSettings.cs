@@ -10,5 +10,7 @@ namespace Game.Transitions
 		public GameObject FromNode { private get; set; }
 
 		public GameObject ToNode { private get; set; }
+
+		protected Time _delay;
 	}
 }
