@@ -16,6 +16,9 @@ namespace Game.Components {
 
 		[Choice("Tags")]
 		public string TagName {
+			get {
+				return this.tagName;
+			}
 			set {
 				this.tagName = value;
 			}
