@@ -20,7 +20,7 @@ namespace Game.Scripts
         {
             if (Reference != null)
             {
-                if (Reference is Ixtarex.Engine.Component component && component.Deleted == false)
+                if (Reference is Ixtarex.Engine.Component component && component.Destroyed == false)
                 {
                     return;
                 }
@@ -28,7 +28,7 @@ namespace Game.Scripts
                 Reference = null;
             }
 
-            Reference = component?.FindReference<T>();
+            Reference = component?.GetComponent<T>();
         }
     }
 }

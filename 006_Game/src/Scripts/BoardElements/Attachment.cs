@@ -87,7 +87,7 @@ namespace Game.Scripts.BoardElements
         public virtual void SetEnabled(bool enabled)
         {
             // Does nothing when the object has no EmbeddedAnimatorComponent.
-            GameObject.GetComponent<EmbeddedAnimatorComponent>(ComponentCache.Options.None)
+            GameObject.GetComponent<EmbeddedAnimatorComponent>(false)
                 ?.SetEnabled(enabled);
         }
 
@@ -137,7 +137,7 @@ namespace Game.Scripts.BoardElements
 
             // transform.parent must be set. A parent without a Tile falls back to the "RandomTile"
             // tag.
-            var tile = GameObject.Parent.GetComponent<Tile>(ComponentCache.Options.None);
+            var tile = GameObject.Parent.GetComponent<Tile>(false);
             var tag = tile == null ? "RandomTile" : tile.Tag;
             // Self-destroy happens only when the caller asks for it and neither
             // DestroyMoverOnComplete nor AutoDestroyLast is set. For example,
@@ -212,7 +212,7 @@ namespace Game.Scripts.BoardElements
             // already returned.
             await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, GameObject.Parent);
             var itemData = DataTableManager.items.Get(this.flyerPathTemplateFileName);
-            var tile = GameObject.Parent.GetComponent<Tile>(ComponentCache.Options.None);
+            var tile = GameObject.Parent.GetComponent<Tile>(false);
             // "RandomTile" is used when the parent has no Tile.
             var tag = tile == null ? "RandomTile" : tile.Tag;
 

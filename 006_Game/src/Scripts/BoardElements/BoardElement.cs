@@ -33,8 +33,8 @@ namespace Game.Scripts.BoardElements
                 this.meshObj = value;
                 
                 // The Tag property reads this field, so it throws until MeshObj has been set.
-                this.tag = this.meshObj.GetComponent<Tag>(ComponentCache.Options.IncludeInactive);
-                var assertableComponentAdapter = GameObject.GetComponent<AssertableComponentAdapter>(ComponentCache.Options.None);
+                this.tag = this.meshObj.GetComponent<Tag>(true);
+                var assertableComponentAdapter = GameObject.GetComponent<AssertableComponentAdapter>(false);
                 if (assertableComponentAdapter == null)
                 {
                     // Without an adapter, only the tag is set and no removal callback is
@@ -55,6 +55,13 @@ namespace Game.Scripts.BoardElements
         /// <summary>
         /// The tag of this tile
         /// </summary>
-        public string Tag => this.tag.tag.name;
+        public string Tag => this.tag.TagName;
+
+        /// <summary>
+        /// Runs when the element's object is removed from the board, before the element is destroyed.
+        /// </summary>
+        protected virtual void OnRemoved()
+        {
+        }
     }
 }

@@ -175,7 +175,7 @@ namespace Game.Scripts.BrokenHeartMechanic
             // matched is cleared below, so only the first matching contact joins.
             if (this.matched && other.GameObject.Tag == this.tile.GameObject.Tag)
             {
-                this.joinedTile = other.GameObject.GetComponent<Tile>(ComponentCache.Options.IncludeInactive);
+                this.joinedTile = other.GameObject.GetComponent<Tile>(true);
                 LiftUpTiles();
                 this.matched = false;
                 this.animator.OnEventCallback();

@@ -26,14 +26,14 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		public override void OnStart()
 		{
 			// EventHandler must be assigned before start. A null handler throws here.
-			EventHandler.ActionLabelChanged += PlayAudio;
+			EventHandler.OnPlayAudio = PlayAudio;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
 			// Unsubscribe before clearing the reference; the reverse order would throw.
-			EventHandler.ActionLabelChanged -= PlayAudio;
+			EventHandler.OnPlayAudio = null;
 			EventHandler = null;
 		}
 

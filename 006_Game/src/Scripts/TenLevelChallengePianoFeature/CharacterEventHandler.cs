@@ -41,17 +41,17 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		/// </summary>
 		public override void OnStart()
 		{
-			_animator.AddListener(Animator_EventHandlers);
+			_animator.AddEventHandler(Animator_EventHandlers);
 		}
 
 		public override void OnStop()
 		{
-			_animator.RemoveListener(Animator_EventHandlers);
+			_animator.RemoveEventHandler(Animator_EventHandlers);
 		}
 
 		private void Animator_EventHandlers(object sender, AnimatorEventArgs args)
 		{
-			if (args.Args is string str)
+			if (args.Name is string str)
 			{
 				HandleEventName(str);
 			}

@@ -26,14 +26,14 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
         [Verb]
         public void PressCurrentKey()
         {
-            Animator.setClip(ClipNames.KeyDownClipNames[CurrentKeyPositionIndex]);
+            Animator.Clip = ClipNames.KeyDownClipNames[CurrentKeyPositionIndex];
             Animator.Play();
         }
 
         [Verb]
         public void ReleaseCurrentKey()
         {
-            Animator.setClip(ClipNames.KeyUpClipNames[CurrentKeyPositionIndex]);
+            Animator.Clip = ClipNames.KeyUpClipNames[CurrentKeyPositionIndex];
             Animator.Play();
         }
     }

@@ -26,15 +26,15 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		[Verb]
 		public void SwitchToDefaultKey()
 		{
-			_defaultKey.Active = true;
-			_coloredKey.Active = false;
+			_defaultKey.SetActive(true);
+			_coloredKey.SetActive(false);
 		}
 
 		[Verb]
 		public void SwitchToColoredKey()
 		{
-			_defaultKey.Active = false;
-			_coloredKey.Active = true;
+			_defaultKey.SetActive(false);
+			_coloredKey.SetActive(true);
 		}
 	}
 

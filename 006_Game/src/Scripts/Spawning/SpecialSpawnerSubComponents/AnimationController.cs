@@ -34,7 +34,8 @@ namespace Game.Scripts.Spawning.SpecialSpawnerSubComponents
 		{
 			// Plays the clip once rather than looping. Animator and SpawnAnimationClipName must
 			// both be set before this call.
-			animator.PlayOneShotAnimation(spawnAnimationClipName);
+			animator.Loop = false;
+			animator.Play(spawnAnimationClipName);
 		}
 	}
 }
