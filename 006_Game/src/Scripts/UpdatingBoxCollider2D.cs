@@ -3,7 +3,6 @@ namespace Game.Scripts
     using System.Runtime.CompilerServices;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
-    using Ixtarex.Math;
 
     /// <summary>
     /// Box collider whose offset is recomputed every update from its rigid body's position.
@@ -35,10 +34,10 @@ namespace Game.Scripts
                 this.RigidBody2D = this.gameObject.GetComponent<RigidBody2D>();
             }
 
-            Vector2F position = this.RigidBody2D.transform.position.XY();
+            Vector2 position = this.RigidBody2D.transform.position.Sizzle.XY;
             // Example: x 165.3 gives ceiling 166, then 166 % 80 = 6, so the offset is -159.3. C# %
             // keeps the sign, so x -10.5 gives -10 - (-10.5) = 0.5.
-            this.offset = new Vector2F(((int)System.Math.Ceiling(position.x) % 80) - position.x, ((int)System.Math.Ceiling(position.y) % 80) - position.y);
+            this.Offset = new Vector2(((int)System.Math.Ceiling(position.x) % 80) - position.x, ((int)System.Math.Ceiling(position.y) % 80) - position.y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
