@@ -10,7 +10,7 @@ namespace Game.Components.Interactibles
         /// <summary>
         /// Static, so it is shared by every Interactible. It stays null until something assigns it.
         /// </summary>
-        public static Random random;
+        public static System.Random random;
         public bool Repeatable { get; set; }
 
         /// <summary>

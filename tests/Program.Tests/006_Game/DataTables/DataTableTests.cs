@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Game.Components;
 using Game.DataTables;
 using Game.Inventories;
@@ -9,11 +10,12 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// The config table read from its file in the running world: its rows parsed into the config,
-	/// and the starting inventory that a new player's inventory takes from it (G16).
+	/// The game's tables read from their files in the running world: rows gathered by id or in
+	/// order, the config table's rows parsed into the config, and the starting inventory that a new
+	/// player's inventory takes from it (G16).
 	/// </summary>
 	[Collection("Start")]
-	public class ConfigDataTableTests
+	public class DataTableTests
 	{
 		const string Rows = @"[
 			{ ""Id"": ""QuestUnlockLevel"", ""Value"": 7 },
@@ -27,13 +29,13 @@ namespace Program.Tests.GameModel
 				{ ""Id"": ""lottery_token"", ""Amount"": 3 } ] }
 		]";
 
-		static ConfigDataTable AddTable(GameApplication application, string rows)
+		static T AddTable<T>(GameApplication application, string rows) where T : TableComponent, new()
 		{
 			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
 			File.WriteAllText(file, rows);
 			var tables = new GameObject(application.World, "Tables");
 			application.World.Root.AddChild(tables);
-			var table = tables.AddComponent<ConfigDataTable>();
+			var table = tables.AddComponent<T>();
 			table.FileName = file;
 			table.RefreshTable();
 			File.Delete(file);
@@ -41,11 +43,32 @@ namespace Program.Tests.GameModel
 		}
 
 		[Fact]
+		public void RowsAreGatheredUnderTheirIdOrInTheTablesOrder()
+		{
+			GameRun.InWorld(application =>
+			{
+				var items = AddTable<ItemDataTable>(application, @"[
+					{ ""Id"": ""bomb"", ""MeshTemplate"": ""Old.tx"" },
+					{ ""Id"": ""rocket"", ""EnabledInSpawner"": true },
+					{ ""Id"": ""bomb"", ""MeshTemplate"": ""Bomb.tx"" } ]");
+				var levels = AddTable<LevelChallengeLevelDataTable>(application, @"[
+					{ ""Id"": ""b"", ""VisualSoftTutorial"": ""Second"" },
+					{ ""Id"": ""a"", ""VisualSoftTutorial"": ""First"" } ]");
+
+				Assert.Equal(2, items.Items.Count);
+				Assert.Equal("Bomb.tx", items.Items["bomb"].MeshTemplate);
+				Assert.Equal("rocket", items.Items["rocket"].Key);
+				Assert.True(items.Items["rocket"].EnabledInSpawner);
+				Assert.Equal(new[] { "Second", "First" }, levels.Levels.Select(level => level.VisualSoftTutorial));
+			});
+		}
+
+		[Fact]
 		public void RowsAreParsedByKeyWithOnlyOneCountingAsTrueAndTheLastRowWinning()
 		{
 			GameRun.InWorld(application =>
 			{
-				var config = AddTable(application, Rows).Config;
+				var config = AddTable<ConfigDataTable>(application, Rows).Config;
 
 				Assert.Equal(9, config.QuestUnlockLevel);
 				Assert.True(config.IsSingularEnabled);
@@ -60,7 +83,7 @@ namespace Program.Tests.GameModel
 		{
 			GameRun.InWorld(application =>
 			{
-				AddTable(application, Rows);
+				AddTable<ConfigDataTable>(application, Rows);
 				var player = new GameObject(application.World, "Player");
 				application.World.Root.AddChild(player);
 				player.AddComponent<PlayerSaveStorage>();
