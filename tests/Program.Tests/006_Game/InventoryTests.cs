@@ -1,4 +1,6 @@
+using Game.Boosters;
 using Game.DataTables;
+using Game.Items.AdTokens;
 using Game.SaveData;
 using Xunit;
 
@@ -33,6 +35,22 @@ namespace Program.Tests.GameModel
 			data.SetItem(new CharacterData { Id = "hero" }, offset: 7);
 			data.Reset();
 			Assert.Empty(data.Items);
+		}
+
+		[Fact]
+		public void ItemsOfOneKindCountTogetherWhicheverInstanceIsGiven()
+		{
+			var data = new InventorySaveData();
+
+			data.SetItem(new BoosterBomb(), offset: 2);
+			data.SetItem(new BoosterBomb(), offset: 1);
+			data.SetItem(new BoosterRocket(), offset: 1);
+			data.SetItem(new LotteryToken(), offset: 4);
+
+			Assert.Equal(3, data.Items.Count);
+			Assert.Equal(3, (int)data.Items[new BoosterBomb()]);
+			Assert.Equal(1, (int)data.Items[new BoosterRocket()]);
+			Assert.Equal(4, (int)data.Items[new LotteryToken()]);
 		}
 	}
 }
