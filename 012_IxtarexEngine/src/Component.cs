@@ -149,6 +149,8 @@ namespace Ixtarex.Engine
 
 		public GameObject gameObject { get { return this.gameobject; } }
 
+		public bool enabled { get { return this.Enabled; } set { this.Enabled = value; } }
+
 		public Transform transform { get { return this.gameobject?.Transform; } }
 
 		/// <summary>

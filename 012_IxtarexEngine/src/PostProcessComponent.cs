@@ -20,6 +20,16 @@ namespace Ixtarex.Engine
         bool IPostProcess.ForceUseTargetDepth => useDepth;
 
         /// <summary>
+        /// The material the pass draws with, once loaded; null with no material file.
+        /// </summary>
+        public Material Material => material;
+
+        /// <summary>
+        /// Whether the component runs: created, enabled, on an active object.
+        /// </summary>
+        protected bool internalActive => Active;
+
+        /// <summary>
         /// No material file: the pass copies the source as it is.
         /// </summary>
         protected PostProcessComponent() : this(null)
