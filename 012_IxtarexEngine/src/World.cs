@@ -2612,6 +2612,7 @@ namespace Ixtarex.Engine
 
         public CameraComponent MainCamera
         {
+            get { return this.mainCamera; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
