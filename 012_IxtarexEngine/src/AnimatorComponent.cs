@@ -128,12 +128,12 @@ namespace Ixtarex.Engine
 		{
 			// Each string is converted to a UTF-8 pointer because the native side takes char
 			// pointers, not managed strings.
-			IntPtr databasePath_marshalled = MarshalUtils.StringToUTF8Ptr(databasePath);
-			IntPtr actor_marshalled = MarshalUtils.StringToUTF8Ptr(actor);
-			IntPtr animPackRef_marshalled = MarshalUtils.StringToUTF8Ptr(animPackRef);
+			IntPtr databasePath_marshalled = Native.strsave(databasePath);
+			IntPtr actor_marshalled = Native.strsave(actor);
+			IntPtr animPackRef_marshalled = Native.strsave(animPackRef);
 			// gameObject is passed through untouched, while the three strings go as UTF-8
 			// pointers.
-			AnimatorComponent_CreateRootContext_private((IntPtr)_native, databasePath_marshalled, gameObject, actor_marshalled, animPackRef_marshalled);
+			AnimatorComponent_CreateRootContext_private(self, databasePath_marshalled, gameObject, actor_marshalled, animPackRef_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -143,7 +143,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ResetRootContext_private ()
 		{
-			AnimatorComponent_ResetRootContext_private((IntPtr)_native);
+			AnimatorComponent_ResetRootContext_private(self);
 		}
 
 		/// <summary>
@@ -160,7 +160,7 @@ namespace Ixtarex.Engine
 			// The root context index is read for the current databasePath before the reset below,
 			// so the lookup sees the state as it was. A negative index means no new context is
 			// built.
-			int rootContextIdx = AnimatorComponent_GetRootContextIdx((IntPtr)_native, MarshalUtils.StringToUTF8Ptr(databasePath));
+			int rootContextIdx = AnimatorComponent_GetRootContextIdx(self, Native.strsave(databasePath));
 
 			// The reset runs whatever the index turns out to be. If the database, character or
 			// animation package is missing, the component ends up with no root context rather than
@@ -189,6 +189,38 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnUpdate()
 		{
+			// The native animator steps in milliseconds.
+			Update_private((float)Time.DeltaTime.Seconds * 1000f);
+		}
+
+		/// <summary>
+		/// The settings that need the native context (dictionaries, ignored targets) are applied
+		/// once the component is created on its game object; until then they wait, marked dirty.
+		/// </summary>
+		private bool component_dependencies_resolved { get { return this.Created && this.GameObject != null; } }
+
+		private void ResetRootContext()
+		{
+			ResetRootContext_private();
+		}
+
+		/// <summary>
+		/// Builds the animation context of the character and package from the database, bound to
+		/// this component's game object.
+		/// </summary>
+		private void CreateRootContext(string databasePath, string character, string animationPackage)
+		{
+			CreateRootContext_private(databasePath, ((INativeReference)this.GameObject).Self, character, animationPackage);
+		}
+
+		private void ResetAnimationFilter()
+		{
+			ResetAnimationFilter_private();
+		}
+
+		private void IgnoreTarget(string name)
+		{
+			IgnoreTarget_private(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -210,8 +242,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetStateMachine_private (string stateMachine)
 		{
-			IntPtr stateMachine_marshalled = MarshalUtils.StringToUTF8Ptr(stateMachine);
-			AnimatorComponent_SetStateMachine_private((IntPtr)_native, stateMachine_marshalled);
+			IntPtr stateMachine_marshalled = Native.strsave(stateMachine);
+			AnimatorComponent_SetStateMachine_private(self, stateMachine_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -221,8 +253,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RaiseEvent (string eventName)
 		{
-			IntPtr eventName_marshalled = MarshalUtils.StringToUTF8Ptr(eventName);
-			AnimatorComponent_RaiseEvent((IntPtr)_native, eventName_marshalled);
+			IntPtr eventName_marshalled = Native.strsave(eventName);
+			AnimatorComponent_RaiseEvent(self, eventName_marshalled);
 		}
 
 		/// <summary>
@@ -360,7 +392,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void RestoreClips_private ()
 		{
-			AnimatorComponent_RestoreClips_private((IntPtr)_native);
+			AnimatorComponent_RestoreClips_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -370,8 +402,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OverrideClips_private (string dictionaryName)
 		{
-			IntPtr dictionaryName_marshalled = MarshalUtils.StringToUTF8Ptr(dictionaryName);
-			AnimatorComponent_OverrideClips_private((IntPtr)_native, dictionaryName_marshalled);
+			IntPtr dictionaryName_marshalled = Native.strsave(dictionaryName);
+			AnimatorComponent_OverrideClips_private(self, dictionaryName_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -381,7 +413,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ResolveDictionaryClips_private ()
 		{
-			AnimatorComponent_ResolveDictionaryClips_private((IntPtr)_native);
+			AnimatorComponent_ResolveDictionaryClips_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -391,8 +423,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void IgnoreTarget_private (string name)
 		{
-			IntPtr name_marshalled = MarshalUtils.StringToUTF8Ptr(name);
-			AnimatorComponent_IgnoreTarget_private((IntPtr)_native, name_marshalled);
+			IntPtr name_marshalled = Native.strsave(name);
+			AnimatorComponent_IgnoreTarget_private(self, name_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -402,7 +434,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ResetAnimationFilter_private ()
 		{
-			AnimatorComponent_ResetAnimationFilter_private((IntPtr)_native);
+			AnimatorComponent_ResetAnimationFilter_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -754,12 +786,12 @@ namespace Ixtarex.Engine
 
 
 		/// <summary>
-		/// Every instance call passes (IntPtr)_native as its self argument, so this must run before
+		/// Every instance call passes self as its self argument, so this must run before
 		/// any of them.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ConstructNative()
-		{_native = (NativeHandle)AnimatorComponent_Construct();
+		{InitSelf(AnimatorComponent_Construct());
 		}
 
 		#endregion
@@ -775,19 +807,19 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetIntValue (int idx, int value)
 		{
-			AnimatorComponent_SetIntValue((IntPtr)_native, idx,value);
+			AnimatorComponent_SetIntValue(self, idx,value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetUIntValue (int idx, uint value)
 		{
-			AnimatorComponent_SetUIntValue((IntPtr)_native, idx,value);
+			AnimatorComponent_SetUIntValue(self, idx,value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetFloatValue (int idx, float value)
 		{
-			AnimatorComponent_SetFloatValue((IntPtr)_native, idx,value);
+			AnimatorComponent_SetFloatValue(self, idx,value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -795,54 +827,54 @@ namespace Ixtarex.Engine
 		{
 			// The pointer starts at zero and ToNative fills it by reference. The native setter
 			// receives that pointer, not the struct.
-			IntPtr value_marshalled = default(IntPtr);
-			value.ToNative(ref value_marshalled);
-			AnimatorComponent_SetVector2Value((IntPtr)_native, idx,value_marshalled);
+			IntPtr value_marshalled;
+			using (MarshalingUtils.MarshalObjToPointer(value, out value_marshalled))
+				AnimatorComponent_SetVector2Value(self, idx,value_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetVector3Value (int idx, Ixtarex.Engine.Vector3 value)
 		{
-			IntPtr value_marshalled = default(IntPtr);
-			value.ToNative(ref value_marshalled);
-			AnimatorComponent_SetVector3Value((IntPtr)_native, idx,value_marshalled);
+			IntPtr value_marshalled;
+			using (MarshalingUtils.MarshalObjToPointer(value, out value_marshalled))
+				AnimatorComponent_SetVector3Value(self, idx,value_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetQuaternionValue (int idx, Ixtarex.Engine.Quaternion value)
 		{
-			IntPtr value_marshalled = default(IntPtr);
-			value.ToNative(ref value_marshalled);
-			AnimatorComponent_SetQuaternionValue((IntPtr)_native, idx,value_marshalled);
+			IntPtr value_marshalled;
+			using (MarshalingUtils.MarshalObjToPointer(value, out value_marshalled))
+				AnimatorComponent_SetQuaternionValue(self, idx,value_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetColorValue (int idx, Ixtarex.Engine.Color value)
 		{
-			IntPtr value_marshalled = default(IntPtr);
-			value.ToNative(ref value_marshalled);
-			AnimatorComponent_SetColorValue((IntPtr)_native, idx,value_marshalled);
+			IntPtr value_marshalled;
+			using (MarshalingUtils.MarshalObjToPointer(value, out value_marshalled))
+				AnimatorComponent_SetColorValue(self, idx,value_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStringValue (int idx, string value)
 		{
-			IntPtr value_marshalled = MarshalUtils.StringToUTF8Ptr(value);
-			AnimatorComponent_SetStringValue((IntPtr)_native, idx,value_marshalled);
+			IntPtr value_marshalled = Native.strsave(value);
+			AnimatorComponent_SetStringValue(self, idx,value_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetRetargetingReference (string databasePath)
 		{
-			IntPtr databasePath_marshalled = MarshalUtils.StringToUTF8Ptr(databasePath);
-			AnimatorComponent_SetRetargetingReference((IntPtr)_native, databasePath_marshalled);
+			IntPtr databasePath_marshalled = Native.strsave(databasePath);
+			AnimatorComponent_SetRetargetingReference(self, databasePath_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Reload (string databasePath)
 		{
-			IntPtr databasePath_marshalled = MarshalUtils.StringToUTF8Ptr(databasePath);
-			AnimatorComponent_Reload((IntPtr)_native, databasePath_marshalled);
+			IntPtr databasePath_marshalled = Native.strsave(databasePath);
+			AnimatorComponent_Reload(self, databasePath_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -867,15 +899,15 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void OpenGlitchAGE (string databasePath)
 		{
-			IntPtr databasePath_marshalled = MarshalUtils.StringToUTF8Ptr(databasePath);
+			IntPtr databasePath_marshalled = Native.strsave(databasePath);
 			AnimatorComponent_OpenGlitchAGE(databasePath_marshalled);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void OpenGlitchAGE (string databasePath, string arguments)
 		{
-			IntPtr databasePath_marshalled = MarshalUtils.StringToUTF8Ptr(databasePath);
-			IntPtr arguments_marshalled = MarshalUtils.StringToUTF8Ptr(arguments);
+			IntPtr databasePath_marshalled = Native.strsave(databasePath);
+			IntPtr arguments_marshalled = Native.strsave(arguments);
 			AnimatorComponent_OpenGlitchAGE0(databasePath_marshalled, arguments_marshalled);
 		}
 

@@ -157,6 +157,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BaseAnimatorComponent()
         {
+            // The subclass's native object is made first, so that it is given the uid.
+            ConstructNative();
             UidCounter += 1;
             // Uids start at 1 and wrap before int.MaxValue. When the counter reaches int.MaxValue
             // it restarts at 0, so int.MaxValue itself is never issued. For example, a counter at

@@ -766,6 +766,23 @@ namespace Ixtarex.Engine
 
 		public IList<GameObject> Children { get { return this.children; } }
 
+		/// <summary>
+		/// The object's tags (a tag component tags its object "byType" and its type's full name).
+		/// </summary>
+		public ICollection<string> Tags { get { return this.tags ?? (this.tags = new System.Collections.Generic.HashSet<string>()); } }
+
+		private ICollection<string> tags;
+
+		/// <summary>
+		/// Walks the object and then everything below it, depth first, each before its children.
+		/// </summary>
+		public IEnumerator<GameObject> DepthFirstIterator()
+		{
+			yield return this;
+			foreach (var descendant in this.Descendants)
+				yield return descendant;
+		}
+
 		IEnumerable<GameObject> ITraversable<GameObject>.Children { get { return this.children; } }
 
 		/// <summary>

@@ -12,6 +12,23 @@ namespace Ixtarex.Engine
     {
         private bool ignore;
         public bool Ignore { get => ignore; protected set => ignore = value; }
+
+        /// <summary>
+        /// The tag that marks the object as holding a tag component of this type.
+        /// </summary>
+        private string TypeTag => "byType" + GetType().FullName;
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            GameObject.Tags.Add(TypeTag);
+        }
+
+        protected override void OnDestroy()
+        {
+            GameObject?.Tags.Remove(TypeTag);
+            base.OnDestroy();
+        }
     }
 
     public static class GameObjectTagExtension

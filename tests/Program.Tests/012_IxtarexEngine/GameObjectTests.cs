@@ -28,6 +28,10 @@ namespace Program.Tests.Engine
 		{
 		}
 
+		class Marked : TagComponent
+		{
+		}
+
 		public GameObjectTests()
 		{
 			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
@@ -126,6 +130,26 @@ namespace Program.Tests.Engine
 			var array = new TArray(name);
 			array.SetNode("0", item);
 			return array;
+		}
+	
+		[Fact]
+		public void ATagComponentMarksItsObjectForTheLookupsUpAndDown()
+		{
+			var root = new GameObject("root");
+			var tagged = new GameObject("tagged");
+			var below = new GameObject("below");
+			var plain = new GameObject("plain");
+			root.AddChild(tagged);
+			tagged.AddChild(below);
+			root.AddChild(plain);
+			var marker = tagged.AddComponent<Marked>();
+
+			Assert.Equal(new[] { tagged }, root.ChildrenWithTag<Marked>());
+			Assert.Equal(new[] { tagged, below }, root.ChildrenWithTag<Marked>(defaultTagged: true));
+			Assert.Equal(new[] { tagged }, below.ParentWithTag<Marked>());
+
+			tagged.RemoveComponent(marker);
+			Assert.Empty(root.ChildrenWithTag<Marked>());
 		}
 	}
 }
