@@ -136,12 +136,10 @@ namespace Program.Tests.Engine
 		public void ATagComponentMarksItsObjectForTheLookupsUpAndDown()
 		{
 			var root = new GameObject("root");
-			var tagged = new GameObject("tagged");
-			var below = new GameObject("below");
-			var plain = new GameObject("plain");
-			root.AddChild(tagged);
-			tagged.AddChild(below);
-			root.AddChild(plain);
+			Func<GameObject, string, GameObject> under = (parent, name) => { var child = new GameObject(name); parent.AddChild(child); return child; };
+			var tagged = under(root, "tagged");
+			var below = under(tagged, "below");
+			under(root, "plain");
 			var marker = tagged.AddComponent<Marked>();
 
 			Assert.Equal(new[] { tagged }, root.ChildrenWithTag<Marked>());
