@@ -104,6 +104,17 @@ namespace Ixtarex.Engine
         private static FlashEngine instance;
         
         public static FlashEngine Instance { [MethodImpl(MethodImplOptions.NoInlining)] get { return instance; } }
+
+        /// <summary>
+        /// The engine, made and initialized by the first UI root that needs it.
+        /// </summary>
+        internal static FlashEngine Initialize()
+        {
+            if (instance == null)
+                instance = new FlashEngine();
+            instance.EnsureInitialized();
+            return instance;
+        }
         
         private EventHandler objectCreatedHandler;
         
@@ -479,6 +490,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EnsureInitialized()
         {
+            // The native player is made once, the first time the engine is needed.
+            if (this.self == IntPtr.Zero)
+                this.ConstructNative();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -691,6 +705,21 @@ namespace Ixtarex.Engine
         }
 
         private Dictionary<string, SWFEntry> swfFiles;
+
+        /// <summary>
+        /// The movie of the file, loaded on first request; the first one loaded becomes the default
+        /// file. A missing file throws FileNotFoundException.
+        /// </summary>
+        internal SWFFile GetFile(string fileName)
+        {
+            if (this.swfFiles.TryGetValue(fileName, out var entry))
+                return entry.swfFile;
+
+            this.AddFile(fileName, out var swfFile);
+            if (this.DefaultSWFFile == null)
+                this.DefaultSWFFile = swfFile;
+            return swfFile;
+        }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void RegisterTimer(Timer t)

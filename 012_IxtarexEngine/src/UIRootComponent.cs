@@ -82,8 +82,36 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected internal virtual void CreateRoot()
 		{
-			root = new DisplayObjectContainer();
+			root = LoadRoot() ?? new DisplayObjectContainer();
 			RootCreated?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// An instance of the root class exported by the file; none when no file is set, when the
+		/// file cannot be read (logged) or when it exports no such class.
+		/// </summary>
+		private DisplayObjectContainer LoadRoot()
+		{
+			if (string.IsNullOrEmpty(file))
+				return null;
+			try
+			{
+				swfFile = FlashEngine.Initialize().GetFile(file);
+			}
+			catch (Exception e) when (e is IOException || e is InvalidOperationException || e is UnauthorizedAccessException)
+			{
+				Ixtarex.Logs.Log.Error("UI", "The UI movie '" + file + "' could not be loaded: " + e.Message, e);
+				return null;
+			}
+			if (swfFile.symbolMapping != null && swfFile.definitions != null)
+			{
+				foreach (var symbol in swfFile.symbolMapping)
+				{
+					if (symbol.Value == rootClassName && swfFile.definitions.TryGetValue(symbol.Key, out var definition))
+						return definition.CreateInstance() as DisplayObjectContainer;
+				}
+			}
+			return null;
 		}
 
 		public event EventHandler RootDestroyed;

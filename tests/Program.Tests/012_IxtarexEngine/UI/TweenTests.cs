@@ -14,6 +14,12 @@ namespace Program.Tests.UI
 	/// </summary>
 	public class TweenTests
 	{
+		public TweenTests()
+		{
+			// The tweens' ticker runs on a UI timer, which the flash engine steps.
+			Stubs.NativeStandIn.Map(typeof(Tween).Assembly);
+		}
+
 		public class Target
 		{
 			public float X;

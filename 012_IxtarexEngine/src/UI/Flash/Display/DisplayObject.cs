@@ -385,6 +385,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			return true;
 		}
 
+		/// <summary>
+		/// Delivers an event made with its type, as ActionScript dispatches them.
+		/// </summary>
+		public bool DispatchEvent(Event e)
+		{
+			return DispatchEvent(e.Type, e);
+		}
+
+		public bool dispatchEvent(Event e)
+		{
+			return DispatchEvent(e);
+		}
+
 		private void InvokeListeners(string type, Event e)
 		{
 			if (listeners == null || !listeners.TryGetValue(type, out var list))

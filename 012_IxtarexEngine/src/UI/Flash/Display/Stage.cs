@@ -70,6 +70,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			Component = component;
 			World = new World();
+			// The stage is the stage of everything placed on it, itself included.
+			SetStage(this);
 		}
 
 		private readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();

@@ -25,10 +25,20 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			UseGameTime = false;
 		}
 
+		/// <summary>
+		/// From now on the UI root's advance steps this timer, through the engine.
+		/// </summary>
 		public void Start()
 		{
 			sw.Start();
+			if (!registered)
+			{
+				FlashEngine.Initialize().RegisterTimer(this);
+				registered = true;
+			}
 		}
+
+		private bool registered;
 
 		public void Stop()
 		{

@@ -46,6 +46,18 @@ namespace Ixtarex.Engine.UI.Flash.Events
 		}
 
 		/// <summary>
+		/// An event of the named type, as ActionScript makes them; DispatchEvent(Event) delivers it
+		/// to the listeners of that type.
+		/// </summary>
+		public Event(string type, bool bubbles = false, bool cancelable = false)
+			: this(bubbles, cancelable)
+		{
+			this.Type = type;
+		}
+
+		public string Type { get; private set; }
+
+		/// <summary>
 		/// Will stop the propagation of the event.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

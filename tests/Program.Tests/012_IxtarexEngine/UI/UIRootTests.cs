@@ -1,0 +1,69 @@
+using System;
+using System.Threading;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+using Xunit;
+
+namespace Program.Tests.UI
+{
+	/// <summary>
+	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
+	/// empty root on its stage, and each frame of the world steps the UI timers.
+	/// </summary>
+	public class UIRootTests : IDisposable
+	{
+		private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
+		private readonly Ixtarex.Engine.World world;
+
+		public UIRootTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(SWFComponent).Assembly);
+			SynchronizationContext.SetSynchronizationContext(new GameSynchronizationContext());
+			this.world = new Ixtarex.Engine.World(headless: true);
+		}
+
+		/// <summary>
+		/// The stage makes its own world, on the engine's thread.
+		/// </summary>
+		private static void OnEngineThread()
+		{
+			if (!(SynchronizationContext.Current is GameSynchronizationContext))
+				SynchronizationContext.SetSynchronizationContext(new GameSynchronizationContext());
+		}
+
+		public void Dispose()
+		{
+			this.world.Dispose();
+			SynchronizationContext.SetSynchronizationContext(this.previousContext);
+		}
+
+		[Fact]
+		public void AMissingMovieGivesAnEmptyRootOnTheStageAndFramesStepTheTimers()
+		{
+			OnEngineThread();
+			var gameObject = new GameObject(this.world, "ui");
+			var component = gameObject.AddComponent<SWFComponent>();
+			this.world.Root.AddChild(gameObject);
+			bool created = false;
+			component.RootCreated += (sender, e) => created = true;
+			component.File = "missing-menu.swf";
+
+			this.world.Update(0.1);
+
+			Assert.True(created);
+			Assert.NotNull(component.Stage);
+			var root = Assert.IsType<DisplayObjectContainer>(Assert.Single(component.Stage.Children));
+			Assert.Equal(0, root.NumChildren);
+			Assert.Same(component.Stage, root.Stage);
+
+			var timer = new Ixtarex.Engine.UI.Flash.Display.Timer(150) { UseGameTime = true };
+			int ticks = 0;
+			timer.Tick += (sender, e) => ticks++;
+			timer.Start();
+			this.world.Update(0.1);
+			Assert.Equal(0, ticks);
+			this.world.Update(0.1);
+			Assert.Equal(1, ticks);
+		}
+	}
+}
