@@ -82,7 +82,14 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected internal virtual void CreateRoot()
 		{
-			root = LoadRoot() ?? new DisplayObjectContainer();
+			// The root is the file's instance of the root class; else an instance of the class that
+			// RootClassName names (the game's UI root), or a plain container when none is named.
+			root = LoadRoot();
+			if (root == null)
+			{
+				Type rootType = string.IsNullOrEmpty(rootClassName) ? null : PropertyReference.SearchForType(rootClassName);
+				root = rootType != null ? (DisplayObjectContainer)Activator.CreateInstance(rootType) : new DisplayObjectContainer();
+			}
 			RootCreated?.Invoke(this, EventArgs.Empty);
 		}
 

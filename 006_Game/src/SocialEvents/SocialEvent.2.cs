@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using I2.Loc;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Game.Networking;
 using Game.Tracking;
 using Ixtarex.Sequences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using static Game.Tracking.GameTrackingComponent;
 
 namespace Game.SocialEvents
@@ -107,7 +104,7 @@ namespace Game.SocialEvents
 
             if (string.IsNullOrEmpty(Tag))
             {
-                Log.PrintError<LogChannelsFramework>($"Event {Id}'s Tag is not set by server");
+                Log.Error($"Event {Id}'s Tag is not set by server");
             }
 
             ReadTournament(eventJson[nameof(Tournament)]);
@@ -162,7 +159,7 @@ namespace Game.SocialEvents
 
         private void SendConnectionEventStateChanged()
         {
-            Log.PrintVerbose<LogChannelsFramework>("Sam Lee - Send state Event " + Tag);
+            Log.Debug("Sam Lee - Send state Event " + Tag);
             // Reported as "offline" when the connection is offline, otherwise "end". The start is
             // sent as StartTime.Ticks.
             string connection_status = "end";
@@ -210,7 +207,7 @@ namespace Game.SocialEvents
             {
                 if (lastBundle != null && lastBundle.evt.Id == Id)
                 {
-                    Log.PrintError<LogChannelsFramework>("already has config for last event" + Id);
+                    Log.Error("already has config for last event" + Id);
                 }
                 return true;
             }

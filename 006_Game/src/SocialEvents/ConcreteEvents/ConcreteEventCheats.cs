@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Rewards;
-using Game.SocialEvents.BattlePass;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
 using Ixtarex.Engine.UI.Diagnostics;
-using MathUtils = Ixtarex.Engine.Math.MathUtils;
+using MathUtils = Ixtarex.Engine.MathUtils;
 
 namespace Game.SocialEvents.ConcreteEvents
 {
