@@ -70,6 +70,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			Component = component;
 			World = new World();
+			// The stage is its own stage, so what is added to it joins the stage.
+			SetStage(this);
 		}
 
 		private readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
