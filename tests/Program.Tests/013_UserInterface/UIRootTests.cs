@@ -4,7 +4,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Xunit;
 
-namespace Program.Tests.UI
+namespace Program.Tests.UserInterface
 {
 	/// <summary>
 	/// The engine makes the game's UI root: the class that RootClassName names, put on the stage.
