@@ -70,7 +70,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			Component = component;
 			World = new World();
-			// The stage is its own stage, so what is added to it joins the stage.
+			// The stage is the stage of everything placed on it, itself included.
 			SetStage(this);
 		}
 
