@@ -143,7 +143,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public Menu Push(string callerName, string key, object caller)
 		{
-			return this.Push(key, callerName, caller);
+			return this.Push(key, new object[] { callerName, caller });
 		}
 
 		public Menu PeekMenu()
