@@ -5,8 +5,7 @@ using System.Diagnostics;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Text.Alignment;
-using Ixtarex.Engine.UI.Flash.Tween;
+using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Templates;
 
 namespace Ixtarex.Engine.UI.Controls
@@ -398,7 +397,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             // e is built while flag0 is still 1, so it carries true. The RELEASE_OUTSIDE event
             // built after flag0 is cleared carries false.
-            EventArgs e = ButtonEventArgs.Create(mouseX, mouseY, globalX, globalY, ButtonEventArgs.RELEASE, pointerId, flag2, flag0 == 1);
+            ButtonEventArgs e = ButtonEventArgs.Create(mouseX, mouseY, globalX, globalY, ButtonEventArgs.RELEASE, pointerId, flag2, flag0 == 1);
 
             // flag0 is cleared so the outside release fires once. When flag0 is 0, only hardware
             // input fires anything from this method.
@@ -486,6 +485,107 @@ namespace Ixtarex.Engine.UI.Controls
                     break;
             }
         }
+
+        #region Sprites, state and pointer
+
+        public const string BACKGROUND_SPRITE_NAME = "background";
+        public const string LABEL_SPRITE_NAME = "label";
+        public const string HOVER_SPRITE_NAME = "hover";
+
+        private DisplayObject backgroundSprite;
+        private DisplayObject hoverSprite;
+        private HorizontalAnchor labelSpriteHorizontalAnchor = HorizontalAnchor.Center;
+        private VerticalAnchor labelSpriteVerticalAnchor = VerticalAnchor.Center;
+        private HorizontalAnchor hoverSpriteHorizontalAnchor = HorizontalAnchor.Center;
+        private VerticalAnchor hoverSpriteVerticalAnchor = VerticalAnchor.Center;
+        private bool autoEmbedFonts;
+
+        private readonly EventHandlerKeeper eventHandlerKeeper = new EventHandlerKeeper();
+
+        /// <summary>
+        /// Where the pointer stands towards the button.
+        /// </summary>
+        private ButtonState state;
+
+        /// <summary>
+        /// 1 while the button is pressed, so that its release is reported once.
+        /// </summary>
+        private int flag0;
+
+        private bool flag2;
+
+        /// <summary>
+        /// The pointer's place on the button and on the stage, and its id, as the last touch left
+        /// them.
+        /// </summary>
+        private float mouseX, mouseY, globalX, globalY;
+        private int pointerId;
+
+        /// <summary>
+        /// Whether the label's text field gets embedded fonts when a label is set.
+        /// </summary>
+        public bool AutoEmbedFonts { set { autoEmbedFonts = value; } }
+
+        /// <summary>
+        /// The text field of the label sprite: the sprite itself, or the first text field it holds.
+        /// </summary>
+        protected Textfield GetTextfield()
+        {
+            return GetTextfield(labelSprite);
+        }
+
+        protected Textfield GetTextfield(DisplayObject sprite)
+        {
+            if (sprite is Textfield textfield)
+                return textfield;
+            var container = sprite as DisplayObjectContainer;
+            for (int i = 0; container != null && i < container.NumChildren; i++)
+            {
+                if (container.GetChildAt(i) is Textfield child)
+                    return child;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Places the sprite over the background by the anchors.
+        /// </summary>
+        protected void PositionSpriteToAnchor(DisplayObject sprite, HorizontalAnchor hAnchor, VerticalAnchor vAnchor)
+        {
+            if (sprite == null || backgroundSprite == null)
+                return;
+            UILayout.AlignTo(sprite, new Ixtarex.Engine.UI.Flash.Geom.Rectangle(backgroundSprite.X, backgroundSprite.Y, backgroundSprite.Width, backgroundSprite.Height), vAnchor, hAnchor);
+        }
+
+        /// <summary>
+        /// A button on stage lays itself out again when its sprites change.
+        /// </summary>
+        protected void ActivateLayoutIfPossible()
+        {
+            if (Stage != null)
+                UpdateLayout();
+        }
+
+        protected DisplayObject CreateEmptySprite()
+        {
+            return new Sprite();
+        }
+
+        protected static bool IsHardwareEvent(TouchEventArgs touchEvent)
+        {
+            return touchEvent != null && touchEvent.HardwareInputType != TouchEventArgs.HardwareInput.None;
+        }
+
+        /// <summary>
+        /// A pad's button acted on this one: the stage hears of it.
+        /// </summary>
+        protected void SendHardwareButtonEvent(ButtonEventArgs e, string type, int pointerId)
+        {
+            if (stage != null)
+                eventHandlerKeeper.FireEvent(stage, type, ButtonEventArgs.Create(e.LocalX, e.LocalY, e.StageX, e.StageY, type, pointerId, e.Flag, e.Pressed));
+        }
+
+        #endregion
 
         protected override void OnManagedSpriteRemoved(DisplayObject sprite, string spriteName)
         {

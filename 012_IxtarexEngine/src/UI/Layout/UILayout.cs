@@ -165,6 +165,11 @@ namespace Ixtarex.Engine.UI.Layout
 		/// <param name="hAnchor">The horizontal anchor. If refBounds is Rectangle.empty, it'll default to TopLeft.</param>
 		protected void Align( DisplayObject obj, Rectangle refBounds, VerticalAnchor vAnchor = VerticalAnchor.None, HorizontalAnchor hAnchor = HorizontalAnchor.None )
 		{
+			AlignTo( obj, refBounds, vAnchor, hAnchor );
+		}
+
+		internal static void AlignTo( DisplayObject obj, Rectangle refBounds, VerticalAnchor vAnchor, HorizontalAnchor hAnchor )
+		{
 			if ( refBounds.Width == 0 && refBounds.Height == 0 )
 			{
 				vAnchor = VerticalAnchor.Top;
