@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.Util;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 

@@ -4,7 +4,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Media;
-using Ixtarex.Engine.Util;
+using Ixtarex.Util;
 
 namespace Ixtarex.Engine.UI.VFX
 {
