@@ -138,5 +138,39 @@ namespace Program.Tests.UI
 			list.SelectedIndexes = null;
 			Assert.Empty(list.selectedIndexes);
 		}
+
+		public class Pane : ScrollPane
+		{
+			public void Drag(float x, float y)
+			{
+				MoveBy(new Ixtarex.Engine.Vector2(x, y));
+			}
+		}
+
+		[Fact]
+		public void AScrollPaneMovesItsContentOnlyAlongItsAxesAndWithinItsBounds()
+		{
+			var pane = new Pane();
+			var content = new Sprite { Width = 300, Height = 300 };
+			pane.Bounds = new Sprite { Width = 100, Height = 100 };
+			pane.Content = content;
+			pane.ScrollVertically = true;
+			int changes = 0;
+			pane.Change += sender => changes++;
+
+			pane.Drag(-30, -50);
+			Assert.Equal(0f, content.X);
+			Assert.Equal(-50f, content.Y);
+
+			pane.Drag(0, -500);
+			Assert.Equal(-200f, content.Y);
+			pane.Drag(0, 1000);
+			Assert.Equal(0f, content.Y);
+
+			pane.PositionRatioY = 0.5f;
+			Assert.Equal(-100f, content.Y);
+			Assert.Equal(4, changes);
+			Assert.Same(pane, content.Parent);
+		}
 	}
 }
