@@ -96,7 +96,7 @@ namespace Ixtarex.Engine.UI.Controls
 
         void Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
-            
+            Aspects.FastAccess.SetFastValue<ContainerControl>(__FastAccessMap, this, token, level, value);
         }
     }
 }

@@ -447,7 +447,7 @@ namespace Ixtarex.Engine.UI.Controls
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            
+            FastAccess.SetFastValue<Control>(__FastAccessMap, this, token, level, value);
         }
     }
 }

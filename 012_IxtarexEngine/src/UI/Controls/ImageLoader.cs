@@ -237,6 +237,7 @@ namespace Ixtarex.Engine.UI.Controls
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<ImageLoader>(__FastAccessMap, this, token, level, value);
         }
     }
 }

@@ -18,6 +18,7 @@ namespace Ixtarex.Engine.UI.Controls
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<ItemsHolder>(__FastAccessMap, this, token, level, value);
         }
 
         private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;

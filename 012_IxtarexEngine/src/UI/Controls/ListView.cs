@@ -527,6 +527,7 @@ namespace Ixtarex.Engine.UI.Controls
         protected void OnItemCountSet()
         {
             DisplayList();
+            itemCountSet?.Invoke(this, EventArgs.Empty);
         }
 
         protected void SetSelectedIndexes(int[] indexes)
@@ -647,6 +648,25 @@ namespace Ixtarex.Engine.UI.Controls
         /// </param>
         protected virtual void SetItem(DisplayObject item, int index)
         {
+            if (index < items.Count)
+                RemoveItem(items[index], index);
+            AddChildAt(item, index);
+        }
+
+        /// <summary>
+        /// The item for the index: the create function's, else one of the type bound to the data's
+        /// type, else one of the list's item type.
+        /// </summary>
+        protected virtual DisplayObject CreateItem(int index)
+        {
+            if (CreateItemFunction != null)
+                return CreateItemFunction(index);
+
+            Type type = itemType;
+            object data = dataSource != null && index < dataSource.Size ? dataSource[index] : null;
+            if (data != null && itemTypeByDataType.TryGetValue(data.GetType(), out Type boundType))
+                type = boundType;
+            return type != null ? (DisplayObject)Activator.CreateInstance(type) : null;
         }
 
         /// <summary>
@@ -656,6 +676,16 @@ namespace Ixtarex.Engine.UI.Controls
         /// </summary>
         public virtual void DisplayList()
         {
+            while (items.Count > itemCount)
+                RemoveItem(items[items.Count - 1]);
+
+            for (int index = items.Count; index < itemCount; index++)
+            {
+                DisplayObject item = CreateItem(index);
+                if (item == null)
+                    break;
+                AddChild(item);
+            }
         }
 
         /// <summary>
@@ -670,6 +700,9 @@ namespace Ixtarex.Engine.UI.Controls
         /// </param>
         public void RefreshItem(DisplayObject item)
         {
+            int index = items.IndexOf(item);
+            if (index >= 0 && itemData != null && dataSource != null && index < dataSource.Size)
+                itemData(this, new ListViewItemEventArgs(index) { DisplayItem = item, Data = dataSource[index] });
         }
 
         /// <summary>
@@ -679,6 +712,8 @@ namespace Ixtarex.Engine.UI.Controls
         /// </summary>
         public void RefreshItems()
         {
+            for (int index = 0; index < items.Count; index++)
+                RefreshItemAtIndex(index);
         }
 
         /// <summary>
@@ -691,10 +726,14 @@ namespace Ixtarex.Engine.UI.Controls
         /// </param>
         public void RefreshItemAtIndex(int dataIndex)
         {
+            DisplayObject item = GetItemAt(dataIndex);
+            if (item != null)
+                RefreshItem(item);
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<ListView>(__FastAccessMap, this, token, level, value);
         }
 
         private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;

@@ -248,6 +248,7 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			FastAccess.SetFastValue<ScrollPane>(__FastAccessMap, this, token, level, value);
 		}
 	}
 }

@@ -542,6 +542,7 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			FastAccess.SetFastValue<ScrollingList>(__FastAccessMap, this, token, level, value);
 		}
 	}
 }

@@ -172,5 +172,29 @@ namespace Program.Tests.UI
 			Assert.Equal(4, changes);
 			Assert.Same(pane, content.Parent);
 		}
+
+		[Fact]
+		public void TheItemCountMakesAndDisposesItemsAndTheDataSourceSetsIt()
+		{
+			var list = new ListView(typeof(Sprite));
+			int disposed = 0;
+			list.ItemDisposed += (sender, e) => disposed++;
+
+			list.ItemCount = 3;
+			Assert.Equal(3, list.NumChildren);
+			Assert.IsType<Sprite>(list.GetItemAt(2));
+
+			list.ItemCount = 1;
+			Assert.Equal(1, list.NumChildren);
+			Assert.Equal(2, disposed);
+
+			var refreshed = new List<object>();
+			list.DataSource = new Ixtarex.Engine.UI.Data.List.DataListSource<string>(new[] { "x", "y" });
+			list.ItemData += (sender, e) => refreshed.Add(e.Data);
+			list.ItemCount = 5;
+			Assert.Equal(2, list.NumChildren);
+			list.RefreshItems();
+			Assert.Equal(new object[] { "y", "x", "y" }, refreshed);
+		}
 	}
 }
