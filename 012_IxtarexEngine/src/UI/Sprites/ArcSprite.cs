@@ -1,7 +1,7 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Color = Ixtarex.Engine.UI.Flash.Geom.Color;
+using Color = Ixtarex.Engine.Color;
 using Point = Ixtarex.Engine.UI.Flash.Geom.Point;
 using System.ComponentModel;
 using Ixtarex.Aspects;

@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI.Utils;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Trackers;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 
 namespace Ixtarex.Engine.UI.Sprites

@@ -1,11 +1,7 @@
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.EngineAsset;
-using Ixtarex.Engine.UI.DisplayObjectSelection;
 using Ixtarex.Engine.UI.Drawing;
 using Ixtarex.Engine.UI.Drawing.Fill;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;

@@ -5,21 +5,13 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.IO;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Culling;
-using Ixtarex.Engine.UI.DisplayObjectSelection;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Portability;
-using Ixtarex.Engine.EngineAsset;
-using Ixtarex.Sequences.RDS.Runtime.Evaluators;
-using Ixtarex.Engine.Animation;
 
-using Ixtarex.Engine.UI.Projection;
 using static Ixtarex.Util.Logging;
 
 using Ixtarex.Logs;
-using Ixtarex.Engine.UI.Space3D;
 using Ixtarex.Aspects;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 

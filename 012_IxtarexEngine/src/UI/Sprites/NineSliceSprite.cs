@@ -1,11 +1,6 @@
-using Ixtarex.Engine.UI.DisplayObjectSelection;
 using Ixtarex.Engine.UI.Drawing;
-using Ixtarex.Engine.UI.Drawing.GraphicsContext;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.EngineAsset;
-using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using Ixtarex.Util;
 using System;
 using System.ComponentModel;

@@ -1,11 +1,7 @@
 using System.ComponentModel;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.EngineAsset;
-using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using Ixtarex.Util;
-using Ixtarex.Engine.UI.DisplayObjectSelection;
 using Ixtarex.Engine.UI.Drawing.Fill;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;

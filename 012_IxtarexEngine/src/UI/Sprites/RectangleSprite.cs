@@ -1,12 +1,7 @@
 using Ixtarex.Engine.UI.Drawing.Fill;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Space3D;
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.EngineAsset;
-using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using Ixtarex.Util;
-using Ixtarex.Engine.UI.DisplayObjectSelection;
 using System.ComponentModel;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;

@@ -1,10 +1,6 @@
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.Engine.UI.DisplayObjectSelection;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.EngineAsset;
-using Ixtarex.Sequences.RDS.Runtime.Evaluators;
 using static Ixtarex.Util.Logging;
 using static System.Collections.Specialized.BitVector32;
 using Ixtarex.Aspects;
