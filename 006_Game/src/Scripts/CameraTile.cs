@@ -7,6 +7,7 @@ namespace Game.Scripts
     using Game.Flyer;
     using Game.Scripts.Conditions;
     using Game.Scripts.Events;
+    using Game.Components;
 
     [Component("Scripts/Tiles/Camera tile", false)]
     public partial class CameraTile : Component, IBoardActivity
@@ -71,7 +72,7 @@ namespace Game.Scripts
                         return;
                     }
 
-                    Service.Get<EventManager>().FireAddTileToGameWorld(mugShotName);
+                    Find.First<EventManager>().FireAddTileToGameWorld(mugShotName);
 
                     Tile mugShotTile = (Tile)GameObject.FindChildrenByName(mugShotName).GetComponent(typeof(Tile));
 
@@ -83,12 +84,12 @@ namespace Game.Scripts
                     {
                         if (mugShotTile == tileAddedEvent)
                         {
-                            Service.Get<EventManager>().CreateFlyerToTile(tile, mugShotTile, OnFlyingStarted, OnFlyingEnded, flyerParameters);
-                            Service.Get<EventManager>().onTileAdd -= onTileAdd;
+                            Find.First<EventManager>().CreateFlyerToTile(tile, mugShotTile, OnFlyingStarted, OnFlyingEnded, flyerParameters);
+                            Find.First<EventManager>().onTileAdd -= onTileAdd;
                         }
                     };
 
-                    Service.Get<EventManager>().onTileAdd += onTileAdd;
+                    Find.First<EventManager>().onTileAdd += onTileAdd;
                 });
 
             }

@@ -7,6 +7,7 @@ using Game.Scripts.BoardElements;
 using Game.Scripts.TapLogic;
 using Ixtarex.Sequences;
 using Game.Scripts.Events;
+using Game.Components;
 
 namespace Game.Scripts
 {
@@ -18,7 +19,7 @@ namespace Game.Scripts
         public void CreateCustomFlyer()
         {
 
-            var eventManager = Level.Instance.ComponentEventManager;
+            var eventManager = Find.First<Level>().ComponentEventManager;
 
             // The tag comes from the cluster's tile, not this.Tile, so Tile and its Cluster must
             // both be set.

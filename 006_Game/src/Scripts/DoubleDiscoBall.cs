@@ -6,6 +6,7 @@ namespace Game.Scripts
     using Game.Scripts.TapLogic;
     using Ixtarex.Engine;
     using System.Collections;
+    using Game.Components;
 
     /// <summary>
     /// When the parent destructible's health reaches zero, spawns a board-clear tile, queues it and
@@ -58,7 +59,7 @@ namespace Game.Scripts
                 var stage = this.Parent.GetParent(typeof(Stage)) as Stage;
 
                 var boardClearTile = stage.CreateChild(this.boardClearTemplate, "ReshufflerBall_NewBoardClear") as Tile;
-                var grid = Service.Get<GameLogic>().Grid;
+                var grid = Find.First<GameLogic>().Grid;
                 // The board-clear cell stays blocked until the added tile arrives.
                 grid.AssignBlocker(boardClearTile.GridCell, boardClearTile.GameObject);
                 var cluster = new Cluster(boardClearTile);
@@ -68,7 +69,7 @@ namespace Game.Scripts
                 var onTileAddedListener = $"{this.GameObject.UniqueId}_OnTileAdd";
                 world.AddOneTimeEventListener(onTileAddedListener, (go) => tileAddedEvent = go);
 
-                var queue = Service.Get<EventManager>().Queue;
+                var queue = Find.First<EventManager>().Queue;
                 // Both events share one cluster: the parent goes first, then the board-clear tile
                 // after clearDelay, raising the listener once added.
                 queue.StackEvent(cluster, this.Parent.gameObject);
@@ -82,11 +83,11 @@ namespace Game.Scripts
                 world.StartCoroutine(coroutine);
                 // Clearing the field lets a later health event start a new run.
                 this.coroutine = null;
-                while (Service.Get<EventManager>().Queue.Pendings > 0) yield return null;
+                while (Find.First<EventManager>().Queue.Pendings > 0) yield return null;
 
                 // After the queue drains, a half-second pause comes before the disco ball fires.
                 yield return new WaitForSeconds(0.5f);
-                Service.Get<EventManager>().Discobal.StartCoroutine(Service.Get<EventManager>().Discobal.TriggerDiscoball(tileAddedEvent.GetComponent(typeof(Tile)) as Tile));
+                Find.First<EventManager>().Discobal.StartCoroutine(Find.First<EventManager>().Discobal.TriggerDiscoball(tileAddedEvent.GetComponent(typeof(Tile)) as Tile));
             };
 
             this.coroutine = this.StartCoroutine(Coroutine());

@@ -3,6 +3,7 @@ namespace Game.Scripts
     using Game.Scripts.Destructible;
     using Game.Scripts.Events;
     using Ixtarex.Engine;
+    using Game.Components;
 
     /// <summary>
     /// Tile that, once collected, sends a flyer to the moves counter and adds bonus moves, capped
@@ -82,7 +83,7 @@ namespace Game.Scripts
 
         private void AddMoves()
         {
-            GameData gameData = Service.Get<GameData>();
+            GameData gameData = Find.First<GameData>();
             var maxMoves = 40;
             // Example: moves 38 with bonus 5 gives 40; moves 30 with bonus 5 gives 35; 40 or more
             // becomes 40.
@@ -95,12 +96,12 @@ namespace Game.Scripts
             // Zeroed after recording, so a second call adds nothing.
             moveBonusTotal = 0;
 
-            Service.Get<EventManager>().FireUpdateMoves(gameData.moves, 1);
+            Find.First<EventManager>().FireUpdateMoves(gameData.moves, 1);
         }
 
         private void PlayAddMovesSfx()
         {
-            Service.Get<AudioDirector>().Play(AudioDirector.Clip.AddMoves);
+            Find.First<AudioDirector>().Play(AudioDirector.Clip.AddMoves);
         }
     }
 }

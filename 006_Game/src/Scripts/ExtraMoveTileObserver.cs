@@ -3,6 +3,7 @@ namespace Game.Scripts
     using Destructible;
     using Events;
     using Ixtarex.Engine;
+    using Game.Components;
 
     ///<summary>
     /// Observes the unlocking process and collecting of an ExtraMoveTile.
@@ -78,8 +79,8 @@ namespace Game.Scripts
             // DesctructibleItem must be assigned before OnStart, because BeforeHit is subscribed
             // right after.
             destructibleItem = extraMoveTile.DesctructibleItem;
-            eventManager = Service.Get<EventManager>();
-            gameLogic = Service.Get<GameLogic>();
+            eventManager = Find.First<EventManager>();
+            gameLogic = Find.First<GameLogic>();
         }
 
         ///<summary>

@@ -83,7 +83,7 @@ namespace Game.Scripts
             {
                 if (ContainedTile == null)
                 {
-                    var currentLevel = LevelUtil.CurrentLevel();
+                    var currentLevel = Find.First<Level>();
                     foreach (var tile in currentLevel.GetTiles())
                     {
                         if (tile.GetComponent<Attachment>() == this)
@@ -101,7 +101,7 @@ namespace Game.Scripts
         {
             base.OnStart();
 
-            var levelScript = LevelUtil.CurrentLevel();
+            var levelScript = Find.First<Level>();
             levelScript.OnTileCollected += AfterTileLeave;
             levelScript.OnLevelStarted += OnLevelStarted;
 
@@ -148,7 +148,7 @@ namespace Game.Scripts
         {
             base.OnStop();
 
-            var levelScript = LevelUtil.CurrentLevel();
+            var levelScript = Find.First<Level>();
             levelScript.OnTileCollected -= AfterTileLeave;
             levelScript.OnLevelStarted -= OnLevelStarted;
 
@@ -218,7 +218,7 @@ namespace Game.Scripts
         /// </summary>
         private void SpawnContent() {
             // spawn potentially already contained content
-            var level = LevelUtil.CurrentLevel();
+            var level = Find.First<Level>();
             var generator = level.Generator;
             generator.SpawnBalls();
             generator.SpawnDestructibles();

@@ -38,7 +38,7 @@ namespace Game.Scripts
         public override void OnStart()
         {
             base.OnStart();
-            level = LevelUtil.CurrentLevel();
+            level = Find.First<Level>();
             level.OnClusterWillBeCollected += ClusterWillBeCollected;
             level.OnTileCollected += OnTileCollected;
         }

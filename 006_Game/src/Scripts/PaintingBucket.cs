@@ -114,7 +114,7 @@ namespace Game.Scripts
                 InitItemToPaint();
             }
 
-            level = LevelUtil.CurrentLevel();
+            level = Find.First<Level>();
         }
 
         /// <summary>

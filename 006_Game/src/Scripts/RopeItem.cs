@@ -61,7 +61,7 @@ namespace Game.Scripts
 
         private float InPositionZ => InPosition.z;
         
-        private Level Level => GameLogic.Instance.GetLevelLayer<Level>();
+        private Level Level => Find.First<GameLogic>().GetLevelLayer<Level>();
         
         private Destructible.DestructibleItem destructible;
 

@@ -5,6 +5,7 @@ using Game.Scripts.Conditions;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Newtonsoft.Json;
+using Game.Components;
 
 namespace Game.Scripts
 {
@@ -22,10 +23,10 @@ namespace Game.Scripts
         private Dictionary<string, TargetSeekerTags> targetSeekerTags;
         private Dictionary<string, TargetSeekerGroupTags> targetSeekerGroupTags;
         /// <summary>
-        /// Evaluated on every access through Level.Instance rather than the level field, so it
+        /// Evaluated on every access through Find.First<Level>() rather than the level field, so it
         /// always reflects the current static instance.
         /// </summary>
-        private World World => Level.Instance.World;
+        private World World => Find.First<Level>().World;
 
         public TargetSeeker(bool useBlockerAreas = true)
         {

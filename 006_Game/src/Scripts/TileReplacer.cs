@@ -4,6 +4,7 @@ namespace Game.Scripts
     using Ixtarex.Engine;
     using System;
     using System.Reactive.Linq;
+    using Game.Components;
 
     /// <summary>
     /// A component that can spawn a prefab and replace the tile the component is attached to with it.
@@ -47,7 +48,7 @@ namespace Game.Scripts
 
         protected override void OnDelayEnded()
         {
-            GameLogic gameLogic = Service.Get<GameLogic>();
+            GameLogic gameLogic = Find.First<GameLogic>();
             GameData.Board board = gameLogic.Board;
             // The grid position is captured before the VFX tile is disposed; the completion
             // callback uses these copies.

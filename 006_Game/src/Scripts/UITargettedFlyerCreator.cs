@@ -3,6 +3,7 @@ namespace Game.Scripts
     using Events;
     using Flyer;
     using Ixtarex.Engine;
+    using Game.Components;
 
     /// <summary>
     /// Sends a flyer from the parent tile to a UI element and plays an impact VFX when it hits.
@@ -33,7 +34,7 @@ namespace Game.Scripts
         public Vector3 FlyerTargetPositionOffset { set => flyerTargetPositionOffset = value; }
         public string ImpactVfxTemplateFilename { set => impactVfxTemplateFilename = value; }
         public EventManager.FlyerParameters FlyerParameters { set => flyerParameters = value; }
-        private Events.EventManager EventManager => Service.Get<Events.EventManager>();
+        private Events.EventManager EventManager => Find.First<Events.EventManager>();
         public override void OnStart()
         {
             InitFlyerTargetWorldPosition();
@@ -68,7 +69,7 @@ namespace Game.Scripts
         {
             // flyerTargetUIPath must be set before OnStart, since the target is resolved only
             // here.
-            Service.Get<ParamTable>().GetFuncs("UI").Invoke(flyerTargetUIPath, (UI ui) =>
+            Find.First<ParamTable>().GetFuncs("UI").Invoke(flyerTargetUIPath, (UI ui) =>
             {
                 Vector3? result = ui.Top.Element.GetScreenCenter();
 

@@ -8,6 +8,7 @@ namespace Game.Scripts.BrokenHeartMechanic
     using Scripts.Events;
     using TapLogic;
     using Utils;
+    using Game.Components;
     using Component = Ixtarex.Engine.Component;
 
     /// <summary>
@@ -238,7 +239,7 @@ namespace Game.Scripts.BrokenHeartMechanic
                 CreateOptions.AutoDisable |
                 CreateOptions.ShouldDestroySeqOnComplete;
 
-            EventManager.Instance.CreateFlyer(ref data, 0);
+            Find.First<EventManager>().CreateFlyer(ref data, 0);
         }
 
         private void DiscardBrokenHearts()

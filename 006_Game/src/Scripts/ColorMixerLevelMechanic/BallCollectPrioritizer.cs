@@ -4,6 +4,7 @@ using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Game.Components;
 using Math = System.Math;
 using static Game.Utils.BallColorUtils;
 
@@ -38,7 +39,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         }
 
         private EventManager EventManager
-            => EventManager.Instance;
+            => Find.First<EventManager>();
 
         #endregion
 

@@ -6,6 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game.Scripts.Conditions.StageConditions;
+using Game.Components;
 
 namespace Game.Scripts.Conditions
 {
@@ -153,7 +154,7 @@ namespace Game.Scripts.Conditions
         [Debug("Level")]
         public static void FailLevel()
         {
-            var gameLogic = GameLogic.Instance;
+            var gameLogic = Find.First<GameLogic>();
 
             if (gameLogic == null)
             {

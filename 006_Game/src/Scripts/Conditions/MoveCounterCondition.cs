@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Newtonsoft.Json;
+using Game.Components;
 
 namespace Game.Scripts.Conditions
 {
@@ -62,7 +63,7 @@ namespace Game.Scripts.Conditions
             }
 
             PropertyChanged -= MoveCounterCondition_PropertyChanged;
-            GameLogic.Instance.RestoreInteractable(nameof(MoveCounterCondition_PropertyChanged));
+            Find.First<GameLogic>().RestoreInteractable(nameof(MoveCounterCondition_PropertyChanged));
         }
     }
 }

@@ -5,6 +5,7 @@ using Game.DataTables;
 using Game.Scripts.Conditions.StageConditions;
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Game.Components;
 
 namespace Game.Scripts.Conditions
 {
@@ -20,7 +21,7 @@ namespace Game.Scripts.Conditions
 
         private Dictionary<string, string> Tags
         {
-            get { return GameLogic.Instance.CampaignLevelSettings.Tags; }
+            get { return Find.First<GameLogic>().CampaignLevelSettings.Tags; }
         }
 
         public bool IsOnStage { get; internal set; }
@@ -97,7 +98,7 @@ namespace Game.Scripts.Conditions
                     collectCounter.TileConditionStarted += OnTileCollectionAnimationStarted;
                     // Subscribed once per matching collectable. OnLevelLoaded only clamps
                     // flyersNum, so repeated calls change nothing further.
-                    GameLogic.Instance.LevelLoaded += OnLevelLoaded;
+                    Find.First<GameLogic>().LevelLoaded += OnLevelLoaded;
 
                     Log($"Collectable {((Component)c).baseGameObject.Name} added for tag {c.CounterTag}");
                     // Adds to any configured value. Counters with NumForWin 10 and 5 raise a
@@ -115,7 +116,7 @@ namespace Game.Scripts.Conditions
         public override void OnStop()
         {
             base.OnStop();
-            GameLogic.Instance.LevelLoaded -= OnLevelLoaded;
+            Find.First<GameLogic>().LevelLoaded -= OnLevelLoaded;
             var collectables = Level.GetComponentsFromHierarchy<ICollectable>();
 
             if (SubTileTypeToCollect == null)
@@ -179,10 +180,10 @@ namespace Game.Scripts.Conditions
             // The extra amount applies only when the level's second tile task names this tag.
             var taskNeededForWin = 0;
 
-            if (GameLogic.Instance.CampaignLevelSettings.TileCollectionTaskSecondCondition &&
-                GameLogic.Instance.CampaignLevelSettings.GetTileCollectionTask() == tagName)
+            if (Find.First<GameLogic>().CampaignLevelSettings.TileCollectionTaskSecondCondition &&
+                Find.First<GameLogic>().CampaignLevelSettings.GetTileCollectionTask() == tagName)
             {
-                taskNeededForWin = GameLogic.Instance.CampaignLevelSettings.TileCollectionTaskNumForWin;
+                taskNeededForWin = Find.First<GameLogic>().CampaignLevelSettings.TileCollectionTaskNumForWin;
             }
 
             if (Level.tilesByTag.ContainsKey(tagName))

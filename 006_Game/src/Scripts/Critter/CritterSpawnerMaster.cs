@@ -26,7 +26,7 @@ namespace Game.Scripts.Critter
         {
             base.OnStart();
 
-            gamelogic = GameLogic.Instance;
+            gamelogic = Find.First<GameLogic>();
             eventManager = gamelogic.EventManager;
             inputHandler = baseGameObject.ParentGameObject.GetComponent<InputHandler>();
 

@@ -4,6 +4,7 @@ using Ixtarex.Util;
 using Game.Scripts.TapLogic;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Game.Components;
 
 namespace Game.Scripts.Destructible
 {
@@ -72,7 +73,7 @@ namespace Game.Scripts.Destructible
 			this.OnHealthReachedZero += this.DestroyItem;
 			// Snaps x and z to the cell offset of the tile's grid position and keeps the current
 			// y.
-			base.Manager.Position = new Vector3(Level.Instance.GetGridCellOffset(this.Tile.GridCellPosition), base.Manager.Position.y, Level.Instance.GetGridCellOffset(this.Tile.GridCellPosition));
+			base.Manager.Position = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.Manager.Position.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
 			// Runs once now, so the item is refreshed even when no later transition event arrives.
 			this.OnLevelTransitionFinished();
 			this.EventManager.LevelTransitionFinished += this.OnLevelTransitionFinished;
@@ -230,7 +231,7 @@ namespace Game.Scripts.Destructible
 			}
 			if (FlyerCreator != null)
 				FlyerCreator.EvaluateAndCreateFlyerIfRequired();
-			Level.Instance.CanInstanceClusterAgain(this.Tile);
+			Find.First<Level>().CanInstanceClusterAgain(this.Tile);
 			// Without healing anims the item is never released here; it only becomes untouchable.
 			if (this.healingAnims != null)
 			{
@@ -299,7 +300,7 @@ namespace Game.Scripts.Destructible
 			}
 			if (this.healingAnims != null)
 			{
-				if (Level.Instance.CanInstanceClusterAgain(this.Tile))
+				if (Find.First<Level>().CanInstanceClusterAgain(this.Tile))
 				{
 					// Spawns a copy of the tile background's second mesh as destruction VFX, so
 					// Meshes needs at least two entries.
@@ -308,7 +309,7 @@ namespace Game.Scripts.Destructible
 					// inline.
 					component2.AccessibleCoroutine(new WaitForSeconds(0f), (System.Action)delegate
 					{
-						Level.Instance.InstantiateBackgroundForOnCycleItems(Tile);
+						Find.First<Level>().InstantiateBackgroundForOnCycleItems(Tile);
 					}, false);
 					// Cleanup and release of the VFX wait until its "meshChanging" clip stops.
 					component2.AccessibleCoroutine(new WaitUntil(() => component2.Manager.IsActive && component2.Manager.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate

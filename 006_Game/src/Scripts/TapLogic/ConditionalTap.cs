@@ -4,6 +4,7 @@ using Game.Utils;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Linq;
+using Game.Components;
 
 namespace Game.Scripts.TapLogic
 {
@@ -40,7 +41,7 @@ namespace Game.Scripts.TapLogic
             // Must sit under a Tile. Otherwise the cast gives null and the subscription below
             // fails.
             tile = Parent as Tile;
-            tapLogic = FindObjectOfType<FreeBlastTapLogic>();
+            tapLogic = Find.First<FreeBlastTapLogic>();
             // Drops this tile's pending timed taps when it is destroyed, so none of them fire for
             // a dead tile.
             tile.OnTileDestroy += _ => tapLogic.RemoveTileFromTimedTaps(tile);

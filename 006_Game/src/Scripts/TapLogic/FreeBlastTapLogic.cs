@@ -75,15 +75,15 @@ namespace Game.Scripts.TapLogic
         {
             // All of these are looked up once here. The update and refresh paths use stagedLevel,
             // level, inputHook and boardEffectManager without null checks.
-            level = FindObjectOfType<Level>();
-            stagedLevel = FindObjectOfType<StagedLevel>();
-            clusterizer = FindObjectOfType<Clusterizer>();
-            inputHook = FindObjectOfType<InputHook>();
-            powerupCombinator = FindObjectOfType<PowerupCombinator>();
-            boardEffectManager = FindObjectOfType<BoardEffectManager>();
-            gameLogic = FindObjectOfType<GameLogic>();
-            gameSettings = FindObjectOfType<GameSettings>();
-            inputHandler = FindObjectOfType<InputHandler>();
+            level = Find.First<Level>();
+            stagedLevel = Find.First<StagedLevel>();
+            clusterizer = Find.First<Clusterizer>();
+            inputHook = Find.First<InputHook>();
+            powerupCombinator = Find.First<PowerupCombinator>();
+            boardEffectManager = Find.First<BoardEffectManager>();
+            gameLogic = Find.First<GameLogic>();
+            gameSettings = Find.First<GameSettings>();
+            inputHandler = Find.First<InputHandler>();
 
             RefreshSelectionTime = gameSettings.MinimumTimeForSelectionRefresh;
 
@@ -275,7 +275,7 @@ namespace Game.Scripts.TapLogic
             foreach (var normalCanceler in tapData.Tile.Children.Filter<NormalCanceler>())
             {
                 // Cancelers on the tile are notified before the tap's action runs.
-                normalCanceler.OnTilesCanceled(tapData.Tile.FindObjectOfType<ConditionalTap>());
+                normalCanceler.OnTilesCanceled(tapData.Tile.GetComponent<ConditionalTap>());
             }
 
             tapData.Action?.Invoke();

@@ -20,9 +20,9 @@ namespace Game.Scripts.TapLogic
         /// </summary>
         protected override void OnStartActionHelper()
         {
-            tapLogic = FindObjectOfType<FreeBlastTapLogic>();
-            level = FindObjectOfType<Level>();
-            inputHandler = FindObjectOfType<InputHandler>();
+            tapLogic = Find.First<FreeBlastTapLogic>();
+            level = Find.First<Level>();
+            inputHandler = Find.First<InputHandler>();
             OnStartMoveHelper();
         }
 

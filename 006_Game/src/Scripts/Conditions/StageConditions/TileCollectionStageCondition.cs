@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Game.Components;
 
 namespace Game.Scripts.Conditions.StageConditions
 {
@@ -17,7 +18,7 @@ namespace Game.Scripts.Conditions.StageConditions
 
         private Dictionary<string, string> Tags
         {
-            get { return GameLogic.Instance.CampaignLevelSettings.Tags; }
+            get { return Find.First<GameLogic>().CampaignLevelSettings.Tags; }
         }
 
         [Category(kConfigCategory)]
@@ -34,7 +35,7 @@ namespace Game.Scripts.Conditions.StageConditions
             // Detaching a handler that was never attached leaves the event unchanged.
             if (RestrictToStage)
             {
-                var taskTileCollectionCondition = GameLogic.Instance.GetTaskTileCollectionCondition(tileTypeToCollect);
+                var taskTileCollectionCondition = Find.First<GameLogic>().GetTaskTileCollectionCondition(tileTypeToCollect);
                 taskTileCollectionCondition.TileConditionFulfilled -= OnTileCollectionAnimationComplete;
                 
                 conditionActive = false;
@@ -50,7 +51,7 @@ namespace Game.Scripts.Conditions.StageConditions
             Progress = 0;
             conditionActive = true;
 
-            var taskTileCollectionCondition = GameLogic.Instance.GetTaskTileCollectionCondition(tileTypeToCollect);
+            var taskTileCollectionCondition = Find.First<GameLogic>().GetTaskTileCollectionCondition(tileTypeToCollect);
             // GetTaskTileCollectionCondition must find a condition for this tag, since its result
             // is used without a check.
             taskTileCollectionCondition.TileConditionFulfilled += OnTileCollectionAnimationComplete;
@@ -61,7 +62,7 @@ namespace Game.Scripts.Conditions.StageConditions
             Vess.Log($"Disable {baseGameObject.Name}");
             conditionActive = false;
 
-            var taskTileCollectionCondition = GameLogic.Instance.GetTaskTileCollectionCondition(tileTypeToCollect);
+            var taskTileCollectionCondition = Find.First<GameLogic>().GetTaskTileCollectionCondition(tileTypeToCollect);
             taskTileCollectionCondition.TileConditionFulfilled -= OnTileCollectionAnimationComplete;
         }
 

@@ -22,7 +22,7 @@ namespace Game.Scripts.Conditions.StageConditions
         
         private Dictionary<string, string> Tags
         {
-            get { return GameLogic.Instance.CampaignLevelSettings.Tags; }
+            get { return Find.First<GameLogic>().CampaignLevelSettings.Tags; }
         }
         
         /// <summary>

@@ -2,6 +2,7 @@ using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
+using Game.Components;
 
 namespace Game.Scripts.TileActions.FlyerCreators
 {
@@ -37,7 +38,7 @@ namespace Game.Scripts.TileActions.FlyerCreators
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ListenTileBeingCollected(bool listen)
 		{
-			EventManager eventManager = EventManager.GetInstance(this);
+			EventManager eventManager = Find.First<EventManager>();
 			if (listen)
 				eventManager.AddTileBeingCollected(OnBeingCollected);
 			else

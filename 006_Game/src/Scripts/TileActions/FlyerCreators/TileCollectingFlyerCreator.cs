@@ -6,6 +6,7 @@ using Ixtarex.Util;
 using static Game.Scripts.Events.EventManager;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using Game.Components;
 
 namespace Game.Scripts.TileActions.FlyerCreators
 {
@@ -31,7 +32,7 @@ namespace Game.Scripts.TileActions.FlyerCreators
 		{
 			// The same flyerParameters go to every flyer, so they must be set before the first
 			// event.
-			EventManager.GetInstance(this).CreateFlyer(flyerParameters);
+			Find.First<EventManager>().CreateFlyer(flyerParameters);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

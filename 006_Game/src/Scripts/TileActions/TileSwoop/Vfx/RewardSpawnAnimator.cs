@@ -8,6 +8,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using Game.Components;
 
 namespace Game.Scripts.TileActions.TileSwoop.Vfx
 {
@@ -19,7 +20,7 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         VfxSettings settings;
-        EventManager EventManager { [MethodImpl(MethodImplOptions.NoInlining)] get { return EventManager.GetInstance(this); } }
+        EventManager EventManager { [MethodImpl(MethodImplOptions.NoInlining)] get { return Find.First<EventManager>(); } }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         GameObject animation;
         /// <summary>

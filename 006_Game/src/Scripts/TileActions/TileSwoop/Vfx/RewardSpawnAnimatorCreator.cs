@@ -8,6 +8,7 @@ using Game.Scripts.TileActions.TileSwoop.Settings;
 using Game.Scripts.TapLogic;
 using System;
 using System.Linq;
+using Game.Components;
 
 namespace Game.Scripts.TileActions.TileSwoop.Vfx
 {
@@ -36,13 +37,13 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
 				ClusterProviderType.TileStrengthening,
 			};
 
-			EventManager.GetInstance(this).SetClusterAvailability(ClusterAvailabilityChanged);
+			Find.First<EventManager>().SetClusterAvailability(ClusterAvailabilityChanged);
 
 			void ClusterAvailabilityChanged(ClusterProviderType providerType, Cluster c)
             {
 				if (!stop.Contains(providerType))
 				{
-					EventManager.GetInstance(this).SetClusterAvailability(ClusterAvailabilityChanged);
+					Find.First<EventManager>().SetClusterAvailability(ClusterAvailabilityChanged);
 				}
 				else
 				{
