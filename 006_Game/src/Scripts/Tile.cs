@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using Game.BoardEffects;
 using Game.Components;
 using Game.Scripts.BoardElements;
@@ -216,6 +217,16 @@ namespace Game.Scripts
 
         private float newOffsetY;
 
+        // the visual objects shown for this tile when it has no meshes container
+        private System.Collections.Generic.List<GameObject> visuals = new System.Collections.Generic.List<GameObject>();
+
+        // the child that holds this tile's meshes, when it has one
+        private GameObject meshesContainer;
+
+        private int currentColorIndex;
+
+        private System.Collections.Generic.List<MaterialComponent> spriteColors = new System.Collections.Generic.List<MaterialComponent>();
+
         // used as detach container in case this tile becomes a container
         private System.Collections.Generic.List<Attachment> attachments;
         
@@ -264,7 +275,7 @@ namespace Game.Scripts
         {
             this.IsTappable = true;
             // TileLightUp is null when the object has no such component.
-            this.TileLightUp = this.GameObject.GetComponentOrNull<BoardEffects.TileLightUp>();
+            this.TileLightUp = this.GameObject.GetComponent<BoardEffects.TileLightUp>();
             
             // The collider is looked up only when it is not cached. OnStop clears the reference,
             // so the next OnCreate looks it up again and adds a BoxCollider2D if none exists.
@@ -280,18 +291,18 @@ namespace Game.Scripts
             // Radius is half the collider's width on x, scaled. For example, Scale.x 2 and Size.x
             // 0.5 give 0.5. The cast requires a BoxCollider2D, and any other collider type throws
             // here.
-            this.Radius = this.collider.gameObject.Scale.x * ((BoxCollider2D)this.collider).Size.x * 0.5f;
+            this.Radius = this.collider.gameObject.WorldScale.x * ((BoxCollider2D)this.collider).Size.x * 0.5f;
 
             if (this.rigidBody == null)
             {
-                this.rigidBody = this.GameObject.GetComponentOrNull<RigidBody2D>();
+                this.rigidBody = this.GameObject.GetComponent<RigidBody2D>();
             }
 
 
             // GetValue(0) throws if there is no MaterialComponent among the children, inactive
             // ones included, so at least one is required. The comparison runs before TileMaterial
             // is reassigned, so a changed material is still detected.
-            Array tileMaterials = this.GameObject.GetComponentsInChildren<MaterialComponent>(true);
+            Array tileMaterials = this.GameObject.GetComponentsInChildren<MaterialComponent>(true).ToArray();
             // In case tile material has changed, reset darkening
             if (this.TileMaterial != (MaterialComponent)tileMaterials.GetValue(0) ||
                 this.currentColorIndex != 0)
@@ -303,7 +314,7 @@ namespace Game.Scripts
 
             this.spriteColors.Clear();
             // The list is cleared first so repeated OnCreate calls do not accumulate entries.
-            this.GameObject.GetComponentsInChildren<MaterialComponent>(true, this.spriteColors);
+            this.spriteColors.AddRange(this.GameObject.GetComponentsInChildren<MaterialComponent>(true));
             // reset values
             this.baseColor = ColorConstants.White;
         }
@@ -395,7 +406,7 @@ namespace Game.Scripts
             {
                 // Only the container moves. The attachment and visual loops below run only when
                 // there is no container.
-                this.meshesContainer.Position = pos;
+                this.meshesContainer.WorldPosition = pos;
                 return;
             }
             // This means there is no mesh container. Meshes are directly attached to the tile gameobject.
@@ -419,7 +430,7 @@ namespace Game.Scripts
                 // Null entries in visuals are skipped rather than dereferenced.
                 if (dobj == null)
                     continue;
-                 dobj.CachedTransform.Position = pos;
+                 dobj.Transform.Position = pos;
             }
         }
 
@@ -466,7 +477,7 @@ namespace Game.Scripts
             // The attachment is unparented before it is removed from the list. A missing list is
             // created, so Detach works before OnStart, and removing an attachment that is not
             // listed does nothing.
-            attachment.CachedTransform.ChangeParent(null);
+            attachment.transform.SetParent((Transform)null, false);
             
             if (this.attachments == null)
                 this.attachments = new System.Collections.Generic.List<Attachment>();
@@ -495,11 +506,11 @@ namespace Game.Scripts
                 
                 // in case we don't preserve position, it'll be placed on top of this
                 if (!preservePosition)
-                    attachment.CachedTransform.ChangeParent(this.GameObject.CachedTransform);
+                    attachment.transform.SetParent(this.GameObject.Transform, false);
                 else
                 {
                     // change parent in world position
-                    attachment.CachedTransform.ChangeParent(this.GameObject.CachedTransform, true);
+                    attachment.transform.SetParent(this.GameObject.Transform, true);
                 }
                 
                 // add/refresh attachment in list
@@ -674,9 +685,9 @@ namespace Game.Scripts
             }
             
             // This part is for tiles that have a meshesContainer child
-            for (int i = 0; i < this.meshesContainer.CachedTransform.Children.Count; i++)
+            for (int i = 0; i < this.meshesContainer.Children.Count; i++)
             {
-                MeshComponent mesh = this.meshesContainer.CachedTransform.Children.GetValue(i).GetComponent<MeshComponent>();
+                MeshComponent mesh = this.meshesContainer.Children[i].GetComponent<MeshComponent>();
                 
                 if (mesh != null)
                 {
@@ -750,7 +761,7 @@ namespace Game.Scripts
                 // position so it sits where the old meshes were. Without a container the object is
                 // neither reparented nor added to visuals.
                 this.meshesContainer.Visible = false;
-                itemToShow.CachedTransform.ChangeParent(this.GameObject.CachedTransform);
+                itemToShow.Transform.SetParent(this.GameObject.Transform, false);
                 itemToShow.LocalPosition = Vector3.zero + this.meshesContainer.LocalPosition;
                 itemToShow.Visible = true;
                 // Set up this new mesh so that it fits the position of the ones we are dropping
@@ -780,7 +791,7 @@ namespace Game.Scripts
             this.attachments.ForEach((x) => 
             {
                 x.SetHolder(null);
-                x.CachedTransform.ChangeParent(null);
+                x.transform.SetParent((Transform)null, false);
             });
             this.attachments.Clear();
             
@@ -791,7 +802,7 @@ namespace Game.Scripts
                 // becomes its own attachment.
                 if (x != this)
                 {
-                    x.CachedTransform.ChangeParent(this.CachedTransform);
+                    x.transform.SetParent(this.transform, false);
                     x.SetHolder(this.GameObject);
                     this.attachments.Add(x);
                 }
@@ -810,7 +821,7 @@ namespace Game.Scripts
                     // We are going to remove the rune tile later, so we don't want to detach the attachments otherwise it destroy them as well
                     return;
                 }
-                x.CachedTransform.ChangeParent(null);
+                x.transform.SetParent((Transform)null, false);
             });
         }
         
@@ -860,7 +871,7 @@ namespace Game.Scripts
                 layers.Add(FixedToFloat.ToFixedFloat(obj.ToString()));
 
             List<MeshRendererComponent> mrc = new List<MeshRendererComponent>();
-            this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true, mrc);
+            mrc.AddRange(this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true));
 
             // With no renderer found, nothing changes.
             if (mrc.Count >= 1)
