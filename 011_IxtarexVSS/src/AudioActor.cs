@@ -160,7 +160,7 @@ namespace Ixtarex.VSS
                 // ones are created without a transform.
                 if (m_canMove)
                 {
-                    VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.Transform.WorldLocation, GameObject.Transform.Forward, GameObject.Transform.Up, GameObject.Transform.Xform.GetScale());
+                    VssInteropApi.ActorPositionInfo parameters = new VssInteropApi.ActorPositionInfo(GameObject.Transform.WorldLocation, GameObject.Transform.Forward, GameObject.Transform.Up, GameObject.Transform.Scale);
 
                     m_id = VssInteropApi.CreateActor(m_templateLabel, null, parameters);
                     // Velocity tracking needs a valid id and is only set up for movable actors.

@@ -19,11 +19,10 @@ using Game.Tracking;
 using Ixtarex.Engine.UI.Diagnostics;
 using Newtonsoft.Json.Linq;
 using Ixtarex.CaptainPlanet;
-using Game.UI;
 using Game.Components;
 using System.Runtime.CompilerServices;
-using Ixtarex.Assets;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+using Game.Levels;
 
 namespace Game.Online
 {

@@ -6,7 +6,6 @@ using System.Reactive.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game.Online;
 using Game.Rewards;
-using Game.SocialEvents.Json;
 using Game.SocialEvents.Rewarding;
 using Newtonsoft.Json.Linq;
 
@@ -21,7 +20,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void AssertMaxOne<T>(IEnumerable<T> events, string name)
         {
-            ContractsDebug.Expect(events.Count() <= 1, message: name + " should only be one at a given moment!");
+            Ixtarex.Logs.Log.Assert(events.Count() <= 1, name + " should only be one at a given moment!");
         }
     }
 }

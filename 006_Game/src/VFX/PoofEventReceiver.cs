@@ -1,4 +1,3 @@
-using Ixtarex.Android;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using System.Linq;
@@ -38,7 +37,7 @@ namespace Game.VFX
         private void PoofEventHandler(object sender, AnimatorEventArgs e)
         {
             // Equals compares case-sensitively.
-            if (e.EventName.Equals(poofEvent))
+            if (e.Name.Equals(poofEvent))
             {
                 // The sound plays before the object is recycled.
                 GameObject.PlaySoundEvent(SoundEvents.BALL_POP_LIMIT);

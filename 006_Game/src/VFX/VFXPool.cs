@@ -1,14 +1,11 @@
 using Game.BoardElements;
 using Game.DataTables;
 using Game.Utils;
-using Ixtarex.Android;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Len;
-using Game.Len;
 using Ixtarex.Templates;
 
 namespace Game.VFX
@@ -131,7 +128,7 @@ namespace Game.VFX
 
         void AnimatorEventHandler(object sender, AnimatorEventArgs e)
         {
-            if (e.EventName.Equals(GameStateManager.DEAD)) {
+            if (e.Name.Equals(GameStateManager.DEAD)) {
                 AddToInternalCollection(e.GameObject);
             }
         }

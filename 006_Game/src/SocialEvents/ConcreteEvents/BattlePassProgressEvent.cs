@@ -3,8 +3,8 @@ using System.Linq;
 using Game.Rewards;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using Ixtarex.Iris.Common;
 using Newtonsoft.Json;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents
 {

@@ -1,4 +1,3 @@
-using Ixtarex.Iris.Common;
 using Game.Rewards;
 using Game.SocialEvents.Scoring;
 using System.Collections.Generic;
@@ -6,6 +5,7 @@ using Ixtarex.Logs;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Game.SocialEvents.Rewarding;
+using Game.SocialEvents.TemplateReaders;
 
 namespace Game.SocialEvents.ConcreteEvents
 {
