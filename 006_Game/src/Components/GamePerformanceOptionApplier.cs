@@ -5,7 +5,7 @@ using Game.Scripts.TileActions.TileSwoop;
 namespace Game.Components
 {
 	/// <summary>
-	/// Listens to performance state changes occuring in <see cref="PerformanceManager"/> and changes the game settings accordingly.
+	/// Listens to performance state changes occuring in <see cref="PerformanceOptionSystem"/> and changes the game settings accordingly.
 	/// </summary>
 	[Component("Components/Game performance option applier", false)]
 	public class GamePerformanceOptionApplier : Component, IPerformanceOptionApplier, IFastAccess
@@ -58,12 +58,39 @@ namespace Game.Components
 		{
 			// Registered for its whole lifetime; the removal in OnDestroy must stay paired with
 			// this call, so the manager doesn't keep applying options to a destroyed component.
-			PerformanceManager.Instance.AddPerformanceOptionApplier(this);
+			GameApplication.Instance.FindSystem<PerformanceOptionSystem>().AddApplier(this);
 		}
 
 		protected override void OnDestroy()
 		{
-			PerformanceManager.Instance.RemovePerformanceOptionApplier(this);
+			GameApplication.Instance.FindSystem<PerformanceOptionSystem>().RemoveApplier(this);
+		}
+
+		/// <summary>
+		/// Takes the game's settings among the options; the others are left to their own appliers.
+		/// </summary>
+		public bool ApplyPerformanceOption(string setting, object value)
+		{
+			switch (setting)
+			{
+				case kEnableBoardEdgeFadeParameter:
+					EnableBoardEdgeFade = System.Convert.ToBoolean(value);
+					return true;
+				case kVfxQualityParameter:
+					VfxQuality = System.Convert.ToInt32(value);
+					return true;
+				case kPrepoolTileRoundParameter:
+					PrepoolTileRound = System.Convert.ToInt32(value);
+					return true;
+				case kOptimizedComponentUpdateCooldown:
+					OptimizedComponentUpdateCooldown = System.Convert.ToInt32(value);
+					return true;
+				case kRenderScaleFactorParameter:
+					RenderScaleFactor = System.Convert.ToSingle(value);
+					return true;
+				default:
+					return false;
+			}
 		}
 	}
 }
