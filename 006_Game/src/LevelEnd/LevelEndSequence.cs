@@ -239,7 +239,7 @@ namespace Game.LevelEnd
             if(reward.Reward.RewardType != RewardType.Currency)
                 return;
 
-            var amount = reward.Quantity;
+            var amount = reward.Amount;
             if(amount < 1)
                 return;
 

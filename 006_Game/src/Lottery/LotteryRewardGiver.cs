@@ -66,7 +66,7 @@ namespace Game.Lottery
         /// </summary>
         protected override void TrackReward(QuantifiedReward reward)
         {
-            reward.Reward.Do(reward.Quantity);
+            reward.Reward.Do(reward.Amount);
         }
     }
 }
