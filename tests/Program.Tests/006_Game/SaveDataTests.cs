@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 using Game.Levels;
+using Game.PostProgress;
+using Game.SideProgress;
 using Game.SaveData;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -37,6 +41,37 @@ namespace Program.Tests.GameModel
 			Assert.Contains("t1", read.PendingTransactions);
 			Assert.Equal(2, read.RateGame.NumberOfAttempts);
 			Assert.Null(read.HourlyReward);
+		}
+
+		[Fact]
+		public void SetsReadIntoHeldDataReplaceItsOwnAndStatesAreWrittenByName()
+		{
+			var levels = new PostProgressLevelsSaveData
+			{
+				CurrentLevels = new HashSet<string> { "a", "b" },
+				PostProgressState = PostProgressState.MayNeedNewLevels,
+				LastFinishedLevelDate = new DateTimeOffset(2026, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)),
+			};
+			var events = new SideProgressEventSaveData
+			{
+				ParticipatedEventNames = new HashSet<string> { "spring" },
+				EventCheckState = EventState.Claimed,
+			};
+			string levelsJson = JsonConvert.SerializeObject(levels);
+			string eventsJson = JsonConvert.SerializeObject(events);
+			Assert.Equal("MayNeedNewLevels", (string)JObject.Parse(levelsJson)["PostProgressState"]);
+			Assert.Equal("Claimed", (string)JObject.Parse(eventsJson)["EventCheckState"]);
+
+			var heldLevels = new PostProgressLevelsSaveData { CurrentLevels = new HashSet<string> { "stale" } };
+			var heldEvents = new SideProgressEventSaveData { ParticipatedEventNames = new HashSet<string> { "winter" } };
+			JsonConvert.PopulateObject(levelsJson, heldLevels);
+			JsonConvert.PopulateObject(eventsJson, heldEvents);
+
+			Assert.Equal(new[] { "a", "b" }, heldLevels.CurrentLevels.OrderBy(level => level));
+			Assert.Equal(PostProgressState.MayNeedNewLevels, heldLevels.PostProgressState);
+			Assert.Equal(TimeSpan.FromHours(2), heldLevels.LastFinishedLevelDate.Offset);
+			Assert.Equal(new[] { "spring" }, heldEvents.ParticipatedEventNames);
+			Assert.Equal(EventState.Claimed, heldEvents.EventCheckState);
 		}
 	}
 }
