@@ -28,6 +28,10 @@ namespace Program.Tests.Engine
 		{
 		}
 
+		class Marked : TagComponent
+		{
+		}
+
 		public GameObjectTests()
 		{
 			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
@@ -126,6 +130,24 @@ namespace Program.Tests.Engine
 			var array = new TArray(name);
 			array.SetNode("0", item);
 			return array;
+		}
+	
+		[Fact]
+		public void ATagComponentMarksItsObjectForTheLookupsUpAndDown()
+		{
+			var root = new GameObject("root");
+			Func<GameObject, string, GameObject> under = (parent, name) => { var child = new GameObject(name); parent.AddChild(child); return child; };
+			var tagged = under(root, "tagged");
+			var below = under(tagged, "below");
+			under(root, "plain");
+			var marker = tagged.AddComponent<Marked>();
+
+			Assert.Equal(new[] { tagged }, root.ChildrenWithTag<Marked>());
+			Assert.Equal(new[] { tagged, below }, root.ChildrenWithTag<Marked>(defaultTagged: true));
+			Assert.Equal(new[] { tagged }, below.ParentWithTag<Marked>());
+
+			tagged.RemoveComponent(marker);
+			Assert.Empty(root.ChildrenWithTag<Marked>());
 		}
 	}
 }
