@@ -11,6 +11,8 @@ namespace Game.SocialEvents.Types
     /// </summary>
     public abstract class LeaderboardReward
     {
+        public const string kGifts = "gifts";
+
         protected LeaderboardReward(JToken gifts)
         {
         }
@@ -34,6 +36,10 @@ namespace Game.SocialEvents.Types
     /// </summary>
     public class RankedReward : LeaderboardReward
     {
+        public const string kRank = "rank";
+        public const string kRankTo = "rank_to";
+        public const string kMinimumScore = "min_score";
+
         private readonly int from;
 
         private readonly int to;
@@ -45,6 +51,15 @@ namespace Game.SocialEvents.Types
             this.from = from;
             this.to = to;
             this.minimumScore = minimumScore;
+        }
+
+        /// <summary>
+        /// One tier as the server sends it: the first rank, the last rank (the first when absent)
+        /// and the minimum score (0 when absent).
+        /// </summary>
+        public RankedReward(JObject reward)
+            : this(reward[kGifts], reward.Value<int>(kRank), reward.Value<int?>(kRankTo) ?? reward.Value<int>(kRank), reward.Value<int?>(kMinimumScore) ?? 0)
+        {
         }
 
         public int From
@@ -71,11 +86,20 @@ namespace Game.SocialEvents.Types
     /// </summary>
     public class PercentileReward : LeaderboardReward
     {
+        public const string kPercentile = "percentile";
+
         private readonly int percentile;
 
         public PercentileReward(JToken gifts, int percentile) : base(gifts)
         {
             this.percentile = percentile;
+        }
+
+        /// <summary>
+        /// One tier as the server sends it, its percentile under kPercentile.
+        /// </summary>
+        public PercentileReward(JObject reward) : this(reward[kGifts], reward.Value<int>(kPercentile))
+        {
         }
 
         public int Percentile
