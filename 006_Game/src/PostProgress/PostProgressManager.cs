@@ -177,7 +177,7 @@ namespace Game.PostProgress
                 }
                 else
                 {
-                    Debug.LogWarning($"PostProgressLevels Custom body null");
+                    Log.Warning($"PostProgressLevels Custom body null");
                 }
             }
 

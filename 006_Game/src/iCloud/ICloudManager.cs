@@ -214,7 +214,7 @@ namespace Game.iCloud
                 // restarted through the normal branch.
                 if (AccountChanged)
                 {
-                    Debug.Log("** User's cloud setting had changed. Overide all cloud data with local data.");
+                    Log.Info("** User's cloud setting had changed. Overide all cloud data with local data.");
 
                     // perform a save the the current ones
                     for (var i = 0; i < iCloudLocalSaveData.MaxIndex; ++i)
@@ -266,18 +266,18 @@ namespace Game.iCloud
                     {
                         saveDataList[i] = new LoadedSaveData(i, fileName);
 
-                        Debug.Log("TESTING CLOUD SAVE STATUS 3.5");
+                        Log.Info("TESTING CLOUD SAVE STATUS 3.5");
                         // Empty data means the slot has no cloud copy. iCloudSaveData stays null,
                         // so the conflict pass skips this slot.
                         if (string.IsNullOrEmpty(data))
                         {
-                            Debug.Log("data is empty");
+                            Log.Info("data is empty");
                             saveDataList[i].iCloudSaveData = null;
                             saveDataList[i].IsConflict = false;
                         }
                         else if (data.StartsWith("[") && data.EndsWith("]"))
                         {
-                            Debug.Log("data is an array");
+                            Log.Info("data is an array");
                             var dataArray = JArray.Parse(data);
 
                             var parents = new JArray();
@@ -285,7 +285,7 @@ namespace Game.iCloud
                             foreach (var value in dataArray)
                             {
                                 var jsonObject = JObject.Parse((string)value);
-                                Debug.Log($"data has value {jsonObject != null}");
+                                Log.Info($"data has value {jsonObject != null}");
                                 parents.Add(jsonObject);
                             }
 
@@ -293,20 +293,20 @@ namespace Game.iCloud
 
                             var JsonData = new JObject {{"jsonData", data}};
                             
-                            Debug.Log($"json data is {JsonData}");
+                            Log.Info($"json data is {JsonData}");
 
                             saveDataList[i].iCloudSaveData = JsonData;
                             saveDataList[i].IsConflict = true; // check for conflict later
                         }
 						else
                         {
-                            Debug.Log("data is an object");
+                            Log.Info("data is an object");
 
                             var dataObj = JObject.Parse(data);
                             saveDataList[i].iCloudSaveData = dataObj;
                             saveDataList[i].IsConflict = false;
                             
-                            Debug.Log($"data has value {dataObj != null}");
+                            Log.Info($"data has value {dataObj != null}");
                         }
 
                         // Counted once per matched slot, and break stops after the first match.
@@ -379,7 +379,7 @@ namespace Game.iCloud
                             else
                             {
                                 // clean up the corrupted json.
-                                Debug.Log("Local save found cloud corrupted. clean up the corrput data");
+                                Log.Info("Local save found cloud corrupted. clean up the corrput data");
 
                                 // A corrupt cloud file is paired with local progress: the local
                                 // data is staged as the override, then the cloud file is deleted.
@@ -415,7 +415,7 @@ namespace Game.iCloud
                             else
                             {
                                 // We have local save so we skip now
-                                Debug.Log("Local save found cloud empty, skip local save deletion");
+                                Log.Info("Local save found cloud empty, skip local save deletion");
 
                                 // Only one override is held, so if several empty slots qualify,
                                 // only the last one staged remains.
@@ -427,7 +427,7 @@ namespace Game.iCloud
 
                                 fileNameToOverride = saveDataList[i].fileName;
                                 overrideInProcess = true;
-                                Debug.Log("Found cloud empty override it with the local data!");
+                                Log.Info("Found cloud empty override it with the local data!");
                             }
                         }
                     }
@@ -519,22 +519,22 @@ namespace Game.iCloud
                 var result = await task.Task;
                 if (result == false)
                 {
-                    Debug.Log("Skipping download data...failed");
+                    Log.Info("Skipping download data...failed");
                     return;
                 }
             }
             // go ahead and send this
             try
             {
-                Debug.Log($"Skipping download data ...");
+                Log.Info($"Skipping download data ...");
                 LoadSaveDataCompleted = true;
                 // Null data takes the empty branch of ListenLoadCallback and counts as one slot.
                 ListenLoadCallback(true, GetComponent<iCloudLocalSaveData>().SaveDataPathDefault, null); 
-                Debug.Log($"Skipping download data ...completed.");
+                Log.Info($"Skipping download data ...completed.");
             }
             catch (Exception e)
             {
-                Debug.Log($"Skipping download data ...completed with error: {e.Message}.");
+                Log.Info($"Skipping download data ...completed with error: {e.Message}.");
             }
         }
 
@@ -587,7 +587,7 @@ namespace Game.iCloud
                 return;
             }
 
-            Debug.Log("Deleting Cloud Data:" + fileName);
+            Log.Info("Deleting Cloud Data:" + fileName);
             Ixtarex.CaptainPlanet.CaptainPlanet.DeleteData(fileName, DeleteCallbackFunc);
         }
 
@@ -642,14 +642,14 @@ namespace Game.iCloud
             // Results for other files are dropped, and the handler stays installed for the target.
             if (!fileNameDeleteTarget.Equals(fileName))
             {
-                Debug.Log("[CloudSaveLoadManager] Got Delete Callback is not matched to the target to delete!");
+                Log.Info("[CloudSaveLoadManager] Got Delete Callback is not matched to the target to delete!");
                 return;
             }
 
 
             if (status)
             {
-                Debug.Log("sent success msg for delete method");
+                Log.Info("sent success msg for delete method");
                 DeleteSaveDataCompleted = true;
                 // Success is reported as "SUCCESS_" followed by the file name, which is why
                 // callers test StartsWith("SUCCESS"). The handler fires once.
@@ -721,7 +721,7 @@ namespace Game.iCloud
                 if (fileName == null)
                     fileName = iCloudLocalSaveData.SaveDataPathDefault;
 
-                Debug.Log("Start loading data from cloud: " + System.DateTime.Now.ToShortTimeString());
+                Log.Info("Start loading data from cloud: " + System.DateTime.Now.ToShortTimeString());
                 Ixtarex.CaptainPlanet.CaptainPlanet.LoadData(fileName, LoadCallbackFunc);
             }
         }
@@ -745,7 +745,7 @@ namespace Game.iCloud
             {
                 if (result.StartsWith("SUCCESS"))
                 {
-                    Debug.Log("Done send success msg for delete!!!");
+                    Log.Info("Done send success msg for delete!!!");
                     task.SetResult(true);
                 }
                 else
@@ -763,7 +763,7 @@ namespace Game.iCloud
             bool deleted = await task.Task;
             if (deleted)
             {
-                Debug.Log("Start Load After delete: " + System.DateTime.Now.ToShortTimeString());
+                Log.Info("Start Load After delete: " + System.DateTime.Now.ToShortTimeString());
                 // The reload goes through LoadCallbackFunc, so it also feeds ListenLoadCallback
                 // and its counter.
                 Ixtarex.CaptainPlanet.CaptainPlanet.LoadData(fileName, LoadCallbackFunc);
@@ -777,13 +777,13 @@ namespace Game.iCloud
         [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void SaveCallbackFunc(bool status, string filename, string data)
         {
-            Debug.Log("SaveCallbackFunc -> status " + status);
+            Log.Info("SaveCallbackFunc -> status " + status);
 
             // Only a failure with error text is treated as failed. A false status with empty data
             // goes through the success path.
             if (status == false && !String.IsNullOrEmpty(data))
             {
-				Debug.LogError($"Save Data Failed: Status: {status} - FileName: {filename} - Error: {data}");
+				Log.Error($"Save Data Failed: Status: {status} - FileName: {filename} - Error: {data}");
             }
             else
             {
@@ -819,7 +819,7 @@ namespace Game.iCloud
                     && !cloudManagerListener.IsAllowToProcessCloudSave)
                 {
                     // only process sample data only
-                    Debug.Log($"cloud manager is in restore case, no sync up all, will wait user pick");
+                    Log.Info($"cloud manager is in restore case, no sync up all, will wait user pick");
                 }
                 else if (cloudManagerListener != null)
                 {
@@ -847,7 +847,7 @@ namespace Game.iCloud
                             : ePlayerLevelProfileBackupTag.ONLYSAMPLE;
                     }
 
-                    Debug.Log(
+                    Log.Info(
                         $"cloud manager -> after save target, do start sync up all profiles as {eBackupTag.ToString()}");
                     cloudManagerListener.StartBackupSelectedPlayerProfile(eBackupTag);
                 }
@@ -883,11 +883,11 @@ namespace Game.iCloud
                 var cloudLocalSaveData = AppSettings.Instance.GetComponent<iCloudLocalSaveData>();
 
                 if (cloudLocalSaveData != null)
-                    Debug.Log($"testing Debug.Logs:_lastSendErrors:{cloudLocalSaveData.lastSendErrors}");
+                    Log.Info($"testing Debug.Logs:_lastSendErrors:{cloudLocalSaveData.lastSendErrors}");
 
                 if (cloudLocalSaveData != null)
                     {
-                        Debug.Log($"Force Destroying NewBackButtonFunc Script With the following filename {filename}");
+                        Log.Info($"Force Destroying NewBackButtonFunc Script With the following filename {filename}");
                         // Removes this file's "name," entry from the comma-separated error list.
                         cloudLocalSaveData.lastSendErrors =
                             cloudLocalSaveData.lastSendErrors.Replace($"{filename},", "");
@@ -909,7 +909,7 @@ namespace Game.iCloud
             if(filename == ePlayerLevelTags.MetalLevelLastSynced.ToString())
             {
                 MetalLevelLastSyncedCloudDataRetrieved = true;
-                Debug.Log($"received data status: {status} - filename: {filename}");
+                Log.Info($"received data status: {status} - filename: {filename}");
                 // The metal level refresh runs only once, and only in GAMEPLAY mode.
                 if (bMetalLevelLastSyncedData == false && AppSettings.Instance.GameMode == AppGameMode.GAMEPLAY)
                 {
@@ -921,10 +921,10 @@ namespace Game.iCloud
             if(filename == ePlayerLevelTags.EvoSettings.ToString())
             {
                 EvoLevelLastSyncedCloudDataRetrieved = true;
-                Debug.Log($"received data status: {status} - filename: {filename}");
+                Log.Info($"received data status: {status} - filename: {filename}");
                 return;
             }
-            Debug.Log($"received data status: {status} - filename: {filename}");
+            Log.Info($"received data status: {status} - filename: {filename}");
 
             var icloudInstance = SettingsManager.Instance.GetComponent<ICloudManager>();
             string loadId = null;
@@ -965,7 +965,7 @@ namespace Game.iCloud
                     $"Load_{Settings.CleanLogDataString(loadId)}_Exception_{data}");
             }
 
-            Debug.Log("LoadCallbackFunc Side");
+            Log.Info("LoadCallbackFunc Side");
 
             // Only index 0 is filled. The array is local and is used only for the reports below.
             LoadedSaveData[] saveDataList = new LoadedSaveData[100];
@@ -988,7 +988,7 @@ namespace Game.iCloud
                 }
                 else if (data.StartsWith("[") && data.EndsWith("]"))
                 {
-                    Debug.Log("TESTING CLOUD SAVE STATUS ARRAY");
+                    Log.Info("TESTING CLOUD SAVE STATUS ARRAY");
                     var dataArray = JArray.Parse(data);
                     var parents = new JArray();
 
@@ -1016,10 +1016,10 @@ namespace Game.iCloud
                 }
                 catch (Exception exception)
                 {
-                    Debug.LogError("first time boot -> " + exception.StackTrace);
+                    Log.Error("first time boot -> " + exception.StackTrace);
                 }
 
-                Debug.Log("SUCCESS");
+                Log.Info("SUCCESS");
             }
             else
             {
@@ -1036,7 +1036,7 @@ namespace Game.iCloud
                     // for null error, ignore since there is no download event
                     if (data.Contains("NSUnderlyingError=0x155fbab30"))
                     {
-                        Debug.Log("SWTCH BASED QUIT CALLED");
+                        Log.Info("SWTCH BASED QUIT CALLED");
                         DataReportManager.ReportSaveDataCloudAccessNotAvailable(Settings.CleanLogDataString(loadId));
                     }
                     else if (data.Contains("NSUnderlyingError=0x16e332b30"))
@@ -1051,7 +1051,7 @@ namespace Game.iCloud
                     {
                         // if empty allow re-calling for download
                         DataReportManager.ReportSaveDataCloudReDownload(Settings.CleanLogDataString(loadId));
-                        Debug.Log("DEVICE HAS NO DATA OR CORRUPT DATA");
+                        Log.Info("DEVICE HAS NO DATA OR CORRUPT DATA");
                     }
                     else
                     {
@@ -1061,11 +1061,11 @@ namespace Game.iCloud
                     }
                 }
 
-                Debug.Log("FAILED");
+                Log.Info("FAILED");
                 DataReportManager.ReportSaveDataCloudFailed($"{(int.TryParse(filename, out _) ? filename : loadId)}_LoadFailed");
             }
 
-            Debug.Log("TESTING CLOUD SAVE STATUS 3");
+            Log.Info("TESTING CLOUD SAVE STATUS 3");
             // Every result is forwarded after reporting, successful or not.
             icloudInstance.ListenLoadCallback(status, filename, data);
         }
@@ -1076,11 +1076,11 @@ namespace Game.iCloud
         {
             if (status)
             {
-                Debug.Log("save to cloud success");
+                Log.Info("save to cloud success");
             }
             else
             {
-                Debug.Log($"save to cloud error: {data}");
+                Log.Info($"save to cloud error: {data}");
             }
 
             #region Handle Listener here
@@ -1095,7 +1095,7 @@ namespace Game.iCloud
                 !cloudManagerListener.IsAllowToProcessCloudSave)
             {
                 // listener will process, no need to do anything here
-                Debug.Log($"processing delete all profile has been handled by listener");
+                Log.Info($"processing delete all profile has been handled by listener");
             }
             else
             {
@@ -1110,7 +1110,7 @@ namespace Game.iCloud
         [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void UserChangesCallbackFunc(bool status, string filename, string data)
         {
-            Debug.Log($"user settings change ok");
+            Log.Info($"user settings change ok");
             var iCloudComponent = SettingsManager.Instance.GetComponent<ICloudManager>();
             // this part will always be performed
             iCloudComponent.AccountChangesCallback();

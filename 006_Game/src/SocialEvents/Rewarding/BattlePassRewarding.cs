@@ -10,6 +10,7 @@ using Game.SocialEvents.TemplateReaders;
 using Game.SideProgress;
 using Game.SideProgress.BattlePass;
 using Game.Tracking;
+using Ixtarex.Logs;
 
 namespace Game.SocialEvents.Rewarding
 {
@@ -260,8 +261,8 @@ namespace Game.SocialEvents.Rewarding
                     QuantifiedReward freeReward = rewardTierData.RewardTwo;
                     QuantifiedReward paidReward = rewardTierData.RewardOne;
 
-                    Debug.Assert(freeReward != null, "Tier(" + tierIdx + ") FreeCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.EventConfigName + "/Tiers[" + tierIdx + "]/free_reward !");
-                    Debug.Assert(paidReward != null, "Tier(" + tierIdx + ") PremiumCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.EventConfigName + "/Tiers[" + tierIdx + "]/premium_reward !");
+                    Log.Assert(freeReward != null, "Tier(" + tierIdx + ") FreeCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.EventConfigName + "/Tiers[" + tierIdx + "]/free_reward !");
+                    Log.Assert(paidReward != null, "Tier(" + tierIdx + ") PremiumCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.EventConfigName + "/Tiers[" + tierIdx + "]/premium_reward !");
                 
                     // Tiers are still yielded when a reward is null.
                     yield return new Tier(freeReward, paidReward, rewardTierData.RequiredTokens, freeRewardGranted, paidRewardGranted,
