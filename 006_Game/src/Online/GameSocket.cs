@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -94,6 +95,61 @@ namespace Game.Online
 		{
 		}
 
+		/// <summary>
+		/// Writes one message as a frame: the header (NetworkMessage's layout, numbers low byte
+		/// first) and then its payload.
+		/// </summary>
+		public void Send(NetworkMessage msg)
+		{
+			byte[] payload = msg.SerializePayload();
+			byte[] frame = new byte[NetworkMessage.k_HeadSize + payload.Length];
+			frame[NetworkMessage.k_HeadStartByteOffset] = NetworkMessage.k_HeadStartByte;
+			BinaryPrimitives.WriteUInt16LittleEndian(frame.AsSpan(NetworkMessage.k_HeadMessageTypeOffset), msg.Id);
+			BinaryPrimitives.WriteUInt32LittleEndian(frame.AsSpan(NetworkMessage.k_HeadPayloadLengthOffset), (uint)payload.Length);
+			BinaryPrimitives.WriteUInt32LittleEndian(frame.AsSpan(NetworkMessage.k_HeadTimeStampOffset), msg.Timestamp);
+			BinaryPrimitives.WriteUInt32LittleEndian(frame.AsSpan(NetworkMessage.k_HeadIndexOffset), msg.Index);
+			BinaryPrimitives.WriteUInt32LittleEndian(frame.AsSpan(NetworkMessage.k_HeadRpcKeyOffset), msg.RpcKey);
+			payload.CopyTo(frame, NetworkMessage.k_HeadSize);
+
+			if (frame.Length > MAX_SEND_MESSAGE_SIZE)
+			{
+				throw new MalformedNetworkMessageException(msg.Id);
+			}
+
+			this.stream.Write(frame, 0, frame.Length);
+		}
+
+		/// <summary>
+		/// Reads one frame as Send writes it: the header, then a payload that holds the JSON text.
+		/// A frame without the start byte, shorter than its header says, or without a text payload
+		/// is malformed.
+		/// </summary>
+		public static JObject ParseIncomingJson(byte[] buffer, int count)
+		{
+			if (count < NetworkMessage.k_HeadSize || buffer[NetworkMessage.k_HeadStartByteOffset] != NetworkMessage.k_HeadStartByte)
+			{
+				throw new MalformedNetworkMessageException();
+			}
+
+			ushort type = BinaryPrimitives.ReadUInt16LittleEndian(buffer.AsSpan(NetworkMessage.k_HeadMessageTypeOffset));
+			uint length = BinaryPrimitives.ReadUInt32LittleEndian(buffer.AsSpan(NetworkMessage.k_HeadPayloadLengthOffset));
+			if (length > count - NetworkMessage.k_HeadSize)
+			{
+				throw new MalformedNetworkMessageException(type);
+			}
+
+			using (NetworkByteStream payload = new NetworkByteStream(buffer.AsSpan(NetworkMessage.k_HeadSize, (int)length).ToArray(), (int)length))
+			{
+				string json = payload.ReadString();
+				if (json == null)
+				{
+					throw new MalformedNetworkMessageException(type);
+				}
+
+				return JObject.Parse(json);
+			}
+		}
+
         [Debug("Online")]
         public static bool Recording
         {
@@ -124,7 +180,7 @@ namespace Game.Online
                 // spaces. A repeated type overwrites its earlier entry, and every send overwrites
                 // "catch".
                 if (msg != null)
-                    recordLog[msg.GetType().Name + "               ".Substring(Math.Min(msg.GetType().Name.Length, 15))] = $"INCOMING: {DateTime.Now:T} - {msg.id_message} - ({msg.Version})!!! {msg.Serialize()}";
+                    recordLog[msg.GetType().Name + "               ".Substring(Math.Min(msg.GetType().Name.Length, 15))] = $"INCOMING: {DateTime.Now:T} - {msg.Id} - ({msg.Index})!!! {msg.Serialize()}";
                 else if (nbs != null)
                     recordLog["catch"] = $"SEND: {DateTime.Now:T} {System.Text.Encoding.Default.GetString(nbs.Buffer)}";
             }

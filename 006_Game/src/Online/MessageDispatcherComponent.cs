@@ -60,7 +60,7 @@ namespace Game.Online {
         }
 
         private void InvalidMessageHandler(NetworkMessage msg) {
-            NetDebug.LogError("Invalid msg received " + msg.Type+" User "+msg.OwnerId);
+            Log.Error("Invalid msg received " + msg.Id+" User "+msg.OwnerId);
             
         }
 
@@ -71,22 +71,22 @@ namespace Game.Online {
 
             while(IncommingMessages.Count > 0 && processed < MAX_PROCESSED_MESSAGE_PER_FRAME) {
                 NetworkMessage msg = IncommingMessages.Peek();
-                ENetworkMessageType type = (ENetworkMessageType)msg.Type;
-                NetDebug.Log("[TODO] Process message: " + type);
+                ENetworkMessageType type = (ENetworkMessageType)msg.Id;
+                Log.Debug("[TODO] Process message: " + type);
                 if(!entries.TryGetValue(type, out var entry)) {
-                    NetDebug.LogWarning($"Unkown message received {type}");
+                    Log.Warning($"Unkown message received {type}");
                     break;
                 }
 
-                if(msg.RPCIndex != 0) {
-                    if(rpcHooks.ContainsKey(msg.RPCIndex)) {
-                        rpcHooks[msg.RPCIndex].SetResult(msg);
-                        rpcHooks.Remove(msg.RPCIndex);
+                if(msg.RpcKey != 0) {
+                    if(rpcHooks.ContainsKey(msg.RpcKey)) {
+                        rpcHooks[msg.RpcKey].SetResult(msg);
+                        rpcHooks.Remove(msg.RpcKey);
                         IncommingMessages.Dequeue();
                         msg.Dispose();
                         continue;
                     }else {
-                        NetDebug.LogWarning($"Unkown msg.RPCIndex {msg.RPCIndex}");
+                        Log.Warning($"Unkown msg.RpcKey {msg.RpcKey}");
                         break;
                     }
                 }
@@ -105,7 +105,7 @@ namespace Game.Online {
             EasyOnlineComponent.EConnectionStatus connectionStatus = EasyOnlineComponent.Instance.connectionStatus;
             if(connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTED && connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTING) {
                 if(!await EasyOnlineComponent.Instance.EnsureConnectedAsync()) {
-                    NetDebug.LogError("Cannot connect to socket");
+                    Log.Error("Cannot connect to socket");
                     return;
                 }
             }
@@ -130,7 +130,7 @@ namespace Game.Online {
             if(connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTED && connectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTING) {
                 bool success = await EasyOnlineComponent.Instance.EnsureConnectedAsync();
                 if(!success) {
-                    NetDebug.LogError("Cannot connect to socket");
+                    Log.Error("Cannot connect to socket");
                     return null;
                 }
             }
@@ -140,7 +140,7 @@ namespace Game.Online {
             Stopwatch time = Stopwatch.StartNew();
 
             var rpcIndex = ++messageCounter;
-            msg.RPCIndex = rpcIndex;
+            msg.SetInternals(msg.Name, msg.Id, msg.Size, msg.Timestamp, msg.Index, rpcIndex, msg.MakeDirt, msg.CacheDuringLogin);
             rpcHooks.Add(rpcIndex, tcs);
             SendMessage(msg);
 
@@ -151,9 +151,9 @@ namespace Game.Online {
 
 #if I2_CLIENT && DEBUG_MESSAGE_RECEIVED
         if(time.ElapsedMilliseconds >= 1000) {
-            NetDebug.LogWarning(string.Format("{0} to server took {1}ms", ((NetworkMessageType)msg.Type).ToString(), time.ElapsedMilliseconds));
+            Log.Warning(string.Format("{0} to server took {1}ms", ((NetworkMessageType)msg.Type).ToString(), time.ElapsedMilliseconds));
         } else {
-            NetDebug.Log(string.Format("{0} to server took {1}ms", ((NetworkMessageType)msg.Type).ToString(), time.ElapsedMilliseconds));
+            Log.Debug(string.Format("{0} to server took {1}ms", ((NetworkMessageType)msg.Type).ToString(), time.ElapsedMilliseconds));
         }
 #endif
 
@@ -171,7 +171,7 @@ namespace Game.Online {
                 NetworkMessage response = await SendMessageWaitResponse(msg, 3 * 1000);
                 return response != null;
             } catch(Exception e) {
-                NetDebug.LogError("Cannot send cached message " + msg.Type + ": " + e.Message);
+                Log.Error("Cannot send cached message " + msg.Id + ": " + e.Message);
                 return false;
             }
         }
@@ -189,12 +189,12 @@ namespace Game.Online {
 
             bool dirtCheck;
             foreach(NetworkMessage msg in cachedMessages) {
-                ENetworkMessageType type = (ENetworkMessageType)msg.Type;
+                ENetworkMessageType type = (ENetworkMessageType)msg.Id;
 
                 if(entries.TryGetValue(type, out var entry)) {
                     dirtCheck = entry.makeSaveDirty;
                 } else {
-                    NetDebug.LogWarning($"Message type {msg.Type} is not registered, cannot determine save dirty for this message");
+                    Log.Warning($"Message type {msg.Id} is not registered, cannot determine save dirty for this message");
                     dirtCheck = false;
                 }
 
@@ -224,19 +224,19 @@ namespace Game.Online {
             async void OnNewConfigFromHestiaProcess(string newConfigUrl) {
                 if (newConfigUrl == null) {
                     string log = $"[HestiaConfigMessageHandler]  {"Failed to get first new config"}";
-                    NetDebug.LogError(log);
+                    Log.Error(log);
                     return;
                 }
                 JObject json = JObject.Parse(newConfigUrl);
                 if (json["current_version"] == null) {
                     string log = $"[HestiaConfigMessageHandler] {"New Config Parsing Failed"}\n{"Key current_version is missing"}";
-                    NetDebug.LogError(log);
+                    Log.Error(log);
                     return;
                 }
 
                 if (json["current_url"] == null) {
                     string log = $"[HestiaConfigMessageHandler] {"New Config Parsing Failed"}\n{"Key current_url is missing"}";
-                    NetDebug.LogError(log);
+                    Log.Error(log);
                     return;
                 }
                 
@@ -256,22 +256,22 @@ namespace Game.Online {
                     var player = CurrentPlayer.Instance;
                     if (player != null) {
                         if (player.CachedConfigVersion == 0) {
-                            NetDebug.Log("Cached Config Version is 0, this is a new player");
+                            Log.Debug("Cached Config Version is 0, this is a new player");
                             player.CachedConfigVersion = EasyOnlineComponent.Instance.dataOnline.config_version;
                         }
                         player.ConfigVersion = versionNumber;
                         
-                        NetDebug.Log(("config_version", player.ConfigVersion));
+                        Log.Debug(("config_version", player.ConfigVersion));
                     }
                 }
                 
-                NetDebug.Log($" DataOnlineComponent.configUrl : {configUrl}");
-                NetDebug.Log($"version number : {versionNumber}");
+                Log.Debug($" DataOnlineComponent.configUrl : {configUrl}");
+                Log.Debug($"version number : {versionNumber}");
             }
             
             void OnNewConfigFromHestiaError(string code, string error) {
                 string log = $"[HestiaConfigMessageHandler]  {"Onlineak New Config Hestia Error:"}\n{"name:"+code+"   Text:"+error}";
-                NetDebug.LogError(log);
+                Log.Error(log);
             }
 
             NetworkRequestWrapper.RequestNewConfig(strMsg.Value, OnNewConfigFromHestiaProcess, OnNewConfigFromHestiaError);

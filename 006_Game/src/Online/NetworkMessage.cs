@@ -1,13 +1,16 @@
+using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
 
 namespace Game.Online
 {
     /// <summary>
     /// Base for every framed server message. Header fields are read-only to callers and are set
-    /// together only through SetInternals; subclasses supply the payload read and write.
+    /// together only through SetInternals; subclasses supply the payload read and write. A plain
+    /// NetworkMessage carries the text that WriteData gives it.
     /// </summary>
-    public abstract class NetworkMessage
+    public class NetworkMessage : IDisposable
     {
         /// <summary>
         /// Header layout in bytes: start marker at 0 (1 byte), type at 1 (2 bytes, matching ushort
@@ -44,11 +47,63 @@ namespace Game.Online
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool cacheDuringLogin;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public abstract bool DeserializePayload(NetworkByteStream stream);
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string data;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected abstract bool SerializePayload(NetworkByteStream stream);
+        public virtual bool DeserializePayload(NetworkByteStream stream)
+        {
+            data = stream.ReadString();
+            return data != null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual bool SerializePayload(NetworkByteStream stream)
+        {
+            stream.WriteString(data ?? string.Empty);
+            return true;
+        }
+
+        /// <summary>
+        /// The sender the server names for a message; empty for the client's own.
+        /// </summary>
+        public string OwnerId { get; set; }
+
+        /// <summary>
+        /// Sets the text payload of a plain message.
+        /// </summary>
+        public void WriteData(string data)
+        {
+            this.data = data;
+        }
+
+        /// <summary>
+        /// The payload as the server receives it, written after the header.
+        /// </summary>
+        internal byte[] SerializePayload()
+        {
+            using (NetworkByteStream stream = new NetworkByteStream())
+            {
+                SerializePayload(stream);
+                return stream.Buffer;
+            }
+        }
+
+        /// <summary>
+        /// The message and its payload as JSON text, for the socket's record.
+        /// </summary>
+        public string Serialize()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
+
+        /// <summary>
+        /// Drops the payload once the message is handled.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            data = null;
+        }
 
         public string Name
         {
