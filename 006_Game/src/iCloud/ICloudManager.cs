@@ -777,13 +777,13 @@ namespace Game.iCloud
         [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void SaveCallbackFunc(bool status, string filename, string data)
         {
-            Log.Info("SaveCallbackFunc -> status " + status);
+            Ixtarex.Logs.Log.Info("SaveCallbackFunc -> status " + status);
 
             // Only a failure with error text is treated as failed. A false status with empty data
             // goes through the success path.
             if (status == false && !String.IsNullOrEmpty(data))
             {
-				Log.Error($"Save Data Failed: Status: {status} - FileName: {filename} - Error: {data}");
+				Ixtarex.Logs.Log.Error($"Save Data Failed: Status: {status} - FileName: {filename} - Error: {data}");
             }
             else
             {
@@ -819,7 +819,7 @@ namespace Game.iCloud
                     && !cloudManagerListener.IsAllowToProcessCloudSave)
                 {
                     // only process sample data only
-                    Log.Info($"cloud manager is in restore case, no sync up all, will wait user pick");
+                    Ixtarex.Logs.Log.Info($"cloud manager is in restore case, no sync up all, will wait user pick");
                 }
                 else if (cloudManagerListener != null)
                 {
@@ -847,7 +847,7 @@ namespace Game.iCloud
                             : ePlayerLevelProfileBackupTag.ONLYSAMPLE;
                     }
 
-                    Log.Info(
+                    Ixtarex.Logs.Log.Info(
                         $"cloud manager -> after save target, do start sync up all profiles as {eBackupTag.ToString()}");
                     cloudManagerListener.StartBackupSelectedPlayerProfile(eBackupTag);
                 }
@@ -883,11 +883,11 @@ namespace Game.iCloud
                 var cloudLocalSaveData = AppSettings.Instance.GetComponent<iCloudLocalSaveData>();
 
                 if (cloudLocalSaveData != null)
-                    Log.Info($"testing Debug.Logs:_lastSendErrors:{cloudLocalSaveData.lastSendErrors}");
+                    Ixtarex.Logs.Log.Info($"testing Debug.Logs:_lastSendErrors:{cloudLocalSaveData.lastSendErrors}");
 
                 if (cloudLocalSaveData != null)
                     {
-                        Log.Info($"Force Destroying NewBackButtonFunc Script With the following filename {filename}");
+                        Ixtarex.Logs.Log.Info($"Force Destroying NewBackButtonFunc Script With the following filename {filename}");
                         // Removes this file's "name," entry from the comma-separated error list.
                         cloudLocalSaveData.lastSendErrors =
                             cloudLocalSaveData.lastSendErrors.Replace($"{filename},", "");
@@ -909,7 +909,7 @@ namespace Game.iCloud
             if(filename == ePlayerLevelTags.MetalLevelLastSynced.ToString())
             {
                 MetalLevelLastSyncedCloudDataRetrieved = true;
-                Log.Info($"received data status: {status} - filename: {filename}");
+                Ixtarex.Logs.Log.Info($"received data status: {status} - filename: {filename}");
                 // The metal level refresh runs only once, and only in GAMEPLAY mode.
                 if (bMetalLevelLastSyncedData == false && AppSettings.Instance.GameMode == AppGameMode.GAMEPLAY)
                 {
@@ -921,10 +921,10 @@ namespace Game.iCloud
             if(filename == ePlayerLevelTags.EvoSettings.ToString())
             {
                 EvoLevelLastSyncedCloudDataRetrieved = true;
-                Log.Info($"received data status: {status} - filename: {filename}");
+                Ixtarex.Logs.Log.Info($"received data status: {status} - filename: {filename}");
                 return;
             }
-            Log.Info($"received data status: {status} - filename: {filename}");
+            Ixtarex.Logs.Log.Info($"received data status: {status} - filename: {filename}");
 
             var icloudInstance = SettingsManager.Instance.GetComponent<ICloudManager>();
             string loadId = null;
@@ -965,7 +965,7 @@ namespace Game.iCloud
                     $"Load_{Settings.CleanLogDataString(loadId)}_Exception_{data}");
             }
 
-            Log.Info("LoadCallbackFunc Side");
+            Ixtarex.Logs.Log.Info("LoadCallbackFunc Side");
 
             // Only index 0 is filled. The array is local and is used only for the reports below.
             LoadedSaveData[] saveDataList = new LoadedSaveData[100];
@@ -988,7 +988,7 @@ namespace Game.iCloud
                 }
                 else if (data.StartsWith("[") && data.EndsWith("]"))
                 {
-                    Log.Info("TESTING CLOUD SAVE STATUS ARRAY");
+                    Ixtarex.Logs.Log.Info("TESTING CLOUD SAVE STATUS ARRAY");
                     var dataArray = JArray.Parse(data);
                     var parents = new JArray();
 
@@ -1016,10 +1016,10 @@ namespace Game.iCloud
                 }
                 catch (Exception exception)
                 {
-                    Log.Error("first time boot -> " + exception.StackTrace);
+                    Ixtarex.Logs.Log.Error("first time boot -> " + exception.StackTrace);
                 }
 
-                Log.Info("SUCCESS");
+                Ixtarex.Logs.Log.Info("SUCCESS");
             }
             else
             {
@@ -1036,7 +1036,7 @@ namespace Game.iCloud
                     // for null error, ignore since there is no download event
                     if (data.Contains("NSUnderlyingError=0x155fbab30"))
                     {
-                        Log.Info("SWTCH BASED QUIT CALLED");
+                        Ixtarex.Logs.Log.Info("SWTCH BASED QUIT CALLED");
                         DataReportManager.ReportSaveDataCloudAccessNotAvailable(Settings.CleanLogDataString(loadId));
                     }
                     else if (data.Contains("NSUnderlyingError=0x16e332b30"))
@@ -1051,7 +1051,7 @@ namespace Game.iCloud
                     {
                         // if empty allow re-calling for download
                         DataReportManager.ReportSaveDataCloudReDownload(Settings.CleanLogDataString(loadId));
-                        Log.Info("DEVICE HAS NO DATA OR CORRUPT DATA");
+                        Ixtarex.Logs.Log.Info("DEVICE HAS NO DATA OR CORRUPT DATA");
                     }
                     else
                     {
@@ -1061,11 +1061,11 @@ namespace Game.iCloud
                     }
                 }
 
-                Log.Info("FAILED");
+                Ixtarex.Logs.Log.Info("FAILED");
                 DataReportManager.ReportSaveDataCloudFailed($"{(int.TryParse(filename, out _) ? filename : loadId)}_LoadFailed");
             }
 
-            Log.Info("TESTING CLOUD SAVE STATUS 3");
+            Ixtarex.Logs.Log.Info("TESTING CLOUD SAVE STATUS 3");
             // Every result is forwarded after reporting, successful or not.
             icloudInstance.ListenLoadCallback(status, filename, data);
         }
@@ -1076,11 +1076,11 @@ namespace Game.iCloud
         {
             if (status)
             {
-                Log.Info("save to cloud success");
+                Ixtarex.Logs.Log.Info("save to cloud success");
             }
             else
             {
-                Log.Info($"save to cloud error: {data}");
+                Ixtarex.Logs.Log.Info($"save to cloud error: {data}");
             }
 
             #region Handle Listener here
@@ -1095,7 +1095,7 @@ namespace Game.iCloud
                 !cloudManagerListener.IsAllowToProcessCloudSave)
             {
                 // listener will process, no need to do anything here
-                Log.Info($"processing delete all profile has been handled by listener");
+                Ixtarex.Logs.Log.Info($"processing delete all profile has been handled by listener");
             }
             else
             {
@@ -1110,7 +1110,7 @@ namespace Game.iCloud
         [Manhattan.MonoPInvokeCallback(typeof(Ixtarex.CaptainPlanet.CaptainPlanet.SaveLoadCloudCallbackFunc))]
         private static void UserChangesCallbackFunc(bool status, string filename, string data)
         {
-            Log.Info($"user settings change ok");
+            Ixtarex.Logs.Log.Info($"user settings change ok");
             var iCloudComponent = SettingsManager.Instance.GetComponent<ICloudManager>();
             // this part will always be performed
             iCloudComponent.AccountChangesCallback();
