@@ -180,7 +180,7 @@ namespace Game.Online
             {
                 var result = await base.SendAsync(request, cancellationToken);
 
-                Logger.Log("PERF !!!!!! HTTP RESULT FROM " + request.RequestUri + ": " + result.StatusCode, Logger.EChannel.Any);
+                Ixtarex.Logs.Log.Info("PERF !!!!!! HTTP RESULT FROM " + request.RequestUri + ": " + result.StatusCode);
 
                 return result;
             }
@@ -362,7 +362,7 @@ namespace Game.Online
             if (++levelDirtyness == 1)
                 GetComponent<LevelManager>().DirtinessCheck = true;
 
-            Logger.Log("incrementing user dirtiness: " + levelDirtyness);
+            Ixtarex.Logs.Log.Info("incrementing user dirtiness: " + levelDirtyness);
 
             NetworkMessage msg = new NetworkMessage("leveldirtykey");
 
@@ -528,11 +528,11 @@ namespace Game.Online
             // Every parameter is cast directly, so a missing or mistyped one throws. The "level"
             // parameter is stored as pid.
             bool needRestart = (bool)(msg.GetParam("needRestart"));
-            Logger.Log("desync received, needs restart: " + needRestart);
-            Debugger.LogNoFold("Desync reason: " + (string)(msg.GetParam("msg")));
-            Logger.Log(((string)(msg.GetParam("tag"))));
-            Logger.Log(((string)(msg.GetParam("line"))));
-            Logger.Log(((string)(msg.GetParam("stack"))));
+            Ixtarex.Logs.Log.Info("desync received, needs restart: " + needRestart);
+            Ixtarex.Logs.Log.Debug("Desync reason: " + (string)(msg.GetParam("msg")));
+            Ixtarex.Logs.Log.Info(((string)(msg.GetParam("tag"))));
+            Ixtarex.Logs.Log.Info(((string)(msg.GetParam("line"))));
+            Ixtarex.Logs.Log.Info(((string)(msg.GetParam("stack"))));
 
             DesyncMsg me = new DesyncMsg();
 
@@ -694,7 +694,7 @@ namespace Game.Online
             if (Online)
             {
                 socket.enableConnection = true;
-                Logger.LogOnline("OCT: Online");
+                Ixtarex.Logs.Log.Info("OCT: Online");
             }
             else
             {
@@ -704,7 +704,7 @@ namespace Game.Online
                 // the token and asks the server for a new one.
                 if (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() >= TimeToken)
                     QuantumRefresh();
-                Logger.LogOnline("OCT: Offline");
+                Ixtarex.Logs.Log.Info("OCT: Offline");
             }
         }
 
@@ -734,7 +734,7 @@ namespace Game.Online
             string error = (string)(msg.GetParam("error"));
             if (error != null)
             {
-                Logger.LogOnline("Login error: " + (string)(msg.GetParam("error")));
+                Ixtarex.Logs.Log.Info("Login error: " + (string)(msg.GetParam("error")));
                 // Any error leads to Disconnect(reconnect: true), which reschedules the event
                 // fetch. A "banned:" prefix additionally sets OFFLINE first.
                 if (error.StartsWith("banned:"))
@@ -771,7 +771,7 @@ namespace Game.Online
 
             try
             {
-                Logger.Log("esecuzione dalla line 1487");
+                Ixtarex.Logs.Log.Info("esecuzione dalla line 1487");
                 Debug.Assert(GameInfo.Instance.SaveLocation != "override");
 
                 // syncData may come as a JSON string or raw bytes. A missing value becomes an
@@ -792,7 +792,7 @@ namespace Game.Online
                 {
                     if (!remoteSave.Contains("SynchronizationKey"))
                     {
-                        Logger.Log("esecuzione dalla line 1502");
+                        Ixtarex.Logs.Log.Info("esecuzione dalla line 1502");
                         PlayerSave.Instance.WriteToPath("");
                         Application.Log("[Save/Synch] Saved data after the following app code (Write) in the following location:" + GameInfo.Instance.SaveLocation);
                     }
@@ -800,7 +800,7 @@ namespace Game.Online
             }
             catch(Exception e)
             {
-                Logger.LogPersistentEvent("Fail to read remote save: " + e.ToString());
+                Ixtarex.Logs.Log.Info("Fail to read remote save: " + e.ToString());
             }
         }
 
@@ -823,12 +823,12 @@ namespace Game.Online
                 captainPlanetTask = null;
             }
 
-            Logger.LogColored("Precisione Compute Server Time: " + ServerTime, Logger.EChannel.Any, Logger.EColor.Red);
-            Logger.LogColored("Precisione Compute Server Time Offset: " + ServerTimeOffset, Logger.EChannel.Any, Logger.EColor.Red);
-            Logger.LogColored("Precisione Compute Sec Until Next Reconnect: " + SecUntilNextReconnect, Logger.EChannel.Any, Logger.EColor.Red);
+            Ixtarex.Logs.Log.Info("Precisione Compute Server Time: " + ServerTime);
+            Ixtarex.Logs.Log.Info("Precisione Compute Server Time Offset: " + ServerTimeOffset);
+            Ixtarex.Logs.Log.Info("Precisione Compute Sec Until Next Reconnect: " + SecUntilNextReconnect);
             // This is the logged reconnect deadline: server time now plus sec_until_reconnect in
             // milliseconds. For example, 30 s adds 30,000 ms.
-            Logger.LogColored("Precisione Compute Time Token: " + ((DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ServerTimeOffset) + SecUntilNextReconnect * 1000), Logger.EChannel.Any, Logger.EColor.Red);
+            Ixtarex.Logs.Log.Info("Precisione Compute Time Token: " + ((DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ServerTimeOffset) + SecUntilNextReconnect * 1000));
         }
 
         public void HandleAccountConflictQuestion(NetworkMessage msg)
@@ -969,7 +969,7 @@ namespace Game.Online
         {
             SessionId = Environment.Instance.SessionID;
 
-            Logger.LogDebugOnline("#SessionID:" + SessionId);
+            Ixtarex.Logs.Log.Debug("#SessionID:" + SessionId);
 
             setProperty("#SessionID", SessionId, null, EasyOnline.ECredentialType.CT_SCREEN_NAME, null);
         }
@@ -1107,15 +1107,15 @@ namespace Game.Online
                 else
                     country = LanguageManager.Instance.GetCountry();
 
-                Logger.LogWarning("[LAC] Local Language: " + language);
-                Logger.LogWarning("[LAC] Local Country: " + country);
+                Ixtarex.Logs.Log.Warning("[LAC] Local Language: " + language);
+                Ixtarex.Logs.Log.Warning("[LAC] Local Country: " + country);
 
             }
             timeout = Options.Instance.GetData("hasLongTimeout", false) ? longTimeout : shortTimeout;
             // Throttling and the idle-time cap apply only when maxBandSize is above 0.
             if (Options.Instance.GetData<int>("maxBandSize", 0) > 0)
             {
-                Debugger.LogNoFold("Capping bandwidth to " + Options.Instance.GetData<int>("maxBandSize", 0), 0.9f);
+                Ixtarex.Logs.Log.Debug("Capping bandwidth to " + Options.Instance.GetData<int>("maxBandSize", 0));
                 System.Net.ServicePointManager.FindServicePoint(new Uri(PandoraUrl)).MaxIdleTime = Options.Instance.GetData<int>("serviceManagerIdleTime", 100);
                 Add(new ThrottlerComponent(Options.Instance.GetData<int>("maxBandSize", 0)));
             }
@@ -1165,7 +1165,7 @@ namespace Game.Online
                 // gives "<TAG_LEVEL>.progress.12.<TAG_RATE>".
                 setProperty(string.Format("{0}.{1}.{2}.{3}", EasyOnline.Instance.TAG_LEVEL, type, levelStartMsg.level, EasyOnline.Instance.TAG_RATE), EasyOnline.Instance.PinLevel(0), EasyOnline.ECredentialType.CT_KEEP, EasyOnline.EEncodingType.ET_NULL, null);
                 var JMessage = JsonConvert.SerializeObject(levelStartMsg);
-                Logger.LogOnline(JMessage);
+                Ixtarex.Logs.Log.Info(JMessage);
                 setProperty(EasyOnline.Instance.TAG_LEVEL_START, JMessage, EasyOnline.ECredentialType.CT_NS_LEADERBOARD, EasyOnline.EEncodingType.ET_INDEXED, null);
             });
             this.RegisterHandler("level_end", delegate (NetworkMessage msg)
@@ -1210,7 +1210,7 @@ namespace Game.Online
                 var JMessage = JsonConvert.SerializeObject(levelStartMsg);
 
                 setProperty(string.Format("{0}.{1}.{2}.{3}", EasyOnline.Instance.TAG_LEVEL, type, levelStartMsg.level, EasyOnline.Instance.TAG_RATE), EasyOnline.Instance.PinLevel(0), EasyOnline.ECredentialType.CT_KEEP, EasyOnline.EEncodingType.ET_NULL, null);
-                Logger.LogOnline(JMessage);
+                Ixtarex.Logs.Log.Info(JMessage);
                 setProperty(EasyOnline.Instance.TAG_LEVEL_END, JMessage, EasyOnline.ECredentialType.CT_NS_LEADERBOARD, EasyOnline.EEncodingType.ET_INDEXED, null);
             });
             dispatcher.RegisterHandler("behaviorRestart", HandleRestartRequest);
@@ -1225,7 +1225,7 @@ namespace Game.Online
 
         public void HandleRestartRequest(NetworkMessage msg)
         {
-            Logger.Log("Received restart request!");
+            Ixtarex.Logs.Log.Info("Received restart request!");
             // target_state must map onto EClientRestartReason. Unknown is caught only by the debug
             // assert, and the restart still runs.
             Environment.ClientRestartState = (EClientRestartReason)(msg.GetParam("target_state"));
@@ -1385,7 +1385,7 @@ namespace Game.Online
                     }
                     catch (Exception e)
                     {
-                        Logger.LogException(e, "[ForceLocalPSO] Error when parsing JSON save '{0}'", remotePlayerSaveJson);
+                        Ixtarex.Logs.Log.Error("Online", string.Format("[ForceLocalPSO] Error when parsing JSON save '{0}'", remotePlayerSaveJson), e);
                     }
                 }
                 var appliedForceLocal = await loadPlayerSaveAndTryApplyIfForceLocal(save);
@@ -1396,7 +1396,7 @@ namespace Game.Online
                     setProperty("_failed_dirty_check", true, null, EasyOnline.ECredentialType.CT_KEEP, null);
                     var saveEventLogId = GetComponent<LoadingScreen>().saveLogEventId;
                     var eventName = "Dirty user data bypass - forced local save - state: " + PlayerSave.State;
-                    Debugger.Log(eventName);
+                    Ixtarex.Logs.Log.Debug(eventName);
                     Analytics.Instance.Log(eventName, (int)Game.Tracking.Analytics.LogCategory.System);
                     Analytics.Instance.Log("D User data dirty", Game.Tracking.Analytics.LogCategory.System);
                     PlayerSave.WriteCurrentToFile();
@@ -1404,10 +1404,10 @@ namespace Game.Online
             }
             else if (ConfigStatus == CaptainPlanet.ConnectionStatus.HardBanned)
             {
-                Logger.LogWarning("Account is banned! Msg from server: " + (!string.IsNullOrEmpty(banMessage) ? banMessage : "<no ban msg>"));
+                Ixtarex.Logs.Log.Warning("Account is banned! Msg from server: " + (!string.IsNullOrEmpty(banMessage) ? banMessage : "<no ban msg>"));
 
                 if (!string.IsNullOrWhiteSpace(banMessage))
-                    Debugger.LogNoFold(new Exception(banMessage));
+                    Ixtarex.Logs.Log.Debug(banMessage);
             }
         }
 

@@ -101,7 +101,7 @@ namespace Game.Online
                     ProcessTunaGift((SaveData.TunaInboxMessage)msg);
                     break;
                 default:
-                    Logger.LogFull("EVENT", "Message of message type {0} don't revolving any action", msg.msg_type);
+                    Ixtarex.Logs.Log.Info("EVENT", string.Format("Message of message type {0} don't revolving any action", msg.msg_type));
                     break;
             }
         }

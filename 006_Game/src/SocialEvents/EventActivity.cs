@@ -1,3 +1,4 @@
+using Game.Components;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Game.Levels;
@@ -22,7 +23,7 @@ namespace Game.SocialEvents
         EasyOnlineComponent easyOnline;
         public override void OnStart()
         {
-            levelManager = DataCenter.Get<LevelManager>();
+            levelManager = Find.First<LevelManager>();
         }
     }
 }

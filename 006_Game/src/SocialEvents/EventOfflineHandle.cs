@@ -1,3 +1,4 @@
+using Game.Components;
 using System.Collections.Generic;
 using Game.Online;
 using Ixtarex.Aspects;
@@ -149,7 +150,7 @@ namespace Game.SocialEvents
                     }
 
                     EventData = JsonConvert.SerializeObject(eventj);
-                    DataCenter.Get<SEMComponent>().ClearActiveEvent();
+                    Find.First<SEMComponent>().ClearActiveEvent();
                 }
             }
             else
@@ -166,7 +167,7 @@ namespace Game.SocialEvents
                     {
                         continue;
                     }
-                    SEMComponent semComponent = DataCenter.Get<SEMComponent>();
+                    SEMComponent semComponent = Find.First<SEMComponent>();
                     Dictionary<string, JToken> key = JsonConvert.DeserializeObject<Dictionary<string,JToken>>(semComponent.CurrentConfig);
                     
                     if (key == null || key.Count <= 0)
@@ -183,7 +184,7 @@ namespace Game.SocialEvents
                           break;
                       }
                     }
-                    DataCenter.Get<SEMComponent>().ClearEventActive(path, a.Key);
+                    Find.First<SEMComponent>().ClearEventActive(path, a.Key);
                 }
                 // Parsed again so the second pass starts from fresh dictionaries.
                 eventj = defaultServer.ToObject<Dictionary<string, Dictionary<string, JToken>>>();
@@ -195,8 +196,8 @@ namespace Game.SocialEvents
                         continue;
                     // The active event is cleared before each Init, which registers the entry as
                     // "DAILY".
-                    DataCenter.Get<SEMComponent>().ClearActiveEvent();
-                    DataCenter.Get<SEMComponent>().Init(a.Value, "DAILY");
+                    Find.First<SEMComponent>().ClearActiveEvent();
+                    Find.First<SEMComponent>().Init(a.Value, "DAILY");
                 }
             }
         }

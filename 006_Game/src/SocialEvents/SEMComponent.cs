@@ -338,7 +338,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Serialize()
         {
-            OnlineLogger.Log("SEMComponent.Instance - Serialize");
+            Ixtarex.Logs.Log.Info("SEMComponent.Instance - Serialize");
             JObject jObject = new JObject();
             JProperty[] jProperties = this.eventsJson.Children<JProperty>().ToArray();
             foreach (SocialEvent current in ActiveEvents)
@@ -348,12 +348,12 @@ namespace Game.SocialEvents
                            select property).FirstOrDefault();
                 if (num == null)
                 {
-                    OnlineLogger.Log("---- Not in origin data : " + current.ContentId);
+                    Ixtarex.Logs.Log.Info("---- Not in origin data : " + current.ContentId);
                     jObject[current.ContentId] = current.OriginToken;
                 }
                 else
                 {
-                    OnlineLogger.Log("---- In origin data     : " + current.ContentId);
+                    Ixtarex.Logs.Log.Info("---- In origin data     : " + current.ContentId);
                     jObject[num.Name] = num.Value;
                 }
             }
@@ -363,7 +363,7 @@ namespace Game.SocialEvents
             // The setter filters this empty dictionary; the Add calls below write to the stored
             // dictionary directly and are not filtered.
             SaveDataPermanent.Value.OfflineEvents = new Dictionary<string, SocialEvent>();
-            OnlineLogger.Log("ActiveEvents.Count() = " + ActiveEvents.Count());
+            Ixtarex.Logs.Log.Info("ActiveEvents.Count() = " + ActiveEvents.Count());
             // Works on a deep clone so eventsJson itself keeps its milestones.
             foreach (KeyValuePair<string, SocialEvent> pair in ((JObject)eventsJson.DeepClone()).RemoveMilestones().GetDeserializer<JsonConverter<SocialEvent>>()(jObject))
             {
@@ -425,13 +425,13 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddEvents(SocialEvent[] addEvents)
         {
-            OnlineLogger.Log("AddEvents.addEvents.Count() = " + addEvents.Count());
+            Ixtarex.Logs.Log.Info("AddEvents.addEvents.Count() = " + addEvents.Count());
             foreach (SocialEvent se in addEvents)
             {
                 AddEvent(se);
-                OnlineLogger.Log("-- " + se.OfflineId + "      status = " + se.State);
+                Ixtarex.Logs.Log.Info("-- " + se.OfflineId + "      status = " + se.State);
             }
-            OnlineLogger.Log("AddEvents. END ");
+            Ixtarex.Logs.Log.Info("AddEvents. END ");
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace Game.SocialEvents
             // online-only validation.
             if (state == EasyOnlineComponent.EConnectionStatus.EConnStatus_EventsList)
             {
-                OnlineLogger.Log("Acgivated OnConnectionStatusChanged");
+                Ixtarex.Logs.Log.Info("Acgivated OnConnectionStatusChanged");
                 receivedEvents = null;
             }
             this.validateOnlineOnlyEvents = true;

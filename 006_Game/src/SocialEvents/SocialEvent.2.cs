@@ -1,3 +1,4 @@
+using Game.Components;
 using System;
 using System.Collections.Generic;
 using Game.SocialEvents.Rewarding;
@@ -149,7 +150,7 @@ namespace Game.SocialEvents
         internal void OnStart()
         {
             // Only queues a state check; the check itself runs from the SEM event queue.
-            DataCenter.Get<SEMComponent>().EventQueue.Add(SEMComponent.k_EventCheckStateEvent);
+            Find.First<SEMComponent>().EventQueue.Add(SEMComponent.k_EventCheckStateEvent);
         }
 
         internal void OnStop()
@@ -171,7 +172,7 @@ namespace Game.SocialEvents
             {
                 connection_status = "end";
             }
-            GameTrackingComponent targetEvent = DataCenter.Get<Game.Tracking.GameTrackingComponent>();
+            GameTrackingComponent targetEvent = Find.First<Game.Tracking.GameTrackingComponent>();
             targetEvent.TrackEventState(Id, Tag, GetTrackingIncomeSource(), GetTrackingTleType(), this.StartTime.Ticks, connection_status);
         }
 
@@ -181,7 +182,7 @@ namespace Game.SocialEvents
         /// </summary>
         internal async System.Threading.Tasks.Task<bool> DownloadIrisAssetAsync()
         {
-            var lastBundle = DataCenter.Get<SEMComponent>().GetLast<IrisBundleDLC>();
+            var lastBundle = Find.First<SEMComponent>().GetLast<IrisBundleDLC>();
             if ((lastBundle == null || lastBundle.evt.Id != Id) && !hasAllIrisAsset)
             {
                 var Component = new IrisBundleDLC(this);
@@ -224,8 +225,8 @@ namespace Game.SocialEvents
                 return;
             }
 
-            Texture2D ScreenShot = DataCenter.Get<MapManager>().GetScreenShot();
-            var Component = DataCenter.Get<Game.Boss.BossEventGameplayComponent>();
+            Texture2D ScreenShot = Find.First<MapManager>().GetScreenShot();
+            var Component = Find.First<Game.Boss.BossEventGameplayComponent>();
             Component.IrisData.LastScreenShot = ScreenShot;
             DataCenter.Set(Component);
             SequenceHelper.TriggerNode(Constant.TRIGGER_OPEN_EVENT_TIME_HERO_SCENE, null, null);

@@ -1,6 +1,6 @@
 using Ixtarex.Engine;
 using System.Linq;
-using static Game.Utils.LogUtils;
+using Ixtarex.Logs;
 
 namespace Game.SocialEvents.ConcreteEvents
 {
@@ -27,14 +27,14 @@ namespace Game.SocialEvents.ConcreteEvents
         public void LogInfo()
         {
             // The lines are written in this fixed order, each with its own label prefix.
-            LogAsInfo(IsAvailable);
-            LogAsInfo(Score);
-            LogAsInfo(Title);
-            LogAsInfo(Description);
-            LogAsInfo(HasProgress);
-            LogAsInfo(Progress);
-            LogAsInfo(IsActiveOnCurrentLevel);
-            LogAsInfo(ScoreMilestones);
+            Log.Info(IsAvailable);
+            Log.Info(Score);
+            Log.Info(Title);
+            Log.Info(Description);
+            Log.Info(HasProgress);
+            Log.Info(Progress);
+            Log.Info(IsActiveOnCurrentLevel);
+            Log.Info(ScoreMilestones);
         }
 
         private string IsAvailable => "Is available: " + ProgressEvent.IsAvailable;
