@@ -25,6 +25,10 @@ namespace Game.SocialEvents
         [JsonProperty] public TEventRewarding Rewarding { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
         [JsonProperty] public TEventScoring Scoring { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        public sealed override EventScoring GetScoring() => Scoring;
+
+        public sealed override EventRewarding GetRewarding() => Rewarding;
         
 		[MethodImpl(MethodImplOptions.NoInlining)]
         protected abstract void CopyProgressFrom(SocialEvent<TEventScoring, TEventRewarding> other);

@@ -13,13 +13,13 @@ namespace Game.SocialEvents.ConcreteEvents
         /// These tunings pass an explicit propertyName alongside the key, unlike the collection and
         /// leaderboard events.
         /// </summary>
-        [EventTuning("_title", SEMTemplateAttribute.EventTemplateType.Text, propertyName: "title")]
+        [EventTuning("_title", SEMTemplateAttribute.EventTemplateType.Text, fallbackName: "title")]
         public MultilingualString Title { get; private set; }
 
-        [EventTuning("_description", SEMTemplateAttribute.EventTemplateType.Text, propertyName: "description")]
+        [EventTuning("_description", SEMTemplateAttribute.EventTemplateType.Text, fallbackName: "description")]
         public MultilingualString Description { get; private set; }
 
-        [EventTuning("_flavor", SEMTemplateAttribute.EventTemplateType.Text, propertyName: "flavor")]
+        [EventTuning("_flavor", SEMTemplateAttribute.EventTemplateType.Text, fallbackName: "flavor")]
         public MultilingualString FlavorText { get; private set; }
 
         public override int RequiredLevel { get; }

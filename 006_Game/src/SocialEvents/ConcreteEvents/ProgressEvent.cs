@@ -12,10 +12,10 @@ namespace Game.SocialEvents.ConcreteEvents
         /// </summary>
         public static string EntryId = "ProgressEventEntry";
 
-        [EventTuning("_title", SEMTemplateAttribute.EventTemplateType.Text, propertyName: "title")]
+        [EventTuning("_title", SEMTemplateAttribute.EventTemplateType.Text, fallbackName: "title")]
         public MultilingualString Title { get; private set; }
 
-        [EventTuning("_description", SEMTemplateAttribute.EventTemplateType.Text, propertyName: "description")]
+        [EventTuning("_description", SEMTemplateAttribute.EventTemplateType.Text, fallbackName: "description")]
         public MultilingualString Description { get; private set; }
 
         public override int RequiredLevel { get; }
