@@ -371,19 +371,19 @@ namespace Game.Online
             // high half in "key2". For example, 0x1_0000_0002 goes out as userkey 2 and key2 1.
             msg.SetParamInt("key2", (int)(levelDirtyness >> 32));
 
-            GetComponent<EasyOnlineComponent>().Send(msg);
+            Find.First<EasyOnlineComponent>().Send(msg);
         }
 
         [Debug("Online")]
         public static void RebootConnection()
         {
-            GetComponent<EasyOnlineComponent>().Disconnect(true);
+            Find.First<EasyOnlineComponent>().Disconnect(true);
         }
 
         [Debug("Online")]
         public static void DisconnectFromGS()
         {
-            var easyOnlineComponent = GetComponent<EasyOnlineComponent>();
+            var easyOnlineComponent = Find.First<EasyOnlineComponent>();
             if (easyOnlineComponent == null)
                 return;
             easyOnlineComponent.enableConnection = false;
@@ -392,7 +392,7 @@ namespace Game.Online
         [Debug("Online")]
         public static void ConnectToGS()
         {
-            var easyOnlineComponent = GetComponent<EasyOnlineComponent>();
+            var easyOnlineComponent = Find.First<EasyOnlineComponent>();
             if (easyOnlineComponent == null)
                 return;
             easyOnlineComponent.enableConnection = true;
@@ -406,7 +406,7 @@ namespace Game.Online
         async static public void CheckInternet()
         {
             // A successful status sets the flag to true. A failed status leaves it as it was.
-            HttpResponseMessage response = await GetComponent<EasyOnlineComponent>().client.GetAsync(Options.Instance.GetData("ApiHost@Hestia", "http://time-api.example") + "/time");
+            HttpResponseMessage response = await Find.First<EasyOnlineComponent>().client.GetAsync(Options.Instance.GetData("ApiHost@Hestia", "http://time-api.example") + "/time");
             if (response.IsSuccessStatusCode)
             {
                 IsInternetConnected = true;
@@ -416,7 +416,7 @@ namespace Game.Online
         [Debug("Online")]
         static public void ReadInbox()
         {
-            EasyOnlineComponent eomanager = GetComponent<EasyOnlineComponent>();
+            EasyOnlineComponent eomanager = Find.First<EasyOnlineComponent>();
             if (eomanager == null)
                 return;
             NetworkMessage msg = new NetworkMessage("inbox_read");
@@ -426,7 +426,7 @@ namespace Game.Online
         [Debug("Online")]
         static public void GetSaveFromServer()
         {
-            EasyOnlineComponent eomanager = GetComponent<EasyOnlineComponent>();
+            EasyOnlineComponent eomanager = Find.First<EasyOnlineComponent>();
             if (eomanager == null)
                 return;
             NetworkMessage msg = new NetworkMessage("savefromserver");
@@ -436,7 +436,7 @@ namespace Game.Online
         [Debug("Online")]
         static public async void TestConnection()
         {
-            EasyOnlineComponent eomanager = GetComponent<EasyOnlineComponent>();
+            EasyOnlineComponent eomanager = Find.First<EasyOnlineComponent>();
 
             if (eomanager == null)
                 return;
@@ -477,14 +477,14 @@ namespace Game.Online
         {
             // Random.Next returns a non-negative int, so the key stays within 0 to int.MaxValue.
             // It is persisted under "SyncKey".
-            EasyOnlineComponent.GetComponent<EasyOnlineComponent>().userSyncKey = (uint)new Random().Next();
-            Preference.PreferenceManager.Instance.Set("SyncKey", EasyOnlineComponent.GetComponent<EasyOnlineComponent>().userSyncKey, "persistent");
+            Find.First<EasyOnlineComponent>().userSyncKey = (uint)new Random().Next();
+            Preference.PreferenceManager.Instance.Set("SyncKey", Find.First<EasyOnlineComponent>().userSyncKey, "persistent");
         }
 
         [Debug("Online")]
         static public void ReinitGaia()
         {
-            EasyOnlineComponent comp = GetComponent<EasyOnlineComponent>();
+            EasyOnlineComponent comp = Find.First<EasyOnlineComponent>();
 
             comp.CaptainPlanetInitialized = false;
             comp.BeginInitializeGaia();
@@ -493,7 +493,7 @@ namespace Game.Online
         [Debug("Online")]
         static public void ActivateEvents()
         {
-            EasyOnlineComponent omc = GetComponent<EasyOnlineComponent>();
+            EasyOnlineComponent omc = Find.First<EasyOnlineComponent>();
             NetworkMessage msg = new NetworkMessage("event_activate_tester");
 
             omc.ScheduleGetEvent(true);
@@ -506,7 +506,7 @@ namespace Game.Online
         [Debug("Online")]
         static public void QuantumRefresh()
         {
-            EasyOnlineComponent omc = GetComponent<EasyOnlineComponent>();
+            EasyOnlineComponent omc = Find.First<EasyOnlineComponent>();
 
             NetworkMessage msg = new NetworkMessage("timetoken_request");
 
@@ -520,7 +520,7 @@ namespace Game.Online
         {
             NetworkMessage msg = new NetworkMessage("participate_event_test");
 
-            GetComponent<EasyOnlineComponent>().Send(GetComponent<EasyOnlineComponent>().LevelId, msg);
+            Find.First<EasyOnlineComponent>().Send(Find.First<EasyOnlineComponent>().LevelId, msg);
         }
 
         public void HandleDesync(NetworkMessage msg)
