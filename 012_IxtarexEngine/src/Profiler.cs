@@ -21,6 +21,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public MemoryAllocator(uint allocator)
 			{
+				this.allocator = allocator;
 			}
 		}
 
@@ -35,7 +36,7 @@ namespace Ixtarex.Engine
 			public string Context
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				get;
+				get { return context; }
 			}
 
 			internal bool Enabled
@@ -43,6 +44,7 @@ namespace Ixtarex.Engine
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					enabled = value;
 				}
 			}
 
@@ -52,11 +54,18 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal EventType(string context, bool enabled)
 			{
+				this.context = context;
+				this.enabled = enabled;
+				self = Profiler_CreateEventType(CreateString(context), enabled);
+				if (context != null)
+					allEventTypes[context] = this;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			void IDisposable.Dispose()
 			{
+				if (context != null)
+					allEventTypes.TryRemove(context, out _);
 			}
 
 			/// <summary>
@@ -68,18 +77,24 @@ namespace Ixtarex.Engine
 			[Conditional("ENABLE_PROFILER")]
 			public void PushEvent(string eventName, string description = null)
 			{
+				if (enabled)
+					PushEvent_private(eventName, description);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			[Conditional("ENABLE_PROFILER")]
 			public void PushEvent(IntPtr eventName, IntPtr description)
 			{
+				if (enabled)
+					PushEvent_private(eventName, description);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			[Conditional("ENABLE_PROFILER")]
 			public void PopEvent()
 			{
+				if (enabled)
+					PopEvent_private();
 			}
 
 			/// <summary>
@@ -94,6 +109,8 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public struct ScopedEvent : IDisposable
 		{
+			private bool pushed;
+
 			/// <summary>
 			/// When eventName is omitted, the compiler passes the name of the calling method or
 			/// property. An explicit null stays null. In C# before version 10, "new ScopedEvent()"
@@ -102,11 +119,16 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public ScopedEvent([CallerMemberName] string eventName = null)
 			{
+				PushEvent_private(eventName);
+				pushed = true;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			void IDisposable.Dispose()
 			{
+				if (pushed)
+					PopEvent_private();
+				pushed = false;
 			}
 		}
 
@@ -132,11 +154,26 @@ namespace Ixtarex.Engine
 			public TimedScope(string name, bool pushEvent = true, long threshold = 200L)
 				: this()
 			{
+				this.name = name;
+				this.pushEvent = pushEvent;
+				this.threshold = threshold;
+				if (pushEvent)
+					PushEvent_private(name);
+				sw = Stopwatch.StartNew();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			void IDisposable.Dispose()
 			{
+				if (sw == null)
+					return;
+				sw.Stop();
+				if (pushEvent)
+					PopEvent_private();
+				// A scope that ran longer than its threshold (in milliseconds) is reported.
+				if (sw.ElapsedMilliseconds > threshold)
+					Ixtarex.Logs.Log.Warning(name + " took " + sw.ElapsedMilliseconds + " ms");
+				sw = null;
 			}
 		}
 
@@ -232,7 +269,7 @@ namespace Ixtarex.Engine
 		IntPtr INativeReference.Self
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		protected event Action Disposing
@@ -240,36 +277,54 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				onDisposing += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				onDisposing -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != IntPtr.Zero)
+			{
+				disposed = true;
+				onDisposing?.Invoke();
+				Profiler_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed && autoDestroy)
+			{
+				Dispose2(true);
+				GC.SuppressFinalize(this);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			CloseHandle();
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_Destruct")]
@@ -279,6 +334,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void OpenTALROLINDebugger()
 		{
+			Profiler_OpenTALROLINDebugger();
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_OpenTALROLINDebugger")]
@@ -288,6 +344,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void PushEvent_private(string name)
 		{
+			var nameRef = CreateString(name);
+			Profiler_PushEvent_private(nameRef);
+			Marshal.FreeHGlobal(nameRef);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private")]
@@ -297,6 +356,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void PushEvent_private(IntPtr eventName)
 		{
+			Profiler_PushEvent_private0(eventName);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private0")]
@@ -306,6 +366,11 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void PushEvent_private(string name, string description)
 		{
+			var nameRef = CreateString(name);
+			var descriptionRef = CreateString(description);
+			Profiler_PushEvent_private1(nameRef, descriptionRef);
+			Marshal.FreeHGlobal(nameRef);
+			Marshal.FreeHGlobal(descriptionRef);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private1")]
@@ -315,6 +380,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void PushEvent_private(IntPtr eventName, IntPtr eventDescription)
 		{
+			Profiler_PushEvent_private2(eventName, eventDescription);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PushEvent_private2")]
@@ -324,6 +390,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void PopEvent_private()
 		{
+			Profiler_PopEvent_private();
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_PopEvent_private")]
@@ -333,6 +400,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void AddTimeEvent_private(string name)
 		{
+			var nameRef = CreateString(name);
+			Profiler_AddTimeEvent_private(nameRef);
+			Marshal.FreeHGlobal(nameRef);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_AddTimeEvent_private")]
@@ -342,6 +412,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void Start_private()
 		{
+			Profiler_Start_private();
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_Start_private")]
@@ -351,6 +422,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void Stop_private()
 		{
+			Profiler_Stop_private();
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_Stop_private")]
@@ -370,6 +442,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void SetEliminateRaster_private([MarshalAs(UnmanagedType.U1)] bool value)
 		{
+			Profiler_SetEliminateRaster_private(value);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEliminateRaster_private")]
@@ -384,6 +457,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void SetEliminateDrawCalls_private([MarshalAs(UnmanagedType.U1)] bool value)
 		{
+			Profiler_SetEliminateDrawCalls_private(value);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEliminateDrawCalls_private")]
@@ -402,6 +476,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void RegisterAllocation_private(uint adress, string name, uint size, uint line)
 		{
+			var nameRef = CreateString(name);
+			Profiler_RegisterAllocation_private(adress, nameRef, size, line);
+			Marshal.FreeHGlobal(nameRef);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_RegisterAllocation_private")]
@@ -411,6 +488,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void RegisterAllocation_private(uint adress, string name, uint size, uint line, uint allocator)
 		{
+			var nameRef = CreateString(name);
+			Profiler_RegisterAllocation_private0(adress, nameRef, size, line, allocator);
+			Marshal.FreeHGlobal(nameRef);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_RegisterAllocation_private0")]
@@ -426,12 +506,14 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				Profiler_SetEnableNetworkProfiling(value);
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void ResetBitsSent_private()
 		{
+			Profiler_ResetBitsSent_private();
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_ResetBitsSent_private")]
@@ -441,6 +523,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void AddBitsSent_private(uint byteSent)
 		{
+			Profiler_AddBitsSent_private(byteSent);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_AddBitsSent_private")]
@@ -454,13 +537,13 @@ namespace Ixtarex.Engine
 		public static int BitsSent
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Profiler_GetBitsSent(); }
 		}
 
 		protected static bool EventTypeDefaultMode_private
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Profiler_GetEventTypeDefaultMode_private(); }
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_GetEnableNetworkProfiling")]
@@ -481,18 +564,21 @@ namespace Ixtarex.Engine
 		[Conditional("ENABLE_PROFILER")]
 		public static void ResetBitsSent()
 		{
+			ResetBitsSent_private();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_PROFILER")]
 		public static void AddBitsSent(uint bitsSent)
 		{
+			AddBitsSent_private(bitsSent);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_PROFILER")]
 		public static void RegisterAllocation(uint adress, string name, uint size, uint line)
 		{
+			RegisterAllocation_private(adress, name, size, line);
 		}
 
 		/// <summary>
@@ -503,12 +589,14 @@ namespace Ixtarex.Engine
 		[Conditional("ENABLE_PROFILER")]
 		public static void PushEvent([CallerMemberName] string eventName = null)
 		{
+			PushEvent_private(eventName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_PROFILER")]
 		public static void PushEvent(string eventName, string description)
 		{
+			PushEvent_private(eventName, description);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "Profiler_CreateEventType")]
@@ -519,12 +607,14 @@ namespace Ixtarex.Engine
 		[Conditional("ENABLE_PROFILER")]
 		public static void PushEvent(IntPtr eventName)
 		{
+			PushEvent_private(eventName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_PROFILER")]
 		public static void PushEvent(IntPtr eventName, IntPtr description)
 		{
+			PushEvent_private(eventName, description);
 		}
 
 		/// <summary>
@@ -538,6 +628,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetEventTypesDelegate(EventTypesFunction eventTypesDelegate)
 		{
+			// Kept in a static field, so that the delegate lives while native code holds it.
+			OnEventTypesDelegate = eventTypesDelegate;
+			Profiler_SetEventTypesDelegate(eventTypesDelegate);
 		}
 
 		/// <summary>
@@ -548,12 +641,17 @@ namespace Ixtarex.Engine
 		[Conditional("ENABLE_PROFILER")]
 		public static void Init()
 		{
+			if (initialized)
+				return;
+			initialized = true;
+			SetEventTypesDelegate(EventTypesDelegate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_PROFILER")]
 		public static void Start()
 		{
+			Start_private();
 		}
 
 		/// <summary>
@@ -582,12 +680,14 @@ namespace Ixtarex.Engine
 		[Conditional("ENABLE_PROFILER")]
 		public static void PopEvent()
 		{
+			PopEvent_private();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Conditional("ENABLE_PROFILER")]
 		public static void AddTimeEvent(string name)
 		{
+			AddTimeEvent_private(name);
 		}
 
 		/// <summary>
@@ -598,6 +698,10 @@ namespace Ixtarex.Engine
 		[Manhattan.MonoPInvokeCallback(typeof(EventTypesFunction))]
 		private static void EventTypesDelegate(string context, [MarshalAs(UnmanagedType.U1)] bool enabled)
 		{
+			// The native profiler switches the event types of a context on or off.
+			EventType eventType;
+			if (context != null && allEventTypes.TryGetValue(context, out eventType))
+				eventType.Enabled = enabled;
 		}
 
 		public static bool EliminateRaster
@@ -605,6 +709,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				SetEliminateRaster_private(value);
 			}
 		}
 
@@ -613,6 +718,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				SetEliminateDrawCalls_private(value);
 			}
 		}
 
@@ -637,6 +743,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Profiler()
 		{
+			allEventTypes = new ConcurrentDictionary<string, EventType>();
 		}
 
 		private static int eventIdCount;
