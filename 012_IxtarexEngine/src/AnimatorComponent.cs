@@ -365,7 +365,7 @@ namespace Ixtarex.Engine
 		/// <summary>The global time scale, this will time scale all in engine animations.</summary>
 		public float GlobalTimeScale {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { GlobalTimeScale_private = value; }
 		}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -374,7 +374,7 @@ namespace Ixtarex.Engine
 
 		protected float GlobalTimeScale_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { AnimatorComponent_SetGlobalTimeScale_private(self, value); }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -549,55 +549,55 @@ namespace Ixtarex.Engine
 
 		protected IntPtr CurrentStates_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return AnimatorComponent_GetCurrentStates_private(self); }
 		}
 
 		[TemplateIgnore(true)]
 		protected IntPtr AnimationVariables_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return AnimatorComponent_GetAnimationVariables_private(self); }
 		}
 
 		[TemplateIgnore(true)]
 		protected IntPtr AnimationTrackWeightTables_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return AnimatorComponent_GetAnimationTrackWeightTables_private(self); }
 		}
 
 		[TemplateIgnore(true)]
 		protected IntPtr AnimationEvents_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return AnimatorComponent_GetAnimationEvents_private(self); }
 		}
 
 		[TemplateIgnore(true)]
 		protected IntPtr CurrentClips_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return AnimatorComponent_GetCurrentClips_private(self); }
 		}
 
 		/// <summary>The animations variables values.</summary>
 		public string AnimationVariables {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Marshal.PtrToStringUTF8(AnimationVariables_private); }
 		}
 
 		/// <summary>The animations track array value.</summary>
 		public string AnimationTrackWeightTables {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Marshal.PtrToStringUTF8(AnimationTrackWeightTables_private); }
 		}
 
 		/// <summary>The animations events array.</summary>
 		public string AnimationEvents {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Marshal.PtrToStringUTF8(AnimationEvents_private); }
 		}
 
 		/// <summary>The clips that are currently syncronized with the animation dictionary system locale.</summary>
 		public string CurrentClips {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Marshal.PtrToStringUTF8(CurrentClips_private); }
 		}
 
 		/// <summary>Force a context update while changing dependencies instead of waiting for the next frame synchronization. This option is needed when scripting a behavior to force behavior definition before causing behavior transitions.</summary>
@@ -626,7 +626,7 @@ namespace Ixtarex.Engine
 
 		/// <summary>Debug attribute to display the current states</summary>
 		[TemplateIgnore(true)]
-		public string CurrentStates { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string CurrentStates { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringUTF8(CurrentStates_private); } }
 
 		/// <summary>Available animation packages dictionaries</summary>
 		[TemplateIgnore(true)]

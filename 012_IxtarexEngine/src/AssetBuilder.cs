@@ -132,6 +132,7 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected void SetOnBuildFile_private(OnBuildFile onBuildFile)
         {
+            AssetBuilder_SetOnBuildFile_private(self, onBuildFile);
         }
         #endregion
     }

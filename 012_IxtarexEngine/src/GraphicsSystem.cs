@@ -196,6 +196,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                GraphicsSystem_SetAnimationStreamingCacheSizeKb(self, value);
             }
         }
 
@@ -377,6 +378,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReleaseGLExtensions_private(GraphicsSystem.TempStringArray_private exts)
         {
+            unsafe
+            {
+                GraphicsSystem_ReleaseGLExtensions_private(self, (IntPtr)(&exts));
+            }
         }
 
         /// <summary>
@@ -403,6 +408,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                GraphicsSystem_SetEnableIOSOpenGLMultithreadedDriver(value);
             }
         }
 
@@ -421,6 +427,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                GraphicsSystem_SetDefaultOpaqueSortingMethod(value);
             }
         }
 
@@ -480,11 +487,14 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetRenderTarget(RenderTarget target, GraphicsSystem.ThreadMode mode, Color clearColor, ClearBufferBit clearBuffers = ClearBufferBit.All)
         {
+            this.SetRenderTarget_private(target == null ? IntPtr.Zero : ((INativeReference)target).Self, mode, clearColor, clearBuffers);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetRenderTarget(RenderTarget target, GraphicsSystem.ThreadMode mode, ClearBufferBit clearBuffers = ClearBufferBit.All)
         {
+            // No pass state: the native side keeps the current one.
+            this.SetRenderTarget_private(target == null ? IntPtr.Zero : ((INativeReference)target).Self, mode, IntPtr.Zero, clearBuffers);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -508,6 +518,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void UnsetRenderTarget()
         {
+            UnsetRenderTarget_private();
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_HasRenderTarget_private")]
@@ -530,6 +541,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void BeginSubpass(GraphicsSystem.RenderPassState state, ClearBufferBit clearBuffers)
         {
+            BeginSubpass(state.Handle, clearBuffers);
         }
 
         /// <summary>
@@ -656,6 +668,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetRenderPassStateDepthRange_private(IntPtr state, GraphicsSystem.DepthRange value)
         {
+            unsafe
+            {
+                GraphicsSystem_SetRenderPassStateDepthRange_private(state, (IntPtr)(&value));
+            }
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_GetRenderPassStateScissorTestEnable_private")]
@@ -730,6 +746,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void Create()
             {
+                this.handle = GraphicsSystem_CreateRenderPassState_private();
             }
 
             internal System.IntPtr Handle
@@ -748,6 +765,9 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void Dispose()
             {
+                if (this.handle != IntPtr.Zero)
+                    DestroyRenderPassState_private(this.handle);
+                this.handle = IntPtr.Zero;
             }
 
             public string MaterialTechniqueMap
@@ -755,6 +775,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateMaterialTechniqueMap_private(this.handle, value);
                 }
             }
 
@@ -763,6 +784,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateViewport_private(this.handle, value);
                 }
             }
 
@@ -771,6 +793,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateClearColor_private(this.handle, value);
                 }
             }
 
@@ -779,6 +802,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateClearDepth_private(this.handle, value);
                 }
             }
 
@@ -787,6 +811,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateClearStencil_private(this.handle, value);
                 }
             }
 
@@ -795,6 +820,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateDepthRange_private(this.handle, value);
                 }
             }
 
@@ -803,6 +829,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateScissorTestEnable_private(this.handle, value);
                 }
             }
 
@@ -811,6 +838,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateScissor_private(this.handle, value);
                 }
             }
 
@@ -819,6 +847,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateTransform_private(this.handle, GraphicsSystem.TransformState.Projection, value);
                 }
             }
 
@@ -827,6 +856,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    SetRenderPassStateTransform_private(this.handle, GraphicsSystem.TransformState.View, value);
                 }
             }
 
@@ -837,11 +867,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetTransform(GraphicsSystem.TransformState state, Matrix4 m)
             {
+                SetRenderPassStateTransform_private(this.handle, state, m);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetColorMask(bool r, bool g, bool b, bool a)
             {
+                SetRenderPassStateColorMask_private(this.handle, r, g, b, a);
             }
         }
 
@@ -875,6 +907,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void CopyRenderPassState(GraphicsSystem.RenderPassState dst, GraphicsSystem.RenderPassState src)
         {
+            CopyRenderPassState_private(dst.Handle, src.Handle);
         }
 
         [DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="GraphicsSystem_UnloadTechniqueMaps_private")]

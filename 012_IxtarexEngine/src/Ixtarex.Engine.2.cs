@@ -387,26 +387,31 @@ public  void SetShadowMapTechniqueModifierEnable(bool enable)
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 protected override void OnCreate()
 {
+	base.OnCreate();
+	// The native shadow map follows the game object it stands on.
+	Owner_private = ((INativeReference)GameObject).Self;
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public override  void OnActivate()
 {
+	OnActivate_private();
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public override  void OnDeactivate()
 {
+	OnDeactivate_private();
 }
 [global::System.ComponentModel.Category("Offset")]
 public float ConstantOffset
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetConstantOffset(value); }
 }
 
 
 [global::System.ComponentModel.Category("Offset")]
 public float NormalOffset
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetNormalOffset(value); }
 }
 /// <summary>
 /// The members carry explicit values from 120 to 124. The native getter and setter carry the format
@@ -430,51 +435,51 @@ Depth32f = 124,
 [global::System.ComponentModel.Category("Cascade")]
 public int CascadeCount
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetCascadeCount(value); }
 }
 
 
 [global::System.ComponentModel.Category("Cascade")]
 public float CascadeSplit0
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetCascadeSplit(0, value); }
 }
 
 
 [global::System.ComponentModel.Category("Cascade")]
 public float CascadeSplit1
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetCascadeSplit(1, value); }
 }
 
 
 [global::System.ComponentModel.Category("Cascade")]
 public float CascadeIntersticeSize
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetCascadeIntersticeSize(value); }
 }
 public int ShadowMapSize
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ ShadowMapComponent_SetShadowMapSize(self, value); }
 }
 public global::Ixtarex.Engine.Color Color
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ unsafe { ShadowMapComponent_SetColor(self, (nint)(&value)); } }
 }
 public bool EnableStabilizer
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ ShadowMapComponent_SetEnableStabilizer(self, value); }
 }
 public ShadowMapComponent.DepthPixelFormat PixelFormat
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ SetDepthPixelFormat_private((int)value); }
 }
 /// <summary>
 /// This property holds a native game-object handle, not a managed object.
 /// </summary>
 protected nint Owner_private
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ ShadowMapComponent_SetOwner_private(self, value); }
 }
 /// <summary>
 /// This property is static to match the handle-less native calls behind it. Changing it affects
@@ -482,7 +487,7 @@ protected nint Owner_private
 /// </summary>
 public static  bool UseSampler2DShadow
 {
-[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{}
+[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ ShadowMapComponent_SetUseSampler2DShadow(value); }
 }
 
 #endregion
@@ -500,6 +505,7 @@ protected void SetDepthPixelFormat_private(int pixelFormat)
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetDirection(global::Ixtarex.Engine.Vector3 value)
 {
+	unsafe { ShadowMapComponent_SetDirection(self, (nint)(&value)); }
 }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 public void SetConstantOffset(float value)

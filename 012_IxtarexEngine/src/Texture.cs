@@ -762,6 +762,7 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        Texture_SetDefaultAnisotropy(value);
       }
     }
   }

@@ -32,6 +32,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				TexturePolicySelector_SetSkipMipmapLevelCount(value);
 			}
 		}
 

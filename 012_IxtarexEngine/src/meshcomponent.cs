@@ -361,6 +361,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetIsInstanciable(bool value)
 		{
+			MeshComponent_SetIsInstanciable_private(self, value);
 		}
 
 		public bool ReceiveShadow
@@ -368,6 +369,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				SetReceiveShadow_private(value);
 			}
 		}
 
@@ -387,7 +389,7 @@ namespace Ixtarex.Engine
 		public int MaterialCount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return MeshComponent_GetMaterialCount_private(self); }
 		}
 
 		/// <summary>
@@ -398,10 +400,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				materialsChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				materialsChanged -= value;
 			}
 		}
 
@@ -413,6 +417,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SendMaterialsChanged()
 		{
+			materialsChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -424,6 +429,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetMaterial(int bufferIndex, IntPtr handle, bool sendMaterialChangedEvent=true)
 		{
+			SetMaterial_private(bufferIndex, handle);
+			if (sendMaterialChangedEvent)
+				SendMaterialsChanged();
 		}
 
 		/// <summary>
@@ -456,6 +464,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnBeforeRender(RenderInfo renderInfo)
 		{
+			MeshComponent_OnBeforeRender_private(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -474,7 +483,7 @@ namespace Ixtarex.Engine
 		public int PartCount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return MeshComponent_GetPartCount(self); }
 		}
 
 		public IEnumerable<MeshPart> Parts
@@ -512,6 +521,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ConstructNative()
 		{
+			self = MeshComponent_Construct();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -547,6 +557,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetVertexData_private(int bufferIndex, IntPtr data, int dataSize, MeshVertexOptions options)
 		{
+			MeshComponent_SetVertexData_private0(self, bufferIndex, data, dataSize, options);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -712,7 +723,7 @@ namespace Ixtarex.Engine
 		public string DataID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Marshal.PtrToStringAnsi(MeshComponent_GetDataID(self)); }
 		}
 
 		/// <summary>
@@ -723,6 +734,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				MeshComponent_SetAllowImplicitBoundingBoxUpdate(self, value);
 			}
 		}
 
@@ -732,7 +744,7 @@ namespace Ixtarex.Engine
 		public bool Skinned
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return MeshComponent_GetSkinned(self); }
 		}
 
 		/// <summary>
@@ -743,6 +755,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				MeshComponent_SetEnableHardwareSkinning(value);
 			}
 		}
 
@@ -785,6 +798,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				MeshComponent_SetIsStatic(self, value);
 			}
 		}
 
@@ -813,6 +827,9 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal MeshPartInternal(MeshComponent meshComponent, int partIndex, Type vertexType=null)
 			{
+				this.meshComponent = meshComponent;
+				this.partIndex = partIndex;
+				this.vertexType = vertexType;
 			}
 
 			/// <summary>
@@ -832,6 +849,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void BindVertexBuffer()
 			{
+				meshComponent.BindVertexBuffer_private(partIndex);
 			}
 
 			/// <summary>
@@ -847,6 +865,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void BindIndexBuffer()
 			{
+				meshComponent.BindIndexBuffer_private(partIndex);
 			}
 
 			/// <summary>
@@ -872,7 +891,7 @@ namespace Ixtarex.Engine
             public PrimitiveType PrimitiveType
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                get;
+                get { return MeshComponent_GetPrimitiveType_private(meshComponent.self, partIndex); }
             }
 
             public int PrimitiveCount
@@ -880,19 +899,20 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    meshComponent.SetPrimitiveCount_private(partIndex, value);
                 }
             }
 
             public int VertexCount
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                get;
+                get { return MeshComponent_GetVertexCount_private(meshComponent.self, partIndex); }
             }
 
             public int IndexCount
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                get;
+                get { return MeshComponent_GetIndexCount_private(meshComponent.self, partIndex); }
             }
 
             public VertexAttributesCollection Attributes
@@ -924,6 +944,7 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
+                    MeshComponent_SetSkinningMode_private(meshComponent.self, partIndex, value);
                 }
             }
 
