@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Ixtarex.Engine;
 using Xunit;
 
@@ -54,6 +55,34 @@ namespace Program.Tests.Services
 			string text = new DateTime(2024, 1, 5).ToString("d MMMM yyyy", new ThaiCulture());
 
 			Assert.Equal("5 มกราคม 2024", text);
+		}
+	
+		[Fact]
+		public void TextsComeFromTheLanguagesTableElseFromTheDefaultLanguage()
+		{
+			Stubs.NativeStandIn.Map(typeof(LocId).Assembly);
+			var tables = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			try
+			{
+				Directory.CreateDirectory(Path.Combine(tables, LanguageInfo.English.LanguageCode));
+				Directory.CreateDirectory(Path.Combine(tables, LanguageInfo.French.LanguageCode));
+				File.WriteAllText(Path.Combine(tables, LanguageInfo.English.LanguageCode, "Menus.json"), "{ \"UI_YES\": \"Yes\", \"UI_NO\": \"No\" }");
+				File.WriteAllText(Path.Combine(tables, LanguageInfo.French.LanguageCode, "Menus.json"), "{ \"UI_YES\": \"Oui\" }");
+				var formatter = new GameObject("Localization").AddComponent<LocalizationFormatterComponent>();
+				formatter.TablesLocation = tables;
+				formatter.ReturnsDefaultLanguageOnNotLocalized = true;
+
+				Assert.Equal("Oui", formatter.GetString(LocId.FromString("Menus:UI_YES"), LanguageInfo.French));
+				Assert.Equal("No", formatter.GetString(LocId.FromString("Menus:UI_NO"), LanguageInfo.French));
+				Assert.Null(formatter.GetString(LocId.FromString("Credits:UI_NO"), LanguageInfo.French));
+
+				formatter.ReturnsDefaultLanguageOnNotLocalized = false;
+				Assert.Null(formatter.GetString(LocId.FromString("Menus:UI_NO"), LanguageInfo.French));
+			}
+			finally
+			{
+				Directory.Delete(tables, true);
+			}
 		}
 	}
 }
