@@ -29,7 +29,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue("CancelExposure", value ? 1f : 0f);
+                this.Set("CancelExposure", value ? 1f : 0f);
             }
         }
 
@@ -42,7 +42,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue("MatOpacity", value);
+                this.Set("MatOpacity", value);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
             set
             {
                 Vector3 vector = value;
-                this.SetValue("AmbiantLightColor", vector);
+                this.Set("AmbiantLightColor", vector);
             }
         }
 
@@ -73,9 +73,9 @@ namespace Ixtarex.Engine
                 Vector3 direction = value.Direction;
                 Color32 color = value.Color;
                 Color32 color2 = value.SpecularColor;
-                this.SetValue("Light0Direction", direction);
-                this.SetValue("Light0Color", color);
-                this.SetValue("Light0SpecularColor", color2);
+                this.Set("Light0Direction", direction);
+                this.Set("Light0Color", color);
+                this.Set("Light0SpecularColor", color2);
             }
         }
 
@@ -90,9 +90,9 @@ namespace Ixtarex.Engine
                 Vector3 direction = value.Direction;
                 Color32 color = value.Color;
                 Color32 color2 = value.SpecularColor;
-                this.SetValue("Light1Direction", direction);
-                this.SetValue("Light1Color", color);
-                this.SetValue("Light1SpecularColor", color2);
+                this.Set("Light1Direction", direction);
+                this.Set("Light1Color", color);
+                this.Set("Light1SpecularColor", color2);
             }
         }
 
@@ -107,9 +107,9 @@ namespace Ixtarex.Engine
                 Vector3 direction = value.Direction;
                 Color32 color = value.Color;
                 Color32 color2 = value.SpecularColor;
-                this.SetValue("Light2Direction", direction);
-                this.SetValue("Light2Color", color);
-                this.SetValue("Light2SpecularColor", color2);
+                this.Set("Light2Direction", direction);
+                this.Set("Light2Color", color);
+                this.Set("Light2SpecularColor", color2);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue("UseVertexColor", value ? 1f : 0f);
+                this.Set("UseVertexColor", value ? 1f : 0f);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue("MatSpecularPower", value);
+                this.Set("MatSpecularPower", value);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue("MatSpecularAmount", value);
+                this.Set("MatSpecularAmount", value);
             }
         }
 
@@ -151,7 +151,7 @@ namespace Ixtarex.Engine
                 // Converted to Vector3 first, as AmbiantLightColor is, so it reaches SetValue as a
                 // vector rather than a Color32.
                 Vector3 vector = value;
-                this.SetValue("MatSpecularColor", vector);
+                this.Set("MatSpecularColor", vector);
             }
         }
 
@@ -161,8 +161,18 @@ namespace Ixtarex.Engine
             set
             {
                 Vector3 vector = value;
-                this.SetValue("MatDiffuseColor", vector);
+                this.Set("MatDiffuseColor", vector);
             }
+        }
+
+        /// <summary>
+        /// A directional light of the material's lighting: where it shines and its colours.
+        /// </summary>
+        public struct DirectionalLight
+        {
+            public Vector3 Direction;
+            public Color32 Color;
+            public Color32 SpecularColor;
         }
     }
 }

@@ -118,7 +118,7 @@ namespace Ixtarex.Engine
 		[System.Runtime.InteropServices.DllImport("__Internal", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static extern void DrawDebug_DrawLine_private(System.IntPtr line, System.IntPtr color, double duration);
-		protected static void DrawLine_private(Ixtarex.Engine.Line3 line, Ixtarex.Engine.Color color, double duration)
+		protected static void DrawLine_private(Ixtarex.Engine.Segment3 line, Ixtarex.Engine.Color color, double duration)
 		{
 			DrawDebug_DrawLine_private(NativeInterop.CPtr(line), NativeInterop.CPtr(color), duration);
 		}
@@ -230,7 +230,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Adds a line command with given color
 		/// </summary>
-		public static void DrawLine(Ixtarex.Engine.Line3 line, Ixtarex.Engine.Color color, double duration = 0.0)
+		public static void DrawLine(Ixtarex.Engine.Segment3 line, Ixtarex.Engine.Color color, double duration = 0.0)
 		{
 			DrawLine_private(line, color, duration);
 		}
