@@ -77,6 +77,51 @@ namespace Ixtarex.Engine.UI.Data.List
             }
         }
 
+        public int Size => this.Count;
+
+        object IDataListSource.this[int index] => this[index];
+
+        public virtual bool Contains(T item)
+        {
+            return this.entries.Contains(item);
+        }
+
+        public virtual int IndexOf(T item)
+        {
+            return this.entries.IndexOf(item);
+        }
+
+        /// <summary>
+        /// Removes the item at its index, as RemoveAt does; false when the list does not hold it.
+        /// </summary>
+        public virtual bool Remove(T item)
+        {
+            int index = this.IndexOf(item);
+            if (index < 0)
+                return false;
+            this.RemoveAt(index);
+            return true;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return this.entries.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+
+        protected void OnDataAdded(object item, int index = -1)
+        {
+            this.DataAdded?.Invoke(this, new ListDataEventArgs(item, index));
+        }
+
+        protected void OnDataRemoved(object item, int index)
+        {
+            this.DataRemoved?.Invoke(this, new ListDataEventArgs(item, index));
+        }
     }
 
     public class ListDataEventArgs : EventArgs
@@ -84,17 +129,25 @@ namespace Ixtarex.Engine.UI.Data.List
         object data;
         int index;
 
-        object Data
+        public object Data
         {
-            set
+            get
+            {
+                return data;
+            }
+            private set
             {
                 data = value;
             }
         }
 
-        int Index
+        public int Index
         {
-            set
+            get
+            {
+                return index;
+            }
+            private set
             {
                 index = value;
             }
