@@ -466,9 +466,14 @@ namespace Ixtarex.Engine
 			SWFFile_ResetGlyphTextureCaches(self);
 		}
 
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SWFFile_RenderShape")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void SWFFile_RenderShape(nint self, IntPtr renderHandler, ref RenderShapeData data);
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RenderShape(IntPtr renderHandler, RenderShapeData data)
 		{
+			SWFFile_RenderShape(self, renderHandler, ref data);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -200,7 +200,7 @@ namespace Ixtarex.Engine
 		/// reference and not through a UIRootComponent variable.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		void IFastAccess.SetFastValue(int token, int level, object value) { }
+		void IFastAccess.SetFastValue(int token, int level, object value) { FastAccess.SetFastValue<UIRootComponent>(__FastAccessMap, this, token, level, value); }
 
 		/// <summary>
 		/// Static with no initializer, so there is one map per declaring class, shared by all

@@ -543,6 +543,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			FastAccess.SetFastValue<DisplayObject>(null, this, token, level, value);
 		}
 	}
 }

@@ -43,11 +43,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			if (!Visible) return;
 
 			base.DoDisplay(renderHandler, displayParams);
+			shapeDef?.SwfFile?.RenderShape(renderHandler, new RenderShapeData(shapeDef.CharacterID, new RenderNativeData(displayParams)));
 		}
 
 		#region IFastAccess Members
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			FastAccess.SetFastValue<Shape>(null, this, token, level, value);
 		}
 		#endregion
 	}// class Shape

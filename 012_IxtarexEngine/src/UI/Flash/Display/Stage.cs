@@ -148,6 +148,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			FastAccess.SetFastValue<Stage>(null, this, token, level, value);
 		}
 	}
 }
