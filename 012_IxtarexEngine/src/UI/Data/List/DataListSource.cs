@@ -81,19 +81,16 @@ namespace Ixtarex.Engine.UI.Data.List
 
         object IDataListSource.this[int index] => this[index];
 
-        public virtual bool Contains(T item)
-        {
-            return this.entries.Contains(item);
-        }
-
         public virtual int IndexOf(T item)
         {
             return this.entries.IndexOf(item);
         }
 
-        /// <summary>
-        /// Removes the item at its index, as RemoveAt does; false when the list does not hold it.
-        /// </summary>
+        public virtual bool Contains(T item)
+        {
+            return this.entries.Contains(item);
+        }
+
         public virtual bool Remove(T item)
         {
             int index = this.IndexOf(item);
@@ -113,15 +110,23 @@ namespace Ixtarex.Engine.UI.Data.List
             return this.GetEnumerator();
         }
 
-        protected void OnDataAdded(object item, int index = -1)
+        protected void OnDataAdded(object data, int index = -1)
         {
-            this.DataAdded?.Invoke(this, new ListDataEventArgs(item, index));
+            this.DataAdded?.Invoke(this, new ListDataEventArgs(data, index));
         }
 
-        protected void OnDataRemoved(object item, int index)
+        protected void OnDataRemoved(object data, int index)
         {
-            this.DataRemoved?.Invoke(this, new ListDataEventArgs(item, index));
+            this.DataRemoved?.Invoke(this, new ListDataEventArgs(data, index));
         }
+
+        /// <summary>
+        /// An empty list.
+        /// </summary>
+        public DataListSource() : this(null)
+        {
+        }
+
     }
 
     public class ListDataEventArgs : EventArgs

@@ -14,10 +14,6 @@ namespace Ixtarex.Engine.UI.Data.List
 		/// </summary>
 		private readonly List<KeyValuePair<object, int>> mix = new List<KeyValuePair<object, int>>();
 
-		public ListsMixer() : base(null)
-		{
-		}
-
 		/// <summary>
 		/// The type parameter is an object, so any value can key a registration.
 		/// </summary>
