@@ -71,23 +71,32 @@ namespace Ixtarex.Engine
         /// INativeReference reference.
         /// </summary>
         [TemplateIgnore(true)]
-        IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get; }
+        IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return self; } }
 
         protected event Action Disposing { [MethodImplAttribute(MethodImplOptions.NoInlining)] add { } [MethodImplAttribute(MethodImplOptions.NoInlining)] remove { } }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                NativeWorldDisplay_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
         /// <summary>
         /// This public Dispose and IDisposable.Dispose are separate members. A using statement or
@@ -96,11 +105,17 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                GC.SuppressFinalize(this);
+            }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -113,37 +128,43 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void SetRoot(IntPtr gameObject)
         {
+            NativeWorldDisplay_SetRoot(self, gameObject);
         }
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Advance(uint dt)
         {
+            NativeWorldDisplay_Advance(self, dt);
         }
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)][MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private static extern void NativeWorldDisplay_Render(IntPtr self, IntPtr renderHandler, ref RenderNativeData data);
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Render(IntPtr renderHandler, RenderNativeData data)
         {
+            NativeWorldDisplay_Render(self, renderHandler, ref data);
         }
 
         /// <value>
         /// A boolean.
         /// </value>
-        public bool Ortho { [MethodImplAttribute(MethodImplOptions.NoInlining)] set {} }
+        public bool Ortho { [MethodImplAttribute(MethodImplOptions.NoInlining)] set { NativeWorldDisplay_SetOrtho(self, value); } }
         /// <value>
         /// A float.
         /// </value>
-        public float NearPlane { [MethodImplAttribute(MethodImplOptions.NoInlining)] set {} }
+        public float NearPlane { [MethodImplAttribute(MethodImplOptions.NoInlining)] set { NativeWorldDisplay_SetNearPlane(self, value); } }
         /// <value>
         /// A float.
         /// </value>
-        public float FarPlane { [MethodImplAttribute(MethodImplOptions.NoInlining)] set {} }
+        public float FarPlane { [MethodImplAttribute(MethodImplOptions.NoInlining)] set { NativeWorldDisplay_SetFarPlane(self, value); } }
         /// <value>
         /// A float.
         /// </value>
-        public float CameraPosY { [MethodImplAttribute(MethodImplOptions.NoInlining)] set {} }
+        public float CameraPosY { [MethodImplAttribute(MethodImplOptions.NoInlining)] set { NativeWorldDisplay_SetCameraPosY(self, value); } }
         /// <value>
         /// A ClearOptions representing the flags of the color, depth and/or stencil buffer to clear.
         /// </value>
-        public ClearOptions ClearOption { [MethodImplAttribute(MethodImplOptions.NoInlining)] set {} }
+        public ClearOptions ClearOption { [MethodImplAttribute(MethodImplOptions.NoInlining)] set { NativeWorldDisplay_SetClearOption(self, value); } }
 
         #endregion
 
@@ -162,6 +183,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public NativeWorldDisplay()
         {
+            InitSelf(NativeWorldDisplay_Construct());
         }
     }
 }

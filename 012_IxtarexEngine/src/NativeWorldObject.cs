@@ -37,23 +37,32 @@ namespace Ixtarex.Engine
         /// INativeReference reference.
         /// </summary>
         [TemplateIgnore(true)]
-        IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get; }
+        IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return self; } }
 
         protected event Action Disposing { [MethodImplAttribute(MethodImplOptions.NoInlining)] add { } [MethodImplAttribute(MethodImplOptions.NoInlining)] remove { } }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
         
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self != IntPtr.Zero)
+            {
+                disposed = true;
+                NativeWorldObject_Destruct(self);
+                self = IntPtr.Zero;
+            }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
         /// <summary>
         /// This public Dispose and IDisposable.Dispose are separate members. A using statement or
@@ -62,6 +71,11 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (!disposed && autoDestroy)
+            {
+                Dispose2(true);
+                GC.SuppressFinalize(this);
+            }
         }
 
         /// <summary>
@@ -71,6 +85,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            CloseHandle();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -83,23 +98,29 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void SetObject(IntPtr gameObject)
         {
+            NativeWorldObject_SetObject(self, gameObject);
         }
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)][MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private static extern void NativeWorldObject_Render(IntPtr self, IntPtr renderHandler, ref RenderNativeData data);
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Render(IntPtr renderHandler, RenderNativeData data)
         {
+            NativeWorldObject_Render(self, renderHandler, ref data);
         }
 
         /// <value>
         /// A float.
         /// </value>
-        public float Scale { [MethodImplAttribute(MethodImplOptions.NoInlining)] set {} }
+        public float Scale { [MethodImplAttribute(MethodImplOptions.NoInlining)] set { NativeWorldObject_SetScale(self, value); } }
 
         #endregion
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public NativeWorldObject()
         {
+            InitSelf(NativeWorldObject_Construct());
         }
     }
 }

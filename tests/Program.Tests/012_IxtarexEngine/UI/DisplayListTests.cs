@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
 using Xunit;
 
 namespace Program.Tests.UI
@@ -115,6 +116,14 @@ namespace Program.Tests.UI
 
 			above.Visible = false;
 			Assert.Same(below, screen.HitTestPoint(85, 85));
+
+			above.Visible = true;
+			above.MouseEnabled = false;
+			Assert.Same(below, screen.HitTestPoint(85, 85));
+			panel.MouseChildren = false;
+			Assert.Same(panel, screen.HitTestPoint(85, 85));
+			panel.HitRect = new Rectangle(0, 0, 10, 10);
+			Assert.Same(screen, screen.HitTestPoint(110, 130));
 		}
 	}
 }

@@ -280,7 +280,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		/// <summary>
 		/// The topmost visible interactive object under a point of the stage: children are tried from
-		/// the last drawn down, then this object itself. Null when nothing is hit.
+		/// the last drawn down, then this object itself; objects with touches disabled are passed
+		/// through. Null when nothing is hit.
 		/// </summary>
 		public virtual InteractiveObject HitTestPoint(float stageX, float stageY)
 		{
@@ -295,12 +296,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				{
 					var hit = children[i].HitTestPoint(stageX, stageY);
 					if (hit != null)
-						return hit;
+					{
+						if (container.mouseChildren)
+							return hit;
+						if (container.mouseEnabled)
+							return container;
+					}
 				}
 			}
 
 			var local = GlobalToLocal(new Vector2(stageX, stageY));
-			if (this is InteractiveObject interactive && HitTestLocal(local.x, local.y))
+			if (this is InteractiveObject interactive && interactive.mouseEnabled && HitTestLocal(local.x, local.y))
 				return interactive;
 			return null;
 		}

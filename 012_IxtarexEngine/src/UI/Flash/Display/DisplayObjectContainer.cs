@@ -21,14 +21,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		public delegate void DisplayListEventHandler(DisplayObjectContainer sender, DisplayListEventArgs eventArgs);
 
-		private bool _mouseChildren;
+		private bool _mouseChildren = true;
 		private DisplayListEventHandler _childAdded;
 		private DisplayListEventHandler _childRemoved;
 
 		private const int ADJUST_DEPTH_VALUE = 16384;
 
+		/// <summary>
+		/// While false, a touch on a child hits this container in the child's place.
+		/// </summary>
 		[Category("Input")]
 		public bool MouseChildren { set { _mouseChildren = value; } }
+
+		internal bool mouseChildren => _mouseChildren;
 
 		// close as possible to the as3 interface 
 		private List<DisplayObject> children = null;

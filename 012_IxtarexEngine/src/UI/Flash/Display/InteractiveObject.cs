@@ -10,11 +10,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
 {
 	public abstract partial class InteractiveObject : DisplayObject, IDraggable, IDroppable, IFastAccess
 	{
+		/// <summary>
+		/// While false, touches pass through this object (its children can still be hit).
+		/// </summary>
 		[Category("Input")]
-		public bool MouseEnabled { set { } }
+		public bool MouseEnabled { set { mouseEnabled = value; } }
 
+		/// <summary>
+		/// The area, in this object's own space, that touches hit in place of its bounds.
+		/// </summary>
 		[Category("Input")]
-		public Rectangle HitRect { set { } }
+		public Rectangle HitRect { set { hitRect = value; } }
+
+		internal bool mouseEnabled = true;
+
+		protected override bool HitTestLocal(float localX, float localY)
+		{
+			if (hitRect.x == Rectangle.Invalid.x)
+				return base.HitTestLocal(localX, localY);
+			return localX >= hitRect.x && localY >= hitRect.y && localX < hitRect.x + hitRect.width && localY < hitRect.y + hitRect.height;
+		}
 
 		private bool		hitShapeVisible;
 		private Rectangle	hitRect;
