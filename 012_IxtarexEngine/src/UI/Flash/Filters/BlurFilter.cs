@@ -38,5 +38,17 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 		{
 			set { m_BlurY = value; }
 		}
+
+		public override byte[] ToByteArray()
+		{
+			return FilterData.ToByteArray(ID, m_BlurX, m_BlurY);
+		}
+
+		/// <summary>
+		/// The blur's values, for the filters that add theirs after them.
+		/// </summary>
+		internal float BlurXValue => m_BlurX;
+
+		internal float BlurYValue => m_BlurY;
 	}
 }

@@ -18,6 +18,14 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 		}
 
 		/// <summary>
+		/// The id alone: the native player takes the map itself as a bitmap.
+		/// </summary>
+		public override byte[] ToByteArray()
+		{
+			return FilterData.ToByteArray(ID);
+		}
+
+		/// <summary>
 		/// The setter stores the reference without checking it, so a null map is accepted.
 		/// </summary>
 		public ColorMapFilter(BitmapData map)

@@ -1,6 +1,5 @@
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Utils;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Flash.Filters
@@ -16,10 +15,11 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 		bool m_bInner;
 		bool m_bHideObject;
 		float m_fStrength;
+		Color32 m_Color;
 
 		public Color32 Color
 		{
-			set { }
+			set { m_Color = value; }
 		}
 
 		public float Angle
@@ -50,6 +50,11 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 		public override FilterID ID
 		{
 			get { return FilterID.DropShadow; }
+		}
+
+		public override byte[] ToByteArray()
+		{
+			return FilterData.ToByteArray(ID, BlurXValue, BlurYValue, m_Color.R, m_Color.G, m_Color.B, m_Color.A, m_fStrength, m_bInner ? 1 : 0, m_Angle, m_Distance, m_bHideObject ? 1 : 0);
 		}
 	}
 }
