@@ -27,7 +27,7 @@ namespace UserInterface.Utils
 
 
         [Debug("Tutorial")]
-        public static bool ShowTutorialProgress { [MethodImpl (MethodImplOptions.NoInlining)] set {  tutorialProgress.Visible = value; } }
+        public static bool ShowTutorialProgress { [MethodImpl (MethodImplOptions.NoInlining)] set {  tutorialProgress.Value = value; } }
 
         /// <summary>
         /// Applies all pending tutorials if not on another tutorial at the moment
