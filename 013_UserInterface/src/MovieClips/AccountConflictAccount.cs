@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Tga;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Ixtarex.Loc;
-using Ixtarex.Engine.UI.Flash.Display.Events;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI;
 

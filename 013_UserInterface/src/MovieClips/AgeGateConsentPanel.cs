@@ -3,7 +3,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Ixtarex.Loc;
 
 namespace UserInterface.MovieClips
 {

@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Ixtarex.Loc;
 using UserInterface.Screens;
 using Ixtarex.Logs;
 

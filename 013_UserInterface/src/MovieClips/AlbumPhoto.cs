@@ -1,8 +1,5 @@
-using Game.BattlePass;
-using Ixtarex.Engine.ThirdParty;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Theming;
 using Color = Ixtarex.Engine.Color;
 
 namespace UserInterface.MovieClips

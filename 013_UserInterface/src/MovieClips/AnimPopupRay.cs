@@ -1,21 +1,15 @@
-using UserInterface.Dialogs;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI;
-using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Scripts.FB;
-using Ixtarex.CaptainPlanet.Collections;
-using Ixtarex.Engine.UI.Components.Button;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Configuration;
 
 
 namespace UserInterface.MovieClips

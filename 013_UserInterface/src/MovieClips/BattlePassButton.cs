@@ -1,13 +1,10 @@
 using System;
 using Game;
-using Game.BattlePass;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ThirdParty;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using UserInterface.Theming;
 using Color = Ixtarex.Engine.Color;
 
 namespace UserInterface.MovieClips

@@ -1,12 +1,9 @@
 using System;
 using Game;
-using Game.BattlePass;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ThirdParty;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using UserInterface.Theming;
 using Color = Ixtarex.Engine.Color;
 
 namespace UserInterface.MovieClips

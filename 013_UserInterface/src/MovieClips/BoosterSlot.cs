@@ -1,18 +1,11 @@
 using Game.Boosters;
-using Game.Hints;
-using Game.MegaFreeSpin;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.VSSFramework.NETWrappers.Utilities;
 using UserInterface.Buttons;
 using UserInterface.Components;
-using UserInterface.Containers;
-using UserInterface.FSM;
-using UserInterface.Theming;
 using Color = Ixtarex.Engine.Color;
 using Game;
-using Game.MGame;
 
 namespace UserInterface.MovieClips
 {

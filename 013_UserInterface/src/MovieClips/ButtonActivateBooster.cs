@@ -1,8 +1,5 @@
 using Game;
-using Game.AudioEvents;
 using Game.Boosters;
-using Game.GUIControllers;
-using Game.GUIControllers.Dialogs;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using UserInterface.Screens;
-using Ixtarex.Loc;
 
 namespace UserInterface.MovieClips
 {

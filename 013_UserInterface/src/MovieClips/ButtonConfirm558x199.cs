@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Loading;
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using Ixtarex.Loc;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace UserInterface.MovieClips

@@ -1,12 +1,10 @@
 using System;
 using Game;
-using Game.Analytics;
 using Game.SocialEvents;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.FSM;
 using Game.SocialEvents.ConcreteEvents;
 using Color = Ixtarex.Engine.Color;
 

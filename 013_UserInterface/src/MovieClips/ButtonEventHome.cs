@@ -2,8 +2,6 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Audio;
-using Ixtarex.Engine.Core;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -12,7 +10,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using UISystem;
 using UserInterface.Components;
 using Game;
 

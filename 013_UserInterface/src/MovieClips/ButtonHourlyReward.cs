@@ -3,11 +3,7 @@ using Game.Components;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Containers;
-using UserInterface.FSM;
-using UserInterface.Theming;
 using Color = Ixtarex.Engine.Color;
-using Ixtarex.VSSFramework.NETWrappers.Utilities;
 
 
 namespace UserInterface.MovieClips

@@ -1,17 +1,8 @@
 using Game;
-using Game.DataTypes;
-using Game.DataTypes.Tasks;
-using Game.Hints;
-using Game.Time;
-using Game.WheelSpin;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ThirdParty;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using UserInterface.Factories;
-using UserInterface.FSM;
-using UserInterface.Theming;
 using Color = Ixtarex.Engine.Color;
 
 namespace UserInterface.MovieClips

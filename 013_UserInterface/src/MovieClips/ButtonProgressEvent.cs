@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Display;
 using Ixtarex.Engine.UI.Controls;
 using Game.SocialEvents.ConcreteEvents;
 using Game.SocialEvents;

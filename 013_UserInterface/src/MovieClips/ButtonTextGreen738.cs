@@ -1,20 +1,15 @@
 using Game;
 using Ixtarex.Aspects;
 using Game.Components;
-using Game.Configuration;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;
 
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Managers;
-using Ixtarex.CaptainPlanet.Collections;
 using Ixtarex.Collections;
 using Ixtarex.Engine.Input;
-using Game.Managers.Payments.Editor;
 using Game.Utils;
-using UserInterface.Dialogs;
 
 namespace UserInterface.MovieClips
 {

@@ -3,8 +3,6 @@ using System;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Audio;
-using Ixtarex.Engine.Core;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -13,12 +11,11 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using UISystem;
 using UserInterface.Components;
 using Game;
 using System.Threading;
 using Game.DataTables;
-using Ixtarex.Engine.Resources;
+using static Ixtarex.Engine.Resources;
 
 namespace UserInterface.MovieClips
 {

@@ -3,9 +3,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Controls;
 using Game.Levels;
-using Game.Powerups;
 
-using UserInterface.ComponentScripts;
 using UserInterface.Components;
 
 namespace UserInterface.MovieClips

@@ -1,18 +1,14 @@
-using UserInterface.Dialogs;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;
-using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.CaptainPlanet.Collections;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Configuration;
 
 namespace UserInterface.MovieClips
 {

@@ -1,27 +1,18 @@
 using UserInterface.Components;
-using UserInterface.Dialogs;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.Managers;
 using Ixtarex.Engine.Input;
-using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Components.Button;
-using Ixtarex.Engine.UI.Fx;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Components.TabContent;
-using Ixtarex.CaptainPlanet.Collections;
-using Game.Managers.Payments.Editor;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Configuration;
 
 namespace UserInterface.MovieClips
 {

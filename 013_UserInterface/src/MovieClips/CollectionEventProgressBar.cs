@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
 using UserInterface.Components;
 using Game;
-using Game.SideProgress.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 

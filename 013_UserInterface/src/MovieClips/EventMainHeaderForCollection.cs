@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Game.SideProgress.Collections;
 
 namespace UserInterface.MovieClips
 {

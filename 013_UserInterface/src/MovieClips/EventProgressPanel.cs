@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game;
-using Game.Skins;
 using Game.SocialEvents;
 
 namespace UserInterface.MovieClips

@@ -1,18 +1,14 @@
 using Ixtarex.Aspects;
 using Game.Components;
 using Game.DataTables;
-using Game.Managers;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash;
-using Ixtarex.Engine.UI.Components.Button;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Configuration;
 
 
 namespace UserInterface.MovieClips

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Game.Components;
-using Game.Social2;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Loc;
 using UserInterface.Screens;
-using UserInterface.Store;
 
 namespace UserInterface.MovieClips
 {

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.Utils;
 using Ixtarex.Engine.UI;
 using UserInterface.Components;
-using Ixtarex.Collections.Grids;
 
 namespace UserInterface.MovieClips
 {

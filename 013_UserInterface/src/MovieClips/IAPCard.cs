@@ -4,27 +4,14 @@ namespace UserInterface.MovieClips
 
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
-	using Ixtarex.Engine.UI.Flash.Filter;
 	using Ixtarex.Engine.UI.Flash.Text;
 	using Ixtarex.Engine.UI.Flash.Geom;
 	using Ixtarex.Util;
 
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables.Loaders;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Models;
-	using Game.Scripts.Tremor;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.TileController.View;
-	using Game.Scripts.Exceptions;
-	using Game.Scripts.Utils;
-	using Game.Scripts.Utils.AnalyticManger;
-	using Game.Scripts.Utils.AnalyticManger.AppFlyer;
-	using Game.Scripts.Tracking;
 
 	using UserInterface.Components;
 

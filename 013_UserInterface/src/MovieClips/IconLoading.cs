@@ -4,7 +4,6 @@ namespace UserInterface.MovieClips
 
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
@@ -13,11 +12,6 @@ namespace UserInterface.MovieClips
 
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Models;
-	using Game.Scripts.Tremor;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.Utils;
 
 	public class IconLoading : Control
 	{

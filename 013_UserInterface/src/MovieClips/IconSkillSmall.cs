@@ -4,7 +4,6 @@ namespace UserInterface.MovieClips
 	using Ixtarex.Engine.UI.Controls;
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
 
 	/// <summary>
 	/// Smaller IconSkill variant that adds nothing of its own.

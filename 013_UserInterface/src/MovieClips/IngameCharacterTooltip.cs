@@ -6,7 +6,6 @@ namespace UserInterface.MovieClips
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
 	using UserInterface.Components;
 
 	public class IngameCharacterTooltip : Control

@@ -4,7 +4,6 @@ namespace UserInterface.MovieClips
 
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
@@ -12,16 +11,7 @@ namespace UserInterface.MovieClips
 
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Loaders;
-	using Game.Scripts.DataTables.Models;
 	using Game.Scripts.Conditions;
-	using Game.Scripts.Engine.Conditions;
-	using Game.Scripts.Engine.Support;
-	using Game.Scripts.Input.Touches;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.Utils;
-	using Game.Scripts.Tremor;
 	using UserInterface.Components;
 
 	/// <summary>

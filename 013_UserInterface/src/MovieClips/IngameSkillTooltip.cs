@@ -4,7 +4,6 @@ namespace UserInterface.MovieClips
 
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
@@ -12,7 +11,6 @@ namespace UserInterface.MovieClips
 	using Ixtarex.Util;
 
 	using Game;
-	using Game.Scripts.DataTables;
 
 	/// <summary>
 	/// Character tooltip with an extra skill icon; inherits bubble and textDesc.

@@ -1,7 +1,6 @@
 namespace UserInterface.MovieClips
 {
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
@@ -11,16 +10,10 @@ namespace UserInterface.MovieClips
 
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Models;
 	using Game.Inventories;
 	using Game.Items;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.TileController.View;
-	using Game.Scripts.Utils;
 
 	using UserInterface.Components;
-	using UserInterface.Screens.InGame;
 	using UserInterface.Screens;
 
 	public class InventoryCard : Control

@@ -8,17 +8,10 @@ namespace UserInterface.MovieClips
 
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Models;
-	using Game.Scripts.Engine.WorldEngine;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.TileController.View;
-	using Game.Scripts.Tremor;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
 
 	using UserInterface;
-	using UserInterface.Screens.Map;
 
 	public class IslandNavigationIndicator : UITextField
 	{

@@ -4,7 +4,6 @@ namespace UserInterface.MovieClips
 
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
@@ -13,15 +12,7 @@ namespace UserInterface.MovieClips
 	
 	using Game;
 	using Game.Leaderboard;
-	using Game.Controllers;
 	using Game.DataTables;
-	using Game.Scripts.Utils;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Models;
-	using Game.Scripts.Levels;
-	using Game.Scripts.GameFlow;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.Tremor;
 	using UserInterface.Screens;
 	using static UserInterface.Screens.Leaderboard;
 	using static UserInterface.Screens.Narrative;

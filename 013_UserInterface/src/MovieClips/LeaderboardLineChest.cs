@@ -2,7 +2,6 @@ namespace UserInterface.MovieClips
 {
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Device;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Text;
@@ -11,11 +10,6 @@ namespace UserInterface.MovieClips
 
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.DataTables.Models;
-	using Game.Scripts.Tremor;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.Utils;
 
 	/// <summary>
 	/// Chest clip in a leaderboard row; it has no logic of its own.

@@ -1,4 +1,3 @@
-using Game.GUIControllers.Hud.Panels;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;

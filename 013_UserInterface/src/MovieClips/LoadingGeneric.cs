@@ -2,8 +2,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using UserInterface.Components;
-using UserInterface.Core;
-using Ixtarex.VSSFramework;
 
 namespace UserInterface.MovieClips
 {

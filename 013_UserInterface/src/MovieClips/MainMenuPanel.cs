@@ -6,8 +6,6 @@ namespace UserInterface.MovieClips
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Game;
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.Tremor;
 
 	/// <summary>
 	/// Main-menu panel clip with a bg child.

@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Game.Boosters;
-using Game.Notifications;
 using Game.DataTables;
-using Game.DataTables.Tables;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.TextAnimator;
-using Manhattan.SDK.IosPush;
-using Manhattan.SDK.Misc;
-using Manhattan.SDK.UI.Flash.Display;
 using UserInterface.Components;
 using Utils;
 using Game.Characters;
@@ -20,8 +14,6 @@ using Game.Rewards;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Screens;
 using Ixtarex.Engine;
-using Ixtarex.Templates.Classes;
-using Game.DataTables.Tables.Character;
 
 namespace UserInterface.MovieClips
 {

@@ -10,11 +10,6 @@ namespace UserInterface.MovieClips
 	using static UserInterface.Screens.Narrative;
 
 	using Game.Scripts;
-	using Game.Scripts.Analytics;
-	using Game.Scripts.Conversation.Views;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.Tremor;
-	using Game.Scripts.Utils;
 
 	using UserInterface.Components;
 

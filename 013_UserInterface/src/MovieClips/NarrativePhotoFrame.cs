@@ -9,13 +9,8 @@ namespace UserInterface.MovieClips
 	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Game.Scripts;
-	using Game.Scripts.DataTables;
-	using Game.Scripts.Gallery.Data;
-	using Game.Scripts.MonoScriptables;
-	using Game.Scripts.Tremor;
 
 	using UserInterface.Components;
-	using UserInterface.Pages.PhotoEditor;
 	using UserInterface.Screens;
 
 	public class NarrativePhotoFrame : Control

@@ -1,17 +1,13 @@
 using Game;
 using Ixtarex.Aspects;
 using Game.Components;
-using Game.Configuration;
 using Ixtarex.Engine.UI.Flash.Display;
 
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Managers;
-using Ixtarex.CaptainPlanet.Collections;
 using Ixtarex.Collections;
 using Ixtarex.Engine.Input;
-using Game.Managers.Payments.Editor;
 using Game.Utils;
 
 namespace UserInterface.MovieClips

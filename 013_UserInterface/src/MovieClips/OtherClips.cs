@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Util.Panels;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using Game.Rewards;
-using Game.Tweening.Tweeners;
 
 namespace UserInterface.MovieClips
 {

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Animation;
 using Game;
-using Game.Skins;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
 using Game.Components;

@@ -5,8 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
-using Ixtarex.Engine.Locales;
-using Ixtarex.Engine.Audio;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
 

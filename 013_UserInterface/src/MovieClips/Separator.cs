@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.CaptainPlanet;
 
 using UserInterface.Components;
-using UserInterface.TextFormats;
 using Game.Levels;
 
 namespace UserInterface.MovieClips

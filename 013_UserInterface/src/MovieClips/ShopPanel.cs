@@ -1,12 +1,8 @@
 using Game.Characters;
 using Game.Components;
-using Game.Components.Characters;
 using Game.Items;
 using Game.Localization;
-using Game.NameTag.Data.Items;
 using Game.Scripts;
-using Game.Scripts.Appearance;
-using Game.States;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;

@@ -8,7 +8,6 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Managers;
 using Ixtarex.Logs;
 
 using static Ixtarex.Engine.UI.Animation.SimpleTweenEx;

@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Managers;
 
 using static Ixtarex.Engine.UI.Animation.SimpleTweenEx;
 

@@ -1,16 +1,12 @@
 using Game.Characters;
 using Game.Characters.Animators;
 using Game.Components;
-using Game.GameAchievements;
-using Game.Levels.LevelEndPresenters;
 using Game.Localization;
 using Game.Scripts;
 using Game.Scripts.CharacterSkills;
 
 using Ixtarex.CaptainPlanet;
-using Ixtarex.CaptainPlanet.Scripts;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Particles;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

@@ -1,21 +1,14 @@
-using Ixtarex.Engine.UI.Flash.Framework;
-using Ixtarex.Rx;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.DStruct;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.SocialEvents;
-using Game.Scripts.SocialEvents.Scoring;
 using Game.SocialEvents;
 using Game.SocialEvents.Scoring;
-using Game.Templates.DStruct;
 using Ixtarex.Util;
-using LevelScripting.Common;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Disposables;
@@ -25,8 +18,6 @@ using Ixtarex.Engine;
 using UserInterface.Components;
 using System.Threading;
 using Game.Tracking;
-using GLLocalization;
-using Ixtarex.VSSFramework;
 
 namespace UserInterface.MovieClips
 {

@@ -1,6 +1,5 @@
 using Game.DataTables;
 using Game.Scripts;
-using Game.Scripts.DataTables;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
-using Ixtarex.Engine.Locales;
 using UserInterface.Components;
 
 namespace UserInterface.MovieClips

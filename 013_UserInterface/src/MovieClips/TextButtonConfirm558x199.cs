@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Loc;
 
 namespace UserInterface.MovieClips
 {

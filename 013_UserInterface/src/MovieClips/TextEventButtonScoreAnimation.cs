@@ -3,17 +3,12 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.Utils;
-using Game.Views.Home.Events;
-using Game.Views.Home.Events.Concretes;
 using UserInterface.Components;
-using Ixtarex.Collections.Grids;
 using Game.Characters;
-using Game.Skins;
 using Game.DataTables;
-using Game.PlayerProfiles;
 using Game.Utils;
 using Game;
-using Ixtarex.Engine.Resources;
+using static Ixtarex.Engine.Resources;
 
 namespace UserInterface.MovieClips
 {

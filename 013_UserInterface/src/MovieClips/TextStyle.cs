@@ -1,8 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Util.Panels;
 using UserInterface.Components;
-using Game.AssetLoader;
 
 
 namespace UserInterface.MovieClips

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Game.Common;
 using Game.DataTables;
-using Game.UI;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Loc;
 
 namespace UserInterface.MovieClips
 {

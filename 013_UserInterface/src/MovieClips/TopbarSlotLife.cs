@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Components;
 using Game.DataTables;
-using Game.Social2;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Loc;
 using UserInterface.Components;
 using UserInterface.Screens;
-using UserInterface.UIExtended.Extra;
 
 namespace UserInterface.MovieClips
 {

@@ -4,9 +4,7 @@ using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Loc;
 using UserInterface.Components;
-using UserInterface.UIExtended.Extra.SC;
 using Game.DataTables;
 using Game.Components;
 

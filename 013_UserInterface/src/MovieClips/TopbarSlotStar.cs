@@ -10,9 +10,7 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Loc;
 using UserInterface.Components;
-using UserInterface.UIExtended.Extra.SC;
 
 namespace UserInterface.MovieClips
 {

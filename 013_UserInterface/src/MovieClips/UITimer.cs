@@ -4,10 +4,7 @@ using Ixtarex.Engine.Graphics;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Util.Panels;
 using UserInterface.Components;
-using Game.AssetLoader;
-using Game.AssetLoader.Attributes;
 
 namespace UserInterface.MovieClips
 {

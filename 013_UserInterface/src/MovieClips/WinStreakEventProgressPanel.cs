@@ -7,11 +7,9 @@ using Ixtarex.Engine.Utils;
 using Game.Rewards;
 using Game.SocialEvents.ConcreteEvents;
 using Game.DataTables;
-using Game.Skins;
 using Game.Components;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Collections.Grids;
-using Ixtarex.Engine.Resources;
+using static Ixtarex.Engine.Resources;
 
 namespace UserInterface.MovieClips
 {

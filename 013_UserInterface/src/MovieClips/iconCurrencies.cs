@@ -1,19 +1,15 @@
 using Ixtarex.Aspects;
 using Game.Components;
 using Game.DataTables;
-using Game.Managers;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Collections.Engine;
 using Ixtarex.Engine.UI;
 
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
-using Game.Event.Handlers;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.VFX;
-using Game.Configuration;
 using Ixtarex.Engine.UI.Flash;
 
 
