@@ -33,7 +33,7 @@ namespace UserInterface.MovieClips
         private void ButtonDLC_RemovedFromStage(object sender, EventArgs e)
         {
             // Any pending tween token is cancelled and dropped before the ribbon is hidden.
-            cancellationToken?.Cancel();
+            cancellationToken?.Invoke();
             cancellationToken = null;
             HideRibbon(null);
         }

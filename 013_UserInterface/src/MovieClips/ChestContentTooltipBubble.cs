@@ -84,7 +84,7 @@ namespace UserInterface.MovieClips
 		{
 			// Stops a pending tween so its onComplete cannot hide or destroy a bubble that is
 			// already off the stage.
-			cancellationToken?.Cancel();
+			cancellationToken?.Invoke();
 		}
 
 		public void StartShowAnimation(bool DestroyAfterHideBool)
@@ -97,7 +97,7 @@ namespace UserInterface.MovieClips
 
 			// The previous tween is cancelled before its token is replaced; otherwise it would
 			// keep running and could still fire its onComplete.
-			cancellationToken?.Cancel();
+			cancellationToken?.Invoke();
 			cancellationToken = this.TweenAlpha(1, AnimTime, EasingType.CubicEaseOut, onComplete: (object a) =>
 			{
 				// Only a self-destroying bubble chains into hiding; otherwise it stays visible
@@ -114,7 +114,7 @@ namespace UserInterface.MovieClips
 		/// </summary>
 		public void StartHideAnimation(object DestroyAfterHideBool)
 		{
-			cancellationToken?.Cancel();
+			cancellationToken?.Invoke();
 
 			cancellationToken = this.TweenAlpha(0, AnimTime, EasingType.CubicEaseOut, delay: DelayTime, onComplete: (object a) =>
 			{

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
@@ -5,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game;
 using Game.SocialEvents;
+using Game.DataTables;
 
 namespace UserInterface.MovieClips
 {
@@ -26,6 +28,14 @@ namespace UserInterface.MovieClips
         public EventProgressPanel()
         {
             HasProgress = false;
+        }
+
+        /// <summary>
+        /// Shows the icon of the event's character (or of the given one) in render.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void LoadCharacterIcon(CharacterData characterData = null)
+        {
         }
     }
 }

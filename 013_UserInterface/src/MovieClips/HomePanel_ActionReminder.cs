@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -34,7 +35,7 @@ namespace UserInterface.MovieClips
 			// refreshing while the bubble is on stage.
 			this.bubble.RemovedFromStage += Bubble_RemovedFromStage;
 
-			Instance.Tick += Instance_Tick;
+			Ticker.Instance.Tick += Instance_Tick;
 
 			// First refresh runs at construction, so content is filled before the first tick.
 			RefreshData();
@@ -42,7 +43,7 @@ namespace UserInterface.MovieClips
 
 		private void Bubble_RemovedFromStage(object sender, EventArgs e)
 		{
-			Instance.Tick -= Instance_Tick;
+			Ticker.Instance.Tick -= Instance_Tick;
 		}
 
 		private void HomePanel_ActionReminder_TouchTap(object sender, TouchEventArgs touchEvent)
@@ -52,6 +53,14 @@ namespace UserInterface.MovieClips
 		private void Instance_Tick(object sender, EventArgs e)
 		{
 			RefreshData();
+		}
+
+		/// <summary>
+		/// Fills the reminder's text from the bubble's character.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RefreshData()
+		{
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
+using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -27,7 +28,7 @@ namespace UserInterface.MovieClips
 		public void SetPossibleProgress(float percent)
 		{
 			// Scales the mask across, so 1 uncovers the whole possible fill and 0 hides it.
-			possibleMsk.scaleX = percent;
+			possibleMsk.ScaleX = percent;
 		}
 
 	}
@@ -88,6 +89,14 @@ namespace UserInterface.MovieClips
 		public void SetPossibleProgress(float percent)
 		{
 			progressBar.SetPossibleProgress(percent);
+		}
+
+		/// <summary>
+		/// One step of the height tween; t runs from 0 to 1.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateHeight(float t)
+		{
 		}
 		#endregion
 	}

@@ -52,8 +52,8 @@ namespace UserInterface.MovieClips
 			{
 				_value = value;
 
-				fill.scaleX = _value;
-				msk.scaleX = _value;
+				fill.ScaleX = _value;
+				msk.ScaleX = _value;
 			}
 		}
 
@@ -71,8 +71,8 @@ namespace UserInterface.MovieClips
 		public void SetInitValue(float value)
 		{
 			_value = value;
-			fill.scaleX = _value;
-			msk.scaleX = _value;
+			fill.ScaleX = _value;
+			msk.ScaleX = _value;
 		}
 
 		internal void SetSkillIcon(string skillName)

@@ -48,7 +48,7 @@ namespace UserInterface.MovieClips
 				{
 					// A non-finite progress counts as finished, so _value still ends on the
 					// target.
-					_value = MathEx.Lerp(StartValue, value, (pct.IsFinite() ? pct : 1f));
+					_value = MathUtils.Lerp(StartValue, value, (float.IsFinite(pct) ? pct : 1f));
 					return true;
 				});
 				float max = Math.Max(fill.width, fill.width + _value * fill.width);

@@ -17,6 +17,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using UserInterface.Components;
 using System.Threading;
+using System.Threading.Tasks;
 using Game.Tracking;
 
 namespace UserInterface.MovieClips
@@ -75,6 +76,7 @@ namespace UserInterface.MovieClips
 
         public override bool AllowVisible
         {
+            get { return allowVisible; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -200,6 +202,15 @@ namespace UserInterface.MovieClips
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
+        }
+
+        /// <summary>
+        /// A button shows no score animation unless its event type gives it one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<bool> IScoreChangeAnimation.ShowScoreAnimation()
+        {
+            return Task.FromResult(false);
         }
     }
 }
