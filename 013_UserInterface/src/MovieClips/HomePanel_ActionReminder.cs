@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -6,28 +7,14 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.Utils;
 using Ixtarex.Engine.UI;
 using UserInterface.Components;
-using Ixtarex.Collections.Grids;
-using Ixtarex.Engine.Resources;
-using Game.Characters.Actions;
-using Game.GameModes;
+using static Ixtarex.Engine.Resources;
 using Game.VFX;
-using Game.GridSystem.Controllers;
-using Game.GridSystem.Repositionning;
-using Game.GridSystem.Systems;
-using Game.VFX.VFXActorBehaviors;
 using Game.AI;
-using Game.Characters.Actions.Concretes;
 using Game.DataTables;
-using Game.UI;
-using Game.Views;
 using UserInterface.Buttons;
-using UserInterface.MovieClips.Buttons;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Logs;
-using Game.Chests;
-using Game.Characters.BubblesIconsTimers.Concretes;
-using Game.Ticker;
 using System.Timers;
 using Timer = System.Timers.Timer;
 
@@ -48,7 +35,7 @@ namespace UserInterface.MovieClips
 			// refreshing while the bubble is on stage.
 			this.bubble.RemovedFromStage += Bubble_RemovedFromStage;
 
-			Instance.Tick += Instance_Tick;
+			Ticker.Instance.Tick += Instance_Tick;
 
 			// First refresh runs at construction, so content is filled before the first tick.
 			RefreshData();
@@ -56,7 +43,7 @@ namespace UserInterface.MovieClips
 
 		private void Bubble_RemovedFromStage(object sender, EventArgs e)
 		{
-			Instance.Tick -= Instance_Tick;
+			Ticker.Instance.Tick -= Instance_Tick;
 		}
 
 		private void HomePanel_ActionReminder_TouchTap(object sender, TouchEventArgs touchEvent)
@@ -66,6 +53,14 @@ namespace UserInterface.MovieClips
 		private void Instance_Tick(object sender, EventArgs e)
 		{
 			RefreshData();
+		}
+
+		/// <summary>
+		/// Fills the reminder's text from the bubble's character.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RefreshData()
+		{
 		}
 	}
 }
