@@ -1,21 +1,14 @@
-using Ixtarex.Engine.UI.Flash.Framework;
-using Ixtarex.Rx;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.DStruct;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.SocialEvents;
-using Game.Scripts.SocialEvents.Scoring;
 using Game.SocialEvents;
 using Game.SocialEvents.Scoring;
-using Game.Templates.DStruct;
 using Ixtarex.Util;
-using LevelScripting.Common;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Disposables;
@@ -24,9 +17,8 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using UserInterface.Components;
 using System.Threading;
+using System.Threading.Tasks;
 using Game.Tracking;
-using GLLocalization;
-using Ixtarex.VSSFramework;
 
 namespace UserInterface.MovieClips
 {
@@ -84,6 +76,7 @@ namespace UserInterface.MovieClips
 
         public override bool AllowVisible
         {
+            get { return allowVisible; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -209,6 +202,15 @@ namespace UserInterface.MovieClips
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
+        }
+
+        /// <summary>
+        /// A button shows no score animation unless its event type gives it one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<bool> IScoreChangeAnimation.ShowScoreAnimation()
+        {
+            return Task.FromResult(false);
         }
     }
 }
