@@ -112,7 +112,7 @@ namespace Game.Scripts
         {
             if (MagneticFieldAnimator != null)
             {
-                if (!MagneticFieldAnimator.IsPlaying())
+                if (!MagneticFieldAnimator.IsPlaying)
                 {
                     if (magneticEffectCollider.Enabled)
                         MagneticFieldAnimator.Play("MagneticSwitchOff");

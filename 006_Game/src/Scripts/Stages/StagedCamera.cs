@@ -195,7 +195,7 @@ namespace Game.Scripts.Stages
                             var vMovement = Mathf.Abs(stage.GameObject.WorldPosition.x + 2) -
                                              Mathf.Abs(GameObject.WorldPosition.x);
                             var v1 = Mathf.Abs(vMovement);
-                            iCurrentDist = v1 * Time.deltaTime * cameraMovementSpeed;
+                            iCurrentDist = v1 * Time.DeltaTime * cameraMovementSpeed;
                             if (vMovement > 0)
                                 transform.Translate(Vector3.right * iCurrentDist);
                             else
@@ -265,7 +265,7 @@ namespace Game.Scripts.Stages
                         var vMovement = Mathf.Abs(targetStage.GameObject.WorldPosition.x + 2) -
                                          Mathf.Abs(GameObject.WorldPosition.x);
                         var v1 = Mathf.Abs(vMovement);
-                        iCurrentDist = v1 * Time.deltaTime * cameraMovementSpeed;
+                        iCurrentDist = v1 * Time.DeltaTime * cameraMovementSpeed;
                         if(vMovement > 0)
                             transform.Translate(Vector3.right * iCurrentDist);
                         else
@@ -338,7 +338,7 @@ namespace Game.Scripts.Stages
 
                 while (Mathf.Abs((isReversed ? -1 : 1) * (GameObject.WorldPosition.x - (newStage.GameObject.WorldPosition.x))) > 1 + 1f)
                 {
-                    transform.Translate(transform.right * Time.deltaTime * cameraMovementSpeed*1.2f);
+                    transform.Translate(transform.right * Time.DeltaTime * cameraMovementSpeed*1.2f);
                     yield return null;
                 }
 			}
@@ -362,7 +362,7 @@ namespace Game.Scripts.Stages
             if(horizontalFollowLock)
             {
                 newPos = Vector3.Lerp(GameObject.WorldPosition, followedTile.GameObject.WorldPosition + positionOffset,
-                    cameraFollowSpeed * Time.deltaTime);
+                    cameraFollowSpeed * Time.DeltaTime);
                 newPos.x = GameObject.WorldPosition.x;
             }
             else
@@ -393,7 +393,7 @@ namespace Game.Scripts.Stages
 
                 newPos =
                     Vector3.Lerp(GameObject.WorldPosition, followedTile.GameObject.WorldPosition + positionOffset,
-                        cameraFollowSpeed * cameraSpeedMultiplier * Time.deltaTime);
+                        cameraFollowSpeed * cameraSpeedMultiplier * Time.DeltaTime);
             }
 
             SetNewWorldPosition(newPos);
@@ -436,9 +436,8 @@ namespace Game.Scripts.Stages
                 
                 if(!tileToFollow)
                 {
-                    Log(
-                        $"Tag to follow was not set for stage object {currentStage.GameObject.name}, or a tile with that tag could not be found.",
-                        DebugType.Warning);
+                    Log.Warning(
+                        $"Tag to follow was not set for stage object {currentStage.GameObject.name}, or a tile with that tag could not be found.");
                 }
                 else
                 {
