@@ -76,20 +76,20 @@ namespace Game.Scripts.Conditions
         {
             base.OnDeactivate();
 
-            base.ChildComponentAdded -= ChildComponentAdded;
+            GameObject.AnyChildComponentAdded -= ChildComponentAdded;
         }
 
         public override void OnStart()
         {
             // Init fulfilled counters
-            conditions = children.GetComponents<Condition>().ToList();
+            conditions = GameObject.GetComponentsInChildren<Condition>().ToList();
             foreach (var condition in conditions)
             {
                 condition.ConditionChanged += ConditionChanged;
             }
 
             // Conditions added as children after start are picked up here and subscribed too.
-            base.ChildComponentAdded += ChildComponentAdded;
+            GameObject.AnyChildComponentAdded += ChildComponentAdded;
         }
 
         void ChildComponentAdded(object sender, ComponentListItemArgs e)
@@ -161,8 +161,7 @@ namespace Game.Scripts.Conditions
                 return;
             }
 
-            var levelFinishController = Component.FindInstanceByName(gameLogic.CurrentScene.Contents,
-                "[LEVELS]/LevelFinishController");
+            var levelFinishController = gameLogic.GameObject.World.Root.Find("[LEVELS]/LevelFinishController");
             var ch = levelFinishController.GetComponent<ConditionHandler>();
             if (ch != null)
             {
