@@ -764,6 +764,21 @@ namespace Ixtarex.Engine
 
 		public bool IsRoot { get { return this.parent == null; } }
 
+		/// <summary>
+		/// The scene the object is in: the nearest of itself and its parents that roots a scene,
+		/// else the top of its tree.
+		/// </summary>
+		public GameObject Scene
+		{
+			get
+			{
+				for (var current = this; current != null; current = current.parent)
+					if ((current.flags & FlagsType.IsSceneRoot) != 0)
+						return current;
+				return this.Root;
+			}
+		}
+
 		public IList<GameObject> Children { get { return this.children; } }
 
 		/// <summary>
@@ -1128,6 +1143,14 @@ namespace Ixtarex.Engine
 		public IEnumerable<T> GetComponentsInChildren<T>(bool includeDisabled = true) where T : class
 		{
 			return this.SelfAndDescendants(Recursion.PreOrder).SelectMany(go => go.GetComponents<T>(includeDisabled));
+		}
+
+		/// <summary>
+		/// The first component of the type on the object or below it, or null.
+		/// </summary>
+		public T FindComponent<T>() where T : class
+		{
+			return this.GetComponentInChildren<T>();
 		}
 
 		public T GetComponentInChildren<T>(bool includeDisabled = true) where T : class
