@@ -4,7 +4,6 @@ using System.Reactive;
 using System.Reactive.Linq;
 using Game;
 using Ixtarex.Aspects;
-using Game.Animations;
 using Ixtarex.Engine.UI.Animation;
 using UserInterface.Components;
 using Timer = System.Timers.Timer;
@@ -15,21 +14,13 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Resources;
+using static Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
 using Game.DataTables;
-using Game.Chests;
 using Game.Rewards;
-using Game.UI;
-using Game.UI.EventPopups;
 using UserInterface.Buttons;
-using Game.Audio;
-using Game.Views;
-using Game.PlayerProfiles;
 using Ixtarex.Logs;
-using Game.UI.WinStreakEvent;
-using UserInterface.MovieClips.Buttons;
 using Newtonsoft.Json;
 using ScrollRectEx = Ixtarex.Engine.UI.Controls.ScrollRectEx;
 
@@ -93,7 +84,7 @@ namespace UserInterface.MovieClips
 		{
 			// Stops a pending tween so its onComplete cannot hide or destroy a bubble that is
 			// already off the stage.
-			cancellationToken?.Cancel();
+			cancellationToken?.Invoke();
 		}
 
 		public void StartShowAnimation(bool DestroyAfterHideBool)
@@ -106,7 +97,7 @@ namespace UserInterface.MovieClips
 
 			// The previous tween is cancelled before its token is replaced; otherwise it would
 			// keep running and could still fire its onComplete.
-			cancellationToken?.Cancel();
+			cancellationToken?.Invoke();
 			cancellationToken = this.TweenAlpha(1, AnimTime, EasingType.CubicEaseOut, onComplete: (object a) =>
 			{
 				// Only a self-destroying bubble chains into hiding; otherwise it stays visible
@@ -123,7 +114,7 @@ namespace UserInterface.MovieClips
 		/// </summary>
 		public void StartHideAnimation(object DestroyAfterHideBool)
 		{
-			cancellationToken?.Cancel();
+			cancellationToken?.Invoke();
 
 			cancellationToken = this.TweenAlpha(0, AnimTime, EasingType.CubicEaseOut, delay: DelayTime, onComplete: (object a) =>
 			{

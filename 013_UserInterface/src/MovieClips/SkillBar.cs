@@ -8,7 +8,6 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Managers;
 using Ixtarex.Logs;
 
 using static Ixtarex.Engine.UI.Animation.SimpleTweenEx;
@@ -53,8 +52,8 @@ namespace UserInterface.MovieClips
 			{
 				_value = value;
 
-				fill.scaleX = _value;
-				msk.scaleX = _value;
+				fill.ScaleX = _value;
+				msk.ScaleX = _value;
 			}
 		}
 
@@ -72,8 +71,8 @@ namespace UserInterface.MovieClips
 		public void SetInitValue(float value)
 		{
 			_value = value;
-			fill.scaleX = _value;
-			msk.scaleX = _value;
+			fill.ScaleX = _value;
+			msk.ScaleX = _value;
 		}
 
 		internal void SetSkillIcon(string skillName)

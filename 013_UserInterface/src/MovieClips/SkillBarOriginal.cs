@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Managers;
 
 using static Ixtarex.Engine.UI.Animation.SimpleTweenEx;
 
@@ -49,7 +48,7 @@ namespace UserInterface.MovieClips
 				{
 					// A non-finite progress counts as finished, so _value still ends on the
 					// target.
-					_value = MathEx.Lerp(StartValue, value, (pct.IsFinite() ? pct : 1f));
+					_value = MathUtils.Lerp(StartValue, value, (float.IsFinite(pct) ? pct : 1f));
 					return true;
 				});
 				float max = Math.Max(fill.width, fill.width + _value * fill.width);
