@@ -151,6 +151,11 @@ namespace Ixtarex.Engine
 
 		public bool enabled { get { return this.Enabled; } set { this.Enabled = value; } }
 
+		/// <summary>
+		/// The placement of the component's game object, or null without one.
+		/// </summary>
+		public Transform Transform { get { return this.gameobject?.Transform; } }
+
 		public Transform transform { get { return this.gameobject?.Transform; } }
 
 		/// <summary>
