@@ -3,6 +3,8 @@ using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace Ixtarex.Engine.UI.Drawing
 {
+	using Graphics = Ixtarex.Engine.UI.Flash.Display.Graphics;
+
 	/// <summary>
 	/// Holds a bitmap, a border rectangle and a target size.
 	/// </summary>

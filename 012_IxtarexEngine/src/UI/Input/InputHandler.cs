@@ -4,8 +4,6 @@ using System.ComponentModel;
 using Ixtarex;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Shape;
-using Ixtarex.Engine.Vectoring;
 
 namespace Ixtarex.Engine.UI.Input
 {

@@ -2,7 +2,6 @@ using System;
 
 using Ixtarex;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Vectoring;
 
 
 namespace Ixtarex.Engine.UI.Input
