@@ -394,11 +394,25 @@ namespace Ixtarex.Engine
                 UI.UIManager.instance.Hide();
             }
 
+            // The text follows the language of the localization on this object or above it.
+            localization = GameObject?.GetComponentInParent<LocalizationComponent>();
+            if (localization != null)
+            {
+                localization.LanguageChanged += Localization_LanguageChanged;
+                localization.PostLanguageChanged += Localization_PostLanguageChanged;
+            }
         }
-        
+
+        LocalizationComponent localization;
 
         public override void OnStop()
         {
+            if (localization != null)
+            {
+                localization.LanguageChanged -= Localization_LanguageChanged;
+                localization.PostLanguageChanged -= Localization_PostLanguageChanged;
+                localization = null;
+            }
         }
 
         protected override void OnCreate()
@@ -469,7 +483,7 @@ namespace Ixtarex.Engine
 
         private void Localization_PostLanguageChanged(Culture? from, Culture to)
         {
-            MenuManager.PostLocalizationChanged();
+            MenuManager?.PostLocalizationChanged();
         }
     }
 }
