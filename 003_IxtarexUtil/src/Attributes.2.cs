@@ -350,6 +350,7 @@ namespace Ixtarex.Util
             DropDown,
             Radio,
             ListView,
+            ShowAll,
         }
 
         public ViewTypes ViewType { get { return viewType; } [MethodImpl(MethodImplOptions.NoInlining)] private set { viewType = value; } }
