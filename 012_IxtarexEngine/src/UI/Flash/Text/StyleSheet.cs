@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Flash.ActionScript;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Templates;
 namespace Ixtarex.Engine.UI.Flash.Text
@@ -8,6 +7,13 @@ namespace Ixtarex.Engine.UI.Flash.Text
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public partial class StyleSheet
     {
+        private readonly System.Collections.Generic.List<StyleSheetData> styleSheetList = new System.Collections.Generic.List<StyleSheetData>();
+
+        /// <summary>
+        /// Raised when a style is set or the sheet is cleared, so the text fields using it format
+        /// again.
+        /// </summary>
+        public event System.Action InnerChanged;
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StyleSheet()
         {
@@ -25,12 +31,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
             styleSheetData.textFormat = textFormat;
             StyleSheetData item = styleSheetData;
             this.styleSheetList.Add(item);
+            this.InnerChanged?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Clear()
         {
             this.styleSheetList.Clear();
+            this.InnerChanged?.Invoke();
         }
 
         /// <summary>

@@ -102,5 +102,71 @@ namespace Ixtarex.Engine.UI.Flash.Text
         setDirection(value);
       }
     }
+
+    private string font;
+    private int size;
+    private uint color;
+    private int leading;
+    private int letterSpacing;
+    private TextDirection direction;
+
+    /// <summary>
+    /// Whether a font size has been given; until one is, the field's own size stands.
+    /// </summary>
+    public bool SizeSpecified { get; private set; }
+
+    /// <summary>
+    /// The factor the field's font size is scaled by.
+    /// </summary>
+    public float MultiplyFontSize { get; set; }
+
+    /// <summary>
+    /// The text's opacity, from 0 to 1.
+    /// </summary>
+    public float Alpha { get; set; }
+
+    public TextFormatAlign HorAlign { get; private set; }
+
+    public TextFormatVAlign VerAlign { get; private set; }
+
+    private void initIndividualColors(uint rgb)
+    {
+      color = rgb;
+    }
+
+    private void initFont(string name)
+    {
+      font = name;
+    }
+
+    private void initSize(int value)
+    {
+      size = value;
+    }
+
+    private void setLeading(int value)
+    {
+      leading = value;
+    }
+
+    private void initLetterSpacing(int value)
+    {
+      letterSpacing = value;
+    }
+
+    private void setHorAlign(TextFormatAlign value)
+    {
+      HorAlign = value;
+    }
+
+    private void setVerAlign(TextFormatVAlign value)
+    {
+      VerAlign = value;
+    }
+
+    private void setDirection(TextDirection value)
+    {
+      direction = value;
+    }
   }
 }
