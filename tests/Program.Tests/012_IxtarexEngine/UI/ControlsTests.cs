@@ -138,5 +138,63 @@ namespace Program.Tests.UI
 			list.SelectedIndexes = null;
 			Assert.Empty(list.selectedIndexes);
 		}
+
+		public class Pane : ScrollPane
+		{
+			public void Drag(float x, float y)
+			{
+				MoveBy(new Ixtarex.Engine.Vector2(x, y));
+			}
+		}
+
+		[Fact]
+		public void AScrollPaneMovesItsContentOnlyAlongItsAxesAndWithinItsBounds()
+		{
+			var pane = new Pane();
+			var content = new Sprite { Width = 300, Height = 300 };
+			pane.Bounds = new Sprite { Width = 100, Height = 100 };
+			pane.Content = content;
+			pane.ScrollVertically = true;
+			int changes = 0;
+			pane.Change += sender => changes++;
+
+			pane.Drag(-30, -50);
+			Assert.Equal(0f, content.X);
+			Assert.Equal(-50f, content.Y);
+
+			pane.Drag(0, -500);
+			Assert.Equal(-200f, content.Y);
+			pane.Drag(0, 1000);
+			Assert.Equal(0f, content.Y);
+
+			pane.PositionRatioY = 0.5f;
+			Assert.Equal(-100f, content.Y);
+			Assert.Equal(4, changes);
+			Assert.Same(pane, content.Parent);
+		}
+
+		[Fact]
+		public void TheItemCountMakesAndDisposesItemsAndTheDataSourceSetsIt()
+		{
+			var list = new ListView(typeof(Sprite));
+			int disposed = 0;
+			list.ItemDisposed += (sender, e) => disposed++;
+
+			list.ItemCount = 3;
+			Assert.Equal(3, list.NumChildren);
+			Assert.IsType<Sprite>(list.GetItemAt(2));
+
+			list.ItemCount = 1;
+			Assert.Equal(1, list.NumChildren);
+			Assert.Equal(2, disposed);
+
+			var refreshed = new List<object>();
+			list.DataSource = new Ixtarex.Engine.UI.Data.List.DataListSource<string>(new[] { "x", "y" });
+			list.ItemData += (sender, e) => refreshed.Add(e.Data);
+			list.ItemCount = 5;
+			Assert.Equal(2, list.NumChildren);
+			list.RefreshItems();
+			Assert.Equal(new object[] { "y", "x", "y" }, refreshed);
+		}
 	}
 }
