@@ -26,6 +26,8 @@ namespace UserInterface.MovieClips
 		/// Negative Y places the text above its anchor, since display-list Y grows downward.
 		/// </summary>
 		public const float kOffsetY = -130f;
+
+		public UITextField textLabel;
 		
 		
 		public EncouragementText()

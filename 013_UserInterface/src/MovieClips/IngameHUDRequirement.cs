@@ -51,7 +51,7 @@ namespace UserInterface.MovieClips
 			{
 				// Requires the Condition constructor; the tile-type constructor leaves condition
 				// null.
-				return condition.Verify();
+				return condition.Fulfilled;
 			}
 		}
 

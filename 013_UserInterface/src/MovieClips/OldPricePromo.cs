@@ -24,7 +24,7 @@ namespace UserInterface.MovieClips
 		{
 			set
 			{
-				this.text.htmlText = value;
+				this.tf.htmlText = value;
 			}
 		}
 	}
