@@ -134,17 +134,25 @@ namespace Ixtarex.Engine.UI.Data.List
         object data;
         int index;
 
-        object Data
+        public object Data
         {
-            set
+            get
+            {
+                return data;
+            }
+            private set
             {
                 data = value;
             }
         }
 
-        int Index
+        public int Index
         {
-            set
+            get
+            {
+                return index;
+            }
+            private set
             {
                 index = value;
             }
