@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Utils;
 using Game.Characters;
 using Game.Components;
 using Game.Rewards;
@@ -154,7 +153,7 @@ namespace UserInterface.MovieClips
             // The checkbox is read straight after base() returns, so it must already exist by
             // then; otherwise this line throws. Its initial state comes from the stored setting
             // for this group.
-            checkbox.IsChecked = NotificationUtils.CheckValue(group);
+            checkbox.Checked = NotificationUtils.CheckValue(group);
 
             // Handlers are attached only after the initial IsChecked is set, so loading the saved
             // value never reaches CheckboxNotifications_CheckedChanged.
@@ -168,10 +167,10 @@ namespace UserInterface.MovieClips
         /// </summary>
         private void CheckBox_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            checkbox.IsChecked = !checkbox.IsChecked;
+            checkbox.Checked = !checkbox.Checked;
             // The group passed here is the one given to the constructor, so each line only ever
             // reports its own notification group.
-            OnValueChanged(group, checkbox.IsChecked);
+            OnValueChanged(group, checkbox.Checked);
         }
 
         private void CheckboxNotifications_CheckedChanged(object sender, EventArgs e)
