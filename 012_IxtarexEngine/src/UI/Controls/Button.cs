@@ -89,7 +89,8 @@ namespace Ixtarex.Engine.UI.Controls
                     backgroundSprite.AddedToStage += AddedToStageHandler;
                     backgroundSprite.RemovedFromStage += RemovedFromStageHandler;
                     // The new sprite takes the button's current MouseEnabled.
-                    backgroundSprite.MouseEnabled = MouseEnabled;
+                    if (backgroundSprite is InteractiveObject interactiveBackgroundSprite)
+                        interactiveBackgroundSprite.MouseEnabled = mouseEnabled;
 
                     AddChild(backgroundSprite);
                 }
@@ -129,7 +130,8 @@ namespace Ixtarex.Engine.UI.Controls
                 {
                     hoverSprite.AddedToStage += AddedToStageHandler;
                     hoverSprite.RemovedFromStage += RemovedFromStageHandler;
-                    hoverSprite.MouseEnabled = MouseEnabled;
+                    if (hoverSprite is InteractiveObject interactiveHoverSprite)
+                        interactiveHoverSprite.MouseEnabled = mouseEnabled;
 
                     AddChild(hoverSprite);
                 }
@@ -173,7 +175,8 @@ namespace Ixtarex.Engine.UI.Controls
                 {
                     value.AddedToStage += AddedToStageHandler;
                     value.RemovedFromStage += RemovedFromStageHandler;
-                    value.MouseEnabled = MouseEnabled;
+                    if (value is InteractiveObject interactiveValue)
+                        interactiveValue.MouseEnabled = mouseEnabled;
 
                     AddChild(labelSprite);
 
@@ -194,9 +197,10 @@ namespace Ixtarex.Engine.UI.Controls
 
                     if(value == null)
                     {
-                        for(int i=0; i<backgroundSprite.NumChildren; i++)
+                        var backgroundContainer = backgroundSprite as DisplayObjectContainer;
+                        for(int i=0; backgroundContainer != null && i<backgroundContainer.NumChildren; i++)
                         {
-                            DisplayObject child = backgroundSprite.GetChildAt(i);
+                            DisplayObject child = backgroundContainer.GetChildAt(i);
                             if (child is Textfield)
                             {
                                 Textfield t = child as Textfield;
@@ -208,7 +212,7 @@ namespace Ixtarex.Engine.UI.Controls
                                 // Alignment
                                 t.Align = TextFormatAlign.Left;
                                 t.Multiline = false;
-                                t.AlignV = VerticalAlignMode.Top;
+                                t.VAlign = TextFormatVAlign.Top;
 
                                 // Affected by child alignment above
                                 t.AutoSize = TextAutoSizeMode.None;
