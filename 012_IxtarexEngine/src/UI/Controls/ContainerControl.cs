@@ -41,12 +41,15 @@ namespace Ixtarex.Engine.UI.Controls
 
         public ContainerControl() : base()
         {
-
+            ChildAdded += OnDisplayListChange;
         }
 
+        /// <summary>
+        /// A child added to the container is placed by its layout with the others.
+        /// </summary>
         private void OnDisplayListChange(DisplayObjectContainer sender, DisplayListEventArgs eventArgs)
         {
-            
+            (layout as UILayout)?.UpdateLayout();
         }
 
         /// <summary>

@@ -49,6 +49,9 @@ namespace Program.Tests.UI
 			layout.AutoHSpacing = true;
 			container.UpdateLayout();
 			Assert.Equal(new[] { 0f, 30f, 70f }, Xs(container));
+
+			container.AddChild(new Sprite { Width = 10, Height = 10 });
+			Assert.Equal(new[] { 0f, 20f, 50f, 90f }, Xs(container));
 		}
 
 		[Fact]
