@@ -120,6 +120,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public Menu()
 		{
+			this.AddedToStage += this.OnAddedToStage_private;
+			this.RemovedFromStage += this.OnRemovedFromStage_private;
 		}
 
 		#region Base Menu
