@@ -216,6 +216,9 @@ namespace Ixtarex.Engine
             // ComponentTypes is enumerated here, so the game assemblies must already be loaded
             // when this system is created.
             ComponentTableContainer.Instance.PrepareTypes(ComponentTypes);
+            // Each type is described, so the worlds hear of the component systems among them.
+            foreach (var type in ComponentTypes)
+                TypeDescription.Get(type);
         }
 
         void ISystem.OnUpdate(double dt)

@@ -1,8 +1,9 @@
 namespace Ixtarex.Engine
 {
 	/// <summary>
-	/// When a world creates a component system: Required (the default) whenever a component it
-	/// serves needs it; the other modes name the occasions the game's systems are created on.
+	/// When a world creates a component system: Required (the default) when the first component
+	/// whose type names it with [RequiredSystem] joins the world; Always and AlwaysCreate with the
+	/// world itself. The other modes name occasions the world does not create systems on.
 	/// </summary>
 	public enum ComponentSystemCreationMode
 	{

@@ -11,7 +11,22 @@ namespace Ixtarex.Engine
 	{
 		private static readonly ConcurrentDictionary<Type, TypeDescription> descriptions = new ConcurrentDictionary<Type, TypeDescription>();
 
-		public static event Action<TypeDescription> TypeDescriptionInitialized;
+		private static Action<TypeDescription> typeDescriptionInitialized;
+
+		/// <summary>
+		/// A handler is first told of the descriptions made before it was added, so a world created
+		/// after the types were described still hears of each of them.
+		/// </summary>
+		public static event Action<TypeDescription> TypeDescriptionInitialized
+		{
+			add
+			{
+				typeDescriptionInitialized += value;
+				foreach (var description in descriptions.Values)
+					value(description);
+			}
+			remove { typeDescriptionInitialized -= value; }
+		}
 
 		private TypeDescription(Type type)
 		{
@@ -26,7 +41,7 @@ namespace Ixtarex.Engine
 			if (descriptions.TryGetValue(type, out description))
 				return description;
 			description = descriptions.GetOrAdd(type, new TypeDescription(type));
-			TypeDescriptionInitialized?.Invoke(description);
+			typeDescriptionInitialized?.Invoke(description);
 			return description;
 		}
 

@@ -18,7 +18,6 @@ namespace Ixtarex.Engine
     using Ixtarex.Sequences;
     using Ixtarex.Templates;
     using Ixtarex.Util;
-    using TypeAttributes = System.Attribute;
 
     [Scriptable]
     public partial class World : IDisposable, INativeReference, IRoutedEventNode
@@ -3042,7 +3041,7 @@ namespace Ixtarex.Engine
             {
                 if (TypeUtils.IsDerivedFrom(type.Type, typeof(Component)))
                 {
-                    TypeAttributes attribute;
+                    ComponentSystemAttribute attribute;
                     if (type.GetAttribute(out attribute))
                     {
                         var attr = attribute as ComponentSystemAttribute;
@@ -3188,6 +3187,13 @@ namespace Ixtarex.Engine
                 this.Root.InsertChild(0, new GameObject(this, "Temp"));
                 this.Root.Children[0].AddChild(levelContent);
             }
+
+            // The systems created always stand in the world from its start.
+            foreach (var componentSystem in this.AllComponentSystems.ToArray())
+            {
+                if (componentSystem.Value.CreateMode == ComponentSystemCreationMode.Always || componentSystem.Value.CreateMode == ComponentSystemCreationMode.AlwaysCreate)
+                    this.CreateSystem(componentSystem.Key);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -3282,6 +3288,14 @@ namespace Ixtarex.Engine
         internal void CreateRequiredSystems(Component component)
         {
             TimeManager.AddTimerTexts(component.GameObject);
+            // Each Required system the component's type names is made once in the world, under the
+            // level components' object, when the first component needing it joins.
+            foreach (RequiredSystemAttribute required in component.GetType().GetCustomAttributes(typeof(RequiredSystemAttribute), true))
+            {
+                ComponentSystemAttribute system;
+                if (this.AllComponentSystems.TryGetValue(required.SystemType, out system) && system.CreateMode == ComponentSystemCreationMode.Required)
+                    this.CreateSystem(required.SystemType);
+            }
             ComponentSystemAttribute attribute;
             // Systems are created only for types that have no global entry yet and whose system
             // attribute is marked Attached.
@@ -3442,6 +3456,21 @@ namespace Ixtarex.Engine
                 if (systemComponent != null)
                     this.processedComponentTypes.Add(component.GetType());
             }
+        }
+
+        /// <summary>
+        /// Makes the system once in the world, on an object of its own under the level components'
+        /// object; one already made and not destroyed is kept.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateSystem(Type systemType)
+        {
+            Component existing;
+            if (this.globalComponents.TryGetValue(systemType, out existing) && existing != null && !existing.Destroyed)
+                return;
+            var systemObject = new GameObject(this, systemType.Name);
+            this.globalComponents[systemType] = systemObject.AddComponent(systemType);
+            (this.Root.Children.FirstOrDefault() ?? this.Root).AddChild(systemObject);
         }
 
         private IDictionary<Type, ComponentSystemAttribute> AllComponentSystems { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.allComponentSystems; } }
