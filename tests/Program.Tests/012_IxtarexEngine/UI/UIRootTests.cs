@@ -8,7 +8,8 @@ namespace Program.Tests.UI
 {
 	/// <summary>
 	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
-	/// empty root on its stage, and each frame of the world steps the UI timers.
+	/// empty root on its stage, and each frame of the world steps the UI timers, and with them the
+	/// tweens.
 	/// </summary>
 	public class UIRootTests : IDisposable
 	{
@@ -37,16 +38,25 @@ namespace Program.Tests.UI
 			SynchronizationContext.SetSynchronizationContext(this.previousContext);
 		}
 
-		[Fact]
-		public void AMissingMovieGivesAnEmptyRootOnTheStageAndFramesStepTheTimers()
+		/// <summary>
+		/// A SWF component on an object of the world, given a movie that isn't there.
+		/// </summary>
+		private SWFComponent AddUIRoot(EventHandler rootCreated = null)
 		{
 			OnEngineThread();
 			var gameObject = new GameObject(this.world, "ui");
 			var component = gameObject.AddComponent<SWFComponent>();
 			this.world.Root.AddChild(gameObject);
-			bool created = false;
-			component.RootCreated += (sender, e) => created = true;
+			component.RootCreated += rootCreated;
 			component.File = "missing-menu.swf";
+			return component;
+		}
+
+		[Fact]
+		public void AMissingMovieGivesAnEmptyRootOnTheStageAndFramesStepTheTimers()
+		{
+			bool created = false;
+			var component = this.AddUIRoot((sender, e) => created = true);
 
 			this.world.Update(0.1);
 
@@ -64,6 +74,33 @@ namespace Program.Tests.UI
 			Assert.Equal(0, ticks);
 			this.world.Update(0.1);
 			Assert.Equal(1, ticks);
+		}
+
+		public class Target
+		{
+			public float X;
+		}
+
+		[Fact]
+		public void ATweenRunsToItsEndOverTheFramesOfTheUIRootsWorld()
+		{
+			this.AddUIRoot();
+			this.world.Update(0.02);
+
+			var target = new Target();
+			var tween = new Ixtarex.Engine.UI.Animation.Tween(target, 0.1f, new Ixtarex.Engine.UI.Animation.TweenProperties(new { X = 10f }));
+			int completed = 0;
+			tween.Complete += sender => completed++;
+			tween.Play();
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (completed == 0 && watch.ElapsedMilliseconds < 5000)
+			{
+				Thread.Sleep(20);
+				this.world.Update(0.02);
+			}
+
+			Assert.Equal(1, completed);
+			Assert.Equal(10f, target.X);
 		}
 	}
 }
