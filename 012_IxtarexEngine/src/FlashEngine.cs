@@ -206,6 +206,12 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
         private static extern IntPtr FlashEngine_CreateDisplayContext(IntPtr self);
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public IntPtr CreateDisplayContext()
+        {
+            return FlashEngine_CreateDisplayContext(this.self);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReleaseDisplayContext(IntPtr dc)
         {
             FlashEngine_ReleaseDisplayContext(this.self, dc);
@@ -243,6 +249,19 @@ namespace Ixtarex.Engine
         ////////////////////////////////////////////////////
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
         private static extern IntPtr FlashEngine_CreateCommandList(IntPtr debugName);
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IntPtr CreateCommandList(string debugName)
+        {
+            IntPtr name = StringMarshaler.Instance.ConvertManagedToNative(debugName);
+            try
+            {
+                return FlashEngine_CreateCommandList(name);
+            }
+            finally
+            {
+                StringMarshaler.Instance.CleanUpNativeData(name);
+            }
+        }
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
         private static extern void FlashEngine_SetCommandList(IntPtr cmdListHandle);

@@ -179,11 +179,13 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The corners of what has been drawn since the last clear, in the drawing's own space.
+        /// The corners of what has been drawn since the last clear, in the drawing's own space; a
+        /// move of the pen draws nothing.
         /// </summary>
         public Vector2 boundsMin;
         public Vector2 boundsMax;
         private bool hasBounds;
+        private Vector2 pen;
 
         private void Include(float x, float y)
         {
@@ -250,14 +252,16 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void moveTo(float x, float y)
         {
-            Include(x, y);
+            pen = new Vector2(x, y);
             NativeGraphics_moveTo(self, x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void lineTo(float x, float y)
         {
+            Include(pen.x, pen.y);
             Include(x, y);
+            pen = new Vector2(x, y);
             NativeGraphics_lineTo(self, x, y);
         }
 
@@ -265,7 +269,7 @@ namespace Ixtarex.Engine
         public void clear()
         {
             hasBounds = false;
-            boundsMin = boundsMax = Vector2.Zero;
+            boundsMin = boundsMax = pen = Vector2.Zero;
             NativeGraphics_clear(self);
         }
 

@@ -298,6 +298,9 @@ namespace Ixtarex.Engine
         /// </summary>
         void SetupRendering()
         {
+            var engine = FlashEngine.Initialize();
+            displayContext = engine.CreateDisplayContext();
+            swfCommandList = FlashEngine.CreateCommandList("SWF");
             Stage = new UI.Flash.Display.Stage(this);
             stage = Stage;
             if (root != null)
@@ -337,6 +340,17 @@ namespace Ixtarex.Engine
         internal override void DestroyRoot()
         {
             base.DestroyRoot();
+            // The stage's display context and command list go with the root they drew.
+            if (displayContext != IntPtr.Zero)
+            {
+                FlashEngine.Instance?.ReleaseDisplayContext(displayContext);
+                displayContext = IntPtr.Zero;
+            }
+            if (swfCommandList != IntPtr.Zero)
+            {
+                FlashEngine.DestroyCommandList(swfCommandList);
+                swfCommandList = IntPtr.Zero;
+            }
         }
 
         [Browsable(false)]
@@ -459,8 +473,21 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Records the stage's drawing into the command list that the next frame's render adds:
+        /// the objects' world matrices are brought up to date, then the display list is drawn
+        /// through the display context.
+        /// </summary>
         public override void OnRender(RenderInfo renderInfo)
         {
+            var engine = FlashEngine.Instance;
+            if (Stage == null || engine == null)
+                return;
+            FlashEngine.SetCommandList(swfCommandList);
+            engine.SetDisplayContext(displayContext);
+            Stage.UpdateWorldMatrices();
+            Stage.DoDisplay(displayContext, new UI.Flash.Display.DisplayParams(UI.Flash.Geom.Matrix.Identity, UI.Flash.Geom.ColorTransform.Default, default(BlendMode), true));
+            engine.ExecuteDisplayLists(displayContext);
         }
 
         internal override void OnEndRenderLayer(RenderInfo renderInfo)

@@ -8,8 +8,8 @@ namespace Program.Tests.UI
 {
 	/// <summary>
 	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
-	/// empty root on its stage, and each frame of the world steps the UI timers, and with them the
-	/// tweens.
+	/// empty root on its stage, draws what is put there, and each frame of the world steps the UI
+	/// timers, and with them the tweens.
 	/// </summary>
 	public class UIRootTests : IDisposable
 	{
@@ -65,6 +65,15 @@ namespace Program.Tests.UI
 			var root = Assert.IsType<DisplayObjectContainer>(Assert.Single(component.Stage.Children));
 			Assert.Equal(0, root.NumChildren);
 			Assert.Same(component.Stage, root.Stage);
+
+			var panel = new Sprite();
+			panel.Graphics.BeginFill(0x336699);
+			panel.Graphics.DrawRect(10, 20, 30, 40);
+			panel.Graphics.EndFill();
+			root.AddChild(panel);
+			component.OnRender(default(RenderInfo));
+			var drawn = panel.Graphics.LocalBounds;
+			Assert.Equal(new[] { 10f, 20f, 30f, 40f }, new[] { drawn.x, drawn.y, drawn.width, drawn.height });
 
 			var timer = new Ixtarex.Engine.UI.Flash.Display.Timer(150) { UseGameTime = true };
 			int ticks = 0;

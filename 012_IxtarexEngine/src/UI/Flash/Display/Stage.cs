@@ -146,6 +146,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			World.Update(dt.TotalMilliseconds / 1000);
 		}
 
+		/// <summary>
+		/// The stage draws what is placed on it, in order, the game's root first.
+		/// </summary>
+		internal override void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
+		{
+			base.DoDisplay(renderHandler, displayParams);
+			foreach (var child in displayList.ToArray())
+				child.DoDisplay(renderHandler, displayParams);
+		}
+
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 			FastAccess.SetFastValue<Stage>(null, this, token, level, value);
