@@ -91,7 +91,7 @@ namespace Program.Tests.UI
 			button.AddEventListener(TouchEvent.TOUCH_TAP, record);
 			screen.AddEventListener(TouchEvent.TOUCH_TAP, record);
 
-			button.DispatchEvent(TouchEvent.TOUCH_TAP, new TouchEventArgs(1, TouchEvent.TOUCH_TAP, new Vector2(130, 65), Vector2.Zero, Vector2.Zero));
+			button.DispatchEvent(new TouchEventArgs(1, TouchEvent.TOUCH_TAP, new Vector2(130, 65), Vector2.Zero, Vector2.Zero));
 
 			Assert.Equal(new[] { new Vector2(10, 5), new Vector2(30, 15) }, seen);
 		}

@@ -57,7 +57,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		}
 
 		public TouchEventArgs(int touchPointID, string type, Vector2 globalPosition, Vector2 localPosition, Vector2 delta)
-			: base(true, true)
+			: base(type, true, true)
 		{
 			this.type = type;
 			TouchPointID = touchPointID;
