@@ -193,7 +193,7 @@ namespace UserInterface
             float buttonChances = 0.0f;
             float backButtonDistance = 200f;
             
-            if (Game.Scripts.GameLogic.Instance.IsInChapterPlay())
+            if (GameLogic.IsInChapterPlay())
             {
                 if (Settings.Player.ShouldUseGreenButton(fadeBeginArgs.ToFile))
                 {
@@ -251,7 +251,7 @@ namespace UserInterface
                 fadeEndArgs.MarkCompleted();
             });
             
-            if (Game.Scripts.GameLogic.Instance.IsInChapterPlay())
+            if (GameLogic.IsInChapterPlay())
             {
                 Level.RequestButtonGreenChances(0.0f);
             }
@@ -327,8 +327,8 @@ namespace UserInterface
                 return;
             }
 
-            Debug.Assert(numChildren > 0);
-            Debug.Assert(numChildrenNoThrow > 0);
+            System.Diagnostics.Debug.Assert(numChildren > 0);
+            System.Diagnostics.Debug.Assert(numChildrenNoThrow > 0);
             numChildren++;
             numChildrenNoThrow++;
 
@@ -409,7 +409,7 @@ namespace UserInterface
                 EventManager.Instance.UnsubscribeCoroutine(CoroutineIndicatorControl.currentCoroutineId);
             }
 
-            if (GameLogic.Instance.Level.IsLastLevelOfMap())
+            if (GameLogic.Level.IsLastLevelOfMap())
             {
                 width = Application.StageWidth;
                 height = Application.StageHeight;
@@ -531,10 +531,10 @@ namespace UserInterface
 
         private async void ShowMovePurchasePopup(Events.OutOfMovesEventArgs args)
         {
-            var characterData = CharacterData.GetInstance(GameLogic.Instance.CurrentLevel.Definition.Characters.First());
-            if (GameLogic.Instance.isInLevelMap)
+            var characterData = CharacterData.GetInstance(GameLogic.CurrentLevel.Definition.Characters.First());
+            if (GameLogic.isInLevelMap)
             {
-                if (characterData.JsonName == GameLogic.Instance.CurrentLevel.Definition.Characters.First() && characterData.Type.ToUpper() == "FREE")
+                if (characterData.JsonName == GameLogic.CurrentLevel.Definition.Characters.First() && characterData.Type.ToUpper() == "FREE")
                 {
                     //The character is free, don't show the Out Of Moves screen. The level will have no characters on it, then fail
                     return;
@@ -551,7 +551,7 @@ namespace UserInterface
         
         private void ShowLevelFailedScreen()
         {
-            Level level = GameLogic.Instance.Level;
+            Level level = GameLogic.Level;
             if (!level.HasActiveCharacters)
             {
                 return;
@@ -645,7 +645,7 @@ namespace UserInterface
                 errorAction: () =>
                 {
                     this.removeChild(popup);
-                    Debug.Assert(popup.parent == null);
+                    System.Diagnostics.Debug.Assert(popup.parent == null);
                     var stackItem = MenuStack.top;
                     if (!(stackItem is null) && popup == stackItem.menu)
                     {
@@ -942,7 +942,7 @@ namespace UserInterface
 
             var dict = new StringMap<string>();
             dict.Add("label_name", "UI_CURRENCY_NOT_ENOUGH_DESC_NEW");
-            int maxLength = !GameLogic.Instance.isInLevelMap 
+            int maxLength = !GameLogic.isInLevelMap 
                 ? Constants.HardCurrency.MaximumTransactionCoins 
                 : Constants.Currencies.MaximumTransactionPurchases;
             dict.Add("max_amount", maxLength.ToString());
@@ -952,7 +952,7 @@ namespace UserInterface
             string amountText = missingAmount.ToString();
             string finalString = Localization.GetTextLocalizedValueForKey( "UI_CURRENCY_NOT_ENOUGH_DESC_NEW", null, 
                     new Text((missingAmount / 1000.0f).ToString("0.00")), new Text((missingAmount).ToString()), 
-                    new Text(amountText), new Text(GameLogic.Instance.isInLevelMap ? Constants.HardCurrency.MaximumTransactionCoins.ToString() : Constants.Currencies.MaximumTransactionPurchases.ToString()));
+                    new Text(amountText), new Text(GameLogic.isInLevelMap ? Constants.HardCurrency.MaximumTransactionCoins.ToString() : Constants.Currencies.MaximumTransactionPurchases.ToString()));
             
             dict.Add("label_name", finalString);
             
@@ -995,7 +995,7 @@ namespace UserInterface
         
         private async void HandleNoInternet(TaskCompletionSource<bool> source)
         {
-            Debug.Assert(source is object);
+            System.Diagnostics.Debug.Assert(source is object);
             
             while (Check.ConnectivityStatus() == "Not connected")
             {
@@ -1019,7 +1019,7 @@ namespace UserInterface
 
         private void UI_HammerTime()
         {
-            var level = GameLogic.Instance.Level;
+            var level = GameLogic.Level;
             var token = level.HammerTimeCoolDownCycle.detectCycles();
             Action cleaner = () =>
             {
@@ -1035,7 +1035,7 @@ namespace UserInterface
 
         private void UI_ColumnClearerTime()
         {
-            var level = GameLogic.Instance.Level;
+            var level = GameLogic.Level;
             var token = level.ColumnClearerTimeCoolDownCycle.detectCycles();
             Action cleaner = () =>
             {
@@ -1051,7 +1051,7 @@ namespace UserInterface
 
         private void UI_RowClearerTime()
         {
-            var level = GameLogic.Instance.Level;
+            var level = GameLogic.Level;
             var token = level.RowClearerTimeCoolDownCycle.detectCycles();
             Action cleaner = () =>
             {
@@ -1092,7 +1092,7 @@ namespace UserInterface
         
         private async void ReloadLevel(BoosterReminderEventArgs boosterReminderEventArgs)
         {
-            var isPlayingOnChinaTestServers = GameLogic.Instance
+            var isPlayingOnChinaTestServers = GameLogic
                                                        .Configuration.IsPlayingOnChinaTestServers;
             var listeners = EventManager.Instance; // get them now because after the await the Instance is reset to null
             
@@ -1115,7 +1115,7 @@ namespace UserInterface
         
         public void ShowCannotGoBack()
         {
-            if (GameLogic.Instance.isInLevelMap)
+            if (GameLogic.isInLevelMap)
             {
                 return;
             }
