@@ -1,7 +1,6 @@
 using System;
 using Game;
 using Game.Online;
-using Game.Scripts.DataTables;
 using System.Collections.Generic;
 using UserInterface.Utils;
 

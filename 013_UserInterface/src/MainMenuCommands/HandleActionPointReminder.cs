@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game;
 using Game.Components;
 using Game.Rewards;
@@ -62,6 +64,11 @@ namespace UserInterface.MainMenuCommands
                     // This is reached only for values outside the three named states.
                     throw new ArgumentException($"State {state} is Unknown");
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

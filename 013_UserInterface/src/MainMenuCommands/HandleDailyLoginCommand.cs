@@ -1,15 +1,11 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game;
-using Game.Analytics;
 using Game.DailyLogin;
 using Game.Rewards;
-using Game.Rewards.Rewarder;
-using Game.Scripts.Data.Localization;
 using Game.Scripts.Events;
-using Game.Scripts.Sound;
 using System;
 using System.Collections.Generic;
-using Ixtarex.VSSFramework.Types;
-using UserInterface.RewardScreens;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -84,5 +80,10 @@ namespace UserInterface.MainMenuCommands
             {
                 SoundMapper.PlayUIMenuSound("UI_START_UP");
             });
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
+        }
     }
 }

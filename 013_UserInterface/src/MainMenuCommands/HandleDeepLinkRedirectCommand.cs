@@ -1,7 +1,6 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game;
-using Game.Analytics;
-using Game.DynamicLinks;
-using Game.DynamicLinks.DeepLinks;
 using Game.Scripts.Events;
 using UserInterface.Components;
 using UserInterface.Screens;
@@ -14,5 +13,9 @@ namespace UserInterface.MainMenuCommands
     public class HandleDeepLinkRedirectCommand : Commands.AsyncCommand
     {
         
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
+        }
     }
 }

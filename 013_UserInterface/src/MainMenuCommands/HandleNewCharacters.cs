@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -82,6 +83,11 @@ namespace UserInterface.MainMenuCommands
             }
 
             Execute();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

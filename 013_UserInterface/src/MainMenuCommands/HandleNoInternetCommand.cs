@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -7,7 +8,6 @@ using Game.SaveData;
 using Ixtarex.Engine.UI;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Controls;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -189,6 +189,11 @@ namespace UserInterface.MainMenuCommands
             {
                 cancelTaskCompletionSource.SetResult(true);
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System;
 using System.Threading.Tasks;
 using Game;
@@ -9,7 +10,6 @@ using Game.SaveData;
 using Ixtarex.Engine.UI;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Controls;
 using UserInterface.Screens;
 using System.Threading;
 
@@ -230,6 +230,11 @@ namespace UserInterface.MainMenuCommands
         {
             // The token is cancelled after 20000 ms (20 s).
             await new HandleNoInternetCommand(new CancellationTokenSource(20000).Token).Execute();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System;
 using System.Threading.Tasks;
 using Game;
@@ -9,7 +10,6 @@ using Game.SaveData;
 using Ixtarex.Engine.UI.Diagnostics;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Controls;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -253,6 +253,11 @@ namespace UserInterface.MainMenuCommands
             {
                 playerSave.Save();
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

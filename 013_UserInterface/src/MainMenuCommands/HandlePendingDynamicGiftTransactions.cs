@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System;
 using System.Linq;
 using Game.Online;
@@ -60,6 +62,11 @@ namespace UserInterface.MainMenuCommands
             {
                 Execute();
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -37,7 +37,7 @@ namespace UserInterface.MainMenuCommands
             this.endedScreenCommand = endedScreenCommand;
         }
 
-        private async Task ExecuteAsync()
+        public override async Task ExecuteAsync()
         {
             SocialEvent eventObject = sem.GetNextActiveEventAny();
 

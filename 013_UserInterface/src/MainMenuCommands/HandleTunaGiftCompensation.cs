@@ -8,13 +8,11 @@ using Game.DataTables;
 using Game.Localization;
 using Game.Online;
 using Game.SaveData;
-using Game.Shopping;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Commands;
 using UserInterface.Screens;
-using Utilities;
 
 namespace UserInterface.MainMenuCommands
 {

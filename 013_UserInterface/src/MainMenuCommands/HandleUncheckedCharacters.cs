@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -47,6 +48,11 @@ namespace UserInterface.MainMenuCommands
                 // Execute is called only when nothing was left to show.
                 Execute();
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

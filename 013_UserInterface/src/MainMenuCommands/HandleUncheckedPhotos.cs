@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Game;
 using Game.Components;
@@ -5,7 +6,6 @@ using Game.Localization;
 using Game.Narrative;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.GalleryCommands;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -34,6 +34,11 @@ namespace UserInterface.MainMenuCommands
             {
                 Execute();
             };
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game;
 using Game.SaveData;
 using Game.SocialEvents;
@@ -6,7 +8,6 @@ using Ixtarex.CaptainPlanet;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
-using Utilities;
 using Game.Leaderboard;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -28,6 +29,11 @@ namespace UserInterface.MainMenuCommands
             // Both components are looked up once, at construction.
             sem = Root.GetGameComponent<SEMComponent>("semComponent");
             leaderboard = Root.GetGameComponent<LeaderboardComponent>("leaderboard");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

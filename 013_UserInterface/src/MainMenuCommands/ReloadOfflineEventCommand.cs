@@ -14,7 +14,7 @@ namespace UserInterface.MainMenuCommands
         {
         }
 
-        private async Task ExecuteAsync()
+        public override async Task ExecuteAsync()
         {
             // The offline event is shown only after the context reload completes; its own Execute
             // is not awaited.

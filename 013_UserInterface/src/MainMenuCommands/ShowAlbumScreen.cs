@@ -2,8 +2,6 @@ using System.Runtime.CompilerServices;
 using Game.Album;
 using Game.DataTables;
 using Game.Scripts;
-using Ixtarex.CaptainPlanet.Api.Utilities;
-using Ixtarex.CaptainPlanet.WidgetManager.UserInterface;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;

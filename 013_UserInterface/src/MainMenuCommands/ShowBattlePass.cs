@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.SideProgress.BattlePass;
@@ -11,6 +12,11 @@ namespace UserInterface.MainMenuCommands
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowBattlePass()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,10 +1,9 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.ContentManagement;
 using Game.Localization;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Ixtarex.CaptainPlanet.Api.Utilities;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
@@ -17,6 +16,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowCloudQuotaExceededWarning(MainMenu mainMenu)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

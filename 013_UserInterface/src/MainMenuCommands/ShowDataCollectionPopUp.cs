@@ -1,9 +1,9 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.DataTables;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Popups;
 
 namespace UserInterface.MainMenuCommands
 {
@@ -13,6 +13,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowDataCollectionPopUp(UIMenu menu)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

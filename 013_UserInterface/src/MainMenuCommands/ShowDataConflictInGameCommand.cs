@@ -1,13 +1,11 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.Collections;
 using Game.iCloud;
-using Game.Scripts.Flags;
-using Ixtarex.CaptainPlanet.WidgetManager.UserInterface;
 using Ixtarex.Logs;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Popups;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -23,6 +21,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowDataConflictInGameCommand(MainMenu mainMenu)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,8 +1,8 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.Components;
 using Game.Tracking;
-using Ixtarex.CaptainPlanet.Api.Utilities;
 using UserInterface.Commands;
 
 namespace UserInterface.MainMenuCommands
@@ -17,6 +17,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowDynamicVoidReached()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

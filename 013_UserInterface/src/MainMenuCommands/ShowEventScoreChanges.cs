@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UserInterface.Commands;
@@ -10,6 +11,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowEventScoreChanges(IEnumerable<IScoreChangeAnimation> animators)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

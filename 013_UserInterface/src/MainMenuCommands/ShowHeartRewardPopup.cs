@@ -1,9 +1,8 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
-using Ixtarex.CaptainPlanet.Api.Utilities.Extensions;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Popups;
 
 namespace UserInterface.MainMenuCommands
 {
@@ -11,6 +10,11 @@ namespace UserInterface.MainMenuCommands
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowHeartRewardPopup()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

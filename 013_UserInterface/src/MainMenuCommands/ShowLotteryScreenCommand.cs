@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Runtime.CompilerServices;
 using Game;
@@ -7,7 +8,6 @@ using Game.Levels;
 using Game.Lottery;
 using Game.Online;
 using Game.Scripts.Events;
-using Ixtarex.CaptainPlanet.Api.Utilities.Extensions;
 using UserInterface.Commands;
 using UserInterface.Screens;
 
@@ -66,6 +66,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConnectionStatusChanged(EasyOnlineComponent.EConnectionStatus status)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,10 +1,10 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.DataTables;
 using Ixtarex.Util;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Sagas.NachoNachoMigration;
 
 namespace UserInterface.MainMenuCommands
 {
@@ -15,6 +15,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowMigrationRewardsPopup(UIMenu menu, ShowNewCharacter showNewCharacter)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

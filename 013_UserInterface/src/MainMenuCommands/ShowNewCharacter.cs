@@ -1,7 +1,7 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.DataTables;
-using Game.Flags;
 using UserInterface.Commands;
 using UserInterface.Screens;
 
@@ -31,6 +31,11 @@ namespace UserInterface.MainMenuCommands
             public Parameters()
             {
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync(ShowNewCharacter.Parameters parameter)
+        {
         }
     }
 }

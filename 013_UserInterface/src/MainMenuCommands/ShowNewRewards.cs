@@ -1,15 +1,12 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using Analytics.Scripts.Tracking;
 using Game;
 using Game.Collections;
 using Game.Components;
-using Game.Particles;
-using Ixtarex.CaptainPlanet.WidgetManager.UserInterface;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using UserInterface.Commands;
 using UserInterface.MovieClips;
-using UserInterface.Scripts.GameplayDebugTools;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -29,6 +26,11 @@ namespace UserInterface.MainMenuCommands
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void ShowRewardOnStartingPosition(LevelCompletedReward reward)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

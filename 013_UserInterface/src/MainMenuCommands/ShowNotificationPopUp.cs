@@ -1,8 +1,8 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Popups;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -13,6 +13,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowNotificationPopUp(MainMenu mainMenu)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,12 +1,11 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
-using Ixtarex.CaptainPlanet.WidgetManager.UserInterface;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Popups;
 using UserInterface.Screens;
 
 namespace UserInterface.MainMenuCommands
@@ -21,6 +20,11 @@ namespace UserInterface.MainMenuCommands
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowPhotoWall(UIMenu menu)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync(PhotoWall.Parameters parameter)
         {
         }
     }

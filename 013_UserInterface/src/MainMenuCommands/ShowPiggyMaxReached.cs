@@ -1,10 +1,9 @@
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game;
 using Game.DataTables;
-using Ixtarex.CaptainPlanet.Api.Utilities.Extensions;
 using UserInterface.Commands;
 using UserInterface.Components;
-using UserInterface.Popups;
 
 namespace UserInterface.MainMenuCommands
 {
@@ -12,6 +11,11 @@ namespace UserInterface.MainMenuCommands
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowPiggyMaxReached()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,10 +1,10 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.Components;
 using Game.Levels;
 using Game.Localization;
 using Game.PostProgress;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.Tweens;
-using UserInterface.Audio;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
@@ -23,6 +23,11 @@ namespace UserInterface.MainMenuCommands
         public ShowPostProgressCompletedCommand()
         {
             postProgressManager = this.GetComponent<PostProgressManager>();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.Components;
 using Game.Levels;
 using Game.Localization;
@@ -5,8 +7,6 @@ using Game.PostProgress;
 using Game.Scripts;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Tweens;
-using UserInterface.Audio;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
@@ -25,6 +25,11 @@ namespace UserInterface.MainMenuCommands
         private bool alreadyShownNoInternet = false;
 
         public ShowPostProgressNewLevelsCommand()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,7 +1,7 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.Components;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Tweens;
-using UserInterface.Audio;
 using UserInterface.Commands;
 using UserInterface.Screens;
 
@@ -17,6 +17,11 @@ namespace UserInterface.MainMenuCommands
         public ShowQuestProgressCommand(MainMenu mainMenu)
         {
             this.mainMenu = mainMenu;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

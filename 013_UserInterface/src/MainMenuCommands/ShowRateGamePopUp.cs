@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.Levels;
 using Game.Scripts;
 using Game.Components;
@@ -19,6 +21,11 @@ namespace UserInterface.MainMenuCommands
         /// event.
         /// </summary>
         private void OnLevelFinished(object sender, LevelFinishedEventArgs args)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

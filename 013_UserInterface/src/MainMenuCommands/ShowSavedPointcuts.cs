@@ -2,10 +2,8 @@ using UserInterface.Commands;
 using Ixtarex.Engine;
 using System;
 using Game.Online;
-using Game.Platform;
 using Game.Localization;
 using Game.Components;
-using Game.Online.Pointcuts;
 
 namespace UserInterface.MainMenuCommands
 {

@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game;
 using Game.Components.CampaignMap;
 using Ixtarex.Engine;
@@ -17,6 +19,11 @@ namespace UserInterface.MainMenuCommands
         public ShowSelectSaveDataMenuCommand(UIMenu menu)
         {
             this.menu = menu;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

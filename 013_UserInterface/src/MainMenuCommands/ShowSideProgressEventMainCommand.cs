@@ -1,18 +1,17 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.Components;
 using Game.Components.CampaignMap;
 using Game.DataTables;
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.Material;
-using Ixtarex.Engine.UI.Tweens;
 using Ixtarex.Util;
 using System;
 using System.Reactive.Linq;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
-using Game.SkinsManagement;
 using Game.Levels;
 using Game.SideProgress.BattlePass;
 using Game.SideProgress;
@@ -108,6 +107,11 @@ namespace UserInterface.MainMenuCommands
         private void SideProgressManagerPropertyChanged(Component sender, string propertyName)
         {
             UpdateState();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

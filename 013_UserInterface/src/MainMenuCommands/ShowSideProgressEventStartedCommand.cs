@@ -1,8 +1,8 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.DataTables;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.Material;
-using Ixtarex.Engine.UI.Tweens;
 using Ixtarex.Util;
 using System;
 using System.Linq;
@@ -10,7 +10,6 @@ using System.Reactive.Linq;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
-using Game.SkinsManagement;
 using Game.Levels;
 using Game.SideProgress.BattlePass;
 using Game.SideProgress;
@@ -99,6 +98,11 @@ namespace UserInterface.MainMenuCommands
                 this.canExecute = canExecute;
                 InvokeCanExecuteChanged();
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,4 +1,5 @@
-using Ixtarex.Engine.UI.Tweens;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using UserInterface.Commands;
 using UserInterface.Components;
 using UserInterface.Screens;
@@ -15,6 +16,11 @@ namespace UserInterface.MainMenuCommands
         private PlayerSave playerSave => GetComponentInAllSystems<PlayerSave>();
 
         public ShowStaticVoicReached()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

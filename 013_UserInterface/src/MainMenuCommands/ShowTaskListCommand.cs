@@ -1,9 +1,8 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Tweens;
-using UserInterface.Audio;
 using UserInterface.Commands;
 using UserInterface.Screens;
-using UserInterface.Scripts;
 using Game.Components;
 using Game.Rewards;
 
@@ -19,6 +18,11 @@ namespace UserInterface.MainMenuCommands
         public ShowTaskListCommand(MainMenu mainMenu)
         {
             this.mainMenu = mainMenu;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,4 +1,3 @@
-using Game.Platform;
 using Game.SideProgress;
 using Game.SideProgress.BattlePass;
 using Ixtarex.Engine.UI.Diagnostics;

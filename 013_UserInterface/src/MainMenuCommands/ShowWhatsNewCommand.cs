@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Game.Scripts;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -34,6 +36,11 @@ namespace UserInterface.MainMenuCommands
         }
 
         private void SaveCurrentVersion()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
         {
         }
     }

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Game.Components.CampaignMap;
 using UserInterface.Commands;
@@ -22,6 +23,11 @@ namespace UserInterface.MainMenuCommands
         {
             var map = GetComponent<Map>();
             await InnerLoadLevel(map.ActiveLocationName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,12 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using Game.Labels.Keys;
 using Game.Levels;
 using Game.Online;
 using Game.Scripts.Events;
-using Game.Scripts.Events.CustomEvents;
-using Game.Scripts.Managers;
 using UserInterface.Commands;
 
 namespace UserInterface.MainMenuCommands

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Game.Levels;
 using Game.Scripts.Events;
-using Game.Scripts.Events.CustomEvents;
-using Game.Scripts.Managers;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Commands;
 using UserInterface.Labels;

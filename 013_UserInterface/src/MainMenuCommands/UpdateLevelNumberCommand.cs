@@ -2,11 +2,8 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Game.Components;
-using Game.Labels.Keys;
 using Game.Levels;
 using Game.Scripts.Events;
-using Game.Scripts.Events.CustomEvents;
-using Game.Scripts.Managers;
 using UserInterface.Buttons;
 using UserInterface.Commands;
 
@@ -71,6 +68,11 @@ namespace UserInterface.MainMenuCommands
                 
                 btnStart.Execute();  
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async Task ExecuteAsync()
+        {
         }
     }
 }

@@ -1,18 +1,12 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using Game.Achievements;
-using Game.Debug;
 using Game.Scripts.Events;
-using Game.Settings;
 using Game.SideProgress.BattlePass;
 using Game.Tracking;
-using Game.Training;
 using Ixtarex.CaptainPlanet;
 using Game.Components;
-using Game.Strings;
 using Game.Items;
-using Game.Templates;
 using Game.Localization;
 using Game.Online;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -21,7 +15,6 @@ using UserInterface.MovieClips;
 using UserInterface.Components;
 using UserInterface.Screens;
 using UserInterface.Utils;
-using Game.Socialize.Leaderboards;
 
 namespace UserInterface.Tutorials
 {

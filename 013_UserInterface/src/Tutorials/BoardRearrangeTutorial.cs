@@ -3,10 +3,8 @@ using Ixtarex.Engine.Resources;
 using Game.Scripts;
 using Game.Items;
 using Game.Inventories;
-using Game.Training;
 using UserInterface.MovieClips;
 using UserInterface.Screens;
-using Framework;
 
 namespace UserInterface.Tutorials
 {

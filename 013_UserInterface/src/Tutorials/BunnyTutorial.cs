@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Game.Creatures;
 using Game.Scripts;
 using Game.Scripts.Critter;
 using Game.Scripts.TapLogic;
-using Game.Strings;
 using Game.Tracking;
-using Game.Training;
-using Framework;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Flash.Display;

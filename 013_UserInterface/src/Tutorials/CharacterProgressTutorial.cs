@@ -2,8 +2,6 @@ using System.Runtime.CompilerServices;
 using Game.Characters;
 using Game.Scripts.Events;
 using Game.Tracking;
-using Game.Training;
-using Game.Achievements;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Screens;
 

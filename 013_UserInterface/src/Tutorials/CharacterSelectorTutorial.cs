@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
 using Game.Scripts;
-using Game.Strings;
-using Game.Training;
 
 using Ixtarex.Engine.UI.Flash.Display;
 

@@ -1,16 +1,10 @@
 using System.Linq;
-using Game.Events;
 using Game.Scripts;
 using Game.Boosters;
-using Game.Scripts.Rounds;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Conditions;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Events;
-using Game.Scripts.BoardLogic;
 using Ixtarex.Engine.UI.Flash.Display;
-using CaptainPlanet.Dialogs.Speech;
-using Game.Scripts.PostRoundBubble;
 
 namespace UserInterface.Tutorials
 {

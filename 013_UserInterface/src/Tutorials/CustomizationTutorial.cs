@@ -1,7 +1,6 @@
 using System;
 using System.Reactive.Linq;
 using System.Threading;
-using Game.Events;
 using Ixtarex.Logs;
 using Game.Scripts;
 using Game.Scripts.Conditions;

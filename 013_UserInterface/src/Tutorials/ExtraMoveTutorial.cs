@@ -1,13 +1,8 @@
-using Game.Events;
 using Game.Scripts;
-using Game.Scripts.Rounds;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Events;
-using Game.Scripts.BoardLogic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game.Scripts.Conditions;
-using Game.Scripts.Conditions.Rounds;
 
 namespace UserInterface.Tutorials
 {

@@ -1,4 +1,3 @@
-using Game.Events;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Ixtarex.Engine.UI.Controls;

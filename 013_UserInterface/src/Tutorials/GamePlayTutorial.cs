@@ -8,14 +8,12 @@ using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Screens;
-using Game.Events;
 using Game.Scripts.TapLogic;
 using Game.Utils;
 
 namespace UserInterface.Tutorials
 {
     using System.Collections;
-    using Game.Scripts.Rounds;
     using Game.Scripts.Stages;
     using Game.Tutorials;
     using Ixtarex.Engine.UI.Flash.Display;

@@ -1,13 +1,11 @@
 using Game.Boosters;
 using Game.Inventories;
 using UserInterface.MovieClips;
-using Ixtarex.Engine.Events;
 using DiContainer = Ixtarex.Engine.Di.Container;
 using Game.Components;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Game.Scripts.TapLogic;
-using Game.Scripts.BoardLogic;
 using Ixtarex.Aspects;
 using Button = UserInterface.MovieClips.Button;
 using Ixtarex.Engine;

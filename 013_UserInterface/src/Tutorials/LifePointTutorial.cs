@@ -1,13 +1,10 @@
 using System;
 using System.Threading;
 using Game;
-using Game.Components.MainMenu;
-using Game.Components.TopBar;
 using Game.Tutorials;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Screens;
 using Ixtarex.Util;
-using UserInterface.Controls;
 using Game.Components;
 using Game.Scripts;
 using Game.DataTables;

@@ -4,7 +4,6 @@ using Game;
 using Game.Components;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.TModel;
 using Ixtarex.Util;
 
 namespace UserInterface.Tutorials

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Game;
-using Game.Components.Actions;
-using Game.Components.MainMenu;
 using Game.Components.CampaignMap;
 using Game.DataTables;
 using Game.Scripts.Events;
@@ -10,7 +8,6 @@ using Game.Tutorials;
 using Game.Utils;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using UserInterface.Controls;
 using UserInterface.Screens;
 using Color = System.Drawing.Color;
 

@@ -1,8 +1,6 @@
 using System.Linq;
 using Game;
 using Game.Components;
-using Game.Components.Debug.Implementation;
-using Game.CaptainPlanet.Data.Localization;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;

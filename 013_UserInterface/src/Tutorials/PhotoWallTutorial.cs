@@ -1,11 +1,7 @@
 using System;
 using Game;
 using Game.Components.CampaignMap;
-using Game.Components.PhotoTrophyIdentifiedPhotos;
-using Game.Detached.Components.PhotoTrophyIdentifiedPhotos;
-using Game.Scripts.Utils;
 using Game.Tutorials;
-using UserInterface.Controls;
 using UserInterface.Screens;
 using System.Threading;
 using Game.Components;

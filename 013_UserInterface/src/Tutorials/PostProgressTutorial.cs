@@ -1,14 +1,11 @@
 using System.Linq;
 using Game;
-using Game.CaptainPlanet.DataTables;
 using Game.Tutorials;
-using UI.Util;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Screens;
 using L = Ixtarex.Logs.Log;
 using LevelChange = Game.Scripts.SceneManager.LevelChange;
-using UserInterface.Controls;
 using System.Threading;
 
 namespace UserInterface.Tutorials

@@ -7,7 +7,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
-using Ixtarex.Util.Scripts;
 
 namespace UserInterface.Tutorials
 {

@@ -1,6 +1,5 @@
 using System;
 using Game;
-using Ixtarex.CaptainPlanet.Scripts.UI.Tutorials;
 using Game.Inventories;
 using Game.Scripts.Events;
 using UserInterface.MovieClips;

@@ -4,10 +4,7 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
-using Ext.Ixtarex.SoftTutorial;
-using Ixtarex.Engine.Tween.Tweens;
 using UserInterface.MovieClips;
-using Ixtarex.Engine.Collections;
 
 namespace UserInterface.Tutorials
 {

@@ -2,11 +2,8 @@ using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using System.Reactive.Linq;
-using Ixtarex.Engine.UI.Bindings;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.Utils;
-using Ext.Ixtarex.SoftTutorial;
 using UserInterface.MovieClips;
 using System.Runtime.CompilerServices;
 

@@ -1,21 +1,15 @@
 using System.Runtime.CompilerServices;
 using Game.Characters;
-using Game.Characters.TapState;
 using Game.Components;
 using Game.DataTables;
-using Ixtarex.Engine.Tween;
-using Ixtarex.Engine.Tween.Easing;
-using Ixtarex.Engine.Tween.Tweens;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Game.Scripts.Events;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
-using Ext.Ixtarex.SoftTutorial;
 using Manhattan;
 using Game.Utils;
 using Game.Utils.Transitioning;
-using UserInterface.MuCo;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Screens;
 

@@ -2,9 +2,7 @@ using System.Runtime.CompilerServices;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.UI.Bindings;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ext.Ixtarex.SoftTutorial;
 using UserInterface.MovieClips;
 using Game.Inventories;
 

@@ -1,22 +1,16 @@
 using System.Runtime.CompilerServices;
 using Game.Characters;
-using Game.Characters.TapState;
 using Game.DataTables;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
-using Ext.Ixtarex.SoftTutorial;
-using Game.Achievements;
 using Game.Inventories;
 using Game.Scripts.Events;
 using Game.Tutorials;
-using Ixtarex.Engine.UI.Bindings;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Utils;
 using Ixtarex.Engine.UI.Layout;
 using UserInterface.MovieClips;
-using UserInterface.MuCo;
 using UserInterface.Screens;
 
 namespace UserInterface.Tutorials.ALT

@@ -1,15 +1,12 @@
 using System.Runtime.CompilerServices;
 using Game.Characters;
-using Game.Characters.TapState;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
-using Ixtarex.Engine.UI.Bindings;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Layout;
 using UserInterface.MovieClips;
-using Ext.Ixtarex.SoftTutorial;
 
 namespace UserInterface.Tutorials.ALT
 {

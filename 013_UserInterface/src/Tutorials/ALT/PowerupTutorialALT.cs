@@ -1,18 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using Game.GridProcessors;
 using Game.Online;
-using Game.Scenes;
 using Game.Scripts;
-using Game.Scripts.DynamicTiles;
 using Game.Scripts.TapLogic;
-using Game.Scripts.UI;
-using Game.Scripts.Util;
 using Game.Utils;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Tutorials.Messages;
 
 namespace UserInterface.Tutorials.ALT
 {
