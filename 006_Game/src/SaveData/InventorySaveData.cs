@@ -11,10 +11,10 @@ namespace Game.SaveData
         private Dictionary<IInventoryItem, Pint> items = new Dictionary<IInventoryItem, Pint>();
         /// <summary>
         /// Interface-typed keys can't round-trip as JSON names, so a custom converter handles this
-        /// dictionary.
+        /// dictionary, writing each item by its class and id.
         /// </summary>
         [JsonProperty("items")]
-        [JsonConverter(typeof(DictionaryJsonConverter))]
+        [JsonConverter(typeof(DictionaryJsonConverter), typeof(Game.Utils.JsonConverters.InventoryItemConverter))]
         public Dictionary<IInventoryItem, Pint> Items
         {
             get

@@ -8,10 +8,22 @@ namespace Game.Utils
     /// <summary>
     /// Writes a dictionary as an array of {"Key", "Value"} pairs, so that keys which are objects
     /// (such as inventory items) are written by the serializer like any other value, and reads it
-    /// back into the property's dictionary type.
+    /// back into the property's dictionary type. Keys typed as an interface are written and read
+    /// through the key converter that the property names.
     /// </summary>
     public class DictionaryJsonConverter : JsonConverter
     {
+        private readonly JsonConverter keyConverter;
+
+        public DictionaryJsonConverter()
+        {
+        }
+
+        public DictionaryJsonConverter(Type keyConverterType)
+        {
+            this.keyConverter = (JsonConverter)Activator.CreateInstance(keyConverterType);
+        }
+
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             writer.WriteStartArray();
@@ -19,7 +31,10 @@ namespace Game.Utils
             {
                 writer.WriteStartObject();
                 writer.WritePropertyName("Key");
-                serializer.Serialize(writer, entry.Key);
+                if (this.keyConverter != null)
+                    this.keyConverter.WriteJson(writer, entry.Key, serializer);
+                else
+                    serializer.Serialize(writer, entry.Key);
                 writer.WritePropertyName("Value");
                 serializer.Serialize(writer, entry.Value);
                 writer.WriteEndObject();
@@ -34,7 +49,12 @@ namespace Game.Utils
             var arguments = objectType.GetGenericArguments();
             var dictionary = (IDictionary)Activator.CreateInstance(objectType);
             foreach (var pair in JArray.Load(reader))
-                dictionary[pair["Key"].ToObject(arguments[0], serializer)] = pair["Value"].ToObject(arguments[1], serializer);
+            {
+                var key = this.keyConverter != null
+                    ? this.keyConverter.ReadJson(pair["Key"].CreateReader(), arguments[0], null, serializer)
+                    : pair["Key"].ToObject(arguments[0], serializer);
+                dictionary[key] = pair["Value"].ToObject(arguments[1], serializer);
+            }
             return dictionary;
         }
 

@@ -2,6 +2,7 @@ using Game.Boosters;
 using Game.DataTables;
 using Game.Items.AdTokens;
 using Game.SaveData;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Program.Tests.GameModel
@@ -51,6 +52,21 @@ namespace Program.Tests.GameModel
 			Assert.Equal(3, (int)data.Items[new BoosterBomb()]);
 			Assert.Equal(1, (int)data.Items[new BoosterRocket()]);
 			Assert.Equal(4, (int)data.Items[new LotteryToken()]);
+		}
+	
+		[Fact]
+		public void InventoryReadBackFromItsSaveHoldsTheSameItemsAndAmounts()
+		{
+			var data = new InventorySaveData();
+			data.SetItem(new BoosterBomb(), offset: 3);
+			data.SetItem(new LotteryToken(), offset: 2);
+			data.SetItem(new CharacterData { Id = "hero" }, offset: 1);
+
+			var read = JsonConvert.DeserializeObject<InventorySaveData>(JsonConvert.SerializeObject(data));
+
+			Assert.True(read == data);
+			Assert.IsType<BoosterBomb>(Assert.Single(read.Items.Keys, item => item.Id == new BoosterBomb().Id));
+			Assert.Equal(1, (int)read.Items[new CharacterData { Id = "hero" }]);
 		}
 	}
 }
