@@ -13,6 +13,6 @@ namespace Game.Rewards
     /// </summary>
     public class AvatarRewardManager : PermanentComponent<InventorySaveData>, IRewardManager,IFastAccess
     {
-        private Inventory Inventory => Application.Instance.Level.Inventory;
+        private Inventory Inventory => Find.First<Inventory>();
     }
 }

@@ -1,3 +1,4 @@
+using Game.Components;
 using Game.Inventories;
 using Game.Rewards;
 using Game.DataTables;
@@ -20,7 +21,7 @@ namespace Game.Rewards
             set => characterData = value;
         }
 
-        private Inventory Inventory => Application.Instance.Level.Inventory;
+        private Inventory Inventory => Find.First<Inventory>();
     }
 }
 

@@ -9,11 +9,11 @@ namespace Game.Rewards
 {
     public class CharacterRewardManager : PermanentComponent<InventorySaveData>, IRewardManager, IFastAccess
     {
-        private RewardFacade RewardFacade => Application.Instance.RewardFacade;
+        private RewardFacade RewardFacade => Find.First<RewardFacade>();
         /// <summary>
         /// The level inventory is exposed here only through IRewardManager.
         /// </summary>
-        private IRewardManager Inventory => Application.Instance.Level.Inventory;
+        private IRewardManager Inventory => Find.First<Inventory>();
 
         /// <summary>
         /// Sends a tracking event. Its path is the gold-compensation segment followed by the

@@ -26,7 +26,7 @@ namespace Game.Rewards
         /// </summary>
         public override void OnStart()
         {
-            inventory = Application.Instance.Level.Inventory;
+            inventory = Find.First<Inventory>();
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace Game.SocialEvents.Rewarding
             TrackRewards(quantifiedRewards);
             foreach (var quantifiedReward in quantifiedRewards)
             {
-                quantifiedReward.Reward.Receive(quantifiedReward.Quantity);
+                quantifiedReward.Reward.Receive(quantifiedReward.Amount);
             }
             SocialEventsManager.Unlock().OnEventRewardClaim();
         }
@@ -91,7 +91,7 @@ namespace Game.SocialEvents.Rewarding
             foreach (var quantifiedReward in quantifiedRewards)
             {
                 // Every reward is reported with the same "reward EOE" label.
-                SocialEventsManager.Unlock().SocialEventsAnalytics.EventRewardReceived(quantifiedReward.Reward.Type, quantifiedReward.Quantity, "reward EOE");
+                SocialEventsManager.Unlock().SocialEventsAnalytics.EventRewardReceived(quantifiedReward.Reward.Type, quantifiedReward.Amount, "reward EOE");
             }
         }
 
