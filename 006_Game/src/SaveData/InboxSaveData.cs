@@ -1,17 +1,19 @@
 using System.Collections.Generic;
+using Game.Utils.JsonConverters;
 using Newtonsoft.Json;
 
 namespace Game.SaveData
 {
     /// <summary>
-    /// User and system messages are stored in separate lists under "user" and "system".
+    /// User and system messages are stored in separate lists under "user" and "system"; each
+    /// message is read back as the kind its fields show.
     /// </summary>
     public class InboxSaveData : BaseSaveData
     {
-        [JsonProperty("user")]
+        [JsonProperty("user", ItemConverterType = typeof(InboxMessageConverter))]
         public List<InboxMessage> UserInbox { set; private get; }
 
-        [JsonProperty("system")]
+        [JsonProperty("system", ItemConverterType = typeof(InboxMessageConverter))]
         public List<InboxMessage> SystemInbox { set; private get; }
     }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Game.SaveData;
 using Game.Utils.JsonConverters;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Program.Tests.Online
@@ -29,6 +30,19 @@ namespace Program.Tests.Online
 			Assert.Equal(("m3", "eu", DataCenterMessage.DataCenterMessageAction.Reset), (switchMessage.id, switchMessage.dataCenterName, switchMessage.action));
 			Assert.True(switchMessage.Immediate);
 			Assert.Null(messages[3]);
+		}
+	
+		[Fact]
+		public void SavedInboxKeepsEachMessageKind()
+		{
+			const string saved =
+				"{\"user\":[{\"id\":\"m2\",\"gifts\":{\"coins\":50}}]," +
+				"\"system\":[{\"id\":\"m3\",\"dataCenterName\":\"eu\"}]}";
+
+			var written = JObject.Parse(JsonConvert.SerializeObject(JsonConvert.DeserializeObject<InboxSaveData>(saved)));
+
+			Assert.Equal(50, (long)written["user"][0]["gifts"]["coins"]);
+			Assert.Equal("eu", (string)written["system"][0]["dataCenterName"]);
 		}
 	}
 }
