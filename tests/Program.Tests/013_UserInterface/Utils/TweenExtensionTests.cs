@@ -11,6 +11,11 @@ namespace Program.Tests.UserInterface
 			public float X;
 		}
 
+		public TweenExtensionTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(Tween).Assembly);
+		}
+
 		[Fact]
 		public void CompletionFinishesWhenTheTweenCompletesAndNotWhenItIsStopped()
 		{
