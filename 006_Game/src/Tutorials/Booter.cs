@@ -11,6 +11,18 @@ namespace Game.Tutorials
     /// </summary>
     public class Booter
     {
+        public Booter()
+        {
+        }
+
+        /// <summary>
+        /// The form the tutorial lists use: only the factory is given.
+        /// </summary>
+        public Booter(Func<Booter, ITutorial> constructor)
+        {
+            Constructor = constructor;
+        }
+
         public string TutorialID { get; set; }
         public ITutorialCondition Condition { get; set; }
         /// <summary>

@@ -3,8 +3,9 @@ using System;
 namespace Game.Tutorials
 {
 	/// <summary>
-	/// A running tutorial, built by its booter's Constructor. TutorialManager marks it finished by
-	/// its TutorialID when it completes and lets its booter boot again when it is cancelled.
+	/// A tutorial, built by its booter's Constructor and started by TutorialManager. TutorialManager
+	/// marks it finished by its TutorialID when it completes and lets its booter boot again when it
+	/// is cancelled.
 	/// </summary>
 	public interface ITutorial
 	{
@@ -12,6 +13,7 @@ namespace Game.Tutorials
 		bool IsCompleted { get; }
 		event EventHandler FinishedCompleting;
 		event EventHandler FinishedCancelling;
+		void Start();
 		void Cancel();
 	}
 }

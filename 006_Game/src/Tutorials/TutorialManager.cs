@@ -196,6 +196,7 @@ namespace Game.Tutorials
 			// The handlers are attached to each new tutorial instance.
 			CurrentTutorial.FinishedCompleting += (sender, args) => OnTutorialFinished();
 			CurrentTutorial.FinishedCancelling += (sender, args) => OnTutorialCancelled();
+			CurrentTutorial.Start();
 
 			OnTutorialStarted();
 
