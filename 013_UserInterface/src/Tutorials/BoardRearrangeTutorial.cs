@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Resources;
+using static Ixtarex.Engine.Resources;
 using Game.Scripts;
 using Game.Items;
 using Game.Inventories;

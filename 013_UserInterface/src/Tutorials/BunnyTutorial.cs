@@ -5,7 +5,8 @@ using Game.Scripts.Critter;
 using Game.Scripts.TapLogic;
 using Game.Tracking;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Resources;
+using Ixtarex.Logs;
+using static Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Screens;
 using Cluster = Game.Scripts.TapLogic.Cluster;
@@ -56,7 +57,7 @@ namespace UserInterface.Tutorials
 		protected override void StartStep(Step step) {
 			// step.ToString() logs the member name, so renaming a Step member changes these IN and
 			// OUT lines.
-			Utils.DebugVerboseHelpScreens("BunnyTutorial " + step.ToString() + " IN");
+			Log.Debug("BunnyTutorial " + step.ToString() + " IN");
 		}
 
 		/// <summary>
@@ -72,7 +73,7 @@ namespace UserInterface.Tutorials
 		protected override void EndStep(Step step) {
 			// Same format as the IN line in StartStep, so each step's start and end can be matched
 			// in the log.
-			Utils.DebugVerboseHelpScreens("BunnyTutorial " + step.ToString() + " OUT");
+			Log.Debug("BunnyTutorial " + step.ToString() + " OUT");
 		}
 
 		/// <summary>
