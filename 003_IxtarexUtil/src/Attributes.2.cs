@@ -12,10 +12,9 @@ namespace Ixtarex.Util
         /// </summary>
         public string ChoicesPropertySource { get { return choicesPropertySource; } [MethodImpl(MethodImplOptions.NoInlining)] private set { choicesPropertySource = value; } }
         /// <summary>
-        /// Set-only, so it can appear only as a named argument, as in [Choice("source", Editable =
-        /// true)], and cannot be read back through this property.
+        /// Given as a named argument, as in [Choice("source", Editable = true)].
         /// </summary>
-        public bool Editable { [MethodImpl(MethodImplOptions.NoInlining)] set { editable = value; } }
+        public bool Editable { get { return editable; } [MethodImpl(MethodImplOptions.NoInlining)] set { editable = value; } }
         private string choicesPropertySource;
         private bool editable;
 
@@ -220,7 +219,7 @@ namespace Ixtarex.Util
             }
         }
 
-        public bool ShowInContext { [MethodImpl(MethodImplOptions.NoInlining)] set { showInContext = value; } }
+        public bool ShowInContext { get { return showInContext; } [MethodImpl(MethodImplOptions.NoInlining)] set { showInContext = value; } }
         public bool ShowInProperties { [MethodImpl(MethodImplOptions.NoInlining)] set { showInProperties = value; } }
         public bool IsDefaultAction { [MethodImpl(MethodImplOptions.NoInlining)] set { isDefaultAction = value; } }
         /// <summary>
