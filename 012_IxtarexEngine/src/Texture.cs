@@ -765,5 +765,23 @@ namespace Ixtarex.Engine
         Texture_SetDefaultAnisotropy(value);
       }
     }
+
+    /// <summary>
+    /// A 2D texture read from the file, with mipmaps; null when the native side loads none.
+    /// The native load takes no creation flags, so they change nothing here.
+    /// </summary>
+    public static Texture Create2DFromFile(string fileName, ResourceCreationFlags flags)
+    {
+      IntPtr fileNamePtr = fileName == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(fileName);
+      try
+      {
+        nint glitchTexture = Texture_LoadGlitchTexture_private(fileNamePtr, CreateOptions.Default);
+        return glitchTexture == IntPtr.Zero ? null : new Texture(glitchTexture, true);
+      }
+      finally
+      {
+        if (fileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(fileNamePtr);
+      }
+    }
   }
 }
