@@ -9,7 +9,7 @@ namespace Ixtarex.Engine
 	[Component("Graphics/Technique Map", false)]
 	public partial class TechniqueMapComponent : Component
 	{
-		private static GraphicsSystem graphicSystem { get { return m_ActiveScene.WorldGraphics; } }
+		private static GraphicsSystem graphicSystem { get { return GraphicsSystem.Instance; } }
 
 		public override void OnActivate()
 		{
@@ -65,6 +65,10 @@ namespace Ixtarex.Engine
 
 		public TechniqueMapModule Module
 		{
+			get
+			{
+				return module;
+			}
 			private set
 			{
 				module = value;
