@@ -9,4 +9,13 @@ namespace Ixtarex.Util
 	{
 		IEnumerable<TNode> Children { get; }
 	}
+
+	/// <summary>
+	/// A node of a tree whose children are of any node type: the form Traversal's non-generic
+	/// walks take.
+	/// </summary>
+	public interface ITraversable
+	{
+		IEnumerable<ITraversable> Children { get; }
+	}
 }
