@@ -14,16 +14,18 @@ namespace Ixtarex.Engine.UI.Flash.Text
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
-        // Packs RGB as 0xRRGGBB without alpha. For example, r=0x12, g=0x34 and b=0x56 give
-        // 0x123456.
-        Color = (uint) ((value.r << 16) + (value.g << 8) + value.b);
-        // Alpha is stored separately as a 0 to 1 fraction; a=128 gives about 0.502.
+        Color = value;
+        // Alpha is also kept as a 0 to 1 fraction; a=128 gives about 0.502.
         Alpha = value.a / (float) byte.MaxValue;
       }
     }
 
-    public uint Color
+    public Color32 Color
     {
+      get
+      {
+        return color;
+      }
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
@@ -57,6 +59,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
     public int Leading
     {
+      get
+      {
+        return leading;
+      }
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
@@ -75,6 +81,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
     public TextFormatAlign Align
     {
+      get
+      {
+        return HorAlign;
+      }
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
@@ -103,9 +113,82 @@ namespace Ixtarex.Engine.UI.Flash.Text
       }
     }
 
+    /// <summary>
+    /// A format with every value given; a uint colour is Flash's 0xRRGGBB, drawn opaque.
+    /// </summary>
+    public TextFormat(string font, int size, uint color, TextFormatAlign align, TextFormatVAlign vAlign, int leading, int letterspacing)
+      : this(font, size, new Color32((byte) (color >> 16), (byte) (color >> 8), (byte) color, byte.MaxValue), align, vAlign, leading, letterspacing)
+    {
+    }
+
+    public TextFormat(string font, int size, Color32 color, TextFormatAlign align, TextFormatVAlign vAlign, int leading, int letterspacing)
+      : this()
+    {
+      this.font = font;
+      this.size = size;
+      this.color = color;
+      HorAlign = align;
+      VerAlign = vAlign;
+      this.leading = leading;
+      this.letterSpacing = letterspacing;
+      Alpha = color.A / (float) byte.MaxValue;
+    }
+
+    public string Font
+    {
+      get
+      {
+        return font;
+      }
+    }
+
+    public int Size
+    {
+      get
+      {
+        return size;
+      }
+      set
+      {
+        size = value;
+      }
+    }
+
+    public TextFormatVAlign VAlign
+    {
+      get
+      {
+        return VerAlign;
+      }
+    }
+
+    public int Letterspacing
+    {
+      get
+      {
+        return letterSpacing;
+      }
+    }
+
+    public bool Bold { get; set; }
+
+    public bool ToggleBold { get; set; }
+
+    public bool Italic { get; set; }
+
+    public bool ToggleItalic { get; set; }
+
+    /// <summary>
+    /// Whether the format carries nothing to apply: no font and no size.
+    /// </summary>
+    public static bool IsNullOrEmpty(TextFormat textFormat)
+    {
+      return string.IsNullOrEmpty(textFormat.font) && textFormat.size <= 0;
+    }
+
     private string font;
     private int size;
-    private uint color;
+    private Color32 color;
     private int leading;
     private int letterSpacing;
     private TextDirection direction;
@@ -129,7 +212,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
     public TextFormatVAlign VerAlign { get; private set; }
 
-    private void initIndividualColors(uint rgb)
+    private void initIndividualColors(Color32 rgb)
     {
       color = rgb;
     }
