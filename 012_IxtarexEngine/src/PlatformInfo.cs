@@ -1003,5 +1003,16 @@ namespace Ixtarex.Engine
         /// </summary>
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
         private static extern System.Int64 PlatformInfo_GetTimeMS();
-    }
+    
+        /// <summary>
+        /// Whether this is a development build of the program.
+        /// </summary>
+        public static System.Boolean IsDevelopment
+        {
+            get
+            {
+                return PlatformInfo_IsDevelopment();
+            }
+        }
+}
 }

@@ -71,5 +71,10 @@ namespace Ixtarex.Engine
         public override bool Equals(object obj) { return obj is Color32 && Equals((Color32)obj); }
         public override int GetHashCode() { return (R << 24) | (G << 16) | (B << 8) | A; }
         public override string ToString() { return string.Format("({0}, {1}, {2}, {3})", R, G, B, A); }
-    }
+    
+        /// <summary>
+        /// The colour packed as 0xAARRGGBB.
+        /// </summary>
+        public uint ToArgb() { return this; }
+}
 }

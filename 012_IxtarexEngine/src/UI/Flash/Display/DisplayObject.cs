@@ -33,8 +33,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		private float _y;
 		protected internal float width;
 		protected internal float height;
-		private float scaleX = 1;
-		private float scaleY = 1;
+		protected internal float scaleX = 1;
+		protected internal float scaleY = 1;
 		private float _alpha = 1;
 		private bool needsAdvance;
 		private Dictionary<string, List<Delegate>> listeners;
@@ -551,5 +551,72 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			FastAccess.SetFastValue<DisplayObject>(null, this, token, level, value);
 		}
-	}
+	
+		#region Native handler (text fields)
+		/// <summary>
+		/// Called with the render handler before a native child is drawn, when set.
+		/// </summary>
+		public delegate void SetRenderHandlerFunc(IntPtr renderHandler);
+
+		internal static SetRenderHandlerFunc rndHandlerFunc;
+
+		/// <summary>
+		/// The native object that draws this one (a native text field's handle), or zero.
+		/// </summary>
+		public IntPtr Handler { get; protected internal set; }
+
+		/// <summary>
+		/// Children this object draws itself; the display list does not walk them.
+		/// </summary>
+		internal List<DisplayObject> rawChildren;
+
+		/// <summary>
+		/// Takes the native object's handle as this object's handler, under the kind, name and
+		/// linked class that the movie gives.
+		/// </summary>
+		protected void CreateHandler(IntPtr nativeHandler, string kind, string name, string className, DisplayObject owner)
+		{
+			Handler = nativeHandler;
+			if (name != null)
+				this.name = name;
+		}
+
+		/// <summary>
+		/// Adds a child that this object draws itself, in front of BEFORE or last.
+		/// </summary>
+		protected void AddChildRaw(DisplayObject child, DisplayObject before)
+		{
+			if (rawChildren == null)
+				rawChildren = new List<DisplayObject>();
+			int index = before != null ? rawChildren.IndexOf(before) : -1;
+			rawChildren.Insert(index >= 0 ? index : rawChildren.Count, child);
+		}
+
+		public float SX { get { return scaleX; } }
+
+		public float SY { get { return scaleY; } }
+
+		public virtual Filters.Filter[] Filters { get { return filters; } set { filters = value; } }
+
+		/// <summary>
+		/// Called when an object this one uses (a style sheet) has changed inside.
+		/// </summary>
+		public virtual void InnerPropertyChanged(object innerObject)
+		{
+		}
+
+		/// <summary>
+		/// Whether the program runs on that kind of device.
+		/// </summary>
+		public bool PlatformEquals(Platform platform)
+		{
+			iOS device = WgodConfig.RunningPlatform;
+			if (device == iOS.IPAD)
+				return platform == Platform.IPAD;
+			if (device == iOS.IPHONE)
+				return platform == Platform.IPHONE;
+			return platform == (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.Android ? Platform.ANDROID : Platform.OTHER);
+		}
+		#endregion
+}
 }

@@ -69,5 +69,36 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			return new Vector2(own.x * carried.x, own.y * carried.x + carried.y);
 		}
-	}
+	
+		/// <summary>
+		/// The mask the object is drawn through, if any.
+		/// </summary>
+		internal DisplayObject Mask;
+
+		internal static DisplayParams Create(ref Matrix matrix, ColorTransform colorTransform, DisplayObject mask)
+		{
+			var result = new DisplayParams(matrix, colorTransform, default(BlendMode), true);
+			result.Mask = mask;
+			return result;
+		}
+
+		internal Matrix ReadMatrix()
+		{
+			return Matrix;
+		}
+
+		internal ColorTransform ReadColorTransform()
+		{
+			return ColorTransform;
+		}
+
+		/// <summary>
+		/// Lets go of what the parameters hold for drawing: the callbacks and the mask.
+		/// </summary>
+		internal void FreeMemory()
+		{
+			DisplayCallbackList = null;
+			Mask = null;
+		}
+}
 }

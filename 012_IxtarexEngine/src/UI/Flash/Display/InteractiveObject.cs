@@ -499,6 +499,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			}
 		}
 		#endregion
+
+		#region Text input
+		/// <summary>
+		/// Whether touches on this object are kept from it (a focus is then not taken).
+		/// </summary>
+		public bool BlocksInput { get; set; }
+
+		/// <summary>
+		/// Whether the object takes typed text.
+		/// </summary>
+		public bool TextMode { get; set; }
+
+		/// <summary>
+		/// Whether the object can take the focus.
+		/// </summary>
+		public bool Focusable { get; set; }
+		#endregion
     }
 
 	

@@ -24,6 +24,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		public readonly string type;
 
+		/// <summary>
+		/// Whether the touch stops at the object that handles it; false lets it go on past.
+		/// </summary>
+		public bool blocksInput = true;
+
 		public int TouchPointID { get; private set; }
 
 		public HardwareInput HardwareInputType { get; set; }

@@ -9,6 +9,11 @@ namespace Ixtarex.Engine.UI.Flash.Events
 	/// </summary>
 	public class Event
 	{
+		/// <summary>
+		/// The type of the event that disposes a display object.
+		/// </summary>
+		public const string DISPOSE = "dispose";
+
 		public readonly bool Cancelable;
 
 		/// <summary>
@@ -96,6 +101,14 @@ namespace Ixtarex.Engine.UI.Flash.Events
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Dispose()
+		{
+		}
+
+		/// <summary>
+		/// Drops an event of the type for the target that waits to be delivered. Events are
+		/// delivered when they are raised here, so none waits.
+		/// </summary>
+		public static void RemoveEventFromQueue(string type, object target)
 		{
 		}
 	}

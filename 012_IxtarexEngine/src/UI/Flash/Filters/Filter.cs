@@ -23,5 +23,19 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public abstract byte[] ToByteArray();
-	}
+	
+		/// <summary>
+		/// The empty filter list that a display object without filters holds.
+		/// </summary>
+		public static readonly Filter[] EmptyFilter = new Filter[0];
+
+		/// <summary>
+		/// The colour transform this filter comes to when it is drawn as one (as a text field's
+		/// native filters are) for the target; a filter that changes no colour gives the identity.
+		/// </summary>
+		public virtual Geom.ColorTransform GetColorTransform(RenderTarget renderTarget, Display.DisplayObject displayObject)
+		{
+			return Geom.ColorTransform.Default;
+		}
+}
 }

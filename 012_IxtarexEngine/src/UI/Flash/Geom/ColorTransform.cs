@@ -72,5 +72,15 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
-	}
+	
+		/// <summary>
+		/// The four multipliers as a colour (1 is 255).
+		/// </summary>
+		public Color32 Mult { get { return new Color32(r.x, g.x, b.x, a.x); } }
+
+		/// <summary>
+		/// The four offsets as a colour (1 is 255).
+		/// </summary>
+		public Color32 Add { get { return new Color32(r.y, g.y, b.y, a.y); } }
+}
 }

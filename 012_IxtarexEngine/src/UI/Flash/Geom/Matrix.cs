@@ -192,5 +192,18 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 		}
 
         void IFastAccess.SetFastValue(int token, int level, object value) { }
-    }
+    
+		/// <summary>
+		/// Puts the 2D transform (a, b, c, d, tx, ty) before this one: a point is moved by it
+		/// first, then by this matrix.
+		/// </summary>
+		public void Prepend(float a, float b, float c, float d, float tx, float ty)
+		{
+			float m11 = a * M11 + b * M21, m12 = a * M12 + b * M22;
+			float m21 = c * M11 + d * M21, m22 = c * M12 + d * M22;
+			M41 = tx * M11 + ty * M21 + M41;
+			M42 = tx * M12 + ty * M22 + M42;
+			M11 = m11; M12 = m12; M21 = m21; M22 = m22;
+		}
+}
 }
