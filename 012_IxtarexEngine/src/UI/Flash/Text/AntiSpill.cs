@@ -83,7 +83,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             TextfieldMetrics textMetrics = tf.TextMetrics;
             double x = (double)textMetrics.Width;
             double x2 = (double)(bounds.Width + 5f);
-            bool flag = !Maths.FloatEquals((float)System.Math.Floor(x), (float)System.Math.Floor(x2));
+            bool flag = !Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2));
             if (flag)
             {
                 bool flag2 = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * x2));

@@ -284,7 +284,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 if (flag)
                 {
                     Log.Error("Set Textfield.Text to null");
-                    if (Ixtarex.Util.Debug.Enabled)
+                    if (PlatformInfo.IsDevelopment)
                     {
                         value = ":null:";
                     }
@@ -310,7 +310,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
         public bool wordWrap { set { WordWrap = value; } }
 
-        public bool multiline { set { Multiline = value; } }
+        public bool multiline { get { return this.nativeTextfield.Multiline; } set { Multiline = value; } }
 
         public int Length
         {
@@ -645,14 +645,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 {
                     // Without a color in the definition, text mode defaults to black and other
                     // modes default to white.
-                    textFormat.Color = (this.TextMode ? Colors.BlackColor32 : Colors.WhiteColor32);
+                    textFormat.Color = (this.TextMode ? Color32.Black : Color32.White);
                 }
                 textFormat.Bold = value.FlashEditTextFlags.BOLD;
                 textFormat.ToggleBold = value.FlashEditTextFlags.BOLD;
                 textFormat.Italic = value.FlashEditTextFlags.ITALIC;
                 textFormat.ToggleItalic = value.FlashEditTextFlags.ITALIC;
                 // Example: FONTHEIGHT 240 twips gives 240 / 20 + 8 = 20.
-                textFormat.Size = (int)Maths.RoundToInt((float)value.FlashEditTextFlags.FONTHEIGHT / 20f + 8f);
+                textFormat.Size = (int)Mathf.RoundToInt((float)value.FlashEditTextFlags.FONTHEIGHT / 20f + 8f);
                 TextFormat textFormat2 = textFormat;
                 // The handler must exist before the native field is linked to it.
                 this.CreateHandler(this.nativeTextfield.Handler, "Sprite", this.name, value.ClassName, this);
@@ -912,7 +912,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             bool pending_DISPOSE = this.nativeTextfield.Pending_DISPOSE;
             if (pending_DISPOSE)
             {
-                EventDispatcher.RemoveEventFromQueue(Ixtarex.Engine.UI.Flash.Display.Event.DISPOSE, this);
+                EventDispatcher.RemoveEventFromQueue(Ixtarex.Engine.UI.Flash.Events.Event.DISPOSE, this);
             }
             else
             {
@@ -988,6 +988,96 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private StyleSheet styleSheet;
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        private TextFormat textFormat;
+
+        /// <summary>
+        /// Set when the text or its format changed and FormatText has to run.
+        /// </summary>
+        private bool formatText;
+
+        /// <summary>
+        /// The movie's first text, shown until the user edits the content.
+        /// </summary>
+        private string plainText;
+
+        /// <summary>
+        /// The font name last applied, so that the same name is not looked up again.
+        /// </summary>
+        private string fontName;
+
+        private GlyphTransformWrapper[] glyphTransformArray = new GlyphTransformWrapper[10];
+
+        /// <summary>
+        /// The anti-spill that new fields of the UI controls take.
+        /// </summary>
+        public static AntiSpillType DefaultAntiSpill { get; set; }
+
+        /// <summary>
+        /// Whether the native field is there to take values (it has a handle).
+        /// </summary>
+        private bool CanUpdateTextField
+        {
+            get { return this.nativeTextfield != null && this.nativeTextfield.Handler != IntPtr.Zero; }
+        }
+
+        /// <summary>
+        /// The metrics, refreshed from the native field.
+        /// </summary>
+        public TextfieldMetrics TextMetrics
+        {
+            get
+            {
+                this.UpdateMetrics();
+                return this.metrics;
+            }
+        }
+
+        /// <summary>
+        /// How far the text is scrolled sideways, in steps up to the metrics' MaxHScroll.
+        /// </summary>
+        public int HScroll
+        {
+            get { return this.nativeTextfield.HScroll; }
+            set { this.nativeTextfield.HScroll = value; }
+        }
+
+        /// <summary>
+        /// The text of one line of the field.
+        /// </summary>
+        public string GetLine(int lineIndex)
+        {
+            return this.nativeTextfield.GetLineText(lineIndex) ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Reads the metrics from the native field again, before the keyboard opens on it.
+        /// </summary>
+        private void ResetMetrics()
+        {
+            this.UpdateMetrics();
+        }
+
+        protected virtual void OnTextChanged(EventArgs e)
+        {
+            this.textChanged?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Touches are blocked while the field is typed into: the field lets go of the focus, once.
+        /// </summary>
+        private void BlockEventHandler(object sender, EventArgs e)
+        {
+            TouchEventBlockManager instance = TouchEventBlockManager.Instance;
+            instance.OnBlockEvent = (EventHandler)Delegate.Remove(instance.OnBlockEvent, new EventHandler(this.BlockEventHandler));
+            this.hasFocus = false;
+            this.nativeTextfield.ViewHasFocus = false;
+        }
+
+        private void DoSetFastValue(int token, int level, object value)
+        {
+            FastAccess.SetFastValue<Textfield>(__FastAccessMap, this, token, level, value);
+        }
 
         public delegate void HyperlinkDelegate(object sender, HyperlinkEventArgs args);
 

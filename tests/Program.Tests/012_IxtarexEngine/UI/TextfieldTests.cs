@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Text;
+using Xunit;
+
+namespace Program.Tests.UI
+{
+	/// <summary>
+	/// A text field keeps its text in its native field and tells when it changed; each format
+	/// setter changes one value of the format and keeps the others, and the format reaches the
+	/// native field; a width goes to the native field in twips and ends a squeeze.
+	/// </summary>
+	public class TextfieldTests
+	{
+		public TextfieldTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(Textfield).Assembly);
+		}
+
+		private class Field : Textfield
+		{
+			public NativeTextfield Native { get { return nativeTextfield; } }
+		}
+
+		[Fact]
+		public void TextIsKeptInTheNativeFieldAndItsChangeIsTold()
+		{
+			var field = new Field();
+			var told = new List<string>();
+			field.TextChanged += (sender, args) => told.Add(((Textfield)sender).Text);
+
+			field.Text = "Level 12";
+			Assert.Equal("Level 12", field.Text);
+			Assert.Equal("Level 12", field.Native.Text);
+
+			field.Text = null;
+			Assert.Equal(string.Empty, field.Text);
+			Assert.Equal(new[] { "Level 12", string.Empty }, told);
+		}
+
+		[Fact]
+		public void EachFormatSetterChangesOneValueAndTheFormatReachesTheNativeField()
+		{
+			var field = new Field();
+			field.FontSize = 24;
+			field.TextColor = 0x336699;
+			field.Align = TextFormatAlign.Center;
+			field.Leading = 3;
+
+			TextFormat format = field.TextFormat;
+			Assert.Equal(24, format.Size);
+			Assert.Equal(new Color32(0x33, 0x66, 0x99, 255), format.Color);
+			Assert.Equal(TextFormatAlign.Center, format.Align);
+			Assert.Equal(3, format.Leading);
+			Assert.Equal(24, field.Native.FontSize);
+			Assert.Equal(3, field.Native.Leading);
+			Assert.Equal(unchecked((int)0xFF336699), field.Native.TextColor);
+			Assert.Equal(NativeTextAlign.ALIGN_CENTER, field.Native.NativeTextAlign);
+		}
+
+		[Fact]
+		public void AWidthGoesToTheNativeFieldInTwipsAndEndsASqueeze()
+		{
+			var field = new Field();
+			field.ScaleX = 0.5f;
+			field.Width = 100f;
+
+			Assert.Equal(2000, field.Native.Width);
+			Assert.Equal(1f, field.ScaleX);
+		}
+	}
+}
