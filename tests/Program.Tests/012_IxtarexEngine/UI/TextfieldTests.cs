@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Text;
 using Xunit;
 
@@ -67,6 +68,24 @@ namespace Program.Tests.UI
 
 			Assert.Equal(2000, field.Native.Width);
 			Assert.Equal(1f, field.ScaleX);
+		}
+	
+		[Fact]
+		public void AFieldMadeFromAMovieDefinitionTakesItsTextSizeAndOptions()
+		{
+			var data = new EditTextDefinitionData
+			{
+				Bounds = new SWFRect(200, 400, 2200, 1000),
+				Flags = new FlashEditTextFlags { FONTHEIGHT = 240, WORDWRAP = true, NOEDIT = true, BOLD = true },
+				InitialText = "Hello",
+			};
+			var field = (Textfield)new EditTextDefinition(null, 7, data).CreateInstance();
+
+			Assert.Equal("Hello", field.Text);
+			Assert.Equal(20, field.TextFormat.Size);
+			Assert.True(field.TextFormat.Bold);
+			Assert.Equal(TextfieldType.Dynamic, field.TextfieldType);
+			Assert.Equal(100f, field.Bounds.Width);
 		}
 	}
 }

@@ -524,6 +524,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Textfield(EditTextDefinition textDef)
         {
+            // The definition's bounds and text are kept in the metrics, so they come first.
+            this.metrics = new TextfieldMetrics(ref this.textFormat);
             this.TextDefinition = textDef;
         }
 
@@ -716,6 +718,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             this.AddChildRaw(this.nativeTextfield, null);
             this.Focusable = true;
             base.TouchTap += this.TouchTapHandler;
+            base.AddedToStage += this.Textfield_AddedToStage;
             this.UpdateStyleSheet();
         }
 
