@@ -1077,6 +1077,31 @@ namespace Ixtarex.Engine.UI.Flash.Text
             this.nativeTextfield.ViewHasFocus = false;
         }
 
+        /// <summary>
+        /// The same as setting Text.
+        /// </summary>
+        public void SetText(string text)
+        {
+            this.Text = text;
+        }
+
+        /// <summary>
+        /// The same as setting HtmlText.
+        /// </summary>
+        public void SetHTML(string htmlText)
+        {
+            this.HtmlText = htmlText;
+        }
+
+        /// <summary>
+        /// The same as TextFormat.
+        /// </summary>
+        public TextFormat DefaultTextFormat
+        {
+            get { return this.TextFormat; }
+            set { this.TextFormat = value; }
+        }
+
         private void DoSetFastValue(int token, int level, object value)
         {
             FastAccess.SetFastValue<Textfield>(__FastAccessMap, this, token, level, value);
