@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -9,9 +11,11 @@ namespace Program.Tests.UI
 	/// <summary>
 	/// A text field keeps its text in its native field and tells when it changed; each format
 	/// setter changes one value of the format and keeps the others, and the format reaches the
-	/// native field; a width goes to the native field in twips and ends a squeeze.
+	/// native field; a width goes to the native field in twips and ends a squeeze. A field made
+	/// from a movie's definition takes its text, size and options; anti-spill lowers a dynamic
+	/// field's font until its text fits.
 	/// </summary>
-	public class TextfieldTests
+	public unsafe class TextfieldTests
 	{
 		public TextfieldTests()
 		{
@@ -86,6 +90,45 @@ namespace Program.Tests.UI
 			Assert.True(field.TextFormat.Bold);
 			Assert.Equal(TextfieldType.Dynamic, field.TextfieldType);
 			Assert.Equal(100f, field.Bounds.Width);
+		}
+	
+		private static int fontSize;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		private static void SetFontSize(IntPtr self, int value) { fontSize = value; }
+
+		/// <summary>
+		/// The native field measures ten units a point of font size.
+		/// </summary>
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		private static int GetTextWidth(IntPtr self) { return fontSize * 10; }
+
+		[Fact]
+		public void AntiSpillLowersTheFontOfADynamicFieldUntilItsTextFits()
+		{
+			Physics.StandInOverrides.Set("NativeTextfield_SetFontSize", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int, void>)&SetFontSize);
+			Physics.StandInOverrides.Set("NativeTextfield_GetTextWidth", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int>)&GetTextWidth);
+			try
+			{
+				var data = new EditTextDefinitionData
+				{
+					Bounds = new SWFRect(0, 0, 2000, 600),
+					Flags = new FlashEditTextFlags { FONTHEIGHT = 240, NOEDIT = true },
+					InitialText = "A long title",
+				};
+				var field = (Textfield)new EditTextDefinition(null, 8, data).CreateInstance();
+				field.AntiSpillType = AntiSpillType.FontReducing;
+
+				AntiSpill.Process(field);
+
+				Assert.Equal(10, field.TextFormat.Size);
+				Assert.Equal(100, field.TextMetrics.Width);
+			}
+			finally
+			{
+				Physics.StandInOverrides.Set("NativeTextfield_SetFontSize", IntPtr.Zero);
+				Physics.StandInOverrides.Set("NativeTextfield_GetTextWidth", IntPtr.Zero);
+			}
 		}
 	}
 }
