@@ -258,10 +258,13 @@ namespace Ixtarex.Engine
 			OnGamepadPauseEventDelegate		= Gamepad.OnPauseEvent;
 			OnGamepadButtonEventDelegate	= Gamepad.OnButtonEvent;
 			OnGamepadCursorEventDelegate	= Gamepad.OnCursorEvent;
-			OnTouchPadEventDelegate			= null;
+			OnTouchPadEventDelegate			= OnTouchPadEventCallback;
 
 			OnKeyboardWillShowDelegate = OnKeyboardWillShow;
 			OnKeyboardWillHideDelegate = OnKeyboardWillHide;
+
+			// The native core calls these for each event of its devices.
+			RegisterInputCallbacks ( OnMouseEventDelegate, OnKeyboardEventDelegate, OnGamepadConnectionEventDelegate, OnGamepadPauseEventDelegate, OnGamepadButtonEventDelegate, OnGamepadCursorEventDelegate, null, OnTouchPadEventDelegate );
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -431,6 +434,29 @@ namespace Ixtarex.Engine
 			// stable, so hooks with equal priority have no guaranteed relative order. The sort
 			// runs on every update, even when nothing was queued.
 			this.inputHooks.Sort ( (a, b) => a.priority.CompareTo ( b.priority ) );
+		}
+
+		/// <summary>
+		/// Hands an event to the hooks in their order, until one takes it; answers whether one did.
+		/// </summary>
+		private bool DispatchToHooks ( InputEvent inputEvent )
+		{
+			foreach ( var inputHook in this.inputHooks )
+				if ( inputHook.hook != null && inputHook.hook ( inputEvent ) )
+					return true;
+			return false;
+		}
+
+		/// <summary>
+		/// Called from the native core for each touch (began, moved, ended): the hooks receive it with
+		/// its finger and place.
+		/// </summary>
+		[Manhattan.MonoPInvokeCallback(typeof(OnTouchPadEvent))]
+		public static bool OnTouchPadEventCallback ( uint type, int touchPadIndex, ulong touchId, float touchForce, short pointX, short pointY, long timestampMS )
+		{
+			if ( InputManager.instance == null )
+				return false;
+			return InputManager.instance.DispatchToHooks ( new InputEvent ( (InputEventType)type, null ) { TouchId = touchId, Position = new Vector2 ( pointX, pointY ) } );
 		}
 
 		/// <summary>

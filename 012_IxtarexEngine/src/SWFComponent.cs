@@ -135,6 +135,10 @@ namespace Ixtarex.Engine
                 public long? lastEventTime;
                 public long? lastMoveEventTime;
                 public float maxDistanceSq;
+                /// <summary>
+                /// The platform told of this touch since it was last dispatched.
+                /// </summary>
+                public bool changed;
 
                 public Ixtarex.Engine.UI.Flash.Display.InteractiveObject topMost;
             }
@@ -145,6 +149,38 @@ namespace Ixtarex.Engine
                 component = parent;
 
                 UI.FlashLib.FlashLib.TouchManagerCreate();
+
+                // The first UI root takes the input that no application is named for.
+                DefaultTouchEvent.DefaultApplication ??= parent;
+                DefaultMouseEvent.DefaultApplication ??= parent;
+            }
+
+            /// <summary>
+            /// A touch from the input manager: the platform's view takes it, and a controller follows
+            /// the finger until it ends; each frame's updates then dispatch it.
+            /// </summary>
+            internal bool OnInputEvent(InputEvent inputEvent)
+            {
+                var id = inputEvent.TouchId;
+                switch (inputEvent.Type)
+                {
+                    case InputManager.InputEventType.Touchpad_Began:
+                        Display.PointerPressed((long)id, inputEvent.Position.x, inputEvent.Position.y);
+                        activeControllers[id] = new Controller { touchId = id, primary = !hasPrimaryTouch };
+                        break;
+                    case InputManager.InputEventType.Touchpad_Moved:
+                        Display.PointerMove((long)id, inputEvent.Position.x, inputEvent.Position.y);
+                        break;
+                    case InputManager.InputEventType.Touchpad_Ended:
+                        Display.PointerReleased((long)id, inputEvent.Position.x, inputEvent.Position.y);
+                        break;
+                    default:
+                        return false;
+                }
+                if (!activeControllers.TryGetValue(id, out var controller))
+                    return false;
+                controller.changed = true;
+                return true;
             }
 
             /// <summary>
@@ -166,12 +202,35 @@ namespace Ixtarex.Engine
                 {
                     Display.PointerReleased(touchEvent.id, touchEvent.x, touchEvent.y);
                 }
+
+                // The stage hears every touch first, as its capture handlers follow a finger wherever
+                // it goes; then the object under it and its parents, in turn.
+                var type = touchEvent.type == TouchPadEvent.TOUCH_BEGIN ? TouchEvent.TOUCH_BEGIN : touchEvent.type == TouchPadEvent.TOUCH_MOVED ? TouchEvent.TOUCH_MOVE : TouchEvent.TOUCH_END;
+                var args = new Ixtarex.Engine.UI.Flash.Display.TouchEventArgs((int)activeController.touchId, type, new Vector2(touchEvent.x, touchEvent.y), Vector2.Zero, Vector2.Zero);
+                if (type == TouchEvent.TOUCH_BEGIN)
+                    topMost.DispatchBeginTouch(args);
+                else if (type == TouchEvent.TOUCH_MOVE)
+                    component.Stage.DispatchTouchMove(args);
+                else
+                    component.Stage.DispatchTouchEnd(args);
+                topMost.DispatchEvent(type, args);
+
+                // A touch that ends on the object it began on taps it.
+                if (type == TouchEvent.TOUCH_END && topMost == Focus)
+                {
+                    var tap = new Ixtarex.Engine.UI.Flash.Display.TouchEventArgs(args.TouchPointID, TouchEvent.TOUCH_TAP, args.GlobalPosition, Vector2.Zero, Vector2.Zero);
+                    topMost.DispatchTouchTap(tap);
+                    topMost.DispatchEvent(TouchEvent.TOUCH_TAP, tap);
+                }
             }
 
             public void ProcessUpdates()
             {
-                foreach (var v in activeControllers.Values)
+                foreach (var v in activeControllers.Values.ToArray())
                 {
+                    if (!v.changed)
+                        continue;
+                    v.changed = false;
                     // A failure on one controller is logged, and the loop continues with the rest.
                     try
                     {
@@ -198,6 +257,8 @@ namespace Ixtarex.Engine
                             if(DefaultMouseEvent.DefaultApplication != null && (touch.type == TouchPadEvent.TOUCH_BEGIN || touch.type == TouchPadEvent.TOUCH_MOVED || touch.type == TouchPadEvent.TOUCH_ENDED)) // mobile platforms
                                 DispatchInput(touch, v, v.topMost, oldTopMost);
                         }
+                        if (touch.type == TouchPadEvent.TOUCH_ENDED || touch.type == TouchPadEvent.TOUCH_CANCELLED)
+                            activeControllers.Remove(v.touchId);
                     }
                     catch (Exception e)
                     {
@@ -415,6 +476,9 @@ namespace Ixtarex.Engine
                 localization.LanguageChanged += Localization_LanguageChanged;
                 localization.PostLanguageChanged += Localization_PostLanguageChanged;
             }
+
+            // The input manager's touches reach the stage through this root's touch manager.
+            inputHook = new InputManager.InputHook(inputEvent => touchManager != null && touchManager.OnInputEvent(inputEvent), inputPriority, World);
         }
 
         LocalizationComponent localization;
@@ -427,6 +491,8 @@ namespace Ixtarex.Engine
                 localization.PostLanguageChanged -= Localization_PostLanguageChanged;
                 localization = null;
             }
+            inputHook?.Dispose();
+            inputHook = null;
         }
 
         protected override void OnCreate()

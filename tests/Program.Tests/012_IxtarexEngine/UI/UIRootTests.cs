@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
 using Xunit;
 
 namespace Program.Tests.UI
@@ -9,7 +11,8 @@ namespace Program.Tests.UI
 	/// <summary>
 	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
 	/// empty root on its stage, draws what is put there, and each frame of the world steps the UI
-	/// timers, and with them the tweens.
+	/// timers, and with them the tweens; a touch that the native core hands to the input manager
+	/// reaches its stage, is hit-tested and bubbles from the object under it.
 	/// </summary>
 	public class UIRootTests : IDisposable
 	{
@@ -110,6 +113,44 @@ namespace Program.Tests.UI
 
 			Assert.Equal(1, completed);
 			Assert.Equal(10f, target.X);
+		}
+	
+
+		private static bool Touch(InputManager.InputEventType type, short x, short y)
+		{
+			return InputManager.OnTouchPadEventCallback((uint)type, 0, 3, 1f, x, y, 0);
+		}
+
+		[Fact]
+		public void ATouchFromTheNativeCoreBubblesFromTheObjectUnderItAndTapsIt()
+		{
+			var input = new InputManager();
+			var component = this.AddUIRoot();
+			this.world.Update(0.1);
+			this.world.PlayMode = PlayMode.Playing;
+			((ISystem)input).OnUpdate(0.1);
+
+			var root = (DisplayObjectContainer)component.Stage.Children[0];
+			var panel = new DisplayObjectContainer { Name = "panel", X = 100, Y = 100, Width = 200, Height = 200 };
+			var button = new DisplayObjectContainer { Name = "button", X = 50, Y = 50, Width = 40, Height = 40 };
+			root.AddChild(panel);
+			panel.AddChild(button);
+			var heard = new List<string>();
+			panel.AddEventListener(TouchEvent.TOUCH_BEGIN, (TouchEventHandler)((sender, e) => heard.Add("panel began under " + ((DisplayObject)e.Target).Name + " at " + e.LocalX + "," + e.LocalY)));
+			button.AddEventListener(TouchEvent.TOUCH_END, (TouchEventHandler)((sender, e) => heard.Add("button ended")));
+			button.TouchTap += (sender, e) => heard.Add("button tapped");
+			component.Stage.CaptureTouchMove += (sender, e) => heard.Add("stage followed finger " + e.TouchPointID);
+
+			Assert.True(Touch(InputManager.InputEventType.Touchpad_Began, 160, 170));
+			this.world.Update(0.1);
+			this.world.Update(0.1);
+			Assert.True(Touch(InputManager.InputEventType.Touchpad_Moved, 165, 170));
+			this.world.Update(0.1);
+			Assert.True(Touch(InputManager.InputEventType.Touchpad_Ended, 165, 170));
+			this.world.Update(0.1);
+			Assert.False(Touch(InputManager.InputEventType.Touchpad_Moved, 165, 170));
+
+			Assert.Equal(new[] { "panel began under button at 60,70", "stage followed finger 3", "button ended", "button tapped" }, heard);
 		}
 	}
 }
