@@ -116,13 +116,16 @@ namespace Program.Tests.UI
 		}
 	
 
-		private static bool Touch(InputManager.InputEventType type, short x, short y)
+		private static bool Touch(InputManager.InputEventType type, ulong finger, short x, short y)
 		{
-			return InputManager.OnTouchPadEventCallback((uint)type, 0, 3, 1f, x, y, 0);
+			return InputManager.OnTouchPadEventCallback((uint)type, 0, finger, 1f, x, y, 0);
 		}
 
-		[Fact]
-		public void ATouchFromTheNativeCoreBubblesFromTheObjectUnderItAndTapsIt()
+		/// <summary>
+		/// A playing UI root whose stage holds a panel at 100,100 (200 square) with a button at
+		/// 50,50 inside it (40 square), hooked to an input manager.
+		/// </summary>
+		private SWFComponent PlayingUIRoot(out DisplayObjectContainer panel, out DisplayObjectContainer button)
 		{
 			var input = new InputManager();
 			var component = this.AddUIRoot();
@@ -131,26 +134,60 @@ namespace Program.Tests.UI
 			((ISystem)input).OnUpdate(0.1);
 
 			var root = (DisplayObjectContainer)component.Stage.Children[0];
-			var panel = new DisplayObjectContainer { Name = "panel", X = 100, Y = 100, Width = 200, Height = 200 };
-			var button = new DisplayObjectContainer { Name = "button", X = 50, Y = 50, Width = 40, Height = 40 };
+			panel = new DisplayObjectContainer { Name = "panel", X = 100, Y = 100, Width = 200, Height = 200 };
+			button = new DisplayObjectContainer { Name = "button", X = 50, Y = 50, Width = 40, Height = 40 };
 			root.AddChild(panel);
 			panel.AddChild(button);
+			return component;
+		}
+
+		[Fact]
+		public void ATouchFromTheNativeCoreBubblesFromTheObjectUnderItAndTapsIt()
+		{
+			var component = this.PlayingUIRoot(out var panel, out var button);
 			var heard = new List<string>();
 			panel.AddEventListener(TouchEvent.TOUCH_BEGIN, (TouchEventHandler)((sender, e) => heard.Add("panel began under " + ((DisplayObject)e.Target).Name + " at " + e.LocalX + "," + e.LocalY)));
 			button.AddEventListener(TouchEvent.TOUCH_END, (TouchEventHandler)((sender, e) => heard.Add("button ended")));
 			button.TouchTap += (sender, e) => heard.Add("button tapped");
 			component.Stage.CaptureTouchMove += (sender, e) => heard.Add("stage followed finger " + e.TouchPointID);
 
-			Assert.True(Touch(InputManager.InputEventType.Touchpad_Began, 160, 170));
+			Assert.True(Touch(InputManager.InputEventType.Touchpad_Began, 3, 160, 170));
 			this.world.Update(0.1);
 			this.world.Update(0.1);
-			Assert.True(Touch(InputManager.InputEventType.Touchpad_Moved, 165, 170));
+			Assert.True(Touch(InputManager.InputEventType.Touchpad_Moved, 3, 165, 170));
 			this.world.Update(0.1);
-			Assert.True(Touch(InputManager.InputEventType.Touchpad_Ended, 165, 170));
+			Assert.True(Touch(InputManager.InputEventType.Touchpad_Ended, 3, 165, 170));
 			this.world.Update(0.1);
-			Assert.False(Touch(InputManager.InputEventType.Touchpad_Moved, 165, 170));
+			Assert.False(Touch(InputManager.InputEventType.Touchpad_Moved, 3, 165, 170));
 
 			Assert.Equal(new[] { "panel began under button at 60,70", "stage followed finger 3", "button ended", "button tapped" }, heard);
+		}
+	
+
+		[Fact]
+		public void ATouchEndingOffItsObjectDoesNotTapItAndOneOverNothingGoesToTheStage()
+		{
+			var component = this.PlayingUIRoot(out var panel, out var button);
+			var heard = new List<string>();
+			TouchEventHandler listen(string name) => (sender, e) => heard.Add(name + " " + e.type + " of " + ((DisplayObject)e.Target).Name);
+			foreach (var type in new[] { TouchEvent.TOUCH_BEGIN, TouchEvent.TOUCH_END, TouchEvent.TOUCH_TAP })
+			{
+				button.AddEventListener(type, listen("button"));
+				component.Stage.AddEventListener(type, listen("stage"));
+			}
+			panel.TouchTap += (sender, e) => heard.Add("panel tapped");
+
+			Touch(InputManager.InputEventType.Touchpad_Began, 3, 160, 170);
+			this.world.Update(0.1);
+			Touch(InputManager.InputEventType.Touchpad_Ended, 3, 250, 250);
+			this.world.Update(0.1);
+			Assert.Equal(new[] { "button touchBegin of button", "stage touchBegin of button", "stage touchEnd of panel" }, heard);
+
+			heard.Clear();
+			component.Stage.Name = "stage";
+			Touch(InputManager.InputEventType.Touchpad_Began, 4, 10, 10);
+			this.world.Update(0.1);
+			Assert.Equal(new[] { "stage touchBegin of stage" }, heard);
 		}
 	}
 }
