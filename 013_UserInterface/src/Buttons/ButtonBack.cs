@@ -12,7 +12,7 @@ namespace UserInterface.Buttons
         public ButtonBack()
         {
             // Starts non-interactible.
-            Interactible = false;
+            MouseEnabled = false;
         }
     }
 }
