@@ -71,7 +71,7 @@ namespace Game.DataTables
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Validate()
         {
-            var rewardFacade = Game.Rewards.RewardFacade.Instance;
+            var rewardFacade = Game.Components.Find.First<Game.Rewards.RewardFacade>();
             // RewardPools must be non-null here, because .Values is read without the null check
             // that Levels gets.
             rewardFacade.ValidateRewards(RewardPools.Values);

@@ -76,7 +76,7 @@ namespace Game.iCloud
         public void AddMarkDeleted(string fileName)
         {
             // There is no Contains check here, unlike in RemoveMarkDeleted.
-            cacheData.MarkDeleteFileNames.Add(fileName);
+            cacheData.MarkDeletedFile.Add(fileName);
         }
 
         /// <summary>
@@ -87,9 +87,9 @@ namespace Game.iCloud
         public void RemoveMarkDeleted(string fileName)
         {
             // Removing a name that was never marked does nothing.
-            if (cacheData.MarkDeleteFileNames.Contains(fileName))
+            if (cacheData.MarkDeletedFile.Contains(fileName))
             {
-                cacheData.MarkDeleteFileNames.Remove(fileName);
+                cacheData.MarkDeletedFile.Remove(fileName);
             }
         }
     }
