@@ -1,0 +1,12 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+namespace Game.Components
+{
+	public class DontMakeItClickable : Component, IFastAccess
+	{
+		public DontMakeItClickable()
+		{
+		}
+	}
+}

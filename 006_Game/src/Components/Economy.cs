@@ -1,0 +1,77 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using System;
+using System.Reactive.Subjects;
+using Game.Scripts;
+
+namespace Game.Components
+{
+	[Component("Economy", true)]
+	public class Economy : PermanentComponent<Game.SaveData.EconomySaveData>, Game.Rewards.IRewardManager, global::Ixtarex.Aspects.IFastAccess
+	{
+		private readonly Subject<Game.DataTables.CurrencyType> currencyAmountChanged = new Subject<Game.DataTables.CurrencyType>();
+
+		public bool EligibleForPassiveLifeReward
+		{
+			get;
+		}
+
+		public IObservable<Game.DataTables.CurrencyType> CurrencyAmountChanged
+		{
+			get;
+		}
+
+		private TimeManager TimeManager
+		{
+			get;
+		}
+
+		private Game.DataTables.EconomyDataTable EconomyDataTable
+		{
+			get;
+		}
+
+		private Game.Tutorials.TutorialManager TutorialManager
+		{
+			get;
+		}
+
+		private Game.Levels.LevelManager LevelManager
+		{
+			get;
+		}
+
+		private Game.Tracking.GameTrackingComponent GameTrackingComponent
+		{
+			get;
+		}
+
+		private Level Level
+		{
+			get;
+		}
+
+		public event Action<Game.DataTables.CurrencyType, long> OnCurrencyChanged;
+
+		private void SetBalance(Game.DataTables.CurrencyType currency, long amount)
+		{
+			this.worldSaveData.Balances[currency] = amount;
+			// The balance is stored before notifying, so both the event and the observable
+			// subscribers read the new value.
+			this.OnCurrencyChanged?.Invoke(currency, amount);
+			this.currencyAmountChanged.OnNext(currency);
+		}
+
+		public void Gain(Game.DataTables.CurrencyType currency, long amount)
+		{
+			// The amount must be non-negative and below long.MaxValue. The resulting sum with the
+			// current balance is not range-checked here.
+			Ixtarex.Logs.Log.Assert(amount >= 0 && amount < long.MaxValue, "Currency amount exceeds maximum value");
+			this.SetBalance(currency, this.worldSaveData.Balances[currency] + amount);
+		}
+
+		public Economy()
+		{
+		}
+	}
+}
