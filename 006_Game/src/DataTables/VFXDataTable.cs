@@ -9,19 +9,6 @@ using Newtonsoft.Json;
 
 namespace Game.DataTables
 {
-    public class VFXData : GenericElement<string>
-    {
-        public string Id { set; get; }
-
-        public string Filename { private set; get; }
-
-        public int InstancesToPrePool { set; get; }
-
-        public bool AutoReleaseAtClipEnd { set; get; }
-
-        public bool BlocksLevelEndSequence { set; get; }
-    }
-
     [Component("DataTables/VFXDataTable")]
     public class VFXDataTable : CrmTableComponent, IFastAccess
     {
