@@ -1,12 +1,10 @@
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Resources;
+using static Ixtarex.Engine.Resources;
 using Game.Scripts;
 using Game.Items;
 using Game.Inventories;
-using Game.Training;
 using UserInterface.MovieClips;
 using UserInterface.Screens;
-using Framework;
 
 namespace UserInterface.Tutorials
 {
