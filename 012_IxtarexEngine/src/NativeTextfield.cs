@@ -339,7 +339,8 @@ namespace Ixtarex.Engine
         public bool Pending_DISPOSE { get; set; }
 
         /// <summary>
-        /// Raised when the user has changed the field's content.
+        /// Raised when the user has changed the field's content (the core's edit callback is not
+        /// joined yet: nothing raises it here).
         /// </summary>
         public event EventHandler ContentChanged;
 
@@ -568,14 +569,6 @@ namespace Ixtarex.Engine
         public static void SetFocus()
         {
             NativeTextfield_SetFocus();
-        }
-
-        /// <summary>
-        /// Called when the user has edited the content in the core's field.
-        /// </summary>
-        internal void OnContentChanged()
-        {
-            this.ContentChanged?.Invoke(this, EventArgs.Empty);
         }
 
         internal void Display(IntPtr renderHandler, DisplayParams displayParams)
