@@ -120,5 +120,10 @@ namespace Ixtarex.Engine
       this.screenWidth = screenWidth;
       this.screenHeight = screenHeight;
     }
+
+    /// <summary>
+    /// The type of the display-list event told to the stage's listeners when a key goes down.
+    /// </summary>
+    public const string KEY_DOWN = "keyDown";
   }
 }

@@ -51,7 +51,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		public string Name { get { return name; } set { name = value; } }
 
-		public DisplayObjectContainer Parent { get { return parent; } internal set { parent = value; } }
+		public DisplayObjectContainer Parent { get { return parent; } internal set { isRemoved = value == null && (parent != null || isRemoved); parent = value; } }
 
 		/// <summary>
 		/// The stage this object is shown on, or null while it is off the display list.
@@ -165,7 +165,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			}
 			else
 			{
-				RemovedFromStage?.Invoke(this, EventArgs.Empty);
+				IsRemoving = true;
+				try
+				{
+					RemovedFromStage?.Invoke(this, EventArgs.Empty);
+				}
+				finally
+				{
+					IsRemoving = false;
+				}
 			}
 		}
 
@@ -618,5 +626,34 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			return platform == (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.Android ? Platform.ANDROID : Platform.OTHER);
 		}
 		#endregion
-}
+
+		#region Removal and rasterizing
+		private bool isRemoved;
+		private bool rasterize;
+
+		/// <summary>
+		/// True once this object has been taken off its parent (or disposed), until it is added again.
+		/// </summary>
+		public bool IsRemoved { get { return isRemoved || IsDisposed; } }
+
+		/// <summary>
+		/// True while this object is leaving the stage, as its RemovedFromStage handlers run.
+		/// </summary>
+		public bool IsRemoving { get; private set; }
+
+		/// <summary>
+		/// Whether this object is drawn as one cached bitmap; each assignment invalidates the cache,
+		/// so that it is drawn again from its children.
+		/// </summary>
+		public bool Rasterize
+		{
+			get { return rasterize; }
+			set
+			{
+				rasterize = value;
+				CacheInvalidated?.Invoke(this, EventArgs.Empty);
+			}
+		}
+		#endregion
+	}
 }

@@ -160,5 +160,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			FastAccess.SetFastValue<Stage>(null, this, token, level, value);
 		}
+
+		/// <summary>
+		/// The element that the last touch went down on; a pressed button that the pointer comes
+		/// back over is told again.
+		/// </summary>
+		public DisplayObject LastElementTouchDown { get; set; }
 	}
 }

@@ -1079,6 +1079,24 @@ namespace Ixtarex.Engine.UI.Flash.Text
             FastAccess.SetFastValue<Textfield>(__FastAccessMap, this, token, level, value);
         }
 
+        /// <summary>
+        /// How the field grows with its text: None keeps the size it was given.
+        /// </summary>
+        public TextAutoSizeMode AutoSize
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.autoHeight = value != TextAutoSizeMode.None;
+                this.nativeTextfield.AutoHeight = this.autoHeight;
+            }
+        }
+
+        /// <summary>
+        /// Whether the field draws its text with the fonts embedded in the movie.
+        /// </summary>
+        public bool EmbedFonts { get; set; }
+
         public delegate void HyperlinkDelegate(object sender, HyperlinkEventArgs args);
 
         public delegate void TextChangedDelegate(object sender, EventArgs args);

@@ -1,0 +1,10 @@
+namespace Ixtarex.Engine.UI.Flash.Text
+{
+	/// <summary>
+	/// How a text field grows with its text.
+	/// </summary>
+	public enum TextAutoSizeMode
+	{
+		None,
+	}
+}
