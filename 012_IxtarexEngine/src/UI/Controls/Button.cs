@@ -397,6 +397,13 @@ namespace Ixtarex.Engine.UI.Controls
         {
         }
 
+        /// <summary>
+        /// A key went down while the button is on stage; subclasses that answer keys override it.
+        /// </summary>
+        protected virtual void OnKeyDown(object sender, EventArgs e)
+        {
+        }
+
         protected virtual void OnRelease(object sender, TouchEventArgs touchEvent)
         {
             // e is built while flag0 is still 1, so it carries true. The RELEASE_OUTSIDE event
@@ -568,6 +575,16 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (Stage != null)
                 UpdateLayout();
+        }
+
+        /// <summary>
+        /// The text of a string id in the language shown, from the string tables of the world the
+        /// button's stage belongs to; null off stage or when no table holds it.
+        /// </summary>
+        protected string GetString(string stringId)
+        {
+            var formatter = Stage?.World?.Root?.GetComponentInChildren<LocalizationFormatterComponent>();
+            return formatter?.GetString(new LocId(stringId), LocalizationManager.MainLanguage);
         }
 
         protected DisplayObject CreateEmptySprite()
