@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Text;
+using Xunit;
+
+namespace Program.Tests.UI
+{
+	/// <summary>
+	/// A text field keeps its text in its native field and tells when it changed; each format
+	/// setter changes one value of the format and keeps the others, and the format reaches the
+	/// native field; a width goes to the native field in twips and ends a squeeze. A field made
+	/// from a movie's definition takes its text, size and options; anti-spill lowers a dynamic
+	/// field's font until its text fits.
+	/// </summary>
+	public unsafe class TextfieldTests
+	{
+		public TextfieldTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(Textfield).Assembly);
+		}
+
+		private class Field : Textfield
+		{
+			public NativeTextfield Native { get { return nativeTextfield; } }
+		}
+
+		[Fact]
+		public void TextIsKeptInTheNativeFieldAndItsChangeIsTold()
+		{
+			var field = new Field();
+			var told = new List<string>();
+			field.TextChanged += (sender, args) => told.Add(((Textfield)sender).Text);
+
+			field.Text = "Level 12";
+			Assert.Equal("Level 12", field.Text);
+			Assert.Equal("Level 12", field.Native.Text);
+
+			field.Text = null;
+			Assert.Equal(string.Empty, field.Text);
+			Assert.Equal(new[] { "Level 12", string.Empty }, told);
+		}
+
+		[Fact]
+		public void EachFormatSetterChangesOneValueAndTheFormatReachesTheNativeField()
+		{
+			var field = new Field();
+			field.FontSize = 24;
+			field.TextColor = 0x336699;
+			field.Align = TextFormatAlign.Center;
+			field.Leading = 3;
+
+			TextFormat format = field.TextFormat;
+			Assert.Equal(24, format.Size);
+			Assert.Equal(new Color32(0x33, 0x66, 0x99, 255), format.Color);
+			Assert.Equal(TextFormatAlign.Center, format.Align);
+			Assert.Equal(3, format.Leading);
+			Assert.Equal(24, field.Native.FontSize);
+			Assert.Equal(3, field.Native.Leading);
+			Assert.Equal(unchecked((int)0xFF336699), field.Native.TextColor);
+			Assert.Equal(NativeTextAlign.ALIGN_CENTER, field.Native.NativeTextAlign);
+		}
+
+		[Fact]
+		public void AWidthGoesToTheNativeFieldInTwipsAndEndsASqueeze()
+		{
+			var field = new Field();
+			field.ScaleX = 0.5f;
+			field.Width = 100f;
+
+			Assert.Equal(2000, field.Native.Width);
+			Assert.Equal(1f, field.ScaleX);
+		}
+	
+		[Fact]
+		public void AFieldMadeFromAMovieDefinitionTakesItsTextSizeAndOptions()
+		{
+			var data = new EditTextDefinitionData
+			{
+				Bounds = new SWFRect(200, 400, 2200, 1000),
+				Flags = new FlashEditTextFlags { FONTHEIGHT = 240, WORDWRAP = true, NOEDIT = true, BOLD = true },
+				InitialText = "Hello",
+			};
+			var field = (Textfield)new EditTextDefinition(null, 7, data).CreateInstance();
+
+			Assert.Equal("Hello", field.Text);
+			Assert.Equal(20, field.TextFormat.Size);
+			Assert.True(field.TextFormat.Bold);
+			Assert.Equal(TextfieldType.Dynamic, field.TextfieldType);
+			Assert.Equal(100f, field.Bounds.Width);
+		}
+	
+		private static int fontSize;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		private static void SetFontSize(IntPtr self, int value) { fontSize = value; }
+
+		/// <summary>
+		/// The native field measures ten units a point of font size.
+		/// </summary>
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		private static int GetTextWidth(IntPtr self) { return fontSize * 10; }
+
+		[Fact]
+		public void AntiSpillLowersTheFontOfADynamicFieldUntilItsTextFits()
+		{
+			Physics.StandInOverrides.Set("NativeTextfield_SetFontSize", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int, void>)&SetFontSize);
+			Physics.StandInOverrides.Set("NativeTextfield_GetTextWidth", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int>)&GetTextWidth);
+			try
+			{
+				var data = new EditTextDefinitionData
+				{
+					Bounds = new SWFRect(0, 0, 2000, 600),
+					Flags = new FlashEditTextFlags { FONTHEIGHT = 240, NOEDIT = true },
+					InitialText = "A long title",
+				};
+				var field = (Textfield)new EditTextDefinition(null, 8, data).CreateInstance();
+				field.AntiSpillType = AntiSpillType.FontReducing;
+
+				AntiSpill.Process(field);
+
+				Assert.Equal(10, field.TextFormat.Size);
+				Assert.Equal(100, field.TextMetrics.Width);
+			}
+			finally
+			{
+				Physics.StandInOverrides.Set("NativeTextfield_SetFontSize", IntPtr.Zero);
+				Physics.StandInOverrides.Set("NativeTextfield_GetTextWidth", IntPtr.Zero);
+			}
+		}
+	}
+}
