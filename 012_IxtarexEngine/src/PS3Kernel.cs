@@ -702,5 +702,31 @@ namespace Ixtarex.Engine {
             Color = 0x06,
             Color32 = 0x07,
         }
+
+        /// <summary>
+        /// The kernel's parameter of that name, looked up natively once and kept; the null
+        /// parameter, whose setters do nothing, when the kernel has none of that name.
+        /// </summary>
+        public IKernelParameter GetParameter(string name)
+        {
+            if (parameters == null)
+                parameters = new Dictionary<string, IKernelParameter>();
+            IKernelParameter parameter;
+            if (parameters.TryGetValue(name, out parameter))
+                return parameter;
+            IntPtr namePtr = name == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(name);
+            int id;
+            try
+            {
+                id = PS3Kernel_GetParameterId_private(Handle, namePtr);
+            }
+            finally
+            {
+                if (namePtr != IntPtr.Zero) Marshal.FreeHGlobal(namePtr);
+            }
+            parameter = id == -1 ? (IKernelParameter)KernelParameter.NullParameter : new KernelParameter(this, id);
+            parameters[name] = parameter;
+            return parameter;
+        }
     }
 }
