@@ -198,7 +198,7 @@ namespace Ixtarex.Engine
 			// The dictionary indexer throws KeyNotFoundException if kernels lacks the name. So
 			// every name kept in parameters needs a matching kernels entry by the time the flag
 			// clears.
-			ApplyParameter (kernels[name], name, value);
+			ApplyParameter (kernels[name].GetParameter (name), name, value);
 		}
 		#endregion
 
@@ -237,6 +237,28 @@ namespace Ixtarex.Engine
 			object				value
 		)
 		{
+			// The value goes to the kernel through the setter of its type.
+			switch (value)
+			{
+				case int v:			parameter.SetValue (v); break;
+				case float v:		parameter.SetValue (v); break;
+				case bool v:		parameter.SetValue (v ? 1 : 0); break;
+				case Vector2 v:		parameter.SetValue (v); break;
+				case Vector3 v:		parameter.SetValue (v); break;
+				case Vector4 v:		parameter.SetValue (v); break;
+				case Matrix4 v:		parameter.SetValue (v); break;
+				case Color v:		parameter.SetValue (v); break;
+				case Color32 v:		parameter.SetValue (v); break;
+				case PS3Sampler v:	parameter.SetValue (v); break;
+				case Texture v:		parameter.SetValue (v); break;
+				case int[] v:		parameter.SetValue (v); break;
+				case float[] v:		parameter.SetValue (v); break;
+				case Vector2[] v:	parameter.SetValue (v); break;
+				case Vector3[] v:	parameter.SetValue (v); break;
+				case Vector4[] v:	parameter.SetValue (v); break;
+				case Matrix4[] v:	parameter.SetValue (v); break;
+				default: throw new System.ArgumentException ("No kernel parameter takes a " + (value == null ? "null" : value.GetType ().Name) + " (" + name + ").", nameof (value));
+			}
 		}
 		#endregion
 
