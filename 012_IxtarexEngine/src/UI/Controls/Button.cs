@@ -283,7 +283,44 @@ namespace Ixtarex.Engine.UI.Controls
         #endregion
 
         /// <summary>Creates a new Button object.</summary>
-        public Button() { }
+        public Button()
+        {
+            // The display list's touches drive the button: a touch going down presses it, one
+            // leaving it rolls out, and a tap releases and clicks it.
+            TouchBegin += OnTouchDown;
+            TouchOver += OnOver;
+            TouchOut += OnTouchLeft;
+            TouchTap += OnTap;
+        }
+
+        /// <summary>
+        /// A touch went down on the button: it is held down by that pointer until released.
+        /// </summary>
+        private void OnTouchDown(object sender, TouchEventArgs touchEvent)
+        {
+            TrackPointer(touchEvent);
+            state = ButtonState.Down;
+            flag0 = 1;
+            if (stage != null)
+                stage.LastElementTouchDown = this;
+            OnOver(sender, touchEvent);
+        }
+
+        private void OnTouchLeft(object sender, TouchEventArgs touchEvent)
+        {
+            TrackPointer(touchEvent);
+            state = ButtonState.Out;
+            OnOut(sender, touchEvent);
+        }
+
+        private void TrackPointer(TouchEventArgs touchEvent)
+        {
+            mouseX = touchEvent.LocalX;
+            mouseY = touchEvent.LocalY;
+            globalX = touchEvent.StageX;
+            globalY = touchEvent.StageY;
+            pointerId = touchEvent.TouchPointID;
+        }
 
         /// <summary>
         /// Every sprite subscribed above reaches this on stage entry, each time registering
