@@ -610,7 +610,7 @@ namespace Game
 					AddUninstalledAssetsToQueue();
 					break;
 				}
-				catch (Exception) when (Debug.IsDevelopment)
+				catch (Exception) when (PlatformInfo.IsDevelopment)
 				{
 					throw;
 				}

@@ -964,8 +964,17 @@ namespace Ixtarex.Engine
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			this.SetFastValue(token, level, value);
+		}
+
+		/// <summary>
+		/// Sets the member that the token names; a subclass that implements IFastAccess again hands on
+		/// the tokens it has no case for (base.SetFastValue).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void SetFastValue(int token, int level, object value)
 		{
 			// Only levels -1 and 0 pass this test, and every case below also requires level >= 0,
 			// so a call with level -1 changes nothing.

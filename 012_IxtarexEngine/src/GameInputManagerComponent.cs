@@ -111,7 +111,7 @@ namespace Ixtarex.Engine
                     catch (Exception e)
                     {
                         // The input acts as if not specified if there is no such preset in path / default
-                        Logs.Debug.Log($"Game Input Manager: {e.Message}", LogLevel.INFO);
+                        Log.Info($"Game Input Manager: {e.Message}");
                     }
                 }
 
@@ -127,7 +127,7 @@ namespace Ixtarex.Engine
             base.OnUpdate();
             // Combos must see this frame's WasPressed flags before ClearKeyTransitionalStates
             // resets them. Swapping these two calls would mean no combo ever gets a press.
-            DispatchInputs(Time.Frame);
+            DispatchInputs(Time.DeltaTime);
             ClearKeyTransitionalStates();
         }
 

@@ -66,7 +66,7 @@ namespace Ixtarex.Engine
             // sizes and shows it.
             if (bg == null)
             {
-                bg = Display.RectangleDraw(Vector2.zero, new UI.Flash.Geom.Size(1000, 1000), Color.white);
+                bg = Display.RectangleDraw(Vector2.zero, new UI.Flash.Geom.Size(1000, 1000), Color.White);
                 bg.alpha = 0.5f;
                 bg.visible = false;
                 Stage.addChild(bg);

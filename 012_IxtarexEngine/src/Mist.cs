@@ -88,7 +88,7 @@ namespace Ixtarex.Engine
 			if (DebugLines.Enabled)
 			{
 				// The line length follows the Z scale, with a minimum of 1.
-				DebugLines.AddPoint(base.Owner.Transform.Position, base.Owner.Transform.Position + GetPlaneNormal() * Mathf.Max(base.Owner.Transform.Scale.Z, 1f));
+				DebugLines.AddPoint(base.GameObject.Transform.Position, base.GameObject.Transform.Position + GetPlaneNormal() * Mathf.Max(base.GameObject.Transform.Scale.Z, 1f));
 			}
 		}
 

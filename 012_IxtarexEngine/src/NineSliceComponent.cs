@@ -189,7 +189,7 @@ namespace Ixtarex.Engine
 			{
 				position = min.position,
 				uv = min.uv,
-				color = (showGeometry ? Color32.Yellow.Normal.tuple : min.color),
+				color = (showGeometry ? Color32.Yellow : min.color),
 				vertexIndex = 0,
 				methodID = 0 + ((Singleton<SystemConfig>.instance.CurrentProfile.YAxisUpOrientation && 0 != 0) ? 128 : 0),
 				vertexPosition = 0,
@@ -199,7 +199,7 @@ namespace Ixtarex.Engine
 			{
 				position = new Vector2(max.position.x, min.position.y),
 				uv = new Vector2(max.uv.x, min.uv.y),
-				color = (showGeometry ? Color32.Cyan.Normal.tuple : min.color),
+				color = (showGeometry ? Color32.Cyan : min.color),
 				vertexIndex = 1,
 				methodID = 1 + ((Singleton<SystemConfig>.instance.CurrentProfile.YAxisUpOrientation && 1 != 0) ? 128 : 0),
 				vertexPosition = 1,
@@ -209,7 +209,7 @@ namespace Ixtarex.Engine
 			{
 				position = new Vector2(min.position.x, max.position.y),
 				uv = new Vector2(min.uv.x, max.uv.y),
-				color = (showGeometry ? Color32.Magenta.Normal.tuple : min.color),
+				color = (showGeometry ? Color32.Magenta : min.color),
 				vertexIndex = 2,
 				methodID = 0 + ((Singleton<SystemConfig>.instance.CurrentProfile.YAxisUpOrientation && 0 != 0) ? 128 : 0),
 				vertexPosition = 2,
@@ -219,7 +219,7 @@ namespace Ixtarex.Engine
 			{
 				position = max.position,
 				uv = max.uv,
-				color = (showGeometry ? Color32.Blue.Normal.tuple : min.color),
+				color = (showGeometry ? Color32.Blue : min.color),
 				vertexIndex = 3,
 				methodID = 1 + ((Singleton<SystemConfig>.instance.CurrentProfile.YAxisUpOrientation && 1 != 0) ? 128 : 0),
 				vertexPosition = 3,

@@ -229,13 +229,13 @@ namespace Ixtarex.Engine
 
         private void HookActiveChangedEvent(Component c)
         {
-            c.StatusChanged -= ComponentOnStatusChanged;
-            c.StatusChanged += ComponentOnStatusChanged;
+            c.OnStatusChanged -= ComponentOnStatusChanged;
+            c.OnStatusChanged += ComponentOnStatusChanged;
         }
 
         private void UnhookActiveChangedEvent(Component c)
         {
-            c.StatusChanged -= ComponentOnStatusChanged;
+            c.OnStatusChanged -= ComponentOnStatusChanged;
         }
 
         private void ComponentOnStatusChanged(object sender, Component.StatusChangedArgs e)

@@ -18,6 +18,7 @@ namespace Ixtarex.Engine
         public static readonly Color Gray = new Color(0.5f, 0.5f, 0.5f, 1);
         public static readonly Color Red = new Color(1, 0, 0, 1);
         public static readonly Color Green = new Color(0, 1, 0, 1);
+        public static readonly Color Blue = new Color(0, 0, 1, 1);
         public static readonly Color Yellow = new Color(1, 1, 0, 1);
 
         public Color(float r, float g, float b, float a = 1)

@@ -179,7 +179,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(nearColorParameterName, new Vector3(value.Red, value.Green, value.Blue));
+				meshComponent.FirstMaterial?.SetShaderParameterValue(nearColorParameterName, new Vector3(value.R, value.G, value.B));
 			};
 			meshes?.ForEach(action);
 		}
@@ -189,7 +189,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(farColorParameterName, new Vector3(value.Red, value.Green, value.Blue));
+				meshComponent.FirstMaterial?.SetShaderParameterValue(farColorParameterName, new Vector3(value.R, value.G, value.B));
 			};
 			meshes?.ForEach(action);
 		}

@@ -455,7 +455,7 @@ namespace Game.Online
                 {
                     ConsolePopup popup = GetComponent<ConsoleGroup>().CreatePopup();
                     popup.SetText("request timeout");
-                    popup.SetColor(Color.RED);
+                    popup.SetColor(Color.Red);
                     popup.Spawn();
                     popup.duration = 3.0f;
                 }
@@ -468,7 +468,7 @@ namespace Game.Online
             // success must be present as a bool, or this cast throws.
             popup2.SetText(((bool)(msg.GetParam("success")) ? "ping test succeed!" : "ping test failed!"));
 
-            popup2.SetColor(((bool)(msg.GetParam("success")) ? Color.GREEN : Color.RED));
+            popup2.SetColor(((bool)(msg.GetParam("success")) ? Color.Green : Color.Red));
             popup2.Spawn();
         }
 

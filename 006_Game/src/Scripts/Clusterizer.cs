@@ -76,10 +76,10 @@ namespace Game.Scripts {
     /// frame skipped during a transition is not retried.
     /// </summary>
     void UpdateClustersIfNeeded() {
-      if (Time.LastFrame == lastUpdateFrame) {
+      if (GameApplication.Instance.FrameCounter == lastUpdateFrame) {
         return;
       }
-      lastUpdateFrame = Time.LastFrame;
+      lastUpdateFrame = GameApplication.Instance.FrameCounter;
       
       if (stageTransitionHappening) {
         return;

@@ -17,11 +17,11 @@ namespace Game.Scripts
         public bool IsPlayerMoving { get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private set; }
 
-        private GameLogic GameLogic => Components.Component.GetSingleton<GameLogic>();
+        private GameLogic GameLogic => Find.First<GameLogic>();
 
         private EventManager EventManager => GameLogic.EventManager;
 
-        private World World => Components.Component.World;
+        private World World => GameApplication.Instance.World;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Start()

@@ -73,7 +73,7 @@ namespace Game.Scripts
             // stays true from the first trigger until StopRandomIdleAnimations, which only
             // OnDeactivate calls.
             if (delayedAction != null && IsPlaying == false) 
-                delayedAction.DestroyComponent();
+                delayedAction.Destroy();
             
             TriggerRandomIdleEventNameDelayed();
         }

@@ -34,7 +34,7 @@ namespace Game.Scripts
         private Level level;
         private Tile tile;
         
-        private Game.DataTables.ItemDataTable ItemDataTable => Game.Components.Component.GetSingleton<Game.DataTables.ItemDataTable>();
+        private Game.DataTables.ItemDataTable ItemDataTable => Game.Components.Find.First<Game.DataTables.ItemDataTable>();
         
         private Game.DataTables.ItemData itemToSpawnData;
         
@@ -69,7 +69,7 @@ namespace Game.Scripts
         {
             // Num from the item data overwrites any count given through NumOfSpawn.
             numOfSpawn = itemToSpawnData.Num;
-            level = Game.Components.Component.GetSingleton<LevelManager>().GetCurrentLevel();
+            level = Game.Components.Find.First<LevelManager>().GetCurrentLevel();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

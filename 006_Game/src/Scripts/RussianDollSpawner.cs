@@ -26,13 +26,13 @@ namespace Game.Scripts
         /// These properties are resolved on every access, so they always follow the current level
         /// and singletons.
         /// </summary>
-        private Level Level => Game.Components.Component.GetSingleton<LevelManager>().GetCurrentLevel();
+        private Level Level => Find.First<LevelManager>().GetCurrentLevel();
 
-        private Game.Scripts.Stages.StagedLevel StagedLevel => Game.Components.Component.GetSingleton<Game.Scripts.Stages.StagedLevel>();
+        private Game.Scripts.Stages.StagedLevel StagedLevel => Find.First<Game.Scripts.Stages.StagedLevel>();
 
-        private CollectibleSpawnHandler CollectibleSpawnHandler => Game.Components.Component.GetSingleton<CollectibleSpawnHandler>();
+        private CollectibleSpawnHandler CollectibleSpawnHandler => Find.First<CollectibleSpawnHandler>();
 
-        private World World => Game.Components.Component.World;
+        private World World => GameApplication.Instance.World;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SpawnContent()

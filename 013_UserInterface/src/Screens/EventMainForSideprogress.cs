@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.Logs;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -310,7 +311,7 @@ namespace UserInterface.Screens
             }
             catch (Exception ex)
             {
-                Debug.LogError($"{ex.Message}\n{ex.StackTrace}");
+                Log.Error($"{ex.Message}\n{ex.StackTrace}");
             }
         }
 
@@ -513,7 +514,7 @@ namespace UserInterface.Screens
             catch (Exception error)
             {
                 // Failures are only logged, so one bad frame does not escape the frame loop.
-                Debug.Log(error.ToString());
+                Log.Info(error.ToString());
             }
         }
 

@@ -21,6 +21,7 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Manhattan;
 using System;
+using Ixtarex.Logs;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -310,7 +311,7 @@ namespace UserInterface.Screens
                 }
                 else // Error case 
                 {
-                    Debug.Log(" Lamp " + i + ", not shown!");
+                    Log.Info(" Lamp " + i + ", not shown!");
                 }
             };
 

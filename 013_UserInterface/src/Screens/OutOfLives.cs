@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Data;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using System;
+using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 using Game.ReporterSDK;
 using Game.Store;
@@ -199,7 +200,7 @@ namespace UserInterface.Screens
 				{
 					// A Kit refill without a paid store item logs an error and leaves the screen
 					// open.
-					Debug.LogError( "Store item wasn't found!" );
+					Log.Error( "Store item wasn't found!" );
 					return;
 				}
 			}

@@ -25,8 +25,7 @@ using Game.Tracking;
 using Game.Tracking.DataClasses;
 using Game.Tracking.TrackingModules;
 using UserInterface.Animation;
-using Game.DebugTools;
-using Debug = Ixtarex.Engine.UI.Controls.Debug;
+using Ixtarex.Logs;
 using Game.ReporterAPI;
 using UserInterface.Redirections;
 using Game.ModuleManager.API;
@@ -193,7 +192,7 @@ namespace UserInterface.Screens
 					Close();
 				}
 				else
-					Game.DebugTools.Debug.LogError("storeItem isNull!");
+					Log.Error("storeItem isNull!");
 				
 				// The redirect runs whether or not a purchase was started.
 				OutOfLives.Redirection result = new OutOfLives.Redirection(default(CurrencyType));

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Text;
-using Debug = Ixtarex.Engine.UI.Controls.Debug;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;

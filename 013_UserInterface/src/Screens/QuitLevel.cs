@@ -162,7 +162,7 @@ namespace UserInterface.Screens
                 }
                 catch (Exception exc)
                 {
-                    Logs.GetLogger().LogError(exc);
+                    Log.Error(exc.ToString());
                 }
                 
                 await Game.CloseSelectedScreen();
@@ -198,7 +198,7 @@ namespace UserInterface.Screens
             }
             catch (Exception exception)
             {
-                Debug.Log(exception);
+                Log.Info(exception.ToString());
             }
         }
         

@@ -129,7 +129,7 @@ namespace UserInterface.Screens
             }
             catch (Exception exc)
             {
-                Logs.GetLogger().LogError(exc);
+                Log.Error(exc.ToString());
             }
         }
 
@@ -171,7 +171,7 @@ namespace UserInterface.Screens
             }
             catch (Exception exception)
             {
-                Debug.Log(exception);
+                Log.Info(exception.ToString());
             }
         }
 
@@ -249,7 +249,7 @@ namespace UserInterface.Screens
                     }
                     catch (Exception exc)
                     {
-                        Logs.GetLogger().LogError(exc);
+                        Log.Error(exc.ToString());
                     }
                 };
 
@@ -309,7 +309,7 @@ namespace UserInterface.Screens
             }
             catch (Exception exc)
             {
-                Logs.GetLogger().LogError(exc);
+                Log.Error(exc.ToString());
             }
         }
 
@@ -358,7 +358,7 @@ namespace UserInterface.Screens
             }
             catch (Exception exc)
             {
-                Logs.GetLogger().LogError(exc);
+                Log.Error(exc.ToString());
             }
         }
         #endregion

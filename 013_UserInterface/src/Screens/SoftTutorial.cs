@@ -2,6 +2,7 @@ namespace UserInterface.Screens
 {
 	using Ixtarex.Engine.Event;
 	using System;
+	using Ixtarex.Logs;
 	using System.Collections.Generic;
 	using UserInterface.Components;
 	using Ixtarex.Engine.UI.Flash.Display;
@@ -67,7 +68,7 @@ namespace UserInterface.Screens
 				{},
 				(error) =>
 				{
-					Debug.Log(error);
+					Log.Info(error.ToString());
 				});
 		}
 
@@ -114,8 +115,8 @@ namespace UserInterface.Screens
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_1_DESCRIPT);
 					this.textDesc.lineSpacing		= -4;
 
-					Debug.Log(this.tutorialHand.scaleX);
-					Debug.Log(this.tutorialHand.scaleY);
+					Log.Info(this.tutorialHand.scaleX.ToString());
+					Log.Info(this.tutorialHand.scaleY.ToString());
 
 					this.tutorialHand.StartAnimTouchTap();
 
@@ -155,7 +156,7 @@ namespace UserInterface.Screens
 					this.arrow.x = 640 - 414 / 2 - 25 / 2 + 35 ;
 
 					this.renderLeft.alpha = this.renderRight.alpha = 0;
-					Debug.Log(TextureCoordsManager.GetItem(TextureCoordsConstant.RAD_WEAPON).height/SystemInfo.systemCanvasHeight);
+					Log.Info((TextureCoordsManager.GetItem(TextureCoordsConstant.RAD_WEAPON).height/SystemInfo.systemCanvasHeight).ToString());
 					this.renderLeft.addChildAt(new MovieClipAnimation(TextureCoordsConstant.RAD_WEAPON), 0);
 					this.renderLeft.scaleX = this.renderLeft.scaleY = UIMenu.SwfToScreenScale.y*3;
 					this.renderRight.addChildAt(new MovieClipAnimation("CampainLimit", "cookie_winner", "idle_normal"), 0);

@@ -14,7 +14,7 @@ using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using TouchEventArgs = Ixtarex.Engine.UI.Flash.Display.TouchEventArgs;
-using Debug = Ixtarex.Util.Debug;
+using Ixtarex.Logs;
 using CampaignDataTable = Game.DataTables.CampaignDataTable;
 using Game.Achievements.Signals;
 using Game.Controls;
@@ -743,7 +743,7 @@ namespace UserInterface.Screens
 										ease = DefineFuncs.Linear,
 										onComplete = new Action(() =>
 										{
-											Debug.Log("AnimationEnds");
+											Log.Info("AnimationEnds");
 											scrollArea.removeChild(newItemShift);
 										}),
 									});
@@ -857,7 +857,7 @@ namespace UserInterface.Screens
 
 				if (character3D is null)
 				{
-					Debug.LogWarning("Character is null.");
+					Log.Warning("Character is null.");
 					return;
 				}
 
@@ -956,7 +956,7 @@ namespace UserInterface.Screens
 
 				TweenLite.Sleep(AnimManager.kTaskListCustTime, () =>
 				{
-					Debug.Log("OnQuestItemAnimatesInsideTheScrollEnds callback");
+					Log.Info("OnQuestItemAnimatesInsideTheScrollEnds callback");
 					// Remove tween to avoid callback onComplete onComplete
 					var sTweens1 = TweenLite.SafeTweens;
 					if (sTweens1.Count > 0)

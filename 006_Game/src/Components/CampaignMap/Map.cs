@@ -78,7 +78,7 @@ namespace Game.Components.CampaignMap
         {
             // characterDataTable stays null when no Session exists. Every method that walks its
             // Items needs a Session to be present.
-            characterDataTable = Component.FindFirstObjectByType(typeof(Session)) is Session session ?
+            characterDataTable = Find.First<Session>() is Session session ?
                 session.DatabaseReference.CharacterDataTable : 
                 default;
             
@@ -98,7 +98,7 @@ namespace Game.Components.CampaignMap
             var kernel = GetComponent<Kernel>();
             kernel.Unsubscribe<GameRestartEventArgs>(OnGameRestarting);
             
-            if (Component.FindFirstObjectByType(typeof(NarrativeProgression)) is NarrativeProgression narrativeProgression)
+            if (Find.First<NarrativeProgression>() is NarrativeProgression narrativeProgression)
             {
                 narrativeProgression.Unsubscribe(nameof(narrativeProgression.CurrentNarrativeCompleted), OnNarrativeCompleted);
             }
@@ -133,7 +133,7 @@ namespace Game.Components.CampaignMap
                 inventory.AddInventory(nameof(campaign.NarrativeUnlockedPOIs), OnPOIsUnlocked);
             }
 
-            if (Component.FindFirstObjectByType(typeof(NarrativeProgression)) is NarrativeProgression narrativeProgression)
+            if (Find.First<NarrativeProgression>() is NarrativeProgression narrativeProgression)
             {
                 narrativeProgression.Subscribe(nameof(narrativeProgression.CurrentNarrativeCompleted), OnNarrativeCompleted);
             }
@@ -165,7 +165,7 @@ namespace Game.Components.CampaignMap
             var kernel = GetComponent<Kernel>();
             kernel.Unsubscribe<GameRestartEventArgs>(OnGameRestarting);
             
-            if (Component.FindFirstObjectByType(typeof(NarrativeProgression)) is NarrativeProgression narrativeProgression)
+            if (Find.First<NarrativeProgression>() is NarrativeProgression narrativeProgression)
             {
                 narrativeProgression.Unsubscribe(nameof(narrativeProgression.CurrentNarrativeCompleted), OnNarrativeCompleted);
             }
@@ -178,7 +178,7 @@ namespace Game.Components.CampaignMap
         {
             // activeConfiguration is null when no AllConfigurations exists, and the reads below
             // require one.
-            var activeConfiguration = Component.FindFirstObjectByType(typeof(AllConfigurations)) is AllConfigurations config ?
+            var activeConfiguration = Find.First<AllConfigurations>() is AllConfigurations config ?
                 config.GetConfiguration(ConfigType.Game) :
                 default;
             
@@ -553,7 +553,7 @@ namespace Game.Components.CampaignMap
                         {
                             // SingleOrDefault throws if the manager lists two POIs with the same
                             // name. The result is null when no MapPoiManager exists.
-                            characterData.MainPoiOfCharacter = Component.FindFirstObjectByType(typeof(MapPoiManager)) is MapPoiManager poiManager ?
+                            characterData.MainPoiOfCharacter = Find.First<MapPoiManager>() is MapPoiManager poiManager ?
                                 poiManager.CampaignPoiList.Items.SingleOrDefault(dataPoi => dataPoi.PoiName == poiData.PoiName) :
                                 default;
                             

@@ -100,7 +100,7 @@ namespace Game.Scripts.Conditions
                     // flyersNum, so repeated calls change nothing further.
                     Find.First<GameLogic>().LevelLoaded += OnLevelLoaded;
 
-                    Log.Info($"Collectable {((Component)c).baseGameObject.Name} added for tag {c.CounterTag}");
+                    Log.Info($"Collectable {((Component)c).GameObject.Name} added for tag {c.CounterTag}");
                     // Adds to any configured value. Counters with NumForWin 10 and 5 raise a
                     // configured 0 to 15.
                     TargetAmount += c.NumForWin;

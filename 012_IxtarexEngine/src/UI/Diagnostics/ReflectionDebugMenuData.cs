@@ -4,7 +4,6 @@ using System.Reflection;
 using Ixtarex.Engine.UI.Data.List;
 using Ixtarex.Engine.UI.Controls;
 
-using Ixtarex.Debug;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine.UI.Diagnostics
@@ -87,7 +86,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
                 }
                 catch
                 {
-                    Console.Error.WriteLine("[ReflectionDebugMenuData] Failed to serialize Load : " + filename, LogStyle.Error);
+                    Ixtarex.Logs.Log.Error("[ReflectionDebugMenuData] Failed to serialize Load : " + filename);
                 }
             }
             catch

@@ -95,16 +95,16 @@ namespace UserInterface.Tutorials.ALT
                     // These ten BLUE tiles are the scripted part of the board. Later steps
                     // highlight and tap fixed coordinates, so moving them changes which groups can
                     // form.
-                    staticTileGrid.SetTile(Color.BLUE, 3, 0);
-                    staticTileGrid.SetTile(Color.BLUE, 2, 2);
-                    staticTileGrid.SetTile(Color.BLUE, 3, 2);
-                    staticTileGrid.SetTile(Color.BLUE, 1, 4);
-                    staticTileGrid.SetTile(Color.BLUE, 2, 4);
-                    staticTileGrid.SetTile(Color.BLUE, 3, 4);
-                    staticTileGrid.SetTile(Color.BLUE, 4, 4);
-                    staticTileGrid.SetTile(Color.BLUE, 3, 5);
-                    staticTileGrid.SetTile(Color.BLUE, 3, 6);
-                    staticTileGrid.SetTile(Color.BLUE, 3, 8);
+                    staticTileGrid.SetTile(Color.Blue, 3, 0);
+                    staticTileGrid.SetTile(Color.Blue, 2, 2);
+                    staticTileGrid.SetTile(Color.Blue, 3, 2);
+                    staticTileGrid.SetTile(Color.Blue, 1, 4);
+                    staticTileGrid.SetTile(Color.Blue, 2, 4);
+                    staticTileGrid.SetTile(Color.Blue, 3, 4);
+                    staticTileGrid.SetTile(Color.Blue, 4, 4);
+                    staticTileGrid.SetTile(Color.Blue, 3, 5);
+                    staticTileGrid.SetTile(Color.Blue, 3, 6);
+                    staticTileGrid.SetTile(Color.Blue, 3, 8);
 
                     // Set the rest of the board with random color dynamic tiles
                     foreach (Tile tile in GridManager.Instance.DynamicTileGrid.Board.Where(tile => tile.Color == Color.NONE))

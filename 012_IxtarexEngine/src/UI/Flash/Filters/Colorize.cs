@@ -66,7 +66,7 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 		public static void Tint(this DisplayObject clip, Color32 color32)
 		{
 			// The alpha of color32 serves as the tint strength.
-			float amount = color32.aF;
+			float amount = color32.a / 255f;
 			float invAmount = 1 - amount;
 
 			float[] matrix = new float[]

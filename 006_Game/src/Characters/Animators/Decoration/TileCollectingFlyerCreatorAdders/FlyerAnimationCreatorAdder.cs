@@ -12,7 +12,7 @@ namespace Game.Characters.Animators.Decoration.TileCollectingFlyerCreatorAdders
     /// Configuration is write-only: no getters exist, so values are reachable only through the
     /// private fields.
     /// </summary>
-    [Component("Animations/CharacterAnimationControllerDecorators/TileCollectingFlyerCreatorAdder/FlyerAnimationCreatorAdder")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TileCollectingFlyerCreatorAdder/FlyerAnimationCreatorAdder")]
     public class FlyerAnimationCreatorAdder : ComponentAdder<TileCollectingFlyerAnimationCreator>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -8,7 +8,7 @@ namespace Game.Characters.Animators.Decoration.TileCollectingFlyerCreatorAdders
     /// <summary>
     /// Holds only EventManager.FlyerParameters. Parallaxy extends it with a parallax vector.
     /// </summary>
-    [Component("Animations/CharacterAnimationControllerDecorators/TileCollectingFlyerCreatorAdder/FlyerParametered")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TileCollectingFlyerCreatorAdder/FlyerParametered")]
     public class FlyerCreatorAdder : ComponentAdder<TileCollectingFlyerCreator>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -7,7 +7,7 @@ namespace Game.Characters.Animators.Decoration.TileCollectingFlyerCreatorAdders
     /// <summary>
     /// Inherits the FlyerParameters setter and adds a ParallaxVector2 setting.
     /// </summary>
-    [Component("Animations/CharacterAnimationControllerDecorators/TileCollectingFlyerCreatorAdder/Parallaxy")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TileCollectingFlyerCreatorAdder/Parallaxy")]
     public class Parallaxy : FlyerCreatorAdder
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
