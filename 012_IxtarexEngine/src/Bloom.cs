@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Util;
+using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine

@@ -64,7 +64,7 @@ namespace Ixtarex.Engine
         public override void OnUpdate()
         {
             // Frame time in seconds: a 16 ms frame adds 0.016 to each counter below.
-            float dt = (float)Time.getDeltaTimeMillis() * 0.001f;
+            float dt = Time.DeltaTime.ValueInMilliseconds * 0.001f;
             if (InFade)
             {
                 fadeProgress += dt;

@@ -143,7 +143,7 @@ namespace Ixtarex.Engine
 					customExposedParameter.block.Property = new Property(customExposedParameter.block.Name, customExposedParameter.property, host.SequenceHost.Declaration);
 					return;
 				}
-				Log.Warning(customExposedParameter.displayedName + " of " + customExposedParameter.property.PropertyType.Name + " cannot be replaced by " + property.PropertyType.Name);
+				Ixtarex.Logs.Log.Warning(customExposedParameter.displayedName + " of " + customExposedParameter.property.PropertyType.Name + " cannot be replaced by " + property.PropertyType.Name);
 			}
 			// Dictionary.Add throws if two value blocks share a name, while an accepted override
 			// overwrites its entry.
@@ -248,7 +248,7 @@ namespace Ixtarex.Engine
 			// Time is StateTime, which resets to 0 on every state entry. So log messages are
 			// dropped during the first second of each state.
 			if (Time > 1.0f)
-				Log.Info(message);
+				Ixtarex.Logs.Log.Info(message);
 		}
 
 		public override void OnUpdate()
@@ -496,7 +496,7 @@ namespace Ixtarex.Engine
 			else if (value is IFastAccess fa)
 				sequenceCache.SetFastValue(nativeName, 0, fa);
 			else if (value == null)
-				Log.Warning("Cannot set " + (isVariable ? "variable" : "property") + " \"" + name + "\" to null in " + GetPath() + ".");
+				Ixtarex.Logs.Log.Warning("Cannot set " + (isVariable ? "variable" : "property") + " \"" + name + "\" to null in " + GetPath() + ".");
 			else if (host.IsResolved == false)
 			{
 				// The first queued value creates the queue and subscribes to both cache events
@@ -517,7 +517,7 @@ namespace Ixtarex.Engine
 					LoadingCache.Add(nativeName, value);
 			}
 			else
-				Log.Warning("Cannot set " + (isVariable ? "variable" : "property") + " \"" + name + "\" in " + GetPath() + ".");
+				Ixtarex.Logs.Log.Warning("Cannot set " + (isVariable ? "variable" : "property") + " \"" + name + "\" in " + GetPath() + ".");
 		}
 
         private void ApplyLoadingCache(object x)

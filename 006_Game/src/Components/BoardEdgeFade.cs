@@ -236,7 +236,7 @@ namespace Game.Components
                 {
                     // The top scene uses the previous borders, not the next ones, with an overflow
                     // of at least 0.2.
-                    TopSceneObject?.Renderer.ApplyClipping(clipping.Camera.Projection, clipping.Previous.UpperBorderinScreenCoordinates, clipping.Previous.LowerBorderinScreenCoordinates, Math.GetMax(scissorOverflow, 0.2f), 0f);
+                    TopSceneObject?.Renderer.ApplyClipping(clipping.Camera.Projection, clipping.Previous.UpperBorderinScreenCoordinates, clipping.Previous.LowerBorderinScreenCoordinates, Mathf.Max(scissorOverflow, 0.2f), 0f);
                     upperMaterial.Model.ScissorRuntimeUniforms = clipping.Camera.RuntimeUniforms;
                 }
 

@@ -260,7 +260,7 @@ namespace Game.LevelEnd
             Cluster clusterClosure = cluster;
             Task.Run(async () =>
                 {
-                    await new WaitForSeconds(DispenseTimeOffset.Value);
+                    await new WaitForSeconds(DispenseTimeOffset.ToSeconds());
                     // Cancel during the wait stops the launch before any flyer is created.
                     if (Canceled)
                         return;
@@ -283,7 +283,7 @@ namespace Game.LevelEnd
             );
             // Sent at once, carrying the same delay the launch waits for.
             InGameDispenserAndContainer InGameDispenserEvent = new InGameDispenserAndContainer(InGameDispenserEventContainer.EventContainerType.InGameDispenserEvent);
-            InGameDispenserEvent.DispenserEventArgs = new InGameDispenserEventArgs(DispenseTimeOffset.Value , (int)InGameDispenserEventArgs.InGameDispenserState.ReceiveEventData); 
+            InGameDispenserEvent.DispenserEventArgs = new InGameDispenserEventArgs(DispenseTimeOffset.ToSeconds() , (int)InGameDispenserEventArgs.InGameDispenserState.ReceiveEventData); 
             InGameDispenserManager.Instance.UpdateDispenserEvents(InGameDispenserEvent);
             
         }

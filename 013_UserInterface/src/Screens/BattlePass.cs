@@ -27,7 +27,7 @@ using Ixtarex.Logging.Channels;
 using Ixtarex.UI.Iris;
 using Ixtarex.VSSFramework.Localization;
 using Kubex.UI;
-using Math;
+using Ixtarex.Logs;
 using PlanetaState;
 using System;
 using System.Collections.Generic;
@@ -263,7 +263,7 @@ namespace UserInterface.Screens
             // With no running event the list is never built and the mask stays hidden.
             if (BattlePassEvent == null)
             {
-                Log.Channel<Game.Channel>().Error<DateTime>("Trying to ShowScreen when BattlePass is not RUNNING DateTime: {@DateTime}", DateTime.Now);
+                Log.Error("Trying to ShowScreen when BattlePass is not RUNNING DateTime: " + DateTime.Now);
                 this.btnClose.SetState(1, false);
 
                 return;
@@ -289,7 +289,7 @@ namespace UserInterface.Screens
                     break;
 
                 default:
-                    Log.Channel<Game.Channel>().Error<SocialEvent.EventState, SocialEvent>("Trying to ShowScreen of State: {@Param1} of EventType: BattlePass, Event: {@Param2}", BattlePassEvent.State, BattlePassEvent);
+                    Log.Error("Trying to ShowScreen of State: " + BattlePassEvent.State + " of EventType: BattlePass, Event: " + BattlePassEvent);
                     return;
             }
             this.bottomMask.visible = true;

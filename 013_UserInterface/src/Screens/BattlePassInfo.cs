@@ -16,7 +16,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Input;
 using Ixtarex.Engine.UI.Util;
 using Ixtarex.VSSFramework.Localization;
-using Math;
 using PlanetaState;
 using System;
 using System.Reactive.Disposables;

@@ -1714,7 +1714,7 @@ namespace UserInterface.Screens
                         }
                         catch (NullReferenceException ex)
                         {
-                            Foundation.Log.LogIfInDebug(ex.Message);
+                            Ixtarex.Logs.Log.Debug(ex.Message);
                         }
                     }
                 }

@@ -256,7 +256,7 @@ namespace UserInterface.Screens
 					var x = - 15;
 					// Lerp clamps t to [0, 1]. Scale 2: t = 0.5, 320, so x = -15 + 320 - 25 = 280.
 					// Scale 1 or less: x = -40.
-					this.renderLeft.x = x + Mathf.Lerp(0f, 640f, 1f - 1f/UIMenu.SwfToScreenScale.y) - 25;
+					this.renderLeft.x = x + Ixtarex.Engine.Mathf.Lerp(0f, 640f, 1f - 1f/UIMenu.SwfToScreenScale.y) - 25;
 				}
 				break;
 			}

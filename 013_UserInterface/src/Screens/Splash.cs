@@ -19,7 +19,6 @@ using Ixtarex.Engine.BillingSystemComponents;
 using Ixtarex.Engine.BillingSystemComponents.DataProviders;
 using Ixtarex.Engine.Diagnostics;
 using Ixtarex.Engine.IOS;
-using Ixtarex.Engine.Logs;
 using Ixtarex.Engine.Thread;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;

@@ -5,6 +5,7 @@ using Game.Components;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Newtonsoft.Json.Linq;
+using Ixtarex.Logs;
 
 namespace Game.SocialEvents.Scoring
 {

@@ -39,7 +39,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents
             }
             else
             {
-                Time.Stop(collectClipDelay, PlayCollectAnimationImmediately);
+                GameApplication.Instance.World.TimeManager.Add(collectClipDelay, PlayCollectAnimationImmediately);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents
             }
             else
             {
-                Time.Stop(CollectionDelay, CollectImmediately);
+                GameApplication.Instance.World.TimeManager.Add(CollectionDelay, CollectImmediately);
             }
         }
 

@@ -65,7 +65,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
             }
             else
             {
-                Time.Stop(openLidDelay, OpenLidImmediately);
+                GameApplication.Instance.World.TimeManager.Add(openLidDelay, OpenLidImmediately);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
             }
             else
             {
-                Time.Stop(closeLidDelay, CloseLidImmediately);
+                GameApplication.Instance.World.TimeManager.Add(closeLidDelay, CloseLidImmediately);
             }
         }
 
@@ -89,7 +89,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
             }
             else
             {
-                Time.Stop(showCheckMarkDelay, ShowCheckMarkImmediately);
+                GameApplication.Instance.World.TimeManager.Add(showCheckMarkDelay, ShowCheckMarkImmediately);
             }
         }
 
