@@ -69,8 +69,8 @@ namespace Ixtarex.Engine
 
 			if (val is string)
 			{
-				ErrorLog.Get(ErrorLog.LogModule.Scripting, ErrorLog.LogLevel.Warning)
-					.Log("Deprecated format for Path property of Component block, use the Game Object picker instead", context.Block);
+				Log.Warning("Scripting",
+					"Deprecated format for Path property of Component block, use the Game Object picker instead");
 
 				var go = GameObject.Find((string)val);
 
@@ -82,7 +82,7 @@ namespace Ixtarex.Engine
 
 				if (componentType == null)
 				{
-					ErrorLog.Get(ErrorLog.LogModule.Scripting).Log("The Component Type property must be specified", context.Block);
+					Log.Error("Scripting", "The Component Type property must be specified");
 					Out = null;
 					return;
 				}
@@ -150,8 +150,8 @@ namespace Ixtarex.Engine
 
 			if (val is string)
 			{
-				ErrorLog.Get(ErrorLog.LogModule.Scripting, ErrorLog.LogLevel.Warning)
-					.Log("Deprecated format for Path property of Component block, use the Game Object picker instead");
+				Log.Warning("Scripting",
+					"Deprecated format for Path property of Component block, use the Game Object picker instead");
 
 				var go = GameObject.Find((string)val);
 
@@ -163,7 +163,7 @@ namespace Ixtarex.Engine
 
 				if (componentType == null)
 				{
-					ErrorLog.Get(ErrorLog.LogModule.Scripting).Log("The Component Type property must be specified", context.Block);
+					Log.Error("Scripting", "The Component Type property must be specified");
 					Out = null;
 					return;
 				}

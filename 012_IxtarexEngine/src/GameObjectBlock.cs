@@ -59,8 +59,8 @@ namespace Ixtarex.Engine
 
 			if (val is string)
 			{
-				ErrorLog.Get(ErrorLog.LogModule.Scripting, ErrorLog.LogLevel.Warning)
-					.Log("Deprecated format for Path property of Game Object block, use the Game Object picker instead", (context as ScriptInstance).Block);
+				Log.Warning("Scripting",
+					"Deprecated format for Path property of Game Object block, use the Game Object picker instead");
 
 				Out = GameObject.Find((string)val);
 			}
@@ -115,8 +115,8 @@ namespace Ixtarex.Engine
 
 			if (val is string)
 			{
-				ErrorLog.Get(ErrorLog.LogModule.Scripting, ErrorLog.LogLevel.Warning)
-					.Log("Deprecated format for Path property of Game Object block, use the Game Object picker instead");
+				Log.Warning("Scripting",
+					"Deprecated format for Path property of Game Object block, use the Game Object picker instead");
 
 
 				Out = GameObject.Find((string)val);

@@ -11,7 +11,6 @@ using Game.Tracking;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Debug = Ixtarex.Engine.UI.Diagnostics.DebugAttribute;
 using Game.Levels;
 
 namespace Game.Tutorials

@@ -20,13 +20,13 @@ namespace Game.Characters.Animators
 		[FastAccess]
 		private async void ThrowBombsAsync(IEnumerable<Tile> tiles)
 		{
-			DebuggerLogger.Log("++ Barbossa ThrowBombsAsync Start", "FastAccess");
+			Log.Debug("++ Barbossa ThrowBombsAsync Start", "FastAccess");
 			using (IEnumerator<Tile> enumerator = tiles.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					Tile tile = enumerator.Current;
-					DebuggerLogger.Log(tile.GameObject.Name, "FastAccess");
+					Log.Debug(tile.GameObject.Name, "FastAccess");
 					// A new snapping helper for each tile, with snapping turned off, acts as the
 					// projectile object.
 					SnapObjectToBoardTile snapObjectToBoardTile = new SnapObjectToBoardTile();
@@ -43,7 +43,7 @@ namespace Game.Characters.Animators
 					await VoidAwaiter.Instance;
 				}
 			}
-			DebuggerLogger.Log("-- Barbossa ThrowBombsAsync End", "FastAccess");
+			Log.Debug("-- Barbossa ThrowBombsAsync End", "FastAccess");
 		}
 	}
 }
