@@ -1077,10 +1077,53 @@ namespace Ixtarex.Engine.UI.Flash.Text
             this.nativeTextfield.ViewHasFocus = false;
         }
 
+        /// <summary>
+        /// The same as setting Text.
+        /// </summary>
+        public void SetText(string text)
+        {
+            this.Text = text;
+        }
+
+        /// <summary>
+        /// The same as setting HtmlText.
+        /// </summary>
+        public void SetHTML(string htmlText)
+        {
+            this.HtmlText = htmlText;
+        }
+
+        /// <summary>
+        /// The same as TextFormat.
+        /// </summary>
+        public TextFormat DefaultTextFormat
+        {
+            get { return this.TextFormat; }
+            set { this.TextFormat = value; }
+        }
+
         private void DoSetFastValue(int token, int level, object value)
         {
             FastAccess.SetFastValue<Textfield>(__FastAccessMap, this, token, level, value);
         }
+
+        /// <summary>
+        /// How the field grows with its text: None keeps the size it was given.
+        /// </summary>
+        public TextAutoSizeMode AutoSize
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.autoHeight = value != TextAutoSizeMode.None;
+                this.nativeTextfield.AutoHeight = this.autoHeight;
+            }
+        }
+
+        /// <summary>
+        /// Whether the field draws its text with the fonts embedded in the movie.
+        /// </summary>
+        public bool EmbedFonts { get; set; }
 
         public delegate void HyperlinkDelegate(object sender, HyperlinkEventArgs args);
 
