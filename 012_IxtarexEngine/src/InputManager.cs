@@ -243,6 +243,7 @@ namespace Ixtarex.Engine
 
 			keyboard = new Keyboard ( this );
 			keyboard.InputReceived += Keyboard_InputReceived;
+			keyboard.KeyChanged += Keyboard_KeyChanged;
 
 			gamepad = new Gamepad ( this );
 			gamepad.InputReceived += Gamepad_InputReceived;
@@ -282,6 +283,7 @@ namespace Ixtarex.Engine
 			if ( Mouse != null )
 				Mouse.InputReceived -= Mouse_InputReceived;
 			keyboard.InputReceived -= Keyboard_InputReceived;
+			keyboard.KeyChanged -= Keyboard_KeyChanged;
 			gamepad.InputReceived -= Gamepad_InputReceived;
 		}
 
@@ -383,6 +385,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Keyboard_InputReceived ( object sender, System.EventArgs e )
 		{
+		}
+
+		/// <summary>
+		/// A key going down or up reaches the hooks as a key event of the keyboard.
+		/// </summary>
+		private void Keyboard_KeyChanged ( Keyboard.Key key, bool isDown )
+		{
+			this.DispatchToHooks ( new InputEvent ( isDown ? InputEventType.Key_Pressed : InputEventType.Key_Released, this.keyboard ) );
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -157,7 +157,8 @@ namespace Ixtarex.Engine
 
             /// <summary>
             /// A touch from the input manager: the platform's view takes it, and a controller follows
-            /// the finger until it ends; each frame's updates then dispatch it.
+            /// the finger until it ends; each frame's updates then dispatch it. A key going down goes
+            /// to the stage at once.
             /// </summary>
             internal bool OnInputEvent(InputEvent inputEvent)
             {
@@ -174,6 +175,10 @@ namespace Ixtarex.Engine
                     case InputManager.InputEventType.Touchpad_Ended:
                         Display.PointerReleased((long)id, inputEvent.Position.x, inputEvent.Position.y);
                         break;
+                    case InputManager.InputEventType.Key_Pressed:
+                        // A key going down is told to the stage's listeners.
+                        component.Stage.DispatchEvent(new Event(KeyboardEventArgs.KEY_DOWN));
+                        return true;
                     default:
                         return false;
                 }
@@ -477,7 +482,7 @@ namespace Ixtarex.Engine
                 localization.PostLanguageChanged += Localization_PostLanguageChanged;
             }
 
-            // The input manager's touches reach the stage through this root's touch manager.
+            // The input manager's touches and keys reach the stage through this root's touch manager.
             inputHook = new InputManager.InputHook(inputEvent => touchManager != null && touchManager.OnInputEvent(inputEvent), inputPriority, World);
         }
 

@@ -12,7 +12,8 @@ namespace Program.Tests.UI
 	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
 	/// empty root on its stage, draws what is put there, and each frame of the world steps the UI
 	/// timers, and with them the tweens; a touch that the native core hands to the input manager
-	/// reaches its stage, is hit-tested and bubbles from the object under it.
+	/// reaches its stage, is hit-tested and bubbles from the object under it; a key going down is told
+	/// to the stage.
 	/// </summary>
 	public class UIRootTests : IDisposable
 	{
@@ -188,6 +189,20 @@ namespace Program.Tests.UI
 			Touch(InputManager.InputEventType.Touchpad_Began, 4, 10, 10);
 			this.world.Update(0.1);
 			Assert.Equal(new[] { "stage touchBegin of stage" }, heard);
+		}
+
+
+		[Fact]
+		public void AKeyPressTheProgramSimulatesReachesTheStagesKeyDownListeners()
+		{
+			var component = this.PlayingUIRoot(out _, out _);
+			int keysDown = 0;
+			component.Stage.AddEventListener(KeyboardEventArgs.KEY_DOWN, (EventHandler)((sender, e) => keysDown++));
+
+			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+
+			Assert.Equal(1, keysDown);
 		}
 	}
 }
