@@ -6,8 +6,8 @@
 #include <time.h>
 #include "standin.h"
 
-/* InputManager.OnTouchPadEvent; its bool result is marshalled as a 4-byte BOOL. */
-typedef int32_t (*touch_pad_callback)(uint32_t type, int32_t touchPadIndex, uint64_t touchId, float touchForce, int16_t pointX, int16_t pointY, int64_t timestampMS);
+/* InputManager.OnTouchPadEvent; its bool result is marshalled as one byte. */
+typedef uint8_t (*touch_pad_callback)(uint32_t type, int32_t touchPadIndex, uint64_t touchId, float touchForce, int16_t pointX, int16_t pointY, int64_t timestampMS);
 
 /* InputManager.InputEventType's touch values. */
 enum { TOUCHPAD_BEGAN = 217, TOUCHPAD_MOVED = 218, TOUCHPAD_ENDED = 219 };
