@@ -32,7 +32,7 @@ namespace Ixtarex.Engine
 			// component's destruction.
 			if (obj != null)
 			{
-				obj.DestroyWithGameObject -= OnDestroyWithGameObject;
+				obj.Destroying -= OnDestroyWithGameObject;
 				obj = null;
 			}
 
@@ -127,7 +127,7 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void OnDestroyWithGameObject(object sender, EventArgs e)
+		void OnDestroyWithGameObject(Component component)
 		{
 			Out = null;
 		}
@@ -139,7 +139,7 @@ namespace Ixtarex.Engine
 			// destroyed.
 			if (obj != null)
 			{
-				obj.DestroyWithGameObject -= OnDestroyWithGameObject;
+				obj.Destroying -= OnDestroyWithGameObject;
 				obj = null;
 			}
 
@@ -195,7 +195,7 @@ namespace Ixtarex.Engine
 			obj = Out as Component;
 
 			if (obj != null)
-				obj.DestroyWithGameObject += OnDestroyWithGameObject;
+				obj.Destroying += OnDestroyWithGameObject;
 		}
 
 		public override bool CanWrite => true;
