@@ -65,7 +65,7 @@ namespace Game.Characters.Animators
         /// </summary>
         public void StartAnimationSkillUse()
         {
-            Log.Message("zByIndex_SkillClusterActivated triggered. StartAnimationSkillUse");
+            Log.Info("zByIndex_SkillClusterActivated triggered. StartAnimationSkillUse");
             // Re-enters the named clip on the Base layer, and ResetStartTime restarts its clock,
             // so every use starts from the same state.
             this.ResetEmbeddedAnimatorController("HiroBomb");

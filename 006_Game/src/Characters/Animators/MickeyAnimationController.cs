@@ -21,7 +21,7 @@ namespace Game.Characters.Animators
                 OnSkillClusterActivated(cl);
             }, null, null);
 
-            Log.Message("Here!!!!!!!!!!!!!!!!!!!!Activated");
+            Log.Info("Here!!!!!!!!!!!!!!!!!!!!Activated");
 
             cluster.TilesAffected.ForAll(tile =>
             {

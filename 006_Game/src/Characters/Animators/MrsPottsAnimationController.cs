@@ -22,7 +22,7 @@ namespace Game.Characters.Animators
                 Cluster cl = new Cluster(cluster.CardinalRow, cluster.CardinalColumn, cluster.Epicenter, cluster.Counter, cluster.Score, false);
                 OnSkillClusterActivated(cl);
             }, null, null);
-            Log.Message("Here!!!!!!!!!!!!!!!!!!!!Activated");
+            Log.Info("Here!!!!!!!!!!!!!!!!!!!!Activated");
 
             // Every tile shows a star. Only frozen tiles get the anchor and the cast.
             cluster.TilesAffected.ForAll(tile =>

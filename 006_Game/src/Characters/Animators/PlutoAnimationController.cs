@@ -16,7 +16,7 @@ namespace Game.Characters.Animators
             if (cluster.IsCastFromTap == false)
                 return;
 
-            Log.Message("zByIndex_SkillClusterActivated is triggered, index " + cluster.Column + "_" + cluster.Row);
+            Log.Info("zByIndex_SkillClusterActivated is triggered, index " + cluster.Column + "_" + cluster.Row);
             TriggerAnimationEvent(cluster.Column + "_" + cluster.Row);
 
             // Every magnetizer aims at the last affected tile.
@@ -27,7 +27,7 @@ namespace Game.Characters.Animators
             {
                 // Example: a distance of 2 with up.z of -1 shifts z by 2 * (-1 * 150) = -300.
                 var targetPlanetWP = target + new Vector3(0, 0, tile.StateAwareDistanceToEpicenter * (up.z * 150));
-                Log.Message("target ii: " + targetPlanetWP + " targetIndex: " + cluster.Row + "dist: " + tile.StateAwareDistanceToEpicenter);
+                Log.Info("target ii: " + targetPlanetWP + " targetIndex: " + cluster.Row + "dist: " + tile.StateAwareDistanceToEpicenter);
                 // Rows 0 and 3 push even-numbered magnetizers back by 153 along up; other rows
                 // push odd-numbered ones. i / 2 is integer division. Example here: i = 1 sits on
                 // the target, i = 2 sits 303 back.
