@@ -83,12 +83,12 @@ namespace Game.Scripts
 
         private void LogInfo(string message)
         {
-            Log.__(message, "DelayedGameObjectAction" ,Ixtarex.CaptainPlanet.VerbosityLevel.INFO);
+            Log.Info(message, "DelayedGameObjectAction");
         }
 
         private void LogError(string message)
         {
-            Log.__(message, "DelayedGameObjectAction", Ixtarex.CaptainPlanet.VerbosityLevel.ERROR);
+            Log.Error(message, "DelayedGameObjectAction");
         }
 
     }

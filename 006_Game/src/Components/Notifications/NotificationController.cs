@@ -123,7 +123,7 @@ namespace Game.Components.Notifications
                 ScheduleLocalNotification(dailyLogin);
             }
            
-            Log.Analytic_Info($"Notifications for {UserDataProvider.UserId} registered");
+            Log.Info($"Notifications for {UserDataProvider.UserId} registered");
         }
 
         public void RegisterNotificationAtStart()
