@@ -821,5 +821,38 @@ namespace Ixtarex.Engine
         /// Queried from native code on every read, and not cached.
         /// </summary>
         public static int MaxColorAttachments => RenderTarget_GetMaxColorAttachments();
+
+        /// <summary>
+        /// The target as post-processes copy with it: a blit source into another target, or a copy destination.
+        /// </summary>
+        public State GetState() => new State(this);
+
+        public readonly struct State
+        {
+            private readonly RenderTarget target;
+
+            public State(RenderTarget target)
+            {
+                this.target = target;
+            }
+
+            /// <summary>
+            /// Draws this target's colour attachment at colorIndex into destination, its corner at (x, y),
+            /// through the material; flipY turns it upside down.
+            /// </summary>
+            public void BlitWithMaterial(RenderTarget destination, int x, int y, Material material, int colorIndex, bool flipY)
+            {
+                var source = new RectInt(0, 0, target.Width, target.Height);
+                destination.BlitTexture(target.ColorTextures[colorIndex], source, new RectInt(x, y, source.width, source.height), material, flipY ? BlitTextureOptions.FlipY : BlitTextureOptions.None);
+            }
+
+            /// <summary>
+            /// Copies the other target's colour into this one, whole, with no material.
+            /// </summary>
+            public void BlockCopyFrom(State other)
+            {
+                target.BlitTexture(other.target.ColorTexture, null);
+            }
+        }
     }
 }
