@@ -1565,5 +1565,22 @@ namespace Ixtarex.Engine
 			SuspendCreate = 128,
 			Rooted = 256,
 		}
+
+		/// <summary>
+		/// The first object of the application's world, depth first from its root, that carries the tag
+		/// (see <see cref="Tags"/>); null when none does.
+		/// </summary>
+		public static GameObject FindWithTag(string tag)
+		{
+			var root = GameApplication.Instance?.World?.Root;
+			if (root == null)
+				return null;
+			for (var iterator = root.DepthFirstIterator(); iterator.MoveNext();)
+			{
+				if (iterator.Current.tags != null && iterator.Current.tags.Contains(tag))
+					return iterator.Current;
+			}
+			return null;
+		}
 	}
 }

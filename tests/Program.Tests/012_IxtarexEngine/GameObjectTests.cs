@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
+using Program.Tests.GameModel;
 using Xunit;
 
 namespace Program.Tests.Engine
@@ -148,6 +149,25 @@ namespace Program.Tests.Engine
 
 			tagged.RemoveComponent(marker);
 			Assert.Empty(root.ChildrenWithTag<Marked>());
+		}
+
+		[Fact]
+		public void FindWithTagGivesTheWorldsFirstTaggedObjectDepthFirst()
+		{
+			GameRun.InWorld(application =>
+			{
+				var first = new GameObject("first");
+				var inner = new GameObject("inner");
+				var later = new GameObject("later");
+				application.World.Root.AddChild(first);
+				first.AddChild(inner);
+				application.World.Root.AddChild(later);
+				later.Tags.Add("GameRoot");
+				inner.Tags.Add("GameRoot");
+
+				Assert.Same(inner, GameObject.FindWithTag("GameRoot"));
+				Assert.Null(GameObject.FindWithTag("MovesGoal"));
+			});
 		}
 	}
 }
