@@ -47,7 +47,7 @@ namespace Game.Components
 			{
 				// Only X is offset. Z is pinned to a fixed world depth whatever the object's own
 				// Z.
-				this.Mesh.WorldPosition = new Vector3(this.GameObject.X + this.positionOffsetX, this.GameObject.Y, this.worldPositionZ);
+				this.Mesh.WorldPosition = new Vector3(this.GameObject.WorldPosition.X + this.positionOffsetX, this.GameObject.WorldPosition.Y, this.worldPositionZ);
 			}
 		}
 
