@@ -102,6 +102,21 @@ namespace Program.Tests.Aspects
 			}
 		}
 
+		// As 006's AntiTimeHack: a component that implements IFastAccess again hands the tokens it
+		// has no case for on to Component's own (base.SetFastValue).
+		private class Clock : Ixtarex.Engine.Component, IFastAccess
+		{
+			public float Limit;
+
+			void IFastAccess.SetFastValue(int token, int level, object value)
+			{
+				if (token == FastTokenKey.Compute("Limit", 0).token)
+					this.Limit = (float)value;
+				else
+					base.SetFastValue(token, level, value);
+			}
+		}
+
 		private static void Set(IFastAccess target, string name, int level, object value)
 		{
 			target.SetFastValue(FastTokenKey.Compute(name, level).token, level, value);
@@ -150,6 +165,20 @@ namespace Program.Tests.Aspects
 			Assert.True(map.TryGetValue(FastTokenKey.CreateTokenKey("AdditionalLayerNames"), out token));
 			Assert.Equal(110209137, token);
 			Assert.False(map.ContainsKey(FastTokenKey.CreateTokenKey("Levels")));
+		}
+
+		[Fact]
+		public void ComponentsHandTheTokensTheyHaveNoCaseForOnToComponent()
+		{
+			Stubs.NativeStandIn.Map(typeof(Ixtarex.Engine.MainLoop).Assembly);
+			var clock = new Ixtarex.Engine.GameObject("holder").AddComponent<Clock>();
+
+			Set(clock, "Limit", 0, 2f);
+			// The token of Component's own case for Name.
+			((IFastAccess)clock).SetFastValue(unchecked((int)0xC8F4ADFF), 0, "clock");
+
+			Assert.Equal(2f, clock.Limit);
+			Assert.Equal("clock", clock.Name);
 		}
 	}
 }
