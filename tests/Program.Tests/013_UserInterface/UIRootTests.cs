@@ -2,12 +2,14 @@ using System;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
 using Xunit;
 
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// The engine makes the game's UI root: the class that RootClassName names, put on the stage.
+	/// The engine makes the game's UI root: the class that RootClassName names, put on the stage;
+	/// the screens on it hand the back key to their back-key handlers.
 	/// </summary>
 	public class UIRootTests : IDisposable
 	{
@@ -26,6 +28,13 @@ namespace Program.Tests.UserInterface
 			}
 		}
 
+		class BackScreen : UIMenu
+		{
+			public InteractiveObject Back;
+
+			public override InteractiveObject BackKeyHandler => this.Back;
+		}
+
 		public UIRootTests()
 		{
 			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
@@ -39,8 +48,7 @@ namespace Program.Tests.UserInterface
 			SynchronizationContext.SetSynchronizationContext(this.previousContext);
 		}
 
-		[Fact]
-		public void TheSwfComponentMakesTheNamedRootAndPutsItOnTheStage()
+		private NamedRoot MakeRoot()
 		{
 			var holder = new GameObject(this.world, "UI");
 			this.world.Root.AddChild(holder);
@@ -51,9 +59,37 @@ namespace Program.Tests.UserInterface
 			// The stage makes its own world, which the engine thread's context must hold.
 			SynchronizationContext.SetSynchronizationContext(new GameSynchronizationContext());
 			swf.OnUpdate();
+			return NamedRoot.Made;
+		}
 
-			Assert.NotNull(NamedRoot.Made);
-			Assert.True(NamedRoot.Made.OnStage);
+		[Fact]
+		public void TheSwfComponentMakesTheNamedRootAndPutsItOnTheStage()
+		{
+			NamedRoot root = this.MakeRoot();
+
+			Assert.NotNull(root);
+			Assert.True(root.OnStage);
+		}
+
+		[Fact]
+		public void TheBackKeyTapsTheScreensHandlerOnlyWhileItIsOnTheStageAndShows()
+		{
+			NamedRoot root = this.MakeRoot();
+			var back = new Sprite();
+			int taps = 0;
+			back.TouchTap += (sender, e) => taps++;
+			var screen = new BackScreen { Back = back };
+
+			screen.ProcessBackKey();
+			Assert.Equal(0, taps);
+
+			root.AddChild(back);
+			screen.ProcessBackKey();
+			Assert.Equal(1, taps);
+
+			back.Visible = false;
+			screen.ProcessBackKey();
+			Assert.Equal(1, taps);
 		}
 	}
 }
