@@ -224,6 +224,7 @@ namespace Ixtarex.Engine
 				m_DataProvider.Set(LanguageKey, lang.LanguageCode);
 			SetMenuManagerLanguageThreadSafe(lang.LanguageCode);
 			m_LanguageChangedHandler?.Invoke(from, m_Culture);
+			Languages.RaiseCultureChanged(from, m_Culture);
 			m_LanguagePostChangedHandler?.Invoke(from, m_Culture);
 			if (m_LanguageChangedAsyncHandler != null)
 				foreach (LanguageChangedAsyncHandler handler in m_LanguageChangedAsyncHandler.GetInvocationList())

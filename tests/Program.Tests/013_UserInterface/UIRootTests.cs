@@ -28,6 +28,16 @@ namespace Program.Tests.UserInterface
 			}
 		}
 
+		class CountingLabel : UITextField
+		{
+			public int Refreshes;
+
+			public override void RefreshText()
+			{
+				this.Refreshes++;
+			}
+		}
+
 		class BackScreen : UIMenu
 		{
 			public InteractiveObject Back;
@@ -90,6 +100,23 @@ namespace Program.Tests.UserInterface
 			back.Visible = false;
 			screen.ProcessBackKey();
 			Assert.Equal(1, taps);
+		}
+
+		[Fact]
+		public void ALabelOnTheStageIsRefreshedWhenTheLanguageChanges()
+		{
+			NamedRoot root = this.MakeRoot();
+			var label = new CountingLabel { tf = new Ixtarex.Engine.UI.Flash.Text.Textfield() };
+			var localization = new GameObject(this.world, "Localization").AddComponent<LocalizationComponent>();
+
+			root.AddChild(label);
+			Assert.Equal(1, label.Refreshes);
+			localization.SetLanguage(LanguageInfo.French, forceUpdate: true);
+			Assert.Equal(2, label.Refreshes);
+
+			root.RemoveChild(label);
+			localization.SetLanguage(LanguageInfo.English, forceUpdate: true);
+			Assert.Equal(2, label.Refreshes);
 		}
 	}
 }
