@@ -113,6 +113,16 @@ namespace Ixtarex.Engine
 			base.RaiseAnimatorEvent(e);
 		}
 
+		/// <summary>
+		/// Plays the current clip from the given time (seconds), keeping its time scale.
+		/// </summary>
+		public void Play(float time)
+		{
+			this.elapsed = time;
+			this.paused = false;
+			this.playing = this.clip != null;
+		}
+
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 			FastAccess.SetFastValue<EmbeddedAnimatorComponent>(__FastAccessMap, this, token, level, value);
