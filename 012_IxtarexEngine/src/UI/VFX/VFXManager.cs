@@ -75,7 +75,7 @@ namespace Ixtarex.Engine.UI.VFX
 			
 			// The handler is hooked on stage entry and unhooked on exit, so an instance off stage
 			// never triggers a release.
-			vfx.AnimatorComponent.OnEvent += AnimatorComponent_EventHandlers;
+			vfx.AnimatorComponent.EventHandlers += AnimatorComponent_EventHandlers;
 		}
 		
 		private void Vfx_RemovedFromStage(object sender, EventArgs e)
@@ -90,7 +90,7 @@ namespace Ixtarex.Engine.UI.VFX
 			// 30 gives 1 second.
 			vfx.AnimatorComponent.Play(vfx.AnimatorComponent.EndFrame / vfx.AnimatorComponent.FrameRate);
 		
-			vfx.AnimatorComponent.OnEvent -= AnimatorComponent_EventHandlers;
+			vfx.AnimatorComponent.EventHandlers -= AnimatorComponent_EventHandlers;
 		}
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Ixtarex.Engine.UI.VFX
         private void AnimatorComponent_EventHandlers(object sender, AnimatorEventArgs e)
 		{
 			// Only ClipEnd releases an instance; every other animator event is ignored.
-			if(e.EventName != AnimatorEvents.ClipEnd)
+			if(e.Name != AnimatorEventArgs.ClipEnd)
 				return;
 			
 			ReleaseInstance(sender as VFX);

@@ -96,7 +96,7 @@ namespace Ixtarex.Engine.UI.VFX
 		/// <param name="e">Event arguments - contains the name of the event that was triggered</param>
 		private void AnimatorEventHandler(object sender, AnimatorEventArgs e)
 		{
-			if(e.EventName != AnimatorEvents.ClipEnd)
+			if(e.Name != AnimatorEventArgs.ClipEnd)
 				return;
 			
 			ReleaseInstance(sender as VFX);
@@ -110,7 +110,7 @@ namespace Ixtarex.Engine.UI.VFX
         {
             // Must not be reached from inside the Advance loop, because changing releaseSet during
             // its foreach throws. Removing an absent item from the HashSet is a no-op.
-            Remove(vfx);
+            RemoveChild(vfx);
             releaseSet.Remove(vfx);
         }
     }

@@ -9,7 +9,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
 	/// </summary>
 	public unsafe partial class WorldDisplay : DisplayObjectContainer, IFastAccess
 	{
-		private NativeWorldDisplay nativeWorldDisplay;
+		private NativeWorldDisplay nativeWorldDisplay = new NativeWorldDisplay();
 		/// <summary>
 		/// Flags combine. DepthStencil is Depth | Stencil (6) and All is Color | Depth | Stencil
 		/// (7).
@@ -29,11 +29,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
 		/// These setters forward straight to the native display. No managed copy is kept, so there
 		/// are no getters.
 		/// </summary>
-		public ClearOptions ClearOption { set { nativeWorldDisplay.SetClearOption((int)value); } }
-		public bool Ortho { set { nativeWorldDisplay.SetOrtho(value); } }
-		public float NearPlane { set { nativeWorldDisplay.SetNearPlane(value); } }
-		public float FarPlane { set { nativeWorldDisplay.SetFarPlane(value); } }
-		public float CameraPosY { set { nativeWorldDisplay.SetCameraPosY(value); } }
+		public ClearOptions ClearOption { set { nativeWorldDisplay.ClearOption = (NativeWorldDisplay.ClearOptions)value; } }
+		public bool Ortho { set { nativeWorldDisplay.Ortho = value; } }
+		public float NearPlane { set { nativeWorldDisplay.NearPlane = value; } }
+		public float FarPlane { set { nativeWorldDisplay.FarPlane = value; } }
+		public float CameraPosY { set { nativeWorldDisplay.CameraPosY = value; } }
 
 		private GameObject rootParent;
 
@@ -54,11 +54,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
 		internal void EnsureRootObject(GameObject parent)
 		{
 			// Only one root may exist at a time. Dispose clears it so the display can be rendered
-			// again. parent must not be null because its native object is read.
+			// again. parent must not be null because its world is read.
 			if (rootObject != null)
 				throw new Exception("An attempt to render a WorldDisplay while it is already rendered seems to be in progress.");
-			rootObject = new GameObject(parent, 0, approxObjectBounds: Bounds);
-			nativeWorldDisplay.SetParentAndRoot(parent.nativeGameObject, rootObject.nativeGameObject);
+			rootObject = new GameObject(parent.World, null) { Parent = parent };
+			nativeWorldDisplay.SetRoot(rootObject.Self);
 		}
 
 		private void AddedToStageHandler(object sender, EventArgs e)
@@ -71,15 +71,14 @@ namespace Ixtarex.Engine.UI.Flash.Media
 			// Nothing updates until a root object exists.
 			if (rootObject == null)
 				return;
-			rootObject.UpdateGameObject(dt);
+			nativeWorldDisplay.Advance((uint)(dt.Ticks / TimeSpan.TicksPerMillisecond));
 		}
 
 		internal override void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
 		{
-            displayParams.AppendChild(this);
+            nativeWorldDisplay.Render(renderHandler, new RenderNativeData(displayParams));
 
 			base.DoDisplay(renderHandler, displayParams);
-            displayParams.RemoveAppendedChild();
 		}
 
 		public override void Dispose()
@@ -88,8 +87,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
 			// root's native object is released.
 			if (rootObject == null)
 				return;
-			nativeWorldDisplay.SetParentAndRoot(null, null);
-			rootObject.DisposeNative();
+			nativeWorldDisplay.SetRoot(IntPtr.Zero);
+			rootObject.Dispose();
 			rootObject = null;
 			base.Dispose();
 		}

@@ -15,11 +15,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
 		/// </summary>
 		private GameObject gameObject;
 
-		private NativeWorldObject nativeWorldObject;
+		private NativeWorldObject nativeWorldObject = new NativeWorldObject();
 
 		public GameObject GameObject { set { SetObject(value); } }
 
-		public float UniformScale { set { nativeWorldObject.SetUniformScale(value); } }
+		public float UniformScale { set { nativeWorldObject.Scale = value; } }
 
 		/// <summary>
 		/// Creates a World Object from an initial GameObject
@@ -35,9 +35,9 @@ namespace Ixtarex.Engine.UI.Flash.Media
 			// Passing null detaches the native world object from any game object.
 			this.gameObject = gameObject;
 			if (gameObject != null)
-				nativeWorldObject.SetObject(gameObject.nativeGameObject);
+				nativeWorldObject.SetObject(gameObject.Self);
 			else
-				nativeWorldObject.SetObject(null);
+				nativeWorldObject.SetObject(IntPtr.Zero);
 		}
 
 		internal override void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
@@ -73,7 +73,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             if (alive)
                 SetObject(null);
             nativeWorldObject.Dispose();
-            nativeWorldObject = default(NativeWorldObject);
+            nativeWorldObject = null;
             base.Dispose();
 		}
 
