@@ -655,5 +655,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// The keyframe of its parent's timeline at which a movie placed this object; 0 for an
+		/// object added in code.
+		/// </summary>
+		public int LocalKeyframeIndex { get; internal set; }
 	}
 }

@@ -378,5 +378,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
             }
         }
         #endregion
+
+		/// <summary>
+		/// The frame script the timeline runs now, or null before one has been reached.
+		/// </summary>
+		protected FrameScript script { get { return currentFrameScript; } }
     }
 }
