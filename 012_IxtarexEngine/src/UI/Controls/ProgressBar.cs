@@ -41,6 +41,8 @@ namespace Ixtarex.Engine.UI.Controls
         private float startFillTime = 0.0f;
         private float fillDuration = 1.0f;
         private EaseDelegate ease;
+        /// <summary>True while the constructor places the sprites it was given.</summary>
+        private bool isInitializing = false;
 
         protected override object ControlValue
         {
@@ -159,21 +161,39 @@ namespace Ixtarex.Engine.UI.Controls
 
         static public Func<DisplayObject> EditorBackgroundSprite { set; get; }
         static public Func<DisplayObject> EditorBarSprite { set; get; }
+
+        /// <summary>
+        /// The control's own clip, whose named children are the bar's sprites.
+        /// </summary>
+        private ProgressBar Sprite { get { return this; } }
+
+        /// <summary>
+        /// The child sprite of the given name; setting it puts the sprite in that child's place.
+        /// </summary>
+        private DisplayObject this[string spriteName]
+        {
+            get { return GetChildByName(spriteName); }
+            set { SetSprite(value, spriteName); }
+        }
         #endregion
 
         #region Public Methods
 
         public ProgressBar(DisplayObject backgroundSprite = null, DisplayObject barSprite = null, DisplayObject barDeltaSprite = null)
-            : base()
+            : this()
         {
             // Sprites go through the properties, so they are dropped if Sprite is still null at
             // this point.
+            isInitializing = true;
             SetSprites(backgroundSprite, barSprite, barDeltaSprite);
+            isInitializing = false;
         }
 
         public ProgressBar()
             : base()
         {
+            AddedToStage += OnAddedToStage;
+            RemovedFromStage += OnRemovedFromStage;
         }
 
         /// <summary>
@@ -226,10 +246,12 @@ namespace Ixtarex.Engine.UI.Controls
                     float height = barSprite.Height;
                     float width = barSprite.Width;
                     int counter = 0;
+                    float targetHeight = (orientation == Orientation.Horizontal) ? barFullSize : barSize;
+                    float targetWidth = (orientation == Orientation.Horizontal) ? barSize : barFullSize;
 
-                    // Each pass nudges the sprite by at least one pixel. The loop ends once either
-                    // side equals barFullSize, or after 100 passes.
-                    while (height != barFullSize && width != barFullSize && counter < 100)
+                    // Each pass nudges the sprite by at least one pixel. The loop ends once both
+                    // sides reach their targets, or after 100 passes.
+                    while ((height != targetHeight || width != targetWidth) && counter < 100)
                     {
                         switch (orientation)
                         {
@@ -299,6 +321,15 @@ namespace Ixtarex.Engine.UI.Controls
         private void OnValueSet(float value)
         {
             this.Update();
+        }
+
+        /// <summary>
+        /// A new fill duration or ease restarts the fill from the progress shown now.
+        /// </summary>
+        private void UpdateDeltaOnTimeFunctionChange()
+        {
+            previousDisplayedProgress = displayedProgress;
+            startFillTime = 0.0f;
         }
 
         #endregion
@@ -421,8 +452,10 @@ namespace Ixtarex.Engine.UI.Controls
 
         #region IFastAccess
 
+        private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            FastAccess.SetFastValue<ProgressBar>(__FastAccessMap, this, token, level, value);
         }
 
         #endregion
