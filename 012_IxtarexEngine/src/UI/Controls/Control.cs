@@ -193,7 +193,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             Visible = true;
             
-            spritesManager = new SpritesManager(this, managedSpritesNames);
+            spritesManager = new SpritesManager(this, GetManagedSpritesNames());
             spritesManager.SpriteAdded += OnManagedSpriteAdded;
             spritesManager.SpriteRemoved += OnManagedSpriteRemoved;
 
@@ -448,6 +448,14 @@ namespace Ixtarex.Engine.UI.Controls
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
             FastAccess.SetFastValue<Control>(__FastAccessMap, this, token, level, value);
+        }
+
+        /// <summary>
+        /// The names of the children this control follows as its sprites; none by default.
+        /// </summary>
+        protected virtual IEnumerable<string> GetManagedSpritesNames()
+        {
+            return managedSpritesNames;
         }
     }
 }
