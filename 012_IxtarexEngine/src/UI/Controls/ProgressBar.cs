@@ -398,6 +398,11 @@ namespace Ixtarex.Engine.UI.Controls
             base.OnManagedSpriteRemoved(sprite, spriteName);
         }
 
+        protected override System.Collections.Generic.IEnumerable<string> GetManagedSpritesNames()
+        {
+            return new[] { "mcBackgroundSprite", "mcBarSprite", "mcBarDeltaSprite" };
+        }
+
         private void SetSprites(DisplayObject backgroundSprite = null, DisplayObject barSprite = null, DisplayObject barDeltaSprite = null)
         {
             BackgroundSprite = backgroundSprite;
