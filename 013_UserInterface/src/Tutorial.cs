@@ -7,7 +7,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Logs;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
 using Ixtarex.Engine.UI.Layout;

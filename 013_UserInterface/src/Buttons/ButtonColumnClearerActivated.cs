@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Collections;
 using Ixtarex.Engine.Input;
 using Game.Utils;

@@ -4,7 +4,6 @@ using Ixtarex.Aspects;
 
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.VFX;
 
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game.DataTables;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.Input;
 using Game.Utils;

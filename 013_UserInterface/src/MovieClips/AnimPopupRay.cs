@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.VFX;
 
 
 namespace UserInterface.MovieClips

@@ -8,7 +8,6 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.VFX;
 
 
 namespace UserInterface.MovieClips

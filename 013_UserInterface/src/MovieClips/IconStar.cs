@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
 
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine.UI.Flash;
 
 

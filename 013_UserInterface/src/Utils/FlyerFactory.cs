@@ -6,7 +6,6 @@ using Game.Scripts;
 using Game.Scripts.Events;
 
 using Ixtarex.Engine.UI.Flash.Media;
-using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine;
 
 using Ixtarex.Logs;
