@@ -531,10 +531,10 @@ namespace UserInterface
 
         private async void ShowMovePurchasePopup(Events.OutOfMovesEventArgs args)
         {
-            var characterData = CharacterData.GetInstance(GameLogic.CurrentLevel.Definition.Characters.First());
+            var characterData = CharacterData.GetInstance(GameLogic.Level.Definition.Characters.First());
             if (GameLogic.isInLevelMap)
             {
-                if (characterData.JsonName == GameLogic.CurrentLevel.Definition.Characters.First() && characterData.Type.ToUpper() == "FREE")
+                if (characterData.JsonName == GameLogic.Level.Definition.Characters.First() && characterData.Type.ToUpper() == "FREE")
                 {
                     //The character is free, don't show the Out Of Moves screen. The level will have no characters on it, then fail
                     return;

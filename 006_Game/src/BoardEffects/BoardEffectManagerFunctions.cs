@@ -88,7 +88,7 @@ namespace Game.BoardEffects
             // Null pair slots are dropped before they are joined with the level's containers. Cast
             // throws on enumeration if a non-null slot is not a BoardEffectContainer. Only
             // containers that implement ISkillUseDarkener are touched.
-            foreach (BoardEffectContainer boardEffectContainer in gameLogic.CurrentLevel.BoardEffectContainers.Concat(gameLogic.CurrentLevel.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
+            foreach (BoardEffectContainer boardEffectContainer in gameLogic.Level.BoardEffectContainers.Concat(gameLogic.Level.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
             {
                 if (typeof(ISkillUseDarkener).IsAssignableFrom(boardEffectContainer.GetType()))
                 {
@@ -101,7 +101,7 @@ namespace Game.BoardEffects
         public void RestoreLevelObjects()
         {
             // This mirrors DarkenLevelObjects over the same set of containers.
-            foreach (BoardEffectContainer boardEffectContainer in gameLogic.CurrentLevel.BoardEffectContainers.Concat(gameLogic.CurrentLevel.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
+            foreach (BoardEffectContainer boardEffectContainer in gameLogic.Level.BoardEffectContainers.Concat(gameLogic.Level.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
             {
                 if (typeof(ISkillUseDarkener).IsAssignableFrom(boardEffectContainer.GetType()))
                 {

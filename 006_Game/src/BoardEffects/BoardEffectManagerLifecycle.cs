@@ -58,15 +58,15 @@ namespace Game.BoardEffects
         {
             // Highlights only the selectable tiles in bottom-row cells that are slot targets for
             // the selected node.
-            IEnumerable<IHighlightable> tilesThatNeedToHighlight = gameLogic.CurrentLevel.BottomRow
+            IEnumerable<IHighlightable> tilesThatNeedToHighlight = gameLogic.Level.BottomRow
                 .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
                 .Select(cell => cell.Tile as IHighlightable);
 
             tileHighlightManager.UpdateHighlightedTiles(tilesThatNeedToHighlight, true);
             
             // Subscriptions are made on the level that is current when it loads.
-            gameLogic.CurrentLevel.OnTileAdded += OnTileAdded;
-            gameLogic.CurrentLevel.OnTileCollected += OnTileCollected;
+            gameLogic.Level.OnTileAdded += OnTileAdded;
+            gameLogic.Level.OnTileCollected += OnTileCollected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -152,7 +152,7 @@ namespace Game.BoardEffects
             // its attachment highlighted.
             HighlightSkillTile(hintTiles[0]);
 
-            foreach (var node in gameLogic.CurrentLevel.NodesThatBreak.Where(node => node.IsReachable))
+            foreach (var node in gameLogic.Level.NodesThatBreak.Where(node => node.IsReachable))
             {
                 node.Cell.DarkenInstantly();
             }
@@ -178,7 +178,7 @@ namespace Game.BoardEffects
         {
             TileHighlightManager highlight = GameObject.GetComponent<TileHighlightManager>();
             highlight.UpdateHighlightedTiles(
-                gameLogic.CurrentLevel.BottomRow
+                gameLogic.Level.BottomRow
                     .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
                     .Select(cell => cell.Tile as IHighlightable), true);
             
@@ -205,7 +205,7 @@ namespace Game.BoardEffects
                 hintWave.Intensity = 0;
             }
 
-            foreach (var node in gameLogic.CurrentLevel.NodesThatBreak.Where(node => node.IsReachable))
+            foreach (var node in gameLogic.Level.NodesThatBreak.Where(node => node.IsReachable))
             {
                 node.Cell.UndarkenInstantly();
             }
@@ -218,7 +218,7 @@ namespace Game.BoardEffects
         {
             TileHighlightManager highlight = GameObject.GetComponent<TileHighlightManager>();
             highlight.UpdateHighlightedTiles(
-                gameLogic.CurrentLevel.BottomRow
+                gameLogic.Level.BottomRow
                     .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
                     .Select(cell => cell.Tile as IHighlightable), true);
             
@@ -373,7 +373,7 @@ namespace Game.BoardEffects
             // Darken(false); otherwise the screen transition starts.
             if (gameLogic.PlayerCanContinue)
             {
-                foreach (var cell in gameLogic.CurrentLevel.BottomRow)
+                foreach (var cell in gameLogic.Level.BottomRow)
                 {
                     if (cell.IsSlotTargetForSelectedNode && cell.ContainsTile)
                     {

@@ -183,7 +183,7 @@ namespace Game.LevelEnd
                     var bombObj = GameObject.Instantiate(bombTemplateName);
                     b.VisualsObject = bombObj;
                     var bombObjRect = bombObj.GetComponent<RectTransform>();
-                    bombObjRect.SetParent(Level.Instance.BackgroundTile.transform);
+                    bombObjRect.SetParent(Game.Components.Find.First<Level>().BackgroundTile.transform);
                     // Created hidden at zero scale.
                     bombObjRect.localScale = Vector3.zero;
                     bombObjRect.anchoredPosition = t.Position;
@@ -219,7 +219,7 @@ namespace Game.LevelEnd
                     var bombObj = GameObject.Instantiate(rocketTemplateName);
                     b.VisualsObject = bombObj;
                     var bombObjRect = bombObj.GetComponent<RectTransform>();
-                    bombObjRect.SetParent(Level.Instance.BackgroundTile.transform);
+                    bombObjRect.SetParent(Game.Components.Find.First<Level>().BackgroundTile.transform);
                     bombObjRect.localScale = Vector3.zero;
                     bombObjRect.anchoredPosition = t.Position;
                     
@@ -243,10 +243,10 @@ namespace Game.LevelEnd
         public void Activate(Cluster cluster)
         {
             var rectTransform = cluster.Data.Item1.GetComponent<RectTransform>();
-            rectTransform.SetParent(Level.Instance.Content());
+            rectTransform.SetParent(Game.Components.Find.First<Level>().Content());
             // The rect position is taken in the background tile's space and turned into world
             // space, so the object keeps its screen spot after moving under the playfield.
-            Vector2 worldPosition = Level.Instance.BackgroundTile.GetComponent<RectTransform>().TransformPoint(rectTransform.rect.position);
+            Vector2 worldPosition = Game.Components.Find.First<Level>().BackgroundTile.GetComponent<RectTransform>().TransformPoint(rectTransform.rect.position);
             rectTransform.SetParent(dependencies.Required<AspectPlayground>().PlayFieldTransform);
             rectTransform.position = worldPosition;
 
@@ -270,7 +270,7 @@ namespace Game.LevelEnd
                     var dispatcherObj = inGameDispenser.VisualsObject.GetComponentInChildren<Dispatcher>();
                     var flyerObj = dispatcherObj.Pool.Create();
                     var flyerRect = (RectTransform) flyerObj.transform;
-                    flyerRect.SetParent(Level.Instance.Content());
+                    flyerRect.SetParent(Game.Components.Find.First<Level>().Content());
                     flyerRect.localScale = Vector3.one;
                     flyerRect.position = dispatcherObj.StartPosition.transform.position;
                     flyerRect.SetParent(dependencies.Required<AspectPlayground>().PlayFieldTransform);

@@ -29,7 +29,7 @@ namespace Game.Scripts {
         return;
 
       // Cannot use Level needsRepaint (because of selected balls)
-      var tilesWithTargetColorAndNoMask = Level.Tiles
+      var tilesWithTargetColorAndNoMask = Level.AllTiles
           .Where(tile => tile.type > ObjectType.Ball && tile.Ball.GetColor() == targetBallColor)
           .Where(tile => !(tile.ActionMask is ReservedTileMask))
           .Where(tile => !(tile.ActionMask is UsedMask))

@@ -23,7 +23,7 @@ namespace Game.Scripts {
     }
     
     public void Start() {
-      var targetTile = targetSeeker.GetTarget(Level.Tiles.Where(tile => !tile.NotNull(TAGS.FIXED_BALL)));
+      var targetTile = targetSeeker.GetTarget(Level.AllTiles.Where(tile => !tile.NotNull(TAGS.FIXED_BALL)));
       // With no target found, nothing is scheduled.
       if (targetTile != null) {
         Ixtarex.Templates.Timing.Timer.Instance.Schedule(targetTile.gameObject, Data.Delay, false,

@@ -201,7 +201,7 @@ namespace Game.Scripts {
       // two cached clusters goes to the larger group.
       allClusters.Clear();
 
-      foreach (Tile candidate in level.Tiles) {
+      foreach (Tile candidate in level.AllTiles) {
         if (candidate.ActionMask is UsedMask || candidate.ActionMask is LockMask || candidate.ActionMask is ExplodingBallMask) continue;
         bool addedToCluster = false;
         foreach (Cluster cachedCluster in sortedCollectedClusters) {

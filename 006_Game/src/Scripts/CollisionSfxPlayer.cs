@@ -31,7 +31,7 @@ namespace Game.Scripts
         void PlaySfx()
         {
             // A null or empty label plays nothing.
-            if(!SfxActionLabel.IsNullOrEmpty())
+            if(!string.IsNullOrEmpty(SfxActionLabel))
                 AudioManagerFacade.PlaySfx(SfxActionLabel);
         }
     }

@@ -89,6 +89,11 @@ namespace Game.Scripts
         protected Level level;
         protected Tile tile;
 
+        /// <summary>
+        /// A locked container holds its content; a subclass unlocks it.
+        /// </summary>
+        protected bool isLocked = true;
+
         private string itemToShowTemplateName;
 
         private bool inStart;
@@ -178,6 +183,8 @@ namespace Game.Scripts
         /// </summary>
         public void DetachItemToShow(out Ixtarex.Engine.GameObject itemToShow)
         {
+            itemToShow = this.ItemToShow;
+            this.ItemToShow = null;
         }
     }
 }

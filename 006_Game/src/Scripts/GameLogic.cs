@@ -1,5 +1,6 @@
 using Game.Boosters;
 using Game.Characters;
+using Game.Components;
 using Game.LevelEnd;
 using Game.Rewards;
 using Game.Scripts.Conditions;
@@ -56,6 +57,11 @@ namespace Game.Scripts
 		/// The level.
 		/// </summary>
 		private Level level;
+
+		/// <summary>
+		/// The level this logic plays: the world's level, found when the logic starts.
+		/// </summary>
+		public Level Level => level;
 
 		/// <summary>
 		/// Set to true when the game has been paused.
@@ -224,6 +230,7 @@ namespace Game.Scripts
 
 		public override void OnStart ()
 		{
+			level = Find.First<Level>();
 			Instance.AppMinimized += Instance_AppMinimized;
 			Instance.AppResumed	+= Instance_AppResumed;
 

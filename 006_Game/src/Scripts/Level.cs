@@ -186,7 +186,7 @@ namespace Game.Scripts
         public IEnumerable<Tile> AvailableBalls => AvailableTiles.Where(t => t.Powerup == null);
 
         public IEnumerable<Tile> AvailableBallsForSkill =>
-            AvailableBalls.Where(t => !(t.ReferencedComponentOfType<TileLifeCycleHandler>() is IFallingTile));
+            AvailableBalls.Where(t => !(t.GetComponent<TileLifeCycleHandler>() is IFallingTile));
 
         /// <summary>
         /// Tiles carrying a powerup or tagged as frozen items are never offered for replacement.
@@ -204,9 +204,9 @@ namespace Game.Scripts
 
         public override void OnStart()
         {
-            // Stays null when the stage component is not a StagedLevel; OnStart then runs the
+            // Stays null when the level has no StagedLevel; OnStart then runs the
             // transition handler itself.
-            stagedLevel = ParentObject.GetComponentOfTypeInMyFamily(typeof(Stage)) as StagedLevel;
+            stagedLevel = GameObject.GetComponentInChildren<StagedLevel>();
 
             // This runs before any stage event can fire, because it loads data, the tiles parent
             // and the camera that OnStageTransitionFinished relies on.
@@ -296,7 +296,7 @@ namespace Game.Scripts
 
             // Copied first, because destroying a tile detaches it from the family being
             // enumerated.
-            foreach (var tile in ParentObject.GetAllComponentsOfTypeInMyFamily<Tile>().ToList())
+            foreach (var tile in GameObject.GetComponentsInChildren<Tile>().ToList())
             {
                 DestroyTileGameObject(tile);
             }
@@ -307,22 +307,22 @@ namespace Game.Scripts
             Debug.Assert(LevelMetadataManager.ASAS != null);
             LevelMetadataManager.Target(LevelMetadataManager.ASAS.CurrentLevel);
 
-            safeTileArea = ParentObject.ReferencedComponentOfType<SafeTileArea>()?.gameObject;
-            skillBlockerAreas = ParentObject.ReferencedComponentOfType<SkillBlockerAreas>()?.gameObject;
+            safeTileArea = GameObject.GetComponentInChildren<SafeTileArea>()?.gameObject;
+            skillBlockerAreas = GameObject.GetComponentInChildren<SkillBlockerAreas>()?.gameObject;
             // No null check here: a level without a TilesParent fails at this line.
-            tilesParentObj = ParentObject.ReferencedComponentOfType<TilesParent>().gameObject;
+            tilesParentObj = GameObject.GetComponentInChildren<TilesParent>().gameObject;
 
             // A LevelData assigned earlier is kept; the lookup only fills an empty field.
             if (data == null)
             {
-                data = ParentObject.ReferencedComponentOfType<LevelData>();
+                data = GameObject.GetComponentInChildren<LevelData>();
             }
 
             var currCamera = State.GetCamera();
 
             // The level's own camera takes the current camera's pose before becoming the stage
             // camera, so the switch shows no jump.
-            var camera = ParentObject.gameObject.RecursiveFindComponentOfType<Camera>();
+            var camera = GameObject.GetComponentInChildren<Camera>();
             camera.transform.position = currCamera.transform.position;
             camera.transform.rotation = currCamera.transform.rotation;
             Stage.Instance.Camera = camera;
@@ -349,15 +349,15 @@ namespace Game.Scripts
             }
 
             var destructibleItems = new List<DestructibleItem>();
-            ParentObject.CallRecursiveComponentOfType<Tile>(component =>
+            GameObject.GetComponentsInChildren<Tile>(false).ForEach(component =>
             {
-                var destructibleItem = component.ReferencedComponentOfType<DestructibleItem>();
+                var destructibleItem = component.GetComponent<DestructibleItem>();
 
                 if (destructibleItem != null)
                 {
                     destructibleItems.Add(destructibleItem);
                 }
-            }, false);
+            });
 
             switch (topEndType)
             {
@@ -392,7 +392,7 @@ namespace Game.Scripts
         {
             var tileCollectionConditions = new List<TileCollectionCondition>();
 
-            var levelStageConditions = ParentObject.GetAllComponentsOfTypeInMyFamily<TileCollectionCondition>();
+            var levelStageConditions = GameObject.GetComponentsInChildren<TileCollectionCondition>();
 
             foreach (var tc in levelStageConditions)
             {
@@ -403,7 +403,7 @@ namespace Game.Scripts
             CorrectSkillRemaining((tileCondition) =>
             {
                 if (tileCondition.ConditionTag == TileType.skillCaptainController && tileCondition.Goal == 0)
-                    tileCondition.ParentObject.RemoveComponent(tileCondition);
+                    tileCondition.GameObject.RemoveComponent(tileCondition);
             });
 
             BoardTileConditions = new List<TileCollectionCondition>(tileCollectionConditions);
@@ -447,7 +447,7 @@ namespace Game.Scripts
                         // callback, after the TilesParent is moved under this level's object.
                         tileSpawner.SpawnStaticBoard(data, levelReady: () =>
                         {
-                            ParentObject.gameObject.RecursiveFindComponentOfType<TilesParent>().ParentObject = ParentObject;
+                            GameObject.GetComponentInChildren<TilesParent>().ParentObject = ParentObject;
 
                             CreateLevel();
                         });
@@ -459,12 +459,12 @@ namespace Game.Scripts
                         CreateLevel();
                     }
 
-                    tween = State.GetCamera().GetComponentOfTypeInMyFamily<ArrowMovementForMapScene>().TweenTo(ParentObject.gameObject.RecursiveFindComponentOfType<PanCameraPoint>().transform.position);
+                    tween = State.GetCamera().GetComponentOfTypeInMyFamily<ArrowMovementForMapScene>().TweenTo(GameObject.GetComponentInChildren<PanCameraPoint>().transform.position);
                 }
             }
             else
             {
-                var panCameraSizeComp = ParentObject.gameObject.RecursiveFindComponentOfType<PanCameraSize>();
+                var panCameraSizeComp = GameObject.GetComponentInChildren<PanCameraSize>();
                 State.GetCamera().Size = State.GetCamera().Size * panCameraSizeComp.GetSizeRatio();
 
                 if (data.BoardType == BoardType.NonFalling && IsCleared(allTiles.Select(t => t.SpawningPoint), x => x != null))
@@ -472,7 +472,7 @@ namespace Game.Scripts
                     CreateLevel();
                     // 255 / 2 is integer division and gives 127, so a height difference of 254
                     // yields an orthographic size of 2.
-                    tween = State.GetCamera().TweenOrthographicSize((panCameraSizeComp.transform.localPosition.y - ParentObject.gameObject.RecursiveFindComponentOfType<MapPopup>().transform.localPosition.y) / (255 / 2));
+                    tween = State.GetCamera().TweenOrthographicSize((panCameraSizeComp.transform.localPosition.y - GameObject.GetComponentInChildren<MapPopup>().transform.localPosition.y) / (255 / 2));
                 }
             }
             gameSettings = State.GetGameSettings();
@@ -496,12 +496,12 @@ namespace Game.Scripts
                 return;
 
             if (tilesParentObj == null)
-                tilesParentObj = ParentObject.ReferencedComponentOfType<TilesParent>().gameObject;
+                tilesParentObj = GameObject.GetComponentInChildren<TilesParent>().gameObject;
 
             tile.transform.SetParent(tilesParentObj.transform, !preserveWorldPosition);
 
             // add tile relations if destructible in weakspot
-            ParentObject.gameObject.RecursiveFindComponentsOfType<DestructibleItem>().ForEach(dCogweel =>
+            GameObject.GetComponentsInChildren<DestructibleItem>().ForEach(dCogweel =>
             {
                 dCogweel.RelationList.Add(tile.GameObject);
             });
@@ -581,12 +581,12 @@ namespace Game.Scripts
             if (replaceAttachment)
             {
                 // copy parent object
-                if (newTile.ParentObject != null) newTile.ParentObject.RemoveComponent(newTile);
+                if (newTile.GameObject != null) newTile.GameObject.RemoveComponent(newTile);
 
-                if (tileToReplace != null && tileToReplace.ParentObject != null)
+                if (tileToReplace != null && tileToReplace.GameObject != null)
                 {
-                    tileToReplace.ParentObject.RemoveComponent(tileToReplace);
-                    tileToReplace.ParentObject.InsertComponent(newTile);
+                    tileToReplace.GameObject.RemoveComponent(tileToReplace);
+                    tileToReplace.GameObject.AddComponent(newTile);
                 }
             }
 
@@ -615,7 +615,7 @@ namespace Game.Scripts
 
             // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
             // sorting layer.
-            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.ReferencedComponentOfType<DestructibleItem>() != null);
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.GetComponent<DestructibleItem>() != null);
 
             // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
             // layer.
@@ -627,7 +627,7 @@ namespace Game.Scripts
             {
                 orderInLayer = 0;
                 string sortingLayer = "Tiles";
-                var sortingLayerTag = tileToReplace?.ReferencedComponentOfType<SortingLayerTag>();
+                var sortingLayerTag = tileToReplace?.GetComponent<SortingLayerTag>();
                 if (HasSortingLayerTile(newTile, out var _, out var layerTagTiles) && layerTagTiles != null)
                 {
                     sortingLayer = layerTagTiles.GetActiveTag(sortingLayerTag);
@@ -652,12 +652,12 @@ namespace Game.Scripts
 
             // An old tile without its own SortingLayerTag loses its SortingLayerTagTiles
             // component.
-            if (tileToReplace != null && tileToReplace.ReferencedComponentOfType<SortingLayerTag>() == null)
+            if (tileToReplace != null && tileToReplace.GetComponent<SortingLayerTag>() == null)
             {
-                var sortingLayerTagTile = tileToReplace.ReferencedComponentOfType<SortingLayerTagTiles>();
+                var sortingLayerTagTile = tileToReplace.GetComponent<SortingLayerTagTiles>();
 
                 if (sortingLayerTagTile != null)
-                    sortingLayerTagTile.ParentObject.RemoveComponent(sortingLayerTagTile);
+                    sortingLayerTagTile.GameObject.RemoveComponent(sortingLayerTagTile);
             }
 
             if (levelBoundingBox == null)
@@ -754,7 +754,7 @@ namespace Game.Scripts
 
             firstTile.LogEventIfValidSource($"Started collecting cluster of size {cluster.Count}");
 
-            var firstCollectable = firstTile.ReferencedComponentOfType<Collectable>();
+            var firstCollectable = firstTile.GetComponent<Collectable>();
             var analyticsManager = State.GetAnalyticsManager();
 
             if ((firstCollectable != null) && (analyticsManager != null))
@@ -902,7 +902,7 @@ namespace Game.Scripts
 
         private void OnPowerupReplaced(Powerup powerup, Tile tile, ClusterProviderType providerType)
         {
-            var onPowerupReplaced = powerup.ReferencedComponentOfType<OnPowerupReplaced>();
+            var onPowerupReplaced = powerup.GetComponent<OnPowerupReplaced>();
 
             if (onPowerupReplaced == null || !onPowerupReplaced.Replaceable) return;
 
@@ -983,7 +983,7 @@ namespace Game.Scripts
         public void DisableBoard()
         {
             // Colliders are only disabled; this class does not enable them again.
-            ParentObject.GetAllComponentsOfType<TileCollider>().ForEach(col => col.enabled = false);
+            GameObject.GetComponentsInChildren<TileCollider>().ForEach(col => col.enabled = false);
         }
 
         public void FreezeBoard()
@@ -995,7 +995,7 @@ namespace Game.Scripts
             frozenBodies.Clear();
             frozenCatenaries.Clear();
 
-            ParentObject.GetAllComponentsOfTypeInMyFamily<RigidBody2D>(false).ForEach(rigidBody2D =>
+            GameObject.GetComponentsInChildren<RigidBody2D>(false).ForEach(rigidBody2D =>
             {
                 rigidBody2D.transform.ProcessChildrenWithFilter(child =>
                 {
@@ -1017,7 +1017,7 @@ namespace Game.Scripts
             });
 
             // Catenaries are recorded for the transform reset but are not put to sleep.
-            ParentObject.GetAllComponentsOfTypeInMyFamily<Catenary2D>().ForEach(catenary2D =>
+            GameObject.GetComponentsInChildren<Catenary2D>().ForEach(catenary2D =>
             {
                 catenary2D.transform.ProcessChildrenWithFilter(child =>
                 {

@@ -13,7 +13,7 @@ namespace Game.Scripts
         public override void OnStart()
         {
             // The ConditionHandler must be referenced; without it the subscription below fails.
-            conditionHandler = ParentObject.ReferencedComponentOfType<ConditionHandler>();
+            conditionHandler = GetComponent<ConditionHandler>();
 
             conditionHandler.ConditionFulfilled += ConditionHandler_ConditionFulfilled;
         }

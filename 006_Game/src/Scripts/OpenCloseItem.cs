@@ -84,7 +84,7 @@ namespace Game.Scripts
                 if (ContainedTile == null)
                 {
                     var currentLevel = Find.First<Level>();
-                    foreach (var tile in currentLevel.GetTiles())
+                    foreach (var tile in currentLevel.AllTiles)
                     {
                         if (tile.GetComponent<Attachment>() == this)
                         {

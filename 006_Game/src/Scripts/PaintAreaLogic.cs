@@ -65,7 +65,7 @@ namespace Game.Scripts
             {
                 // Only cluster tiles owning a DestructibleItem count; without an OuterBoardElement
                 // the board position falls back to Vector3.Zero.
-                var newSubject = tile?.Owner.GetComponent<DestructibleItem>();
+                var newSubject = tile?.GetComponent<DestructibleItem>();
                 if (newSubject != null)
                 {
                     var position = Tile.GetCursor(tile.Position);
@@ -119,7 +119,7 @@ namespace Game.Scripts
         private void AddAffectedArea(ref Dictionary<Tile, List<PaintAreaBase>> affectedPaintAreas, Tile affectingTile, PaintAreaBase paintArea)
         {
             var tilesCollidedWithArea = paintArea.Area.CollidingTiles()
-                .Where(tile => tile?.Owner.GetComponent<TileLightUp>() != null /*Filtering only the Tiles with TileLightUp component.*/
+                .Where(tile => tile?.GetComponent<TileLightUp>() != null /*Filtering only the Tiles with TileLightUp component.*/
                 && tile.Equals(affectingTile) == false
                 && paintArea.PaintsTile(tile));
 

@@ -21,7 +21,7 @@ namespace Game.Scripts
             base.OnStart();
 
             // Every particle system stop calls Stopped, so OnStopped can fire once per system.
-            particleSystems = this.Owner.Components.GetAll<ParticleSystemComponent>(true);
+            particleSystems = new List<ParticleSystemComponent>(this.GameObject.GetComponentsInChildren<ParticleSystemComponent>());
             particleSystems.ForEach(ps => { ps.OnStopped += Stopped; });
             runningParticleSystems = new List<ParticleSystemComponent>(particleSystems);
             // With no particle systems, Stopped runs immediately so listeners and DestroyOnStop
@@ -48,7 +48,7 @@ namespace Game.Scripts
             // disabled.
             if (DestroyOnStop)
             {
-                Scene.DestroyGameObject(GameObject);
+                GameObject.Destroy();
             }
             else
             {

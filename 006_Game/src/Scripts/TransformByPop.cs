@@ -63,7 +63,7 @@ namespace Game.Scripts
             // second pass.
             this.updating = true;
 
-            var allTiles = this.Level.GetAllTiles();
+            var allTiles = this.Level.AllTiles;
             foreach (var tile in allTiles)
             {
                 foreach (var canBePopped in tile.aspects.ofType_EF.orderedList_EG)

@@ -46,7 +46,7 @@ namespace Game.AI.Extractors
         {
             label = 1;
             this.action = action;
-            this.level = Level.CurrentLevel;
+            this.level = Game.Components.Find.First<Level>();
         }
 
         protected override string FeatureToString()

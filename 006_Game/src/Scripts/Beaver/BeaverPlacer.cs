@@ -52,14 +52,14 @@ namespace Game.Scripts.Beaver
             {
                 // Each placed beaver makes its stub fail this filter, so the loop advances.
                 // FirstOrDefault follows list order, not Number order.
-                var stub = Level.Current.Stubs.Where(x => x.Number > mapSign.GetComponent<Stub>().Number)
+                var stub = Game.Components.Find.First<Level>().Stubs.Where(x => x.Number > mapSign.GetComponent<Stub>().Number)
                     .FirstOrDefault(y => y.Tile.Attachments.Find(z=>z.GetComponent<Beaver>() != null)  == null && y.Tile != stub2.GetComponent<Stub>().Tile && y.Tile != stub3.GetComponent<Stub>().Tile && y.Tile != stub4.GetComponent<Stub>().Tile);
                 // No candidates are left above the sign, so the search wraps to the whole list and
                 // flips the sign stub's sprites.
                 if (stub == null)
                 {
                     mapSign.GetComponent<Stub>().AnimationActivator.SetupFlippedSprites();
-                    stub = Level.Current.Stubs.FirstOrDefault(x => x.Tile.Attachments.Find(y=>y.GetComponent<Beaver>() != null) == null && x != stub2.GetComponent<Stub>() && x != stub3.GetComponent<Stub>() && x != stub4.GetComponent<Stub>());
+                    stub = Game.Components.Find.First<Level>().Stubs.FirstOrDefault(x => x.Tile.Attachments.Find(y=>y.GetComponent<Beaver>() != null) == null && x != stub2.GetComponent<Stub>() && x != stub3.GetComponent<Stub>() && x != stub4.GetComponent<Stub>());
                     wrappedAround = true;
                 }
                 var beaver = stub.Tile.PlaceTemplate("Game/create_AND2_33_pool/Beaver.json", BoardLayer.Main)?.GetComponent<Beaver>();

@@ -53,8 +53,8 @@ namespace Game.Scripts.Critter
             // Ensure only reports the problem. Execution continues after a failed check.
             Ensure.Instance.IsNotNull(spawnerTile, "Tile is missing from gameObject");
             // Get Level
-            level = Level.instance;
-            // Level.instance must already exist when this component starts, or these subscriptions
+            level = Game.Components.Find.First<Level>();
+            // The level must already exist when this component starts, or these subscriptions
             // throw.
             level.OnLevelStarted += OnSpawnerStarted;
             level.OnLevelEnded += OnSpawnerEnded;

@@ -30,7 +30,7 @@ namespace Game.Scripts.Critter
             eventManager = gamelogic.EventManager;
             inputHandler = baseGameObject.ParentGameObject.GetComponent<InputHandler>();
 
-            critterSpawners = Level.GetComponentsInChildren<CritterSpawner>().ToList();
+            critterSpawners = Level.GameObject.GetComponentsInChildren<CritterSpawner>().ToList();
 
             // In a staged level spawners start only when a stage finishes, because the spawner
             // list is read again from the level at that point.
@@ -69,7 +69,7 @@ namespace Game.Scripts.Critter
         private void OnStageTransitionFinished(Stage obj)
         {
             // Rebuilt because the level's CritterSpawner children can differ after a stage change.
-            critterSpawners = Level.GetComponentsInChildren<CritterSpawner>().ToList();
+            critterSpawners = Level.GameObject.GetComponentsInChildren<CritterSpawner>().ToList();
             
             foreach (var critterSpawner in critterSpawners)
             {

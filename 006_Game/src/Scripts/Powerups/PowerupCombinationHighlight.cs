@@ -65,7 +65,7 @@ namespace Game.Scripts.Powerups
 
             // Only existing tiles that have a config and survive the current stage are clustered.
             // The first entry of the tile's type list is the value nodes are grouped by.
-            var clusters        = clusterizer.Clusterize(level.Tiles.Where(t =>
+            var clusters        = clusterizer.Clusterize(level.AllTiles.Where(t =>
                                     t != null &&
                                     stagedLevel.IsCurrentStageActive(t.StageSurvivalInfo) &&
                                     t.Config != null

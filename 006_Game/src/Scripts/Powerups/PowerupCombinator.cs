@@ -71,7 +71,7 @@ namespace Game.Scripts.Powerups
             level.GetLevelSize(out levelWidth, out levelHeight);
             var clusterizer        = new PrimitiveClusterizer(level.IsTileClusterable, levelWidth, levelHeight);
 
-            tiles                  = level.GetComponentsInChildren<Tile>();
+            tiles                  = level.GameObject.GetComponentsInChildren<Tile>();
             // Tiles with type code 18 join clustering even outside the active stage, so clusters
             // that contain one can be found and skipped below.
             var clusters           = clusterizer.Clusterize(tiles.Where(t => 

@@ -25,7 +25,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			base.OnSkillClusterActivated (cluster);
 
-			var tiles = Level.GetTiles ();
+			var tiles = Level.AllTiles;
 			tiles.ForEach (TryAddComponent);
 		}
 
