@@ -26,7 +26,7 @@ namespace Game.Scripts
 
         public override void OnStart()
         {
-            this.destructible = this.Parent.GetComponent(typeof(AnimChangingDestructibleItem)) as AnimChangingDestructibleItem;
+            this.destructible = this.GameObject.GetComponent(typeof(AnimChangingDestructibleItem)) as AnimChangingDestructibleItem;
             this.destructible.OnHealthReachedZero += this.OnDestructibleHealthReachedZero;
         }
 
@@ -40,7 +40,7 @@ namespace Game.Scripts
             // A disabled component ignores the health event.
             if (!this.enabled) return;
 
-            var world = this.Parent.World;
+            var world = this.GameObject.World;
 
             if (this.coroutine != null)
             {

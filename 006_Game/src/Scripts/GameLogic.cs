@@ -231,8 +231,8 @@ namespace Game.Scripts
 		public override void OnStart ()
 		{
 			level = Find.First<Level>();
-			Instance.AppMinimized += Instance_AppMinimized;
-			Instance.AppResumed	+= Instance_AppResumed;
+			GameApplication.Instance.AppMinimized += Instance_AppMinimized;
+			GameApplication.Instance.AppResumed	+= Instance_AppResumed;
 
 			// LevelLoaded runs only after the blackout is hidden and input has been waited for, so
 			// the flags and stage subscriptions are set up then, not at start.
@@ -267,8 +267,8 @@ namespace Game.Scripts
 		public override void OnStop ()
 		{
 			// Detached here to match the subscriptions made in OnStart.
-			Instance.AppMinimized -= Instance_AppMinimized;
-			Instance.AppResumed	-= Instance_AppResumed;
+			GameApplication.Instance.AppMinimized -= Instance_AppMinimized;
+			GameApplication.Instance.AppResumed	-= Instance_AppResumed;
 			Blackout.Instance.Show (false);
 		}
 		
@@ -298,7 +298,7 @@ namespace Game.Scripts
 			// condition sees it, so 20 left becomes 19 and MoveCounterCondition is updated with
 			// 19. The booster tally and OnMoveEnded follow.
 			if(IsLevelStarted && !IsLevelEnded) {
-				MoveCounter.Add(-1);
+				MoveCounter.Set(MoveCounter - 1);
 				MoveCounterCondition.Update(MoveCounter);
 				
 				TrackPowerUps();

@@ -16,6 +16,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
+using System.Reactive;
+using System.Reactive.Subjects;
 
 namespace Game.Scripts
 {
@@ -56,6 +58,8 @@ namespace Game.Scripts
         private AxisBox3? globalSafeArea;
         private InputHandler inputHandler;
         private InputBlockScope delayedCollectInputBlock;
+        private InputBlockScope loadingInputBlock;
+        private readonly AsyncSubject<Unit> whenInputAvailable = new AsyncSubject<Unit>();
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public TileSpawner TileSpawner
@@ -151,7 +155,12 @@ namespace Game.Scripts
         /// Max over int? skips nulls, so this is null when no available tile has a cluster; sizes
         /// 3, none and 5 give 5.
         /// </summary>
-        public int? LargestClusterToCollect => AvailableTiles.Select(GetCluster).Max(c => c?.Size);
+        public int? LargestClusterToCollect => AvailableTiles.Select(GetCluster).Max(c => c?.Count);
+
+        /// <summary>
+        /// The clusters a tap can collect now: the distinct clusters of the available tiles.
+        /// </summary>
+        public IEnumerable<Cluster> PossibleClusters => AvailableTiles.Select(GetCluster).Where(c => c != null).Distinct();
 
         /// <summary>
         /// True while any cluster is still waiting in clustersToCollect.
@@ -181,9 +190,9 @@ namespace Game.Scripts
         /// </summary>
         public List<Tile> TilesOnStageInSafeArea => AvailableTiles.ToList();
 
-        public IEnumerable<Tile> AvailableTiles => AllTiles.Where(t => !t.IsCollecting);
+        public IEnumerable<Tile> AvailableTiles => AllTiles.Where(t => !t.IsBeingCollected);
 
-        public IEnumerable<Tile> AvailableBalls => AvailableTiles.Where(t => t.Powerup == null);
+        public IEnumerable<Tile> AvailableBalls => AvailableTiles.Where(t => !t.IsPowerup);
 
         public IEnumerable<Tile> AvailableBallsForSkill =>
             AvailableBalls.Where(t => !(t.GetComponent<TileLifeCycleHandler>() is IFallingTile));
@@ -192,12 +201,26 @@ namespace Game.Scripts
         /// Tiles carrying a powerup or tagged as frozen items are never offered for replacement.
         /// </summary>
         public IEnumerable<Tile> ReplaceableBalls =>
-            AvailableTiles.Where(t => t.Powerup == null && t.GetTag() != Attachment.FrozenItemType);
+            AvailableTiles.Where(t => !t.IsPowerup && t.GetTag() != Attachment.FrozenItemType);
+
+        /// <summary>
+        /// Emits once the board is created and then completes, so a later subscriber still hears it.
+        /// </summary>
+        public IObservable<Unit> WhenInputAvailable => whenInputAvailable;
 
         /// <summary>
         /// Returns a default box until a global safe area is set.
         /// </summary>
         public AxisBox3 SafeArea => globalSafeArea ?? default(AxisBox3);
+
+        /// <summary>
+        /// The cluster the level's clusterizer holds for the tile, or null when it holds none.
+        /// </summary>
+        private Cluster GetCluster(Tile tile)
+        {
+            Clusterizer clusterizer = GetComponent<Clusterizer>();
+            return tile != null && clusterizer != null && clusterizer.AllClusters.TryGetValue(tile, out Cluster cluster) ? cluster : null;
+        }
         #endregion
  
         #region Level Creation and Transitions
@@ -207,6 +230,10 @@ namespace Game.Scripts
             // Stays null when the level has no StagedLevel; OnStart then runs the
             // transition handler itself.
             stagedLevel = GameObject.GetComponentInChildren<StagedLevel>();
+
+            // The board takes no taps until the game logic allows them, once the level is loaded.
+            inputHandler = Find.First<InputHandler>();
+            loadingInputBlock = new InputBlockScope(inputHandler);
 
             // This runs before any stage event can fire, because it loads data, the tiles parent
             // and the camera that OnStageTransitionFinished relies on.
@@ -288,6 +315,8 @@ namespace Game.Scripts
 
         public override void OnStop()
         {
+            AllowInput();
+
             if (stagedLevel != null)
             {
                 stagedLevel.OnStageTransitionComplete -= OnStageTransitionFinished;
@@ -382,6 +411,8 @@ namespace Game.Scripts
             // IsLoaded is set before onLevelLoaded runs, so its callback sees the level as loaded.
             isLoaded = true;
             onLevelLoaded?.Do();
+            whenInputAvailable.OnNext(Unit.Default);
+            whenInputAvailable.OnCompleted();
 
             // The environment loads in a coroutine after the board exists, so it does not delay
             // the loaded callback.
@@ -559,7 +590,7 @@ namespace Game.Scripts
 
             // Captured from the old tile before the new one takes its place.
             var spawningPoint = tileToReplace == null ? null : tileToReplace.SpawningPoint;
-            bool collecting = tileToReplace != null && tileToReplace.IsCollecting;
+            bool collecting = tileToReplace != null && tileToReplace.IsBeingCollected;
 
             UpdateTiles();
 
@@ -677,8 +708,8 @@ namespace Game.Scripts
             if (cluster == null || cluster.Collected)
                 return;
 
-            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
-            firstTile?.LogEventIfValidSource($"Collecting cluster of type {cluster.Type}. Size {cluster.Size}, Connector {tile.Connector}");
+            var firstTile = cluster.TilesInCluster.FirstOrDefault();
+            firstTile?.LogEventIfValidSource($"Collecting cluster of type {cluster.ProviderType}. Size {cluster.Count}, Connector {tile.Connector}");
 
             if (cluster.ClusterProviders.Count > 0)
             {
@@ -706,7 +737,7 @@ namespace Game.Scripts
             var delayedActivationPowerups = clusterProvider.Cluster.SortedTiles.Select(t => t.Powerup).Where(pw => pw is DelayedActivationPowerup).ToList();
             // Union removes duplicates, so a tile shared by two powerups' activation clusters is
             // discarded once.
-            var powerupsEmptyTiles = delayedActivationPowerups.Aggregate(new List<Tile>(), (current, powerup) => current.Union(powerup.ActivationCluster.Elements.OfType<Tile>().Except(clusterProvider.Cluster.SortedTiles)).ToList());
+            var powerupsEmptyTiles = delayedActivationPowerups.Aggregate(new List<Tile>(), (current, powerup) => current.Union(powerup.ActivationCluster.TilesInCluster.Except(clusterProvider.Cluster.SortedTiles)).ToList());
 
             if (delayedActivationPowerups.Count > 0)
             {
@@ -719,7 +750,7 @@ namespace Game.Scripts
                     // The handler is added on every collection of a cluster that holds the
                     // powerup.
                     powerup.OnDelayedActivation += OnPowerupTileDelayedActivation;
-                    tilesToSkip.AddRange(powerup.ActivationCluster.Elements.OfType<Tile>());
+                    tilesToSkip.AddRange(powerup.ActivationCluster.TilesInCluster);
                 }
 
                 foreach (var powerupsEmptyTile in powerupsEmptyTiles)
@@ -748,7 +779,7 @@ namespace Game.Scripts
 
         public void CollectCluster(Cluster cluster, bool triggerTimedPowerupCollection = false)
         {
-            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
+            var firstTile = cluster.TilesInCluster.FirstOrDefault();
             if (firstTile == null)
                 return;
 
@@ -774,12 +805,11 @@ namespace Game.Scripts
 
             if (triggerTimedPowerupCollection && Tutorial.ExpectsCollectingTimedPowerup(cluster))
             {
-                if (cluster.Elements.Any(e => e is Tile t && t.Powerup is TimedPowerup))
+                if (cluster.TilesInCluster.Any(t => t.Powerup is TimedPowerup))
                     Tutorial.TriggerSignal(TutorialGlobals.Signals.TimedPowerupCollected);
             }
 
-            InputBlockScope inputBlock =
-                InputSystem.BlockInput(InputGroup.ALL, () => Tutorial.IsInProgressAndAffectsInput);
+            InputBlockScope inputBlock = new InputBlockScope(inputHandler);
 
             // Dictionary.Add throws if this cluster already holds an input block.
             collectInputBlocks.Add(cluster, inputBlock);
@@ -920,7 +950,7 @@ namespace Game.Scripts
             if (newTile == null) return;
 
             // A tile outside any cluster records a match count of 0.
-            newTile.tileReplaceMatchCount = (tile.Cluster != null) ? tile.Cluster.Size : 0;
+            newTile.tileReplaceMatchCount = GetCluster(tile)?.Count ?? 0;
 
             ReplaceTile(newTile, tile);
 
@@ -1047,6 +1077,15 @@ namespace Game.Scripts
         #endregion
 
         #region Get set
+
+        /// <summary>
+        /// Lifts the block the level holds on its input while it loads; a second call does nothing.
+        /// </summary>
+        public void AllowInput()
+        {
+            loadingInputBlock?.Dispose();
+            loadingInputBlock = null;
+        }
 
         /// <summary>
         /// Runs once after CreateLevel finishes, so it must be set before the level is created.

@@ -30,7 +30,7 @@ namespace Game.Scripts
             // is no parent tile, this throws.
             if (TileLightUp == null)
             {
-                TileLightUp = ParentTile.AddComponent<TileLightUp>();
+                TileLightUp = ParentTile.GameObject.AddComponent<TileLightUp>();
             }
             
             TileLightUp.Enable();
@@ -189,13 +189,13 @@ namespace Game.Scripts
         {
             // The clone has no collider, mesh renderer or gizmo renderer of its own.
             var collider = containedTile.GameObject.GetComponent<MeshCollider2D>();
-            if (collider != null) containedTile.RemoveComponent<MeshCollider2D>();
+            if (collider != null) containedTile.GameObject.RemoveComponent<MeshCollider2D>();
             
             var renderer = containedTile.GameObject.GetComponent<MeshRenderer2D>();
-            if(renderer != null) containedTile.RemoveComponent<MeshRenderer2D>();
+            if(renderer != null) containedTile.GameObject.RemoveComponent<MeshRenderer2D>();
             
             var gizmosRenderer = containedTile.GameObject.GetComponent<TileGizmosRenderer>();
-            if(gizmosRenderer != null) containedTile.RemoveComponent<TileGizmosRenderer>();
+            if(gizmosRenderer != null) containedTile.GameObject.RemoveComponent<TileGizmosRenderer>();
         }
     };
 }

@@ -50,7 +50,7 @@ namespace Game.Characters.Animators
 				}, base.OnAttackEnd);
 			});
 			meleeAttackMotion.ElasticSpeed = 2.4f;
-			meleeAttackMotion.Origin = targetTile.WorldPosition;
+			meleeAttackMotion.Origin = targetTile.GameObject.WorldPosition;
 			meleeAttackMotion.WorldPositionOffset = hitWorldPositionOffset;
 			meleeAttackMotion.Start();
 		}

@@ -470,7 +470,7 @@ namespace Game.Characters.Animators
 
         public virtual void StartFlyerFX(Tile targetTile, Action OnClipEnd = null, Action<GameObject> flyerModifier = null)
         {
-            Vector3 endWorldPosition = targetTile.WorldPosition;
+            Vector3 endWorldPosition = targetTile.GameObject.WorldPosition;
             // The character turns toward the tile even when flyers are off. In that case OnClipEnd
             // runs at once.
             this.Animator.OverrideRotation = Quaternion.LookRotation(endWorldPosition - this.GameObject.SceneNode.WorldPosition);
@@ -549,7 +549,7 @@ namespace Game.Characters.Animators
 
         public virtual void StartImpactFX(Tile targetTile, Action OnClipEnd = null)
         {
-            Vector3 endWorldPosition = targetTile.WorldPosition;
+            Vector3 endWorldPosition = targetTile.GameObject.WorldPosition;
             StartImpactFX(endWorldPosition, OnClipEnd);
         }
 

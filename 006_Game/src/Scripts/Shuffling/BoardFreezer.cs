@@ -66,7 +66,7 @@ namespace Game.Scripts.Shuffling
         /// </summary>
         private void OnTileAdded(Tile tile)
         {
-            tile.GetComponents<RigidBody2D>().ForEach(Freeze);
+            new List<RigidBody2D>(tile.GameObject.GetComponents<RigidBody2D>()).ForEach(Freeze);
         }
 
         private void Freeze(RigidBody2D rigidBody2D)

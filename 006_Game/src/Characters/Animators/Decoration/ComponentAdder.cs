@@ -41,7 +41,7 @@ namespace Game.Characters.Animators.Decoration
 			{
 				// Created through Game first, then attached to the tile.
 				var component = Game.AddComponent<TCommponent> ();
-				tile.AddComponent (component);
+				tile.GameObject.AddComponent (component);
 			}
 		}
 
