@@ -321,14 +321,14 @@ namespace Game.BoardEffects
             {
                 // After a tile's delay runs out, it gets a fresh impulse every frame, not a single
                 // one.
-                List<Tile> tilesWithoutDelay = effector.AffectedTilesAndDelays.Where(pair => pair.Value <= 0).Select(pair => pair.Key).Where(tile => tile.Alive).ToList();
+                List<Tile> tilesWithoutDelay = effector.AffectedTilesAndDelays.Where(pair => pair.Value <= 0).Select(pair => pair.Key).Where(tile => !tile.Destroyed).ToList();
                 foreach (Tile tile in tilesWithoutDelay)
                 {
                     // Note that if the collected cluster got destroyed for whatever reason
                     // (e.g. its elemental powerup exloded), then the effector's position (and in turn, force)
                     // will not be updated further, however, the cluster will continue to propagate with the last applied
                     // force it had before destruction.
-                    if (tile.Alive)
+                    if (!tile.Destroyed)
                     {
                         float force = GetTileEffectorForce(tile, effector);
                         // The direction points from the effector's position, captured at

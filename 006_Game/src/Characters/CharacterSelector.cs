@@ -217,13 +217,13 @@ namespace Game.Characters
     {
       if (characterTransitionRoutine != null)
       {
-        characterTransitionRoutine.StopImmediately();
+        characterTransitionRoutine.Cancel();
         characterTransitionRoutine = null;
       }
 
       if (cameraTransitionRoutine != null)
       {
-        cameraTransitionRoutine.StopImmediately();
+        cameraTransitionRoutine.Cancel();
         cameraTransitionRoutine = null;
       }
     }

@@ -5,5 +5,9 @@ namespace Game.Scripts
     /// </summary>
     public interface ICollectable
     {
+        /// <summary>
+        /// A component of the collectable's object (every collectable is a component).
+        /// </summary>
+        T GetComponent<T>() where T : class;
     }
 }

@@ -10,7 +10,7 @@ using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Util.Extensions;
+using static Ixtarex.Util.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -410,7 +410,7 @@ namespace Game.Scripts
 
             // IsLoaded is set before onLevelLoaded runs, so its callback sees the level as loaded.
             isLoaded = true;
-            onLevelLoaded?.Do();
+            onLevelLoaded?.Invoke();
             whenInputAvailable.OnNext(Unit.Default);
             whenInputAvailable.OnCompleted();
 

@@ -97,7 +97,7 @@ namespace Game.Scripts
         {
             if (magneticCoroutine != null)
             {
-                magneticCoroutine.Stop();
+                magneticCoroutine.Cancel();
                 magneticCoroutine = null;
             }
             joints.ForEach(j => Destroy(j.GameObject));
@@ -172,7 +172,7 @@ namespace Game.Scripts
             containedTiles.Clear();
             if (magneticCoroutine != null)
             {
-                magneticCoroutine.Stop();
+                magneticCoroutine.Cancel();
                 magneticCoroutine = null;
             }
             joints.ForEach(j => Destroy(j.GameObject));

@@ -6,7 +6,6 @@ using Game.BoardEffects;
 using Game.Components;
 using Game.Scripts.BoardElements;
 using Game.Scripts.Events;
-using Game.Scripts.SharedClasses;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -209,6 +208,11 @@ namespace Game.Scripts
 
         public bool GeneratedByDiscoBall { get; internal set; }
 
+        /// <summary>
+        /// The spawning point the tile belongs to; a replacing tile takes over the replaced one's.
+        /// </summary>
+        public Spawning.SpawningPoint SpawningPoint { get; set; }
+
         private RigidBody2D rigidBody;
         
         private Collider2D collider;
@@ -344,7 +348,7 @@ namespace Game.Scripts
             if (this.coroutine != null)
             {
                 // The running coroutine is stopped so it cannot act on the tile after it stops.
-                this.CachedMonoBehaviour.StopCoroutine(this.coroutine);
+                this.coroutine.Cancel();
             }
 
             this.coroutine = null;
@@ -533,6 +537,14 @@ namespace Game.Scripts
             }
         }
         
+        /// <summary>
+        /// False once the tile is being collected, so a tile is collected only once.
+        /// </summary>
+        public bool CanBeCollected()
+        {
+            return !this.IsBeingCollected;
+        }
+
         public void OnPointerDown()
         {
             // Pointer down raises OnBeingCollected directly, without the CanBeCollected guard or
@@ -660,8 +672,8 @@ namespace Game.Scripts
         {
             if (this.RigidBody != null)
             {
-                this.RigidBody.IsKinematic = false;
-                this.RigidBody.SetLinearVelocity(new Vector2(0, 0));
+                this.RigidBody.BodyType = RigidBodyType2D.Dynamic;
+                this.RigidBody.LinearVelocity = new Vector2(0, 0);
             }
         }
         
@@ -679,7 +691,7 @@ namespace Game.Scripts
                     MeshComponent mesh = this.visuals[i]?.GetComponent<MeshComponent>();
                     
                     if (mesh != null)
-                        mesh.IsEnabled = false;
+                        mesh.Enabled = false;
                 }
                 return;
             }
@@ -691,7 +703,7 @@ namespace Game.Scripts
                 
                 if (mesh != null)
                 {
-                    mesh.IsEnabled = false;
+                    mesh.Enabled = false;
                     // With a container, only the first child that has a MeshComponent is disabled,
                     // and later meshes stay enabled.
                     break;
@@ -760,10 +772,10 @@ namespace Game.Scripts
                 // The container is hidden rather than removed, and the new object takes its local
                 // position so it sits where the old meshes were. Without a container the object is
                 // neither reparented nor added to visuals.
-                this.meshesContainer.Visible = false;
+                this.meshesContainer.SetActive(false);
                 itemToShow.Transform.SetParent(this.GameObject.Transform, false);
                 itemToShow.LocalPosition = Vector3.zero + this.meshesContainer.LocalPosition;
-                itemToShow.Visible = true;
+                itemToShow.SetActive(true);
                 // Set up this new mesh so that it fits the position of the ones we are dropping
                 this.visuals.Clear();
                 
@@ -772,7 +784,7 @@ namespace Game.Scripts
                 this.visuals.Add(itemToShow);
             }
 
-            itemToShow.Visible = true;
+            itemToShow.SetActive(true);
             
             // Change the view color to be the same as before
             if (this.baseColor != null)
@@ -800,7 +812,7 @@ namespace Game.Scripts
             {
                 // Skips this tile itself if it appears in the other tile's list, so it never
                 // becomes its own attachment.
-                if (x != this)
+                if ((Component)x != this)
                 {
                     x.transform.SetParent(this.transform, false);
                     x.SetHolder(this.GameObject);
@@ -842,7 +854,7 @@ namespace Game.Scripts
             
             // RigidBody and the collider are used here without a null check, so a tile reaching
             // this point must have both. ResetRigidBody below is the only null-safe step.
-            this.RigidBody.IsKinematic = false;
+            this.RigidBody.BodyType = RigidBodyType2D.Dynamic;
             this.PerformWithAttachments((target, _) =>
             {
                 // Each attachment is collected with 0f and the given cluster provider passed
@@ -917,7 +929,7 @@ namespace Game.Scripts
                 ProcessingHelper.ProduceCollect(this, this.GetFastValue<int>(ConstantsFast.TokenCollectValues, ConstantsFast.StorageIndex), NetworkManager.anySeeker);
             }
 
-            this.RigidBody.IsKinematic = false;
+            this.RigidBody.BodyType = RigidBodyType2D.Dynamic;
             this.PerformWithAttachments((target, _) => {
                 target.Collect(CollectType.Collect);
             });

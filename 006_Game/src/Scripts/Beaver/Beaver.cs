@@ -107,7 +107,7 @@ namespace Game.Scripts.Beaver
 
             // This is appended after both moves, so the obstacle check happens on arrival.
             jumpCoroutine.AppendAction(() => TryDestroyObstacle(nextStub.Tile));
-            await jumpCoroutine;
+            await jumpCoroutine.Task;
         }
 
         #endregion
@@ -119,7 +119,7 @@ namespace Game.Scripts.Beaver
         /// </summary>
         private void KillBeaver(Tile removableStubTile = null)
         {
-            jumpCoroutine?.StopCoroutine();
+            jumpCoroutine?.Cancel();
 
             if (removableStubTile != null)
             {
