@@ -97,7 +97,7 @@ namespace Game.Components
 			fog.OnActivate += SetActiveFog;
 			fog.OnDeactivate += RemoveActiveFog;
 			fog.OnDestroy += RemoveActiveFog;
-			fog.OnPropertiesChanged += OnFogPropertyChanged;
+			fog.PropertyChanged += OnFogPropertyChanged;
 		}
 
 		private void UnsubscribeFogEvents(Fog fog)
@@ -105,7 +105,7 @@ namespace Game.Components
 			fog.OnActivate -= SetActiveFog;
 			fog.OnDeactivate -= RemoveActiveFog;
 			fog.OnDestroy -= RemoveActiveFog;
-			fog.OnPropertiesChanged -= OnFogPropertyChanged;
+			fog.PropertyChanged -= OnFogPropertyChanged;
 		}
 
 		private void SetActiveFog(Fog fog)
@@ -146,11 +146,11 @@ namespace Game.Components
 			}
 			else
 			{
-				this.UpdateNearDistance(activeFog.FogNearDistance);
-				this.UpdateFarDistance(activeFog.FogFarDistance);
-				this.UpdateNearColor(activeFog.FogNearColor);
-				this.UpdateFarColor(activeFog.FogFarColor);
-				this.UpdateIntensity(activeFog.FogIntensity);
+				this.UpdateNearDistance(activeFog.NearDistance);
+				this.UpdateFarDistance(activeFog.FarDistance);
+				this.UpdateNearColor(activeFog.NearColor);
+				this.UpdateFarColor(activeFog.FarColor);
+				this.UpdateIntensity(activeFog.Intensity);
 			}
 		}
 

@@ -11,31 +11,37 @@ namespace Game.Scripts
         private Color farColor;
         private float intensity;
 
+        // Each setter tells the property's listeners (the fog manager) of the change.
         public float NearDistance
         {
-            set => nearDistance = value;
+            get => nearDistance;
+            set { nearDistance = value; Notify(value); }
         }
 
         public float FarDistance
         {
-            set => farDistance = value;
+            get => farDistance;
+            set { farDistance = value; Notify(value); }
         }
 
         public Color NearColor
         {
+            get => nearColor;
             // Stores a new Color built from the incoming channels.
-            set => nearColor = new Color(value.r, value.g, value.b, value.a );
+            set { nearColor = new Color(value.r, value.g, value.b, value.a ); Notify(value); }
         }
 
         public Color FarColor
         {
-            set => farColor = new Color(value.r, value.g, value.b, value.a );
+            get => farColor;
+            set { farColor = new Color(value.r, value.g, value.b, value.a ); Notify(value); }
         }
 
         public float Intensity
         {
+            get => intensity;
             // Intensity is given as a percentage: 50 becomes 0.5.
-            set => intensity = value / 100;
+            set { intensity = value / 100; Notify(value); }
         }
     }
 }

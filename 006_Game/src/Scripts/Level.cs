@@ -204,6 +204,11 @@ namespace Game.Scripts
             AvailableTiles.Where(t => !t.IsPowerup && t.GetTag() != Attachment.FrozenItemType);
 
         /// <summary>
+        /// Raised when a cluster's collection has ended.
+        /// </summary>
+        public event Action<Cluster> OnClusterCollected;
+
+        /// <summary>
         /// Emits once the board is created and then completes, so a later subscriber still hears it.
         /// </summary>
         public IObservable<Unit> WhenInputAvailable => whenInputAvailable;
@@ -983,7 +988,10 @@ namespace Game.Scripts
         private void CheckIfClusterCollected(Cluster clusterCollected)
         {
             if (clusterCollected.Collected)
+            {
                 clustersToCollect.Remove(clusterCollected);
+                OnClusterCollected?.Invoke(clusterCollected);
+            }
 
             // The board change fires only when no cluster is left to collect.
             if (!clustersToCollect.Any())

@@ -163,7 +163,7 @@ namespace Game.Scripts
         /// </summary>
         public override void OnBeingShuffled(Tile to)
         {
-            int layer = this.Owner.Layer;
+            int layer = this.GameObject.Layer;
             if (layer == DrawingOrder.BOARD_FRONT_2 || layer == DrawingOrder.BOARD_FRONT_3)
             {
                 this.takenByShuffle = true;

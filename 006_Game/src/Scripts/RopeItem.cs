@@ -61,7 +61,7 @@ namespace Game.Scripts
 
         private float InPositionZ => InPosition.z;
         
-        private Level Level => Find.First<GameLogic>().GetLevelLayer<Level>();
+        private Level Level => Find.First<GameLogic>().Level;
         
         private Destructible.DestructibleItem destructible;
 

@@ -26,7 +26,7 @@ namespace Game.Scripts
 
         private Dictionary<string, string> Tags { get; }
 
-        private Level Level { get; }
+        private Level Level => Game.Components.Find.First<Level>();
 
         private bool updating;
 
@@ -35,13 +35,13 @@ namespace Game.Scripts
         {
             // Subscribed here and removed in OnStop, so a stopped component no longer reacts to
             // collected clusters.
-            this.ClusterCollectedEvent += this.ClusterCollected;
+            this.Level.OnClusterCollected += this.ClusterCollected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
-            this.ClusterCollectedEvent -= this.ClusterCollected;
+            this.Level.OnClusterCollected -= this.ClusterCollected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

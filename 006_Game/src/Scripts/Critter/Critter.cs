@@ -315,7 +315,7 @@ namespace Game.Scripts.Critter
         {
             // The handler removes itself before anything else, so it runs once per subscription
             // whether or not a jump happens.
-            gamelogic.MoveEnded -= OnMoveEnded;
+            gamelogic.OnMoveEnded -= OnMoveEnded;
             // If no next move exists or the tile is rejected, delayedJump stays set.
             if (!delayedJump) return;
             if (gamelogic.TryGetNextMove(out var move))
