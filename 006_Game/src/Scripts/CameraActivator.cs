@@ -8,14 +8,16 @@ namespace Game.Scripts {
     [ComponentProperty("Camera")] public CameraComponent Camera { set; private get; }
 
     CameraComponent originalCamera;
+
+    Level Level => Game.Components.Find.First<Level>();
     
     /// <summary>
     /// The replaced camera is remembered so that OnStop can restore it. OnStop relies on OnStart
     /// having run first.
     /// </summary>
     public override void OnStart() {
-      Level.MainCamera.EnabledComponent = false;
-      Camera.EnabledComponent = true;
+      Level.MainCamera.Enabled = false;
+      Camera.Enabled = true;
 
       originalCamera = Level.MainCamera;
       Level.MainCamera = Camera;
@@ -26,8 +28,8 @@ namespace Game.Scripts {
 
     public override void OnStop() {
       Level.MainCamera = originalCamera;
-      originalCamera.EnabledComponent = true;
-      Camera.EnabledComponent = false;
+      originalCamera.Enabled = true;
+      Camera.Enabled = false;
 
       background.CameraManager.DisableCameraWithTouchInput = false;
     }

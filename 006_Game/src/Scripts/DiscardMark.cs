@@ -14,14 +14,14 @@ namespace Game.Scripts
 
         public override void OnStart()
         {
-            var stage = this.GameObject.GetParent(typeof(Stage)) as Stage;
+            var stage = this.GameObject.GetComponentInParent<Stage>();
             this.cinematic = stage.GetChild("Cinematic_YOURSELF_ULTIMATE_DISCARD_MARK") as CinematicComponent;
             this.cinematic.OnCinematicStop += this.Cinematic_CinematicStop;
         }
 
         private void Cinematic_CinematicStop(object sender, System.EventArgs args)
         {
-            var stage = this.GameObject.GetParent(typeof(Stage)) as Stage;
+            var stage = this.GameObject.GetComponentInParent<Stage>();
             // With no recorded stage name, the stop does nothing.
             if (!string.IsNullOrEmpty(Game.Scripts.Pause.PauseComponent.lastLoadedStageName))
             {

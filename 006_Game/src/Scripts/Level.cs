@@ -204,6 +204,11 @@ namespace Game.Scripts
             AvailableTiles.Where(t => !t.IsPowerup && t.GetTag() != Attachment.FrozenItemType);
 
         /// <summary>
+        /// The camera that shows the board: the level's own, until a camera activator swaps it.
+        /// </summary>
+        public CameraComponent MainCamera { get; set; }
+
+        /// <summary>
         /// Raised when a cluster's collection has ended.
         /// </summary>
         public event Action<Cluster> OnClusterCollected;
@@ -356,9 +361,10 @@ namespace Game.Scripts
 
             // The level's own camera takes the current camera's pose before becoming the stage
             // camera, so the switch shows no jump.
-            var camera = GameObject.GetComponentInChildren<Camera>();
+            var camera = GameObject.GetComponentInChildren<CameraComponent>();
             camera.transform.position = currCamera.transform.position;
             camera.transform.rotation = currCamera.transform.rotation;
+            MainCamera = camera;
             Stage.Instance.Camera = camera;
         }
 

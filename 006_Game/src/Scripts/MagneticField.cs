@@ -230,18 +230,18 @@ namespace Game.Scripts
                         {
                             var joint = tile.Slot.Agent.AddComponent<SpringJoint2D>();
                             joint.CollideConnected = JointEnableCollision;
-                            joint.ConnectedRigidbody = Slot.Agent.GetComponent<Rigidbody2D>();
+                            joint.ConnectedRigidbody = Slot.Agent.GetComponent<RigidBody2D>();
                             joint.Distance = JointDistance;
                             joint.DampingRatio = JointDampingRatio;
                             joint.Frequency = JointFrequency;
                             joint.Enabled = true;
                             joints.Add(joint);
                             var newTile = Instantiate(tile);
-                            newTile.Slot.Agent.GetComponent<Rigidbody2D>().Simulated = false;
+                            newTile.Slot.Agent.GetComponent<RigidBody2D>().Simulated = false;
                             var ff = tile.Slot.Agent.AddComponent<FinalForce>();
                             ff.AbsoluteTimer = 0.5f;
 
-                            Tweening.TweenPosition(t.Slot.Agent.GetComponent<Rigidbody2D>(), new Vector3(Slot.Agent.GetComponent<Rigidbody2D>().Position), 1, TimeFunction.EaseOut, 1, null, true);
+                            Tweening.TweenPosition(t.Slot.Agent.GetComponent<RigidBody2D>(), new Vector3(Slot.Agent.GetComponent<RigidBody2D>().Position), 1, TimeFunction.EaseOut, 1, null, true);
                             HandleDelayedTileFreeze(tile);
                         });
                     }
@@ -271,7 +271,7 @@ namespace Game.Scripts
             if (this == null)
                 return;
 
-            Rigidbody2D objRB = tile.Slot.Agent.GetComponent<Rigidbody2D>();
+            RigidBody2D objRB = tile.Slot.Agent.GetComponent<RigidBody2D>();
             if(objRB == null)
                 return;
             
@@ -287,7 +287,7 @@ namespace Game.Scripts
                         {
                             // Only joints connected to this field's body are disabled, so springs
                             // to other fields stay active.
-                            if (j.ConnectedRigidbody == Slot.Agent.GetComponent<Rigidbody2D>())
+                            if (j.ConnectedRigidbody == Slot.Agent.GetComponent<RigidBody2D>())
                                 j.Enabled = false;
                         }
                         foreach (FinalForce f in tile.Slot.Agent.GetComponents<FinalForce>())

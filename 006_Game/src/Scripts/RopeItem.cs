@@ -103,7 +103,7 @@ namespace Game.Scripts
 
         private void SetParentTile()
         {
-            var level = GetSingleton<LevelManager>().GetCurrentLevel();
+            var level = Game.Components.Find.First<Level>();
             var elementOnPos = level.Board.GetTile(GridPosition);
             
             // The parent is set only when the board tile at this cell lists this component.
@@ -178,7 +178,7 @@ namespace Game.Scripts
             containedGameObject.Copy(ParentTileGameObject, true);
             // Depth, grid cell and the new-level flag are set after the copy, so these values
             // apply whatever Copy carried over.
-            containedGameObject.Position = new Vector3(containedGameObject.Position.x, containedGameObject.Position.y, InPosition.z);
+            containedGameObject.WorldPosition = new Vector3(containedGameObject.WorldPosition.x, containedGameObject.WorldPosition.y, InPosition.z);
             containedGameObject.GridPosition = new Vector2(ParentTile.GridPosition.x, ParentTile.GridPosition.y);
             containedGameObject.OnNewLevel = true;
         }

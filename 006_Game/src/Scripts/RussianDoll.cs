@@ -69,7 +69,7 @@ namespace Game.Scripts
         {
             // Num from the item data overwrites any count given through NumOfSpawn.
             numOfSpawn = itemToSpawnData.Num;
-            level = Game.Components.Find.First<LevelManager>().GetCurrentLevel();
+            level = Game.Components.Find.First<Level>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -26,7 +26,7 @@ namespace Game.Scripts
         /// These properties are resolved on every access, so they always follow the current level
         /// and singletons.
         /// </summary>
-        private Level Level => Find.First<LevelManager>().GetCurrentLevel();
+        private Level Level => Find.First<Level>();
 
         private Game.Scripts.Stages.StagedLevel StagedLevel => Find.First<Game.Scripts.Stages.StagedLevel>();
 
