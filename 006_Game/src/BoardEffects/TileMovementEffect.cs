@@ -260,13 +260,13 @@ namespace Game.BoardEffects
         public void AddExplosionEffector(Cluster collectedCluster, bool activateOnTileCollection)
         {
             // A cluster without an original tile adds nothing.
-            if (collectedCluster.OriginalTile != null)
+            if (collectedCluster.FirstTile != null)
             {
-                ForceEffector effector = new ForceEffector(collectedCluster.OriginalTile);
+                ForceEffector effector = new ForceEffector(collectedCluster.FirstTile);
                 effector.EffectLengthInSec = effectLength * 2;
                 // The constructor already keys the original tile at delay 0. The indexer
                 // overwrites rather than adds, so duplicates cannot throw.
-                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(collectedCluster.Tiles))
+                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(collectedCluster.TilesInCluster.ToList()))
                 {
                     effector.AffectedTilesAndDelays[pair.Key] = pair.Value;
                 }
@@ -275,7 +275,7 @@ namespace Game.BoardEffects
                 effector.ForceMultiplier = collectedCluster.CollectionType == ClusterCollectionType.Rocket ? RocketClusterForceMultiplier : 1;
                 effector.ActivateOnTileCollection = activateOnTileCollection;
 
-                AddExplosionEffector(effector, collectedCluster.OriginalTile.IsBombOrUltraBomb() ? BombForceMultiplier : (float?)null);
+                AddExplosionEffector(effector, collectedCluster.FirstTile.IsBombOrUltraBomb() ? BombForceMultiplier : (float?)null);
             }
         }
 
@@ -427,11 +427,11 @@ namespace Game.BoardEffects
         {
             // Handler for ClusterCollectedByExplosion. It uses a fixed 1.2 multiplier and passes
             // null, so bombs get no BombForceMultiplier here.
-            if (clustData.OriginalTile != null)
+            if (clustData.FirstTile != null)
             {
-                ForceEffector effector = new ForceEffector(clustData.OriginalTile);
+                ForceEffector effector = new ForceEffector(clustData.FirstTile);
                 effector.EffectLengthInSec = effectLength * 2;
-                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(clustData.Tiles))
+                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(clustData.TilesInCluster.ToList()))
                 {
                     effector.AffectedTilesAndDelays[pair.Key] = pair.Value;
                 }

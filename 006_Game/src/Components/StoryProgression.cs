@@ -80,15 +80,15 @@ namespace Game.Components {
 		private void StartListenEventManager() {
 			if (this.EventManager == null) return;
 
-			this.EventManager.EnterMainMenu += this.OnEnterMainMenu;
-			this.EventManager.NarrativeFinished += this.OnNarrativeFinished;
+			this.EventManager.OnEnterMainMenu += this.OnEnterMainMenu;
+			this.EventManager.OnNarrativeFinished += this.OnNarrativeFinished;
 		}
 
 		private void StopListenEventManager() {
 			if (this.EventManager == null) return;
 
-			this.EventManager.EnterMainMenu -= this.OnEnterMainMenu;
-			this.EventManager.NarrativeFinished -= this.OnNarrativeFinished;
+			this.EventManager.OnEnterMainMenu -= this.OnEnterMainMenu;
+			this.EventManager.OnNarrativeFinished -= this.OnNarrativeFinished;
 		}
 
 		private void OnEnterMainMenu(EnterMainMenuEventArgs obj) {

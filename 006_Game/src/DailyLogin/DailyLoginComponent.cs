@@ -32,12 +32,12 @@ namespace Game.DailyLogin
         public override void OnStart()
         {
             eventManager = EventManager.Instance;
-            eventManager.EnterMainMenu += EnteredMainMenu;
+            eventManager.OnEnterMainMenu += EnteredMainMenu;
         }
 
         public override void OnStop()
         {
-            eventManager.EnterMainMenu -= EnteredMainMenu;
+            eventManager.OnEnterMainMenu -= EnteredMainMenu;
         }
         
         private void EnteredMainMenu(EnterMainMenuEventArgs args)

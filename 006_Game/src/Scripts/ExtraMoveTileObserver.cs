@@ -91,7 +91,7 @@ namespace Game.Scripts
             // No existing OpenCloseItem is looked up; only one added later as a child component is
             // picked up.
             extraMoveTile.GameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
-            eventManager.OnMoving += EventManager_OnMoving;
+            eventManager.OnMoved += EventManager_OnMoving;
             gameLogic.OnMoveEnded += GameLogic_OnMoveEnded;
             tile.OnBeingCollected += Tile_OnBeingCollected;
             destructibleItem.BeforeHit += TextureChanger_OnBeforeHit;
@@ -109,7 +109,7 @@ namespace Game.Scripts
             }
 
             extraMoveTile.GameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
-            eventManager.OnMoving -= EventManager_OnMoving;
+            eventManager.OnMoved -= EventManager_OnMoving;
             gameLogic.OnMoveEnded -= GameLogic_OnMoveEnded;
             tile.OnBeingCollected -= Tile_OnBeingCollected;
             destructibleItem.BeforeHit -= TextureChanger_OnBeforeHit;

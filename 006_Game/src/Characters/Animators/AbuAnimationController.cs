@@ -33,9 +33,9 @@ namespace Game.Characters.Animators
 			base.OnSkillClusterActivated(cluster);
 			// LastCluster is set only while the first tile still has a game object; the base call
 			// runs either way.
-			if (((Tile)cluster.First()).GameObject)
+			if (cluster.FirstTile.GameObject)
 			{
-				((Tile)cluster.First()).LastCluster = cluster;
+				cluster.FirstTile.LastCluster = cluster;
 			}
 		}
 	}

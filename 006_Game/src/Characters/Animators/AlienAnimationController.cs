@@ -33,7 +33,7 @@ namespace Game.Characters.Animators
 		protected override void OnSkillClusterActivated_Base(Cluster cluster)
 		{
 			skillCluster = cluster;
-			Tile tile = (Tile)cluster.First();
+			Tile tile = cluster.FirstTile;
 			tile.LastCluster = cluster;
 		}
 	}

@@ -429,7 +429,7 @@ namespace Game.Characters.Animators
 
         protected virtual void HighlightTiles(Cluster cluster)
         {
-            foreach (Tile tile in cluster.Tiles)
+            foreach (Tile tile in cluster.TilesInCluster)
             {
                 tile.StartFlyerAndImpactVFX = false;
                 tile.Level.LevelRenderer.HighLight(tile, cluster.SkillTileHighlightTemplateName);

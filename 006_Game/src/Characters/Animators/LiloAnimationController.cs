@@ -32,7 +32,7 @@ namespace Game.Characters.Animators
             // Example: DanceSpeed 1, DanceSteps 3 and four tiles give 1 + (3 + 1) * 3 * (4 - 1) *
             // 0.005 = 1.18.
             float maxDuration = DanceSpeed + (DanceSteps + 1) * DanceSteps * (tilesNo - 1) * 0.005f;
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 Curve curve = new Curve
                 {

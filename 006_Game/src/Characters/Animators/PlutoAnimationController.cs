@@ -23,7 +23,7 @@ namespace Game.Characters.Animators
             var target = cluster.TilesAffected[cluster.TilesAffected.Count - 1].State.TileRoot.WorldPosition;
             // Unit vector from the target toward the origin.
             var up = (new Vector3(0, 0, 0) - target).normalized;
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 // Example: a distance of 2 with up.z of -1 shifts z by 2 * (-1 * 150) = -300.
                 var targetPlanetWP = target + new Vector3(0, 0, tile.StateAwareDistanceToEpicenter * (up.z * 150));

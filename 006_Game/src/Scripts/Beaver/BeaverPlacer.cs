@@ -18,12 +18,12 @@ namespace Game.Scripts.Beaver
 
         public override void OnStart()
         {
-            EventManager.AddListener<LevelStarted>(OnLevelStarted);
+            EventManager.OnLevelStarted += OnLevelStarted;
         }
 
         public override void OnStop()
         {
-            EventManager.RemoveListener<LevelStarted>(OnLevelStarted);
+            EventManager.OnLevelStarted -= OnLevelStarted;
         }
 
         /// <summary>

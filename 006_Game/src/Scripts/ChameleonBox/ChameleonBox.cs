@@ -39,13 +39,13 @@ namespace Game.Scripts.ChameleonBox
 
         private void StartListenCollection()
         {
-            EventManager.OnBeforeClusterCollectionStarted +=
+            EventManager.BeforeClusterCollectionStarted +=
                 OnBeforeClusterCollectionStarted;
         }
 
         private void StopListenCollection()
         {
-            EventManager.OnBeforeClusterCollectionStarted -=
+            EventManager.BeforeClusterCollectionStarted -=
                 OnBeforeClusterCollectionStarted;
         }
 

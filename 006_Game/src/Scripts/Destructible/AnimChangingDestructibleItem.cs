@@ -43,28 +43,28 @@ namespace Game.Scripts.Destructible
 
 		public int AbsoluteMaxHealth { set { this.absoluteMaxHealth = value; } }
 
-		private AnimationActivator AnimationActivator => Manager.GetActiveComponentInParents<AnimationActivator>();
+		private AnimationActivator AnimationActivator => GameObject.GetActiveComponentInParents<AnimationActivator>();
 
-		private Game.Components.InputHandler InputHandler => Manager.GetActiveComponentInParents<Game.Components.InputHandler>();
+		private Game.Components.InputHandler InputHandler => GameObject.GetActiveComponentInParents<Game.Components.InputHandler>();
 
-		private Game.Scripts.Events.EventManager EventManager => Manager.GetActiveComponentInParents<Game.Scripts.Events.EventManager>();
+		private Game.Scripts.Events.EventManager EventManager => GameObject.GetActiveComponentInParents<Game.Scripts.Events.EventManager>();
 
-		private Level Level => Manager.GetActiveComponentInParents<Level>();
+		private Level Level => GameObject.GetActiveComponentInParents<Level>();
 
-		private Tile Tile => Manager.GetActiveComponentInParents<Tile>();
+		private Tile Tile => GameObject.GetActiveComponentInParents<Tile>();
 
-		private CustomTileFlyerCreator FlyerCreator => Manager.GetActiveComponentInParents<CustomTileFlyerCreator>();
+		private CustomTileFlyerCreator FlyerCreator => GameObject.GetActiveComponentInParents<CustomTileFlyerCreator>();
 
 		/// <summary>
 		/// Health is the number of items in this grid cell, capped by absoluteMaxHealth when that
 		/// is nonzero. Example: 4 items with a cap of 3 gives 3; 4 items with a cap of 0 gives 4.
 		/// </summary>
-		public override int MaximumHealth => this.absoluteMaxHealth == 0 ? AllTiles.GetGridCell(base.Manager.Position).GetItems().Count : (this.absoluteMaxHealth < AllTiles.GetGridCell(base.Manager.Position).GetItems().Count ? this.absoluteMaxHealth : AllTiles.GetGridCell(base.Manager.Position).GetItems().Count);
+		public override int MaximumHealth => this.absoluteMaxHealth == 0 ? AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count : (this.absoluteMaxHealth < AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count ? this.absoluteMaxHealth : AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count);
 
 		/// <summary>
 		/// Refreshing is skipped while the item is inactive or the level is not loaded.
 		/// </summary>
-		private bool CanRefreshItem => !base.Manager.InheritedIsInactive && this.Level.IsLoaded;
+		private bool CanRefreshItem => !base.GameObject.InheritedIsInactive && this.Level.IsLoaded;
 
 		public override void OnStart()
 		{
@@ -73,17 +73,17 @@ namespace Game.Scripts.Destructible
 			this.OnHealthReachedZero += this.DestroyItem;
 			// Snaps x and z to the cell offset of the tile's grid position and keeps the current
 			// y.
-			base.Manager.Position = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.Manager.Position.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
+			base.GameObject.Position = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.GameObject.Position.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
 			// Runs once now, so the item is refreshed even when no later transition event arrives.
 			this.OnLevelTransitionFinished();
-			this.EventManager.LevelTransitionFinished += this.OnLevelTransitionFinished;
+			this.EventManager.OnLevelTransitionFinished += this.OnLevelTransitionFinished;
 		}
 
 		public override void OnStop()
 		{
 			this.ReleaseContent();
 			// Undoes the subscriptions made in OnStart.
-			this.EventManager.LevelTransitionFinished -= this.OnLevelTransitionFinished;
+			this.EventManager.OnLevelTransitionFinished -= this.OnLevelTransitionFinished;
 			this.OnHealthReachedZero -= this.DestroyItem;
 		}
 
@@ -109,15 +109,15 @@ namespace Game.Scripts.Destructible
 			{
 				return;
 			}
-			if (base.Manager.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
 			{
 				// Turning the component off and on again restarts DestroyDestructibleItem.
-				base.Manager.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(false);
-				base.Manager.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(true);
+				base.GameObject.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(false);
+				base.GameObject.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(true);
 			}
 			// Inside a creature obstacle, and without its own creature destroyable item, the item
 			// only idles.
-			if (base.Manager.GetActiveComponentInParents<CreatureObstacle>() != null && base.Manager.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetActiveComponentInParents<CreatureObstacle>() != null && base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
 			{
 				this.PlayIdleAnim();
 				return;
@@ -202,7 +202,7 @@ namespace Game.Scripts.Destructible
 				this.PlayClip(changingAnim, playLoop: false);
 				// Waits until the object is active and the "meshChanging" clip has stopped before
 				// ending the change.
-				base.Manager.AccessibleCoroutine(new WaitUntil(() => base.Manager.IsActive && base.Manager.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
+				base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
 			}
 		}
 
@@ -240,11 +240,11 @@ namespace Game.Scripts.Destructible
 					this.PlayClip(this.destroyAnim);
 					// The wait below needs an active object, so an inactive one stops after
 					// playing the clip.
-					if (!base.Manager.IsActive)
+					if (!base.GameObject.IsActive)
 					{
 						return;
 					}
-					base.Manager.AccessibleCoroutine(new WaitUntil(() => base.Manager.IsActive && base.Manager.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
 						// Clearing the flag means only the first handler that sees a pop refreshes
 						// the creature avoidance areas.
@@ -264,7 +264,7 @@ namespace Game.Scripts.Destructible
 						}
 					});
 					// Release waits until no hit VFX is current.
-					base.Manager.AccessibleCoroutine(new WaitUntil(() => base.CurrentHitVfx == null), (System.Action)ReleaseContent, false);
+					base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.CurrentHitVfx == null), (System.Action)ReleaseContent, false);
 				}
 				else
 				{
@@ -281,14 +281,14 @@ namespace Game.Scripts.Destructible
 		{
 			// Sequence components are fired in every child, inactive ones included, before
 			// anything is released.
-			foreach (Ixtarex.Engine.Component item in base.Manager.GetComponentsInChildren<Ixtarex.Engine.Component>(includeInactive: true))
+			foreach (Ixtarex.Engine.Component item in base.GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(includeInactive: true))
 			{
 				if (item is ExecuteSequenceComponent)
 				{
-					(item as ExecuteSequenceComponent).Fire(Manager);
+					(item as ExecuteSequenceComponent).Fire(GameObject);
 				}
 			}
-			ComponentList<Ixtarex.Engine.Component> activeComponentsInChildren = base.Manager.GetActiveComponentsInChildren<Ixtarex.Engine.Component>();
+			ComponentList<Ixtarex.Engine.Component> activeComponentsInChildren = base.GameObject.GetActiveComponentsInChildren<Ixtarex.Engine.Component>();
 			// Walks from the end, so the indices stay valid if releasing shrinks the list.
 			for (int i = activeComponentsInChildren.Count - 1; i >= 0; i--)
 			{
@@ -304,7 +304,7 @@ namespace Game.Scripts.Destructible
 				{
 					// Spawns a copy of the tile background's second mesh as destruction VFX, so
 					// Meshes needs at least two entries.
-					MeshChangingDestructibleItem component2 = Instantiate(Instantiate(this.Tile.Background.Meshes[1]), Manager.Parent, "Destruction VFX", false).GetComponent<MeshChangingDestructibleItem>();
+					MeshChangingDestructibleItem component2 = Instantiate(Instantiate(this.Tile.Background.Meshes[1]), GameObject.Parent, "Destruction VFX", false).GetComponent<MeshChangingDestructibleItem>();
 					// The background rebuild is deferred by a zero-second wait instead of running
 					// inline.
 					component2.AccessibleCoroutine(new WaitForSeconds(0f), (System.Action)delegate
@@ -312,29 +312,29 @@ namespace Game.Scripts.Destructible
 						Find.First<Level>().InstantiateBackgroundForOnCycleItems(Tile);
 					}, false);
 					// Cleanup and release of the VFX wait until its "meshChanging" clip stops.
-					component2.AccessibleCoroutine(new WaitUntil(() => component2.Manager.IsActive && component2.Manager.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					component2.AccessibleCoroutine(new WaitUntil(() => component2.GameObject.IsActive && component2.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
-						Manager.CleanUp();
+						GameObject.CleanUp();
 						Ixtarex.Engine.Component.Release(component2);
 					}, false);
 				}
 				else
 				{
-					Manager.CleanUp();
+					GameObject.CleanUp();
 				}
 			}
 			else
 			{
-				Manager.CleanUp();
+				GameObject.CleanUp();
 			}
 		}
 
 		private void MakeItemUntouchable()
 		{
 			// Guarded, so Untouchable is added only once.
-			if (base.Manager.GetComponent<Tile.Untouchable>() == null)
+			if (base.GameObject.GetComponent<Tile.Untouchable>() == null)
 			{
-				Manager.AddComponent<Tile.Untouchable>(false);
+				GameObject.AddComponent<Tile.Untouchable>(false);
 			}
 		}
 	}

@@ -32,9 +32,9 @@ namespace Game.Scripts.Destructible
 
         public event System.Action OnHealthReachedZero;
 
-        private AnimationActivator AnimationActivator => Manager.GetActiveComponentInParents<AnimationActivator>();
+        private AnimationActivator AnimationActivator => GameObject.GetActiveComponentInParents<AnimationActivator>();
 
-        private Game.Components.InputHandler inputHandler => Manager.GetActiveComponentInParents<Game.Components.InputHandler>();
+        private Game.Components.InputHandler inputHandler => GameObject.GetActiveComponentInParents<Game.Components.InputHandler>();
 
 		public override void OnStop()
 		{
@@ -77,13 +77,13 @@ namespace Game.Scripts.Destructible
             string hitAnimName = HitAnimName;
             ShowHitVfx(hitAnimName);
             // A zero-length clip is done at once, so the end handler runs directly.
-            if (base.Manager.Animation.Animations[hitAnimName].Duration == 0)
+            if (base.GameObject.Animation.Animations[hitAnimName].Duration == 0)
             {
                 OnClipEnd();
             }
             else
             {
-                AnimatorAccessor.GetOrCreateAccessor(Manager.Animation).ClipEnd += AnimationActivator.HandlerOnce((EventHandler<AnimatorEventArgs>)delegate (object _, AnimatorEventArgs e)
+                AnimatorAccessor.GetOrCreateAccessor(GameObject.Animation).ClipEnd += AnimationActivator.HandlerOnce((EventHandler<AnimatorEventArgs>)delegate (object _, AnimatorEventArgs e)
                 {
                     // Only the end of the "Hit" clip advances the cycle.
                     if (e.ClipNameWithoutFramework == EnumValidator<DestructibleClipNames>.GetName("Hit"))

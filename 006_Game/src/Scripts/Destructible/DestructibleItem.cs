@@ -32,7 +32,7 @@ namespace Game.Scripts.Destructible
         protected int currentHealth;
         protected int originalHealth;
 
-        Tile Tile => Manager.GetActiveComponentInParents<Tile>();
+        Tile Tile => GameObject.GetActiveComponentInParents<Tile>();
 
         /// <summary>
         /// Setting health refreshes the visuals but leaves originalHealth unchanged.
@@ -68,7 +68,7 @@ namespace Game.Scripts.Destructible
             // Fired on every hit that leaves a destructible item at zero or below.
             if (IsDestructible && currentHealth <= 0)
             {
-                EventManager eventManager = Manager.GetActiveComponentInParents<EventManager>();
+                EventManager eventManager = GameObject.GetActiveComponentInParents<EventManager>();
                 eventManager.Fire(eventManager.ClusterStartedPoppingEvent);
             }
         }
@@ -89,13 +89,13 @@ namespace Game.Scripts.Destructible
         {
             // Checked before the clips are registered, so the decision reflects only the clips the
             // model came with.
-            bool containsKey = Manager.Parent.Animation.Animations.ContainsKey("idle");
+            bool containsKey = GameObject.Parent.Animation.Animations.ContainsKey("idle");
             RegisterClips();
-            if (!containsKey) Manager.Parent.Animation.StopAll();
+            if (!containsKey) GameObject.Parent.Animation.StopAll();
 
             void RegisterClips()
             {
-                Animation animationComponent = Manager.Parent.Animation;
+                Animation animationComponent = GameObject.Parent.Animation;
 
                 // The idle clip is taken from "idle", falling back to "idle_<creature id>" when
                 // there is no "idle".
@@ -108,7 +108,7 @@ namespace Game.Scripts.Destructible
                     }
                     else
                     {
-                        CreatureVisualElement creatureVisualElement = Manager.Parent.GetActiveComponent<CreatureVisualElement>();
+                        CreatureVisualElement creatureVisualElement = GameObject.Parent.GetActiveComponent<CreatureVisualElement>();
                         if (creatureVisualElement != null && animationComponent.ContainsClip(string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)))
                         {
                             animationComponent.CreateClip(Level.ANIM_IDLE_NAME, animationComponent.Animations[string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)]);
@@ -139,9 +139,9 @@ namespace Game.Scripts.Destructible
                 // replaced with those of the VFX object's parent.
                 if (e.ClipNameWithoutFramework == CurrentHitVfx)
                 {
-                    Manager.Animation.StopAll();
-                    Manager.GetChildren()[Manager.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.RawModel = go.Parent;
-                    Manager.GetChildren()[Manager.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
+                    GameObject.Animation.StopAll();
+                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.RawModel = go.Parent;
+                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
                 }
             };
         }

@@ -32,7 +32,7 @@ namespace Game.Scripts.Destructible
 
 		protected override void RefreshItem()
 		{
-			Manager.ForEachChild(delegate(GameObject m)
+			GameObject.ForEachChild(delegate(GameObject m)
 			{
 				if (m.GetActiveComponentInChildren<SpecialBehaviour>() == null)
 				{

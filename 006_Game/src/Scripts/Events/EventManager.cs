@@ -128,6 +128,26 @@ namespace Game.Scripts.Events
 		{
 			public Time FlyTime { set; get; }
 		}
+        /// <summary>
+        /// The game's event hub: the one created last, until it is destroyed (then null).
+        /// </summary>
+        public static EventManager Instance { get; private set; }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            Instance = this;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+            base.OnDestroy();
+        }
+
         #region Events
 
         #region Gameplay events
@@ -453,6 +473,90 @@ namespace Game.Scripts.Events
         public Action<Tile> OnPowerUpTriggered { get; set; }
 
         #endregion
+
+        #endregion
+
+        #region Typed events
+
+        /// <summary>
+        /// Listeners of the events fired by type, by the type they listen to.
+        /// </summary>
+        private readonly Dictionary<Type, List<Delegate>> listeners = new Dictionary<Type, List<Delegate>>();
+
+        private int lastListenerId;
+
+        /// <summary>
+        /// Calls the listener with each event fired from now on that is a T (or derives from it).
+        /// </summary>
+        /// <returns>An id for this listening, new at each call.</returns>
+        public int AddListener<T>(Action<T> listener)
+        {
+            if (!listeners.TryGetValue(typeof(T), out var typeListeners))
+            {
+                typeListeners = new List<Delegate>();
+                listeners[typeof(T)] = typeListeners;
+            }
+            typeListeners.Add(listener);
+            return ++lastListenerId;
+        }
+
+        /// <summary>
+        /// Stops calling the listener (the same delegate that was added) for events of type T.
+        /// </summary>
+        public void RemoveListener<T>(Action<T> listener)
+        {
+            if (listeners.TryGetValue(typeof(T), out var typeListeners))
+            {
+                typeListeners.Remove(listener);
+            }
+        }
+
+        /// <summary>
+        /// Calls every listener of the event's type and of the types it derives from, in the order
+        /// they were added. A listener added or removed meanwhile takes effect from the next event.
+        /// </summary>
+        public void FireEvent<T>(T eventArgs)
+        {
+            if (eventArgs == null)
+            {
+                return;
+            }
+            var due = new List<Delegate>();
+            foreach (var entry in listeners)
+            {
+                if (entry.Key.IsInstanceOfType(eventArgs))
+                {
+                    due.AddRange(entry.Value);
+                }
+            }
+            foreach (var listener in due)
+            {
+                if (listener is Action<T> typedListener)
+                {
+                    typedListener(eventArgs);
+                }
+                else
+                {
+                    listener.DynamicInvoke(eventArgs);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A task that completes with the next event of type T fired.
+        /// </summary>
+        public Task<T> WaitFor<T>()
+        {
+            var completion = new TaskCompletionSource<T>();
+            Action<T> listener = null;
+            listener = eventArgs =>
+            {
+                RemoveListener(listener);
+                completion.TrySetResult(eventArgs);
+            };
+            AddListener(listener);
+            return completion.Task;
+        }
 
         #endregion
 

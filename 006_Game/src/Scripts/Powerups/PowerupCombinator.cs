@@ -112,9 +112,9 @@ namespace Game.Scripts.Powerups
 
             // Every tile is pinned before the coroutine starts, so they are already pinned on its
             // first step.
-            for (int i = 0; i < cluster.Nodes.Count; i++)
+            for (int i = 0; i < cluster.Count; i++)
             {
-                cluster.Nodes.ElementAt(i).Value.Tile.Pinned = true;
+                cluster.ElementAt(i).Tile.Pinned = true;
             }
 
             level.StartCoroutine(MergeCoroutine(cluster));
@@ -131,15 +131,15 @@ namespace Game.Scripts.Powerups
             if (comboData.midVfx != null)
             {
                 vfxToSpawn = comboData.midVfx;
-                var buckSiz = Math.Min(4, cluster.Nodes.Count);
-                if (cluster.Nodes.Count > 8)
+                var buckSiz = Math.Min(4, cluster.Count);
+                if (cluster.Count > 8)
                 {
                     vfxToSpawn = comboData.bigVfx;
-                    buckSiz = Math.Min(9, cluster.Nodes.Count);
+                    buckSiz = Math.Min(9, cluster.Count);
                 }
 
-                int sum = cluster.Nodes.Count / buckSiz;
-                int mod = cluster.Nodes.Count % buckSiz;
+                int sum = cluster.Count / buckSiz;
+                int mod = cluster.Count % buckSiz;
                 var count = 0;
                 for (int i = 0; i < sum; ++i)
                 {
@@ -150,20 +150,20 @@ namespace Game.Scripts.Powerups
                         
                     JObject vfx = new JObject();
 
-                    var baseCluster = cluster.Nodes.ElementAt(0).Value.Tile;
+                    var baseCluster = cluster.ElementAt(0).Tile;
                     SpawnVfxOverCluster(baseCluster, vfxToSpawn, vfx, count);
 
                     for (int j = 0; j < buckSiz; j++) {
                         // Nodes are removed from the front, so the next bucket again starts at
                         // index 0. This changes the caller's cluster.
-                        cluster.Nodes.RemoveAt(0);
+                        cluster.RemoveTileFromCluster(cluster.ElementAt(0).Tile);
                     }
                 }
             }
             
             JObject vfx2 = new JObject();
 
-            var baseClusterz = cluster.Nodes.ElementAt(0).Value.Tile;
+            var baseClusterz = cluster.ElementAt(0).Tile;
             // The final effect, with count -1, covers whatever nodes remain.
             var vfxObj = SpawnVfxOverCluster(baseClusterz, vfxToSpawn, vfx2, -1);
 

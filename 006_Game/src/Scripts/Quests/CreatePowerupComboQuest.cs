@@ -1,4 +1,4 @@
-using Game.DataTables.Logic;
+using Game.DataTables.Quests;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
@@ -16,6 +16,16 @@ namespace Game.Scripts.Quests
 	[DependentFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{})]
     public class CreatePowerupComboQuest : Quest
     {
+        /// <summary>
+        /// The amount to reach, from the quest's data.
+        /// </summary>
+        private int _target => ((CreatePowerupComboQuestData)QuestData).Amount;
+
+        public CreatePowerupComboQuest(string characterId, string questId)
+            : base(characterId, questId)
+        {
+        }
+
         private string targetTags;
 
         // Combos made during the current level. This count is not serialized and is reset in
@@ -60,21 +70,21 @@ namespace Game.Scripts.Quests
         {
             base.OnStart();
 
-            Game.Scripts.Events.EventManager.Instance.Subscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            Game.Scripts.Events.EventManager.Instance.OnLevelFinished += LevelFinished;
             targetTags = GetClusterProvidersTags();
 
             unaccountedCombosCreated = 0;
 
-            OuroVFX.OuroVFX.Instance.OnComboTileSpawned += ComboSpawned;
+            Game.Scripts.Events.EventManager.Instance.OnComboSpawned += ComboSpawned;
         }
 
         public override void OnStop()
         {
             base.OnStop();
 
-            Game.Scripts.Events.EventManager.Instance.Unsubscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            Game.Scripts.Events.EventManager.Instance.OnLevelFinished -= LevelFinished;
 
-            OuroVFX.OuroVFX.Instance.OnComboTileSpawned -= ComboSpawned;
+            Game.Scripts.Events.EventManager.Instance.OnComboSpawned -= ComboSpawned;
         }
 
         private void ComboSpawned(Tile comboTile)

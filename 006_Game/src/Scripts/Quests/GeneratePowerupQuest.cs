@@ -1,4 +1,4 @@
-using Game.DataTables.Logic;
+using Game.DataTables.Quests;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
@@ -16,6 +16,16 @@ namespace Game.Scripts.Quests
 	[DependentFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{})]
     public class GeneratePowerupQuest : Quest
     {
+        /// <summary>
+        /// The amount to reach, from the quest's data.
+        /// </summary>
+        private int _target => ((GeneratePowerupQuestData)QuestData).Amount;
+
+        public GeneratePowerupQuest(string characterId, string questId)
+            : base(characterId, questId)
+        {
+        }
+
         private string targetTags;
         private EventManager eventManager;
 
@@ -55,12 +65,12 @@ namespace Game.Scripts.Quests
             base.OnStart();
 
             eventManager = Game.Scripts.Events.EventManager.Instance;
-            eventManager.Subscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            eventManager.OnLevelFinished += LevelFinished;
             targetTags = GetClusterProvidersTags();
 
             unaccountedPowerupsCreated = 0;
 
-            OuroVFX.OuroVFX.Instance.OnRewardSpawned += RewardSpawned;
+            eventManager.OnRewardSpawned += RewardSpawned;
         }
 
         public override void OnStop()
@@ -68,9 +78,9 @@ namespace Game.Scripts.Quests
             base.OnStop();
 
             // Uses the instance cached in OnStart.
-            eventManager.Unsubscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            eventManager.OnLevelFinished -= LevelFinished;
 
-            OuroVFX.OuroVFX.Instance.OnRewardSpawned -= RewardSpawned;
+            eventManager.OnRewardSpawned -= RewardSpawned;
         }
 
         private void LevelFinished(object sender, Game.Scripts.Events.LevelFinishedEventArgs args)

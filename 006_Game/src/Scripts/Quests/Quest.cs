@@ -23,7 +23,7 @@ namespace Game.Scripts.Quests
         public string CharacterId { get; }
         public const string k_CharacterId = "CharacterId";
 
-        public QuestData QuestData { get; }
+        public QuestData QuestData { get; set; }
 
         public bool Fulfilled { get; private set; }
 

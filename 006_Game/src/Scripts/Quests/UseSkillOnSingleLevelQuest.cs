@@ -1,4 +1,4 @@
-using Game.DataTables.Logic;
+using Game.DataTables.Quests;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
@@ -15,6 +15,16 @@ namespace Game.Scripts.Quests
 	[DependentFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{})]
     public class UseSkillOnSingleLevelQuest : Quest
     {
+        /// <summary>
+        /// The amount to reach, from the quest's data.
+        /// </summary>
+        private int _target => ((UseSkillOnSingleLevelQuestData)QuestData).Amount;
+
+        public UseSkillOnSingleLevelQuest(string characterId, string questId)
+            : base(characterId, questId)
+        {
+        }
+
         private EventManager eventManager;
 
         // Skill uses in the current level. This count is not serialized and is reset in OnStart;
@@ -55,21 +65,21 @@ namespace Game.Scripts.Quests
 
             eventManager = Game.Scripts.Events.EventManager.Instance;
 
-            eventManager.Subscribe<Game.Scripts.Events.LevelClosedEventArgs>(LevelClosed);
-            eventManager.Subscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            eventManager.OnLevelClosed += LevelClosed;
+            eventManager.OnLevelFinished += LevelFinished;
             unaccountedAmount = 0;
 
-            OuroVFX.OuroVFX.Instance.OnOneSkillActivated += SkillActivated;
+            Game.Scripts.Events.EventManager.Instance.OnSkillActivated += SkillActivated;
         }
 
         public override void OnStop()
         {
             base.OnStop();
 
-            eventManager.Unsubscribe<Game.Scripts.Events.LevelClosedEventArgs>(LevelClosed);
-            eventManager.Unsubscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            eventManager.OnLevelClosed -= LevelClosed;
+            eventManager.OnLevelFinished -= LevelFinished;
 
-            OuroVFX.OuroVFX.Instance.OnOneSkillActivated -= SkillActivated;
+            Game.Scripts.Events.EventManager.Instance.OnSkillActivated -= SkillActivated;
         }
 
         private void LevelClosed()

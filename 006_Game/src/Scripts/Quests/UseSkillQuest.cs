@@ -1,4 +1,4 @@
-using Game.DataTables.Logic;
+using Game.DataTables.Quests;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
@@ -15,6 +15,16 @@ namespace Game.Scripts.Quests
 	[DependentFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{})]
     public class UseSkillQuest : Quest
     {
+        /// <summary>
+        /// The amount to reach, from the quest's data.
+        /// </summary>
+        private int _target => ((UseSkillQuestData)QuestData).Amount;
+
+        public UseSkillQuest(string characterId, string questId)
+            : base(characterId, questId)
+        {
+        }
+
         // Uses held until the level finishes. This count is not serialized and is reset in
         // OnStart.
         private int unaccountedAmount = 0;
@@ -45,19 +55,19 @@ namespace Game.Scripts.Quests
         {
             base.OnStart();
 
-            Game.Scripts.Events.EventManager.Instance.Subscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            Game.Scripts.Events.EventManager.Instance.OnLevelFinished += LevelFinished;
             unaccountedAmount = 0;
 
-            OuroVFX.OuroVFX.Instance.OnOneSkillActivated += SkillActivated;
+            Game.Scripts.Events.EventManager.Instance.OnSkillActivated += SkillActivated;
         }
 
         public override void OnStop()
         {
             base.OnStop();
 
-            Game.Scripts.Events.EventManager.Instance.Unsubscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            Game.Scripts.Events.EventManager.Instance.OnLevelFinished -= LevelFinished;
 
-            OuroVFX.OuroVFX.Instance.OnOneSkillActivated -= SkillActivated;
+            Game.Scripts.Events.EventManager.Instance.OnSkillActivated -= SkillActivated;
         }
 
         private void SkillActivated(Cluster cluster)

@@ -1,4 +1,4 @@
-using Game.DataTables.Comic;
+using Game.DataTables.Quests;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
@@ -12,6 +12,16 @@ namespace Game.Scripts.Quests
 	[DependentFastVariables(new System.String[]{}, new System.Type[]{}, new System.Int32[]{})]
     public class WinLevelsUsingCharacterQuest : Quest
     {
+        /// <summary>
+        /// The amount to reach, from the quest's data.
+        /// </summary>
+        private int _target => ((WinLevelsUsingCharacterQuestData)QuestData).Amount;
+
+        public WinLevelsUsingCharacterQuest(string characterId, string questId)
+            : base(characterId, questId)
+        {
+        }
+
         public override string QuestType => "WinWithCharacter";
 
         public override int TargetAmount => _target;
@@ -25,14 +35,14 @@ namespace Game.Scripts.Quests
         {
             base.OnStart();
 
-            Game.Scripts.Events.EventManager.Instance.Subscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            Game.Scripts.Events.EventManager.Instance.OnLevelFinished += LevelFinished;
         }
 
         public override void OnStop()
         {
             base.OnStop();
 
-            Game.Scripts.Events.EventManager.Instance.Unsubscribe<Game.Scripts.Events.LevelFinishedEventArgs>(LevelFinished);
+            Game.Scripts.Events.EventManager.Instance.OnLevelFinished -= LevelFinished;
         }
 
         private void LevelFinished(object sender, Game.Scripts.Events.LevelFinishedEventArgs args)

@@ -13,8 +13,8 @@ namespace Game.Scripts.Shuffling
         private List<RigidBody2D> frozenRigidBody2Ds;
         private List<Catenary2D> frozenCatenaries;
 
-        private EventManager EventManager => Game.Instance.EventManager;
-        private World World => Game.Instance.World;
+        private EventManager EventManager => EventManager.Instance;
+        private World World => GameApplication.Instance.World;
 
         /// <summary>
         /// Freezes the entire game board, that is, freezes all displayed tiles.
@@ -23,7 +23,7 @@ namespace Game.Scripts.Shuffling
         {
             // The listener is added first so tiles added while the board is frozen are frozen and
             // recorded too.
-            EventManager.AddListener<Tile>(OnTileAdded);
+            EventManager.OnTileAdded += OnTileAdded;
 
             // New lists on each freeze mean an unfreeze restores only what the most recent freeze
             // disabled.
@@ -55,7 +55,7 @@ namespace Game.Scripts.Shuffling
         {
             // The listener is removed before restoring, so no new tile gets frozen during or after
             // the unfreeze.
-            EventManager.RemoveListener<Tile>(OnTileAdded);
+            EventManager.OnTileAdded -= OnTileAdded;
             // Every recorded component is set to enabled, whatever its state was before freezing.
             frozenRigidBody2Ds.ForEach(Unfreeze);
             frozenCatenaries.ForEach(Unfreeze);

@@ -76,8 +76,8 @@ namespace Game.Scripts.Spawning
             // These three listeners must match the three removed in OnStop, method for method, or
             // a stopped spawner keeps reacting to level events.
             eventManager.AddListener<LevelEndSequence>(OnLevelEnding);
-            eventManager.AddListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
-            eventManager.AddListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
+            eventManager.OnStageTransitionFinished += RefreshSpawningPointsWhenStageTransitionFinished;
 
             // Spawning points are refreshed before onStarted runs, so that action already sees
             // ActiveSpawningPoints and TileGenerator set.
@@ -100,8 +100,8 @@ namespace Game.Scripts.Spawning
             base.OnStop();
             
             eventManager.RemoveListener<LevelEndSequence>(OnLevelEnding);
-            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
-            eventManager.RemoveListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
+            eventManager.OnStageTransitionFinished -= RefreshSpawningPointsWhenStageTransitionFinished;
             
             // Drops the handlers from the points subscribed most recently, the same set
             // RefreshSpawningPoints stored.
@@ -138,7 +138,7 @@ namespace Game.Scripts.Spawning
             
             // Removed after the first call, so hiding the requirement list starts spawning only
             // once.
-            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
+            eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
         }
 
         /// <summary>

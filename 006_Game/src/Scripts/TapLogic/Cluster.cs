@@ -48,7 +48,11 @@ namespace Game.Scripts.TapLogic
         /// <summary>
         /// The first tile in this cluster.
         /// </summary>
-        public Tile FirstTile { set => firstTileElement = new ClusterElement { Tile = value }; }
+        public Tile FirstTile
+        {
+            get => firstTileElement?.Tile;
+            set => firstTileElement = new ClusterElement { Tile = value };
+        }
 
         /// <summary>
         /// The <see cref="Tile"/>s in the cluster that were provided with 

@@ -33,15 +33,15 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
             Stop();
 
             EventManager.AddListener<TileConditionFulfilled>(OnTileConditionFulfilled);
-            EventManager.AddListener<TileCollectionAnimationStarted>(OnTileCollectionAnimationStarted);
-            EventManager.AddListener<TileCollectionAnimationComplete>(OnTileCollectionAnimationComplete);
+            EventManager.OnTileCollectionAnimationStarted += OnTileCollectionAnimationStarted;
+            EventManager.OnTileCollectionAnimationComplete += OnTileCollectionAnimationComplete;
         }
 
         public void Stop()
         {
             EventManager.RemoveListener<TileConditionFulfilled>(OnTileConditionFulfilled);
-            EventManager.RemoveListener<TileCollectionAnimationStarted>(OnTileCollectionAnimationStarted);
-            EventManager.RemoveListener<TileCollectionAnimationComplete>(OnTileCollectionAnimationComplete);
+            EventManager.OnTileCollectionAnimationStarted -= OnTileCollectionAnimationStarted;
+            EventManager.OnTileCollectionAnimationComplete -= OnTileCollectionAnimationComplete;
 
             EventManager.RemoveListener<EditorTileConditionChanged>(ClearActions);
         }
