@@ -66,6 +66,10 @@ namespace Game.Scripts.CharacterSkills
         protected SkillCharge SkillCharge { get; private set; }
         protected IEnumerable<Game.Scripts.Conditions.Condition> ActiveConditions { get; }
         protected abstract bool FreezeBoard { get; }
+        /// <summary>
+        /// The goal area the skill works on, found when the skill is prepared; null when none.
+        /// </summary>
+        protected GoalArea ResultGoalArea { get; set; }
 
         public void Prepare() { }
         protected virtual void PrepareSkill() { }

@@ -32,7 +32,7 @@ namespace Game.Scripts.CharacterSkills
             {
                 // The filter is limited to colour and normal tiles, and the corners are set before
                 // painting and the recipe run.
-                ResultGoalArea.SetEntityFilter(world.FindAllWithTag<Tile>(sTag =>
+                ResultGoalArea.SetEntityFilter(World.FindAllWithTag<Tile>(sTag =>
                         new Tag(sTag).IsChildOf(Tag.kColor) || new Tag(sTag).IsChildOf(Tag.kNormal)).ToArray(),
                     TargetTag);
                 ResultGoalArea.SetCornerPaints(skillData.TopLeftCornerPaint, skillData.TopRightCornerPaint,

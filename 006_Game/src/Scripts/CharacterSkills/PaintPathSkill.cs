@@ -41,7 +41,7 @@ namespace Game.Scripts.CharacterSkills
             }
             // The goal collider is re-enabled only when exactly one area matches. Several matches
             // only log a warning, and none does nothing.
-            List<BoxCollider2D> areaCollider2DWithTag = CharacterSkillHelper.GetAreaCollider2DWithTag(world, TargetTag);
+            List<BoxCollider2D> areaCollider2DWithTag = CharacterSkillHelper.GetAreaCollider2DWithTag(World, TargetTag);
             if (areaCollider2DWithTag.Count == 1)
                 areaCollider2DWithTag[0].enabled = true;
             if (areaCollider2DWithTag.Count > 1)
@@ -67,7 +67,7 @@ namespace Game.Scripts.CharacterSkills
             path = Game.LoadPrefabAndInstantiate("Prefab/Level_Mechanic/PathGenerator/" + PathTemplateName, "Game");
             if (path == null)
                 throw new System.Exception(string.Format("{0} path template not found!", PathTemplateName));
-            List<BoxCollider2D> areaCollider2DWithTag = CharacterSkillHelper.GetAreaCollider2DWithTag(world, TargetTag);
+            List<BoxCollider2D> areaCollider2DWithTag = CharacterSkillHelper.GetAreaCollider2DWithTag(World, TargetTag);
             colliderPath = path.GetComponent<EdgeCollider2D>();
             if (areaCollider2DWithTag.Count > 1)
                 Log.Warning(string.Format("More than one [{0}] GoalArea found! Please fix this bug.", TargetTag));
@@ -87,15 +87,15 @@ namespace Game.Scripts.CharacterSkills
             stage.TransitionFinishedEvent += OnStageTransitionFinished;
             pathMover.OnStepPassed += (step =>
             {
-                // Steps are ignored unless world.Tag parses as an integer.
-                if (!int.TryParse(world.Tag, out int _))
+                // Steps are ignored unless World.Tag parses as an integer.
+                if (!int.TryParse(World.Tag, out int _))
                     return;
-                IEnumerable<Tile> tiles = world.FindAllWithTag<Tile>(stag => new Tag(stag).IsParentOf(Tag.kBall));
+                IEnumerable<Tile> tiles = World.FindAllWithTag<Tile>(stag => new Tag(stag).IsParentOf(Tag.kBall));
                 // A ball tile must exist and the step must paint successfully before anything
                 // moves.
                 if (tiles.Count() <= 0 || !step.Paint(skillData.GoalSubType))
                     return;
-                List<Tile> tileList = world.FindAllWithTag<Tile>(tag =>
+                List<Tile> tileList = World.FindAllWithTag<Tile>(tag =>
                     new Tag(tag).IsParentOf(Tag.kNormal) || new Tag(tag).IsParentOf(Tag.kColor)).ToList();
                 // The first ball moves toward the nearest normal or colour tile by world distance.
                 // OrderBy keeps the original order on ties.

@@ -31,7 +31,7 @@ namespace Game.Scripts.CharacterSkills
                 var tag = TargetTag;
                 // The first area whose tag equals TargetTag wins, and with no match ResultGoalArea
                 // becomes null.
-                ResultGoalArea = world.FindAllWithTag<GoalArea>(stag => stag == tag).FirstOrDefault();
+                ResultGoalArea = World.FindAllWithTag<GoalArea>(stag => stag == tag).FirstOrDefault();
             }
 
             // This is called even with an empty TargetTag, so subclasses check it themselves.

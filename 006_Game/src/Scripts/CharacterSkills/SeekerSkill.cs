@@ -53,7 +53,7 @@ namespace Game.Scripts.CharacterSkills
             affectedTiles.Clear();
             // Only ground-level tiles without a SeekerController are considered. ToList snapshots
             // the query before the loop.
-            foreach (Tile t in world.FindAllWithTag<Tile>(tag => disabledTags.Any(dag => new Tag(tag).IsChildOf(dag)))
+            foreach (Tile t in World.FindAllWithTag<Tile>(tag => disabledTags.Any(dag => new Tag(tag).IsChildOf(dag)))
                 .Where(t => t.GetComponent<TileHeightLevel>().TileHeightLevelValue == 0)
                 .Where(t => !t.GetComponent<SeekerController>())
                 .ToList())

@@ -51,7 +51,7 @@ namespace Game.Scripts.CharacterSkills
             if (ResultGoalArea != null)
             {
                 // The filter target is always Tag.kColor rather than a configured tag.
-                ResultGoalArea.SetEntityFilter(world.FindAllWithTag<Tile>(sTag =>
+                ResultGoalArea.SetEntityFilter(World.FindAllWithTag<Tile>(sTag =>
                         new Tag(sTag).IsChildOf(Tag.kColor) || new Tag(sTag).IsChildOf(Tag.kNormal)).ToArray(),
                     Tag.kColor);
                 ResultGoalArea.SetCornerPaints(skillData.TopLeftCornerPaint, skillData.TopRightCornerPaint,

@@ -54,7 +54,7 @@ namespace Game.Scripts.Conditions
 
         Level Level
         {
-            get { return baseGameObject.ParentScene.GetComponent<LevelInitializer>().Level; }
+            get { return Find.First<Level>(); }
         }
 
         [Category(kConfigCategory)]
@@ -192,7 +192,7 @@ namespace Game.Scripts.Conditions
                 // The first tile of this tag carries the Tag component whose counter texts are
                 // updated.
                 var tile = tileList[0];
-                var tileTag = tile.baseGameObject.GetComponent<Tag>();
+                var tileTag = tile.GameObject.GetComponent<Tag>();
 
                 tileTag.DecreaseAmountDynamicText(difference);
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Game.Scripts.Shuffling.ShuffleMethods;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Curves;
 using Ixtarex.Engine.UI.Diagnostics;
 
 namespace Game.Scripts.Shuffling

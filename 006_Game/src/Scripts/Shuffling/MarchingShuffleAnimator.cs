@@ -77,13 +77,13 @@ namespace Game.Scripts.Shuffling
                 
                 // The key at 0.5 equals the start, so the tile holds its old spot for the first
                 // half, then moves linearly to the new spot.
-                curves[tile].CurveX.Add(new CurveKey(shuffleChange.OldPosition.X, 0f), CurveInterpolation.Linear);
-                curves[tile].CurveX.Add(new CurveKey(shuffleChange.OldPosition.X, 0.5f), CurveInterpolation.Linear);
-                curves[tile].CurveX.Add(new CurveKey(shuffleChange.NewPosition.X, 1f), CurveInterpolation.Linear);
+                curves[tile].CurveX.Add(new CurveKey(shuffleChange.StartPosition.X, 0f), CurveInterpolation.Linear);
+                curves[tile].CurveX.Add(new CurveKey(shuffleChange.StartPosition.X, 0.5f), CurveInterpolation.Linear);
+                curves[tile].CurveX.Add(new CurveKey(shuffleChange.EndPosition.X, 1f), CurveInterpolation.Linear);
 
-                curves[tile].CurveY.Add(new CurveKey(shuffleChange.OldPosition.Y, 0f), CurveInterpolation.Linear);
-                curves[tile].CurveY.Add(new CurveKey(shuffleChange.OldPosition.Y, 0.5f), CurveInterpolation.Linear);
-                curves[tile].CurveY.Add(new CurveKey(shuffleChange.NewPosition.Y, 1f), CurveInterpolation.Linear);
+                curves[tile].CurveY.Add(new CurveKey(shuffleChange.StartPosition.Y, 0f), CurveInterpolation.Linear);
+                curves[tile].CurveY.Add(new CurveKey(shuffleChange.StartPosition.Y, 0.5f), CurveInterpolation.Linear);
+                curves[tile].CurveY.Add(new CurveKey(shuffleChange.EndPosition.Y, 1f), CurveInterpolation.Linear);
 
                 // Each tile's task is yielded in turn, before the next tile's curves are built.
                 yield return this.Task

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Game.Components;
 using Game.DataTables;
 using static Game.Scripts.GameLogic;
 using Game.Scripts.Stages;
@@ -70,6 +71,25 @@ namespace Game.Scripts.Spawning
 
         public event Action OnTilesInsideChanged;
 
+        /// <summary>
+        /// Inactive until started; Active while it waits for tiles; TileEntered once a tile is
+        /// inside it.
+        /// </summary>
+        public enum State
+        {
+            Inactive,
+            Active,
+            TileEntered
+        }
+
+        public State CurrentState { get; private set; }
+
+        /// <summary>
+        /// True between <see cref="Start"/> and <see cref="Stop"/>: trigger events count only then.
+        /// </summary>
+        private bool Initialized { get; set; }
+
+        private bool limitedRotationUsedLimits;
         private Direction direction;
         private float initialForce;
         private bool considerItemsInContainers;
@@ -163,10 +183,35 @@ namespace Game.Scripts.Spawning
             // The world components are looked up before Start() so they are already assigned when
             // it runs.
             limitedRotationUsedLimits = true;
-            stagedLevel = GetWorldComponent<StagedLevel>();
-            itemDataTable = GetWorldComponent<ItemDataTable>();
-            dynamicSpecialItemGenerator = GetWorldComponent<DynamicSpecialItemGenerator>();
+            stagedLevel = Find.First<StagedLevel>();
+            itemDataTable = Find.First<ItemDataTable>();
+            dynamicSpecialItemGenerator = Find.First<DynamicSpecialItemGenerator>();
             Start();
+        }
+
+        /// <summary>
+        /// Listens to the collider's trigger: tiles entering and leaving it.
+        /// </summary>
+        private void Start()
+        {
+            if (Collider != null)
+            {
+                Collider.OnTriggerEnter2D += TriggerEntered;
+                Collider.OnTriggerExit2D += TriggerExited;
+            }
+            CurrentState = State.Active;
+            Initialized = true;
+        }
+
+        private void Stop()
+        {
+            Initialized = false;
+            if (Collider != null)
+            {
+                Collider.OnTriggerEnter2D -= TriggerEntered;
+                Collider.OnTriggerExit2D -= TriggerExited;
+            }
+            CurrentState = State.Inactive;
         }
 
         /// <summary>
@@ -175,18 +220,18 @@ namespace Game.Scripts.Spawning
         /// </summary>
         private void Validate()
         {
-            if (!HasOwnComponent<Collider2D>())
+            if (GetComponent<Collider2D>() == null)
             {
-                CaptainPlanet.Instance.VerboseWarning(this,
+                Log.Warning(string.Format(
                     "{0} trigger should have Collider2D component attached to the game object",
-                    Name);
+                    Name));
             }
 
             if (TileTypesToSpawn.Count == 0)
             {
-                CaptainPlanet.Instance.VerboseWarning(this,
+                Log.Warning(string.Format(
                     "{0} trigger should have at least one tile type in 'Tile Types To Spawn'",
-                    Name);
+                    Name));
             }
         }
 
@@ -203,7 +248,7 @@ namespace Game.Scripts.Spawning
             if (!Initialized)
                 return;
             
-            var tile = CaptainPlanet.Instance.GetGameObjectComponent<Tile>(collider.GetGameObject());
+            var tile = collider.GameObject.GetComponent<Tile>();
             if (tile != null)
             {
                 // An Active point stays Active. Any other state becomes TileEntered on the first
@@ -221,7 +266,7 @@ namespace Game.Scripts.Spawning
             if (!Initialized)
                 return;
 
-            var tile = CaptainPlanet.Instance.GetGameObjectComponent<Tile>(collider.GetGameObject());
+            var tile = collider.GameObject.GetComponent<Tile>();
             if (tile != null)
             {
                 RemoveTile(tile);

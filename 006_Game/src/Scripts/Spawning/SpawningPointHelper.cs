@@ -44,7 +44,7 @@ namespace Game.Scripts.Spawning
             this.spawningPoint = spawningPoint;
         }
 
-        private void ShapeChanged()
+        private void ShapeChanged(Component sender, string propertyName)
         {
             OnChanged_?.Invoke();
         }

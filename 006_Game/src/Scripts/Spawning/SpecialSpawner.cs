@@ -20,10 +20,10 @@ namespace Game.Scripts.Spawning
         [Verb]
         public void Validate()
         {
-            this.ValidateField("MeshController", MeshController);
-            this.ValidateField("AnimationController", AnimationController);
-            this.ValidateField("VfxController", VfxController);
-            this.ValidateField("Observer", Observer);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("MeshController", MeshController);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("AnimationController", AnimationController);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("VfxController", VfxController);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("Observer", Observer);
         }
 
         /// <summary>
@@ -32,10 +32,10 @@ namespace Game.Scripts.Spawning
         /// </summary>
         protected override void OnCreate()
         {
-            this.ValidateField("MeshController", MeshController);
-            this.ValidateField("AnimationController", AnimationController);
-            this.ValidateField("VfxController", VfxController);
-            this.ValidateField("Observer", Observer);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("MeshController", MeshController);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("AnimationController", AnimationController);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("VfxController", VfxController);
+            new SpecialSpawnerSubComponents.Validator(this).ValidateField("Observer", Observer);
 
             // Parts are bound to this spawner here, before OnStart starts them.
             MeshController.Construct(this);

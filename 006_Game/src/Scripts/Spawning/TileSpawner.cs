@@ -4,7 +4,6 @@ using System.Linq;
 using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Pooling;
 using Game.Scripts.Shuffling;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
@@ -85,7 +84,7 @@ namespace Game.Scripts.Spawning
             
             if(onStarted != null)
             {
-                onStarted();
+                onStarted.Invoke();
                 // Cleared after the call so the action runs once, even if the component is started
                 // again.
                 onStarted = null;
@@ -251,6 +250,15 @@ namespace Game.Scripts.Spawning
             }
         }
         
+        /// <summary>
+        /// Stops spawning: a trigger still waiting is dropped.
+        /// </summary>
+        private void Stop()
+        {
+            triggered = false;
+            IsSpawning = false;
+        }
+
         /// <summary>
         /// Initiates spawning state.
         /// </summary>

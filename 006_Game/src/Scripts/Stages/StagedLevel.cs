@@ -36,6 +36,7 @@ namespace Game.Scripts.Stages
         public Stage PreviousStage => stages[currentStageIndex - 1];
 
         private List<Stage> stages;
+        private List<Stage> showcaseStages;
         private StagedCamera camera;
 
         private int currentStageIndex;
@@ -75,12 +76,13 @@ namespace Game.Scripts.Stages
             camera = GameObject.GetComponentInParentRecursive<StagedCamera>();
 
             stages = new List<Stage>();
+            showcaseStages = new List<Stage>();
 
             camera.StartShowcaseUnderLevel = true;
 
             SetFirstUnfulfilledStage();
 
-            if (camera)
+            if (camera != null)
             {
                 camera.enabled = false;
             }

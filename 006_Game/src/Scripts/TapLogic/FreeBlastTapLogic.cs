@@ -8,7 +8,6 @@ using Game.Scripts.Stages;
 using Game.Utils;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.AssetManagement;
 using static Ixtarex.Engine.InputManager;
 using Ixtarex.Util;
 using System;
@@ -64,6 +63,7 @@ namespace Game.Scripts.TapLogic
         private EventManager eventManager
         {
             get;
+            set;
         }
 
         #region Component related methods
@@ -84,12 +84,13 @@ namespace Game.Scripts.TapLogic
             gameLogic = Find.First<GameLogic>();
             gameSettings = Find.First<GameSettings>();
             inputHandler = Find.First<InputHandler>();
+            eventManager = Find.First<EventManager>();
 
             RefreshSelectionTime = gameSettings.MinimumTimeForSelectionRefresh;
 
             // Removed in both OnStop and OnDestroy. Removing a handler twice is harmless.
-            stagedLevel.OnStageTransition += OnStageTransition;
-            level.OnClusterCollected += OnClusterCollected;
+            eventManager.OnStageTransitionStarted += OnStageTransition;
+            eventManager.OnClusterCollected += OnClusterCollected;
 
             // While we're listening for pointer down events, disable this.
             inputHook.Enabled = false;
@@ -100,14 +101,10 @@ namespace Game.Scripts.TapLogic
         protected override void OnDestroy()
         {
             // Null checks cover the case where OnStart never ran.
-            if (stagedLevel != null)
+            if (eventManager != null)
             {
-                stagedLevel.OnStageTransition -= OnStageTransition;
-            }
-
-            if (level != null)
-            {
-                level.OnClusterCollected -= OnClusterCollected;
+                eventManager.OnStageTransitionStarted -= OnStageTransition;
+                eventManager.OnClusterCollected -= OnClusterCollected;
             }
         }
 
@@ -126,14 +123,10 @@ namespace Game.Scripts.TapLogic
         /// </summary>
         public override void OnStop()
         {
-            if (stagedLevel != null)
+            if (eventManager != null)
             {
-                stagedLevel.OnStageTransition -= OnStageTransition;
-            }
-
-            if (level != null)
-            {
-                level.OnClusterCollected -= OnClusterCollected;
+                eventManager.OnStageTransitionStarted -= OnStageTransition;
+                eventManager.OnClusterCollected -= OnClusterCollected;
             }
         }
 
@@ -167,7 +160,7 @@ namespace Game.Scripts.TapLogic
             }
 
             // Counts down in every unpaused state, not only during gameplay.
-            selectionRefreshTimer -= Time.DeltaTime.TotalSeconds;
+            selectionRefreshTimer -= Time.DeltaTime;
 
             if (stagedLevel.GameState != GameState.GamePlay)
             {
@@ -198,7 +191,7 @@ namespace Game.Scripts.TapLogic
             var peekedTap = deferredTaps.Peek();
 
             // Make sure tile is not null, because a board effect could have destroyed it.
-            if (!peekedTap.Tile)
+            if (peekedTap.Tile == null)
             {
                 deferredTaps.Dequeue();
                 return;
@@ -249,7 +242,7 @@ namespace Game.Scripts.TapLogic
             var peekedTap = timedTaps[0];
 
             // Make sure tile is not null, because a board effect could have destroyed it.
-            if (!peekedTap.Tile)
+            if (peekedTap.Tile == null)
             {
                 timedTaps.RemoveAt(0);
                 return;
@@ -257,7 +250,7 @@ namespace Game.Scripts.TapLogic
 
             // With time scale 0 the clock never advances, so the tap fires at once. Otherwise the
             // current time must be strictly past the tap time.
-            if (Time.TimeScale == 0f || EngineCore.Instance.TimeManager.CurrentTime > peekedTap.DelayedTapTime)
+            if (Time.TimeScale == 0f || EngineCore.Instance.TimeManager.CurrentTime > peekedTap.TriggerAt)
             {
                 TriggerTimedTap(peekedTap);
                 timedTaps.RemoveAt(0);
@@ -267,7 +260,7 @@ namespace Game.Scripts.TapLogic
         private void TriggerTimedTap(TimedTapData tapData)
         {
             // Make sure tile is not null, because a board effect could have destroyed it.
-            if (!tapData.Tile)
+            if (tapData.Tile == null)
             {
                 return;
             }
@@ -283,7 +276,7 @@ namespace Game.Scripts.TapLogic
 
         private void RemoveDestroyedTimedTaps()
         {
-            RemoveAllTimedTaps(timedTap => !timedTap.Tile);
+            RemoveAllTimedTaps(timedTap => timedTap.Tile == null);
         }
 
         private void ClearQueuedTaps()
@@ -305,7 +298,8 @@ namespace Game.Scripts.TapLogic
             {
                 if (match(timedTaps[i]))
                 {
-                    timedTaps.RemoveAtSwapback(i);
+                    timedTaps[i] = timedTaps[timedTaps.Count - 1];
+                    timedTaps.RemoveAt(timedTaps.Count - 1);
                 }
                 else
                 {

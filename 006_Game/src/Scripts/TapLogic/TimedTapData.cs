@@ -1,17 +1,23 @@
+using System;
 using Game.Components;
 using Ixtarex.Engine;
 
 namespace Game.Scripts.TapLogic
 {
     /// <summary>
-    /// Data for a delayed tap. Any code can set these values, but only this class can read them.
+    /// Data for a delayed tap: the tile, when to tap it and what the tap does.
     /// </summary>
     public class TimedTapData
     {
-        public Tile Tile { private get; set; }
+        public Tile Tile { get; set; }
 
-        public Time TriggerAt { private get; set; }
+        public Time TriggerAt { get; set; }
 
-        public InputBlockScope InputBlock { private get; set; }
+        public InputBlockScope InputBlock { get; set; }
+
+        /// <summary>
+        /// What the tap does once its time has come.
+        /// </summary>
+        public Action Action { get; set; }
     }
 }

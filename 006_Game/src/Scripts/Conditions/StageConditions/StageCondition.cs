@@ -1,3 +1,4 @@
+using Game.Components;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
 
@@ -24,7 +25,7 @@ namespace Game.Scripts.Conditions.StageConditions
         {
             base.OnStart();
 
-            stagedLevel = Level.GetComponent<StagedLevel>();
+            stagedLevel = Find.First<StagedLevel>();
             // SetStage must be called before OnStart. Otherwise the current stage is compared with
             // null.
             conditionActive = stagedLevel.CurrentStage == conditionStage;

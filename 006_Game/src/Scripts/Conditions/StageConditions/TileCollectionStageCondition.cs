@@ -44,7 +44,7 @@ namespace Game.Scripts.Conditions.StageConditions
 
         public override void EnableCondition()
         {
-            Vess.Log($"Enable {baseGameObject.Name}", PrintMode.ERROR);
+            Log.Error($"Enable {GameObject.Name}");
 
             // Progress restarts at 0 on each enable. A condition already fulfilled stays
             // fulfilled, because the base flag latches.
@@ -59,7 +59,7 @@ namespace Game.Scripts.Conditions.StageConditions
 
         protected override void DisableCondition()
         {
-            Vess.Log($"Disable {baseGameObject.Name}");
+            Log.Info($"Disable {GameObject.Name}");
             conditionActive = false;
 
             var taskTileCollectionCondition = Find.First<GameLogic>().GetTaskTileCollectionCondition(tileTypeToCollect);

@@ -34,7 +34,7 @@ namespace Game.Scripts.Conditions.StageConditions
 
         private void OnTriggerEnter2D(Collider2D collider)
         {
-            if( !baseGameObject.Active ) return;
+            if( !GameObject.Active ) return;
 
             // Every collider that enters is made untouchable, even when its tile does not match.
             collider.GameObject.Touchable = false;

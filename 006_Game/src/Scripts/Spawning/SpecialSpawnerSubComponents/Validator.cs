@@ -23,5 +23,17 @@ namespace Game.Scripts.Spawning.SpecialSpawnerSubComponents
 			// with.
 			this.specialSpawner = specialSpawner;
 		}
+
+		/// <summary>
+		/// Reports an error naming the spawner and the field when the field's value is not set.
+		/// </summary>
+		/// <returns>True when the value is set.</returns>
+		public bool ValidateField(string fieldName, object value)
+		{
+			if (value != null)
+				return true;
+			Ixtarex.Logs.Log.Error(string.Format("{0}: {1} is not set", specialSpawner.GameObject?.Name, fieldName));
+			return false;
+		}
 	}
 }
