@@ -43,17 +43,17 @@ namespace Game.Scripts.Destructible
 
 		public int AbsoluteMaxHealth { set { this.absoluteMaxHealth = value; } }
 
-		private AnimationActivator AnimationActivator => GameObject.GetActiveComponentInParents<AnimationActivator>();
+		private AnimationActivator AnimationActivator => GameObject.GetComponentInParent<AnimationActivator>();
 
-		private Game.Components.InputHandler InputHandler => GameObject.GetActiveComponentInParents<Game.Components.InputHandler>();
+		private Game.Components.InputHandler InputHandler => GameObject.GetComponentInParent<Game.Components.InputHandler>();
 
-		private Game.Scripts.Events.EventManager EventManager => GameObject.GetActiveComponentInParents<Game.Scripts.Events.EventManager>();
+		private Game.Scripts.Events.EventManager EventManager => GameObject.GetComponentInParent<Game.Scripts.Events.EventManager>();
 
-		private Level Level => GameObject.GetActiveComponentInParents<Level>();
+		private Level Level => GameObject.GetComponentInParent<Level>();
 
-		private Tile Tile => GameObject.GetActiveComponentInParents<Tile>();
+		private Tile Tile => GameObject.GetComponentInParent<Tile>();
 
-		private CustomTileFlyerCreator FlyerCreator => GameObject.GetActiveComponentInParents<CustomTileFlyerCreator>();
+		private CustomTileFlyerCreator FlyerCreator => GameObject.GetComponentInParent<CustomTileFlyerCreator>();
 
 		/// <summary>
 		/// Health is the number of items in this grid cell, capped by absoluteMaxHealth when that
@@ -117,7 +117,7 @@ namespace Game.Scripts.Destructible
 			}
 			// Inside a creature obstacle, and without its own creature destroyable item, the item
 			// only idles.
-			if (base.GameObject.GetActiveComponentInParents<CreatureObstacle>() != null && base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetComponentInParent<CreatureObstacle>() != null && base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
 			{
 				this.PlayIdleAnim();
 				return;
@@ -204,6 +204,24 @@ namespace Game.Scripts.Destructible
 				// ending the change.
 				base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
 			}
+		}
+
+		/// <summary>
+		/// Plays the clip on the item's animator from its start, looping unless told otherwise.
+		/// </summary>
+		private void PlayClip(string clipName, bool playLoop = true)
+		{
+			var animator = GameObject.GetComponent<EmbeddedAnimatorComponent>();
+			animator.Loop = playLoop;
+			animator.Play(clipName);
+		}
+
+		/// <summary>
+		/// An item whose original health is 0 is indestructible: hits never lower its health.
+		/// </summary>
+		private bool CheckIndestructible()
+		{
+			return originalHealth <= 0;
 		}
 
 		private void PlayIdleAnim()

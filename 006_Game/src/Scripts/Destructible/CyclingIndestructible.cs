@@ -32,9 +32,9 @@ namespace Game.Scripts.Destructible
 
         public event System.Action OnHealthReachedZero;
 
-        private AnimationActivator AnimationActivator => GameObject.GetActiveComponentInParents<AnimationActivator>();
+        private AnimationActivator AnimationActivator => GameObject.GetComponentInParent<AnimationActivator>();
 
-        private Game.Components.InputHandler inputHandler => GameObject.GetActiveComponentInParents<Game.Components.InputHandler>();
+        private Game.Components.InputHandler inputHandler => GameObject.GetComponentInParent<Game.Components.InputHandler>();
 
 		public override void OnStop()
 		{

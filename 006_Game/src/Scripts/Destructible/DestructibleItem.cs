@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Game.Scripts.Events;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Game.Scripts.AssetTypes;
 using Game.Scripts.TapLogic;
 
 namespace Game.Scripts.Destructible
@@ -32,7 +31,7 @@ namespace Game.Scripts.Destructible
         protected int currentHealth;
         protected int originalHealth;
 
-        Tile Tile => GameObject.GetActiveComponentInParents<Tile>();
+        Tile Tile => GameObject.GetComponentInParent<Tile>();
 
         /// <summary>
         /// Setting health refreshes the visuals but leaves originalHealth unchanged.
@@ -68,7 +67,7 @@ namespace Game.Scripts.Destructible
             // Fired on every hit that leaves a destructible item at zero or below.
             if (IsDestructible && currentHealth <= 0)
             {
-                EventManager eventManager = GameObject.GetActiveComponentInParents<EventManager>();
+                EventManager eventManager = GameObject.GetComponentInParent<EventManager>();
                 eventManager.Fire(eventManager.ClusterStartedPoppingEvent);
             }
         }
@@ -77,7 +76,7 @@ namespace Game.Scripts.Destructible
 
         protected override void OnCreate()
         {
-            this.NotNull("Destructible item has no manager");
+            Log.Assert(GameObject != null, "Destructible item has no game object");
 
             // Health starts at MaximumHealth only when IsDestructible() holds; otherwise it starts
             // at 0. originalHealth keeps this starting value.

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Game.Components;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
@@ -23,16 +25,16 @@ namespace Game.Scripts.Destructible
         #region Properties
         private Game.Scripts.Events.EventManager EventManager
         {
-            get => GetSingleton<Game.Scripts.Events.EventManager>();
+            get => Game.Scripts.Events.EventManager.Instance;
         }
 
         private GameLogic GameLogic
         {
-            get => GetSingleton<GameLogic>();
+            get => Find.First<GameLogic>();
         }
         private Tile Tile
         {
-            get => GetSingleton<Tile>();
+            get => GameObject.GetComponentInParent<Tile>();
         }
         #endregion
         #region Methods
@@ -42,16 +44,16 @@ namespace Game.Scripts.Destructible
             base.OnStart();
             // Each registration here has a matching Unregister in OnStop. Add any new event to
             // both places, or handlers outlive the component.
-            EventManager.Register<Tile>(Tile.Moved, OnMoved);
-            EventManager.Register<Cluster, bool>(GameLogic.BeforeClusterCollectionStarted, OnBeforeClusterCollectionStarted);
+            EventManager.OnMoved += OnMoved;
+            EventManager.BeforeClusterCollectionStarted += OnBeforeClusterCollectionStarted;
             EventManager.Register(GameLogic.MoveEnded, OnMoveEnded);
         }
         public override void OnStop()
         {
             // base
             base.OnStop();
-            EventManager.Unregister<Tile>(Tile.Moved, OnMoved);
-            EventManager.Unregister<Cluster, bool>(GameLogic.BeforeClusterCollectionStarted, OnBeforeClusterCollectionStarted);
+            EventManager.OnMoved -= OnMoved;
+            EventManager.BeforeClusterCollectionStarted -= OnBeforeClusterCollectionStarted;
             EventManager.Unregister(GameLogic.MoveEnded, OnMoveEnded);
         }
         void OnMoved(Tile obj)
@@ -74,7 +76,7 @@ namespace Game.Scripts.Destructible
         /// </summary>
         void OnBeforeClusterCollectionStarted(Cluster cluster, bool hasFollowUp)
         {
-            if (cluster.Contains(GameObject))
+            if (cluster.TilesInCluster.Contains(Tile))
                 gotHit = true;
         }
         /// <summary>

@@ -53,7 +53,7 @@ namespace Game.Scripts.Destructible
                 "Transform is missing? Check if this component is attached to a valid game object"))
             {
                 // Check health does not exceed limit
-                if(Health > scaleLevels.Count)
+                if(currentHealth > scaleLevels.Count)
                 {
                     Log.Warning("Health exceeded max index!");
                     return;
@@ -61,7 +61,7 @@ namespace Game.Scripts.Destructible
 
 
                 // Assign scale to the dirty item
-                var newScale = scaleLevels[Health - 1]; // Scale level index is one lower that the current health value
+                var newScale = scaleLevels[currentHealth - 1]; // Scale level index is one lower that the current health value
                 // Health is 1-based, so health 3 uses scaleLevels[2]. A health above Count is
                 // caught earlier and leaves the scale unchanged.
                 GameObject.LocalScale = new Vector3(newScale, newScale, newScale);

@@ -13,6 +13,7 @@ namespace Game.Scripts.Destructible
         #region Serialized Fields
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private List<MaterialComponent> materials;
+        private List<Vector2> _uvOffsets;
         [AllowNull(false)]
         public List<MaterialComponent> Materials
         {
@@ -59,10 +60,10 @@ namespace Game.Scripts.Destructible
         protected override void RefreshItem()
         {
             // Assign MaterialComponent to the dirty item and update its uv offset
-            materials[Health - 1].gameObject.SetActive(true);
+            materials[currentHealth - 1].gameObject.SetActive(true);
             // Health n activates material n-1 and moves this transform to offset n-1. Materials
             // activated by earlier health values are not deactivated here.
-            GameObject.LocalPosition = _uvOffsets[Health - 1];
+            GameObject.LocalPosition = _uvOffsets[currentHealth - 1];
         }
         #endregion
         #region Constructor

@@ -1,7 +1,6 @@
 using Game.Components;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
-using Game.Scripts.Ui;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using System.Collections.Generic;

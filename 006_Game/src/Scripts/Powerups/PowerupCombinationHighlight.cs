@@ -11,7 +11,6 @@ using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Stages;
 using Game.Scripts.Conditions;
-using Game.Scripts.Actions;
 using Ixtarex.Aspects;
 using Game.DataTables;
 

@@ -10,7 +10,6 @@ using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Powerups;
 using Game.Scripts;
-using Game.Scripts.Actions;
 using Game.Scripts.Stages;
 using Game.DataTables;
 using Ixtarex.Aspects;

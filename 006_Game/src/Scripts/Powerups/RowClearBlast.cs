@@ -3,7 +3,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Game.Scripts.Components;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 

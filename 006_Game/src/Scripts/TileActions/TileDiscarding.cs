@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Game.Scripts.BoardController;
 using Game.Scripts.Events;
 using Game.Scripts.TileActions.FlyerCreators;
 using Ixtarex.Util;
@@ -39,7 +38,7 @@ namespace Game.Scripts.TileActions
 			if (HasCollectedAsObjective && createFallFlyer)
 			{
 				var endlessFlyerParameters = EventManager.FlyerParameters.NewEndlessFlyerParameters(Tile, settings.FlyerDuration, settings.FlyerParallaxOffset);
-				EventManager.CreateFlyer(endlessFlyerParameters);
+				EventManager.Instance.CreateFlyer(endlessFlyerParameters, null);
 			}
 
 			// The action ends before the hide animation starts.

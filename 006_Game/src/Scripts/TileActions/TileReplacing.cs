@@ -1,7 +1,6 @@
 using System;
 using Ixtarex.Engine;
 using Game.Transitions;
-using Game.Scripts.BoardController;
 using Game.Scripts.Conditions;
 using Game.Animation;
 using Ixtarex.Aspects;

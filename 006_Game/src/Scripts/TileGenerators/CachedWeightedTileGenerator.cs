@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Game.DataTables;
-using Ixtarex.Engine.Vfx;
 using System.Collections.Generic;
 
 namespace Game.Scripts.TileGenerators
@@ -18,6 +17,13 @@ namespace Game.Scripts.TileGenerators
         /// replaced.
         /// </summary>
         private readonly Queue<ItemData> cachedTileDatas = new Queue<ItemData>();
+        #endregion
+
+        #region Fast access stuff
+        /// <summary>
+        /// Fast-access writes are ignored for this generator.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value) { }
         #endregion
     }
 }

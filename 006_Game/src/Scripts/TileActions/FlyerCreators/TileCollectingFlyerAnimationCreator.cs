@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Game.Animation.FlyerAnimator;
-using Game.Scripts.Tiles;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

@@ -32,7 +32,7 @@ namespace Game.Scripts.TileActions.FlyerCreators
 		{
 			// The same flyerParameters go to every flyer, so they must be set before the first
 			// event.
-			Find.First<EventManager>().CreateFlyer(flyerParameters);
+			Find.First<EventManager>().CreateFlyer(flyerParameters, null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Game.Scripts.TileActions.FlyerCreators;
 using Game.Transitions;
 using System.Runtime.CompilerServices;
-using Game.Scripts.BoardController;
 using Game.Scripts.TileActions.TileSwoop.Settings;
 using Game.Scripts.TileActions.TileSwoop.Vfx;
 using System;

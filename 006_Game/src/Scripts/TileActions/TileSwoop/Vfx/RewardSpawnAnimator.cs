@@ -1,6 +1,5 @@
 using Game.Animation;
 using Game.Scripts.Events;
-using Game.Scripts.Tiles;
 using Game.Scripts.TileActions.TileSwoop.Settings;
 using Game.Scripts.TileActions.TileSwoop.Settings.RewardSpawn;
 using Ixtarex.Aspects;
@@ -82,21 +81,21 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
         {
             // One handler serves both replace events. It acts only when the replaced tile is the
             // Tile on this object or a parent.
-            EventManager.AddNewTileReplace(OnTileReplacing);
+            EventManager.OnTileReplacing += OnTileReplacing;
             EventManager.AddTileReplaced(OnTileReplacing);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void StopListenTileReplacing()
         {
-            EventManager.RemoveNewTileReplace(OnTileReplacing);
+            EventManager.OnTileReplacing -= OnTileReplacing;
 			EventManager.RemoveTileReplaced(OnTileReplacing);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnTileReplacing(Tile newTile, Tile tileToReplace)
         {
-            if (tileToReplace == GameObject.GetParentOrSelfComponent<Tile>())
+            if (tileToReplace == GameObject.GetComponentInParent<Tile>())
                 AnimateGameObject(Animation);
         }
 
