@@ -158,7 +158,7 @@ namespace Game.Components
 			if (!SharedData.Get<GenericDevelopmentParameters>()
 								.NewPlayerTutorialActive || TutorialManager.CurrentTutorial == Tutorials.Tutorials.Type.Disabled)
 			{
-				if (!args.IsVictory)
+				if (!args.Success)
 				{
 					var infiniteLivesItemTimeData = args.MissionDataTable.InfiniteLivesItemTimeData;
 					if (infiniteLivesItemTimeData.Minutes == 0)

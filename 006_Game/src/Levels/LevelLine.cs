@@ -48,7 +48,7 @@ namespace Game.Levels
 
         public void LevelFinished(LevelFinishedEventArgs args)
         {
-            if (args.LevelType == LevelType && args.IsFirstTime)
+            if (args.LevelInfo.Type == LevelType && args.IsFirstTime)
             {
                 // Only first-time finishes of this type count; indexes are zero-based, so
                 // finishing index 4 reports 5.

@@ -99,8 +99,8 @@ namespace Game.Levels
             WheneSceneLoading.Subscribe(x => eventManager.QueueEvent(x));
             WheneSceneLoadingFinished.Subscribe(x => eventManager.QueueEvent(x));
             WheneSceneLoaded.Subscribe(x => eventManager.QueueEvent(x));
-            eventManager.WheneEvent<LevelFinishedEventArgs>().Subscribe(args => LevelFinished(eventManager, args));
-            eventManager.WheneEvent<GameRestartEventArgs>().Subscribe(ResetSelectedBooster);
+            eventManager.WhenLevelFinished.Subscribe(args => LevelFinished(eventManager, args));
+            eventManager.OnGameRestart += ResetSelectedBooster;
             
             MainLevelLine.CurrentLevel = PlayerSave.MainLevelsCompleted + 1;
             ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
@@ -313,7 +313,7 @@ namespace Game.Levels
 
         private void LevelFinished(object sender, LevelFinishedEventArgs args)
         {
-            if(args.Level.Type == LevelType.LevelSpecific)
+            if(args.LevelInfo.Type == LevelType.LevelSpecific)
                 return;
         }
         

@@ -1,6 +1,7 @@
 using Ixtarex.Engine;
 using Newtonsoft.Json;
 using Game.Components;
+using Game.Scripts.Events;
 
 namespace Game.Scripts.Conditions
 {
@@ -16,14 +17,14 @@ namespace Game.Scripts.Conditions
         {
             base.OnStart();
 
-            Level.Moved += OnMoved;
+            EventManager.Instance.OnMoved += OnMoved;
         }
 
         public override void OnStop()
         {
             base.OnStop();
 
-            Level.Moved -= OnMoved;
+            EventManager.Instance.OnMoved -= OnMoved;
         }
 
         public void PurchaseMoves(int amount)

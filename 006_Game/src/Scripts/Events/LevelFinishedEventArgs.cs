@@ -31,11 +31,11 @@ namespace Game.Scripts.Events
         private bool allLevelComplete;
 
         /// <summary>
-        /// Every property here can only be set, so each value is stored in its private field alone.
+        /// Each value is stored in its private field; the level and the outcome can be read back.
         /// </summary>
-        public LevelInfo LevelInfo { set { levelInfo = value; } }
+        public LevelInfo LevelInfo { get { return levelInfo; } set { levelInfo = value; } }
 
-        public bool Success { set { success = value; } }
+        public bool Success { get { return success; } set { success = value; } }
 
         public IReadOnlyList<QuantifiedReward> Rewards { set { rewards = value; } }
 

@@ -155,11 +155,11 @@ namespace Game.Scripts.Stages
         private bool IsFollowingTileWithTag => StageCameraMode == CameraMode.FollowTileWithTag;
 
         /// <summary>
-        /// Looks up the parent Level by type name on every read. Without a Level ancestor, the cast
-        /// yields null and reading TemplateEditorData throws. Choice("Tags") on TargetTag points
+        /// Looks up the Level on this object or its parents on every read. Without a Level
+        /// ancestor, reading TemplateEditorData throws. Choice("Tags") on TargetTag points
         /// here.
         /// </summary>
-        private Dictionary<string, string> Tags => ((Level)FindInParent(navigateUp: true, typeof(Level).Name)).TemplateEditorData.Tags;
+        private Dictionary<string, string> Tags => GameObject.GetComponentInParent<Level>().TemplateEditorData.Tags;
 
         public override void OnStart()
         {

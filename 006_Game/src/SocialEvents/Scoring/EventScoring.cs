@@ -287,7 +287,7 @@ namespace Game.SocialEvents.Scoring
 		{
 			SocialEvent.EventManager.LevelManager.LevelFinished -= LevelFinished;
 
-			if (!args.Won)
+			if (!args.Success)
 				return;
 
 			AddScore(UnaccountedScore);
@@ -342,7 +342,7 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LevelFinished(object sender, LevelFinishedEventArgs args)
 		{
-			if (args.Won)
+			if (args.Success)
 			{
 				AddScore(1);
 				OnLevelWon();
@@ -353,7 +353,7 @@ namespace Game.SocialEvents.Scoring
 			}
 
 			// Runs after the win or loss handling, for both outcomes.
-			OnConsecutiveChanged(args.Won);
+			OnConsecutiveChanged(args.Success);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
