@@ -79,10 +79,10 @@ namespace Game.Scripts.CharacterSkills
                 {
                     TileMover mover = area.GetComponentWithSameName<TileMover>();
                     if (mover != null)
-                        GameObject.Destroy(mover);
+                        mover.Destroy();
 
                     blockedTiles.UnionWith(World.GetTilesInArea(area));
-                    GameObject.Destroy(area.gameObject);
+                    area.GameObject.Destroy();
                 }
                 skillBlockerAreas.Clear();
             }

@@ -45,7 +45,7 @@ namespace Game.Scripts.Shuffling
             set { jumpHeight = value; }
         }
 
-        private IEnumerator Animation(IDictionary<Tile, ShuffleChange> changes)
+        protected override IEnumerator Animate(IDictionary<Tile, ShuffleChange> changes)
         {
             // Example: stand 1, move 0.5, jump 1 and additional 0.2 give (1 + 0.5·2 + 1) / 2 + 0.2
             // = 1.7.

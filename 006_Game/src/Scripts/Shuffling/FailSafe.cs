@@ -29,7 +29,7 @@ namespace Game.Scripts.Shuffling
             shuffleMethod = GameObject.GetComponent<GraphBasedShuffleMethod>();
             shuffleAnimator = GameObject.GetComponent<IShuffleAnimator>();
 
-            World world = Game.Instance.World;
+            World world = GameApplication.Instance.World;
             // The init entry starts the regular check with interrupted set to false.
             world.CreateInitFile("[Level]CheckMoves", () => Help(false));
         }
@@ -37,6 +37,14 @@ namespace Game.Scripts.Shuffling
         protected override void Help()
         {
             Help(true);
+        }
+
+        /// <summary>
+        /// Helps when the last check found too few tiles to make a cluster.
+        /// </summary>
+        protected override bool CheckMoveHelperConditions()
+        {
+            return shouldHelp;
         }
 
         private void Help(bool interrupted)
@@ -132,7 +140,7 @@ namespace Game.Scripts.Shuffling
         [Debug("Level")]
         public static void TestTriggerFailSafeCheat()
         {
-            GameObject gameObject = Game.Instance.World.FindGameObject("LevelLogic", true);
+            GameObject gameObject = GameApplication.Instance.World.FindGameObject("LevelLogic", true);
             var failsafe = gameObject.GetComponent<FailSafe>();
             failsafe.shouldHelp = true;
             // Removing before adding keeps a single handler attached, however often the cheat

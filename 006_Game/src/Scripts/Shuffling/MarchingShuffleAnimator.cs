@@ -49,7 +49,7 @@ namespace Game.Scripts.Shuffling
             set { marchStartOffset = value; }
         }
 
-        private IEnumerator Animation(IDictionary<Tile, ShuffleChange> changes)
+        protected override IEnumerator Animate(IDictionary<Tile, ShuffleChange> changes)
         {
             // Example: start offset 0.5, offset 0.2, duration 2 and 3 changes give 0.5 + ((1.2 ·
             // 1) + 1) · 2 + 1 = 5.9.

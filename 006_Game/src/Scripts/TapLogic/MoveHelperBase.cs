@@ -41,5 +41,14 @@ namespace Game.Scripts.TapLogic
         /// Derived helpers decide here whether their suggestion applies in the current board state.
         /// </summary>
         protected abstract bool CheckMoveHelperConditions();
+
+        /// <summary>
+        /// A move helper helps once the tap logic says it is time to help the player and its own
+        /// conditions hold.
+        /// </summary>
+        protected override bool CheckActionHelperConditions()
+        {
+            return tapLogic.IsTimeToHelp && CheckMoveHelperConditions();
+        }
     }
 }

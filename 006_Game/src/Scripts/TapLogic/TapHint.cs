@@ -45,5 +45,13 @@ namespace Game.Scripts.TapLogic
         protected override void Help()
         {
         }
+
+        /// <summary>
+        /// The hint is given once, until it is reset.
+        /// </summary>
+        protected override bool CheckMoveHelperConditions()
+        {
+            return !hintShown;
+        }
     }
 }
