@@ -21,6 +21,11 @@ namespace Game.Scripts.Quests
         /// </summary>
         private int _target => ((CreatePowerupComboQuestData)QuestData).Amount;
 
+        /// <summary>
+        /// The tags of the cluster providers that count, as the quest's data lists them.
+        /// </summary>
+        private string GetClusterProvidersTags() => ((CreatePowerupComboQuestData)QuestData).ComboTags;
+
         public CreatePowerupComboQuest(string characterId, string questId)
             : base(characterId, questId)
         {

@@ -1,3 +1,4 @@
+using Game.Components;
 using Game.DataTables;
 using static Game.Scripts.GameLogic;
 using Ixtarex.Engine;
@@ -59,7 +60,7 @@ namespace Game.Scripts.Spawning
     }
     public static class SpawningPointHelper
     {
-        private static Ixtarex.Engine.World World => GameObjectManager.Instance.GetGameObjectTemplate().world;
-        private static ItemDataTable ItemDataTable => CaptainPlanet.GetDataTableFromWorld<ItemDataTable>();
+        private static Ixtarex.Engine.World World => GameApplication.Instance.World;
+        private static ItemDataTable ItemDataTable => Find.First<ItemDataTable>();
     }
 }
