@@ -94,7 +94,7 @@ namespace Game.Scripts
             eventManager.OnMoved += EventManager_OnMoving;
             gameLogic.OnMoveEnded += GameLogic_OnMoveEnded;
             tile.OnBeingCollected += Tile_OnBeingCollected;
-            destructibleItem.BeforeHit += TextureChanger_OnBeforeHit;
+            destructibleItem.OnBeforeHit += TextureChanger_OnBeforeHit;
         }
 
         ///<summary>
@@ -112,7 +112,7 @@ namespace Game.Scripts
             eventManager.OnMoved -= EventManager_OnMoving;
             gameLogic.OnMoveEnded -= GameLogic_OnMoveEnded;
             tile.OnBeingCollected -= Tile_OnBeingCollected;
-            destructibleItem.BeforeHit -= TextureChanger_OnBeforeHit;
+            destructibleItem.OnBeforeHit -= TextureChanger_OnBeforeHit;
 
             // Open/close and collection-hit handlers are released too, even if they were never
             // added; removing an absent handler has no effect.

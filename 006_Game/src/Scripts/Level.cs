@@ -748,7 +748,7 @@ namespace Game.Scripts
 
         public void CollectCluster(Cluster cluster, bool triggerTimedPowerupCollection = false)
         {
-            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
+            var firstTile = cluster.TilesInCluster.FirstOrDefault();
             if (firstTile == null)
                 return;
 
@@ -774,7 +774,7 @@ namespace Game.Scripts
 
             if (triggerTimedPowerupCollection && Tutorial.ExpectsCollectingTimedPowerup(cluster))
             {
-                if (cluster.Elements.Any(e => e is Tile t && t.Powerup is TimedPowerup))
+                if (cluster.TilesInCluster.Any(t => t.Powerup is TimedPowerup))
                     Tutorial.TriggerSignal(TutorialGlobals.Signals.TimedPowerupCollected);
             }
 

@@ -61,7 +61,7 @@ namespace Game.Scripts
             var affected = new Dictionary<Tile, List<PaintAreaBase>>();
 
             // Iterates over a copy of the cluster's tiles.
-            foreach (var tile in cluster.gameTiles.ToList())
+            foreach (var tile in cluster.TilesInCluster.ToList())
             {
                 // Only cluster tiles owning a DestructibleItem count; without an OuterBoardElement
                 // the board position falls back to Vector3.Zero.

@@ -485,10 +485,10 @@ namespace UserInterface.Screens
 
 				var quest = questsList[i];
 
-				var character = characterCache.Get(quest.Character).GetTag<CharacterData>();
+				var character = characterCache.Get(quest.CharacterId).GetTag<CharacterData>();
 				SetQuestDescription(newItem, quest, character);
 
-				if (quest.IsCompleted == false)
+				if (quest.Fulfilled == false)
 				{
 					var progressVal = quest.Progress;
 					progress.gotoAndStop((int)Utils.ClampStress(progressVal, 0, progress.totalFrames));
@@ -774,10 +774,10 @@ namespace UserInterface.Screens
 
 				var quest = questsList[i];
 
-				var character = characterCache.Get(quest.Character).GetTag<CharacterData>();
+				var character = characterCache.Get(quest.CharacterId).GetTag<CharacterData>();
 				SetQuestDescription(newItem, quest, character);
 
-				if (quest.IsCompleted == false)
+				if (quest.Fulfilled == false)
 				{
 					var progressVal = quest.Progress;
 					progress.gotoAndStop((int)Utils.ClampStress(progressVal, 0, progress.totalFrames));
@@ -911,7 +911,7 @@ namespace UserInterface.Screens
 
 				actionObject.render.progressBarHead.visible = false;
 				actionObject.render.claimBtn.visible = false;
-				SetQuestDescription(actionObject, newQuest, characterCache.Get(newQuest.Character).GetTag<CharacterData>());
+				SetQuestDescription(actionObject, newQuest, characterCache.Get(newQuest.CharacterId).GetTag<CharacterData>());
 
 				var questItemMoveUp =
 					scrollArea.getChildAt(oldQuestIndex) as TaskListCustomizeItem; // the item we want to spawn

@@ -12,7 +12,7 @@ namespace Game.Characters.Utils
     /// </summary>
     public void Enqueue(Cluster cluster) 
     {
-      cluster.ForEachTile(this.HandleTile);
+      foreach (var tile in cluster.TilesInCluster) this.HandleTile(tile);
     }
 
     private void HandleTile(Scripts.Tile tile)

@@ -43,7 +43,7 @@ namespace Game.Scripts.ChameleonBox
             }
             else
             {
-                var allTiles = this.Cluster.GetTiles();
+                var allTiles = this.Cluster.TilesInCluster;
 
                 foreach (var tile in allTiles)
                 {

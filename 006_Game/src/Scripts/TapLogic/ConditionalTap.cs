@@ -84,7 +84,7 @@ namespace Game.Scripts.TapLogic
         private void UpdateCounter()
         {
             // LabelText must be assigned whenever ShowRemainingCounter is on.
-            LabelText.Text = tileCollectionCondition.Count.ToString();
+            LabelText.Text = tileCollectionCondition.Progress.ToString();
         }
 
         #region Fast access stuff

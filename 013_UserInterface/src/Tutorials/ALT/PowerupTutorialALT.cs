@@ -321,7 +321,7 @@ namespace UserInterface.Tutorials.ALT
             if (IsCurrentStep(Step.ShowTapOnRocketBalls))
             {
                 // Only a cluster of 4 or more tiles hides the rocket hints and advances.
-                if (cluster.Tiles.Count > 3)
+                if (cluster.Count > 3)
                 {
                     HideDynamicTile(new Point2(1, 1));
                     HideDynamicTile(new Point2(7, 5));
@@ -340,7 +340,7 @@ namespace UserInterface.Tutorials.ALT
             else if (IsCurrentStep(Step.ShowTapOnBombBalls))
             {
                 Cluster bombCluster;
-                if (cluster.Tiles.Count > 3)
+                if (cluster.Count > 3)
                 {
                     // The tapped group is replaced by a single-tile cluster at (5, 5) in the
                     // tapped colour. After removal, the clusters are refreshed and then gravity is
@@ -354,7 +354,7 @@ namespace UserInterface.Tutorials.ALT
                     clusterizer.UpdateClusters();
                     tapLogic.UpdateGravityAfterTapWithoutPowerup();
                 }
-                else if (cluster.Tiles.Count > 1)
+                else if (cluster.Count > 1)
                 {
                     // A group of 2–3 tiles collects only the tile at (5, 5), and the step stays
                     // the same.
@@ -373,7 +373,7 @@ namespace UserInterface.Tutorials.ALT
             else if (IsCurrentStep(Step.ShowTapOnDiscoBalls))
             {
                 Cluster discoCluster;
-                if (cluster.Tiles.Count > 3)
+                if (cluster.Count > 3)
                 {
                     // Same handling as the bomb step, using tile (3, 2) for the disco ball.
                     discoCluster = new Cluster(cluster.Color, new List<Tile>() { staticTileGrid.GetTile(3, 2) });
@@ -385,7 +385,7 @@ namespace UserInterface.Tutorials.ALT
                     clusterizer.UpdateClusters();
                     tapLogic.UpdateGravityAfterTapWithoutPowerup();
                 }
-                else if (cluster.Tiles.Count > 1)
+                else if (cluster.Count > 1)
                 {
                     discoCluster = new Cluster(cluster.Color, new List<Tile>() { staticTileGrid.GetTile(3, 2) });
                     CollectTileGroup(discoCluster);

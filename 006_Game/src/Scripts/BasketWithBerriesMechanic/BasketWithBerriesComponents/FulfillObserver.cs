@@ -21,7 +21,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents
         /// Counts above the target still count as met. For example, 7 of 5 and 5 of 5 is fulfilled.
         /// </summary>
         private bool IsAllConditionFulfilled =>
-            leftCondition.Count >= leftCondition.TargetAmount && rightCondition.Count >= rightCondition.TargetAmount;
+            leftCondition.Progress >= leftCondition.TargetAmount && rightCondition.Progress >= rightCondition.TargetAmount;
 
         public void StartListenConditions()
         {

@@ -22,7 +22,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
         /// The condition is read on every access, so TileCollectionCondition must be set before
         /// Progress is read.
         /// </summary>
-        public int Progress => TileCollectionCondition.Count;
+        public int Progress => TileCollectionCondition.Progress;
 
         public TileCollectionCondition TileCollectionCondition
         {
