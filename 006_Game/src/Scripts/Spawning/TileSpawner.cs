@@ -4,7 +4,6 @@ using System.Linq;
 using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Pooling;
 using Game.Scripts.Shuffling;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
@@ -76,8 +75,8 @@ namespace Game.Scripts.Spawning
             // These three listeners must match the three removed in OnStop, method for method, or
             // a stopped spawner keeps reacting to level events.
             eventManager.AddListener<LevelEndSequence>(OnLevelEnding);
-            eventManager.AddListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
-            eventManager.AddListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
+            eventManager.OnStageTransitionFinished += RefreshSpawningPointsWhenStageTransitionFinished;
 
             // Spawning points are refreshed before onStarted runs, so that action already sees
             // ActiveSpawningPoints and TileGenerator set.
@@ -85,7 +84,7 @@ namespace Game.Scripts.Spawning
             
             if(onStarted != null)
             {
-                onStarted();
+                onStarted.Invoke();
                 // Cleared after the call so the action runs once, even if the component is started
                 // again.
                 onStarted = null;
@@ -100,8 +99,8 @@ namespace Game.Scripts.Spawning
             base.OnStop();
             
             eventManager.RemoveListener<LevelEndSequence>(OnLevelEnding);
-            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
-            eventManager.RemoveListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
+            eventManager.OnStageTransitionFinished -= RefreshSpawningPointsWhenStageTransitionFinished;
             
             // Drops the handlers from the points subscribed most recently, the same set
             // RefreshSpawningPoints stored.
@@ -138,7 +137,7 @@ namespace Game.Scripts.Spawning
             
             // Removed after the first call, so hiding the requirement list starts spawning only
             // once.
-            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
+            eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
         }
 
         /// <summary>
@@ -251,6 +250,15 @@ namespace Game.Scripts.Spawning
             }
         }
         
+        /// <summary>
+        /// Stops spawning: a trigger still waiting is dropped.
+        /// </summary>
+        private void Stop()
+        {
+            triggered = false;
+            IsSpawning = false;
+        }
+
         /// <summary>
         /// Initiates spawning state.
         /// </summary>
