@@ -28,6 +28,20 @@ namespace Game.Labels
         public Color32 TextColor { set; private get; } = Color32.White;
 
         /// <summary>
+        /// The alpha of the text color.
+        /// </summary>
+        public byte Alpha
+        {
+            get => this.TextColor.A;
+            set
+            {
+                var color = this.TextColor;
+                color.A = value;
+                this.TextColor = color;
+            }
+        }
+
+        /// <summary>
         /// Sets the font size.
         /// </summary>
         public int FontSize { set => this.fontSize = value; }

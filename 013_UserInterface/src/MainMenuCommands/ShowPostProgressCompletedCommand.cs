@@ -22,7 +22,7 @@ namespace UserInterface.MainMenuCommands
 
         public ShowPostProgressCompletedCommand()
         {
-            postProgressManager = this.GetComponent<PostProgressManager>();
+            postProgressManager = Find.First<PostProgressManager>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

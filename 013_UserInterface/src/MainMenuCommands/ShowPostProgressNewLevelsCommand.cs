@@ -20,7 +20,7 @@ namespace UserInterface.MainMenuCommands
         /// Looked up again on every access instead of being stored at construction, unlike the
         /// readonly fields.
         /// </summary>
-        private PostProgressManager postProgressManager => GetComponent<PostProgressManager>();
+        private PostProgressManager postProgressManager => Find.First<PostProgressManager>();
 
         private bool alreadyShownNoInternet = false;
 

@@ -21,14 +21,14 @@ namespace UserInterface.MainMenuCommands
             if (disposed)
                 return;
 
-            GetComponentInAllSystems<PointcutSchedulerManager>().ShowedPointcut -= OnPointcutArrived;
+            Find.First<PointcutSchedulerManager>().ShowedPointcut -= OnPointcutArrived;
 
             disposed = true;
         }
 
         public override void Execute()
         {
-            var pointcutsManager = GetComponentInAllSystems<PointcutSchedulerManager>();
+            var pointcutsManager = Find.First<PointcutSchedulerManager>();
 
             var pointcutsList = pointcutsManager.AvailSavedPointcuts;
             // Only the first MainLvl pointcut in the list is considered. If it has already been
@@ -44,7 +44,7 @@ namespace UserInterface.MainMenuCommands
 
             // Subscribes after the saved list has been handled, so later arrivals go through
             // OnPointcutArrived instead.
-            GetComponentInAllSystems<PointcutSchedulerManager>().ShowedPointcut += OnPointcutArrived;
+            Find.First<PointcutSchedulerManager>().ShowedPointcut += OnPointcutArrived;
         }
 
         private void ShowPointcut(PointcutData pointcutData)
@@ -58,7 +58,7 @@ namespace UserInterface.MainMenuCommands
 
         private void OnPointcutArrived()
         {   
-            var pointcutsManager = GetComponentInAllSystems<PointcutSchedulerManager>();
+            var pointcutsManager = Find.First<PointcutSchedulerManager>();
             var arrivedPointcut = pointcutsManager.ArrivedPointcut;
 
             ShowPointcut(arrivedPointcut);

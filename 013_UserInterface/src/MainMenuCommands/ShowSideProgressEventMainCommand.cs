@@ -28,8 +28,8 @@ namespace UserInterface.MainMenuCommands
         private readonly SEMComponent sem;
         private readonly IDisposable disposables;
 
-        private Campaign Campaign => this.GetComponent<Campaign>();
-        private MainMenuLogic mainMenuLogic => this.GetComponent<MainMenuLogic>();
+        private Campaign Campaign => Find.First<Campaign>();
+        private MainMenuLogic mainMenuLogic => Find.First<MainMenuLogic>();
         private Map map => mainMenuLogic.Map;
         private DataTables.CampaignDataTable.LocationData activeEventLocation = null;
 
@@ -41,8 +41,8 @@ namespace UserInterface.MainMenuCommands
         {
             eventManager = EventManager.Instance;
 
-            sideProgressManager = this.GetComponent<SideProgressManager>();
-            sem = GetComponentInAllSystems<SEMComponent>();
+            sideProgressManager = Find.First<SideProgressManager>();
+            sem = Find.First<SEMComponent>();
 
             // The four subscriptions are chained into one disposable so Dispose can detach them
             // together. Each trigger only re-evaluates whether the command can run.

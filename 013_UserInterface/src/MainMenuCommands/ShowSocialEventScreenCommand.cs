@@ -1,3 +1,4 @@
+using Game.Components;
 using Game.Levels;
 using Game.SocialEvents;
 using Ixtarex.Engine;
@@ -24,7 +25,7 @@ namespace UserInterface.MainMenuCommands
         /// <summary>
         /// Looked up across all systems on every access.
         /// </summary>
-        protected SEMComponent Sem => GetComponentInAllSystems<SEMComponent>();
+        protected SEMComponent Sem => Find.First<SEMComponent>();
 
         protected ShowSocialEventScreenCommand()
         {

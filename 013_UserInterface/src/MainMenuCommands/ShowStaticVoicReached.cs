@@ -12,8 +12,8 @@ namespace UserInterface.MainMenuCommands
         /// <summary>
         /// Both are looked up across all systems on every access rather than cached.
         /// </summary>
-        private Progression progression => GetComponentInAllSystems<Progression>();
-        private PlayerSave playerSave => GetComponentInAllSystems<PlayerSave>();
+        private Progression progression => Find.First<Progression>();
+        private PlayerSave playerSave => Find.First<PlayerSave>();
 
         public ShowStaticVoicReached()
         {

@@ -12,7 +12,7 @@ namespace UserInterface.MainMenuCommands
         /// Null when no social event is active or the active one is of another type.
         /// IsTenLevelChallengeEventActive relies on that null.
         /// </summary>
-        private Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent.TenLevelChallengeEvent TenLevelChallengeEvent => GetComponentInAllSystems<Game.SocialEvents.SEMComponent>().ActiveSocialEvent as Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent.TenLevelChallengeEvent;
+        private Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent.TenLevelChallengeEvent TenLevelChallengeEvent => Find.First<Game.SocialEvents.SEMComponent>().ActiveSocialEvent as Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent.TenLevelChallengeEvent;
         private bool IsTenLevelChallengeEventActive => TenLevelChallengeEvent != null;
 
         public override void Execute()

@@ -15,7 +15,7 @@ namespace UserInterface.MainMenuCommands
     {
         private Queue<QuantifiedReward> unclaimedCharacters;
 
-        private BattlePassDataProvider BattlePassData => this.GetComponent<BattlePassDataProvider>();
+        private BattlePassDataProvider BattlePassData => Find.First<BattlePassDataProvider>();
 
         /// <summary>
         /// Debug toggle in the Popup group. Being static, it applies to every instance of the

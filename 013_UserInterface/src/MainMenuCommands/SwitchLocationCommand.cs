@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Game.Components;
 using Game.Components.CampaignMap;
 using UserInterface.Commands;
 using UserInterface.Components;
@@ -21,7 +22,7 @@ namespace UserInterface.MainMenuCommands
         /// </summary>
         private async Task LoadSpecialLevel()
         {
-            var map = GetComponent<Map>();
+            var map = Find.First<Map>();
             await InnerLoadLevel(map.ActiveLocationName);
         }
 

@@ -20,7 +20,7 @@ namespace Game.Grayout.ErasingStrategies
 
             // Covers both cases: enabled meshes already in the group are checked below, and meshes
             // added later arrive through this event.
-            meshGroup.OnComponentAdded += ComponentAdded;
+            meshGroup.ComponentAdded += ComponentAdded;
             foreach (MeshComponent mesh in meshGroup.GetEnabledComponents<MeshComponent>())
             {
                 CheckMesh(mesh);
@@ -30,7 +30,7 @@ namespace Game.Grayout.ErasingStrategies
         public virtual void Dispose()
         {
             // Only stops handling new meshes; materials already swapped keep the grey file.
-            meshGroup.OnComponentAdded -= ComponentAdded;
+            meshGroup.ComponentAdded -= ComponentAdded;
         }
 
         private void ComponentAdded(Component component, ComponentGroup group)

@@ -46,6 +46,11 @@ namespace Game.Scripts.BoardElements
             set => this.GameObject.LocalScale = value;
         }
 
+        /// <summary>
+        /// The tile whose object holds this attachment; null while it is held by none.
+        /// </summary>
+        public Tile Tile => this.holder?.GetComponent<Tile>(false);
+
         private EventManager eventManager
         {
             // Looked up through ComponentCache on every access.
@@ -91,6 +96,34 @@ namespace Game.Scripts.BoardElements
                 ?.SetEnabled(enabled);
         }
 
+        /// <summary>
+        /// Sets the object that holds this attachment (a tile's object), or null when it is
+        /// detached.
+        /// </summary>
+        public void SetHolder(GameObject holder)
+        {
+            this.holder = holder;
+        }
+
+        /// <summary>
+        /// Whether this attachment handles the event T itself: true when its object carries a
+        /// component of that type.
+        /// </summary>
+        public bool ReceiveEvent<T>() where T : class
+        {
+            return GameObject.GetComponent<T>(false) != null;
+        }
+
+        public void SetVisualWorldPosition(Vector3 position)
+        {
+            GameObject.WorldPosition = position;
+        }
+
+        public void SetVisualLocalPosition(Vector3 position)
+        {
+            GameObject.LocalPosition = position;
+        }
+
         #endregion
 
         #region ProtectedAndPrivateFields
@@ -106,6 +139,8 @@ namespace Game.Scripts.BoardElements
 
         [Inspector]
         private bool movable;
+
+        private GameObject holder;
 
         #endregion
 

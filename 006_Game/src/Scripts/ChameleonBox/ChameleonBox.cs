@@ -23,7 +23,7 @@ namespace Game.Scripts.ChameleonBox
         /// </summary>
         private EventManager EventManager
         {
-            get { return world.Game.GetComponent<EventManager>(); }
+            get { return Game.Components.Find.First<EventManager>(); }
         }
 
         public override void OnStart()
@@ -81,11 +81,8 @@ namespace Game.Scripts.ChameleonBox
 
         private void ReplaceTile(Tile tile)
         {
-            // The replacer is unlocked just for this call. An exception from ReplaceTile leaves it
-            // unlocked.
-            TileReplacer.Locked = false;
-            TileReplacer.ReplaceTile(tile);
-            TileReplacer.Locked = true;
+            TileReplacer.TileToReplace = tile;
+            TileReplacer.Replace();
         }
     }
 }

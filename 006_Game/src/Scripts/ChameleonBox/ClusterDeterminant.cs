@@ -48,7 +48,7 @@ namespace Game.Scripts.ChameleonBox
         /// </summary>
         private CharacterSkill CurrentCharacterSkill => CharacterManager.CurrentCharacter.GetComponent<CharacterSkill>();
 
-        private CharacterManager CharacterManager => Entity.world.Game.GetComponent<CharacterManager>();
+        private CharacterManager CharacterManager => Game.Components.Find.First<CharacterManager>();
 
         private World World => Entity.world;
     }

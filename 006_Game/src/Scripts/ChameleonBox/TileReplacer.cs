@@ -68,7 +68,7 @@ namespace Game.Scripts.ChameleonBox
 
         private void ReplaceWithBallColor(BallColorUtils.BallColor ballColor)
         {
-            string templateFileName = TemplateFilenameByBallColorContainer.GetFromBallColor(ballColor);
+            string templateFileName = (string)TemplateFilenameByBallColorContainer.GetValueByBallColor(ballColor);
             // There is no delay, and the swap runs over TileUpdateMs.
             TileToReplace.Replace(templateFileName, delay: 0, Time.Milliseconds(TweenConstants.TileUpdateMs));
         }

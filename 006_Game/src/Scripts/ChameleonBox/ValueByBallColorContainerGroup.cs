@@ -38,6 +38,16 @@ namespace Game.Scripts.ChameleonBox
 
         #region Methods
 
+        public override bool ContainsBallColor(Game.Utils.BallColorUtils.BallColor ballColor)
+        {
+            return this.ActiveContainer?.ContainsBallColor(ballColor) ?? false;
+        }
+
+        public override object GetValueByBallColor(Game.Utils.BallColorUtils.BallColor ballColor)
+        {
+            return this.ActiveContainer?.GetValueByBallColor(ballColor);
+        }
+
         public override void OnStart()
         {
             // containers must be set before start. An empty list leaves Enabled untouched.

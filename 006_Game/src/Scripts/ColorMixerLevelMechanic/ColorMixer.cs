@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
+using JetBrains.Annotations;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Manhattan;
@@ -71,7 +72,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         {
             BallCollectAnimationHandler.PlayAnimations();
 
-            Repainter.Start();
+            Repainter.Repaint();
             
             RepaintAnimationHandler.PlayAnimations();
         }
@@ -110,13 +111,13 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         [Verb]
         public void FillTankLeft()
         {
-            TankLeft.FillBall(Data.TankLeftBallColor);
+            TankLeft.Fill();
         }
 
         [Verb]
         public void FillTankRight()
         {
-            TankRight.FillBall(Data.TankRightBallColor);
+            TankRight.Fill();
         }
 
         public void OnBallCollected(BallColor ballColor)
@@ -135,7 +136,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             // List order is notification order, so BallCollectAnimationHandler hears each ball
             // before this mixer. Entries that don't implement IBallCollectedHandler are skipped by
             // the prioritizer.
-            GameObject.Behaviour<BallCollectPrioritizer>().PrioritizedHandlers = new List<Component>
+            GameObject.GetComponent<BallCollectPrioritizer>().PrioritizedHandlers = new List<Component>
             {
                 BallCollectAnimationHandler,
                 this,

@@ -32,18 +32,18 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             // ColorMixer is.
             if (ColorMixer != null)
             {
-                ColorMixer.TankLeft.FeedingBallColor = Data.TankLeftBallColor;
+                ColorMixer.TankLeft.BallColor = Data.TankLeftBallColor;
                 ColorMixer.TankLeft.RequiredBallCount = Data.TankLeftRequiredBallCount;
 
-                ColorMixer.TankRight.FeedingBallColor = Data.TankRightBallColor;
+                ColorMixer.TankRight.BallColor = Data.TankRightBallColor;
                 ColorMixer.TankRight.RequiredBallCount = Data.TankRightRequiredBallCount;
 
                 // The mix and the repainter share one colour, so repainted balls get the mix
                 // colour.
-                ColorMixer.Mix.Color = Data.MixBallColor;
+                ColorMixer.Mix.BallColor = Data.MixBallColor;
 
-                ColorMixer.Repainter.AttachedBallColor = Data.MixBallColor;
-                ColorMixer.Repainter.TargetAttachedBallCount = Data.RepaintTargetBallCount;
+                ColorMixer.Repainter.BallColor = Data.MixBallColor;
+                ColorMixer.Repainter.TargetBallCount = Data.RepaintTargetBallCount;
             }
         }
 

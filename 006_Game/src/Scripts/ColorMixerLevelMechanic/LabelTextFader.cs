@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Game.Levels.ColorMixerLevel;
 using Game.Labels;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -51,7 +50,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         /// 200 with a 0.016 s frame gives 3.2, so the step is 3.
         /// </summary>
         private byte FadeValue
-            => (byte)(LabelTextFadeSpeed.ToByte() * TimeManager.instance.DeltaTime.ToSeconds());
+            => (byte)(LabelTextFadeSpeed * Time.DeltaTime.ToSeconds());
 
         #endregion
 
@@ -74,12 +73,12 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         [Exposed]
         public void UpdateTargetFadeAlpha()
         {
-            var colorMixer = GameObject.ParentGameObject().Behaviour<ColorMixer>();
-            var repainter = GameObject.ParentGameObject().Behaviour<Repainter>();
+            var colorMixer = GameObject.Parent.GetComponent<ColorMixer>();
+            var repainter = GameObject.Parent.GetComponent<Repainter>();
 
             // The label fades in if the trigger matches the repainter colour name, the mix colour
             // name or "Field". Otherwise the state is left unchanged; nothing here fades out.
-            if (LabelTextFadeTriggerValue == repainter.AttachedBallColor.ToString())
+            if (LabelTextFadeTriggerValue == repainter.BallColor.ToString())
             {
                 FadeIn();
             }

@@ -11,7 +11,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
     [Component("Scripts/LevelMechanics/ColorMixer/Repainter", false)]
     public class Repainter : Component
     {
-		public BallColorUtils.BallColor BallColor { private get; set; }
+		public BallColorUtils.BallColor BallColor { get; set; }
 
 		public uint TargetBallCount { private get; set; }
 

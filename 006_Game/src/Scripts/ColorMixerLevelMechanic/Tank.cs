@@ -103,6 +103,15 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 			this.CurrentBallCount++;
 		}
 
+		/// <summary>
+		/// Fills one ball when the collected ball has this tank's colour; other colours are ignored.
+		/// </summary>
+		public void TryFillBall(BallColorUtils.BallColor ballColor)
+		{
+			if (ballColor == this.ballColor)
+				this.Fill();
+		}
+
 		[Verb]
 		public void Reset()
 		{
@@ -118,14 +127,14 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 
 		private void UpdateText()
 		{
-            this.LabelTextFader.Text = this.IsFull ? "OK" : this.RemainedBallCount.ToString();
+            this.LabelTextFader.LabelTextValue = this.IsFull ? "OK" : this.RemainedBallCount.ToString();
         }
 
         private void UpdateLabelTextHandler()
 		{
 			// When nothing remains, the label skips its fade.
 			this.LabelTextFader.IgnoreFaderIfEnabled = this.RemainedBallCount <= 0;
-			this.LabelTextFader.Text = this.RemainedBallCount.ToString();
+			this.LabelTextFader.LabelTextValue = this.RemainedBallCount.ToString();
 		}
 
 		private void UpdateTickMarkAnimator()
@@ -136,11 +145,11 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 				// becomes full.
 				this.TickMarkFadeInAnimatorHandler.AnimatorParam.Ratio = 0f;
 				this.TickMarkFadeInAnimatorHandler.AnimatorParam.Reversed = false;
-				this.TickMarkFadeInAnimatorHandler.Play();
+				this.TickMarkFadeInAnimatorHandler.PlayAnimations();
 			}
 			else
 			{
-				this.TickMarkFadeOutAnimatorHandler.Play();
+				this.TickMarkFadeOutAnimatorHandler.PlayAnimations();
 			}
 		}
 	}

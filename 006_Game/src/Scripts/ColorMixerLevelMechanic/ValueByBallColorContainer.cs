@@ -14,6 +14,29 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 		/// Holds a single listener; assigning replaces any previous one instead of adding to it.
 		/// </summary>
 		public Action OnContainerChanged { private get; set; }
+
+		/// <summary>
+		/// Raised when this container is enabled or disabled.
+		/// </summary>
+		public event Action OnEnabledChanged;
+
+		public override void OnActivate()
+		{
+			this.OnEnabledChanged?.Invoke();
+		}
+
+		public override void OnDeactivate()
+		{
+			this.OnEnabledChanged?.Invoke();
+		}
+
+		/// <summary>
+		/// Raises OnEnabledChanged now, for listeners that need the current state before any change.
+		/// </summary>
+		public void ForceContructorToCallOnEnabledChanged()
+		{
+			this.OnEnabledChanged?.Invoke();
+		}
     }
 
     public struct ValueByBallColorPair<T>

@@ -5,8 +5,6 @@ using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Object = Ixtarex.Engine.Object;
-using Level = Ixtarex.Engine.Level;
 
 namespace Game.Scripts.MarkMechanic {
     /// <summary>
