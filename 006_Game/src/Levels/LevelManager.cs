@@ -147,7 +147,7 @@ namespace Game.Levels
         {
             UpdatePostProgressLevels(reset);
             if(reset)
-                TutorialManager.CompleteTutorial("EndlessEarnCoins");
+                TutorialManager.SetTutorialFinished("EndlessEarnCoins");
             var missingTutorialProgress = GetMissingProgressLevel(TutorialType.Tutorial10003, TutorialType.Tutorial100003);
             if (missingTutorialProgress < 0)
                 return;

@@ -38,7 +38,7 @@ namespace Game.Scripts.Beaver
                                 {
                                     Animator.PlayClip("idle");
                                     onComplete?.Invoke();
-                                    Destroy(this.GameObject);
+                                    this.GameObject.Destroy();
                                     break;
                                 }
                             default:

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Game.Scripts.LevelMechanics;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -59,7 +58,7 @@ namespace Game.Scripts.PaintArea {
                 {
                     _areaCollider = GameObject.AddComponent<Collider2D>();
                 }
-                var circleCollider = _areaCollider as  CircleCollider;
+                var circleCollider = _areaCollider as  CircleCollider2D;
                 if (circleCollider != null)
                 {
                     circleCollider.Radius = value;
@@ -83,6 +82,42 @@ namespace Game.Scripts.PaintArea {
         {
         }
         
+        /// <summary>
+        /// A collected cluster paints the area: it turns Activated.
+        /// </summary>
+        public void Color(Game.Scripts.TapLogic.Cluster cluster)
+        {
+            State = PaintAreaState.Activated;
+            ApplyState();
+        }
+
+        /// <summary>
+        /// The tile that painted the area was collected and not replaced: the area turns Inactive.
+        /// </summary>
+        public void Decolor()
+        {
+            State = PaintAreaState.Inactive;
+            ApplyState();
+        }
+
+        /// <summary>
+        /// The tile that painted the area was replaced: the area is painted again.
+        /// </summary>
+        public void Repaint(Tile tile)
+        {
+            State = PaintAreaState.Activated;
+            ApplyState();
+        }
+
+        /// <summary>
+        /// Whether this area paints a tile it covers; every covered tile unless a subclass says
+        /// otherwise.
+        /// </summary>
+        public virtual bool PaintsTile(Tile tile)
+        {
+            return true;
+        }
+
         public void SetLogicReference(PaintAreaLogic paintAreaLogic)
         {
             this.paintAreaLogic = paintAreaLogic;

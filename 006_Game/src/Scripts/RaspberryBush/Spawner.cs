@@ -26,6 +26,11 @@ namespace Game.Scripts.RaspberryBush
             set { spawnPoints = value; }
         }
 
+        /// <summary>
+        /// True when no spawn point is set.
+        /// </summary>
+        public bool HasNoSpawnPoints => spawnPoints == null || spawnPoints.Count == 0;
+
         public string TileTagToSpawn
         {
             set { tileTagToSpawn = value; }
