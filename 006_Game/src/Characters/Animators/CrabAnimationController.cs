@@ -45,7 +45,7 @@ namespace Game.Characters.Animators
             // Reparents under the label tile's parent before the base start runs; skipped when no
             // LabelTile is set.
             if(LabelTile != null)
-                STarget.transform.SetParent(LabelTile.Get<Transform>().Parent, false);
+                STarget.transform.SetParent(LabelTile.Transform.Parent, false);
 
             base.OnStart();
         }

@@ -42,7 +42,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 			base.OnStop();
 		}
 
-		private void UpdateMaterialPropertyHandler()
+		public void UpdateMaterialPropertyHandler()
 		{
 			// If either dependency is missing, the update does nothing and stays silent.
 			if (this.MaterialPropertyHandler == null ||

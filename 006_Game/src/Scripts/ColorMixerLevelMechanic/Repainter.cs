@@ -28,7 +28,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 		/// The first call starts a flyer for every target ball and blocks input; each later call
 		/// adds one flyer, for at most TargetBallCount calls in all.
 		/// </summary>
-		[Verb(DisplayName = "Repaint")]
+		[Verb("Repaint")]
         public void Repaint()
 		{
 			if (this.currentRepaintsCount >= this.TargetBallCount)
@@ -112,13 +112,13 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 
 		private void OnStartingRepaint()
 		{
-			InputBlocker.AddBlocker(this);
-			this.inputBlocker = GameObject.GetComponent<InputBlocker>();
+			this.inputBlocker = new InputBlocker { BlockerId = GameObject.Name };
+			this.inputBlocker.BlockInput();
 		}
 
 		private void OnFinishingRepaint()
 		{
-			InputBlocker.RemoveBlocker(this.inputBlocker);
+			this.inputBlocker?.FreeInput();
 			this.inputBlocker = null;
 		}
 	}

@@ -52,7 +52,7 @@ namespace Game.Characters.Animators.Decoration
             // If no handler was ever assigned, the event does nothing.
             if (materialBallColorHandler != null)
             {
-                materialBallColorHandler.UpdateMaterial();
+                materialBallColorHandler.UpdateMaterialPropertyHandler();
             }
         }
 
