@@ -32,7 +32,7 @@ namespace Game.Labels
         /// <summary>
         /// Gets the texture shader parameter.
         /// </summary>
-        public IMaterialParameter TextureParameter => this.materialParameterSelector.MaterialParameter;
+        public IMaterialParameter TextureParameter => this.materialParameterSelector.Value;
 
         /// <summary>
         /// Width and height are set only through the write-only properties below. They start at

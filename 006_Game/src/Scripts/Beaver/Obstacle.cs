@@ -12,31 +12,39 @@ namespace Game.Scripts.Beaver
         public EmbeddedAnimatorComponent Animator { private get; set; }
         private Action onComplete;
 
+        public override void OnStart()
+        {
+            Animator.EventHandlers += Animator_EventHandlers;
+        }
+
+        public override void OnStop()
+        {
+            Animator.EventHandlers -= Animator_EventHandlers;
+        }
+
         /// <summary>
         /// Only the last callback passed is kept. It runs when the destroy clip finishes.
         /// </summary>
         public void Destroy(Action onComplete = null)
         {
             this.onComplete = onComplete;
-            Animator.PlayClip("destroy");
+            Animator.Play("destroy");
         }
 
         private void Animator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            switch (e.Type)
+            switch (e.Name)
             {
-                case AnimatorEventArgs.EventType.Progress:
-                    return;
                 // For "destroy" this plays idle, calls the callback, then removes the object. The
                 // callback runs while the object still exists.
-                case AnimatorEventArgs.EventType.ClipFinished: 
+                case AnimatorEventArgs.ClipEnd: 
                     {
-                        var currentClipName = ((EmbeddedAnimationClip)e.ControllerClip).Name;
+                        var currentClipName = Animator.Clip;
                         switch (currentClipName)
                         {
                             case "destroy":
                                 {
-                                    Animator.PlayClip("idle");
+                                    Animator.Play("idle");
                                     onComplete?.Invoke();
                                     this.GameObject.Destroy();
                                     break;
