@@ -11,14 +11,6 @@ namespace Program.Tests.GameBoard
 	/// </summary>
 	public class CharacterEventHandlerTests
 	{
-		class Animator : EmbeddedAnimatorComponent
-		{
-			public void Send(string eventName)
-			{
-				RaiseAnimatorEvent(new AnimatorEventArgs(eventName, 0f));
-			}
-		}
-
 		public CharacterEventHandlerTests()
 		{
 			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
@@ -28,7 +20,7 @@ namespace Program.Tests.GameBoard
 		public void AnimatorEventsGoToTheAudioOrTheJumpWhileTheHandlerRuns()
 		{
 			var character = new GameObject("Character") { Enabled = false };
-			var animator = character.AddComponent<Animator>();
+			var animator = character.AddComponent<AnimatorEvents>();
 			var handler = character.AddComponent<CharacterEventHandler>();
 			var heard = new List<string>();
 			handler.Animator = animator;

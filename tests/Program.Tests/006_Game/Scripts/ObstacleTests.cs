@@ -10,25 +10,13 @@ namespace Program.Tests.GameBoard
 	/// </summary>
 	public class ObstacleTests
 	{
-		class Animator : EmbeddedAnimatorComponent
-		{
-			public void EndClip()
-			{
-				RaiseAnimatorEvent(new AnimatorEventArgs(AnimatorEventArgs.ClipEnd, 0f));
-			}
-		}
-
-		public ObstacleTests()
-		{
-			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
-		}
-
 		[Fact]
 		public void TheEndOfTheDestroyClipCallsBackAndDestroysTheObject()
 		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
 			var stump = new GameObject("Stump") { Enabled = false };
-			var animator = stump.AddComponent<Animator>();
 			var obstacle = stump.AddComponent<Obstacle>();
+			var animator = stump.AddComponent<AnimatorEvents>();
 			obstacle.Animator = animator;
 			stump.Enabled = true;
 			var called = 0;
@@ -37,7 +25,7 @@ namespace Program.Tests.GameBoard
 			Assert.True(animator.IsPlayingClip("destroy"));
 			Assert.False(stump.Destroyed);
 
-			animator.EndClip();
+			animator.Send(AnimatorEventArgs.ClipEnd);
 			Assert.Equal(1, called);
 			Assert.True(stump.Destroyed);
 		}
