@@ -29,13 +29,13 @@ namespace Game.Animation
             // sweep propagate.
             try
             {
-                Lead.OnConductorEvent(eventName);
+                Lead.TriggerEvent(eventName);
             }
             catch (MissingReferenceException)
             {
             }
             
-            members.FindAll(activator => activator.Active).ForEach(activator => activator.OnConductorEvent(eventName));
+            members.FindAll(activator => activator.Active).ForEach(activator => activator.TriggerEvent(eventName));
             // Recorded only after every active member has been notified.
             lastEvent = eventName;
         }
@@ -44,13 +44,13 @@ namespace Game.Animation
         {
             try
             {
-                Lead.ConductorSetTime(time);
+                Lead.SetTime(time);
             }
             catch (MissingReferenceException)
             {
             }
 
-            members.FindAll(activator => activator.Active).ForEach(activator => activator.ConductorSetTime(time));
+            members.FindAll(activator => activator.Active).ForEach(activator => activator.SetTime(time));
         }
     }
 }

@@ -65,13 +65,13 @@ namespace Game.BoardEffects
             BoardWaveEffect explosionEffect = new BoardWaveEffect()
             {
                 Origin = worldPosition,
-                RampUpTransitionTime = PowerupExplosionWaveRampUpTime,
-                RampDownTransitionTime = PowerupExplosionWaveRampDownTime,
-                DisplayFalloffDistance = PowerupExplosionWaveFalloffDistance,
+                RampUpTime = PowerupExplosionWaveRampUpTime,
+                RampDownTime = PowerupExplosionWaveRampDownTime,
+                FalloffDistance = PowerupExplosionWaveFalloffDistance,
                 DistanceDelay = PowerupExplosionWaveDistanceDelay,
-                Amplitude = PowerupExplosionWaveAmplitude,
+                Amplutide = PowerupExplosionWaveAmplitude,
                 Frequency = PowerupExplosionWaveFrequency,
-                WaveLength = PowerupExplosionWaveLength,
+                ExplosionWaveLength = PowerupExplosionWaveLength,
                 
                 MovementType = PowerupExplosionWaveMovementType,
                 StayAtMax = PowerupExplosionWaveStayAtMax,

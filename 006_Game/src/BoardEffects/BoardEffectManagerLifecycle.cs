@@ -38,7 +38,7 @@ namespace Game.BoardEffects
             // The event manager is optional. Without it the level-load handler is never attached,
             // so the tile added and collected callbacks are not hooked either.
             eventManager = GameObject.GetComponent<EventManager>();
-            if (eventManager)
+            if (eventManager != null)
             {
                 eventManager.Events["Level_OnLevelLoaded"] += Level_OnLevelLoaded;
             }
@@ -73,7 +73,7 @@ namespace Game.BoardEffects
         public override void OnStop()
         {
             gameLogic = GameObject.GetComponent<GameLogic>();
-            if (eventManager)
+            if (eventManager != null)
             {
                 eventManager.Events["Level_OnLevelLoaded"] -= Level_OnLevelLoaded;
             }
@@ -288,25 +288,25 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DarkenRadialWithErosion()
         {
-            radialFader.DarkenWithErosion();
+            radialFader.DarkenRadialWithErosion(RadialBoardDarkenInTransitionLength, RadialErosionTarget);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RestoreRadialWithErosion()
         {
-            radialFader.RestoreWithErosion();
+            radialFader.RestoreRadialWithErosion(RadialDarkenOutTransitionLength);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DarkenRadialWithOpacity()
         {
-            radialFader.DarkenWithOpacity();
+            radialFader.DarkenRadialWithOpacity(RadialBoardDarkenInTransitionLength, RadialOpacityTarget);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RestoreRadialWithOpacity()
         {
-            radialFader.RestoreWithOpacity();
+            radialFader.RestoreRadialWithOpacity(RadialDarkenOutTransitionLength);
         }
 
         #endregion

@@ -7,6 +7,10 @@ namespace Game.BoardEffects
 {
     public class BoardWaveEffect
     {
+        /// <summary>
+        /// The world position the wave spreads from.
+        /// </summary>
+        public Vector3 Origin { get; set; }
         public BoardWaveEffector.MovementTypes MovementType { get; set; }
         public bool StayAtMax { get; set; }
         public float Frequency { get; set; }

@@ -115,7 +115,7 @@ namespace Game.BoardEffects
             // on only the new tween is written to the material.
             if (radialFading != null)
             {
-                radialFading.CurrentValue = BaseOpacity;
+                radialFading.Current = BaseOpacity;
             }
             radialFading = MaterialInterpolation.TweenParameter(
                                         radialOpacity,
@@ -132,7 +132,7 @@ namespace Game.BoardEffects
 
             if (radialFading != null)
             {
-                radialFading.CurrentValue = backgroundFadeTarget;
+                radialFading.Current = backgroundFadeTarget;
             }
             radialFading = MaterialInterpolation.TweenParameter(
                                         radialOpacity,
@@ -153,7 +153,7 @@ namespace Game.BoardEffects
             // The erosion variant snaps a running tween to zero, not to BaseErosionFactor.
             if (radialFading != null)
             {
-                radialFading.CurrentValue = 0;
+                radialFading.Current = 0;
             }
             radialFading = MaterialInterpolation.TweenParameter(radialErosionFactor, backgroundFadeTarget,
                                                                             Ixtarex.Engine.Time.FromSeconds(transitionTime),
@@ -168,7 +168,7 @@ namespace Game.BoardEffects
 
             if (radialFading != null)
             {
-                radialFading.CurrentValue = backgroundFadeTarget;
+                radialFading.Current = backgroundFadeTarget;
             }
             radialFading = MaterialInterpolation.TweenParameter(radialErosionFactor, BaseErosionFactor,
                                                                             Ixtarex.Engine.Time.FromSeconds(transitionLength),

@@ -266,7 +266,7 @@ namespace Game.BoardEffects
                 effector.EffectLengthInSec = effectLength * 2;
                 // The constructor already keys the original tile at delay 0. The indexer
                 // overwrites rather than adds, so duplicates cannot throw.
-                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(collectedCluster.Tiles))
+                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(collectedCluster.TilesInCluster.ToList()))
                 {
                     effector.AffectedTilesAndDelays[pair.Key] = pair.Value;
                 }
@@ -431,7 +431,7 @@ namespace Game.BoardEffects
             {
                 ForceEffector effector = new ForceEffector(clustData.OriginalTile);
                 effector.EffectLengthInSec = effectLength * 2;
-                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(clustData.Tiles))
+                foreach (var pair in CalculateDelaysAndFilterDuplicatedTiles(clustData.TilesInCluster.ToList()))
                 {
                     effector.AffectedTilesAndDelays[pair.Key] = pair.Value;
                 }

@@ -1,6 +1,8 @@
 using Game.DataTables;
 using Game.Scripts.CharacterSkills;
 using Ixtarex.Engine;
+using Game.Characters.Animators;
+using System;
 
 using static Game.Characters.Animators.CharacterAnimationController;
 
@@ -11,6 +13,11 @@ namespace Game.Characters
 		public CharacterData Data { get; }
 		public CharacterSkill Skill { get; }
 		public string RequiredTag { get; }
+
+		/// <summary>
+		/// Raised when the character goes away; animation controllers listening to it let go of it.
+		/// </summary>
+		public event Action DestroyedEvent;
 
 		CharacterAnimationController animationController;
 

@@ -35,7 +35,7 @@ namespace Game.Flyer
         public ReferenceType RefType { set { referenceType = value; } }
         [VisibleIf("IsUIElem")] public string UIElemPath { set { uiElemPath = value; } }
         [VisibleIf("IsScreenRatio")] public Vector2 ScreenRatio { set { screenRatio = value; } }
-        [VisibleIf("IsWorldPosition")] public Vector3 WorldPosition { set { worldPosition = value; } }
+        [VisibleIf("IsWorldPosition")] public Vector3 WorldPosition { get { return worldPosition; } set { worldPosition = value; } }
         [VisibleIf("IsGameObject")] public GameObject GameObject { set { gameObject = value; } }
         [VisibleIf("IsGameObject")] public Vector3 DiffPosition { set { diffPosition = value; } }
 

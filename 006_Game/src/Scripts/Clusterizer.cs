@@ -107,9 +107,9 @@ namespace Game.Scripts {
       // The loop stops at the first skill whose cluster holds the ball's tile, so later skills of
       // that character are not assigned here.
       foreach (Character character in characterManager.CharacterList) {
-        if (character.CharacterData != null) {
-          if (character.CharacterData is MiniMapData) {
-            foreach (CharacterSkillBase skill in character.CharacterData.Skills) {
+        if (character.Data != null) {
+          if (character.Data is MiniMapData) {
+            foreach (CharacterSkillBase skill in character.Data.Skills) {
               if (skill.ClusterForVFX != null) {
                 if (skill.ClusterForVFX.HasBall(gameLogic.ball.Tile)) {
                   skillClusters[skill] = skill.ClusterForVFX;
@@ -314,10 +314,10 @@ namespace Game.Scripts {
     void CollectSkillClusters() {
       skillClusters.Clear();
       foreach (Character character in characterManager.CharacterList) {
-        if (character.CharacterData != null) {
-          if (character.CharacterData is MiniMapData) {
-            MiniMapData mapData = character.CharacterData as MiniMapData;
-            foreach (CharacterSkillBase skill in character.CharacterData.Skills) {
+        if (character.Data != null) {
+          if (character.Data is MiniMapData) {
+            MiniMapData mapData = character.Data as MiniMapData;
+            foreach (CharacterSkillBase skill in character.Data.Skills) {
               if (skill is AbilityBase id) {
                 if (id.AbilityIsActive() && mapData.IsACTIVED && !skill.IsOUTOFMAP)
                   skillClusters[id] = id.ClusterForVFX;

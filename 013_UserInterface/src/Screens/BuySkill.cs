@@ -82,7 +82,7 @@ namespace UserInterface.Screens
             // When character is null, none of the texts, price or buy handler are set.
             if (character != null)
             {
-                CharacterSkill skillData = TableUtils.GetDataTable<CharacterDataTable>().RetrieveSkillForCharacter(character.CharacterData);
+                CharacterSkill skillData = TableUtils.GetDataTable<CharacterDataTable>().RetrieveSkillForCharacter(character.Data);
                 uint skillValue = characterManager.GetSkillValue(character, skillData.SkillID);
 
                 // Item id is characterId * 10 + GetUpgradesUntilTier(skillValue + 1). For example,
@@ -119,7 +119,7 @@ namespace UserInterface.Screens
         {
             // The skill value and store item are recomputed at tap time, so the price matches the
             // current skill level.
-            CharacterSkill skillData = TableUtils.GetDataTable<CharacterDataTable>().RetrieveSkillForCharacter(character.CharacterData);
+            CharacterSkill skillData = TableUtils.GetDataTable<CharacterDataTable>().RetrieveSkillForCharacter(character.Data);
             uint skillValue = characterManager.GetSkillValue(character, skillData.SkillID);
             var storeItem = StoreItemDatabase.Get().GetStoreItem(character.characterId * 10 +
                                                                  Character.GetUpgradesUntilTier((int) skillValue + 1));

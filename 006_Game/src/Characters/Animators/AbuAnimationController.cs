@@ -1,3 +1,4 @@
+using System.Linq;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
@@ -33,9 +34,9 @@ namespace Game.Characters.Animators
 			base.OnSkillClusterActivated(cluster);
 			// LastCluster is set only while the first tile still has a game object; the base call
 			// runs either way.
-			if (((Tile)cluster.First()).GameObject)
+			if (cluster.TilesInCluster.First().GameObject)
 			{
-				((Tile)cluster.First()).LastCluster = cluster;
+				cluster.TilesInCluster.First().LastCluster = cluster;
 			}
 		}
 	}

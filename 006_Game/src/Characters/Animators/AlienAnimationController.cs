@@ -1,3 +1,4 @@
+using System.Linq;
 using Game.Characters.Animators.Decoration;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
@@ -33,7 +34,7 @@ namespace Game.Characters.Animators
 		protected override void OnSkillClusterActivated_Base(Cluster cluster)
 		{
 			skillCluster = cluster;
-			Tile tile = (Tile)cluster.First();
+			Tile tile = cluster.TilesInCluster.First();
 			tile.LastCluster = cluster;
 		}
 	}

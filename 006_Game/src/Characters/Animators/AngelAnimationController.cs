@@ -1,3 +1,4 @@
+using System.Linq;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
@@ -32,7 +33,7 @@ namespace Game.Characters.Animators
 		{
 			// skillCluster is read after the base call, so the base call has to come first.
 			base.OnSkillClusterActivated(cluster);
-			((Tile)skillCluster.First()).GameObject.Visible = false;
+			skillCluster.TilesInCluster.First().GameObject.Visible = false;
 		}
 	}
 }

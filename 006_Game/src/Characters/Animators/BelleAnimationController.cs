@@ -25,7 +25,7 @@ namespace Game.Characters.Animators
 		protected override void OnSkillClusterActivated_Base(Cluster cluster)
 		{
 			skillCluster = cluster;
-			foreach (Tile item in skillCluster)
+			foreach (Tile item in skillCluster.TilesInCluster)
 			{
 				item.LastCluster = skillCluster;
 				// Added to the existing handlers, not replacing them; effects turn off when any

@@ -119,6 +119,15 @@ namespace Game.Characters.Animators
 
         private readonly AnimationPathDirectionByNameContainer AnimationPathDirectionByNameContainer;
 
+        /// <summary>
+        /// The cluster of the skill last activated; set before the subclasses' handling runs.
+        /// </summary>
+        protected Cluster skillCluster;
+
+        protected Vector3 magicFxWorldPositionOffset;
+
+        protected Vector3 magicFxExecute2WorldPositionOffset;
+
         #endregion
 
         #region Unity Editor
@@ -302,6 +311,11 @@ namespace Game.Characters.Animators
                 character.DestroyedEvent += this.OnCharacterDestroyed;
             }
         }
+
+        private void OnCharacterDestroyed()
+        {
+            this.SetCharacter(null);
+        }
         #endregion
 
         #region Properties/ Fields
@@ -402,6 +416,7 @@ namespace Game.Characters.Animators
         /// </summary>
         protected virtual void OnSkillClusterActivated(Cluster cluster)
         {
+            this.skillCluster = cluster;
             this.skillReady = false;
 
             this.HighlightTiles(cluster);
@@ -429,7 +444,7 @@ namespace Game.Characters.Animators
 
         protected virtual void HighlightTiles(Cluster cluster)
         {
-            foreach (Tile tile in cluster.Tiles)
+            foreach (Tile tile in cluster.TilesInCluster)
             {
                 tile.StartFlyerAndImpactVFX = false;
                 tile.Level.LevelRenderer.HighLight(tile, cluster.SkillTileHighlightTemplateName);
@@ -649,7 +664,7 @@ namespace Game.Characters.Animators
 
         private void VfxEventHandler(object sender, AnimatorEventArgs e)
         {
-            switch (e.EventString)
+            switch (e.Name)
             {
                 case "Idle":
                     this.StopAllVfx();
@@ -698,7 +713,7 @@ namespace Game.Characters.Animators
 
         private void ReApplyAnimatorVariables()
         {
-            this.SetEvent("IdleEnd");
+            this.Animator.RaiseEvent("IdleEnd");
             // IdleEnd is set first, then the stored forced-animation values are replayed through
             // ForceAnimation.
             this.ForceAnimation(this.forcedAnimationClip, this.forcedTime, this.forceAnimationFrame, this.forceAnimationLoop, this.forceAnimationResetToIdleOnEnd);
@@ -740,7 +755,7 @@ namespace Game.Characters.Animators
 
         protected virtual void Animator_EventHandlers(object sender, AnimatorEventArgs eventArgs)
         {
-            switch (eventArgs.EventString)
+            switch (eventArgs.Name)
             {
                 case EventSkillUse:
                     this.SkillOver();
@@ -772,7 +787,7 @@ namespace Game.Characters.Animators
         /// </summary>
         public void ResetToIdle()
         {
-            this.Animator.SetTrigger("DisableForceAnimation");
+            this.Animator.RaiseEvent("DisableForceAnimation");
         }
 
         /// <summary>
@@ -816,12 +831,12 @@ namespace Game.Characters.Animators
         {
             if (smooth)
             {
-                this.SetEvent("EnableForceAnimationSmooth");
+                this.Animator.RaiseEvent("EnableForceAnimationSmooth");
             }
             else
             {
                 // The trigger is set before the forced-clip values are stored.
-                this.SetEvent("EnableForceAnimation");
+                this.Animator.RaiseEvent("EnableForceAnimation");
             }
 
             this.ForcedAnimationClip = clipName;
@@ -842,7 +857,7 @@ namespace Game.Characters.Animators
             this.ForceAnimationSequenceStart = start;
             this.ForceAnimationSequenceEnd = end;
 
-            this.SetEvent(EventForceAnimationSequence);
+            this.Animator.RaiseEvent(EventForceAnimationSequence);
         }
 
         /// <summary>
@@ -859,22 +874,22 @@ namespace Game.Characters.Animators
 
         public void ForceAnimationSequenceNext()
         {
-            this.SetEvent(EventForceAnimationSequenceNext);
+            this.Animator.RaiseEvent(EventForceAnimationSequenceNext);
         }
 
         public void PlayUseSkill()
         {
-            this.SetEvent(EventSkillUse);
+            this.Animator.RaiseEvent(EventSkillUse);
         }
 
         public void PlaySkillReady()
         {
-            this.SetEvent(EventSkillReady);
+            this.Animator.RaiseEvent(EventSkillReady);
         }
 
         public void PlayerLevelStartMagic()
         {
-           this.SetEvent(EventLevelStartMagic);
+           this.Animator.RaiseEvent(EventLevelStartMagic);
         }
 
         public void PlayCelebrate(bool forceOnSkill = false)

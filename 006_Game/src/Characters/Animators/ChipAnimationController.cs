@@ -157,7 +157,7 @@ namespace Game.Characters.Animators
         protected override void Animator_EventHandlers_Base(object sender, AnimatorEventArgs e)
         {
             // Event names must match exactly; unknown names are ignored.
-            switch (e.name)
+            switch (e.Name)
             {
                 case "PickupSound":
                     AudioManager.Instance.OnEvent("ChipPickup");

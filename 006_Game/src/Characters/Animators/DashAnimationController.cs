@@ -100,7 +100,7 @@ namespace Game.Characters.Animators
 
         protected override void Animator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            switch (e.name)
+            switch (e.Name)
             {
                 case "RearEnergy":
                     reverseDashParticles.Start();

@@ -55,7 +55,7 @@ namespace Game.Characters.Animators
 
         protected override void Animator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            switch(e.name)
+            switch(e.Name)
             {
                 case "BubblesAppears":
                     AudioManager.Instance.OnEvent("DonaldAwakenBubbles");

@@ -108,7 +108,7 @@ namespace Game.Characters.Animators
         protected override void Animator_EventHandlers(object sender, AnimatorEventArgs e)
         {
             // Only MagicHappens is handled; other events are ignored.
-            switch (e.name)
+            switch (e.Name)
             {
                 case "MagicHappens":
                     DoMagic();

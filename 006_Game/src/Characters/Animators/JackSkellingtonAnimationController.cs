@@ -3,6 +3,7 @@ using System.Linq;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Animators
 {
@@ -28,7 +29,7 @@ namespace Game.Characters.Animators
 		/// </summary>
 		protected override void OnSkillClusterActivated_Base(Cluster cluster)
 		{
-			cluster.TilesAffected.ForAll(tile =>
+			cluster.TilesInCluster.ForEach(tile =>
 			{
 				if (tile.State.FreezeCountdown > 0)
 				{

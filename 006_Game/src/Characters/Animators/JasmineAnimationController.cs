@@ -16,7 +16,7 @@ namespace Game.Characters.Animators
         {
             base.OnSkillClusterActivated(cluster);
 
-            foreach (Tile tile in cluster.TilesAffected)
+            foreach (Tile tile in cluster.TilesInCluster)
             {
                 GameObject bomb = this.GameObject.Parent.Level.CreateUI("JaponeseBomb", this.GameObject.Scene);
                 Vector3 source = this.GameObject.WorldPosition;

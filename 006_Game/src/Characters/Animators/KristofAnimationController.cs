@@ -19,7 +19,7 @@ namespace Game.Characters.Animators
 
         protected override void OnSkillClusterActivated(Cluster cluster)
         {
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 // Sends one column_row event for each affected tile, so the event repeats for
                 // multi-tile clusters.

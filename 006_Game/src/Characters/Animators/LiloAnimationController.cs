@@ -28,11 +28,11 @@ namespace Game.Characters.Animators
             // a is -1 for NORTH and 1 otherwise, which mirrors every offset below.
             float a = cluster.CardinalRow == CardinalPoint.NORTH ? -1 : 1;
             SetTargets(cluster);
-            int tilesNo = cluster.TilesAffected.Count;
+            int tilesNo = cluster.TilesInCluster.Count();
             // Example: DanceSpeed 1, DanceSteps 3 and four tiles give 1 + (3 + 1) * 3 * (4 - 1) *
             // 0.005 = 1.18.
             float maxDuration = DanceSpeed + (DanceSteps + 1) * DanceSteps * (tilesNo - 1) * 0.005f;
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 Curve curve = new Curve
                 {
@@ -80,7 +80,7 @@ namespace Game.Characters.Animators
             float a = cluster.CardinalRow == CardinalPoint.NORTH ? -1 : 1;
 
             // Example: a largest row distance of 2 gives 2 * 49 + 1.5 = 99.5.
-            var targetX = cluster.TilesAffected.ToList().Max(s => System.Math.Abs(cluster.Row - s.Rows[0])) * 49 + 1.5f;
+            var targetX = cluster.TilesInCluster.ToList().Max(s => System.Math.Abs(cluster.Row - s.Rows[0])) * 49 + 1.5f;
             var targetY = 2.5f;
             var state = GetSkillBroadcaster<CaptainPlanetController>();
             // A null broadcaster fails this type check, so no anchor or target is moved.

@@ -2,6 +2,7 @@ using Game.Characters.Animators.Decoration;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Animators
 {
@@ -23,7 +24,7 @@ namespace Game.Characters.Animators
 
             Log.Info("Here!!!!!!!!!!!!!!!!!!!!Activated");
 
-            cluster.TilesAffected.ForAll(tile =>
+            cluster.TilesInCluster.ForEach(tile =>
             {
                 // Every tile shows a star. Only frozen tiles get the anchor and the cast.
                 DisplayStarOnTile(tile, this.GameObject, tile.State.TileRoot.WorldPosition);

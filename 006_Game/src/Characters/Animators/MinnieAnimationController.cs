@@ -14,7 +14,7 @@ namespace Game.Characters.Animators
             base.OnSkillClusterActivated(cluster);
 
             // One pop effect per tile, placed directly on the tile.
-            foreach (Tile tile in cluster.TilesAffected)
+            foreach (Tile tile in cluster.TilesInCluster)
             {
                 // bubbles
                 GameObject bubbles = this.GameObject.Parent.Level.CreateUI(PopVfxTemplateName, this.GameObject.Scene);

@@ -2,6 +2,7 @@ using Game.Characters.Animators.Decoration;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Animators
 {
@@ -25,7 +26,7 @@ namespace Game.Characters.Animators
             Log.Info("Here!!!!!!!!!!!!!!!!!!!!Activated");
 
             // Every tile shows a star. Only frozen tiles get the anchor and the cast.
-            cluster.TilesAffected.ForAll(tile =>
+            cluster.TilesInCluster.ForEach(tile =>
             {
                 DisplayStarOnTile(tile, this.GameObject, tile.State.TileRoot.WorldPosition);
                 if (tile.State.FreezeCountdown > 0)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 
@@ -11,7 +12,7 @@ namespace Game.Characters.Animators
             base.OnSkillClusterActivated(cluster);
 
             // The trigger fires at once. The puddle and the snow only appear after the wait of 2.
-            this.Animator.SendTrigger("Snow");
+            this.Animator.RaiseEvent("Snow");
 
             this.GameObject.Begin(2, (beh) =>
             {
@@ -42,7 +43,7 @@ namespace Game.Characters.Animators
                         bitmapPuddles.WorldPosition = this.GameObject.WorldPosition;
 
                         // Rotate puddle towards the last target
-                        var tileController = cluster.TilesAffected[cluster.TilesAffected.Count - 1].State as ITileController;
+                        var tileController = cluster.TilesInCluster.Last().State as ITileController;
                         if (tileController != null)
                             bitmapPuddles.Spatial.WorldRotation = Ixtarex.Engine.Quaternion.LookRotation(
                                 bitmapPuddles.WorldPosition - tileController.TileRoot.WorldPosition

@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixtarex.Engine;
 using Params = Game.Helpers.TweenParams;
 
@@ -20,10 +21,10 @@ namespace Game.Characters.Animators
             TriggerAnimationEvent(cluster.Column + "_" + cluster.Row);
 
             // Every magnetizer aims at the last affected tile.
-            var target = cluster.TilesAffected[cluster.TilesAffected.Count - 1].State.TileRoot.WorldPosition;
+            var target = cluster.TilesInCluster.Last().State.TileRoot.WorldPosition;
             // Unit vector from the target toward the origin.
             var up = (new Vector3(0, 0, 0) - target).normalized;
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 // Example: a distance of 2 with up.z of -1 shifts z by 2 * (-1 * 150) = -300.
                 var targetPlanetWP = target + new Vector3(0, 0, tile.StateAwareDistanceToEpicenter * (up.z * 150));

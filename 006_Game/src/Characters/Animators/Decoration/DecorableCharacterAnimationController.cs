@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Animators.Decoration
 {
@@ -20,7 +21,7 @@ namespace Game.Characters.Animators.Decoration
 			var me = this;
 			// Decorators are collected once at start. Each one gets a back-reference to this
 			// controller before any event is forwarded.
-			Decorators = ComponentUtils.GetComponents<Decorator> (me);
+			Decorators = me.GameObject.GetComponents<Decorator> ();
 			Decorators.ForEach (decorator => decorator.CharacterAnimationController = me);
 		}
 
@@ -52,6 +53,14 @@ namespace Game.Characters.Animators.Decoration
 		public DecorableCharacterAnimationController()
 		{
 			InitFastAccess();
+		}
+
+		/// <summary>
+		/// Builds this class's fast-access map on the first instance.
+		/// </summary>
+		private void InitFastAccess()
+		{
+			__FastAccessMap = IFastAccessHelpers.CreateMap(__FastAccessMap, typeof(DecorableCharacterAnimationController));
 		}
 
 		/// <summary>

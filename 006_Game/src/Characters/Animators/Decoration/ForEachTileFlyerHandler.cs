@@ -26,7 +26,7 @@ namespace Game.Characters.Animators.Decoration
             base.OnSkillClusterActivated(cluster);
 
             // Copied so StartFlyers gets its own list rather than cluster.Tiles.
-            List<Tile> tiles = new List<Tile>(cluster.Tiles);
+            List<Tile> tiles = new List<Tile>(cluster.TilesInCluster);
             
             // Trims FlyerSettings in place to at most one entry per tile. Removed entries never
             // come back, so a small cluster also shortens the list for later activations.

@@ -28,7 +28,7 @@ namespace Game.Characters.Animators.Decoration
         public override void OnSkillClusterActivated(Cluster cluster)
         {
             // Must be assigned before the cycling call below starts.
-            affectedTiles = cluster.ClusterElements.OfElementType<Scripts.Tile>();
+            affectedTiles = cluster.TilesInCluster;
             CyclingDurationPassedSlowFastBrake(null, null);
         }
 

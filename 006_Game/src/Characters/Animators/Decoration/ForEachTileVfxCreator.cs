@@ -12,7 +12,7 @@ namespace Game.Characters.Animators.Decoration
         {
             // ToArray fixes the tile set before any spawn, so later cluster changes don't alter
             // this loop.
-            var tiles = cluster.ClusterElements.OfElementType<Scripts.Tile>().ToArray();
+            var tiles = cluster.TilesInCluster.ToArray();
             foreach (var tile in tiles)
                 CreateDelayedVfx(tile);
         }

@@ -25,11 +25,11 @@ namespace Game.Characters.Animators.Decoration
             if (IsBallFilterEnabled)
             {
                 // Tiles are removed from the clone, not from the activated cluster.
-                Cluster filteredCluster = cluster.Clone();
+                Cluster filteredCluster = new Cluster(cluster);
 
                 // ToList collects the tiles to drop first, so Tiles is not modified while it is
                 // being enumerated.
-                filteredCluster.Tiles
+                filteredCluster.TilesInCluster
                     .Where(tile => !tile.GetGameObjects().Any(gameObject =>
                     {
                         string gameObjectState = gameObject.GameObjectMediator?.State;
@@ -38,7 +38,7 @@ namespace Game.Characters.Animators.Decoration
                         return gameObjectState != null && gameObjectState.Contains("Ball");
                     }))
                     .ToList()
-                    .ForEach(nonBallTile => filteredCluster.Tiles.Remove(nonBallTile));
+                    .ForEach(nonBallTile => filteredCluster.RemoveTileFromCluster(nonBallTile));
 
                 gameObjectLocationsManager.ClonedCluster = filteredCluster;
                 return;

@@ -30,7 +30,7 @@ namespace Game.Characters.Animators.Decoration
         {
             base.OnSkillClusterActivated(cluster);
 
-            foreach (Tile tile in cluster.Tiles)
+            foreach (Tile tile in cluster.TilesInCluster)
             {
                 // Added to the existing queue, which is not cleared here.
                 positions.Enqueue(new Position(tile));
