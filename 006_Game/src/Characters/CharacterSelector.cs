@@ -113,7 +113,7 @@ namespace Game.Characters
       Entries = GetCharacterDataList();
       characterDataTable = GameState.Instance.GameDataTable.GetTable<CharacterDataTable>();
 
-      characterManager = targetGO.GetComponentInParent<CharacterManager>();
+      characterManager = GameObject.GetComponentInParent<CharacterManager>();
 
       GameState.Instance.OnLevelStarted -= LevelStarted;
       // Removing first keeps a single subscription if OnStart runs again.
@@ -205,7 +205,7 @@ namespace Game.Characters
     {
       if (collection != null)
       {
-        Destroy(collection);
+        collection.Destroy();
         collection = null;
       }
     }

@@ -176,10 +176,10 @@ namespace Game.Narrative
 		{
 			// Percentages are stored and applied together. A pinch in progress is dropped so it
 			// cannot apply a stale distance.
-			UpdateZoom(ZoomPercetage = photoData.FOVPercentage);
-			UpdateDolly(DollyPercentage = photoData.DollyPercentage);
+			UpdateZoom(ZoomPercetage = photoData.CameraZoomPercentage);
+			UpdateDolly(DollyPercentage = photoData.CameraDollyPercentage);
 			pinchZoomLastDistance = 0f;
-			CurrentPanOffset = new Vector2(photoData.HorizontalPanOffsetPercentage, photoData.VerticalPanOffsetPercentage);
+			CurrentPanOffset = photoData.CameraPanOffset;
 		}
 
 		public void ProcessTouchEvent(object sender, TouchPadEvent touchEvent)

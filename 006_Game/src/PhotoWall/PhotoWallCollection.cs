@@ -151,6 +151,7 @@ namespace Game.PhotoWall
         private List<string> templateNames;
         private PhotoWallPage page;
         private AnimationConductor animationConductor;
+        private List<PhotoWallEntry> entries;
 
         private Game.Components.Collection collection;
         private Func<Tuple<int, float>> displacementGetter;
@@ -418,7 +419,7 @@ namespace Game.PhotoWall
             // rebinding.
             DestroyCollection();
 
-            map = ComponentsExtensions.GetComponentInAncestors<Map>(this);
+            map = GameObject.GetComponentInParent<Map>();
 
             if (map == null)
             {

@@ -3,6 +3,7 @@ using System.Text;
 using Game.DataTables;
 using Game.Scripts;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Cheats
 {
@@ -23,7 +24,7 @@ namespace Game.Characters.Cheats
 			CharacterData characterData = character.DataManager["CharacterData"] as CharacterData;
 			bool flag = false;
 			StringBuilder log = new StringBuilder($"==================> Character Name: {characterData?.Name}\n");
-			requiredClips.Foreach(delegate(string clip)
+			requiredClips.ForEach(delegate(string clip)
 			{
 				log.Append("\t" + clip);
 				if (embeddedAnimatorComponent.HasClip(clip))

@@ -10,6 +10,8 @@ namespace Game.Characters.Animators.Decoration
 	{
 		private string triggerAnimationClipName;
 
+		private List<AnimationClipTiming> animationClipTimings;
+
 		public string TriggerAnimationClipName
 		{
 			set

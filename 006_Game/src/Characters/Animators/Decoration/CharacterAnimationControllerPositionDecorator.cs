@@ -13,6 +13,12 @@ namespace Game.Characters.Animators.Decoration
 
 		private EaseHelper.Direction characterOffsetEaseDirection;
 
+		private Vector3 characterOffsetPosition;
+
+		private Time characterOffsetDuration;
+
+		private string triggerSkillEndAnimationClip;
+
 		public Vector3 CharacterOffsetPosition
 		{
 			set

@@ -34,6 +34,8 @@ namespace Game.Characters.Animators.Decoration
 
 		private float originalAnimatorGlobalTimeScale;
 
+		private string triggerSkillEndAnimationClip;
+
 		/// <summary>
 		/// Also restores the scale on stop, so the override does not outlive the decorator if the
 		/// end clip never arrives.

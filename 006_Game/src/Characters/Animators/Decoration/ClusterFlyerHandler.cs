@@ -11,6 +11,8 @@ namespace Game.Characters.Animators.Decoration
 
 		private bool resetWorldRotation;
 
+		private Time startFlyerDelay;
+
 		public string TriggerEventName
 		{
 			set

@@ -52,7 +52,7 @@ namespace Game.Characters.Animators.Decoration
 
 		void IFastAccess.SetFastValue (int token, int level, object value)
 		{
-			FastAccess.SetFastValue<ComponentAdder>(__FastAccessMap, this, token, level, value);
+			FastAccess.SetFastValue<ComponentAdder<TCommponent>>(__FastAccessMap, this, token, level, value);
 		}
 
 

@@ -17,6 +17,14 @@ namespace Game.Characters.Animators.Decoration
 	{
 		private string tileToPlaceParentName;
 
+		private Vector3 tileToPlaceParentScale;
+
+		private Time flyerAdditionalDelay;
+
+		private int flyerCount;
+
+		private bool shouldGenerateFlyerFx;
+
 		FlyerGameObjectsManager flyerGameObjectsManager;
 
 		public string TileToPlaceParentName

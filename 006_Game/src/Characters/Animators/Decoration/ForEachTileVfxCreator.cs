@@ -12,7 +12,7 @@ namespace Game.Characters.Animators.Decoration
         {
             // ToArray fixes the tile set before any spawn, so later cluster changes don't alter
             // this loop.
-            var tiles = cluster.TilesInCluster.ToArray();
+            var tiles = cluster.ToArray();
             foreach (var tile in tiles)
                 CreateDelayedVfx(tile);
         }

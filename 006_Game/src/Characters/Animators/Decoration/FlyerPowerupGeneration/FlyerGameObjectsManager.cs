@@ -4,6 +4,7 @@ using Game.Scripts.CharacterSkills;
 using Game.Scripts.Spawning;
 using Game.Scripts.TileActions.FlyerCreators;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Animators.Decoration.FlyerPowerupGeneration
 {
@@ -32,14 +33,14 @@ namespace Game.Characters.Animators.Decoration.FlyerPowerupGeneration
 
             // Replaced tiles are restored first, then flyers are destroyed, then placed tiles are
             // removed. Each step skips empty slots.
-            allFlyerGameObjects.Where(o => o.TileToReplace != null).Each(o => tileLayer.ReplaceTileInactive(o.TileToReplace));
-            allFlyerGameObjects.Where(o => o.Flyer != null).Each(o =>
+            allFlyerGameObjects.Where(o => o.TileToReplace != null).ForEach(o => tileLayer.ReplaceTileInactive(o.TileToReplace));
+            allFlyerGameObjects.Where(o => o.Flyer != null).ForEach(o =>
             {
                 // The rigidbody is disabled before the tile is destroyed.
                 SetGameObjectRigidbodyEnabled(o.Flyer, isEnabled: false);
                 tileLayer.DestroyTile(o.Flyer);
             });
-            allFlyerGameObjects.Where(o=> o.TileToPlace != null).Each(o => tileLayer.RemoveTileInactive(o.TileToPlace));
+            allFlyerGameObjects.Where(o=> o.TileToPlace != null).ForEach(o => tileLayer.RemoveTileInactive(o.TileToPlace));
 
             // Resets the flag that GenerateTileToPlace turned on.
             SetTileGeneratorUseCachedTileData(useCachedTileData: false);
