@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using Game.BoardEffects;
 using Game.LevelEnd;
 using Game.Scripts.Events;
+using Game.Scripts;
 using Game.Scripts.TapLogic;
 
 namespace Game.BoardEffects

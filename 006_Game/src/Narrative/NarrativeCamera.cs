@@ -51,8 +51,7 @@ namespace Game.Narrative
 		protected override void OnCreate()
 		{
 			PropertyChanged += NarrativeCamera_PropertyChanged;
-			AppContext context = GSApp.Instance.MainContext;
-			context.AppFocusLost += Instance_AppFocusLost;
+			AppLifecycle.ApplicationWindowFocusLost += Instance_AppFocusLost;
 		}
 
 		public void ActivateCamera(NarrativeCameraDolly cameraDolly)

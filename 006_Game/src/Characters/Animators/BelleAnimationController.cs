@@ -1,6 +1,7 @@
 using System;
 using Game.Characters.Animators.Decoration;
 using Game.Scripts;
+using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 

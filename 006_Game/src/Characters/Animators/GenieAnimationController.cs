@@ -5,6 +5,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
 using Game.Scripts;
+using Game.Scripts.TapLogic;
 using Ixtarex.Sequences;
 using Game.Utils;
 using System;

@@ -1,3 +1,4 @@
+using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
