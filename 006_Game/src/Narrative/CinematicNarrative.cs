@@ -80,7 +80,7 @@ namespace Game.Narrative
 			{
 				if (go != null)
 				{
-					go.Active = true;
+					go.Enabled = true;
 
 					var actorHandler = go.FindComponent<ActorHandler>();
 					actorHandler?.TriggerAnimation(BuildingStateKey.IDLE);
@@ -105,7 +105,7 @@ namespace Game.Narrative
 			{
 				if (go != null)
 				{
-					go.Active = true;
+					go.Enabled = true;
 					var actorHandler = go.FindComponent<ActorHandler>();
 					actorHandler?.TriggerAnimation(BuildingStateKey.IDLE);
 				}

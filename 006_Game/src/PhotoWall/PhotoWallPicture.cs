@@ -72,7 +72,7 @@ namespace Game.PhotoWall
         private void SetupTLEPhoto(TLEStory tleStory)
         {
             GameObject lockIcon = GameObject.GetChildByName("lock_icon");
-            lockIcon.IsEnabled = true;
+            lockIcon.Enabled = true;
 
             // A TLE photo keeps its lock icon unless its event configuration is active. In that
             // case the component is enabled and the icon hidden.
@@ -80,7 +80,7 @@ namespace Game.PhotoWall
             if (tleConfiguration.IsActive())
             {
                 Enabled = true;
-                lockIcon.IsEnabled = false;
+                lockIcon.Enabled = false;
             }
         }
 

@@ -488,7 +488,7 @@ namespace Game.Characters.Animators
             Vector3 endWorldPosition = targetTile.WorldPosition;
             // The character turns toward the tile even when flyers are off. In that case OnClipEnd
             // runs at once.
-            this.Animator.OverrideRotation = Quaternion.LookRotation(endWorldPosition - this.GameObject.SceneNode.WorldPosition);
+            this.Animator.OverrideRotation = Quaternion.LookRotation(endWorldPosition - this.GameObject.WorldPosition);
 
             if (this.StartFlyerFxByDefault)
             {
@@ -526,7 +526,7 @@ namespace Game.Characters.Animators
 
                 string template = this.FlyerTemplateNameProvider.GetFlyer(target);
 
-                this.StartFlyerFX(template, this.SkillStartNode.SceneNode.WorldPosition, endWorldPosition, OnClipEnd, gameObj => flyerModifier?.Invoke(gameObj));
+                this.StartFlyerFX(template, this.SkillStartNode.WorldPosition, endWorldPosition, OnClipEnd, gameObj => flyerModifier?.Invoke(gameObj));
             }
             else
             {
@@ -574,7 +574,7 @@ namespace Game.Characters.Animators
 
             ((AnimatorInstantiator)this.Animator.EventHandlers).LaunchFlyers(
                 this.FlyerCount,
-                this.SkillStartNode.SceneNode.WorldPosition,
+                this.SkillStartNode.WorldPosition,
                 endWorldPosition,
                 template,
                 OnImpactVfxInstantiationSuccessful: impactVfxObj =>
@@ -699,7 +699,7 @@ namespace Game.Characters.Animators
                     // Pop Flyer
                     ((AnimatorInstantiator)e.Animator).LaunchFlyers(
                         this.FlyerCount,
-                        this.SkillStartNode.SceneNode.WorldPosition,
+                        this.SkillStartNode.WorldPosition,
                         this.ConnectedLevel.getWorldPosition(target) + new Vector3(0, 30, 0),
                         template
                     );

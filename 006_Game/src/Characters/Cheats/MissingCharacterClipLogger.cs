@@ -41,7 +41,7 @@ namespace Game.Characters.Cheats
 			// produces no output.
 			if (flag)
 			{
-				Console.Log(log.ToString());
+				Ixtarex.Logs.Log.Info(log.ToString());
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace Game.PhotoWall.EntrySetter
 				// triggers "show1".
 				if (IsClaimed)
 				{
-					EntryGameObject.Active = true;
+					EntryGameObject.Enabled = true;
 					spritePlayerComponent.ShowItem(Index + 1);
 
 					var animationName = "show" + ( Index + 1 );
@@ -72,13 +72,13 @@ namespace Game.PhotoWall.EntrySetter
 					if (sequences == null ||
 						!sequences.ContainsKey("show1"))
 					{
-						EntryGameObject.Active = false;
+						EntryGameObject.Enabled = false;
 					}
 				}
 			}
 			else
 			{
-				EntryGameObject.Active = false;
+				EntryGameObject.Enabled = false;
 			}
 		}
 	}
