@@ -364,7 +364,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         private float GetDistanceOf(Tile tile, ForceEffector effector)
         {
-            return (tile.transform.WorldPosition - effector.EffectorWorldPosition).Length();
+            return (tile.transform.WorldPosition - effector.EffectorWorldPosition).Length;
         }
 
         /// <summary>

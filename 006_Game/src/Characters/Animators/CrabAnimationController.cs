@@ -38,7 +38,7 @@ namespace Game.Characters.Animators
             }
         }
 
-        public override bool IsExecuting { get; } = false;
+        public override bool IsExecuting { get { return false; } }
 
         public override void OnStart()
         {
