@@ -304,7 +304,7 @@ namespace Game.BoardEffects
             }
 
             // Effectors added while the component is inactive are dropped, not queued.
-            if (!IsActive)
+            if (!Active)
             {
                 Ixtarex.Logs.Log.LogWarning("TileMovementEffect is not active - AddExplosionEffector skipped");
                 return;

@@ -116,7 +116,7 @@ namespace Game.PhotoWall
                 photoPictureComponent.Init(story);
             }
             // Runs whether or not the story was locked.
-            if (!IsInitialized)
+            if (!Started)
             {
                 OnStart();
             }
