@@ -160,12 +160,12 @@ namespace Game.Characters
       {
         foreach (CharacterData characterData in Entries)
         {
-          var entry = collection.RemoveEntry(string.Format("Character{0}Button", characterData.CharacterID));
+          var entry = collection.RemoveEntry(string.Format("Character{0}Button", characterData.Id));
           if (entry != null)
           {
             CharacterFactory.Instance.RemoveCharacter(characterData);
             GameObject.Destroy(entry.gameObject);
-            collection.RemoveEntry(characterData.CharacterID);
+            collection.RemoveEntry(characterData.Id);
           }
         }
       }
@@ -191,7 +191,7 @@ namespace Game.Characters
       {
         Component entry = collection.WrapEntry(
           CharacterFactory.Instance.GetCharacterObject(characterData), 
-          characterData.CharacterID);
+          characterData.Id);
       }
 
       // Handlers are attached after every entry is wrapped. OnDestroy detaches these same three

@@ -95,7 +95,7 @@ namespace Game.Components
                            poi.RequiredEventType == progression.UnlockedEventType);
 
             // Except also drops duplicate POIs from the result.
-            DisabledPois = Locations.SelectMany(location => location.POIs.Where(
+            DisabledPois = Locations.SelectMany(location => location.Pois.Where(
                                 poi => // include par default case
                                     poi.LockedOrUnlockedInNarrative == null
                                     // include locked cities
@@ -137,7 +137,7 @@ namespace Game.Components
 
             if (narrativeStep.DisablePoiID.TryGet(out var disablePoiId))
             {
-                var poiData = disabledPois.FirstOrDefault(poi => poi.ID == disablePoiId);
+                var poiData = disabledPois.FirstOrDefault(poi => poi.POI == disablePoiId);
                 if (poiData == null)
                 {
                     Log.Error($"[Campaign.OnNarrativeCompleted] POI '{disablePoiId}' that should have been disabled by narrative step '{narrativeId}', was not found in the list of Disabled POIs.");
@@ -166,7 +166,7 @@ namespace Game.Components
         private void OnCharacterUnlocked(CharacterData character)
         {
             // The character must already be in the Unlocked list; indexing [0] throws otherwise.
-            var characterData = characterDataTable.Unlocked.Where(_characterData => _characterData.ID == character.ID).ToList()[0];
+            var characterData = characterDataTable.Unlocked.Where(_characterData => _characterData.Id == character.Id).ToList()[0];
 
             if (characterData.CustomizationID != null)
             {
@@ -248,7 +248,7 @@ namespace Game.Components
         /// </summary>
         public void ResetTemporaryCustomizationOfPOI()
         {
-            var (result, description) = Customizations.UpdateCustomizationIfValid(temporaryCustomization.customization.ID, -1);
+            var (result, description) = Customizations.UpdateCustomizationIfValid(temporaryCustomization.customization.POI, -1);
             if (result != null)
             {   
                 Customizations = result;

@@ -48,7 +48,7 @@ namespace Game.Components
 		private void UpdateDailyLoginProgress()
 		{
 			// The public properties mirror the saved data, so they are stale until this runs.
-			Game.SaveData.DailyLoginSaveData dailyLoginSaveData = this.worldSaveData;
+			Game.SaveData.DailyLoginSaveData dailyLoginSaveData = this.SaveData;
 			this.Week = dailyLoginSaveData.Week;
 			this.Day = dailyLoginSaveData.Day;
 			this.WeekType = dailyLoginSaveData.WeekType;

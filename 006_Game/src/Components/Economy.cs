@@ -55,7 +55,7 @@ namespace Game.Components
 
 		private void SetBalance(Game.DataTables.CurrencyType currency, long amount)
 		{
-			this.worldSaveData.Balances[currency] = amount;
+			this.SaveData.CurrencyAmount[currency] = (int)amount;
 			// The balance is stored before notifying, so both the event and the observable
 			// subscribers read the new value.
 			this.OnCurrencyChanged?.Invoke(currency, amount);
@@ -67,7 +67,7 @@ namespace Game.Components
 			// The amount must be non-negative and below long.MaxValue. The resulting sum with the
 			// current balance is not range-checked here.
 			Ixtarex.Logs.Log.Assert(amount >= 0 && amount < long.MaxValue, "Currency amount exceeds maximum value");
-			this.SetBalance(currency, this.worldSaveData.Balances[currency] + amount);
+			this.SetBalance(currency, this.SaveData.CurrencyAmount[currency] + amount);
 		}
 
 		public Economy()

@@ -7,13 +7,15 @@ namespace Game.Components {
 	[Component("Components/TenDailyChallengeSave", false)]
 	public partial class TenDailyChallengeSave : PermanentComponent<User>, IFastAccess {
 
-		public System.DateTimeOffset DateCreated { get => this.dateCreated; private set => this.dateCreated = value; }
+		public System.DateTimeOffset DateCreated { get => this.SaveData.DateCreated; private set => this.SaveData.DateCreated = value; }
 
-		public bool RewardClimed { get { return this.rewardClimed; } }
+		public bool RewardClimed { get { return this.SaveData.RewardClaimed; } }
+
+		bool needUpdateLevel;
 
 		public bool NeedUpdateLevel { get { return this.needUpdateLevel; } }
 
-		public IReadOnlyDictionary<string, Pint> Levels { get { return this.levels; } }
+		public IReadOnlyDictionary<string, Pint> Levels { get { return this.SaveData.Levels; } }
 
 		private TimeManager TimeManager => GameObject.FindWithTag("GameRoot")?.GetComponent<TimeManager>();
 
@@ -22,16 +24,16 @@ namespace Game.Components {
 		/// persists.
 		/// </summary>
 		public void UpdateLevels(Dictionary<string, Pint> levels) {
-			this.levels = levels;
+			this.SaveData.Levels = levels;
 			this.needUpdateLevel = false;
-			this.Save();
+			this.persistence.MarkAsDirty(this.SerializedName, true);
 		}
 
 		/// <summary>
 		/// This only sets the flag and, unlike UpdateLevels, does not call Save.
 		/// </summary>
 		public void ClaimReward() {
-			this.rewardClimed = true;
+			this.SaveData.RewardClaimed = true;
 		}
 	}
 }

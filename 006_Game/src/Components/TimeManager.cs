@@ -14,6 +14,11 @@ namespace Game.Components
 		private static bool TimeUntilNextDayEndedInvoked;
 
 		/// <summary>
+		/// Listeners that cooldowns leave when they end.
+		/// </summary>
+		public event Action TimeAdditionalListeners;
+
+		/// <summary>
 		/// Gets the now as coordinated universal time.
 		/// </summary>
 		/// <value>The now.</value>
@@ -43,7 +48,7 @@ namespace Game.Components
 		{
 			get
 			{
-				return EasyOnline.GetTimeStamp();
+				return DateTimeOffset.FromUnixTimeMilliseconds(EasyOnline.ServerTime);
 			}
 		}
 
@@ -73,9 +78,19 @@ namespace Game.Components
 			{
 				// A temporary instance is created only to read server time.
 				var now = new TimeManager().ServerNow;
-				var utcNextDate = UserData.TimeUtility.CalculateNextDayStarting8AmUtc(now);
+				var utcNextDate = CalculateNextDayStarting8AmUtc(now);
 				return utcNextDate - now;
 			}
+		}
+
+		/// <summary>
+		/// The next 8:00 UTC after the given time: the day changes at 8:00 UTC.
+		/// </summary>
+		private static DateTimeOffset CalculateNextDayStarting8AmUtc(DateTimeOffset now)
+		{
+			var utcNow = now.ToUniversalTime();
+			var next = new DateTimeOffset(utcNow.Year, utcNow.Month, utcNow.Day, 8, 0, 0, TimeSpan.Zero);
+			return next > utcNow ? next : next.AddDays(1);
 		}
 
 		private async static void TimeUntilNextDayEndedDelayInvoke(int delay)

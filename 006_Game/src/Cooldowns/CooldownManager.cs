@@ -10,14 +10,14 @@ namespace Game.Cooldowns
     {
         private readonly HashSet<Cooldown> cooldowns = new HashSet<Cooldown>();
 
-        private TimeManager TimeManager => GetComponentDisc<TimeManager>();
+        private TimeManager TimeManager => GameObject.FindWithTag("GameRoot")?.GetComponent<TimeManager>();
 
         /// <summary>
         /// Compares against the network timestamp, not the device clock.
         /// </summary>
         public override void OnUpdate()
         {
-            var now = TimeManager.CurrentNetworkTimestamp;
+            var now = TimeManager.Now;
 
             // Loops over a copy because Unregister removes items from the set, and removing while
             // enumerating it would throw.

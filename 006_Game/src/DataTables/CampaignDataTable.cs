@@ -83,7 +83,7 @@ namespace Game.DataTables
 			// throws ArgumentException when two customizations share a narrative ID.
 			void AddCustomization(string narrativeId, POIAndCustomization poiAndCustomization)
 			{
-				if (!string.IsNullOrEmpty(poiAndCustomization.NarrativeId))
+				if (!string.IsNullOrEmpty(poiAndCustomization.NarrativeID))
 					result.Add(narrativeId, poiAndCustomization);
 			}
 
@@ -91,7 +91,7 @@ namespace Game.DataTables
 			{
 				foreach(var poi in l.Pois)
 				{
-					foreach(var c in poi.Customizations) AddCustomization(c.NarrativeId, c);
+					foreach(var c in poi.Customizations) AddCustomization(c.NarrativeID, c);
 				}
 			}
 
@@ -283,7 +283,7 @@ namespace Game.DataTables
 			/// </summary>
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			string narrative;
-			public string Narrative { set { narrative = value; } private get { return this.narrative; } }
+			public string Narrative { set { narrative = value; } get { return this.narrative; } }
 
 			/// <summary>
 			/// Identifier of the first customization

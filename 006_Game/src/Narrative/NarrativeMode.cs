@@ -99,8 +99,8 @@ namespace Game.Narrative
                 // If debug mode is enabled, the narrative steps might be modified for debug purposes, which can make them offset.
                 // So we will do a search to rightfully associate the current step.
 
-                string currentStepId = saveData.LastNarrativeStepsPerNarrative[narrativeTable.Id];
-                var currentSteps = NarrativeDataTable.StepByNarrativeId[narrativeTable.Id];
+                string currentStepId = saveData.LastNarrativeStepsPerNarrative[narrativeTable.NarrativeId];
+                var currentSteps = NarrativeDataTable.StepByNarrativeId[narrativeTable.NarrativeId];
 
                 if(currentSteps.Count > currentSteps.FindIndex(narrativeStep => narrativeStep.Id == CurrentStep.Id))
                 {
@@ -222,9 +222,9 @@ namespace Game.Narrative
 
         private void ApplyMeshChange(NarrativeStep narrativeStep, bool withEffect, bool forceShow = false)
         {
-            if(narrativeStep != null && narrativeTable.Id != NarrativeId)
+            if(narrativeStep != null && narrativeTable.NarrativeId != NarrativeId)
             {
-                InitNarrativeId(narrativeTable.Id);
+                InitNarrativeId(narrativeTable.NarrativeId);
             }
 
             InitCurrentMesh();
@@ -243,7 +243,7 @@ namespace Game.Narrative
             aspects.TryGet<SequenceRunner>().Schedule(new NarrativeSetupSequence(this, MapController.Instance));
 
             bool disableNarrativeFog = !forceShow && CurrentStep.CanVisualizeLastValidPhotoPlace &&
-                                       narrativeStep.LastInteractedNarrativeDataTableId == narrativeTable.Id &&
+                                       narrativeStep.LastInteractedNarrativeDataTableId == narrativeTable.NarrativeId &&
                                        narrativeStep.LastValidPhotoCameraPosition == MapController.Instance.Map.MapController.Camera.transform.position;
             if(disableNarrativeFog)
             {
@@ -449,11 +449,11 @@ namespace Game.Narrative
             else
             {
                 NarrativeDataTable table = narrativeTable.Table;
-                Ixtarex.Logs.Log.Assert(table != null, $"CampaignDataTable '{narrativeTable.Id}' is null!");
+                Ixtarex.Logs.Log.Assert(table != null, $"CampaignDataTable '{narrativeTable.NarrativeId}' is null!");
 
                 CurrentMesh = table.CategoryToMeshes.Values.First(CurrentStep.Categories.Contains);
                 Ixtarex.Logs.Log.Assert(string.IsNullOrEmpty(CurrentMesh) == false
-                                             , $"Mesh for '{CurrentStep.Categories}' categories not found on '{narrativeTable.Id}' table!");
+                                             , $"Mesh for '{CurrentStep.Categories}' categories not found on '{narrativeTable.NarrativeId}' table!");
             }
         }
 

@@ -43,7 +43,7 @@ namespace Game.Rewards
                 return null;
             }
 
-            inventory.Remove(price, "Gift");
+            inventory.RemoveItem(price);
             bool success = AddReward(reward);
             if (!success)
             {

@@ -4,20 +4,23 @@ using System;
 namespace Game.SaveData
 {
 	/// <summary>
-	/// The JSON keys match the property names. The values are write-only outside this class.
+	/// The JSON keys match the property names.
 	/// </summary>
 	public class DailyLoginSaveData : BaseSaveData
 	{
 		[JsonProperty("LastClaimedDate")]
-		public DateTimeOffset LastClaimedDate { set; private get; }
+		public DateTimeOffset LastClaimedDate { get; set; }
 
 		[JsonProperty("Week")]
-		public int Week { set; private get; }
+		public int Week { get; set; }
 
 		[JsonProperty("Day")]
-		public int Day { set; private get; }
+		public int Day { get; set; }
 
 		[JsonProperty("WeekType")]
-		public int WeekType { set; private get; }
+		public int WeekType { get; set; }
+
+		[JsonProperty("MaxWeeks")]
+		public int MaxWeeks { get; set; }
 	}
 }

@@ -6,7 +6,7 @@ using System;
 namespace Game.SaveData
 {
 	/// <summary>
-	/// All members are write-only from outside this class.
+	/// Only CurrencyAmount is readable from outside this class.
 	/// </summary>
 	public class EconomySaveData : BaseSaveData
 	{
@@ -19,7 +19,7 @@ namespace Game.SaveData
         }
 
 		[JsonProperty("currencyAmount")]
-		public Dictionary<CurrencyType, Pint> CurrencyAmount{ set; private get; }
+		public Dictionary<CurrencyType, Pint> CurrencyAmount{ get; set; }
 
 		[JsonProperty("passiveCurrency")]
 		public PassiveCurrencyData PassiveCurrency{ set; private get; }

@@ -80,7 +80,7 @@ namespace Game.Scripts
         /// </summary>
         public async Task<bool> CheckAnnounceMap(POIAndCustomization poiAndCustomization, string forcedNarrativeID)
         {
-            string narrativeID = forcedNarrativeID ?? DataManager.Get<POIData>(poiAndCustomization.Poi.PoiID).BossData.NarrativeID;
+            string narrativeID = forcedNarrativeID ?? DataManager.Get<POIData>(poiAndCustomization.POI.POIID).BossData.NarrativeID;
             CharacterData charData = DataManager.Get<CharacterData>(poiAndCustomization.Customization.CharacterID);
 
             // With no unused occurrence left, returns before adding a hotspot or starting the
@@ -98,7 +98,7 @@ namespace Game.Scripts
                 await Task.Yield();
 
             campaign.FightController.ChosenFighter = charData;
-            campaign.FightController.ChosenPOI = poiAndCustomization.Poi.PoiID;
+            campaign.FightController.ChosenPOI = poiAndCustomization.POI.POIID;
             campaign.FightController.ChosenCustomization = poiAndCustomization.Customization;
             campaign.FightController.IsChosenVillainBoss = false;
 

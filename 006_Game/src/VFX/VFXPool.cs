@@ -41,7 +41,7 @@ namespace Game.VFX
             base.OnStart();
 
             // pool is set before the await, but it is activated only once Warmup finishes.
-            var asset = (TObject)Game.Utils.AssetsUtils.GetResourcesAsset(vfxData.FileName);
+            var asset = (TObject)Game.Utils.AssetsUtils.GetResourcesAsset(vfxData.Filename);
             pool = new GameObjectPool(asset, 1,
                 (instance) =>
                 {

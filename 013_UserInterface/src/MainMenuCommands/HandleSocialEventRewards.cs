@@ -74,7 +74,7 @@ namespace UserInterface.MainMenuCommands
             {
                 foreach (QuantifiedReward item in eventObject.GetClaimAllRewards())
                 {
-                    PlayerSave.Instance.AddReward(item.reward, item.quantity, RewardSource.SocialEvent);
+                    PlayerSave.Instance.AddReward(item.Reward, item.Amount, RewardSource.SocialEvent);
                 }
 
                 ((MilestoneEvent)eventObject).ToggleRewardState(true);
@@ -216,9 +216,9 @@ namespace UserInterface.MainMenuCommands
                 {
                     // Unlock-pull multipliers 1, 2 and 4 set the index back to 0, 1 and 2, but
                     // only once it is already 2 or more. Other multipliers leave it unchanged.
-                    if (reward.reward.type == RewardType.UNLOCK_PULL && milestoneIndex >= 2)
+                    if (reward.Reward.type == RewardType.UNLOCK_PULL && milestoneIndex >= 2)
                     {
-                        HandleUnlockPulls.Reward pull = (HandleUnlockPulls.Reward)reward.reward;
+                        HandleUnlockPulls.Reward pull = (HandleUnlockPulls.Reward)reward.Reward;
 
                         switch (pull.multiplier)
                         {
@@ -233,9 +233,9 @@ namespace UserInterface.MainMenuCommands
                                 break;
                         }
                     }
-                    else if (reward.reward.type == RewardType.INBOX_MULTIPLE)
+                    else if (reward.Reward.type == RewardType.INBOX_MULTIPLE)
                     {
-                        InboxMultipleReward pull = (InboxMultipleReward)reward.reward;
+                        InboxMultipleReward pull = (InboxMultipleReward)reward.Reward;
 
                         // MULTIADVENTURE messages set the index to 3; other inbox-multiple
                         // messages set it to 4.
@@ -248,9 +248,9 @@ namespace UserInterface.MainMenuCommands
                             milestoneIndex = 4;
                         }
                     }
-                    else if (reward.reward.type == RewardType.GENERIC)
+                    else if (reward.Reward.type == RewardType.GENERIC)
                     {
-                        GenericReward generic = (GenericReward)reward.reward;
+                        GenericReward generic = (GenericReward)reward.Reward;
 
                         // Each level dialogue reward raises the index. It also switches later
                         // generic rewards to the level-reward display.
@@ -270,11 +270,11 @@ namespace UserInterface.MainMenuCommands
 
                 // Currency rewards get a quantity badge only at low milestones. Unlockables and
                 // characters get an icon when low and a full animation otherwise.
-                if (reward.reward is CurrencyReward && IsLowMilestone(milestoneIndex))
+                if (reward.Reward is CurrencyReward && IsLowMilestone(milestoneIndex))
                 {
                     await new ShowRewardQuantityBadge(true, reward).Execute();
                 }
-                else if (reward.reward is ContinueUnlockableReward || reward.reward is CharacterReward)
+                else if (reward.Reward is ContinueUnlockableReward || reward.Reward is CharacterReward)
                 {
                     if (IsLowMilestone(milestoneIndex))
                     {
@@ -285,13 +285,13 @@ namespace UserInterface.MainMenuCommands
                         await new ShowRewardAnimation(true, reward).Execute();
                     }
                 }
-                else if (reward.reward.type == RewardType.KEY)
+                else if (reward.Reward.type == RewardType.KEY)
                 {
                     await new ShowRewardIcon(true, reward).Execute();
                 }
-                else if (reward.reward is GenericReward)
+                else if (reward.Reward is GenericReward)
                 {
-                    GenericReward generic = (GenericReward)reward.reward;
+                    GenericReward generic = (GenericReward)reward.Reward;
 
                     if (hasLevelReward)
                     {
@@ -302,13 +302,13 @@ namespace UserInterface.MainMenuCommands
                         await new ShowInbox(generic.eventString).Execute();
                     }
                 }
-                else if (reward.reward is UnlockPhotoReward)
+                else if (reward.Reward is UnlockPhotoReward)
                 {
-                    await new ShowUnlockPhoto((UnlockPhotoReward)reward.reward).Execute();
+                    await new ShowUnlockPhoto((UnlockPhotoReward)reward.Reward).Execute();
                 }
-                else if (reward.reward is UnlockSpotReward)
+                else if (reward.Reward is UnlockSpotReward)
                 {
-                    await new ShowUnlockSpot((UnlockSpotReward)reward.reward).Execute();
+                    await new ShowUnlockSpot((UnlockSpotReward)reward.Reward).Execute();
                 }
                 else
                 {

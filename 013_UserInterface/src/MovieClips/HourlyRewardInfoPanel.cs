@@ -42,7 +42,7 @@ namespace UserInterface.MovieClips
         // The same filter and comparer run again, so index1 picks the entry the count above
         // included.
         LevelTierData levelTierData = levelTierDataTable.Where<LevelTierData>((System.Func<LevelTierData, bool>) (elem => elem.LevelAppearance == index)).Distinct<LevelTierData>((System.Collections.Generic.IEqualityComparer<LevelTierData>) new LevelTierDataComparer()).ToList<LevelTierData>()[index1];
-        TierData tierData = tierDataTable.Where<TierData>((System.Func<TierData, bool>) (elem => elem.ID == levelTierData.Tier)).ToList<TierData>()[0];
+        TierData tierData = tierDataTable.Where<TierData>((System.Func<TierData, bool>) (elem => elem.Id == levelTierData.Tier)).ToList<TierData>()[0];
         // Rows end with booster amount, plus sign and iconSc hidden; booster, colon and gold end
         // up shown.
         hourlyRewardInfoText.textBoosterAmount.Visible = false;

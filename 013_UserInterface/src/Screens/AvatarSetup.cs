@@ -95,7 +95,7 @@ namespace UserInterface.Screens
 			// Stays -1 when the saved AvatarId is absent or belongs to a disabled avatar.
 			// InitAvatar and HandleNoInternet index enabledAvatars with it, so they need it in
 			// range.
-			selectedAvatarIndex = enabledAvatars.FindIndex(i => i.ID == Singleton.Instance.SaveData.AvatarId);
+			selectedAvatarIndex = enabledAvatars.FindIndex(i => i.Id == Singleton.Instance.SaveData.AvatarId);
 
 
 			Log.Debug("AvatarSetup 03");
@@ -190,7 +190,7 @@ namespace UserInterface.Screens
 			var localSave = Singleton.Instance.SaveData;
 			// Only the avatar is stored locally; the display name is not saved here. The screen
 			// closes before OnSuccess runs.
-			localSave.AvatarId = enabledAvatars[selectedAvatarIndex].ID;
+			localSave.AvatarId = enabledAvatars[selectedAvatarIndex].Id;
 			localSave.Save();
 
 			Close();

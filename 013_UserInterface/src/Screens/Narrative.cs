@@ -197,7 +197,7 @@ namespace UserInterface.Screens
                     case NarrativeMode.INTRO_OUTRO:
                         // show pois in the current location, but flash only the Poi for this narrative
                         if (poi.locationData.Equals(map.CurrentLocationData) &&
-                            (poi.poiData.visibility == 0 || poi.poiData.visibility == map.CurrentLocationData.objectiveSlot))
+                            (poi.POIData.visibility == 0 || poi.POIData.visibility == map.CurrentLocationData.objectiveSlot))
                         {
                             poiToEnable = poi;
                         }

@@ -46,7 +46,7 @@ namespace UserInterface.Screens
 
                 Game.DataTables.CharacterData characterData = StoryHelper.GetCharacterDataForStory(currentStory);
                 
-                var rewardPoolDatas = GameInstance.GameDataManager.RewardPoolDataTable.Entries.Where(rewardPoolData => rewardPoolData.ExclusiveChars.Length == 1 && rewardPoolData.ExclusiveChars[0] == characterData.CharacterId).ToArray();
+                var rewardPoolDatas = GameInstance.GameDataManager.RewardPoolDataTable.Entries.Where(rewardPoolData => rewardPoolData.ExclusiveChars.Length == 1 && rewardPoolData.ExclusiveChars[0] == characterData.Id).ToArray();
                 System.Diagnostics.Debug.Assert(rewardPoolDatas.Length > 0, "Reward Pool Datatable should contain at least one entry for each character, otherwise we won`t be able to show any rewards for this character");
                 
                 StoryProxy.Story mainStory = GameInstance.StoryManager.CurrentMainStoryFromCollection();
@@ -56,7 +56,7 @@ namespace UserInterface.Screens
                     return RedirectionStatus.DONT_DISPLAY;
                 }
 
-                var campaignData = GameInstance.GameDataManager.CampaignDataTable.Entries.FirstOrDefault(entry => entry.CharacterID == characterData.CharacterId);
+                var campaignData = GameInstance.GameDataManager.CampaignDataTable.Entries.FirstOrDefault(entry => entry.CharacterID == characterData.Id);
 
                 if (campaignData is null)
                 {
@@ -86,8 +86,8 @@ namespace UserInterface.Screens
                 }
 
                 PhotoWallLocationData photoWallLocationData = currentStory.IsTLE
-                    ? GameInstance.GameDataManager.PhotoWallTleData.GetLocationData(characterData.CharacterId)
-                    : GameInstance.GameDataManager.PhotoWallData.GetLocationData(characterData.CharacterId);
+                    ? GameInstance.GameDataManager.PhotoWallTleData.GetLocationData(characterData.Id)
+                    : GameInstance.GameDataManager.PhotoWallData.GetLocationData(characterData.Id);
                 
                 bool isMainStory = StoryHelper.IsStoryMainOrHasMainMissions(currentStory);
                 bool isStoryVideoWatcherLimitReached = isMainStory && GameInstance.CurrentStoryVideoRewardsManager?.IsWatcherLimitReached == true;
@@ -414,7 +414,7 @@ namespace UserInterface.Screens
             
             Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.GetLocationByPoiIndex(nextPoiIndex);
             Game.DataTables.CampaignDataTable.PoiData narrativePoiData = GameInstance.GameDataManager.GetPOIByPoiIndex(nextPoiIndex);
-            Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(narrativePoiData.NarrativeId);
+            Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(narrativePoiData.Narrative);
             
             if (narrativeMode.IsModeAlreadyWatched == false && narrativeMode.CharacterData.CharacterId != GameInstance.CampaignManager.CurrentCharacter.Id)
             {
@@ -437,7 +437,7 @@ namespace UserInterface.Screens
                     {
                         nextPoiIndex = GameInstance.Player.GetMostAdvancedPoiIndex() + 1;
                         Game.DataTables.CampaignDataTable.PoiData enigmaPoiData = GameInstance.GameDataManager.GetPOIByPoiIndex(nextPoiIndex);
-                        Game.Narrative.NarrativeMode enigmaNarrativeMode = narrativeManager.GetNarrativeMode(enigmaPoiData.NarrativeId);
+                        Game.Narrative.NarrativeMode enigmaNarrativeMode = narrativeManager.GetNarrativeMode(enigmaPoiData.Narrative);
 
                         if (enigmaNarrativeMode != null && enigmaNarrativeMode.CharacterData.CharacterId != GameInstance.CampaignManager.CurrentCharacter.Id)
                         {
@@ -1368,9 +1368,9 @@ namespace UserInterface.Screens
                 if (story.IsRepeatable() || story.IsSideMission() || story.IsEvent())
                 {
                     Game.DataTables.CampaignDataTable.PoiData outroPoi = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.POIId != story.StoryData.Id && !string.IsNullOrEmpty(data.Outro.StoryID) && data.Outro.StoryID != "NONE" && data.Outro.StoryID.Contains(story.StoryData.Id.ToString()));
-                    Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POIId == outroPoi.Id));
+                    Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POI == outroPoi.POI));
                     Game.DataTables.CampaignDataTable.PoiData narrativePoiData = GameInstance.GameDataManager.GetPOIByPoiIndex(GameInstance.GameDataManager.GetPoiIndexFromOutro(outroPoi?.Outro));
-                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(outroPoi == null ? parameters.NarrativeId : narrativePoiData.NarrativeId);
+                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(outroPoi == null ? parameters.NarrativeId : narrativePoiData.Narrative);
 
                     if (narrativeMode != null)
                     {
@@ -1473,7 +1473,7 @@ namespace UserInterface.Screens
         private void HandleMainStoryRedirection(Game.Story story)
         {
             Game.DataTables.CampaignDataTable.PoiData outroPoi = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.POIId != story.StoryData.Id.ToString() && !string.IsNullOrEmpty(data.Outro.StoryID) && data.Outro.StoryID != "NONE" && data.Outro.StoryID.Contains(story.StoryData.Id.ToString()));
-            Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POIId == outroPoi.Id));
+            Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POI == outroPoi.POI));
 
             if (locationData != null && (currentLocation == null || currentLocation.Value.LocationId != locationData.LocationId))
             {
@@ -1698,7 +1698,7 @@ namespace UserInterface.Screens
 
                             if (tlePromoPoi != null)
                             {
-                                GameInstance.PhotoWallManager.WatchPoi(GameInstance.TimingSystem.Now, tlePromoPoi.Id);
+                                GameInstance.PhotoWallManager.WatchPoi(GameInstance.TimingSystem.Now, tlePromoPoi.POI);
                             }
 
                             if (photoWallPictureFound is Game.PhotoWall.PhotoWallEnigmaEntryPicture enigmaEntryPicture && enigmaEntryPicture.FromDowntime)
@@ -1720,7 +1720,7 @@ namespace UserInterface.Screens
                 }
                 else
                 {
-                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(tlePromoPoi.NarrativeId);
+                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(tlePromoPoi.Narrative);
 
                     playPopupSound2?.Invoke();
                     bool repeatable = !narrativeMode.IsModeAlreadyWatched;

@@ -715,8 +715,8 @@ namespace Game.Components.CampaignMap
         /// </summary>
         public void ReplaceCharacterHome(CharacterData newCharacter, Poi poi, bool forcePlace = false)
         {
-            var node = GetNodePOIs(poi.PoiData)
-                    ?.SingleOrDefault(p => p.PoiData == poi.PoiData)
+            var node = GetNodePOIs(poi.POIData)
+                    ?.SingleOrDefault(p => p.POIData == poi.POIData)
                     ?.ParentPoiObject;
             
             // place the new character in a node
