@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
@@ -22,7 +24,7 @@ namespace Game.DataTables
         #region Refresh and Trigger Methods
         protected override void OnTableRefreshed()
         {
-            var piggyBankData = value as IPiggyBankDataProvider;
+            var piggyBankData = Refresh<List<PiggyBank.PiggyBankDataProvider>, PiggyBank.PiggyBankDataProvider>().FirstOrDefault() as IPiggyBankDataProvider;
             // A null or wrongly typed value leaves the previous PiggyBankData in place rather than
             // clearing it.
             if (piggyBankData == null)

@@ -14,6 +14,7 @@ using Game.DataTables;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Game.Scripts.Events;
+using Game.Scripts.Spawning;
 using Game.Scripts.TapLogic;
 using Game.Rewards;
 using Game.SocialEvents;
@@ -83,17 +84,17 @@ namespace Game.LevelEnd
 
         public override void OnStart()
         {
-            eventManager = GameObject.FindComponentOfType<EventManager>();
-            gameLogic = GameObject.FindComponentOfType<GameLogic>();
+            eventManager = Find.First<EventManager>();
+            gameLogic = Find.First<GameLogic>();
             // Runs before the other lookups and depends only on gameLogic, which must already be
             // assigned.
             AccountDelayedActionPoints(gameLogic.PoolRewards);
-            level = GameObject.FindComponentOfType<Level>();
-            tapLogic = GameObject.FindComponentOfType<FreeBlastTapLogic>();
-            boardEffectManager = GameObject.FindComponentOfType<BoardEffectManager>();
+            level = Find.First<Level>();
+            tapLogic = Find.First<FreeBlastTapLogic>();
+            boardEffectManager = Find.First<BoardEffectManager>();
 
             // Looked up from the parent's game object rather than this one.
-            inputHandler = Parent.GameObject.FindComponentOfType<InputHandler>();
+            inputHandler = Parent.GameObject.FindComponent<InputHandler>();
         }
 
         public override void OnStop()
@@ -119,11 +120,11 @@ namespace Game.LevelEnd
         /// <summary>
         /// Searches again on every access; nothing is cached.
         /// </summary>
-        private LevelManager LevelManager => GameObject.FindComponentOfType<LevelManager>();
+        private LevelManager LevelManager => Find.First<LevelManager>();
 
         private void RemoveSpecialItemsFromSpawningPoints()
         {
-            var spawningPoints = GameObject.FindComponentsOfType<SpawningPoint>();
+            var spawningPoints = Find.AllWithInterface<SpawningPoint>().ToArray();
             for (var i = 0; i < spawningPoints.Length; i++)
             {
                 var sp = spawningPoints[i];
@@ -158,7 +159,7 @@ namespace Game.LevelEnd
 
             // Currency rewards from other sources are granted right away, before they are removed.
             // Reversing these two steps would drop them without paying them out.
-            var rewardFacade = GameObject.FindComponentOfType<RewardFacade>();
+            var rewardFacade = Find.First<RewardFacade>();
             rewardFacade.ProcessRewards(poolRewards.Where(_ => _.Reward.RewardType == RewardType.Currency && enums.GameSource.PointsBoard != _.GameSource));
             poolRewards.RemoveFromList(_ => _.Reward.RewardType == RewardType.Currency && enums.GameSource.PointsBoard != _.GameSource);
 
@@ -258,7 +259,7 @@ namespace Game.LevelEnd
             if(rewards == null)
                 return;
 
-            var rewardFacade = GameObject.FindComponentOfType<RewardFacade>();
+            var rewardFacade = Find.First<RewardFacade>();
             if(rewardFacade == null)
             {
                 Error.Throw("Log_Error_LevelEndSceneWinError@Chaos", "No RewardFacade component found.");

@@ -42,8 +42,32 @@ namespace Game.Levels
             Log.LogWarning("LevelLine", $@"
             Completed: {GetProgress(levelType)}
             NextLevelIndex: {NextLevelIndex}
-            LastLevelIndex: {LastLevelIndex}", 
-                ConsoleColor.DarkRed);
+            LastLevelIndex: {LastLevelIndex}");
+        }
+
+        /// <summary>
+        /// The number of levels of this type that the save counts as completed.
+        /// </summary>
+        private int GetProgress(LevelType levelType)
+        {
+            return saveData.LevelsCompleted.TryGetValue(levelType, out var completed) ? (int)completed : 0;
+        }
+
+        /// <summary>
+        /// Levels are played in order: the first one not completed follows the completed ones. With
+        /// every level completed, the line stays on its last level.
+        /// </summary>
+        private int GetNextNotCompletedLevelIndex()
+        {
+            return Math.Min(GetProgress(LevelType), Levels.Count - 1);
+        }
+
+        /// <summary>
+        /// Only the completed levels and the next one are unlocked.
+        /// </summary>
+        private int GetLastUnlockedLevelIndex()
+        {
+            return GetNextNotCompletedLevelIndex();
         }
 
         public void LevelFinished(LevelFinishedEventArgs args)

@@ -425,11 +425,11 @@ namespace UserInterface.Screens
             bool hasNarrative = narrativeManager.HasNarrative(GameInstance.PlayerProfile.CurrentStory);
             Game.DataTables.CampaignDataTable.LocationData currentLocation = GameInstance.CampaignManager.CurrentLocation;
 
-            if (currentLocation.LocationId == GameInstance.CampaignManager.CurrentLocationId)
+            if (currentLocation.Id == GameInstance.CampaignManager.CurrentLocationId)
             {
                 int mostAdvancedPoiIndex = GameInstance.Player.GetMostAdvancedPoiIndex();
 
-                if (currentLocation.LocationId == GameInstance.GameDataManager.GetLocationByPoiIndex(GameInstance.GameDataManager.POIDataById[mostAdvancedPoiIndex].POIId).LocationId)
+                if (currentLocation.Id == GameInstance.GameDataManager.GetLocationByPoiIndex(GameInstance.GameDataManager.POIDataById[mostAdvancedPoiIndex].POIId).LocationId)
                 {
                     int currentCharacterPoiIndex = GameInstance.GameDataManager.CampaignDataTable.CharacterPoiIndexById(GameInstance.CampaignManager.nextCharacter.Id);
 
@@ -462,7 +462,7 @@ namespace UserInterface.Screens
 
                 bool hasPoiData = GameInstance.GameDataManager.CampaignDataTable.POIData.Any(poi => locationData.POIEntries.Any(loc => loc.POIId == poi.Id && poi.NarrativeId == narrativeId));
 
-                if (locationData.LocationId == currentLocation2.LocationId && narrativeId == narrativeMode2.ID && (nextPoiIndex == 0 || hasPoiData))
+                if (locationData.Id == currentLocation2.Id && narrativeId == narrativeMode2.ID && (nextPoiIndex == 0 || hasPoiData))
                 {
                     CurrentNarrativeId = narrativeId;
                 }
@@ -758,7 +758,7 @@ namespace UserInterface.Screens
                                             new Game.Utils.IndexedValue<int,
                                                 Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx, anonymousType.Value)).First();
 
-                                    if (currentLocation.Value.LocationId != GameInstance.GameDataManager.PhotoWallNodeLevelById[0].LocationId)
+                                    if (currentLocation.Value.Id != GameInstance.GameDataManager.PhotoWallNodeLevelById[0].LocationId)
                                     {
                                         UpdateButtonVisibility(pageCount - 2);
                                     }
@@ -773,7 +773,7 @@ namespace UserInterface.Screens
                                         var pwProgressData =
                                             pwProgressDataTable.GetDataForStoryId(parameters.NarrativeId);
 
-                                        if (pwProgressData.LocationId == currentLocation.Value.LocationId)
+                                        if (pwProgressData.LocationId == currentLocation.Value.Id)
                                         {
                                             scrollBar.OnDrag(600, 600);
                                             scrollBar.OnDrop(1, 600);
@@ -901,7 +901,7 @@ namespace UserInterface.Screens
                                         }
                                     }
 
-                                    bool hasStartedPageVisible = GameInstance.PhotoWallManager.HasStarted(currentLocation.Value.LocationId);
+                                    bool hasStartedPageVisible = GameInstance.PhotoWallManager.HasStarted(currentLocation.Value.Id);
                                     btnRight.Visible = hasStartedPageVisible;
                                     break;
                                 
@@ -1379,7 +1379,7 @@ namespace UserInterface.Screens
                             GameInstance.PlayerProfile.SetModeCompletion(narrativeMode, true);
                         }
 
-                        if (!narrativeMode.IsModeAlreadyWatched && (locationData == null || currentLocation.Value.LocationId == locationData.LocationId))
+                        if (!narrativeMode.IsModeAlreadyWatched && (locationData == null || currentLocation.Value.Id == locationData.Id))
                         {
                             return null;
                         }
@@ -1411,7 +1411,7 @@ namespace UserInterface.Screens
 
                     if (locationData != null)
                     {
-                        bool isCurrentLocation = locationData.LocationId == GameInstance.CampaignManager.CurrentLocationId;
+                        bool isCurrentLocation = locationData.Id == GameInstance.CampaignManager.CurrentLocationId;
 
                         if (!isCurrentLocation)
                         {
@@ -1421,7 +1421,7 @@ namespace UserInterface.Screens
 
                         foreach (Game.DataTables.CampaignDataTable.CharacterEntryData characterEntryData in GameInstance.GameDataManager.CampaignDataTable.CharacterEntries)
                         {
-                            if (characterEntryData.AreaId == locationData.LocationId)
+                            if (characterEntryData.AreaId == locationData.Id)
                             {
                                 characterEntryData.Discovered = true;
                             }
@@ -1475,7 +1475,7 @@ namespace UserInterface.Screens
             Game.DataTables.CampaignDataTable.PoiData outroPoi = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.POIId != story.StoryData.Id.ToString() && !string.IsNullOrEmpty(data.Outro.StoryID) && data.Outro.StoryID != "NONE" && data.Outro.StoryID.Contains(story.StoryData.Id.ToString()));
             Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POI == outroPoi.POI));
 
-            if (locationData != null && (currentLocation == null || currentLocation.Value.LocationId != locationData.LocationId))
+            if (locationData != null && (currentLocation == null || currentLocation.Value.Id != locationData.Id))
             {
                 Foundation.Task.Task.Run(() =>
                 {
@@ -1609,9 +1609,9 @@ namespace UserInterface.Screens
                             TLEStory tleStory = story.IsEnigma() || story.IsSidequest() ? GameInstance.StoryManager.GetTLEStory(story.GetCinematicID()) : GameInstance.StoryManager.GetTLEStory(photoWallPictureToUse.StoryId);
                             {
                                 Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.GetLocationByPoiIndex(GameInstance.GameDataManager.GetPoiIndexFromStoryID(photoWallPictureToUse.StoryId));
-                                if (locationData != null && locationData.LocationId != GameInstance.CampaignManager.CurrentLocationId)
+                                if (locationData != null && locationData.Id != GameInstance.CampaignManager.CurrentLocationId)
                                 {
-                                    GameInstance.CampaignManager.LocationId = locationData.LocationId;
+                                    GameInstance.CampaignManager.LocationId = locationData.Id;
 
                                     GameInstance.StoryManager.UnlockLocation(locationData);
                                 }
@@ -1880,7 +1880,7 @@ namespace UserInterface.Screens
                             {
                                 Idx = idx,
                                 Value = value
-                            }).Where(valuePair => valuePair.Value.LocationId == currentLocationData.LocationId).Select(anonymousType => new Game.Utils.IndexedValue<int, Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx, anonymousType.Value)).First().Idx;
+                            }).Where(valuePair => valuePair.Value.LocationId == currentLocationData.Id).Select(anonymousType => new Game.Utils.IndexedValue<int, Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx, anonymousType.Value)).First().Idx;
 
                             if (currentLocationIndex < parameters.NarrativeId.GetLocationIndex())
                             {
