@@ -9,23 +9,18 @@ namespace Game
         public bool ComingSoonPlaceholder { get; }
 
         /// <summary>
-        /// &amp;&amp; binds tighter than ||. A main POI is main at index 0; any other POI is main
-        /// at index Customizations.Count, one past its last customization.
+        /// Index 0 is the POI itself; 1 and 2 are its customizations.
         /// </summary>
-        public bool IsMain =>
-            POI.IsMain && CustomizationIndex == 0 || !POI.IsMain && CustomizationIndex == POI.Customizations.Count;
+        public bool IsMain => CustomizationIndex == 0;
 
         /// <summary>
-        /// When not main, CustomizationIndex must be a valid index into Customizations.
+        /// CustomizationIndex must be a valid index into the POI's combined arrays.
         /// </summary>
-        public string NarrativeID =>
-            IsMain ? POI.MainMcNarrativeId : POI.Customizations[CustomizationIndex].CustomMcNarrativeId;
+        public string NarrativeID => POI.CustomizationNarratives[CustomizationIndex];
 
-        public string CharacterID =>
-            IsMain ? POI.McId : POI.Customizations[CustomizationIndex].CustomMcIds[POI.McDefaultIndex];
+        public string CharacterID => POI.CustomizationCharacters[CustomizationIndex];
 
-        public string CustomizationPrice =>
-            IsMain ? POI.MainPrice : POI.Customizations[CustomizationIndex].CustomPrice;
+        public string CustomizationPrice => POI.CustomizationPrices[CustomizationIndex];
 
         public POIAndCustomization(CampaignDataTable.PoiData poi, int customizationIndex, bool comingSoonPlaceholder = false)
         {

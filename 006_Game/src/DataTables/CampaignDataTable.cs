@@ -15,28 +15,28 @@ namespace Game.DataTables
 		public IReadOnlyList<LocationData> Locations
 		{
 			get { return this.locations; }
-			private set { this.SetProperty(nameof(Locations), value); }
+			private set { this.locations = value; }
 		}
 
 		public IReadOnlyDictionary<string, LocationData> LocationsByID
 		{
 			get { return this.locationsByID; }
-			private set { this.SetProperty(nameof(LocationsByID), value); }
+			private set { this.locationsByID = value; }
 		}
 
 		public IReadOnlyDictionary<string, PoiData> POIs
 		{
 			get { return this.pois; }
-			private set { this.SetProperty(nameof(POIs), value); }
+			private set { this.pois = value; }
 		}
 
 		public IReadOnlyDictionary<string, POIAndCustomization> POIsByNarrativeID
 		{
 			get { return this.poisByNarrativeID; }
-			private set { this.SetProperty(nameof(POIsByNarrativeID), value); }
+			private set { this.poisByNarrativeID = value; }
 		}
 
-		static Dictionary<FastTokenKey, int> __FastAccessMap;
+		static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		IReadOnlyList<LocationData> locations;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -56,7 +56,7 @@ namespace Game.DataTables
 		protected override void OnTableRefreshed()
 		{
 			// We need to save a ref here to prevent the list from being garbage collected while we need it
-			this.locations = Table.Cast<LocationData>().ToArray();
+			this.locations = this.Refresh<List<LocationData>, LocationData>().ToArray();
 			// Sized to the row count so the dictionary does not grow while it fills.
 			var index = new Dictionary<string, LocationData>(this.Locations.Count);
 
@@ -104,11 +104,11 @@ namespace Game.DataTables
 
 		void Validate()
 		{
-			this.Locations.Ref(v => v.LogDebug());
-			this.LocationsByID.Ref(v => v.LogDebug());
-			this.POIs.Ref(v => v.LogDebug());
+			Ixtarex.Logs.Log.Debug(nameof(CampaignDataTable), "Locations: " + string.Join(", ", this.Locations.Select(l => l.Id)));
+			Ixtarex.Logs.Log.Debug(nameof(CampaignDataTable), "LocationsByID: " + string.Join(", ", this.LocationsByID.Keys));
+			Ixtarex.Logs.Log.Debug(nameof(CampaignDataTable), "POIs: " + string.Join(", ", this.POIs.Keys));
 
-			this.POIs.Ref(v => v.Values.Log<PoiData>(p => p.LogDebug()));
+			Ixtarex.Logs.Log.Debug(nameof(CampaignDataTable), "POI types: " + string.Join(", ", this.POIs.Values.Select(p => p.POI + " " + p.Type)));
 		}
 
 		/// <summary>
@@ -123,7 +123,7 @@ namespace Game.DataTables
 			// duplicated: A,B".
 			var poiDuplicates = location.Pois.Select(d => d.POI).GroupBy(v => v).Where(g => g.Count() > 1);
 			if (poiDuplicates.Any())
-				errors.Add("POI is duplicated: " + poiDuplicates.Select(v => v.First()).Join(","));
+				errors.Add("POI is duplicated: " + string.Join(",", poiDuplicates.Select(v => v.First())));
 
 			try
 			{
@@ -337,19 +337,19 @@ namespace Game.DataTables
 			/// <summary>
 			/// Main character and customization character combined into an array
 			/// </summary>
-			public string[] CustomizationCharacters { get; }
+			public string[] CustomizationCharacters => new[] { this.mainCharacter, this.customization1, this.customization2 };
 			/// <summary>
-			/// Gold price and customization 1 and 2 gold prices combined into an array
+			/// Gold price and customization 1 and 2 gold prices combined into an array (the main one has no price)
 			/// </summary>
-			public string[] CustomizationPrices { get; }
+			public string[] CustomizationPrices => new[] { null, this.customizationPrice1, this.customizationPrice2 };
 			/// <summary>
 			/// Narrative ID and customizations narratives combined into an array
 			/// </summary>
-			public string[] CustomizationNarratives { get; }
+			public string[] CustomizationNarratives => new[] { this.narrative, this.customizationNarrative1, this.customizationNarrative2 };
 			/// <summary>
 			/// Source of POIsByNarrativeID, where entries with an empty NarrativeId are skipped.
 			/// </summary>
-			public POIAndCustomization[] Customizations { get; }
+			public POIAndCustomization[] Customizations => Enumerable.Range(0, this.CustomizationNarratives.Length).Select(index => new POIAndCustomization(this, index)).ToArray();
 			public LocId NameLocId { get { return LocId.FromString(this.POI); } }
 		}
 

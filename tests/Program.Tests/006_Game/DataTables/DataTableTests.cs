@@ -29,7 +29,7 @@ namespace Program.Tests.GameModel
 				{ ""Id"": ""lottery_token"", ""Amount"": 3 } ] }
 		]";
 
-		static T AddTable<T>(GameApplication application, string rows) where T : TableComponent, new()
+		internal static T AddTable<T>(GameApplication application, string rows) where T : TableComponent, new()
 		{
 			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
 			File.WriteAllText(file, rows);
