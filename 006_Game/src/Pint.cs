@@ -74,6 +74,15 @@ namespace Game
         }
 
         /// <summary>
+        /// Adds delta to the value (a negative delta takes away).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Add(int delta)
+        {
+            Set((int)this + delta);
+        }
+
+        /// <summary>
         /// The value, read back from the holder that Set leaves in place.
         /// </summary>
         public static implicit operator int(Pint value) => value.s.get();

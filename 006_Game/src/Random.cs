@@ -50,5 +50,22 @@ namespace Game
         /// Needs an earlier Init for this type. ?. only skips a generator stored as null.
         /// </summary>
         public static void Reset(RandomType type = RandomType.Default) => dict[type]?.Reset();
+
+        /// <summary>
+        /// A draw in [minValue, maxValue) from the type's generator.
+        /// </summary>
+        public static int Range(int minValue, int maxValue, RandomType type = RandomType.Default) => Generator(type).Range(minValue, maxValue);
+
+        public static float Range(float minValue, float maxValue, RandomType type = RandomType.Default) => Generator(type).Range(minValue, maxValue);
+
+        /// <summary>
+        /// A type that no Init has given a generator draws from a time-seeded SystemRandom.
+        /// </summary>
+        static RandomGenerator Generator(RandomType type)
+        {
+            if (dict == null) dict = new Dictionary<RandomType, RandomGenerator>();
+            if (!dict.TryGetValue(type, out var rng) || rng == null) dict[type] = rng = new Game.Utils.SystemRandom();
+            return rng;
+        }
     }
 }

@@ -381,7 +381,7 @@ namespace Game.Scripts
 
             // IsLoaded is set before onLevelLoaded runs, so its callback sees the level as loaded.
             isLoaded = true;
-            onLevelLoaded?.Do();
+            onLevelLoaded?.Invoke();
 
             // The environment loads in a coroutine after the board exists, so it does not delay
             // the loaded callback.

@@ -84,7 +84,7 @@ namespace Game.Scripts
         {
             // The delay lies between Min and Max seconds. For example, a range of 2 to 5 gives a
             // next play 2 to 5 seconds after scheduling.
-            var nextPlayTimeSec = Random.Generate(PlayIntervalSec.Min, PlayIntervalSec.Max);
+            var nextPlayTimeSec = Random.Range(PlayIntervalSec.Min, PlayIntervalSec.Max);
             delayedAction = World.Scheduler.Schedule(TriggerRandomIdleEventName, System.TimeSpan.FromSeconds(nextPlayTimeSec));
         }
         

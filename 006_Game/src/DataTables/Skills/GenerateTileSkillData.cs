@@ -12,6 +12,14 @@ namespace Game.DataTables.Skills
         public List<string> TilesToPlace { set; get; }
         public int SpawnCount { set; get; }
 
+        /// <summary>
+        /// Whether tiles under the skill's blocker areas are left out; at most GenerateAmount
+        /// tiles are picked, each with a GeneratingChance percent chance.
+        /// </summary>
+        public bool AddBlockerArea { set; get; }
+        public int GenerateAmount { set; get; }
+        public int GeneratingChance { set; get; }
+
         public override string UI_SkillType { get{ return SkillUtils.GenerateTileSkillType; } }
     }
 }

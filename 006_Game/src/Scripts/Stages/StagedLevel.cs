@@ -95,13 +95,13 @@ namespace Game.Scripts.Stages
                 {
                     showcaseStages[0].EnableUniqueCamera();
                     showcaseStages[0].UpdateProjection();
-                    ShowcaseLevel(onStarted.Complete);
+                    ShowcaseLevel(onStarted.Invoke);
                 }
                 else
                 {
                     DeferredAction.OnStarted -= OnLevelRequirementsHidden;
                     camera.MoveCameraToStage(stages[currentStageIndex],
-                        onComplete: onStarted.Complete);
+                        onComplete: onStarted.Invoke);
                     // The indices are now equal, so SetStage returns at once; the camera move is
                     // started by the call above.
                     previousStageIndex = currentStageIndex;
