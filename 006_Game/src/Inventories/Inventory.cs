@@ -26,8 +26,16 @@ namespace Game.Inventories
         /// </summary>
         /// <param name="item">The item to be awared.</param>
         /// <param name="amount">The amount to be awared.</param>
-        public void AddItem(IInventoryItem item, int amount = 1) =>
+        public void AddItem(IInventoryItem item, int amount = 1)
+        {
             this.SaveData.SetItem(item, offset: amount);
+            this.OnItemAdded?.Invoke(item);
+        }
+
+        /// <summary>
+        /// Raised after an item has been awarded, with the item.
+        /// </summary>
+        public event System.Action<IInventoryItem> OnItemAdded;
 
         /// <summary>
         /// Removes the item from the player inventory.

@@ -28,7 +28,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         [Exposed]
         public void UpdateTagName()
         {
-            _tag.Reset(_tagNameProvider.TagName);
+            _tag.TagName = _tagNameProvider.TagName;
         }
         
     }
