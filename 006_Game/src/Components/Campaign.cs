@@ -51,26 +51,26 @@ namespace Game.Components
             Ixtarex.Engine.Event.AddObserver<NarrativeCompleted, string>(OnNarrativeCompleted);
             Ixtarex.Engine.Event.AddObserver<CharacterUnlocked, CharacterData>(OnCharacterUnlocked);
 
-            progression = RequireComponent<Progression>();
-            characterDataTable = RequireComponent<CharacterDataTable>();
-            narrativeDataTable = RequireComponent<NarrativeDataTable>();
-            campaignDataTable = RequireComponent<CampaignDataTable>();
+            progression = Find.First<Progression>();
+            characterDataTable = Find.First<CharacterDataTable>();
+            narrativeDataTable = Find.First<NarrativeDataTable>();
+            campaignDataTable = Find.First<CampaignDataTable>();
             unlockedPois = new List<CampaignDataTable.PoiData>();
 
-            var availableLocations = campaignDataTable.Data.Where(location => location.EventID == null);
+            var availableLocations = campaignDataTable.Locations.Where(location => location.EventID == null);
             // Where yields a lazy sequence, so this falls back to ToList and the filter runs once
             // here.
             var locations = availableLocations as List<CampaignDataTable.LocationData> ?? availableLocations.ToList();
             Locations = locations;
-            AllLocations = campaignDataTable.Data;
+            AllLocations = campaignDataTable.Locations;
 
-            EventLocations = campaignDataTable.Data.Where(location => location.EventID != null).ToList();
+            EventLocations = campaignDataTable.Locations.Where(location => location.EventID != null).ToList();
 
             var availablePois = locations.SelectMany(location => location.POIs);
             var cities = availablePois as IList<CampaignDataTable.PoiData> ?? availablePois.ToList();
             // Only non-event locations feed the initial map. ToDictionary throws if two POIs share
             // an ID.
-            Customizations = cities.ToDictionary(poi => poi.ID, poi => poi.CustomizationType);
+            Customizations = cities.ToDictionary(poi => poi.POI, poi => poi.CustomizationType);
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace Game.Components
                 if (characterData.CustomizationID == Customizations[characterData.CustomizationID].ToString())
                 {
                     // Unlocking the Destination resets the customization.
-                    Customizations = campaignDataTable.Data.SelectMany(location => location.POIs).ToDictionary(poi => poi.ID, poi => poi.CustomizationType);
+                    Customizations = campaignDataTable.Locations.SelectMany(location => location.Pois).ToDictionary(poi => poi.POI, poi => poi.CustomizationType);
                     unlock = "-1";
                 }
                 else
@@ -191,7 +191,7 @@ namespace Game.Components
 
                 // Holds every POI of each location that has a matching ID, so First() is that
                 // location's first POI. For "-1", only a POI with that ID matches.
-                var pois = campaignDataTable.Data.Where(location => location.POIs.Any(poi => poi.ID == unlock)).SelectMany(location => location.POIs);
+                var pois = campaignDataTable.Locations.Where(location => location.Pois.Any(poi => poi.POI == unlock)).SelectMany(location => location.Pois);
 
                 // pois is deferred, so each Any or First call re-runs the query.
                 if (pois.Any() == true)

@@ -70,12 +70,12 @@ namespace Game.Components
 
 		public void UpdateClientId()
 		{
-			if(captainPlanet.SavedClientId == SaveData.SavedClientId)
+			if(captainPlanet.SavedClientId == SaveData.ClientId)
 			{
 				return;
 			}
 
-			SaveData.SavedClientId = captainPlanet.SavedClientId;
+			SaveData.ClientId = captainPlanet.SavedClientId;
 			persistence.MarkAsDirty(SerializedName, true);
 		}
 
@@ -104,9 +104,9 @@ namespace Game.Components
 
 		public override void OnAfterDeserialize()
 		{
-			if (SaveData.SavedClientId != captainPlanet.SavedClientId)
+			if (SaveData.ClientId != captainPlanet.SavedClientId)
 			{
-				SaveData.SavedClientId = captainPlanet.SavedClientId;
+				SaveData.ClientId = captainPlanet.SavedClientId;
 				persistence.MarkAsDirty(SerializedName);
 			}
 

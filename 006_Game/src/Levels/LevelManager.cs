@@ -170,7 +170,7 @@ namespace Game.Levels
             var initialLevelLineCurrentLevel = levelLines[LevelType.Main].CurrentLevel;
             if ((initialLevelLineCurrentLevel == PlayerSave.MainLevelsCompleted + 1)
                 && !( arg.ExitType == ExitType.Restart || arg.ExitType == ExitType.Next))
-                levelLines.Values.Where(x => x.Type != LevelType.MainMenu).ForEach(x => x.ResetBooster());
+                levelLines.Values.Where(x => x.LevelType != LevelType.MainMenu).ForEach(x => x.ResetBooster());
         }
 
         private void UpdateLevels()

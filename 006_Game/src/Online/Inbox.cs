@@ -90,7 +90,7 @@ namespace Game.Online
 
         private void ProcessMessage(SaveData.InboxMessage msg)
         {
-            switch (msg.msg_type)
+            switch (msg.msgType)
             {
                 case Protocol.INBOX_DATA_CENTER:
                     // msg_type must match the stored subclass, or the cast throws
@@ -101,7 +101,7 @@ namespace Game.Online
                     ProcessTunaGift((SaveData.TunaInboxMessage)msg);
                     break;
                 default:
-                    Ixtarex.Logs.Log.Info("EVENT", string.Format("Message of message type {0} don't revolving any action", msg.msg_type));
+                    Ixtarex.Logs.Log.Info("EVENT", string.Format("Message of message type {0} don't revolving any action", msg.msgType));
                     break;
             }
         }

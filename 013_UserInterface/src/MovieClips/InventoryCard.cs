@@ -49,7 +49,7 @@ namespace UserInterface.MovieClips
 
 			if(inventory != null)
 			{
-				inventory.ItemAdded += (IInventoryItem addedItem) =>
+				inventory.OnItemAdded += (IInventoryItem addedItem) =>
 				{
 					// Matches on exact runtime type, so subclasses and null items are ignored.
 					if(addedItem == null || addedItem.GetType() != item.GetType())

@@ -210,7 +210,7 @@ namespace UserInterface.Screens
                         btnBuy.SetRedirection(new SoftBuyRedirection(storeItem, SuccessfullyBoughtItem) { isBuyButton = true } );
                         break;
                     case GameConstants.CURRENCY_SROWID_GAMES:
-                        btnBuy.SetRedirection(new BuyFreeGamesRedirection(SuccessfullyBoughtItem, storeItem.ItemId));
+                        btnBuy.SetRedirection(new BuyFreeGamesRedirection(SuccessfullyBoughtItem, storeItem.Id));
                         break;
                     default:
                         if (InventoryHelper.HasPackOffer(currencyVariable.currencyId))
@@ -218,7 +218,7 @@ namespace UserInterface.Screens
                             var currencyType = currencyVariable.currencyId.GetCurrencyType();
                             // When the pack view comes on, the button switches to a disabled
                             // redirection and the hook is cleared, so the switch happens once.
-                            btnBuy.SetRedirection(new BuyPackRedirection(currencyType, storeItem.ItemId))
+                            btnBuy.SetRedirection(new BuyPackRedirection(currencyType, storeItem.Id))
                                 .SetHierarchyAddition(() =>
                                 {
                                     btnBuy.SetRedirection(new DisabledObjectRedirection())
@@ -325,7 +325,7 @@ namespace UserInterface.Screens
                 UpdateSkillsCharacterBasedOnBooster();
                 
                 PersistentDataManager.Get<StoreDataManager>(PersistentDataType.StoreData)
-                    .ProcessPurchaseForItem(storeItem.ItemId);
+                    .ProcessPurchaseForItem(storeItem.Id);
                 
                 // The visuals wait until the feature-trigger tween completes. The currency-spent
                 // logging below runs immediately.

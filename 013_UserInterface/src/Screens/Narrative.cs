@@ -333,7 +333,7 @@ namespace UserInterface.Screens
             map.poiController.OnNarrativeChanged();
 
             // Play the proper VO
-            Log.Info($"Narrative {NarrativeController.CurrentNarrative.Id} step {narrativeStep.stepId}");
+            Log.Info($"Narrative {NarrativeController.CurrentNarrative.Id} step {narrativeStep.Id}");
 
             // "-1" marks an absent sound, so these are logged only when at least one sound is set.
             if (narrativeStep.voice != "-1" || narrativeStep.introSound != "-1" || narrativeStep.outroSound != "-1")

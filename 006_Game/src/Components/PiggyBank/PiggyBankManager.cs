@@ -98,7 +98,7 @@ namespace Game.Components.PiggyBank
         /// event reads as not running until a new date arrives.
         /// </summary>
         public bool IsEventRunning => SaveData.ExpirationDateUtc.HasValue &&
-                                      TimeManager.UtcNow < SaveData.ExpirationDateUtc.Value;
+                                      TimeManager.Now < SaveData.ExpirationDateUtc.Value;
 
         /// <summary>
         /// After subscribing, the server-save handler runs once so event state is evaluated at
