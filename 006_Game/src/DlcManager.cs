@@ -85,14 +85,14 @@ namespace Game
 			}
 
 			RequestedDlcs.Clear();
-			log.Debug("Clearing DLC directory... " + assetManager.NameBasedMountedBundlePath());
+			Log.Debug("DLCManager", "Clearing DLC directory... " + assetManager.NameBasedMountedBundlePath());
 			foreach (var file in Directory.GetFiles(assetManager.NameBasedMountedBundlePath(), "*.*", SearchOption.AllDirectories))
 			{
-				log.Debug("Removing " + file);
+				Log.Debug("DLCManager", "Removing " + file);
 				File.Delete(file);
 			}
 
-			log.Debug("Clearing mounted DLC mouting history...");
+			Log.Debug("DLCManager", "Clearing mounted DLC mouting history...");
 			// Both mount records are cleared so the next start does not try to remount the deleted
 			// files.
 			dataManager.SaveData["dlc_mounted_mount_data"] = null;
@@ -103,20 +103,20 @@ namespace Game
 			foreach (var item in settings.MandatoryFiles)
 			{
 				settings.CachedParamsData.Add(item.name);
-				log.Debug($"Mandatory File {item.name}");
+				Log.Debug("DLCManager", $"Mandatory File {item.name}");
 			}
 			dataManager.SaveData["dlc_mandatory_files"] = null;
 
-			log.Debug("Installing mandatory assets");
+			Log.Debug("DLCManager", "Installing mandatory assets");
 			var installation = Installation.ForContext(assetManager.CurrentConfigData);
 			Installation.Register(installation);
 			StartInstallation(installation);
 
-			log.Debug("Checking for TOC");
+			Log.Debug("DLCManager", "Checking for TOC");
 			var tocFilePath = assetManager.FileInMountedDirectory(assetManager.TocFile);
 			if (!File.Exists(tocFilePath))
 			{
-				log.Debug("Toc file does not exist, downloading toc file: " + assetManager.TocUri());
+				Log.Debug("DLCManager", "Toc file does not exist, downloading toc file: " + assetManager.TocUri());
 				assetManager.StopManager();
 				// Blocks until the TOC update completes; a failed update makes Wait throw an
 				// AggregateException.
@@ -214,6 +214,18 @@ namespace Game
 
 
 		public bool IsAutomaticDownloadEnabled { get; set; }
+
+		/// <summary>
+		/// The step the running installation is at, as DLCInstallationStrategy reports it.
+		/// </summary>
+		public EventLockStep eventLockStep;
+
+		/// <summary>
+		/// The DLC state the game was last told of.
+		/// </summary>
+		public GameDLCStep DLCStep { get; private set; }
+
+		public void SetDLCStep(GameDLCStep step) => DLCStep = step;
 
 
 		/// <summary>
@@ -317,7 +329,7 @@ namespace Game
 		private void Installation_OnStarted(object sender, Installation.StartedEventData e)
 		{
 			IsDownloading = true;
-			OnDownloadStateChanged?.SafeInvoke();
+			OnDownloadStateChanged?.Invoke();
 			installationState[(Installation) sender] = InstallationState.Started;
 		}
 
@@ -337,15 +349,17 @@ namespace Game
 		private void Installation_OnFinished(object sender, Installation.FinishedEventData e)
 		{
 			var installation = (Installation)sender;
+			var succeeded = e.Result.IsSucceeded;
 
-			// Tracking uses the result as reported, before the cancellation rewrite further down.
-			if (e.Result is Manhattan.Result.Ok)
+			// Tracking uses the result as reported, before a cancellation turns it into a failure
+			// further down.
+			if (succeeded)
 			{
 				Track(installation.MainBundle.name.Contains(CharacterPostfix) ? GameTrackingComponent.DlcAssetName.Success_Character : GameTrackingComponent.DlcAssetName.Success_Content);
 			}
 			else
 			{
-				var error = e.Result as Manhattan.Result.Error;
+				var error = e.Result;
 				Track(installation.MainBundle.name.Contains(CharacterPostfix) ? GameTrackingComponent.DlcAssetName.Error_Character : GameTrackingComponent.DlcAssetName.Error_Content, error);
 			}
 
@@ -366,14 +380,14 @@ namespace Game
 				if (cancelledInstallations.Remove(installation.Id))
 				{
 					inactiveInstallations.RemoveAll(s => s == installation.MainBundle.name);
-					e.Result = new Manhattan.Result.Error("Installation is cancelled");
+					succeeded = false;
 				}
 			}
 
-			// This check sees the rewritten result: a cancelled installation was turned into an
-			// Error above, so it skips caching and table updates even though it was tracked as a
+			// This check sees the rewritten result: a cancelled installation was turned into a
+			// failure above, so it skips caching and table updates even though it was tracked as a
 			// success.
-			if (e.Result is Manhattan.Result.Ok)
+			if (succeeded)
 			{
 				if(IsStreamingAsset(installation.MainBundle))
 				{
@@ -394,7 +408,7 @@ namespace Game
 
 			var dataManager = Engine.Instance.GetSystem<DataManager>();
 
-			if (e.Result is Manhattan.Result.Ok)
+			if (succeeded)
 			{
 				switch (installation.MainBundle.part)
 				{
@@ -413,9 +427,9 @@ namespace Game
 										{
 											if (dataManager.SaveData.ContainsKey(t1.SavedData))
 											{
-												log.Info(() => $"DLC SAVE DATA RESOLVED {dataManager.SaveData[t1.SavedData].GetType()}");
+												Log.Info("DLCManager", $"DLC SAVE DATA RESOLVED {dataManager.SaveData[t1.SavedData].GetType()}");
 												updateList = new List<(string, object)>();
-												log.Info(() => $"DLC SAVE DATA RESOLVED {dataManager.SaveData[t1.SavedData].GetType()}");
+												Log.Info("DLCManager", $"DLC SAVE DATA RESOLVED {dataManager.SaveData[t1.SavedData].GetType()}");
 												// The saved entry must be an IDictionary whose
 												// values expose a RowId property; each row gets the
 												// JSON of the newest part of this bundle.
@@ -442,7 +456,7 @@ namespace Game
 													if (dict.Contains(item.Item1))
 														JsonConvert.PopulateObject((string)item.Item2, dict[item.Item1]);
 													else
-														log.Error(() => $"[DESIGN_ERROR] Unknown Key: '{item.Item1}' In the DLC: '{installation.MainBundle.name}' For the table: '{table.TableName}'", GameAspect.LogTag);
+														Log.Error("DLCManager", $"[DESIGN_ERROR] Unknown Key: '{item.Item1}' In the DLC: '{installation.MainBundle.name}' For the table: '{table.TableName}'");
 												}
 											}
 										}
@@ -456,7 +470,7 @@ namespace Game
 
 			// Data tables mount only on success. Asset bundles and streaming assets go through
 			// MountAsset whatever the result.
-			if (installation.MainBundle is IDataTableBundle bundle && e.Result is Manhattan.Result.Ok)
+			if (installation.MainBundle is IDataTableBundle bundle && succeeded)
 				MountDataTable(bundle as ILocalizedBundle, bundle as DataTablesBundle);
 			else if (installation.MainBundle is AssetBundle || installation.MainBundle is StreamingAsset)
 				MountAsset(installation.MainBundle);
@@ -465,7 +479,7 @@ namespace Game
 			var isCachedBundle = dlcDataCached.Exists((DLCData data) => data.AssetName == installation.MainBundle.name);
 			// && binds tighter than ||, so this reads as (cached bundle with loaded DLC data) or
 			// (any data-table bundle), and it applies only to successful automatic installations.
-			if (wasAutomaticAssetNotInstalled && e.Result is Manhattan.Result.Ok && (isCachedBundle && dlcDataCached.IsLoaded || installation.MainBundle is IDataTableBundle))
+			if (wasAutomaticAssetNotInstalled && succeeded && (isCachedBundle && dlcDataCached.IsLoaded || installation.MainBundle is IDataTableBundle))
 			{
 				DataTables.Data data;
 				var isPending = DataTables.Instance.IsPending(installation, out data);
@@ -530,7 +544,7 @@ namespace Game
 			foreach (var asset in context.AllAssets())
 			{
 				if(asset is Bundle && !(asset is IDataTableBundle))
-					log.Info(() => "DLC Mount " + asset.name);
+					Log.Info("DLCManager", "DLC Mount " + asset.name);
 				MountAsset(asset);
 			}
 		}
@@ -582,10 +596,10 @@ namespace Game
 				// either way.
 				if (new[] { TargetPlatform.Android, TargetPlatform.iOS }.Contains(Toc.CurrentPlatform))
 				{
-					log.Info(() => "Unloading bundle " + assetName);
+					Log.Info("DLCManager", "Unloading bundle " + assetName);
 					if (bundlePath.Exists())
 					{
-						log.Info(() => "Unloading file exists " + assetName);
+						Log.Info("DLCManager", "Unloading file exists " + assetName);
 						var bundle = Manhattan.Bundle.Load(bundlePath);
 						bundle.Unload();
 					}
@@ -599,7 +613,7 @@ namespace Game
 			Asset[] assetsToMount = assetSet.AllAssets().ToArray();
 
 			string remainingAssets = string.Join(",", assetsToMount.Select(a => a.name));
-			log.Info(() => "DLC Mounting " + remainingAssets);
+			Log.Info("DLCManager", "DLC Mounting " + remainingAssets);
 
 			MountContext(assetSet);
 
@@ -616,7 +630,7 @@ namespace Game
 				}
 				catch (Exception e)
 				{
-					log.Error(() => "Error while building installation queue: " + e);
+					Log.Error("DLCManager", "Error while building installation queue: " + e);
 					break;
 				}
 		}
@@ -649,11 +663,11 @@ namespace Game
 								if (!assetManager.Util.UserState.IsInstalled(asset))
 									assetManager.Dependencies(asset).ForEach(op => { if (!assets.Contains(op)) assets.Add(op); });
 								else
-									log.Debug("Dependency found installed!");
+									Log.Debug("DLCManager", "Dependency found installed!");
 						}
 
 						var i = Installation.ForContext(new AssetSet(assets, new List<Locale>()));
-						log.Info(() => $"DLC Auto Installation Item {asset.name}");
+						Log.Info("DLCManager", $"DLC Auto Installation Item {asset.name}");
 						Installation.Register(i);
 						automaticInstallations.Add(i);
 						StartInstallation(i);
@@ -701,9 +715,15 @@ namespace Game
 			TocAvailable = tocAvailableCompletionSource.Task;
 			tocUpdateCompletionSource = new TaskCompletionSource<bool>();
 			TocUpdateFinished = tocUpdateCompletionSource.Task;
-			log = Logger.Get("DLCManager");
 			RequestedDlcs.Clear();
+			assetManager = new AssetManager(new DLCAssetManagerStrategy(this));
 		}
+
+
+		/// <summary>
+		/// The asset manager advances its checks, downloads and installations once a frame.
+		/// </summary>
+		private void ContinueAssetManager() => assetManager.Update();
 
 
 		private void Init()
@@ -801,14 +821,14 @@ namespace Game
 		void IDLCAssetManagerDelagete.OnInitializationFailed(Manhattan.Result result)
 		{
 			var exception = new InitializationFailedException();
-			log.Error(() => $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}", exception);
+			Log.Error("DLCManager", $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}", exception);
 			initializationCompletionSource.SetException(exception);
 		}
 
 
 		void IDLCAssetManagerDelagete.OnTocUpdateAvailable(Manhattan.UpdateContext updateContext)
 		{
-			log.Info(() => "Downloading");
+			Log.Info("DLCManager", "Downloading");
 			Track(GameTrackingComponent.DlcAssetName.Update);
 
 			updateContext.DownloadFreshToc(result =>
@@ -816,13 +836,13 @@ namespace Game
 				switch (result.Status)
 				{
 					case Manhattan.Result.Status.Ok:
-						log.Info(() => "Download OK");
+						Log.Info("DLCManager", "Download OK");
 						break;
 					case Manhattan.Result.Status.Cancelled:
 						break;
 					case Manhattan.Result.Status.Error:
 						Track(GameTrackingComponent.DlcAssetName.NotAvailable, result as Manhattan.Result.Error);
-						log.Error(() => $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}");
+						Log.Error("DLCManager", $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}");
 						break;
 				}
 			});
@@ -831,21 +851,21 @@ namespace Game
 
 		void IDLCAssetManagerDelagete.OnTocIsUpToDate(Manhattan.SwitchedToUpdateContext updateContext)
 		{
-			log.Info(() => $"Download OK, mounting contents! (TocDownload Request Sent: {initializationCompletionSource != null && !initializationCompletionSource.TrySetResult(true)})");
+			Log.Info("DLCManager", $"Download OK, mounting contents! (TocDownload Request Sent: {initializationCompletionSource != null && !initializationCompletionSource.TrySetResult(true)})");
 			Track(GameTrackingComponent.DlcAssetName.Success);
 
 			// SetResult throws if already completed, unlike the TrySetResult below, so a second
 			// up-to-date notification throws here.
 			tocUpdateCompletionSource.SetResult(true);
 			if (!tocAvailableCompletionSource.TrySetResult(true))
-				log.Error(() => $"Program Error! Can not update TocAvailable");
+				Log.Error("DLCManager", $"Program Error! Can not update TocAvailable");
 		}
 
 
 		void IDLCAssetManagerDelagete.OnTocUpdateFailed(Manhattan.Result result)
 		{
 			var exception = new TocDownloadFailedException();
-			log.Error(() => $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}", exception);
+			Log.Error("DLCManager", $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}", exception);
 
 			var isInitiallyDownloaded = tocUpdateCompletionSource == null;
 			tocUpdateCompletionSource?.SetException(exception);
@@ -875,7 +895,7 @@ namespace Game
 
 				ContinueInstallation(installation);
 				if (installation.State == Installation.InstallationState.Installed)
-					log.Info(() => "Installation already cached!");
+					Log.Info("DLCManager", "Installation already cached!");
 				else
 					MountContext(behaviours.Value.Assets);
 
@@ -900,7 +920,7 @@ namespace Game
 								if (assetManager.TryFindAsset(replacement, out var replacementAsset))
 									if (replacement != dlcNameAndPath.Key && replacement.StartsWith(BranchingTables.SkinSetPrefix)) // to avoid recurring adding
 									{
-										log.Info(() => $"Yu-Gi-oh! SkinSetAsset Found '{dlcName}'");
+										Log.Info("DLCManager", $"Yu-Gi-oh! SkinSetAsset Found '{dlcName}'");
 										return replacementAsset;
 									}
 							}
@@ -925,7 +945,7 @@ namespace Game
 						DataTables.Instance.SetCurrentTable(skinSetAsset as BranchingTablesAsset);
 						editedDataTable = skinSetAsset as BranchingTablesAsset;
 
-						log.Info(() => $"Yu-Gi-oh! SkinSetAsset Applied '{dlcName}'");
+						Log.Info("DLCManager", $"Yu-Gi-oh! SkinSetAsset Applied '{dlcName}'");
 
 						continue;
 					}
@@ -934,7 +954,7 @@ namespace Game
 
 					var dlcName2 = dlcNameAndPath.Key;
 					var dlcProjectPath = dlcNameAndPath.Value;
-					log.Info(() => $"Verification for Bundle {dlcName2}, file {dlcProjectPath}");
+					Log.Info("DLCManager", $"Verification for Bundle {dlcName2}, file {dlcProjectPath}");
 					var dlcAsset = dlcName2.LoadBundle();
 					// A mount whose file still exists is kept; otherwise its entry is dropped.
 					if (dlcProjectPath.Exists())
@@ -942,7 +962,7 @@ namespace Game
 
 					mountedDLCs.Remove(dlcName2);
 
-					log.Info(() => $"DLC Installation '{dlcName2}' not found: '{dlcProjectPath}'");
+					Log.Info("DLCManager", $"DLC Installation '{dlcName2}' not found: '{dlcProjectPath}'");
 				}
 			}
 			else
@@ -960,7 +980,7 @@ namespace Game
 							   pair.Value.State == Installation.InstallationState.Installed
 						);
 
-						log.Info(() => $"Active Installation Downlaoding:{IsDownloading}, active installation count {activeInstallationCount}");
+						Log.Info("DLCManager", $"Active Installation Downlaoding:{IsDownloading}, active installation count {activeInstallationCount}");
 
 						// Downloading ends when no installation has progress or is in the
 						// downloaded or installed state.
@@ -995,9 +1015,9 @@ namespace Game
 			var downloadLocation = isBackgroundDownload ? GameTrackingComponent.DlcDownloadLocation.Main : GameTrackingComponent.DlcDownloadLocation.Popup;
 
 			Engine.Instance.GetSystem<GameTrackingComponent>().TrackDlcChapter(name, downloadLocation, internetConnection, playerStatus);
-			if (result is Result.Error)
+			if (result != null && result.IsFailed)
 			{
-				var error = result as Result.Error;
+				var error = result;
 				Engine.Instance.GetSystem<GameTrackingComponent>().TrackDlcError(error);
 			}
 		}

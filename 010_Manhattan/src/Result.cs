@@ -148,6 +148,17 @@ namespace Manhattan
             get { return Marshal.PtrToStringAnsi(ResultAdapter_GetSource(self)); }
         }
 
+        /// <summary>
+        /// The result itself, for a caller that is told of a failure: one that did not fail is a
+        /// caller's mistake and throws.
+        /// </summary>
+        public Result AssertError()
+        {
+            if (!IsFailed)
+                throw new InvalidOperationException("Expected a failed result, got " + Code);
+            return this;
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose() => Dispose();
 

@@ -838,7 +838,7 @@ namespace Game.Online
             // and a newer one replaces it. Otherwise it is answered at once with user 0.
             if (!Instance.connecting)
             {
-                NetworkMessage response = new NetworkMessage(msg.GetMessageIndex());
+                NetworkMessage response = new NetworkMessage(msg.Index);
 
                 response.SetParamJson("data", "question", (JToken)(msg.GetParam("body")));
                 response.SetParamInt("user", 0);
@@ -848,7 +848,7 @@ namespace Game.Online
             {
                 pendingConflictQuestion = new SPendingConflictQuestion();
                 pendingConflictQuestion.data = (JToken)(msg.GetParam("body"));
-                pendingConflictQuestion.msgIndex = msg.GetMessageIndex();
+                pendingConflictQuestion.msgIndex = msg.Index;
             }
         }
 

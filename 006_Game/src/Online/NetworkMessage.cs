@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Game.Online
 {
@@ -49,6 +50,26 @@ namespace Game.Online
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string data;
+
+        public NetworkMessage()
+        {
+        }
+
+        /// <summary>
+        /// A message the server knows by name; its parameters travel as one JSON object.
+        /// </summary>
+        public NetworkMessage(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>
+        /// The answer to the message with that index: the server pairs them by the RPC key.
+        /// </summary>
+        public NetworkMessage(uint messageIndex)
+        {
+            RpcKey = messageIndex;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual bool DeserializePayload(NetworkByteStream stream)
@@ -160,6 +181,60 @@ namespace Game.Online
             get => cacheDuringLogin;
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set => cacheDuringLogin = value;
+        }
+
+        /// <summary>
+        /// The named parameters, kept in the payload as one JSON object.
+        /// </summary>
+        private JObject Params
+        {
+            get
+            {
+                return string.IsNullOrEmpty(data) ? new JObject() : JObject.Parse(data);
+            }
+        }
+
+        public void SetParam(string key, object value)
+        {
+            JObject parameters = Params;
+            parameters[key] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
+            data = parameters.ToString(Formatting.None);
+        }
+
+        public void SetParamInt(string key, int value)
+        {
+            SetParam(key, value);
+        }
+
+        public void SetParamFloat(string key, float value)
+        {
+            SetParam(key, value);
+        }
+
+        public void SetParamString(string key, string value)
+        {
+            SetParam(key, value);
+        }
+
+        /// <summary>
+        /// Sets the parameter key to an object holding the JSON value under name.
+        /// </summary>
+        public void SetParamJson(string key, string name, JToken value)
+        {
+            SetParam(key, new JObject { [name] = value });
+        }
+
+        /// <summary>
+        /// The parameter's plain value (number, text, flag), its JSON for an object or array, or
+        /// null when the message has no such parameter. Dynamic, so callers convert it to the
+        /// number type they expect.
+        /// </summary>
+        public dynamic GetParam(string key)
+        {
+            JToken value = Params[key];
+            if (value == null || value.Type == JTokenType.Null)
+                return null;
+            return value is JValue plain ? plain.Value : value;
         }
 
         /// <summary>

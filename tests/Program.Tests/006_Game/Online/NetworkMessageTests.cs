@@ -51,6 +51,25 @@ namespace Program.Tests.Online
 		}
 
 		[Fact]
+		public void ANamedMessageCarriesItsParametersAsOneJsonPayload()
+		{
+			var received = new NetworkMessage();
+			var payload = Text("{\"level\":12,\"success\":true,\"body\":{\"slot\":2},\"msg\":\"late\"}");
+			Assert.True(received.DeserializePayload(new NetworkByteStream(payload, payload.Length)));
+			Assert.Equal(12, (int)received.GetParam("level"));
+			Assert.True((bool)received.GetParam("success"));
+			Assert.Equal(2, (int)((JToken)received.GetParam("body"))["slot"]);
+			Assert.Equal("late", (string)received.GetParam("msg"));
+			Assert.Null(received.GetParam("error"));
+
+			var answer = new NetworkMessage(received.Index);
+			answer.SetParamJson("data", "question", (JToken)received.GetParam("body"));
+			answer.SetParamInt("user", 0);
+			Assert.Equal(0, (int)answer.GetParam("user"));
+			Assert.Equal(2, (int)answer.GetParam("data")["question"]["slot"]);
+		}
+
+		[Fact]
 		public void ATypedMessageTakesItsValueFromTheJsonPayload()
 		{
 			var config = (MessageStringParam)Activator.CreateInstance(typeof(MessageStringParam), nonPublic: true);
