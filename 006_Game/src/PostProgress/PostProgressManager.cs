@@ -42,7 +42,7 @@ namespace Game.PostProgress
 
         [FastAccessProperty(1283012004)]
         public bool CanGetNewLevels =>
-            PermanentComponent<EasyOnlineComponent>.I.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.Connected;
+            PermanentComponent<EasyOnlineComponent>.I.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE;
 
         private LevelManager LevelManager => Find.First<LevelManager>();
         private LevelLine LevelLine => Find.First<LevelLine>();

@@ -92,7 +92,7 @@ namespace Game.SideProgress
 		{
 			levelManager.SceneLoaded.Subscribe(_ => disposables?.Dispose());
 			UpdateActiveEvent();
-			easyOnline.ConnectionStatusChanged += OnConnectionStatusChanged;
+			easyOnline.OnConnectionStatusChanged += OnConnectionStatusChanged;
 			Ixtarex.Engine.Databases.Database.GetTable<TLELevelDataTable>(DataTable.DataResource.MetaSOS).TableDataRefreshed += TLELevelDataTableRefreshed;
 			disposables = GameEvents.TLELevelEnded.Subscribe(_ => SaveData.CanSpawnFTUEMaterial = false);
 			ParticipatedEventNames.AddRange(SaveData.ParticipatedEventNames);
@@ -101,7 +101,7 @@ namespace Game.SideProgress
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
-			easyOnline.ConnectionStatusChanged -= OnConnectionStatusChanged;
+			easyOnline.OnConnectionStatusChanged -= OnConnectionStatusChanged;
 			Ixtarex.Engine.Databases.Database.GetTable<TLELevelDataTable>(DataTable.DataResource.MetaSOS).TableDataRefreshed -= TLELevelDataTableRefreshed;
 			disposables?.Dispose();
 		}

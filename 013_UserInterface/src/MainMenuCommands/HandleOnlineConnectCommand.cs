@@ -31,7 +31,7 @@ namespace UserInterface.MainMenuCommands
 
             // All six events share one handler. Dispose must remove the same six, or the component
             // keeps calling this instance.
-            easyOnline.RegisterConnectionStatusChanged(ConnectionStatusChanged);
+            easyOnline.OnConnectionStatusChanged += ConnectionStatusChanged;
             easyOnline.RegisterRunTransactionsFinished(ConnectionStatusChanged);
             easyOnline.RegisterLeaderboardUpdateFinished(ConnectionStatusChanged);
             easyOnline.RegisterFriendsChanged(ConnectionStatusChanged);
@@ -41,7 +41,7 @@ namespace UserInterface.MainMenuCommands
 
         public void Dispose()
         {
-            easyOnline.UnregisterConnectionStatusChanged(ConnectionStatusChanged);
+            easyOnline.OnConnectionStatusChanged -= ConnectionStatusChanged;
             easyOnline.UnregisterRunTransactionsFinished(ConnectionStatusChanged);
             easyOnline.UnregisterLeaderboardUpdateFinished(ConnectionStatusChanged);
             easyOnline.UnregisterFriendsChanged(ConnectionStatusChanged);
@@ -56,8 +56,8 @@ namespace UserInterface.MainMenuCommands
             // Due when disconnected, or when connected and either the transaction interval has run
             // out (≤ 0) or leaderboard names are missing. Example: CONNECTED with 30 remaining and
             // names present gives false.
-            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.DISCONNECTED
-                                || (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.CONNECTED
+            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.OFFLINE
+                                || (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE
                                     && (easyOnline.RemainingTransactionInterval <= 0
                                         || ((NetworkClientSystem)easyOnline.network).NeedsLeaderboardNames()));
 
@@ -89,7 +89,7 @@ namespace UserInterface.MainMenuCommands
             // PENDING_LOGIN get past this point.
             if (!canExecute
                 || (SessionSave.OnlineMode == EasyOnlineComponent.EOnlineMode.ONLINE
-                    && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.CONNECTED
+                    && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.ONLINE
                     && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.PENDING_LOGIN))
             {
                 return;
@@ -102,7 +102,7 @@ namespace UserInterface.MainMenuCommands
 
             if (SessionSave.OnlineMode == EasyOnlineComponent.EOnlineMode.ONLINE)
             {
-                if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.DISCONNECTED)
+                if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.OFFLINE)
                 {
                     // Players with no third-party platform, on Google Play Games, or with zero
                     // recorded connection errors log in directly.

@@ -36,7 +36,7 @@ namespace UserInterface.MainMenuCommands
             easyOnline = Root.GetGameComponent("easyOnline") as EasyOnlineComponent;
 
             // Dispose must mirror these six registrations.
-            easyOnline.RegisterConnectionStatusChanged(ConnectionStatusChanged);
+            easyOnline.OnConnectionStatusChanged += ConnectionStatusChanged;
             easyOnline.RegisterRunTransactionsFinished(ConnectionStatusChanged);
             easyOnline.RegisterLeaderboardUpdateFinished(ConnectionStatusChanged);
             easyOnline.RegisterFriendsChanged(ConnectionStatusChanged);
@@ -46,7 +46,7 @@ namespace UserInterface.MainMenuCommands
 
         public void Dispose()
         {
-            easyOnline.UnregisterConnectionStatusChanged(ConnectionStatusChanged);
+            easyOnline.OnConnectionStatusChanged -= ConnectionStatusChanged;
             easyOnline.UnregisterRunTransactionsFinished(ConnectionStatusChanged);
             easyOnline.UnregisterLeaderboardUpdateFinished(ConnectionStatusChanged);
             easyOnline.UnregisterFriendsChanged(ConnectionStatusChanged);
@@ -58,8 +58,8 @@ namespace UserInterface.MainMenuCommands
 
         private void UpdateState()
         {
-            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.DISCONNECTED
-                                || (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.CONNECTED
+            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.OFFLINE
+                                || (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE
                                     && (easyOnline.RemainingTransactionInterval <= 0
                                         || ((NetworkClientSystem)easyOnline.network).NeedsLeaderboardNames()));
 
@@ -73,7 +73,7 @@ namespace UserInterface.MainMenuCommands
 
             // With a conflict handler set, a change triggers Execute only once connected. Without
             // one, every change does.
-            if (handleDataConflictCommand == null || easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.CONNECTED)
+            if (handleDataConflictCommand == null || easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE)
             {
                 Execute();
             }
@@ -85,7 +85,7 @@ namespace UserInterface.MainMenuCommands
 
             if (SessionSave.OnlineMode == EasyOnlineComponent.EOnlineMode.ONLINE)
             {
-                if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.DISCONNECTED)
+                if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.OFFLINE)
                 {
                     // Debug path: shows the chosen login popup variant instead of the normal flow.
                     if (Ixtarex.Engine.UI.Diagnostics.Debug.IsLoginPopupOn())
@@ -188,7 +188,7 @@ namespace UserInterface.MainMenuCommands
             {
                 // Clearing the last success time alongside the attempt time marks this session as
                 // never connected.
-                if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.DISCONNECTED)
+                if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.OFFLINE)
                 {
                     // player will try again to login at login timeout
                     playerSave.LastConnectionAttemptUtc = NetworkTime.CurrentDateTimeUtc;

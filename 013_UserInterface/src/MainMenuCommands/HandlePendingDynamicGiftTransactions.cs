@@ -24,14 +24,14 @@ namespace UserInterface.MainMenuCommands
             easyOnline = Game.Root.GetGameComponent("easyOnline") as EasyOnlineComponent;
             transactionHandler = easyOnline.transactionHandler;
 
-            easyOnline.RegisterConnectionStatusChanged(ConnectionStatusChanged);
+            easyOnline.OnConnectionStatusChanged += ConnectionStatusChanged;
         }
 
         public void Dispose()
         {
             disposed = true;
 
-            easyOnline.UnregisterConnectionStatusChanged(ConnectionStatusChanged);
+            easyOnline.OnConnectionStatusChanged -= ConnectionStatusChanged;
         }
 
         private void ConnectionStatusChanged(EasyOnlineComponent.EConnectionStatus connectionStatus)
@@ -42,13 +42,13 @@ namespace UserInterface.MainMenuCommands
             // handler again.
             if(disposed)
             {
-                easyOnline.UnregisterConnectionStatusChanged(ConnectionStatusChanged);
+                easyOnline.OnConnectionStatusChanged -= ConnectionStatusChanged;
             }
         }
 
         protected void UpdateStatus()
         {
-            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.CONNECTED
+            var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE
                                 && transactionHandler.GetPendingTransactions(TransactionHandler.ETransactionType.DYNAMIC_GIFT).Any();
 
             if (newCanExecute == canExecute)

@@ -165,7 +165,7 @@ namespace UserInterface.Screens
             Game.MainMenu.EpicBossIntroPopUpProcessor.Init();
             // When offline, the UI update waits until the status handler sees Connected. That
             // handler unsubscribes itself, so it runs at most once.
-            if (easyOnline.ConnectionStatus != Game.Online.EasyOnlineComponent.EConnectionStatus.Connected)
+            if (easyOnline.ConnectionStatus != Game.Online.EasyOnlineComponent.EConnectionStatus.ONLINE)
             {
                 easyOnline.OnConnectionStatusChanged += EasyOnline_OnConnectionStatusChanged;
             }
@@ -223,7 +223,7 @@ namespace UserInterface.Screens
         void EasyOnline_OnConnectionStatusChanged(Game.Online.EasyOnlineComponent.EConnectionStatus obj)
         {
             // The event argument is ignored; the status is read again from the component.
-            if (easyOnline.ConnectionStatus == Game.Online.EasyOnlineComponent.EConnectionStatus.Connected) {
+            if (easyOnline.ConnectionStatus == Game.Online.EasyOnlineComponent.EConnectionStatus.ONLINE) {
                 easyOnline.OnConnectionStatusChanged -= EasyOnline_OnConnectionStatusChanged;
 
                 UpdateUI(map);
