@@ -6,7 +6,6 @@ using System.Reactive.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Game.Online;
 using Game.Rewards;
-using Game.SocialEvents.Rewarding;
 using Newtonsoft.Json.Linq;
 
 namespace Game.SocialEvents

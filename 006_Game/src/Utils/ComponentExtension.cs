@@ -4,13 +4,9 @@ namespace Game.Utils
 {
     public static class ComponentExtension
     {
-        /// <summary>
-        /// The component must implement IPropertyChangedNotifier; otherwise the as cast gives null
-        /// and this throws.
-        /// </summary>
         public static void SubscribePropertyChanged(this Component component, Component.PropertyChangedDelegate method)
         {
-            (component as IPropertyChangedNotifier).PropertyChanged += method;
+            component.PropertyChanged += method;
         }
 
         /// <summary>
@@ -18,7 +14,7 @@ namespace Game.Utils
         /// </summary>
         public static void UnsubscribePropertyChanged(this Component component, Component.PropertyChangedDelegate method)
         {
-            (component as IPropertyChangedNotifier).PropertyChanged -= method;
+            component.PropertyChanged -= method;
         }
     }
 }
