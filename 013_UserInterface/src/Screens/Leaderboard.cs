@@ -88,11 +88,11 @@ namespace UserInterface.Screens
         {
             get
             {
-                var result = leaderboardData.TopUsers
+                var result = leaderboardData.Leaderboard
                 .Where(l => l != null)
                 .Select(l => l.AvatarData)
                 .OfType<AvatarData>()
-                .Concat(new[] { leaderboardData.CurrentUserSection?.AvatarData })
+                .Concat(new[] { leaderboardData.ClientData?.AvatarData })
                 .OfType<AvatarData>();
                 return result;
             }
@@ -168,7 +168,7 @@ namespace UserInterface.Screens
             var gridWidth = stage.stageWidth - 2 * scrollArea.scrollRect.x;
             // Fallback height, used when none of the candidate heights fits.
             var lineHeight = 256;
-            var topUser = leaderboardData.TopUsers.FirstOrDefault();
+            var topUser = leaderboardData.Leaderboard.FirstOrDefault();
             // Picks the first (largest) candidate whose height, scaled by gridWidth /
             // bottomMask.width, is at most a third of the stage height. At equal widths and a 720
             // px stage the limit is 240, so 276 is rejected and 240 is used.
@@ -177,17 +177,17 @@ namespace UserInterface.Screens
                 .ToArray();
             if (foundLineHeights.Length > 0)
                 lineHeight = foundLineHeights[0];
-            DebugUtils.Assert(leaderboardData.TopUsers.Count() <= leaderboardData.MaxRank, "All users that did not fit in Leaderboard UI must remain hidden.");
+            DebugUtils.Assert(leaderboardData.Leaderboard.Count() <= leaderboardData.MaxRank, "All users that did not fit in Leaderboard UI must remain hidden.");
             // The current user's section is appended after TopUsers, so rank comes from position:
             // index i is rank i + 1, and the appended section gets TopUsers.Count + 1. Null
             // entries are dropped. When the current user ranks 1 to 3, entries ranked above that
             // rank are dropped too.
-            var dataForScroll = leaderboardData.TopUsers.Concat(new[] { leaderboardData.CurrentUserSection }).Select((u, i) => (u, i)).Where(p =>
+            var dataForScroll = leaderboardData.Leaderboard.Concat(new[] { leaderboardData.ClientData }).Select((u, i) => (u, i)).Where(p =>
             {
                 var (user, index) = p;
                 var userRank = index + 1;
                 // Filtering nulls and already played section
-                return user != null && !(userRank != leaderboardData.CurrentUserSection?.Rank && userRank < leaderboardData.CurrentUserSection?.Rank && leaderboardData.CurrentUserSection?.Rank <= 3);
+                return user != null && !(userRank != leaderboardData.ClientData?.Rank && userRank < leaderboardData.ClientData?.Rank && leaderboardData.ClientData?.Rank <= 3);
             });
             foreach (var (user, index) in dataForScroll)
             {
@@ -197,7 +197,7 @@ namespace UserInterface.Screens
                 // lines, even for the current user's section.
                 if (userRank <= 3)
                     lineContent = LdbContent.PodiumLine;
-                else if (user == leaderboardData.CurrentUserSection)
+                else if (user == leaderboardData.ClientData)
                     lineContent = LdbContent.HighlightedLine;
                 else
                     lineContent = LdbContent.ListLine;
@@ -208,7 +208,7 @@ namespace UserInterface.Screens
                 scrollArea.AddChild(line);
                 fadeObjects.Add(line);
                 // The player's own section gets no reward tooltip.
-                if (user != leaderboardData.CurrentUserSection)
+                if (user != leaderboardData.ClientData)
                     line.gameObject.TouchTap += (o, e) => ShowRewardTooltip(user, line.localToGlobal(new Vector2(0, 0)));
             }
             // Vertical only. The scroll range is content height minus mask height, and 0 when the
@@ -229,7 +229,7 @@ namespace UserInterface.Screens
             scroll.ScrollEnd += ScrollingList_ScrollEnd;
             // Passing rank - 1 leaves one line above the player's row, so rank 5 scrolls to 3 ×
             // lineHeight. Without a current user the list stays at the top.
-            ScrollToClamped(Index: (leaderboardData.CurrentUserSection?.Rank ?? 1) - 1);
+            ScrollToClamped(Index: (leaderboardData.ClientData?.Rank ?? 1) - 1);
             // An empty TopUsers is treated as no connection.
             if (topUser == null)
                 HandleNoInternet();

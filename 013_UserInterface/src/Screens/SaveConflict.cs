@@ -73,8 +73,8 @@ namespace UserInterface.Screens
 			this.showBtnClose = showButtonClose;
 			this.fromSelectSaveDataMenu = fromSelectSaveDataMenu;
 
-			iCloudData = sData != null ? sData.CloudData : null;
-			localData = sData != null ? sData.LocalData : null;
+			iCloudData = sData != null ? sData.iCloudSaveData : null;
+			localData = sData != null ? sData.localSaveData : null;
 		}
 
 		/// <summary>
@@ -83,8 +83,8 @@ namespace UserInterface.Screens
 		/// </summary>
 		public void UpdateData(LoadedSaveData sData)
 		{
-			iCloudData = sData != null ? sData.CloudData : null;
-			localData = sData != null ? sData.LocalData : null;
+			iCloudData = sData != null ? sData.iCloudSaveData : null;
+			localData = sData != null ? sData.localSaveData : null;
 		}
 
 		#endregion Constructors

@@ -133,7 +133,7 @@ namespace UserInterface.Screens
 					case LoadSaveDataResult.iCloudUnavailable:
 					case LoadSaveDataResult.LoadingFailed:
 					case LoadSaveDataResult.FileNotExisted:
-						this.panels[i].ShowEmpty(i, sortedData[i].FileName);
+						this.panels[i].ShowEmpty(i, sortedData[i].fileName);
 						break;
 
 					case LoadSaveDataResult.FileInvalid:
@@ -186,7 +186,7 @@ namespace UserInterface.Screens
 			// disable back key, so player can't go to other screen when deleting data is in progress
 			this.selfMenu.ActionBackKeyListen = true;
 
-			iManager.DeleteAllData(() =>
+			iManager.StartDeleteAllSaveData(() =>
 			{
 				OnDeleteAllSaveDataCompleted();
 			});
