@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Stages;
 using Game.Tracking;
 using Ixtarex.Engine;
 
