@@ -155,11 +155,11 @@ namespace Game
 		{
 			get
 			{
-				foreach (var f in assetSet.AllAssets())
+				foreach (var f in assetSet)
 				{
 					// Optional means the name contains DlcPrefix and the asset is not mandatory.
-					if (f.name.Contains(DlcPrefix) && !IsMandatory(f))
-						yield return f.name;
+					if (f.Name.Contains(DlcPrefix) && !IsMandatory(f))
+						yield return f.Name;
 				}
 			}
 		}
@@ -179,6 +179,8 @@ namespace Game
 
 		private bool isInited;
 		private AssetManager assetManager;
+		private AssetSet assetSet;
+		private double accumulatorThrottle;
 		private TaskCompletionSource<bool> initializationCompletionSource;
 		private TaskCompletionSource<bool> tocAvailableCompletionSource;
 		private TaskCompletionSource<bool> tocUpdateCompletionSource;
@@ -541,10 +543,10 @@ namespace Game
 
 		private void MountContext(AssetSet context)
 		{
-			foreach (var asset in context.AllAssets())
+			foreach (var asset in context)
 			{
 				if(asset is Bundle && !(asset is IDataTableBundle))
-					Log.Info("DLCManager", "DLC Mount " + asset.name);
+					Log.Info("DLCManager", "DLC Mount " + asset.Name);
 				MountAsset(asset);
 			}
 		}
@@ -552,7 +554,7 @@ namespace Game
 
 		public void RemountAsset(Asset asset)
 		{
-			Unmount(asset.name);
+			Unmount(asset.Name);
 			MountAsset(asset);
 		}
 
@@ -571,12 +573,12 @@ namespace Game
 					StreamingAssetMounter.Instance.MountAsset(streamingAsset.AbsolutePath);
 					break;
 				default:
-					throw new Exception($"Unknown Asset for mounting {asset.name}");
+					throw new Exception($"Unknown Asset for mounting {asset.Name}");
 			}
 
 			// Remove before Add, so remounting replaces the stored path instead of throwing on a
 			// duplicate key.
-			if (Settings.TryGetRealPath(asset.name, out var name))
+			if (Settings.TryGetRealPath(asset.Name, out var name))
 			{
 				mountedDLCs.Remove(name);
 				mountedDLCs.Add(name, asset.AbsolutePath);
@@ -610,9 +612,9 @@ namespace Game
 
 		private void MountInstalledAssets()
 		{
-			Asset[] assetsToMount = assetSet.AllAssets().ToArray();
+			Asset[] assetsToMount = assetSet.ToArray();
 
-			string remainingAssets = string.Join(",", assetsToMount.Select(a => a.name));
+			string remainingAssets = string.Join(",", assetsToMount.Select(a => a.Name));
 			Log.Info("DLCManager", "DLC Mounting " + remainingAssets);
 
 			MountContext(assetSet);
@@ -638,12 +640,12 @@ namespace Game
 
 		private void AddUninstalledAssetsToQueue()
 		{
-			foreach (var asset in assetSet.AllAssets())
+			foreach (var asset in assetSet)
 				if (!IsAssetInstalled(asset) && (asset is AssetBundle || asset is StreamingAsset))
-					if (!activeInstallations.TryGetValue(asset.name, out var installation) || installation.State == Installation.InstallationState.Failed)
+					if (!activeInstallations.TryGetValue(asset.Name, out var installation) || installation.State == Installation.InstallationState.Failed)
 					{
-						if(!DLCMountHistory.Contains(asset.name))
-							DLCMountHistory.Add(asset.name);
+						if(!DLCMountHistory.Contains(asset.Name))
+							DLCMountHistory.Add(asset.Name);
 						// Prefers a part whose file is already in the download directory;
 						// otherwise the first auto-install part.
 						var selectedPart = autoInstallParts.FirstOrDefault(p => File.Exists(asset.GetUriInDownloadDirectory(p)));
@@ -658,7 +660,7 @@ namespace Game
 							// On retry, the failed installation's assets are reused, skipping its
 							// first one, which is the asset added just above.
 							if (installation != null && installation.State == Installation.InstallationState.Failed)
-								assets.AddRange(installation.Assets.AllAssets().Skip(1));
+								assets.AddRange(installation.Assets.Skip(1));
 							else
 								if (!assetManager.Util.UserState.IsInstalled(asset))
 									assetManager.Dependencies(asset).ForEach(op => { if (!assets.Contains(op)) assets.Add(op); });
@@ -667,7 +669,7 @@ namespace Game
 						}
 
 						var i = Installation.ForContext(new AssetSet(assets, new List<Locale>()));
-						Log.Info("DLCManager", $"DLC Auto Installation Item {asset.name}");
+						Log.Info("DLCManager", $"DLC Auto Installation Item {asset.Name}");
 						Installation.Register(i);
 						automaticInstallations.Add(i);
 						StartInstallation(i);
