@@ -254,6 +254,20 @@ namespace Game
 		}
 
 
+		/// <summary>
+		/// Hands an installation to the manager: its events reach the handlers below, it is kept
+		/// under its DLC's name until it finishes, and OnUpdate starts it while it has no progress.
+		/// </summary>
+		private void StartInstallation(Installation installation)
+		{
+			installation.OnStarted += Installation_OnStarted;
+			installation.OnProgress += Installation_OnProgress;
+			installation.OnFinished += Installation_OnFinished;
+			installationState[installation] = InstallationState.Idle;
+			activeInstallations[installation.MainBundle.name] = installation;
+		}
+
+
 		public void ForceInstallation(Installation installation)
 		{
 			InstallationState state;

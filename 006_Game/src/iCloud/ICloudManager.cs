@@ -97,6 +97,26 @@ namespace Game.iCloud
 
         private static bool callbackFuncRegistered = false;
 
+        /// <summary>
+        /// When the conflict popup was last shown; CanShowConflictPopUp waits 15 minutes after it.
+        /// </summary>
+        private DateTime dateTimeLastConflict;
+
+        /// <summary>
+        /// Serializes the cloud loads and deletes; made on first use.
+        /// </summary>
+        private object iCloudLock;
+
+        /// <summary>
+        /// The profile id ("Profile_N") found for each cloud file name, read from the native callbacks.
+        /// </summary>
+        private static System.Collections.Generic.Dictionary<string, string> icloudIdLookup = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>
+        /// Set once the gameplay's last synced data has been taken from a cloud load.
+        /// </summary>
+        private static bool bMetalLevelLastSyncedData;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
