@@ -50,6 +50,11 @@ namespace Game.SocialEvents
 
         public string Status { get; private set; }
 
+        /// <summary>
+        /// Where the event's own run is: its rewarding sets it as the event starts and stops.
+        /// </summary>
+        public SocialEventState State { get; internal set; }
+
         [JsonProperty]
         [EventTuning("_tag", SEMTemplateAttribute.EventTemplateType.PlainText, null, null)]
         public string Tag { get; private set; }
