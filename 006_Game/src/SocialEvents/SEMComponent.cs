@@ -573,7 +573,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InvalidateEvent(SocialEvent socialEvent)
         {
-            socialEvent.IsValid = false;
+            socialEvent.Invalidate();
             this.invalidatedSocialEvent.OnNext(socialEvent);
         }
 

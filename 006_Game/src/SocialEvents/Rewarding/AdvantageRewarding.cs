@@ -9,14 +9,14 @@ namespace Game.SocialEvents.Rewarding
     {
         public class MilestoneData : ISEMTemplateReadable
         {
-            [SEMTemplate("_condition", SEMTemplate.EventTemplateType.Integer, null, "sub.condition")]
+            [SEMTemplate("_condition", SEMTemplateAttribute.EventTemplateType.Integer, null, "sub.condition")]
             public int RequiredTokens { get; private set; }
 
-            [SEMTemplate("_reward", SEMTemplate.EventTemplateType.MultiList, typeof(QuantifiedReward), "sub.award")]
+            [SEMTemplate("_reward", SEMTemplateAttribute.EventTemplateType.MultiList, typeof(QuantifiedReward), "sub.award")]
             public List<QuantifiedReward> Reward { get; private set; }
         }
 
-        [Milestones("", SEMTemplate.EventTemplateType.AppendList, typeof(MilestoneData))]
+        [Milestones("", SEMTemplateAttribute.EventTemplateType.AppendList, typeof(MilestoneData))]
         public List<MilestoneData> Milestone { get; private set; }
 
         public bool HasProgress => Progress != 0;

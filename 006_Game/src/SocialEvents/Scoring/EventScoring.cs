@@ -40,7 +40,7 @@ namespace Game.SocialEvents.Scoring
 
 		[JsonProperty("ScoreGained")]
 		public int ScoreGained { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
-		public int Score { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
+		public int Score { [MethodImpl(MethodImplOptions.NoInlining)] protected set; get; }
 		public IObservable<int> ScoreChanged { [MethodImpl(MethodImplOptions.NoInlining)] get => scoreChanged; }
 		public int MaxScore
 		{

@@ -15,7 +15,7 @@ namespace Game.SocialEvents.Scoring
         private EventManager EventManager => EventManager.Instance;
         private PlayerSave PlayerSave => PlayerSaveRequestHandler.Instance.PlayerSave;
 
-        [EventTuning("_tag_to_collect", SEMTemplate.EventTemplateType.PlainText)]
+        [EventTuning("_tag_to_collect", SEMTemplateAttribute.EventTemplateType.PlainText)]
         public string PowerUpTypeToTrigger
         {
             get => powerUpTypeToTrigger;
