@@ -239,11 +239,11 @@ namespace Ixtarex.Engine
             bool containsSkipedLod = LODPresetComponent.SkipLodByPreset.ContainsKey(skipLodKey);
             bool noMoreLod = this.currentLod == this.preset.PresetSettings.Count - 1;
 
-            if ((this.currentLod >= this.preset.PresetSettings.Count - 1) || !this.gameObject.activeSelf)
+            if ((this.currentLod >= this.preset.PresetSettings.Count - 1) || !this.gameObject.Enabled)
             {
                 if (noMoreLod && containsSkipedLod && this.presetLodObjects.Count > 0 && this.presetLodObjects[skipedLod] != null)
                 {
-                    if (!this.presetLodObjects[skipedLod].activeSelf)
+                    if (!this.presetLodObjects[skipedLod].Enabled)
                     {
                         this.EnableLod(skipedLod);
                     }

@@ -37,7 +37,7 @@ namespace Ixtarex.Engine
 				return;
 			}
 
-			LookAt( target.Position );
+			LookAt( target.WorldPosition );
 		}
 
 		#endregion Public methods
@@ -46,7 +46,7 @@ namespace Ixtarex.Engine
 
 		private void LookAt( Vector3 point )
 		{
-			Vector3 dir = point - GameObject.Position;
+			Vector3 dir = point - GameObject.WorldPosition;
 
 			// With no Z component, fixed orientations are used. A zero direction (same position)
 			// falls through to YToYm.

@@ -70,7 +70,7 @@ namespace Ixtarex.Engine
                     case BoundedCacheBehavior.NoCache:
                     default:
                         // A new list on every read, filtered by Active.
-                        return new List<IBounded>(this.GameObject.AllComponents.OfType<IBounded>().Where(o => o.Active));
+                        return new List<IBounded>(this.GameObject.Components.OfType<IBounded>().Where(o => o.Active));
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace Ixtarex.Engine
 
         private void InitComponentCache()
         {
-            this.boundedComponentsCache = new List<IBounded>(this.GameObject.AllComponents.OfType<IBounded>());
+            this.boundedComponentsCache = new List<IBounded>(this.GameObject.Components.OfType<IBounded>());
 
             // Child-object events are subscribed only when the object is a Layer; component events
             // are subscribed for any object.
@@ -141,7 +141,7 @@ namespace Ixtarex.Engine
             if (this.GameObject != null)
                 this.GameObject.AnyChildComponentRemoved += GameObject_AnyChildComponentRemoved;
 
-            foreach (var c in this.GameObject.AllComponents)
+            foreach (var c in this.GameObject.Components)
             {
                 if (!(c is IBounded b))
                     continue;
@@ -164,7 +164,7 @@ namespace Ixtarex.Engine
             if (this.GameObject != null)
                 this.GameObject.AnyChildComponentRemoved -= GameObject_AnyChildComponentRemoved;
 
-            foreach (var c in this.GameObject.AllComponents)
+            foreach (var c in this.GameObject.Components)
             {
                 if (!(c is IBounded b))
                     continue;

@@ -47,7 +47,7 @@ namespace Game.AI
         /// <summary>
         /// The level this environment plays: the Level component above it, as SnapshotManager finds it.
         /// </summary>
-        public Level Level => GameObject.GetComponentInAncestor<Level>();
+        public Level Level => GameObject.GetComponentInParent<Level>();
 
         private AILogger logger;
 

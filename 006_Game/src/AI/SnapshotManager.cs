@@ -37,7 +37,7 @@ namespace Game.AI
                 }
                 else if (action is UseSkillAIAction usdAction)
                 {
-                    GameObject.GetComponentInAncestor<PlayerList>().SetSkillAvlaible(GameLogic.Player.SkillStatus.Available);
+                    GameObject.GetComponentInParent<PlayerList>().SetSkillAvlaible(GameLogic.Player.SkillStatus.Available);
                     Level level = usdAction.AIEnvironment.Level;
                     CharacterSkillBase cSkill = level.GetFirstComponentInChildren<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null).primaryCharacterData.Skill;
                     cSkill.TestSkill(usdAction.AIEnvironment.Level);
@@ -73,7 +73,7 @@ namespace Game.AI
         public void CreateSnapshot(IAIAction action)
         {
             SnapshotInfo snapshotResult = SnapshotsRoot.AddComponent<SnapshotInfo>();
-            IDictionary<GameObject, GameObject> originals = GameObject.AddGameObjectCloneOverrides(GameObject.GetComponentInAncestor<Level>(), snapshotResult, o => (o != null));
+            IDictionary<GameObject, GameObject> originals = GameObject.AddGameObjectCloneOverrides(GameObject.GetComponentInParent<Level>(), snapshotResult, o => (o != null));
 
             snapshots.Add(snapshotResult.GameObject);
 

@@ -52,7 +52,7 @@ namespace Game.BoardEffects
                 .Where(x => x.GetComponent<MaterialComponent>().Material.Name == "highlight")
                 .First();
             highlightMaterial = highlightMeshObj.GetComponent<MaterialComponent>();
-            highlightMeshObj.Visible = false;
+            highlightMeshObj.Enabled = false;
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Game.BoardEffects
             this.initialDelay = initialDelay;
             initialDelayTimer = 0.0f;
 
-            highlightMeshObj.Visible = true;
+            highlightMeshObj.Enabled = true;
         }
 
         public void BackToNormal(float transitionTime, float initialDelay = 0.0f)
@@ -136,7 +136,7 @@ namespace Game.BoardEffects
             {
                 if (isLitUp == false)
                 {
-                    highlightMeshObj.Visible = false;
+                    highlightMeshObj.Enabled = false;
                 }
 
                 isAnimating = false;

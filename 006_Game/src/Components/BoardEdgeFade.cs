@@ -310,7 +310,7 @@ namespace Game.Components
             if (stagedLevel != null)
                 eventManager.AddEventListener(EventMessages.Events.STAGED_LEVEL_LAND_ON_TOP_SCENE, stagedLevel, CharacterLandedOnTopScene);
             else
-                TopSceneObject.FindGameObject("GameplayManager");
+                TopSceneObject.Find("GameplayManager", true);
         }
 
         private void CreateRenderTarget()
@@ -386,7 +386,7 @@ namespace Game.Components
             topSceneScreenMeshRenderer.ClipInfo = new ClippingInfo();
             topSceneScreenMeshRenderer.ClipInfo.Clipping = owner.GetComponentInChildren<ScreenMeshRenderer>().ClipInfo.Clipping;
             // The null check lets scenes without a BattleSystem pass.
-            GameObject.FindGameObject("BattleSystem")?.SetActive(false);
+            GameObject.Find("BattleSystem", true)?.SetActive(false);
         }
 
         private void InitializeCamera()

@@ -57,10 +57,10 @@ namespace Game.Components
 
         protected override void OnStartActionHelper()
         {
-            characterSelector = gameObject.FindGameObject("Managers").GetComponent<Managers.Profile>().Data.CreatePersistenceSave<Characters.CharacterSelector>(Level.kCharacterSelectorSaveFileName);
-            inventory = gameObject.FindGameObject("Managers").GetComponent<Managers.Inventory>().Inventory;
-            playerSave = Script.Create<PlayerSave>(gameObject.FindGameObject("Managers").GetComponent<Managers.Profile>().Data.ReadSave(Serialization.kPlayerSaveFile));
-            level = gameObject.FindGameObject("Level").GetComponent<Level>();
+            characterSelector = gameObject.Find("Managers", true).GetComponent<Managers.Profile>().Data.CreatePersistenceSave<Characters.CharacterSelector>(Level.kCharacterSelectorSaveFileName);
+            inventory = gameObject.Find("Managers", true).GetComponent<Managers.Inventory>().Inventory;
+            playerSave = Script.Create<PlayerSave>(gameObject.Find("Managers", true).GetComponent<Managers.Profile>().Data.ReadSave(Serialization.kPlayerSaveFile));
+            level = gameObject.Find("Level", true).GetComponent<Level>();
             settings = GetComponent<BoosterSettings>();
             tileSpawner = level.GetComponent<Scripts.Spawning.TileSpawner>();
             // These lists are created at start, so the per-frame layer restore never meets a null
@@ -81,7 +81,7 @@ namespace Game.Components
             GameObject eventCharacterGo = EventCharacterNode.Instantiate(EventCharacterTemplateName);
             eventCharacterGo.SetActive(false);
             var animator = eventCharacterGo.GetComponentInChildren<EmbeddedAnimatorComponent>();
-            animator.AnimatorEvent += (sender, e) =>
+            animator.EventHandlers += (sender, e) =>
             {
                 // Only the move-ended event is handled. It clears the animator's state transform
                 // and hides the character again.
@@ -233,7 +233,7 @@ namespace Game.Components
                 // node.
                 GameObject boosterObject = eventCharacterGo.FindGameObject("BoosterA").FindGameObject(boosterObjectName);
                 boosterObject.SetActive(true);
-                boosterObject.ParentGo(EventCharacterNode.FindGameObject("AnimationSkeleton/Base Skin2"));
+                boosterObject.ParentGo(EventCharacterNode.Find("AnimationSkeleton/Base Skin2", true));
                 boosterObject.transform.ScreenPosition = targetScreenPoint;
                 InventoryItem item = inventory.CreateItem(type, false);
                 if (type == Boosters.BoosterType.BOMB)
@@ -295,7 +295,7 @@ namespace Game.Components
         private void SetupInitialValues(GameObject booster, GameObject parent, float scale)
         {
             // The booster is enabled only when this generator's object is active.
-            booster.enabled = gameObject.activeSelf;
+            booster.enabled = gameObject.Enabled;
             booster.transform.LocalScale = new Vector3(scale, scale, 1);
             booster.AttachNode(parent);
             booster.RecreateRendererList(true);
@@ -308,7 +308,7 @@ namespace Game.Components
             {
                 // The booster gets its own ClippingInfo but shares the Level's clipping.
                 smr.ClipInfo = new ClippingInfo();
-                smr.ClipInfo.Clipping = gameObject.FindGameObject("Level").GetComponentInChildren<ScreenMeshRenderer>().ClipInfo.Clipping;
+                smr.ClipInfo.Clipping = gameObject.Find("Level", true).GetComponentInChildren<ScreenMeshRenderer>().ClipInfo.Clipping;
                 Ixtarex.Engine.Vector2 minScreen = ScriptingCanvasFit.Minimum;
                 // With a canvas minimum x of -1 the outer border is 0.9.
                 smr.ClipInfo.OuterBorderinScreenCoordinates = -minScreen.x - 0.1f;
@@ -356,7 +356,7 @@ namespace Game.Components
             // The effect is created under the booster at Menu + 2. Its emitter may sit on the root
             // or a child.
             GameObject boosterVFX = Resources.Instance.InstantiatePrefab("VFX/" + vfx, booster, 0, RenderLayers.Menu + 2);
-            booster.FindGameObject("Skin/Model").InheritRenderLayers();
+            booster.Find("Skin/Model", true).InheritRenderLayers();
             EmbeddedParticleEmitter emitter = boosterVFX.GetComponent<EmbeddedParticleEmitter>();
             if (!emitter)
                 emitter = boosterVFX.GetComponentInChildren<EmbeddedParticleEmitter>();

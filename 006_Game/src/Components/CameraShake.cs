@@ -40,7 +40,7 @@ namespace Game.Components
         /// </summary>
         public void Shake( string clipName )
         {
-            shakeAnimator.StopAllAnimations();
+            shakeAnimator.Stop();
             shakeAnimator.Play( clipName, 1 );
         }
 
@@ -50,7 +50,7 @@ namespace Game.Components
             // this class resets the flag.
             if ( !isLevelFinished )
             {
-                shakeAnimator.PlayAnimationSpeed( clipName, timeScale );
+                shakeAnimator.Play( clipName, timeScale );
             }
 
             if ( !isLevelFinished )
@@ -62,7 +62,7 @@ namespace Game.Components
 
         public void StopShake()
         {
-            shakeAnimator.StopAllAnimations();
+            shakeAnimator.Stop();
         }
 
         void OnLevelEnding( LevelEnd.LevelEndSequence sequence )

@@ -258,7 +258,7 @@ namespace Game.Components
 
                 if (GameObject != null)
                 {
-                    GameObject.SelfActive = false;
+                    GameObject.Enabled = false;
                     // Template-backed objects are destroyed through their Template; other objects
                     // are destroyed directly.
                     if (GameObject.HasComponent<Template>())
@@ -411,7 +411,7 @@ namespace Game.Components
             // then decides whether to show it, so OnEntryBecameVisible always follows
             // OnEntryLoaded.
             UpdateEntryLayout(entry.GameObject, index, 0f);
-            entry.GameObject.SelfActive = false;
+            entry.GameObject.Enabled = false;
             OnEntryLoaded?.Invoke(index, entry.GameObject);
 
             UpdateEntryVisibilities();
@@ -502,15 +502,15 @@ namespace Game.Components
                 // while the centre moves back and forth.
                 if (visible && distance <= settings.ActiveVisibleRange)
                 {
-                    if (!gameObject.SelfActive)
+                    if (!gameObject.Enabled)
                     {
-                        gameObject.SelfActive = true;
+                        gameObject.Enabled = true;
                         OnEntryBecameVisible?.Invoke(gameObject);
                     }
                 }
                 else if (!visible || distance > settings.InactiveVisibleRange)
                 {
-                    gameObject.SelfActive = false;
+                    gameObject.Enabled = false;
                 }
             }
         }

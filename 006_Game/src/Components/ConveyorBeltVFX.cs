@@ -154,7 +154,7 @@ namespace Game.Components
 							// The handler is attached before playback starts. It checks coroutine
 							// for null because END can arrive before the fallback coroutine is
 							// assigned.
-							animator.OnAnimationEvent += delegate(object sender, AnimatorEventArgs e)
+							animator.EventHandlers += delegate(object sender, AnimatorEventArgs e)
 							{
 								if(string.Equals(e.StringParameter, "END"))
 								{
@@ -176,7 +176,7 @@ namespace Game.Components
 							};
 							vfx.GhostSkin = obj;
 							this.currentlyPlaying++;
-							animator.PlayAnimation(null);
+							animator.Play(null);
 							// Fallback cleanup if END never arrives, after MovementSpeed * 4
 							// seconds. Example: a speed of 0.5 gives 2 s.
 							coroutine = Coroutine.DefaultTimeKeeper.Do(delegate

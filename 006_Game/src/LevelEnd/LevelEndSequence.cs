@@ -83,14 +83,14 @@ namespace Game.LevelEnd
 
         public override void OnStart()
         {
-            eventManager = GameObject.FindComponentOfType<EventManager>();
-            gameLogic = GameObject.FindComponentOfType<GameLogic>();
+            eventManager = GameObject.Root.FindComponent<EventManager>();
+            gameLogic = GameObject.Root.FindComponent<GameLogic>();
             // Runs before the other lookups and depends only on gameLogic, which must already be
             // assigned.
             AccountDelayedActionPoints(gameLogic.PoolRewards);
-            level = GameObject.FindComponentOfType<Level>();
-            tapLogic = GameObject.FindComponentOfType<FreeBlastTapLogic>();
-            boardEffectManager = GameObject.FindComponentOfType<BoardEffectManager>();
+            level = GameObject.Root.FindComponent<Level>();
+            tapLogic = GameObject.Root.FindComponent<FreeBlastTapLogic>();
+            boardEffectManager = GameObject.Root.FindComponent<BoardEffectManager>();
 
             // Looked up from the parent's game object rather than this one.
             inputHandler = Parent.GameObject.FindComponentOfType<InputHandler>();
@@ -119,7 +119,7 @@ namespace Game.LevelEnd
         /// <summary>
         /// Searches again on every access; nothing is cached.
         /// </summary>
-        private LevelManager LevelManager => GameObject.FindComponentOfType<LevelManager>();
+        private LevelManager LevelManager => GameObject.Root.FindComponent<LevelManager>();
 
         private void RemoveSpecialItemsFromSpawningPoints()
         {
@@ -158,7 +158,7 @@ namespace Game.LevelEnd
 
             // Currency rewards from other sources are granted right away, before they are removed.
             // Reversing these two steps would drop them without paying them out.
-            var rewardFacade = GameObject.FindComponentOfType<RewardFacade>();
+            var rewardFacade = GameObject.Root.FindComponent<RewardFacade>();
             rewardFacade.ProcessRewards(poolRewards.Where(_ => _.Reward.RewardType == RewardType.Currency && enums.GameSource.PointsBoard != _.GameSource));
             poolRewards.RemoveFromList(_ => _.Reward.RewardType == RewardType.Currency && enums.GameSource.PointsBoard != _.GameSource);
 
@@ -258,7 +258,7 @@ namespace Game.LevelEnd
             if(rewards == null)
                 return;
 
-            var rewardFacade = GameObject.FindComponentOfType<RewardFacade>();
+            var rewardFacade = GameObject.Root.FindComponent<RewardFacade>();
             if(rewardFacade == null)
             {
                 Error.Throw("Log_Error_LevelEndSceneWinError@Chaos", "No RewardFacade component found.");

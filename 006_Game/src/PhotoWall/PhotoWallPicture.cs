@@ -66,13 +66,13 @@ namespace Game.PhotoWall
 
         private void SetupExclamationPhoto()
         {
-            GameObject.GetChildByName("lock_icon").IsEnabled = false;
+            GameObject.GetChild("lock_icon").Enabled = false;
         }
 
         private void SetupTLEPhoto(TLEStory tleStory)
         {
-            GameObject lockIcon = GameObject.GetChildByName("lock_icon");
-            lockIcon.IsEnabled = true;
+            GameObject lockIcon = GameObject.GetChild("lock_icon");
+            lockIcon.Enabled = true;
 
             // A TLE photo keeps its lock icon unless its event configuration is active. In that
             // case the component is enabled and the icon hidden.
@@ -80,7 +80,7 @@ namespace Game.PhotoWall
             if (tleConfiguration.IsActive())
             {
                 Enabled = true;
-                lockIcon.IsEnabled = false;
+                lockIcon.Enabled = false;
             }
         }
 

@@ -40,7 +40,7 @@ namespace Game.PhotoWall
 
         private void InitPhoto(string photoNodeName, string characterNodeName, Story story)
         {
-            var characterNode = GameObject.GetChildByName(characterNodeName);
+            var characterNode = GameObject.GetChild(characterNodeName);
 
             // Cancellation is checked after the node is created, so a node finished after
             // cancellation is destroyed, not attached.
@@ -86,7 +86,7 @@ namespace Game.PhotoWall
         {
             // Any name other than the left character maps to the right photo.
             var photoNodeName = characterNodeName == CharacterLeftNodeName ? PhotoLeftNodeName : PhotoRightNodeName;
-            var photo = GameObject.GetChildByName(photoNodeName);
+            var photo = GameObject.GetChild(photoNodeName);
 
             SetPictureOnPhoto(photo, characterNodeName, story);
         }
@@ -98,9 +98,9 @@ namespace Game.PhotoWall
             if(!story.IsLocked)
             {
                 // set the poi for the photo
-                var photoPicture = photo.GetChildByName(PhotoObjName);
+                var photoPicture = photo.GetChild(PhotoObjName);
                 var photoPictureComponent = photoPicture.GetComponent<PhotoWallPicture>();
-                photoPictureComponent.CharacterReference = GameObject.GetChildByName(characterNodeName);
+                photoPictureComponent.CharacterReference = GameObject.GetChild(characterNodeName);
                 photoPictureComponent.Alignment = photo.GetAttribute<Alignment>("photo_alignment");
                 photoPictureComponent.TransportPoiScale = photo.GetAttribute<float>("transport_poi_scale");
                 photoPictureComponent.PhotoPurchaseReference = PhotoWall.PhotoPurchaseReference;

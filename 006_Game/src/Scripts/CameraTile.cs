@@ -36,7 +36,7 @@ namespace Game.Scripts
 
         protected override void OnCreate()
         {
-            animator.Animator.OnAnimationEvent += AnimatorEventHandler;
+            animator.Animator.EventHandlers += AnimatorEventHandler;
         }
 
         private void TakePhoto(Action<string> onCollectionAnimationComplete)

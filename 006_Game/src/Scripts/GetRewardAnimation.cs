@@ -62,7 +62,7 @@ namespace Game.Scripts
             // Store the animator before HandleAnimations, which returns without playing when none
             // is stored.
             this.animator = animator;
-            animator.OnPlaybackEvent += Animator_EventHandlers;
+            animator.EventHandlers += Animator_EventHandlers;
             HandleAnimations();
 
             // Shifts the current position by the offset; a default offset leaves it unchanged.

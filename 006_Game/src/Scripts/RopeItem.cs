@@ -178,7 +178,7 @@ namespace Game.Scripts
             containedGameObject.Copy(ParentTileGameObject, true);
             // Depth, grid cell and the new-level flag are set after the copy, so these values
             // apply whatever Copy carried over.
-            containedGameObject.Position = new Vector3(containedGameObject.Position.x, containedGameObject.Position.y, InPosition.z);
+            containedGameObject.LocalPosition = new Vector3(containedGameObject.LocalPosition.x, containedGameObject.LocalPosition.y, InPosition.z);
             containedGameObject.GridPosition = new Vector2(ParentTile.GridPosition.x, ParentTile.GridPosition.y);
             containedGameObject.OnNewLevel = true;
         }

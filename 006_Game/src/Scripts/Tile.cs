@@ -760,10 +760,10 @@ namespace Game.Scripts
                 // The container is hidden rather than removed, and the new object takes its local
                 // position so it sits where the old meshes were. Without a container the object is
                 // neither reparented nor added to visuals.
-                this.meshesContainer.Visible = false;
+                this.meshesContainer.Enabled = false;
                 itemToShow.Transform.SetParent(this.GameObject.Transform, false);
                 itemToShow.LocalPosition = Vector3.zero + this.meshesContainer.LocalPosition;
-                itemToShow.Visible = true;
+                itemToShow.Enabled = true;
                 // Set up this new mesh so that it fits the position of the ones we are dropping
                 this.visuals.Clear();
                 
@@ -772,7 +772,7 @@ namespace Game.Scripts
                 this.visuals.Add(itemToShow);
             }
 
-            itemToShow.Visible = true;
+            itemToShow.Enabled = true;
             
             // Change the view color to be the same as before
             if (this.baseColor != null)

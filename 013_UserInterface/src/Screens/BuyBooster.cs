@@ -160,7 +160,7 @@ namespace UserInterface.Screens
             // Component 0 of render must be an EmbeddedAnimatorComponent, or the cast throws. The
             // listener is removed in OnRemovedFromStage.
             hammerAnimator = (EmbeddedAnimatorComponent)render.GetComponentByIndex(0);
-            hammerAnimator.AddEventListener(HammerAnimator_EventHandlers);
+            hammerAnimator.AddEventHandler(HammerAnimator_EventHandlers);
             
             render.SetVisible(false);
 
@@ -245,14 +245,14 @@ namespace UserInterface.Screens
 
         private void HammerAnimator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            if (e.EventName == "BUY_BOOSTERS_HAMMER")
+            if (e.Name == "BUY_BOOSTERS_HAMMER")
             {
                 render.SetVisibleChildrenRecursive(false);
             }
             
             // The reset event stops whatever animation is playing and hides both the animator's
             // children and render.
-            if (e.EventName == "BUY_BOOSTERS_HAMMER_RESET")
+            if (e.Name == "BUY_BOOSTERS_HAMMER_RESET")
             {
                 hammerAnimator
                     .StopAnimation(hammerAnimator.GetCurrentAnimationName())
@@ -264,7 +264,7 @@ namespace UserInterface.Screens
 
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
-            hammerAnimator.RemoveEventListener(HammerAnimator_EventHandlers);
+            hammerAnimator.RemoveEventHandler(HammerAnimator_EventHandlers);
             
             var eventManager = GA.API<IEventManager>();
             // Once this menu's animators finish, any root BoosterHelper is closed too.
@@ -292,12 +292,12 @@ namespace UserInterface.Screens
             if (bought)
             {
                 hammerAnimator.SetVisibleChildrenRecursive(true);
-                hammerAnimator.PlayAnimation("BUY_BOOSTERS_HAMMER");
+                hammerAnimator.Play("BUY_BOOSTERS_HAMMER");
             }
 
             // Plays every time, even right after the hammer animation starts. Its event hides
             // render again.
-            hammerAnimator.PlayAnimation("BUY_BOOSTERS_HAMMER_RESET");
+            hammerAnimator.Play("BUY_BOOSTERS_HAMMER_RESET");
 
             FeatureUIUtils.ToggleFeature(this, true);
         }

@@ -733,8 +733,8 @@ namespace UserInterface.Screens
                                 parameters.GivePhotoRewards = true;
                                 parameters.RevealPhoto = false;
                                 
-                                minContainer.IsEnabled = true;
-                                maxContainer.IsEnabled = false;
+                                minContainer.Enabled = true;
+                                maxContainer.Enabled = false;
 
                                 if (minContainer.Descendants is IEnumerable<GameObject> && minContainer.Descendants.Length > 0)
                                 {

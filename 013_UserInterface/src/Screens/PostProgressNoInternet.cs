@@ -88,7 +88,7 @@ namespace UserInterface.Screens
 
         private void CrabAnimator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            if (e.Type == AnimatorEventArgs.END)
+            if (e.Name == AnimatorEventArgs.ClipEnd)
             {
                 if (this.currentCrabAnimationClipIndex == 1)
                 {

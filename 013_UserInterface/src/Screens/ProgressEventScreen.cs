@@ -142,12 +142,12 @@ namespace UserInterface.Screens
             minnieObject.GetComponent<AnimatorComponent>().AnimationEnd += (go, animState) =>
             {
                 if (animState.anim == "intro")
-                    go.Visible(false);
+                    go.Enabled = false;
             };
             // The character starts hidden and disabled. ShowCharacter enables it only when Params
             // is true.
-            minnieObject.Visible(false);
-            minnieObject.Disable();
+            minnieObject.Enabled = false;
+            minnieObject.Enabled = false;
 
             ShowCharacter();
 
@@ -155,7 +155,7 @@ namespace UserInterface.Screens
             bagObject = Analytics.LoadComponents("Bags");
             bagObject.GetComponent<FrameConfiguration>().SetConfiguration(StageWidth / scaleX, StageHeight / scaleY);
             bagObject.SetLocalPosition(StageWidth / 2 + StageWidth / 40 / scaleX, StageHeight - StageHeight / 6 / scaleY);
-            bagObject.Disable();
+            bagObject.Enabled = false;
 
             renderBags.Content.addChild(bagObject.gameObject);
             // Bag content is clipped by the render's "panelMask" clip.
@@ -267,7 +267,7 @@ namespace UserInterface.Screens
                 minnieObject.GetComponent<AnimatorComponent>().AnimationEnd += (go, animState) =>
                 {
                     if (animState.anim == "intro")
-                        go.Visible(false);
+                        go.Enabled = false;
                 };
 
 
@@ -278,9 +278,9 @@ namespace UserInterface.Screens
                 });
 
                 // Guard so a second call does not re-enable a character that is already visible.
-                if (minnieObject.Visible())
+                if (minnieObject.Enabled)
                     return;
-                minnieObject.Visible(true);
+                minnieObject.Enabled = true;
                 minnieObject.Enable();
             }
         }
@@ -324,7 +324,7 @@ namespace UserInterface.Screens
                 return;
             }
 
-            bagObject.Disable();
+            bagObject.Enabled = false;
 
             foreach (var bag in bagObject.GetComponentsInChildren<ChestRewardContainer>())
             {
@@ -504,7 +504,7 @@ namespace UserInterface.Screens
             cts?.Cancel();
             tcts?.Cancel();
 
-            minnieObject.Visible(false);
+            minnieObject.Enabled = false;
             UserTimeData.Instance.SetUnClosedEndScreen(false);
             
             base.OnRemovedFromStage(sender, e);

@@ -161,7 +161,7 @@ namespace UserInterface.Screens
         {
             try
             {
-                charAnim.Disable();
+                charAnim.Enabled = false;
                 UpdateShowInfo();
                 characterScreen.SetCharacterPanelPosition(characterScreen.disclaimerModeOn);
                 Game.CloseSelectedScreen(true, true);

@@ -49,7 +49,7 @@ namespace Game.Animation.FlyerAnimator
             if (gameObject.GetComponent<ParticleEmitterComponent>() != null)
                 vfxService.SetParentWithLayer(gameObject);
             else
-                foreach (var childGameObject in gameObject.GetChildNodes())
+                foreach (var childGameObject in gameObject.Children)
                     VfxModifier(childGameObject);
         }
 
@@ -133,7 +133,7 @@ namespace Game.Animation.FlyerAnimator
 
         private void FinalizeFlyer()
         {
-            flyerGameObject.Visible = true;
+            flyerGameObject.Enabled = true;
 
             UpdateAnimatorTimeScale();
 
@@ -151,7 +151,7 @@ namespace Game.Animation.FlyerAnimator
         {
             // Derives the matching environment flyer path by swapping the name prefix and
             // lowercasing.
-            var imagePath = flyerGameObject.GetRuntimePath()
+            var imagePath = flyerGameObject.Path
                 .Replace("vfx_bare_mesh_flyer", "actors_environment_mesh_flyer")
                 .ToLower();
 

@@ -27,7 +27,7 @@ namespace Game.Characters.Animators
 		{
 			base.Animator_EventHandlers(sender, e);
 			// Case-insensitive, so "Throw" and "throw" events both trigger a throw.
-			if (string.Compare(e.EmbeddedAnimationClipEvent.Name, "Throw", ignoreCase: true) == 0)
+			if (string.Compare(e.Name, "Throw", ignoreCase: true) == 0)
 			{
 				Throw(e);
 			}

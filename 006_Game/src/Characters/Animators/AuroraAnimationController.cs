@@ -46,7 +46,7 @@ namespace Game.Characters.Animators
 		public override void StartFlyerFX(Vector3 endWorldPosition, System.Action OnClipEnd = null, System.Action<GameObject> flyerModifier = null)
 		{
 			bool bodyFxs = FxLogic.UseBodyFxs;
-			bool visible = GameObject.Visible;
+			bool visible = GameObject.Enabled;
 			bool birdIsFlying = IsBirdFlying;
 			// Cleanup added after any caller callback: it turns effects off and clears the bird
 			// flag.
@@ -55,17 +55,17 @@ namespace Game.Characters.Animators
 				ActivateFxs(value: false);
 				IsBirdFlying = false;
 			});
-			GameObject.Visible = bodyFxs;
+			GameObject.Enabled = bodyFxs;
 			// The bird flies only when there is no body flyer effect.
 			IsBirdFlying = body_fx_flyer == null;
 			// OnClipEnd, and with it the cleanup, is passed only while the object is visible;
 			// otherwise neither runs.
-			base.StartFlyerFX(endWorldPosition, GameObject.Visible ? OnClipEnd : null, delegate(GameObject flyer)
+			base.StartFlyerFX(endWorldPosition, GameObject.Enabled ? OnClipEnd : null, delegate(GameObject flyer)
 			{
 				base.ImpactFxWorldPositionOffset = new Vector3(base.ImpactFxWorldPositionOffset.X, base.ImpactFxWorldPositionOffset.Y, impactFxWorldPositionZ);
-				flyer.Visible = IsBirdFlying;
+				flyer.Enabled = IsBirdFlying;
 			});
-			GameObject.Visible = visible;
+			GameObject.Enabled = visible;
 			IsBirdFlying = birdIsFlying;
 		}
 	}

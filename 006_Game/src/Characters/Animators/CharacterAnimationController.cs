@@ -473,7 +473,7 @@ namespace Game.Characters.Animators
             Vector3 endWorldPosition = targetTile.WorldPosition;
             // The character turns toward the tile even when flyers are off. In that case OnClipEnd
             // runs at once.
-            this.Animator.OverrideRotation = Quaternion.LookRotation(endWorldPosition - this.GameObject.SceneNode.WorldPosition);
+            this.Animator.OverrideRotation = Quaternion.LookRotation(endWorldPosition - this.GameObject.WorldPosition);
 
             if (this.StartFlyerFxByDefault)
             {
@@ -511,7 +511,7 @@ namespace Game.Characters.Animators
 
                 string template = this.FlyerTemplateNameProvider.GetFlyer(target);
 
-                this.StartFlyerFX(template, this.SkillStartNode.SceneNode.WorldPosition, endWorldPosition, OnClipEnd, gameObj => flyerModifier?.Invoke(gameObj));
+                this.StartFlyerFX(template, this.SkillStartNode.WorldPosition, endWorldPosition, OnClipEnd, gameObj => flyerModifier?.Invoke(gameObj));
             }
             else
             {
@@ -559,7 +559,7 @@ namespace Game.Characters.Animators
 
             ((AnimatorInstantiator)this.Animator.EventHandlers).LaunchFlyers(
                 this.FlyerCount,
-                this.SkillStartNode.SceneNode.WorldPosition,
+                this.SkillStartNode.WorldPosition,
                 endWorldPosition,
                 template,
                 OnImpactVfxInstantiationSuccessful: impactVfxObj =>
@@ -649,7 +649,7 @@ namespace Game.Characters.Animators
 
         private void VfxEventHandler(object sender, AnimatorEventArgs e)
         {
-            switch (e.EventString)
+            switch (e.Name)
             {
                 case "Idle":
                     this.StopAllVfx();
@@ -684,7 +684,7 @@ namespace Game.Characters.Animators
                     // Pop Flyer
                     ((AnimatorInstantiator)e.Animator).LaunchFlyers(
                         this.FlyerCount,
-                        this.SkillStartNode.SceneNode.WorldPosition,
+                        this.SkillStartNode.WorldPosition,
                         this.ConnectedLevel.getWorldPosition(target) + new Vector3(0, 30, 0),
                         template
                     );
@@ -740,7 +740,7 @@ namespace Game.Characters.Animators
 
         protected virtual void Animator_EventHandlers(object sender, AnimatorEventArgs eventArgs)
         {
-            switch (eventArgs.EventString)
+            switch (eventArgs.Name)
             {
                 case EventSkillUse:
                     this.SkillOver();

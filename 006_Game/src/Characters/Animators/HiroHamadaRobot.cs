@@ -94,12 +94,12 @@ namespace Game.Characters.Animators
 
         private void Flip()
         {
-            this.EmbeddedAnimatorController.SetCurrentAnimation(this.FlipAnimationClipName);
+            this.EmbeddedAnimatorController.Play(this.FlipAnimationClipName);
         }
 
         private void Spin()
         {
-            this.EmbeddedAnimatorController.SetCurrentAnimation(this.SpinAnimationClipName);
+            this.EmbeddedAnimatorController.Play(this.SpinAnimationClipName);
         }
 
         private void ResetEmbeddedAnimatorController(string clipName)

@@ -47,7 +47,7 @@ namespace Game.Characters.Animators
             base.Animator_EventHandlers(sender, e);
             // The base handler runs first. CreateGift always uses the first entry, so FXTemplates
             // needs at least one item.
-            switch (e.FunctionName)
+            switch (e.Name)
             {
                 case "CreateGift":
                     this.CreateFX(FXTemplates[0]);

@@ -109,7 +109,7 @@ namespace Game.Characters.Animators
 
         protected override void Animator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            switch (e.FunctionName)
+            switch (e.Name)
             {
                 // dance is handled here without reaching the base handler. Every other event goes
                 // to the base.

@@ -38,7 +38,7 @@ namespace Game.Characters.Animators
                     {
                         GameObject obj = this.GameObject.Instantiate(GameObject.Magnetizer);
                         obj.WorldPosition = targetPlanetWP - up * 153 * (1 - i % 2) - up * (i / 2) * 150;
-                        obj.IsActive = true;
+                        obj.Enabled = true;
                         obj.Tween(new Binding<Vector3>(() => obj.WorldPosition, value => obj.WorldPosition = value,
                             () => Params.Point3.Point(obj.WorldPosition).Point(targetPlanetWP).Time(1)));
                         // Even-numbered magnetizers tilt by 35 and odd ones by 42.5. The tilt
@@ -68,7 +68,7 @@ namespace Game.Characters.Animators
                         // The reverse of the rows 0 and 3 branch: i = 1 sits 153 back along up and
                         // i = 2 sits 150 back.
                         obj.WorldPosition = targetPlanetWP - up * 153 * (i % 2) - up * (i / 2) * 150;
-                        obj.IsActive = true;
+                        obj.Enabled = true;
                         obj.Tween(new Binding<Vector3>(() => obj.WorldPosition, value => obj.WorldPosition = value,
                              () => Params.Point3.Point(obj.WorldPosition).Point(targetPlanetWP).Time(1)));
                         float angle = (i % 2 == 0) ? 35f : 42.5f;

@@ -453,13 +453,13 @@ namespace Game.Components.CampaignMap
             {
                 var parameter = Parameter.Create();
                 poi.MeshParent.Send(nameof(MeshMessages.FindMeshForCharacter), parameter, poi.CharacterData.Name, currentCharacterScale);
-                currentCharacterScale = ((GameObject)parameter.Value).LocalTransform.Scale.x;
+                currentCharacterScale = ((GameObject)parameter.Value).LocalScale.x;
             }
             
             int flashParticlesId = GetComponent<Kernel>().Instantiate(CampaignMapUtilities.FlashParticlesTemplate);
             GameObject flashParticlesInstance = flashParticlesId.FindFirstObjectByTypeTraverseHierarchy(flashParticlesId.FindFirstObjectByTypeTraverseHierarchy(DatabaseReference, nameof(DatabaseReference)));
-            flashParticlesInstance.LocalTransform.Position = poi.Mesh.WorldBoundingBoxCentre;
-            flashParticlesInstance.LocalTransform.Scale = new Vector3(currentCharacterScale, currentCharacterScale, 1);
+            flashParticlesInstance.LocalPosition = poi.Mesh.WorldBoundingBoxCentre;
+            flashParticlesInstance.LocalScale = new Vector3(currentCharacterScale, currentCharacterScale, 1);
             
             GetComponent<Kernel>().Clock.Delay(0.3f, flashParticlesId =>
             {
@@ -483,8 +483,8 @@ namespace Game.Components.CampaignMap
             {
                 int revealEffectId = GetComponent<Kernel>().Instantiate(template);
                 GameObject revealEffectInstance = revealEffectId.FindFirstObjectByTypeTraverseHierarchy(revealEffectId.FindFirstObjectByTypeTraverseHierarchy(DatabaseReference, nameof(DatabaseReference)));
-                revealEffectInstance.LocalTransform.Position = effectPosition;
-                revealEffectInstance.LocalTransform.Scale *= effectScale;
+                revealEffectInstance.LocalPosition = effectPosition;
+                revealEffectInstance.LocalScale *= effectScale;
 
                 // The reveal instance lives 3 seconds before the cleanup lookup runs.
                 await Game.Instance.GetComponent<Kernel>().Clock.WaitForSeconds(3);

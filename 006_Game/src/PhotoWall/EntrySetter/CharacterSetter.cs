@@ -77,7 +77,7 @@ namespace Game.PhotoWall.EntrySetter
                 if (gameObject != null)
                 {
                     PhotoWall.EntryIndexToGameObject[entryIndex] = gameObject;
-                    gameObject.IsEnabled = false;
+                    gameObject.Enabled = false;
                 }
 
                 if (!IsClaimed)

@@ -32,12 +32,12 @@ namespace Game.Scripts.Beaver
         {
             // Subscribed on start and removed on destroy, so the handler never outlives this
             // component.
-            Animator.AnimatorEventHandler += Critter_AnimatorEventHandler;
+            Animator.EventHandlers += Critter_AnimatorEventHandler;
         }
 
         protected override void OnDestroy()
         {
-            Animator.AnimatorEventHandler -= Critter_AnimatorEventHandler;
+            Animator.EventHandlers -= Critter_AnimatorEventHandler;
         }
 
         private void Critter_AnimatorEventHandler(object sender, AnimatorEventArgs e)
@@ -50,7 +50,7 @@ namespace Game.Scripts.Beaver
         public void SetCurrentClipName(string clipName)
         {
             // Any string is forwarded to the animator; BeaverClipName holds the known ones.
-            Animator.PlayClip(clipName);
+            Animator.Play(clipName);
         }
     }
 }

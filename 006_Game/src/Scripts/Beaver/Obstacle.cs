@@ -18,7 +18,7 @@ namespace Game.Scripts.Beaver
         public void Destroy(Action onComplete = null)
         {
             this.onComplete = onComplete;
-            Animator.PlayClip("destroy");
+            Animator.Play("destroy");
         }
 
         private void Animator_EventHandlers(object sender, AnimatorEventArgs e)
@@ -36,7 +36,7 @@ namespace Game.Scripts.Beaver
                         {
                             case "destroy":
                                 {
-                                    Animator.PlayClip("idle");
+                                    Animator.Play("idle");
                                     onComplete?.Invoke();
                                     Destroy(this.GameObject);
                                     break;

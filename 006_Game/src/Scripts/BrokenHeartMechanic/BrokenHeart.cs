@@ -145,8 +145,8 @@ namespace Game.Scripts.BrokenHeartMechanic
             this.collider.IsTrigger = !this.disableRigidBodies;
 
             // Both handlers share the animator's event stream, and each filters by event name.
-            this.animator.OnEvent += HandleTileEvent;
-            this.animator.OnEvent += HandleVFXEvent;
+            this.animator.EventHandlers += HandleTileEvent;
+            this.animator.EventHandlers += HandleVFXEvent;
         }
 
         public override void OnStop()
@@ -154,17 +154,17 @@ namespace Game.Scripts.BrokenHeartMechanic
             base.OnStop();
             this.collider.OnTriggerEnter -= TriggerEntered;
 
-            this.animator.OnEvent -= HandleTileEvent;
-            this.animator.OnEvent -= HandleVFXEvent;
+            this.animator.EventHandlers -= HandleTileEvent;
+            this.animator.EventHandlers -= HandleVFXEvent;
         }
 
         public void StartJoining(Vector3 centerPoint)
         {
             GameObject.WorldPosition = centerPoint;
-            this.animator.SetClip(this.joinAnimationClipName);
+            this.animator.Clip = this.joinAnimationClipName;
             // Scales playback so the clip lasts mergingTimeInSeconds. For example, a 2 s clip with
             // 0.5 s of merging plays at 4x. A merging time of zero divides by zero.
-            this.animator.SetTimeScale(this.animator.Clip.Length.AsSeconds() / mergingTimeInSeconds);
+            this.animator.TimeScale = this.animator.Clip.Length.AsSeconds() / mergingTimeInSeconds;
             this.animator.Play();
 
             IsExecuting = true;

@@ -28,7 +28,7 @@ namespace Game.Animation.FlyerAnimator.Movement
             // here.
             if (Animator == null)
             {
-                Ixtarex.Logs.Log.LogWarning("Embedded movement animator, for Object " + GameObject.GetRuntimePath() + " doesn't exist. Linear movement is used instead. \nCheck the movement dictionary. ");
+                Ixtarex.Logs.Log.LogWarning("Embedded movement animator, for Object " + GameObject.Path + " doesn't exist. Linear movement is used instead. \nCheck the movement dictionary. ");
                 return;
             }
 
@@ -38,7 +38,7 @@ namespace Game.Animation.FlyerAnimator.Movement
         private void ScaleMoverChildren(Vector3 localScale)
         {
             // Children with "mover" in their name take the parent's local scale.
-            foreach (var childNode in GameObject.GetChildNodes())
+            foreach (var childNode in GameObject.Children)
                 if (childNode.Name.Contains("mover"))
                     childNode.LocalScale = localScale;
 

@@ -36,7 +36,7 @@ namespace Game.Scripts.Powerups.VFX
 			if (initDelay < Time.Zero) // if the effect action is too short, start the glow's end state animation immediately
 				initDelay = Time.Zero;
 
-			glowAnimator.OnClipEvent2 += MainGlowAnimator_EventHandlers;
+			glowAnimator.EventHandlers += MainGlowAnimator_EventHandlers;
 
 			if (initDelay > Time.Zero)
 			{

@@ -66,7 +66,7 @@ namespace Game.Scripts.Powerups.VFX
 		{
 			projectileAnimator = obj.GetComponent<EmbeddedAnimatorComponent>();
 
-			projectileAnimator.OnClipEvent2 += ProjectileAnimator_EventHandlers;
+			projectileAnimator.EventHandlers += ProjectileAnimator_EventHandlers;
 			projectileAnimator.Play("effect");
 			projectileSpawned = true;
 		}

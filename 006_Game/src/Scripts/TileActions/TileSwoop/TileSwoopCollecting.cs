@@ -113,13 +113,13 @@ namespace Game.Scripts.TileActions.TileSwoop
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void LightUpTile()
 		{
-			GameObject.GetParentOrSelfComponent<ClusterCollectingProcessor>().ActionLightUpSequence();
+			GameObject.GetComponentInParent<ClusterCollectingProcessor>().ActionLightUpSequence();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void StabilizeRigidbody()
         {
-			RigidBody rigidBody = GameObject.GetParentOrSelfComponent<RigidBody>();
+			RigidBody rigidBody = GameObject.GetComponentInParent<RigidBody>();
 			if (rigidBody != null)
 				rigidBody.VelocityMode = RigidBody.VelocityModes.Zero;
 		}

@@ -96,7 +96,7 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnTileReplacing(Tile newTile, Tile tileToReplace)
         {
-            if (tileToReplace == GameObject.GetParentOrSelfComponent<Tile>())
+            if (tileToReplace == GameObject.GetComponentInParent<Tile>())
                 AnimateGameObject(Animation);
         }
 
