@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
 			// The update path needs both a nav mesh and a CameraComponent in the scene; otherwise
 			// the mesh is left unchanged.
 			if (this.NavMesh != null && this.GameObject.Scene.GetComponent<CameraComponent>() is CameraComponent camera)
-				UpdateMesh(camera.Camera.WorldPosition);
+				UpdateMesh(camera.WorldPosition);
 		}
 
 		#endregion

@@ -138,15 +138,15 @@ namespace Ixtarex.Engine
 
             if (Axis == BlurAxis.Horizontal)
             {
-                Material.SetParameter("TexCoordAspectScale", ssx);
+                Material.Set("TexCoordAspectScale", ssx);
             }
 
             if (Axis == BlurAxis.Vertical)
             {
-                Material.SetParameter("TexCoordAspectScale", ssy);
+                Material.Set("TexCoordAspectScale", ssy);
             }
 
-            Material.SetParameter("SourceTexture", source);
+            Material.Set("SourceTexture", source);
         }
     }
 }

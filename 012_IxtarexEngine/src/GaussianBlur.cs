@@ -149,13 +149,13 @@ namespace Ixtarex.Engine
             ClampSigma(ref sigmaHorizontal);
             ClampSigma(ref sigmaVertical);
 
-            blurHMaterial.SetVector4("_Weights0", new Vector4(blurHFilter));
-            blurHMaterial.SetVector4("_Weights1", new Vector4(blurHFilter, 4));
-            blurHMaterial.SetFloat("_Amount", amount);
+            blurHMaterial.Set("_Weights0", new Vector4(blurHFilter));
+            blurHMaterial.Set("_Weights1", new Vector4(blurHFilter, 4));
+            blurHMaterial.Set("_Amount", amount);
 
-            blurVMaterial.SetVector4("_Weights0", new Vector4(blurVFilter));
-            blurVMaterial.SetVector4("_Weights1", new Vector4(blurVFilter, 4));
-            blurVMaterial.SetFloat("_Amount", amount);
+            blurVMaterial.Set("_Weights0", new Vector4(blurVFilter));
+            blurVMaterial.Set("_Weights1", new Vector4(blurVFilter, 4));
+            blurVMaterial.Set("_Amount", amount);
         }
     }
 }

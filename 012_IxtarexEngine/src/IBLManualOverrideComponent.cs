@@ -119,10 +119,10 @@ namespace Ixtarex.Engine
                             m.Material.FragmentConstants.SetNamedConstant("maxMipLevel", mipmapCount);
                         }
                     } else {
-                        foreach (var g in gameObjects.SelectMany(g => g.FindComponents<MeshComponent>())) {
-                            g.Material.FragmentConstants.SetNamedConstant("g_ProxyBoxFactors", normalizedFactors);
-                            g.Material.FragmentConstants.SetNamedConstant("g_WorldToProxyBox", worldToProxyBox);
-                            g.Material.FragmentConstants.SetNamedConstant("maxMipLevel", mipmapCount);
+                        foreach (var g in gameObjects.SelectMany(g => g.GetComponentsInChildren<MeshComponent>())) {
+                            g.Materials.FirstOrDefault()?.Set("g_ProxyBoxFactors", normalizedFactors);
+                            g.Materials.FirstOrDefault()?.Set("g_WorldToProxyBox", worldToProxyBox);
+                            g.Materials.FirstOrDefault()?.Set("maxMipLevel", mipmapCount);
                         }
                     }
                 } else {
@@ -141,10 +141,10 @@ namespace Ixtarex.Engine
                         m.Material.FragmentConstants.SetNamedConstant("maxMipLevel", mipmapCount);
                     }
                 } else {
-                    foreach (var g in this.gameObjects.SelectMany(g => g.FindComponents<MeshComponent>())) {
-                        g.Material.FragmentConstants.SetNamedConstant("g_ProxyBoxFactors", Vector3.one);
-                        g.Material.FragmentConstants.SetNamedConstant("g_WorldToProxyBox", Matrix4.identity);
-                        g.Material.FragmentConstants.SetNamedConstant("maxMipLevel", mipmapCount);
+                    foreach (var g in this.gameObjects.SelectMany(g => g.GetComponentsInChildren<MeshComponent>())) {
+                        g.Materials.FirstOrDefault()?.Set("g_ProxyBoxFactors", Vector3.one);
+                        g.Materials.FirstOrDefault()?.Set("g_WorldToProxyBox", Matrix4.identity);
+                        g.Materials.FirstOrDefault()?.Set("maxMipLevel", mipmapCount);
                     }
                 }
             }
@@ -173,7 +173,7 @@ namespace Ixtarex.Engine
         {
             // Without a probe, every fragment constant on the mesh's material is cleared, not only
             // the three set here.
-            var mat = meshComponent.Material;
+            var mat = meshComponent.Materials.FirstOrDefault();
             {
                 if (probe != null) {
                     // can only do this for one level override per probe; so this is one per object

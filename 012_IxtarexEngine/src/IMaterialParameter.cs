@@ -10,6 +10,11 @@ namespace Ixtarex.Engine
 	{
 		void SetValue(int value);
 		void SetValue(float value);
+		void SetValue(Vector2 value);
+		void SetValue(Vector3 value);
+		void SetValue(Vector4 value);
+		void SetValue(Color value);
+		void SetValue(Color32 value);
 		void SetValue(Texture value);
 		void SetValue(int[] value);
 		void SetValue(float[] value);

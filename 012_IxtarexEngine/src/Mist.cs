@@ -80,7 +80,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void material_DataChanged()
 		{
-			mistMaterial.SetTexture("_PerlinTexture", perlinTexture);
+			mistMaterial.Set("_PerlinTexture", perlinTexture);
 		}
 
 		public override void OnEditorUpdate()

@@ -73,7 +73,7 @@ namespace Ixtarex.Engine
 		{
 			// An inactive camera, missing initialization, a changed instance ID or the first frame
 			// mark the object invisible and only advance the counter.
-			bool flag = (cam != null && !cam.isActiveAndEnabled) || !this.initialized || this.maxInstanceID != base.GetInstanceID() || this.frameCount == 0;
+			bool flag = (cam != null && !cam.Active) || !this.initialized || this.maxInstanceID != base.GetInstanceID() || this.frameCount == 0;
 			if (flag)
 			{
 				this.objectVisible = false;

@@ -193,13 +193,13 @@ namespace Ixtarex.Engine
         {
             if (tonemapMaterial != null)
             {
-                tonemapMaterial.RemoveDataChangedCallback(material_DataChanged);
+                tonemapMaterial.DataChanged -= material_DataChanged;
                 (this as IRenderable).DisposeMaterial(tonemapMaterial);
             }
 
             tonemapMaterial = (this as IRenderable).CreateMaterial();
             tonemapMaterial.LoadPreset("tonemap");
-            tonemapMaterial.AddDataChangedCallback(material_DataChanged);
+            tonemapMaterial.DataChanged += material_DataChanged;
             tonemapMaterial.Set("_HDRWhitePoint", hdrWhitePoint);
             // Assigning the property to itself reapplies the color-space defines to the new
             // material.

@@ -75,7 +75,7 @@ namespace Ixtarex.Engine
         {
             set
             {
-                colorParam?.Set(value);
+                colorParam?.SetValue(value);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Ixtarex.Engine
         {
             set
             {
-                centerParam?.Set(value);
+                centerParam?.SetValue(value);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Ixtarex.Engine
             {
                 intensity = value;
 
-                intensityParam?.Set(intensity);
+                intensityParam?.SetValue(intensity);
             }
         }
 
@@ -109,7 +109,7 @@ namespace Ixtarex.Engine
             {
                 radius = value;
 
-                smoothnessParam?.Set(radius);
+                smoothnessParam?.SetValue(radius);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Ixtarex.Engine
                 maskTexture.Load(maskTextureFilename, null);
             }
 
-            maskParam?.Set(maskTexture);
+            maskParam?.SetValue(maskTexture);
         }
 
         [VisibleIf("inMaskMode"), FileName("Textures", "*.tga")]
@@ -151,7 +151,7 @@ namespace Ixtarex.Engine
             {
                 opacity = value;
 
-                opacityParam?.Set(opacity);
+                opacityParam?.SetValue(opacity);
             }
         }
     }

@@ -119,7 +119,7 @@ namespace Game.BoardEffects
             this.backgroundFadeTarget = backgroundFadeTarget;
             // Starts from the parameter's current value, so an interrupted fade continues from
             // where it stopped instead of jumping.
-            backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.FloatValue, backgroundFadeTarget, transitionTime)
+            backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.GetFloat(), backgroundFadeTarget, transitionTime)
                 .Target(this, Field.kBackgroundOpacity)
                 .Easing(Api.Animations.PlayInCurve);
         }
@@ -175,7 +175,7 @@ namespace Game.BoardEffects
                 return;
             }
 
-            backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.FloatValue, 0f, transitionLength)
+            backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.GetFloat(), 0f, transitionLength)
                                       .Target(this, Field.kBackgroundOpacity)
                                       .Easing(Api.Animations.PlayInCurve);
         }

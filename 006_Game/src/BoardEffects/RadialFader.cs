@@ -185,11 +185,11 @@ namespace Game.BoardEffects
             {
                 if (erosionDarkening)
                 {                    
-                    radialErosionFactor.SetValueFloat(radialFading.CurrentValue);
+                    radialErosionFactor.SetValue(radialFading.CurrentValue);
                 }
                 else
                 {                    
-                    radialOpacity.SetValueFloat(radialFading.CurrentValue);
+                    radialOpacity.SetValue(radialFading.CurrentValue);
                 }
 
                 // The tween is cleared only after its final write, so the target value stays on

@@ -90,7 +90,7 @@ namespace Game.Components
                 animator.Animator.ClearStateTransform();
                 eventCharacterGo.SetActive(false);
             };
-            EventCharacterNode.AttachNode(eventCharacterGo);
+            EventCharacterNode.AddChild(eventCharacterGo);
         }
 
         private void OnMoveEnded()

@@ -77,7 +77,7 @@ namespace Game.Components
 			{
 				// On stop every mesh's Fog modifier value is reset to 0, including excluded
 				// meshes.
-				meshComponent.FirstMaterial?.SetTechniqueModifierValue(techniqueModifierName, 0);
+				meshComponent.Materials.FirstOrDefault()?.SetTechniqueModifierValue(techniqueModifierName, 0);
 			};
 			meshes?.ForEach(action);
 		}
@@ -159,7 +159,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(nearDistanceParameterName, value);
+				meshComponent.Materials.FirstOrDefault()?.Set(nearDistanceParameterName, value);
 			};
 			meshes?.ForEach(action);
 		}
@@ -169,7 +169,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(farDistanceParameterName, value);
+				meshComponent.Materials.FirstOrDefault()?.Set(farDistanceParameterName, value);
 			};
 			meshes?.ForEach(action);
 		}
@@ -179,7 +179,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(nearColorParameterName, new Vector3(value.R, value.G, value.B));
+				meshComponent.Materials.FirstOrDefault()?.Set(nearColorParameterName, new Vector3(value.R, value.G, value.B));
 			};
 			meshes?.ForEach(action);
 		}
@@ -189,7 +189,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(farColorParameterName, new Vector3(value.R, value.G, value.B));
+				meshComponent.Materials.FirstOrDefault()?.Set(farColorParameterName, new Vector3(value.R, value.G, value.B));
 			};
 			meshes?.ForEach(action);
 		}
@@ -199,7 +199,7 @@ namespace Game.Components
 			IEnumerable<MeshComponent> meshes = this.Meshes;
 			Action<MeshComponent> action = delegate(MeshComponent meshComponent)
 			{
-				meshComponent.FirstMaterial?.SetShaderParameterValue(fogIntensityParameterName, value);
+				meshComponent.Materials.FirstOrDefault()?.Set(fogIntensityParameterName, value);
 			};
 			meshes?.ForEach(action);
 		}
@@ -216,7 +216,7 @@ namespace Game.Components
 
 		private void UpdateMesh(MeshComponent meshComponent)
 		{
-			Material firstMaterial = meshComponent.FirstMaterial;
+			Material firstMaterial = meshComponent.Materials.FirstOrDefault();
 			// Fog is enabled only with an active fog, a visible mesh and a GameObject that is not
 			// excluded. excludeObjects must be set before this runs, or Contains throws.
 			bool flag = this.ActiveFog != null && meshComponent.IsVisible && !this.excludeObjects.Contains(meshComponent.GameObject);
@@ -230,7 +230,7 @@ namespace Game.Components
 
 		private void SetFogEnabledOnMesh(MeshComponent meshComponent, bool enabled)
 		{
-			Material firstMaterial = meshComponent.FirstMaterial;
+			Material firstMaterial = meshComponent.Materials.FirstOrDefault();
 			if(firstMaterial != null)
 			{
 				if(enabled)

@@ -145,7 +145,7 @@ namespace Game.Components
 			GenerateMeshes();
 			GenerateColliders();
 			LevelEdgeObjects.ForEach(x => x.AddComponent<EdgeColliderTag>());
-			LevelEdgeObjects.ForEach(x => x.Tag = Constants.Tags.LevelEdge);
+			LevelEdgeObjects.ForEach(x => x.Tags.Add(Constants.Tags.LevelEdge));
 			LevelShapeObjects.ForEach(x => LevelPartObjects.First(svg => svg.Name == x.Name.Remove(x.Name.Length - 5)).AddComponent<MeshCollider2D>());
 			LevelShapeObjects.ForEach(x => x.AddComponent<RenderArea2D>());
 		}
@@ -285,7 +285,7 @@ namespace Game.Components
 				var rect = rects [i];
 
 				var gameObject = new GameObject(svg.Name + "_Collider", Structure.Flat);
-				gameObject.Tag = Constants.Tags.LevelEdge;
+				gameObject.Tags.Add(Constants.Tags.LevelEdge);
 
 				var collider = gameObject.AddComponent<QuadCollider2D>();
 				collider.Category = Collider2D.CategoryFlag.Category1;
@@ -380,9 +380,9 @@ namespace Game.Components
             if (materialAsset != null) {
                 this.edgeMeshMaterial = new Material(materialAsset);
                 // Fog distances at float.MaxValue push the fog range beyond any visible depth.
-                this.edgeMeshMaterial.SetFloatParam("fog_near", float.MaxValue);
-                this.edgeMeshMaterial.SetFloatParam("fog_far", float.MaxValue);
-                this.edgeMeshMaterial.SetVectorParam("fog_color", new Vector4(0, 0, 0, 0));
+                this.edgeMeshMaterial.Set("fog_near", float.MaxValue);
+                this.edgeMeshMaterial.Set("fog_far", float.MaxValue);
+                this.edgeMeshMaterial.Set("fog_color", new Vector4(0, 0, 0, 0));
             
                 this.edgeMeshMaterial.LoadShader(boardEdgeShader);
             }

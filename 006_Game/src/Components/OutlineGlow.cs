@@ -110,7 +110,7 @@ namespace Game.Components
 				blurHMaterial = new Material(new[] { blurMaterialInfo.GalukResource }, true, false);
 				blurVMaterial = new Material(new[] { blurMaterialInfo.GalukResource }, true, false);
 
-				mixMaterial.TechniqueName = addTechniqueName;
+				mixMaterial.CurrentTechnique = addTechniqueName;
 			}
 			else
 			{
@@ -170,8 +170,8 @@ namespace Game.Components
 			color.G = color.R;
 			color.B = color.R;
 
-            material.SetFloat(outlineWidthParameterName, outlineWidth);
-			material.SetColor(outlineColorParameterName, color);
+            material.Set(outlineWidthParameterName, outlineWidth);
+			material.Set(outlineColorParameterName, color);
 		}
 
 		void DisableOutline(Material material)
@@ -233,7 +233,7 @@ namespace Game.Components
 							var filterTemp = blurHMaterial.Parameters[filterKernelParameterName].Value;
 							blurHMaterial.Parameters[filterKernelParameterName].Value = blurHFilter;
 
-							blurHMaterial.TechniqueName = blurHorizontalTechniqueName;
+							blurHMaterial.CurrentTechnique = blurHorizontalTechniqueName;
 
 							blurTemp = new RenderTarget(source.Width / 2, source.Height, source.Format, mixMaterial.UseHDR);
 							Graphics.Blit(source, blurTemp, blurHMaterial);
@@ -246,7 +246,7 @@ namespace Game.Components
 							var filterTemp = blurVMaterial.Parameters[filterKernelParameterName].Value;
 							blurVMaterial.Parameters[filterKernelParameterName].Value = blurVFilter;
 
-							blurVMaterial.TechniqueName = blurVerticalTechniqueName;
+							blurVMaterial.CurrentTechnique = blurVerticalTechniqueName;
 
 							blurred = new RenderTarget(source.Width / 2, source.Height / 2, source.Format, mixMaterial.UseHDR);
 							Graphics.Blit(blurTemp, blurred, blurVMaterial);
@@ -254,7 +254,7 @@ namespace Game.Components
 							blurVMaterial.Parameters[filterKernelParameterName].Value = filterTemp;
 						}
 
-						mixMaterial.SetTexture("BlurTexture", blurred);
+						mixMaterial.Set("BlurTexture", blurred);
 						Graphics.Blit(source, target, mixMaterial);
 					}
 

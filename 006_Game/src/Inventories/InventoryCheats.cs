@@ -16,7 +16,7 @@ namespace Game.Inventories
 		/// <summary>
 		/// Current world
 		/// </summary>
-		private static Ixtarex.Engine.World World { [MethodImpl(MethodImplOptions.NoInlining)] get => Ixtarex.Engine.World.Current; }
+		private static Ixtarex.Engine.World World { [MethodImpl(MethodImplOptions.NoInlining)] get => Ixtarex.Engine.GameApplication.Instance.World; }
 
 		/// <summary>
 		/// Game characters

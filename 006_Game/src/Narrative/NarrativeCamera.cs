@@ -83,7 +83,7 @@ namespace Game.Narrative
 			targetCamera.FOV = FOV;
 			// Read back after writing, so FOV and cameraFov hold the value the camera accepted.
 			FOV = cameraFov = targetCamera.FOV;
-			targetCamera.AddComponent(narrativeCameraDolly);
+			targetCamera.GameObject.AddComponent(narrativeCameraDolly);
 
 			SetupCameraParent();
 
@@ -104,7 +104,7 @@ namespace Game.Narrative
 			CameraComponent mainCamera = World.GetMainCamera();
 
 			// An existing "CameraParent" is reused, so repeated activation adds no duplicate.
-			cameraParent = world.FindGameObject("CameraParent");
+			cameraParent = world.Root.Find("CameraParent", true);
 			if (cameraParent == null)
 			{
 				cameraParent = GameObject.CreateInstance("CameraParent");
@@ -126,7 +126,7 @@ namespace Game.Narrative
 			activated = false;
 			if (TargetCamera != null)
 			{
-				TargetCamera.RemoveComponent(narrativeCameraDolly);
+				TargetCamera.GameObject.RemoveComponent(narrativeCameraDolly);
 			}
 		}
 

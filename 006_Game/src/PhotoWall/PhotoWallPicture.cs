@@ -34,7 +34,7 @@ namespace Game.PhotoWall
             materialDiffuseTex.TextureFilter = MaterialTextureFilter.MTF_LINEAR;
 
             materialTexOffset = GameObject.GetComponent<MaterialNormal>().GetParameter("diffuse_tex_offset");
-            materialTexOffset.Set(new Vector4(0.4375f, 0.0f, 0.125f, 0.125f));
+            materialTexOffset.SetValue(new Vector4(0.4375f, 0.0f, 0.125f, 0.125f));
         }
 
         /// <summary>

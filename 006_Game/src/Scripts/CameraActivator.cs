@@ -15,7 +15,7 @@ namespace Game.Scripts {
     /// </summary>
     public override void OnStart() {
       Level.MainCamera.EnabledComponent = false;
-      Camera.EnabledComponent = true;
+      Camera.Enabled = true;
 
       originalCamera = Level.MainCamera;
       Level.MainCamera = Camera;
@@ -26,8 +26,8 @@ namespace Game.Scripts {
 
     public override void OnStop() {
       Level.MainCamera = originalCamera;
-      originalCamera.EnabledComponent = true;
-      Camera.EnabledComponent = false;
+      originalCamera.Enabled = true;
+      Camera.Enabled = false;
 
       background.CameraManager.DisableCameraWithTouchInput = false;
     }

@@ -55,14 +55,14 @@ namespace Game.Scripts
             // same state as the rest. ToList materializes the query before any SetActive call, so
             // the sweep never filters on states it is changing.
             exceptionObjects.ForEach(c => c.SetActive(true, false));
-            scene.DescendantsT<GameObject>()
+            scene.Descendants
                 .Where(c => c.IsActive == false && exceptionObjects.Contains(c) == false)
                 .ToList()
                 .ForEach(c => c.SetActive(true, false));
 
             exceptionComponents.ForEach(c => c.Enabled = true);
             // Components get the same two-step treatment as objects, after all objects are done.
-            scene.DescendantsT<Component>()
+            scene.GetComponentsInChildren<Component>()
                 .Where(c => c.Enabled == false && exceptionComponents.Contains(c) == false)
                 .ToList()
                 .ForEach(c => c.Enabled = true);
@@ -74,13 +74,13 @@ namespace Game.Scripts
             var scene = GameObject.Scene;
 
             exceptionObjects.ForEach(c => c.SetActive(false, false));
-            scene.DescendantsT<GameObject>()
+            scene.Descendants
                 .Where(c => c.IsActive == true && exceptionObjects.Contains(c) == false)
                 .ToList()
                 .ForEach(c => c.SetActive(false, false));
 
             exceptionComponents.ForEach(c => c.Enabled = false);
-            scene.DescendantsT<Component>()
+            scene.GetComponentsInChildren<Component>()
                 .Where(c => c.Enabled == true && exceptionComponents.Contains(c) == false)
                 .ToList()
                 .ForEach(c => c.Enabled = false);

@@ -556,7 +556,7 @@ namespace UserInterface.Screens
 
                                 var closest = gameObject.Descendants.OfType<GameObject>().Where(child =>
                                     child.Children.SelectMany(c => c.Components.OfType<MeshComponent>()).Any(m =>
-                                        m.Material.Name == "Game_Assets/Maps/entries/s1_beacjc1_bottom")).ToArray().Select(gameObject1 =>
+                                        m.Materials.FirstOrDefault()?.Name == "Game_Assets/Maps/entries/s1_beacjc1_bottom")).ToArray().Select(gameObject1 =>
                                 {
                                     AxisBox3? bounds2 = gameObject1.Components.OfType<MeshComponent>().bounds();
                                     

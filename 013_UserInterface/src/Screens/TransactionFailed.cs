@@ -124,7 +124,7 @@ namespace UserInterface.Screens
                 // The listener is removed before the component. crabAnimator is nulled, so a
                 // second removal skips this block.
                 this.crabAnimator.Animator.RemoveEventListener(AnimatorEvent.SINGLE_ANIMATION_END, CrabAnimator_EventHandlers);
-                GameObject.RemoveCmp(this.crabAnimator);
+                GameObject.RemoveComponent(this.crabAnimator);
                 this.crabAnimator = null;
             }
 

@@ -131,7 +131,7 @@ namespace UserInterface.Screens
             // Cancelled first, so pending awaits return cancelled and do not show Close on a
             // screen that is closing.
             this.cancellationTokenSource?.Cancel();
-            GameObject.RemoveCmp<RenderMultiViewStory>();
+            GameObject.RemoveComponent<RenderMultiViewStory>();
             this.KillMySelf(sender);
         }
 

@@ -19,7 +19,7 @@ namespace Game.Characters.Animators
         {
             // TimeTillInsta is 8.85 s minus the given time, so 2 s gives 6.85. Values above 8.85 s
             // make it negative. The MeshAnimator must exist when this is set.
-            set { GameObject.Get<MeshAnimator>().TimeTillInsta = 8.85f - value.TotalSeconds; }
+            set { GameObject.GetComponent<MeshAnimator>().TimeTillInsta = 8.85f - value.TotalSeconds; }
         }
 
         public LabelText LabelText { set; private get; }

@@ -15,7 +15,7 @@ namespace Game.Characters.Animators
         public Time DestroyAfterCutTime
         {
             // 3.85 s minus the given time, so 1 s gives 2.85.
-            set { GameObject.Get<MeshAnimator>().TimeTillInsta = 3.85f - value.TotalSeconds; }
+            set { GameObject.GetComponent<MeshAnimator>().TimeTillInsta = 3.85f - value.TotalSeconds; }
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace Game.Characters.Animators
         /// </summary>
         public override void OnStart()
         {
-            GameObject.Get<MeshCollider>().OnCollisionEnter2D += Crabjective_OnCollisionEnter2D;
+            GameObject.GetComponent<MeshCollider>().OnCollisionEnter2D += Crabjective_OnCollisionEnter2D;
         }
 
         public override void OnStop()

@@ -81,7 +81,7 @@ namespace Game.Components.CampaignMap
 
         public override void OnStart()
         {
-            Camera.Activate();
+            Camera.Enabled = true;
         }
 
         public override void OnActivate()
@@ -98,7 +98,7 @@ namespace Game.Components.CampaignMap
             tutorialManager = GetOrCreate<TutorialManager>();
                 
             // Camera defaults
-            DefaultNear = Camera.NearClippingDistance = 0.1f;
+            DefaultNear = Camera.Near = 0.1f;
         }
 
         public override void OnPostStart()
@@ -175,7 +175,7 @@ namespace Game.Components.CampaignMap
             // Deactivate the first camera for performance.
             Camera = Entity.GetComponentsByType<CameraComponent>()[0];
 
-            Camera.Deactivate();
+            Camera.Enabled = false;
 
             // Create camera component
             Camera = Entity.AttachComponent<CameraComponent>();
@@ -437,9 +437,9 @@ namespace Game.Components.CampaignMap
 
             Camera.CustomProjectionMatrix = other.CustomProjectionMatrix;
 
-            Camera.NearClippingDistance = other.NearClippingDistance;
+            Camera.Near = other.Near;
 
-            Camera.FarClippingDistance = other.FarClippingDistance;
+            Camera.Far = other.Far;
         }
 
         public void SetCameraFOV(Angle fov)

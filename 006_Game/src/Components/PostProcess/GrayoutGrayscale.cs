@@ -92,7 +92,7 @@ namespace Game.Components.PostProcess
         {
             if (insideMaterial != null)
             {
-                insideMaterial.SetParameter(kTintColorParameterName, tintColor);
+                insideMaterial.Set(kTintColorParameterName, tintColor);
             }
         }
 

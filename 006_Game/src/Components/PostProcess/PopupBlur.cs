@@ -282,7 +282,7 @@ namespace Game.Components.PostProcess
                     break;
                 case 2: // pass three takes the two rendered screenshots (blurred and non blurred) and mixes them
                     // Pushed every frame so the mix follows the tween.
-                    mixMaterial.SetParameter("amount", amount);
+                    mixMaterial.Set("amount", amount);
                     source.GetState().BlitWithMaterial(target, 0, 0, mixMaterial, 0, false);
                     break;
             }
@@ -435,7 +435,7 @@ namespace Game.Components.PostProcess
                             BaseScene.GuiRenderer.DrawLayerController(GuiLayer.Popup, GuiLayer.BlockingUI);
                             // On the first frame the mix starts at 0, and the current frame is
                             // copied into the screenshot before the tween toward 1 starts.
-                            mixMaterial.SetParameter("amount", 0);
+                            mixMaterial.Set("amount", 0);
                             initialScreenshot.GetState().BlockCopyFrom(OK.Instance.RenderPlatform.CurrentRenderTarget.GetState());
                             drawState = DrawState.TweenIn;
                             UpdateBlurTween(1);

@@ -34,7 +34,7 @@ namespace Game.PhotoWall.EntrySetter
 		{
 			var go = await GameObject.CreateInstanceAsync("GameObjects/PhotoWall/Mesh");
 
-			var collection = World.FindGameObject(Collections.World.BaseResources);
+			var collection = World.Root.Find(Collections.World.BaseResources, true);
 
 			var goNode = collection.FindGameObject(go.GameObjectName);
 

@@ -64,7 +64,7 @@ namespace Game.Scripts.CharacterSkills
         {
             // Candidates are ground-level tiles that are not respawn tiles and do not already
             // carry the generated type.
-            IEnumerable<Tile> candidateTiles = World.GetComponentsInChildren<Tile>()
+            IEnumerable<Tile> candidateTiles = World.Root.GetComponentsInChildren<Tile>()
                 .Where(tile => tile.GetComponent<TileHeightLevel>().TileHeightLevelValue == 0)
                 .Where(tile => !tile.EntityData.Tags.Contains(Game.Tag.kRespawn))
                 .Where(tile => !tile.HasEntityType(skillData.GeneratedTile));

@@ -72,7 +72,7 @@ namespace Game.Scripts.Stages
 
             stageClearer = GameObject.GetComponent<StageClearer>();
 
-            camera = GameObject.GetComponentInParentRecursive<StagedCamera>();
+            camera = GameObject.GetComponentInParent<StagedCamera>();
 
             stages = new List<Stage>();
 

@@ -11,7 +11,7 @@ namespace Game.SocialEvents.Scoring
 {
     public class TriggerPowerUpScoring : EventScoring
     {
-        private Ixtarex.Engine.World World => Ixtarex.Engine.World.Get;
+        private Ixtarex.Engine.World World => Ixtarex.Engine.GameApplication.Instance.World;
         private EventManager EventManager => EventManager.Instance;
         private PlayerSave PlayerSave => PlayerSaveRequestHandler.Instance.PlayerSave;
 

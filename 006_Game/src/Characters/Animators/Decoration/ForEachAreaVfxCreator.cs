@@ -40,7 +40,7 @@ namespace Game.Characters.Animators.Decoration
         {
             // The lambda reads the transform only when invoked, so a moving object is tracked up
             // to spawn time.
-            CreateDelayedVfx(() => worldPositionProvider.GetTransform().WorldPosition);
+            CreateDelayedVfx(() => worldPositionProvider.WorldPosition);
         }
 
         public void CreateDelayedVfx(Func<Vector3> worldPositionProvider)

@@ -89,7 +89,7 @@ namespace Game.Characters.Animators.Decoration.FlyerPowerupGeneration
 
             // The parent is looked up by name, so it must exist in the scene when this runs.
             GameObject.Find(parentName).AddChild(allFlyerGameObjects[tileIndex].TileToPlace);
-            var tileToPlaceTransform = allFlyerGameObjects[tileIndex].TileToPlace.GetTransform();
+            var tileToPlaceTransform = allFlyerGameObjects[tileIndex].TileToPlace.Transform;
             // Zeroing after parenting puts the tile at the parent's origin.
             tileToPlaceTransform.LocalPosition = Vector3.zero;
         }
