@@ -36,6 +36,11 @@ namespace Ixtarex.Engine
         public List<string> Arguments { get { return arguments; } [MethodImpl(MethodImplOptions.NoInlining)]set { arguments = value; } }
 
         public float ElapsedTime { get { return elapsedTime; } [MethodImpl(MethodImplOptions.NoInlining)]set { elapsedTime = value; } }
+
+        /// <summary>
+        /// The object of the animator that raised the event.
+        /// </summary>
+        public GameObject GameObject { get; internal set; }
     }
 
     [Component("Graphics/Base Animator", true)]
@@ -142,6 +147,8 @@ namespace Ixtarex.Engine
         /// </summary>
         protected virtual void RaiseAnimatorEvent(AnimatorEventArgs e)
         {
+            if (e.GameObject == null)
+                e.GameObject = this.GameObject;
             this.eventHandlers?.Invoke(this, e);
             globalEventHandler?.Invoke(this, e);
         }

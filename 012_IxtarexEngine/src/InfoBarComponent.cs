@@ -248,7 +248,7 @@ namespace Ixtarex.Engine
         {
             // The path is appended after the rest of the text, so it always appears last.
             if(DisplayCurrentLevelPath)
-                toDisplay += GameObject.GetGOPath();
+                toDisplay += GameObject.Path;
 
             // First pass: a black backdrop sized to the text currently in the field, drawn at half
             // opacity through bg.alpha.

@@ -150,7 +150,7 @@ namespace Ixtarex.Engine
                                 {
                                     // A failing group is logged with the object path and left out.
                                     // The other groups still get helpers.
-                                    GODebug.LogException(e, Utility.ColorizeString(String.Format("{0} \nCommon Material Animation Fault: {1}", GameObject.GetPath(), e.Message), Colors.Red));
+                                    GODebug.LogException(e, Utility.ColorizeString(String.Format("{0} \nCommon Material Animation Fault: {1}", GameObject.Path, e.Message), Colors.Red));
                                     return null;
                                 }
                             }).Where(helper => helper != null).ToList();

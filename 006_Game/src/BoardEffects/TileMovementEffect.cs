@@ -333,7 +333,7 @@ namespace Game.BoardEffects
                         float force = GetTileEffectorForce(tile, effector);
                         // The direction points from the effector's position, captured at
                         // construction, to the tile.
-                        tile.ApplyImpulse(force, (tile.transform.WorldPosition - effector.EffectorWorldPosition).ToNormalized());
+                        tile.ApplyImpulse(force, Vector3.Normalize(tile.transform.WorldPosition - effector.EffectorWorldPosition));
                     }
                 }
 
@@ -389,7 +389,7 @@ namespace Game.BoardEffects
 
             // The curve is sampled at distance in cells times DistanceDelay: 3 cells with 0.1
             // samples at 0.3.
-            float force = EffectCurve.Sample(distanceInCells * DistanceDelay);
+            float force = EffectCurve.Calculate(distanceInCells * DistanceDelay);
 
             return force * effector.ForceMultiplier;
         }

@@ -42,7 +42,7 @@ namespace Game.BoardEffects
 
             // Both phases start from the same Init values, so scale-down does not continue from
             // where scale-up left off.
-            scaler.Init(1.0f, Vector3.ONE);
+            scaler.Init(1.0f, Vector3.One);
             scaler.StartScaling(settings.ScaleUpSettings, (sender, args) => {
                 GameObject.RemoveComponent(scaler);
                 // A new Scaler is added because the finished one was just removed.

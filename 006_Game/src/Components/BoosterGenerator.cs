@@ -295,7 +295,7 @@ namespace Game.Components
         private void SetupInitialValues(GameObject booster, GameObject parent, float scale)
         {
             // The booster is enabled only when this generator's object is active.
-            booster.enabled = gameObject.Enabled;
+            booster.Enabled = gameObject.Enabled;
             booster.transform.LocalScale = new Vector3(scale, scale, 1);
             booster.AttachNode(parent);
             booster.RecreateRendererList(true);

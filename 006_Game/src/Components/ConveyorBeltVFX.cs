@@ -166,7 +166,7 @@ namespace Game.Components
 									// counted as playing.
 									if(this.currentlyPlaying <= 0)
 									{
-										vfx.DestroyObject();
+										vfx.Destroy();
 									}
 									if(coroutine != null)
 									{
@@ -189,7 +189,7 @@ namespace Game.Components
 						}
 						else if(!(vfx == null))
 						{
-							vfx.DestroyObject();
+							vfx.Destroy();
 						}
 					}
 				}

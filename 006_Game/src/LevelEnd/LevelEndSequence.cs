@@ -123,7 +123,7 @@ namespace Game.LevelEnd
 
         private void RemoveSpecialItemsFromSpawningPoints()
         {
-            var spawningPoints = GameObject.FindComponentsOfType<SpawningPoint>();
+            var spawningPoints = GameObject.Root.GetComponentsInChildren<SpawningPoint>().ToArray();
             for (var i = 0; i < spawningPoints.Length; i++)
             {
                 var sp = spawningPoints[i];

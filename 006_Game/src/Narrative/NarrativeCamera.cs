@@ -227,7 +227,7 @@ namespace Game.Narrative
 			Quaternion quaternion = Quaternion.RotateAroundAxis(Quaternion.Identity, Vector3.Up, yaw);
 			Vector3 vector = Quaternion.RotateVector(Vector3.Forward, quaternion);
 			quaternion = Quaternion.RotateAroundAxis(quaternion, Vector3.Cross(Vector3.Cross(Vector3.Up, vector), vector), pitch);
-			go.Rotation = quaternion;
+			go.WorldRotation = quaternion;
 		}
 
 		private void PinchZoomFailsafeReset()

@@ -74,7 +74,7 @@ namespace Game.Scripts
 
                     Find.First<EventManager>().FireAddTileToGameWorld(mugShotName);
 
-                    Tile mugShotTile = (Tile)GameObject.FindChildrenByName(mugShotName).GetComponent(typeof(Tile));
+                    Tile mugShotTile = (Tile)GameObject.Find(mugShotName, true).GetComponent(typeof(Tile));
 
                     Action<Tile, int> onTileAdd = null;
 

@@ -99,7 +99,7 @@ namespace Game.Scripts {
         if (!clusters.Contains(allClusters[tile])) {
           allClusters.Remove(tile);
         } 
-        else if(tile.GameObject.NotNull(TAGS.GENERATED) || tile.GameObject.HaveTag("Retired")) {
+        else if(tile.GameObject.NotNull(TAGS.GENERATED) || tile.GameObject.Tags.Contains("Retired")) {
           allClusters.Remove(tile);
         }
       }

@@ -75,7 +75,7 @@ namespace Game.Scripts
                 queue.StackEvent(cluster, this.Parent.gameObject);
                 queue.StackEvent(cluster, boardClearTile.GameObject, onTileAddedListener, this.clearDelay);
 
-                while (tileAddedEvent == null || tileAddedEvent.IsDestroied()) yield return null;
+                while (tileAddedEvent == null || tileAddedEvent.Destroyed) yield return null;
 
                 // Reached only after the listener has delivered a tile that is not destroyed.
                 grid.RevokeBlocker(boardClearTile.GridCell, boardClearTile.GameObject);

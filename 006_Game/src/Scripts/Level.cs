@@ -593,7 +593,7 @@ namespace Game.Scripts
             // copy local rotation
             if (copyOrientation && tileToReplace != null)
             {
-                newTile.transform.SetLocalRotation(tileToReplace.GameObject.LocalRotation.Copy());
+                newTile.transform.LocalRotation = tileToReplace.GameObject.LocalRotation;
             }
 
             // A replacement for a tile that was being collected plays its destroy animation right

@@ -148,7 +148,7 @@ namespace Game.Scripts
         /// </summary>
         public void SwitchMesh()
         {
-            if (meshOff.IsActiveSelf())
+            if (meshOff.Enabled)
             {
                 meshOff.SetActive(false);
                 meshOn.SetActive(true);

@@ -56,7 +56,7 @@ namespace Game.Scripts
             // the sweep never filters on states it is changing.
             exceptionObjects.ForEach(c => c.SetActive(true, false));
             scene.Descendants
-                .Where(c => c.IsActive == false && exceptionObjects.Contains(c) == false)
+                .Where(c => c.Enabled == false && exceptionObjects.Contains(c) == false)
                 .ToList()
                 .ForEach(c => c.SetActive(true, false));
 
@@ -75,7 +75,7 @@ namespace Game.Scripts
 
             exceptionObjects.ForEach(c => c.SetActive(false, false));
             scene.Descendants
-                .Where(c => c.IsActive == true && exceptionObjects.Contains(c) == false)
+                .Where(c => c.Enabled == true && exceptionObjects.Contains(c) == false)
                 .ToList()
                 .ForEach(c => c.SetActive(false, false));
 

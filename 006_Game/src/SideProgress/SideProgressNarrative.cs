@@ -140,7 +140,7 @@ namespace Game.SideProgress
             // narrative map is hidden.
             campaign.GetMapPois(map).ForEach(p => { if (p != poi && p.NodeType != NodeType.NPCNarrative) p.SetActive(false); });
             // Moves the active POI three units up on each call, so repeated calls stack.
-            poi.transform.position += Vector3.up * 3;
+            poi.transform.position += Vector3.Up * 3;
             poi.EnableSetupAsInteractable(false);
             poi.CheckEnableSetupAsInteractable = true;
         }

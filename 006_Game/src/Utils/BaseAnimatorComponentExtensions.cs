@@ -25,7 +25,7 @@ namespace Game.Utils
             AnimatorEventHandler h = (s, a) =>
             {
                 // A null sourceName accepts events from any GameObject.
-                if (a.Name == eventNameFilter && (sourceName == null || a.GameObject.name == sourceName))
+                if (a.Name == eventNameFilter && (sourceName == null || a.GameObject.Name == sourceName))
                     handler(a);
             };
             
@@ -50,7 +50,7 @@ namespace Game.Utils
                 .FromEventPattern<AnimatorEventHandler, AnimatorEventArgs>(h => component.EventHandlers += h,
                     h => component.EventHandlers -= h)
                 .Select(e => e.EventArgs)
-                .Where(e => e.Name == eventNameFilter && (sourceName == null || e.GameObject.name == sourceName));
+                .Where(e => e.Name == eventNameFilter && (sourceName == null || e.GameObject.Name == sourceName));
         }
     }
 }

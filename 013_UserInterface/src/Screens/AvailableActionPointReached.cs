@@ -43,9 +43,9 @@ namespace UserInterface.Screens
         {
             if (showPlayButton)
             {
-                iconArrow   .SetActive(false);
-                iconStar    .SetActive(false);
-                iconLock    .SetActive(false);
+                iconArrow.Visible = false;
+                iconStar.Visible = false;
+                iconLock.Visible = false;
                 token       .SetActive(false);
                 btnOk       .SetActive(false);
                 

@@ -57,7 +57,7 @@ namespace UserInterface.Screens
             // Only the children start hidden. bgTop itself must stay visible, or the fly-in and
             // fly-out animations in Show and Hide cannot be seen.
             this.bgTop.SetVisibleChildren(false);
-            this.bgTop.SetVisible(true);
+            this.bgTop.Visible = true;
             base.ChildrenInit();
         }
 

@@ -162,7 +162,7 @@ namespace UserInterface.Screens
             hammerAnimator = (EmbeddedAnimatorComponent)render.GetComponentByIndex(0);
             hammerAnimator.AddEventHandler(HammerAnimator_EventHandlers);
             
-            render.SetVisible(false);
+            render.Visible = false;
 
             // On this path no texts and no button handlers are set; only the price is hidden.
             if (boosterBase == null)
@@ -258,7 +258,7 @@ namespace UserInterface.Screens
                     .StopAnimation(hammerAnimator.GetCurrentAnimationName())
                     .SetVisibleChildren(false);
 
-                render.SetVisible(false);
+                render.Visible = false;
             }
         }
 
@@ -287,7 +287,7 @@ namespace UserInterface.Screens
             sprite.SetVisibleChildren(false);
             
             // render is shown only after a successful purchase.
-            render.SetVisible(bought);
+            render.Visible = bought;
             
             if (bought)
             {

@@ -124,7 +124,7 @@ namespace UserInterface.Screens
             // CreateLamps and the turntable lookup, which both search inside the new wheel.
             wheel = (MovieClip)EntityDefOf.LotteryWheel.Spawn(wheel.Transform).View;
             CreateLamps();
-            turntable = wheel.FindChild<Sprite>(turntableName);
+            turntable = wheel.GetChildByName<Sprite>(turntableName);
 
             // Swaps the font for the one FontInformations gives for the current font at the
             // current text size.
@@ -268,8 +268,8 @@ namespace UserInterface.Screens
 
         private void CreateLamps()
         {
-            var lampContainer = wheel.FindChild<Sprite>("Lamps");
-            var lampMask = wheel.FindChild<Sprite>("lamps_mask");
+            var lampContainer = wheel.GetChildByName<Sprite>("Lamps");
+            var lampMask = wheel.GetChildByName<Sprite>("lamps_mask");
             lotteryWheelLamps = new List<LotteryWheelLamp>();
 
             // Creating Lamps, all are lightoff
@@ -298,7 +298,7 @@ namespace UserInterface.Screens
                 lotteryWheelLamps.Add(new LotteryWheelLamp(lampView));
             }
 
-            turntable = wheel.FindChild<Sprite>(turntableName);
+            turntable = wheel.GetChildByName<Sprite>(turntableName);
 
             // Show lights 49-57 according to the Wireframe: counterclockwise, from 49 to 57
             for (int i = firstLight; i <= lastLight; i++)

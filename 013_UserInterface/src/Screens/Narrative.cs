@@ -133,8 +133,8 @@ namespace UserInterface.Screens
                 // = 512 - 100 = 412.
                 if (!stage.Contains(narrativeStep.MovieClipToShow))
                 {
-                    narrativeStep.MovieClipToShow.x = stage.stageWidth / 2 - narrativeStep.MovieClipToShow.width / 2;
-                    narrativeStep.MovieClipToShow.y = stage.stageHeight / 2 - narrativeStep.MovieClipToShow.height / 2;
+                    narrativeStep.MovieClipToShow.x = stage.StageWidth / 2 - narrativeStep.MovieClipToShow.width / 2;
+                    narrativeStep.MovieClipToShow.y = stage.StageHeight / 2 - narrativeStep.MovieClipToShow.height / 2;
 
                     stage.Add(narrativeStep.MovieClipToShow);
                 }

@@ -281,7 +281,7 @@ namespace UserInterface.Screens
                 if (minnieObject.Enabled)
                     return;
                 minnieObject.Enabled = true;
-                minnieObject.Enable();
+                minnieObject.Enabled = true;
             }
         }
 

@@ -57,24 +57,24 @@ namespace UserInterface.Screens
 
                 for (int i = 0; i < 4; i++)
                 {
-                    content.getChild<MovieClip>($"info{i}").gotoAndStop(infoUsed[i]);
+                    content.GetChildByName<MovieClip>($"info{i}").gotoAndStop(infoUsed[i]);
                 }
 
                 textTitle.GetTextFormat().HorizontalAlignment = "center";
                 textTitle.replaceText(0, 2, textTitle.text);
                 
                 // The gift label's font drops to 80% of its current size each time this runs.
-                battlePassImage.getChild<MovieClip>("MovieClip_Gift_27.png").indirectChild("Text").GetTextFormat().size *= 0.8f;
+                battlePassImage.GetChildByName<MovieClip>("MovieClip_Gift_27.png").indirectChild("Text").GetTextFormat().size *= 0.8f;
                 // The gift label shows the price amount times 100, truncated toward zero. Example:
                 // "2.5" gives 250.
-                TextfieldUtils.SetTextFormated(battlePassImage.getChild<MovieClip>("MovieClip_Gift_27.png").indirectChild<Textfield>("Text"), $"{(int)(double.Parse(product.priceAmount) * 100)}");
+                TextfieldUtils.SetTextFormated(battlePassImage.GetChildByName<MovieClip>("MovieClip_Gift_27.png").indirectChild<Textfield>("Text"), $"{(int)(double.Parse(product.priceAmount) * 100)}");
 
                 // The star effect is scaled to fill the stars holder, measured on frame 1 before
                 // switching to "Movable". Example: holder 200 wide and effect 100 wide give scaleX
                 // 2.
                 float scaleY = stars.height;
                 float scaleX = stars.width;
-                var mc = stars.getChild<MovieClip>("EffectStars");
+                var mc = stars.GetChildByName<MovieClip>("EffectStars");
                 mc.gotoAndStop(1);
                 mc.scaleY = scaleY / mc.height;
                 mc.scaleX = scaleX / mc.width;
@@ -157,7 +157,7 @@ namespace UserInterface.Screens
             // flagged for a non-secret pass, the offer is removed, and gameplay resumes.
             if (GameObject != null)
             {
-                var com = GameObject.GetCmp<BattlepassCmp>();
+                var com = GameObject.GetComponent<BattlepassCmp>();
 
                 /* On Show Limit Time Offer methods */
                 if (com != null)

@@ -87,7 +87,7 @@ namespace Game.Characters.Animators
 
             for (int i = 0; i < ball.GameObject.Transform.ChildCount; i++)
             {
-                if (ball.GameObject.Transform.GetChild(i).CompareName("SpinningParticles"))
+                if (ball.GameObject.Transform.GetChild(i).GameObject.Name == "SpinningParticles")
                     ball.GameObject.Transform.GetChild(i).GetComponent<ParticleSystem>().Stop();
             }
             spinningWheelSpinner = Instantiate(RobotTemplateName);

@@ -60,7 +60,7 @@ namespace Game.Characters.Animators
 			this.vfxGameObject = vfxGameObject;
 			var sleigh = vfxGameObject.Find("Sleigh");
 			sleigh.ParticleSystem.Stop();
-			this.TargetNode = sleigh.Child("Target");
+			this.TargetNode = sleigh.GetChild("Target");
 			// Waits FlyDuration + 1 so the flyers have arrived before holes are dug for every
 			// queued tile. The list is then cleared, so the next skill starts with an empty queue.
 			this.TargetNode.Begin<WaitMethod>(FlyDuration + 1, beh =>

@@ -36,7 +36,7 @@ namespace Game.PhotoWall.EntrySetter
 
 			var collection = World.Root.Find(Collections.World.BaseResources, true);
 
-			var goNode = collection.FindGameObject(go.GameObjectName);
+			var goNode = collection.Find(go.GameObjectName, true);
 
 			//animation handling
 			var animation = goNode.FindComponent<Animation>();

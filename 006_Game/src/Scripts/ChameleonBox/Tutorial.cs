@@ -41,7 +41,7 @@ namespace Game.Scripts.ChameleonBox
 
         private void MoveTutorialAffectedTileComponentsTo(GameObject gameObject)
         {
-            var tutorialAffectedTileComponents = this.GameObject.GetComponentsOnChilds<TutorialAffectedTileComponent>();
+            var tutorialAffectedTileComponents = this.GameObject.GetComponentsInChildren<TutorialAffectedTileComponent>();
 
             foreach (var component in tutorialAffectedTileComponents)
             {

@@ -349,7 +349,7 @@ namespace Game.Scripts.Critter
         private void MoveToTileGameObject(GameObject target)
         {
             var direction = target.WorldPosition - (Vector3)GameObject.WorldPosition;
-            var directionNormalized = direction.Normalized();
+            var directionNormalized = Vector3.Normalize(direction);
 
             // The axis with the larger component wins, and ties go to the vertical axis. For
             // example, a direction of (3, -4) gives "down".

@@ -197,9 +197,9 @@ namespace Game.Scripts.Stages
                             var v1 = Mathf.Abs(vMovement);
                             iCurrentDist = v1 * Time.DeltaTime * cameraMovementSpeed;
                             if (vMovement > 0)
-                                transform.Translate(Vector3.right * iCurrentDist);
+                                transform.Translate(Vector3.Right * iCurrentDist);
                             else
-                                transform.Translate(Vector3.left * iCurrentDist);
+                                transform.Translate(Vector3.Left * iCurrentDist);
 
                             // The loop ends only once the camera is within FlashPoint.x + 2 of the
                             // stage on x; until then it yields once per frame.
@@ -267,9 +267,9 @@ namespace Game.Scripts.Stages
                         var v1 = Mathf.Abs(vMovement);
                         iCurrentDist = v1 * Time.DeltaTime * cameraMovementSpeed;
                         if(vMovement > 0)
-                            transform.Translate(Vector3.right * iCurrentDist);
+                            transform.Translate(Vector3.Right * iCurrentDist);
                         else
-                            transform.Translate(Vector3.left * iCurrentDist);
+                            transform.Translate(Vector3.Left * iCurrentDist);
 
                         if (Mathf.Abs(GameObject.WorldPosition.x - targetStage.GameObject.WorldPosition.x) <= targetStage.FlashPoint.x + 2)
                             break;

@@ -195,7 +195,7 @@ namespace Game.Scripts.Turtle
                     ++counter;
 
                     // The cloud sound is found by tag and played once for every created bubble.
-                    Audio DestroyCloud = GameObject.FindGameObjectWithTag("AudioDestroyCloud").GetComponent<Audio>();
+                    Audio DestroyCloud = GameObject.FindWithTag("AudioDestroyCloud").GetComponent<Audio>();
                     DestroyCloud.Play();
                 }
             }

@@ -210,7 +210,7 @@ namespace Game.Scripts.TileActions.TileSwoop
 			// Parent first, then zero the local position. The other order would zero it against
 			// the old parent and leave the object off FollowTarget.
 			parantable.Parent = FollowTarget;
-			parantable.LocalPosition = Vector3.ZERO;
+			parantable.LocalPosition = Vector3.Zero;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

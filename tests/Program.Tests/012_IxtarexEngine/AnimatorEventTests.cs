@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.Engine
+{
+	/// <summary>
+	/// E05: an animation event names the object whose animator raised it, so one handler shared by
+	/// several animators (the global one) tells their events apart.
+	/// </summary>
+	public class AnimatorEventTests
+	{
+		class Animator : EmbeddedAnimatorComponent
+		{
+			public void Send(string eventName)
+			{
+				RaiseAnimatorEvent(new AnimatorEventArgs(eventName, 0f));
+			}
+		}
+
+		public AnimatorEventTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+		}
+
+		[Fact]
+		public void TheGlobalHandlerHearsWhichObjectRaisedEachEvent()
+		{
+			var heard = new List<string>();
+			var first = new GameObject("First").AddComponent<Animator>();
+			var second = new GameObject("Second").AddComponent<Animator>();
+			// Other tests' animators may raise events meanwhile: only these two are recorded.
+			AnimatorEventHandler handler = (sender, e) =>
+			{
+				if (sender == first || sender == second)
+					heard.Add(e.GameObject.Name + ":" + e.Name);
+			};
+
+			BaseAnimatorComponent.GlobalEventHandler += handler;
+			try
+			{
+				first.Send("hit");
+				second.Send(AnimatorEventArgs.ClipEnd);
+			}
+			finally
+			{
+				BaseAnimatorComponent.GlobalEventHandler -= handler;
+			}
+
+			Assert.Equal(new[] { "First:hit", "Second:" + AnimatorEventArgs.ClipEnd }, heard);
+		}
+	}
+}
