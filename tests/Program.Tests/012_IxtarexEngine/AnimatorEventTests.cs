@@ -10,22 +10,10 @@ namespace Program.Tests.Engine
 	/// </summary>
 	public class AnimatorEventTests
 	{
-		class Animator : EmbeddedAnimatorComponent
-		{
-			public void Send(string eventName)
-			{
-				RaiseAnimatorEvent(new AnimatorEventArgs(eventName, 0f));
-			}
-		}
-
-		public AnimatorEventTests()
-		{
-			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
-		}
-
 		[Fact]
 		public void TheGlobalHandlerHearsWhichObjectRaisedEachEvent()
 		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
 			var heard = new List<string>();
 			var first = new GameObject("First").AddComponent<Animator>();
 			var second = new GameObject("Second").AddComponent<Animator>();
@@ -48,6 +36,14 @@ namespace Program.Tests.Engine
 			}
 
 			Assert.Equal(new[] { "First:hit", "Second:" + AnimatorEventArgs.ClipEnd }, heard);
+		}
+
+		/// <summary>
+		/// Raises events as the native animator does.
+		/// </summary>
+		class Animator : EmbeddedAnimatorComponent
+		{
+			public void Send(string name) => RaiseAnimatorEvent(new AnimatorEventArgs(name, 0f));
 		}
 	}
 }
