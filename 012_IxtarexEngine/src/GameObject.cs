@@ -1582,5 +1582,35 @@ namespace Ixtarex.Engine
 			}
 			return null;
 		}
+
+		#region Attributes
+
+		private Dictionary<string, object> attributes;
+
+		/// <summary>
+		/// The value the object carries under that name (see <see cref="SetAttribute"/>); null when
+		/// none was set.
+		/// </summary>
+		public object GetAttribute(string name)
+		{
+			object value = null;
+			this.attributes?.TryGetValue(name, out value);
+			return value;
+		}
+
+		/// <summary>
+		/// The value under that name when it is a T; the default of T otherwise.
+		/// </summary>
+		public T GetAttribute<T>(string name)
+		{
+			return this.GetAttribute(name) is T value ? value : default(T);
+		}
+
+		public void SetAttribute(string name, object value)
+		{
+			(this.attributes ?? (this.attributes = new Dictionary<string, object>()))[name] = value;
+		}
+
+		#endregion
 	}
 }

@@ -57,6 +57,25 @@ namespace Ixtarex.Engine
                 T1 = null;
             }
 
+            /// <summary>
+            /// Two faces are one when they join the same three points, in any order.
+            /// </summary>
+            public override bool Equals(object obj)
+            {
+                var other = obj as Face;
+                return other != null && Has(other.P0) && Has(other.P1) && Has(other.P2);
+            }
+
+            public override int GetHashCode()
+            {
+                return P0.UID ^ P1.UID ^ P2.UID;
+            }
+
+            private bool Has(Point p)
+            {
+                return P0 == p || P1 == p || P2 == p;
+            }
+
             public void Link(Tetrahedron tH)
             {
                 if (T0 == null) T0 = tH;
@@ -148,13 +167,40 @@ namespace Ixtarex.Engine
                 // All three axes are offset from the x center. With center 0 and width 10, x runs
                 // from -250 to 250 and y and z from -20 to 20.
                 AxisBox3 boundingBox = new AxisBox3(
-                    new Vector3(center - d, center - width - 10, center - width - 10),
-                    new Vector3(center + d, center + width + 10, center + width + 10));
+                    new Vector3((float)(center - d), (float)(center - width - 10), (float)(center - width - 10)),
+                    new Vector3((float)(center + d), (float)(center + width + 10), (float)(center + width + 10)));
 
                 // The enclosing cells are built before any point goes in.
                 Init(boundingBox);
                 InsertPoints(points);
             }
+        }
+
+        /// <summary>
+        /// The face of the three points: the one already made when a cell shares it, else a new
+        /// one. The points are copied, so the caller may refill its array.
+        /// </summary>
+        private Face GetFace(Point[] points)
+        {
+            var face = new Face(points[0], points[1], points[2]);
+            Face existing;
+            if (faces.TryGetValue(face, out existing))
+                return existing;
+            faces.Add(face, face);
+            return face;
+        }
+
+        /// <summary>
+        /// The side of the plane through a, b and c on which d lies: 1, -1, or 0 when the four
+        /// points are coplanar.
+        /// </summary>
+        private static int OrientTetrahedron(Vector3 a, Vector3 b, Vector3 c, Vector3 d)
+        {
+            double ax = a.X - d.X, ay = a.Y - d.Y, az = a.Z - d.Z;
+            double bx = b.X - d.X, by = b.Y - d.Y, bz = b.Z - d.Z;
+            double cx = c.X - d.X, cy = c.Y - d.Y, cz = c.Z - d.Z;
+            double det = ax * (by * cz - bz * cy) - ay * (bx * cz - bz * cx) + az * (bx * cy - by * cx);
+            return Math.Sign(det);
         }
 
         /// <summary>
@@ -334,7 +380,7 @@ namespace Ixtarex.Engine
                     fH.P0.Position.Get( out Vector3 p0Pos);
                     fH.P1.Position.Get(out Vector3 p1Pos);
                     fH.P2.Position.Get(out Vector3 p2Pos);
-                    int orient = Common.OrientTetrahedron(p0Pos, p1Pos, p2Pos, position);
+                    int orient = OrientTetrahedron(p0Pos, p1Pos, p2Pos, position);
                     // A zero orientation, with the position coplanar with that face, never counts
                     // as bad.
                     if (orient != 0 && orient * candidateTH.Orient3D > 0)
