@@ -117,7 +117,7 @@ namespace Game.Components
 			var uniqueBitmapDatas = this.cache.Values.ToHashSet();
 			foreach (var bitmapData in uniqueBitmapDatas)
 			{
-				bitmapData.Destroy();
+				bitmapData.Dispose();
 			}
 
 			this.cache.Clear();
@@ -164,7 +164,7 @@ namespace Game.Components
 			if (this.cache.ContainsKey(key) && this.cache[key] != data)
 			{
 				OnCacheInvalidated?.Invoke(key, this.cache[key], data);
-				this.cache[key]?.Destroy();
+				this.cache[key]?.Dispose();
 			}
 
 			// Each stored bitmap carries its cache key as its Uri.

@@ -94,11 +94,11 @@ namespace Game.Components
 					// with the sign flipped and a default of 50.
 					if(forceField.Type == ForceField.ForceFieldType.Push)
 					{
-						body.AddImpulse(impulse * (forceField.VirtualMass.NotNaN(100f) * 100f));
+						body.AddForce(impulse * (forceField.VirtualMass.NotNaN(100f) * 100f), ForceMode2D.Impulse);
 					}
 					else
 					{
-						body.AddImpulse(impulse * (forceField.VirtualMass.NotNaN(50f) * -100f));
+						body.AddForce(impulse * (forceField.VirtualMass.NotNaN(50f) * -100f), ForceMode2D.Impulse);
 					}
 				}
 			}

@@ -661,7 +661,7 @@ namespace Game.Scripts
             if (this.RigidBody != null)
             {
                 this.RigidBody.IsKinematic = false;
-                this.RigidBody.SetLinearVelocity(new Vector2(0, 0));
+                this.RigidBody.LinearVelocity = new Vector2(0, 0);
             }
         }
         

@@ -121,7 +121,7 @@ namespace UserInterface.Components
         {
             // Stops the previous scheduled Hide from firing after this repaint.
             if (cancellationToken != null)
-                cancellationToken.Cancel();
+                cancellationToken.Invoke();
 
             if (this._hideAutomatically == false && _container is UIScrollingList)
             {
@@ -227,7 +227,7 @@ namespace UserInterface.Components
             if (viewRatio > 0.0f || redraw)
             {
                 Graphics theGraph = graphics;
-                theGraph.clear();
+                theGraph.Clear();
 
                 if (this._hideAutomatically == false && _container is UIScrollingList)
                 {

@@ -94,7 +94,7 @@ namespace UserInterface.Labels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Update()
         {
-            if(bitmapData == null || labelTarget == null || bitmapData.Disposed) // Object was invalidated
+            if(bitmapData == null || labelTarget == null || bitmapData.IsDisposed) // Object was invalidated
                 return;
 
             // Clear to transparent first so content from the previous draw does not remain.

@@ -41,8 +41,8 @@ namespace UserInterface.MovieClips
 		{
 			MovieClip display = new MovieClip(this.GetLinkedDisplayObject("SingleBrick"));
 			// Both labels are requested in this order on the same clip.
-			display.PlayMovieClip("pre");
-			display.PlayMovieClip("loopNotEnough");
+			display.GotoAndPlay("pre");
+			display.GotoAndPlay("loopNotEnough");
 			// The END of the created clip removes this whole control, so Parent must still be set
 			// at that moment.
 			display.AddEventListener(AnimationEvent.END, movie => this.Parent.RemoveChild(this));

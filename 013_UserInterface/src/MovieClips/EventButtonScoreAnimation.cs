@@ -43,7 +43,7 @@ namespace UserInterface.MovieClips
 			this.textScore.Visible = !showRewards;
 			this.render.Visible = showRewards;
 			this.render.GotoAndStop("start");
-			this.render.PlayMovieClip("pre");
+			this.render.GotoAndPlay("pre");
 			// The field is always null in a new instance, so the fade is set up once per
 			// construction.
 			if (this.materialFade == null)

@@ -531,7 +531,7 @@ namespace UserInterface.Screens
             cancellationTokenSource = null;
             pageCancellationTokenSource = null;
             
-            tweenCancellationToken?.Cancel();
+            tweenCancellationToken?.Invoke();
             tweenCancellationToken = null;
             
             CrossSessionData.Instance.AddDataToShare("LastOpenedMenuEnd", this.GetType().Name);
@@ -695,7 +695,7 @@ namespace UserInterface.Screens
 
             LastSelectedCollectionPageItem = null;
 
-            tweenCancellationToken?.Cancel();
+            tweenCancellationToken?.Invoke();
             tweenCancellationToken = new TweenCancellationToken();
 
             while (Layer1.NumChildren > 0)

@@ -45,7 +45,7 @@ namespace UserInterface.Screens
 			// Ticks every 1000 ms while the screen is on stage. OnRemovedFromStage stops the timer
 			// and drops it.
 			timer = new Timer(1000);
-			timer.TimerTick += DownloadContentList_Tick;
+			timer.Tick += DownloadContentList_Tick;
 			timer.Start();
 			// Runs the tick handler once right away so the first update doesn't wait a full
 			// second.
@@ -110,7 +110,7 @@ namespace UserInterface.Screens
 			btnClose.TouchTap -= BtnClose_TouchTap;
 			btnDownloadAll.TouchTap -= BtnDownloadAll_TouchTap;
 			timer.Stop();
-			timer.TimerTick -= DownloadContentList_Tick;
+			timer.Tick -= DownloadContentList_Tick;
 			timer = null;
 		}
 

@@ -150,7 +150,7 @@ namespace UserInterface.Screens
         /// </summary>
         private async void InitTopBackground()
         {
-            topBg.RemoveChildren();
+            topBg.RemoveAllChildren();
             topBgPath = leaderboardEvent.Assets.GetAssetPath(AssetType.TopBg);
             var bitmap = await Scene.BitmapProvider.GetBitmap(topBgPath);
             topBg.AddChild(bitmap);
@@ -162,7 +162,7 @@ namespace UserInterface.Screens
 
         private void InitScrollingList()
         {
-            scrollArea.RemoveChildren();
+            scrollArea.RemoveAllChildren();
             fadeObjects.Add(scrollArea);
             fadeObjects.Add(bottomMask);
             var gridWidth = stage.StageWidth - 2 * scrollArea.scrollRect.x;

@@ -310,7 +310,7 @@ namespace UserInterface.Screens
 
         void OnStartAnimationComplete()
         {
-            if (tweenCancellationToken.IsCancellationRequested) return;
+            if (tweenCancellationToken.HasBeenInvoked) return;
 
             batchTransition = false;
             DisableSkipRewardAnimation = false;
@@ -400,10 +400,10 @@ namespace UserInterface.Screens
         public void SkipRewardAnimation()
         {
             if (!IsAnimationSkippable) return;
-            if (tweenCancellationToken.IsCancellationRequested) return;
+            if (tweenCancellationToken.HasBeenInvoked) return;
             if (startAnimationTweenList == null) return;
 
-            tweenCancellationToken.RequestCancellation();
+            tweenCancellationToken.Invoke();
             
             OnStartAnimationComplete();
             
@@ -451,7 +451,7 @@ namespace UserInterface.Screens
 
         void OnTouchBegin(object s = null, TouchEventArgs touchEvent = null)
         {
-            if(tweenCancellationToken.IsCancellationRequested) return;
+            if(tweenCancellationToken.HasBeenInvoked) return;
 
             RewardMcs.ForEach(reward => { if(reward.autoFly) reward.AbortAutoFly(); });
             

@@ -621,7 +621,7 @@ namespace UserInterface.Screens
         {
             // Canceled before base teardown so that tweens tied to this screen stop first.
             // characterSelector is null if InitCharacterDisplay never ran.
-            tct?.Cancel();
+            tct?.Invoke();
 
             base.OnRemovedFromStage(sender, e);
             characterSelector?.Dispose();
@@ -1242,7 +1242,7 @@ namespace UserInterface.Screens
             // A new token is made only when none exists or the previous one was canceled when the
             // screen left the stage. It must exist before StartShowAnimation passes it to the
             // sequence.
-            if (tct == null || tct.Canceled)
+            if (tct == null || tct.HasBeenInvoked)
             {
                 tct = new TweenCancellationToken();
             }

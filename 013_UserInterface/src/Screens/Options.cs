@@ -454,7 +454,7 @@ namespace UserInterface.Screens
                 .AddCallback(new Action<object>(delegate (object a)
                 {
                     // Text 9252 is the default when labelID is null.
-                    this.textTitle.setText(labelID ?? TextDatabase.getTextById(9252));
+                    this.textTitle.SetText(labelID ?? TextDatabase.getTextById(9252));
                 }), 800 * this.ToSec)
                 .AddCallback(new Action<object>(a => ShowTitle()), 2000 * this.ToSec);
             await sequence.Run();
@@ -470,7 +470,7 @@ namespace UserInterface.Screens
             .Add(new Tween(500f, this.textTitle, new TweenProperties().Set("visible", true).PropertyToTween("visible", "ease-in-quad")), 0)
             .AddCallback(new Action(delegate ()
             {
-                this.textTitle.setText(labelID ?? TextDatabase.getTextById(66));
+                this.textTitle.SetText(labelID ?? TextDatabase.getTextById(66));
             }), 800 * this.ToSec);
             await tweenSequence.Run();
         }

@@ -502,7 +502,7 @@ namespace UserInterface.Screens
             }
 
             cts?.Cancel();
-            tcts?.Cancel();
+            tcts?.Invoke();
 
             minnieObject.Enabled = false;
             UserTimeData.Instance.SetUnClosedEndScreen(false);

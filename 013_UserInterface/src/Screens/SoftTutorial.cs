@@ -113,7 +113,7 @@ namespace UserInterface.Screens
 					this.textName.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_1_NAME);
 					this.textName.autoSize			= TextFormatAutoSize.BOTH;
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_1_DESCRIPT);
-					this.textDesc.lineSpacing		= -4;
+					this.textDesc.Leading		= -4;
 
 					Log.Info(this.tutorialHand.scaleX.ToString());
 					Log.Info(this.tutorialHand.scaleY.ToString());
@@ -141,7 +141,7 @@ namespace UserInterface.Screens
 					width 					= this.textDesc.width - 2;
 					this.textDesc.x 		= pos.x - width/2;
 					this.textDesc.y 		= pos.y - 40;
-					this.textDesc.fontSize 	= 26;
+					this.textDesc.FontSize 	= 26;
 					CalculateSafeY(this.textDesc);
 
 					this.tutorialHand.x			= 165;
@@ -165,7 +165,7 @@ namespace UserInterface.Screens
 					this.textName.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_2_NAME);
 					this.textName.autoSize			= TextFormatAutoSize.BOTH;
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_2_DESCRIPT);
-					this.textDesc.lineSpacing		= -4;
+					this.textDesc.Leading		= -4;
 					width = this.textName.width;
 					var pos = new Point(1135 / 2 - 128 - width/2 - span/2, 720 /2 + 85 + height/2);
 					// SetTutorialHand below replaces this renderLeft.x.
@@ -178,7 +178,7 @@ namespace UserInterface.Screens
 					width 					= this.textDesc.width - 2;
 					this.textDesc.x 		= 1135 / 2 - width/2;
 					this.textDesc.y 		= 720 /2 + 170 - 40;
-					this.textDesc.fontSize 	= 26;
+					this.textDesc.FontSize 	= 26;
 					CalculateSafeY(this.textDesc);
 
 					this.SetTutorialHand();
@@ -201,7 +201,7 @@ namespace UserInterface.Screens
 					// on 567 - width / 2.
 					this.textName.autoSize			= TextFormatAutoSize.HEIGHT;
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_3_DESCRIPT);
-					this.textDesc.lineSpacing		= -4;
+					this.textDesc.Leading		= -4;
 
 					width = this.textName.width;
 					var pos = new Point(1135 / 2 - width/2, 720 /2 + 100 + height/2);

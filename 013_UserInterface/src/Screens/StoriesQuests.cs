@@ -372,7 +372,7 @@ namespace UserInterface.Screens
 		{
 			if (scrollArea.numChildren > 0)
 			{
-				scrollArea.removeChildAt(0);
+				scrollArea.RemoveChildAt(0);
 			}
 
 			textStoryTitleTop.tfLabel_number.Text =
@@ -389,7 +389,7 @@ namespace UserInterface.Screens
 		{
 			if (scrollArea.numChildren > 0)
 			{
-				scrollArea.removeChildAt(0);
+				scrollArea.RemoveChildAt(0);
 			}
 
 			textStoryTitleTop.tfLabel_number.Text =
@@ -616,7 +616,7 @@ namespace UserInterface.Screens
 				mc.alpha = 0;
 				if (story.IsCompleted == false)
 				{
-					var items = scrollArea.ChildCount;
+					var items = scrollArea.NumChildren;
 
 					var newY = (items * mc.height) - (15 * items); // y = bullet's size
 
@@ -655,7 +655,7 @@ namespace UserInterface.Screens
 				else
 				{
 					mc.cacheAsBitmap = false;
-					var items2 = scrollArea.ChildCount;
+					var items2 = scrollArea.NumChildren;
 
 					var newY = (items2 * mc.height) - (15 * items2); // y = bullet's size
 					TweenLite.To(mc, 0.1f + ((int) story.QuestState * 0.05f), new

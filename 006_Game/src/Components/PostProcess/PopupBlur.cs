@@ -198,7 +198,7 @@ namespace Game.Components.PostProcess
                 {
                     foreach (var sprite in spritesToBlur)
                     {
-                        sprite.VisibleFlag = true;
+                        sprite.Visible = true;
                     }
                 }
             }
@@ -361,7 +361,7 @@ namespace Game.Components.PostProcess
         /// <param name="tweenTarget">New amount value.</param>
         private void UpdateBlurTween(float tweenTarget)
         {
-            blurTweenCancellation?.Cancel();
+            blurTweenCancellation?.Invoke();
 
             if (drawState == DrawState.InitialScreenshot)
             {
@@ -457,7 +457,7 @@ namespace Game.Components.PostProcess
                                 // The blurred sprites are hidden again on every tween-in frame.
                                 foreach (var sprite in spritesToBlur)
                                 {
-                                    sprite.VisibleFlag = false;
+                                    sprite.Visible = false;
                                 }
                             }
                         }
@@ -473,7 +473,7 @@ namespace Game.Components.PostProcess
                             {
                                 foreach (var sprite in spritesToBlur)
                                 {
-                                    sprite.VisibleFlag = true;
+                                    sprite.Visible = true;
                                 }
 
                                 OK.Instance.Constraints.Add("CAMERA");

@@ -70,7 +70,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				// touchOffset is the gap between the finger and the knob at press time, so the
 				// knob does not jump under the finger.
-				touchOffset = mGlobalMatrix.TransformPoint(new Point((float)e.GlobalX, (float)e.GlobalY)).X - bg.X;
+				touchOffset = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY)).X - bg.X;
 				captureInputs = true;
 				// Runs the move logic once right away, so a tap alone can change status.
 				TouchMoveHandler(sender, e);
@@ -85,7 +85,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			try
 			{
-				Point parentPoint = mGlobalMatrix.TransformPoint(new Point((float)e.GlobalX, (float)e.GlobalY));
+				Point parentPoint = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY));
 				// Example: point X 45, touchOffset 10, minPos 10, maxPos 50 gives (45 - 10 - 10) /
 				// 40 = 0.625.
 				float un_etat = (parentPoint.X - touchOffset - minPos) / (maxPos - minPos);

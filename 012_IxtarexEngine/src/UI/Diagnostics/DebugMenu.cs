@@ -144,7 +144,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         private void DebugMenu_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            List<DisplayObject> hits = stage.GetObjectsUnderPoint(touchEvent.StagePoint);
+            List<DisplayObject> hits = stage.GetObjectsUnderPoint(touchEvent.GlobalPosition);
             DisplayObject obj = null;
             bool isCloseOrCancelOrApply = false;
             for (int i = 0; i < hits.Count; i++)
