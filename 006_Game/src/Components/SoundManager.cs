@@ -29,11 +29,11 @@ namespace Game.Components
             handleAudioInterruptionCallbackFunc = HandleAudioInterruption;
             handleOnBecomeActive = HandleBecomeActive;
 
-            CaptainPlanet.AddAudioInterruptionCallback(
-                Marshal.GetFunctionPointerForDelegate(handleAudioInterruptionCallbackFunc)
+            CaptainPlanet.Instance.RegisterHandleAudioIntrruption(
+                handleAudioInterruptionCallbackFunc
             );
-            CaptainPlanet.AddOnApplicationBecomeActiveCallback(
-                Marshal.GetFunctionPointerForDelegate(handleOnBecomeActive)
+            CaptainPlanet.Instance.RegisterOnApplicationBecomeActive(
+                handleOnBecomeActive
             );
         }
 

@@ -123,12 +123,12 @@ namespace Game.iCloud
         {
             InstallEvents();
 
-            Ixtarex.CaptainPlanet.CaptainPlanet.RegisterSaveCallbackFunc(SaveCallbackFunc);
-            Ixtarex.CaptainPlanet.CaptainPlanet.RegisterLoadCallbackFunc(LoadCallbackFunc);
-            Ixtarex.CaptainPlanet.CaptainPlanet.RegisterDeleteCallbackFunc(DeleteCallbackFunc);
+            Ixtarex.CaptainPlanet.CaptainPlanet.Instance.RegisterSaveCloudCallback(SaveCallbackFunc);
+            Ixtarex.CaptainPlanet.CaptainPlanet.Instance.RegisterLoadCloudCallback(LoadCallbackFunc);
+            Ixtarex.CaptainPlanet.CaptainPlanet.Instance.RegisterDeleteCloudCallback(DeleteCallbackFunc);
             // register users changes callback
-            Ixtarex.CaptainPlanet.CaptainPlanet.RegisterUserChangesCallbackFunc(UserChangesCallbackFunc);
-            Ixtarex.CaptainPlanet.CaptainPlanet.RegisterCloudQuotaExceededCallbackFunc(CloudQuotaExceededbackFunc);
+            Ixtarex.CaptainPlanet.CaptainPlanet.Instance.RegisterUserChangesCallback(UserChangesCallbackFunc);
+            Ixtarex.CaptainPlanet.CaptainPlanet.Instance.RegisterCloudQuotaExceededCallback(CloudQuotaExceededbackFunc);
 
             callbackFuncRegistered = true;
         }
@@ -588,7 +588,7 @@ namespace Game.iCloud
             }
 
             Log.Info("Deleting Cloud Data:" + fileName);
-            Ixtarex.CaptainPlanet.CaptainPlanet.DeleteData(fileName, DeleteCallbackFunc);
+            Ixtarex.CaptainPlanet.CaptainPlanet.Instance.DeleteCloudData(fileName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -722,7 +722,7 @@ namespace Game.iCloud
                     fileName = iCloudLocalSaveData.SaveDataPathDefault;
 
                 Log.Info("Start loading data from cloud: " + System.DateTime.Now.ToShortTimeString());
-                Ixtarex.CaptainPlanet.CaptainPlanet.LoadData(fileName, LoadCallbackFunc);
+                Ixtarex.CaptainPlanet.CaptainPlanet.Instance.LoadCloudData(fileName);
             }
         }
 
@@ -766,7 +766,7 @@ namespace Game.iCloud
                 Log.Info("Start Load After delete: " + System.DateTime.Now.ToShortTimeString());
                 // The reload goes through LoadCallbackFunc, so it also feeds ListenLoadCallback
                 // and its counter.
-                Ixtarex.CaptainPlanet.CaptainPlanet.LoadData(fileName, LoadCallbackFunc);
+                Ixtarex.CaptainPlanet.CaptainPlanet.Instance.LoadCloudData(fileName);
             }
         }
 
@@ -878,7 +878,7 @@ namespace Game.iCloud
                 
                 // Written under "appdata" with a null callback, so its result is not reported
                 // here.
-                Ixtarex.CaptainPlanet.CaptainPlanet.SaveData("appdata", jsonData, null);
+                Ixtarex.CaptainPlanet.CaptainPlanet.Instance.SaveCloudData("appdata", jsonData);
 
                 var cloudLocalSaveData = AppSettings.Instance.GetComponent<iCloudLocalSaveData>();
 

@@ -737,7 +737,7 @@ namespace UserInterface.Screens
 
             bool newAccountConfirmedAppGotLinked = false;
             string oldAccountUserName = null;
-            if(type == SNSType.SNS_APPLE)
+            if(type == SNSType.AppleSignIn)
             {
                 // Suspends until the callback runs. TrySetResult ignores any second callback, so
                 // the awaited value is the first one reported.
@@ -752,18 +752,18 @@ namespace UserInterface.Screens
                 newAccountConfirmedAppGotLinked = await tcs.Task;
                 oldAccountUserName = SNSManager.AppleToken.Username;
             }
-            else if(type == SNSType.SNS_FACEBOOK)
+            else if(type == SNSType.Facebook)
             {
                 oldAccountUserName = SNSManager.FacebookToken.Username;
             }
 
 
             string newAccountUserName = null;
-            Debug.WriteLine(string.Format("************: {0} in Options Menu", type == SNSType.SNS_APPLE? "Keychain" : "Facebook"));
+            Debug.WriteLine(string.Format("************: {0} in Options Menu", type == SNSType.AppleSignIn? "Keychain" : "Facebook"));
             // After a confirmed Apple link the Apple name becomes the new account and the Facebook
             // name becomes the old one. In every other case the new account is the profile
             // identity.
-            if (type == SNSType.SNS_APPLE && newAccountConfirmedAppGotLinked)
+            if (type == SNSType.AppleSignIn && newAccountConfirmedAppGotLinked)
             {
                 newAccountUserName = oldAccountUserName;
                 oldAccountUserName = SNSManager.FacebookToken.Username;
@@ -776,7 +776,7 @@ namespace UserInterface.Screens
             GADataObject NGData = Ixtarex.GoBackend721.UserUtils.GetNGData();
             // The auth token and restore ID are saved only for a Facebook login whose names match
             // and whose stored data has the "facebook" namespace.
-            if (newAccountUserName == oldAccountUserName && NGData != null && type == SNSType.SNS_FACEBOOK && NGData.GetNamespace() == "facebook")
+            if (newAccountUserName == oldAccountUserName && NGData != null && type == SNSType.Facebook && NGData.GetNamespace() == "facebook")
             {
                 UserUtils.SaveAuthToken(NGData);
                 UserUtils.SaveGetBackUUID(NGData);
@@ -915,7 +915,7 @@ namespace UserInterface.Screens
         {
             var isLoggedIn = await ConnectionManager.Instance.IsLoggedIn();
             var isFacebookLoggedIn = SNSManager.Instance.isFBLoggedIn();
-            var isGoogleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.SNS_GOOGLE) && AccountsHelper.Instance.GetSNSToken(SNSType.SNS_GOOGLE) != null;
+            var isGoogleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.Google) && AccountsHelper.Instance.GetSNSToken(SNSType.Google) != null;
             var isAppleLoggedIn = SNSManager.AppleToken != null;
 
             string toSave = TextDatabase.getTextById(11704);
@@ -952,12 +952,12 @@ namespace UserInterface.Screens
                 }
                 else if (isGoogleLoggedIn)
                 {
-                    var name = AccountsHelper.Instance.GetAccountEmail(SNSType.SNS_GOOGLE);
+                    var name = AccountsHelper.Instance.GetAccountEmail(SNSType.Google);
                     this.btnSaveProgress.textValue = name;
                 }
                 else if (isAppleLoggedIn)
                 {
-                    var name = AccountsHelper.Instance.GetAccountEmail(SNSType.SNS_APPLE);
+                    var name = AccountsHelper.Instance.GetAccountEmail(SNSType.AppleSignIn);
                     // An empty label replaces a missing Apple email, so the text is never set to
                     // null.
                     this.btnSaveProgress.textValue = name ?? ""; // GNP-20256 - email not always provided by apple
@@ -1201,8 +1201,8 @@ namespace UserInterface.Screens
         {
             var isLoggedIn = await ConnectionManager.Instance.IsLoggedIn();
             var isFacebookLoggedIn = SNSManager.Instance.isFBLoggedIn();
-            var isGoogleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.SNS_GOOGLE) && AccountsHelper.Instance.GetSNSToken(SNSType.SNS_GOOGLE) != null;
-            var isAppleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.SNS_APPLE) && AccountsHelper.Instance.GetSNSToken(SNSType.SNS_APPLE) != null;
+            var isGoogleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.Google) && AccountsHelper.Instance.GetSNSToken(SNSType.Google) != null;
+            var isAppleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.AppleSignIn) && AccountsHelper.Instance.GetSNSToken(SNSType.AppleSignIn) != null;
             var isLoggedInWithThirdPartyConnection = isFacebookLoggedIn || isGoogleLoggedIn;
 
             var clearData = new UserDataClearForFFH.ClearDataTooltipParams();
@@ -1250,7 +1250,7 @@ namespace UserInterface.Screens
                 // picks Facebook only when the Facebook login is active, otherwise the Google
                 // email.
                 var thirdParty = SNSManager.FacebookToken != null ? TextDatabase.getTextById(10283) : TextDatabase.getTextById(15005);
-                var name = isFacebookLoggedIn ? SNSManager.FacebookToken.Username : AccountsHelper.Instance.GetAccountEmail(SNSType.SNS_GOOGLE);
+                var name = isFacebookLoggedIn ? SNSManager.FacebookToken.Username : AccountsHelper.Instance.GetAccountEmail(SNSType.Google);
                 UIUtils.setInfoInTwoLines(this.btnConnect, thirdParty, name);
 
                 clearData.background = (btnConnect as SquareButtonBrown).GetChildByNameAs<MovieClip>("bg");
@@ -1267,7 +1267,7 @@ namespace UserInterface.Screens
             else if (isAppleLoggedIn)
             {
                 var thirdParty = TextDatabase.getTextById(15006);
-                var name = AccountsHelper.Instance.GetAccountEmail(SNSType.SNS_APPLE);
+                var name = AccountsHelper.Instance.GetAccountEmail(SNSType.AppleSignIn);
                 // Apple may supply no email, so an empty string keeps the second line from being
                 // null.
                 name = name ?? ""; // GNP-20256 - email not always provided by apple
@@ -1300,7 +1300,7 @@ namespace UserInterface.Screens
         async void UpdateConnectButtonRedState()
         {
             var isLoggedIn = await ConnectionManager.Instance.IsLoggedIn();
-            var isGoogleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.SNS_GOOGLE) && AccountsHelper.Instance.GetSNSToken(SNSType.SNS_GOOGLE) != null;
+            var isGoogleLoggedIn = AccountsHelper.Instance.IsSNSLoggedIn(SNSType.Google) && AccountsHelper.Instance.GetSNSToken(SNSType.Google) != null;
 
             if (isLoggedIn == true || isGoogleLoggedIn == false)
             {

@@ -156,7 +156,7 @@ namespace UserInterface.Screens
 					UIP = snsUser.FB_ID;
 					break;
 				case SNSType.Gp_IOS:
-				case SNSType.Apple:
+				case SNSType.AppleSignIn:
 					SaveData.GetInstance().SmSource = (int) SocialManager.SnsType;
 					UIP = snsUser.GetPlatformUUID(SocialManager.SnsType);
 					break;

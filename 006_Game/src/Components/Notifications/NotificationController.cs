@@ -68,7 +68,7 @@ namespace Game.Components.Notifications
 
         public void CancelNotifications()
         {
-            NativeNotificationController.CancelAll();
+            NativeNotificationController.CancelAllLocalNotifications();
         }
 
 
@@ -133,7 +133,7 @@ namespace Game.Components.Notifications
             if (NativeNotificationController.CheckSupportNotification())
             {
                 NativeNotificationController.RequestNotificationPermissions();
-                NativeNotificationController.RegisterPushNotifications();
+                NativeNotificationController.Register();
             }
         }
 
@@ -166,7 +166,7 @@ namespace Game.Components.Notifications
             var notification = new DailyLoginBuilder().BuildNotifications(NotificationData).First(x => x.Identifier == "1");
             // The pending copy with the same identifier is cancelled first, so the rebuilt one
             // takes its place.
-            NativeNotificationController.CancelNotification(notification.Identifier);
+            NativeNotificationController.CancelLocalNotification(notification.Identifier);
             ScheduleLocalNotification(notification);
         }
 
