@@ -73,7 +73,7 @@ namespace Game.Scripts.Stages
 
             stageClearer = GameObject.GetComponent<StageClearer>();
 
-            camera = GameObject.GetComponentInParentRecursive<StagedCamera>();
+            camera = GameObject.GetComponentInParent<StagedCamera>();
 
             stages = new List<Stage>();
             showcaseStages = new List<Stage>();
