@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game.Utils;
 using UserInterface.Components;
-using UserInterface.Components.Buttons;
 using UserInterface.MovieClips;
 
 namespace UserInterface.Screens

@@ -1,13 +1,10 @@
 using System;
 using System.Runtime.CompilerServices;
-using Common;
 using Game;
 using Game.Characters.Animators;
 using Game.DataTables;
 using Game.SaveData;
 using Ixtarex.Engine;
-using Ixtarex.Engine.EventSystems;
-using Ixtarex.Engine.Platforms.IOS;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash;
@@ -15,7 +12,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using UserInterface.Items;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
 

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Common;
 using Game;
-using Game.Actions;
 using Game.Characters.Animators;
 using Game.DataTables;
 using Ixtarex.Engine;
-using Ixtarex.Engine.EventSystems;
-using Ixtarex.Engine.Platforms.IOS;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash;

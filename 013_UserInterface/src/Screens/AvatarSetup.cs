@@ -7,18 +7,13 @@ using System.Reactive.Subjects;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.Enums;
-using Game.Modifiables;
 using Game.Online;
 using Game.SaveData;
-using Game.UI;
-using Game.Utilities;
 
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Base;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;

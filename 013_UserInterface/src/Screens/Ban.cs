@@ -1,20 +1,16 @@
 using System;
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Base;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.CaptainPlanet;
 
 using Game;
-using Game.Utilities;
 using Game.Online;
 using Game.SaveData;
-using Game.UI;
 using Game.Components;
 using Game.Collections;
-using Game.Enums;
 
 using UserInterface.Components;
 

@@ -1,13 +1,8 @@
-using Beetle;
 using Game;
-using Game.Pets;
 using Game.Rewards;
 using Game.SocialEvents;
 using Game.SocialEvents.Rewarding;
-using Game.UI;
 using UserInterface.Components;
-using UserInterface.Screens.Shop;
-using UserInterface.Util.Localization;
 
 namespace UserInterface.Screens
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Boosters;
-using Game.Gameplay;
 using Game.LevelEnd;
 using Game.Scripts;
 using Ixtarex.Engine;

@@ -1,23 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using DG.Tweening;
 using Game;
-using Game.Achievements;
-using Game.BetaTestingManager;
 using Game.Boosters;
 using Game.DataTables;
-using Game.Events;
-using Game.Gameplay.Rewards;
 using Game.LevelEnd;
-using Game.Messages.StoreMessages;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Store;
 using Game.Tracking;
 using Game.Tracking.DataClasses;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GSocial;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 

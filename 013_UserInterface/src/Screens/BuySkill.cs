@@ -16,8 +16,6 @@ namespace UserInterface.Screens
     using Redirections;
     using UserInterface.Components;
     using UserInterface.MovieClips;
-    using UserInterface.Redirections.Ingame;
-    using UserInterface.Redirections.MainScreens;
     using Ixtarex.Engine.UI.Controls;
 
     /// <summary>

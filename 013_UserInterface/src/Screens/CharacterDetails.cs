@@ -11,7 +11,6 @@ namespace UserInterface.Screens
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
 	using Ixtarex.Engine.UI;
-	using Ixtarex.Engine.UI.Util;
 	using Ixtarex.Engine.UI.Flash;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Events;
@@ -20,28 +19,12 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Animation;
 	using Ixtarex.Engine.UI.Animation.Easing;
 	using Ixtarex.Util;
-	using Ixtarex.Util.Improbability;
 	using Game;
-	using Game.Agent;
-	using Game.Bgd;
-	using Game.Cameras;
 	using static Game.Constants;
 	using Game.DataTables;
-	using Game.Debugging;
-	using Game.Effects;
-	using Game.GameObjects;
-	using Game.Gui;
-	using Game.ImageConverter;
-	using Game.Link;
-	using Game.LockPieces;
-	using Game.LockPieces.Processors;
-	using Game.Promotion;
-	using Game.Reward;
-	using Game.Sound;
 	using static PhotoWall;
 	using UserInterface.MovieClips;
 	using UserInterface.Components;
-	using UserInterface.Gallery;
 
 	public partial class CharacterDetails : UIMenu, IFastAccess
 	{

@@ -14,16 +14,10 @@ namespace UserInterface.Screens
 	using Ixtarex.Util;
 	using Game;
 	using Game.DataTables;
-	using Game.Debugging;
-	using Game.FcmDialog;
-	using Ixtarex.US.SDK.UI;
 	using Ixtarex.Engine;
 	using UserInterface.Components;
-	using UserInterface.Debugging;
 	using Ixtarex.Engine.UI.Animation;
 	using Ixtarex.Engine.UI.Animation.Easing;
-	using UserInterface.Gallery;
-	using Game.Gui;
 
 	/// <summary>
 	/// Dialog showing a character render with a title, a description and OK and close buttons.

@@ -9,13 +9,9 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Events;
 	using Ixtarex.Engine.UI.Flash.Text;
-	using Ixtarex.US.SDK;
 	using static Game.Constants;
-	using Game.Debugging;
-	using Game.Gui;
 	using Game.Rewards;
 	using Game.SaveData;
-	using Game.Win;
 	using UserInterface.Components;
 
 	/// <summary>

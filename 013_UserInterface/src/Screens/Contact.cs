@@ -12,8 +12,6 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Flash.Text;
 	using Ixtarex.Engine.UI.Animation;
 	using Ixtarex.Engine.UI.Animation.Easing;
-	using Game.Debugging;
-	using Game.Gui;
 	using Game.SaveData;
 	using UserInterface.Components;
 

@@ -4,11 +4,11 @@ namespace UserInterface.Screens
 {
 	using System;
 
-	using Engine;
-	using Engine.UI;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Game.DataTables;
 

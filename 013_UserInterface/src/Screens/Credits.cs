@@ -3,13 +3,11 @@ using Ixtarex;
 
 namespace UserInterface.Screens
 {
-	using Engine;
-	using Engine.UI;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
-	using Engine.Rendering;
-	using Game.GameStandalones;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 	using Game.DataTables;
 	using Game;
 

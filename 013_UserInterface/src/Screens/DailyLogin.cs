@@ -1,25 +1,20 @@
 using Ixtarex;
 using System;
 using System.Collections.Generic;
-using Game.Audio;
-using Game.Player;
-using Game.ServerRequest.Request;
 using Game.Utils;
 
 namespace UserInterface.Screens
 {
-	using Engine;
-	using Engine.UI;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
-	using Engine.UI.Controls;
-	using Engine.UI.Animation;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Animation;
 
 	using Manhattan;
 
-	using Game.GameStandalones;
-	using Game.AnalyticsTest;
 	using Game.DailyLogin;
 
 	using UserInterface.Components;

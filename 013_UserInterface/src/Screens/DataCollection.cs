@@ -4,33 +4,18 @@ using Game;
 
 namespace UserInterface.Screens
 {
-	using Engine;
-	using Engine.UI;
-	using Engine.UI.Controls;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Manhattan;
 	using Game.DataTables;
-	using Game.Audio;
 	using Game.Localization;
 	using Game.Utils;
-	using Game.Player;
-	using Game.Combat.Field;
-	using Game.GameStandalones;
-	using Game.LoadingStrategies;
-	using Game.ServerDatas;
-	using Game.ServerDatas.Reusables;
-	using Game.ServerDatas.Enums;
-	using Game.ServerDatas.Packages;
-	using Game.IAP;
-	using Game.Combat.Logic;
-	using Game.Combat.Field.Characters.Operations;
-	using Game.AnalyticsTest;
-	using Game.AnalyticsTest.DAX;
 
-	using UserInterface.Screens.VolumeManager;
 	using UserInterface.Components;
 
 

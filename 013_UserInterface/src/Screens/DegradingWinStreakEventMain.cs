@@ -4,22 +4,15 @@ using Ixtarex.Util;
 
 namespace UserInterface.Screens
 {
-	using Engine.UI;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Manhattan;
 
 	using Game;
-	using Game.ServerRequest.Request;
-	using Game.ServerDatas.Enums;
-	using Game.ServerDatas.ObjectProxy;
 	using Game.SocialEvents.ConcreteEvents;
-	using Game.SocialEvents.Enums;
-	using Game.SocialEvents.Managers;
-	using Game.Audio;
-	using Game.GameStandalones;
 
 	using UserInterface.Components;
 	using MovieClips;

@@ -5,17 +5,16 @@ using Game;
 
 namespace UserInterface.Screens
 {
-	using Engine.UI;
-	using Engine.UI.Controls;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Controls;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Manhattan;
 
 	using Game.Localization;
 	using Game.Utils;
-	using Game.GameStandalones;
 
 	using UserInterface.Components;
 	using MovieClips;

@@ -1,15 +1,9 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Audio;
 using UserInterface.Components;
-using UserInterface.Localization;
 using System;
 using System.Runtime.CompilerServices;
 using UserInterface.MovieClips;
-using Game.SideProgress.Event;
-using UserInterface.PopUps;
-using Game.Components.DynamicContent;
-using Game.Scripts.Events.Event_Day12;
 
 namespace UserInterface.Screens
 {

@@ -17,7 +17,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Redirections;
 using UI = UserInterface.Screens;
 using Utils;
-using Metrics.UI.Screen.Event;
 
 namespace UserInterface.Screens
 {

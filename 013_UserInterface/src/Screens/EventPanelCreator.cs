@@ -5,9 +5,7 @@ using Game.Components.CampaignMap;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.CaptainPlanet.iOS.Effects;
 using Game.SocialEvents;
-using Metrics.UI.Screen.Event;
 
 namespace UserInterface.Screens
 {

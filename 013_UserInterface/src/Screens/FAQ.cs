@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.VSSFramework.UI.TextComponent;
 using UserInterface.Components;
 
 namespace UserInterface.Screens

@@ -1,27 +1,19 @@
 using System;
 using System.Collections.Generic;
 
-using Monitor;
 
-using Common;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animations;
-using Ixtarex.Engine.DT;
-using Ixtarex.Engine.Touch;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Utils;
 using Game;
 using Game.Localization;
 using System.Threading;
-using Game.GenericUI;
 
 using DeltatimeTimer = Ixtarex.Engine.DT.Timer;
-using Ixtarex.VSSFramework.UI.TextComponent;
 using UserInterface.Components;
 
 

@@ -1,21 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Common;
 using System.Threading.Tasks;
-using Config;
 using Game;
-using Game.Arena;
 using Game.DataTables;
-using Game.GenericUI;
 using Game.Localization;
-using Game.Localization.Fonts;
-using Game.PlayerApp;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.VSSFramework.UI.TextComponent;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 

@@ -6,37 +6,23 @@ namespace UserInterface.Screens
     using Ixtarex.Aspects;
     using Buttons;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Animation;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Events;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Animation;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Events;
+    using Ixtarex.Engine.UI.Flash.Text;
 
-    using Game.Audio;
-    using Game.Architecture;
     using Game.Characters.Animators;
-    using Game.Context;
-    using Game.CoreSystems;
     using Game.DataTables;
-    using Game.Effects;
-    using Game.LevelDesign;
-    using Game.Notifications;
-    using Game.Rendering.Effects;
     using Game.Rewards;
-    using Game.Services.Monetization;
-    using Game.Transactions;
 
     using MovieClips;
 
-    using Shapes;
     
     using Components;
     using Screens;
 
-    using UtilsHelpers;
-    using VideoAds;
 
     /// <summary>
     /// Reward screen that shows a newly claimed character and, on claim, routes the player to the

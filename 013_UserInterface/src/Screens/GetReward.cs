@@ -9,32 +9,19 @@ namespace UserInterface.Screens
 
     using Components;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Events;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Events;
+    using Ixtarex.Engine.UI.Flash.Text;
 
-    using Game.Architecture;
-    using Game.Audio;
-    using Game.Common.ServiceLayer.Asset;
-    using Game.CoreSystems;
     using Game.DataTables;
-    using Game.Effects;
-    using Game.Graphics.Renderers.Particle;
-    using Game.Icons;
-    using Game.LevelDesign.Packages;
     using Game.Rewards;
-    using Game.Services.Gameplay.Rewards;
-    using Game.Services.Localization;
-    using Game.Transactions;
 
     using MovieClips;
 
     using Assets = Game.Services.Localization.Assets;
 
-    using Ui.Animation;
 
     /// <summary>
     /// Reward screen showing a quantified reward with an animated amount counter; claiming closes

@@ -6,25 +6,15 @@ namespace UserInterface.Screens
 
     using Components;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Animation;
-    using Engine.UI.Controls;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Events;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Animation;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Events;
+    using Ixtarex.Engine.UI.Flash.Text;
 
-    using Game.Audio;
-    using Game.Characters.Controllers;
-    using Game.CoreSystems;
-    using Game.Logs;
-    using Game.LevelDesign;
-    using Game.LevelDesign.Packages;
-    using Game.LevelDesign.Targets;
     using Game.LevelEnd;
-    using Game.Services.Publisher;
-    using Game.Services.Localization;
 
     /// <summary>
     /// Hammer power-up overlay. With needToBuyHammer set, it offers a purchase or a video in place

@@ -8,29 +8,19 @@ namespace UserInterface.Screens
     using Buttons;
 
     using Components;
-    using Components.Animator;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Animation;
-    using Engine.UI.Controls;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Animation;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Text;
 
     using Game.Characters.Animators;
-    using Game.CoreSystems;
     using Game.DataTables;
-    using Game.HeartSystem;
-    using Game.LevelDesign;
-    using Game.Rendering.Effects;
-    using Game.Services.Asset.Characters;
-    using Game.UI;
-    using Game.UI.Screens;
 
     using MovieClips;
 
-    using UtilsHelpers;
 
     /// <summary>
     /// Life information popup. Heart regeneration is paused while it is open and resumes after the

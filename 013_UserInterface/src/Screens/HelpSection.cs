@@ -8,16 +8,14 @@ namespace UserInterface.Screens
     
     using Components;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Controls;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Text;
 
     using MovieClips;
 
-    using Ui.Screens;
 
     /// <summary>
     /// Help screen with a main list of topics from MainCategories; tapping a topic shows its

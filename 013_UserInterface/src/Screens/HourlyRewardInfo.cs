@@ -2,20 +2,14 @@
 
 using System;
 using System.Runtime.CompilerServices;
-using FFTween.Settings;
-using Game.Assets;
 using Game.Components;
 using Ixtarex.Aspects;
-using Ixtarex.CaptainPlanetU.HUD.Panels;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.MovieClips;
-using Ixtarex.Engine.UI.UMath;
-using Shared.Interfaces.Templates.Menus;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using TouchManager = Ixtarex.Engine.UI.Flash.Events.TouchManager;

@@ -1,6 +1,4 @@
-using Game.Collection;
 using Game.SocialEvents.ConcreteEvents;
-using Game.Storage;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Manhattan;

@@ -15,7 +15,6 @@ namespace UserInterface.Screens
     using Game.Online;
 
 #line 1644 "..\..\..\stage_base\screens\IngameLoading.fla"
-    using GameStates;
 
 #line 1645 "..\..\..\stage_base\screens\IngameLoading.fla"
     using System;

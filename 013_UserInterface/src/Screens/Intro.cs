@@ -8,7 +8,6 @@ namespace UserInterface.Screens
     using Game.Components.CampaignMap;
 
 #line 2181 "..\..\..\stage_base\screens\Intro.fla"
-    using Localization;
 
 #line 2182 "..\..\..\stage_base\screens\Intro.fla"
     using Screens;

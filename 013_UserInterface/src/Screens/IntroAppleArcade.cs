@@ -6,7 +6,6 @@ namespace UserInterface.Screens
     using Game.Online;
 
 #line 2659 "..\..\..\stage_base\screens\IntroAppleArcade.fla"
-    using GameStates;
 
 #line 2660 "..\..\..\stage_base\screens\IntroAppleArcade.fla"
     using System;

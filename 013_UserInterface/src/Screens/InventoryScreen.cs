@@ -5,7 +5,6 @@ namespace UserInterface.Screens
     using Game;
 
 #line 2795 "..\..\..\stage_base\screens\InventoryScreen.fla"
-    using Game.Components.Graveyard;
 
 #line 2796 "..\..\..\stage_base\screens\InventoryScreen.fla"
     using Game.Inventories;
@@ -34,13 +33,11 @@ namespace UserInterface.Screens
     using Screens;
 
 #line 2805 "..\..\..\stage_base\screens\InventoryScreen.fla"
-    using UserInterface.MovieClips.Inventory;
 
 #line 2806 "..\..\..\stage_base\screens\InventoryScreen.fla"
     using Ixtarex.Engine.UI.Controls;
 
 #line 2807 "..\..\..\stage_base\screens\InventoryScreen.fla"
-    using GameStates;
 
 #line 2808 "..\..\..\stage_base\screens\InventoryScreen.fla"
     using Game.Online;

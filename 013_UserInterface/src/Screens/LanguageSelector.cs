@@ -12,7 +12,6 @@ namespace UserInterface.Screens
     using Game.Online;
 
 #line 3083 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using Ixtarex.Customization;
 
 #line 3084 "..\..\..\stage_base\screens\LanguageSelector.fla"
     using Ixtarex.Engine;
@@ -30,10 +29,8 @@ namespace UserInterface.Screens
     using Ixtarex.Engine.UI.Flash.Text;
 
 #line 3089 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using Ixtarex.Templates.Screens;
 
 #line 3090 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using Localization;
 
 #line 3091 "..\..\..\stage_base\screens\LanguageSelector.fla"
     using System;
@@ -47,7 +44,6 @@ namespace UserInterface.Screens
     using Screens;
 
 #line 3095 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using StageLibrary;
 
 #line 3096 "..\..\..\stage_base\screens\LanguageSelector.fla"
     using ILoc = Localization.LocalizationHelpers;

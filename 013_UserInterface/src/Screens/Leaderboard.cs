@@ -1,7 +1,4 @@
 using Game;
-using Game.Analytic;
-using Game.Config;
-using Game.Config.UserInterface.Translation;
 using Game.DataTables;
 using Game.Leaderboard;
 using Game.SocialEvents;
@@ -13,10 +10,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Input;
-using Ixtarex.Templates.UI;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.UI_GameObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using Game;
-using Game.Analytic;
-using Game.Config;
 using Game.DataTables;
 using Game.Leaderboard;
 using Game.SocialEvents;
@@ -16,7 +14,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Templates;
-using Manhattan.Core.Platform;
 using TimeSpan = System.TimeSpan;
 using Game.SocialEvents.Rewarding;
 

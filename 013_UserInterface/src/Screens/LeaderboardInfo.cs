@@ -1,6 +1,4 @@
 using Game;
-using Game.Analytic;
-using Game.Config;
 using Game.SocialEvents;
 using Game.SocialEvents.Types;
 using Ixtarex.Engine.UI.Flash.Display;

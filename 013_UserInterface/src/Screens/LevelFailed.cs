@@ -4,31 +4,14 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Base.Events;
-using Base.SceneManagement;
 using Game;
-using Game.Currencies;
 using Game.DataTables;
-using Game.Forms;
-using Game.GUI;
 using Game.Levels;
 using Game.Rewards;
-using Game.Storage;
 using Game.Tutorials;
-using GameScripts.Analytics;
-using GameScripts.Database;
-using GameScripts.Dialogs;
-using GameScripts.Loaders.MovieClipLoader;
-using GameScripts.View;
-using GameScripts.Views;
-using GameScripts.Wizard;
-using Unity.Services.Analytics;
-using UnityEngine;
-using UserInterface.Animations;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.Views;
 
 namespace UserInterface.Screens
 {

@@ -1,14 +1,10 @@
 using Game.DataTables;
-using Game.Game.UI;
 using Game.Levels;
-using Game.Ps;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Kernel;
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
-using MovieClips.Animation;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;

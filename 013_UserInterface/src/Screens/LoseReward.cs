@@ -1,8 +1,6 @@
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Kernel;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Flash.Core;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -13,8 +11,6 @@ using UserInterface.Utils;
 using Game.Rewards;
 using Game.Lottery.Data;
 using System.Collections.Generic;
-using Game.Bgms;
-using Game.Game.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Aspects;
 using Game.DataTables;

@@ -3,18 +3,12 @@ namespace UserInterface.Screens
     using Game;
     using Game.Characters;
     using Game.Characters.Animators;
-    using Game.Core;
     using Game.DataTables;
     using Game.Rewards;
     using Game.SocialEvents.ConcreteEvents;
-    using Game.Tutorial.InteractiveTutorial;
     using Ixtarex.Engine.UI.Animation;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Text;
-    using Ixtarex.Templates.InteractiveTutorial;
-    using Ixtarex.Templates.InteractiveTutorial.Messages;
-    using Ixtarex.Templates.UserInterface;
-    using Ixtarex.Templates.UserInterface.Categories;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -9,9 +9,6 @@ namespace UserInterface.Screens
     using Ixtarex.Engine.UI.Animation;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Text;
-    using Ixtarex.Templates.Core;
-    using Ixtarex.Templates.UserInterface;
-    using Ixtarex.Templates.UserInterface.Categories;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

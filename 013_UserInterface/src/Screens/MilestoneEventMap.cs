@@ -2,20 +2,14 @@ namespace UserInterface.Screens
 {
     using Game;
     using Game.Characters;
-    using Game.Core;
     using Game.DataTables;
     using Game.Localization;
     using Game.Rewards;
-    using Game.Serializers;
     using Game.SocialEvents.ConcreteEvents;
     using Ixtarex.Engine;
     using Ixtarex.Engine.UI.Animation;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Text;
-    using Ixtarex.Templates.Core;
-    using Ixtarex.Templates.Localization;
-    using Ixtarex.Templates.UserInterface;
-    using Ixtarex.Templates.UserInterface.Categories;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -4,7 +4,6 @@ namespace UserInterface.Screens
     using static Game.Constants;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Text;
-    using Ixtarex.Templates.UserInterface.Categories;
     using System;
     using System.Collections.Generic;
     using UserInterface.Components;

@@ -1,11 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using Game.Services;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.VSSFramework.Texts;
-using Ixtarex.VSSFramework.UI;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 

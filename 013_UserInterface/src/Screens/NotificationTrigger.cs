@@ -4,13 +4,10 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Diagnostics;
 using UserInterface.Screens;
 using Game.Components.Notifications;
-using Game.Customization;
-using Game.Managers;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
-using Game.Configuration;
 using Config = Game.DataTables.ConfigDataTable.ConfigData;
 
 namespace UserInterface.Screens

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Game.Managers;
-using Game.Customization;
 using Ixtarex.Engine;
 using Game.Components;
 using Ixtarex.Aspects;

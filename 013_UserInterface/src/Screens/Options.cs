@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Logs;
-using Ixtarex.VSSFramework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,23 +13,17 @@ using System.Threading.Tasks;
 using Ixtarex.Engine;
 using UserInterface.Buttons;
 using static Ixtarex.CaptainPlanet.SocialManager;
-using UserInterface.Actions;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Screens;
 using SimpleIoc = Ixtarex.VSSFramework.ServiceLocator;
 using GameState = UserInterface.GameStates.GameState;
 using System.Threading;
-using UserInterface.Analytics;
 using Ixtarex.Collections;
-using UserInterface.L10N;
 using Ixtarex.Util;
-using UserInterface.Fade;
 using UserInterface.MainMenuCommands;
 using System.Diagnostics;
-using MJUI;
 using Ixtarex.Aspects;
-using Ixtarex.GoBackend721;
 
 namespace UserInterface.Screens
 {

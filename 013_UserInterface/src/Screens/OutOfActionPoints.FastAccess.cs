@@ -8,7 +8,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display; 
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using XCode;
 
 namespace UserInterface.Screens
 {

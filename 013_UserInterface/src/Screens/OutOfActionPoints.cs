@@ -1,5 +1,4 @@
 using Game.DataTables;
-using Game.ReporterAPI;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;

@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using XCode;
 
 namespace UserInterface.Screens
 {

@@ -10,7 +10,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using XCode;
 
 namespace UserInterface.Screens
 {

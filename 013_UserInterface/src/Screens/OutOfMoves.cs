@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Core.Types;
-using Game.Characters.CharacterModules;
 using Game.Collections;
 using Game.DataTables;
-using Game.Network;
 using Game.Store;
-using Game.Util.Extensions;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine.UI.Animation;
@@ -17,20 +13,12 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Buttons;
 using UserInterface.Components;
-using UserInterface.Components.SalesPopups;
 using UserInterface.MovieClips;
-using Game.ModuleManager;
 using Game.Scripts.Events;
 using Game.Tracking;
 using Game.Tracking.DataClasses;
-using Game.Tracking.TrackingModules;
-using UserInterface.Animation;
 using Ixtarex.Logs;
-using Game.ReporterAPI;
 using UserInterface.Redirections;
-using Game.ModuleManager.API;
-using Game.ModuleManager.Utilities;
-using ReporterSDK_Integration;
 
 namespace UserInterface.Screens
 {

@@ -1,17 +1,12 @@
 using System;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Ixtarex.Consts;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Commands;
-using Ixtarex.Engine.Consts;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Flash.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Rules;
 using Game.DataTables;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Collections.Generic;
@@ -27,7 +22,6 @@ using Game;
 using Game.Tracking;
 using Game.Online;
 using Game.Store;
-using UserInterface.Screens.POPUPS;
 using UserInterface.Components;
 
 namespace UserInterface.Screens

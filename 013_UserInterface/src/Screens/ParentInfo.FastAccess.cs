@@ -7,7 +7,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display; 
 using Ixtarex.Engine.UI.Flash.Text;
-using XCode;
 
 namespace UserInterface.Screens
 {

@@ -12,7 +12,6 @@ namespace UserInterface.Screens
     using Game.Levels;
     using Game.LevelEnd;
     using Game.Narrative;
-    using Game.Placements;
     using Game.Scripts;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash.Display;
@@ -21,7 +20,6 @@ namespace UserInterface.Screens
     using UserInterface.Components;
     using UserInterface.MovieClips;
     using UIKit;
-    using CoreAnimation;
     using Foundation;
     using Ixtarex.Aspects;
     

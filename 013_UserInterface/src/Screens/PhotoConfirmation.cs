@@ -11,13 +11,9 @@ namespace UserInterface.Screens
     using System.Linq;
     using System.Threading.Tasks;
     using Game.Narrative;
-    using Game.Placements;
     using Game.Scripts;
-    using Game.Tweeners;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash.Display;
-    using Ixtarex.Engine.UI.Flash.Tweeners;
-    using Ixtarex.Engine.UI.MathTweensy.Equations;
     using UserInterface.Components;
     using UserInterface.MovieClips;
     using Ixtarex.Aspects;

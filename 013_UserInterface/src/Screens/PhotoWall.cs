@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.Popups.OpenChest;
 using UserInterface.Redirections;
 using static UserInterface.Tutorial;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;

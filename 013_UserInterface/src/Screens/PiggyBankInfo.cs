@@ -1,17 +1,12 @@
 using System;
 using System.Threading;
 using System.Collections.Generic;
-using Ixtarex.Consts;
-using Ixtarex.Rules;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Commands;
-using Ixtarex.Engine.Consts;
 using Ixtarex.Engine.Input;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Flash.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;

@@ -1,7 +1,5 @@
 using Game;
-using Game.Components.Localization;
 using Game.Components.PostProcess;
-using Game.Screens.Menus;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;

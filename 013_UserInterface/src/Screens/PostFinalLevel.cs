@@ -5,7 +5,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Screens.Menus;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Screens

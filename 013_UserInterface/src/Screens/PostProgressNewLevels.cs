@@ -1,14 +1,11 @@
 using System;
 using UserInterface.Components;
 using UserInterface.Screens;
-using Game.Screens;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Screens.Menus;
 using System.Collections.Generic;
-using Game.Services.GameModes.PhasePacks;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Screens

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Game.Commands.Facebook;
 using Game.Components;
 using Game.LevelEnd;
 using Ixtarex.Aspects;

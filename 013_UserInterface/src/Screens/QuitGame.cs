@@ -1,25 +1,16 @@
 using System;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Games.Store;
 using Ixtarex.Logs;
-using Ixtarex.MSP.Commons;
-using Ixtarex.Templates.Web;
-using Ixtarex.Utils.Events;
 using Newtonsoft.Json;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Authentication;
 using Game.Rewards;
-using Game.DataTables.Experience;
-using Game.Social;
 using Game.Components;
-using Game.Analytics;
 using Game;
-using UserInterface.Miscellaneous;
 
 namespace UserInterface.Screens
 {

@@ -1,7 +1,6 @@
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.DataTables.Experience;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
@@ -9,7 +8,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Logs;
-using Ixtarex.MSP.Commons;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Game;
-using Game.Authentication;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Aspects;
@@ -8,13 +7,10 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Logs;
-using Ixtarex.MSP.Commons;
 using System;
 using System.Threading.Tasks;
 using UserInterface.Buttons;
 using UserInterface.Components;
-using UserInterface.Miscellaneous;
-using UserInterface.Miscellaneous.Navigation.Out.ActionScript;
 
 namespace UserInterface.Screens
 {

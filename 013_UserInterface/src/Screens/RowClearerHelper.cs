@@ -1,4 +1,3 @@
-using Ixtarex.VSSFramework;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Ixtarex.VSSFramework;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;

@@ -2,7 +2,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.VSSFramework;
 using UserInterface.Buttons;
 using Game.Components;
 using Ixtarex.Engine;

@@ -1,16 +1,13 @@
 namespace UserInterface.Screens
 {
 	using System.Collections.Generic;
-	using DG.Tweening;
 	using Game;
 	using Game.Boosters;
 	using Game.Components;
-	using Game.EditMode;
 	using Game.iCloud;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Events;
 	using Ixtarex.Engine.UI.Flash.Text;
-	using Ixtarex.Runtime;
 	using MovieClips;
 	using UserInterface.Components;
 	using Utils;

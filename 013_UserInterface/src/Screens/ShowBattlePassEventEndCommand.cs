@@ -1,10 +1,7 @@
 using Game.Components;
 using Game.SideProgress;
-using Ixtarex.VSSFramework;
-using Manhattan.NET.API;
 using UserInterface.Components;
 using UserInterface.MainMenuCommands;
-using UserInterface.ScreenCommands;
 using static UserInterface.Screens.BattlePass;
 
 namespace UserInterface.Screens

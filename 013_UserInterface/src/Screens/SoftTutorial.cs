@@ -1,6 +1,5 @@
 namespace UserInterface.Screens
 {
-	using Ixtarex.Engine.Event;
 	using System;
 	using Ixtarex.Logs;
 	using System.Collections.Generic;
@@ -9,13 +8,10 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Flash.Events;
 	using Ixtarex.Engine.UI.Flash.Text;
 	using Game;
-	using Game.EditMode;
 	using MovieClips;
-	using UnityEngine;
 	using Utils;
 	using UserInterface.Tutorials;
 	using Ixtarex.Engine.UI.Diagnostics;
-	using DG.Tweening;
 
 	/// <summary>
 	/// One illustrated tutorial page per SoftTutorialType. The continue tap fades it out and

@@ -2,20 +2,8 @@ using System;
 using System.Reactive.Linq;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.Ui;
-using Ixtarex.VSSFramework.Events;
-using Game.Features.Analytics;
-using Game.Features.Connection;
-using Game.Features.PurchaseManager;
-using Game.User.Model.Snapshots;
-using Game.Views.Localization;
-using Ixtarex.CaptainPlanet.Connection;
 using static Ixtarex.CaptainPlanet.SocialManager;
-using Ixtarex.CaptainPlanet.Utils;
 using Ixtarex.Collections;
-using Ixtarex.VSSFramework.Game;
-using Plugins;
-using UnityEngine;
 using SocialMenu = UserInterface.Components.SocialMenu;
 
 namespace UserInterface.Screens

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.Features.Battle.Controllers;
 using Game.Scripts.Quests;
-using Game.Views.Arguments;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -16,9 +14,6 @@ using UserInterface.MovieClips;
 using TouchEventArgs = Ixtarex.Engine.UI.Flash.Display.TouchEventArgs;
 using Ixtarex.Logs;
 using CampaignDataTable = Game.DataTables.CampaignDataTable;
-using Game.Achievements.Signals;
-using Game.Controls;
-using Ixtarex.Engine.Diagnostics;
 using Player = Game.Player;
 
 namespace UserInterface.Screens

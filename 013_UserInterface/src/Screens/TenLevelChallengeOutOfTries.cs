@@ -1,15 +1,11 @@
 using System;
 using Game.Collections;
-using Game.I18nExtension;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.Extensions.Rx.Flash.Display;
-using Ixtarex.Engine.UI.Extensions.Rx.Flash.Utils;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using UserInterface.Display;
 using UserInterface.MainMenuCommands;
 using UserInterface.Redirections;
 using static Game.Utils.SocialEventsUtils;

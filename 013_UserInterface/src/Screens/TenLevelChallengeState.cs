@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Game.Scripts.Manager;
 using Ixtarex.Engine;
 
 namespace UserInterface.Screens

@@ -1,4 +1,3 @@
-using Game.Scripts.Manager;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using Game.Scripts.Manager;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;

@@ -1,7 +1,5 @@
 using System;
-using Game.Gamecore;
 using Game.Scripts.Events;
-using Game.Scripts.Manager;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -1,13 +1,10 @@
 using System;
-using Game.Scripts.Cmp;
 using Ixtarex.Engine;
 using UserInterface.Components;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Scripts.Manager;
-using Game.Scripts.Utils;
 using UserInterface.MovieClips;
 using Ixtarex.Engine.UI.Flash.Events;
 

@@ -1,6 +1,4 @@
 using System;
-using Game.Scripts.Cmp;
-using Game.Scripts.Manager;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;

@@ -1,9 +1,7 @@
 using System;
-using Game.Scripts.Manager;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Tweens;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using Ixtarex.Aspects;

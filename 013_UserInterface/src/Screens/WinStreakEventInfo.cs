@@ -1,14 +1,11 @@
 using System;
 using Game.Characters.Animators;
 using Game.DataTables;
-using Game.Rendering;
 using Game.SocialEvents.ConcreteEvents;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.VSSFramework;
-using Ixtarex.VSSFramework.Flash;
 using UIR = Ixtarex.VSSFramework.UI;
 using UserInterface.Components;
 using UserInterface.MovieClips;

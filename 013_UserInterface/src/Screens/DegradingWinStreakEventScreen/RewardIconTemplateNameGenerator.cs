@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Game.Boosters;
 using Game.Rewards;
-using Game.Scripts.Boosters;
-using Ixtarex.VSSFramework;
 
 namespace UserInterface.Screens.DegradingWinStreakEventScreen
 {

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using Ixtarex.VSSFramework;
 using UserInterface.Components;
 
 namespace UserInterface.Screens.DegradingWinStreakEventScreen

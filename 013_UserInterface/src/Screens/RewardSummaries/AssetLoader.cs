@@ -4,9 +4,6 @@ using Game.Rewards;
 using Game.SocialEvents;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
-using Ixtarex.VSSFramework.Flash;
-using Ixtarex.VSSFramework.UI;
 
 namespace UserInterface.Screens.RewardSummaries
 {

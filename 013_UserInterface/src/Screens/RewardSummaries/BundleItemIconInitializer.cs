@@ -1,6 +1,5 @@
 using System;
 using Game.Rewards;
-using Ixtarex.VSSFramework.Entities;
 using UserInterface.MovieClips;
 
 namespace UserInterface.Screens.RewardSummaries

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.DabloonStore.Tour;
 using Game.DataTables;
 using Game.Rewards;
 using Ixtarex.Collections;

@@ -3,12 +3,7 @@ using Ixtarex.Collections;
 using Game.Rewards;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Raids.Reward;
 using Ixtarex.Aspects;
-using Game.Rendering;
-using Ixtarex.VSSFramework;
-using UICustomization.Audio;
-using UserInterface.Helpers;
 
 namespace UserInterface.Screens.RewardSummaries
 {

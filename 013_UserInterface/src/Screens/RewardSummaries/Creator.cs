@@ -1,11 +1,6 @@
-using Game.Raids.Reward;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.VSSFramework.Flash.Forms;
-using Ixtarex.VSSFramework.XIRScript;
-using Manhattan.Common.XGUI;
-using UserInterface.Helpers;
 
 namespace UserInterface.Screens.RewardSummaries
 {

@@ -3,15 +3,10 @@ using System.Linq;
 using Game.Characters;
 using Game.DailyLogin;
 using Game.DataTables;
-using Game.Nodes.Runtime;
-using Game.Raids.Reward;
 using Game.Rewards;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.CaptainPlanet;
-using Ixtarex.DataStructures;
-using Ixtarex.VSSFramework;
-using Manhattan.Common.XGUI;
 using Object = Ixtarex.Engine.Object;
 
 namespace UserInterface.Screens.RewardSummaries

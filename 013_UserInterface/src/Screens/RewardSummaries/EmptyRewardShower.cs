@@ -1,4 +1,3 @@
-using UICustomization.Audio;
 
 namespace UserInterface.Screens.RewardSummaries
 {

@@ -1,7 +1,6 @@
 using Game.Rewards;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Text;
-using UICustomization.Audio;
 
 namespace UserInterface.Screens.RewardSummaries
 {

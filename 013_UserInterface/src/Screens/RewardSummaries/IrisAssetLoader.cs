@@ -5,14 +5,7 @@ using System.Threading;
 using Ixtarex.Engine;
 using Game.Characters;
 using Ixtarex.CaptainPlanet;
-using Ixtarex.DataStructures;
-using UserInterface.Helpers;
-using Ixtarex.VSSFramework;
-using Ixtarex.VSSFramework.UI;
-using Game.Garage.Modes;
-using Ixtarex.VSSFramework.Flash;
 using Constants = Game.Rendering.Constants;
-using Game.Git;
 using Game.Rewards;
 
 namespace UserInterface.Screens.RewardSummaries

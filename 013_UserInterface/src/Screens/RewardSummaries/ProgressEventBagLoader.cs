@@ -4,7 +4,6 @@ using Game.SocialEvents;
 using Ixtarex.Collections;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
 
 namespace UserInterface.Screens.RewardSummaries
 {

@@ -4,9 +4,6 @@ using Game.Components;
 using Game.Rewards;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.VSSFramework.Entities;
-using Ixtarex.VSSFramework.Flash.Forms;
-using UICustomization.Audio;
 using UserInterface.MovieClips;
 
 namespace UserInterface.Screens.RewardSummaries
