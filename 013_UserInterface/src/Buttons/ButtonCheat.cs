@@ -50,7 +50,7 @@ namespace UserInterface.Buttons
         private void Stage_TouchMove(object sender, TouchEventArgs touchEvent)
         {
             // Moves of other touch points are ignored.
-            bool sameTouch = touchEvent.touchPointID == this.touchPointID;
+            bool sameTouch = touchEvent.TouchPointID == this.touchPointID;
             bool insideButton = this.hitTestPointEx(new Point(touchEvent.LocalX, touchEvent.LocalY));
 
             if(sameTouch && !insideButton)

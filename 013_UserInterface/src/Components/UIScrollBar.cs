@@ -227,7 +227,7 @@ namespace UserInterface.Components
             if (viewRatio > 0.0f || redraw)
             {
                 Graphics theGraph = graphics;
-                theGraph.clear();
+                theGraph.Clear();
 
                 if (this._hideAutomatically == false && _container is UIScrollingList)
                 {
@@ -318,7 +318,7 @@ namespace UserInterface.Components
             var fillWidth = kScrollBarWidth - 4;
 
             // draw filled rect in scrollbar onto graphics object
-            GraphicsUtil.DrawRect(theGraph, new Vector2(1f, fillY), new Vector2(fillWidth, fillHeight), Ixtarex.Engine.Color.white);
+            GraphicsUtil.DrawRect(theGraph, new Vector2(1f, fillY), new Vector2(fillWidth, fillHeight), Ixtarex.Engine.Color.White);
 
             width = this.width + 1;
         }

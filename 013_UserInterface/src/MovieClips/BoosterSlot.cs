@@ -24,6 +24,8 @@ namespace UserInterface.MovieClips
         public BoosterSlotAmount boosterSlotAmount;
         public MovieClip iconTick;
         public ButtonAdd btnAdd;
+        public MovieClip particleWhich;
+        public MovieClip advertisingIcon;
 
         /// <summary>
         /// NumBoosters marks an empty slot. It is drawn invisible and gets the disabled-button

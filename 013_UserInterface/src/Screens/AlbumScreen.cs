@@ -243,8 +243,8 @@ namespace UserInterface.Screens
                 fadeObjects.Add(textTitle);
                 fadeObjects.Add(collectionPage);
                 fadeObjects.Add(btnClose);
-                fadeObjects.Add(collectionPage.BtnLeft);
-                fadeObjects.Add(collectionPage.BtnRight);
+                fadeObjects.Add(collectionPage.btnLeft);
+                fadeObjects.Add(collectionPage.btnRight);
             }
 
             var twTitle = new TweenProperties(textTitle, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
@@ -257,10 +257,10 @@ namespace UserInterface.Screens
             var twBtn = new TweenProperties(btnClose, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtn, true, false).Apply();
 
-            var twBtnLeft = new TweenProperties(collectionPage.BtnLeft, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
+            var twBtnLeft = new TweenProperties(collectionPage.btnLeft, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtnLeft, true, false).Apply();
 
-            var twBtnRight = new TweenProperties(collectionPage.BtnRight, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
+            var twBtnRight = new TweenProperties(collectionPage.btnRight, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtnRight, true, false).Apply();
             
             try
@@ -322,18 +322,18 @@ namespace UserInterface.Screens
                     // above CollectionPageCount.
                     if (CurrentPageIndex <= 0)
                     {
-                        collectionPage.BtnLeft.Locked = true;
-                        collectionPage.BtnRight.Locked = false;
+                        collectionPage.btnLeft.Locked = true;
+                        collectionPage.btnRight.Locked = false;
                     }
                     else if (CurrentPageIndex >= CollectionPageCount)
                     {
-                        collectionPage.BtnLeft.Locked = false;
-                        collectionPage.BtnRight.Locked = true;
+                        collectionPage.btnLeft.Locked = false;
+                        collectionPage.btnRight.Locked = true;
                     }
                     else
                     {
-                        collectionPage.BtnLeft.Locked = false;
-                        collectionPage.BtnRight.Locked = false;
+                        collectionPage.btnLeft.Locked = false;
+                        collectionPage.btnRight.Locked = false;
                     }
                     
                     // Character loads still running for the previous page now see a cancelled
@@ -637,8 +637,8 @@ namespace UserInterface.Screens
                 fadeObjects.Add(textTitle);
                 fadeObjects.Add(collectionPage);
                 fadeObjects.Add(btnClose);
-                fadeObjects.Add(collectionPage.BtnLeft);
-                fadeObjects.Add(collectionPage.BtnRight);
+                fadeObjects.Add(collectionPage.btnLeft);
+                fadeObjects.Add(collectionPage.btnRight);
             }
 
             var twTitle = new TweenProperties(textTitle, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
@@ -651,10 +651,10 @@ namespace UserInterface.Screens
             var twBtn = new TweenProperties(btnClose, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtn, false, false).Apply();
 
-            var twBtnLeft = new TweenProperties(collectionPage.BtnLeft, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
+            var twBtnLeft = new TweenProperties(collectionPage.btnLeft, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtnLeft, false, false).Apply();
 
-            var twBtnRight = new TweenProperties(collectionPage.BtnRight, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
+            var twBtnRight = new TweenProperties(collectionPage.btnRight, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtnRight, false, false).Apply();
 
             try
@@ -716,16 +716,16 @@ namespace UserInterface.Screens
             collectionPage.localScale *= Device.DpiFactor();
             collectionPage.y *= Device.DpiFactor();
 
-            collectionPage.BtnLeft.y = 0;
-            collectionPage.BtnRight.y = 0;
+            collectionPage.btnLeft.y = 0;
+            collectionPage.btnRight.y = 0;
 
             var x = 0;
 
-            collectionPage.BtnLeft.scaleX *= AppConfig.GetTabletButtonRatioScaleX();
-            collectionPage.BtnLeft.scaleY *= AppConfig.GetTabletButtonRatioScaleY();
+            collectionPage.btnLeft.scaleX *= AppConfig.GetTabletButtonRatioScaleX();
+            collectionPage.btnLeft.scaleY *= AppConfig.GetTabletButtonRatioScaleY();
 
-            collectionPage.BtnRight.scaleX *= AppConfig.GetTabletButtonRatioScaleX();
-            collectionPage.BtnRight.scaleY *= AppConfig.GetTabletButtonRatioScaleY();
+            collectionPage.btnRight.scaleX *= AppConfig.GetTabletButtonRatioScaleX();
+            collectionPage.btnRight.scaleY *= AppConfig.GetTabletButtonRatioScaleY();
 
             var y = 0f;
 

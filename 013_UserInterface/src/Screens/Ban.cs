@@ -38,14 +38,14 @@ namespace UserInterface.Screens
 		protected override void OnAddedToStage(object sender, EventArgs e)
 		{
 			base.OnAddedToStage(sender, e);
-			// The end time is read from local save data when the screen is added, so it shows
-			// whatever value was last saved.
-			textDesc.Text = Singleton.Instance.SaveData.BanEndTime.ExpireDateAndTime;
+			// The message handed to the constructor (the saved ban message) is shown when the
+			// screen is added.
+			textDesc.Text = banMessage;
 		}
 
 		private void BtnCustomerCare_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-			Singleton.Instance.AccountServicesManager.Account.ShowCustomerCare();
+			CaptainPlanet.Instance.InGameBrowser_ShowCustomerCare();
 		}
 	}
 }

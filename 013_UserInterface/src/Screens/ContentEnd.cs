@@ -31,7 +31,7 @@ namespace UserInterface.Screens
 		public static bool AlreadyShown = false;
 
 		private CancellationTokenSource cts;
-		private Engine.UI.Animation.TweenCancellationToken tcts;
+		private Ixtarex.Engine.UI.Animation.TweenCancellationToken tcts;
 		private System.Collections.Generic.List<object> fadeObjects;
 
 		protected override void OnAddedToStage(object sender, EventArgs e)

@@ -19,7 +19,7 @@ namespace UserInterface.Screens
 		/// <summary>
 		/// Returns null on every read, whatever state the screen is in.
 		/// </summary>
-		public override Engine.UI.Flash.Display.InteractiveObject BackKeyHandler => null;
+		public override Ixtarex.Engine.UI.Flash.Display.InteractiveObject BackKeyHandler => null;
 		private float defaultScrollSpeed = -15f;
 
 		public TemplateBg bg;
@@ -53,9 +53,9 @@ namespace UserInterface.Screens
 
 		// SCROLL RELATED
 		protected float speedMouseScroll = 0.6f;
-		protected Engine.Mouse mouse;
+		protected Ixtarex.Engine.Mouse mouse;
 
-		public Engine.Mouse Mouse { get; }
+		public Ixtarex.Engine.Mouse Mouse { get; }
 
 		private float scrollSpeed = 0;
 

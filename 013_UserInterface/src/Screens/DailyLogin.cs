@@ -93,7 +93,7 @@ namespace UserInterface.Screens
 		/// Get-only auto-property, so it can be assigned only in a constructor or initializer,
 		/// never by the handlers below.
 		/// </summary>
-		public override Engine.UI.Flash.Display.InteractiveObject BackKeyHandler { get; }
+		public override Ixtarex.Engine.UI.Flash.Display.InteractiveObject BackKeyHandler { get; }
 		
 		#endregion
 		

@@ -24,17 +24,17 @@ namespace UserInterface.Screens
 		#region Movieclips
 
 		public TemplateBg bg;
-		public Engine.UI.Flash.Text.Textfield textTitle;
-		public Engine.UI.Flash.Text.Textfield textDesc;
+		public Ixtarex.Engine.UI.Flash.Text.Textfield textTitle;
+		public Ixtarex.Engine.UI.Flash.Text.Textfield textDesc;
 		public UITimer timer;
 		public UIButton btnPlay;
 		public UIButton btnClose;
 
-		public Engine.UI.Flash.Display.MovieClip scrollArea;
-		public Engine.UI.Flash.Display.MovieClip topMask;
-		public Engine.UI.Flash.Display.MovieClip topGradient;
-		public Engine.UI.Flash.Display.MovieClip bottomMask;
-		public Engine.UI.Flash.Display.MovieClip bottomGradient;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip scrollArea;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip topMask;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip topGradient;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip bottomMask;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip bottomGradient;
 
 		#endregion
 
@@ -117,7 +117,7 @@ namespace UserInterface.Screens
 		/// Forwards to the global screen manager on every read, so it follows whatever that handler
 		/// is at the time, not the value at construction.
 		/// </summary>
-		public override Engine.UI.Flash.Display.InteractiveObject BackKeyHandler => Global.UIScreenManager.BackKeyHandler;
+		public override Ixtarex.Engine.UI.Flash.Display.InteractiveObject BackKeyHandler => Global.UIScreenManager.BackKeyHandler;
 
 		#endregion
 

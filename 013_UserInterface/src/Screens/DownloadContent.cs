@@ -21,7 +21,6 @@ namespace UserInterface.Screens
 
 	using System.Threading.Tasks;
 
-	using Context = Game.Context;
 
 	public class DownloadContent : UIMenu
 	{

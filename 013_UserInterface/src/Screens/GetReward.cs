@@ -112,7 +112,7 @@ namespace UserInterface.Screens
 
             textAmount.Animation(QuantifiedReward.AmountText(reward.Amount, 0.5f));
             // The counter's animator fires "SFX_START" and "SFX_STOP" to bracket the amount sound.
-            textAmount.GameObject.GetChildByName("valor").GameObject.GetComponent<Components.Animator>().AnimationEventTriggered += (object a, Engine.AnimatorEventArgs args) => 
+            textAmount.GameObject.GetChildByName("valor").GameObject.GetComponent<Components.Animator>().AnimationEventTriggered += (object a, Ixtarex.Engine.AnimatorEventArgs args) => 
             {
                 switch (args.StringParameter)
                 {

@@ -245,8 +245,8 @@ namespace UserInterface.Screens
                     borderItem.Position = borderSide;
                 }
                 
-                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_arrow").Visibility = Engine.UI.Flash.Visibility.Hidden;
-                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_x").Visibility = Engine.UI.Flash.Visibility.Visible;
+                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_arrow").Visibility = Ixtarex.Engine.UI.Flash.Visibility.Hidden;
+                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_x").Visibility = Ixtarex.Engine.UI.Flash.Visibility.Visible;
 
                 OnResize(null, null);
             }

@@ -96,7 +96,7 @@ namespace UserInterface.Screens
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void UpdateAnimations()
 		{
-			render_character.gotoAndPlay(1);
+			render_character.GotoAndPlay(1);
 
 			render_chest.PlayFromFragment();
 			chestAnim = render_chest as EmbeddedAnimatorComponent;

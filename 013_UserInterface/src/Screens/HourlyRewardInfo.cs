@@ -50,7 +50,7 @@ namespace UserInterface.Screens
 		{
 			var origPos = panel.position;
 			// Starts the panel at the right stage edge, keeping its height.
-			panel.position = new Point(stage.stageWidth, origPos.y);
+			panel.position = new Point(stage.StageWidth, origPos.y);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -630,8 +630,8 @@ namespace UserInterface.Screens
 			// The button's boosterType is used both as the activation flag and as the unlock
 			// level. A value of 0 means the booster cannot be activated, and the same 0 is passed
 			// as the level.
-			bool rearrangeCanBeActivated = btnBoardRearrange.boosterType != 0;
-			int rearrangeUnlockLevel = btnBoardRearrange.boosterType;
+			bool rearrangeCanBeActivated = btnBoardRearrange.BoosterType != 0;
+			int rearrangeUnlockLevel = btnBoardRearrange.BoosterType;
 			
 			
 			await ActivateBoosterButton(btnBoardRearrange, BoosterType.BOARD_REARRANGE, rearrangeUnlockLevel, rearrangeCanBeActivated);
@@ -644,8 +644,8 @@ namespace UserInterface.Screens
 
 			// Same rule as the board rearrange button: boosterType 0 means not activatable, and
 			// boosterType is also passed as the unlock level.
-			bool columnClearerCanBeActivated = btnColumnClearer.boosterType != 0;
-			int columnClearerUnlockLevel = btnColumnClearer.boosterType;
+			bool columnClearerCanBeActivated = btnColumnClearer.BoosterType != 0;
+			int columnClearerUnlockLevel = btnColumnClearer.BoosterType;
 			
 			await ActivateBoosterButton(btnColumnClearer, BoosterType.COLUMN_CLEARER, columnClearerUnlockLevel, columnClearerCanBeActivated);
 		}

@@ -46,7 +46,6 @@ namespace UserInterface.Screens
 #line 3095 "..\..\..\stage_base\screens\LanguageSelector.fla"
 
 #line 3096 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using ILoc = Localization.LocalizationHelpers;
 
 #line 3383 "UI Code/LanguageSelector.as"
     using Ixtarex.Aspects;
@@ -129,8 +128,7 @@ namespace UserInterface.Screens
         }
 
         /// <summary>
-        /// Inside this class the simple name Localization resolves to this property, not to the
-        /// Localization namespace. The ILoc alias still reaches LocalizationHelpers.
+        /// Inside this class the simple name Localization resolves to this property.
         /// </summary>
         private GameLocalizationComponent Localization
         {

@@ -114,7 +114,7 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
-            bg.SetScreenSize(stage.stageWidth, stage.stageHeight);
+            bg.SetScreenSize(stage.StageWidth, stage.StageHeight);
             // fadeObjects must exist before InitScrollingList, which appends the list lines to it.
             // The scroll helpers later read the line height from those lines.
             fadeObjects = new List<object> { bg, btnClose, btnInfo, textTitle };
@@ -150,7 +150,7 @@ namespace UserInterface.Screens
             var bitmap = await Scene.BitmapProvider.GetBitmap(topBgPath);
             topBg.AddChild(bitmap);
             // Width leaves HiScoresEventContentOffset on each side; height is half the stage.
-            bitmap.SetDimensions((int)(stage.stageWidth - (2 * DesignConstants.HiScoresEventContentOffset)), (int)(0.5 * stage.stageHeight));
+            bitmap.SetDimensions((int)(stage.StageWidth - (2 * DesignConstants.HiScoresEventContentOffset)), (int)(0.5 * stage.StageHeight));
             ShowHeaderIcons(true);
             rewardAnimEnded.TrySetResult(true);
         }
@@ -160,7 +160,7 @@ namespace UserInterface.Screens
             scrollArea.RemoveChildren();
             fadeObjects.Add(scrollArea);
             fadeObjects.Add(bottomMask);
-            var gridWidth = stage.stageWidth - 2 * scrollArea.scrollRect.x;
+            var gridWidth = stage.StageWidth - 2 * scrollArea.scrollRect.x;
             // Fallback height, used when none of the candidate heights fits.
             var lineHeight = 256;
             var topUser = leaderboardData.TopUsers.FirstOrDefault();
@@ -168,7 +168,7 @@ namespace UserInterface.Screens
             // bottomMask.width, is at most a third of the stage height. At equal widths and a 720
             // px stage the limit is 240, so 276 is rejected and 240 is used.
             var foundLineHeights = new[] { 276, 240, 210 }
-                .Where(h => h * gridWidth / bottomMask.width <= stage.stageHeight / 3)
+                .Where(h => h * gridWidth / bottomMask.width <= stage.StageHeight / 3)
                 .ToArray();
             if (foundLineHeights.Length > 0)
                 lineHeight = foundLineHeights[0];

@@ -50,7 +50,7 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
-            bg.SetScreenSize(stage.stageWidth, stage.stageHeight);
+            bg.SetScreenSize(stage.StageWidth, stage.StageHeight);
             HideButtons();
             ShowHeaderIcons(false);
             fadeObjects = new List<GameObject>();
@@ -125,7 +125,7 @@ namespace UserInterface.Screens
             {
                 return;
             }
-            bg.SetScreenSize(stage.stageWidth, stage.stageHeight);
+            bg.SetScreenSize(stage.StageWidth, stage.StageHeight);
         }
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)

@@ -46,7 +46,7 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
-            bg.SetScreenSize(stage.stageWidth, stage.stageHeight);
+            bg.SetScreenSize(stage.StageWidth, stage.StageHeight);
             // Texts are read from the event each time the screen is added.
             textDesc.text = leaderboardEvent.EventText;
             textTitle.text = leaderboardEvent.Title;

@@ -387,14 +387,14 @@ namespace UserInterface.Screens
             // The wheel's degreesInSegment scales sizeInDegrees. A value of 1 spans 10 degrees,
             // drawn as 80 steps of 0.125 degrees; startDegree is plain degrees.
             float angle = sizeInDegrees * degreesInSegment * DEG2RAD / segments;
-            graphics.moveTo(0, 0);
-            graphics.lineTo(
+            graphics.MoveTo(0, 0);
+            graphics.LineTo(
                 Mathf.Cos(startDegree * DEG2RAD) * r,
                 Mathf.Sin(startDegree * DEG2RAD) * r);
             for (int segment = 1; segment <= segments; ++segment)
             {
                 float segAngle = angle * segment + startDegree * DEG2RAD;
-                graphics.lineTo(
+                graphics.LineTo(
                     Mathf.Cos(segAngle) * r,
                     Mathf.Sin(segAngle) * r);
             }

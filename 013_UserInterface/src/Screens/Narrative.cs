@@ -125,8 +125,8 @@ namespace UserInterface.Screens
                 // = 512 - 100 = 412.
                 if (!stage.Contains(narrativeStep.MovieClipToShow))
                 {
-                    narrativeStep.MovieClipToShow.x = stage.stageWidth / 2 - narrativeStep.MovieClipToShow.width / 2;
-                    narrativeStep.MovieClipToShow.y = stage.stageHeight / 2 - narrativeStep.MovieClipToShow.height / 2;
+                    narrativeStep.MovieClipToShow.x = stage.StageWidth / 2 - narrativeStep.MovieClipToShow.width / 2;
+                    narrativeStep.MovieClipToShow.y = stage.StageHeight / 2 - narrativeStep.MovieClipToShow.height / 2;
 
                     stage.Add(narrativeStep.MovieClipToShow);
                 }
@@ -189,7 +189,7 @@ namespace UserInterface.Screens
                     case NarrativeMode.INTRO_OUTRO:
                         // show pois in the current location, but flash only the Poi for this narrative
                         if (poi.locationData.Equals(map.CurrentLocationData) &&
-                            (poi.poiData.visibility == 0 || poi.poiData.visibility == map.CurrentLocationData.objectiveSlot))
+                            (poi.POIData.visibility == 0 || poi.POIData.visibility == map.CurrentLocationData.objectiveSlot))
                         {
                             poiToEnable = poi;
                         }

@@ -41,6 +41,28 @@ namespace UserInterface.Screens
         public ButtonSound btnSound;
         public ButtonMusic btnMusic;
         public UIButton btnClose;
+        public UIButton btnConnect;
+        public UIButton btnConnectRed;
+        public UIButton btnSaveProgress;
+        public UIButton btnProfile;
+        public UIButton btnProfileNew;
+        public UIButton btnParentInfo;
+        public UIButton btnCustomerCare;
+        public UIButton btnContacts;
+        public UIButton btnTermsOfUse;
+        public UIButton btnPrivacyPolicy;
+        public UIButton btnCookiesPolicy;
+        public UIButton btnNotificationOptions;
+        public UIButton btnMoreInfo;
+        public UIButton btnMoreGames;
+        public UIButton btnManageMyChoices;
+        public UIButton btnLogout;
+        public UIButton btnLanguage;
+        public UIButton btnInfo;
+        public UIButton btnFAQ;
+        public UIButton btnDataCollection;
+        public UIButton btnDLC;
+        public UIButton btnCredits;
 
         private ContainerControl containerControl;
         /// <summary>
@@ -447,7 +469,7 @@ namespace UserInterface.Screens
                 .AddCallback(new Action<object>(delegate (object a)
                 {
                     // Text 9252 is the default when labelID is null.
-                    this.textTitle.setText(labelID ?? TextDatabase.getTextById(9252));
+                    this.textTitle.SetText(labelID ?? TextDatabase.getTextById(9252));
                 }), 800 * this.ToSec)
                 .AddCallback(new Action<object>(a => ShowTitle()), 2000 * this.ToSec);
             await sequence.Run();
@@ -463,7 +485,7 @@ namespace UserInterface.Screens
             .Add(new Tween(500f, this.textTitle, new TweenProperties().Set("visible", true).PropertyToTween("visible", "ease-in-quad")), 0)
             .AddCallback(new Action(delegate ()
             {
-                this.textTitle.setText(labelID ?? TextDatabase.getTextById(66));
+                this.textTitle.SetText(labelID ?? TextDatabase.getTextById(66));
             }), 800 * this.ToSec);
             await tweenSequence.Run();
         }

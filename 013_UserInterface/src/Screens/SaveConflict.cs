@@ -128,12 +128,12 @@ namespace UserInterface.Screens
 			// do not ask the player which save data want to keep
 			if (panelTop.aProfileExists && panelBottom.aProfileExists)
 			{
-				panelTop.HitZone.TouchTap += HitZoneKeepCloud_TouchTap;
-				panelBottom.HitZone.TouchTap += HitZoneKeepLocal_TouchTap;
+				panelTop.hitzone.TouchTap += HitZoneKeepCloud_TouchTap;
+				panelBottom.hitzone.TouchTap += HitZoneKeepLocal_TouchTap;
 
 				if (panelTop.Identical)
 				{
-					panelBottom.HitZone.Visible = false;
+					panelBottom.hitzone.Visible = false;
 				}
 			}
 

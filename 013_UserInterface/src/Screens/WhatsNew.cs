@@ -94,7 +94,7 @@ namespace UserInterface.Screens
             // width. Example: stage 1000, start 0, x -100 gives 500*0.3 + -100*0.7 = 80.
             if (this.CurrentIndex < 1 && this.panel.x < this.panel.action_start_X + 10)
             {
-                this.panel.x = (this.stage.stageWidth / 2 + this.panel.action_start_X) * factor + this.panel.x * (1 - factor);
+                this.panel.x = (this.stage.StageWidth / 2 + this.panel.action_start_X) * factor + this.panel.x * (1 - factor);
             }
             // On the last page, dragging right is damped to 70%. Example: x 100 becomes 70.
             if (this.CurrentIndex > this.panel.pages - 2 && this.panel.x > this.panel.action_start_X)
@@ -145,7 +145,7 @@ namespace UserInterface.Screens
         private void SwipeAnimatePanel(bool toTheLeft)
         {
             // The new panel starts one stage width off-screen, on the side it enters from.
-            var step = this.panel.stage.stageWidth;
+            var step = this.panel.stage.StageWidth;
             var oldPanel = this.panel;
             this.panel = new WhatsNewContent();
             this.panel.pages = oldPanel.pages;

@@ -7,12 +7,12 @@ using Game.Rewards;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.CaptainPlanet;
-using Object = Ixtarex.Engine.Object;
 
 namespace UserInterface.Screens.RewardSummaries
 {
 	/// <summary>
-	/// Inputs are write-only. Everything else is derived from them when read.
+	/// Inputs are write-only, except Rewards, which the reward shower reads back. Everything else
+	/// is derived from them when read.
 	/// </summary>
 	public class Data
 	{
@@ -28,6 +28,7 @@ namespace UserInterface.Screens.RewardSummaries
 
 		public IReadOnlyList<QuantifiedReward> Rewards
 		{
+			get => rewards;
 			set => rewards = value;
 		}
 
@@ -54,9 +55,9 @@ namespace UserInterface.Screens.RewardSummaries
 		/// Each of these returns the first reward of its runtime type, or default when there is
 		/// none. Reading them before Rewards is set throws from FirstOrDefault.
 		/// </summary>
-		public QuantifiedReward GoldItem => rewards.FirstOrDefault(x => x.ActualReward is GoldRewardRuntime);
-		public QuantifiedReward CharacterItem => rewards.FirstOrDefault(x => x.ActualReward is CharacterRewardRuntime);
-		public QuantifiedReward AvatarItem => rewards.FirstOrDefault(x => x.ActualReward is AvatarRewardRuntime);
+		public QuantifiedReward GoldItem => rewards.FirstOrDefault(x => x.Reward is GoldRewardRuntime);
+		public QuantifiedReward CharacterItem => rewards.FirstOrDefault(x => x.Reward is CharacterRewardRuntime);
+		public QuantifiedReward AvatarItem => rewards.FirstOrDefault(x => x.Reward is AvatarRewardRuntime);
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		string entryId;

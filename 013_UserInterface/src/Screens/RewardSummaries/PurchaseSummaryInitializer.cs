@@ -63,8 +63,8 @@ namespace UserInterface.Screens.RewardSummaries
 
 		void InitTitle()
 		{
-			screen.text_title.HtmlText = data.TitleHtmlText;
-			screen.text_title.Visible = screen.textShadow.Visible = !String.IsNullOrWhiteSpace(data.TitleHtmlText);
+			screen.textTitle.HtmlText = data.TitleHtmlText;
+			screen.textTitle.Visible = screen.textShadow.Visible = !String.IsNullOrWhiteSpace(data.TitleHtmlText);
 		}
 
 		void InitBg()
