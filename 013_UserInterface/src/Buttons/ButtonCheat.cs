@@ -6,6 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Commands;
 using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace UserInterface.Buttons
 {

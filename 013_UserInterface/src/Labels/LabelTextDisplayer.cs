@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using InteractionMode = Ixtarex.Engine.UI.Flash.Text.InteractionMode;
 using Font = Ixtarex.Engine.UI.Flash.Text.Font;
+using Ixtarex.Engine;
 
 namespace UserInterface.Labels
 {

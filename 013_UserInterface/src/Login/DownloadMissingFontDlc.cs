@@ -6,6 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Manhattan;
 using Game.Scripts.Events;
+using Game;
 
 namespace UserInterface.Login
 {

@@ -1,6 +1,7 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Color = Ixtarex.Engine.Color;
+using Game.SideProgress.BattlePass;
 
 namespace UserInterface.MovieClips
 {

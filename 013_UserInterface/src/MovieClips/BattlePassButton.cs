@@ -6,6 +6,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
 using Color = Ixtarex.Engine.Color;
+using Game.SideProgress.BattlePass;
+using Ixtarex.Engine.UI.Layout;
 
 namespace UserInterface.MovieClips
 {

@@ -6,6 +6,8 @@ using UserInterface.Buttons;
 using UserInterface.Components;
 using Color = Ixtarex.Engine.Color;
 using Game;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
 
 namespace UserInterface.MovieClips
 {

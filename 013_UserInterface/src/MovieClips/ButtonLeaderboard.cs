@@ -11,6 +11,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Data;
 using Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI;
 
 namespace UserInterface.MovieClips
 {

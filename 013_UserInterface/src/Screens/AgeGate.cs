@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using Debug = Ixtarex.VSSFramework.Debug;
 
 namespace UserInterface.Screens
 {

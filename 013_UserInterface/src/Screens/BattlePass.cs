@@ -23,6 +23,9 @@ using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
 using UserInterface.Screens;
+using Game.SocialEvents.TemplateReaders;
+using Game.Tutorials;
+using Ixtarex.Engine.UI;
 
 namespace UserInterface.Screens
 {

@@ -3,6 +3,7 @@ using Game.Rewards;
 using Game.SocialEvents;
 using Game.SocialEvents.Rewarding;
 using UserInterface.Components;
+using Game.SocialEvents.TemplateReaders;
 
 namespace UserInterface.Screens
 {

@@ -13,6 +13,7 @@ using System.Reactive.Disposables;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI;
 
 namespace UserInterface.Screens
 {

@@ -13,6 +13,7 @@ using Game.Tracking.DataClasses;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
+using Game.Inventories;
 
 namespace UserInterface.Screens
 {

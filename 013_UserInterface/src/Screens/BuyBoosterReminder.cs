@@ -11,6 +11,7 @@ using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using Game.Inventories;
 
 namespace UserInterface.Screens
 {

@@ -9,6 +9,7 @@ using Game.Inventories;
 using Game.Tracking;
 using Game.Tracking.DataClasses;
 using Ixtarex.Engine.UI.Flash.Text;
+using Game.Scripts.CharacterSkills;
 
 namespace UserInterface.Screens
 {

@@ -25,6 +25,7 @@ namespace UserInterface.Screens
 	using static PhotoWall;
 	using UserInterface.MovieClips;
 	using UserInterface.Components;
+	using Game.Components;
 
 	public partial class CharacterDetails : UIMenu, IFastAccess
 	{

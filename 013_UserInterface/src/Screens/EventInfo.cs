@@ -4,6 +4,7 @@ using UserInterface.Components;
 using System;
 using System.Runtime.CompilerServices;
 using UserInterface.MovieClips;
+using Ixtarex.Engine;
 
 namespace UserInterface.Screens
 {

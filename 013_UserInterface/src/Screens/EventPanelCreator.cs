@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game.SocialEvents;
+using Game.Scripts.Events;
 
 namespace UserInterface.Screens
 {

@@ -17,6 +17,8 @@ using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent;
 using Game.SideProgress.BattlePass;
 using UserInterface.Components;
+using Game.Scripts.Events;
+using Game.SocialEvents.TemplateReaders;
 
 namespace UserInterface.Screens
 {

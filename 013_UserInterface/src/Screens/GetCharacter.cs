@@ -22,6 +22,8 @@ namespace UserInterface.Screens
     
     using Components;
     using Screens;
+    using Ixtarex.Engine.Notifications;
+    using Ixtarex.Engine.UI.Controls;
 
 
     /// <summary>

@@ -20,6 +20,7 @@ namespace UserInterface.Screens
     using Game.DataTables;
 
     using MovieClips;
+    using Game.Characters;
 
 
     /// <summary>

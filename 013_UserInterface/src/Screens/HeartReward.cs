@@ -23,6 +23,8 @@ namespace UserInterface.Screens
 
 
     using MovieClips;
+    using Game.Characters;
+    using Ixtarex.Engine.UI.Flash.Geom;
 
 
     /// <summary>

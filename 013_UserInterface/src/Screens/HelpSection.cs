@@ -15,6 +15,7 @@ namespace UserInterface.Screens
     using Ixtarex.Engine.UI.Flash.Text;
 
     using MovieClips;
+    using Ixtarex.Engine.UI.Flash.Geom;
 
 
     /// <summary>

@@ -1,4 +1,5 @@
 using Game.Components;
+using Ixtarex.Engine;
 
 namespace UserInterface.Screens
 {
@@ -10,7 +11,7 @@ namespace UserInterface.Screens
     {
         private SoundManager SoundManager
         {
-            get { return SoundManager.GetInstance(); }
+            get { return GameObject.FindObjectOfType<SoundManager>(); }
         }
 
         private bool isOn;

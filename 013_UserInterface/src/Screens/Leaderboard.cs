@@ -18,6 +18,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using TooltipPosition = UserInterface.MovieClips.LeaderboardChestContentTooltipBubble.TooltipPosition;
+using Game.SocialEvents.TemplateReaders;
+using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Screens
 {

@@ -12,6 +12,8 @@ using Game.Tutorials;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {

@@ -24,6 +24,10 @@ using UserInterface.Redirections;
 using UserInterface.Utils;
 using Utils;
 using BoosterSlot = UserInterface.MovieClips.BoosterSlot;
+using Game.Tutorials;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 // ReSharper disable VirtualMemberCallInConstructor
 

@@ -9,6 +9,7 @@ using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Utils;
+using Ixtarex.Engine;
 
 namespace UserInterface.Screens
 {

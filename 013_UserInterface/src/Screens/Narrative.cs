@@ -20,6 +20,9 @@ using UserInterface.Components;
 using UserInterface.MovieClips;
 using EventArgs = System.EventArgs;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
+using Game.Components.CampaignMap;
+using Ixtarex.Engine.Notifications;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {

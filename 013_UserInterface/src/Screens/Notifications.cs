@@ -10,6 +10,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Game.Components.Notifications;
 using Game.DataTables;
+using Ixtarex.Engine.UI.Animation;
 
 namespace UserInterface.Screens
 {

@@ -24,6 +24,8 @@ using Ixtarex.Util;
 using UserInterface.MainMenuCommands;
 using System.Diagnostics;
 using Ixtarex.Aspects;
+using Game.Components;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {

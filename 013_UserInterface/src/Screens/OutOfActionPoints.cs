@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using UserInterface.Components;
 using UserInterface.Redirections;
+using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace UserInterface.Screens
 {

@@ -19,6 +19,7 @@ using Game.Tutorials;
 using UserInterface.Components;
 using UserInterface.Redirections;
 using AnimationEventArgs = Ixtarex.Engine.UI.Animation.AnimationEventArgs;
+using Ixtarex.Engine;
 
 namespace UserInterface.Screens
 {

@@ -17,6 +17,7 @@ namespace UserInterface.Screens
     using UserInterface.Components;
     using UserInterface.MovieClips;
     using Ixtarex.Aspects;
+    using Ixtarex.Engine;
     
     /// <summary>
     /// Photo review screen. It shows the taken photo inside plaster and offers keep, retake, share

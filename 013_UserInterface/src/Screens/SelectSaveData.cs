@@ -11,6 +11,7 @@ namespace UserInterface.Screens
 	using MovieClips;
 	using UserInterface.Components;
 	using Utils;
+	using Game.Scripts.Events;
 	using static UserInterface.Screens.MainMenu;
 
 	/// <summary>

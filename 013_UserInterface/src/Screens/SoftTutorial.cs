@@ -12,6 +12,8 @@ namespace UserInterface.Screens
 	using Utils;
 	using UserInterface.Tutorials;
 	using Ixtarex.Engine.UI.Diagnostics;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI.Flash.Geom;
 
 	/// <summary>
 	/// One illustrated tutorial page per SoftTutorialType. The continue tap fades it out and

@@ -9,6 +9,7 @@ using Ixtarex.Templates;
 using Game.DataTables;
 using System.Linq;
 using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace UserInterface.Screens
 {

@@ -24,6 +24,7 @@ using UserInterface.MovieClips;
 using UserInterface.Redirections;
 using CancelEventArgs = Ixtarex.Engine.UI.Flash.Display.CancelEventArgs;
 using static Game.Audio.MusicManager;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace UserInterface.Screens
 {

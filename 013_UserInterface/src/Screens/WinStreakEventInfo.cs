@@ -9,6 +9,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UIR = Ixtarex.VSSFramework.UI;
 using UserInterface.Components;
 using UserInterface.MovieClips;
+using Ixtarex.Engine.UI.VFX;
 
 namespace UserInterface.Screens
 {

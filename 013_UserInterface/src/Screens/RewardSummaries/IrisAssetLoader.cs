@@ -7,6 +7,7 @@ using Game.Characters;
 using Ixtarex.CaptainPlanet;
 using Constants = Game.Rendering.Constants;
 using Game.Rewards;
+using Game.DataTables;
 
 namespace UserInterface.Screens.RewardSummaries
 {

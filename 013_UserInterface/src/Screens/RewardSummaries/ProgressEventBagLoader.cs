@@ -4,6 +4,7 @@ using Game.SocialEvents;
 using Ixtarex.Collections;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
+using Game.SideProgress;
 
 namespace UserInterface.Screens.RewardSummaries
 {
