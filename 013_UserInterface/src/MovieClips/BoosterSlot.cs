@@ -126,7 +126,7 @@ namespace UserInterface.MovieClips
 
                 // The text is set even when the label is hidden, so it is current if the lock
                 // branch shows it.
-                boosterSlotAmount.Text = AbbreviationUtility.Abbreviate(Amount);
+                boosterSlotAmount.Label = AbbreviationUtility.Abbreviate(Amount);
 
                 // A zero count offers the add button.
                 if (!showAmount)
@@ -138,7 +138,7 @@ namespace UserInterface.MovieClips
                 {
                     // Without an unlock level, the label keeps the abbreviated count.
                     if (unlockLevel.HasValue)
-                        boosterSlotAmount.Text = LocalizationManager.GetInstance().FormatString("UI_BOOSTERS_UNLOCK_LEVEL_x", unlockLevel);
+                        boosterSlotAmount.Label = LocalizationManager.GetInstance().FormatString("UI_BOOSTERS_UNLOCK_LEVEL_x", unlockLevel);
 
                     boosterSlotAmount.Visible = true;
                     icon.Alpha = 0.5f;

@@ -37,7 +37,7 @@ namespace UserInterface.MovieClips
             // Clearing the queued value first stops an older queued score from overwriting this
             // one on the next frame.
             this.newScore = null;
-            textScore.Text = newScore;
+            textScore.Label = newScore;
         }
 
         public void ShowUpdateScoreAnimation(string newScore)
@@ -51,7 +51,7 @@ namespace UserInterface.MovieClips
             if (newScore is null)
                 return;
 
-            textScore.Text = newScore;
+            textScore.Label = newScore;
             newScore = null;
         }
     }

@@ -41,7 +41,7 @@ namespace UserInterface.MovieClips
 		private void RemoveThis(MovieClip movie)
 		{
 			this.Parent.RemoveChild(this);
-			textLabel.FindAllLocalisationText();
+			textLabel.RefreshText();
 		}
 
 		/// <summary>

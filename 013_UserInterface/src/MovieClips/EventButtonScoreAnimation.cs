@@ -38,7 +38,7 @@ namespace UserInterface.MovieClips
 			this.showRewards = showRewards;
 			this.scoreWithoutMultiplier = scoreWithoutMultiplier;
 
-			this.textScore.Text = "";
+			this.textScore.Label = "";
 
 			this.textScore.Visible = !showRewards;
 			this.render.Visible = showRewards;

@@ -25,7 +25,7 @@ namespace UserInterface.MovieClips
 
 		public HelperTooltip(string s, string buttonText = null, Action callback = null) : base()
 		{
-			this.Text = s;
+			this.Label = s;
 			this.Visible = false;
 			this.SetupButton(buttonText, callback);
 		}
@@ -65,7 +65,7 @@ namespace UserInterface.MovieClips
 
 			bg.ScaleX = 1;
 			
-			this.Text = s;
+			this.Label = s;
 			this.Visible = true ;
 			fadeTween = new TweenSequence();
 			// Pops from half size at 0.25 alpha to full size at 0.75 over 100; it never reaches

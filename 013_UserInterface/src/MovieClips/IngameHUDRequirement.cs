@@ -81,7 +81,7 @@ namespace UserInterface.MovieClips
 		void TileCollectionCondition_OnPropertyChanged(Component sender, string propertyName)
 		{
 			// Text is rebuilt from the condition on each property change.
-			textRequirement.Text = condition.ToString();
+			textRequirement.Label = condition.ToString();
 		}
 
 		public void SetAmount(int Amount)

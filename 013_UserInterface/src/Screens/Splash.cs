@@ -17,6 +17,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Logs;
 using static Ixtarex.Engine.World;
 using Ixtarex.CaptainPlanet;
 using Manhattan;
@@ -381,7 +382,7 @@ namespace UserInterface.Screens
             // has taken focus again in the view stack.
             base.OnFocusIn(actionArgs);
 
-            LogMessage("Splash OnFocusIn!");
+            Log.Info("Splash OnFocusIn!");
             // Buttons are placed again each time this screen comes back to focus, not only when it
             // is first added.
             UpdateButtonPosition();

@@ -60,7 +60,7 @@ namespace UserInterface.Screens.DegradingWinStreakEventScreen
                         // Tool quantity is multiplied by the bundle count, so 3 bundles of 2
                         // stripes give "_6s".
                         this.TemplateName +=
-                            $"_{toolReward.Quantity * reward.Quantity}{BoosterCodeOrder[toolReward.BoosterType]}";
+                            $"_{toolReward.Quantity * reward.Amount}{BoosterCodeOrder[toolReward.BoosterType]}";
                     }
                 }
             }

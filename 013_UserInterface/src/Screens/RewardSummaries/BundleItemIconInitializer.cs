@@ -49,15 +49,15 @@ namespace UserInterface.Screens.RewardSummaries
 			string text;
 			// Up to 1000 the number is shown as is. Above that it is grouped by the current
 			// culture, so 12345 shows as "12,345", and the text is scaled up.
-			if (reward.Quantity <= 1000)
-				text = reward.Quantity.ToString();
+			if (reward.Amount <= 1000)
+				text = reward.Amount.ToString();
 			else
 			{
 				const string DIGIT_GROUP = "{0:#,0}";
 				scale ??= 2.775f;
 				var scaleX = scale.Value;
 				amount.Scale(scaleX, scaleX);
-				text = String.Format(DIGIT_GROUP, reward.Quantity);
+				text = String.Format(DIGIT_GROUP, reward.Amount);
 			}
 
 			source.Text = text;

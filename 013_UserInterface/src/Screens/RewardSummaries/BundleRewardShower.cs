@@ -41,7 +41,7 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			// Items are sorted by descending quantity but keep their original index, so the slot
 			// follows the list position, not the rank.
-			var bundleItems = Rewards.Select((reward, index) => (reward, index)).OrderByDescending(x => x.reward.Quantity);
+			var bundleItems = Rewards.Select((reward, index) => (reward, index)).OrderByDescending(x => x.reward.Amount);
 			foreach (var (reward, index) in bundleItems)
 			{
 				Screen.bundleItemIcons[index].Init(Screen.bundleItems, index, reward);
