@@ -158,8 +158,8 @@ namespace UserInterface.Flyers
                         obj.SetRotation(Ixtarex.Engine.Angle.Lerp(rotation, toRotation, this.startPosition.gameObj.NormalizedZ));
                         obj.CameraOffset = this.startPosition.gameObj.CameraOffset;
 
-                        Matrix4f objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(obj);
-                        Vector3f objPosition = objMatrix.GetPosition();
+                        Matrix4 objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(obj);
+                        Vector3 objPosition = objMatrix.GetPosition();
 
                         // When an embedded animator is enabled, the position must go to the slave
                         // clip's transform instead of the VFX.
@@ -274,7 +274,7 @@ namespace UserInterface.Flyers
             {
                 Ixtarex.Engine.Angle angleDistance = this.startRotation;
 
-                obj.SetPosition(Vector2f.Lerp(FVectorHelper.To2D(this.startPosition.worldPosition), FVectorHelper.To2D(this.targetPosition.worldPosition), progress));
+                obj.SetPosition(Vector2.Lerp(FVectorHelper.To2D(this.startPosition.worldPosition), FVectorHelper.To2D(this.targetPosition.worldPosition), progress));
 
                 Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(angleDistance.RadianAngle90);
                 Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.targetPosition.gameObj.Rotation2DAsDegree);
@@ -291,8 +291,8 @@ namespace UserInterface.Flyers
                 obj.CameraOffset = this.startPosition.gameObj.CameraOffset;
             }
 
-            Matrix4f objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(obj);
-            Vector3f objPosition = objMatrix.GetPosition();
+            Matrix4 objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(obj);
+            Vector3 objPosition = objMatrix.GetPosition();
 
             if(this.vfx.SlaveObject.AsMovieClip.IsComponentEnabled<EmbeddedAnimatorComponent>())
             {
@@ -311,7 +311,7 @@ namespace UserInterface.Flyers
                 // a null check.
                 FlyerPosition partTarget = this.targetPosition.FindPartPosition(part.id);
 
-                p.SetPosition(Vector2f.Lerp(FVectorHelper.To2D(part.worldPosition), FVectorHelper.To2D(partTarget.worldPosition), progress));
+                p.SetPosition(Vector2.Lerp(FVectorHelper.To2D(part.worldPosition), FVectorHelper.To2D(partTarget.worldPosition), progress));
                 // Parts keep their own rotation here. Unlike Intro, no start-rotation offset is
                 // added.
                 p.SetRotation(part.gameObj.Rotation2D);

@@ -40,7 +40,7 @@ namespace UserInterface.Flyers
             this.startPosition = new FlyerPosition(this.pathObj);
             // Shifts pathObj by the start offset first. The shifted position then becomes the
             // start's world point.
-            this.pathObj.SetPosition(new Vector2f(this.pathObj.X + this.startPosition.offset.x, this.pathObj.Y + this.startPosition.offset.y));
+            this.pathObj.SetPosition(new Vector2(this.pathObj.X + this.startPosition.offset.x, this.pathObj.Y + this.startPosition.offset.y));
             this.startPosition.worldPosition = this.pathObj.Position2DAs3D;
             // This is derived from worldPosition, so it must be assigned after that line.
             this.startPosition.cameraPosition = UIManager.Current.PlayIxtarexCamera.WorldToScreenPoint(this.startPosition.worldPosition);

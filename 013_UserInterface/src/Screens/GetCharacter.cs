@@ -178,7 +178,7 @@ namespace UserInterface.Screens
 
         private void UpdateCharacterRenderPosition(object sender, EventArgs e)
         {
-            characterAnchor.Transform.Position = new Vector3f(Stage.StageWidth / 2f, Stage.StageHeight, 0f);
+            characterAnchor.Transform.Position = new Vector3(Stage.StageWidth / 2f, Stage.StageHeight, 0f);
         }
 
         private void ErodeKeychain()

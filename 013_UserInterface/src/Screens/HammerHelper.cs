@@ -279,7 +279,7 @@ namespace UserInterface.Screens
             hammerAnimator.OnHammerAppeared();
 
             RenderUtils.UpdatePosition(Stage, render, toRestore: false, toForce: false);
-            hammer.GameObject.Transform.Position = new Vector3f(x, y, hammer.GameObject.Transform.Position.Z);
+            hammer.GameObject.Transform.Position = new Vector3(x, y, hammer.GameObject.Transform.Position.Z);
             hammerAnimator.OverrideNextAnimation("Intro");        
         }
 

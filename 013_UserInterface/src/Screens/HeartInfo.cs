@@ -90,7 +90,7 @@ namespace UserInterface.Screens
                             if (materialcomponent.material != null)
                             {
                                 MaterialTintFadeActionComponent fadeComponent = new MaterialTintFadeActionComponent();
-                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3f(0.0f, 0.0f, 0.0f));
+                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3(0.0f, 0.0f, 0.0f));
                                 fadeComponent.SetCurveType(Easing.Type.Lineal);
                                 fadeObjects.Add(fadeComponent);
 

@@ -99,7 +99,7 @@ namespace UserInterface.Screens
                             if (materialcomponent.material != null)
                             {
                                 MaterialTintFadeActionComponent fadeComponent = new MaterialTintFadeActionComponent();
-                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3f(0.0f, 0.0f, 0.0f));
+                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3(0.0f, 0.0f, 0.0f));
                                 fadeComponent.SetCurveType(Easing.Type.Lineal);
                                 fadeObjects.Add(fadeComponent);
 
@@ -158,7 +158,7 @@ namespace UserInterface.Screens
             sprite.Spritesheet = "Textures/UI/GUI/icon_vida.png";
             // The icon is a 210 x 200 rectangle (420 / 2, 400 / 2) scaled by 0.5.
             sprite.Position = new Rectangle(0, 0, 420f / 2, 400f / 2);
-            sprite.Scale = new Vector2f(0.5f, 0.5f);
+            sprite.Scale = new Vector2(0.5f, 0.5f);
             heartReward.Icon = sprite;
 
             IMenu close = null;

@@ -79,7 +79,7 @@ namespace UserInterface.Screens
 
             logo = new Bitmap("Textures/UI/GUI/MAIN_MENU_PLAY/IP_LOGO/logo_planeta_h.pvr");
             logo.Position = new Rectangle(0, 0, bg.ScaleX, bg.ScaleY);
-            logo.Scale = new Vector2f(0.96f, 1.08f);
+            logo.Scale = new Vector2(0.96f, 1.08f);
             logo.IsCentered = false;
             GameObject.AddChild(logo);
 

@@ -35,8 +35,8 @@ using UserInterface.Components;
 using UserInterface.MainMenuCommands;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
+using gl_fx;
 
-using Event = Game.SocialEvents.ConcreteEvents.Event;
 
 namespace UserInterface.Screens
 {
@@ -669,7 +669,7 @@ namespace UserInterface.Screens
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Tap(Line3 touchRay)
+        private void Tap(Segment3 touchRay)
         {
         }
 

@@ -86,8 +86,8 @@ namespace UserInterface.Screens
 			if (merlinObject != null)
 			{
 				var localTransform = merlinObject.LocalTransform;
-				localTransform.LocalPosition = new Vec3(-770, 820, 0);
-				localTransform.LocalRotation = Quat.EulerRH(new Vec3(0, 20, -22) / 180 * Math.PI);
+				localTransform.LocalPosition = new Vector3(-770, 820, 0);
+				localTransform.LocalRotation = Quaternion.EulerRH(new Vector3(0, 20, -22) / 180 * Math.PI);
 				merlinObject.LocalTransform = localTransform;
 				merlinAnimationController.Play(CharactersAnimNames.DAILY_REWARD_TRIOS_anim, false, false, true);
 				merlinAnimationController.speedFactor = 1.5f;
