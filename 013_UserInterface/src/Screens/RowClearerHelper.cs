@@ -88,7 +88,7 @@ namespace UserInterface.Screens
 		/// </summary>
 		void Close()
 		{
-			Main.Instance.MenuStack.Pop();
+			MenuStack.Instance.Pop();
 		}
 		
 		private void OnLevelEnding(LevelEndSequence sequence)

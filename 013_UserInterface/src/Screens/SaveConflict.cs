@@ -196,7 +196,7 @@ namespace UserInterface.Screens
 		{
 			// if player is free to select the save data, start a transition, in order to give enough time to recreate all the others menus
 			if (fromSelectSaveDataMenu)
-				Main.TransitionManager.AddTransition(TransitionType.BLACK_FULLSCREEN_SNAPSHOT, Main.Instance.MenuStack.Count - 1);
+				Main.TransitionManager.AddTransition(TransitionType.BLACK_FULLSCREEN_SNAPSHOT, MenuStack.Instance.Count - 1);
 
 			// deserialize data string to playerSave data
 			PlayerSaveStorage.LoadDataFromCloud(iCloudData.ToString());
@@ -228,7 +228,7 @@ namespace UserInterface.Screens
 
 		void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-			Main.Instance.MenuStack.Pop();
+			MenuStack.Instance.Pop();
 		}
 
 		// go to player profile - the default a player is free to select the active profile
@@ -236,11 +236,11 @@ namespace UserInterface.Screens
 		{
 			// If the top menu has no "data" component, this screen is simply popped. Otherwise it
 			// is replaced by a profile menu set up from that data.
-			var firstMenu = Main.Instance.MenuStack.Peek();
+			var firstMenu = MenuStack.Instance.Peek();
 			var ds = firstMenu.GetComponent("data");
 
 			if (ds == null)
-				Main.Instance.MenuStack.Pop();
+				MenuStack.Instance.Pop();
 			else
 			{
 				var menu = (ProfileSelectMenu)Activator.CreateInstance(typeof(ProfileSelectMenu));
@@ -249,7 +249,7 @@ namespace UserInterface.Screens
 				// The transition is registered before the pop so that it covers the swap to the
 				// profile menu.
 				Main.TransitionManager.AddTransition(TransitionType.BLACK_FULLSCREEN_SNAPSHOT, 1);
-				Main.Instance.MenuStack.Pop(new ViewsStackActionArgs<Menu>(1), menu);
+				MenuStack.Instance.Pop(new ViewsStackActionArgs<Menu>(1), menu);
 			}
 		}
 		#endregion Lifecycle

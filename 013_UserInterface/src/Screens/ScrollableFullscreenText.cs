@@ -56,9 +56,9 @@ namespace UserInterface.Screens
 			SetFocus(this);
 			// The handlers are attached to the stage, so a drag anywhere on screen scrolls the
 			// text.
-			Main.Instance.Stage.TouchBegin += this.Stage_TouchBegin;
-			Main.Instance.Stage.TouchMove += this.Stage_TouchMove;
-			Main.Instance.Stage.TouchEnd += this.Stage_TouchEnd;
+			Stage.TouchBegin += this.Stage_TouchBegin;
+			Stage.TouchMove += this.Stage_TouchMove;
+			Stage.TouchEnd += this.Stage_TouchEnd;
 		}
 		
 		protected void Stage_TouchBegin(object sender, TouchEventArgs touchEvent)

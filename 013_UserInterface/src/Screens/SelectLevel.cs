@@ -250,7 +250,7 @@ namespace UserInterface.Screens
 			};
 
 			// The arcade game is requested first. The slide-out starts 0.25 s later.
-			Main.Instance.MenuStack.Push(message);
+			MenuStack.Instance.Push(message);
 
 			await Task.Delay(TimeSpan.FromSeconds(0.25));
 
@@ -295,7 +295,7 @@ namespace UserInterface.Screens
 						// Input is ignored while the menu slides out.
 						Main.Instance.IgnoreInput = true;
 						
-						Game.Main.Instance.MenuStack.Pop(transition);
+						MenuStack.Instance.Pop(transition);
 
 						HideTransitionPlay();
 					}
@@ -332,7 +332,7 @@ namespace UserInterface.Screens
 			finally
 			{
 				RemoveBtnFunction();
-				Main.Instance.MenuStack.Pop(new SlideMenuOut(true));
+				MenuStack.Instance.Pop(new SlideMenuOut(true));
 			}
 		}
 
