@@ -9,6 +9,7 @@ using Game.Inventories;
 using Game.Tracking;
 using Game.Tracking.DataClasses;
 using Ixtarex.Engine.UI.Flash.Text;
+using Game.Scripts.CharacterSkills;
 
 namespace UserInterface.Screens
 {
@@ -16,8 +17,6 @@ namespace UserInterface.Screens
     using Redirections;
     using UserInterface.Components;
     using UserInterface.MovieClips;
-    using UserInterface.Redirections.Ingame;
-    using UserInterface.Redirections.MainScreens;
     using Ixtarex.Engine.UI.Controls;
 
     /// <summary>

@@ -8,33 +8,24 @@ namespace UserInterface.Screens
     using Buttons;
 
     using Components;
-    using Components.Animator;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Animation;
-    using Engine.UI.Controls;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Animation;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Text;
 
     using Game.Characters.Animators;
-    using Game.CoreSystems;
     using Game.DataTables;
-    using Game.HeartSystem;
-    using Game.LevelDesign;
-    using Game.LevelDesign.Packages;
-    using Game.Rendering.Effects;
     using Game.Rewards;
-    using Game.Transactions;
     using Screens;
 
-    using Ui.Animation;
-    using Ui.Screens;
 
     using MovieClips;
+    using Game.Characters;
+    using Ixtarex.Engine.UI.Flash.Geom;
 
-    using UtilsHelpers;
 
     /// <summary>
     /// Life refill popup. On close it returns to the map or HUD and may queue the heart-lack reward
@@ -108,7 +99,7 @@ namespace UserInterface.Screens
                             if (materialcomponent.material != null)
                             {
                                 MaterialTintFadeActionComponent fadeComponent = new MaterialTintFadeActionComponent();
-                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3f(0.0f, 0.0f, 0.0f));
+                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3(0.0f, 0.0f, 0.0f));
                                 fadeComponent.SetCurveType(Easing.Type.Lineal);
                                 fadeObjects.Add(fadeComponent);
 
@@ -167,7 +158,7 @@ namespace UserInterface.Screens
             sprite.Spritesheet = "Textures/UI/GUI/icon_vida.png";
             // The icon is a 210 x 200 rectangle (420 / 2, 400 / 2) scaled by 0.5.
             sprite.Position = new Rectangle(0, 0, 420f / 2, 400f / 2);
-            sprite.Scale = new Vector2f(0.5f, 0.5f);
+            sprite.Scale = new Vector2(0.5f, 0.5f);
             heartReward.Icon = sprite;
 
             IMenu close = null;

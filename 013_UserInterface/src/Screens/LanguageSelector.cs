@@ -12,7 +12,6 @@ namespace UserInterface.Screens
     using Game.Online;
 
 #line 3083 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using Ixtarex.Customization;
 
 #line 3084 "..\..\..\stage_base\screens\LanguageSelector.fla"
     using Ixtarex.Engine;
@@ -30,10 +29,8 @@ namespace UserInterface.Screens
     using Ixtarex.Engine.UI.Flash.Text;
 
 #line 3089 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using Ixtarex.Templates.Screens;
 
 #line 3090 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using Localization;
 
 #line 3091 "..\..\..\stage_base\screens\LanguageSelector.fla"
     using System;
@@ -47,10 +44,8 @@ namespace UserInterface.Screens
     using Screens;
 
 #line 3095 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using StageLibrary;
 
 #line 3096 "..\..\..\stage_base\screens\LanguageSelector.fla"
-    using ILoc = Localization.LocalizationHelpers;
 
 #line 3383 "UI Code/LanguageSelector.as"
     using Ixtarex.Aspects;
@@ -133,8 +128,7 @@ namespace UserInterface.Screens
         }
 
         /// <summary>
-        /// Inside this class the simple name Localization resolves to this property, not to the
-        /// Localization namespace. The ILoc alias still reaches LocalizationHelpers.
+        /// Inside this class the simple name Localization resolves to this property.
         /// </summary>
         private GameLocalizationComponent Localization
         {

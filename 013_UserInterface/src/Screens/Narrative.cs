@@ -4,14 +4,9 @@ using System.IO;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Game.Components.CampaignMap.Locations;
-using Game.Components.Confirmations;
-using Game.Components.Daily;
-using Game.Components.Music;
 using Game.Components.Notifications;
 using Game.DataTables;
 using Game.Narrative;
-using Game.Services;
-using Game.Util;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
@@ -20,14 +15,14 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
-using Ixtarex.VSSFramework.Texts;
-using Ixtarex.VSSFramework.UI;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.Text;
 using EventArgs = System.EventArgs;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
+using Game.Components.CampaignMap;
+using Ixtarex.Engine.Notifications;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {

@@ -1,17 +1,15 @@
 using System;
 using Game.Characters.Animators;
 using Game.DataTables;
-using Game.Rendering;
 using Game.SocialEvents.ConcreteEvents;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.VSSFramework;
-using Ixtarex.VSSFramework.Flash;
 using UIR = Ixtarex.VSSFramework.UI;
 using UserInterface.Components;
 using UserInterface.MovieClips;
+using Ixtarex.Engine.UI.VFX;
 
 namespace UserInterface.Screens
 {
@@ -88,8 +86,8 @@ namespace UserInterface.Screens
 			if (merlinObject != null)
 			{
 				var localTransform = merlinObject.LocalTransform;
-				localTransform.LocalPosition = new Vec3(-770, 820, 0);
-				localTransform.LocalRotation = Quat.EulerRH(new Vec3(0, 20, -22) / 180 * Math.PI);
+				localTransform.LocalPosition = new Vector3(-770, 820, 0);
+				localTransform.LocalRotation = Quaternion.EulerRH(new Vector3(0, 20, -22) / 180 * Math.PI);
 				merlinObject.LocalTransform = localTransform;
 				merlinAnimationController.Play(CharactersAnimNames.DAILY_REWARD_TRIOS_anim, false, false, true);
 				merlinAnimationController.speedFactor = 1.5f;
