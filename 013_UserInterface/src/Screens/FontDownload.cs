@@ -87,7 +87,7 @@ namespace UserInterface.Screens
 			if(installation != null)
 			{
 				installation.UserInteraction += (senderInstall, eInstall) => { eInstall.Install = true; };
-				installation.Finished += OnFinished;
+				installation.OnFinished += OnFinished;
 				installation.Resume();
 				render.TouchEnabled = false;
 				iconLoading.Visible = true;
