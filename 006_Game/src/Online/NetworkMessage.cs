@@ -9,7 +9,8 @@ namespace Game.Online
     /// <summary>
     /// Base for every framed server message. Header fields are read-only to callers and are set
     /// together only through SetInternals; subclasses supply the payload read and write. A plain
-    /// NetworkMessage carries the text that WriteData gives it.
+    /// NetworkMessage carries the text that WriteData gives it, or its named parameters as one
+    /// JSON object.
     /// </summary>
     public class NetworkMessage : IDisposable
     {
