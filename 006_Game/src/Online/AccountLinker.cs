@@ -12,7 +12,7 @@ namespace Game.Online {
 	[Component ("Online/Account Linker", false)]
     public class AccountLinker : Component, IFastAccess {
         public override void OnStart() {
-            SocialManager.Instance.OnSnsLoginChecked += OnSnsLoginChecked;
+            SocialManager.Instance.OnSNSConnectionChecked += OnSnsLoginChecked;
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace Game.Online {
         /// checks.
         /// </summary>
         public override void OnStop() {
-            SocialManager.Instance.OnSnsLoginChecked -= OnSnsLoginChecked;
+            SocialManager.Instance.OnSNSConnectionChecked -= OnSnsLoginChecked;
         }
 
         public event Action<string> OnNewAccountLinked {
