@@ -56,14 +56,14 @@ namespace Game.SocialEvents.ConcreteEvents
             {
                 get
                 {
-                    var max = CollectionSagaMapEventInstance.Rewarding.Milestones.Max(x => x.Condition.Amount);
+                    var max = CollectionSagaMapEventInstance.Rewarding.Milestone.Max(x => x.RequiredTokens);
                     // The + 1 is needed because the range starts at 0. Without it the rounded-up
                     // top value would be left out.
                     return MathUtils.CeilToInt(max / 100f) + 1;
                 }
             }
             
-            private static int ClaimsCountCheatValuesCount => CollectionSagaMapEventInstance.Rewarding.Milestones.Count;
+            private static int ClaimsCountCheatValuesCount => CollectionSagaMapEventInstance.Rewarding.Milestone.Count;
         }
         
         public class BattlePassProgressEventCheats

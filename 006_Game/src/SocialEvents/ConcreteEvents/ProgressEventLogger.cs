@@ -49,8 +49,8 @@ namespace Game.SocialEvents.ConcreteEvents
         /// <summary>
         /// One entry per milestone threshold, in the order of the Milestones list.
         /// </summary>
-        private string ScoreMilestones => "Scores: " + ProgressEvent.Rewarding.Milestones.Select(x => x.Condition.Amount.ToString()).JoinWithComma();
-        private string Rewards => "Rewards: " + ProgressEvent.Rewarding.Milestones.Select(x => x.Rewards.ItemTypes.JoinWithComma()).JoinWithComma();
+        private string ScoreMilestones => "Scores: " + ProgressEvent.Rewarding.Milestone.Select(x => x.RequiredTokens.ToString()).JoinWithComma();
+        private string Rewards => "Rewards: " + ProgressEvent.Rewarding.Milestone.Select(x => x.Rewards.ItemTypes.JoinWithComma()).JoinWithComma();
         private string AllUnclaimedRewards => "All unclaimed rewards: " + ProgressEvent.Rewarding.AllUnclaimedMilestones.Select(x => x.Rewards.ItemTypes.JoinWithComma()).JoinWithComma();
     }
 }
