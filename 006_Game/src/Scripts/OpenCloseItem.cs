@@ -84,7 +84,7 @@ namespace Game.Scripts
                 if (ContainedTile == null)
                 {
                     var currentLevel = Find.First<Level>();
-                    foreach (var tile in currentLevel.GetTiles())
+                    foreach (var tile in currentLevel.AllTiles)
                     {
                         if (tile.GetComponent<Attachment>() == this)
                         {
@@ -163,7 +163,7 @@ namespace Game.Scripts
         /// </summary>
         public override void OnBeingShuffled(Tile to)
         {
-            int layer = this.Owner.Layer;
+            int layer = this.GameObject.Layer;
             if (layer == DrawingOrder.BOARD_FRONT_2 || layer == DrawingOrder.BOARD_FRONT_3)
             {
                 this.takenByShuffle = true;

@@ -6,6 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Commands;
 using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace UserInterface.Buttons
 {
@@ -50,7 +51,7 @@ namespace UserInterface.Buttons
         private void Stage_TouchMove(object sender, TouchEventArgs touchEvent)
         {
             // Moves of other touch points are ignored.
-            bool sameTouch = touchEvent.touchPointID == this.touchPointID;
+            bool sameTouch = touchEvent.TouchPointID == this.touchPointID;
             bool insideButton = this.hitTestPointEx(new Point(touchEvent.LocalX, touchEvent.LocalY));
 
             if(sameTouch && !insideButton)

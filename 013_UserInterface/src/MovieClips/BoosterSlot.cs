@@ -6,6 +6,8 @@ using UserInterface.Buttons;
 using UserInterface.Components;
 using Color = Ixtarex.Engine.Color;
 using Game;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
 
 namespace UserInterface.MovieClips
 {
@@ -24,6 +26,8 @@ namespace UserInterface.MovieClips
         public BoosterSlotAmount boosterSlotAmount;
         public MovieClip iconTick;
         public ButtonAdd btnAdd;
+        public MovieClip particleWhich;
+        public MovieClip advertisingIcon;
 
         /// <summary>
         /// NumBoosters marks an empty slot. It is drawn invisible and gets the disabled-button
@@ -122,7 +126,7 @@ namespace UserInterface.MovieClips
 
                 // The text is set even when the label is hidden, so it is current if the lock
                 // branch shows it.
-                boosterSlotAmount.Text = AbbreviationUtility.Abbreviate(Amount);
+                boosterSlotAmount.Label = AbbreviationUtility.Abbreviate(Amount);
 
                 // A zero count offers the add button.
                 if (!showAmount)
@@ -134,7 +138,7 @@ namespace UserInterface.MovieClips
                 {
                     // Without an unlock level, the label keeps the abbreviated count.
                     if (unlockLevel.HasValue)
-                        boosterSlotAmount.Text = LocalizationManager.GetInstance().FormatString("UI_BOOSTERS_UNLOCK_LEVEL_x", unlockLevel);
+                        boosterSlotAmount.Label = LocalizationManager.GetInstance().FormatString("UI_BOOSTERS_UNLOCK_LEVEL_x", unlockLevel);
 
                     boosterSlotAmount.Visible = true;
                     icon.Alpha = 0.5f;

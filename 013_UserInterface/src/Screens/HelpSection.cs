@@ -8,16 +8,15 @@ namespace UserInterface.Screens
     
     using Components;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Controls;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Text;
 
     using MovieClips;
+    using Ixtarex.Engine.UI.Flash.Geom;
 
-    using Ui.Screens;
 
     /// <summary>
     /// Help screen with a main list of topics from MainCategories; tapping a topic shows its
@@ -80,7 +79,7 @@ namespace UserInterface.Screens
 
             logo = new Bitmap("Textures/UI/GUI/MAIN_MENU_PLAY/IP_LOGO/logo_planeta_h.pvr");
             logo.Position = new Rectangle(0, 0, bg.ScaleX, bg.ScaleY);
-            logo.Scale = new Vector2f(0.96f, 1.08f);
+            logo.Scale = new Vector2(0.96f, 1.08f);
             logo.IsCentered = false;
             GameObject.AddChild(logo);
 
@@ -247,8 +246,8 @@ namespace UserInterface.Screens
                     borderItem.Position = borderSide;
                 }
                 
-                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_arrow").Visibility = Engine.UI.Flash.Visibility.Hidden;
-                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_x").Visibility = Engine.UI.Flash.Visibility.Visible;
+                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_arrow").Visibility = Ixtarex.Engine.UI.Flash.Visibility.Hidden;
+                scrollArea.GetChildByName<MovieClip>(SubItemPrefix + part).GetChildByName("text_x").Visibility = Ixtarex.Engine.UI.Flash.Visibility.Visible;
 
                 OnResize(null, null);
             }

@@ -1,6 +1,4 @@
 using Game;
-using Game.Analytic;
-using Game.Config;
 using Game.DataTables;
 using Game.Leaderboard;
 using Game.SocialEvents;
@@ -16,7 +14,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Templates;
-using Manhattan.Core.Platform;
 using TimeSpan = System.TimeSpan;
 using Game.SocialEvents.Rewarding;
 
@@ -53,7 +50,7 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
-            bg.SetScreenSize(stage.stageWidth, stage.stageHeight);
+            bg.SetScreenSize(stage.StageWidth, stage.StageHeight);
             HideButtons();
             ShowHeaderIcons(false);
             fadeObjects = new List<GameObject>();
@@ -128,7 +125,7 @@ namespace UserInterface.Screens
             {
                 return;
             }
-            bg.SetScreenSize(stage.stageWidth, stage.stageHeight);
+            bg.SetScreenSize(stage.StageWidth, stage.StageHeight);
         }
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)

@@ -7,30 +7,15 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Utils;
 using Game;
-using Game.Currencies;
-using Game.Debugging;
-using Game.Feedback;
-using Game.GUI;
 using Game.Levels;
-using Game.MovieClips;
 using Game.Rewards;
 using Game.Scripts;
-using Game.Shared;
 using Game.Utils;
 using Game.Utils.Transitioning;
-using GameScripts.Analytics;
-using GameScripts.Loaders.MovieClipLoader;
-using GameScripts.View;
-using GameScripts.Views;
-using GameScripts.Views.Characters;
-using GameScripts.Wizard;
-using UnityEngine;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.Views;
 using SoundManager = Base.Sound.GameSoundManager;
 using System.Linq;
 using Game.DataTables;
@@ -310,7 +295,7 @@ namespace UserInterface.Screens
 
         void OnStartAnimationComplete()
         {
-            if (tweenCancellationToken.IsCancellationRequested) return;
+            if (tweenCancellationToken.HasBeenInvoked) return;
 
             batchTransition = false;
             DisableSkipRewardAnimation = false;
@@ -400,10 +385,10 @@ namespace UserInterface.Screens
         public void SkipRewardAnimation()
         {
             if (!IsAnimationSkippable) return;
-            if (tweenCancellationToken.IsCancellationRequested) return;
+            if (tweenCancellationToken.HasBeenInvoked) return;
             if (startAnimationTweenList == null) return;
 
-            tweenCancellationToken.RequestCancellation();
+            tweenCancellationToken.Invoke();
             
             OnStartAnimationComplete();
             
@@ -451,7 +436,7 @@ namespace UserInterface.Screens
 
         void OnTouchBegin(object s = null, TouchEventArgs touchEvent = null)
         {
-            if(tweenCancellationToken.IsCancellationRequested) return;
+            if(tweenCancellationToken.HasBeenInvoked) return;
 
             RewardMcs.ForEach(reward => { if(reward.autoFly) reward.AbortAutoFly(); });
             

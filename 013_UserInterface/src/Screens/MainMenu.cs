@@ -1,21 +1,11 @@
 using Ixtarex.Aspects;
-using Ixtarex.CaptainPlanet.Promotion;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Exceptions;
-using Ixtarex.Engine.Managers;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Components;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Display.Sprites;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.TaskPipe;
-using Ixtarex.Templates.Assets.Styles.Controls;
 using Game;
-using Game.Agreements;
-using Game.Audio;
-using Game.Commands;
 using Game.Components;
 using Game.Components.CampaignMap;
 using Game.Components.CampaignMap.Locations;
@@ -27,13 +17,11 @@ using static Game.Online.EasyOnlineComponent;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Offers;
 using Game.Scripts.Quests;
 using Game.SideProgress.BattlePass;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
 using Game.Tracking;
-using Game.Utilities;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
@@ -47,10 +35,8 @@ using UserInterface.Components;
 using UserInterface.MainMenuCommands;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
-using UserInterface.Redirections.LevelSelectScreenRedirections;
-using UserInterface.UserInterface;
+using gl_fx;
 
-using Event = Game.SocialEvents.ConcreteEvents.Event;
 
 namespace UserInterface.Screens
 {
@@ -683,7 +669,7 @@ namespace UserInterface.Screens
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Tap(Line3 touchRay)
+        private void Tap(Segment3 touchRay)
         {
         }
 

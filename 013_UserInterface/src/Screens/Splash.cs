@@ -2,36 +2,25 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Game.Components;
-using Game.Configuration;
 using Game.Levels;
 using Game.Narrative;
 using Game.Online;
-using Game.Price;
 using Game.SaveData;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.SocialEvents;
 using Ixtarex;
 using Ixtarex.Engine;
-using Ixtarex.Engine.AdEngineComponents;
-using Ixtarex.Engine.AlertsComponents;
-using Ixtarex.Engine.BillingSystemComponents;
-using Ixtarex.Engine.BillingSystemComponents.DataProviders;
-using Ixtarex.Engine.Diagnostics;
-using Ixtarex.Engine.IOS;
-using Ixtarex.Engine.Thread;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Logs;
 using static Ixtarex.Engine.World;
 using Ixtarex.CaptainPlanet;
-using Ixtarex.VSSFramework;
 using Manhattan;
-using Manhattan.Engine;
-using Manhattan.Engine.GameConfig;
 using Newtonsoft.Json;
 using UserInterface.Buttons;
 using UserInterface.Components;
@@ -393,7 +382,7 @@ namespace UserInterface.Screens
             // has taken focus again in the view stack.
             base.OnFocusIn(actionArgs);
 
-            LogMessage("Splash OnFocusIn!");
+            Log.Info("Splash OnFocusIn!");
             // Buttons are placed again each time this screen comes back to focus, not only when it
             // is first added.
             UpdateButtonPosition();

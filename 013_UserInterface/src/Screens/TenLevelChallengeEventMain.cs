@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
 using System.Reactive.Linq;
-using Game.Audio;
 using Game.Collections;
 using Game.Components;
 using Game.Components.CampaignMap;
-using Game.Components.Settings;
-using Game.I18nExtension;
 using Game.Levels;
 using Game.Scripts.TenLevelChallengePianoFeature;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent;
@@ -20,16 +17,14 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Game.Rewards;
 using Game.SocialEvents;
 using System.Collections.Generic;
-using Game.Extensions.Rx;
 using Ixtarex.Engine.UI.Flash;
 using UserInterface.Components;
-using UserInterface.Display;
 using UserInterface.MainMenuCommands;
-using UserInterface.Managers;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
 using CancelEventArgs = Ixtarex.Engine.UI.Flash.Display.CancelEventArgs;
 using static Game.Audio.MusicManager;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace UserInterface.Screens
 {
@@ -295,7 +290,7 @@ namespace UserInterface.Screens
 
                     textfield.SetTextFormat(new TextFormat
                     {
-                        bold = true,
+                        Bold = true,
                         color = chestSize.HasFlag(ChestSize.Big) ? 
                             0xC4A501 : chestSize.HasFlag(ChestSize.Medium) ? 
                                 0x0373b8 : 0x800000,

@@ -3,6 +3,7 @@ using System.Linq;
 using Game.Scripts;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Characters.Animators
 {
@@ -28,7 +29,7 @@ namespace Game.Characters.Animators
 		/// </summary>
 		protected override void OnSkillClusterActivated_Base(Cluster cluster)
 		{
-			cluster.TilesAffected.ForAll(tile =>
+			cluster.TilesInCluster.ForEach(tile =>
 			{
 				if (tile.State.FreezeCountdown > 0)
 				{
@@ -60,7 +61,7 @@ namespace Game.Characters.Animators
 			this.vfxGameObject = vfxGameObject;
 			var sleigh = vfxGameObject.Find("Sleigh");
 			sleigh.ParticleSystem.Stop();
-			this.TargetNode = sleigh.Child("Target");
+			this.TargetNode = sleigh.GetChild("Target");
 			// Waits FlyDuration + 1 so the flyers have arrived before holes are dug for every
 			// queued tile. The list is then cleared, so the next skill starts with an empty queue.
 			this.TargetNode.Begin<WaitMethod>(FlyDuration + 1, beh =>

@@ -16,7 +16,7 @@ namespace Game.Characters.Animators
         {
             base.OnSkillClusterActivated(cluster);
 
-            foreach (Tile tile in cluster.TilesAffected)
+            foreach (Tile tile in cluster.TilesInCluster)
             {
                 GameObject bomb = this.GameObject.Parent.Level.CreateUI("JaponeseBomb", this.GameObject.Scene);
                 Vector3 source = this.GameObject.WorldPosition;
@@ -45,8 +45,8 @@ namespace Game.Characters.Animators
                     () => bomb.WorldRotation.z,
                     _dest => bomb.WorldRotation = new Quaternion(0f, 0f, _dest, 1f),
                     Params.Linear
-                        .Value(bomb.WorldRotation.z)
-                        .Value(bomb.WorldRotation.z + 1.5f)), tween);
+                        .Value(bomb.WorldRotation.Z)
+                        .Value(bomb.WorldRotation.Z + 1.5f)), tween);
 
                 ParticleSystem ps = bomb.Find("Character").ParticleSystem;
                 ps.Start();

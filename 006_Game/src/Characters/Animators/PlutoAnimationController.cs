@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixtarex.Engine;
 using Params = Game.Helpers.TweenParams;
 
@@ -20,10 +21,10 @@ namespace Game.Characters.Animators
             TriggerAnimationEvent(cluster.Column + "_" + cluster.Row);
 
             // Every magnetizer aims at the last affected tile.
-            var target = cluster.TilesAffected[cluster.TilesAffected.Count - 1].State.TileRoot.WorldPosition;
+            var target = cluster.TilesInCluster.Last().State.TileRoot.WorldPosition;
             // Unit vector from the target toward the origin.
             var up = (new Vector3(0, 0, 0) - target).normalized;
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 // Example: a distance of 2 with up.z of -1 shifts z by 2 * (-1 * 150) = -300.
                 var targetPlanetWP = target + new Vector3(0, 0, tile.StateAwareDistanceToEpicenter * (up.z * 150));
@@ -38,7 +39,7 @@ namespace Game.Characters.Animators
                     {
                         GameObject obj = this.GameObject.Instantiate(GameObject.Magnetizer);
                         obj.WorldPosition = targetPlanetWP - up * 153 * (1 - i % 2) - up * (i / 2) * 150;
-                        obj.IsActive = true;
+                        obj.Enabled = true;
                         obj.Tween(new Binding<Vector3>(() => obj.WorldPosition, value => obj.WorldPosition = value,
                             () => Params.Point3.Point(obj.WorldPosition).Point(targetPlanetWP).Time(1)));
                         // Even-numbered magnetizers tilt by 35 and odd ones by 42.5. The tilt
@@ -68,7 +69,7 @@ namespace Game.Characters.Animators
                         // The reverse of the rows 0 and 3 branch: i = 1 sits 153 back along up and
                         // i = 2 sits 150 back.
                         obj.WorldPosition = targetPlanetWP - up * 153 * (i % 2) - up * (i / 2) * 150;
-                        obj.IsActive = true;
+                        obj.Enabled = true;
                         obj.Tween(new Binding<Vector3>(() => obj.WorldPosition, value => obj.WorldPosition = value,
                              () => Params.Point3.Point(obj.WorldPosition).Point(targetPlanetWP).Time(1)));
                         float angle = (i % 2 == 0) ? 35f : 42.5f;
