@@ -78,7 +78,7 @@ namespace Game.Scripts.Stages
         [EnabledIf("IsFollowingTileWithTag")]
         public string TargetTag
         {
-            private get;
+            get;
             set;
         }
 
@@ -175,6 +175,21 @@ namespace Game.Scripts.Stages
 
         public void FollowingStageFulfilled()
         {
+        }
+
+        /// <summary>
+        /// Activates or deactivates every child of the stage's game object, leaving those in
+        /// <paramref name="unchanged"/> as they are.
+        /// </summary>
+        public void SetAllChildrenActive(bool active, ICollection<GameObject> unchanged = null)
+        {
+            foreach (var child in GameObject.Children)
+            {
+                if (unchanged == null || !unchanged.Contains(child))
+                {
+                    child.SetActive(active);
+                }
+            }
         }
 
         private void AddStageCondition(StageCondition condition)

@@ -294,13 +294,13 @@ namespace Game.Scripts.Stages
                     SetStage(targetStage, onComplete);
 
                     if (snapToTarget)
-                        SearchAndFollowTile(targetStage.TagToFollow, onComplete);
+                        SearchAndFollowTile(targetStage.TargetTag, onComplete);
 
                     cameraMovementSpeed = 12;
                 }
                 else
                 {
-                    SearchAndFollowTile(targetStage.TagToFollow, onComplete);
+                    SearchAndFollowTile(targetStage.TargetTag, onComplete);
                 }
 
                 yield return null;
@@ -332,7 +332,7 @@ namespace Game.Scripts.Stages
                     newStage.GameObject.WorldPosition = lastStage.GameObject.WorldPosition + lastStage.transform.right * (lastStage.StageSize.x / 2 + 1);
 
                 newStage.StageSize = new Vector2(3, 1);
-                newStage.DisableAllChildren();
+                newStage.SetAllChildrenActive(false);
 
                 currentStage.SetAllChildrenActive(false);
 

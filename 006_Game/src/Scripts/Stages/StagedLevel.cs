@@ -73,7 +73,7 @@ namespace Game.Scripts.Stages
 
             stageClearer = GameObject.GetComponent<StageClearer>();
 
-            camera = GameObject.GetComponentInParentRecursive<StagedCamera>();
+            camera = GameObject.GetComponentInParent<StagedCamera>();
 
             stages = new List<Stage>();
             showcaseStages = new List<Stage>();
@@ -87,9 +87,9 @@ namespace Game.Scripts.Stages
                 camera.enabled = false;
             }
 
-            // Hides every stage's children once DeferredAction.OnStarted fires. The handler is
+            // Hides every stage's children once the level requirements are hidden. The handler is
             // removed in OnDestroy, and removed right away when there is no showcase.
-            DeferredAction.OnStarted += OnLevelRequirementsHidden;
+            eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
 
             if (stages.Count > 0)
             {
@@ -97,13 +97,13 @@ namespace Game.Scripts.Stages
                 {
                     showcaseStages[0].EnableUniqueCamera();
                     showcaseStages[0].UpdateProjection();
-                    ShowcaseLevel(onStarted.Complete);
+                    ShowcaseLevel(onStarted.Invoke);
                 }
                 else
                 {
-                    DeferredAction.OnStarted -= OnLevelRequirementsHidden;
+                    eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
                     camera.MoveCameraToStage(stages[currentStageIndex],
-                        onComplete: onStarted.Complete);
+                        onComplete: onStarted.Invoke);
                     // The indices are now equal, so SetStage returns at once; the camera move is
                     // started by the call above.
                     previousStageIndex = currentStageIndex;
@@ -122,7 +122,10 @@ namespace Game.Scripts.Stages
 
         protected override void OnDestroy()
         {
-            DeferredAction.OnStarted -= OnLevelRequirementsHidden;
+            if (eventManager != null)
+            {
+                eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
+            }
 
             base.OnDestroy();
         }
