@@ -74,6 +74,14 @@ namespace Game.Scripts.Destructible
 
         protected abstract void RefreshItem();
 
+        /// <summary>
+        /// Whether hits lower the item's health; an indestructible item starts and stays at 0.
+        /// </summary>
+        protected virtual bool IsDestructible()
+        {
+            return true;
+        }
+
         protected override void OnCreate()
         {
             Log.Assert(GameObject != null, "Destructible item has no game object");

@@ -72,6 +72,11 @@ namespace Game.Scripts.Spawning
         public event Action OnTilesInsideChanged;
 
         /// <summary>
+        /// Raised when a tile inside the point moves.
+        /// </summary>
+        public event Action<Tile> OnTilePositionUpdated;
+
+        /// <summary>
         /// Inactive until started; Active while it waits for tiles; TileEntered once a tile is
         /// inside it.
         /// </summary>
@@ -282,7 +287,7 @@ namespace Game.Scripts.Spawning
             // Move events from tiles that have already been removed are not forwarded.
             if (TilesInside.Contains(tile))
             {
-                OnTilePositionUpdated(tile);
+                OnTilePositionUpdated?.Invoke(tile);
             }
         }
 
