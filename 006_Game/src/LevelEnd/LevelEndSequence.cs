@@ -229,7 +229,7 @@ namespace Game.LevelEnd
         private void OnBombExploded(object sender, EventArgs args)
         {
             // Refreshes the tap logic after a bomb changes the board.
-            tapLogic.Update();
+            tapLogic.OnUpdate();
         }
 
         private void PresentExtraMoveGoldAmount(QuantifiedReward reward)

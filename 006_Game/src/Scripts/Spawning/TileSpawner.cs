@@ -43,6 +43,16 @@ namespace Game.Scripts.Spawning
         }
         
         /// <summary>
+        /// The level's tiles on the current stage inside its safe area, handed over by the level.
+        /// </summary>
+        public List<Tile> TilesOnStageInSafeArea { private get; set; }
+
+        /// <summary>
+        /// Called with each tile the spawner creates, so the level can take it in.
+        /// </summary>
+        public Action<Tile> OnTileCreated { private get; set; }
+
+        /// <summary>
         /// The currently active spawning points.
         /// </summary>
         public IEnumerable<SpawningPoint> ActiveSpawningPoints { get; private set; }
