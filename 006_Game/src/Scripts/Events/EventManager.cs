@@ -128,6 +128,7 @@ namespace Game.Scripts.Events
 		{
 			public Time FlyTime { set; get; }
 		}
+
         /// <summary>
         /// The game's event hub: the one created last, until it is destroyed (then null).
         /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
-using Game.SceneSpecifics.EventSpecifics.SagaMap;
 using System.Reactive;
 using Game.DataTables;
 using Game.Scripts.Events;
@@ -56,7 +55,7 @@ namespace Game.Scripts.Spawning
         /// </summary>
         public override void OnStart()
         {
-            (gameLogic, level) = GameObject.GetComponentInParentRecursive<GameLogic, Level>();
+            (gameLogic, level) = (GameObject.GetComponentInParent<GameLogic>(), GameObject.GetComponentInParent<Level>());
             collectionSagaMapEvent = GameObject.GetComponent<CollectionSagaMapEvent>();
             collectionEvent = GameObject.GetComponent<CollectionEvent>();
 

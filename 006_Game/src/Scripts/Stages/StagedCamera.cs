@@ -431,7 +431,7 @@ namespace Game.Scripts.Stages
             IEnumerator SearchAndFollow()
             {
                 var tileToFollow = GameObject
-                    .GetComponentInParentRecursive<Level>()
+                    .GetComponentInParent<Level>()
                     .FindTileWithTag(tileTag);
                 
                 if(!tileToFollow)
