@@ -304,7 +304,7 @@ namespace Game.BoardEffects
             }
 
             // Effectors added while the component is inactive are dropped, not queued.
-            if (!IsActive)
+            if (!Active)
             {
                 Ixtarex.Logs.Log.LogWarning("TileMovementEffect is not active - AddExplosionEffector skipped");
                 return;
@@ -321,19 +321,19 @@ namespace Game.BoardEffects
             {
                 // After a tile's delay runs out, it gets a fresh impulse every frame, not a single
                 // one.
-                List<Tile> tilesWithoutDelay = effector.AffectedTilesAndDelays.Where(pair => pair.Value <= 0).Select(pair => pair.Key).Where(tile => tile.Alive).ToList();
+                List<Tile> tilesWithoutDelay = effector.AffectedTilesAndDelays.Where(pair => pair.Value <= 0).Select(pair => pair.Key).Where(tile => !tile.Destroyed).ToList();
                 foreach (Tile tile in tilesWithoutDelay)
                 {
                     // Note that if the collected cluster got destroyed for whatever reason
                     // (e.g. its elemental powerup exloded), then the effector's position (and in turn, force)
                     // will not be updated further, however, the cluster will continue to propagate with the last applied
                     // force it had before destruction.
-                    if (tile.Alive)
+                    if (!tile.Destroyed)
                     {
                         float force = GetTileEffectorForce(tile, effector);
                         // The direction points from the effector's position, captured at
                         // construction, to the tile.
-                        tile.ApplyImpulse(force, (tile.transform.WorldPosition - effector.EffectorWorldPosition).ToNormalized());
+                        tile.ApplyImpulse(force, Vector3.Normalize(tile.transform.WorldPosition - effector.EffectorWorldPosition));
                     }
                 }
 
@@ -364,7 +364,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         private float GetDistanceOf(Tile tile, ForceEffector effector)
         {
-            return (tile.transform.WorldPosition - effector.EffectorWorldPosition).Length();
+            return (tile.transform.WorldPosition - effector.EffectorWorldPosition).Length;
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace Game.BoardEffects
 
             // The curve is sampled at distance in cells times DistanceDelay: 3 cells with 0.1
             // samples at 0.3.
-            float force = EffectCurve.Sample(distanceInCells * DistanceDelay);
+            float force = EffectCurve.Calculate(distanceInCells * DistanceDelay);
 
             return force * effector.ForceMultiplier;
         }

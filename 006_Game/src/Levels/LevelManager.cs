@@ -147,7 +147,7 @@ namespace Game.Levels
         {
             UpdatePostProgressLevels(reset);
             if(reset)
-                TutorialManager.CompleteTutorial("EndlessEarnCoins");
+                TutorialManager.SetTutorialFinished("EndlessEarnCoins");
             var missingTutorialProgress = GetMissingProgressLevel(TutorialType.Tutorial10003, TutorialType.Tutorial100003);
             if (missingTutorialProgress < 0)
                 return;
@@ -170,7 +170,7 @@ namespace Game.Levels
             var initialLevelLineCurrentLevel = levelLines[LevelType.Main].CurrentLevel;
             if ((initialLevelLineCurrentLevel == PlayerSave.MainLevelsCompleted + 1)
                 && !( arg.ExitType == ExitType.Restart || arg.ExitType == ExitType.Next))
-                levelLines.Values.Where(x => x.Type != LevelType.MainMenu).ForEach(x => x.ResetBooster());
+                levelLines.Values.Where(x => x.LevelType != LevelType.MainMenu).ForEach(x => x.ResetBooster());
         }
 
         private void UpdateLevels()

@@ -36,7 +36,7 @@ namespace Game.Scripts
 
         protected override void OnCreate()
         {
-            animator.Animator.OnAnimationEvent += AnimatorEventHandler;
+            animator.Animator.EventHandlers += AnimatorEventHandler;
         }
 
         private void TakePhoto(Action<string> onCollectionAnimationComplete)
@@ -74,7 +74,7 @@ namespace Game.Scripts
 
                     Find.First<EventManager>().FireAddTileToGameWorld(mugShotName);
 
-                    Tile mugShotTile = (Tile)GameObject.FindChildrenByName(mugShotName).GetComponent(typeof(Tile));
+                    Tile mugShotTile = (Tile)GameObject.Find(mugShotName, true).GetComponent(typeof(Tile));
 
                     Action<Tile, int> onTileAdd = null;
 

@@ -4,22 +4,15 @@ using Ixtarex.Util;
 
 namespace UserInterface.Screens
 {
-	using Engine.UI;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Manhattan;
 
 	using Game;
-	using Game.ServerRequest.Request;
-	using Game.ServerDatas.Enums;
-	using Game.ServerDatas.ObjectProxy;
 	using Game.SocialEvents.ConcreteEvents;
-	using Game.SocialEvents.Enums;
-	using Game.SocialEvents.Managers;
-	using Game.Audio;
-	using Game.GameStandalones;
 
 	using UserInterface.Components;
 	using MovieClips;
@@ -31,17 +24,17 @@ namespace UserInterface.Screens
 		#region Movieclips
 
 		public TemplateBg bg;
-		public Engine.UI.Flash.Text.Textfield textTitle;
-		public Engine.UI.Flash.Text.Textfield textDesc;
+		public Ixtarex.Engine.UI.Flash.Text.Textfield textTitle;
+		public Ixtarex.Engine.UI.Flash.Text.Textfield textDesc;
 		public UITimer timer;
 		public UIButton btnPlay;
 		public UIButton btnClose;
 
-		public Engine.UI.Flash.Display.MovieClip scrollArea;
-		public Engine.UI.Flash.Display.MovieClip topMask;
-		public Engine.UI.Flash.Display.MovieClip topGradient;
-		public Engine.UI.Flash.Display.MovieClip bottomMask;
-		public Engine.UI.Flash.Display.MovieClip bottomGradient;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip scrollArea;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip topMask;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip topGradient;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip bottomMask;
+		public Ixtarex.Engine.UI.Flash.Display.MovieClip bottomGradient;
 
 		#endregion
 
@@ -124,7 +117,7 @@ namespace UserInterface.Screens
 		/// Forwards to the global screen manager on every read, so it follows whatever that handler
 		/// is at the time, not the value at construction.
 		/// </summary>
-		public override Engine.UI.Flash.Display.InteractiveObject BackKeyHandler => Global.UIScreenManager.BackKeyHandler;
+		public override Ixtarex.Engine.UI.Flash.Display.InteractiveObject BackKeyHandler => Global.UIScreenManager.BackKeyHandler;
 
 		#endregion
 

@@ -2,20 +2,14 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using UserInterface.Audio;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.PopUps;
 using UserInterface.Redirections;
 using Game;
 using Game.Components;
-using Game.Components.Monetization.OutOfLife;
-using Game.Databases;
 using Game.DataTables;
 using Game.SideProgress.BattlePass;
-using Game.SideProgress.Event;
 using Game.Scripts.Events;
-using Game.Scripts.Events.Event_Day12;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -165,7 +159,7 @@ namespace UserInterface.Screens
             Game.MainMenu.EpicBossIntroPopUpProcessor.Init();
             // When offline, the UI update waits until the status handler sees Connected. That
             // handler unsubscribes itself, so it runs at most once.
-            if (easyOnline.ConnectionStatus != Game.Online.EasyOnlineComponent.EConnectionStatus.Connected)
+            if (easyOnline.ConnectionStatus != Game.Online.EasyOnlineComponent.EConnectionStatus.ONLINE)
             {
                 easyOnline.OnConnectionStatusChanged += EasyOnline_OnConnectionStatusChanged;
             }
@@ -223,7 +217,7 @@ namespace UserInterface.Screens
         void EasyOnline_OnConnectionStatusChanged(Game.Online.EasyOnlineComponent.EConnectionStatus obj)
         {
             // The event argument is ignored; the status is read again from the component.
-            if (easyOnline.ConnectionStatus == Game.Online.EasyOnlineComponent.EConnectionStatus.Connected) {
+            if (easyOnline.ConnectionStatus == Game.Online.EasyOnlineComponent.EConnectionStatus.ONLINE) {
                 easyOnline.OnConnectionStatusChanged -= EasyOnline_OnConnectionStatusChanged;
 
                 UpdateUI(map);

@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.Popups.OpenChest;
 using UserInterface.Redirections;
 using static UserInterface.Tutorial;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
@@ -46,7 +45,7 @@ namespace UserInterface.Screens
 
                 Game.DataTables.CharacterData characterData = StoryHelper.GetCharacterDataForStory(currentStory);
                 
-                var rewardPoolDatas = GameInstance.GameDataManager.RewardPoolDataTable.Entries.Where(rewardPoolData => rewardPoolData.ExclusiveChars.Length == 1 && rewardPoolData.ExclusiveChars[0] == characterData.CharacterId).ToArray();
+                var rewardPoolDatas = GameInstance.GameDataManager.RewardPoolDataTable.Entries.Where(rewardPoolData => rewardPoolData.ExclusiveChars.Length == 1 && rewardPoolData.ExclusiveChars[0] == characterData.Id).ToArray();
                 System.Diagnostics.Debug.Assert(rewardPoolDatas.Length > 0, "Reward Pool Datatable should contain at least one entry for each character, otherwise we won`t be able to show any rewards for this character");
                 
                 StoryProxy.Story mainStory = GameInstance.StoryManager.CurrentMainStoryFromCollection();
@@ -56,7 +55,7 @@ namespace UserInterface.Screens
                     return RedirectionStatus.DONT_DISPLAY;
                 }
 
-                var campaignData = GameInstance.GameDataManager.CampaignDataTable.Entries.FirstOrDefault(entry => entry.CharacterID == characterData.CharacterId);
+                var campaignData = GameInstance.GameDataManager.CampaignDataTable.Entries.FirstOrDefault(entry => entry.CharacterID == characterData.Id);
 
                 if (campaignData is null)
                 {
@@ -86,8 +85,8 @@ namespace UserInterface.Screens
                 }
 
                 PhotoWallLocationData photoWallLocationData = currentStory.IsTLE
-                    ? GameInstance.GameDataManager.PhotoWallTleData.GetLocationData(characterData.CharacterId)
-                    : GameInstance.GameDataManager.PhotoWallData.GetLocationData(characterData.CharacterId);
+                    ? GameInstance.GameDataManager.PhotoWallTleData.GetLocationData(characterData.Id)
+                    : GameInstance.GameDataManager.PhotoWallData.GetLocationData(characterData.Id);
                 
                 bool isMainStory = StoryHelper.IsStoryMainOrHasMainMissions(currentStory);
                 bool isStoryVideoWatcherLimitReached = isMainStory && GameInstance.CurrentStoryVideoRewardsManager?.IsWatcherLimitReached == true;
@@ -414,7 +413,7 @@ namespace UserInterface.Screens
             
             Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.GetLocationByPoiIndex(nextPoiIndex);
             Game.DataTables.CampaignDataTable.PoiData narrativePoiData = GameInstance.GameDataManager.GetPOIByPoiIndex(nextPoiIndex);
-            Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(narrativePoiData.NarrativeId);
+            Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(narrativePoiData.Narrative);
             
             if (narrativeMode.IsModeAlreadyWatched == false && narrativeMode.CharacterData.CharacterId != GameInstance.CampaignManager.CurrentCharacter.Id)
             {
@@ -425,11 +424,11 @@ namespace UserInterface.Screens
             bool hasNarrative = narrativeManager.HasNarrative(GameInstance.PlayerProfile.CurrentStory);
             Game.DataTables.CampaignDataTable.LocationData currentLocation = GameInstance.CampaignManager.CurrentLocation;
 
-            if (currentLocation.LocationId == GameInstance.CampaignManager.CurrentLocationId)
+            if (currentLocation.Id == GameInstance.CampaignManager.CurrentLocationId)
             {
                 int mostAdvancedPoiIndex = GameInstance.Player.GetMostAdvancedPoiIndex();
 
-                if (currentLocation.LocationId == GameInstance.GameDataManager.GetLocationByPoiIndex(GameInstance.GameDataManager.POIDataById[mostAdvancedPoiIndex].POIId).LocationId)
+                if (currentLocation.Id == GameInstance.GameDataManager.GetLocationByPoiIndex(GameInstance.GameDataManager.POIDataById[mostAdvancedPoiIndex].POIId).LocationId)
                 {
                     int currentCharacterPoiIndex = GameInstance.GameDataManager.CampaignDataTable.CharacterPoiIndexById(GameInstance.CampaignManager.nextCharacter.Id);
 
@@ -437,7 +436,7 @@ namespace UserInterface.Screens
                     {
                         nextPoiIndex = GameInstance.Player.GetMostAdvancedPoiIndex() + 1;
                         Game.DataTables.CampaignDataTable.PoiData enigmaPoiData = GameInstance.GameDataManager.GetPOIByPoiIndex(nextPoiIndex);
-                        Game.Narrative.NarrativeMode enigmaNarrativeMode = narrativeManager.GetNarrativeMode(enigmaPoiData.NarrativeId);
+                        Game.Narrative.NarrativeMode enigmaNarrativeMode = narrativeManager.GetNarrativeMode(enigmaPoiData.Narrative);
 
                         if (enigmaNarrativeMode != null && enigmaNarrativeMode.CharacterData.CharacterId != GameInstance.CampaignManager.CurrentCharacter.Id)
                         {
@@ -462,7 +461,7 @@ namespace UserInterface.Screens
 
                 bool hasPoiData = GameInstance.GameDataManager.CampaignDataTable.POIData.Any(poi => locationData.POIEntries.Any(loc => loc.POIId == poi.Id && poi.NarrativeId == narrativeId));
 
-                if (locationData.LocationId == currentLocation2.LocationId && narrativeId == narrativeMode2.ID && (nextPoiIndex == 0 || hasPoiData))
+                if (locationData.Id == currentLocation2.Id && narrativeId == narrativeMode2.ID && (nextPoiIndex == 0 || hasPoiData))
                 {
                     CurrentNarrativeId = narrativeId;
                 }
@@ -556,7 +555,7 @@ namespace UserInterface.Screens
 
                                 var closest = gameObject.Descendants.OfType<GameObject>().Where(child =>
                                     child.Children.SelectMany(c => c.Components.OfType<MeshComponent>()).Any(m =>
-                                        m.Material.Name == "Game_Assets/Maps/entries/s1_beacjc1_bottom")).ToArray().Select(gameObject1 =>
+                                        m.Materials.FirstOrDefault()?.Name == "Game_Assets/Maps/entries/s1_beacjc1_bottom")).ToArray().Select(gameObject1 =>
                                 {
                                     AxisBox3? bounds2 = gameObject1.Components.OfType<MeshComponent>().bounds();
                                     
@@ -733,8 +732,8 @@ namespace UserInterface.Screens
                                 parameters.GivePhotoRewards = true;
                                 parameters.RevealPhoto = false;
                                 
-                                minContainer.IsEnabled = true;
-                                maxContainer.IsEnabled = false;
+                                minContainer.Enabled = true;
+                                maxContainer.Enabled = false;
 
                                 if (minContainer.Descendants is IEnumerable<GameObject> && minContainer.Descendants.Length > 0)
                                 {
@@ -758,7 +757,7 @@ namespace UserInterface.Screens
                                             new Game.Utils.IndexedValue<int,
                                                 Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx, anonymousType.Value)).First();
 
-                                    if (currentLocation.Value.LocationId != GameInstance.GameDataManager.PhotoWallNodeLevelById[0].LocationId)
+                                    if (currentLocation.Value.Id != GameInstance.GameDataManager.PhotoWallNodeLevelById[0].LocationId)
                                     {
                                         UpdateButtonVisibility(pageCount - 2);
                                     }
@@ -773,7 +772,7 @@ namespace UserInterface.Screens
                                         var pwProgressData =
                                             pwProgressDataTable.GetDataForStoryId(parameters.NarrativeId);
 
-                                        if (pwProgressData.LocationId == currentLocation.Value.LocationId)
+                                        if (pwProgressData.LocationId == currentLocation.Value.Id)
                                         {
                                             scrollBar.OnDrag(600, 600);
                                             scrollBar.OnDrop(1, 600);
@@ -901,7 +900,7 @@ namespace UserInterface.Screens
                                         }
                                     }
 
-                                    bool hasStartedPageVisible = GameInstance.PhotoWallManager.HasStarted(currentLocation.Value.LocationId);
+                                    bool hasStartedPageVisible = GameInstance.PhotoWallManager.HasStarted(currentLocation.Value.Id);
                                     btnRight.Visible = hasStartedPageVisible;
                                     break;
                                 
@@ -1368,9 +1367,9 @@ namespace UserInterface.Screens
                 if (story.IsRepeatable() || story.IsSideMission() || story.IsEvent())
                 {
                     Game.DataTables.CampaignDataTable.PoiData outroPoi = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.POIId != story.StoryData.Id && !string.IsNullOrEmpty(data.Outro.StoryID) && data.Outro.StoryID != "NONE" && data.Outro.StoryID.Contains(story.StoryData.Id.ToString()));
-                    Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POIId == outroPoi.Id));
+                    Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POI == outroPoi.POI));
                     Game.DataTables.CampaignDataTable.PoiData narrativePoiData = GameInstance.GameDataManager.GetPOIByPoiIndex(GameInstance.GameDataManager.GetPoiIndexFromOutro(outroPoi?.Outro));
-                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(outroPoi == null ? parameters.NarrativeId : narrativePoiData.NarrativeId);
+                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(outroPoi == null ? parameters.NarrativeId : narrativePoiData.Narrative);
 
                     if (narrativeMode != null)
                     {
@@ -1379,7 +1378,7 @@ namespace UserInterface.Screens
                             GameInstance.PlayerProfile.SetModeCompletion(narrativeMode, true);
                         }
 
-                        if (!narrativeMode.IsModeAlreadyWatched && (locationData == null || currentLocation.Value.LocationId == locationData.LocationId))
+                        if (!narrativeMode.IsModeAlreadyWatched && (locationData == null || currentLocation.Value.Id == locationData.Id))
                         {
                             return null;
                         }
@@ -1411,7 +1410,7 @@ namespace UserInterface.Screens
 
                     if (locationData != null)
                     {
-                        bool isCurrentLocation = locationData.LocationId == GameInstance.CampaignManager.CurrentLocationId;
+                        bool isCurrentLocation = locationData.Id == GameInstance.CampaignManager.CurrentLocationId;
 
                         if (!isCurrentLocation)
                         {
@@ -1421,7 +1420,7 @@ namespace UserInterface.Screens
 
                         foreach (Game.DataTables.CampaignDataTable.CharacterEntryData characterEntryData in GameInstance.GameDataManager.CampaignDataTable.CharacterEntries)
                         {
-                            if (characterEntryData.AreaId == locationData.LocationId)
+                            if (characterEntryData.AreaId == locationData.Id)
                             {
                                 characterEntryData.Discovered = true;
                             }
@@ -1473,9 +1472,9 @@ namespace UserInterface.Screens
         private void HandleMainStoryRedirection(Game.Story story)
         {
             Game.DataTables.CampaignDataTable.PoiData outroPoi = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.POIId != story.StoryData.Id.ToString() && !string.IsNullOrEmpty(data.Outro.StoryID) && data.Outro.StoryID != "NONE" && data.Outro.StoryID.Contains(story.StoryData.Id.ToString()));
-            Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POIId == outroPoi.Id));
+            Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(locationEntry => outroPoi != null && locationEntry.POIEntries.Any(poi => poi.POI == outroPoi.POI));
 
-            if (locationData != null && (currentLocation == null || currentLocation.Value.LocationId != locationData.LocationId))
+            if (locationData != null && (currentLocation == null || currentLocation.Value.Id != locationData.Id))
             {
                 Foundation.Task.Task.Run(() =>
                 {
@@ -1609,9 +1608,9 @@ namespace UserInterface.Screens
                             TLEStory tleStory = story.IsEnigma() || story.IsSidequest() ? GameInstance.StoryManager.GetTLEStory(story.GetCinematicID()) : GameInstance.StoryManager.GetTLEStory(photoWallPictureToUse.StoryId);
                             {
                                 Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.GetLocationByPoiIndex(GameInstance.GameDataManager.GetPoiIndexFromStoryID(photoWallPictureToUse.StoryId));
-                                if (locationData != null && locationData.LocationId != GameInstance.CampaignManager.CurrentLocationId)
+                                if (locationData != null && locationData.Id != GameInstance.CampaignManager.CurrentLocationId)
                                 {
-                                    GameInstance.CampaignManager.LocationId = locationData.LocationId;
+                                    GameInstance.CampaignManager.LocationId = locationData.Id;
 
                                     GameInstance.StoryManager.UnlockLocation(locationData);
                                 }
@@ -1698,7 +1697,7 @@ namespace UserInterface.Screens
 
                             if (tlePromoPoi != null)
                             {
-                                GameInstance.PhotoWallManager.WatchPoi(GameInstance.TimingSystem.Now, tlePromoPoi.Id);
+                                GameInstance.PhotoWallManager.WatchPoi(GameInstance.TimingSystem.Now, tlePromoPoi.POI);
                             }
 
                             if (photoWallPictureFound is Game.PhotoWall.PhotoWallEnigmaEntryPicture enigmaEntryPicture && enigmaEntryPicture.FromDowntime)
@@ -1720,7 +1719,7 @@ namespace UserInterface.Screens
                 }
                 else
                 {
-                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(tlePromoPoi.NarrativeId);
+                    Game.Narrative.NarrativeMode narrativeMode = GameInstance.NarrativeManager.GetNarrativeMode(tlePromoPoi.Narrative);
 
                     playPopupSound2?.Invoke();
                     bool repeatable = !narrativeMode.IsModeAlreadyWatched;
@@ -1880,7 +1879,7 @@ namespace UserInterface.Screens
                             {
                                 Idx = idx,
                                 Value = value
-                            }).Where(valuePair => valuePair.Value.LocationId == currentLocationData.LocationId).Select(anonymousType => new Game.Utils.IndexedValue<int, Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx, anonymousType.Value)).First().Idx;
+                            }).Where(valuePair => valuePair.Value.LocationId == currentLocationData.Id).Select(anonymousType => new Game.Utils.IndexedValue<int, Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx, anonymousType.Value)).First().Idx;
 
                             if (currentLocationIndex < parameters.NarrativeId.GetLocationIndex())
                             {

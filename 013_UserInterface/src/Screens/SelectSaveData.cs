@@ -1,19 +1,17 @@
 namespace UserInterface.Screens
 {
 	using System.Collections.Generic;
-	using DG.Tweening;
 	using Game;
 	using Game.Boosters;
 	using Game.Components;
-	using Game.EditMode;
 	using Game.iCloud;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Events;
 	using Ixtarex.Engine.UI.Flash.Text;
-	using Ixtarex.Runtime;
 	using MovieClips;
 	using UserInterface.Components;
 	using Utils;
+	using Game.Scripts.Events;
 	using static UserInterface.Screens.MainMenu;
 
 	/// <summary>
@@ -133,7 +131,7 @@ namespace UserInterface.Screens
 					case LoadSaveDataResult.iCloudUnavailable:
 					case LoadSaveDataResult.LoadingFailed:
 					case LoadSaveDataResult.FileNotExisted:
-						this.panels[i].ShowEmpty(i, sortedData[i].FileName);
+						this.panels[i].ShowEmpty(i, sortedData[i].fileName);
 						break;
 
 					case LoadSaveDataResult.FileInvalid:
@@ -186,7 +184,7 @@ namespace UserInterface.Screens
 			// disable back key, so player can't go to other screen when deleting data is in progress
 			this.selfMenu.ActionBackKeyListen = true;
 
-			iManager.DeleteAllData(() =>
+			iManager.StartDeleteAllSaveData(() =>
 			{
 				OnDeleteAllSaveDataCompleted();
 			});

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.Features.Battle.Controllers;
 using Game.Scripts.Quests;
-using Game.Views.Arguments;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -16,9 +14,6 @@ using UserInterface.MovieClips;
 using TouchEventArgs = Ixtarex.Engine.UI.Flash.Display.TouchEventArgs;
 using Ixtarex.Logs;
 using CampaignDataTable = Game.DataTables.CampaignDataTable;
-using Game.Achievements.Signals;
-using Game.Controls;
-using Ixtarex.Engine.Diagnostics;
 using Player = Game.Player;
 
 namespace UserInterface.Screens
@@ -372,7 +367,7 @@ namespace UserInterface.Screens
 		{
 			if (scrollArea.numChildren > 0)
 			{
-				scrollArea.removeChildAt(0);
+				scrollArea.RemoveChildAt(0);
 			}
 
 			textStoryTitleTop.tfLabel_number.Text =
@@ -389,7 +384,7 @@ namespace UserInterface.Screens
 		{
 			if (scrollArea.numChildren > 0)
 			{
-				scrollArea.removeChildAt(0);
+				scrollArea.RemoveChildAt(0);
 			}
 
 			textStoryTitleTop.tfLabel_number.Text =
@@ -616,7 +611,7 @@ namespace UserInterface.Screens
 				mc.alpha = 0;
 				if (story.IsCompleted == false)
 				{
-					var items = scrollArea.ChildCount;
+					var items = scrollArea.NumChildren;
 
 					var newY = (items * mc.height) - (15 * items); // y = bullet's size
 
@@ -655,7 +650,7 @@ namespace UserInterface.Screens
 				else
 				{
 					mc.cacheAsBitmap = false;
-					var items2 = scrollArea.ChildCount;
+					var items2 = scrollArea.NumChildren;
 
 					var newY = (items2 * mc.height) - (15 * items2); // y = bullet's size
 					TweenLite.To(mc, 0.1f + ((int) story.QuestState * 0.05f), new

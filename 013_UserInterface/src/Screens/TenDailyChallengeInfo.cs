@@ -5,12 +5,11 @@ using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using UnityEngine;
 using Ixtarex.Templates;
-using Game.Promotions;
 using Game.DataTables;
 using System.Linq;
 using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace UserInterface.Screens
 {

@@ -5,6 +5,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
 using Game.Scripts;
+using Game.Scripts.TapLogic;
 using Ixtarex.Sequences;
 using Game.Utils;
 using System;
@@ -108,7 +109,7 @@ namespace Game.Characters.Animators
         protected override void Animator_EventHandlers(object sender, AnimatorEventArgs e)
         {
             // Only MagicHappens is handled; other events are ignored.
-            switch (e.name)
+            switch (e.Name)
             {
                 case "MagicHappens":
                     DoMagic();

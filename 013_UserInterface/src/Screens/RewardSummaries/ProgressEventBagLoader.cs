@@ -4,7 +4,7 @@ using Game.SocialEvents;
 using Ixtarex.Collections;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
+using Game.SideProgress;
 
 namespace UserInterface.Screens.RewardSummaries
 {

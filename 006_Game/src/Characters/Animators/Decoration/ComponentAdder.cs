@@ -25,7 +25,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			base.OnSkillClusterActivated (cluster);
 
-			var tiles = Level.GetTiles ();
+			var tiles = Level.AllTiles;
 			tiles.ForEach (TryAddComponent);
 		}
 
@@ -41,7 +41,7 @@ namespace Game.Characters.Animators.Decoration
 			{
 				// Created through Game first, then attached to the tile.
 				var component = Game.AddComponent<TCommponent> ();
-				tile.AddComponent (component);
+				tile.GameObject.AddComponent (component);
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Game.Characters.Animators.Decoration
 
 		void IFastAccess.SetFastValue (int token, int level, object value)
 		{
-			FastAccess.SetFastValue<ComponentAdder>(__FastAccessMap, this, token, level, value);
+			FastAccess.SetFastValue<ComponentAdder<TCommponent>>(__FastAccessMap, this, token, level, value);
 		}
 
 

@@ -112,13 +112,13 @@ namespace Game.Scripts.TileActions.TileSwoop
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void LightUpTile()
 		{
-			GameObject.GetParentOrSelfComponent<ClusterCollectingProcessor>().ActionLightUpSequence();
+			GameObject.GetComponentInParent<ClusterCollectingProcessor>().ActionLightUpSequence();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void StabilizeRigidbody()
         {
-			RigidBody rigidBody = GameObject.GetParentOrSelfComponent<RigidBody>();
+			RigidBody rigidBody = GameObject.GetComponentInParent<RigidBody>();
 			if (rigidBody != null)
 				rigidBody.VelocityMode = RigidBody.VelocityModes.Zero;
 		}
@@ -209,7 +209,7 @@ namespace Game.Scripts.TileActions.TileSwoop
 			// Parent first, then zero the local position. The other order would zero it against
 			// the old parent and leave the object off FollowTarget.
 			parantable.Parent = FollowTarget;
-			parantable.LocalPosition = Vector3.ZERO;
+			parantable.LocalPosition = Vector3.Zero;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
