@@ -64,7 +64,7 @@ namespace Game.Scripts.Destructible
 		/// <summary>
 		/// Refreshing is skipped while the item is inactive or the level is not loaded.
 		/// </summary>
-		private bool CanRefreshItem => !base.GameObject.InheritedIsInactive && this.Level.IsLoaded;
+		private bool CanRefreshItem => base.GameObject.Active && this.Level.IsLoaded;
 
 		public override void OnStart()
 		{
@@ -109,15 +109,15 @@ namespace Game.Scripts.Destructible
 			{
 				return;
 			}
-			if (base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetComponent<CreatureObstacleDestroyableItem>(false) == null)
 			{
 				// Turning the component off and on again restarts DestroyDestructibleItem.
-				base.GameObject.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(false);
-				base.GameObject.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(true);
+				base.GameObject.GetComponent<DestroyDestructibleItem>(false)?.SetActive(false);
+				base.GameObject.GetComponent<DestroyDestructibleItem>(false)?.SetActive(true);
 			}
 			// Inside a creature obstacle, and without its own creature destroyable item, the item
 			// only idles.
-			if (base.GameObject.GetComponentInParent<CreatureObstacle>() != null && base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetComponentInParent<CreatureObstacle>() != null && base.GameObject.GetComponent<CreatureObstacleDestroyableItem>(false) == null)
 			{
 				this.PlayIdleAnim();
 				return;
@@ -202,7 +202,7 @@ namespace Game.Scripts.Destructible
 				this.PlayClip(changingAnim, playLoop: false);
 				// Waits until the object is active and the "meshChanging" clip has stopped before
 				// ending the change.
-				base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
+				base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.Active && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
 			}
 		}
 
@@ -258,11 +258,11 @@ namespace Game.Scripts.Destructible
 					this.PlayClip(this.destroyAnim);
 					// The wait below needs an active object, so an inactive one stops after
 					// playing the clip.
-					if (!base.GameObject.IsActive)
+					if (!base.GameObject.Active)
 					{
 						return;
 					}
-					base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.Active && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
 						// Clearing the flag means only the first handler that sees a pop refreshes
 						// the creature avoidance areas.
@@ -299,7 +299,7 @@ namespace Game.Scripts.Destructible
 		{
 			// Sequence components are fired in every child, inactive ones included, before
 			// anything is released.
-			foreach (Ixtarex.Engine.Component item in base.GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(includeInactive: true))
+			foreach (Ixtarex.Engine.Component item in base.GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(includeDisabled: true))
 			{
 				if (item is ExecuteSequenceComponent)
 				{
@@ -330,7 +330,7 @@ namespace Game.Scripts.Destructible
 						Find.First<Level>().InstantiateBackgroundForOnCycleItems(Tile);
 					}, false);
 					// Cleanup and release of the VFX wait until its "meshChanging" clip stops.
-					component2.AccessibleCoroutine(new WaitUntil(() => component2.GameObject.IsActive && component2.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					component2.AccessibleCoroutine(new WaitUntil(() => component2.GameObject.Active && component2.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
 						GameObject.CleanUp();
 						Ixtarex.Engine.Component.Release(component2);

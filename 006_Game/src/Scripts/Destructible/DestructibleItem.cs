@@ -115,7 +115,7 @@ namespace Game.Scripts.Destructible
                     }
                     else
                     {
-                        CreatureVisualElement creatureVisualElement = GameObject.Parent.GetActiveComponent<CreatureVisualElement>();
+                        CreatureVisualElement creatureVisualElement = GameObject.Parent.GetComponent<CreatureVisualElement>(false);
                         if (creatureVisualElement != null && animationComponent.ContainsClip(string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)))
                         {
                             animationComponent.CreateClip(Level.ANIM_IDLE_NAME, animationComponent.Animations[string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)]);
@@ -147,8 +147,8 @@ namespace Game.Scripts.Destructible
                 if (e.ClipNameWithoutFramework == CurrentHitVfx)
                 {
                     GameObject.Animation.StopAll();
-                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.RawModel = go.Parent;
-                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
+                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.RawModel = go.Parent;
+                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
                 }
             };
         }

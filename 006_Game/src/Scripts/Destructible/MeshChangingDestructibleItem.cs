@@ -32,9 +32,9 @@ namespace Game.Scripts.Destructible
 
 		protected override void RefreshItem()
 		{
-			GameObject.ForEachChild(delegate(GameObject m)
+			GameObject.Children.ForEach(delegate(GameObject m)
 			{
-				if (m.GetActiveComponentInChildren<SpecialBehaviour>() == null)
+				if (m.GetComponentInChildren<SpecialBehaviour>(false) == null)
 				{
 					// Only the child named after the current health shows; for example, health 2
 					// shows "mesh_2". Children holding a SpecialBehaviour are left untouched.

@@ -140,7 +140,7 @@ namespace Game.Scripts.Shuffling
         [Debug("Level")]
         public static void TestTriggerFailSafeCheat()
         {
-            GameObject gameObject = GameApplication.Instance.World.FindGameObject("LevelLogic", true);
+            GameObject gameObject = GameApplication.Instance.World.Root.Find("LevelLogic", true);
             var failsafe = gameObject.GetComponent<FailSafe>();
             failsafe.shouldHelp = true;
             // Removing before adding keeps a single handler attached, however often the cheat

@@ -130,7 +130,7 @@ namespace Game.Scripts.TileActions.TileSwoop
 			// parented to this component.
 			new DelayedCallback(() =>
 			{
-				Collider collider = GameObject.GetParentOrSelfComponent<Collider>();
+				Collider collider = GameObject.GetComponentInParent<Collider>();
 				if (collider != null)
 					collider.Enable = false;
 			}, mainSettings.TileColliderDisableDelay).SetParent(this);
