@@ -74,7 +74,7 @@ namespace Game.Scripts.Spawning
                 // starts 0.6 higher with X back at 0.
                 position.X += 0.6f / 4f + offset.X;
                 GameObject ball = CaptainPlanet.Instance.Instantiate(templateName, position);
-                ball.SetActively(false);
+                ball.SetActive(false);
                 offset.X = 0f;
                 if ((ballIndex + 1) % dim == 0)
                 {
