@@ -74,6 +74,14 @@ namespace Game.Scripts.Destructible
 
         protected abstract void RefreshItem();
 
+        /// <summary>
+        /// Whether hits lower the item's health; an indestructible item starts and stays at 0.
+        /// </summary>
+        protected virtual bool IsDestructible()
+        {
+            return true;
+        }
+
         protected override void OnCreate()
         {
             Log.Assert(GameObject != null, "Destructible item has no game object");
@@ -107,7 +115,7 @@ namespace Game.Scripts.Destructible
                     }
                     else
                     {
-                        CreatureVisualElement creatureVisualElement = GameObject.Parent.GetActiveComponent<CreatureVisualElement>();
+                        CreatureVisualElement creatureVisualElement = GameObject.Parent.GetComponent<CreatureVisualElement>(false);
                         if (creatureVisualElement != null && animationComponent.ContainsClip(string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)))
                         {
                             animationComponent.CreateClip(Level.ANIM_IDLE_NAME, animationComponent.Animations[string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)]);
@@ -139,8 +147,8 @@ namespace Game.Scripts.Destructible
                 if (e.ClipNameWithoutFramework == CurrentHitVfx)
                 {
                     GameObject.Animation.StopAll();
-                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.RawModel = go.Parent;
-                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
+                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.RawModel = go.Parent;
+                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
                 }
             };
         }
