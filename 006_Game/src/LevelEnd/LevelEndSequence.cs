@@ -94,7 +94,7 @@ namespace Game.LevelEnd
             boardEffectManager = Find.First<BoardEffectManager>();
 
             // Looked up from the parent's game object rather than this one.
-            inputHandler = Parent.GameObject.FindComponent<InputHandler>();
+            inputHandler = GameObject.Parent.FindComponent<InputHandler>();
         }
 
         public override void OnStop()
@@ -202,7 +202,8 @@ namespace Game.LevelEnd
         /// </summary>
         private async Task ChangeState(LevelEndState state)
         {
-            var args = new LevelEndStateChangedEventArgs { State = state };
+            var args = new LevelEndStateChangedEventArgs { PreviousState = this.state, State = state };
+            this.state = state;
             OnStateChanged?.Invoke(this, args);
 
             await Task.WhenAll(args.Reactions);
@@ -288,6 +289,7 @@ namespace Game.LevelEnd
         /// Only the setter is public; listeners cannot read the state through this property.
         /// </summary>
         public LevelEndState State { private get; set; }
+        public LevelEndState PreviousState { get; set; }
         public List<Task> Reactions { get; } = new List<Task>();
     }
 }

@@ -245,7 +245,7 @@ namespace Game.Scripts.Spawning
         {
             // A change out of Inactive is the start of the sequence and does not trigger. Only a
             // change from any other state counts as a resume.
-            if (args.PreviousState != LevelEndSequenceStates.Inactive)
+            if (args.PreviousState != LevelEndState.Inactive)
             {
                 Trigger();
             }

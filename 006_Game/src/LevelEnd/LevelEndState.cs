@@ -1,0 +1,10 @@
+namespace Game.LevelEnd
+{
+	/// <summary>
+	/// The state of the level-end sequence; it is Inactive until the sequence starts.
+	/// </summary>
+	public enum LevelEndState
+	{
+		Inactive,
+	}
+}
