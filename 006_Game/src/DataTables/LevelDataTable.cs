@@ -294,6 +294,11 @@ namespace Game.DataTables
             }
         }
 
+        /// <summary>
+        /// The level of that id, or null when the table has none.
+        /// </summary>
+        public LevelData GetLevelData(string id) => Levels?.FirstOrDefault(level => level.Id == id);
+
         public void RefreshLevelData()
         {
             TutorialABTestVersion? currentVersion =

@@ -12,6 +12,12 @@ namespace Game.Levels
         public LevelType Type { get; }
         public int Number { get; }
 
+        /// <summary>
+        /// The main-menu scene, and a level of the campaign (the progress line).
+        /// </summary>
+        public bool IsMainMenu => Type == LevelType.MainMenu;
+        public bool IsProgress => Type == LevelType.Main;
+
         public LevelInfo(LevelData data, string path, LevelType type, int number)
         {
             Data = data;

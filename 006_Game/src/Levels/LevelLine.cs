@@ -17,6 +17,8 @@ namespace Game.Levels
 
         private readonly PlayerSaveData saveData;
         private readonly Subject<int> levelsCompletedChanged = new Subject<int>();
+        private readonly Subject<LevelLine> whenChanged = new Subject<LevelLine>();
+        private int currentLevel;
 
         public int LevelsCompleted 
         {
@@ -31,6 +33,23 @@ namespace Game.Levels
         public int LastLevelIndex => GetLastUnlockedLevelIndex();
         public IObservable<int> LevelsCompletedChanged => levelsCompletedChanged;
 
+        /// <summary>
+        /// The line's current level, counted from 1; it starts at the first level not completed.
+        /// Setting it notifies WhenChanged.
+        /// </summary>
+        public int CurrentLevel
+        {
+            get => currentLevel;
+            set
+            {
+                currentLevel = value;
+                whenChanged.OnNext(this);
+            }
+        }
+
+        public int LevelCount => Levels.Count;
+        public IObservable<LevelLine> WhenChanged => whenChanged;
+
         public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData)
         {
             LevelType = levelType;
@@ -38,6 +57,7 @@ namespace Game.Levels
             Levels = levels.ToList();
             this.saveData = saveData;
             LevelsCompleted = GetProgress(levelType);
+            currentLevel = NextLevelIndex + 1;
 
             Log.LogWarning("LevelLine", $@"
             Completed: {GetProgress(levelType)}

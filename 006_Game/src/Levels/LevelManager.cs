@@ -82,11 +82,11 @@ namespace Game.Levels
             tleLevelDataTable = dependencies.Required<TLELevelDataTable>();
             tenDailyLevelDataTable = dependencies.Required<TenDailyLevelDataTable>();
             eventManager = dependencies.Required<EventManager>();
-            levelDataTable.RegisterOnRefreshListener(LevelDataTableRefreshed);
-            tleLevelDataTable.RegisterOnRefreshListener(TLELevelDataTableRefreshed);
-            tenDailyLevelDataTable.RegisterOnRefreshListener(TenDailyLevelDataTableRefreshed);
+            levelDataTable.OnRefreshed += LevelDataTableRefreshed;
+            tleLevelDataTable.OnRefreshed += TLELevelDataTableRefreshed;
+            tenDailyLevelDataTable.OnRefreshed += TenDailyLevelDataTableRefreshed;
             PostProgressLevelsRefreshed(false);
-            LevelChallengeLevelDataTable.RegisterOnRefreshListener(LevelChallengeLevelDataTableRefreshed);
+            LevelChallengeLevelDataTable.OnRefreshed += LevelChallengeLevelDataTableRefreshed;
             UpdateLevels();
             UpdateTLELevels();
             UpdateTenDailyLevels();
@@ -114,10 +114,10 @@ namespace Game.Levels
 
         public override void OnStop()
         {
-            levelDataTable.UnregisterOnRefreshListener(LevelDataTableRefreshed);
-            tleLevelDataTable.UnregisterOnRefreshListener(TLELevelDataTableRefreshed);
-            tenDailyLevelDataTable.UnregisterOnRefreshListener(TenDailyLevelDataTableRefreshed);
-            LevelChallengeLevelDataTable.UnregisterOnRefreshListener(LevelChallengeLevelDataTableRefreshed);
+            levelDataTable.OnRefreshed -= LevelDataTableRefreshed;
+            tleLevelDataTable.OnRefreshed -= TLELevelDataTableRefreshed;
+            tenDailyLevelDataTable.OnRefreshed -= TenDailyLevelDataTableRefreshed;
+            LevelChallengeLevelDataTable.OnRefreshed -= LevelChallengeLevelDataTableRefreshed;
         }
 
         private async Task LoadScene(string path)
@@ -175,7 +175,7 @@ namespace Game.Levels
 
         private void UpdateLevels()
         {
-            var initialLevelLineCurrentLevel = levelLines.TryGet(LevelType.Main) is LevelLine levelLine ? levelLine.CurrentLevel : int.MaxValue;
+            var initialLevelLineCurrentLevel = levelLines.GetValueOrDefault(LevelType.Main) is LevelLine levelLine ? levelLine.CurrentLevel : int.MaxValue;
             var usedLevelNames = new List<string>();
             
             //mainmenu
@@ -222,7 +222,7 @@ namespace Game.Levels
 
         private void UpdateTLELevels()
         {
-            var tleLevels = tleLevelDataTable.GetTLELevels();
+            var tleLevels = tleLevelDataTable.Levels;
             levelLines[LevelType.TimeLimited] = new LevelLine(LevelType.TimeLimited, tleLevels, PlayerSave, false, false);
             levelLines[LevelType.TimeLimited].CurrentLevel = PlayerSave.TLESave.AttemptedLevelIndex + 1;
             InvokeLevelLineChanged(LevelType.TimeLimited);
@@ -231,7 +231,7 @@ namespace Game.Levels
         public void UpdateTenDailyLevels()
         {
             var tenDailySave = PlayerSave.TenDailyChallengeSave;
-            var levels = tenDailyLevelDataTable.GetTenDailyChallengeLevels().ToList();
+            var levels = tenDailyLevelDataTable.Levels.ToList();
             levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
                 levels,
                 PlayerSave, false, false);
@@ -240,7 +240,7 @@ namespace Game.Levels
             {
                 GenerateTenDailyChallengeLevel(levels, tenDailySave);
                 tenDailyLevelDataTable.RefreshTable();
-                levels = tenDailyLevelDataTable.GetTenDailyChallengeLevels().ToList();
+                levels = tenDailyLevelDataTable.Levels.ToList();
             }
 
             levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
@@ -294,13 +294,13 @@ namespace Game.Levels
 
         private void InvokeLevelLineChanged(LevelType levelType)
         {
-            levelLineChanged.OnNext(new LevelLineChangeEventArgs { Line = levelLines[levelType], Type = levelType });
+            levelLineChanged.OnNext(new LevelLineChangeEventArgs(levelType, levelLines[levelType]));
             ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
         }
         
         void ICanUpdateCurrentLevel.UpdateCurrentLevel()
         {
-            if(levelLines.TryGet(LevelType.PostProgress) is LevelLine postProgressLevelLine
+            if(levelLines.GetValueOrDefault(LevelType.PostProgress) is LevelLine postProgressLevelLine
                 && (postProgressLevelLine.CurrentLevel > 1 || MainLevelLine.CurrentLevel == MainLevelLine.LevelCount))
                 currentLevel = postProgressLevelLine.CurrentInfo;
             else
