@@ -50,7 +50,7 @@ namespace Game.Album
             foreach(CharacterData character in CharacterManager.AllCharacters)
             {
                 // IndexOf below zero means the character's type is not among the requested types.
-                if(System.Array.IndexOf(types, character.Type) < 0 || character.IsEventCharacter)
+                if(System.Array.IndexOf(types, character.CharacterType) < 0 || character.IsEventCharacter)
                     continue;
 
                 charactersOnPage.Add(character);
@@ -81,7 +81,7 @@ namespace Game.Album
                 if(character.IsEventCharacter)
                 {
                     pageCharacters.Add(character);
-                    AddPageWithCharacters(pageCharacters, character.Type);
+                    AddPageWithCharacters(pageCharacters, character.CharacterType);
                     pageCharacters.Clear();
                 }
             }
@@ -104,7 +104,7 @@ namespace Game.Album
                 if(!character.IsIslandCharacter)
                     continue;
 
-                AlbumPageData pageData = new AlbumPageData(new List<CharacterData>() { character }, Campaign.DataTable.ActiveLocation, character.Type, order);
+                AlbumPageData pageData = new AlbumPageData(new List<CharacterData>() { character }, Campaign.DataTable.ActiveLocation, character.CharacterType, order);
                 AlbumPages.Add(pageData);
 
                 order++;

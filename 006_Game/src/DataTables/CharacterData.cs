@@ -36,7 +36,7 @@ namespace Game.DataTables
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		CharacterType characterType;
-		public CharacterType CharacterType { private get { return this.characterType; } set { this.characterType = value; } }
+		public CharacterType CharacterType { get { return this.characterType; } set { this.characterType = value; } }
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		Int32 unlockLevel;
