@@ -1,10 +1,10 @@
 namespace Game.LevelEnd
 {
-	/// <summary>
-	/// Something the player can skip, such as the level-end sequence or an encouragement.
-	/// </summary>
-	public interface ISkippable
-	{
-		void Skip();
-	}
+    /// <summary>
+    /// Something the player can cut short: the level-end sequence and the in-level encouragements.
+    /// </summary>
+    public interface ISkippable
+    {
+        void Skip();
+    }
 }

@@ -91,10 +91,10 @@ namespace Game.Scripts
             // No existing OpenCloseItem is looked up; only one added later as a child component is
             // picked up.
             extraMoveTile.GameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
-            eventManager.OnMoving += EventManager_OnMoving;
+            eventManager.OnMoved += EventManager_OnMoving;
             gameLogic.OnMoveEnded += GameLogic_OnMoveEnded;
             tile.OnBeingCollected += Tile_OnBeingCollected;
-            destructibleItem.BeforeHit += TextureChanger_OnBeforeHit;
+            destructibleItem.OnBeforeHit += TextureChanger_OnBeforeHit;
         }
 
         ///<summary>
@@ -109,10 +109,10 @@ namespace Game.Scripts
             }
 
             extraMoveTile.GameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
-            eventManager.OnMoving -= EventManager_OnMoving;
+            eventManager.OnMoved -= EventManager_OnMoving;
             gameLogic.OnMoveEnded -= GameLogic_OnMoveEnded;
             tile.OnBeingCollected -= Tile_OnBeingCollected;
-            destructibleItem.BeforeHit -= TextureChanger_OnBeforeHit;
+            destructibleItem.OnBeforeHit -= TextureChanger_OnBeforeHit;
 
             // Open/close and collection-hit handlers are released too, even if they were never
             // added; removing an absent handler has no effect.

@@ -1,5 +1,6 @@
 using Game.Boosters;
 using Game.Characters;
+using Game.Components;
 using Game.LevelEnd;
 using Game.Rewards;
 using Game.Scripts.Conditions;
@@ -56,6 +57,11 @@ namespace Game.Scripts
 		/// The level.
 		/// </summary>
 		private Level level;
+
+		/// <summary>
+		/// The level this logic plays: the world's level, found when the logic starts.
+		/// </summary>
+		public Level Level => level;
 
 		/// <summary>
 		/// Set to true when the game has been paused.
@@ -224,8 +230,9 @@ namespace Game.Scripts
 
 		public override void OnStart ()
 		{
-			Instance.AppMinimized += Instance_AppMinimized;
-			Instance.AppResumed	+= Instance_AppResumed;
+			level = Find.First<Level>();
+			GameApplication.Instance.AppMinimized += Instance_AppMinimized;
+			GameApplication.Instance.AppResumed	+= Instance_AppResumed;
 
 			// LevelLoaded runs only after the blackout is hidden and input has been waited for, so
 			// the flags and stage subscriptions are set up then, not at start.
@@ -260,8 +267,8 @@ namespace Game.Scripts
 		public override void OnStop ()
 		{
 			// Detached here to match the subscriptions made in OnStart.
-			Instance.AppMinimized -= Instance_AppMinimized;
-			Instance.AppResumed	-= Instance_AppResumed;
+			GameApplication.Instance.AppMinimized -= Instance_AppMinimized;
+			GameApplication.Instance.AppResumed	-= Instance_AppResumed;
 			Blackout.Instance.Show (false);
 		}
 		
@@ -291,7 +298,7 @@ namespace Game.Scripts
 			// condition sees it, so 20 left becomes 19 and MoveCounterCondition is updated with
 			// 19. The booster tally and OnMoveEnded follow.
 			if(IsLevelStarted && !IsLevelEnded) {
-				MoveCounter.Add(-1);
+				MoveCounter.Set(MoveCounter - 1);
 				MoveCounterCondition.Update(MoveCounter);
 				
 				TrackPowerUps();

@@ -2,18 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using DG.Tweening;
 using Game;
 using Game.Boosters;
 using Game.DataTables;
-using Game.Gameplay;
-using Game.Gameplay.Rewards;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using Game.Inventories;
 
 namespace UserInterface.Screens
 {

@@ -4,28 +4,18 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using Game.Assets;
 using Game.Characters;
 using Game.Characters.Animators;
 using Game.Components;
-using Game.Prefs;
 using Ixtarex.Aspects;
-using Ixtarex.CaptainPlanetU.HUD.Panels;
 using Ixtarex.Engine;
-using Ixtarex.Engine.DataTypes;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.MovieClips;
-using Ixtarex.Engine.UI.UMath;
-using Ixtarex.Engine.UI.XPro.Flash.Utils;
-using Ixtarex.Engine.UI.XPro.Uniforms;
 using Ixtarex.Util;
-using Shared.Extensions;
-using Shared.Interfaces.Templates.Countdown;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using CollisionLib = Ixtarex.Engine.UI.Collision.Collision;
@@ -106,7 +96,7 @@ namespace UserInterface.Screens
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void UpdateAnimations()
 		{
-			render_character.gotoAndPlay(1);
+			render_character.GotoAndPlay(1);
 
 			render_chest.PlayFromFragment();
 			chestAnim = render_chest as EmbeddedAnimatorComponent;

@@ -4,25 +4,17 @@ using System.Runtime.CompilerServices;
 using Game;
 using Game.Boosters;
 using Game.Characters;
-using Game.Economy;
 using Game.Inventories;
 using Game.Items;
 using Game.LevelEnd;
 using Game.Online;
-using Game.Profiles;
-using Game.QuestSystem;
-using Game.SkillCharge;
-using Game.Storages.TileInventory;
 using Game.Store;
 using Game.Tutorials;
-using Game.Tutorials.IntroVignettesCutscene;
-using Game.Tutorials.SoftTutorials;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Components;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
@@ -30,7 +22,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using JetBrains.Annotations;
-using Manhattan.Karma;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
@@ -639,8 +630,8 @@ namespace UserInterface.Screens
 			// The button's boosterType is used both as the activation flag and as the unlock
 			// level. A value of 0 means the booster cannot be activated, and the same 0 is passed
 			// as the level.
-			bool rearrangeCanBeActivated = btnBoardRearrange.boosterType != 0;
-			int rearrangeUnlockLevel = btnBoardRearrange.boosterType;
+			bool rearrangeCanBeActivated = btnBoardRearrange.BoosterType != 0;
+			int rearrangeUnlockLevel = btnBoardRearrange.BoosterType;
 			
 			
 			await ActivateBoosterButton(btnBoardRearrange, BoosterType.BOARD_REARRANGE, rearrangeUnlockLevel, rearrangeCanBeActivated);
@@ -653,8 +644,8 @@ namespace UserInterface.Screens
 
 			// Same rule as the board rearrange button: boosterType 0 means not activatable, and
 			// boosterType is also passed as the unlock level.
-			bool columnClearerCanBeActivated = btnColumnClearer.boosterType != 0;
-			int columnClearerUnlockLevel = btnColumnClearer.boosterType;
+			bool columnClearerCanBeActivated = btnColumnClearer.BoosterType != 0;
+			int columnClearerUnlockLevel = btnColumnClearer.BoosterType;
 			
 			await ActivateBoosterButton(btnColumnClearer, BoosterType.COLUMN_CLEARER, columnClearerUnlockLevel, columnClearerCanBeActivated);
 		}

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
-using Combined;
-using CrazyList;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Manhattan;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -15,25 +12,22 @@ using Game.Boosters;
 using Game.Characters;
 using Game.Components;
 using Game.DataTables;
-using Game.Experiment;
 using Game.Leaderboard;
-using Game.LevelsMisc;
 using Game.Levels;
-using Game.MovieClips;
 using Game.Rewards;
 using Game.Scripts.Events;
 using Ixtarex.Aspects;
 using UserInterface.Buttons;
-using UserInterface.Captions;
 using UserInterface.Components;
-using UserInterface.Leaderboard;
 using UserInterface.MovieClips;
-using UserInterface.OutOfLives;
 using UserInterface.Redirections;
-using UserInterface.Texts;
 using UserInterface.Utils;
 using Utils;
 using BoosterSlot = UserInterface.MovieClips.BoosterSlot;
+using Game.Tutorials;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
 
 // ReSharper disable VirtualMemberCallInConstructor
 
@@ -621,7 +615,7 @@ namespace UserInterface.Screens
         {
             // Canceled before base teardown so that tweens tied to this screen stop first.
             // characterSelector is null if InitCharacterDisplay never ran.
-            tct?.Cancel();
+            tct?.Invoke();
 
             base.OnRemovedFromStage(sender, e);
             characterSelector?.Dispose();
@@ -1242,7 +1236,7 @@ namespace UserInterface.Screens
             // A new token is made only when none exists or the previous one was canceled when the
             // screen left the stage. It must exist before StartShowAnimation passes it to the
             // sequence.
-            if (tct == null || tct.Canceled)
+            if (tct == null || tct.HasBeenInvoked)
             {
                 tct = new TweenCancellationToken();
             }

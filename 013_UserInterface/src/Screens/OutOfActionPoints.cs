@@ -1,5 +1,4 @@
 using Game.DataTables;
-using Game.ReporterAPI;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
@@ -10,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using UserInterface.Components;
 using UserInterface.Redirections;
+using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace UserInterface.Screens
 {

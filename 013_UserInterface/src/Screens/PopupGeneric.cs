@@ -1,7 +1,5 @@
 using Game;
-using Game.Components.Localization;
 using Game.Components.PostProcess;
-using Game.Screens.Menus;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -9,6 +7,7 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using System;
 using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {

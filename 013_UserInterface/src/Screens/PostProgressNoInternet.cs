@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Game.Components;
-using Game.Screens;
-using Game.Screens.Menus;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {
@@ -88,7 +87,7 @@ namespace UserInterface.Screens
 
         private void CrabAnimator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            if (e.Type == AnimatorEventArgs.END)
+            if (e.Name == AnimatorEventArgs.ClipEnd)
             {
                 if (this.currentCrabAnimationClipIndex == 1)
                 {

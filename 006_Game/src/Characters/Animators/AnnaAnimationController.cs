@@ -27,7 +27,7 @@ namespace Game.Characters.Animators
 		{
 			base.Animator_EventHandlers(sender, e);
 			// Case-insensitive, so "Throw" and "throw" events both trigger a throw.
-			if (string.Compare(e.EmbeddedAnimationClipEvent.Name, "Throw", ignoreCase: true) == 0)
+			if (string.Compare(e.Name, "Throw", ignoreCase: true) == 0)
 			{
 				Throw(e);
 			}
@@ -50,7 +50,7 @@ namespace Game.Characters.Animators
 				}, base.OnAttackEnd);
 			});
 			meleeAttackMotion.ElasticSpeed = 2.4f;
-			meleeAttackMotion.Origin = targetTile.WorldPosition;
+			meleeAttackMotion.Origin = targetTile.GameObject.WorldPosition;
 			meleeAttackMotion.WorldPositionOffset = hitWorldPositionOffset;
 			meleeAttackMotion.Start();
 		}

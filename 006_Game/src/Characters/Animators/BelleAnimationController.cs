@@ -1,6 +1,7 @@
 using System;
 using Game.Characters.Animators.Decoration;
 using Game.Scripts;
+using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
@@ -25,7 +26,7 @@ namespace Game.Characters.Animators
 		protected override void OnSkillClusterActivated_Base(Cluster cluster)
 		{
 			skillCluster = cluster;
-			foreach (Tile item in skillCluster)
+			foreach (Tile item in skillCluster.TilesInCluster)
 			{
 				item.LastCluster = skillCluster;
 				// Added to the existing handlers, not replacing them; effects turn off when any

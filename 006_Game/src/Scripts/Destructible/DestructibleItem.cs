@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Game.Scripts.Events;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Game.Scripts.AssetTypes;
 using Game.Scripts.TapLogic;
 
 namespace Game.Scripts.Destructible
@@ -32,7 +31,7 @@ namespace Game.Scripts.Destructible
         protected int currentHealth;
         protected int originalHealth;
 
-        Tile Tile => Manager.GetActiveComponentInParents<Tile>();
+        Tile Tile => GameObject.GetComponentInParent<Tile>();
 
         /// <summary>
         /// Setting health refreshes the visuals but leaves originalHealth unchanged.
@@ -68,7 +67,7 @@ namespace Game.Scripts.Destructible
             // Fired on every hit that leaves a destructible item at zero or below.
             if (IsDestructible && currentHealth <= 0)
             {
-                EventManager eventManager = Manager.GetActiveComponentInParents<EventManager>();
+                EventManager eventManager = GameObject.GetComponentInParent<EventManager>();
                 eventManager.Fire(eventManager.ClusterStartedPoppingEvent);
             }
         }
@@ -77,7 +76,7 @@ namespace Game.Scripts.Destructible
 
         protected override void OnCreate()
         {
-            this.NotNull("Destructible item has no manager");
+            Log.Assert(GameObject != null, "Destructible item has no game object");
 
             // Health starts at MaximumHealth only when IsDestructible() holds; otherwise it starts
             // at 0. originalHealth keeps this starting value.
@@ -89,13 +88,13 @@ namespace Game.Scripts.Destructible
         {
             // Checked before the clips are registered, so the decision reflects only the clips the
             // model came with.
-            bool containsKey = Manager.Parent.Animation.Animations.ContainsKey("idle");
+            bool containsKey = GameObject.Parent.Animation.Animations.ContainsKey("idle");
             RegisterClips();
-            if (!containsKey) Manager.Parent.Animation.StopAll();
+            if (!containsKey) GameObject.Parent.Animation.StopAll();
 
             void RegisterClips()
             {
-                Animation animationComponent = Manager.Parent.Animation;
+                Animation animationComponent = GameObject.Parent.Animation;
 
                 // The idle clip is taken from "idle", falling back to "idle_<creature id>" when
                 // there is no "idle".
@@ -108,7 +107,7 @@ namespace Game.Scripts.Destructible
                     }
                     else
                     {
-                        CreatureVisualElement creatureVisualElement = Manager.Parent.GetActiveComponent<CreatureVisualElement>();
+                        CreatureVisualElement creatureVisualElement = GameObject.Parent.GetActiveComponent<CreatureVisualElement>();
                         if (creatureVisualElement != null && animationComponent.ContainsClip(string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)))
                         {
                             animationComponent.CreateClip(Level.ANIM_IDLE_NAME, animationComponent.Animations[string.Concat(CLIP_NAME, "_", creatureVisualElement.Id)]);
@@ -139,9 +138,9 @@ namespace Game.Scripts.Destructible
                 // replaced with those of the VFX object's parent.
                 if (e.ClipNameWithoutFramework == CurrentHitVfx)
                 {
-                    Manager.Animation.StopAll();
-                    Manager.GetChildren()[Manager.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.RawModel = go.Parent;
-                    Manager.GetChildren()[Manager.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
+                    GameObject.Animation.StopAll();
+                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.RawModel = go.Parent;
+                    GameObject.GetChildren()[GameObject.GetChildren().Count - 1].GetActiveComponent<MeshRenderer>().Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
                 }
             };
         }

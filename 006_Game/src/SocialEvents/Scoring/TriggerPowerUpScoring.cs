@@ -11,11 +11,11 @@ namespace Game.SocialEvents.Scoring
 {
     public class TriggerPowerUpScoring : EventScoring
     {
-        private Ixtarex.Engine.World World => Ixtarex.Engine.World.Get;
+        private Ixtarex.Engine.World World => Ixtarex.Engine.GameApplication.Instance.World;
         private EventManager EventManager => EventManager.Instance;
         private PlayerSave PlayerSave => PlayerSaveRequestHandler.Instance.PlayerSave;
 
-        [EventTuning("_tag_to_collect", SEMTemplate.EventTemplateType.PlainText)]
+        [EventTuning("_tag_to_collect", SEMTemplateAttribute.EventTemplateType.PlainText)]
         public string PowerUpTypeToTrigger
         {
             get => powerUpTypeToTrigger;

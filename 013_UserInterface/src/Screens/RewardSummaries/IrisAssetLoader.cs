@@ -5,15 +5,9 @@ using System.Threading;
 using Ixtarex.Engine;
 using Game.Characters;
 using Ixtarex.CaptainPlanet;
-using Ixtarex.DataStructures;
-using UserInterface.Helpers;
-using Ixtarex.VSSFramework;
-using Ixtarex.VSSFramework.UI;
-using Game.Garage.Modes;
-using Ixtarex.VSSFramework.Flash;
 using Constants = Game.Rendering.Constants;
-using Game.Git;
 using Game.Rewards;
+using Game.DataTables;
 
 namespace UserInterface.Screens.RewardSummaries
 {
