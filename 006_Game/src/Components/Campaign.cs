@@ -224,14 +224,14 @@ namespace Game.Components
 
         public void SetTemporaryCustomizationOfPOI(POIAndCustomization poiAndCustomization)
         {
-            Log.Debug($"[Campaign][SetTemporaryCustomizationOfPOI] {poiAndCustomization.POI}, {poiAndCustomization.Customization}");
+            Log.Debug($"[Campaign][SetTemporaryCustomizationOfPOI] {poiAndCustomization.POI}, {poiAndCustomization.CustomizationIndex}");
 
             var (result, description) = Customizations.UpdateCustomizationIfValid(poiAndCustomization);
             if (result != null)
             {
                 // Recorded only on success, so a rejected call keeps the previous temporary
                 // target.
-                temporaryCustomization = (poiAndCustomization.POI, poiAndCustomization.Customization);
+                temporaryCustomization = (poiAndCustomization.POI, poiAndCustomization.CustomizationIndex);
                 Customizations = result;
                 Log.Debug($"[Campaign][SetTemporaryCustomizationOfPOI] Done setting temporary customization : {description}");
             }
