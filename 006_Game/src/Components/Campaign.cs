@@ -24,7 +24,7 @@ namespace Game.Components
         /// </summary>
         public List<CampaignDataTable.PoiData> DisabledPois
         {
-            private set { disabledPois = value; }
+            set { disabledPois = value; }
         }
 
         /// <summary>
