@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Game.DataTables;

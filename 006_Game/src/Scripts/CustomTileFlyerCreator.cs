@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.SvgImporterFramework;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Game.DataTables;

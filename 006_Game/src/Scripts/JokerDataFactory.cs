@@ -17,7 +17,7 @@ namespace Game.Scripts
 
         private static ItemDataTable ItemDataTable
         {
-            get => BoardElementsFactory.ItemDataTable;
+            get => Game.Components.Find.First<ItemDataTable>();
         }
     }
 }

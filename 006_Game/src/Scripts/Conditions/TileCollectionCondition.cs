@@ -80,7 +80,7 @@ namespace Game.Scripts.Conditions
                 return;
             }
 
-            var collectables = Level.GetComponentsFromHierarchy<ICollectable>();
+            var collectables = Level.GameObject.GetComponentsInChildren<ICollectable>();
 
             foreach (ICollectable c in collectables)
             {
@@ -117,7 +117,7 @@ namespace Game.Scripts.Conditions
         {
             base.OnStop();
             Find.First<GameLogic>().LevelLoaded -= OnLevelLoaded;
-            var collectables = Level.GetComponentsFromHierarchy<ICollectable>();
+            var collectables = Level.GameObject.GetComponentsInChildren<ICollectable>();
 
             if (SubTileTypeToCollect == null)
             {
