@@ -209,6 +209,11 @@ namespace Game.Scripts
         public CameraComponent MainCamera { get; set; }
 
         /// <summary>
+        /// Raised when a tile joins the level's tiles.
+        /// </summary>
+        public event Action<Tile> OnTileAdded;
+
+        /// <summary>
         /// Raised when a cluster's collection has ended.
         /// </summary>
         public event Action<Cluster> OnClusterCollected;
@@ -563,6 +568,7 @@ namespace Game.Scripts
             tile.EnableDisableComponentsByDistance();
 
             EventManager.FireNeighbourTileEvent(new List<Component> { this, tile });
+            OnTileAdded?.Invoke(tile);
 
             OnBoardChanged();
         }
