@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using Game.BoardEffects;
 using Game.LevelEnd;
 using Game.Scripts.Events;
+using Game.Scripts;
 using Game.Scripts.TapLogic;
 
 namespace Game.BoardEffects
@@ -65,13 +66,13 @@ namespace Game.BoardEffects
             BoardWaveEffect explosionEffect = new BoardWaveEffect()
             {
                 Origin = worldPosition,
-                RampUpTransitionTime = PowerupExplosionWaveRampUpTime,
-                RampDownTransitionTime = PowerupExplosionWaveRampDownTime,
-                DisplayFalloffDistance = PowerupExplosionWaveFalloffDistance,
+                RampUpTime = PowerupExplosionWaveRampUpTime,
+                RampDownTime = PowerupExplosionWaveRampDownTime,
+                FalloffDistance = PowerupExplosionWaveFalloffDistance,
                 DistanceDelay = PowerupExplosionWaveDistanceDelay,
-                Amplitude = PowerupExplosionWaveAmplitude,
+                Amplutide = PowerupExplosionWaveAmplitude,
                 Frequency = PowerupExplosionWaveFrequency,
-                WaveLength = PowerupExplosionWaveLength,
+                ExplosionWaveLength = PowerupExplosionWaveLength,
                 
                 MovementType = PowerupExplosionWaveMovementType,
                 StayAtMax = PowerupExplosionWaveStayAtMax,

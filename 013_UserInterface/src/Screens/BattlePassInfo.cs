@@ -1,31 +1,19 @@
 using Game;
-using Game.Commands;
-using Game.Pets;
 using Game.SideProgress;
 using Game.SocialEvents;
 using Game.SocialEvents.Rewarding;
-using Game.UI;
 using Ixtarex.Aspects;
-using Ixtarex.Casino;
-using Ixtarex.Engine.Effects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Filters;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Input;
-using Ixtarex.Engine.UI.Util;
-using Ixtarex.VSSFramework.Localization;
-using PlanetaState;
 using System;
 using System.Reactive.Disposables;
-using UserInterface.Advertising.Shop;
-using UserInterface.Advertising;
 using UserInterface.Components;
-using Ixtarex.Engine.UI.Events;
 using UserInterface.MovieClips;
-using Ixtarex.Engine.UI.Flash.InputMc;
 using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI;
 
 namespace UserInterface.Screens
 {

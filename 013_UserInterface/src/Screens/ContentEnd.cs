@@ -4,11 +4,11 @@ namespace UserInterface.Screens
 {
 	using System;
 
-	using Engine;
-	using Engine.UI;
-	using Engine.UI.Flash;
-	using Engine.UI.Flash.Display;
-	using Engine.UI.Flash.Text;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Flash;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Game.DataTables;
 
@@ -31,7 +31,7 @@ namespace UserInterface.Screens
 		public static bool AlreadyShown = false;
 
 		private CancellationTokenSource cts;
-		private Engine.UI.Animation.TweenCancellationToken tcts;
+		private Ixtarex.Engine.UI.Animation.TweenCancellationToken tcts;
 		private System.Collections.Generic.List<object> fadeObjects;
 
 		protected override void OnAddedToStage(object sender, EventArgs e)

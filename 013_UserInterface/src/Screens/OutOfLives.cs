@@ -7,14 +7,11 @@ using Ixtarex.Engine.UI.Flash.Text;
 using System;
 using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
-using Game.ReporterSDK;
 using Game.Store;
 using UserInterface.MovieClips;
 using Game.Tracking;
-using Game.Tracking.TrackingModules;
 using Game.Characters.Animators;
 using Game.DataTables;
-using Game.Network;
 using Game.Scripts;
 using Game.Scripts.Events;
 using Game.Tracking.DataClasses;
@@ -22,6 +19,7 @@ using Game.Tutorials;
 using UserInterface.Components;
 using UserInterface.Redirections;
 using AnimationEventArgs = Ixtarex.Engine.UI.Animation.AnimationEventArgs;
+using Ixtarex.Engine;
 
 namespace UserInterface.Screens
 {

@@ -1,4 +1,3 @@
-using Ixtarex.VSSFramework;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -89,7 +88,7 @@ namespace UserInterface.Screens
 		/// </summary>
 		void Close()
 		{
-			Main.Instance.MenuStack.Pop();
+			MenuStack.Instance.Pop();
 		}
 		
 		private void OnLevelEnding(LevelEndSequence sequence)

@@ -2,7 +2,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.VSSFramework;
 using UserInterface.Buttons;
 using Game.Components;
 using Ixtarex.Engine;
@@ -251,7 +250,7 @@ namespace UserInterface.Screens
 			};
 
 			// The arcade game is requested first. The slide-out starts 0.25 s later.
-			Main.Instance.MenuStack.Push(message);
+			MenuStack.Instance.Push(message);
 
 			await Task.Delay(TimeSpan.FromSeconds(0.25));
 
@@ -296,7 +295,7 @@ namespace UserInterface.Screens
 						// Input is ignored while the menu slides out.
 						Main.Instance.IgnoreInput = true;
 						
-						Game.Main.Instance.MenuStack.Pop(transition);
+						MenuStack.Instance.Pop(transition);
 
 						HideTransitionPlay();
 					}
@@ -333,7 +332,7 @@ namespace UserInterface.Screens
 			finally
 			{
 				RemoveBtnFunction();
-				Main.Instance.MenuStack.Pop(new SlideMenuOut(true));
+				MenuStack.Instance.Pop(new SlideMenuOut(true));
 			}
 		}
 

@@ -1,6 +1,5 @@
 namespace UserInterface.Screens
 {
-	using Ixtarex.Engine.Event;
 	using System;
 	using Ixtarex.Logs;
 	using System.Collections.Generic;
@@ -9,13 +8,12 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Flash.Events;
 	using Ixtarex.Engine.UI.Flash.Text;
 	using Game;
-	using Game.EditMode;
 	using MovieClips;
-	using UnityEngine;
 	using Utils;
 	using UserInterface.Tutorials;
 	using Ixtarex.Engine.UI.Diagnostics;
-	using DG.Tweening;
+	using Ixtarex.Engine;
+	using Ixtarex.Engine.UI.Flash.Geom;
 
 	/// <summary>
 	/// One illustrated tutorial page per SoftTutorialType. The continue tap fades it out and
@@ -113,7 +111,7 @@ namespace UserInterface.Screens
 					this.textName.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_1_NAME);
 					this.textName.autoSize			= TextFormatAutoSize.BOTH;
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_1_DESCRIPT);
-					this.textDesc.lineSpacing		= -4;
+					this.textDesc.Leading		= -4;
 
 					Log.Info(this.tutorialHand.scaleX.ToString());
 					Log.Info(this.tutorialHand.scaleY.ToString());
@@ -141,7 +139,7 @@ namespace UserInterface.Screens
 					width 					= this.textDesc.width - 2;
 					this.textDesc.x 		= pos.x - width/2;
 					this.textDesc.y 		= pos.y - 40;
-					this.textDesc.fontSize 	= 26;
+					this.textDesc.FontSize 	= 26;
 					CalculateSafeY(this.textDesc);
 
 					this.tutorialHand.x			= 165;
@@ -165,7 +163,7 @@ namespace UserInterface.Screens
 					this.textName.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_2_NAME);
 					this.textName.autoSize			= TextFormatAutoSize.BOTH;
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_2_DESCRIPT);
-					this.textDesc.lineSpacing		= -4;
+					this.textDesc.Leading		= -4;
 					width = this.textName.width;
 					var pos = new Point(1135 / 2 - 128 - width/2 - span/2, 720 /2 + 85 + height/2);
 					// SetTutorialHand below replaces this renderLeft.x.
@@ -178,7 +176,7 @@ namespace UserInterface.Screens
 					width 					= this.textDesc.width - 2;
 					this.textDesc.x 		= 1135 / 2 - width/2;
 					this.textDesc.y 		= 720 /2 + 170 - 40;
-					this.textDesc.fontSize 	= 26;
+					this.textDesc.FontSize 	= 26;
 					CalculateSafeY(this.textDesc);
 
 					this.SetTutorialHand();
@@ -201,7 +199,7 @@ namespace UserInterface.Screens
 					// on 567 - width / 2.
 					this.textName.autoSize			= TextFormatAutoSize.HEIGHT;
 					this.textDesc.htmlText			= TextDatabase.getText(Constant.TEXT_SOFT_TUTORIAL_PAGE_3_DESCRIPT);
-					this.textDesc.lineSpacing		= -4;
+					this.textDesc.Leading		= -4;
 
 					width = this.textName.width;
 					var pos = new Point(1135 / 2 - width/2, 720 /2 + 100 + height/2);

@@ -19,7 +19,7 @@ namespace Game.Characters.Animators
 
         protected override void OnSkillClusterActivated(Cluster cluster)
         {
-            foreach (var tile in cluster.TilesAffected)
+            foreach (var tile in cluster.TilesInCluster)
             {
                 // Sends one column_row event for each affected tile, so the event repeats for
                 // multi-tile clusters.
@@ -47,7 +47,7 @@ namespace Game.Characters.Animators
             base.Animator_EventHandlers(sender, e);
             // The base handler runs first. CreateGift always uses the first entry, so FXTemplates
             // needs at least one item.
-            switch (e.FunctionName)
+            switch (e.Name)
             {
                 case "CreateGift":
                     this.CreateFX(FXTemplates[0]);

@@ -34,9 +34,9 @@ namespace Game.PhotoWall.EntrySetter
 		{
 			var go = await GameObject.CreateInstanceAsync("GameObjects/PhotoWall/Mesh");
 
-			var collection = World.FindGameObject(Collections.World.BaseResources);
+			var collection = World.Root.Find(Collections.World.BaseResources, true);
 
-			var goNode = collection.FindGameObject(go.GameObjectName);
+			var goNode = collection.Find(go.GameObjectName, true);
 
 			//animation handling
 			var animation = goNode.FindComponent<Animation>();
