@@ -229,11 +229,11 @@ namespace Game.Scripts
         public AxisBox3 SafeArea => globalSafeArea ?? default(AxisBox3);
 
         /// <summary>
-        /// The cluster the level's clusterizer holds for the tile, or null when it holds none.
+        /// The cluster the world's clusterizer holds for the tile, or null when it holds none.
         /// </summary>
         private Cluster GetCluster(Tile tile)
         {
-            Clusterizer clusterizer = GetComponent<Clusterizer>();
+            Clusterizer clusterizer = Find.First<Clusterizer>();
             return tile != null && clusterizer != null && clusterizer.AllClusters.TryGetValue(tile, out Cluster cluster) ? cluster : null;
         }
         #endregion
