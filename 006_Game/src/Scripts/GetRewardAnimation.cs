@@ -34,6 +34,15 @@ namespace Game.Scripts
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private EmbeddedAnimatorComponent _animator;
 
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private Vector2 MovieClipOffset;
+
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private bool _Applied;
+
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private bool _CanPlayAnimation;
+
         public MaterialComponent Material { set => material = value; }
         public MovieClip render { set => _MovieClip = value; }
         public Vector2 Offset { set => MovieClipOffset = value; }
