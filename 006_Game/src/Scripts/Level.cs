@@ -663,7 +663,7 @@ namespace Game.Scripts
 
             // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
             // sorting layer.
-            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.GetComponent<DestructibleItem>() != null);
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.GameObject.Parents.Contains(skillBlockerAreas) || tileToReplace.GetComponent<DestructibleItem>() != null);
 
             // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
             // layer.
@@ -1023,7 +1023,7 @@ namespace Game.Scripts
                 // spawning point lies inside it.
                 if (levelBoundingBox.Value.Contains3(tile.SpawningPoint.transform.position.WithZ(0))) ResetLevelBoundingBox();
             }
-            Destroy(tile.GameObject);
+            tile.GameObject.Destroy();
             tile.RemoveFromParent();
             // Also unsubscribes OnDestroyed, so the tile does not call back into this method.
             RemoveTile(tile);
