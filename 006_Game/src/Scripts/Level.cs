@@ -201,7 +201,7 @@ namespace Game.Scripts
         /// Tiles carrying a powerup or tagged as frozen items are never offered for replacement.
         /// </summary>
         public IEnumerable<Tile> ReplaceableBalls =>
-            AvailableTiles.Where(t => !t.IsPowerup && t.GetTag() != Attachment.FrozenItemType);
+            AvailableTiles.Where(t => !t.IsPowerup && t.Tag != Attachment.FrozenItemType);
 
         /// <summary>
         /// The camera that shows the board: the level's own, until a camera activator swaps it.
@@ -890,7 +890,7 @@ namespace Game.Scripts
             if (collectedTile != null)
                 collectedTile.RunDestroyAnimation();
             else
-                OnTileCollectionAnimationComplete(tile.GetTag());
+                OnTileCollectionAnimationComplete(tile.Tag);
         }
 
         private void OnTileCollectionAnimationComplete(string tileTag)

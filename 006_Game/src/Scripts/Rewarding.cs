@@ -78,7 +78,7 @@ namespace Game.Scripts
             var level = levelManager.GetCurrentLevel();
             var chainElements = baseCluster.GetChainTiles(false);
             var chainElementsPositions = chainElements.Select(e => e.GridPosition).ToList();
-            var chainCenterTilePos = tileToReplace.Position;
+            var chainCenterTilePos = tileToReplace.GameObject.WorldPosition;
 
             // A candidate has at least one horizontal and one vertical neighbour inside the chain,
             // and it is not the centre tile. A null pick leaves the chain without a reward.

@@ -70,7 +70,7 @@ namespace Game.SocialEvents.Scoring
         private void OnPowerUpTriggered(Tile tile)
         {
             // A null tile is matched as "Piñata", so it scores only if that tag is listed.
-            string tag = tile != null ? tile.GetTag() : "Piñata";
+            string tag = tile != null ? tile.Tag : "Piñata";
             // A trigger with no banked credit or a non-matching tag scores nothing and keeps the
             // credits.
             if (UnaccountedScores > 0 && PowerUpTypesToTrigger.Contains(tag))
