@@ -47,7 +47,7 @@ namespace Game.Scripts.Critter
                 }
             }
 
-            inputHandler.OnMoveEnded += OnMoveEnded;
+            gamelogic.OnMoveEnded += OnMoveEnded;
             // Max throws on an empty sequence, so the level needs at least one CritterSpawner
             // child.
             maxCrittersOnCurrentSpawners = critterSpawners.Max(c => c.MaxCritters);
@@ -63,7 +63,7 @@ namespace Game.Scripts.Critter
                 stagedLevel.OnStageFinished -= OnStageTransitionFinished;
             }
 
-            inputHandler.OnMoveEnded -= OnMoveEnded;
+            gamelogic.OnMoveEnded -= OnMoveEnded;
         }
 
         private void OnStageTransitionFinished(Stage obj)
