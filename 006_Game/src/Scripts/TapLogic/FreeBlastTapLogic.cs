@@ -341,7 +341,7 @@ namespace Game.Scripts.TapLogic
         #region Event handling for InputHook
         private void RefreshSelection()
         {
-            RefreshSelection(level.BoardMoveController.AreTilesMoving);
+            RefreshSelection(level.AreTilesMoving);
         }
 
         private void RefreshSelection(bool areTilesMoving)
