@@ -206,6 +206,11 @@ namespace Game.Scripts
 		public MoveCounterCondition MoveCounterCondition { get; private set; }
 
 		/// <summary>
+		/// What collecting a tile also does while a skill's target is chosen on the board.
+		/// </summary>
+		public GameSkillSelectHelper GameSkillSelectHelper { get; } = new GameSkillSelectHelper();
+
+		/// <summary>
 		/// Exposed as IObservable so outside code can subscribe but cannot push values into the
 		/// subject.
 		/// </summary>
@@ -280,8 +285,8 @@ namespace Game.Scripts
 			paused = false;
 		
 			// Stage transitions pause the gameplay timer for their duration.
-			Stage.Instance.TransitionStarted += OnStageTransitionStarted;
-			Stage.Instance.TransitionEnded += OnStageTransitionFinished;
+			EventManager.Instance.OnStageTransitionStarted += OnStageTransitionStarted;
+			EventManager.Instance.OnStageTransitionFinished += OnStageTransitionFinished;
 			
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 		}

@@ -1108,6 +1108,19 @@ namespace Game.Scripts
         }
 
         /// <summary>
+        /// How many tiles have been collected on this board.
+        /// </summary>
+        public int TilesCollectedCount { get; private set; }
+
+        /// <summary>
+        /// Counts one more collected tile (each tile counts itself once, when it is collected).
+        /// </summary>
+        public void IncrementTilesCollectedCount()
+        {
+            TilesCollectedCount++;
+        }
+
+        /// <summary>
         /// Runs once after CreateLevel finishes, so it must be set before the level is created.
         /// </summary>
         public DeferredAction OnLevelLoaded
@@ -1125,6 +1138,9 @@ namespace Game.Scripts
         {
             switch (token)
             {
+                default:
+                    FastAccess.SetFastValue<Level>(__FastAccessMap, this, token, level, value);
+                    break;
             }
         }
         #endregion

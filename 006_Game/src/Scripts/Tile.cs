@@ -25,6 +25,9 @@ namespace Game.Scripts
     public partial class Tile : BoardElement, IPointerDownHandler, ICollectable, IDarkenable
     {
         const string kPropertiesCategory = "Properties";
+
+        // how long a collected tile's glow takes to fade in, and again to fade out
+        const float kGlowTransitionTime = 0.15f;
         
         public bool IsProtected { get; }
         
@@ -228,6 +231,9 @@ namespace Game.Scripts
         private GameObject meshesContainer;
 
         private int currentColorIndex;
+
+        // the tint the tile's material was last given, reapplied when its mesh is replaced
+        private Vector3 baseColor;
 
         private System.Collections.Generic.List<MaterialComponent> spriteColors = new System.Collections.Generic.List<MaterialComponent>();
 
@@ -741,7 +747,45 @@ namespace Game.Scripts
             }
         }
         
+        /// <summary>
+        /// Tints the tile's material (its shader's _Color) and keeps the tint as its base colour.
+        /// </summary>
+        public void SetTileFadeColor(Vector3 fadeTo)
+        {
+            this.baseColor = fadeTo;
+            MaterialComponent tileMaterial = this.GameObject.GetComponentInChildren<MaterialComponent>(true);
+            if (tileMaterial != null)
+            {
+                tileMaterial.AddShaderParam("_Color", fadeTo);
+            }
+        }
+
+        /// <summary>
+        /// Makes the tile glow while it is collected: its light-up fades in and back out.
+        /// </summary>
+        public void TriggerGlowTileBeingCollected()
+        {
+            this.TileLightUp?.LightUp(kGlowTransitionTime, 1.0f, true, 0.0f, kGlowTransitionTime);
+        }
+
         #endregion
+
+        /// <summary>
+        /// The value of this tile's member that the token and level name (tokens in
+        /// <see cref="ConstantsFast"/>); the type's default when the tile has no such member.
+        /// </summary>
+        public T GetFastValue<T>(int token, int level)
+        {
+            for (Type type = this.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (System.Reflection.PropertyInfo property in type.GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (property.GetIndexParameters().Length == 0 && FastTokenKey.Compute(property.Name, level).token == token)
+                        return (T)property.GetValue(this);
+                }
+            }
+            return default(T);
+        }
 
         /// <summary>
         /// Replaces this tile's mesh with the obj provided.
@@ -847,7 +891,7 @@ namespace Game.Scripts
                 return;
 
             this.InvokeBeingCollected();
-            UIGameMode.Instance.GameLogic.BoardController.IncrementTilesCollectedCount();
+            Find.First<GameLogic>().Level.IncrementTilesCollectedCount();
 
             if (this.GetFastValue<bool>(ConstantsFast.TokenHasIntensity, ConstantsFast.StorageIndex))
                 ProcessingHelper.ProduceCollect(this, this.GetFastValue<int>(ConstantsFast.TokenCollectValues, ConstantsFast.StorageIndex), NetworkManager.anySeeker);
@@ -915,9 +959,9 @@ namespace Game.Scripts
             
             this.InvokeBeingCollected();
             
-            UIGameMode.Instance.GameLogic.BoardController.IncrementTilesCollectedCount();
+            Find.First<GameLogic>().Level.IncrementTilesCollectedCount();
             
-            if(UIGameMode.Instance.GameLogic.GameSkillSelectHelper.TriggerSelectOnBoard.IsOn)
+            if(Find.First<GameLogic>().GameSkillSelectHelper.TriggerSelectOnBoard.IsOn)
             {
                 // When this toggle and TokenHasIntensity are both true, ProduceCollect runs twice
                 // for one collection.
@@ -936,7 +980,7 @@ namespace Game.Scripts
             this.collider.Enabled = false;
             // The glow is triggered after the collider is disabled and before the rigid body and
             // darkening are reset.
-            if (UIGameMode.Instance.GameLogic.GameSkillSelectHelper.TriggerGlowTile.IsOn)
+            if (Find.First<GameLogic>().GameSkillSelectHelper.TriggerGlowTile.IsOn)
                 this.TriggerGlowTileBeingCollected();
 
             this.ResetRigidBody();
