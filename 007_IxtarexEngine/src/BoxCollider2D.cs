@@ -128,7 +128,22 @@ namespace Ixtarex.Engine
 		public Vector2 Size
 		{
 			[MethodImpl (MethodImplOptions.NoInlining)]
+			get { return GetSize_private(); }
+			[MethodImpl (MethodImplOptions.NoInlining)]
 			set { SetSize_private(value); }
+		}
+
+		/// <summary>
+		/// The native getter writes the size into the pinned box, which is read back after the call.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected Vector2 GetSize_private()
+		{
+			using (TempAllocator @__ret_tempalloc = new TempAllocator(new Vector2()))
+			{
+				BoxCollider2D_GetSize_private((this as INativeReference).Self, @__ret_tempalloc.handle.AddrOfPinnedObject());
+				return (Vector2)@__ret_tempalloc.handle.Target;
+			}
 		}
 
 		/// <summary>
