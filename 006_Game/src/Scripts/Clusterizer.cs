@@ -7,6 +7,7 @@ using Game.Components;
 using Game.DataTables;
 using Game.Levels;
 using Game.Levels.Action_Masks_for_Tiles;
+using Game.Scripts.Events;
 using Game.Scripts.Powerups;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
@@ -52,13 +53,13 @@ namespace Game.Scripts {
 
 
     public override void OnStart() {
-      stageTransitionWatcher.TransitionStarted += OnStageTransitionStart;
-      stageTransitionWatcher.TransitionCompleted += OnStageTransitionEnd;
+      EventManager.Instance.OnStageTransitionStarted += OnStageTransitionStart;
+      EventManager.Instance.OnStageTransitionFinished += OnStageTransitionEnd;
     }
 
     public override void OnStop() {
-      stageTransitionWatcher.TransitionStarted -= OnStageTransitionStart;
-      stageTransitionWatcher.TransitionCompleted -= OnStageTransitionEnd;
+      EventManager.Instance.OnStageTransitionStarted -= OnStageTransitionStart;
+      EventManager.Instance.OnStageTransitionFinished -= OnStageTransitionEnd;
     }
 
     void OnStageTransitionStart(Stage obj) {

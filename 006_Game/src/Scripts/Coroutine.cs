@@ -15,6 +15,9 @@ namespace Game.Scripts
     {
         private readonly IEnumerator enumerator;
 
+        // the enumerators being run: the coroutine's own, and above it any it yielded
+        private readonly Stack<IEnumerator> running = new Stack<IEnumerator>();
+
         /// <summary>
         /// Callers can await this to learn when the coroutine ends; its result comes from
         /// taskCompletionSource.
@@ -24,7 +27,7 @@ namespace Game.Scripts
             get { return this.taskCompletionSource.Task; }
         }
 
-        private TaskCompletionSource<bool> taskCompletionSource;
+        private TaskCompletionSource<bool> taskCompletionSource = new TaskCompletionSource<bool>();
 
         private Action finalize = null;
 
@@ -46,21 +49,73 @@ namespace Game.Scripts
 
         public override void OnStart()
         {
-        }
-
-        public override void OnUpdate()
-        {
-        }
-
-        public override void OnStop()
-        {
+            if (this.running.Count == 0 && !this.taskCompletionSource.Task.IsCompleted)
+                this.running.Push(this.enumerator);
         }
 
         /// <summary>
-        /// A plain Cancel() passes finalize as false.
+        /// Runs the coroutine one step a frame. A step that yields another enumerator runs that one
+        /// to its end first; when the coroutine's own enumerator ends, the finalize action runs and
+        /// the task completes with true.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            if (this.IsCanceled || this.taskCompletionSource.Task.IsCompleted || this.running.Count == 0)
+                return;
+
+            IEnumerator current = this.running.Peek();
+            bool stepped;
+            try
+            {
+                stepped = current.MoveNext();
+            }
+            catch (Exception exception)
+            {
+                this.running.Clear();
+                this.taskCompletionSource.TrySetException(exception);
+                return;
+            }
+
+            if (!stepped)
+            {
+                this.running.Pop();
+                if (this.running.Count == 0)
+                    this.End(true, true);
+            }
+            else if (current.Current is IEnumerator nested)
+            {
+                this.running.Push(nested);
+            }
+        }
+
+        /// <summary>
+        /// A coroutine whose component stops is cancelled.
+        /// </summary>
+        public override void OnStop()
+        {
+            this.Cancel();
+        }
+
+        /// <summary>
+        /// Stops the coroutine where it is; its task completes with false. A plain Cancel() passes
+        /// finalize as false, so the finalize action runs only when asked. A coroutine that has
+        /// ended is not cancelled.
         /// </summary>
         public void Cancel(bool finalize=false)
         {
+            if (this.taskCompletionSource.Task.IsCompleted)
+                return;
+
+            this.IsCanceled = true;
+            this.running.Clear();
+            this.End(finalize, false);
+        }
+
+        private void End(bool runFinalize, bool result)
+        {
+            if (runFinalize)
+                this.finalize?.Invoke();
+            this.taskCompletionSource.TrySetResult(result);
         }
     }
 }

@@ -1,3 +1,5 @@
+using Ixtarex.Engine;
+
 namespace Game
 {
     /// <summary>
@@ -5,5 +7,19 @@ namespace Game
     /// </summary>
     public interface IDarkenable
     {
+        /// <summary>
+        /// Darkens the element's tile.
+        /// </summary>
+        void DarkenTile();
+
+        /// <summary>
+        /// Takes the darkening off the element's tile.
+        /// </summary>
+        void ResetDarkening();
+
+        /// <summary>
+        /// Tints the element's tile with the colour given.
+        /// </summary>
+        void SetTileFadeColor(Color fadeTo);
     }
 }

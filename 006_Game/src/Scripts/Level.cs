@@ -258,8 +258,8 @@ namespace Game.Scripts
 
             if (stagedLevel != null)
             {
-                stagedLevel.OnStageTransitionComplete += OnStageTransitionFinished;
-                stagedLevel.OnSwitchStageRequested += OnLevelRequirementsHidden;
+                EventManager.Instance.OnStageTransitionFinished += OnStageTransitionFinished;
+                EventManager.Instance.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
             }
             else
             {
@@ -334,8 +334,8 @@ namespace Game.Scripts
 
             if (stagedLevel != null)
             {
-                stagedLevel.OnStageTransitionComplete -= OnStageTransitionFinished;
-                stagedLevel.OnSwitchStageRequested -= OnLevelRequirementsHidden;
+                EventManager.Instance.OnStageTransitionFinished -= OnStageTransitionFinished;
+                EventManager.Instance.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
             }
 
             // Copied first, because destroying a tile detaches it from the family being
@@ -459,7 +459,7 @@ namespace Game.Scripts
 
             // With no board conditions the handler is asked at once, because no tile collection
             // will trigger the check later.
-            if (FindBoardConditions().Count == 0)
+            if (BoardTileConditions.Count == 0)
             {
                 conditionHandler.CheckCompletedConditions();
             }
@@ -598,7 +598,7 @@ namespace Game.Scripts
                 RemoveTile(tileToReplace);
             }
 
-            StateManager.level.OnBoardChanged();
+            OnBoardChanged();
 
             // With a null newTile the old tile leaves the list but its game object is not
             // destroyed here.
@@ -654,7 +654,7 @@ namespace Game.Scripts
 
             if (tileToReplace != null)
             {
-                UpdateAttachments(tileToReplace, newTile);
+                newTile.ReplaceAttachments(tileToReplace);
             }
 
             // -1 means no explicit order; renderers get a SortingOrder only when the chosen order

@@ -233,7 +233,7 @@ namespace Game.Scripts
         private int currentColorIndex;
 
         // the tint the tile's material was last given, reapplied when its mesh is replaced
-        private Vector3 baseColor;
+        private Color baseColor;
 
         private System.Collections.Generic.List<MaterialComponent> spriteColors = new System.Collections.Generic.List<MaterialComponent>();
 
@@ -341,6 +341,11 @@ namespace Game.Scripts
             // check in Attach stops the entries just added from being listed twice.
             for (int i = 0; i < this.attachments.Count; i++)
                 this.Attach(this.attachments[i], true);
+
+            // The render layers the tile's renderers start the level in, which RestoreRenderLayer
+            // puts back.
+            if (this.BaseRenderLayers == null)
+                this.BaseRenderLayers = string.Join("|", this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true).Select(renderer => renderer.GameObject.RenderLayers));
         }
 
         public override void OnStop()
@@ -750,7 +755,7 @@ namespace Game.Scripts
         /// <summary>
         /// Tints the tile's material (its shader's _Color) and keeps the tint as its base colour.
         /// </summary>
-        public void SetTileFadeColor(Vector3 fadeTo)
+        public void SetTileFadeColor(Color fadeTo)
         {
             this.baseColor = fadeTo;
             MaterialComponent tileMaterial = this.GameObject.GetComponentInChildren<MaterialComponent>(true);
@@ -917,14 +922,14 @@ namespace Game.Scripts
         public void RestoreRenderLayer()
         {
             // Set the render layer to what it was before when the level started
-            List<GameLayer> layers = new List<GameLayer>();
+            List<string> layers = new List<string>();
             // BaseRenderLayers must be set, because Split on null throws. For example, "a|b" with
             // two renderers gives the first renderer a and the second b. With three renderers, all
             // three get a.
             object[] objLayers = this.BaseRenderLayers.Split('|');
 
             foreach (object obj in objLayers)
-                layers.Add(FixedToFloat.ToFixedFloat(obj.ToString()));
+                layers.Add(obj.ToString());
 
             List<MeshRendererComponent> mrc = new List<MeshRendererComponent>();
             mrc.AddRange(this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true));
@@ -935,12 +940,12 @@ namespace Game.Scripts
                 if (mrc.Count == layers.Count)
                 {
                     for (int i = 0; i < mrc.Count; i++)
-                        mrc[i].AutoRenderLayer = layers[i];
+                        mrc[i].GameObject.RenderLayers = layers[i];
                 }
                 else
                 {
                     for (int i = 0; i < mrc.Count; i++)
-                        mrc[i].AutoRenderLayer = layers[0];
+                        mrc[i].GameObject.RenderLayers = layers[0];
                 }
             }
         }
