@@ -88,5 +88,10 @@ namespace Ixtarex.Engine
         public override bool Equals(object obj) { return obj is Color && Equals((Color)obj); }
         public override int GetHashCode() { return HashCode.Combine(R, G, B, A); }
         public override string ToString() { return string.Format("({0}, {1}, {2}, {3})", R, G, B, A); }
+
+        /// <summary>
+        /// The colour's red, green and blue as a vector (a shader's colour parameter).
+        /// </summary>
+        public static implicit operator Vector3(Color c) { return new Vector3(c.R, c.G, c.B); }
     }
 }
