@@ -18,7 +18,7 @@ namespace Game.Scripts.Beaver
         public Beaver Beaver { private get; set; }
 
         /// <summary>
-        /// These names must match clips in the embedded animator, because PlayClip receives them as
+        /// These names must match clips in the embedded animator, because Play receives them as
         /// they are.
         /// </summary>
         public static class BeaverClipName
@@ -32,12 +32,12 @@ namespace Game.Scripts.Beaver
         {
             // Subscribed on start and removed on destroy, so the handler never outlives this
             // component.
-            Animator.AnimatorEventHandler += Critter_AnimatorEventHandler;
+            Animator.EventHandlers += Critter_AnimatorEventHandler;
         }
 
         protected override void OnDestroy()
         {
-            Animator.AnimatorEventHandler -= Critter_AnimatorEventHandler;
+            Animator.EventHandlers -= Critter_AnimatorEventHandler;
         }
 
         private void Critter_AnimatorEventHandler(object sender, AnimatorEventArgs e)
@@ -50,7 +50,7 @@ namespace Game.Scripts.Beaver
         public void SetCurrentClipName(string clipName)
         {
             // Any string is forwarded to the animator; BeaverClipName holds the known ones.
-            Animator.PlayClip(clipName);
+            Animator.Play(clipName);
         }
     }
 }

@@ -36,13 +36,13 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         }
 
         /// <summary>
-        /// Stopping calls Reset on the animator rather than a pause.
+        /// Stopping stops the animator rather than pausing it.
         /// </summary>
         protected void StopAnimator(EmbeddedAnimatorComponent animator)
         {
             if (animator != null)
             {
-                animator.Reset();
+                animator.Stop();
             }
         }
 
@@ -55,13 +55,13 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         }
 
         /// <summary>
-        /// Stopping calls Reset on the particle system, mirroring StopAnimator.
+        /// Stopping resets the particle system's emitter.
         /// </summary>
         protected void StopParticleSystem(ParticleSystemComponent partileSystem)
         {
             if (partileSystem != null)
             {
-                partileSystem.Reset();
+                partileSystem.Restart();
             }
         }
 

@@ -68,12 +68,12 @@ namespace Game.Scripts.Critter
             Critter = GameObject.GetComponent<Game.Scripts.Critter.Critter>();
 
             // Register for Animation Events
-            animator.OnAnimatorEvent += Critter_AnimatorEventHandler;
+            animator.EventHandlers += Critter_AnimatorEventHandler;
         }
         protected override void OnDestroy()
         {
             // Unregister for Animation Events
-            animator.OnAnimatorEvent -= Critter_AnimatorEventHandler;
+            animator.EventHandlers -= Critter_AnimatorEventHandler;
         }
         public void SetCurrentClipName(string clipName)
         {
