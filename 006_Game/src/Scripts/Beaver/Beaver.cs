@@ -57,7 +57,7 @@ namespace Game.Scripts.Beaver
 
         private void AttachBeaverToCurrentStub()
         {
-            GameObject.name = "Beaver" + "_Stub" + CurrentStub.Number;
+            GameObject.Name = "Beaver" + "_Stub" + CurrentStub.Number;
             GameObject.WorldPosition = CurrentStubGameObject.WorldPosition;
             CurrentStubGameObject.GetComponent<AnimationActivator>().AnimationActivated();
             var pos = GameObject.LocalPosition;

@@ -26,7 +26,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         {
             // The lambda reads the provider when it runs. The colour applied is the one current
             // after the delay, not at scheduling time.
-            ExecutionAgent.Current.StartOnce(this, () => UpdateBookColor(), delay);
+            World.TimeManager.Add(delay, () => UpdateBookColor(), GameObject);
         }
     
         [Exposed]
@@ -43,7 +43,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         [Exposed]
         public void ScheduleUpdateBookSymbols(Time delay)
         {
-            ExecutionAgent.Current.StartOnce(this, () => UpdateBookSymbols(), delay);
+            World.TimeManager.Add(delay, () => UpdateBookSymbols(), GameObject);
             // Filled counts use the same delay, so they refresh together with the symbols.
             ScheduleUpdateFilledSymbolCounts(delay);
         }
@@ -66,7 +66,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         [Exposed]
         public void ScheduleUpdateFilledSymbolCounts(Time delay)
         {
-            ExecutionAgent.Current.StartOnce(this, () => UpdateFilledSymbolCounts(), delay);
+            World.TimeManager.Add(delay, () => UpdateFilledSymbolCounts(), GameObject);
         }
     
         [Exposed]

@@ -59,7 +59,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
             // input.
             if (!_destructibleItem.TryAddCharge())
             {
-                ExecutionAgent.Current.StartOnce(this, () => TryToDestroy(), new Time(0.5f));
+                World.TimeManager.Add(new Time(0.5f), () => TryToDestroy(), GameObject);
                 return;
             }
 
@@ -107,7 +107,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
 
         void ScheduleAction(Action action, Time delay)
         {
-            ExecutionAgent.Current.StartOnce(this, action, delay);
+            World.TimeManager.Add(delay, action, GameObject);
         }
 
         void TryToDestroy()

@@ -39,7 +39,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         [Exposed]
         public void ScheduleShuffle(Time delay)
         {
-            ExecutionAgent.Current.StartOnce(this, Shuffle, delay);
+            World.TimeManager.Add(delay, Shuffle, GameObject);
         }
     
         [Exposed, Verb]
@@ -54,7 +54,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
             
             // Null entries and tiles not flagged Shuffleable are left out.
             List<Tile> elementsToShuffle = _areaCollider.CollidingItems<Tile>(tile => tile != null && tile.Shuffleable);
-            ExecutionAgent.Current.StartCoroutine(this, _shuffleMethod.Ref.Shuffle(elementsToShuffle, _shuffleAnimator.Ref, allTilesShuffled: FreeInput));
+            GameObject.AddComponent(new Coroutine(_shuffleMethod.Ref.Shuffle(elementsToShuffle, _shuffleAnimator.Ref, allTilesShuffled: FreeInput)));
         }
 
         void BlockInput()

@@ -22,7 +22,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
         public void ScheduleUpdateTagName(Time delay)
         {
             // The name is read when the delayed call runs, not when it is scheduled.
-            ExecutionAgent.Current.StartOnce(this, () => UpdateTagName(), delay);
+            World.TimeManager.Add(delay, () => UpdateTagName(), GameObject);
         }
     
         [Exposed]

@@ -32,7 +32,7 @@ namespace Game.Transitions.Builder
             while (node != null)
             {
                 startScale.Set(startScale.x * node.xScale, startScale.y * node.yScale);
-                node = node.parent;
+                node = node.Parent;
             }
 
             target.xScale = startScale.x;
