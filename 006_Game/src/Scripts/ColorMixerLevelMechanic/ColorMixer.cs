@@ -64,7 +64,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         public void StartRepaint()
         {
             // Delay repaint until balls positions are animated upwards due to mix opening
-            new DelayedAction(RepaintDelay, (_) => Repaint());
+            World.TimeManager.Add(RepaintDelay, () => Repaint(), GameObject);
         }
 
         [Verb]
@@ -91,7 +91,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
                 // Delay any action to allow for repainter and mix to react
                 // Repainter needs time to update and successfully open
                 // Mix needs time to close
-                new DelayedAction(TanksResetDelay, (_) => Reset());
+                World.TimeManager.Add(TanksResetDelay, () => Reset(), GameObject);
             }
         }
 
@@ -104,8 +104,17 @@ namespace Game.Scripts.ColorMixerLevelMechanic
                 ResetAnimationHandler.PlayAnimations();
 
                 // Delay any action to allow for reset animation to be correctly shown
-                new DelayedAction(ResetAnimationDelay, (_) => GroupReset());
+                World.TimeManager.Add(ResetAnimationDelay, () => GroupReset(), GameObject);
             }
+        }
+
+        /// <summary>
+        /// Empties both tanks once the reset animation has been shown.
+        /// </summary>
+        private void GroupReset()
+        {
+            TankLeft.Reset();
+            TankRight.Reset();
         }
 
         [Verb]

@@ -54,7 +54,7 @@ namespace Game.Scripts.SurpriseContainer
             // from a null reference would throw.
             if (destructible != null)
             {
-                destructible.HealthReachedZero -= OnDestructibleHealthReachedZero;
+                destructible.OnHealthReachedZero -= OnDestructibleHealthReachedZero;
             }
         }
 
