@@ -50,16 +50,16 @@ namespace Game.Tutorials
 
 
         /// <summary>
-        /// These accessors read Game.Instance on every access, so they always return its current
-        /// values.
+        /// These accessors look their objects up on every access, so they always return the current
+        /// ones.
         /// </summary>
-        TutorialManager TutorialManager => Game.Instance.TutorialManager;
+        TutorialManager TutorialManager => Game.Components.Find.First<TutorialManager>();
 
-        CharacterDataTable CharacterDataTable => Game.Instance.CharacterDataTable;
+        CharacterDataTable CharacterDataTable => Game.Components.Find.First<CharacterDataTable>();
 
         Inventory Inventory => InventoryManager.Get(IDs.CharactersInventory);
 
-        static Ixtarex.CaptainPlanet.CaptainPlanet CaptainPlanet => Game.Instance.CaptainPlanet;
+        static Ixtarex.CaptainPlanet.CaptainPlanet CaptainPlanet => Ixtarex.CaptainPlanet.CaptainPlanet.Instance;
 
         #region FastAccess
         /// <summary>

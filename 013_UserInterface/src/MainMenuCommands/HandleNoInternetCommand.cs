@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Game.Components;
 using Game.Localization;
 using Game.Online;
 using Game.SaveData;
@@ -33,8 +34,7 @@ namespace UserInterface.MainMenuCommands
 
         public HandleNoInternetCommand(CancellationToken cancellationToken = default)
         {
-            var component = Game.Root.GetGameComponent("easyOnline");
-            easyOnline = (EasyOnlineComponent)component;
+            easyOnline = Find.First<EasyOnlineComponent>();
 
             this.cancellationToken = cancellationToken;
         }

@@ -27,7 +27,7 @@ namespace UserInterface.MainMenuCommands
 
         public HandleOnlineConnectCommand()
         {
-            easyOnline = Game.Root.GetGameComponent("easyOnline") as EasyOnlineComponent;
+            easyOnline = Find.First<EasyOnlineComponent>();
 
             // All six events share one handler. Dispose must remove the same six, or the component
             // keeps calling this instance.
@@ -193,8 +193,8 @@ namespace UserInterface.MainMenuCommands
                     PlayerSave.LastConnectionAttemptUtc = NetworkTime.CurrentDateTimeUtc;
                     PlayerSave.LastSuccessfulConnectionUtc = null;
 
-                    MainMenuComponent mainMenu = Root.GetGameComponent<MainMenuComponent>("mainMenu");
-                    MainMenuTransitionComponent transition = Root.GetGameComponent<MainMenuTransitionComponent>("mainMenu-transition");
+                    MainMenuComponent mainMenu = Find.First<MainMenuComponent>();
+                    MainMenuTransitionComponent transition = Find.First<MainMenuTransitionComponent>();
 
                     // Records how many mails are still queued at the time of the failed login.
                     SessionSave.DirtyQueueCount = PlayerSave.MailsQueue.Count;

@@ -194,8 +194,8 @@ namespace UserInterface.MainMenuCommands
                     playerSave.LastConnectionAttemptUtc = NetworkTime.CurrentDateTimeUtc;
                     playerSave.LastSuccessfulConnectionUtc = null;
 
-                    MainMenuComponent mainMenu = Root.GetGameComponent<MainMenuComponent>("mainMenu");
-                    MainMenuTransitionComponent transition = Root.GetGameComponent<MainMenuTransitionComponent>("mainMenu-transition");
+                    MainMenuComponent mainMenu = Find.First<MainMenuComponent>();
+                    MainMenuTransitionComponent transition = Find.First<MainMenuTransitionComponent>();
 
                     SessionSave.DirtyQueueCount = playerSave.MailsQueue.Count;
 

@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System;
 using System.Linq;
+using Game.Components;
 using Game.Online;
 using UserInterface.Commands;
 
@@ -21,7 +22,7 @@ namespace UserInterface.MainMenuCommands
 
         public HandlePendingDynamicGiftTransactions()
         {
-            easyOnline = Game.Root.GetGameComponent("easyOnline") as EasyOnlineComponent;
+            easyOnline = Find.First<EasyOnlineComponent>();
             transactionHandler = easyOnline.transactionHandler;
 
             easyOnline.RegisterConnectionStatusChanged(ConnectionStatusChanged);

@@ -93,7 +93,7 @@ namespace UserInterface.MainMenuCommands
 
             // The challenge is checked again only when no ended-screen command follows and
             // lifecycle navigation is not back-only.
-            if (eventObject is TenLevelChallengeEvent && endedScreenCommand == null && Root.GetGameComponent<ApplicationLifecycleComponent>("applicationLifecycle").NavigateImmediately != Ixtarex.CaptainPlanet.ApplicationLifecycleComponent.EDirection.OnlyBack)
+            if (eventObject is TenLevelChallengeEvent && endedScreenCommand == null && Find.First<ApplicationLifecycleComponent>().NavigateImmediately != Ixtarex.CaptainPlanet.ApplicationLifecycleComponent.EDirection.OnlyBack)
             {
                 await ((TenLevelChallengeEvent)eventObject).CheckEvent(true);
             }

@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Game;
+using Game.Components;
 using Game.SaveData;
 using Game.SocialEvents;
 using Game.SocialEvents.Rewarding;
@@ -27,8 +28,8 @@ namespace UserInterface.MainMenuCommands
         public LeaderboardEndedCommand()
         {
             // Both components are looked up once, at construction.
-            sem = Root.GetGameComponent<SEMComponent>("semComponent");
-            leaderboard = Root.GetGameComponent<LeaderboardComponent>("leaderboard");
+            sem = Find.First<SEMComponent>();
+            leaderboard = Find.First<LeaderboardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

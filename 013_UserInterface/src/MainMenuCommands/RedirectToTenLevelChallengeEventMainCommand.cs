@@ -27,13 +27,13 @@ namespace UserInterface.MainMenuCommands
         /// </summary>
         private bool IsTenLevelChallengeEventActive { get => TenLevelChallengeEvent.ActiveState == Game.SocialEvents.SocialEvent.EActiveState.ACTIVE; }
 
-        private TenLevelChallengeEvent TenLevelChallengeEvent { get => Root.GetGameComponent<Game.SocialEvents.SEMComponent>("semComponent").GetEvent<TenLevelChallengeEvent>(); }
+        private TenLevelChallengeEvent TenLevelChallengeEvent { get => Find.First<Game.SocialEvents.SEMComponent>().GetEvent<TenLevelChallengeEvent>(); }
 
-        private LevelManager LevelManager { get => Root.GetGameComponent<LevelManager>("levelManager"); }
+        private LevelManager LevelManager { get => Find.First<LevelManager>(); }
 
-        private Game.Scripts.MainMenuLogic MainMenuLogic { get => Root.GetGameComponent<Game.Scripts.MainMenuLogic>("mainMenu-logic"); }
+        private Game.Scripts.MainMenuLogic MainMenuLogic { get => Find.First<Game.Scripts.MainMenuLogic>(); }
 
-        private World World { get => Root.GetGameComponent<World>("world"); }
+        private World World { get => Ixtarex.Engine.GameApplication.Instance.World; }
 
         /// <summary>
         /// When set to true, the player will be redirected to the TenLevelChallengeEventMain upon entering the MainMenu.

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using Game.Components;
 using Game.Levels;
 using Game.Online;
 using Game.Scripts.Events;
@@ -25,12 +26,12 @@ namespace UserInterface.MainMenuCommands
         /// </summary>
         private EasyOnlineComponent EasyOnline
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get => _easyOnline ?? Game.GetComponent<EasyOnlineComponent>();
+            [MethodImpl(MethodImplOptions.NoInlining)] get => _easyOnline ?? Find.First<EasyOnlineComponent>();
         }
 
         private LevelManager LevelManager
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get => _levelManager ?? Game.GetComponent<LevelManager>();
+            [MethodImpl(MethodImplOptions.NoInlining)] get => _levelManager ?? Find.First<LevelManager>();
         }
 
         private Game.Tutorials.TutorialManager TutorialManager

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Game.Components;
 using Game.Levels;
 using Game.Scripts.Events;
 using Ixtarex.Engine.UI.Controls;
@@ -31,12 +32,12 @@ namespace UserInterface.MainMenuCommands
         }
         private LevelManager LevelManager
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get => Game.GetComponent<LevelManager>();
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<LevelManager>();
         }
         
         private Game.DataTables.ConfigDataTable ConfigDataTable
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get => Game.GetComponent<Game.DataTables.ConfigDataTable>();
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<Game.DataTables.ConfigDataTable>();
         }
         
         private bool allowEnterSectionMap;

@@ -27,7 +27,7 @@ namespace UserInterface.MainMenuCommands
             this.btnStart = btnStart;
             this.levelType = levelType;
             
-            levelManager = Game.GetComponent<LevelManager>();
+            levelManager = Find.First<LevelManager>();
             // Subscribe before the content request so that a refresh raised by PostProgressLevels
             // reaches this command.
             levelManager.OnLevelRefreshed += OnPostProgressLevelsRefreshed;
@@ -56,7 +56,7 @@ namespace UserInterface.MainMenuCommands
         {
             // Input stays blocked until the unlock finishes and the start button runs. The using
             // block releases it on the early return too.
-            using (var inputBlock = Game.BlockInteractions())
+            using (var inputBlock = InputBlockScope.Get())
             {
                 var unlockLevels = GameManager.instance.Enqueue("CampaignManager", EventIDs.UNLOCK_LEVELS, 
                     new EventParameter("type", levelType),
