@@ -1,5 +1,6 @@
 using System;
 using Game;
+using Game.Components;
 using Game.Online;
 using System.Collections.Generic;
 using UserInterface.Utils;
@@ -8,7 +9,7 @@ namespace UserInterface.MainMenuCommands
 {
     public class ApplyHestiaConfigCommand : Commands.Command, IDisposable
     {
-        private readonly EasyOnlineComponent easyOnline = Global.SocialEventsManager.GetComponent<EasyOnlineComponent>();
+        private readonly EasyOnlineComponent easyOnline = Find.First<EasyOnlineComponent>();
 
         #region Lifetime
 

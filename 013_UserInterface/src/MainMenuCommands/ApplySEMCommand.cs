@@ -1,4 +1,5 @@
 using Game;
+using Game.Components;
 using static Game.DlcManager;
 using Game.Scripts.Events;
 using Game.SocialEvents;
@@ -29,7 +30,7 @@ namespace UserInterface.MainMenuCommands
             // asset downloads that count only while a map renderer exists. Only the first second
             // of notifications is taken, each one calls ReceiveSocialEvents, and errors are logged
             // and rethrown.
-            disposables = Global.SocialEventsManager.GetComponent<SEMComponent>().FromSocialEventResyncCompletion()
+            disposables = Find.First<SEMComponent>().FromSocialEventResyncCompletion()
                 .MergeIfEmpty(() => DlcManager.FromDlcMounted()
                     .MergeIfEmpty(() => EventManager.FromIrisAssetDownload()
                         .Where(_ => IsMapAvailable)))
@@ -38,7 +39,7 @@ namespace UserInterface.MainMenuCommands
         }
 
         void SEMComponent_ReceiveSocialEvents() =>
-            Global.SocialEventsManager.GetComponent<SEMComponent>().ReceiveSocialEvents();
+            Find.First<SEMComponent>().ReceiveSocialEvents();
 
         bool IsMapAvailable
         {

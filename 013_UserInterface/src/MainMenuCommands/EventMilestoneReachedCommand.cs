@@ -1,4 +1,5 @@
 using Game;
+using Game.Components;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
 using Game.SocialEvents.Rewarding;
@@ -9,7 +10,7 @@ namespace UserInterface.MainMenuCommands
 {
     public partial class EventMilestoneReachedCommand : Commands.Command
     {
-        private SEMComponent SEMComponent => Global.SocialEventsManager.GetComponent<SEMComponent>();
+        private SEMComponent SEMComponent => Find.First<SEMComponent>();
 
         public override void Execute()
         {

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Game;
+using Game.Components;
 using Game.Online;
 using UserInterface.Commands;
 
@@ -7,7 +8,7 @@ namespace UserInterface.MainMenuCommands
 {
     public class HandleDataConflictCommand: Command<HandleDataConflictCommand.DataConflictParameters>
     {
-        EasyOnlineComponent EasyOnline => Global.SocialEventsManager.GetComponent<EasyOnlineComponent>();
+        EasyOnlineComponent EasyOnline => Find.First<EasyOnlineComponent>();
 
         /// <summary>
         /// Runs on the thread pool and returns at once, so the caller cannot await the work or
