@@ -30,7 +30,7 @@ namespace Game.Scripts
             // is no parent tile, this throws.
             if (TileLightUp == null)
             {
-                TileLightUp = ParentTile.AddComponent<TileLightUp>();
+                TileLightUp = ParentTile.GameObject.AddComponent<TileLightUp>();
             }
             
             TileLightUp.Enable();
@@ -61,7 +61,7 @@ namespace Game.Scripts
 
         private float InPositionZ => InPosition.z;
         
-        private Level Level => Find.First<GameLogic>().GetLevelLayer<Level>();
+        private Level Level => Find.First<GameLogic>().Level;
         
         private Destructible.DestructibleItem destructible;
 
@@ -103,7 +103,7 @@ namespace Game.Scripts
 
         private void SetParentTile()
         {
-            var level = GetSingleton<LevelManager>().GetCurrentLevel();
+            var level = Game.Components.Find.First<Level>();
             var elementOnPos = level.Board.GetTile(GridPosition);
             
             // The parent is set only when the board tile at this cell lists this component.
@@ -178,7 +178,7 @@ namespace Game.Scripts
             containedGameObject.Copy(ParentTileGameObject, true);
             // Depth, grid cell and the new-level flag are set after the copy, so these values
             // apply whatever Copy carried over.
-            containedGameObject.Position = new Vector3(containedGameObject.Position.x, containedGameObject.Position.y, InPosition.z);
+            containedGameObject.WorldPosition = new Vector3(containedGameObject.WorldPosition.x, containedGameObject.WorldPosition.y, InPosition.z);
             containedGameObject.GridPosition = new Vector2(ParentTile.GridPosition.x, ParentTile.GridPosition.y);
             containedGameObject.OnNewLevel = true;
         }
@@ -189,13 +189,13 @@ namespace Game.Scripts
         {
             // The clone has no collider, mesh renderer or gizmo renderer of its own.
             var collider = containedTile.GameObject.GetComponent<MeshCollider2D>();
-            if (collider != null) containedTile.RemoveComponent<MeshCollider2D>();
+            if (collider != null) containedTile.GameObject.RemoveComponent<MeshCollider2D>();
             
             var renderer = containedTile.GameObject.GetComponent<MeshRenderer2D>();
-            if(renderer != null) containedTile.RemoveComponent<MeshRenderer2D>();
+            if(renderer != null) containedTile.GameObject.RemoveComponent<MeshRenderer2D>();
             
             var gizmosRenderer = containedTile.GameObject.GetComponent<TileGizmosRenderer>();
-            if(gizmosRenderer != null) containedTile.RemoveComponent<TileGizmosRenderer>();
+            if(gizmosRenderer != null) containedTile.GameObject.RemoveComponent<TileGizmosRenderer>();
         }
     };
 }

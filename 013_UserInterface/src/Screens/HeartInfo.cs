@@ -8,29 +8,20 @@ namespace UserInterface.Screens
     using Buttons;
 
     using Components;
-    using Components.Animator;
 
-    using Engine;
-    using Engine.UI;
-    using Engine.UI.Animation;
-    using Engine.UI.Controls;
-    using Engine.UI.Flash.Display;
-    using Engine.UI.Flash.Text;
-    using Engine.UI.Localization;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI;
+    using Ixtarex.Engine.UI.Animation;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using Ixtarex.Engine.UI.Flash.Text;
 
     using Game.Characters.Animators;
-    using Game.CoreSystems;
     using Game.DataTables;
-    using Game.HeartSystem;
-    using Game.LevelDesign;
-    using Game.Rendering.Effects;
-    using Game.Services.Asset.Characters;
-    using Game.UI;
-    using Game.UI.Screens;
 
     using MovieClips;
+    using Game.Characters;
 
-    using UtilsHelpers;
 
     /// <summary>
     /// Life information popup. Heart regeneration is paused while it is open and resumes after the
@@ -99,7 +90,7 @@ namespace UserInterface.Screens
                             if (materialcomponent.material != null)
                             {
                                 MaterialTintFadeActionComponent fadeComponent = new MaterialTintFadeActionComponent();
-                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3f(0.0f, 0.0f, 0.0f));
+                                fadeComponent.Initialize(materialcomponent.material, 10.0f, 1.0f, new Vector3(0.0f, 0.0f, 0.0f));
                                 fadeComponent.SetCurveType(Easing.Type.Lineal);
                                 fadeObjects.Add(fadeComponent);
 

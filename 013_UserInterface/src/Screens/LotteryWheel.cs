@@ -1,8 +1,5 @@
 using Game.Ads;
-using Game.Bgms;
-using Game.Core;
 using Game.DataTables;
-using Game.Game.UI;
 using Game.Inventories;
 using Game.Lottery;
 using Game.Lottery.Data;
@@ -11,11 +8,8 @@ using Game.Rewards;
 using Ixtarex.Aspects;
 using Ixtarex;
 using Ixtarex.CaptainPlanet;
-using Ixtarex.Core;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Kernel;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Flash.Core;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -124,7 +118,7 @@ namespace UserInterface.Screens
             // CreateLamps and the turntable lookup, which both search inside the new wheel.
             wheel = (MovieClip)EntityDefOf.LotteryWheel.Spawn(wheel.Transform).View;
             CreateLamps();
-            turntable = wheel.FindChild<Sprite>(turntableName);
+            turntable = wheel.GetChildByName<Sprite>(turntableName);
 
             // Swaps the font for the one FontInformations gives for the current font at the
             // current text size.
@@ -268,8 +262,8 @@ namespace UserInterface.Screens
 
         private void CreateLamps()
         {
-            var lampContainer = wheel.FindChild<Sprite>("Lamps");
-            var lampMask = wheel.FindChild<Sprite>("lamps_mask");
+            var lampContainer = wheel.GetChildByName<Sprite>("Lamps");
+            var lampMask = wheel.GetChildByName<Sprite>("lamps_mask");
             lotteryWheelLamps = new List<LotteryWheelLamp>();
 
             // Creating Lamps, all are lightoff
@@ -298,7 +292,7 @@ namespace UserInterface.Screens
                 lotteryWheelLamps.Add(new LotteryWheelLamp(lampView));
             }
 
-            turntable = wheel.FindChild<Sprite>(turntableName);
+            turntable = wheel.GetChildByName<Sprite>(turntableName);
 
             // Show lights 49-57 according to the Wireframe: counterclockwise, from 49 to 57
             for (int i = firstLight; i <= lastLight; i++)
@@ -393,14 +387,14 @@ namespace UserInterface.Screens
             // The wheel's degreesInSegment scales sizeInDegrees. A value of 1 spans 10 degrees,
             // drawn as 80 steps of 0.125 degrees; startDegree is plain degrees.
             float angle = sizeInDegrees * degreesInSegment * DEG2RAD / segments;
-            graphics.moveTo(0, 0);
-            graphics.lineTo(
+            graphics.MoveTo(0, 0);
+            graphics.LineTo(
                 Mathf.Cos(startDegree * DEG2RAD) * r,
                 Mathf.Sin(startDegree * DEG2RAD) * r);
             for (int segment = 1; segment <= segments; ++segment)
             {
                 float segAngle = angle * segment + startDegree * DEG2RAD;
-                graphics.lineTo(
+                graphics.LineTo(
                     Mathf.Cos(segAngle) * r,
                     Mathf.Sin(segAngle) * r);
             }

@@ -1,29 +1,15 @@
-using AnimTools;
-using DataMigration;
-using DataMigration.MigrateObjects;
 using Game;
-using Game.Achievements;
 using Game.DataTables;
-using Game.DataTables.Experience;
-using Game.DataTables.Probability;
-using Game.DataTables.Probability.Registry;
-using Game.DataTables.Probability.ModelParams;
-using Game.GameData;
-using Game.GameEvents;
 using Game.Rewards;
-using Game.Social;
 using Game.SocialEvents.ConcreteEvents;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Animation.VisualEffects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.MSP.Commons;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,9 +17,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using UserInterface.Buttons;
 using UserInterface.Components;
-using UserInterface.Components.Popups;
-using UserInterface.Components.Popups.Tooltips;
-using UserInterface.Miscellaneous;
 using UserInterface.MovieClips;
 
 namespace UserInterface.Screens
@@ -142,12 +125,12 @@ namespace UserInterface.Screens
             minnieObject.GetComponent<AnimatorComponent>().AnimationEnd += (go, animState) =>
             {
                 if (animState.anim == "intro")
-                    go.Visible(false);
+                    go.Enabled = false;
             };
             // The character starts hidden and disabled. ShowCharacter enables it only when Params
             // is true.
-            minnieObject.Visible(false);
-            minnieObject.Disable();
+            minnieObject.Enabled = false;
+            minnieObject.Enabled = false;
 
             ShowCharacter();
 
@@ -155,7 +138,7 @@ namespace UserInterface.Screens
             bagObject = Analytics.LoadComponents("Bags");
             bagObject.GetComponent<FrameConfiguration>().SetConfiguration(StageWidth / scaleX, StageHeight / scaleY);
             bagObject.SetLocalPosition(StageWidth / 2 + StageWidth / 40 / scaleX, StageHeight - StageHeight / 6 / scaleY);
-            bagObject.Disable();
+            bagObject.Enabled = false;
 
             renderBags.Content.addChild(bagObject.gameObject);
             // Bag content is clipped by the render's "panelMask" clip.
@@ -267,7 +250,7 @@ namespace UserInterface.Screens
                 minnieObject.GetComponent<AnimatorComponent>().AnimationEnd += (go, animState) =>
                 {
                     if (animState.anim == "intro")
-                        go.Visible(false);
+                        go.Enabled = false;
                 };
 
 
@@ -278,10 +261,10 @@ namespace UserInterface.Screens
                 });
 
                 // Guard so a second call does not re-enable a character that is already visible.
-                if (minnieObject.Visible())
+                if (minnieObject.Enabled)
                     return;
-                minnieObject.Visible(true);
-                minnieObject.Enable();
+                minnieObject.Enabled = true;
+                minnieObject.Enabled = true;
             }
         }
 
@@ -324,7 +307,7 @@ namespace UserInterface.Screens
                 return;
             }
 
-            bagObject.Disable();
+            bagObject.Enabled = false;
 
             foreach (var bag in bagObject.GetComponentsInChildren<ChestRewardContainer>())
             {
@@ -502,9 +485,9 @@ namespace UserInterface.Screens
             }
 
             cts?.Cancel();
-            tcts?.Cancel();
+            tcts?.Invoke();
 
-            minnieObject.Visible(false);
+            minnieObject.Enabled = false;
             UserTimeData.Instance.SetUnClosedEndScreen(false);
             
             base.OnRemovedFromStage(sender, e);

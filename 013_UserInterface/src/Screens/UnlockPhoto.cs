@@ -1,7 +1,5 @@
 using System;
-using Game.Gamecore;
 using Game.Scripts.Events;
-using Game.Scripts.Manager;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -131,7 +129,7 @@ namespace UserInterface.Screens
             // Cancelled first, so pending awaits return cancelled and do not show Close on a
             // screen that is closing.
             this.cancellationTokenSource?.Cancel();
-            GameObject.RemoveCmp<RenderMultiViewStory>();
+            GameObject.RemoveComponent<RenderMultiViewStory>();
             this.KillMySelf(sender);
         }
 
