@@ -48,7 +48,7 @@ namespace Game.Scripts.ChameleonBox
                 foreach (var tile in allTiles)
                 {
                     // Inactive Tag components are included in the lookup.
-                    var tagName = tile.GetComponent<Tag>(true).TagName;
+                    var tagName = tile.GameObject.GetComponent<Tag>(true).TagName;
                     ReplaceWithTagNameBallColor(tagName);
                 }
             }
