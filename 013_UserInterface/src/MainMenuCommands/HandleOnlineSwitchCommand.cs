@@ -33,7 +33,7 @@ namespace UserInterface.MainMenuCommands
             this.handleDataConflictCommand = handleDataConflictCommand;
             this.showLoadingScreen = showLoadingScreen;
 
-            easyOnline = Root.GetGameComponent("easyOnline") as EasyOnlineComponent;
+            easyOnline = Find.First<EasyOnlineComponent>();
 
             // Dispose must mirror these six registrations.
             easyOnline.OnConnectionStatusChanged += ConnectionStatusChanged;

@@ -32,7 +32,7 @@ namespace UserInterface.MainMenuCommands
 
         public HandleSocialEventRewards(AsyncCommand endedScreenCommand)
         {
-            sem = (Game.SocialEvents.SEMComponent)Root.GetGameComponent("semComponent");
+            sem = Find.First<Game.SocialEvents.SEMComponent>();
 
             this.endedScreenCommand = endedScreenCommand;
         }

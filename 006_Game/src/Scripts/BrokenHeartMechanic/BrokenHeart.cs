@@ -252,9 +252,9 @@ namespace Game.Scripts.BrokenHeartMechanic
         {
             // Both colliders are switched off before the objects are deactivated, so no further
             // contact reaches TriggerEntered.
-            this.joinedTile.Collider.IsEnabled = false;
+            this.joinedTile.Collider.Enabled = false;
 
-            this.collider.IsEnabled = false;
+            this.collider.Enabled = false;
             this.joinedTile.GameObject.SetActive(false);
             this.tile.GameObject.SetActive(false);
         }
