@@ -139,7 +139,7 @@ namespace Game.Scripts.BrokenHeartMechanic
         {
             base.OnStart();
 
-            this.collider.OnTriggerEnter += TriggerEntered;
+            this.collider.OnTriggerEnter2D += TriggerEntered;
 
             // Trigger mode stays on unless rigid bodies are disabled.
             this.collider.IsTrigger = !this.disableRigidBodies;
@@ -152,7 +152,7 @@ namespace Game.Scripts.BrokenHeartMechanic
         public override void OnStop()
         {
             base.OnStop();
-            this.collider.OnTriggerEnter -= TriggerEntered;
+            this.collider.OnTriggerEnter2D -= TriggerEntered;
 
             this.animator.EventHandlers -= HandleTileEvent;
             this.animator.EventHandlers -= HandleVFXEvent;
