@@ -41,6 +41,11 @@ namespace Ixtarex.Engine
         /// The object of the animator that raised the event.
         /// </summary>
         public GameObject GameObject { get; internal set; }
+
+        /// <summary>
+        /// The clip that was playing when the event was raised; null when the animator names none.
+        /// </summary>
+        public string ClipName { get; internal set; }
     }
 
     [Component("Graphics/Base Animator", true)]

@@ -8,7 +8,7 @@ namespace Ixtarex.Engine
 	/// An animator that plays the clips embedded in its object's model (a VFX, a character, a UI
 	/// movie): one clip at a time, looped or once, at a time scale, paused and resumed. The native
 	/// animator reports the clip's events (<see cref="AnimatorEventArgs.ClipEnd"/> when it ends) to
-	/// <see cref="BaseAnimatorComponent.EventHandlers"/>.
+	/// <see cref="BaseAnimatorComponent.EventHandlers"/>, each naming the clip that was playing.
 	/// </summary>
 	[Component("Animation/Embedded Animator", false)]
 	public class EmbeddedAnimatorComponent : BaseAnimatorComponent, IFastAccess
@@ -103,6 +103,8 @@ namespace Ixtarex.Engine
 		/// </summary>
 		protected override void RaiseAnimatorEvent(AnimatorEventArgs e)
 		{
+			if (e.ClipName == null)
+				e.ClipName = this.clip;
 			if (e.Name == AnimatorEventArgs.ClipEnd)
 			{
 				if (this.loop)

@@ -699,6 +699,8 @@ namespace Ixtarex.Engine
 
         public void Destroy() { this.Dispose(); }
 
+        public bool IsDisposed { get { return disposed; } }
+
         public void Dispose()
         {
             ((IDisposable)this).Dispose();

@@ -182,15 +182,15 @@ namespace Ixtarex.Engine
         {
             // Hooks the new child's own component events so its bounded components also mark the
             // cache dirty.
-            e.Value.ComponentAdded += this.OnComponentAdded;
-            e.Value.ComponentRemoved += this.OnComponentRemoved;
+            e.Item.ComponentAdded += this.OnComponentAdded;
+            e.Item.ComponentRemoved += this.OnComponentRemoved;
             this.componentCacheDirty = true;
         }
 
         private void GameObject_AnyChildGameObjectRemoved(object sender, GameObjectListItemArgs e)
         {
-            e.Value.ComponentAdded -= this.OnComponentAdded;
-            e.Value.ComponentRemoved -= this.OnComponentRemoved;
+            e.Item.ComponentAdded -= this.OnComponentAdded;
+            e.Item.ComponentRemoved -= this.OnComponentRemoved;
             this.componentCacheDirty = true;
         }
 

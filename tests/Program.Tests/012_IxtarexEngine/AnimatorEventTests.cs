@@ -5,8 +5,8 @@ using Xunit;
 namespace Program.Tests.Engine
 {
 	/// <summary>
-	/// E05: an animation event names the object whose animator raised it, so one handler shared by
-	/// several animators (the global one) tells their events apart.
+	/// E05: an animation event names the object whose animator raised it and the clip that was
+	/// playing, so one handler shared by several animators (the global one) tells their events apart.
 	/// </summary>
 	public class AnimatorEventTests
 	{
@@ -21,9 +21,10 @@ namespace Program.Tests.Engine
 			AnimatorEventHandler handler = (sender, e) =>
 			{
 				if (sender == first || sender == second)
-					heard.Add(e.GameObject.Name + ":" + e.Name);
+					heard.Add(e.GameObject.Name + ":" + e.ClipName + ":" + e.Name);
 			};
 
+			first.Play("jump");
 			BaseAnimatorComponent.GlobalEventHandler += handler;
 			try
 			{
@@ -35,7 +36,7 @@ namespace Program.Tests.Engine
 				BaseAnimatorComponent.GlobalEventHandler -= handler;
 			}
 
-			Assert.Equal(new[] { "First:hit", "Second:" + AnimatorEventArgs.ClipEnd }, heard);
+			Assert.Equal(new[] { "First:jump:hit", "Second::" + AnimatorEventArgs.ClipEnd }, heard);
 		}
 
 		/// <summary>
