@@ -54,7 +54,7 @@ namespace Ixtarex.Engine
         public void Update(Texture source)
         {
             // Clamped first so kernels and targets both see passes in 1..MaxPasses.
-            passes = Safe.ClampInt(passes, 1, MaxPasses);
+            passes = Mathf.Clamp(passes, 1, MaxPasses);
             // A zero-sized source never counts as a size change, so materials are not refreshed
             // for it.
             bool rtChange = ((previousSourceWidth != source.Width) || (previousSourceHeight != source.Height)) && (source.Height > 0) && (source.Width > 0);
@@ -103,11 +103,11 @@ namespace Ixtarex.Engine
         private void UpdateKernels()
         {
             var factor = Safe.DivideSafe(1, brightPassDownscaleFactor, 0) * (preScaleDown ? 2 : 1);
-            var sigma = Safe.ClampF(this.sigma * factor, 0.001f, 100);
+            var sigma = Mathf.Clamp(this.sigma * factor, 0.001f, 100);
             // sigmaScale takes part only when the combined factor is below 1. Otherwise each level
             // just divides sigma by the fixed constant.
             var sigmaScale = (factor < 1) ? this.sigmaScale : 1;
-            int kernelCount = Safe.ClampInt(passes - 1, 0, MaxPasses);
+            int kernelCount = Mathf.Clamp(passes - 1, 0, MaxPasses);
             kernels = new LinearGaussianKernel[kernelCount];
             {
                 for (int i = 0; i < kernelCount; ++i)
@@ -129,7 +129,7 @@ namespace Ixtarex.Engine
         {
             ReleaseTargets();
 
-            intensity = Safe.ClampF(intensity, 0, 10);
+            intensity = Mathf.Clamp(intensity, 0, 10);
             clamp = Safe.ClampF(clamp, 0, 10);
             sigma = Safe.ClampF(sigma, 0, 8);
             threshold = Safe.ClampF(threshold, 0, 10);

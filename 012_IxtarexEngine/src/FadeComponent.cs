@@ -101,7 +101,7 @@ namespace Ixtarex.Engine
                         // so progress 50 gives 0.25 of the way. With awf 0 the fraction stays 0
                         // and the value holds at the start.
                         float t = 100.0f / awf;
-                        float value = GameMath.Lerp(pulseFadeStartValue, pulseFadeEndValue, pulseFadeProgress / t);
+                        float value = Mathf.Lerp(pulseFadeStartValue, pulseFadeEndValue, pulseFadeProgress / t);
 
                         foreach (SpriteComponent sprite in fadedSprites)
                         {
@@ -235,7 +235,7 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    value = GameMath.Lerp(awe, awf, t);
+                    value = Mathf.Lerp(awe, awf, t);
                 }
             }
 
@@ -399,7 +399,7 @@ namespace Ixtarex.Engine
         {
             // Uses the same rate as the pulse fade in OnUpdate, so awf 0.25 gives t = 400.
             float t = 100.0f / awf;
-            float value = GameMath.Lerp(pulseFadeStartValue, pulseFadeEndValue, pulseFadeProgress / t);
+            float value = Mathf.Lerp(pulseFadeStartValue, pulseFadeEndValue, pulseFadeProgress / t);
 
             foreach (SpriteComponent sprite in fadedSprites)
             {

@@ -121,7 +121,7 @@ namespace Ixtarex.Engine
                 // else is red.
                 if (fpsPercent > 85)
                 {
-                    backgroundColor = Colors.Green;
+                    backgroundColor = Color.Green;
                 }
                 else if (fpsPercent > 25)
                 {
@@ -129,7 +129,7 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    backgroundColor = Colors.Red;
+                    backgroundColor = Color.Red;
                 }
 
                 toDisplay += "FPS: {0}/{1}".Fmt((int)fps, (int)targetFrameRate);

@@ -290,8 +290,8 @@ namespace Ixtarex.Engine
 
         protected override void OnCreate()
         {
-            bloomComponent = Owner.GetComponent<BloomComponent>();
-            exposureComponent = Owner.GetComponent<ExposureComponent>();
+            bloomComponent = GameObject.GetComponent<BloomComponent>();
+            exposureComponent = GameObject.GetComponent<ExposureComponent>();
 
             // The material is created only here. UpdateMaterials also reapplies whatever the
             // setters cached before this point.

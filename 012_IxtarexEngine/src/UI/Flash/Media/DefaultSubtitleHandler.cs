@@ -24,7 +24,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             this.textfield.WordWrap = true;
             Textfield textfield = this.textfield;
             TextFormat textFormat = new TextFormat(Solution.Instance.defaultFontGUID);
-            textFormat.Color = Colors.WhiteColor32;
+            textFormat.Color = Color32.White;
             textFormat.Size = 20;
             textFormat.Align = TextFormatAlign.Center;
             textfield.DefaultTextFormat = textFormat;
