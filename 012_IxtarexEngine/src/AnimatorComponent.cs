@@ -443,7 +443,7 @@ namespace Ixtarex.Engine
 
 		protected IntPtr AnimSystem_private {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { AnimatorComponent_SetAnimSystem_private(self, value); }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -516,6 +516,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnsharedVertexAttribute(VertexAttributes vertexAttributes)
 		{
+			MeshComponent_UnsharedVertexAttribute_private(self, (glitch.video.E_VERTEX_ATTRIBUTE)vertexAttributes);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
