@@ -279,7 +279,7 @@ namespace Ixtarex.Engine
 				{
 					Transform transform = gameObject.transform;
 					var	yScaleUp = transform.localScale.y * -1f;
-					var	test = $"{transform.name}_{transform.position.x}_{transform.position.y}_{transform.position.z}_{yScaleUp}_{transform.rotation.x}_{transform.rotation.y}_{transform.rotation.z}_{transform.rotation.w}"
+					var	test = $"{transform.name}_{transform.position.x}_{transform.position.y}_{transform.position.z}_{yScaleUp}_{transform.rotation.X}_{transform.rotation.Y}_{transform.rotation.Z}_{transform.rotation.W}"
 						.Select( x => (byte)x );
 					data = test.ToArray();
 				}

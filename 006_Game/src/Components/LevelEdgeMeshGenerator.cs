@@ -115,8 +115,8 @@ namespace Game.Components
 		/// </summary>
 		public override void OnStart()
 		{
-			LevelPartObjects = GameObject.GetComponentsInDescendants<SvgComponent>(transform.parent, true).Select(c => c.GameObject)
-				.Concat(GameObject.GetComponentsInDescendants<ConveyorBeltComponent>(transform.parent, true).Select(c => c.GameObject)).ToList();
+			LevelPartObjects = transform.parent.GameObject.GetComponentsInChildren<SvgComponent>(true).Select(c => c.GameObject)
+				.Concat(transform.parent.GameObject.GetComponentsInChildren<ConveyorBeltComponent>(true).Select(c => c.GameObject)).ToList();
 
 			DarkenableObjects = LevelPartObjects.Concat(DottedLines).ToList();
 			

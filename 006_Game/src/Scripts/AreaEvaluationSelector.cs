@@ -23,7 +23,7 @@ namespace Game.Scripts
             {
                 Log = "EvaluateArea",
                 EffectId = $"{this.GameObject.Name}",
-                SelectedAreaPosition = area.LocalPosition.ToVector3(),
+                SelectedAreaPosition = area.LocalPosition,
                 AvailableTiles = availableTiles.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
                 AffectedTiles = affectedTiles.TilesInCluster.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
                 Score = score,

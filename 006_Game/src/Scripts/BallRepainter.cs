@@ -99,7 +99,7 @@ namespace Game.Scripts {
       Level.TripleCataComponent.collectionSchema.UpdateTileColorCollectionData(tile);
       GameLogic.SwapItemFromSequence(tile, newItemDataKey, "Item");
       if (previousBallData.characterData != null)
-        tile.GameObject.DestroyGameObject("CAMEOColoredAuraAnim");
+        tile.GameObject.Find("CAMEOColoredAuraAnim")?.Destroy();
     }
 
     void InitTargetBallTagName() {

@@ -615,7 +615,7 @@ namespace Game.Scripts
 
             // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
             // sorting layer.
-            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.ReferencedComponentOfType<DestructibleItem>() != null);
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.GameObject.Parents.Contains(skillBlockerAreas.GameObject) || tileToReplace.ReferencedComponentOfType<DestructibleItem>() != null);
 
             // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
             // layer.

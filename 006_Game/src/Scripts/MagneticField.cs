@@ -138,19 +138,19 @@ namespace Game.Scripts
         /// </summary>
         void MagneticSwitch_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            if (e.AnimationEvent.FunctionName == "HandleOn")
+            if (e.Name == "HandleOn")
             {
                 HandleSwitch();
             }
-            else if (e.AnimationEvent.FunctionName == "HandleOff")
+            else if (e.Name == "HandleOff")
             {
                 HandleOff();
             }
-            else if (e.AnimationEvent.FunctionName == "TileMagneticEffect")
+            else if (e.Name == "TileMagneticEffect")
             {
                 CollectAffectedTiles();
             }
-            else if (e.AnimationEvent.FunctionName == "TilePullEffect")
+            else if (e.Name == "TilePullEffect")
             {
                 PullTilesTowardsCenter();
             }

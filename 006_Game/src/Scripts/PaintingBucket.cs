@@ -221,7 +221,7 @@ namespace Game.Scripts
                     var sources = BallTapLogic.collectSourcesToCluster;
                     // Trail rotation is -90 when a "BucketR" descendant exists, else 90, and is
                     // passed to the template as text.
-                    var rot = GameObject.Parent.Parent.Descendant("BucketR") != null ? -90.0f : 90.0f;
+                    var rot = GameObject.Parent.Parent.Find("BucketR", true) != null ? -90.0f : 90.0f;
                     var dmgs = GameObject.Parent.Components.Get<Destructible.DestructibleItem>().DestructionABCompatible.EnumerateComponents<DestructibleSubItem>();
 
                     var tgtBall = GameObject.Parent.Components.Get<DestructibleAction>().Target;

@@ -679,7 +679,7 @@ namespace Game.Scripts
                     MeshComponent mesh = this.visuals[i]?.GetComponent<MeshComponent>();
                     
                     if (mesh != null)
-                        mesh.IsEnabled = false;
+                        mesh.Enabled = false;
                 }
                 return;
             }
@@ -691,7 +691,7 @@ namespace Game.Scripts
                 
                 if (mesh != null)
                 {
-                    mesh.IsEnabled = false;
+                    mesh.Enabled = false;
                     // With a container, only the first child that has a MeshComponent is disabled,
                     // and later meshes stay enabled.
                     break;

@@ -95,7 +95,7 @@ namespace UserInterface.Labels
             labelTile.OnPropertyChanged -= LabelTilePropertyChanged;
             bdaeToBitmapDataCache.OnCacheInvalidated -= BdaeCacheInvalidated;
             
-            bitmap?.dispose();
+            bitmap?.Dispose();
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -84,7 +84,7 @@ namespace UserInterface.Screens
 
             fadeObjects = new List<object>();
 
-            using (List<GameObject>.Enumerator enumerator = animController.gameObject.GetComponentsInDescendants(new List<GameObject>(64)).GetEnumerator())
+            using (List<GameObject>.Enumerator enumerator = new List<GameObject>(animController.gameObject.Descendants).GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {

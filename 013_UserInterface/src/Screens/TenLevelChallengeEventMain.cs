@@ -295,11 +295,11 @@ namespace UserInterface.Screens
 
                     textfield.SetTextFormat(new TextFormat
                     {
-                        bold = true,
+                        Bold = true,
                         color = chestSize.HasFlag(ChestSize.Big) ? 
                             0xC4A501 : chestSize.HasFlag(ChestSize.Medium) ? 
                                 0x0373b8 : 0x800000,
-                        align = TextFormatAlign.CENTER
+                        Align = TextFormatAlign.CENTER
                     });
                 }
                 // Runs after formatting, because the hit zones copy the label positions.

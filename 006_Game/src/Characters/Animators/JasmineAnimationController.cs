@@ -45,8 +45,8 @@ namespace Game.Characters.Animators
                     () => bomb.WorldRotation.z,
                     _dest => bomb.WorldRotation = new Quaternion(0f, 0f, _dest, 1f),
                     Params.Linear
-                        .Value(bomb.WorldRotation.z)
-                        .Value(bomb.WorldRotation.z + 1.5f)), tween);
+                        .Value(bomb.WorldRotation.Z)
+                        .Value(bomb.WorldRotation.Z + 1.5f)), tween);
 
                 ParticleSystem ps = bomb.Find("Character").ParticleSystem;
                 ps.Start();

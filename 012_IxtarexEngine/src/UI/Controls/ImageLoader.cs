@@ -214,7 +214,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             if (bitmapData != null)
             {
-                ret.success = true;
+                ret.Success = true;
 
                 bitmap = new Bitmap(bitmapData);
 

@@ -143,7 +143,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			textField.VerticalAlign = TextVerticalAlign.Middle;
 			// Each item is one line of text, centred vertically.
-			textField.MultiLine = false;
+			textField.Multiline = false;
 			textField.Text = e.data;
 		}
 	}
