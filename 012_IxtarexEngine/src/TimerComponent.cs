@@ -7,7 +7,7 @@ using System.ComponentModel;
 namespace Ixtarex.Engine
 {
 	using Sequences;
-	using Templates;
+	using Ixtarex.Templates;
 	using Logs;
 	using Util;
     using Collections;
@@ -68,7 +68,7 @@ namespace Ixtarex.Engine
 		public override void OnUpdate()
 		{
 			enabled = true;
-			Update(Time);
+			Update(Time.DeltaTime);
 		}
 
 		/// <summary>
@@ -76,7 +76,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public override void OnEditorUpdate()
 		{
-			Update(EditorTime);
+			Update(Time.DeltaTime);
 		}
 
 		/// <summary>

@@ -305,7 +305,7 @@ namespace Ixtarex.Engine
                 dirtLensTexture.Dispose();
         }
 
-        [Templates.TemplateIgnore(true)]
+        [Ixtarex.Templates.TemplateIgnore(true)]
         [Browsable(false)]
         public float WhitePoint
         {

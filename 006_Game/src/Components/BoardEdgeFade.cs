@@ -386,7 +386,7 @@ namespace Game.Components
             topSceneScreenMeshRenderer.ClipInfo = new ClippingInfo();
             topSceneScreenMeshRenderer.ClipInfo.Clipping = owner.GetComponentInChildren<ScreenMeshRenderer>().ClipInfo.Clipping;
             // The null check lets scenes without a BattleSystem pass.
-            GameObject.Find("BattleSystem", true)?.SetActive(false);
+            GameObject.Root.Find("BattleSystem", true)?.SetActive(false);
         }
 
         private void InitializeCamera()

@@ -57,10 +57,10 @@ namespace Game.Components
 
         protected override void OnStartActionHelper()
         {
-            characterSelector = gameObject.Find("Managers", true).GetComponent<Managers.Profile>().Data.CreatePersistenceSave<Characters.CharacterSelector>(Level.kCharacterSelectorSaveFileName);
-            inventory = gameObject.Find("Managers", true).GetComponent<Managers.Inventory>().Inventory;
-            playerSave = Script.Create<PlayerSave>(gameObject.Find("Managers", true).GetComponent<Managers.Profile>().Data.ReadSave(Serialization.kPlayerSaveFile));
-            level = gameObject.Find("Level", true).GetComponent<Level>();
+            characterSelector = gameObject.Root.Find("Managers", true).GetComponent<Managers.Profile>().Data.CreatePersistenceSave<Characters.CharacterSelector>(Level.kCharacterSelectorSaveFileName);
+            inventory = gameObject.Root.Find("Managers", true).GetComponent<Managers.Inventory>().Inventory;
+            playerSave = Script.Create<PlayerSave>(gameObject.Root.Find("Managers", true).GetComponent<Managers.Profile>().Data.ReadSave(Serialization.kPlayerSaveFile));
+            level = gameObject.Root.Find("Level", true).GetComponent<Level>();
             settings = GetComponent<BoosterSettings>();
             tileSpawner = level.GetComponent<Scripts.Spawning.TileSpawner>();
             // These lists are created at start, so the per-frame layer restore never meets a null
@@ -308,7 +308,7 @@ namespace Game.Components
             {
                 // The booster gets its own ClippingInfo but shares the Level's clipping.
                 smr.ClipInfo = new ClippingInfo();
-                smr.ClipInfo.Clipping = gameObject.Find("Level", true).GetComponentInChildren<ScreenMeshRenderer>().ClipInfo.Clipping;
+                smr.ClipInfo.Clipping = gameObject.Root.Find("Level", true).GetComponentInChildren<ScreenMeshRenderer>().ClipInfo.Clipping;
                 Ixtarex.Engine.Vector2 minScreen = ScriptingCanvasFit.Minimum;
                 // With a canvas minimum x of -1 the outer border is 0.9.
                 smr.ClipInfo.OuterBorderinScreenCoordinates = -minScreen.x - 0.1f;

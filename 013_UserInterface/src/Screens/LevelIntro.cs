@@ -1373,15 +1373,15 @@ namespace UserInterface.Screens
 
                     float offsetYWithTexture =
                         (646 - (eventIconRoot.currentTexture.size.y * btn.bgRoot.scale.x))
-                        - (currButtonTexture.Size.y * btn.bgRoot.scale.x);
+                        - (currButtonTexture.Height * btn.bgRoot.scale.x);
 
                     offsetYWithTexture = Mathf.Clamp(offsetYWithTexture, -MAX_OFFSET, MAX_OFFSET);
 
                     // Inside this branch the result is always MAX_OFFSET: after the first clamp
                     // the value is at least -10, so adding 40 gives at least 30, which clamps back
                     // to 10.
-                    if (currButtonTexture.Size.y * btn.bgRoot.scale.x > 646
-                        || eventIconRoot.currentTexture.Size.y < currButtonTexture.Size.y)
+                    if (currButtonTexture.Height * btn.bgRoot.scale.x > 646
+                        || eventIconRoot.currentTexture.size.y < currButtonTexture.Height)
                     {
                         offsetYWithTexture += 40;
 
