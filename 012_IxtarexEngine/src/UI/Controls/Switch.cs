@@ -1,6 +1,7 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -27,8 +28,8 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			UseCollider = true;
 
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-			AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		private void AddedToStageHandler(object sender, EventArgs e)

@@ -99,8 +99,8 @@ namespace Ixtarex.Engine.UI.Controls
 			UseCollider = true;
 			GlobalTextFormat = new global::Ixtarex.Engine.UI.Flash.Text.TextFormat("default", 1, 0);
 			textSize = 1;
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-			AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		private void AddedToStageHandler(object sender, EventArgs e)

@@ -328,8 +328,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 			ApplyStyle();
 
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-            AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+            RemovedFromStage += RemovedFromStageHandler;
         }
 		#endregion
 
