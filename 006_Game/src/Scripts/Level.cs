@@ -973,7 +973,7 @@ namespace Game.Scripts
                 // spawning point lies inside it.
                 if (levelBoundingBox.Value.Contains3(tile.SpawningPoint.transform.position.WithZ(0))) ResetLevelBoundingBox();
             }
-            Destroy(tile.GameObject);
+            tile.GameObject.Destroy();
             tile.RemoveFromParent();
             // Also unsubscribes OnDestroyed, so the tile does not call back into this method.
             RemoveTile(tile);

@@ -100,7 +100,7 @@ namespace Game.Scripts
                 magneticCoroutine.Stop();
                 magneticCoroutine = null;
             }
-            joints.ForEach(j => Destroy(j.GameObject));
+            joints.ForEach(j => j.GameObject.Destroy());
             SwitchStaticContainedTiles(false);
         }
 
@@ -175,7 +175,7 @@ namespace Game.Scripts
                 magneticCoroutine.Stop();
                 magneticCoroutine = null;
             }
-            joints.ForEach(j => Destroy(j.GameObject));
+            joints.ForEach(j => j.GameObject.Destroy());
         }
 
         void PullTilesTowardsCenter()

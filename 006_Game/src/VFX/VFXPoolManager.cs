@@ -83,7 +83,7 @@ namespace Game.VFX
             // else destroyed.
             if (vfxPools.TryGetValue(vfx.StaticInfo.FileName, out var pool)) pool.DestroyVfxInstance(vfx);
             else if (vfx.recycler != null) vfx.Recycle();
-            else vfx.Destroy(vfx);
+            else vfx.Destroy();
         }
 
         protected override void OnDestroy()

@@ -244,8 +244,8 @@ namespace Game.Scripts.BrokenHeartMechanic
 
         private void DiscardBrokenHearts()
         {
-            Destroy(this.joinedTile.GameObject);
-            Destroy(this.animator.GameObject);
+            this.joinedTile.GameObject.Destroy();
+            this.animator.GameObject.Destroy();
         }
 
         private void DisableTiles()

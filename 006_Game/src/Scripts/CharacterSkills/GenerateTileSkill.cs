@@ -82,7 +82,7 @@ namespace Game.Scripts.CharacterSkills
                         GameObject.Destroy(mover);
 
                     blockedTiles.UnionWith(World.GetTilesInArea(area));
-                    GameObject.Destroy(area.gameObject);
+                    area.gameObject.Destroy();
                 }
                 skillBlockerAreas.Clear();
             }

@@ -46,7 +46,7 @@ namespace Game.Scripts.CharacterSkills
                 areaCollider2DWithTag[0].enabled = true;
             if (areaCollider2DWithTag.Count > 1)
                 Log.Warning(string.Format("More than one [{0}] GoalArea found! Please fix this bug.", TargetTag));
-            GameObject.Destroy(path);
+            path.Destroy();
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace Game.Scripts.Spawning
             }
             else
             {
-                Destroy(GameObject);
+                GameObject.Destroy();
                 return;
             }
         }
