@@ -4132,5 +4132,19 @@ namespace Ixtarex.Engine
             return go;
         }
         #endregion
+
+        /// <summary>
+        /// Calls onGameObject for each object of that name: among the root's children, or with
+        /// recurse among all objects below the root; disabled ones too unless
+        /// onlyEnabledGameObjects. The objects are gathered first, so the call may change the tree.
+        /// </summary>
+        public void SearchForGameObjects(string name, bool recurse, Action<GameObject> onGameObject, bool onlyEnabledGameObjects = true)
+        {
+            if (this.Root == null)
+                return;
+            var objects = recurse ? this.Root.Descendants : this.Root.Children;
+            foreach (var gameObject in objects.Where(go => go.Name == name && (!onlyEnabledGameObjects || go.Active)).ToList())
+                onGameObject(gameObject);
+        }
     }
 }

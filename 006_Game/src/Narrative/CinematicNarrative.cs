@@ -116,7 +116,7 @@ namespace Game.Narrative
 		{
 			// Parsed as (a != b) == false, so this runs only when the main camera is the UI stage
 			// camera.
-			if (World.GetComponentWithTag<CameraComponent>("mainCamera") != FlashHelper.UIStage3D.Camera == false)
+			if (World.MainCamera != FlashHelper.UIStage3D.Camera == false)
 			{
 				CinematicObject.FindComponent<CinematicComponent>().Stop();
 				NarrativeMode.TearDownPreviousScene();

@@ -61,7 +61,7 @@ namespace Game.Narrative
 			// is the main camera and was not created here. The flag lets OnStop dispose only its
 			// own camera.
 			if (TargetCamera == null ||
-				TargetCamera == World.GetComponentWithTag<CameraComponent>("mainCamera") &&
+				TargetCamera == World.MainCamera &&
 				!selfCreatedTargetCamera)
 			{
 				selfCreatedTargetCamera = true;
@@ -101,7 +101,7 @@ namespace Game.Narrative
 		private void SetupCameraParent()
 		{
 			World world = World;
-			CameraComponent mainCamera = World.GetMainCamera();
+			CameraComponent mainCamera = World.MainCamera;
 
 			// An existing "CameraParent" is reused, so repeated activation adds no duplicate.
 			cameraParent = world.Root.Find("CameraParent", true);

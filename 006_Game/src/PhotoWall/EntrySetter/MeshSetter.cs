@@ -46,7 +46,7 @@ namespace Game.PhotoWall.EntrySetter
 			var resource = GameObject.CreateResource(ParentNodeName);
 			// ParentNodeName names both the new resource and the node looked up below, so the two
 			// must stay the same string.
-			GameObjectToNodeTool.ConvertToNode(World.GetMainCamera(), ParentNodeName, goNode, resource, null);
+			GameObjectToNodeTool.ConvertToNode(World.MainCamera, ParentNodeName, goNode, resource, null);
 
 			SkeletonAnimationNode skeletonNode = resource.FindNode<SkeletonAnimationNode>(ParentNodeName);
 			skeletonNode.BlendTime = 0.1f;

@@ -75,6 +75,27 @@ namespace Program.Tests.World
 		}
 
 		[Fact]
+		public void SearchFindsNamedObjectsAtTheTopOrBelowAndSkipsDisabledOnesWhenAsked()
+		{
+			var top = new GameObject(this.world, "Tile");
+			var board = new GameObject(this.world, "Board");
+			var nested = new GameObject(this.world, "Tile") { Enabled = false };
+			board.AddChild(nested);
+			this.world.Root.AddChild(top);
+			this.world.Root.AddChild(board);
+			var found = new System.Collections.Generic.List<GameObject>();
+
+			this.world.SearchForGameObjects("Tile", false, found.Add, false);
+			Assert.Equal(new[] { top }, found);
+			found.Clear();
+			this.world.SearchForGameObjects("Tile", true, found.Add, false);
+			Assert.Equal(new[] { top, nested }, found);
+			found.Clear();
+			this.world.SearchForGameObjects("Tile", true, found.Add);
+			Assert.Equal(new[] { top }, found);
+		}
+
+		[Fact]
 		public void UpdateSetsTheFrameTimeAndAdvancesTheWorldClock()
 		{
 			var counter = this.AddCounter("a");
