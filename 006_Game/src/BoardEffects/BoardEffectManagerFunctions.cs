@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using Game.BoardEffects;
 using Game.LevelEnd;
 using Game.Scripts.Events;
+using Game.Scripts;
 using Game.Scripts.TapLogic;
 
 namespace Game.BoardEffects
@@ -65,13 +66,13 @@ namespace Game.BoardEffects
             BoardWaveEffect explosionEffect = new BoardWaveEffect()
             {
                 Origin = worldPosition,
-                RampUpTransitionTime = PowerupExplosionWaveRampUpTime,
-                RampDownTransitionTime = PowerupExplosionWaveRampDownTime,
-                DisplayFalloffDistance = PowerupExplosionWaveFalloffDistance,
+                RampUpTime = PowerupExplosionWaveRampUpTime,
+                RampDownTime = PowerupExplosionWaveRampDownTime,
+                FalloffDistance = PowerupExplosionWaveFalloffDistance,
                 DistanceDelay = PowerupExplosionWaveDistanceDelay,
-                Amplitude = PowerupExplosionWaveAmplitude,
+                Amplutide = PowerupExplosionWaveAmplitude,
                 Frequency = PowerupExplosionWaveFrequency,
-                WaveLength = PowerupExplosionWaveLength,
+                ExplosionWaveLength = PowerupExplosionWaveLength,
                 
                 MovementType = PowerupExplosionWaveMovementType,
                 StayAtMax = PowerupExplosionWaveStayAtMax,
@@ -88,7 +89,7 @@ namespace Game.BoardEffects
             // Null pair slots are dropped before they are joined with the level's containers. Cast
             // throws on enumeration if a non-null slot is not a BoardEffectContainer. Only
             // containers that implement ISkillUseDarkener are touched.
-            foreach (BoardEffectContainer boardEffectContainer in gameLogic.CurrentLevel.BoardEffectContainers.Concat(gameLogic.CurrentLevel.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
+            foreach (BoardEffectContainer boardEffectContainer in gameLogic.Level.BoardEffectContainers.Concat(gameLogic.Level.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
             {
                 if (typeof(ISkillUseDarkener).IsAssignableFrom(boardEffectContainer.GetType()))
                 {
@@ -101,7 +102,7 @@ namespace Game.BoardEffects
         public void RestoreLevelObjects()
         {
             // This mirrors DarkenLevelObjects over the same set of containers.
-            foreach (BoardEffectContainer boardEffectContainer in gameLogic.CurrentLevel.BoardEffectContainers.Concat(gameLogic.CurrentLevel.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
+            foreach (BoardEffectContainer boardEffectContainer in gameLogic.Level.BoardEffectContainers.Concat(gameLogic.Level.PairSlots.Cast<BoardEffectContainer>().Where(container => container != null)))
             {
                 if (typeof(ISkillUseDarkener).IsAssignableFrom(boardEffectContainer.GetType()))
                 {

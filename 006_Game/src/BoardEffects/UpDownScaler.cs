@@ -47,7 +47,7 @@ namespace Game.BoardEffects
                 GameObject.RemoveComponent(scaler);
                 // A new Scaler is added because the finished one was just removed.
                 scaler = GameObject.AddComponent<Scaler>();
-                scaler.Init(1.0f, Vector3.ONE);
+                scaler.Init(1.0f, Vector3.One);
                 scaler.StartScaling(settings.ScaleDownSettings, (x, y) => { GameObject.RemoveComponent(scaler); });
             });
         }

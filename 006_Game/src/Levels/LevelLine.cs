@@ -17,6 +17,8 @@ namespace Game.Levels
 
         private readonly PlayerSaveData saveData;
         private readonly Subject<int> levelsCompletedChanged = new Subject<int>();
+        private readonly Subject<LevelLine> whenChanged = new Subject<LevelLine>();
+        private int currentLevel;
 
         public int LevelsCompleted 
         {
@@ -31,6 +33,23 @@ namespace Game.Levels
         public int LastLevelIndex => GetLastUnlockedLevelIndex();
         public IObservable<int> LevelsCompletedChanged => levelsCompletedChanged;
 
+        /// <summary>
+        /// The line's current level, counted from 1; it starts at the first level not completed.
+        /// Setting it notifies WhenChanged.
+        /// </summary>
+        public int CurrentLevel
+        {
+            get => currentLevel;
+            set
+            {
+                currentLevel = value;
+                whenChanged.OnNext(this);
+            }
+        }
+
+        public int LevelCount => Levels.Count;
+        public IObservable<LevelLine> WhenChanged => whenChanged;
+
         public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData)
         {
             LevelType = levelType;
@@ -38,17 +57,42 @@ namespace Game.Levels
             Levels = levels.ToList();
             this.saveData = saveData;
             LevelsCompleted = GetProgress(levelType);
+            currentLevel = NextLevelIndex + 1;
 
             Log.LogWarning("LevelLine", $@"
             Completed: {GetProgress(levelType)}
             NextLevelIndex: {NextLevelIndex}
-            LastLevelIndex: {LastLevelIndex}", 
-                ConsoleColor.DarkRed);
+            LastLevelIndex: {LastLevelIndex}");
+        }
+
+        /// <summary>
+        /// The number of levels of this type that the save counts as completed.
+        /// </summary>
+        private int GetProgress(LevelType levelType)
+        {
+            return saveData.LevelsCompleted.TryGetValue(levelType, out var completed) ? (int)completed : 0;
+        }
+
+        /// <summary>
+        /// Levels are played in order: the first one not completed follows the completed ones. With
+        /// every level completed, the line stays on its last level.
+        /// </summary>
+        private int GetNextNotCompletedLevelIndex()
+        {
+            return Math.Min(GetProgress(LevelType), Levels.Count - 1);
+        }
+
+        /// <summary>
+        /// Only the completed levels and the next one are unlocked.
+        /// </summary>
+        private int GetLastUnlockedLevelIndex()
+        {
+            return GetNextNotCompletedLevelIndex();
         }
 
         public void LevelFinished(LevelFinishedEventArgs args)
         {
-            if (args.LevelType == LevelType && args.IsFirstTime)
+            if (args.LevelInfo.Type == LevelType && args.IsFirstTime)
             {
                 // Only first-time finishes of this type count; indexes are zero-based, so
                 // finishing index 4 reports 5.

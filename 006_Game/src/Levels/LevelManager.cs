@@ -82,11 +82,11 @@ namespace Game.Levels
             tleLevelDataTable = dependencies.Required<TLELevelDataTable>();
             tenDailyLevelDataTable = dependencies.Required<TenDailyLevelDataTable>();
             eventManager = dependencies.Required<EventManager>();
-            levelDataTable.RegisterOnRefreshListener(LevelDataTableRefreshed);
-            tleLevelDataTable.RegisterOnRefreshListener(TLELevelDataTableRefreshed);
-            tenDailyLevelDataTable.RegisterOnRefreshListener(TenDailyLevelDataTableRefreshed);
+            levelDataTable.OnRefreshed += LevelDataTableRefreshed;
+            tleLevelDataTable.OnRefreshed += TLELevelDataTableRefreshed;
+            tenDailyLevelDataTable.OnRefreshed += TenDailyLevelDataTableRefreshed;
             PostProgressLevelsRefreshed(false);
-            LevelChallengeLevelDataTable.RegisterOnRefreshListener(LevelChallengeLevelDataTableRefreshed);
+            LevelChallengeLevelDataTable.OnRefreshed += LevelChallengeLevelDataTableRefreshed;
             UpdateLevels();
             UpdateTLELevels();
             UpdateTenDailyLevels();
@@ -99,8 +99,8 @@ namespace Game.Levels
             WheneSceneLoading.Subscribe(x => eventManager.QueueEvent(x));
             WheneSceneLoadingFinished.Subscribe(x => eventManager.QueueEvent(x));
             WheneSceneLoaded.Subscribe(x => eventManager.QueueEvent(x));
-            eventManager.WheneEvent<LevelFinishedEventArgs>().Subscribe(args => LevelFinished(eventManager, args));
-            eventManager.WheneEvent<GameRestartEventArgs>().Subscribe(ResetSelectedBooster);
+            eventManager.WhenLevelFinished.Subscribe(args => LevelFinished(eventManager, args));
+            eventManager.OnGameRestart += ResetSelectedBooster;
             
             MainLevelLine.CurrentLevel = PlayerSave.MainLevelsCompleted + 1;
             ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
@@ -114,10 +114,10 @@ namespace Game.Levels
 
         public override void OnStop()
         {
-            levelDataTable.UnregisterOnRefreshListener(LevelDataTableRefreshed);
-            tleLevelDataTable.UnregisterOnRefreshListener(TLELevelDataTableRefreshed);
-            tenDailyLevelDataTable.UnregisterOnRefreshListener(TenDailyLevelDataTableRefreshed);
-            LevelChallengeLevelDataTable.UnregisterOnRefreshListener(LevelChallengeLevelDataTableRefreshed);
+            levelDataTable.OnRefreshed -= LevelDataTableRefreshed;
+            tleLevelDataTable.OnRefreshed -= TLELevelDataTableRefreshed;
+            tenDailyLevelDataTable.OnRefreshed -= TenDailyLevelDataTableRefreshed;
+            LevelChallengeLevelDataTable.OnRefreshed -= LevelChallengeLevelDataTableRefreshed;
         }
 
         private async Task LoadScene(string path)
@@ -147,7 +147,7 @@ namespace Game.Levels
         {
             UpdatePostProgressLevels(reset);
             if(reset)
-                TutorialManager.CompleteTutorial("EndlessEarnCoins");
+                TutorialManager.SetTutorialFinished("EndlessEarnCoins");
             var missingTutorialProgress = GetMissingProgressLevel(TutorialType.Tutorial10003, TutorialType.Tutorial100003);
             if (missingTutorialProgress < 0)
                 return;
@@ -170,12 +170,12 @@ namespace Game.Levels
             var initialLevelLineCurrentLevel = levelLines[LevelType.Main].CurrentLevel;
             if ((initialLevelLineCurrentLevel == PlayerSave.MainLevelsCompleted + 1)
                 && !( arg.ExitType == ExitType.Restart || arg.ExitType == ExitType.Next))
-                levelLines.Values.Where(x => x.Type != LevelType.MainMenu).ForEach(x => x.ResetBooster());
+                levelLines.Values.Where(x => x.LevelType != LevelType.MainMenu).ForEach(x => x.ResetBooster());
         }
 
         private void UpdateLevels()
         {
-            var initialLevelLineCurrentLevel = levelLines.TryGet(LevelType.Main) is LevelLine levelLine ? levelLine.CurrentLevel : int.MaxValue;
+            var initialLevelLineCurrentLevel = levelLines.GetValueOrDefault(LevelType.Main) is LevelLine levelLine ? levelLine.CurrentLevel : int.MaxValue;
             var usedLevelNames = new List<string>();
             
             //mainmenu
@@ -222,7 +222,7 @@ namespace Game.Levels
 
         private void UpdateTLELevels()
         {
-            var tleLevels = tleLevelDataTable.GetTLELevels();
+            var tleLevels = tleLevelDataTable.Levels;
             levelLines[LevelType.TimeLimited] = new LevelLine(LevelType.TimeLimited, tleLevels, PlayerSave, false, false);
             levelLines[LevelType.TimeLimited].CurrentLevel = PlayerSave.TLESave.AttemptedLevelIndex + 1;
             InvokeLevelLineChanged(LevelType.TimeLimited);
@@ -231,7 +231,7 @@ namespace Game.Levels
         public void UpdateTenDailyLevels()
         {
             var tenDailySave = PlayerSave.TenDailyChallengeSave;
-            var levels = tenDailyLevelDataTable.GetTenDailyChallengeLevels().ToList();
+            var levels = tenDailyLevelDataTable.Levels.ToList();
             levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
                 levels,
                 PlayerSave, false, false);
@@ -240,7 +240,7 @@ namespace Game.Levels
             {
                 GenerateTenDailyChallengeLevel(levels, tenDailySave);
                 tenDailyLevelDataTable.RefreshTable();
-                levels = tenDailyLevelDataTable.GetTenDailyChallengeLevels().ToList();
+                levels = tenDailyLevelDataTable.Levels.ToList();
             }
 
             levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
@@ -294,13 +294,13 @@ namespace Game.Levels
 
         private void InvokeLevelLineChanged(LevelType levelType)
         {
-            levelLineChanged.OnNext(new LevelLineChangeEventArgs { Line = levelLines[levelType], Type = levelType });
+            levelLineChanged.OnNext(new LevelLineChangeEventArgs(levelType, levelLines[levelType]));
             ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
         }
         
         void ICanUpdateCurrentLevel.UpdateCurrentLevel()
         {
-            if(levelLines.TryGet(LevelType.PostProgress) is LevelLine postProgressLevelLine
+            if(levelLines.GetValueOrDefault(LevelType.PostProgress) is LevelLine postProgressLevelLine
                 && (postProgressLevelLine.CurrentLevel > 1 || MainLevelLine.CurrentLevel == MainLevelLine.LevelCount))
                 currentLevel = postProgressLevelLine.CurrentInfo;
             else
@@ -313,7 +313,7 @@ namespace Game.Levels
 
         private void LevelFinished(object sender, LevelFinishedEventArgs args)
         {
-            if(args.Level.Type == LevelType.LevelSpecific)
+            if(args.LevelInfo.Type == LevelType.LevelSpecific)
                 return;
         }
         

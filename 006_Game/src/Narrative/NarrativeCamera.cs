@@ -51,8 +51,7 @@ namespace Game.Narrative
 		protected override void OnCreate()
 		{
 			PropertyChanged += NarrativeCamera_PropertyChanged;
-			AppContext context = GSApp.Instance.MainContext;
-			context.AppFocusLost += Instance_AppFocusLost;
+			AppLifecycle.ApplicationWindowFocusLost += Instance_AppFocusLost;
 		}
 
 		public void ActivateCamera(NarrativeCameraDolly cameraDolly)
@@ -176,10 +175,10 @@ namespace Game.Narrative
 		{
 			// Percentages are stored and applied together. A pinch in progress is dropped so it
 			// cannot apply a stale distance.
-			UpdateZoom(ZoomPercetage = photoData.FOVPercentage);
-			UpdateDolly(DollyPercentage = photoData.DollyPercentage);
+			UpdateZoom(ZoomPercetage = photoData.CameraZoomPercentage);
+			UpdateDolly(DollyPercentage = photoData.CameraDollyPercentage);
 			pinchZoomLastDistance = 0f;
-			CurrentPanOffset = new Vector2(photoData.HorizontalPanOffsetPercentage, photoData.VerticalPanOffsetPercentage);
+			CurrentPanOffset = photoData.CameraPanOffset;
 		}
 
 		public void ProcessTouchEvent(object sender, TouchPadEvent touchEvent)

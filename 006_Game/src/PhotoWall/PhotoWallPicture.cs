@@ -34,7 +34,7 @@ namespace Game.PhotoWall
             materialDiffuseTex.TextureFilter = MaterialTextureFilter.MTF_LINEAR;
 
             materialTexOffset = GameObject.GetComponent<MaterialNormal>().GetParameter("diffuse_tex_offset");
-            materialTexOffset.SetValue(new Vector4(0.4375f, 0.0f, 0.125f, 0.125f));
+            materialTexOffset.Set(new Vector4(0.4375f, 0.0f, 0.125f, 0.125f));
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Game.PhotoWall
 
             // Locked is only ever set to true here, and only when the parent was visible; the
             // parent is then hidden.
-            if(GameObject.Parent != null && (bool)GameObject.Parent.GetAttribute("visible"))
+            if(GameObject.HasParent && (bool)GameObject.Parent.GetAttribute("visible"))
             {
                 Locked = (bool)GameObject.Parent.GetAttribute("visible");
                 GameObject.Parent.SetAttribute("visible", false);
@@ -66,12 +66,12 @@ namespace Game.PhotoWall
 
         private void SetupExclamationPhoto()
         {
-            GameObject.GetChild("lock_icon").Enabled = false;
+            GameObject.GetChildByName("lock_icon").IsEnabled = false;
         }
 
         private void SetupTLEPhoto(TLEStory tleStory)
         {
-            GameObject lockIcon = GameObject.GetChild("lock_icon");
+            GameObject lockIcon = GameObject.GetChildByName("lock_icon");
             lockIcon.Enabled = true;
 
             // A TLE photo keeps its lock icon unless its event configuration is active. In that

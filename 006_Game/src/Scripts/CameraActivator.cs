@@ -8,13 +8,15 @@ namespace Game.Scripts {
     [ComponentProperty("Camera")] public CameraComponent Camera { set; private get; }
 
     CameraComponent originalCamera;
+
+    Level Level => Game.Components.Find.First<Level>();
     
     /// <summary>
     /// The replaced camera is remembered so that OnStop can restore it. OnStop relies on OnStart
     /// having run first.
     /// </summary>
     public override void OnStart() {
-      Level.MainCamera.EnabledComponent = false;
+      Level.MainCamera.Enabled = false;
       Camera.Enabled = true;
 
       originalCamera = Level.MainCamera;

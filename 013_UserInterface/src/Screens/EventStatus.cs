@@ -1,40 +1,24 @@
-using Resources;
-using Config;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animations;
-using Ixtarex.Engine.Touch;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.VSSFramework.UI.TextComponent;
 using Deltatime = Ixtarex.Engine.DT.Deltatime;
 using Game;
-using Game.CCIS.IAP;
 using System;
 using Game.Leaderboard;
 using System.Collections.Generic;
 using System.Reactive.Linq;
-using Types;
-using Game.Social;
-using Game.Audio;
 using System.Threading;
-using Game.Arena;
 using Game.Localization;
-using Game.Util;
-using Game.GenericUI;
 using Game.SocialEvents;
-using JsonConfig;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.DataTable;
 using Game.DataTables;
 using Game.Utils;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent;
-using Game.Header;
-using Game.SocialEvents.Rewarding.Data;
 using Game.SideProgress.BattlePass;
-using Game.SagaMap;
-using Monitor;
 using UserInterface.Components;
+using Game.Scripts.Events;
+using Game.SocialEvents.TemplateReaders;
 
 namespace UserInterface.Screens
 {

@@ -1,25 +1,11 @@
-using Ixtarex.Engine.Animations;
-using Ixtarex.Engine.Touch;
-using Ixtarex.Engine.UI.Flash.Utils;
-using Config;
-using Ixtarex.VSSFramework.UI.TextComponent;
 using Deltatime = Ixtarex.Engine.DT.Deltatime;
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.DT;
-using Monitor;
 using Game;
-using Game.Social;
-using Game.Arena;
 using Game.Localization;
-using Game.Util;
 using Game.Utils;
-using Game.GenericUI;
-using Game.Player;
-using Game.Localization.Fonts;
 using Manhattan;
 using Game.SocialEvents;
-using GameMessage;
 using Ixtarex.Engine.UI.Flash.Events;
 using Game.DataTables;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -87,7 +73,7 @@ namespace UserInterface.Screens
 			if(installation != null)
 			{
 				installation.UserInteraction += (senderInstall, eInstall) => { eInstall.Install = true; };
-				installation.Finished += OnFinished;
+				installation.OnFinished += OnFinished;
 				installation.Resume();
 				render.TouchEnabled = false;
 				iconLoading.Visible = true;

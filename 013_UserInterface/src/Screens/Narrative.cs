@@ -4,14 +4,9 @@ using System.IO;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Game.Components.CampaignMap.Locations;
-using Game.Components.Confirmations;
-using Game.Components.Daily;
-using Game.Components.Music;
 using Game.Components.Notifications;
 using Game.DataTables;
 using Game.Narrative;
-using Game.Services;
-using Game.Util;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
@@ -20,14 +15,14 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
-using Ixtarex.VSSFramework.Texts;
-using Ixtarex.VSSFramework.UI;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using UserInterface.Text;
 using EventArgs = System.EventArgs;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
+using Game.Components.CampaignMap;
+using Ixtarex.Engine.Notifications;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {
@@ -197,7 +192,7 @@ namespace UserInterface.Screens
                     case NarrativeMode.INTRO_OUTRO:
                         // show pois in the current location, but flash only the Poi for this narrative
                         if (poi.locationData.Equals(map.CurrentLocationData) &&
-                            (poi.poiData.visibility == 0 || poi.poiData.visibility == map.CurrentLocationData.objectiveSlot))
+                            (poi.POIData.visibility == 0 || poi.POIData.visibility == map.CurrentLocationData.objectiveSlot))
                         {
                             poiToEnable = poi;
                         }
@@ -333,7 +328,7 @@ namespace UserInterface.Screens
             map.poiController.OnNarrativeChanged();
 
             // Play the proper VO
-            Log.Info($"Narrative {NarrativeController.CurrentNarrative.Id} step {narrativeStep.stepId}");
+            Log.Info($"Narrative {NarrativeController.CurrentNarrative.Id} step {narrativeStep.Id}");
 
             // "-1" marks an absent sound, so these are logged only when at least one sound is set.
             if (narrativeStep.voice != "-1" || narrativeStep.introSound != "-1" || narrativeStep.outroSound != "-1")

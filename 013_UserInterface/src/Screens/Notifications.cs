@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Game.Managers;
-using Game.Customization;
 using Ixtarex.Engine;
 using Game.Components;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Game.Components.Notifications;
 using Game.DataTables;
+using Ixtarex.Engine.UI.Animation;
 
 namespace UserInterface.Screens
 {

@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Logs;
-using Ixtarex.VSSFramework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,23 +13,19 @@ using System.Threading.Tasks;
 using Ixtarex.Engine;
 using UserInterface.Buttons;
 using static Ixtarex.CaptainPlanet.SocialManager;
-using UserInterface.Actions;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Screens;
 using SimpleIoc = Ixtarex.VSSFramework.ServiceLocator;
 using GameState = UserInterface.GameStates.GameState;
 using System.Threading;
-using UserInterface.Analytics;
 using Ixtarex.Collections;
-using UserInterface.L10N;
 using Ixtarex.Util;
-using UserInterface.Fade;
 using UserInterface.MainMenuCommands;
 using System.Diagnostics;
-using MJUI;
 using Ixtarex.Aspects;
-using Ixtarex.GoBackend721;
+using Game.Components;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace UserInterface.Screens
 {
@@ -48,6 +43,28 @@ namespace UserInterface.Screens
         public ButtonSound btnSound;
         public ButtonMusic btnMusic;
         public UIButton btnClose;
+        public UIButton btnConnect;
+        public UIButton btnConnectRed;
+        public UIButton btnSaveProgress;
+        public UIButton btnProfile;
+        public UIButton btnProfileNew;
+        public UIButton btnParentInfo;
+        public UIButton btnCustomerCare;
+        public UIButton btnContacts;
+        public UIButton btnTermsOfUse;
+        public UIButton btnPrivacyPolicy;
+        public UIButton btnCookiesPolicy;
+        public UIButton btnNotificationOptions;
+        public UIButton btnMoreInfo;
+        public UIButton btnMoreGames;
+        public UIButton btnManageMyChoices;
+        public UIButton btnLogout;
+        public UIButton btnLanguage;
+        public UIButton btnInfo;
+        public UIButton btnFAQ;
+        public UIButton btnDataCollection;
+        public UIButton btnDLC;
+        public UIButton btnCredits;
 
         private ContainerControl containerControl;
         /// <summary>

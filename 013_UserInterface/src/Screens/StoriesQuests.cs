@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Game;
 using Game.Components;
 using Game.DataTables;
-using Game.Features.Battle.Controllers;
 using Game.Scripts.Quests;
-using Game.Views.Arguments;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -16,9 +14,6 @@ using UserInterface.MovieClips;
 using TouchEventArgs = Ixtarex.Engine.UI.Flash.Display.TouchEventArgs;
 using Ixtarex.Logs;
 using CampaignDataTable = Game.DataTables.CampaignDataTable;
-using Game.Achievements.Signals;
-using Game.Controls;
-using Ixtarex.Engine.Diagnostics;
 using Player = Game.Player;
 
 namespace UserInterface.Screens
@@ -485,10 +480,10 @@ namespace UserInterface.Screens
 
 				var quest = questsList[i];
 
-				var character = characterCache.Get(quest.Character).GetTag<CharacterData>();
+				var character = characterCache.Get(quest.CharacterId).GetTag<CharacterData>();
 				SetQuestDescription(newItem, quest, character);
 
-				if (quest.IsCompleted == false)
+				if (quest.Fulfilled == false)
 				{
 					var progressVal = quest.Progress;
 					progress.gotoAndStop((int)Utils.ClampStress(progressVal, 0, progress.totalFrames));
@@ -774,10 +769,10 @@ namespace UserInterface.Screens
 
 				var quest = questsList[i];
 
-				var character = characterCache.Get(quest.Character).GetTag<CharacterData>();
+				var character = characterCache.Get(quest.CharacterId).GetTag<CharacterData>();
 				SetQuestDescription(newItem, quest, character);
 
-				if (quest.IsCompleted == false)
+				if (quest.Fulfilled == false)
 				{
 					var progressVal = quest.Progress;
 					progress.gotoAndStop((int)Utils.ClampStress(progressVal, 0, progress.totalFrames));
@@ -911,7 +906,7 @@ namespace UserInterface.Screens
 
 				actionObject.render.progressBarHead.visible = false;
 				actionObject.render.claimBtn.visible = false;
-				SetQuestDescription(actionObject, newQuest, characterCache.Get(newQuest.Character).GetTag<CharacterData>());
+				SetQuestDescription(actionObject, newQuest, characterCache.Get(newQuest.CharacterId).GetTag<CharacterData>());
 
 				var questItemMoveUp =
 					scrollArea.getChildAt(oldQuestIndex) as TaskListCustomizeItem; // the item we want to spawn

@@ -38,14 +38,14 @@ namespace Game.Characters.Animators
             }
         }
 
-        public override bool IsExecuting { get; } = false;
+        public override bool IsExecuting { get { return false; } }
 
         public override void OnStart()
         {
             // Reparents under the label tile's parent before the base start runs; skipped when no
             // LabelTile is set.
             if(LabelTile != null)
-                STarget.transform.SetParent(LabelTile.Get<Transform>().Parent, false);
+                STarget.transform.SetParent(LabelTile.Transform.Parent, false);
 
             base.OnStart();
         }

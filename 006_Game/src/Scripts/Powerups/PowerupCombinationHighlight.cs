@@ -11,7 +11,6 @@ using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
 using Game.Scripts.Stages;
 using Game.Scripts.Conditions;
-using Game.Scripts.Actions;
 using Ixtarex.Aspects;
 using Game.DataTables;
 
@@ -65,7 +64,7 @@ namespace Game.Scripts.Powerups
 
             // Only existing tiles that have a config and survive the current stage are clustered.
             // The first entry of the tile's type list is the value nodes are grouped by.
-            var clusters        = clusterizer.Clusterize(level.Tiles.Where(t =>
+            var clusters        = clusterizer.Clusterize(level.AllTiles.Where(t =>
                                     t != null &&
                                     stagedLevel.IsCurrentStageActive(t.StageSurvivalInfo) &&
                                     t.Config != null

@@ -4,7 +4,6 @@ using System.Linq;
 using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Events;
-using Game.Scripts.Pooling;
 using Game.Scripts.Shuffling;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
@@ -44,6 +43,16 @@ namespace Game.Scripts.Spawning
         }
         
         /// <summary>
+        /// The level's tiles on the current stage inside its safe area, handed over by the level.
+        /// </summary>
+        public List<Tile> TilesOnStageInSafeArea { private get; set; }
+
+        /// <summary>
+        /// Called with each tile the spawner creates, so the level can take it in.
+        /// </summary>
+        public Action<Tile> OnTileCreated { private get; set; }
+
+        /// <summary>
         /// The currently active spawning points.
         /// </summary>
         public IEnumerable<SpawningPoint> ActiveSpawningPoints { get; private set; }
@@ -76,8 +85,8 @@ namespace Game.Scripts.Spawning
             // These three listeners must match the three removed in OnStop, method for method, or
             // a stopped spawner keeps reacting to level events.
             eventManager.AddListener<LevelEndSequence>(OnLevelEnding);
-            eventManager.AddListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
-            eventManager.AddListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
+            eventManager.OnStageTransitionFinished += RefreshSpawningPointsWhenStageTransitionFinished;
 
             // Spawning points are refreshed before onStarted runs, so that action already sees
             // ActiveSpawningPoints and TileGenerator set.
@@ -85,7 +94,7 @@ namespace Game.Scripts.Spawning
             
             if(onStarted != null)
             {
-                onStarted();
+                onStarted.Invoke();
                 // Cleared after the call so the action runs once, even if the component is started
                 // again.
                 onStarted = null;
@@ -100,8 +109,8 @@ namespace Game.Scripts.Spawning
             base.OnStop();
             
             eventManager.RemoveListener<LevelEndSequence>(OnLevelEnding);
-            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
-            eventManager.RemoveListener<Stage>(RefreshSpawningPointsWhenStageTransitionFinished);
+            eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
+            eventManager.OnStageTransitionFinished -= RefreshSpawningPointsWhenStageTransitionFinished;
             
             // Drops the handlers from the points subscribed most recently, the same set
             // RefreshSpawningPoints stored.
@@ -138,7 +147,7 @@ namespace Game.Scripts.Spawning
             
             // Removed after the first call, so hiding the requirement list starts spawning only
             // once.
-            eventManager.RemoveListener<LevelRequirementListViewHidden>(OnLevelRequirementsHidden);
+            eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
         }
 
         /// <summary>
@@ -245,12 +254,21 @@ namespace Game.Scripts.Spawning
         {
             // A change out of Inactive is the start of the sequence and does not trigger. Only a
             // change from any other state counts as a resume.
-            if (args.PreviousState != LevelEndSequenceStates.Inactive)
+            if (args.PreviousState != LevelEndState.Inactive)
             {
                 Trigger();
             }
         }
         
+        /// <summary>
+        /// Stops spawning: a trigger still waiting is dropped.
+        /// </summary>
+        private void Stop()
+        {
+            triggered = false;
+            IsSpawning = false;
+        }
+
         /// <summary>
         /// Initiates spawning state.
         /// </summary>

@@ -36,6 +36,7 @@ namespace Game.Scripts.Stages
         public Stage PreviousStage => stages[currentStageIndex - 1];
 
         private List<Stage> stages;
+        private List<Stage> showcaseStages;
         private StagedCamera camera;
 
         private int currentStageIndex;
@@ -75,19 +76,20 @@ namespace Game.Scripts.Stages
             camera = GameObject.GetComponentInParent<StagedCamera>();
 
             stages = new List<Stage>();
+            showcaseStages = new List<Stage>();
 
             camera.StartShowcaseUnderLevel = true;
 
             SetFirstUnfulfilledStage();
 
-            if (camera)
+            if (camera != null)
             {
                 camera.enabled = false;
             }
 
-            // Hides every stage's children once DeferredAction.OnStarted fires. The handler is
+            // Hides every stage's children once the level requirements are hidden. The handler is
             // removed in OnDestroy, and removed right away when there is no showcase.
-            DeferredAction.OnStarted += OnLevelRequirementsHidden;
+            eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
 
             if (stages.Count > 0)
             {
@@ -95,13 +97,13 @@ namespace Game.Scripts.Stages
                 {
                     showcaseStages[0].EnableUniqueCamera();
                     showcaseStages[0].UpdateProjection();
-                    ShowcaseLevel(onStarted.Complete);
+                    ShowcaseLevel(onStarted.Invoke);
                 }
                 else
                 {
-                    DeferredAction.OnStarted -= OnLevelRequirementsHidden;
+                    eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
                     camera.MoveCameraToStage(stages[currentStageIndex],
-                        onComplete: onStarted.Complete);
+                        onComplete: onStarted.Invoke);
                     // The indices are now equal, so SetStage returns at once; the camera move is
                     // started by the call above.
                     previousStageIndex = currentStageIndex;
@@ -120,7 +122,10 @@ namespace Game.Scripts.Stages
 
         protected override void OnDestroy()
         {
-            DeferredAction.OnStarted -= OnLevelRequirementsHidden;
+            if (eventManager != null)
+            {
+                eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
+            }
 
             base.OnDestroy();
         }

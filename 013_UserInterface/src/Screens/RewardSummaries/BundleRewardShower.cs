@@ -3,12 +3,7 @@ using Ixtarex.Collections;
 using Game.Rewards;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Raids.Reward;
 using Ixtarex.Aspects;
-using Game.Rendering;
-using Ixtarex.VSSFramework;
-using UICustomization.Audio;
-using UserInterface.Helpers;
 
 namespace UserInterface.Screens.RewardSummaries
 {
@@ -46,7 +41,7 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			// Items are sorted by descending quantity but keep their original index, so the slot
 			// follows the list position, not the rank.
-			var bundleItems = Rewards.Select((reward, index) => (reward, index)).OrderByDescending(x => x.reward.Quantity);
+			var bundleItems = Rewards.Select((reward, index) => (reward, index)).OrderByDescending(x => x.reward.Amount);
 			foreach (var (reward, index) in bundleItems)
 			{
 				Screen.bundleItemIcons[index].Init(Screen.bundleItems, index, reward);

@@ -4,9 +4,6 @@ using Game.Components;
 using Game.Rewards;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.VSSFramework.Entities;
-using Ixtarex.VSSFramework.Flash.Forms;
-using UICustomization.Audio;
 using UserInterface.MovieClips;
 
 namespace UserInterface.Screens.RewardSummaries
@@ -66,8 +63,8 @@ namespace UserInterface.Screens.RewardSummaries
 
 		void InitTitle()
 		{
-			screen.text_title.HtmlText = data.TitleHtmlText;
-			screen.text_title.Visible = screen.textShadow.Visible = !String.IsNullOrWhiteSpace(data.TitleHtmlText);
+			screen.textTitle.HtmlText = data.TitleHtmlText;
+			screen.textTitle.Visible = screen.textShadow.Visible = !String.IsNullOrWhiteSpace(data.TitleHtmlText);
 		}
 
 		void InitBg()

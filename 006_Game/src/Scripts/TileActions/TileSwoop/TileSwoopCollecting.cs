@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Game.Scripts.TileActions.FlyerCreators;
 using Game.Transitions;
 using System.Runtime.CompilerServices;
-using Game.Scripts.BoardController;
 using Game.Scripts.TileActions.TileSwoop.Settings;
 using Game.Scripts.TileActions.TileSwoop.Vfx;
 using System;
@@ -131,7 +130,7 @@ namespace Game.Scripts.TileActions.TileSwoop
 			// parented to this component.
 			new DelayedCallback(() =>
 			{
-				Collider collider = GameObject.GetParentOrSelfComponent<Collider>();
+				Collider collider = GameObject.GetComponentInParent<Collider>();
 				if (collider != null)
 					collider.Enable = false;
 			}, mainSettings.TileColliderDisableDelay).SetParent(this);
