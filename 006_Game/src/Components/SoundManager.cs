@@ -77,7 +77,7 @@ namespace Game.Components
 		[Manhattan.MonoPInvokeCallback(typeof(CaptainPlanet.AudioInterruptionCallbackFunc))]
         private static void HandleAudioInterruption(bool isBegun , bool shouldResume)
         {
-            var armObj = GameObject.FindObjectOfType<SoundManager>();
+            var armObj = GameApplication.Instance.World.Root.FindComponent<SoundManager>();
             // If no SoundManager exists, the interruption is ignored.
             if (armObj != null)
             {

@@ -66,12 +66,12 @@ namespace Game.PhotoWall
 
         private void SetupExclamationPhoto()
         {
-            GameObject.GetChildByName("lock_icon").IsEnabled = false;
+            GameObject.GetChild("lock_icon").Enabled = false;
         }
 
         private void SetupTLEPhoto(TLEStory tleStory)
         {
-            GameObject lockIcon = GameObject.GetChildByName("lock_icon");
+            GameObject lockIcon = GameObject.GetChild("lock_icon");
             lockIcon.Enabled = true;
 
             // A TLE photo keeps its lock icon unless its event configuration is active. In that

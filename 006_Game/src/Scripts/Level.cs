@@ -657,7 +657,7 @@ namespace Game.Scripts
 
             // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
             // sorting layer.
-            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.GameObject.Parents.Contains(skillBlockerAreas.GameObject) || tileToReplace.GetComponent<DestructibleItem>() != null);
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.GameObject.Parents.Contains(skillBlockerAreas) || tileToReplace.GetComponent<DestructibleItem>() != null);
 
             // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
             // layer.

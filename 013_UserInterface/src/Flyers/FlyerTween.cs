@@ -159,7 +159,7 @@ namespace UserInterface.Flyers
                         obj.CameraOffset = this.startPosition.gameObj.CameraOffset;
 
                         Matrix4 objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(obj);
-                        Vector3 objPosition = objMatrix.GetPosition();
+                        Vector3 objPosition = new Vector3(objMatrix.M41, objMatrix.M42, objMatrix.M43);
 
                         // When an embedded animator is enabled, the position must go to the slave
                         // clip's transform instead of the VFX.
@@ -169,7 +169,7 @@ namespace UserInterface.Flyers
                         }
                         else
                         {
-                            this.vfx.Position = objMatrix.GetPosition();
+                            this.vfx.Position = new Vector3(objMatrix.M41, objMatrix.M42, objMatrix.M43);
                         }
 
                         // During Intro each extra part follows the start pose. Its rotation is
@@ -186,7 +186,7 @@ namespace UserInterface.Flyers
                             p.CameraOffset = part.gameObj.CameraOffset;
 
                             objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(p);
-                            objPosition = objMatrix.GetPosition();
+                            objPosition = new Vector3(objMatrix.M41, objMatrix.M42, objMatrix.M43);
 
                             // GUI parts are placed relative to the main VFX. The main VFX has
                             // already been moved above, so this subtracts its current X and Y, not
@@ -292,7 +292,7 @@ namespace UserInterface.Flyers
             }
 
             Matrix4 objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(obj);
-            Vector3 objPosition = objMatrix.GetPosition();
+            Vector3 objPosition = new Vector3(objMatrix.M41, objMatrix.M42, objMatrix.M43);
 
             if(this.vfx.SlaveObject.AsMovieClip.IsComponentEnabled<EmbeddedAnimatorComponent>())
             {
@@ -300,7 +300,7 @@ namespace UserInterface.Flyers
             }
             else
             {
-                this.vfx.Position = objMatrix.GetPosition();
+                this.vfx.Position = new Vector3(objMatrix.M41, objMatrix.M42, objMatrix.M43);
             }
 
             foreach (FlyerPosition part in this.startPosition.otherParts)
@@ -318,7 +318,7 @@ namespace UserInterface.Flyers
                 p.CameraOffset = part.gameObj.CameraOffset;
 
                 objMatrix = UIManager.Current.PlayIxtarexCamera.GetObjectTransformMatrix(p);
-                objPosition = objMatrix.GetPosition();
+                objPosition = new Vector3(objMatrix.M41, objMatrix.M42, objMatrix.M43);
 
                 if (part.partReference.position.type == FlyerPartPositionType.GUI)
                 {

@@ -332,7 +332,7 @@ namespace UserInterface.Screens
             // Stops a pending acquisition animation, so ShowCharacter is not invoked on a screen
             // that has left the stack.
             if (tweenCancellationToken != null)
-                tweenCancellationToken.Cancel();
+                tweenCancellationToken.Invoke();
         }
 
         /// <summary>

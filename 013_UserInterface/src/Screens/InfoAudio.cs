@@ -11,7 +11,7 @@ namespace UserInterface.Screens
     {
         private SoundManager SoundManager
         {
-            get { return GameObject.FindObjectOfType<SoundManager>(); }
+            get { return Ixtarex.Engine.GameApplication.Instance.World.Root.FindComponent<SoundManager>(); }
         }
 
         private bool isOn;

@@ -59,7 +59,7 @@ namespace Game.Scripts.Destructible
 		/// Health is the number of items in this grid cell, capped by absoluteMaxHealth when that
 		/// is nonzero. Example: 4 items with a cap of 3 gives 3; 4 items with a cap of 0 gives 4.
 		/// </summary>
-		public override int MaximumHealth => this.absoluteMaxHealth == 0 ? AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count : (this.absoluteMaxHealth < AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count ? this.absoluteMaxHealth : AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count);
+		public override int MaximumHealth => this.absoluteMaxHealth == 0 ? AllTiles.GetGridCell(base.GameObject.WorldPosition).GetItems().Count : (this.absoluteMaxHealth < AllTiles.GetGridCell(base.GameObject.WorldPosition).GetItems().Count ? this.absoluteMaxHealth : AllTiles.GetGridCell(base.GameObject.WorldPosition).GetItems().Count);
 
 		/// <summary>
 		/// Refreshing is skipped while the item is inactive or the level is not loaded.
@@ -73,7 +73,7 @@ namespace Game.Scripts.Destructible
 			this.OnHealthReachedZero += this.DestroyItem;
 			// Snaps x and z to the cell offset of the tile's grid position and keeps the current
 			// y.
-			base.GameObject.Position = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.GameObject.Position.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
+			base.GameObject.WorldPosition = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.GameObject.WorldPosition.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
 			// Runs once now, so the item is refreshed even when no later transition event arrives.
 			this.OnLevelTransitionFinished();
 			this.EventManager.OnLevelTransitionFinished += this.OnLevelTransitionFinished;
