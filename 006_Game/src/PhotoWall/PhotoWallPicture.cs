@@ -57,7 +57,7 @@ namespace Game.PhotoWall
 
             // Locked is only ever set to true here, and only when the parent was visible; the
             // parent is then hidden.
-            if(GameObject.HasParent && (bool)GameObject.Parent.GetAttribute("visible"))
+            if(GameObject.Parent != null && (bool)GameObject.Parent.GetAttribute("visible"))
             {
                 Locked = (bool)GameObject.Parent.GetAttribute("visible");
                 GameObject.Parent.SetAttribute("visible", false);

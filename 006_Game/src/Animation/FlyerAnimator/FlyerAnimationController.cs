@@ -33,7 +33,7 @@ namespace Game.Animation.FlyerAnimator
         {
             flyerGameObject = Parameters.FlyerTemplateName.GetGameObjectByName();
 
-            flyerAnimator = flyerGameObject.GetOrCreateComponent<EmbeddedAnimatorComponent>();
+            flyerAnimator = flyerGameObject.GetComponent<EmbeddedAnimatorComponent>() ?? flyerGameObject.AddComponent<EmbeddedAnimatorComponent>();
             VfxModifier(flyerGameObject);
 
             // The caller's modifier runs after VFX reparenting, so it sees the final hierarchy.
