@@ -4,8 +4,7 @@ using Game.Labels;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using InteractionMode = Ixtarex.Engine.UI.Flash.Text.InteractionMode;
-using Font = Ixtarex.Engine.UI.Flash.Text.Font;
+using Font = Ixtarex.Engine.Text.Font;
 using Ixtarex.Engine;
 
 namespace UserInterface.Labels

@@ -22,7 +22,6 @@ using Game.Rewards;
 using UserInterface.Buttons;
 using Ixtarex.Logs;
 using Newtonsoft.Json;
-using ScrollRectEx = Ixtarex.Engine.UI.Controls.ScrollRectEx;
 
 namespace UserInterface.MovieClips
 {

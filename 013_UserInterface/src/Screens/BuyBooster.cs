@@ -22,7 +22,6 @@ namespace UserInterface.Screens
     using UserInterface.Components;
     using UserInterface.MovieClips;
     using UserInterface.Redirections;
-    using Achievements = Game.Achievements;
     using Rewards = Game.Rewards;
     public partial class BuyBooster : UIMenu, IFastAccess
     {

@@ -1,4 +1,3 @@
-using Deltatime = Ixtarex.Engine.DT.Deltatime;
 using System;
 using System.Collections.Generic;
 using Game;

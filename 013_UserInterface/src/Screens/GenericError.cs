@@ -13,7 +13,6 @@ using Game;
 using Game.Localization;
 using System.Threading;
 
-using DeltatimeTimer = Ixtarex.Engine.DT.Timer;
 using UserInterface.Components;
 
 

@@ -20,7 +20,6 @@ namespace UserInterface.Screens
 
     using MovieClips;
 
-    using Assets = Game.Services.Localization.Assets;
 
 
     /// <summary>

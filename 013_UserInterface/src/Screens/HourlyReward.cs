@@ -18,7 +18,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using CollisionLib = Ixtarex.Engine.UI.Collision.Collision;
 using MC = UserInterface.MovieClips;
 #endregion
 

@@ -12,7 +12,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using TouchManager = Ixtarex.Engine.UI.Flash.Events.TouchManager;
 #endregion
 
 namespace UserInterface.Screens

@@ -17,7 +17,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using TooltipPosition = UserInterface.MovieClips.LeaderboardChestContentTooltipBubble.TooltipPosition;
 using Game.SocialEvents.TemplateReaders;
 using Ixtarex.Engine.UI.Controls;
 

@@ -16,7 +16,6 @@ using Game.Utils.Transitioning;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using SoundManager = Base.Sound.GameSoundManager;
 using System.Linq;
 using Game.DataTables;
 using Game.Characters;

@@ -17,7 +17,6 @@ using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Screens;
 using SimpleIoc = Ixtarex.VSSFramework.ServiceLocator;
-using GameState = UserInterface.GameStates.GameState;
 using System.Threading;
 using Ixtarex.Collections;
 using Ixtarex.Util;

@@ -18,7 +18,6 @@ using Game.Tracking.DataClasses;
 using Game.Tutorials;
 using UserInterface.Components;
 using UserInterface.Redirections;
-using AnimationEventArgs = Ixtarex.Engine.UI.Animation.AnimationEventArgs;
 using Ixtarex.Engine;
 
 namespace UserInterface.Screens

@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Version = Ixtarex.Engine.Version;
 
 
 #pragma warning disable 108 // new keyword hiding

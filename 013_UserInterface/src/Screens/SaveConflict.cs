@@ -10,7 +10,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
-using Version = Ixtarex.Engine.Version;
 using UserInterface.MovieClips;
 using Game.SaveData;
 using Game.Components;

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using Timer = Ixtarex.Engine.Timers.Timer;
 
 #pragma warning disable 108 // new keyword hiding
 namespace UserInterface.Screens
@@ -111,8 +110,8 @@ namespace UserInterface.Screens
 			// start hold
 			holdStartTime = DateTimeOffset.Now;
 
-			var t = new Ixtarex.Engine.Timers.Timer(TimeSpan.FromSeconds(1));
-			t.Elapsed += BtnRightDouble_Holding;
+			var t = new Ixtarex.Engine.UI.Flash.Display.Timer(1000);
+			t.Tick += BtnRightDouble_Holding;
 			t.Start();
 
 			this.TouchEnd += BtnRightDouble_HoldEnd;
@@ -126,18 +125,18 @@ namespace UserInterface.Screens
 		{
 			if (!isHolding)
 			{
-				var token = (Ixtarex.Engine.Timers.Timer)sender;
+				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
 				token.Stop();
-				token.Elapsed -= BtnRightDouble_Holding;
+				token.Tick -= BtnRightDouble_Holding;
 				return;
 			}
 
 			HoldTime = DateTimeOffset.Now - holdStartTime;
 			if (HoldTime.TotalSeconds >= 1)
 			{
-				var token = (Ixtarex.Engine.Timers.Timer)sender;
+				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
 				token.Stop();
-				token.Elapsed -= BtnRightDouble_Holding;
+				token.Tick -= BtnRightDouble_Holding;
 				StartHoldingLevelChange(true);
 			}
 		}
@@ -155,8 +154,8 @@ namespace UserInterface.Screens
 			// start hold
 			holdStartTime = DateTimeOffset.Now;
 
-			var t = new Ixtarex.Engine.Timers.Timer(TimeSpan.FromSeconds(1));
-			t.Elapsed += BtnLeftDouble_Holding;
+			var t = new Ixtarex.Engine.UI.Flash.Display.Timer(1000);
+			t.Tick += BtnLeftDouble_Holding;
 			t.Start();
 
 			this.TouchEnd += BtnLeftDouble_HoldEnd;
@@ -166,18 +165,18 @@ namespace UserInterface.Screens
 		{
 			if (!isHolding)
 			{
-				var token = (Ixtarex.Engine.Timers.Timer) sender;
+				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
 				token.Stop();
-				token.Elapsed -= BtnLeftDouble_Holding;
+				token.Tick -= BtnLeftDouble_Holding;
 				return;
 			}
 
 			HoldTime = DateTimeOffset.Now - holdStartTime;
 			if (HoldTime.TotalSeconds >= 1)
 			{
-				var token = (Ixtarex.Engine.Timers.Timer) sender;
+				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
 				token.Stop();
-				token.Elapsed -= BtnLeftDouble_Holding;
+				token.Tick -= BtnLeftDouble_Holding;
 				StartHoldingLevelChange(false);
 			}
 		}

@@ -4,7 +4,6 @@ using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine.UI.Flash.Events;
 using static Ixtarex.CaptainPlanet.SocialManager;
 using Ixtarex.Collections;
-using SocialMenu = UserInterface.Components.SocialMenu;
 
 namespace UserInterface.Screens
 {

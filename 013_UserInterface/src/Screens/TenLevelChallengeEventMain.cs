@@ -22,7 +22,6 @@ using UserInterface.Components;
 using UserInterface.MainMenuCommands;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
-using CancelEventArgs = Ixtarex.Engine.UI.Flash.Display.CancelEventArgs;
 using static Game.Audio.MusicManager;
 using Ixtarex.Engine.UI.Flash.Geom;
 
