@@ -371,7 +371,7 @@ namespace UserInterface.Screens
         /// </summary>
         private async void BtnCheck_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            btnCheck.TouchEnabled = false;
+            btnCheck.MouseEnabled = false;
             GameAudioProxy.Action("StopLoopSocialStatus");
             Deltatime fromNow = eventData.EventEndTime.Subtract(GameTime.Now);
             string analyticsParam = "Check_from_NO_EVENT";

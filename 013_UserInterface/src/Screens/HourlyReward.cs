@@ -160,13 +160,13 @@ namespace UserInterface.Screens
 			if (manager.ShowAnim)
 			{
 				btnClaim.alpha        = 0f;
-				btnClaim.UIClickable  = false;
+				btnClaim.MouseEnabled  = false;
 
 				btnClose.alpha        = 0f;
-				btnClose.UIClickable   = false;
+				btnClose.MouseEnabled   = false;
 
 				btnInfo.alpha        = 0f;
-				btnInfo.UIClickable   = false;
+				btnInfo.MouseEnabled   = false;
 			}
 			else
 			{
@@ -176,7 +176,7 @@ namespace UserInterface.Screens
 				{	
 					textDesc.text       = AssetLibrary.GetString("StrHourlyDesc");
 					btnClaim.alpha      = 1f;
-					btnClaim.UIClickable = true;
+					btnClaim.MouseEnabled = true;
 
 					bubble.alpha        = 1f;
 
@@ -193,16 +193,16 @@ namespace UserInterface.Screens
 				else
 				{
 					btnClaim.alpha      = 0f;
-					btnClaim.UIClickable = false;
+					btnClaim.MouseEnabled = false;
 
 					bubble.alpha        = 0f;
 				}
 
 				btnClose.alpha       = 1f;
-				btnClose.UIClickable  = true;
+				btnClose.MouseEnabled  = true;
 
 				btnInfo.alpha        = 1f;
-				btnInfo.UIClickable   = true;
+				btnInfo.MouseEnabled   = true;
 			}
 		}
 

@@ -132,8 +132,8 @@ namespace UserInterface.Screens
 		{
 			// Increments first, then disables the right button on the last allowed page.
 			if (++ currentIndex >= (manager.ReachedTopTier ? TierCount - 1 : TierCount - 2))
-				btnRight.UIClickable = false;
-			btnLeft.UIClickable  = true;
+				btnRight.MouseEnabled = false;
+			btnLeft.MouseEnabled  = true;
 
 			SwipeAnimatePanel(toTheLeft: true);
 		}
@@ -143,8 +143,8 @@ namespace UserInterface.Screens
 		{
 			// Decrements first, then disables the left button on the first page.
 			if (-- currentIndex <= 0)
-				btnLeft.UIClickable = false;
-			btnRight.UIClickable = true;
+				btnLeft.MouseEnabled = false;
+			btnRight.MouseEnabled = true;
 
 			SwipeAnimatePanel(toTheLeft: false);
 		}
@@ -164,7 +164,7 @@ namespace UserInterface.Screens
 			UIClickable = false;
 
 			bg.opacity             = 0f;
-			bg.UIClickable        = false;
+			bg.MouseEnabled        = false;
 
 			this.AddAfterDelayTillRemoved(0.2f, () =>
 			{

@@ -98,7 +98,7 @@ namespace UserInterface.Screens
 
             var videoAdsController = Services.Get<VideoAdsController>();
 
-            btnClose.visibility = false;
+            btnClose.Visible = false;
 
             // Creates and keeps a reference to the lotteryRewardGiver
             var bgmManager = Services.Get<BgmManager>();
@@ -124,7 +124,7 @@ namespace UserInterface.Screens
             // current text size.
             textDesc.font = Config.Fonts.FontInformations[textDesc.font].SetSize(textDesc.textFormat.size).FontName;
 
-            btnWatch.visibility = false;
+            btnWatch.Visible = false;
             // Reflects the status when the screen opens. The tap handler checks it again in case
             // it changed since.
             btnWatch.enable = mayWatchVideo;
@@ -172,15 +172,15 @@ namespace UserInterface.Screens
             {
                 case State.Idle:
                     ShowHideUI(true);
-                    btnWatch.visibility = false;
+                    btnWatch.Visible = false;
                     break;
                 case State.Viewing:
                     ShowHideUI(false);
-                    btnWatch.visibility = false;
+                    btnWatch.Visible = false;
                     break;
                 case State.Fetching:
                     ShowHideUI(false);
-                    btnWatch.visibility = false;
+                    btnWatch.Visible = false;
                     break;
             }
             UpdateTextDesc();
@@ -200,7 +200,7 @@ namespace UserInterface.Screens
             // The watch button needs the Viewing state, Notch.hasNotch, and an available rewarded
             // video in the "Ads" category.
             var visibility = state == State.Viewing && Notch.hasNotch  && videoAdsController.IsRewardedVideoAvailable(adsCategory);
-            btnWatch.visibility = visibility;
+            btnWatch.Visible = visibility;
         }
 
         private void UpdateTextFetch()
@@ -344,7 +344,7 @@ namespace UserInterface.Screens
             else
             {
                 btnClose.enable = false;
-                btnClose.visibility = false;
+                btnClose.Visible = false;
 
                 backView.fadeTo(0f, 0.25f, hide);
             }
