@@ -1403,7 +1403,7 @@ namespace UserInterface.Screens
                     }
                 }
 
-                Game.DataTables.CampaignDataTable.POIData campaignPoiData = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.NarrativeId == story.GetRelatedStoryID());
+                Game.DataTables.CampaignDataTable.PoiData campaignPoiData = GameInstance.GameDataManager.CampaignDataTable.POIData.FirstOrDefault(data => data.NarrativeId == story.GetRelatedStoryID());
                 if (campaignPoiData != null)
                 {
                     Game.DataTables.CampaignDataTable.LocationData locationData = GameInstance.GameDataManager.CampaignDataTable.LocationEntries.FirstOrDefault(entry => entry.POIEntries.Any(poi => poi.POIId == campaignPoiData.Id));
