@@ -51,8 +51,7 @@ namespace Game.Narrative
 		protected override void OnCreate()
 		{
 			PropertyChanged += NarrativeCamera_PropertyChanged;
-			AppContext context = GSApp.Instance.MainContext;
-			context.AppFocusLost += Instance_AppFocusLost;
+			AppLifecycle.ApplicationWindowFocusLost += Instance_AppFocusLost;
 		}
 
 		public void ActivateCamera(NarrativeCameraDolly cameraDolly)
@@ -83,7 +82,7 @@ namespace Game.Narrative
 			targetCamera.FOV = FOV;
 			// Read back after writing, so FOV and cameraFov hold the value the camera accepted.
 			FOV = cameraFov = targetCamera.FOV;
-			targetCamera.AddComponent(narrativeCameraDolly);
+			targetCamera.GameObject.AddComponent(narrativeCameraDolly);
 
 			SetupCameraParent();
 
@@ -104,7 +103,7 @@ namespace Game.Narrative
 			CameraComponent mainCamera = World.GetMainCamera();
 
 			// An existing "CameraParent" is reused, so repeated activation adds no duplicate.
-			cameraParent = world.FindGameObject("CameraParent");
+			cameraParent = world.Root.Find("CameraParent", true);
 			if (cameraParent == null)
 			{
 				cameraParent = GameObject.CreateInstance("CameraParent");
@@ -126,7 +125,7 @@ namespace Game.Narrative
 			activated = false;
 			if (TargetCamera != null)
 			{
-				TargetCamera.RemoveComponent(narrativeCameraDolly);
+				TargetCamera.GameObject.RemoveComponent(narrativeCameraDolly);
 			}
 		}
 
@@ -176,10 +175,10 @@ namespace Game.Narrative
 		{
 			// Percentages are stored and applied together. A pinch in progress is dropped so it
 			// cannot apply a stale distance.
-			UpdateZoom(ZoomPercetage = photoData.FOVPercentage);
-			UpdateDolly(DollyPercentage = photoData.DollyPercentage);
+			UpdateZoom(ZoomPercetage = photoData.CameraZoomPercentage);
+			UpdateDolly(DollyPercentage = photoData.CameraDollyPercentage);
 			pinchZoomLastDistance = 0f;
-			CurrentPanOffset = new Vector2(photoData.HorizontalPanOffsetPercentage, photoData.VerticalPanOffsetPercentage);
+			CurrentPanOffset = photoData.CameraPanOffset;
 		}
 
 		public void ProcessTouchEvent(object sender, TouchPadEvent touchEvent)
@@ -227,7 +226,7 @@ namespace Game.Narrative
 			Quaternion quaternion = Quaternion.RotateAroundAxis(Quaternion.Identity, Vector3.Up, yaw);
 			Vector3 vector = Quaternion.RotateVector(Vector3.Forward, quaternion);
 			quaternion = Quaternion.RotateAroundAxis(quaternion, Vector3.Cross(Vector3.Cross(Vector3.Up, vector), vector), pitch);
-			go.Rotation = quaternion;
+			go.WorldRotation = quaternion;
 		}
 
 		private void PinchZoomFailsafeReset()

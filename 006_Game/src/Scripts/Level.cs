@@ -10,12 +10,14 @@ using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Util.Extensions;
+using static Ixtarex.Util.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
+using System.Reactive;
+using System.Reactive.Subjects;
 
 namespace Game.Scripts
 {
@@ -56,6 +58,8 @@ namespace Game.Scripts
         private AxisBox3? globalSafeArea;
         private InputHandler inputHandler;
         private InputBlockScope delayedCollectInputBlock;
+        private InputBlockScope loadingInputBlock;
+        private readonly AsyncSubject<Unit> whenInputAvailable = new AsyncSubject<Unit>();
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public TileSpawner TileSpawner
@@ -151,7 +155,12 @@ namespace Game.Scripts
         /// Max over int? skips nulls, so this is null when no available tile has a cluster; sizes
         /// 3, none and 5 give 5.
         /// </summary>
-        public int? LargestClusterToCollect => AvailableTiles.Select(GetCluster).Max(c => c?.Size);
+        public int? LargestClusterToCollect => AvailableTiles.Select(GetCluster).Max(c => c?.Count);
+
+        /// <summary>
+        /// The clusters a tap can collect now: the distinct clusters of the available tiles.
+        /// </summary>
+        public IEnumerable<Cluster> PossibleClusters => AvailableTiles.Select(GetCluster).Where(c => c != null).Distinct();
 
         /// <summary>
         /// True while any cluster is still waiting in clustersToCollect.
@@ -181,32 +190,60 @@ namespace Game.Scripts
         /// </summary>
         public List<Tile> TilesOnStageInSafeArea => AvailableTiles.ToList();
 
-        public IEnumerable<Tile> AvailableTiles => AllTiles.Where(t => !t.IsCollecting);
+        public IEnumerable<Tile> AvailableTiles => AllTiles.Where(t => !t.IsBeingCollected);
 
-        public IEnumerable<Tile> AvailableBalls => AvailableTiles.Where(t => t.Powerup == null);
+        public IEnumerable<Tile> AvailableBalls => AvailableTiles.Where(t => !t.IsPowerup);
 
         public IEnumerable<Tile> AvailableBallsForSkill =>
-            AvailableBalls.Where(t => !(t.ReferencedComponentOfType<TileLifeCycleHandler>() is IFallingTile));
+            AvailableBalls.Where(t => !(t.GetComponent<TileLifeCycleHandler>() is IFallingTile));
 
         /// <summary>
         /// Tiles carrying a powerup or tagged as frozen items are never offered for replacement.
         /// </summary>
         public IEnumerable<Tile> ReplaceableBalls =>
-            AvailableTiles.Where(t => t.Powerup == null && t.GetTag() != Attachment.FrozenItemType);
+            AvailableTiles.Where(t => !t.IsPowerup && t.GetTag() != Attachment.FrozenItemType);
+
+        /// <summary>
+        /// The camera that shows the board: the level's own, until a camera activator swaps it.
+        /// </summary>
+        public CameraComponent MainCamera { get; set; }
+
+        /// <summary>
+        /// Raised when a cluster's collection has ended.
+        /// </summary>
+        public event Action<Cluster> OnClusterCollected;
+
+        /// <summary>
+        /// Emits once the board is created and then completes, so a later subscriber still hears it.
+        /// </summary>
+        public IObservable<Unit> WhenInputAvailable => whenInputAvailable;
 
         /// <summary>
         /// Returns a default box until a global safe area is set.
         /// </summary>
         public AxisBox3 SafeArea => globalSafeArea ?? default(AxisBox3);
+
+        /// <summary>
+        /// The cluster the level's clusterizer holds for the tile, or null when it holds none.
+        /// </summary>
+        private Cluster GetCluster(Tile tile)
+        {
+            Clusterizer clusterizer = GetComponent<Clusterizer>();
+            return tile != null && clusterizer != null && clusterizer.AllClusters.TryGetValue(tile, out Cluster cluster) ? cluster : null;
+        }
         #endregion
  
         #region Level Creation and Transitions
 
         public override void OnStart()
         {
-            // Stays null when the stage component is not a StagedLevel; OnStart then runs the
+            // Stays null when the level has no StagedLevel; OnStart then runs the
             // transition handler itself.
-            stagedLevel = ParentObject.GetComponentOfTypeInMyFamily(typeof(Stage)) as StagedLevel;
+            stagedLevel = GameObject.GetComponentInChildren<StagedLevel>();
+
+            // The board takes no taps until the game logic allows them, once the level is loaded.
+            inputHandler = Find.First<InputHandler>();
+            loadingInputBlock = new InputBlockScope(inputHandler);
 
             // This runs before any stage event can fire, because it loads data, the tiles parent
             // and the camera that OnStageTransitionFinished relies on.
@@ -288,6 +325,8 @@ namespace Game.Scripts
 
         public override void OnStop()
         {
+            AllowInput();
+
             if (stagedLevel != null)
             {
                 stagedLevel.OnStageTransitionComplete -= OnStageTransitionFinished;
@@ -296,7 +335,7 @@ namespace Game.Scripts
 
             // Copied first, because destroying a tile detaches it from the family being
             // enumerated.
-            foreach (var tile in ParentObject.GetAllComponentsOfTypeInMyFamily<Tile>().ToList())
+            foreach (var tile in GameObject.GetComponentsInChildren<Tile>().ToList())
             {
                 DestroyTileGameObject(tile);
             }
@@ -307,24 +346,25 @@ namespace Game.Scripts
             Debug.Assert(LevelMetadataManager.ASAS != null);
             LevelMetadataManager.Target(LevelMetadataManager.ASAS.CurrentLevel);
 
-            safeTileArea = ParentObject.ReferencedComponentOfType<SafeTileArea>()?.gameObject;
-            skillBlockerAreas = ParentObject.ReferencedComponentOfType<SkillBlockerAreas>()?.gameObject;
+            safeTileArea = GameObject.GetComponentInChildren<SafeTileArea>()?.gameObject;
+            skillBlockerAreas = GameObject.GetComponentInChildren<SkillBlockerAreas>()?.gameObject;
             // No null check here: a level without a TilesParent fails at this line.
-            tilesParentObj = ParentObject.ReferencedComponentOfType<TilesParent>().gameObject;
+            tilesParentObj = GameObject.GetComponentInChildren<TilesParent>().gameObject;
 
             // A LevelData assigned earlier is kept; the lookup only fills an empty field.
             if (data == null)
             {
-                data = ParentObject.ReferencedComponentOfType<LevelData>();
+                data = GameObject.GetComponentInChildren<LevelData>();
             }
 
             var currCamera = State.GetCamera();
 
             // The level's own camera takes the current camera's pose before becoming the stage
             // camera, so the switch shows no jump.
-            var camera = ParentObject.gameObject.RecursiveFindComponentOfType<Camera>();
+            var camera = GameObject.GetComponentInChildren<CameraComponent>();
             camera.transform.position = currCamera.transform.position;
             camera.transform.rotation = currCamera.transform.rotation;
+            MainCamera = camera;
             Stage.Instance.Camera = camera;
         }
 
@@ -349,15 +389,15 @@ namespace Game.Scripts
             }
 
             var destructibleItems = new List<DestructibleItem>();
-            ParentObject.CallRecursiveComponentOfType<Tile>(component =>
+            GameObject.GetComponentsInChildren<Tile>(false).ForEach(component =>
             {
-                var destructibleItem = component.ReferencedComponentOfType<DestructibleItem>();
+                var destructibleItem = component.GetComponent<DestructibleItem>();
 
                 if (destructibleItem != null)
                 {
                     destructibleItems.Add(destructibleItem);
                 }
-            }, false);
+            });
 
             switch (topEndType)
             {
@@ -381,7 +421,9 @@ namespace Game.Scripts
 
             // IsLoaded is set before onLevelLoaded runs, so its callback sees the level as loaded.
             isLoaded = true;
-            onLevelLoaded?.Do();
+            onLevelLoaded?.Invoke();
+            whenInputAvailable.OnNext(Unit.Default);
+            whenInputAvailable.OnCompleted();
 
             // The environment loads in a coroutine after the board exists, so it does not delay
             // the loaded callback.
@@ -392,7 +434,7 @@ namespace Game.Scripts
         {
             var tileCollectionConditions = new List<TileCollectionCondition>();
 
-            var levelStageConditions = ParentObject.GetAllComponentsOfTypeInMyFamily<TileCollectionCondition>();
+            var levelStageConditions = GameObject.GetComponentsInChildren<TileCollectionCondition>();
 
             foreach (var tc in levelStageConditions)
             {
@@ -403,7 +445,7 @@ namespace Game.Scripts
             CorrectSkillRemaining((tileCondition) =>
             {
                 if (tileCondition.ConditionTag == TileType.skillCaptainController && tileCondition.Goal == 0)
-                    tileCondition.ParentObject.RemoveComponent(tileCondition);
+                    tileCondition.GameObject.RemoveComponent(tileCondition);
             });
 
             BoardTileConditions = new List<TileCollectionCondition>(tileCollectionConditions);
@@ -447,7 +489,7 @@ namespace Game.Scripts
                         // callback, after the TilesParent is moved under this level's object.
                         tileSpawner.SpawnStaticBoard(data, levelReady: () =>
                         {
-                            ParentObject.gameObject.RecursiveFindComponentOfType<TilesParent>().ParentObject = ParentObject;
+                            GameObject.GetComponentInChildren<TilesParent>().ParentObject = ParentObject;
 
                             CreateLevel();
                         });
@@ -459,12 +501,12 @@ namespace Game.Scripts
                         CreateLevel();
                     }
 
-                    tween = State.GetCamera().GetComponentOfTypeInMyFamily<ArrowMovementForMapScene>().TweenTo(ParentObject.gameObject.RecursiveFindComponentOfType<PanCameraPoint>().transform.position);
+                    tween = State.GetCamera().GetComponentOfTypeInMyFamily<ArrowMovementForMapScene>().TweenTo(GameObject.GetComponentInChildren<PanCameraPoint>().transform.position);
                 }
             }
             else
             {
-                var panCameraSizeComp = ParentObject.gameObject.RecursiveFindComponentOfType<PanCameraSize>();
+                var panCameraSizeComp = GameObject.GetComponentInChildren<PanCameraSize>();
                 State.GetCamera().Size = State.GetCamera().Size * panCameraSizeComp.GetSizeRatio();
 
                 if (data.BoardType == BoardType.NonFalling && IsCleared(allTiles.Select(t => t.SpawningPoint), x => x != null))
@@ -472,7 +514,7 @@ namespace Game.Scripts
                     CreateLevel();
                     // 255 / 2 is integer division and gives 127, so a height difference of 254
                     // yields an orthographic size of 2.
-                    tween = State.GetCamera().TweenOrthographicSize((panCameraSizeComp.transform.localPosition.y - ParentObject.gameObject.RecursiveFindComponentOfType<MapPopup>().transform.localPosition.y) / (255 / 2));
+                    tween = State.GetCamera().TweenOrthographicSize((panCameraSizeComp.transform.localPosition.y - GameObject.GetComponentInChildren<MapPopup>().transform.localPosition.y) / (255 / 2));
                 }
             }
             gameSettings = State.GetGameSettings();
@@ -496,12 +538,12 @@ namespace Game.Scripts
                 return;
 
             if (tilesParentObj == null)
-                tilesParentObj = ParentObject.ReferencedComponentOfType<TilesParent>().gameObject;
+                tilesParentObj = GameObject.GetComponentInChildren<TilesParent>().gameObject;
 
             tile.transform.SetParent(tilesParentObj.transform, !preserveWorldPosition);
 
             // add tile relations if destructible in weakspot
-            ParentObject.gameObject.RecursiveFindComponentsOfType<DestructibleItem>().ForEach(dCogweel =>
+            GameObject.GetComponentsInChildren<DestructibleItem>().ForEach(dCogweel =>
             {
                 dCogweel.RelationList.Add(tile.GameObject);
             });
@@ -559,7 +601,7 @@ namespace Game.Scripts
 
             // Captured from the old tile before the new one takes its place.
             var spawningPoint = tileToReplace == null ? null : tileToReplace.SpawningPoint;
-            bool collecting = tileToReplace != null && tileToReplace.IsCollecting;
+            bool collecting = tileToReplace != null && tileToReplace.IsBeingCollected;
 
             UpdateTiles();
 
@@ -581,19 +623,19 @@ namespace Game.Scripts
             if (replaceAttachment)
             {
                 // copy parent object
-                if (newTile.ParentObject != null) newTile.ParentObject.RemoveComponent(newTile);
+                if (newTile.GameObject != null) newTile.GameObject.RemoveComponent(newTile);
 
-                if (tileToReplace != null && tileToReplace.ParentObject != null)
+                if (tileToReplace != null && tileToReplace.GameObject != null)
                 {
-                    tileToReplace.ParentObject.RemoveComponent(tileToReplace);
-                    tileToReplace.ParentObject.InsertComponent(newTile);
+                    tileToReplace.GameObject.RemoveComponent(tileToReplace);
+                    tileToReplace.GameObject.AddComponent(newTile);
                 }
             }
 
             // copy local rotation
             if (copyOrientation && tileToReplace != null)
             {
-                newTile.transform.SetLocalRotation(tileToReplace.GameObject.LocalRotation.Copy());
+                newTile.transform.LocalRotation = tileToReplace.GameObject.LocalRotation;
             }
 
             // A replacement for a tile that was being collected plays its destroy animation right
@@ -615,7 +657,7 @@ namespace Game.Scripts
 
             // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
             // sorting layer.
-            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.ReferencedComponentOfType<DestructibleItem>() != null);
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.GetComponent<DestructibleItem>() != null);
 
             // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
             // layer.
@@ -627,7 +669,7 @@ namespace Game.Scripts
             {
                 orderInLayer = 0;
                 string sortingLayer = "Tiles";
-                var sortingLayerTag = tileToReplace?.ReferencedComponentOfType<SortingLayerTag>();
+                var sortingLayerTag = tileToReplace?.GetComponent<SortingLayerTag>();
                 if (HasSortingLayerTile(newTile, out var _, out var layerTagTiles) && layerTagTiles != null)
                 {
                     sortingLayer = layerTagTiles.GetActiveTag(sortingLayerTag);
@@ -652,12 +694,12 @@ namespace Game.Scripts
 
             // An old tile without its own SortingLayerTag loses its SortingLayerTagTiles
             // component.
-            if (tileToReplace != null && tileToReplace.ReferencedComponentOfType<SortingLayerTag>() == null)
+            if (tileToReplace != null && tileToReplace.GetComponent<SortingLayerTag>() == null)
             {
-                var sortingLayerTagTile = tileToReplace.ReferencedComponentOfType<SortingLayerTagTiles>();
+                var sortingLayerTagTile = tileToReplace.GetComponent<SortingLayerTagTiles>();
 
                 if (sortingLayerTagTile != null)
-                    sortingLayerTagTile.ParentObject.RemoveComponent(sortingLayerTagTile);
+                    sortingLayerTagTile.GameObject.RemoveComponent(sortingLayerTagTile);
             }
 
             if (levelBoundingBox == null)
@@ -677,8 +719,8 @@ namespace Game.Scripts
             if (cluster == null || cluster.Collected)
                 return;
 
-            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
-            firstTile?.LogEventIfValidSource($"Collecting cluster of type {cluster.Type}. Size {cluster.Size}, Connector {tile.Connector}");
+            var firstTile = cluster.TilesInCluster.FirstOrDefault();
+            firstTile?.LogEventIfValidSource($"Collecting cluster of type {cluster.ProviderType}. Size {cluster.Count}, Connector {tile.Connector}");
 
             if (cluster.ClusterProviders.Count > 0)
             {
@@ -706,7 +748,7 @@ namespace Game.Scripts
             var delayedActivationPowerups = clusterProvider.Cluster.SortedTiles.Select(t => t.Powerup).Where(pw => pw is DelayedActivationPowerup).ToList();
             // Union removes duplicates, so a tile shared by two powerups' activation clusters is
             // discarded once.
-            var powerupsEmptyTiles = delayedActivationPowerups.Aggregate(new List<Tile>(), (current, powerup) => current.Union(powerup.ActivationCluster.Elements.OfType<Tile>().Except(clusterProvider.Cluster.SortedTiles)).ToList());
+            var powerupsEmptyTiles = delayedActivationPowerups.Aggregate(new List<Tile>(), (current, powerup) => current.Union(powerup.ActivationCluster.TilesInCluster.Except(clusterProvider.Cluster.SortedTiles)).ToList());
 
             if (delayedActivationPowerups.Count > 0)
             {
@@ -719,7 +761,7 @@ namespace Game.Scripts
                     // The handler is added on every collection of a cluster that holds the
                     // powerup.
                     powerup.OnDelayedActivation += OnPowerupTileDelayedActivation;
-                    tilesToSkip.AddRange(powerup.ActivationCluster.Elements.OfType<Tile>());
+                    tilesToSkip.AddRange(powerup.ActivationCluster.TilesInCluster);
                 }
 
                 foreach (var powerupsEmptyTile in powerupsEmptyTiles)
@@ -748,13 +790,13 @@ namespace Game.Scripts
 
         public void CollectCluster(Cluster cluster, bool triggerTimedPowerupCollection = false)
         {
-            var firstTile = cluster.Elements.OfType<Tile>().FirstOrDefault();
+            var firstTile = cluster.TilesInCluster.FirstOrDefault();
             if (firstTile == null)
                 return;
 
             firstTile.LogEventIfValidSource($"Started collecting cluster of size {cluster.Count}");
 
-            var firstCollectable = firstTile.ReferencedComponentOfType<Collectable>();
+            var firstCollectable = firstTile.GetComponent<Collectable>();
             var analyticsManager = State.GetAnalyticsManager();
 
             if ((firstCollectable != null) && (analyticsManager != null))
@@ -774,12 +816,11 @@ namespace Game.Scripts
 
             if (triggerTimedPowerupCollection && Tutorial.ExpectsCollectingTimedPowerup(cluster))
             {
-                if (cluster.Elements.Any(e => e is Tile t && t.Powerup is TimedPowerup))
+                if (cluster.TilesInCluster.Any(t => t.Powerup is TimedPowerup))
                     Tutorial.TriggerSignal(TutorialGlobals.Signals.TimedPowerupCollected);
             }
 
-            InputBlockScope inputBlock =
-                InputSystem.BlockInput(InputGroup.ALL, () => Tutorial.IsInProgressAndAffectsInput);
+            InputBlockScope inputBlock = new InputBlockScope(inputHandler);
 
             // Dictionary.Add throws if this cluster already holds an input block.
             collectInputBlocks.Add(cluster, inputBlock);
@@ -902,7 +943,7 @@ namespace Game.Scripts
 
         private void OnPowerupReplaced(Powerup powerup, Tile tile, ClusterProviderType providerType)
         {
-            var onPowerupReplaced = powerup.ReferencedComponentOfType<OnPowerupReplaced>();
+            var onPowerupReplaced = powerup.GetComponent<OnPowerupReplaced>();
 
             if (onPowerupReplaced == null || !onPowerupReplaced.Replaceable) return;
 
@@ -920,7 +961,7 @@ namespace Game.Scripts
             if (newTile == null) return;
 
             // A tile outside any cluster records a match count of 0.
-            newTile.tileReplaceMatchCount = (tile.Cluster != null) ? tile.Cluster.Size : 0;
+            newTile.tileReplaceMatchCount = GetCluster(tile)?.Count ?? 0;
 
             ReplaceTile(newTile, tile);
 
@@ -953,7 +994,10 @@ namespace Game.Scripts
         private void CheckIfClusterCollected(Cluster clusterCollected)
         {
             if (clusterCollected.Collected)
+            {
                 clustersToCollect.Remove(clusterCollected);
+                OnClusterCollected?.Invoke(clusterCollected);
+            }
 
             // The board change fires only when no cluster is left to collect.
             if (!clustersToCollect.Any())
@@ -983,7 +1027,7 @@ namespace Game.Scripts
         public void DisableBoard()
         {
             // Colliders are only disabled; this class does not enable them again.
-            ParentObject.GetAllComponentsOfType<TileCollider>().ForEach(col => col.enabled = false);
+            GameObject.GetComponentsInChildren<TileCollider>().ForEach(col => col.enabled = false);
         }
 
         public void FreezeBoard()
@@ -995,7 +1039,7 @@ namespace Game.Scripts
             frozenBodies.Clear();
             frozenCatenaries.Clear();
 
-            ParentObject.GetAllComponentsOfTypeInMyFamily<RigidBody2D>(false).ForEach(rigidBody2D =>
+            GameObject.GetComponentsInChildren<RigidBody2D>(false).ForEach(rigidBody2D =>
             {
                 rigidBody2D.transform.ProcessChildrenWithFilter(child =>
                 {
@@ -1017,7 +1061,7 @@ namespace Game.Scripts
             });
 
             // Catenaries are recorded for the transform reset but are not put to sleep.
-            ParentObject.GetAllComponentsOfTypeInMyFamily<Catenary2D>().ForEach(catenary2D =>
+            GameObject.GetComponentsInChildren<Catenary2D>().ForEach(catenary2D =>
             {
                 catenary2D.transform.ProcessChildrenWithFilter(child =>
                 {
@@ -1047,6 +1091,15 @@ namespace Game.Scripts
         #endregion
 
         #region Get set
+
+        /// <summary>
+        /// Lifts the block the level holds on its input while it loads; a second call does nothing.
+        /// </summary>
+        public void AllowInput()
+        {
+            loadingInputBlock?.Dispose();
+            loadingInputBlock = null;
+        }
 
         /// <summary>
         /// Runs once after CreateLevel finishes, so it must be set before the level is created.

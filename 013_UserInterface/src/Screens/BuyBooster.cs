@@ -153,9 +153,9 @@ namespace UserInterface.Screens
             // Component 0 of render must be an EmbeddedAnimatorComponent, or the cast throws. The
             // listener is removed in OnRemovedFromStage.
             hammerAnimator = (EmbeddedAnimatorComponent)render.GetComponentByIndex(0);
-            hammerAnimator.AddEventListener(HammerAnimator_EventHandlers);
+            hammerAnimator.AddEventHandler(HammerAnimator_EventHandlers);
             
-            render.SetVisible(false);
+            render.Visible = false;
 
             // On this path no texts and no button handlers are set; only the price is hidden.
             if (boosterBase == null)
@@ -203,7 +203,7 @@ namespace UserInterface.Screens
                         btnBuy.SetRedirection(new SoftBuyRedirection(storeItem, SuccessfullyBoughtItem) { isBuyButton = true } );
                         break;
                     case GameConstants.CURRENCY_SROWID_GAMES:
-                        btnBuy.SetRedirection(new BuyFreeGamesRedirection(SuccessfullyBoughtItem, storeItem.ItemId));
+                        btnBuy.SetRedirection(new BuyFreeGamesRedirection(SuccessfullyBoughtItem, storeItem.Id));
                         break;
                     default:
                         if (InventoryHelper.HasPackOffer(currencyVariable.currencyId))
@@ -211,7 +211,7 @@ namespace UserInterface.Screens
                             var currencyType = currencyVariable.currencyId.GetCurrencyType();
                             // When the pack view comes on, the button switches to a disabled
                             // redirection and the hook is cleared, so the switch happens once.
-                            btnBuy.SetRedirection(new BuyPackRedirection(currencyType, storeItem.ItemId))
+                            btnBuy.SetRedirection(new BuyPackRedirection(currencyType, storeItem.Id))
                                 .SetHierarchyAddition(() =>
                                 {
                                     btnBuy.SetRedirection(new DisabledObjectRedirection())
@@ -238,26 +238,26 @@ namespace UserInterface.Screens
 
         private void HammerAnimator_EventHandlers(object sender, AnimatorEventArgs e)
         {
-            if (e.EventName == "BUY_BOOSTERS_HAMMER")
+            if (e.Name == "BUY_BOOSTERS_HAMMER")
             {
                 render.SetVisibleChildrenRecursive(false);
             }
             
             // The reset event stops whatever animation is playing and hides both the animator's
             // children and render.
-            if (e.EventName == "BUY_BOOSTERS_HAMMER_RESET")
+            if (e.Name == "BUY_BOOSTERS_HAMMER_RESET")
             {
                 hammerAnimator
                     .StopAnimation(hammerAnimator.GetCurrentAnimationName())
                     .SetVisibleChildren(false);
 
-                render.SetVisible(false);
+                render.Visible = false;
             }
         }
 
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
-            hammerAnimator.RemoveEventListener(HammerAnimator_EventHandlers);
+            hammerAnimator.RemoveEventHandler(HammerAnimator_EventHandlers);
             
             var eventManager = GA.API<IEventManager>();
             // Once this menu's animators finish, any root BoosterHelper is closed too.
@@ -280,17 +280,17 @@ namespace UserInterface.Screens
             sprite.SetVisibleChildren(false);
             
             // render is shown only after a successful purchase.
-            render.SetVisible(bought);
+            render.Visible = bought;
             
             if (bought)
             {
                 hammerAnimator.SetVisibleChildrenRecursive(true);
-                hammerAnimator.PlayAnimation("BUY_BOOSTERS_HAMMER");
+                hammerAnimator.Play("BUY_BOOSTERS_HAMMER");
             }
 
             // Plays every time, even right after the hammer animation starts. Its event hides
             // render again.
-            hammerAnimator.PlayAnimation("BUY_BOOSTERS_HAMMER_RESET");
+            hammerAnimator.Play("BUY_BOOSTERS_HAMMER_RESET");
 
             FeatureUIUtils.ToggleFeature(this, true);
         }
@@ -318,7 +318,7 @@ namespace UserInterface.Screens
                 UpdateSkillsCharacterBasedOnBooster();
                 
                 PersistentDataManager.Get<StoreDataManager>(PersistentDataType.StoreData)
-                    .ProcessPurchaseForItem(storeItem.ItemId);
+                    .ProcessPurchaseForItem(storeItem.Id);
                 
                 // The visuals wait until the feature-trigger tween completes. The currency-spent
                 // logging below runs immediately.

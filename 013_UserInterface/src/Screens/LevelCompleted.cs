@@ -294,7 +294,7 @@ namespace UserInterface.Screens
 
         void OnStartAnimationComplete()
         {
-            if (tweenCancellationToken.IsCancellationRequested) return;
+            if (tweenCancellationToken.HasBeenInvoked) return;
 
             batchTransition = false;
             DisableSkipRewardAnimation = false;
@@ -384,10 +384,10 @@ namespace UserInterface.Screens
         public void SkipRewardAnimation()
         {
             if (!IsAnimationSkippable) return;
-            if (tweenCancellationToken.IsCancellationRequested) return;
+            if (tweenCancellationToken.HasBeenInvoked) return;
             if (startAnimationTweenList == null) return;
 
-            tweenCancellationToken.RequestCancellation();
+            tweenCancellationToken.Invoke();
             
             OnStartAnimationComplete();
             
@@ -435,7 +435,7 @@ namespace UserInterface.Screens
 
         void OnTouchBegin(object s = null, TouchEventArgs touchEvent = null)
         {
-            if(tweenCancellationToken.IsCancellationRequested) return;
+            if(tweenCancellationToken.HasBeenInvoked) return;
 
             RewardMcs.ForEach(reward => { if(reward.autoFly) reward.AbortAutoFly(); });
             

@@ -157,7 +157,7 @@ namespace UserInterface.Screens
         {
             try
             {
-                charAnim.Disable();
+                charAnim.Enabled = false;
                 UpdateShowInfo();
                 characterScreen.SetCharacterPanelPosition(characterScreen.disclaimerModeOn);
                 Game.CloseSelectedScreen(true, true);

@@ -64,7 +64,7 @@ namespace Game.Scripts.CharacterSkills
         {
             // Candidates are ground-level tiles that are not respawn tiles and do not already
             // carry the generated type.
-            IEnumerable<Tile> candidateTiles = World.GetComponentsInChildren<Tile>()
+            IEnumerable<Tile> candidateTiles = World.Root.GetComponentsInChildren<Tile>()
                 .Where(tile => tile.GetComponent<TileHeightLevel>().TileHeightLevelValue == 0)
                 .Where(tile => !tile.EntityData.Tags.Contains(Game.Tag.kRespawn))
                 .Where(tile => !tile.HasEntityType(skillData.GeneratedTile));
@@ -79,10 +79,10 @@ namespace Game.Scripts.CharacterSkills
                 {
                     TileMover mover = area.GetComponentWithSameName<TileMover>();
                     if (mover != null)
-                        GameObject.Destroy(mover);
+                        mover.Destroy();
 
                     blockedTiles.UnionWith(World.GetTilesInArea(area));
-                    GameObject.Destroy(area.gameObject);
+                    area.GameObject.Destroy();
                 }
                 skillBlockerAreas.Clear();
             }

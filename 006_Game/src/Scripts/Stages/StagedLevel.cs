@@ -36,6 +36,7 @@ namespace Game.Scripts.Stages
         public Stage PreviousStage => stages[currentStageIndex - 1];
 
         private List<Stage> stages;
+        private List<Stage> showcaseStages;
         private StagedCamera camera;
 
         private int currentStageIndex;
@@ -72,15 +73,16 @@ namespace Game.Scripts.Stages
 
             stageClearer = GameObject.GetComponent<StageClearer>();
 
-            camera = GameObject.GetComponentInParentRecursive<StagedCamera>();
+            camera = GameObject.GetComponentInParent<StagedCamera>();
 
             stages = new List<Stage>();
+            showcaseStages = new List<Stage>();
 
             camera.StartShowcaseUnderLevel = true;
 
             SetFirstUnfulfilledStage();
 
-            if (camera)
+            if (camera != null)
             {
                 camera.enabled = false;
             }
@@ -95,13 +97,13 @@ namespace Game.Scripts.Stages
                 {
                     showcaseStages[0].EnableUniqueCamera();
                     showcaseStages[0].UpdateProjection();
-                    ShowcaseLevel(onStarted.Complete);
+                    ShowcaseLevel(onStarted.Invoke);
                 }
                 else
                 {
                     DeferredAction.OnStarted -= OnLevelRequirementsHidden;
                     camera.MoveCameraToStage(stages[currentStageIndex],
-                        onComplete: onStarted.Complete);
+                        onComplete: onStarted.Invoke);
                     // The indices are now equal, so SetStage returns at once; the camera move is
                     // started by the call above.
                     previousStageIndex = currentStageIndex;

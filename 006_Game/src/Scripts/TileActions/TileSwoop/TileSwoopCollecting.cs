@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Game.Scripts.TileActions.FlyerCreators;
 using Game.Transitions;
 using System.Runtime.CompilerServices;
-using Game.Scripts.BoardController;
 using Game.Scripts.TileActions.TileSwoop.Settings;
 using Game.Scripts.TileActions.TileSwoop.Vfx;
 using System;
@@ -113,13 +112,13 @@ namespace Game.Scripts.TileActions.TileSwoop
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void LightUpTile()
 		{
-			GameObject.GetParentOrSelfComponent<ClusterCollectingProcessor>().ActionLightUpSequence();
+			GameObject.GetComponentInParent<ClusterCollectingProcessor>().ActionLightUpSequence();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void StabilizeRigidbody()
         {
-			RigidBody rigidBody = GameObject.GetParentOrSelfComponent<RigidBody>();
+			RigidBody rigidBody = GameObject.GetComponentInParent<RigidBody>();
 			if (rigidBody != null)
 				rigidBody.VelocityMode = RigidBody.VelocityModes.Zero;
 		}
@@ -210,7 +209,7 @@ namespace Game.Scripts.TileActions.TileSwoop
 			// Parent first, then zero the local position. The other order would zero it against
 			// the old parent and leave the object off FollowTarget.
 			parantable.Parent = FollowTarget;
-			parantable.LocalPosition = Vector3.ZERO;
+			parantable.LocalPosition = Vector3.Zero;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
