@@ -1383,5 +1383,19 @@ namespace UserInterface
                 RedirectionManager.Instance.Redirect();
             }
         }
+
+        /// <summary>
+        /// The game component of that name anywhere in the application's world, or null.
+        /// </summary>
+        public static Component GetGameComponent(string name)
+        {
+            var world = GameApplication.Instance?.World;
+            return world?.Root != null && world.Root.TryGetComponentRecursive(name, out var component) ? component : null;
+        }
+
+        /// <summary>
+        /// The game component of that name when it is a T, or null.
+        /// </summary>
+        public static T GetGameComponent<T>(string name) where T : class => GetGameComponent(name) as T;
     }
 }

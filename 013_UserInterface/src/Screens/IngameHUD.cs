@@ -143,10 +143,16 @@ namespace UserInterface.Screens
 		private ButtonActivateBooster[] boosterButtons;
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		/// <summary>
+		/// The HUD created last, which the in-level tutorials drive.
+		/// </summary>
+		public static IngameHUD Instance { get; private set; }
 			
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IngameHUD()
 		{
+			Instance = this;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
