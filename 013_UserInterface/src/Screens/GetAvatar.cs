@@ -66,11 +66,11 @@ namespace UserInterface.Screens
 
 			MovieClip iconRewardMMC = new MovieClip();
 			iconRewardMMC.Name = "IconReward";
-			iconRewardMMC.Position = new Vector3(121, 19);
+			iconRewardMMC.Position = new Vector3(121, 19, 0);
 			rewardMMC.AddChild(iconRewardMMC);
 			
 			Textfield tfRewardName = new Textfield();
-			tfRewardName.Position = new Vector3(51.5f, 323.8f);
+			tfRewardName.Position = new Vector3(51.5f, 323.8f, 0);
 			tfRewardName.Scale3D = new Vector3(0.8f, 0.8f, 0.8f);
 			tfRewardName.BackgroundAlpha = 0;
 			tfRewardName.BackgroundColor = 10066329;
@@ -202,7 +202,7 @@ namespace UserInterface.Screens
 			float totalTweenTime = 0.3f;
 			TweenSequence mseq = CreateSequence().Append(
 				InitTween(content)
-				.ScaleBy(2f).Position(new Vector3(0, -650f))
+				.ScaleBy(2f).Position(new Vector3(0, -650f, 0))
 				.OnStart(() =>
 				{
 					SetLiveContent();

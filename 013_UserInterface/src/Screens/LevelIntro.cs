@@ -602,7 +602,7 @@ namespace UserInterface.Screens
         {
             // Worked example: level height 40, top bar 60 and pause button origin y 20 give (20 +
             // 60 - 20) / 2.5 = 24 units above the close button's mapped Y.
-            float topY = -AppInstance.Instance.gameContent.globalToLocal(btnClose.globalToLocal(new Vector3(0, 0))).y -
+            float topY = -AppInstance.Instance.gameContent.globalToLocal(btnClose.globalToLocal(new Vector3(0, 0, 0))).y -
                          (level.height / 2 + topbarLife.height - PauseButton.originalPosition.y) / 2.5f;
             levelFailedBrokenHeartAnimation.y = topY;
             levelFailedBrokenEventHeartAnimation.y = topY;
@@ -665,7 +665,7 @@ namespace UserInterface.Screens
 
             IRequestedScreenSize[] limits = ScreenUtils.GetSizeLimits();
 
-            Vector3 topPoint = new Vector3(0, 0);
+            Vector3 topPoint = new Vector3(0, 0, 0);
 
             // Only the first size limit is used, so GetSizeLimits must return at least one entry.
             // Worked example: height 1920, minY 120, ScreenHeight 1800 gives pixelSize 1920 / 1920
@@ -676,8 +676,8 @@ namespace UserInterface.Screens
 
             // Subtracting the mapped origin keeps only the vertical delta in gameContent space,
             // not the position of that space's origin.
-            Vector3 offsetY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, topPoint.y)) -
-                              AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, 0));
+            Vector3 offsetY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, topPoint.y, 0)) -
+                              AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, 0, 0));
 
             foreach (GameObject obj in new GameObject[]
                      {
@@ -696,9 +696,9 @@ namespace UserInterface.Screens
             // Show, hide and start-ad targets are half, two thirds and all of the screen height,
             // each mapped into gameContent Y. For height 1500 that is 750, 1000 and 1500 before
             // mapping.
-            float showY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 / 2)).y;
-            float hideY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 * (2f / 3f))).y;
-            float rimposY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1)).y;
+            float showY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 / 2, 0)).y;
+            float hideY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 * (2f / 3f), 0)).y;
+            float rimposY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1, 0)).y;
 
 
             bg.TemplateCenter.hidePositionY = hideY;
@@ -1726,7 +1726,7 @@ namespace UserInterface.Screens
             // Anchors the icon one icon-width below the target's world position. distance is the
             // screen-space x shift for one world unit along y, and all icon sizes are derived from
             // it.
-            worldPosition = new Vector3(worldPosition.x, worldPosition.y + skillIcon.width);
+            worldPosition = new Vector3(worldPosition.x, worldPosition.y + skillIcon.width, 0);
 
 
             float distance =
@@ -1770,7 +1770,7 @@ namespace UserInterface.Screens
         /// </summary>
         private void UpdateUnlockButton(MovieClip btnUnlock, Vector3 worldPosition, Vector3 worldScale)
         {
-            worldPosition = new Vector3(worldPosition.x, worldPosition.y + btnUnlock.width);
+            worldPosition = new Vector3(worldPosition.x, worldPosition.y + btnUnlock.width, 0);
 
 
             var state =

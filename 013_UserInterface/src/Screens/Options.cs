@@ -222,7 +222,7 @@ namespace UserInterface.Screens
 
             if (btnManageMyChoices != null)
             {
-                sequence.Add(new Tween(AnimInTime, btnManageMyChoices, new TweenProperties().Set("y", btnManageMyChoices.y - 190).PropertyToTween("y")));
+                sequence.Add(new Tween(btnManageMyChoices, AnimInTime, new TweenProperties().Set("y", btnManageMyChoices.y - 190).PropertyToTween("y")));
             }
             else
             {
@@ -240,101 +240,101 @@ namespace UserInterface.Screens
 
             if (btnProfile != null)
             {
-                sequence.Add(new Tween(0, btnProfile, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnProfile, new TweenProperties().Set("y", btnProfile.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnProfile, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnProfile, AnimInTime, new TweenProperties().Set("y", btnProfile.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnProfileNew != null)
             {
-                sequence.Add(new Tween(0, btnProfileNew, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnProfileNew, new TweenProperties().Set("y", btnProfileNew.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnProfileNew, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnProfileNew, AnimInTime, new TweenProperties().Set("y", btnProfileNew.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnDataCollection != null)
             {
-                sequence.Add(new Tween(0, btnDataCollection, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnDataCollection, new TweenProperties().Set("y", btnDataCollection.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnDataCollection, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnDataCollection, AnimInTime, new TweenProperties().Set("y", btnDataCollection.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnContacts != null)
             {
-                sequence.Add(new Tween(0, btnContacts, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnContacts, new TweenProperties().Set("y", btnContacts.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnContacts, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnContacts, AnimInTime, new TweenProperties().Set("y", btnContacts.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnMoreInfo != null)
             {
-                sequence.Add(new Tween(0, btnMoreInfo, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnMoreInfo, new TweenProperties().Set("y", btnMoreInfo.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnMoreInfo, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnMoreInfo, AnimInTime, new TweenProperties().Set("y", btnMoreInfo.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnTermsOfUse != null)
             {
-                sequence.Add(new Tween(0, btnTermsOfUse, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnTermsOfUse, new TweenProperties().Set("y", btnTermsOfUse.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnTermsOfUse, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnTermsOfUse, AnimInTime, new TweenProperties().Set("y", btnTermsOfUse.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnPrivacyPolicy != null)
             {
-                sequence.Add(new Tween(0, btnPrivacyPolicy, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnPrivacyPolicy, new TweenProperties().Set("y", btnPrivacyPolicy.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnPrivacyPolicy, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnPrivacyPolicy, AnimInTime, new TweenProperties().Set("y", btnPrivacyPolicy.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
             if (btnCustomerCare != null)
             {
-                sequence.Add(new Tween(0, btnCustomerCare, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnCustomerCare, new TweenProperties().Set("y", btnCustomerCare.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnCustomerCare, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnCustomerCare, AnimInTime, new TweenProperties().Set("y", btnCustomerCare.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
             if (btnParentInfo != null)
             {
-                sequence.Add(new Tween(0, btnParentInfo, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnParentInfo, new TweenProperties().Set("y", btnParentInfo.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnParentInfo, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnParentInfo, AnimInTime, new TweenProperties().Set("y", btnParentInfo.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnConnect != null)
             {
-                sequence.Add(new Tween(0, this.btnConnect, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, this.btnConnect, new TweenProperties().Set("y", this.btnConnect.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(this.btnConnect, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(this.btnConnect, AnimInTime, new TweenProperties().Set("y", this.btnConnect.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
             if (btnConnectRed != null)
             {
-                sequence.Add(new Tween(0, this.btnConnectRed, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, this.btnConnectRed, new TweenProperties().Set("y", this.btnConnectRed.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(this.btnConnectRed, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(this.btnConnectRed, AnimInTime, new TweenProperties().Set("y", this.btnConnectRed.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
 
             if (btnMoreGames != null)
             {
-                sequence.Add(new Tween(0, btnMoreGames, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnMoreGames, new TweenProperties().Set("y", btnMoreGames.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnMoreGames, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnMoreGames, AnimInTime, new TweenProperties().Set("y", btnMoreGames.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
             if (btnCookiesPolicy != null)
             {
-                sequence.Add(new Tween(0, btnCookiesPolicy, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnCookiesPolicy, new TweenProperties().Set("y", btnCookiesPolicy.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnCookiesPolicy, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnCookiesPolicy, AnimInTime, new TweenProperties().Set("y", btnCookiesPolicy.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnLanguage != null)
             {
-                sequence.Add(new Tween(0, btnLanguage, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnLanguage, new TweenProperties().Set("y", btnLanguage.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnLanguage, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnLanguage, AnimInTime, new TweenProperties().Set("y", btnLanguage.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnFAQ != null)
             {
-                sequence.Add(new Tween(0, btnFAQ, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnFAQ, new TweenProperties().Set("y", btnFAQ.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnFAQ, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnFAQ, AnimInTime, new TweenProperties().Set("y", btnFAQ.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnDLC != null)
             {
-                sequence.Add(new Tween(0, btnDLC, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnDLC, new TweenProperties().Set("y", btnDLC.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnDLC, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnDLC, AnimInTime, new TweenProperties().Set("y", btnDLC.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnNotificationOptions != null)
             {
-                sequence.Add(new Tween(0, btnNotificationOptions, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnNotificationOptions, new TweenProperties().Set("y", btnNotificationOptions.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnNotificationOptions, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnNotificationOptions, AnimInTime, new TweenProperties().Set("y", btnNotificationOptions.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnClose != null)
@@ -348,14 +348,14 @@ namespace UserInterface.Screens
                  */
                 btnClose.filters = new FlashFilter[] { };
 
-                sequence.Add(new Tween(0, btnClose, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnClose, new TweenProperties().Set("y", btnClose.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnClose, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnClose, AnimInTime, new TweenProperties().Set("y", btnClose.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             if (btnSaveProgress != null)
             {
-                sequence.Add(new Tween(0, btnSaveProgress, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnSaveProgress, new TweenProperties().Set("y", btnSaveProgress.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnSaveProgress, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnSaveProgress, AnimInTime, new TweenProperties().Set("y", btnSaveProgress.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
             // Logout only animates in for a registered player whose connection shows no error.
@@ -364,17 +364,17 @@ namespace UserInterface.Screens
                 && ConnectionManager.Instance.IsError == false;
             if (btnLogout != null && logoutButtonVisible)
             {
-                sequence.Add(new Tween(0, btnLogout, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
-                sequence.Add(new Tween(AnimInTime, btnLogout, new TweenProperties().Set("y", btnLogout.y - 190).PropertyToTween("y", "ease-out-sin")));
+                sequence.Add(new Tween(btnLogout, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
+                sequence.Add(new Tween(btnLogout, AnimInTime, new TweenProperties().Set("y", btnLogout.y - 190).PropertyToTween("y", "ease-out-sin")));
             }
 
 
             // Info and credits scale from 0 to 1 instead of sliding up. Scale is forced to 0 at
             // time 0 so the pop-in always starts from nothing.
-            sequence.Add(new Tween(0, btnInfo, new TweenProperties().Set("visible", true).Set("scaleX", 0f).Set("scaleY", 0f).PropertyToTween("visible", "scaleX", "scaleY")), 0);
-            sequence.Add(new Tween(AnimInTime * this.ToSec, btnInfo, new TweenProperties().Set("scaleX", 1f).Set("scaleY", 1f).PropertyToTween("scaleX", "scaleY")));
-            sequence.Add(new Tween(0, btnCredits, new TweenProperties().Set("visible", true).Set("scaleX", 0f).Set("scaleY", 0f).PropertyToTween("visible", "scaleX", "scaleY")));
-            sequence.Add(new Tween(AnimInTime * this.ToSec, btnCredits, new TweenProperties().Set("scaleX", 1f).Set("scaleY", 1f).PropertyToTween("scaleX", "scaleY")));
+            sequence.Add(new Tween(btnInfo, 0, new TweenProperties().Set("visible", true).Set("scaleX", 0f).Set("scaleY", 0f).PropertyToTween("visible", "scaleX", "scaleY")), 0);
+            sequence.Add(new Tween(btnInfo, AnimInTime * this.ToSec, new TweenProperties().Set("scaleX", 1f).Set("scaleY", 1f).PropertyToTween("scaleX", "scaleY")));
+            sequence.Add(new Tween(btnCredits, 0, new TweenProperties().Set("visible", true).Set("scaleX", 0f).Set("scaleY", 0f).PropertyToTween("visible", "scaleX", "scaleY")));
+            sequence.Add(new Tween(btnCredits, AnimInTime * this.ToSec, new TweenProperties().Set("scaleX", 1f).Set("scaleY", 1f).PropertyToTween("scaleX", "scaleY")));
 
             #region Shows sound and music buttons
 
@@ -433,8 +433,8 @@ namespace UserInterface.Screens
                     if (widget.stage != null)
                     {
                         widget.y = widget.y + 190;
-                        sequence.Add(new Tween(0, widget, new TweenProperties().Set("visible", true).PropertyToTween("visible")), (1 + i) * DelayInTime);
-                        sequence.Add(new Tween(AnimInTime * this.ToSec, widget, new TweenProperties().Set("y", widget.y - 190).PropertyToTween("y", "ease-out-sin")));
+                        sequence.Add(new Tween(widget, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), (1 + i) * DelayInTime);
+                        sequence.Add(new Tween(widget, AnimInTime * this.ToSec, new TweenProperties().Set("y", widget.y - 190).PropertyToTween("y", "ease-out-sin")));
                     }
                 }
             }
@@ -465,8 +465,8 @@ namespace UserInterface.Screens
         async void HideTitle(string labelID = null)
         {
             TweenSequence sequence = new TweenSequence()
-                .Add(new Tween(1000f, this.textTitle, new TweenProperties().Set("y", this.textTitle.y + 200).PropertyToTween("y", "ease-out-back")), 0)
-                .Add(new Tween(500f, this.textTitle, new TweenProperties().Set("visible", false).PropertyToTween("visible", "ease-in-quad")), 0)
+                .Add(new Tween(this.textTitle, 1000f, new TweenProperties().Set("y", this.textTitle.y + 200).PropertyToTween("y", "ease-out-back")), 0)
+                .Add(new Tween(this.textTitle, 500f, new TweenProperties().Set("visible", false).PropertyToTween("visible", "ease-in-quad")), 0)
                 .AddCallback(new Action<object>(delegate (object a)
                 {
                     // Text 9252 is the default when labelID is null.
@@ -482,8 +482,8 @@ namespace UserInterface.Screens
         async void ShowTitle(string labelID = null)
         {
             TweenSequence tweenSequence = new TweenSequence()
-            .Add(new Tween(1000f, this.textTitle, new TweenProperties().Set("y", this.textTitle.y - 200).PropertyToTween("y", "ease-out-back")), 0)
-            .Add(new Tween(500f, this.textTitle, new TweenProperties().Set("visible", true).PropertyToTween("visible", "ease-in-quad")), 0)
+            .Add(new Tween(this.textTitle, 1000f, new TweenProperties().Set("y", this.textTitle.y - 200).PropertyToTween("y", "ease-out-back")), 0)
+            .Add(new Tween(this.textTitle, 500f, new TweenProperties().Set("visible", true).PropertyToTween("visible", "ease-in-quad")), 0)
             .AddCallback(new Action(delegate ()
             {
                 this.textTitle.SetText(labelID ?? TextDatabase.getTextById(66));
@@ -993,52 +993,52 @@ namespace UserInterface.Screens
             TweenSequence tweenSequence = new TweenSequence();
 
             if (btnManageMyChoices != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnManageMyChoices, new TweenProperties().Set("y", this.btnManageMyChoices.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnManageMyChoices, AnimInTime, new TweenProperties().Set("y", this.btnManageMyChoices.y + 190).PropertyToTween("y")));
             if (btnProfile != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnProfile, new TweenProperties().Set("y", this.btnProfile.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnProfile, AnimInTime, new TweenProperties().Set("y", this.btnProfile.y + 190).PropertyToTween("y")));
             if (btnProfileNew != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnProfileNew, new TweenProperties().Set("y", this.btnProfileNew.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnProfileNew, AnimInTime, new TweenProperties().Set("y", this.btnProfileNew.y + 190).PropertyToTween("y")));
             if (btnDataCollection != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnDataCollection, new TweenProperties().Set("y", this.btnDataCollection.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnDataCollection, AnimInTime, new TweenProperties().Set("y", this.btnDataCollection.y + 190).PropertyToTween("y")));
             if (btnContacts != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnContacts, new TweenProperties().Set("y", this.btnContacts.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnContacts, AnimInTime, new TweenProperties().Set("y", this.btnContacts.y + 190).PropertyToTween("y")));
             if (btnMoreInfo != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnMoreInfo, new TweenProperties().Set("y", this.btnMoreInfo.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnMoreInfo, AnimInTime, new TweenProperties().Set("y", this.btnMoreInfo.y + 190).PropertyToTween("y")));
             if (btnTermsOfUse != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnTermsOfUse, new TweenProperties().Set("y", this.btnTermsOfUse.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnTermsOfUse, AnimInTime, new TweenProperties().Set("y", this.btnTermsOfUse.y + 190).PropertyToTween("y")));
             if (btnPrivacyPolicy != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnPrivacyPolicy, new TweenProperties().Set("y", this.btnPrivacyPolicy.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnPrivacyPolicy, AnimInTime, new TweenProperties().Set("y", this.btnPrivacyPolicy.y + 190).PropertyToTween("y")));
             if (btnCustomerCare != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnCustomerCare, new TweenProperties().Set("y", this.btnCustomerCare.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnCustomerCare, AnimInTime, new TweenProperties().Set("y", this.btnCustomerCare.y + 190).PropertyToTween("y")));
             if (btnParentInfo != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnParentInfo, new TweenProperties().Set("y", this.btnParentInfo.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnParentInfo, AnimInTime, new TweenProperties().Set("y", this.btnParentInfo.y + 190).PropertyToTween("y")));
             if (btnConnect != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnConnect, new TweenProperties().Set("y", this.btnConnect.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnConnect, AnimInTime, new TweenProperties().Set("y", this.btnConnect.y + 190).PropertyToTween("y")));
             if (btnConnectRed != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnConnectRed, new TweenProperties().Set("y", this.btnConnectRed.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnConnectRed, AnimInTime, new TweenProperties().Set("y", this.btnConnectRed.y + 190).PropertyToTween("y")));
             if (btnCookiesPolicy != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnCookiesPolicy, new TweenProperties().Set("y", this.btnCookiesPolicy.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnCookiesPolicy, AnimInTime, new TweenProperties().Set("y", this.btnCookiesPolicy.y + 190).PropertyToTween("y")));
             if (btnLanguage != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnLanguage, new TweenProperties().Set("y", this.btnLanguage.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnLanguage, AnimInTime, new TweenProperties().Set("y", this.btnLanguage.y + 190).PropertyToTween("y")));
             if (btnFAQ != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnFAQ, new TweenProperties().Set("y", this.btnFAQ.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnFAQ, AnimInTime, new TweenProperties().Set("y", this.btnFAQ.y + 190).PropertyToTween("y")));
             if (btnSaveProgress != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnSaveProgress, new TweenProperties().Set("y", this.btnSaveProgress.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnSaveProgress, AnimInTime, new TweenProperties().Set("y", this.btnSaveProgress.y + 190).PropertyToTween("y")));
             if (btnLogout != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnLogout, new TweenProperties().Set("y", this.btnLogout.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnLogout, AnimInTime, new TweenProperties().Set("y", this.btnLogout.y + 190).PropertyToTween("y")));
             if (btnInfo != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnInfo, new TweenProperties().Set("y", this.btnInfo.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnInfo, AnimInTime, new TweenProperties().Set("y", this.btnInfo.y + 190).PropertyToTween("y")));
             if (btnCredits != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnCredits, new TweenProperties().Set("y", this.btnCredits.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnCredits, AnimInTime, new TweenProperties().Set("y", this.btnCredits.y + 190).PropertyToTween("y")));
 
             // The close button is tweened without a null check, unlike the others.
-            tweenSequence.Add(new Tween(AnimInTime, this.btnClose, new TweenProperties().Set("y", this.btnClose.y + 190).PropertyToTween("y")));
+            tweenSequence.Add(new Tween(this.btnClose, AnimInTime, new TweenProperties().Set("y", this.btnClose.y + 190).PropertyToTween("y")));
             if (btnDLC != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnDLC, new TweenProperties().Set("y", this.btnDLC.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnDLC, AnimInTime, new TweenProperties().Set("y", this.btnDLC.y + 190).PropertyToTween("y")));
             if (btnMoreGames != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnMoreGames, new TweenProperties().Set("y", this.btnMoreGames.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnMoreGames, AnimInTime, new TweenProperties().Set("y", this.btnMoreGames.y + 190).PropertyToTween("y")));
             if (btnNotificationOptions != null)
-                tweenSequence.Add(new Tween(AnimInTime, this.btnNotificationOptions, new TweenProperties().Set("y", this.btnNotificationOptions.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnNotificationOptions, AnimInTime, new TweenProperties().Set("y", this.btnNotificationOptions.y + 190).PropertyToTween("y")));
 
             // ShowMainMenu is queued 200 * ToSec into this sequence through ShowSubMenuCallback.
             var callback = new Action<object>(this.ShowSubMenuCallback);
@@ -1047,13 +1047,13 @@ namespace UserInterface.Screens
             // Sound and music slide out only on the platforms where ShowMainMenu added them.
             if (ApplicationInfo.Instance.OnPlatform(Platform.XBOX))
             {
-                tweenSequence.Add(new Tween(AnimInTime, this.btnSound, new TweenProperties().Set("y", this.btnSound.y + 190).PropertyToTween("y")));
-                tweenSequence.Add(new Tween(AnimInTime, this.btnMusic, new TweenProperties().Set("y", this.btnMusic.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnSound, AnimInTime, new TweenProperties().Set("y", this.btnSound.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnMusic, AnimInTime, new TweenProperties().Set("y", this.btnMusic.y + 190).PropertyToTween("y")));
             }
             else if (ApplicationInfo.Instance.OnPlatform(Platform.IOS, Platform.ANDROID, Platform.BB, Platform.WP))
             {
-                tweenSequence.Add(new Tween(AnimInTime, this.btnSound, new TweenProperties().Set("y", this.btnSound.y + 190).PropertyToTween("y")));
-                tweenSequence.Add(new Tween(AnimInTime, this.btnMusic, new TweenProperties().Set("y", this.btnMusic.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnSound, AnimInTime, new TweenProperties().Set("y", this.btnSound.y + 190).PropertyToTween("y")));
+                tweenSequence.Add(new Tween(this.btnMusic, AnimInTime, new TweenProperties().Set("y", this.btnMusic.y + 190).PropertyToTween("y")));
             }
         }
 
