@@ -43,7 +43,7 @@ namespace UserInterface.Components
 
             container.AddChildAt(this, container.NumChildren);
             // Touches pass through to the container underneath.
-            mouseEnabled = mouseChildren = false;
+            mouseEnabled = MouseChildren = false;
             x = container.Width - kScrollBarWidth;
 
             // Starts invisible. A repaint or a fade makes it visible.

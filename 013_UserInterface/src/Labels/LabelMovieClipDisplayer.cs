@@ -32,7 +32,7 @@ namespace UserInterface.Labels
 
             // Not interactive, so the clip never takes touches.
             movieClip.mouseEnabled = false;
-            movieClip.mouseChildren = false;
+            movieClip.MouseChildren = false;
             movieClip.Visible = true;
 
             movieClip.x = position.X;
