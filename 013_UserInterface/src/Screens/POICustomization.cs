@@ -193,13 +193,13 @@ namespace UserInterface.Screens
         /// </summary>
         private void SetGoButtonHandler(TouchEventHandler handler)
         {
-            btnBuy.OnTouchTap += handler;
+            btnBuy.TouchTap += handler;
         }
 
         private void SetRedirectButtonHandler(TouchEventHandler handler)
         {
             // Same stacking rule as btnBuy: repeated calls add repeated handlers to btnRedirect.
-            btnRedirect.OnTouchTap += handler;
+            btnRedirect.TouchTap += handler;
         }
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)

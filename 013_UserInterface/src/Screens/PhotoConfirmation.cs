@@ -406,7 +406,7 @@ namespace UserInterface.Screens
                 if (this.btnClose != null)
                 {
                     global::Game.GameController gameController = global::Game.GameController.sk;
-                    this.btnClose.OnTouchTap -= this.BtnClose_TouchTap;
+                    this.btnClose.TouchTap -= this.BtnClose_TouchTap;
                     gameController.TweenEngine.RemoveTweens(this.btnClose);
                     this.btnClose.visible = false;
                 }

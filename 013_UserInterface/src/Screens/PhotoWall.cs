@@ -367,7 +367,7 @@ namespace UserInterface.Screens
                 }
             }
 
-            touchArea.OnTouchTap += TouchAreaTapped;
+            touchArea.TouchTap += TouchAreaTapped;
             btnClose.TouchTap += BtnClose_TouchTap;
 
             if (currentNarrativeTape.IsTLE && GameInstance.MainTutorial.IsActive(MainTutorialStep.GoToTLEPhotowall))
@@ -539,7 +539,7 @@ namespace UserInterface.Screens
                                     await new Foundation.Task.WaitNextFrame();
                                 }
 
-                                touchArea.OnTouchTap += HandleTouch;
+                                touchArea.TouchTap += HandleTouch;
 
                                 GameObject gameObject = photoWallCollection.gameObject;
 
@@ -627,7 +627,7 @@ namespace UserInterface.Screens
                                     touchArea.OnMouseOver += mouseOver;
                                 }
                                 
-                                touchArea.OnTouchTap -= HandleTouch;
+                                touchArea.TouchTap -= HandleTouch;
                                 
                                 animation = animator.GetAnimation("UI_converti_puzzle");
 
@@ -1980,7 +1980,7 @@ namespace UserInterface.Screens
             btnClose.TouchTap -= BtnClose_TouchTap;
             btnLeft.TouchTap -= BtnLeft_TouchTap;
             btnRight.TouchTap -= BtnRight_TouchTap;
-            touchArea.OnTouchTap -= TouchAreaTapped;
+            touchArea.TouchTap -= TouchAreaTapped;
         }
 
         private void TouchAreaTapped(object sender, TouchEventArgs touchEvent)
