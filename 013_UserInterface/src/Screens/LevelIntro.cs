@@ -1222,7 +1222,7 @@ namespace UserInterface.Screens
 
         private void TryStartBoosterAnim(BoosterSlot boosterSlot)
         {
-            if (boosterSlot.particleWhich.currentFrame == 116)
+            if (boosterSlot.particleWhich.CurrentFrame == 116)
             {
                 boosterSlot.particleWhich.gotoAndStop(1);
             }

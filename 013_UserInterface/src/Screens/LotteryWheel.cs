@@ -191,7 +191,7 @@ namespace UserInterface.Screens
         private void UpdateTextDesc()
         {
             var visibility = state == State.Viewing;
-            textDesc.visibility = visibility;
+            textDesc.Visible = visibility;
         }
 
         private void UpdateBtnWatch()
@@ -206,7 +206,7 @@ namespace UserInterface.Screens
         private void UpdateTextFetch()
         {
             var visibility = state == State.Fetching;
-            textFetch.visibility = visibility;
+            textFetch.Visible = visibility;
         }
 
         private async void CheckConnectionstatus()
