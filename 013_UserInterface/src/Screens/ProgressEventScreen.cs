@@ -105,10 +105,10 @@ namespace UserInterface.Screens
             btnPlay.TouchTap += BtnPlay_TouchTap;
 
             // Set background
-            bg.Width = StageWidth / scaleX;
+            bg.Width = Stage.StageWidth / scaleX;
             // The background is sized to the stage in unscaled units. The height is truncated to
             // int.
-            bg.Height = (int)(StageHeight / scaleY);
+            bg.Height = (int)(Stage.StageHeight / scaleY);
 
             UIButton.SetStyle(btnClose, UIButton.UIButtonStyle.Close);
 
@@ -118,7 +118,7 @@ namespace UserInterface.Screens
 
             MovieClip charMask = render.Content.getChildByName<MovieClip>("panelMask");
             minnieObject = Analytics.LoadComponents("minnieProgressEvent", true);
-            minnieObject.GetComponent<FrameConfiguration>().SetConfiguration(StageWidth / scaleX, StageHeight / scaleY);
+            minnieObject.GetComponent<FrameConfiguration>().SetConfiguration(Stage.StageWidth / scaleX, Stage.StageHeight / scaleY);
 
             minnieObject.SetLocalPosition(tempData.Position.x + render.Width, tempData.Position.y + render.Height - 150);
             // Hides the character once its "intro" animation ends.
@@ -136,8 +136,8 @@ namespace UserInterface.Screens
 
             // Load Bags animation
             bagObject = Analytics.LoadComponents("Bags");
-            bagObject.GetComponent<FrameConfiguration>().SetConfiguration(StageWidth / scaleX, StageHeight / scaleY);
-            bagObject.SetLocalPosition(StageWidth / 2 + StageWidth / 40 / scaleX, StageHeight - StageHeight / 6 / scaleY);
+            bagObject.GetComponent<FrameConfiguration>().SetConfiguration(Stage.StageWidth / scaleX, Stage.StageHeight / scaleY);
+            bagObject.SetLocalPosition(Stage.StageWidth / 2 + Stage.StageWidth / 40 / scaleX, Stage.StageHeight - Stage.StageHeight / 6 / scaleY);
             bagObject.Enabled = false;
 
             renderBags.Content.addChild(bagObject.gameObject);
@@ -272,7 +272,7 @@ namespace UserInterface.Screens
         {
             // Centre of the stage in unscaled units. For example, a 1280x720 stage at scale 2
             // gives (320, 180).
-            MenuPosition = new Point2((StageWidth / scaleX) / 2, (StageHeight / scaleY) / 2);
+            MenuPosition = new Point2((Stage.StageWidth / scaleX) / 2, (Stage.StageHeight / scaleY) / 2);
             base.OnResize(sender, e);
         }
 

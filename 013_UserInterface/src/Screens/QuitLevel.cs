@@ -132,7 +132,7 @@ namespace UserInterface.Screens
         
         protected override void OnResize(object sender, System.EventArgs e)
         {
-            MenuPosition = new Point2((StageWidth / scaleX) / 2, (StageHeight / scaleY) / 2);
+            MenuPosition = new Point2((Stage.StageWidth / scaleX) / 2, (Stage.StageHeight / scaleY) / 2);
             base.OnResize(sender, e);
         }
 
@@ -153,7 +153,7 @@ namespace UserInterface.Screens
                     
                     foreach (MovieClip rect in progressPanels)
                     {
-                        rect.GetComponent<FrameConfiguration>().SetConfiguration(StageWidth / scaleX, StageHeight / scaleY);
+                        rect.GetComponent<FrameConfiguration>().SetConfiguration(Stage.StageWidth / scaleX, Stage.StageHeight / scaleY);
                     }
                     
                     GameData.FailCurrentLevelVM();

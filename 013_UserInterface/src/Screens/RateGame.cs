@@ -137,7 +137,7 @@ namespace UserInterface.Screens
         {
             // Stars start at the stage centre and run left to right, each at the previous X plus
             // its width, all at y 142.
-            star1.SetLocalPosition((StageWidth / scaleX) / 2, 142);
+            star1.SetLocalPosition((Stage.StageWidth / scaleX) / 2, 142);
             star2.SetLocalPosition(star1.X + star1.Width, 142);
             star3.SetLocalPosition(star2.X + star2.Width, 142);
             star4.SetLocalPosition(star3.X + star3.Width, 142);
@@ -145,8 +145,8 @@ namespace UserInterface.Screens
 
             // Centres the render horizontally. Vertically it sits 75 below centre: stage centre
             // minus half its height plus 75.
-            render.SetLocalPosition((StageWidth / scaleX) / 2,
-                (((StageHeight / scaleY) / 2) - render.Height / 2) + 75);
+            render.SetLocalPosition((Stage.StageWidth / scaleX) / 2,
+                (((Stage.StageHeight / scaleY) / 2) - render.Height / 2) + 75);
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace UserInterface.Screens
                     try
                     {
                         // Half the unscaled stage height. The panel returns to the screen centre.
-                        var offsetY = (StageHeight / scaleY) / 2;
+                        var offsetY = (Stage.StageHeight / scaleY) / 2;
 
                         var bgPanelTween = EaseLib.ActionScript.QuartOut(0.25f, bgPanel.Y, offsetY);
                         var bgButtonTween = EaseLib.ActionScript.QuartOut(0.25f, btnClose.Y, 82.5);
@@ -249,7 +249,7 @@ namespace UserInterface.Screens
                     }
                 };
 
-                var offset = (StageHeight / scaleY) / 2;
+                var offset = (Stage.StageHeight / scaleY) / 2;
 
                 // The hide target is offset / 0.46. For example, an unscaled height of 720 gives
                 // offset 360 and a target of about 782.6.
@@ -321,7 +321,7 @@ namespace UserInterface.Screens
                 var bgPanel = groupHolders.getChildByName<MovieClip>("bgPanel");
 
                 // 85 plus half the unscaled height. For example, a height of 720 gives 445.
-                var offset = 85 + ((StageHeight / scaleY) / 2);
+                var offset = 85 + ((Stage.StageHeight / scaleY) / 2);
 
                 var bgPanelHideTween = EaseLib.ActionScript.QuartIn(0.25f, bgPanel.Y, offset);
 
