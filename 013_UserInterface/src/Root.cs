@@ -188,7 +188,7 @@ namespace UserInterface
             fadeCover.height = Application.StageHeight;
             fadeCover.alpha = 0.0f;
 
-            int index = getChildIndex(MenuStack);
+            int index = GetChildIndex(MenuStack);
             addChildAt(fadeCover, index + 1);
             
             float buttonChances = 0.0f;
@@ -434,7 +434,7 @@ namespace UserInterface
 
             if (e.Type == MenuEventType.PREVIEW_SHOWN)
             {
-                int backgroundMenuDepth = this.getChildIndex(menu);
+                int backgroundMenuDepth = this.GetChildIndex(menu);
                 int depth;
                 if (name == "body")
                 {

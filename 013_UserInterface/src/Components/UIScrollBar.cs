@@ -54,8 +54,8 @@ namespace UserInterface.Components
 
             // Bounds are measured in the container's coordinates after the track exists, so they
             // include it.
-            verticalRect = this.getBounds(this._container);
-            horizontalRect = this.getBounds(this._container);
+            verticalRect = this.GetBounds(this._container);
+            horizontalRect = this.GetBounds(this._container);
             x = _container.Width - kScrollBarWidth;
 
             // Only a UIScrollingList raises the events used here. Any other container has to call
@@ -125,8 +125,8 @@ namespace UserInterface.Components
 
             if (this._hideAutomatically == false && _container is UIScrollingList)
             {
-                verticalRect = this.getBounds(this._container);
-                horizontalRect = this.getBounds(this._container);
+                verticalRect = this.GetBounds(this._container);
+                horizontalRect = this.GetBounds(this._container);
 
                 if (((UIScrollingList)_container).scrollableDirection[0] == true)
                 {
@@ -231,8 +231,8 @@ namespace UserInterface.Components
 
                 if (this._hideAutomatically == false && _container is UIScrollingList)
                 {
-                    verticalRect = this.getBounds(this._container);
-                    horizontalRect = this.getBounds(this._container);
+                    verticalRect = this.GetBounds(this._container);
+                    horizontalRect = this.GetBounds(this._container);
 
                     horizontalRect.y = y;
 

@@ -169,7 +169,7 @@ namespace UserInterface.Screens
             this.textWhatsNew.replaceText(0, this.textWhatsNew.GetTextFormat().end_index, GenericUIManager.Instance.LocalizationManager.GetTranslationByCode("UI_WHATS_NEW"));
             this.addChild(this.panel);
             // Inserted just below the title text, so the title draws above both panels.
-            this.setChildIndex(this.panel, this.getChildIndex(this.textWhatsNew) - 1);
+            this.SetChildIndex(this.panel, this.GetChildIndex(this.textWhatsNew) - 1);
             // TouchBegin is re-attached to the new panel only after the old panel's two tweens
             // finish.
             this.GoTweenSystem.addTween(-step * (toTheLeft ? -1 : 1), AnimTime, delegate (object x) { this.GoTweenSystem.addTween(oldPanel.action_start_X, AnimTime, delegate (object a) { this.panel.TouchBegin += Panel_TouchBegin; }, this); }, oldPanel);
