@@ -30,15 +30,15 @@ namespace UserInterface.Buttons
             ExecuteEvent = null;
             HitRect = 0;
             TouchHold -= ButtonCheat_TouchHold;
-            Stage.touchEnd += Stage_TouchEnd;
-            Stage.touchMove += Stage_TouchMove;
+            Stage.TouchEnd += Stage_TouchEnd;
+            Stage.TouchMove += Stage_TouchMove;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Stage_TouchEnd(object sender, TouchEventArgs touchEvent)
         {
-            Stage.touchEnd -= Stage_TouchEnd;
-            Stage.touchMove -= Stage_TouchMove;
+            Stage.TouchEnd -= Stage_TouchEnd;
+            Stage.TouchMove -= Stage_TouchMove;
             
             
             Game.CampaignInfo.cheat_mode = !Game.CampaignInfo.cheat_mode;
@@ -56,8 +56,8 @@ namespace UserInterface.Buttons
 
             if(sameTouch && !insideButton)
             {
-                Stage.touchEnd -= Stage_TouchEnd;
-                Stage.touchMove -= Stage_TouchMove;
+                Stage.TouchEnd -= Stage_TouchEnd;
+                Stage.TouchMove -= Stage_TouchMove;
                 // Returns the button to its Out state after the cancel.
                 this.DispatchAction(FastAccessAdapter.gotoState("Out".GetFastToken()));
             }

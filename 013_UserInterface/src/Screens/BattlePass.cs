@@ -153,12 +153,12 @@ namespace UserInterface.Screens
             if (UIManager.Instance.IsCurrentOrientationPortait())
             {
                 this.btnClose.visible = true;
-                UIUtils.LocalizeTextfield(this.btnClose.textField, "CORE_BUTTON_CLOSE");
+                UIUtils.LocalizeTextfield(this.btnClose.Textfield, "CORE_BUTTON_CLOSE");
             }
             else
             {
                 this.btnCloseOFT.visible = true;
-                UIUtils.LocalizeTextfield(this.btnCloseOFT.textField, "CORE_BUTTON_CLOSE");
+                UIUtils.LocalizeTextfield(this.btnCloseOFT.Textfield, "CORE_BUTTON_CLOSE");
             }
             // The progress bar refresh and the timer start wait until the tutorial scroll
             // callbacks run, not until the bar has loaded.

@@ -47,7 +47,7 @@ namespace UserInterface.Screens
         void StartShowAnimation()
         {
             this.btnClose.visible = true;
-            UIUtils.LocalizeTextfield(this.btnClose.textField, "CORE_BUTTON_CLOSE");
+            UIUtils.LocalizeTextfield(this.btnClose.Textfield, "CORE_BUTTON_CLOSE");
             // The handler is added each time the screen is added to the stage; nothing shown
             // removes it.
             this.btnClose.TouchTap += BtnClose_TouchTap;

@@ -139,10 +139,10 @@ namespace UserInterface.Screens
             switch (manager.ProgressLoaded)
             {
                 case 1:
-                    res.gotoAndPlay("worm");
+                    res.GotoAndPlay("worm");
                     break;
                 case 2:
-                    res.gotoAndPlay("bunny");
+                    res.GotoAndPlay("bunny");
                     break;
                 default:
                     break;

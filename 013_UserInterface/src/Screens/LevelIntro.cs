@@ -478,7 +478,7 @@ namespace UserInterface.Screens
                     {
                         btnWinStreak.visible = true;
                         sequence.Insert(0, btn.BeginTweenShow(false));
-                        btn.gotoAndPlay(1);
+                        btn.GotoAndPlay(1);
                     }
                 }
                 else if (btn.name == ButtonDegradingWinStreak.kBtnName)
