@@ -715,7 +715,7 @@ namespace UserInterface
 
             void OnPopupTouchNo(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnNO.name.Equals(touchEvent.tappedObject.name) 
                     || (touchedPopup.btnClose != null && touchedPopup.btnClose.name.Equals(touchEvent.tappedObject.name))) 
                 {
@@ -726,7 +726,7 @@ namespace UserInterface
 
             void OnPopupTouchYes(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnOK.name.Equals(touchEvent.tappedObject.name)) 
                 {
                     completitionResult = true;
@@ -780,7 +780,7 @@ namespace UserInterface
             
             void OnPopupTouchYes(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnOK.name.Equals(touchEvent.tappedObject.name)) 
                 {
                     ActiveCleaner();
@@ -789,7 +789,7 @@ namespace UserInterface
             
             void OnPopupTouchClose(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnClose.name.Equals(touchEvent.tappedObject.name)) 
                 {
                     completitionResult = false;

@@ -1647,7 +1647,7 @@ namespace UserInterface.Screens
             // Removes the clone only while it is still parented, then drops the reference.
             void CleanUp()
             {
-                if (charactersObject.parent != null)
+                if (charactersObject.Parent != null)
                 {
                     charactersObject?.remove();
                     charactersObject = null;
