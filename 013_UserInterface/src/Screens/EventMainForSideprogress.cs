@@ -257,7 +257,7 @@ namespace UserInterface.Screens
                 Thread.Sleep(0);
             EventMain.I2MainBg.Visible = false;
 
-            var textObj = (EventMain.I2MainBg.MovieClip.ChildById("txPhotowalItemsCnt") as TextField);
+            var textObj = (EventMain.I2MainBg.MovieClip.ChildById("txPhotowalItemsCnt") as Textfield);
             if (textObj != null)
             {
                 var eventBox = Game.Scripts.Events.EventManager.Instance.GetEventBox();

@@ -844,9 +844,9 @@ namespace UserInterface.Screens
                 // throws FormatException if text1 is not a number.
                 void ChangeScore(float val)
                 {
-                    ((TextField) instance2["text2"]).text = $"{val} X";
-                    ((TextField) instance2["text1"]).text =
-                        (float.Parse(((TextField) instance2["text1"]).text) * val).ToString();
+                    ((Textfield) instance2["text2"]).text = $"{val} X";
+                    ((Textfield) instance2["text1"]).text =
+                        (float.Parse(((Textfield) instance2["text1"]).text) * val).ToString();
                 }
 
                 // Package 2 scales by 2, package 3 by 3, and any other value by 1.5.
@@ -867,7 +867,7 @@ namespace UserInterface.Screens
                         break;
                 }
 
-                if (((TextField) instance2["text1"]).text.Contains("0"))
+                if (((Textfield) instance2["text1"]).text.Contains("0"))
                 {
                     continue;
                 }
