@@ -16,7 +16,6 @@ using Game.Utils.Transitioning;
 using UserInterface.Buttons;
 using UserInterface.Components;
 using UserInterface.MovieClips;
-using SoundManager = Base.Sound.GameSoundManager;
 using System.Linq;
 using Game.DataTables;
 using Game.Characters;
@@ -196,7 +195,7 @@ namespace UserInterface.Screens
             if(levelCompletedBonusGold.getChildByName("bg") != null)
             {
                 levelCompletedBonusGold.removeChild(levelCompletedBonusGold.getChildByName("bg"));
-                bgBonusGold.parent.removeChild(bgBonusGold);
+                bgBonusGold.Parent.removeChild(bgBonusGold);
             }
             levelCompletedBonusGold.addChildAt(bgBonusGold, 1);
             bgBonusGold.x = 0;
