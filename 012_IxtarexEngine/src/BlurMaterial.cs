@@ -31,7 +31,7 @@ namespace Ixtarex.Engine
             ReleaseMaterial();
         }
 
-        public bool Valid => material != null && material.HasDataLock;
+        public bool Valid => material != null && material.IsValid;
 
         /// <summary>
         /// Unsubscribes before disposing so a later DataChanged cannot rebuild the handles against

@@ -105,11 +105,11 @@ namespace Ixtarex.Engine
             {
             case 0:
                 RenderTempTargets.InitRenderParams(target, source.ColorTexture);
-                RenderTarget.Blit(source.ColorTexture, target, blurHMaterial);
+                target.BlitTexture(source.ColorTexture, blurHMaterial);
                 break;
             case 1:
                 RenderTempTargets.InitRenderParams(target, source.ColorTexture);
-                RenderTarget.Blit(source.ColorTexture, target, blurVMaterial);
+                target.BlitTexture(source.ColorTexture, blurVMaterial);
                 break;
             default:
                 throw new Exception("Invalid pass.");
@@ -135,8 +135,8 @@ namespace Ixtarex.Engine
             // Both materials are loaded and released together, so checking one is enough.
             if (blurHMaterial == null)
             {
-                blurHMaterial = Resources.Get<Material>("data/shaders/FXGaussianBlurH.json");
-                blurVMaterial = Resources.Get<Material>("data/shaders/FXGaussianBlurV.json");
+                blurHMaterial = Resource.CreateMaterial("data/shaders/FXGaussianBlurH.json");
+                blurVMaterial = Resource.CreateMaterial("data/shaders/FXGaussianBlurV.json");
             }
 
             // Filters are built from the sigmas as set. The clamp below only affects later

@@ -67,11 +67,11 @@ namespace Ixtarex.Engine
 			{
 				// Detach from the previous material so it no longer calls back after being
 				// replaced.
-				mistMaterial.DataChanged -= new TemplatedObject.DataChangedDelegate(material_DataChanged);
+				mistMaterial.DataChanged -= material_DataChanged;
 			}
-			mistMaterial = Resources.Get<Material>("data/shaders/FXMist.json");
-			mistMaterial.DataChanged += new TemplatedObject.DataChangedDelegate(material_DataChanged);
-			perlinTexture = Resources.Get<Texture>("data/shaders/PerlinM3.png");
+			mistMaterial = Resource.CreateMaterial("data/shaders/FXMist.json");
+			mistMaterial.DataChanged += material_DataChanged;
+			perlinTexture = Resource.Create<Texture>("data/shaders/PerlinM3.png", ResourceCreationFlags.None);
 			material_DataChanged();
 		}
 
@@ -85,18 +85,23 @@ namespace Ixtarex.Engine
 
 		public override void OnEditorUpdate()
 		{
-			if (DebugLines.Enabled)
-			{
-				// The line length follows the Z scale, with a minimum of 1.
-				DebugLines.AddPoint(base.GameObject.Transform.Position, base.GameObject.Transform.Position + GetPlaneNormal() * Mathf.Max(base.GameObject.Transform.Scale.Z, 1f));
-			}
+			// The line length follows the Z scale, with a minimum of 1.
+			DrawDebug.DrawLine(base.GameObject.Transform.Position, base.GameObject.Transform.Position + GetPlaneNormal() * Mathf.Max(base.GameObject.Transform.Scale.Z, 1f), Color.White);
+		}
+
+		/// <summary>
+		/// The mist plane faces along the object's forward axis.
+		/// </summary>
+		private Vector3 GetPlaneNormal()
+		{
+			return base.GameObject.Transform.Forward;
 		}
 
 		public void PostProcess(RenderTarget source, RenderTarget target, RenderInfo renderInfo, int pass)
 		{
 			UpdateMist(renderInfo);
 			RenderTempTargets.InitRenderParams(target, source.ColorTexture, source.DepthTexture);
-			RenderTarget.Blit(source.ColorTexture, target, mistMaterial);
+			target.BlitTexture(source.ColorTexture, mistMaterial);
 		}
 
 		public string RenderLayer
@@ -131,7 +136,7 @@ namespace Ixtarex.Engine
 			// frame.
 			if (cameraInfo.TryGetValue(renderInfo.Camera, out var value))
 			{
-				value.ForwardTime += renderInfo.DeltaTime * forwardSpeed;
+				value.ForwardTime += Time.DeltaTime * forwardSpeed;
 				// C# % keeps the sign, so times stay within (-10000, 10000) and a negative speed
 				// gives negative times.
 				value.ForwardTime %= 10000f;
@@ -147,7 +152,7 @@ namespace Ixtarex.Engine
 			get
 			{
 				// An intensity near zero disables the pass.
-				return !NearlyEqual(intensity, 0f);
+				return !Mathf.Approximately(intensity, 0f);
 			}
 		}
 

@@ -89,5 +89,22 @@ namespace Ixtarex.Engine
             // Only jobs queued on the loader context wake this wait.
             task.WaitAndWork(WaitAndWorkOptions.Load);
         }
+
+        /// <summary>
+        /// Waits for the task and rethrows its first exception as itself, not wrapped in an
+        /// AggregateException.
+        /// </summary>
+        /// <param name="task">The task.</param>
+        public static void WaitAndPropagateException(this Task task)
+        {
+            try
+            {
+                task.Wait();
+            }
+            catch (AggregateException e) when (e.InnerException != null)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
     }
 }

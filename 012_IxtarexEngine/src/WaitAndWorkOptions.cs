@@ -12,5 +12,11 @@ namespace Ixtarex.Engine
 		/// Default is both bits, 1 | 2 = 3.
 		/// </summary>
 		Default = ExecuteContexts | ExecuteNativeTasks,
+		/// <summary>
+		/// Wake the wait on jobs queued on the worker, loader or render context.
+		/// </summary>
+		Work = (1 << 2),
+		Load = (1 << 3),
+		Render = (1 << 4),
 	}
 }
