@@ -136,7 +136,7 @@ namespace Ixtarex.Engine
 			// frame.
 			if (cameraInfo.TryGetValue(renderInfo.Camera, out var value))
 			{
-				value.ForwardTime += Time.DeltaTime * forwardSpeed;
+				value.ForwardTime += renderInfo.RenderDeltaTime * forwardSpeed;
 				// C# % keeps the sign, so times stay within (-10000, 10000) and a negative speed
 				// gives negative times.
 				value.ForwardTime %= 10000f;

@@ -92,6 +92,17 @@ namespace Ixtarex.Engine
 			this.Update();
 		}
 
+		/// <summary>
+		/// Refreshes the native buffer from the modules set so far and tells the listeners that
+		/// the modules changed.
+		/// </summary>
+		private void Update()
+		{
+			if (base.SceneNode != IntPtr.Zero)
+				ModularSkinnedMeshComponent.ModularSkinnedMeshComponent_ForceUpdateBuffer(base.SceneNode);
+			this.modulesChanged?.Invoke(this, EventArgs.Empty);
+		}
+
 		[Category("Modular Skinned Mesh")]
 		public GameObject Skeleton
 		{
@@ -112,7 +123,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnActivate()
 		{
-			bool flag = this.skeleton != null && !base.DestroyStarted;
+			bool flag = this.skeleton != null && !base.Destroyed;
 			if (flag)
 			{
 				this.AttachSkeleton();
@@ -124,7 +135,7 @@ namespace Ixtarex.Engine
 		{
 			// Detaches the skeleton by passing IntPtr.Zero, but never during destruction or
 			// without a native node.
-			bool flag = base.IsDestroying || base.DestroyStarted || base.SceneNode == IntPtr.Zero;
+			bool flag = base.Destroyed || base.SceneNode == IntPtr.Zero;
 			if (!flag)
 			{
 				this.Attach_private(IntPtr.Zero);
@@ -147,10 +158,10 @@ namespace Ixtarex.Engine
 		private void AttachSkeleton()
 		{
 			// No-op without a skeleton, during destruction, or before the native node exists.
-			bool flag = this.skeleton != null && !base.DestroyStarted && base.SceneNode != IntPtr.Zero;
+			bool flag = this.skeleton != null && !base.Destroyed && base.SceneNode != IntPtr.Zero;
 			if (flag)
 			{
-				this.Attach_private(this.skeleton.GetPtr());
+				this.Attach_private(this.skeleton.Self);
 			}
 		}
 
@@ -171,7 +182,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ConstructNative()
 		{
-			bool flag = !base.DestroyStarted;
+			bool flag = !base.Destroyed;
 			if (flag)
 			{
 				bool flag2 = base.SceneNode == IntPtr.Zero;

@@ -24,7 +24,7 @@ namespace Ixtarex.Engine
 				bool flag = this.self == IntPtr.Zero;
 				if (flag)
 				{
-					this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GetPtr());
+					this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GameObject.Self);
 				}
 				return this.self;
 			}
@@ -37,14 +37,14 @@ namespace Ixtarex.Engine
 			bool flag = this.self == IntPtr.Zero;
 			if (flag)
 			{
-				this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GetPtr());
+				this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GameObject.Self);
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
-			bool flag = base.GetPtr() != IntPtr.Zero;
+			bool flag = base.GameObject.Self != IntPtr.Zero;
 			if (flag)
 			{
 				this.UpdateBindings();
@@ -56,11 +56,11 @@ namespace Ixtarex.Engine
 		{
 			// Polls the parent on every render and rebuilds only when it differs from the last one
 			// seen.
-			bool flag = this.savedParent == base.gameObject.parent;
+			bool flag = this.savedParent == base.gameObject.Parent;
 			if (!flag)
 			{
 				this.UpdateBindings();
-				this.savedParent = base.gameObject.parent;
+				this.savedParent = base.gameObject.Parent;
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace Ixtarex.Engine
 					bool flag2 = nodeBinding.Node != null;
 					if (flag2)
 					{
-						nodeBinding.Node.Destroy(true);
+						nodeBinding.Node.Destroy();
 					}
 					this.bindings.RemoveAt(0);
 				}
@@ -93,10 +93,10 @@ namespace Ixtarex.Engine
 			// CloseHandle marks this disposed first, so a later Dispose does not destruct the
 			// native side again.
 			this.CloseHandle();
-			bool flag = base.GetPtr() != IntPtr.Zero;
+			bool flag = this.self != IntPtr.Zero;
 			if (flag)
 			{
-				NodeBinderComponent.NodeBinderComponent_Destruct(base.GetPtr());
+				NodeBinderComponent.NodeBinderComponent_Destruct(this.self);
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace Ixtarex.Engine
 		private void UpdateBindings()
 		{
 			// Hidden while helper nodes are torn down and recreated; shown again at the end.
-			base.Hide();
+			base.Enabled = false;
 			bool flag = this.bindings != null;
 			if (flag)
 			{
@@ -114,7 +114,7 @@ namespace Ixtarex.Engine
 					bool flag2 = nodeBinding.Node != null;
 					if (flag2)
 					{
-						nodeBinding.Node.Destroy(true);
+						nodeBinding.Node.Destroy();
 					}
 					this.bindings.RemoveAt(0);
 				}
@@ -123,7 +123,7 @@ namespace Ixtarex.Engine
 			bool flag3 = this.self == IntPtr.Zero;
 			if (flag3)
 			{
-				this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GetPtr());
+				this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GameObject.Self);
 			}
 			bool flag4 = this.self != IntPtr.Zero;
 			if (flag4)
@@ -146,7 +146,7 @@ namespace Ixtarex.Engine
 						bool flag5 = this.savedParent != null;
 						if (flag5)
 						{
-							GameObject gameObject = this.savedParent.Find(url, false, null, null);
+							GameObject gameObject = this.savedParent.Find(url, false);
 							bool flag6 = gameObject != null;
 							if (flag6)
 							{
@@ -167,11 +167,11 @@ namespace Ixtarex.Engine
 					}
 					else
 					{
-						item.Node.Destroy(true);
+						item.Node.Destroy();
 					}
 				}
 			}
-			base.Show();
+			base.Enabled = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -253,7 +253,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
-			IntPtr ptr = base.GetPtr();
+			IntPtr ptr = this.self;
 			bool flag = ptr != IntPtr.Zero;
 			if (flag)
 			{
