@@ -21,6 +21,7 @@ namespace Ixtarex.Engine
     {
         MeshComponent mesh;
         bool initIfDisabled = false;
+        Action requestedHooks;
 
         /// <summary>
         /// Native collider handle. It stays zero until InitSelf runs and returns to zero after
@@ -77,6 +78,22 @@ namespace Ixtarex.Engine
                 IncreaseRequestedHooks(InitWithGameObjectMesh);
         }
 
+        /// <summary>
+        /// Queues a call for when the component is created and has its game object.
+        /// </summary>
+        void IncreaseRequestedHooks(Action hook)
+        {
+            requestedHooks += hook;
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            var hooks = requestedHooks;
+            requestedHooks = null;
+            hooks?.Invoke();
+        }
+
         protected void InitWithGameObjectMesh()
         {
             var mesh = GameObject.GetComponent<MeshComponent>();
@@ -115,14 +132,14 @@ namespace Ixtarex.Engine
             mesh.SceneNodeBound += mesh_SceneNodeBound;
             // A mesh without a game object passes a zero handle.
             var gameObject = mesh.GameObject != null ? (mesh.GameObject as INativeReference).Self : 0;
-            BindToSceneNode_private((mesh.SceneNode as INativeReference).Self, gameObject);
+            BindToSceneNode_private(mesh.SceneNode, gameObject);
         }
 
         void mesh_SceneNodeBound(object sender, EventArgs e)
         {
             var mesh = sender as MeshComponent;
             var gameObject = mesh.GameObject != null ? (mesh.GameObject as INativeReference).Self : 0;
-            BindToSceneNode_private((mesh.SceneNode as INativeReference).Self, gameObject);
+            BindToSceneNode_private(mesh.SceneNode, gameObject);
         }
 
         public MeshComponent Mesh

@@ -66,7 +66,7 @@ namespace Ixtarex.Engine
 				bool flag3 = mesh.SceneNode == IntPtr.Zero;
 				if (flag3)
 				{
-					mesh.SceneNodeChanged += this.Mesh_SceneNodeBound;
+					mesh.SceneNodeBound += this.Mesh_SceneNodeBound;
 				}
 				else
 				{
@@ -95,7 +95,7 @@ namespace Ixtarex.Engine
 		private void Mesh_SceneNodeBound(object sender, EventArgs e)
 		{
 			MeshComponent meshComponent = sender as MeshComponent;
-			meshComponent.SceneNodeChanged -= this.Mesh_SceneNodeBound;
+			meshComponent.SceneNodeBound -= this.Mesh_SceneNodeBound;
 			meshComponent.Destroying += this.Mesh_Destroying;
 			this.MeshesDirty = true;
 		}
@@ -130,7 +130,7 @@ namespace Ixtarex.Engine
 					bool flag2 = meshComponent != null;
 					if (flag2)
 					{
-						meshComponent.SceneNodeChanged -= this.Mesh_SceneNodeBound;
+						meshComponent.SceneNodeBound -= this.Mesh_SceneNodeBound;
 						meshComponent.Destroying -= this.Mesh_Destroying;
 					}
 				}
@@ -151,7 +151,7 @@ namespace Ixtarex.Engine
 				this.ClearMeshes_private();
 				foreach (MeshComponent meshComponent in this.meshes)
 				{
-					bool flag2 = meshComponent != null && meshComponent.SceneNode != IntPtr.Zero && meshComponent.isActiveAndEnabled;
+					bool flag2 = meshComponent != null && meshComponent.SceneNode != IntPtr.Zero && meshComponent.Active;
 					if (flag2)
 					{
 						this.AddMesh_private(meshComponent.SceneNode);
@@ -176,7 +176,7 @@ namespace Ixtarex.Engine
 				bool flag3 = this.material != null;
 				if (flag3)
 				{
-					this.Material_private = this.material.GetPtr();
+					this.Material_private = this.material.Handle;
 				}
 				else
 				{
@@ -231,7 +231,7 @@ namespace Ixtarex.Engine
 		{
 			// Skipped once destruction has started. An existing node is reused, then meshes and
 			// material set before the node existed are replayed.
-			bool flag = !base.DestroyStarted;
+			bool flag = !base.Destroyed;
 			if (flag)
 			{
 				bool flag2 = base.SceneNode == IntPtr.Zero;
@@ -250,7 +250,7 @@ namespace Ixtarex.Engine
 				bool flag4 = this.material != null;
 				if (flag4)
 				{
-					this.Material_private = this.material.GetPtr();
+					this.Material_private = this.material.Handle;
 				}
 			}
 		}

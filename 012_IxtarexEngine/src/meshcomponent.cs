@@ -522,6 +522,7 @@ namespace Ixtarex.Engine
 		protected override void ConstructNative()
 		{
 			self = MeshComponent_Construct();
+			sceneNodeBound?.Invoke(this, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -957,6 +958,14 @@ namespace Ixtarex.Engine
                 get;
             }
 		}
+
+		private EventHandler sceneNodeBound;
+
+		/// <summary>
+		/// Raised when the mesh gets its native scene node, so that what binds to the node (a
+		/// renderer, a collider) can do so once it exists.
+		/// </summary>
+		public event EventHandler SceneNodeBound { add { sceneNodeBound += value; } remove { sceneNodeBound -= value; } }
 	}
 
 }
