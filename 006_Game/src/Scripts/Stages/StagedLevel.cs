@@ -87,9 +87,9 @@ namespace Game.Scripts.Stages
                 camera.enabled = false;
             }
 
-            // Hides every stage's children once DeferredAction.OnStarted fires. The handler is
+            // Hides every stage's children once the level requirements are hidden. The handler is
             // removed in OnDestroy, and removed right away when there is no showcase.
-            DeferredAction.OnStarted += OnLevelRequirementsHidden;
+            eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
 
             if (stages.Count > 0)
             {
@@ -101,7 +101,7 @@ namespace Game.Scripts.Stages
                 }
                 else
                 {
-                    DeferredAction.OnStarted -= OnLevelRequirementsHidden;
+                    eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
                     camera.MoveCameraToStage(stages[currentStageIndex],
                         onComplete: onStarted.Invoke);
                     // The indices are now equal, so SetStage returns at once; the camera move is
@@ -122,7 +122,10 @@ namespace Game.Scripts.Stages
 
         protected override void OnDestroy()
         {
-            DeferredAction.OnStarted -= OnLevelRequirementsHidden;
+            if (eventManager != null)
+            {
+                eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
+            }
 
             base.OnDestroy();
         }
