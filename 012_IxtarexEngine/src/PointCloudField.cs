@@ -10,13 +10,13 @@ namespace Ixtarex.Engine
     public class PointCloudField : IPointCloudField
     {
         /// <summary>
-        /// Both fields stay null until Init runs.
+        /// The mesh stays null and the box empty until Init runs.
         /// </summary>
         TetrahedralMesh tetrahedralMesh = null;
-        AxisBox3 boundingBox = null;
+        AxisBox3 boundingBox = AxisBox3.Empty;
 
         /// <summary>
-        /// Leaves the field empty, so Cells and BoundingBox return null.
+        /// Leaves the field empty, so Cells returns null and BoundingBox an empty box.
         /// </summary>
         private PointCloudField()
         {

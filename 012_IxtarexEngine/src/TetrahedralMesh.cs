@@ -212,6 +212,24 @@ namespace Ixtarex.Engine
 
         public IReadOnlyList<Cell> Cells { get { return cells; } }
 
+        List<Vector3> vertices = new List<Vector3>();
+
+        /// <summary>
+        /// The position of the vertex that a cell's P0 to P3 index.
+        /// </summary>
+        public Vector3 GetVertice(int index)
+        {
+            return vertices[index];
+        }
+
+        /// <summary>
+        /// The box around all the vertices; empty when there are none.
+        /// </summary>
+        public AxisBox3 ComputeBoundBox()
+        {
+            return AxisBox3.CreateFromPoints(vertices);
+        }
+
 
         /// <summary>
         /// A private constructor, so only code inside TetrahedralMesh can create instances.
