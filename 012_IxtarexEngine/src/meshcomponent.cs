@@ -966,6 +966,40 @@ namespace Ixtarex.Engine
 		/// renderer, a collider) can do so once it exists.
 		/// </summary>
 		public event EventHandler SceneNodeBound { add { sceneNodeBound += value; } remove { sceneNodeBound -= value; } }
+
+		/// <summary>
+		/// Adds a part of lines, two indices a line, with a position, normal, tangent and colour for
+		/// each vertex.
+		/// </summary>
+		public void AddLine(Vector3[] positions, Vector3[] normals, Vector3[] tangents, Color32[] colors, int[] indices)
+		{
+			AddPart(PrimitiveType.IndexedLineList, positions, normals, tangents, colors, indices);
+		}
+
+		/// <summary>
+		/// Adds a part of triangles, three indices a triangle, with a position, normal, tangent and
+		/// colour for each vertex.
+		/// </summary>
+		public void AddTriangles(Vector3[] positions, Vector3[] normals, Vector3[] tangents, Color32[] colors, int[] indices)
+		{
+			AddPart(PrimitiveType.IndexedTriangleList, positions, normals, tangents, colors, indices);
+		}
+
+		private unsafe void AddPart(PrimitiveType primitive, Vector3[] positions, Vector3[] normals, Vector3[] tangents, Color32[] colors, int[] indices)
+		{
+			int part = MeshComponent_CreateMeshPart_private(CachedPointer, primitive, positions.Length, indices.Length, default(GlitchVertexDescriptor), IntPtr.Zero, false, false);
+			fixed (Vector3* position = positions, normal = normals, tangent = tangents)
+			fixed (Color32* color = colors)
+			fixed (int* index = indices)
+			{
+				MeshComponent_SetVertexData_private(self, part, (glitch.video.E_VERTEX_ATTRIBUTE)VertexAttributes.Position, (IntPtr)position, positions.Length, sizeof(Vector3), MeshVertexOptions.None);
+				MeshComponent_SetVertexData_private(self, part, (glitch.video.E_VERTEX_ATTRIBUTE)VertexAttributes.Normal, (IntPtr)normal, normals.Length, sizeof(Vector3), MeshVertexOptions.None);
+				MeshComponent_SetVertexData_private(self, part, (glitch.video.E_VERTEX_ATTRIBUTE)VertexAttributes.Tangent0, (IntPtr)tangent, tangents.Length, sizeof(Vector3), MeshVertexOptions.None);
+				MeshComponent_SetVertexData_private(self, part, (glitch.video.E_VERTEX_ATTRIBUTE)VertexAttributes.Color0, (IntPtr)color, colors.Length, sizeof(Color32), MeshVertexOptions.None);
+				MeshComponent_SetIndexData_private(self, part, (IntPtr)index, indices.Length, sizeof(int), MeshIndexOptions.None);
+			}
+			UpdateBoundingBox();
+		}
 	}
 
 }
