@@ -9,7 +9,6 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Engine.Graphics.Effects;
-using Utility = Ixtarex.Util.Utility;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
@@ -83,7 +82,7 @@ namespace Ixtarex.Engine
 				// Empty until a material is loaded. After that, "(none)" comes first, followed by
 				// each technique labelled with its pass count, for example "(2) Opaque".
 				// ToDictionary throws on duplicate names.
-				return (material == null ? new string[0] : (new[] { "(none)" }.Concat(material.TechniqueNames)))
+				return (material == null ? new string[0] : (new[] { "(none)" }.Concat(material.Techniques)))
 										.Select(v => v == "(none)" ? 
 											new KeyValuePair<string, string>(v, v) : 
 											new KeyValuePair<string, string>(v, $"({material.GetTechnique(v).Passes.Count.ToString()}) {v}"))

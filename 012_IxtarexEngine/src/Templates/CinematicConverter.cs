@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Ixtarex.Collections.Immutable;
 using Ixtarex.Templates;
 
 namespace Ixtarex.Engine.Templates
