@@ -62,8 +62,8 @@ namespace Ixtarex.Engine
 		/// native occluder list. Setting it to null leaves whatever occluders native already holds,
 		/// because the rebuild needs a light.
 		/// </summary>
-		EmbeddedLightComponent _directionalLight;
-        public EmbeddedLightComponent DirectionalLight
+		DirectionalLightComponent _directionalLight;
+        public DirectionalLightComponent DirectionalLight
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
 			set
@@ -115,7 +115,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                PlanarShadowComponent_SetLightDirection_private(CachedPointer, Types.MarshalAny(value));
+                PlanarShadowComponent_SetLightDirection_private(CachedPointer, NativeInterop.CPtr(value));
             }
         }
         
@@ -132,7 +132,7 @@ namespace Ixtarex.Engine
                 ClearOccluders_private();
                 for (int i = 0; i < occluders.Count; i++)
                 {
-                    AddOccluder_private(occluders[i].CachedPointer);
+                    AddOccluder_private(((INativeReference)occluders[i]).Self);
                 }
             }
         }
@@ -181,7 +181,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SetLightDirection_private(Vector3 lightDirection)
         {
-            PlanarShadowComponent_SetLightDirection_private(CachedPointer, Types.MarshalAny(lightDirection));
+            PlanarShadowComponent_SetLightDirection_private(CachedPointer, NativeInterop.CPtr(lightDirection));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AddOccluder_private(IntPtr mesh)
@@ -202,9 +202,17 @@ namespace Ixtarex.Engine
         
 		#region PlanarShadowComponent Properties
         /// <summary>
+        /// Reports a setter called while the native object is missing; the value is dropped.
+        /// </summary>
+        void UnInitializedError()
+        {
+            Ixtarex.Logs.Log.Error("PlanarShadowComponent", "the native object is not constructed, the value is not set");
+        }
+
+        /// <summary>
         /// Each setter here needs the native object to exist; otherwise it calls
-        /// UnInitializedError. The value is marshalled to native memory, and the native setter is
-        /// called from inside the callback with the pointer that callback receives.
+        /// UnInitializedError. The value is copied to native memory and the native setter gets its
+        /// pointer.
         /// </summary>
         public Color ShadowColor
         {
@@ -212,7 +220,7 @@ namespace Ixtarex.Engine
             set
             {
                 if (CachedPointer != IntPtr.Zero)
-                    InteropMarshaller.MarshalToNative(ref value, delegate { }, (Pointer p) => { PlanarShadowComponent_SetShadowColor(CachedPointer, p.RawPointer); });
+                    PlanarShadowComponent_SetShadowColor(CachedPointer, NativeInterop.CPtr(value));
                 else
                     UnInitializedError();
             }
@@ -224,7 +232,7 @@ namespace Ixtarex.Engine
             set
             {
                 if (CachedPointer != IntPtr.Zero)
-                    InteropMarshaller.MarshalToNative(ref value, delegate { }, (Pointer p) => { PlanarShadowComponent_SetPlaneNormal(CachedPointer, p.RawPointer); });
+                    PlanarShadowComponent_SetPlaneNormal(CachedPointer, NativeInterop.CPtr(value));
                 else
                     UnInitializedError();
             }
@@ -236,7 +244,7 @@ namespace Ixtarex.Engine
             set
             {
                 if (CachedPointer != IntPtr.Zero)
-                    InteropMarshaller.MarshalToNative(ref value, delegate { }, (Pointer p) => { PlanarShadowComponent_SetPlaneOffset(CachedPointer, p.RawPointer); });
+                    PlanarShadowComponent_SetPlaneOffset(CachedPointer, NativeInterop.CPtr(value));
                 else
                     UnInitializedError();
             }
