@@ -22,7 +22,6 @@ using UserInterface.Components;
 using UserInterface.MainMenuCommands;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
-using CancelEventArgs = Ixtarex.Engine.UI.Flash.Display.CancelEventArgs;
 using static Game.Audio.MusicManager;
 using Ixtarex.Engine.UI.Flash.Geom;
 
@@ -294,7 +293,7 @@ namespace UserInterface.Screens
                         color = chestSize.HasFlag(ChestSize.Big) ? 
                             0xC4A501 : chestSize.HasFlag(ChestSize.Medium) ? 
                                 0x0373b8 : 0x800000,
-                        align = TextFormatAlign.CENTER
+                        Align = TextFormatAlign.CENTER
                     });
                 }
                 // Runs after formatting, because the hit zones copy the label positions.
