@@ -37,6 +37,20 @@ public abstract class AreaBase : ClusterProviderBase {
 
 	private Dictionary<string, string> Tags {get;}
 
+	/// <summary>
+	/// The tiles that are in the area.
+	/// </summary>
+	public override IEnumerable<Tile> GetAffectedTiles() {
+		return tilesInArea ?? new List<Tile>();
+	}
+
+	/// <summary>
+	/// An area asks for no particular ending action for the tiles it collects.
+	/// </summary>
+	public override EndingAction GetActionOnEnd(Tile tile) {
+		return default(EndingAction);
+	}
+
 	public override void OnUpdate() {}
 
 	private void HandleMoveVerticalCenter(Tile tile, BoxCollider2D collider) {}

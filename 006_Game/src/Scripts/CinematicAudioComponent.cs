@@ -10,6 +10,6 @@ namespace Game.Scripts {
   [Component("Scripts/CinematicAudioComponent", false)]
   class CinematicAudioComponent : Component, IFastAccess {
     
-    [ComponentProperty("Action"), AudioAction]  string action;
+    [ComponentProperty("Action"), AudioAction]  string action { get; set; }
   }
 }

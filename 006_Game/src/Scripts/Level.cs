@@ -682,7 +682,7 @@ namespace Game.Scripts
                     orderInLayer = layerTagTiles.GetOffset(sortingLayerTag) + DefaultSortingLayerOrder;
                 }
 
-                var spriteRenderers = newTile.GetComponentsInChildren<SpriteRenderer>();
+                var spriteRenderers = newTile.GameObject.GetComponentsInChildren<SpriteRenderer>();
                 foreach (var spriteRenderer in spriteRenderers)
                 {
                     spriteRenderer.SortingLayerName = sortingLayer;
@@ -691,7 +691,7 @@ namespace Game.Scripts
 
             if (orderInLayer >= DefaultSortingLayerOrder)
             {
-                var spriteRenderers = newTile.GetComponentsInChildren<SpriteRenderer>();
+                var spriteRenderers = newTile.GameObject.GetComponentsInChildren<SpriteRenderer>();
                 foreach (var spriteRenderer in spriteRenderers)
                 {
                     spriteRenderer.SortingOrder = orderInLayer;
@@ -891,6 +891,14 @@ namespace Game.Scripts
                 collectedTile.RunDestroyAnimation();
             else
                 OnTileCollectionAnimationComplete(tile.Tag);
+        }
+
+        /// <summary>
+        /// True when none of the items is still there (the predicate tells which are).
+        /// </summary>
+        private static bool IsCleared<T>(IEnumerable<T> items, Func<T, bool> isThere)
+        {
+            return !items.Any(isThere);
         }
 
         private void OnTileCollectionAnimationComplete(string tileTag)

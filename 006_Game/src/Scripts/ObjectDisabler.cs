@@ -4,7 +4,6 @@ namespace Game.Scripts
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Linq;
-    using Game.Scripts.Powerups;
     using Ixtarex.Engine;
     using Ixtarex.Templates;
     using Ixtarex.Util;
@@ -54,11 +53,11 @@ namespace Game.Scripts
             // Exception objects are set first and then skipped by the sweep, so they end in the
             // same state as the rest. ToList materializes the query before any SetActive call, so
             // the sweep never filters on states it is changing.
-            exceptionObjects.ForEach(c => c.SetActive(true, false));
+            exceptionObjects.ForEach(c => c.SetActive(true));
             scene.Descendants
                 .Where(c => c.Enabled == false && exceptionObjects.Contains(c) == false)
                 .ToList()
-                .ForEach(c => c.SetActive(true, false));
+                .ForEach(c => c.SetActive(true));
 
             exceptionComponents.ForEach(c => c.Enabled = true);
             // Components get the same two-step treatment as objects, after all objects are done.
@@ -73,11 +72,11 @@ namespace Game.Scripts
         {
             var scene = GameObject.Scene;
 
-            exceptionObjects.ForEach(c => c.SetActive(false, false));
+            exceptionObjects.ForEach(c => c.SetActive(false));
             scene.Descendants
                 .Where(c => c.Enabled == true && exceptionObjects.Contains(c) == false)
                 .ToList()
-                .ForEach(c => c.SetActive(false, false));
+                .ForEach(c => c.SetActive(false));
 
             exceptionComponents.ForEach(c => c.Enabled = false);
             scene.GetComponentsInChildren<Component>()
