@@ -23,18 +23,37 @@ namespace Game.Scripts
         /// </summary>
         public Action Action { get; protected set; }
 
+        // whether the action has run
+        private bool done;
+
+        /// <summary>
+        /// A delayed action asked to run on destroy runs then, if its delay has not yet run out.
+        /// </summary>
         protected override void OnDestroy()
         {
+            if (this.actionOnDestroy && !this.done)
+                this.Run();
         }
 
         /// <param name="delay">Delay</param>
         /// <param name="action">Action to execute</param>
         public void Init(Time delay, Action action, bool actionOnDestroy = false)
         {
+            this.Action = action;
+            this.actionOnDestroy = actionOnDestroy;
+            this.done = false;
+            this.Init(delay);
         }
 
         protected override void OnDelayEnded()
         {
+            this.Run();
+        }
+
+        private void Run()
+        {
+            this.done = true;
+            this.Action?.Invoke();
         }
     }
 }

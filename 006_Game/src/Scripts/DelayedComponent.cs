@@ -21,17 +21,37 @@ namespace Game.Scripts
 
         public Time Delay { private get; set; }
 
+        /// <summary>
+        /// Starts the delay as it is set.
+        /// </summary>
         public void Init()
         {
+            this.isDelayEnded = false;
+            this.IsInitialized = true;
         }
 
         /// <param name="delay">Delay</param>
         public void Init(Time delay)
         {
+            this.Delay = delay;
+            this.Init();
         }
 
+        /// <summary>
+        /// Counts the delay down by each frame's time once started; when it has run out,
+        /// OnDelayEnded runs, once.
+        /// </summary>
         public override void OnUpdate()
         {
+            if (!this.IsInitialized || this.isDelayEnded)
+                return;
+
+            this.Delay = (float)this.Delay - (float)Time.DeltaTime;
+            if ((float)this.Delay > 0f)
+                return;
+
+            this.isDelayEnded = true;
+            this.OnDelayEnded();
         }
     }
 }
