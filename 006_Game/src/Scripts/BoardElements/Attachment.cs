@@ -92,8 +92,9 @@ namespace Game.Scripts.BoardElements
         public virtual void SetEnabled(bool enabled)
         {
             // Does nothing when the object has no EmbeddedAnimatorComponent.
-            GameObject.GetComponent<EmbeddedAnimatorComponent>(false)
-                ?.SetEnabled(enabled);
+            var animator = GameObject.GetComponent<EmbeddedAnimatorComponent>(false);
+            if (animator != null)
+                animator.Enabled = enabled;
         }
 
         /// <summary>
