@@ -21,7 +21,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
             if (!isCompleted)
             {
                 PianoCompletedFx.Start();
-                CharacterIdleController.PlayIdleDance();
+                CharacterIdleController.PlayCelebrate();
                 isCompleted = true;
             }
         }
