@@ -188,7 +188,7 @@ namespace UserInterface
             fadeCover.height = Application.StageHeight;
             fadeCover.alpha = 0.0f;
 
-            int index = getChildIndex(MenuStack);
+            int index = GetChildIndex(MenuStack);
             addChildAt(fadeCover, index + 1);
             
             float buttonChances = 0.0f;
@@ -434,7 +434,7 @@ namespace UserInterface
 
             if (e.Type == MenuEventType.PREVIEW_SHOWN)
             {
-                int backgroundMenuDepth = this.getChildIndex(menu);
+                int backgroundMenuDepth = this.GetChildIndex(menu);
                 int depth;
                 if (name == "body")
                 {
@@ -715,7 +715,7 @@ namespace UserInterface
 
             void OnPopupTouchNo(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnNO.name.Equals(touchEvent.tappedObject.name) 
                     || (touchedPopup.btnClose != null && touchedPopup.btnClose.name.Equals(touchEvent.tappedObject.name))) 
                 {
@@ -726,7 +726,7 @@ namespace UserInterface
 
             void OnPopupTouchYes(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnOK.name.Equals(touchEvent.tappedObject.name)) 
                 {
                     completitionResult = true;
@@ -780,7 +780,7 @@ namespace UserInterface
             
             void OnPopupTouchYes(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnOK.name.Equals(touchEvent.tappedObject.name)) 
                 {
                     ActiveCleaner();
@@ -789,7 +789,7 @@ namespace UserInterface
             
             void OnPopupTouchClose(object sender, TouchEventArgs touchEvent)
             {
-                PopupGeneric touchedPopup = touchEvent.currentTarget as PopupGeneric;
+                PopupGeneric touchedPopup = touchEvent.CurrentTarget as PopupGeneric;
                 if (touchedPopup.btnClose.name.Equals(touchEvent.tappedObject.name)) 
                 {
                     completitionResult = false;
@@ -1383,5 +1383,19 @@ namespace UserInterface
                 RedirectionManager.Instance.Redirect();
             }
         }
+
+        /// <summary>
+        /// The game component of that name anywhere in the application's world, or null.
+        /// </summary>
+        public static Component GetGameComponent(string name)
+        {
+            var world = GameApplication.Instance?.World;
+            return world?.Root != null && world.Root.TryGetComponentRecursive(name, out var component) ? component : null;
+        }
+
+        /// <summary>
+        /// The game component of that name when it is a T, or null.
+        /// </summary>
+        public static T GetGameComponent<T>(string name) where T : class => GetGameComponent(name) as T;
     }
 }

@@ -59,12 +59,12 @@ namespace Game.Scripts.Destructible
 		/// Health is the number of items in this grid cell, capped by absoluteMaxHealth when that
 		/// is nonzero. Example: 4 items with a cap of 3 gives 3; 4 items with a cap of 0 gives 4.
 		/// </summary>
-		public override int MaximumHealth => this.absoluteMaxHealth == 0 ? AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count : (this.absoluteMaxHealth < AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count ? this.absoluteMaxHealth : AllTiles.GetGridCell(base.GameObject.Position).GetItems().Count);
+		public override int MaximumHealth => this.absoluteMaxHealth == 0 ? AllTiles.GetGridCell(base.GameObject.WorldPosition).GetItems().Count : (this.absoluteMaxHealth < AllTiles.GetGridCell(base.GameObject.WorldPosition).GetItems().Count ? this.absoluteMaxHealth : AllTiles.GetGridCell(base.GameObject.WorldPosition).GetItems().Count);
 
 		/// <summary>
 		/// Refreshing is skipped while the item is inactive or the level is not loaded.
 		/// </summary>
-		private bool CanRefreshItem => !base.GameObject.InheritedIsInactive && this.Level.IsLoaded;
+		private bool CanRefreshItem => base.GameObject.Active && this.Level.IsLoaded;
 
 		public override void OnStart()
 		{
@@ -73,7 +73,7 @@ namespace Game.Scripts.Destructible
 			this.OnHealthReachedZero += this.DestroyItem;
 			// Snaps x and z to the cell offset of the tile's grid position and keeps the current
 			// y.
-			base.GameObject.Position = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.GameObject.Position.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
+			base.GameObject.WorldPosition = new Vector3(Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition), base.GameObject.WorldPosition.y, Find.First<Level>().GetGridCellOffset(this.Tile.GridCellPosition));
 			// Runs once now, so the item is refreshed even when no later transition event arrives.
 			this.OnLevelTransitionFinished();
 			this.EventManager.OnLevelTransitionFinished += this.OnLevelTransitionFinished;
@@ -109,15 +109,15 @@ namespace Game.Scripts.Destructible
 			{
 				return;
 			}
-			if (base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetComponent<CreatureObstacleDestroyableItem>(false) == null)
 			{
 				// Turning the component off and on again restarts DestroyDestructibleItem.
-				base.GameObject.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(false);
-				base.GameObject.GetActiveComponent<DestroyDestructibleItem>()?.SetActive(true);
+				base.GameObject.GetComponent<DestroyDestructibleItem>(false)?.SetActive(false);
+				base.GameObject.GetComponent<DestroyDestructibleItem>(false)?.SetActive(true);
 			}
 			// Inside a creature obstacle, and without its own creature destroyable item, the item
 			// only idles.
-			if (base.GameObject.GetComponentInParent<CreatureObstacle>() != null && base.GameObject.GetActiveComponent<CreatureObstacleDestroyableItem>() == null)
+			if (base.GameObject.GetComponentInParent<CreatureObstacle>() != null && base.GameObject.GetComponent<CreatureObstacleDestroyableItem>(false) == null)
 			{
 				this.PlayIdleAnim();
 				return;
@@ -202,7 +202,7 @@ namespace Game.Scripts.Destructible
 				this.PlayClip(changingAnim, playLoop: false);
 				// Waits until the object is active and the "meshChanging" clip has stopped before
 				// ending the change.
-				base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
+				base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.Active && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)OnChangingAnimClipEnd, false);
 			}
 		}
 
@@ -258,11 +258,11 @@ namespace Game.Scripts.Destructible
 					this.PlayClip(this.destroyAnim);
 					// The wait below needs an active object, so an inactive one stops after
 					// playing the clip.
-					if (!base.GameObject.IsActive)
+					if (!base.GameObject.Active)
 					{
 						return;
 					}
-					base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.IsActive && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					base.GameObject.AccessibleCoroutine(new WaitUntil(() => base.GameObject.Active && base.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
 						// Clearing the flag means only the first handler that sees a pop refreshes
 						// the creature avoidance areas.
@@ -299,7 +299,7 @@ namespace Game.Scripts.Destructible
 		{
 			// Sequence components are fired in every child, inactive ones included, before
 			// anything is released.
-			foreach (Ixtarex.Engine.Component item in base.GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(includeInactive: true))
+			foreach (Ixtarex.Engine.Component item in base.GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(includeDisabled: true))
 			{
 				if (item is ExecuteSequenceComponent)
 				{
@@ -330,7 +330,7 @@ namespace Game.Scripts.Destructible
 						Find.First<Level>().InstantiateBackgroundForOnCycleItems(Tile);
 					}, false);
 					// Cleanup and release of the VFX wait until its "meshChanging" clip stops.
-					component2.AccessibleCoroutine(new WaitUntil(() => component2.GameObject.IsActive && component2.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					component2.AccessibleCoroutine(new WaitUntil(() => component2.GameObject.Active && component2.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
 						GameObject.CleanUp();
 						Ixtarex.Engine.Component.Release(component2);
