@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
 				new PrimitiveInfo
 				{
 					// 24 indices, two per line segment for the 12 edges.
-					Type = PrimitiveType.LINE_LIST,
+					Type = PrimitiveType.LineList,
 					LocalAabbMin = Vector3.Zero,
 					LocalAabbMax = Vector3.Zero,
 					Count = 12 * 2

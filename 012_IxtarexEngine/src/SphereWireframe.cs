@@ -48,14 +48,14 @@ namespace Ixtarex.Engine
 			{
 				new PrimitiveInfo
 				{
-					Type = PrimitiveType.LINE_LIST,
+					Type = PrimitiveType.LineList,
 					LocalAabbMin = Vector3.Zero,
 					LocalAabbMax = Vector3.Zero,
 					StreamIndex = 0
 				},
 				new PrimitiveInfo
 				{
-					Type = PrimitiveType.LINE_LIST,
+					Type = PrimitiveType.LineList,
 					LocalAabbMin = Vector3.Zero,
 					LocalAabbMax = Vector3.Zero,
 					StreamIndex = 1
