@@ -139,7 +139,7 @@ namespace Game.Scripts.BrokenHeartMechanic
         {
             base.OnStart();
 
-            this.collider.OnTriggerEnter += TriggerEntered;
+            this.collider.OnTriggerEnter2D += TriggerEntered;
 
             // Trigger mode stays on unless rigid bodies are disabled.
             this.collider.IsTrigger = !this.disableRigidBodies;
@@ -152,7 +152,7 @@ namespace Game.Scripts.BrokenHeartMechanic
         public override void OnStop()
         {
             base.OnStop();
-            this.collider.OnTriggerEnter -= TriggerEntered;
+            this.collider.OnTriggerEnter2D -= TriggerEntered;
 
             this.animator.EventHandlers -= HandleTileEvent;
             this.animator.EventHandlers -= HandleVFXEvent;
@@ -252,9 +252,9 @@ namespace Game.Scripts.BrokenHeartMechanic
         {
             // Both colliders are switched off before the objects are deactivated, so no further
             // contact reaches TriggerEntered.
-            this.joinedTile.Collider.IsEnabled = false;
+            this.joinedTile.Collider.Enabled = false;
 
-            this.collider.IsEnabled = false;
+            this.collider.Enabled = false;
             this.joinedTile.GameObject.SetActive(false);
             this.tile.GameObject.SetActive(false);
         }
