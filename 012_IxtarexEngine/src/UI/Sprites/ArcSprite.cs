@@ -20,6 +20,7 @@ namespace Ixtarex.Engine.UI.Sprites
 		/// Angles are in degrees; degToRad converts them for Cos and Sin.
 		/// </summary>
 		private float minIncrement = 15;
+		private float maxIncrement = 45;
 		private const float degToRad = (float)Math.PI / 180f;
 
 		[Category("Configuration - Shape")]
@@ -28,7 +29,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			set
 			{
 				radius = value;
-				drawOutdated = true;
+				NeedsRedraw();
 			}
 		}
 
@@ -38,7 +39,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			set
 			{
 				innerRadius = value;
-				drawOutdated = true;
+				NeedsRedraw();
 			}
 		}
 
@@ -48,7 +49,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			set
 			{
 				startAngle = value;
-				drawOutdated = true;
+				NeedsRedraw();
 			}
 		}
 
@@ -58,7 +59,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			set
 			{
 				endAngle = value;
-				drawOutdated = true;
+				NeedsRedraw();
 			}
 		}
 		
@@ -73,7 +74,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			// The outline starts on the outer radius at startAngle.
 			x = Mathf.Cos( startAngle * degToRad ) * radius;
 			y = Mathf.Sin( startAngle * degToRad ) * radius;
-			graphics.MoveTo( x, y );
+			Graphics.MoveTo( x, y );
 
 			//Ratio to accelerate the sides decrease
 			float ratio = (1f * (maxIncrement - minIncrement)) / (360f - minIncrement);
@@ -94,13 +95,13 @@ namespace Ixtarex.Engine.UI.Sprites
 				x = (float)Math.Round( x, 3 );
 				y = (float)Math.Round( y, 3 );
 
-				graphics.LineTo( x, y );
+				Graphics.LineTo( x, y );
 
 				// With no inner radius, the outline goes back to the centre between steps and
 				// draws pie spokes. The last step skips this because the line after the loop
 				// already goes there.
 				if ( innerRadius == 0 && i != sides )
-					graphics.LineTo( 0, 0 );
+					Graphics.LineTo( 0, 0 );
 			}
 
 			float angleFinal = endAngle;
@@ -111,7 +112,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			x = (float)Math.Round( x, 3 );
 			y = (float)Math.Round( y, 3 );
 
-			graphics.LineTo( x, y );
+			Graphics.LineTo( x, y );
 
 			// Walks back along the inner radius from endAngle (i = sides) to startAngle (i = 0),
 			// closing the ring segment.
@@ -125,7 +126,7 @@ namespace Ixtarex.Engine.UI.Sprites
 				x = (float)Math.Round( x, 3 );
 				y = (float)Math.Round( y, 3 );
 
-				graphics.LineTo( x, y );
+				Graphics.LineTo( x, y );
 			}
 		}
 

@@ -146,7 +146,7 @@ namespace Ixtarex.Engine.UI.Sprites
 		{
 			set
 			{
-				if ( padding != value )
+				if ( !padding.Equals(value) )
 				{
 					padding = value;
 					suspendLayout = false;
@@ -164,7 +164,7 @@ namespace Ixtarex.Engine.UI.Sprites
 		{
 			set
 			{
-				if ( anchorBounds != value )
+				if ( !anchorBounds.Equals(value) )
 				{
 					anchorBounds = value;
 					suspendLayout = false;
@@ -181,8 +181,7 @@ namespace Ixtarex.Engine.UI.Sprites
 		{
 			add
 			{
-				// Explicit accessors keep the delegate in a field so UpdateLayout can invoke it
-				// with ref arguments.
+				// Explicit accessors keep the delegate in a field so UpdateLayout can invoke it.
 				layoutBegin = (LayoutBeginDelegate)Delegate.Combine(layoutBegin, value);
 			}
 
@@ -247,7 +246,7 @@ namespace Ixtarex.Engine.UI.Sprites
 		/// <param name="e">Event information.</param>
 		private void AddedToStageHandler(object sender, EventArgs e)
 		{
-			World world = World;
+			World world = Stage != null ? Stage.World : null;
 			
 			// Without a world, nothing is registered and no RemovedFromStage handler is attached.
 			if ( world != null )
@@ -265,15 +264,13 @@ namespace Ixtarex.Engine.UI.Sprites
         /// <param name="e">Event information.</param>
         private void RemovedFromStageHandler(object sender, EventArgs e)
 		{
-			World world = World;
+			World world = Stage != null ? Stage.World : null;
 			
 			if ( world != null )
 			{
 				world.RemoveComponentVisitHandlers(this);
 				
-				// Guarded because the world may have no layout or no layout manager.
-				if ( world.Layout != null && world.Layout.LayoutManager != null )
-					world.Layout.LayoutManager.NeedUpdateLayout -= OnNeedUpdateLayout;
+				LayoutManager.OnNeedUpdateLayout -= OnNeedUpdateLayout;
 			}
 		}
 
@@ -293,7 +290,7 @@ namespace Ixtarex.Engine.UI.Sprites
 				if ( canDispatchLayoutEvents )
 				{
 					if ( layoutBegin != null )
-						layoutBegin(ref anchorReference, ref hAnchor, ref vAnchor, ref hPadding, ref vPadding, ref anchorBounds, ref padding);
+						layoutBegin(this, new LayoutBeginEventArgs());
 				}
 
 				LayoutManager.ComputeAnchoredPosition( this, anchorReference, hAnchor, vAnchor, hPadding, vPadding, anchorBounds, padding );
@@ -301,7 +298,7 @@ namespace Ixtarex.Engine.UI.Sprites
 				if ( canDispatchLayoutEvents )
 				{
 					if ( layoutEnd != null )
-						layoutEnd(this);
+						layoutEnd(this, new LayoutEndEventArgs());
 				}                
 
 				// After one pass, further calls do nothing until something clears the flag again.

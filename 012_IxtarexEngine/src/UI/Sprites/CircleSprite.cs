@@ -12,6 +12,11 @@ namespace Ixtarex.Engine.UI.Sprites
 	public class CircleSprite : DrawingSprite, IFastAccess
 	{
 		private float radius;
+		/// <summary>
+		/// The angle steps, in degrees, between which the number of sides is chosen.
+		/// </summary>
+		private float minIncrement = 15;
+		private float maxIncrement = 45;
 
 		[Category("Configuration - Shape")]
 		public float Radius
@@ -19,7 +24,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			set
 			{
 				radius = value;
-				drawOutdated = true;
+				NeedsRedraw();
 			}
 		}
 
@@ -37,7 +42,7 @@ namespace Ixtarex.Engine.UI.Sprites
 			//Determine the number of sides
 			int sides = (int)((((maxIncrement - minIncrement) * (1 - ratio)) / (360f - minIncrement)) * 360) + 5;
 		
-			Vector size = new Vector();
+			Vector2 size = new Vector2();
 			// The circle is centred on half of Width and Height, so it sits inside its bounds
 			// rather than around the origin.
 			size.x = Width / 2;
@@ -46,14 +51,14 @@ namespace Ixtarex.Engine.UI.Sprites
 			x = radius + size.x;
 			y = 0f + size.y;
 			
-			graphics.MoveTo(x, y ); 
+			Graphics.MoveTo(x, y ); 
 
 			// Sides cover the full 360° span; with maxIncrement 45 that is (int)(30 × 0.913 / 345
 			// × 360) + 5 = 28 + 5 = 33. The loop runs from 1 to sides - 1 because angle 0 is both
 			// the MoveTo start and the closing LineTo.
 			for( int i = 1; i < sides; i++ )
 			{
-			    float angle = ( 360f / sides ) * i * Mathf.Deg2Rad;
+			    float angle = Mathf.Deg2Rad( ( 360f / sides ) * i );
 				
 				x = ( Mathf.Cos( angle ) * radius ) + size.x;  
 				y = ( Mathf.Sin( angle ) * radius ) + size.y;
@@ -61,13 +66,13 @@ namespace Ixtarex.Engine.UI.Sprites
 				x = (float)Math. Round( x, 3 );
 				y = (float)Math. Round( y, 3 );
 
-				graphics.LineTo(x, y); 
+				Graphics.LineTo(x, y); 
 			}
 
 			x = radius + size.x;
 			y = 0f + size.y;
 
-			graphics.LineTo(x, y); 
+			Graphics.LineTo(x, y); 
 		}
 
         protected override void UpdateSize(float width, float height)

@@ -88,6 +88,7 @@ namespace Ixtarex.Engine.UI.Sprites
         /// The first form fills with a color and the second with bitmap data. The stroke is one
         /// unit thick unless given.
         /// </summary>
+        protected DrawingSprite() { }
         protected DrawingSprite(Color32 lineColor, Color32 fillColor, float lineThickness = 1F) { }
         protected DrawingSprite(Color32 lineColor, BitmapData fillBitmapData, Matrix fillMatrix2D, bool repeatFill, float lineThickness = 1F) { }
         public override void Advance(ref TimeSpan dt) { }

@@ -66,7 +66,7 @@ namespace Ixtarex.Engine.UI.Sprites
         /// </summary>
         public void Resize(float width, float height) { }
 
-        public override void SetCanUseTextureAtlas(bool use)
+        public void SetCanUseTextureAtlas(bool use)
         {
            
         }

@@ -32,13 +32,13 @@ namespace Ixtarex.Engine.UI.Sprites
             {
                 // Only the current swf is removed. On the first assignment there are no children,
                 // so nothing is taken out.
-                if (this.children.Count > 0)
-                    this.children.Remove(swf);
+                if (this.NumChildren > 0)
+                    this.RemoveChild(swf);
 
                 // The field is updated before the add so the next assignment removes this same
                 // object.
                 swf = value;
-                this.children.Add(value);
+                this.AddChild(value);
             }
         }
 

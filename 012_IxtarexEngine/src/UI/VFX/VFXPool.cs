@@ -68,14 +68,15 @@ namespace Ixtarex.Engine.UI.VFX
 		/// <inheritdoc />
 		public override void Advance( ref TimeSpan dt )
 		{
-			// Nothing advances while the world has no Step: neither the update handlers nor the
-			// playing VFX.
-			if ( World.Step != null )
+			// Nothing advances while the pool is on no stage with a world: neither the update
+			// handlers nor the playing VFX.
+			World world = Stage != null ? Stage.World : null;
+			if ( world != null )
 			{
 				// dt is a ref parameter, and an anonymous delegate cannot capture one, so a local
 				// copy is captured instead.
 				TimeSpan delta = dt;
-				World.VisitTilComponent<UpdateHandler>(delegate(UpdateHandler h)
+				world.VisitTilComponent<UpdateHandler>(delegate(UpdateHandler h)
 				{
 					h.OnUpdate(delta);
 				});

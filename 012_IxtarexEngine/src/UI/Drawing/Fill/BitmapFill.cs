@@ -9,6 +9,8 @@ using Ixtarex.Templates;
 
 namespace Ixtarex.Engine.UI.Drawing.Fill
 {
+	using Graphics = Ixtarex.Engine.UI.Flash.Display.Graphics;
+
 	public class BitmapFill : BitmapBasedFill, IImageLoader
 	{
 		private BitmapData bitmapData;
@@ -23,9 +25,9 @@ namespace Ixtarex.Engine.UI.Drawing.Fill
 			// bitmaps keep the region already set. Change is raised after the bitmap is stored.
 			set
 			{
-				if (Region == Rectangle.zero)
+				if (Region.Equals(Rectangle.Empty))
 				{
-					SetRegion(new Rectangle(0, 0, (float)value.width, (float)value.height));
+					SetRegion(new Rectangle(0, 0, (float)value.Width, (float)value.Height));
 				}
 
 				bitmapData = value;

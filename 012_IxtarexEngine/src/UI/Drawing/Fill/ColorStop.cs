@@ -1,26 +1,12 @@
-using System.Runtime.CompilerServices;
-
 namespace Ixtarex.Engine.UI.Drawing.Fill
 {
 	/// <summary>
-	/// Both members are write-only and pair a colour with a ratio.
+	/// A colour of a gradient and the ratio (0 to 1) along it where the colour stands.
 	/// </summary>
 	public struct ColorStop
 	{
-		public Color32 Color
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
-		}
+		public Color32 Color { get; set; }
 
-		public float Ratio
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
-		}
+		public float Ratio { get; set; }
 	}
 }

@@ -3,10 +3,13 @@ using Ixtarex.Engine.UI.Flash.Geom;
 
 using Ixtarex.Templates;
 
+using System;
 using System.Collections.Generic;
 
 namespace Ixtarex.Engine.UI.Drawing.Fill
 {
+	using Graphics = Ixtarex.Engine.UI.Flash.Display.Graphics;
+
 	public partial class GradientFill : BitmapBasedFill
 	{
 		private GradientType gradientType;
@@ -71,7 +74,7 @@ namespace Ixtarex.Engine.UI.Drawing.Fill
 		public override void BeginFill(Graphics g)
 		{
 			base.BeginFill(g);
-			g.BeginGradientFill(gradientType, colors, matrix2D, ratios);
+			g.BeginGradientFill(gradientType, Array.ConvertAll(colors, c => new Color32((byte)(c >> 16), (byte)(c >> 8), (byte)c, (byte)(c >> 24))), ratios, box, matrix2D);
 		}
 
 		public override void EndFill(Graphics g)

@@ -6,6 +6,8 @@ using Ixtarex.Templates;
 
 namespace Ixtarex.Engine.UI.Drawing.Fill
 {
+	using Graphics = Ixtarex.Engine.UI.Flash.Display.Graphics;
+
 	public partial class SolidFill : IGraphicsFill
 	{
 		private EventHandler ChangeHandler;
