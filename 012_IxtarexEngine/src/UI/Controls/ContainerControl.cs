@@ -101,5 +101,22 @@ namespace Ixtarex.Engine.UI.Controls
         {
             Aspects.FastAccess.SetFastValue<ContainerControl>(__FastAccessMap, this, token, level, value);
         }
+
+        /// <summary>
+        /// Runs the show transition on this container's movie: AnimShow starts it and AnimShowEnd
+        /// ends it, at once for a container with no animation of its own. The hide transition
+        /// runs the same way.
+        /// </summary>
+        protected void RunAnimTransitionShow()
+        {
+            AnimShow(this);
+            AnimShowEnd(this);
+        }
+
+        protected void RunAnimTransitionHide()
+        {
+            AnimHide(this);
+            AnimHideEnd(this);
+        }
     }
 }

@@ -15,8 +15,8 @@ namespace Ixtarex.Engine.UI.Controls
 		public UIContainer()
 			: base()
 		{
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-			AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		private void AddedToStageHandler(object sender, EventArgs e)
@@ -31,13 +31,13 @@ namespace Ixtarex.Engine.UI.Controls
 
 		protected virtual void OnAdded()
 		{
-			// This switches touch for the whole stage, not only this container. Removal switches
-			// it off the same way.
-			Stage.Touch.Accept = true;
+			// This switches touch for the whole stage (all its children), not only this container.
+			// Removal switches it off the same way.
+			Stage.MouseChildren = true;
 		}
 		protected virtual void OnRemoved()
 		{
-			Stage.Touch.Accept = false;
+			Stage.MouseChildren = false;
 		}
 
 		protected override void AnimShowEnd(MovieClip movie)
@@ -55,7 +55,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public override void Show()
 		{
-			Stage.Touch.Accept = true;
+			Stage.MouseChildren = true;
 			// Made visible before the handlers and animation run.
 			Visible = true;
 
