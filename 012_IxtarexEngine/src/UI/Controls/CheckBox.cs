@@ -48,12 +48,12 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void AddedToStageHandler(object sender, EventArgs e)
         {
-            Tapped += TapHandler;
+            TouchTap += TapHandler;
         }
 
         private void RemovedFromStageHandler(object sender, EventArgs e)
         {
-            Tapped -= TapHandler;
+            TouchTap -= TapHandler;
         }
 
         private void TapHandler(object sender, TouchEventArgs touchEvent)

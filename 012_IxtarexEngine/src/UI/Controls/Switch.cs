@@ -27,13 +27,13 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			UseCollider = true;
 
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-			AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		private void AddedToStageHandler(object sender, EventArgs e)
 		{
-			AddEventListener(TouchEvent.TOUCH_BEGIN, TouchBeginHandler);
+			TouchBegin += TouchBeginHandler;
 
 			EvaluateBounds();
 
@@ -42,14 +42,14 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private void RemovedFromStageHandler(object sender, EventArgs e)
 		{
-			RemoveEventListener(TouchEvent.TOUCH_BEGIN, TouchBeginHandler);
+			TouchBegin -= TouchBeginHandler;
 
 			// The move and end listeners exist only during a drag, so they are removed only when
 			// captureInputs shows one is in progress.
 			if (captureInputs)
 			{
-				RemoveEventListener(TouchEvent.TOUCH_MOVE, TouchMoveHandler);
-				RemoveEventListener(TouchEvent.TOUCH_END, TouchEndHandler);
+				TouchMove -= TouchMoveHandler;
+				TouchEnd -= TouchEndHandler;
 			}
 		}
 
@@ -58,25 +58,25 @@ namespace Ixtarex.Engine.UI.Controls
             if (uiFocus != null)
             {
 				// While uiFocus is set, the touch is refused and no drag starts.
-				this.Stage.Touch.Accept = false;
+				this.Stage.MouseChildren = false;
                 return;
             }
             else
             {
-				this.Stage.Touch.Accept = true;
+				this.Stage.MouseChildren = true;
             }
 
 			try
 			{
 				// touchOffset is the gap between the finger and the knob at press time, so the
 				// knob does not jump under the finger.
-				touchOffset = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY)).X - bg.X;
+				touchOffset = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY)).x - bg.X;
 				captureInputs = true;
 				// Runs the move logic once right away, so a tap alone can change status.
 				TouchMoveHandler(sender, e);
 
-				AddEventListener(TouchEvent.TOUCH_MOVE, TouchMoveHandler);
-				AddEventListener(TouchEvent.TOUCH_END, TouchEndHandler);
+				TouchMove += TouchMoveHandler;
+				TouchEnd += TouchEndHandler;
 			}
 			catch (NotFiniteNumberException ) { }
 		}
@@ -88,9 +88,9 @@ namespace Ixtarex.Engine.UI.Controls
 				Point parentPoint = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY));
 				// Example: point X 45, touchOffset 10, minPos 10, maxPos 50 gives (45 - 10 - 10) /
 				// 40 = 0.625.
-				float un_etat = (parentPoint.X - touchOffset - minPos) / (maxPos - minPos);
+				float un_etat = (parentPoint.x - touchOffset - minPos) / (maxPos - minPos);
 
-				float code_un_etat = (parentPoint.X - touchOffset);
+				float code_un_etat = (parentPoint.x - touchOffset);
 				if (code_un_etat > 180 && code_un_etat < 295)
 				{
 					un_etat = 0;
@@ -139,8 +139,8 @@ namespace Ixtarex.Engine.UI.Controls
 			captureInputs = false;
 			GotoFinalPosition();
 
-			RemoveEventListener(TouchEvent.TOUCH_MOVE, TouchMoveHandler);
-			RemoveEventListener(TouchEvent.TOUCH_END, TouchEndHandler);
+			TouchMove -= TouchMoveHandler;
+			TouchEnd -= TouchEndHandler;
 		}
 
 		private void EvaluateBounds()

@@ -185,10 +185,10 @@ namespace Ixtarex.Engine.UI.Controls
 				// The border set is stored for UpdateLayout. Each Anchor call replaces that axis's
 				// single padding, so vPadding ends as bottom and hPadding as left.
 				padding = value;
-				Anchor(vAnchor, value.top);
-				Anchor(vAnchor, value.bottom);
-				Anchor(hAnchor, value.right);
-				Anchor(hAnchor, value.left);
+				Anchor(vAnchor, value.Top);
+				Anchor(vAnchor, value.Bottom);
+				Anchor(hAnchor, value.Right);
+				Anchor(hAnchor, value.Left);
 			}
 		}
 
@@ -328,8 +328,8 @@ namespace Ixtarex.Engine.UI.Controls
 
 			ApplyStyle();
 
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-            AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+            RemovedFromStage += RemovedFromStageHandler;
         }
 		#endregion
 
@@ -522,28 +522,28 @@ namespace Ixtarex.Engine.UI.Controls
 						newX = anchorBounds.midX;
 						break;
 					case HorizontalAnchor.Right:
-						newX = anchorBounds.right;
+						newX = anchorBounds.Right;
 						break;
 					case HorizontalAnchor.Left:
-						newX = anchorBounds.left;
+						newX = anchorBounds.Left;
 						break;
 					case HorizontalAnchor.Row0:
 						// Row0 to Row3 split the width into quarters, and X is the quarter's
 						// centre. Width 800 from 0 gives newW 200, so Row2 X = 100 + 400 = 500.
 						newW = anchorBounds.Width / 4f;
-						newX = anchorBounds.left + newW / 2f;
+						newX = anchorBounds.Left + newW / 2f;
 						break;
 					case HorizontalAnchor.Row1:
 						newW = anchorBounds.Width / 4f;
-						newX = anchorBounds.left + newW / 2f + newW;
+						newX = anchorBounds.Left + newW / 2f + newW;
 						break;
 					case HorizontalAnchor.Row2:
 						newW = anchorBounds.Width / 4f;
-						newX = anchorBounds.left + newW / 2f + 2f * newW;
+						newX = anchorBounds.Left + newW / 2f + 2f * newW;
 						break;
 					case HorizontalAnchor.Row3:
 						newW = anchorBounds.Width / 4f;
-						newX = anchorBounds.left + newW / 2f + 3f * newW;
+						newX = anchorBounds.Left + newW / 2f + 3f * newW;
 						break;
 					default:
 						// Any other value is reset to None, leaving X at 0.
@@ -557,31 +557,31 @@ namespace Ixtarex.Engine.UI.Controls
 						break;
 
 					case VerticalAnchor.Bottom:
-						newY = anchorBounds.bottom;
+						newY = anchorBounds.Bottom;
 						break;
 
 					case VerticalAnchor.Top:
-						newY = anchorBounds.top;
+						newY = anchorBounds.Top;
 						break;
 
 					case VerticalAnchor.Column0:
 						newH = anchorBounds.Height / 4f;
-						newY = anchorBounds.top + newH / 2f;
+						newY = anchorBounds.Top + newH / 2f;
 						break;
 
 					case VerticalAnchor.Column1:
 						newH = anchorBounds.Height / 4f;
-						newY = anchorBounds.top + newH / 2f + newH;
+						newY = anchorBounds.Top + newH / 2f + newH;
 						break;
 
 					case VerticalAnchor.Column2:
 						newH = anchorBounds.Height / 4f;
-						newY = anchorBounds.top + newH / 2f + 2f * newH;
+						newY = anchorBounds.Top + newH / 2f + 2f * newH;
 						break;
 
 					case VerticalAnchor.Column3:
 						newH = anchorBounds.Height / 4f;
-						newY = anchorBounds.top + newH / 2f + 3f * newH;
+						newY = anchorBounds.Top + newH / 2f + 3f * newH;
 						break;
 
 					default:

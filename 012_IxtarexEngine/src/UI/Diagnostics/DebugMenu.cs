@@ -7,20 +7,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 namespace Ixtarex.Engine.UI.Diagnostics
 {
     /// <summary>
-    /// Category entry for the left-hand list. Items are matched to it only by comparing their
-    /// Category string with Label.
-    /// </summary>
-    public class MenuCategory
-    {
-        public string Label { get; private set; }
-
-        public MenuCategory(string label)
-        {
-            Label = label;
-        }
-    }
-
-    /// <summary>
     /// Shows the items of one category at a time, further narrowed by the filter text. The Data
     /// property must be set before Init runs, because Init reads data.allCategories.
     /// </summary>

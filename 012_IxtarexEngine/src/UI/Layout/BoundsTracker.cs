@@ -8,6 +8,8 @@ using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace Ixtarex.Engine.UI.Layout
 {
+	using Graphics = Ixtarex.Engine.UI.Flash.Display.Graphics;
+
 	/// <summary>
 	/// Helper class that tracks the bounds of all objects from a list with minimal overhead.
 	/// This class provides a way to get information about the objects' encompassing bounds, content size, 

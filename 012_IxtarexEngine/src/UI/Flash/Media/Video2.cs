@@ -15,6 +15,8 @@ using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 
 namespace Ixtarex.Engine.UI.Flash.Media
 {
+	using Size = Ixtarex.Engine.UI.Flash.Geom.Size;
+
     /// <summary>
     /// Handles playback of video files (OGG or WebM).
     /// </summary>
