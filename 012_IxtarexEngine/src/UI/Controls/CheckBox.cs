@@ -1,5 +1,6 @@
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Tween;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Templates;
 
 using System;
@@ -16,18 +17,25 @@ namespace Ixtarex.Engine.UI.Controls
         protected bool state;
 
         /// <summary>
+        /// The check clip's transition while it runs, and the frame it has reached.
+        /// </summary>
+        private Tween transition;
+        private float checkFrame;
+
+        /// <summary>
         /// Occurs when Checked.
         /// </summary>
         public event EventHandler CheckedChanged;
 
         /// <summary>
-        /// Sets a value indicating whether [checked].
+        /// Gets or sets a value indicating whether [checked].
         /// </summary>
         /// <value>
         /// <c>true</c> if [checked]; otherwise, <c>false</c>.
         /// </value>
         public bool Checked
         {
+            get { return state; }
             set
             {
                 // Assigning the current value again starts no transition and raises no event.
@@ -42,8 +50,16 @@ namespace Ixtarex.Engine.UI.Controls
             }
         }
 
+        /// <summary>
+        /// True once the check clip has finished its transition to checked; false once it is back
+        /// at its first frame.
+        /// </summary>
+        public bool Selected { get; private set; }
+
         public CheckBox()
         {
+            AddedToStage += AddedToStageHandler;
+            RemovedFromStage += RemovedFromStageHandler;
         }
 
         private void AddedToStageHandler(object sender, EventArgs e)
@@ -73,53 +89,53 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (check != null)
             {
-                // A tween still running on the check clip is killed through this button before a
-                // new one starts.
-                if (TweenHelper.tweenManager.Contains(check))
+                // A transition still running on the check clip is killed before a new one starts.
+                if (transition != null)
                 {
-                    TweenHelper.Kill(this);
+                    transition.Kill();
                 }
 
                 if (state)
                 {
-                    // Checking plays the clip to its last frame over 0.5 seconds in 30-per-second
-                    // frame steps, then sets Selected to true.
-                    TweenHelper.Tween(
-                        this,
-                        0.5f,
-                        new PropertyTask(new PublicPropertyAccessor<int>(check, "currentFrame" /* using direct setter will produce the wrong result */), check.GetFrameCount(), LoopType.None, false),
-                        new DelayTask(0.0f),
-                        new FrameTask(TweenHelper.MILLISECONDS_PER_SECOND / 30),
-                        new PropertyTask(new PublicPropertyAccessor<bool>(this, "Selected"), true));
+                    // Checking plays the clip to its last frame over 0.5 seconds, frame by frame,
+                    // then sets Selected to true.
+                    transition = PlayCheck(check.TotalFrames, 0.5f, delegate (object param) { Selected = true; });
                 }
                 else
                 {
-                    // Requires the label sprite to be a Textfield with at least one child. Its
-                    // visibility is saved here and restored after re-anchoring.
-                    bool labelWasVisible = this.Textfield.GetChildAt(0).Visible;
-                    TweenHelper.Tween(
-                        this,
-                        0.5f,
-                        new FunctionTask(
-                            delegate ()
-                            {
-                                // temporarily make the textfield invisible before we re-init the movieclip positions
-                                this.Textfield.GetChildAt(0).Visible = false;
-                            }),
-                        new PropertyTask(new PublicPropertyAccessor<int>(check, "currentFrame" /* using direct setter will produce the wrong result */), 0),
-                        new DelayTask(0.0f),
-                        new FrameTask(TweenHelper.MILLISECONDS_PER_SECOND / 30),
-                        new FunctionTask(
-                            delegate ()
-                            {
-                                // The clip is re-anchored after jumping back to frame 0, and only
-                                // then is the label shown again.
-                                check.RefreshAnchorPosition();
-                                this.Textfield.GetChildAt(0).Visible = labelWasVisible;
-                            }),
-                        new PropertyTask(new PublicPropertyAccessor<bool>(this, "Selected"), false));
+                    // Requires the label sprite to be a Textfield. Its visibility is saved here and
+                    // restored after re-anchoring.
+                    bool labelWasVisible = this.Textfield.Visible;
+                    // temporarily make the textfield invisible before we re-init the movieclip positions
+                    this.Textfield.Visible = false;
+                    // Unchecking jumps the clip back to frame 0 within one frame (1/30 second).
+                    transition = PlayCheck(0, 1f / 30f, delegate (object param)
+                    {
+                        // The clip is re-anchored after jumping back to frame 0, and only then is
+                        // the label shown again.
+                        PositionSpriteToAnchor(check, HorizontalAnchor.Center, VerticalAnchor.Center);
+                        this.Textfield.Visible = labelWasVisible;
+                        Selected = false;
+                    });
                 }
             }
+        }
+
+        /// <summary>
+        /// Plays the check clip from its current frame to the given one over the duration (each
+        /// frame shown through GotoAndStop: setting the frame number alone shows nothing), then
+        /// calls onComplete.
+        /// </summary>
+        private Tween PlayCheck(int frame, float duration, Action<object> onComplete)
+        {
+            checkFrame = check.CurrentFrame;
+            Tween tween = new Tween(this, duration, new TweenProperties(new { checkFrame = (float)frame })
+            {
+                OnUpdate = delegate (object param) { check.GotoAndStop((int)checkFrame); },
+                OnComplete = onComplete
+            });
+            tween.Play();
+            return tween;
         }
     }
 }

@@ -76,5 +76,42 @@ namespace Program.Tests.UI
 			Assert.True(button.IsRemoved);
 			Assert.DoesNotContain(ButtonEventArgs.CLICK, heard);
 		}
+
+		private class ClipCheckBox : CheckBox
+		{
+			public ClipCheckBox(MovieClip clip)
+			{
+				check = clip;
+			}
+		}
+
+		/// <summary>
+		/// A check box flips its state on a tap, tells its listeners once per change, and plays its
+		/// check clip over the world's frames until it shows selected.
+		/// </summary>
+		[Fact]
+		public void ATapChecksACheckBoxOnceAndItsClipEndsSelected()
+		{
+			var checkBox = new ClipCheckBox(new MovieClip());
+			this.root.AddChild(checkBox);
+			int changes = 0;
+			checkBox.CheckedChanged += (sender, e) => changes++;
+
+			checkBox.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+			Assert.True(checkBox.Checked);
+			Assert.Equal(1, changes);
+			Assert.False(checkBox.Selected);
+
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (!checkBox.Selected && watch.ElapsedMilliseconds < 5000)
+			{
+				Thread.Sleep(20);
+				this.world.Update(0.02);
+			}
+			Assert.True(checkBox.Selected);
+
+			checkBox.Checked = true;
+			Assert.Equal(1, changes);
+		}
 	}
 }
