@@ -5,8 +5,8 @@ using Ixtarex.Engine.UI.Flash.Geom;
 namespace Ixtarex.Engine.UI.Controls
 {
 	/// <summary>
-	/// A CheckBox whose knob bg slides horizontally between minPos and maxPos, with status held at
-	/// 0 (off) or 1 (on).
+	/// A CheckBox whose knob bg slides horizontally between minPos and maxPos, with its state off
+	/// (knob at minPos) or on (knob at maxPos).
 	/// </summary>
 	public class Switch : global::Ixtarex.Engine.UI.Controls.CheckBox
 	{
@@ -70,9 +70,9 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				// touchOffset is the gap between the finger and the knob at press time, so the
 				// knob does not jump under the finger.
-				touchOffset = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY)).x - bg.X;
+				touchOffset = GlobalToLocal(new Point((float)e.StageX, (float)e.StageY)).x - bg.X;
 				captureInputs = true;
-				// Runs the move logic once right away, so a tap alone can change status.
+				// Runs the move logic once right away, so a tap alone can change state.
 				TouchMoveHandler(sender, e);
 
 				TouchMove += TouchMoveHandler;
@@ -85,7 +85,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			try
 			{
-				Point parentPoint = mGlobalMatrix.TransformPoint(new Point((float)e.StageX, (float)e.StageY));
+				Point parentPoint = GlobalToLocal(new Point((float)e.StageX, (float)e.StageY));
 				// Example: point X 45, touchOffset 10, minPos 10, maxPos 50 gives (45 - 10 - 10) /
 				// 40 = 0.625.
 				float un_etat = (parentPoint.x - touchOffset - minPos) / (maxPos - minPos);
@@ -109,18 +109,18 @@ namespace Ixtarex.Engine.UI.Controls
 				// Snaps at the midpoint, so 0.625 becomes 1.
 				un_etat = un_etat < 0.5f ? 0 : 1;
 
-				if (un_etat != status)
+				if ((un_etat == 1) != state)
 				{
-					status = un_etat;
+					state = un_etat == 1;
 					EvaluateBounds();
 
-					if (status == 1)
+					if (state)
 					{
-						mMovieClip.GotoAndStop("on", null);
+						GotoAndStop("on");
 					}
 					else
 					{
-						mMovieClip.GotoAndStop("off", null);
+						GotoAndStop("off");
 					}
 
 					StartTransition();
@@ -145,7 +145,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private void EvaluateBounds()
 		{
-			boundsRectangle = mMovieClip.GetRect(this);
+			boundsRectangle = GetBounds(this);
 
 			// These bounds are limits for the knob's centre: half the knob width plus padding
 			// inside the clip. Clip X 0, width 100, knob 30, padding 2 gives 17 and 83.
@@ -156,7 +156,7 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void GotoFinalPosition()
 		{
 			Tween.RemoveTweens(this);
-			Tween.To(bg, 20, new { X = status * (maxPos - minPos) + minPos });
+			Tween.To(bg, 20, new { X = (state ? 1 : 0) * (maxPos - minPos) + minPos });
 		}
 
 		protected override void StartTransition()

@@ -349,12 +349,12 @@ namespace Ixtarex.Engine.UI.Controls
 			scaleY = Stage.ScaleY;
 
 			// Resize relayout is listened for only while the field is on stage.
-			AddEventListener(Event.RESIZE, OnNeedUpdateLayout);
+			LayoutManager.OnNeedUpdateLayout += OnNeedUpdateLayout;
 		}
 
 		private void RemovedFromStageHandler(object sender, EventArgs e)
 		{
-			RemoveEventListener(Event.RESIZE, OnNeedUpdateLayout);
+			LayoutManager.OnNeedUpdateLayout -= OnNeedUpdateLayout;
 		}
 
 		private void OnNeedUpdateLayout(object sender, EventArgs e)
@@ -486,11 +486,11 @@ namespace Ixtarex.Engine.UI.Controls
 				switch (anchorReference)
 				{
 					case AnchorReference.Stage:
-						anchorBounds = new Rectangle(0, 0, ViewPort.DESIGN_WIDTH, ViewPort.DESIGN_HEIGHT);
+						anchorBounds = new Rectangle(0, 0, LayoutManager.Strategy.ReferenceSize.x, LayoutManager.Strategy.ReferenceSize.y);
 						break;
 					case AnchorReference.ScaledStage:
 						// Design size divided by stage scale, so width 1280 at ScaleX 2 gives 640.
-						anchorBounds = new Rectangle(0, 0, ViewPort.DESIGN_WIDTH / Stage.ScaleX, ViewPort.DESIGN_HEIGHT / Stage.ScaleY);
+						anchorBounds = new Rectangle(0, 0, LayoutManager.Strategy.ReferenceSize.x / Stage.ScaleX, LayoutManager.Strategy.ReferenceSize.y / Stage.ScaleY);
 						break;
 					default:
 						// Without a parent the bounds stay Empty, so placement is relative to 0,0.
