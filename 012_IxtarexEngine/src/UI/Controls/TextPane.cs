@@ -130,7 +130,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		protected virtual void LineDataHandler(object sender, ListViewItemEventArgs e)
 		{
-			Textfield textField = (Textfield)e.item;
+			Textfield textField = (Textfield)e.DisplayItem;
 			if (styleSheet != null)
 			{
 				// A stylesheet's "default" style overrides GlobalTextFormat.
@@ -144,7 +144,7 @@ namespace Ixtarex.Engine.UI.Controls
 			textField.VerticalAlign = TextVerticalAlign.Middle;
 			// Each item is one line of text, centred vertically.
 			textField.MultiLine = false;
-			textField.Text = e.data;
+			textField.Text = e.Data;
 		}
 	}
 }

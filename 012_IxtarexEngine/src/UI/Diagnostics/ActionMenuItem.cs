@@ -61,12 +61,12 @@ namespace Ixtarex.Engine.UI.Diagnostics
 			FontArchiveList fontArchiveList = Ixtarex.Engine.UI.Flash.Display.DisplayObject.Global.FontArchive;
 			// get the item we need to configure
 			ListDisplayObject listView = sender as ListDisplayObject;
-			ListDisplayObject displayItem = e.ListObject;
+			ListDisplayObject displayItem = e.DisplayItem;
 
 			int index = ((DebugMenuData)listView.ListData).param;
 
 			TextFormat textFormat = new TextFormat(fontArchiveList.GetFont(e.Data.font) as BitmapFontArchive, e.Data.height, Color32.White);
-			TextToken textToken = new TextToken(textFormat, parameterLabels[index].GetValue(e.Index).ToString());
+			TextToken textToken = new TextToken(textFormat, parameterLabels[index].GetValue(e.ItemIndex).ToString());
 
 			displayItem.TextField = textToken.Generate(0, listView.width, listView.subdivisions, 0);
 			displayItem.visible = true;

@@ -252,15 +252,15 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             // The view may ask for rows past the filtered count, for example after the filter
             // shrinks the list. Those rows stay empty.
-            if (e.Index < filteredItems.Count)
+            if (e.ItemIndex < filteredItems.Count)
             {
-                e.Data.TryAddChild(filteredItems[e.Index]);
+                e.Data.TryAddChild(filteredItems[e.ItemIndex]);
             }
         }
 
         protected void CategoryDataHandler(object sender, Controls.ListViewItemEventArgs e)
         {
-            MenuCategory cat = (MenuCategory)listViewCategories.ItemDataSource[e.Index];
+            MenuCategory cat = (MenuCategory)listViewCategories.ItemDataSource[e.ItemIndex];
             // Underscores are shown as spaces, but the highlight still compares against the raw
             // label.
             e.TextLabel.Text = cat.Label.Replace("_", " ");

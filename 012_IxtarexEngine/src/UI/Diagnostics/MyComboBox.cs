@@ -107,9 +107,9 @@ namespace Ixtarex.Engine.UI.Diagnostics
 			e.Success = true;
 
 
-			ListDisplayObject displayItem = e.ListObject;
+			ListDisplayObject displayItem = e.DisplayItem;
 			ListData dataItem = e.Data;
-			int index = e.Index;
+			int index = e.ItemIndex;
 
 
 
