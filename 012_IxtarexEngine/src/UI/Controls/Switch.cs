@@ -1,6 +1,7 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Events;
 
 namespace Ixtarex.Engine.UI.Controls
 {
