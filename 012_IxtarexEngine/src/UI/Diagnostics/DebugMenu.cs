@@ -7,20 +7,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 namespace Ixtarex.Engine.UI.Diagnostics
 {
     /// <summary>
-    /// Category entry for the left-hand list. Items are matched to it only by comparing their
-    /// Category string with Label.
-    /// </summary>
-    public class MenuCategory
-    {
-        public string Label { get; private set; }
-
-        public MenuCategory(string label)
-        {
-            Label = label;
-        }
-    }
-
-    /// <summary>
     /// Shows the items of one category at a time, further narrowed by the filter text. The Data
     /// property must be set before Init runs, because Init reads data.allCategories.
     /// </summary>
@@ -266,15 +252,15 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             // The view may ask for rows past the filtered count, for example after the filter
             // shrinks the list. Those rows stay empty.
-            if (e.Index < filteredItems.Count)
+            if (e.ItemIndex < filteredItems.Count)
             {
-                e.Data.TryAddChild(filteredItems[e.Index]);
+                e.Data.TryAddChild(filteredItems[e.ItemIndex]);
             }
         }
 
         protected void CategoryDataHandler(object sender, Controls.ListViewItemEventArgs e)
         {
-            MenuCategory cat = (MenuCategory)listViewCategories.ItemDataSource[e.Index];
+            MenuCategory cat = (MenuCategory)listViewCategories.ItemDataSource[e.ItemIndex];
             // Underscores are shown as spaces, but the highlight still compares against the raw
             // label.
             e.TextLabel.Text = cat.Label.Replace("_", " ");
