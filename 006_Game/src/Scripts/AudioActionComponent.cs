@@ -10,8 +10,13 @@ namespace Game.Scripts
         /// </summary>
         public string OnStartAudioAction { private get; set; }
 
+        /// <summary>
+        /// Starts the start action on the object's sound actor, when it has one.
+        /// </summary>
         public override void OnStart()
         {
+            if (OnStartAudioAction != null)
+                GameObject.GetComponent<Ixtarex.VSS.AudioActorComponent>()?.StartAction(OnStartAudioAction);
         }
     }
 }
