@@ -15,6 +15,7 @@ namespace Game.Scripts
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TileTagCache()
         {
+            this.tagCache = new Dictionary<string, string>();
         }
     }
 }

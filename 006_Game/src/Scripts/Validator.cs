@@ -18,6 +18,7 @@ namespace Game.Scripts
 
         private void ValidateTarget(ValidateTarget target)
         {
+            target.LogAssert(this.FileName);
         }
 
         private void LogAssert()
