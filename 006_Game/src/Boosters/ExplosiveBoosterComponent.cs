@@ -1,5 +1,6 @@
 namespace Game.Boosters
 {
+	using System;
 	using Game.Scripts;
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
@@ -33,6 +34,16 @@ namespace Game.Boosters
 		public bool IsActive {get; private set;}
 		public bool IsInfiniteAllowed {get; set;}
 		
+		/// <summary>
+		/// How many times the booster was used on a tile (the level's booster tally reads it).
+		/// </summary>
+		public int UsageCount {get; private set;}
+		
+		/// <summary>
+		/// Called when the booster is deactivated; a subclass's RaiseDeactivationEvent may drop it.
+		/// </summary>
+		public Action OnBoosterDeactivated {get; set;}
+		
 		private RigidBody2D fakeTileRigidBody;
 		
 		public void Deactivate()
@@ -49,6 +60,9 @@ namespace Game.Boosters
 		
 		public void UseOnTile()
 		{
+			UsageCount++;
+			AddBoosterInventoryItem();
+			RaiseBoosterTimeEvent();
 		}
 		
 		/// <summary>

@@ -14,7 +14,7 @@ namespace Game.Boosters
         [global::Ixtarex.Engine.UI.Diagnostics.Debug("Debug")]
         public static bool EnableHammerButton { get; set; }
 
-        public override string FakeTileTemplate => BoosterSettings.FakeBooster.Hammer.Name;
+        public override string FakeTileTemplate => base.FakeTileTemplate;
 
         /// <summary>
         /// Null when no unlock data exists for the hammer.

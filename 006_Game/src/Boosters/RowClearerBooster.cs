@@ -13,7 +13,7 @@ namespace Game.Boosters
         [global::Ixtarex.Engine.UI.Diagnostics.Debug("Debug")]
         public static bool EnableRowClearerButton { get; set; }
 
-        public override string FakeTileTemplate => BoosterSettings.FakeBooster.Hammer.Name;
+        public override string FakeTileTemplate => base.FakeTileTemplate;
 
         /// <summary>
         /// Null when the row clearer has no unlock data.

@@ -28,25 +28,19 @@ namespace Game.Boosters
         {
             get
             {
-                // Each link in the chain is checked before it is dereferenced, so a missing mode,
-                // level, params or inventory reference yields null instead of throwing.
-                if (GameMode.Current == null || GameMode.Current.Level == null || GameMode.Current.Level.GameParams == null || GameMode.Current.Level.GameParams.RefInventory == null)
-                {
-                    return null;
-                }
-
-                return ResourceManager.GetScriptable<Inventory>(GameMode.Current.Level.GameParams.RefInventory);
+                // Null when the world holds no inventory.
+                return Game.Components.Find.First<Inventory>();
             }
         }
 
         /// <summary>
         /// Clears the active flag and unlocks the board before raising the event, so handlers see
-        /// the board free. GameMode.Current itself must be non-null; only Level is null-checked.
+        /// the board free. Without a level nothing is unlocked.
         /// </summary>
         public void Deactivate()
         {
             IsActive = false;
-            GameMode.Current.Level?.LockBoard(false);
+            Game.Components.Find.First<Game.Scripts.Level>()?.UnfreezeBoard();
             
             OnSkillChargeBoosterDeactivated?.Invoke();
         }
@@ -58,7 +52,7 @@ namespace Game.Boosters
         public void Use()
         {
             IsActive = true;
-            GameMode.Current.Level?.LockBoard(true);
+            Game.Components.Find.First<Game.Scripts.Level>()?.FreezeBoard();
         }
     }
 }

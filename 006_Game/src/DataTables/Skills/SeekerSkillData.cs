@@ -54,7 +54,7 @@ namespace Game.DataTables.Skills
                 // A mismatch is only logged; the parsed values are kept as they are.
                 if(sum != 100)
                 {
-                    Logger.Error(TableLoader.LogTag, $"invalid chances for priority type, this type has priority ={string.Join(",",value)}. the default priority:goalObj->objTile->objTileGroup->group");
+                    Logger.Error(nameof(Ixtarex.Engine.TableLoader), $"invalid chances for priority type, this type has priority ={string.Join(",",value)}. the default priority:goalObj->objTile->objTileGroup->group");
                 }
             }
         }
@@ -81,11 +81,11 @@ namespace Game.DataTables.Skills
                 // still stores such an entry.
                 if(list.Length > 1)
                 {
-                    Chance = list[1].IntValue();
+                    Chance = int.TryParse(list[1], out var chance) ? chance : 0;
                 }
                 else
                 {
-                    Logger.Error(TableLoader.LogTag, $"invalid text={text}");
+                    Logger.Error(nameof(Ixtarex.Engine.TableLoader), $"invalid text={text}");
                     return;
                 }
                 list = list[0].Split(LevelConstants.REQUIREMENT_VALUE_DELIMITER);

@@ -1,0 +1,13 @@
+namespace Game.Boosters
+{
+	using Game.Items;
+
+	/// <summary>
+	/// The inventory items of the in-level tools, as keys of the player's inventory.
+	/// </summary>
+	public static class InventoryConstants
+	{
+		public static readonly IInventoryItem HAMMER = new BoosterHammer();
+		public static readonly IInventoryItem ROW_CLEARER = new BoosterRowClearer();
+	}
+}
