@@ -70,6 +70,16 @@ namespace Game.Components
 			this.SetBalance(currency, this.SaveData.CurrencyAmount[currency] + amount);
 		}
 
+		/// <inheritdoc />
+		public bool TryGiveReward(Game.Rewards.IReward reward, int amount)
+		{
+			if (!(reward is Currency currency))
+				return false;
+
+			this.Gain(currency.Type, amount);
+			return true;
+		}
+
 		public Economy()
 		{
 		}

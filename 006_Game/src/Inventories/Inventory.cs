@@ -37,6 +37,16 @@ namespace Game.Inventories
         /// </summary>
         public event System.Action<IInventoryItem> OnItemAdded;
 
+        /// <inheritdoc />
+        public bool TryGiveReward(IReward reward, int amount)
+        {
+            if (!(reward is IInventoryItem item))
+                return false;
+
+            this.AddItem(item, amount);
+            return true;
+        }
+
         /// <summary>
         /// Removes the item from the player inventory.
         /// </summary>

@@ -131,7 +131,7 @@ namespace Game.LevelEnd
                 // The break ends the loop, so points after a null entry keep their spawn settings.
                 if(sp == null)
                 {
-                    Error.Throw("Log_Error_LevelDataClientError@Chaos", $"spawning point at index {i} is null!");
+                    Log.Error("Log_Error_LevelDataClientError@Chaos", $"spawning point at index {i} is null!");
                     break;
                 }
 
@@ -152,7 +152,7 @@ namespace Game.LevelEnd
         {
             var points = PersistenceManager.LocalData.PersistedPTSBoard;
 
-            Log.Debug($"DelayedActionPoints: {points}", LogLogic.ActionPointsBoard);
+            Log.Debug("ActionPointsBoard", $"DelayedActionPoints: {points}");
 
             if(points <= 0)
                 return;
@@ -160,14 +160,14 @@ namespace Game.LevelEnd
             // Currency rewards from other sources are granted right away, before they are removed.
             // Reversing these two steps would drop them without paying them out.
             var rewardFacade = Find.First<RewardFacade>();
-            rewardFacade.ProcessRewards(poolRewards.Where(_ => _.Reward.RewardType == RewardType.Currency && enums.GameSource.PointsBoard != _.GameSource));
-            poolRewards.RemoveFromList(_ => _.Reward.RewardType == RewardType.Currency && enums.GameSource.PointsBoard != _.GameSource);
+            rewardFacade.ProcessRewards(poolRewards.Where(_ => _.Reward is Currency && enums.GameSource.PointsBoard != _.GameSource));
+            poolRewards.RemoveAll(_ => _.Reward is Currency && enums.GameSource.PointsBoard != _.GameSource);
 
             // Removes any remaining PointsBoard currency so only one ActionPoints entry is left.
             // For example, with 12 persisted points the pool ends with one ActionPoints reward of
             // quantity 12.
-            poolRewards.RemoveFromList(_ => _.Reward.RewardType == RewardType.Currency);
-            poolRewards.Add(new QuantifiedReward(new CurrencyReward(CurrencyType.ActionPoints, points), points, enums.GameSource.PointsBoard));
+            poolRewards.RemoveAll(_ => _.Reward is Currency);
+            poolRewards.Add(new QuantifiedReward(new Currency(CurrencyType.ActionPoints), points, enums.GameSource.PointsBoard));
         }
 
         private void TryActivateFrenzyMusic()
@@ -236,9 +236,8 @@ namespace Game.LevelEnd
 
         private void PresentExtraMoveGoldAmount(QuantifiedReward reward)
         {
-            // The cast below assumes every Currency reward is a CurrencyReward. Quantities below 1
-            // raise no event.
-            if(reward.Reward.RewardType != RewardType.Currency)
+            // Only currency rewards raise the event, and quantities below 1 raise none.
+            if(!(reward.Reward is Currency))
                 return;
 
             var amount = reward.Amount;
@@ -247,7 +246,7 @@ namespace Game.LevelEnd
 
             var rewardArgs = new CurrencyChangedEventArgs
             {
-                CurrencyType = ((CurrencyReward)reward.Reward).CurrencyType,
+                Currency = (Currency)reward.Reward,
                 Amount = amount
             };
 
@@ -263,7 +262,7 @@ namespace Game.LevelEnd
             var rewardFacade = Find.First<RewardFacade>();
             if(rewardFacade == null)
             {
-                Error.Throw("Log_Error_LevelEndSceneWinError@Chaos", "No RewardFacade component found.");
+                Log.Error("Log_Error_LevelEndSceneWinError@Chaos", "No RewardFacade component found.");
                 return;
             }
 

@@ -6,5 +6,10 @@ namespace Game.Rewards
 	/// </summary>
 	public interface IRewardManager
 	{
+		/// <summary>
+		/// Gives the player the amount of the reward when this manager keeps its kind; false when
+		/// it keeps another kind.
+		/// </summary>
+		bool TryGiveReward(IReward reward, int amount) => false;
 	}
 }

@@ -13,6 +13,11 @@ namespace Game.Rewards
         public int Amount { get; private set; }
         public bool TransactionReward { get; private set; }
 
+        /// <summary>
+        /// Where the reward comes from; None unless given through its constructor.
+        /// </summary>
+        public enums.GameSource GameSource { get; private set; }
+
         public QuantifiedReward() { }
 
         public QuantifiedReward(IReward reward, int amount, bool transactionReward = false)
@@ -20,6 +25,13 @@ namespace Game.Rewards
             Reward = reward;
             Amount = amount;
             TransactionReward = transactionReward;
+        }
+
+        public QuantifiedReward(IReward reward, int amount, enums.GameSource gameSource)
+        {
+            Reward = reward;
+            Amount = amount;
+            GameSource = gameSource;
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Aspects;
 using Game.Components;
 using Ixtarex.Engine;
+using Ixtarex.Logs;
 
 namespace Game.Rewards
 {
@@ -15,5 +17,18 @@ namespace Game.Rewards
         /// </summary>
         public override void OnStart() =>
             rewardManagers = Find.AllWithInterface<IRewardManager>().ToArray();
+
+        /// <summary>
+        /// Hands each reward to the first manager that keeps its kind; a reward that no manager
+        /// keeps is logged and not given.
+        /// </summary>
+        public void ProcessRewards(IEnumerable<QuantifiedReward> rewards)
+        {
+            foreach (var reward in rewards)
+            {
+                if (!(rewardManagers ?? new IRewardManager[0]).Any(manager => manager.TryGiveReward(reward.Reward, reward.Amount)))
+                    Log.Warning("Rewards", $"No reward manager keeps the reward {reward.Reward?.Id}");
+            }
+        }
     }
 }

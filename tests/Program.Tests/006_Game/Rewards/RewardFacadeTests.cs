@@ -1,0 +1,39 @@
+using Game.Components;
+using Game.DataTables;
+using Game.Inventories;
+using Game.Rewards;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G16: the reward facade hands each reward to the manager that keeps its kind.
+	/// </summary>
+	[Collection("Start")]
+	public class RewardFacadeTests
+	{
+		[Fact]
+		public void ACharacterRewardGoesToTheInventoryAndARewardNoManagerKeepsIsNotGiven()
+		{
+			GameRun.InWorld(application =>
+			{
+				DataTableTests.AddTable<ConfigDataTable>(application, "[]");
+				var player = new GameObject(application.World, "Player");
+				application.World.Root.AddChild(player);
+				player.AddComponent<PlayerSaveStorage>();
+				var inventory = player.AddComponent<Inventory>();
+				var facade = player.AddComponent<RewardFacade>();
+
+				facade.ProcessRewards(new[]
+				{
+					new QuantifiedReward(new CharacterData { Id = "hero" }, 2),
+					new QuantifiedReward(new Currency(CurrencyType.GOLD), 5),
+				});
+
+				Assert.Equal(2, (int)Assert.Single(inventory.Items).Value);
+				Assert.Equal(2, (int)inventory.Items[new CharacterData { Id = "hero" }]);
+			});
+		}
+	}
+}
