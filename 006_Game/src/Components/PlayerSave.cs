@@ -40,8 +40,19 @@ namespace Game.Components
 		[TemplateIgnore(true)]
 		public int MainLevelsCompleted
 		{
+			get => LevelsCompleted;
 			// This value never decreases: with 10 stored, setting 8 keeps 10.
-			set => SaveData.MainLevelsCompleted = Math.Max(value, SaveData.MainLevelsCompleted);
+			set => LevelsCompleted = Math.Max(value, LevelsCompleted);
+		}
+
+		/// <summary>
+		/// The main levels the save counts as completed; setting it may lower the count.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public int LevelsCompleted
+		{
+			get => SaveData.LevelsCompleted.TryGetValue(Game.Levels.LevelType.Main, out var completed) ? (int)completed : 0;
+			set => SaveData.LevelsCompleted[Game.Levels.LevelType.Main] = value;
 		}
 
 		public bool IsDataCollectionAgree

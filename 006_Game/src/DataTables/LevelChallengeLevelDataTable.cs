@@ -18,6 +18,10 @@ public event EventHandler OnRefreshed;
 /// Becomes true once a refresh returned a list, even an empty one.
 /// </summary>
 public bool IsInited => this.Levels != null;
+/// <summary>
+/// The level of the given id; null when the table holds none.
+/// </summary>
+public LevelChallengeLevelData GetLevelChallengeLevelData(string id) => this.Levels?.Find(level => level.Id == id);
 protected override void OnTableRefreshed() {
 	this.Levels = this.Refresh<List<LevelChallengeLevelData>, LevelChallengeLevelData>();
 

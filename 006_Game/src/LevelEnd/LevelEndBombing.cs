@@ -38,6 +38,7 @@ namespace Game.LevelEnd
         [NonSerialized, UseProperty]
         string rocketTemplateName;
         
+        private readonly Dependencies dependencies = new Dependencies();
         private Level level;
         
         private int flyers;

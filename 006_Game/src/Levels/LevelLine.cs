@@ -48,6 +48,18 @@ namespace Game.Levels
         }
 
         public int LevelCount => Levels.Count;
+
+        /// <summary>
+        /// The current level's info; null when the line holds no level at CurrentLevel.
+        /// </summary>
+        public LevelInfo CurrentInfo => CurrentLevel >= 1 && CurrentLevel <= Levels.Count
+            ? new LevelInfo(Levels[CurrentLevel - 1], Levels[CurrentLevel - 1].TopScene, LevelType, CurrentLevel)
+            : null;
+
+        /// <summary>
+        /// Whether the player may play the current level: a completed one or the next.
+        /// </summary>
+        public bool IsCurrentLevelUnlocked => CurrentLevel >= 1 && CurrentLevel - 1 <= LastLevelIndex;
         public IObservable<LevelLine> WhenChanged => whenChanged;
 
         public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData)

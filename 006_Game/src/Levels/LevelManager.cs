@@ -28,7 +28,7 @@ namespace Game.Levels
         
         public int MainLevelsCompleted => PlayerSave.LevelsCompleted;
         public int TenDailyLevelsCompleted => PlayerSave.TenDailyChallengeSave.AttemptedLevelIndex;
-        public int? ConfigAvailableLevelsCount => ConfigDataTable.AvailableLevelsCount;
+        public int? ConfigAvailableLevelsCount => ConfigDataTable.Config.AvailableLevels;
         public bool AfterHardTutorialLevel { get; private set; }
         
         /// <summary>
@@ -58,6 +58,7 @@ namespace Game.Levels
         LevelChallengeLevelDataTable LevelChallengeLevelDataTable => dependencies.Required<LevelChallengeLevelDataTable>();
         LevelData DefaultLevelData => defaultLevelData.Value;
         
+        private readonly Dependencies dependencies = new Dependencies();
         private EventManager eventManager;
         private LevelDataTable levelDataTable;
         private TLELevelDataTable tleLevelDataTable;
@@ -96,9 +97,9 @@ namespace Game.Levels
             WheneSceneLoading = Observable.FromEventPattern<SceneLoadEventArgs>(h => SceneLoading += h, h => SceneLoading -= h).Select(x => x.EventArgs);
             WheneSceneLoadingFinished = Observable.FromEventPattern<SceneLoadEventArgs>(h => SceneLoadingFinished += h, h => SceneLoadingFinished -= h).Select(x => x.EventArgs);
             WheneSceneLoaded = Observable.FromEventPattern<SceneLoadEventArgs>(h => SceneLoaded += h, h => SceneLoaded -= h).Select(x => x.EventArgs);
-            WheneSceneLoading.Subscribe(x => eventManager.QueueEvent(x));
-            WheneSceneLoadingFinished.Subscribe(x => eventManager.QueueEvent(x));
-            WheneSceneLoaded.Subscribe(x => eventManager.QueueEvent(x));
+            WheneSceneLoading.Subscribe(x => eventManager.FireEvent(x));
+            WheneSceneLoadingFinished.Subscribe(x => eventManager.FireEvent(x));
+            WheneSceneLoaded.Subscribe(x => eventManager.FireEvent(x));
             eventManager.WhenLevelFinished.Subscribe(args => LevelFinished(eventManager, args));
             eventManager.OnGameRestart += ResetSelectedBooster;
             
@@ -123,7 +124,7 @@ namespace Game.Levels
         private async Task LoadScene(string path)
         {
             SceneLoading?.Invoke(this, new SceneLoadEventArgs(currentLevel));
-            await Scene.Load(path);
+            World.LoadLevel(new LevelArguments(path));
             SceneLoadingFinished?.Invoke(this, new SceneLoadEventArgs(currentLevel));
             SceneLoaded?.Invoke(this, new SceneLoadEventArgs(currentLevel));
         }
@@ -180,33 +181,33 @@ namespace Game.Levels
             
             //mainmenu
             var mainMenuLevel = levelDataTable.GetLevelData("MainMenu");
-            levelLines[LevelType.MainMenu] = new LevelLine(LevelType.MainMenu, new[] { mainMenuLevel }, PlayerSave);
+            levelLines[LevelType.MainMenu] = new LevelLine(LevelType.MainMenu, new[] { mainMenuLevel }, PlayerSave.SaveData);
             
             //progress
-            var progressLevels = levelDataTable.GetProgressLevels();
+            var progressLevels = levelDataTable.Levels;
             var progressLevel = MainLevelsCompleted + 1;
-            usedLevelNames.AddRange(progressLevels.Select(x => x.LevelID));
+            usedLevelNames.AddRange(progressLevels.Select(x => x.Id));
             levelLines[LevelType.Main] = new LevelLine(LevelType.Main, progressLevels, PlayerSave, false);
 
             {
                 //endless
-                var availableLevels = ConfigDataTable.AvailableLevelsCount;
+                var availableLevels = ConfigDataTable.Config.AvailableLevels;
                 var generateRandomLevels = availableLevels.HasValue;
                 var endlessLevels = generateRandomLevels
                     ? GetRandomLevels(levelDataTable.GetEndlessLevels(true)
-                        .Where(x => !usedLevelNames.Contains(x.LevelID)) //not already in progress levels dont select
-                        .OrderBy(x => x.LevelID),
+                        .Where(x => !usedLevelNames.Contains(x.Id)) //not already in progress levels dont select
+                        .OrderBy(x => x.Id),
                         availableLevels ?? 0,
                         usedLevelNames)
-                    : levelDataTable.GetEndlessLevels().Where(x => !usedLevelNames.Contains(x.LevelID)).ToList();
-                usedLevelNames.AddRange(endlessLevels.Select(x => x.LevelID));
-                levelLines[LevelType.Random] = new LevelLine(LevelType.Random, endlessLevels, PlayerSave);
+                    : levelDataTable.GetEndlessLevels().Where(x => !usedLevelNames.Contains(x.Id)).ToList();
+                usedLevelNames.AddRange(endlessLevels.Select(x => x.Id));
+                levelLines[LevelType.Random] = new LevelLine(LevelType.Random, endlessLevels, PlayerSave.SaveData);
             }
 
             bool forceInvokeEvent = progressLevel != initialLevelLineCurrentLevel;
             if (currentLevel != null
                 && currentLevel.IsProgress
-                && !progressLevels.Any(x => x.LevelID == currentLevel.Json.LevelID))
+                && !progressLevels.Any(x => x.Id == currentLevel.Data.Id))
             {
                 if(SceneHelper.ActiveSceneIndex != SceneID.Level)
                     ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
@@ -217,7 +218,7 @@ namespace Game.Levels
 
             InvokeLevelLineChanged(LevelType.Main);
             if (forceInvokeEvent)
-                eventManager.QueueEvent(new StaticLevelExplorerChanged());    
+                eventManager.FireEvent(new StaticLevelExplorerChanged());    
         }
 
         private void UpdateTLELevels()
@@ -292,6 +293,31 @@ namespace Game.Levels
             #endif
         }
 
+        /// <summary>
+        /// Draws count levels at random from the candidates not in usedLevelNames, each at most
+        /// once; fewer when there are fewer candidates.
+        /// </summary>
+        private List<LevelData> GetRandomLevels(IEnumerable<LevelData> candidates, int count, List<string> usedLevelNames)
+        {
+            var pool = candidates.Where(level => !usedLevelNames.Contains(level.Id)).ToList();
+            var levels = new List<LevelData>();
+            while (levels.Count < count && pool.Count > 0)
+            {
+                var index = Random.Range(0, pool.Count);
+                levels.Add(pool[index]);
+                pool.RemoveAt(index);
+            }
+            return levels;
+        }
+
+        /// <summary>
+        /// The ten daily challenge moved on to another level: its line is built again.
+        /// </summary>
+        private void TenDailyLevelsGenerate(int attemptedLevelIndex)
+        {
+            UpdateTenDailyLevels();
+        }
+
         private void InvokeLevelLineChanged(LevelType levelType)
         {
             levelLineChanged.OnNext(new LevelLineChangeEventArgs(levelType, levelLines[levelType]));
@@ -306,7 +332,7 @@ namespace Game.Levels
             else
                 currentLevel = levelLines.Values
                     .Where(x => x.IsCurrentLevelUnlocked)
-                    .OrderByDescending(x => (int)x.Type)
+                    .OrderByDescending(x => (int)x.LevelType)
                     .Select(x => x.CurrentInfo)
                     .FirstOrDefault();
         }
@@ -329,7 +355,7 @@ namespace Game.Levels
             playerSave.TLESave.AttemptedLevelIndex = value - 1;
             
             levelsCompletedChanged.OnNext(value);
-            eventManager.QueueEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
+            eventManager.FireEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
         }
     }
 
