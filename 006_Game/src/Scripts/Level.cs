@@ -201,12 +201,17 @@ namespace Game.Scripts
         /// Tiles carrying a powerup or tagged as frozen items are never offered for replacement.
         /// </summary>
         public IEnumerable<Tile> ReplaceableBalls =>
-            AvailableTiles.Where(t => !t.IsPowerup && t.GetTag() != Attachment.FrozenItemType);
+            AvailableTiles.Where(t => !t.IsPowerup && t.Tag != Attachment.FrozenItemType);
 
         /// <summary>
         /// The camera that shows the board: the level's own, until a camera activator swaps it.
         /// </summary>
         public CameraComponent MainCamera { get; set; }
+
+        /// <summary>
+        /// Raised when a tile joins the level's tiles.
+        /// </summary>
+        public event Action<Tile> OnTileAdded;
 
         /// <summary>
         /// Raised when a cluster's collection has ended.
@@ -224,11 +229,11 @@ namespace Game.Scripts
         public AxisBox3 SafeArea => globalSafeArea ?? default(AxisBox3);
 
         /// <summary>
-        /// The cluster the level's clusterizer holds for the tile, or null when it holds none.
+        /// The cluster the world's clusterizer holds for the tile, or null when it holds none.
         /// </summary>
         private Cluster GetCluster(Tile tile)
         {
-            Clusterizer clusterizer = GetComponent<Clusterizer>();
+            Clusterizer clusterizer = Find.First<Clusterizer>();
             return tile != null && clusterizer != null && clusterizer.AllClusters.TryGetValue(tile, out Cluster cluster) ? cluster : null;
         }
         #endregion
@@ -563,6 +568,7 @@ namespace Game.Scripts
             tile.EnableDisableComponentsByDistance();
 
             EventManager.FireNeighbourTileEvent(new List<Component> { this, tile });
+            OnTileAdded?.Invoke(tile);
 
             OnBoardChanged();
         }
@@ -657,7 +663,7 @@ namespace Game.Scripts
 
             // Tiles under the skill blocker areas or carrying a DestructibleItem keep their
             // sorting layer.
-            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.transform.IsChildOf(skillBlockerAreas.transform) || tileToReplace.GetComponent<DestructibleItem>() != null);
+            bool ignoreSortingLayer = tileToReplace != null && (skillBlockerAreas != null && tileToReplace.GameObject.Parents.Contains(skillBlockerAreas) || tileToReplace.GetComponent<DestructibleItem>() != null);
 
             // An order above DefaultSortingMetaSkillOrder takes precedence over any tag-based
             // layer.
@@ -884,7 +890,7 @@ namespace Game.Scripts
             if (collectedTile != null)
                 collectedTile.RunDestroyAnimation();
             else
-                OnTileCollectionAnimationComplete(tile.GetTag());
+                OnTileCollectionAnimationComplete(tile.Tag);
         }
 
         private void OnTileCollectionAnimationComplete(string tileTag)
@@ -1017,7 +1023,7 @@ namespace Game.Scripts
                 // spawning point lies inside it.
                 if (levelBoundingBox.Value.Contains3(tile.SpawningPoint.transform.position.WithZ(0))) ResetLevelBoundingBox();
             }
-            Destroy(tile.GameObject);
+            tile.GameObject.Destroy();
             tile.RemoveFromParent();
             // Also unsubscribes OnDestroyed, so the tile does not call back into this method.
             RemoveTile(tile);

@@ -478,7 +478,7 @@ namespace UserInterface.Screens
                     {
                         btnWinStreak.visible = true;
                         sequence.Insert(0, btn.BeginTweenShow(false));
-                        btn.gotoAndPlay(1);
+                        btn.GotoAndPlay(1);
                     }
                 }
                 else if (btn.name == ButtonDegradingWinStreak.kBtnName)
@@ -602,7 +602,7 @@ namespace UserInterface.Screens
         {
             // Worked example: level height 40, top bar 60 and pause button origin y 20 give (20 +
             // 60 - 20) / 2.5 = 24 units above the close button's mapped Y.
-            float topY = -AppInstance.Instance.gameContent.globalToLocal(btnClose.globalToLocal(new Vector3(0, 0))).y -
+            float topY = -AppInstance.Instance.gameContent.globalToLocal(btnClose.globalToLocal(new Vector3(0, 0, 0))).y -
                          (level.height / 2 + topbarLife.height - PauseButton.originalPosition.y) / 2.5f;
             levelFailedBrokenHeartAnimation.y = topY;
             levelFailedBrokenEventHeartAnimation.y = topY;
@@ -665,7 +665,7 @@ namespace UserInterface.Screens
 
             IRequestedScreenSize[] limits = ScreenUtils.GetSizeLimits();
 
-            Vector3 topPoint = new Vector3(0, 0);
+            Vector3 topPoint = new Vector3(0, 0, 0);
 
             // Only the first size limit is used, so GetSizeLimits must return at least one entry.
             // Worked example: height 1920, minY 120, ScreenHeight 1800 gives pixelSize 1920 / 1920
@@ -676,8 +676,8 @@ namespace UserInterface.Screens
 
             // Subtracting the mapped origin keeps only the vertical delta in gameContent space,
             // not the position of that space's origin.
-            Vector3 offsetY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, topPoint.y)) -
-                              AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, 0));
+            Vector3 offsetY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, topPoint.y, 0)) -
+                              AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, 0, 0));
 
             foreach (GameObject obj in new GameObject[]
                      {
@@ -696,9 +696,9 @@ namespace UserInterface.Screens
             // Show, hide and start-ad targets are half, two thirds and all of the screen height,
             // each mapped into gameContent Y. For height 1500 that is 750, 1000 and 1500 before
             // mapping.
-            float showY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 / 2)).y;
-            float hideY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 * (2f / 3f))).y;
-            float rimposY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1)).y;
+            float showY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 / 2, 0)).y;
+            float hideY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 * (2f / 3f), 0)).y;
+            float rimposY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1, 0)).y;
 
 
             bg.TemplateCenter.hidePositionY = hideY;
@@ -844,9 +844,9 @@ namespace UserInterface.Screens
                 // throws FormatException if text1 is not a number.
                 void ChangeScore(float val)
                 {
-                    ((TextField) instance2["text2"]).text = $"{val} X";
-                    ((TextField) instance2["text1"]).text =
-                        (float.Parse(((TextField) instance2["text1"]).text) * val).ToString();
+                    ((Textfield) instance2["text2"]).text = $"{val} X";
+                    ((Textfield) instance2["text1"]).text =
+                        (float.Parse(((Textfield) instance2["text1"]).text) * val).ToString();
                 }
 
                 // Package 2 scales by 2, package 3 by 3, and any other value by 1.5.
@@ -867,7 +867,7 @@ namespace UserInterface.Screens
                         break;
                 }
 
-                if (((TextField) instance2["text1"]).text.Contains("0"))
+                if (((Textfield) instance2["text1"]).text.Contains("0"))
                 {
                     continue;
                 }
@@ -1222,7 +1222,7 @@ namespace UserInterface.Screens
 
         private void TryStartBoosterAnim(BoosterSlot boosterSlot)
         {
-            if (boosterSlot.particleWhich.currentFrame == 116)
+            if (boosterSlot.particleWhich.CurrentFrame == 116)
             {
                 boosterSlot.particleWhich.gotoAndStop(1);
             }
@@ -1367,15 +1367,15 @@ namespace UserInterface.Screens
 
                     float offsetYWithTexture =
                         (646 - (eventIconRoot.currentTexture.size.y * btn.bgRoot.scale.x))
-                        - (currButtonTexture.size.y * btn.bgRoot.scale.x);
+                        - (currButtonTexture.Height * btn.bgRoot.scale.x);
 
                     offsetYWithTexture = Mathf.Clamp(offsetYWithTexture, -MAX_OFFSET, MAX_OFFSET);
 
                     // Inside this branch the result is always MAX_OFFSET: after the first clamp
                     // the value is at least -10, so adding 40 gives at least 30, which clamps back
                     // to 10.
-                    if (currButtonTexture.size.y * btn.bgRoot.scale.x > 646
-                        || eventIconRoot.currentTexture.size.y < currButtonTexture.size.y)
+                    if (currButtonTexture.Height * btn.bgRoot.scale.x > 646
+                        || eventIconRoot.currentTexture.size.y < currButtonTexture.Height)
                     {
                         offsetYWithTexture += 40;
 
@@ -1647,7 +1647,7 @@ namespace UserInterface.Screens
             // Removes the clone only while it is still parented, then drops the reference.
             void CleanUp()
             {
-                if (charactersObject.parent != null)
+                if (charactersObject.Parent != null)
                 {
                     charactersObject?.remove();
                     charactersObject = null;
@@ -1726,7 +1726,7 @@ namespace UserInterface.Screens
             // Anchors the icon one icon-width below the target's world position. distance is the
             // screen-space x shift for one world unit along y, and all icon sizes are derived from
             // it.
-            worldPosition = new Vector3(worldPosition.x, worldPosition.y + skillIcon.width);
+            worldPosition = new Vector3(worldPosition.x, worldPosition.y + skillIcon.width, 0);
 
 
             float distance =
@@ -1770,7 +1770,7 @@ namespace UserInterface.Screens
         /// </summary>
         private void UpdateUnlockButton(MovieClip btnUnlock, Vector3 worldPosition, Vector3 worldScale)
         {
-            worldPosition = new Vector3(worldPosition.x, worldPosition.y + btnUnlock.width);
+            worldPosition = new Vector3(worldPosition.x, worldPosition.y + btnUnlock.width, 0);
 
 
             var state =

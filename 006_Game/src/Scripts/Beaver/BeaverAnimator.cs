@@ -18,7 +18,7 @@ namespace Game.Scripts.Beaver
         public Beaver Beaver { private get; set; }
 
         /// <summary>
-        /// These names must match clips in the embedded animator, because PlayClip receives them as
+        /// These names must match clips in the embedded animator, because Play receives them as
         /// they are.
         /// </summary>
         public static class BeaverClipName

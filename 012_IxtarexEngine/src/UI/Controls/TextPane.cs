@@ -99,8 +99,8 @@ namespace Ixtarex.Engine.UI.Controls
 			UseCollider = true;
 			GlobalTextFormat = new global::Ixtarex.Engine.UI.Flash.Text.TextFormat("default", 1, 0);
 			textSize = 1;
-			AddEventListener(Event.ADDED_TO_STAGE, AddedToStageHandler);
-			AddEventListener(Event.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		private void AddedToStageHandler(object sender, EventArgs e)
@@ -143,7 +143,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			textField.VerticalAlign = TextVerticalAlign.Middle;
 			// Each item is one line of text, centred vertically.
-			textField.MultiLine = false;
+			textField.Multiline = false;
 			textField.Text = e.data;
 		}
 	}
