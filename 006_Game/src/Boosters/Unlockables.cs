@@ -1,26 +1,25 @@
 namespace Game.Boosters
 {
-	using System.Linq;
 	using Game.Components;
 	using Game.DataTables;
 
 	/// <summary>
-	/// The in-level tools the player unlocks. A tool unlocks with its tutorial: the tutorials
-	/// table's enabled row of the tool's id names the level.
+	/// The in-level tools the player unlocks. As with the game's other features (QuestUnlockLevel,
+	/// RandomBoosterUnlockLevel ...), the config table's row of the tool's id names its unlock level.
 	/// </summary>
 	public class Unlockables
 	{
-		public const string TOOLS_HAMMER = "HammerTuto";
-		public const string TOOLS_ROW_CLEARER = "RowClearerTuto";
-		public const string TOOLS_POWER_CHARGE = "SkillChargeTuto";
+		public const string TOOLS_HAMMER = "HammerUnlockLevel";
+		public const string TOOLS_ROW_CLEARER = "RowClearerUnlockLevel";
+		public const string TOOLS_POWER_CHARGE = "SkillChargeUnlockLevel";
 
 		/// <summary>
-		/// The tool's unlock; null when no enabled tutorial row names a level for it.
+		/// The tool's unlock; null when the config table has no row for it.
 		/// </summary>
 		public UnlockData GetUnlockData(string id)
 		{
-			var row = Find.First<TutorialsDataTable>()?.Tutorials?.FirstOrDefault(tutorial => tutorial.Id == id && tutorial.Enabled);
-			return row != null && int.TryParse(row.Level, out var level) ? new UnlockData(level) : null;
+			var level = Find.First<ConfigDataTable>()?.TryGetValue<int?>(id);
+			return level.HasValue ? new UnlockData(level.Value) : null;
 		}
 
 		/// <summary>
