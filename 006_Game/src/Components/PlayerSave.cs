@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Boosters;
 using Game.SaveData;
 using Ixtarex.Engine;
@@ -16,7 +17,7 @@ namespace Game.Components
 		{
 			add
 			{
-				if (value != null && !consecutiveChanged.CheckForRepeat(value))
+				if (value != null && consecutiveChanged?.GetInvocationList().Contains(value) != true)
 				{
 					consecutiveChanged += value;
 				}
@@ -59,9 +60,9 @@ namespace Game.Components
 		{
 			set
 			{
-				SaveData.DataCollectionAgreed = value;
+				(SaveData.DataCollection ??= new PlayerSaveData.DataCollectionSetting()).IsDataCollectionEnabled = value;
 				// Any answer marks the disclaimer as seen. Declining also resets analytics.
-				SaveData.DataCollectionDisclaimerSeen = true;
+				SaveData.DataCollection.IsDataCollectionPopupShown = true;
 				RegisterUpdateDataCollection();
 
 				if(!value)
@@ -92,7 +93,7 @@ namespace Game.Components
 
 		public bool RateGamePopupAccepted
 		{
-			set => SaveData.RateGamePopupAccepted = value;
+			set => (SaveData.RateGame ??= new PlayerSaveData.RateGameData()).RateGamePopupAccepted = value;
 		}
 
 		public bool GoogleDisclaimerAccepted
@@ -102,7 +103,7 @@ namespace Game.Components
 
 		public void UpdateFirstTryOnCurrentMainLevel()
 		{
-			var completed = singletons.MainLevelsDataManager.GetLevelByIndex(SaveData.MainLevelsCompleted + 1).CompletanceCounter;
+			var completed = singletons.MainLevelsDataManager.GetLevelByIndex(MainLevelsCompleted + 1).CompletanceCounter;
 			// The previous flag keeps the last result. Tasks refresh only when the flag changes.
 			IsFirstTryOnPreviousMainLevel = IsFirstTryOnCurrentMainLevel;
 			IsFirstTryOnCurrentMainLevel = completed.Level <= GameSettings.data.NumberOfTriesConsiderNewPlayer;
@@ -134,7 +135,7 @@ namespace Game.Components
 			if (success)
 			{
 				++SaveData.ConsecutiveWins;
-				SaveData.MainLevelLossCount = 0;
+				SaveData.ConsecutiveLosses = 0;
 				if (SaveData.ConsecutiveWins == 1)
 				{
 					consecutiveChanged?.Invoke(true);
@@ -143,7 +144,7 @@ namespace Game.Components
 			else
 			{
 				SaveData.ConsecutiveWins = 0;
-				++SaveData.MainLevelLossCount;
+				++SaveData.ConsecutiveLosses;
 				if (previous)
 				{
 					consecutiveChanged?.Invoke(false);
@@ -170,7 +171,7 @@ namespace Game.Components
 		public void UpdateDataCollectionSetting()
 		{
 			// Collection is allowed only when the player has both agreed and seen the disclaimer.
-			captainPlanet.DataCollectionAllowed = SaveData.DataCollectionAgreed && SaveData.DataCollectionDisclaimerSeen;
+			captainPlanet.DataCollectionAllowed = SaveData.DataCollection?.IsDataCollectionEnabled == true && SaveData.DataCollection.IsDataCollectionPopupShown;
 		}
 	}
 }

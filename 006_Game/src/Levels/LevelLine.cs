@@ -104,11 +104,11 @@ namespace Game.Levels
 
         public void LevelFinished(LevelFinishedEventArgs args)
         {
-            if (args.LevelInfo.Type == LevelType && args.IsFirstTime)
+            if (args.LevelInfo.Type == LevelType && args.Success && args.LevelInfo.Number > GetProgress(LevelType))
             {
-                // Only first-time finishes of this type count; indexes are zero-based, so
-                // finishing index 4 reports 5.
-                LevelsCompleted = args.LevelIndex + 1;
+                // Only first-time wins of this type count; numbers count from 1, so winning
+                // level 5 reports 5.
+                LevelsCompleted = args.LevelInfo.Number;
             }
         }
     }
