@@ -6,7 +6,7 @@ namespace Game.Components
 {
     public abstract class BoosterGeneratorModifier : Component
     {
-        private EventManager EventManager => ManagerLocator.Get<EventManager>();
+        private EventManager EventManager => Find.First<EventManager>();
 
         /// <summary>
         /// Subscribe on start and unsubscribe on stop so a stopped modifier forwards nothing.
@@ -26,7 +26,7 @@ namespace Game.Components
         /// </summary>
         private void OnLevelStarted()
         {
-            ManagerLocator.Get<BoosterManager>().LevelStarted();
+            Find.First<BoosterManager>().LevelStarted();
         }
         
         protected abstract bool CanModify();

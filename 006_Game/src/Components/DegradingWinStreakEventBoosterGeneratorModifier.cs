@@ -10,7 +10,7 @@ namespace Game.Components
         private BoosterGenerator boosterGenerator;
         private string eventCharacterTemplateName;
 
-        private bool IsEventRunningOnCurrentLevel => ManagerLocator.Get<EventManager>().IsEventActive<DegradingWinStreakEvent>();
+        private bool IsEventRunningOnCurrentLevel => Find.First<EventManager>().IsEventActive<DegradingWinStreakEvent>();
 
         private bool IsEventCharacterTemplateNameConfigured => string.IsNullOrEmpty(eventCharacterTemplateName) == false;
 
@@ -26,7 +26,7 @@ namespace Game.Components
 
         protected override void Modify()
         {
-            BoosterManager boosterManager = ManagerLocator.Get<BoosterManager>();
+            BoosterManager boosterManager = Find.First<BoosterManager>();
 
             // The generator is locked whether or not the event runs. Only the template name swap
             // depends on the event.

@@ -11,7 +11,7 @@ namespace Game.Components
 
         private bool IsTutorialBlockingBoosterGenerate => Game.TutorialManager.IsBlockingGameMoves;
 
-        private bool IsEventRunningOnCurrentLevel => ManagerLocator.Get<EventManager>().IsEventActive<DegradingWinStreakEvent>();
+        private bool IsEventRunningOnCurrentLevel => Find.First<EventManager>().IsEventActive<DegradingWinStreakEvent>();
         private BoosterSettings BoosterSettings => Game.Settings;
 
         public int EventTriggerDelayMS
