@@ -1,10 +1,10 @@
+// Stand-in for the game's meta server (not part of this program): the tool-spending reports go to the log.
 namespace Game.Boosters
 {
 	using Ixtarex.Logs;
 
 	/// <summary>
-	/// Reports the player's spending of in-level tools (the stock left after a use). The game's
-	/// meta server is not part of the program: the reports go to the log.
+	/// Reports the player's spending of in-level tools (the stock left after a use).
 	/// </summary>
 	public class MetaSenderManager
 	{
