@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Boosters;
 using Game.SaveData;
 using Ixtarex.Engine;
@@ -16,7 +17,7 @@ namespace Game.Components
 		{
 			add
 			{
-				if (value != null && !consecutiveChanged.CheckForRepeat(value))
+				if (value != null && consecutiveChanged?.GetInvocationList().Contains(value) != true)
 				{
 					consecutiveChanged += value;
 				}
@@ -40,17 +41,28 @@ namespace Game.Components
 		[TemplateIgnore(true)]
 		public int MainLevelsCompleted
 		{
+			get => LevelsCompleted;
 			// This value never decreases: with 10 stored, setting 8 keeps 10.
-			set => SaveData.MainLevelsCompleted = Math.Max(value, SaveData.MainLevelsCompleted);
+			set => LevelsCompleted = Math.Max(value, LevelsCompleted);
+		}
+
+		/// <summary>
+		/// The main levels the save counts as completed; setting it may lower the count.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public int LevelsCompleted
+		{
+			get => SaveData.LevelsCompleted.TryGetValue(Game.Levels.LevelType.Main, out var completed) ? (int)completed : 0;
+			set => SaveData.LevelsCompleted[Game.Levels.LevelType.Main] = value;
 		}
 
 		public bool IsDataCollectionAgree
 		{
 			set
 			{
-				SaveData.DataCollectionAgreed = value;
+				(SaveData.DataCollection ??= new PlayerSaveData.DataCollectionSetting()).IsDataCollectionEnabled = value;
 				// Any answer marks the disclaimer as seen. Declining also resets analytics.
-				SaveData.DataCollectionDisclaimerSeen = true;
+				SaveData.DataCollection.IsDataCollectionPopupShown = true;
 				RegisterUpdateDataCollection();
 
 				if(!value)
@@ -81,7 +93,7 @@ namespace Game.Components
 
 		public bool RateGamePopupAccepted
 		{
-			set => SaveData.RateGamePopupAccepted = value;
+			set => (SaveData.RateGame ??= new PlayerSaveData.RateGameData()).RateGamePopupAccepted = value;
 		}
 
 		public bool GoogleDisclaimerAccepted
@@ -91,7 +103,7 @@ namespace Game.Components
 
 		public void UpdateFirstTryOnCurrentMainLevel()
 		{
-			var completed = singletons.MainLevelsDataManager.GetLevelByIndex(SaveData.MainLevelsCompleted + 1).CompletanceCounter;
+			var completed = singletons.MainLevelsDataManager.GetLevelByIndex(MainLevelsCompleted + 1).CompletanceCounter;
 			// The previous flag keeps the last result. Tasks refresh only when the flag changes.
 			IsFirstTryOnPreviousMainLevel = IsFirstTryOnCurrentMainLevel;
 			IsFirstTryOnCurrentMainLevel = completed.Level <= GameSettings.data.NumberOfTriesConsiderNewPlayer;
@@ -123,7 +135,7 @@ namespace Game.Components
 			if (success)
 			{
 				++SaveData.ConsecutiveWins;
-				SaveData.MainLevelLossCount = 0;
+				SaveData.ConsecutiveLosses = 0;
 				if (SaveData.ConsecutiveWins == 1)
 				{
 					consecutiveChanged?.Invoke(true);
@@ -132,7 +144,7 @@ namespace Game.Components
 			else
 			{
 				SaveData.ConsecutiveWins = 0;
-				++SaveData.MainLevelLossCount;
+				++SaveData.ConsecutiveLosses;
 				if (previous)
 				{
 					consecutiveChanged?.Invoke(false);
@@ -159,7 +171,7 @@ namespace Game.Components
 		public void UpdateDataCollectionSetting()
 		{
 			// Collection is allowed only when the player has both agreed and seen the disclaimer.
-			captainPlanet.DataCollectionAllowed = SaveData.DataCollectionAgreed && SaveData.DataCollectionDisclaimerSeen;
+			captainPlanet.DataCollectionAllowed = SaveData.DataCollection?.IsDataCollectionEnabled == true && SaveData.DataCollection.IsDataCollectionPopupShown;
 		}
 	}
 }

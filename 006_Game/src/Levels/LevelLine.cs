@@ -48,6 +48,18 @@ namespace Game.Levels
         }
 
         public int LevelCount => Levels.Count;
+
+        /// <summary>
+        /// The current level's info; null when the line holds no level at CurrentLevel.
+        /// </summary>
+        public LevelInfo CurrentInfo => CurrentLevel >= 1 && CurrentLevel <= Levels.Count
+            ? new LevelInfo(Levels[CurrentLevel - 1], Levels[CurrentLevel - 1].TopScene, LevelType, CurrentLevel)
+            : null;
+
+        /// <summary>
+        /// Whether the player may play the current level: a completed one or the next.
+        /// </summary>
+        public bool IsCurrentLevelUnlocked => CurrentLevel >= 1 && CurrentLevel - 1 <= LastLevelIndex;
         public IObservable<LevelLine> WhenChanged => whenChanged;
 
         public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData)
@@ -92,11 +104,11 @@ namespace Game.Levels
 
         public void LevelFinished(LevelFinishedEventArgs args)
         {
-            if (args.LevelInfo.Type == LevelType && args.IsFirstTime)
+            if (args.LevelInfo.Type == LevelType && args.Success && args.LevelInfo.Number > GetProgress(LevelType))
             {
-                // Only first-time finishes of this type count; indexes are zero-based, so
-                // finishing index 4 reports 5.
-                LevelsCompleted = args.LevelIndex + 1;
+                // Only first-time wins of this type count; numbers count from 1, so winning
+                // level 5 reports 5.
+                LevelsCompleted = args.LevelInfo.Number;
             }
         }
     }
