@@ -28,6 +28,7 @@ using Game.Tutorials;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
+using EndAttribute = Ixtarex.Aspects.FastAccessAttribute;
 
 // ReSharper disable VirtualMemberCallInConstructor
 
