@@ -25,7 +25,7 @@ namespace UserInterface.Screens
 		/// </summary>
 		public RowClearerHelper()
 		{
-			LevelEnd.SequenceStart += OnLevelEnding;
+			Root.Instance.GameLogic.OnLevelEnding += OnLevelEnding;
 		}
 		
 		protected override void ChildrenInit()

@@ -81,22 +81,22 @@ namespace UserInterface.Screens
         }
 
         /// <summary>
-        /// Read from ManhattanGame on every access and never cached, so it always gives the current
-        /// m_Player, even if that object is replaced while the splash is up.
+        /// Looked up in the world on every access and never cached, so it always gives the current
+        /// player save, even if that object is replaced while the splash is up.
         /// </summary>
         private Game.Components.PlayerSave playerSave
         {
-            get { return ManhattanGame.instance.m_Player; }
+            get { return GameApplication.Instance.World.Root.FindComponent<Game.Components.PlayerSave>(); }
         }
 
         private Game.Components.GameLocalizationComponent localization
         {
-            get { return ManhattanGame.instance.GetGameLocalizationComponent(); }
+            get { return GameApplication.Instance.World.Root.FindComponent<Game.Components.GameLocalizationComponent>(); }
         }
 
         private Game.Components.PlayerSaveStorage playerSaveStorage
         {
-            get { return ManhattanGame.PlayerSaveStorage; }
+            get { return GameApplication.Instance.World.Root.FindComponent<Game.Components.PlayerSaveStorage>(); }
         }
 
         private CancellationTokenSource cancellationTokenSource;
