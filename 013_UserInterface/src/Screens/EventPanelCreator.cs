@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Game;
+using Game.Components;
 using Game.Components.CampaignMap;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -27,9 +28,8 @@ namespace UserInterface.Screens
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                var wholeList = EventManager.Instance.EventList;
+                var wholeList = Find.First<SEMComponent>().RunningEvents;
                 return wholeList
-                    .Where(ev => ev.State == EventStates.IN_PROGRESS)
                     .Cast<IShowableEventContent>();
             }
         }

@@ -138,7 +138,7 @@ namespace UserInterface.Screens
         {
             btnClose.DelayTouchProcessed(0.1f);
             // Taps are ignored while the close button is not fully opaque.
-            if (btnClose.Allpha < 1f)
+            if (btnClose.Alpha < 1f)
             {
                 return;
             }

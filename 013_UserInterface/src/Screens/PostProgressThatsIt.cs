@@ -48,7 +48,7 @@ namespace UserInterface.Screens
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
             // Taps are ignored while the close button is not fully opaque.
-            if (btnClose.Allpha < 1f)
+            if (btnClose.Alpha < 1f)
             {
                 return;
             }

@@ -82,9 +82,8 @@ namespace UserInterface.Screens.DegradingWinStreakEventScreen
 
         private void ScrollToCurrentItem()
         {
-            // The item is keyed by its index as a string, and a 0.0f duration makes the jump
-            // immediate.
-            ScrollingList.scrollTo(this.currentItemIndex.ToString(), 0.0f);
+            // A 0.0f duration makes the jump immediate.
+            ScrollingList.ScrollTo(this.currentItemIndex, 0.0f);
         }
     }
 }
