@@ -133,6 +133,11 @@ namespace UserInterface.Screens
             EventMain = eventMain;
         }
 
+        public IEventMainHeaderUpdater CreateHeaderUpdater()
+        {
+            return new EventMainHeaderForCollection { header = EventMain.header };
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IEventMainController.OnAddedToStage(object sender, EventArgs e)
         {

@@ -16,7 +16,6 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Redirections;
 using UI = UserInterface.Screens;
-using Utils;
 
 namespace UserInterface.Screens
 {
@@ -74,6 +73,11 @@ namespace UserInterface.Screens
         public EventMain EventMain { get; set; }
 
         public bool HeaderShown { get; private set; }
+
+        public UserInterface.MovieClips.IEventMainHeaderUpdater CreateHeaderUpdater()
+        {
+            return new UserInterface.MovieClips.EventMainHeaderForSideprogress { header = EventMain.header };
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Init(EventMain eventMain)

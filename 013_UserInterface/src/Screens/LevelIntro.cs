@@ -22,7 +22,6 @@ using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
 using UserInterface.Utils;
-using Utils;
 using BoosterSlot = UserInterface.MovieClips.BoosterSlot;
 using Game.Tutorials;
 using Ixtarex.Engine.UI.Controls;
