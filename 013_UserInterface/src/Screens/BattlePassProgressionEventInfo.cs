@@ -44,7 +44,7 @@ namespace UserInterface.Screens
         private void InitTextLines(string scoreIndicatorTagText)
         {
             // Texts.
-            textTitle.htmlText = Tr("/UI/BattlePassProgression/13777");
+            textTitle.htmlText = Localization.Get("/UI/BattlePassProgression/13777");
 
             content.SetHTMLText(0, "/UI/BattlePassProgression/13778", "");
             // Removes the <$TAG> and </$TAG> markers and keeps the text between them. For example,
@@ -52,7 +52,7 @@ namespace UserInterface.Screens
             content.SetHTML(2, scoreIndicatorTagText.Replace("<$TAG>", "").Replace("</$TAG>", ""));
             content.SetHTMLText(4, "/UI/BattlePassProgression/12320", "");
             
-            btnClose.SetText(Tr("/UI/Match_3/Generic/13064"));
+            btnClose.SetText(Localization.Get("/UI/Match_3/Generic/13064"));
         }
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)

@@ -50,8 +50,8 @@ namespace UserInterface.Screens
 
         protected override void ChildrenInit()
         {
-            this.textDesc.htmlText = Tr("/UI/Match_3/LevelDialogs/13284");
-            this.btnCancel.SetText(Tr("/UI/Match_3/Generic/13064"));
+            this.textDesc.htmlText = Localization.Get("/UI/Match_3/LevelDialogs/13284");
+            this.btnCancel.SetText(Localization.Get("/UI/Match_3/Generic/13064"));
             
             // Only the children start hidden. bgTop itself must stay visible, or the fly-in and
             // fly-out animations in Show and Hide cannot be seen.

@@ -164,26 +164,26 @@ namespace UserInterface.Screens
                 return;
             }
 
-            textName.SetHTML(Tr(boosterBase.Name));
+            textName.SetHTML(Localization.Get(boosterBase.Name));
             
-            textDesc.SetHTML(Tr(boosterBase.LongDesc));
-            textPurchase.SetHTML(Tr("/UI/Generic/ConfirmPurchase"));
+            textDesc.SetHTML(Localization.Get(boosterBase.LongDesc));
+            textPurchase.SetHTML(Localization.Get("/UI/Generic/ConfirmPurchase"));
 
             // storeItem is used without a null check, so a store item must exist for this booster
             // type.
-            btnBuy.SetPrice(Tr(storeItem.GetCurrencyButtonText()));
+            btnBuy.SetPrice(Localization.Get(storeItem.GetCurrencyButtonText()));
             // A currency id is passed only for virtual currency; otherwise it is null.
             btnBuy.SetCurrencyId(storeItem.IsVirtualCurrency ? (int?)storeItem.VirtualCurrencyId : null);
             btnBuy.TouchTap += BtnBuy_TouchTapAsync;
             
-            btnClose.SetText(Tr("/UI/Match_3/Generic/13064"));
+            btnClose.SetText(Localization.Get("/UI/Match_3/Generic/13064"));
             btnClose.TouchTap += BtnClose_TouchTap;
 
-            btnCloseOFT.SetText(Tr("/UI/Match_3/StorePopup/13127"));
+            btnCloseOFT.SetText(Localization.Get("/UI/Match_3/StorePopup/13127"));
             btnCloseOFT.TouchTap += BtnClose_TouchTap;
 
             // <$VALUE> becomes the limit. For example, a limit of 3 fills in "3".
-            textAmount.SetHTML(Tr("/UI/Match_3/StorePopup/13192").Replace("<$VALUE>", $"{limitValue}"));
+            textAmount.SetHTML(Localization.Get("/UI/Match_3/StorePopup/13192").Replace("<$VALUE>", $"{limitValue}"));
 
             SetRedirections();
             

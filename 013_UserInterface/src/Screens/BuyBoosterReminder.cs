@@ -172,10 +172,10 @@ namespace UserInterface.Screens
                 index++;
             }
 
-            textName.FitText(Tr("/UI/Match_3/LevelDialogs/13287"), null);
-            textDesc.FitText(Tr("/UI/Match_3/LevelDialogs/13288"), null);
-            btnActivate.SetText(Tr("/UI/Match_3/LevelDialogs/13285"));
-            btnClose.SetText(Tr("/UI/Match_3/Generic/13064"));
+            textName.FitText(Localization.Get("/UI/Match_3/LevelDialogs/13287"), null);
+            textDesc.FitText(Localization.Get("/UI/Match_3/LevelDialogs/13288"), null);
+            btnActivate.SetText(Localization.Get("/UI/Match_3/LevelDialogs/13285"));
+            btnClose.SetText(Localization.Get("/UI/Match_3/Generic/13064"));
 
             // Play sound
             GameGlobals.gGame.GetSoundManager().Play("BoosterReminder_Show");

@@ -93,11 +93,11 @@ namespace UserInterface.Screens
 
                 textTitle.SetHTMLText("/UI/Match_3/CharacterScreen/13209");
                 // ItemId % 10 recovers the upgrade digit. For example, 72 gives "_Upgrade_2".
-                textName.SetHTML(Tr(character.CharacterName + "_Upgrade_" + storeItem.ItemId % 10)); 
-                textDesc.SetHTML(Tr("/UI/Match_3/CharacterScreen/13211"));
-                textLongDesc.SetHTML(Tr(skillData.Description));
-                textInstantly.SetHTML(Tr("/UI/Match_3/CharacterScreen/13214"));
-                btnClose.SetText(Tr("/UI/Match_3/Generic/13064"));
+                textName.SetHTML(Localization.Get(character.CharacterName + "_Upgrade_" + storeItem.ItemId % 10)); 
+                textDesc.SetHTML(Localization.Get("/UI/Match_3/CharacterScreen/13211"));
+                textLongDesc.SetHTML(Localization.Get(skillData.Description));
+                textInstantly.SetHTML(Localization.Get("/UI/Match_3/CharacterScreen/13214"));
+                btnClose.SetText(Localization.Get("/UI/Match_3/Generic/13064"));
 
                 btnBuy.SetLocTextWithStyle(storeItem.GetCurrencyButtonText(), null);
                 btnBuy.SetCurrencyId(storeItem.IsVirtualCurrency ? (int?)storeItem.VirtualCurrencyId : null);
