@@ -22,12 +22,12 @@ using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Redirections;
 using UserInterface.Utils;
-using Utils;
 using BoosterSlot = UserInterface.MovieClips.BoosterSlot;
 using Game.Tutorials;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
+using EndAttribute = Ixtarex.Aspects.FastAccessAttribute;
 
 // ReSharper disable VirtualMemberCallInConstructor
 
