@@ -661,5 +661,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// object added in code.
 		/// </summary>
 		public int LocalKeyframeIndex { get; internal set; }
+
+		/// <summary>
+		/// Takes the object out of its parent's display list; does nothing when it has no parent.
+		/// </summary>
+		public void RemoveFromParent()
+		{
+			Parent?.RemoveChild(this);
+		}
 	}
 }
