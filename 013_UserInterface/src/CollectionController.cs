@@ -41,6 +41,8 @@ namespace UserInterface
         float ICollectionControllerContext.Position
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get => Position;
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set => Position = value;
 		}
 

@@ -19,6 +19,15 @@ namespace UserInterface.Flyers
 
         public OffsetFlyerMovement(EventManager.FlyerParameters flyerParams, IFlyerMovement flyerMovement)
         {
+            this.flyerMovement = flyerMovement;
+        }
+
+        /// <summary>
+        /// Moves the flyer through the wrapped movement; true once that one has arrived.
+        /// </summary>
+        public bool Move(GameObject flyer, float distance)
+        {
+            return this.flyerMovement.Move(flyer, distance);
         }
     }
 }

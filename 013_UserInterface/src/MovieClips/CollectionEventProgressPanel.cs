@@ -50,7 +50,7 @@ namespace UserInterface.MovieClips
         {
             // A fresh token source is made every time the panel is added to the stage.
             cts = new CancellationTokenSource();
-            CharacterData characterData = DataTablesProvider.Instance.GetCharacterDataById(characterId);
+            CharacterData characterData = Find.First<CharacterDataTable>().Characters[characterId];
             LoadCharacterIcon(characterData);
         }
 

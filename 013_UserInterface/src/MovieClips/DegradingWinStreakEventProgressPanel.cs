@@ -6,6 +6,7 @@ using System;
 using System.Threading;
 using Ixtarex.Engine.UI.Flash.Display;
 using System.Collections.Generic;
+using UserInterface.Screens.DegradingWinStreakEventScreen;
 
 namespace UserInterface.MovieClips
 {
@@ -61,7 +62,7 @@ namespace UserInterface.MovieClips
 
         private void LoadIcon(MovieClip render, IReadOnlyCollection<QuantifiedReward> quantifiedRewards)
         {
-            EventsIconLoadingHelper.InitIcon(render, quantifiedRewards);
+            new RewardIconLoader { QuantifiedRewards = quantifiedRewards, Render = render }.LoadIcon();
         }
     }
 }
