@@ -142,13 +142,13 @@ namespace UserInterface.Flyers
                         // Alpha rises by 2 per unit of DeltaTime and is clamped to 1. A step of
                         // 0.016 adds 0.032, so a full fade from 0 takes half a unit.
                         if (this.vfx.CurrentAlphaMultiplier < 1.0f)
-                            this.vfx.CurrentAlphaMultiplier = FMath.Clamp(this.vfx.CurrentAlphaMultiplier + SystemTime.DeltaTime * 2.0f, 0.0f, 1.0f);
+                            this.vfx.CurrentAlphaMultiplier = Mathf.Clamp(this.vfx.CurrentAlphaMultiplier + Time.DeltaTime * 2.0f, 0.0f, 1.0f);
 
                         // This temporary object exists only to get the camera transform of the
                         // start pose. It is disposed at the end of this case, and a new one is
                         // created on every tick.
                         Ixtarex.Engine.GameObject obj = Ixtarex.Engine.GameObject.Create(Time.ZERO, Ixtarex.Engine.LayerMask.New(0));
-                        obj.SetPosition(FVectorHelper.To2D(this.startPosition.worldPosition));
+                        obj.SetPosition(FVectorHelper.To2D(this.startPosition.WorldPosition));
 
                         Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(this.startRotation.RadianAngle90);
                         Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.startPosition.gameObj.Rotation2DAsDegree);
@@ -178,7 +178,7 @@ namespace UserInterface.Flyers
                         foreach (FlyerPosition part in this.startPosition.otherParts)
                         {
                             Ixtarex.Engine.GameObject p = Ixtarex.Engine.GameObject.Create(Time.ZERO, Ixtarex.Engine.LayerMask.New(0));
-                            p.SetPosition(FVectorHelper.To2D(part.worldPosition));
+                            p.SetPosition(FVectorHelper.To2D(part.WorldPosition));
 
                             p.SetRotation(Ixtarex.Engine.Angle.FromDegrees(part.gameObj.Rotation2DAsDegree +
                                    (Ixtarex.Engine.Angle.FromDegrees(this.startRotation.RadianAngle90) - Ixtarex.Engine.Angle.FromDegrees(this.startPosition.gameObj.Rotation2DAsDegree))));
@@ -207,15 +207,15 @@ namespace UserInterface.Flyers
 
                         // A true return from Move ends Intro. The VFX is then placed immediately
                         // for the current progress, so no tick is left without a position.
-                        if (this.movement.Move(this.startPosition.gameObj, (this.uiScaledSpeed * 0.8f) * SystemTime.DeltaTime))
+                        if (this.movement.Move(this.startPosition.gameObj, (this.uiScaledSpeed * 0.8f) * Time.DeltaTime))
                         {
                             this.state = FlyerTween.State.Interlude;
 
                             // progress is the object's distance from the start, unlerped over 0 to
                             // its distance from the target. With Unlerp as (v - a) / (b - a),
                             // being 30 from the start with 90 still to go gives 0.33.
-                            float progress = FMath.Unlerp(0f, this.startPosition.gameObj.Distance(this.targetPosition.worldPosition),
-                               this.startPosition.gameObj.Distance(this.startPosition.worldPosition));
+                            float progress = FMath.Unlerp(0f, this.startPosition.gameObj.Distance(this.targetPosition.WorldPosition),
+                               this.startPosition.gameObj.Distance(this.startPosition.WorldPosition));
 
                             this.UpdateVfxPos(progress);
                         }
@@ -227,7 +227,7 @@ namespace UserInterface.Flyers
 
                         // Interlude moves faster, at 1.2x speed. A true return from Move is the
                         // arrival.
-                        if (this.movement.Move(this.startPosition.gameObj, (this.uiScaledSpeed * 1.2f) * SystemTime.DeltaTime))
+                        if (this.movement.Move(this.startPosition.gameObj, (this.uiScaledSpeed * 1.2f) * Time.DeltaTime))
                         {
                             // Outro has no case below. The tick handler stays attached and does
                             // nothing until Kill or removal from stage.
@@ -249,8 +249,8 @@ namespace UserInterface.Flyers
                         }
                         else
                         {
-                            progress = FMath.Unlerp(0f, this.startPosition.gameObj.Distance(this.targetPosition.worldPosition),
-                                 this.startPosition.gameObj.Distance(this.startPosition.worldPosition));
+                            progress = FMath.Unlerp(0f, this.startPosition.gameObj.Distance(this.targetPosition.WorldPosition),
+                                 this.startPosition.gameObj.Distance(this.startPosition.WorldPosition));
                         }
 
                         this.UpdateVfxPos(progress);
@@ -270,11 +270,11 @@ namespace UserInterface.Flyers
             // When start and target coincide there is nothing to interpolate. The VFX then sits on
             // the target with the start object's CameraOffset; otherwise the target's offset is
             // used.
-            if (this.startPosition.worldPosition != this.targetPosition.worldPosition)
+            if (this.startPosition.WorldPosition != this.targetPosition.WorldPosition)
             {
                 Ixtarex.Engine.Angle angleDistance = this.startRotation;
 
-                obj.SetPosition(Vector2.Lerp(FVectorHelper.To2D(this.startPosition.worldPosition), FVectorHelper.To2D(this.targetPosition.worldPosition), progress));
+                obj.SetPosition(Vector2.Lerp(FVectorHelper.To2D(this.startPosition.WorldPosition), FVectorHelper.To2D(this.targetPosition.WorldPosition), progress));
 
                 Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(angleDistance.RadianAngle90);
                 Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.targetPosition.gameObj.Rotation2DAsDegree);
@@ -283,7 +283,7 @@ namespace UserInterface.Flyers
             }
             else
             {
-                obj.SetPosition(FVectorHelper.To2D(this.targetPosition.worldPosition));
+                obj.SetPosition(FVectorHelper.To2D(this.targetPosition.WorldPosition));
 
                 Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(this.startRotation.RadianAngle90);
                 Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.targetPosition.gameObj.Rotation2DAsDegree);
@@ -311,7 +311,7 @@ namespace UserInterface.Flyers
                 // a null check.
                 FlyerPosition partTarget = this.targetPosition.FindPartPosition(part.id);
 
-                p.SetPosition(Vector2.Lerp(FVectorHelper.To2D(part.worldPosition), FVectorHelper.To2D(partTarget.worldPosition), progress));
+                p.SetPosition(Vector2.Lerp(FVectorHelper.To2D(part.WorldPosition), FVectorHelper.To2D(partTarget.WorldPosition), progress));
                 // Parts keep their own rotation here. Unlike Intro, no start-rotation offset is
                 // added.
                 p.SetRotation(part.gameObj.Rotation2D);

@@ -41,9 +41,9 @@ namespace UserInterface.Flyers
             // Shifts pathObj by the start offset first. The shifted position then becomes the
             // start's world point.
             this.pathObj.SetPosition(new Vector2(this.pathObj.X + this.startPosition.offset.x, this.pathObj.Y + this.startPosition.offset.y));
-            this.startPosition.worldPosition = this.pathObj.Position2DAs3D;
+            this.startPosition.WorldPosition = this.pathObj.Position2DAs3D;
             // This is derived from worldPosition, so it must be assigned after that line.
-            this.startPosition.cameraPosition = UIManager.Current.PlayIxtarexCamera.WorldToScreenPoint(this.startPosition.worldPosition);
+            this.startPosition.cameraPosition = UIManager.Current.PlayIxtarexCamera.WorldToScreenPoint(this.startPosition.WorldPosition);
 
             this.Init();
         }

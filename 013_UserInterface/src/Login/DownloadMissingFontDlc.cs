@@ -7,6 +7,7 @@ using Ixtarex.Logs;
 using Manhattan;
 using Game.Scripts.Events;
 using Game;
+using Game.Components;
 
 namespace UserInterface.Login
 {
@@ -18,7 +19,7 @@ namespace UserInterface.Login
     {
         private static Game.Components.GameLocalizationComponent Localization
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get => Game.Services.Game.Localization;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<GameLocalizationComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -29,7 +30,7 @@ namespace UserInterface.Login
             Log.Custom(@"login", @"UI_Login", @"execute DownloadMissingFontDlc");
 
             string language = Localization.GetLanguageToUse();
-            Installation installation = Game.GetComponent<DlcManager>().mInstallations.Where(candidate => candidate.language == language).FirstOrDefault();
+            Installation installation = DlcManager.Instance.mInstallations.Where(candidate => candidate.language == language).FirstOrDefault();
             // Only Validating or Failed installations trigger a download. A missing installation
             // or any other state goes straight to SetLanguage.
             if (installation != null && (installation.state == Installation.State.Validating || installation.state == Installation.State.Failed))
@@ -93,7 +94,7 @@ namespace UserInterface.Login
                 else
                 {
                     // Re-read the installation to get its state after the download.
-                    current = Game.GetComponent<DlcManager>().GetInstallation(installation.name);
+                    current = DlcManager.Instance.GetInstallation(installation.name);
                     if (current == null)
                         return false;
                     if (current.state != Installation.State.Ready)
@@ -107,7 +108,7 @@ namespace UserInterface.Login
                     // The last argument is 1 on a retry and 0 on the first attempt.
                     Game.TrackDlcEvent(true, current, isRetry ? 1L : 0L);
                     
-                    Game.GetComponent<DlcManager>().RefreshInstallations(true);
+                    DlcManager.Instance.RefreshInstallations(true);
                     break;
                 }
 

@@ -16,7 +16,7 @@ namespace UserInterface.Login
     {
         private static GameLocalizationComponent Localization
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get => Game.Services.Game.Localization;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<GameLocalizationComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
