@@ -68,7 +68,7 @@ namespace UserInterface.Labels
 
             UpdateTexture();
             
-            labelTarget.OnPropertyChanged += LabelTargetPropertyChanged;
+            labelTarget.PropertyChanged += LabelTargetPropertyChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,7 +130,7 @@ namespace UserInterface.Labels
             }
 
             if(labelTarget != null)
-                labelTarget.OnPropertyChanged -= LabelTargetPropertyChanged;
+                labelTarget.PropertyChanged -= LabelTargetPropertyChanged;
             bitmapData?.Dispose();
         }
     }

@@ -41,7 +41,7 @@ namespace UserInterface.Labels
             
             InvokeUpdated();
             
-            labelMovieClip.OnPropertyChanged += LabelMovieClipPropertyChanged;
+            labelMovieClip.PropertyChanged += LabelMovieClipPropertyChanged;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

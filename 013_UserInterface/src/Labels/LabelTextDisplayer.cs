@@ -77,7 +77,7 @@ namespace UserInterface.Labels
 
             InvokeUpdated();
             
-            labelText.OnPropertyChanged += LabelTextPropertyChanged;
+            labelText.PropertyChanged += LabelTextPropertyChanged;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -33,11 +33,11 @@ namespace UserInterface.Labels
         public LabelTileDisplayer(LabelTile labelTile)
         {
             this.labelTile = labelTile;
-            bdaeToBitmapDataCache = Game.GetComponent<BdaeToBitmapDataCache>();
+            bdaeToBitmapDataCache = Find.First<BdaeToBitmapDataCache>();
 
             UpdateBitmap();
             
-            labelTile.OnPropertyChanged += LabelTilePropertyChanged;
+            labelTile.PropertyChanged += LabelTilePropertyChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -48,7 +48,7 @@ namespace UserInterface.Labels
             // yields no bitmap.
             var itemID = GameManager.instance.retrieveVariable(labelTile.TileName) as string;
             if(itemID != null)
-                Game.GetComponent<ItemDataTable>().TryGetData(itemID, out itemData);
+                Find.First<ItemDataTable>().TryGetData(itemID, out itemData);
 
             // An unknown item leaves the current bitmap and cache key unchanged.
             if(itemData == null) return;
@@ -92,7 +92,7 @@ namespace UserInterface.Labels
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
-            labelTile.OnPropertyChanged -= LabelTilePropertyChanged;
+            labelTile.PropertyChanged -= LabelTilePropertyChanged;
             bdaeToBitmapDataCache.OnCacheInvalidated -= BdaeCacheInvalidated;
             
             bitmap?.Dispose();

@@ -37,13 +37,13 @@ namespace UserInterface.MovieClips
 
         public void LoadIconReward()
         {
-            iconReward.ContentPath = activeEvent.Definition.Icon;
+            iconReward.ContentPath = Event.Definition.Icon;
         }
 
         protected override void UpdateStatus()
         {
             // A null event counts as not running.
-            eventActive = activeEvent?.IsRunning ?? false;
+            bool eventActive = Event?.IsRunning ?? false;
             
             iconContainer.Visible = eventActive;
             hitzone.Visible = eventActive;
@@ -53,7 +53,7 @@ namespace UserInterface.MovieClips
                 // Calling this on every active update is fine, because the subscription is created
                 // at most once.
                 StartUpdateStatusOnScoreChanged();
-                OnEventChanged(activeEvent);
+                OnEventChanged(Event);
             }
             else
                 StopUpdateStatusOnScoreChanged();
@@ -71,7 +71,7 @@ namespace UserInterface.MovieClips
             // The null check keeps a single subscription. Stop clears the field, so a later start
             // subscribes again.
             if (scoreChanged is null)
-                scoreChanged = activeEvent.CurrentTierObs.Source.Subscribe(OnScoreChanged);
+                scoreChanged = Event.CurrentTierObs.Source.Subscribe(OnScoreChanged);
         }
 
         void StopUpdateStatusOnScoreChanged()
@@ -85,7 +85,7 @@ namespace UserInterface.MovieClips
         /// </summary>
         void OnScoreChanged(Int32 score)
         {
-            OnEventChanged(activeEvent);
+            OnEventChanged(Event);
         }
 
         public void ShowReward(TweenCancellationToken tweenCancellationToken)
@@ -95,7 +95,7 @@ namespace UserInterface.MovieClips
             const Double kTravelDistanceInPx = 250.0;
             this.PlayTween();
             // The reward graphic is taken from the definition found by the active event's id.
-            var core = DataManager.GetSocialEventDefinition(activeEvent.Definition.Id).CoreBehaviourDefinition;
+            var core = DataManager.GetSocialEventDefinition(Event.Definition.Id).CoreBehaviourDefinition;
             this.StartFLProjectileToMove(
                 FLAssetManager.instance.LoadGameObject(core.RewardGFX),
                 kDurationInMs,

@@ -99,7 +99,7 @@ namespace UserInterface.MovieClips
         {
             UpdateConnectionStatus(EasyOnline.ConnectionStatus);
 
-            eventActive = activeEvent?.IsRunning ?? false;
+            bool eventActive = Event?.IsRunning ?? false;
 
             // With no pending score amounts, the shown score is cleared on every status update.
             if (LevelFinishSender.ScoreAmounts.Count == 0)
@@ -111,7 +111,7 @@ namespace UserInterface.MovieClips
         private void UpdateConnectionStatus(EasyOnlineComponent.EConnectionStatus connectionStatus)
         {
             // The no-connection icon shows only while there is an event and the status is not OK.
-            iconNoConnection.Visible = activeEvent != null && connectionStatus != EasyOnlineComponent.EConnectionStatus.OK;
+            iconNoConnection.Visible = Event != null && connectionStatus != EasyOnlineComponent.EConnectionStatus.OK;
         }
 
 
@@ -119,18 +119,18 @@ namespace UserInterface.MovieClips
         {
             // The DLC icon needs both an event and a non-empty name. When it is hidden, its Tag is
             // cleared.
-            iconDLC.Visible = activeEvent != null && !string.IsNullOrEmpty(dlcName);
+            iconDLC.Visible = Event != null && !string.IsNullOrEmpty(dlcName);
             if (!iconDLC.Visible)
                 iconDLC.Tag = null;
         }
 
         private async void UpdateIcon()
         {
-            // Assumes activeEvent is set.
-            var definition = activeEvent.SocialEvent.Definition;
+            // Assumes Event is set.
+            var definition = Event.SocialEvent.Definition;
 
-            bool isMainProvider = activeEvent.CurrentRankIconProvider == SocialEventDefinition.IconType.All ||
-                activeEvent.CurrentRankIconProvider == SocialEventDefinition.IconType.Main;
+            bool isMainProvider = Event.CurrentRankIconProvider == SocialEventDefinition.IconType.All ||
+                Event.CurrentRankIconProvider == SocialEventDefinition.IconType.Main;
 
             string customDLC = DataManager.GetUser().DefaultDLCProvider;
 

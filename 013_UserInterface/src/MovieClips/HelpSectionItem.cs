@@ -25,8 +25,8 @@ namespace UserInterface.MovieClips
     public HelpSectionItem(string title, string desc, bool isOpen = false)
     {
       // Children get no touches, so a tap anywhere on the title or arrow reaches this one handler.
-      this.TouchActive = true;
-      this.TouchChildren = false;
+      this.MouseEnabled = true;
+      this.MouseChildren = false;
       this.TouchTap += new TouchEventHandler(this.HelpSectionItem_TouchTap);
     }
 
