@@ -45,7 +45,7 @@ namespace UserInterface.MovieClips
 				// the clip's length.
 				this.RemoveOnAnimationEnd(display);
 			}, delay: 0);
-			sequence.Start();
+			sequence.Play();
 		}
 
 		/// <summary>

@@ -60,7 +60,7 @@ namespace UserInterface.MovieClips
 			// Stops the running sequence so two tweens never drive scale and alpha at once.
 			if (fadeTween != null && fadeTween.IsActive)
 			{
-				fadeTween.KillHard();
+				fadeTween.Kill();
 			}
 
 			bg.ScaleX = 1;
@@ -81,7 +81,7 @@ namespace UserInterface.MovieClips
 					onComplete: this.HideOnFadeEnd, onCompleteParams: this);
 			}
 
-			fadeTween.Start();
+			fadeTween.Play();
 			
 			// The button stays visible only if it already was and it has a text ID.
 			btnAction.Visible = !string.IsNullOrEmpty(btnAction.TextID) && btnAction.Visible;
@@ -114,16 +114,16 @@ namespace UserInterface.MovieClips
 		{
 			if (fadeTween != null && fadeTween.IsActive)
 			{
-				fadeTween.KillHard();
+				fadeTween.Kill();
 			}
 			fadeTween = new TweenSequence();    
 			fadeTween.Add(toProps: new { Alpha = 0f }, delay: .0f, time: 100);
 			// Only the text is cleared after the fade; Visible stays true and alpha ends at 0.
-			fadeTween.onCompleteCallback = () =>
+			fadeTween.OnComplete = param =>
 			{
 				this.Text = "";
 			};
-			fadeTween.Start();
+			fadeTween.Play();
 		}
 	}
 }

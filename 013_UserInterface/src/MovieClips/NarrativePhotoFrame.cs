@@ -37,7 +37,7 @@ namespace UserInterface.MovieClips
 		{
 			// Acts only once attached under a root. Any bg sprite is detached from its parent
 			// before the localized button label is set.
-			if(root != null)
+			if(Stage != null)
 			{
 				if(bg != null)
 					bg.RemoveFromParent();
