@@ -9,6 +9,7 @@ using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Components;
 using Game.Characters;
 using Game.Components;
+using Game.Components.Notifications;
 using Game.Rewards;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Screens;
@@ -153,7 +154,7 @@ namespace UserInterface.MovieClips
             // The checkbox is read straight after base() returns, so it must already exist by
             // then; otherwise this line throws. Its initial state comes from the stored setting
             // for this group.
-            checkbox.Checked = NotificationUtils.CheckValue(group);
+            checkbox.Checked = Find.First<NotificationController>().CacheData.NotificationPreferences[group];
 
             // Handlers are attached only after the initial IsChecked is set, so loading the saved
             // value never reaches CheckboxNotifications_CheckedChanged.
