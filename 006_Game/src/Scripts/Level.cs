@@ -258,8 +258,8 @@ namespace Game.Scripts
 
             if (stagedLevel != null)
             {
-                stagedLevel.OnStageTransitionComplete += OnStageTransitionFinished;
-                stagedLevel.OnSwitchStageRequested += OnLevelRequirementsHidden;
+                EventManager.Instance.OnStageTransitionFinished += OnStageTransitionFinished;
+                EventManager.Instance.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
             }
             else
             {
@@ -334,8 +334,8 @@ namespace Game.Scripts
 
             if (stagedLevel != null)
             {
-                stagedLevel.OnStageTransitionComplete -= OnStageTransitionFinished;
-                stagedLevel.OnSwitchStageRequested -= OnLevelRequirementsHidden;
+                EventManager.Instance.OnStageTransitionFinished -= OnStageTransitionFinished;
+                EventManager.Instance.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
             }
 
             // Copied first, because destroying a tile detaches it from the family being
@@ -459,7 +459,7 @@ namespace Game.Scripts
 
             // With no board conditions the handler is asked at once, because no tile collection
             // will trigger the check later.
-            if (FindBoardConditions().Count == 0)
+            if (BoardTileConditions.Count == 0)
             {
                 conditionHandler.CheckCompletedConditions();
             }
@@ -598,7 +598,7 @@ namespace Game.Scripts
                 RemoveTile(tileToReplace);
             }
 
-            StateManager.level.OnBoardChanged();
+            OnBoardChanged();
 
             // With a null newTile the old tile leaves the list but its game object is not
             // destroyed here.
@@ -654,7 +654,7 @@ namespace Game.Scripts
 
             if (tileToReplace != null)
             {
-                UpdateAttachments(tileToReplace, newTile);
+                newTile.ReplaceAttachments(tileToReplace);
             }
 
             // -1 means no explicit order; renderers get a SortingOrder only when the chosen order
@@ -682,7 +682,7 @@ namespace Game.Scripts
                     orderInLayer = layerTagTiles.GetOffset(sortingLayerTag) + DefaultSortingLayerOrder;
                 }
 
-                var spriteRenderers = newTile.GetComponentsInChildren<SpriteRenderer>();
+                var spriteRenderers = newTile.GameObject.GetComponentsInChildren<SpriteRenderer>();
                 foreach (var spriteRenderer in spriteRenderers)
                 {
                     spriteRenderer.SortingLayerName = sortingLayer;
@@ -691,7 +691,7 @@ namespace Game.Scripts
 
             if (orderInLayer >= DefaultSortingLayerOrder)
             {
-                var spriteRenderers = newTile.GetComponentsInChildren<SpriteRenderer>();
+                var spriteRenderers = newTile.GameObject.GetComponentsInChildren<SpriteRenderer>();
                 foreach (var spriteRenderer in spriteRenderers)
                 {
                     spriteRenderer.SortingOrder = orderInLayer;
@@ -891,6 +891,14 @@ namespace Game.Scripts
                 collectedTile.RunDestroyAnimation();
             else
                 OnTileCollectionAnimationComplete(tile.Tag);
+        }
+
+        /// <summary>
+        /// True when none of the items is still there (the predicate tells which are).
+        /// </summary>
+        private static bool IsCleared<T>(IEnumerable<T> items, Func<T, bool> isThere)
+        {
+            return !items.Any(isThere);
         }
 
         private void OnTileCollectionAnimationComplete(string tileTag)
@@ -1108,6 +1116,19 @@ namespace Game.Scripts
         }
 
         /// <summary>
+        /// How many tiles have been collected on this board.
+        /// </summary>
+        public int TilesCollectedCount { get; private set; }
+
+        /// <summary>
+        /// Counts one more collected tile (each tile counts itself once, when it is collected).
+        /// </summary>
+        public void IncrementTilesCollectedCount()
+        {
+            TilesCollectedCount++;
+        }
+
+        /// <summary>
         /// Runs once after CreateLevel finishes, so it must be set before the level is created.
         /// </summary>
         public DeferredAction OnLevelLoaded
@@ -1125,6 +1146,9 @@ namespace Game.Scripts
         {
             switch (token)
             {
+                default:
+                    FastAccess.SetFastValue<Level>(__FastAccessMap, this, token, level, value);
+                    break;
             }
         }
         #endregion

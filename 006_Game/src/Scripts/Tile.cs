@@ -25,6 +25,9 @@ namespace Game.Scripts
     public partial class Tile : BoardElement, IPointerDownHandler, ICollectable, IDarkenable
     {
         const string kPropertiesCategory = "Properties";
+
+        // how long a collected tile's glow takes to fade in, and again to fade out
+        const float kGlowTransitionTime = 0.15f;
         
         public bool IsProtected { get; }
         
@@ -229,6 +232,9 @@ namespace Game.Scripts
 
         private int currentColorIndex;
 
+        // the tint the tile's material was last given, reapplied when its mesh is replaced
+        private Color baseColor;
+
         private System.Collections.Generic.List<MaterialComponent> spriteColors = new System.Collections.Generic.List<MaterialComponent>();
 
         // used as detach container in case this tile becomes a container
@@ -335,6 +341,11 @@ namespace Game.Scripts
             // check in Attach stops the entries just added from being listed twice.
             for (int i = 0; i < this.attachments.Count; i++)
                 this.Attach(this.attachments[i], true);
+
+            // The render layers the tile's renderers start the level in, which RestoreRenderLayer
+            // puts back.
+            if (this.BaseRenderLayers == null)
+                this.BaseRenderLayers = string.Join("|", this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true).Select(renderer => renderer.GameObject.RenderLayers));
         }
 
         public override void OnStop()
@@ -741,7 +752,45 @@ namespace Game.Scripts
             }
         }
         
+        /// <summary>
+        /// Tints the tile's material (its shader's _Color) and keeps the tint as its base colour.
+        /// </summary>
+        public void SetTileFadeColor(Color fadeTo)
+        {
+            this.baseColor = fadeTo;
+            MaterialComponent tileMaterial = this.GameObject.GetComponentInChildren<MaterialComponent>(true);
+            if (tileMaterial != null)
+            {
+                tileMaterial.AddShaderParam("_Color", fadeTo);
+            }
+        }
+
+        /// <summary>
+        /// Makes the tile glow while it is collected: its light-up fades in and back out.
+        /// </summary>
+        public void TriggerGlowTileBeingCollected()
+        {
+            this.TileLightUp?.LightUp(kGlowTransitionTime, 1.0f, true, 0.0f, kGlowTransitionTime);
+        }
+
         #endregion
+
+        /// <summary>
+        /// The value of this tile's member that the token and level name (tokens in
+        /// <see cref="ConstantsFast"/>); the type's default when the tile has no such member.
+        /// </summary>
+        public T GetFastValue<T>(int token, int level)
+        {
+            for (Type type = this.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (System.Reflection.PropertyInfo property in type.GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (property.GetIndexParameters().Length == 0 && FastTokenKey.Compute(property.Name, level).token == token)
+                        return (T)property.GetValue(this);
+                }
+            }
+            return default(T);
+        }
 
         /// <summary>
         /// Replaces this tile's mesh with the obj provided.
@@ -847,7 +896,7 @@ namespace Game.Scripts
                 return;
 
             this.InvokeBeingCollected();
-            UIGameMode.Instance.GameLogic.BoardController.IncrementTilesCollectedCount();
+            Find.First<GameLogic>().Level.IncrementTilesCollectedCount();
 
             if (this.GetFastValue<bool>(ConstantsFast.TokenHasIntensity, ConstantsFast.StorageIndex))
                 ProcessingHelper.ProduceCollect(this, this.GetFastValue<int>(ConstantsFast.TokenCollectValues, ConstantsFast.StorageIndex), NetworkManager.anySeeker);
@@ -873,14 +922,14 @@ namespace Game.Scripts
         public void RestoreRenderLayer()
         {
             // Set the render layer to what it was before when the level started
-            List<GameLayer> layers = new List<GameLayer>();
+            List<string> layers = new List<string>();
             // BaseRenderLayers must be set, because Split on null throws. For example, "a|b" with
             // two renderers gives the first renderer a and the second b. With three renderers, all
             // three get a.
             object[] objLayers = this.BaseRenderLayers.Split('|');
 
             foreach (object obj in objLayers)
-                layers.Add(FixedToFloat.ToFixedFloat(obj.ToString()));
+                layers.Add(obj.ToString());
 
             List<MeshRendererComponent> mrc = new List<MeshRendererComponent>();
             mrc.AddRange(this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true));
@@ -891,12 +940,12 @@ namespace Game.Scripts
                 if (mrc.Count == layers.Count)
                 {
                     for (int i = 0; i < mrc.Count; i++)
-                        mrc[i].AutoRenderLayer = layers[i];
+                        mrc[i].GameObject.RenderLayers = layers[i];
                 }
                 else
                 {
                     for (int i = 0; i < mrc.Count; i++)
-                        mrc[i].AutoRenderLayer = layers[0];
+                        mrc[i].GameObject.RenderLayers = layers[0];
                 }
             }
         }
@@ -915,9 +964,9 @@ namespace Game.Scripts
             
             this.InvokeBeingCollected();
             
-            UIGameMode.Instance.GameLogic.BoardController.IncrementTilesCollectedCount();
+            Find.First<GameLogic>().Level.IncrementTilesCollectedCount();
             
-            if(UIGameMode.Instance.GameLogic.GameSkillSelectHelper.TriggerSelectOnBoard.IsOn)
+            if(Find.First<GameLogic>().GameSkillSelectHelper.TriggerSelectOnBoard.IsOn)
             {
                 // When this toggle and TokenHasIntensity are both true, ProduceCollect runs twice
                 // for one collection.
@@ -936,7 +985,7 @@ namespace Game.Scripts
             this.collider.Enabled = false;
             // The glow is triggered after the collider is disabled and before the rigid body and
             // darkening are reset.
-            if (UIGameMode.Instance.GameLogic.GameSkillSelectHelper.TriggerGlowTile.IsOn)
+            if (Find.First<GameLogic>().GameSkillSelectHelper.TriggerGlowTile.IsOn)
                 this.TriggerGlowTileBeingCollected();
 
             this.ResetRigidBody();
