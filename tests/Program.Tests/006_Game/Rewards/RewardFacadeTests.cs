@@ -13,16 +13,27 @@ namespace Program.Tests.GameModel
 	[Collection("Start")]
 	public class RewardFacadeTests
 	{
+		/// <summary>
+		/// A player with an empty inventory kept in the player's save, and the config table it
+		/// starts from.
+		/// </summary>
+		internal static GameObject AddPlayer(GameApplication application)
+		{
+			DataTableTests.AddTable<ConfigDataTable>(application, "[]");
+			var player = new GameObject(application.World, "Player");
+			application.World.Root.AddChild(player);
+			player.AddComponent<PlayerSaveStorage>();
+			player.AddComponent<Inventory>();
+			return player;
+		}
+
 		[Fact]
 		public void ACharacterRewardGoesToTheInventoryAndARewardNoManagerKeepsIsNotGiven()
 		{
 			GameRun.InWorld(application =>
 			{
-				DataTableTests.AddTable<ConfigDataTable>(application, "[]");
-				var player = new GameObject(application.World, "Player");
-				application.World.Root.AddChild(player);
-				player.AddComponent<PlayerSaveStorage>();
-				var inventory = player.AddComponent<Inventory>();
+				var player = AddPlayer(application);
+				var inventory = player.GetComponent<Inventory>();
 				var facade = player.AddComponent<RewardFacade>();
 
 				facade.ProcessRewards(new[]
