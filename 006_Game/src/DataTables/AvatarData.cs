@@ -40,6 +40,11 @@ namespace Game.DataTables
             set { uiid = value; }
         }
 
+        /// <summary>
+        /// Whether the player may choose the avatar (the row's Enable column).
+        /// </summary>
+        public bool Enable { get; set; }
+
         public LocId NameLocId { get; private set; }
         public LocId ShortDescLocId { get; private set; }
         public LocId LongDescLocId { get; private set; }

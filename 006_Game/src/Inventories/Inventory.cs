@@ -48,6 +48,11 @@ namespace Game.Inventories
         }
 
         /// <summary>
+        /// Whether the avatar can be chosen, as its table row says.
+        /// </summary>
+        public static bool IsEnable(AvatarData avatar) => avatar.Enable;
+
+        /// <summary>
         /// Removes the item from the player inventory.
         /// </summary>
         /// <param name="item">The item to be removed.</param>
