@@ -1,0 +1,12 @@
+using UserInterface.Components;
+
+namespace UserInterface.Screens
+{
+    /// <summary>
+    /// The screen that the UI root makes for the key "ii_level_list_arena_failed_menu" (clip
+    /// LevelList_Arena_FailedMenu): a menu holding the clip registered with it.
+    /// </summary>
+    public class LevelListArenaFailed : UIMenu
+    {
+    }
+}

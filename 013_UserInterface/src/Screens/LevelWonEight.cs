@@ -1,0 +1,12 @@
+using UserInterface.Components;
+
+namespace UserInterface.Screens
+{
+    /// <summary>
+    /// The screen that the UI root makes for the key "ii_level_won_menu_chapter_8_zombie" (clip
+    /// LevelWonMenuChapterEightZombie): a menu holding the clip registered with it.
+    /// </summary>
+    public class LevelWonEight : UIMenu
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UserInterface.Components;
+
+namespace UserInterface.Screens
+{
+    /// <summary>
+    /// The screen that the UI root makes for the key "ii_title" (clip TitleMenu): a menu holding the
+    /// clip registered with it.
+    /// </summary>
+    public class TitleMenu : UIMenu
+    {
+    }
+}
