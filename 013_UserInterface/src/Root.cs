@@ -172,11 +172,8 @@ namespace UserInterface
 
         public void ShowFloatingText(Vector2 stagePos, string text)
         {
-            var floatingText = new UITextFloat(text, 20)
-            {
-                x = stagePos.x,
-                y = stagePos.y
-            };
+            var floatingText = new FloatingText();
+            floatingText.Init(stagePos, text);
             addChild(floatingText);
         }
 
@@ -184,8 +181,8 @@ namespace UserInterface
         {
             fadeCover = new Sprite(ColorConstants.Black);
             fadeCover.name = kFadeCoverName;
-            fadeCover.width = Application.StageWidth;
-            fadeCover.height = Application.StageHeight;
+            fadeCover.width = Stage.StageWidth;
+            fadeCover.height = Stage.StageHeight;
             fadeCover.alpha = 0.0f;
 
             int index = GetChildIndex(MenuStack);
@@ -211,7 +208,7 @@ namespace UserInterface
             {
                 IconDisplay.Update();
                 IconDisplay.container.visible = true;
-                float xPos = -(Application.StageWidth - Root.GreenButtonDistance) + backButtonDistance;
+                float xPos = -(Stage.StageWidth - Root.GreenButtonDistance) + backButtonDistance;
                 IconDisplay.container.x = xPos;
             }
             
@@ -287,7 +284,7 @@ namespace UserInterface
             Action a = SubscribeGameEvents;
             EventManager.Instance.FireEvent(new ActionEventArgs(a));
 
-            MenuStack.Changed += MenuStackChanged;
+            MenuStack.StackChanged += MenuStackChanged;
             BackKeyHandler.Instance.Add(BackKeyReleased);
             AssetManager.Instance.ReloadFonts();
 
@@ -412,8 +409,8 @@ namespace UserInterface
 
             if (GameLogic.Level.IsLastLevelOfMap())
             {
-                width = Application.StageWidth;
-                height = Application.StageHeight;
+                width = Stage.StageWidth;
+                height = Stage.StageHeight;
             }
         }
 
@@ -510,6 +507,22 @@ namespace UserInterface
                 if (!IsMenuInTheStack("ii_bundle_menu") && DirectorsLoungeUtils.HaveBundleFreeReward() && !DirectorsLoungeUtils.HasUserSeenThePopup())
                     MenuStack.Push("ii_bundle_menu", new BundleMenuRedirection());
             });
+        }
+
+        /// <summary>
+        /// Pushes the menu registered under the key.
+        /// </summary>
+        private void ShowOSEMenu(string key)
+        {
+            MenuStack.Push(key);
+        }
+
+        /// <summary>
+        /// Whether a menu pushed under the key (or named so) is in the stack.
+        /// </summary>
+        private bool IsMenuInTheStack(string key)
+        {
+            return MenuStack.Any(menu => menu.Name == key);
         }
 
         private void UnsubscribeGameEvents()

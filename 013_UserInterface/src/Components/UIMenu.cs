@@ -40,6 +40,12 @@ namespace UserInterface.Components
         public string MenuPath { get; private set; }
 
         /// <summary>
+        /// Whether the popup shows a loading state; the UI root clears it when it pushes the popup
+        /// other than through a redirection to it.
+        /// </summary>
+        public bool isLoadingPopup;
+
+        /// <summary>
         /// The object that the back key taps; none by default.
         /// </summary>
         public virtual InteractiveObject BackKeyHandler
