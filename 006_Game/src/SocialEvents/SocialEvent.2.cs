@@ -1,16 +1,24 @@
 using Game.Components;
 using System;
 using System.Collections.Generic;
+using Game.Logics;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
+using Game.Player;
+using I2.Loc;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
+using Ixtarex.Localization;
 using Ixtarex.Logs;
 using Ixtarex.Util;
+using Game.Combats.BTCore;
+using Game.Maps;
+using Game.Networking;
 using Game.Tracking;
 using Ixtarex.Sequences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using static Game.Tracking.GameTrackingComponent;
 
 namespace Game.SocialEvents
