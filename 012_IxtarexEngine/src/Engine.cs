@@ -521,6 +521,13 @@ namespace Ixtarex.Engine
 		public static void SetLogFunction(LogFunction logFunction) {
 			Logger_SetLogFunction(logFunction);
 		}
+
+		/// <summary>
+		/// Sets a custom key that the crash reporter attaches to every report from then on.
+		/// </summary>
+		public static void SetCrashlyticsValue(Ixtarex.Logs.Crashlytics.Category category, string value) {
+			Game.Firebase.FirebaseCrashlytics.SetCustomKey(category.ToString(), value);
+		}
 	}
 
 	public class SyslogLogger : IDisposable, INativeReference, Ixtarex.Logs.ILogger

@@ -91,7 +91,7 @@ namespace Ixtarex.Engine
         {
             // TimeSpeed defaults to 0, which freezes elapsed time until it is set. For example, a
             // delta of 0.016 with a speed of 0.5 adds 0.008.
-            var delta = Time.delta * TimeSpeed;
+            var delta = Time.DeltaTime * TimeSpeed;
             elapsedTime += delta;
 
             // Elapsed time still advances with no tracks, and the helpers are never touched.

@@ -46,6 +46,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Whether the box, lying in the z = 0 plane, holds the point: X and Y within it and Z 0.
+        /// </summary>
+        public bool Contains3(Vector3 p)
+        {
+            return p.Z == 0 && Contains(new Vector2(p.X, p.Y));
+        }
+
+        /// <summary>
         /// The smallest box that holds both; an empty box adds nothing.
         /// </summary>
         public static AxisBox2 Merge(AxisBox2 a, AxisBox2 b)

@@ -37,6 +37,21 @@ namespace Ixtarex.Engine
         public Vector3 Size { get { return new Vector3(Max.X - Min.X, Max.Y - Min.Y, Max.Z - Min.Z); } }
 
         public float Width { get { return Max.X - Min.X; } }
+
+        /// <summary>
+        /// The area of the box's six faces; 0 for an empty box.
+        /// </summary>
+        public float Area
+        {
+            get
+            {
+                if (IsEmpty)
+                    return 0;
+                Vector3 size = Size;
+                return 2 * (size.X * size.Y + size.Y * size.Z + size.Z * size.X);
+            }
+        }
+
         /// <summary>
         /// Y grows upwards, so the top is Max.Y.
         /// </summary>

@@ -136,6 +136,16 @@ namespace Ixtarex.Logs
         }
 
         /// <summary>
+        /// A named group of entries: a Debug entry opens it and disposing the result closes it with
+        /// another, so what is logged in between reads as one step.
+        /// </summary>
+        public static IDisposable Group(string name)
+        {
+            Debug("Begin " + name);
+            return System.Reactive.Disposables.Disposable.Create(() => Debug("End " + name));
+        }
+
+        /// <summary>
         /// Writes an Assert entry when the condition is false.
         /// </summary>
         public static void Assert(bool condition, string message = "Assertion failed")

@@ -40,6 +40,8 @@ namespace Program.Tests.EngineMath
 			Assert.Equal(new Vector3(0, 1, 3), box.Corner4);
 			Assert.Equal(2.5f, box.XZRadius, 5);
 			Assert.Equal(4f, box.Width);
+			Assert.Equal(2 * (4 * 1 + 1 * 3 + 3 * 4), box.Area);
+			Assert.Equal(0f, AxisBox3.Empty.Area);
 		}
 
 		[Fact]
@@ -52,6 +54,10 @@ namespace Program.Tests.EngineMath
 			AxisBox2 empty = new AxisBox2(x0: 95, x1: -95, z0: 95, z1: -95);
 			Assert.True(empty.IsEmpty);
 			Assert.Equal(around, AxisBox2.Merge(empty, around));
+			// Contains3 sees the box in the z = 0 plane.
+			Assert.True(around.Contains3(new Vector3(1, 2, 0)));
+			Assert.False(around.Contains3(new Vector3(1, 2, 1)));
+			Assert.False(around.Contains3(new Vector3(1, 20, 0)));
 		}
 	}
 }
