@@ -142,6 +142,19 @@ namespace Ixtarex.Engine
 			return v + t * q.W + Vector3.Cross(u, t);
 		}
 
+		/// <summary>
+		/// The rotation that turns Front to look along direction, keeping Up above: a yaw about Up
+		/// after a pitch about Right, with no roll. A zero direction gives Identity.
+		/// </summary>
+		public static Quaternion LookRotation(Vector3 direction) {
+			if (direction.IsZero)
+				return Identity;
+			direction.Normalize();
+			Angle yaw = Angle.FromRadians((float)Math.Atan2(direction.X, direction.Z));
+			Angle pitch = Angle.FromRadians(-(float)Math.Asin(Math.Max(-1, Math.Min(1, direction.Y))));
+			return new Quaternion(Vector3.Up, yaw) * new Quaternion(Vector3.Right, pitch);
+		}
+
 		public static Quaternion RotateAroundAxis(Quaternion q, Vector3 axis, Angle angle) { return new Quaternion(axis, angle) * q; }
 		public static Vector3 RotateVector(Vector3 v, Quaternion q) { return q * v; }
 

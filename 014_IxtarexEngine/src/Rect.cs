@@ -40,5 +40,6 @@ namespace Ixtarex.Engine {
         /// </summary>
         public Vector2 Center { [MethodImpl(MethodImplOptions.NoInlining)] get { return new Vector2(X + Width * 0.5f, Y + Height * 0.5f); } }
         public static Rect Unit { [MethodImpl(MethodImplOptions.NoInlining)] get { return new Rect(0, 0, 1, 1); } }
+        public static readonly Rect NegativeInfinity = new Rect(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
     };
 }

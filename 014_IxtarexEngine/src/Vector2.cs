@@ -101,6 +101,27 @@ namespace Ixtarex.Engine
         public float x { get { return X; } set { X = value; } }
         public float y { get { return Y; } set { Y = value; } }
 
+        public void Set(float x, float y) { X = x; Y = y; }
+
+        /// <summary>
+        /// A normalized copy; a zero vector stays zero.
+        /// </summary>
+        public Vector2 AsNormalized()
+        {
+            Vector2 v = this;
+            v.Normalize();
+            return v;
+        }
+
+        /// <summary>
+        /// From a at t = 0 to b at t = 1; t is clamped to [0, 1].
+        /// </summary>
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+        {
+            t = Math.Max(0, Math.Min(1, t));
+            return a + (b - a) * t;
+        }
+
         public static float Dot(Vector2 a, Vector2 b) { return a.X * b.X + a.Y * b.Y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length; }
 

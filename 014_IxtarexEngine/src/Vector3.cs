@@ -133,6 +133,11 @@ namespace Ixtarex.Engine {
         public float z { get { return Z; } set { Z = value; } }
 
         public void Set(Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
+
+        /// <summary>
+        /// A copy with Z replaced.
+        /// </summary>
+        public Vector3 WithZ(float z) { return new Vector3(X, Y, z); }
         public void Get(out Vector3 v) { v = this; }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }

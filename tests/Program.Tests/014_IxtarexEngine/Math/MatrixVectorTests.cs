@@ -25,6 +25,9 @@ namespace Program.Tests.EngineMath
 			Near(new Vector3(1, 2, 3), Vector3.Lerp(Vector3.Zero, new Vector3(2, 4, 6), 0.5f));
 			Near(new Vector3(2, 4, 6), Vector3.Lerp(Vector3.Zero, new Vector3(2, 4, 6), 5));
 			Assert.Equal(new Vector2(4, 6), (new Vector2(1, 2) + new Vector2(1, 1)) * 2);
+			Assert.Equal(new Vector2(1, 3), Vector2.Lerp(Vector2.Zero, new Vector2(2, 6), 0.5f));
+			Assert.Equal(new Vector2(2, 6), Vector2.Lerp(Vector2.Zero, new Vector2(2, 6), 5));
+			Assert.Equal(new Vector2(0.6f, 0.8f), new Vector2(3, 4).AsNormalized());
 		}
 
 		[Fact]
@@ -38,6 +41,17 @@ namespace Program.Tests.EngineMath
 			// b first, then a.
 			Quaternion quarterPitch = new Quaternion(Vector3.UnitX, Angle.FromDegrees(90));
 			Near(quarterYaw * (quarterPitch * Vector3.Front), (quarterYaw * quarterPitch) * Vector3.Front);
+		}
+
+		[Fact]
+		public void LookRotationTurnsFrontAlongTheDirection()
+		{
+			Vector3 direction = new Vector3(3, 4, -2);
+			Near(Vector3.Normalize(direction), Quaternion.LookRotation(direction) * Vector3.Front);
+			// No roll: the rotated Right stays level.
+			Assert.Equal(0f, (Quaternion.LookRotation(direction) * Vector3.Right).Y, 5);
+			Near(Vector3.Up, Quaternion.LookRotation(new Vector3(0, 2, 0)) * Vector3.Front);
+			Assert.Equal(Quaternion.Identity, Quaternion.LookRotation(Vector3.Zero));
 		}
 
 		[Fact]
