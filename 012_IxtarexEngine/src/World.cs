@@ -4146,5 +4146,22 @@ namespace Ixtarex.Engine
             foreach (var gameObject in objects.Where(go => go.Name == name && (!onlyEnabledGameObjects || go.Active)).ToList())
                 onGameObject(gameObject);
         }
+
+        /// <summary>
+        /// The components of type T on the objects of this world, depth first from the root, that
+        /// carry a tag for which matches holds (see <see cref="GameObject.Tags"/>).
+        /// </summary>
+        public IEnumerable<T> FindAllWithTag<T>(Func<string, bool> matches) where T : class
+        {
+            if (this.Root == null)
+                yield break;
+            for (var iterator = this.Root.DepthFirstIterator(); iterator.MoveNext();)
+            {
+                if (!iterator.Current.Tags.Any(matches))
+                    continue;
+                foreach (var component in iterator.Current.GetComponents<T>())
+                    yield return component;
+            }
+        }
     }
 }

@@ -167,6 +167,13 @@ namespace Program.Tests.Engine
 
 				Assert.Same(inner, GameObject.FindWithTag("GameRoot"));
 				Assert.Null(GameObject.FindWithTag("MovesGoal"));
+
+				// FindAllWithTag gives the components of every object whose tag matches.
+				var onInner = inner.AddComponent<Other>();
+				var onLater = later.AddComponent<Other>();
+				first.AddComponent<Other>();
+				Assert.Equal(new[] { onInner, onLater }, application.World.FindAllWithTag<Other>(tag => tag == "GameRoot"));
+				Assert.Empty(application.World.FindAllWithTag<Other>(tag => tag == "MovesGoal"));
 			});
 		}
 	}
