@@ -1120,6 +1120,15 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The first component of the type or derived from it; false when there is none.
+		/// </summary>
+		public bool TryGetComponent<T>(out T component) where T : class
+		{
+			component = this.GetComponent<T>();
+			return component != null;
+		}
+
+		/// <summary>
 		/// The component of that name on this object; false when there is none.
 		/// </summary>
 		public bool TryGetComponent(string name, out Component component)
