@@ -38,6 +38,16 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
+		/// Each item with its place in the sequence, from 0.
+		/// </summary>
+		public static IEnumerable<(int Index, T Value)> Enumerate<T>(this IEnumerable<T> enumerable)
+		{
+			int index = 0;
+			foreach (var item in enumerable)
+				yield return (index++, item);
+		}
+
+		/// <summary>
 		/// Private adapter that wraps a Func&lt;T, T, int&gt; as an IComparer&lt;T&gt;; being
 		/// nested, only MoreLinq can use it.
 		/// </summary>

@@ -91,6 +91,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The task's result, handed on the given milliseconds after the task ends.
+        /// </summary>
+        public static async Task<T> DelayResult<T>(this Task<T> task, int milliseconds)
+        {
+            T result = await task;
+            await Task.Delay(milliseconds);
+            return result;
+        }
+
+        /// <summary>
         /// Waits for the task and rethrows its first exception as itself, not wrapped in an
         /// AggregateException.
         /// </summary>
