@@ -92,6 +92,10 @@ namespace Ixtarex.Engine.UI.Animation
 		internal Dictionary<object, Dictionary<string, object>> from;
 		internal Dictionary<object, Dictionary<string, object>> to;
 		internal TweenCancellationToken cancellationToken;
+		/// <summary>
+		/// The tweens played and not yet ended or cancelled, which RemoveTweens looks through.
+		/// </summary>
+		static readonly List<Tween> playing = new List<Tween>();
 		#endregion
 
 		#region PROPERTIES	
@@ -161,6 +165,8 @@ namespace Ixtarex.Engine.UI.Animation
 
 			ticker = Ticker.Instance;
 			ticker.Tick += OnTick;
+			if (!playing.Contains(this))
+				playing.Add(this);
 
 			if(delay > 0)
 			{
@@ -291,6 +297,8 @@ namespace Ixtarex.Engine.UI.Animation
 			isRunning = false;
 			if (ticker != null && !keepAlive)
 				ticker.Tick -= OnTick;
+			if (!keepAlive)
+				playing.Remove(this);
 
 			onComplete?.Invoke(onCompleteParam);
 			complete?.Invoke(this);
@@ -413,6 +421,27 @@ namespace Ixtarex.Engine.UI.Animation
 			}
 		}
 
+		/// <summary>
+		/// Plays a tween of the target's members to the values given (an object or a dictionary of
+		/// names and values).
+		/// </summary>
+		public static Tween To(object target, float duration, object toValues)
+		{
+			var tween = new Tween(target, duration, new TweenProperties(toValues));
+			tween.Play();
+			return tween;
+		}
+
+		/// <summary>
+		/// Stops every playing tween of the target where it is; the tweens' shared tokens are left
+		/// alone.
+		/// </summary>
+		public static void RemoveTweens(object target)
+		{
+			foreach (var tween in playing.FindAll(t => t.target == target))
+				tween.CancellationToken_CancellationEvent(tween, new TweenCancellationEventArgs());
+		}
+
 		#region INTERNAL EVENTS
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnTick(object sender = null, EventArgs e = null)
@@ -440,6 +469,7 @@ namespace Ixtarex.Engine.UI.Animation
 		{
 			if (ticker != null)
 				ticker.Tick -= OnTick;
+			playing.Remove(this);
 
 			if (e.Complete && !lastUpdateApplied)
 			{

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace Ixtarex.Engine.UI.Animation
 {
@@ -72,6 +74,82 @@ namespace Ixtarex.Engine.UI.Animation
 		public object OnUpdateParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onUpdateParam = value; } }
 		public Action<object> OnComplete { [MethodImpl(MethodImplOptions.NoInlining)] set { onComplete = value; } }
 		public object OnCompleteParam { [MethodImpl(MethodImplOptions.NoInlining)] set { onCompleteParam = value; } }
+		#endregion
+
+		#region Named values
+		/// <summary>
+		/// The length of the tween that a display object's Tweener starts from these properties.
+		/// </summary>
+		public float duration;
+
+		public float x { set { Set("x", value); } }
+		public float scaleX { set { Set("scaleX", value); } }
+		/// <summary>
+		/// Handled by AutoAlphaPlugin once it is activated.
+		/// </summary>
+		public float autoAlpha { set { Set("autoAlpha", value); } }
+
+		/// <summary>
+		/// Keeps the value the target's member of that name is tweened to. The values are kept by
+		/// name, in place of to-values given as an object.
+		/// </summary>
+		public TweenProperties Set(string name, object value)
+		{
+			var values = toValues as IDictionary<string, object>;
+			if (values == null)
+				toValues = values = new Dictionary<string, object>();
+			values[name] = value;
+			return this;
+		}
+
+		/// <summary>
+		/// Only the values set under these names are tweened. An entry ease-DIRECTION-CURVE
+		/// (ease-out-sin, ease-in-quad, ease-in-out-back) names the ease instead of a value.
+		/// </summary>
+		public TweenProperties PropertyToTween(params string[] names)
+		{
+			var values = toValues as IDictionary<string, object>;
+			if (values == null)
+				toValues = values = new Dictionary<string, object>();
+			foreach (var name in names)
+			{
+				if (name.StartsWith("ease-"))
+					ease = ParseEase(name);
+			}
+			foreach (var name in new List<string>(values.Keys))
+			{
+				if (Array.IndexOf(names, name) < 0)
+					values.Remove(name);
+			}
+			return this;
+		}
+
+		public TweenProperties SetDelay(float delay)
+		{
+			this.delay = delay;
+			return this;
+		}
+
+		/// <summary>
+		/// ease-out-sin gives EaseType.SineOut: the direction in, out or in-out, then the start of
+		/// the curve's name.
+		/// </summary>
+		private static Tween.EaseDelegate ParseEase(string name)
+		{
+			var words = name.Substring("ease-".Length).Split('-');
+			string curve = words[words.Length - 1];
+			string direction = "";
+			for (int i = 0; i < words.Length - 1; i++)
+				direction += char.ToUpper(words[i][0]) + words[i].Substring(1);
+			foreach (EaseType type in Enum.GetValues(typeof(EaseType)))
+			{
+				var typeName = type.ToString();
+				string typeDirection = typeName.EndsWith("InOut") ? "InOut" : typeName.EndsWith("Out") ? "Out" : "In";
+				if (typeDirection == direction && typeName.StartsWith(curve, StringComparison.OrdinalIgnoreCase))
+					return type.ToEaseDelegate();
+			}
+			throw new ArgumentException("Unknown ease " + name);
+		}
 		#endregion
 	}
 }

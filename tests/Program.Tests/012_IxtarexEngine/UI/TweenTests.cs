@@ -4,6 +4,7 @@ using System.Threading;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Engine.UI.Animation.Plugin;
+using Ixtarex.Engine.UI.Flash.Display;
 using Xunit;
 
 namespace Program.Tests.UI
@@ -165,6 +166,31 @@ namespace Program.Tests.UI
 			Assert.True(sequenceCompleted);
 			Assert.Equal(5f, target.X);
 			Assert.Equal(9, target.Count);
+		}
+
+		[Fact]
+		public void ValuesSetByNameAreTweenedWithTheNamedEaseAndRemovedByTarget()
+		{
+			var box = new DisplayObjectContainer { X = 0, Y = 0 };
+			var properties = new TweenProperties().Set("y", 10f).Set("x", 4f).PropertyToTween("y", "ease-in-quad");
+			var tween = new Tween(box, 100f, properties);
+			tween.Play();
+			tween.ProgressRatio = 0.5f;
+			// Only y is tweened, on the quadratic curve.
+			Assert.Equal(2.5f, box.Y, 3);
+			Assert.Equal(0f, box.X);
+
+			// A display object's tweener plays its own; removing the object's tweens stops them where
+			// they are.
+			var added = box.Tweener.AddTween(new TweenProperties { x = 8f, duration = 0.2f });
+			Thread.Sleep(50);
+			added.Update();
+			float reached = box.X;
+			Assert.InRange(reached, 0.01f, 7.99f);
+			Tween.RemoveTweens(box);
+			Thread.Sleep(200);
+			added.Update();
+			Assert.Equal(reached, box.X);
 		}
 	}
 }

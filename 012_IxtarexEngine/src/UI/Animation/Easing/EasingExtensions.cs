@@ -55,5 +55,10 @@ namespace Ixtarex.Engine.UI.Animation.Easing
             { EaseType.SineOut,Sine.EaseOut },
             { EaseType.SineInOut,Sine.EaseInOut },
         };
+
+		public static Tween.EaseDelegate ToEaseDelegate(this EaseType type)
+		{
+			return easeDelegateByType[type];
+		}
     }
 }

@@ -30,5 +30,11 @@ namespace Ixtarex.Engine.UI.Animation.Easing
 		{
 			return c * t / d + b;
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double EaseNone(double t, double b, double c, double d)
+		{
+			return c * t / d + b;
+		}
 	}
 }

@@ -669,5 +669,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			Parent?.RemoveChild(this);
 		}
+
+		private Animation.Tweener tweener;
+
+		/// <summary>
+		/// Plays tweens of this object from TweenProperties, and removes them.
+		/// </summary>
+		public Animation.Tweener Tweener { get { return tweener ?? (tweener = new Animation.Tweener(this)); } }
 	}
 }
