@@ -2,6 +2,7 @@ using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Animation;
 
 namespace Ixtarex.Engine.UI.Controls
 {

@@ -3,6 +3,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -30,7 +32,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Allows users to set the tweening function used.  Default is Sine.easeInOut.
+		/// Allows users to set the tweening function used.  Default is Sine.EaseInOut.
 		/// By changing this value you can customize the apearence of the animation.
 		/// </summary>
 		public TweeningFunctionDelegate TweeningFunction;
@@ -82,7 +84,7 @@ namespace Ixtarex.Engine.UI.Controls
 		public TextAnimated()
 		{
 			//defaults to ease in/out sine easing
-			TweeningFunction = Sine.easeInOut;
+			TweeningFunction = Sine.EaseInOut;
 
 			//set the default anti spill to cleartype
 			Textfield.DefaultAntiSpill = AntiSpillType.VectorClearType;

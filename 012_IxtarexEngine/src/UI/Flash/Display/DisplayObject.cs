@@ -676,5 +676,29 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// Plays tweens of this object from TweenProperties, and removes them.
 		/// </summary>
 		public Animation.Tweener Tweener { get { return tweener ?? (tweener = new Animation.Tweener(this)); } }
+
+		/// <summary>
+		/// Any object the code keeps with this one.
+		/// </summary>
+		public object Tag { get; set; }
+
+		/// <summary>
+		/// The name of this object's class (MovieClip, DisplayObjectContainer, ...).
+		/// </summary>
+		public string ClassName { get { return GetType().Name; } }
+
+		public void SetLocalPosition(float x, float y)
+		{
+			X = x;
+			Y = y;
+		}
+
+		/// <summary>
+		/// Drops the listeners of every event type added through AddEventListener.
+		/// </summary>
+		public void RemoveAllEventListeners()
+		{
+			listeners?.Clear();
+		}
 	}
 }
