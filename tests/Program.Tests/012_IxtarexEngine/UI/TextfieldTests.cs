@@ -44,6 +44,17 @@ namespace Program.Tests.UI
 		}
 
 		[Fact]
+		public void ReplaceTextPutsTheNewTextInPlaceOfTheRange()
+		{
+			var field = new Field { Text = "Level 12" };
+			field.replaceText(0, 5, "Stage");
+			Assert.Equal("Stage 12", field.Text);
+			// An end past the text stops at its end.
+			field.replaceText(6, 99, "3");
+			Assert.Equal("Stage 3", field.Native.Text);
+		}
+
+		[Fact]
 		public void EachFormatSetterChangesOneValueAndTheFormatReachesTheNativeField()
 		{
 			var field = new Field();

@@ -1128,5 +1128,16 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public delegate void HyperlinkDelegate(object sender, HyperlinkEventArgs args);
 
         public delegate void TextChangedDelegate(object sender, EventArgs args);
+
+        /// <summary>
+        /// Puts newText in place of the characters from beginIndex up to endIndex (not included);
+        /// an end past the text stops at its end.
+        /// </summary>
+        public void replaceText(int beginIndex, int endIndex, string newText)
+        {
+            string text = this.Text ?? "";
+            endIndex = Math.Min(endIndex, text.Length);
+            this.Text = text.Substring(0, beginIndex) + newText + text.Substring(endIndex);
+        }
     }
 }
