@@ -52,6 +52,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public float LocalY { get { return LocalPosition.y; } }
 
 		/// <summary>
+		/// The display object the touch went to (the event's target).
+		/// </summary>
+		public DisplayObject tappedObject { get { return Target as DisplayObject; } }
+
+		/// <summary>
 		/// The movement since the previous event of the same touch point.
 		/// </summary>
 		private readonly Vector2 delta;
