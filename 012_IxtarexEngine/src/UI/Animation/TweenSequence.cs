@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Engine.UI.Animation
 {
@@ -140,6 +141,7 @@ namespace Ixtarex.Engine.UI.Animation
 					lastUpdateApplied = true;
 					Stop();
 					onComplete?.Invoke(onCompleteParam);
+					run?.TrySetResult(true);
 				}
 			}
 		}
@@ -187,14 +189,18 @@ namespace Ixtarex.Engine.UI.Animation
 			// Each member starts when the one before it ends.
 			startTime = time > 0 ? time : TimerUtils.Time;
 			float next = startTime;
+			float end = startTime;
 			foreach (Tween tween in tweens)
 			{
 				tween.firstUpdateApplied = false;
 				tween.lastUpdateApplied = false;
-				tween.Play(next);
+				// A member added at a position starts then, counted from the sequence's start.
+				float position;
+				tween.Play(positions.TryGetValue(tween, out position) ? startTime + position : next);
 				next = tween.EndTime;
+				end = Math.Max(end, next);
 			}
-			endTime = next;
+			endTime = end;
 			duration = endTime - startTime;
 		}
 
@@ -209,6 +215,7 @@ namespace Ixtarex.Engine.UI.Animation
 				lastUpdateApplied = true;
 				onComplete?.Invoke(onCompleteParam);
 			}
+			run?.TrySetResult(e.Complete);
 		}
 
 		#endregion
@@ -302,6 +309,46 @@ namespace Ixtarex.Engine.UI.Animation
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			return tweens.GetEnumerator();
+		}
+		#endregion
+
+		#region Positions
+		private readonly Dictionary<Tween, float> positions = new Dictionary<Tween, float>();
+		private TaskCompletionSource<bool> run;
+
+		/// <summary>
+		/// Adds a member that starts at the position, counted from the sequence's start, instead of
+		/// when the member before it ends.
+		/// </summary>
+		public TweenSequence Add(Tween tween, float position)
+		{
+			Add(tween);
+			positions[tween] = position;
+			return this;
+		}
+
+		/// <summary>
+		/// Calls back at the position, counted from the sequence's start.
+		/// </summary>
+		public TweenSequence AddCallback(Action<object> callback, float position)
+		{
+			return Add(new Tween { OnComplete = callback }, position);
+		}
+
+		public TweenSequence AddCallback(Action callback, float position)
+		{
+			return AddCallback(param => callback(), position);
+		}
+
+		/// <summary>
+		/// Plays the sequence; the task ends with it: true when it completed, false when it was
+		/// killed without completing.
+		/// </summary>
+		public Task<bool> Run()
+		{
+			run = new TaskCompletionSource<bool>();
+			Play();
+			return run.Task;
 		}
 		#endregion
 	}

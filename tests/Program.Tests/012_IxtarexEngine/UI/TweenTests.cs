@@ -192,5 +192,25 @@ namespace Program.Tests.UI
 			added.Update();
 			Assert.Equal(reached, box.X);
 		}
+
+		[Fact]
+		public void MembersAddedAtAPositionStartThenAndRunEndsWithTheSequence()
+		{
+			var target = new Target();
+			bool called = false;
+			var sequence = new TweenSequence()
+				.Add(new Tween(target, 2f, new TweenProperties(new { X = 5f })), 0)
+				.Add(new Tween(target, 3f, new TweenProperties(new { Count = 9 })), 1)
+				.AddCallback(() => called = true, 0.5f);
+			var run = sequence.Run();
+			// The second member starts at 1, so the sequence ends at 4, not after 2 + 3.
+			Assert.Equal(4f, sequence.Duration, 3);
+			Assert.False(run.IsCompleted);
+
+			sequence.Kill(complete: true);
+			Assert.True(run.Result);
+			Assert.True(called);
+			Assert.Equal(9, target.Count);
+		}
 	}
 }
