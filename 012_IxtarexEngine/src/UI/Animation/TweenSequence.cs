@@ -62,6 +62,7 @@ namespace Ixtarex.Engine.UI.Animation
 			StartInitialization(time);
 			ticker = Ticker.Instance;
 			ticker.Tick += Update;
+			IsActive = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -140,6 +141,7 @@ namespace Ixtarex.Engine.UI.Animation
 				{
 					lastUpdateApplied = true;
 					Stop();
+					IsActive = false;
 					onComplete?.Invoke(onCompleteParam);
 					run?.TrySetResult(true);
 				}
@@ -209,6 +211,7 @@ namespace Ixtarex.Engine.UI.Animation
 		{
 			if (ticker != null)
 				ticker.Tick -= Update;
+			IsActive = false;
 
 			if (e.Complete && !lastUpdateApplied)
 			{
@@ -315,6 +318,11 @@ namespace Ixtarex.Engine.UI.Animation
 		#region Positions
 		private readonly Dictionary<Tween, float> positions = new Dictionary<Tween, float>();
 		private TaskCompletionSource<bool> run;
+
+		/// <summary>
+		/// True from Play until the sequence ends or is killed.
+		/// </summary>
+		public bool IsActive { get; private set; }
 
 		/// <summary>
 		/// Adds a member that starts at the position, counted from the sequence's start, instead of

@@ -206,9 +206,11 @@ namespace Program.Tests.UI
 			// The second member starts at 1, so the sequence ends at 4, not after 2 + 3.
 			Assert.Equal(4f, sequence.Duration, 3);
 			Assert.False(run.IsCompleted);
+			Assert.True(sequence.IsActive);
 
 			sequence.Kill(complete: true);
 			Assert.True(run.Result);
+			Assert.False(sequence.IsActive);
 			Assert.True(called);
 			Assert.Equal(9, target.Count);
 		}
