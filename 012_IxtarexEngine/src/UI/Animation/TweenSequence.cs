@@ -143,6 +143,7 @@ namespace Ixtarex.Engine.UI.Animation
 					Stop();
 					IsActive = false;
 					onComplete?.Invoke(onCompleteParam);
+					OnCompleted?.Invoke(onCompleteParam);
 					run?.TrySetResult(true);
 				}
 			}
@@ -161,6 +162,7 @@ namespace Ixtarex.Engine.UI.Animation
 		{
 
 			// Members hold this token only after Play has handed it to them.
+			OnAborted?.Invoke(complete);
 			cancellationToken.Invoke(complete);
 		}
 		#endregion
@@ -213,10 +215,12 @@ namespace Ixtarex.Engine.UI.Animation
 				ticker.Tick -= Update;
 			IsActive = false;
 
+			OnCanceled?.Invoke(sender, e);
 			if (e.Complete && !lastUpdateApplied)
 			{
 				lastUpdateApplied = true;
 				onComplete?.Invoke(onCompleteParam);
+				OnCompleted?.Invoke(onCompleteParam);
 			}
 			run?.TrySetResult(e.Complete);
 		}
@@ -315,7 +319,7 @@ namespace Ixtarex.Engine.UI.Animation
 		}
 		#endregion
 
-		#region Positions
+		#region Positions and completion
 		private readonly Dictionary<Tween, float> positions = new Dictionary<Tween, float>();
 		private TaskCompletionSource<bool> run;
 
@@ -323,6 +327,21 @@ namespace Ixtarex.Engine.UI.Animation
 		/// True from Play until the sequence ends or is killed.
 		/// </summary>
 		public bool IsActive { get; private set; }
+
+		/// <summary>
+		/// Raised where OnComplete is called: at the end, or by a completing kill.
+		/// </summary>
+		public event Action<object> OnCompleted;
+
+		/// <summary>
+		/// Raised when the sequence's token is invoked, by its Kill or by any other holder.
+		/// </summary>
+		public event EventHandler<TweenCancellationEventArgs> OnCanceled;
+
+		/// <summary>
+		/// Raised by Kill, telling whether the sequence is completed at its end values.
+		/// </summary>
+		public event Action<bool> OnAborted;
 
 		/// <summary>
 		/// Adds a member that starts at the position, counted from the sequence's start, instead of

@@ -202,6 +202,11 @@ namespace Program.Tests.UI
 				.Add(new Tween(target, 2f, new TweenProperties(new { X = 5f })), 0)
 				.Add(new Tween(target, 3f, new TweenProperties(new { Count = 9 })), 1)
 				.AddCallback(() => called = true, 0.5f);
+			bool aborted = false, canceled = false;
+			int completions = 0;
+			sequence.OnAborted += complete => aborted = complete;
+			sequence.OnCanceled += (sender, e) => canceled = true;
+			sequence.OnCompleted += param => completions++;
 			var run = sequence.Run();
 			// The second member starts at 1, so the sequence ends at 4, not after 2 + 3.
 			Assert.Equal(4f, sequence.Duration, 3);
@@ -211,6 +216,8 @@ namespace Program.Tests.UI
 			sequence.Kill(complete: true);
 			Assert.True(run.Result);
 			Assert.False(sequence.IsActive);
+			Assert.True(aborted && canceled);
+			Assert.Equal(1, completions);
 			Assert.True(called);
 			Assert.Equal(9, target.Count);
 		}
