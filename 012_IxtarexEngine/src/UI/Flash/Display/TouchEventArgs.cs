@@ -57,6 +57,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public DisplayObject tappedObject { get { return Target as DisplayObject; } }
 
 		/// <summary>
+		/// Setting it marks the touch as handled, which stops it going on to the parents.
+		/// </summary>
+		public bool handled { get { return Consumed; } set { if (value) StopPropaggation(); } }
+
+		/// <summary>
 		/// The movement since the previous event of the same touch point.
 		/// </summary>
 		private readonly Vector2 delta;
