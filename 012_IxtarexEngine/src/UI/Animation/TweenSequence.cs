@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Engine.UI.Animation
 {
@@ -61,6 +62,7 @@ namespace Ixtarex.Engine.UI.Animation
 			StartInitialization(time);
 			ticker = Ticker.Instance;
 			ticker.Tick += Update;
+			IsActive = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -139,7 +141,10 @@ namespace Ixtarex.Engine.UI.Animation
 				{
 					lastUpdateApplied = true;
 					Stop();
+					IsActive = false;
 					onComplete?.Invoke(onCompleteParam);
+					OnCompleted?.Invoke(onCompleteParam);
+					run?.TrySetResult(true);
 				}
 			}
 		}
@@ -157,6 +162,7 @@ namespace Ixtarex.Engine.UI.Animation
 		{
 
 			// Members hold this token only after Play has handed it to them.
+			OnAborted?.Invoke(complete);
 			cancellationToken.Invoke(complete);
 		}
 		#endregion
@@ -187,14 +193,18 @@ namespace Ixtarex.Engine.UI.Animation
 			// Each member starts when the one before it ends.
 			startTime = time > 0 ? time : TimerUtils.Time;
 			float next = startTime;
+			float end = startTime;
 			foreach (Tween tween in tweens)
 			{
 				tween.firstUpdateApplied = false;
 				tween.lastUpdateApplied = false;
-				tween.Play(next);
+				// A member added at a position starts then, counted from the sequence's start.
+				float position;
+				tween.Play(positions.TryGetValue(tween, out position) ? startTime + position : next);
 				next = tween.EndTime;
+				end = Math.Max(end, next);
 			}
-			endTime = next;
+			endTime = end;
 			duration = endTime - startTime;
 		}
 
@@ -203,12 +213,16 @@ namespace Ixtarex.Engine.UI.Animation
 		{
 			if (ticker != null)
 				ticker.Tick -= Update;
+			IsActive = false;
 
+			OnCanceled?.Invoke(sender, e);
 			if (e.Complete && !lastUpdateApplied)
 			{
 				lastUpdateApplied = true;
 				onComplete?.Invoke(onCompleteParam);
+				OnCompleted?.Invoke(onCompleteParam);
 			}
+			run?.TrySetResult(e.Complete);
 		}
 
 		#endregion
@@ -302,6 +316,66 @@ namespace Ixtarex.Engine.UI.Animation
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			return tweens.GetEnumerator();
+		}
+		#endregion
+
+		#region Positions and completion
+		private readonly Dictionary<Tween, float> positions = new Dictionary<Tween, float>();
+		private TaskCompletionSource<bool> run;
+
+		/// <summary>
+		/// True from Play until the sequence ends or is killed.
+		/// </summary>
+		public bool IsActive { get; private set; }
+
+		/// <summary>
+		/// Raised where OnComplete is called: at the end, or by a completing kill.
+		/// </summary>
+		public event Action<object> OnCompleted;
+
+		/// <summary>
+		/// Raised when the sequence's token is invoked, by its Kill or by any other holder.
+		/// </summary>
+		public event EventHandler<TweenCancellationEventArgs> OnCanceled;
+
+		/// <summary>
+		/// Raised by Kill, telling whether the sequence is completed at its end values.
+		/// </summary>
+		public event Action<bool> OnAborted;
+
+		/// <summary>
+		/// Adds a member that starts at the position, counted from the sequence's start, instead of
+		/// when the member before it ends.
+		/// </summary>
+		public TweenSequence Add(Tween tween, float position)
+		{
+			Add(tween);
+			positions[tween] = position;
+			return this;
+		}
+
+		/// <summary>
+		/// Calls back at the position, counted from the sequence's start.
+		/// </summary>
+		public TweenSequence AddCallback(Action<object> callback, float position)
+		{
+			return Add(new Tween { OnComplete = callback }, position);
+		}
+
+		public TweenSequence AddCallback(Action callback, float position)
+		{
+			return AddCallback(param => callback(), position);
+		}
+
+		/// <summary>
+		/// Plays the sequence; the task ends with it: true when it completed, false when it was
+		/// killed without completing.
+		/// </summary>
+		public Task<bool> Run()
+		{
+			run = new TaskCompletionSource<bool>();
+			Play();
+			return run.Task;
 		}
 		#endregion
 	}
