@@ -42,7 +42,7 @@ namespace Game.Transitions
 
 		public sealed override void OnStart()
 		{
-			Time currentTime = Ixtarex.Engine.Timing.GameClock.Instance().GetTime();
+			Time currentTime = Ixtarex.Engine.UI.Animation.TimerUtils.Time;
 			float initialRatio = easeHelper.EaseFunction(currentTime);
 			UpdateTransitioning(initialRatio);
 
@@ -57,7 +57,7 @@ namespace Game.Transitions
 
 		public sealed override void OnUpdate()
 		{
-			Time currentTime = Ixtarex.Engine.Timing.GameClock.Instance().GetTime();
+			Time currentTime = Ixtarex.Engine.UI.Animation.TimerUtils.Time;
 			float ratio = easeHelper.EaseFunction(currentTime);
 
 			UpdateTransitioning(ratio);
@@ -71,6 +71,11 @@ namespace Game.Transitions
 		}
 
 		protected abstract void UpdateTransitioning(float ratio);
+
+		void CompleteTask()
+		{
+			completionSource.TrySetResult(true);
+		}
 
 		#region FastAccess
 		private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>();
