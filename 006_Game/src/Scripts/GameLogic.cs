@@ -101,6 +101,11 @@ namespace Game.Scripts
 
 		[TemplateIgnore(true)]
 		public BoosterReminderEventArgs BoosterReminderEventArgs { get; set; }
+
+		/// <summary>
+		/// Gets or sets the campaign settings of the level: its tile tags and its tile collection task.
+		/// </summary>
+		public CampaignLevelSettings CampaignLevelSettings { get; set; }
         
 		/// <summary>
 		/// Gets or sets the move counter.
@@ -223,6 +228,11 @@ namespace Game.Scripts
 		
 		public event Action OnMoveEnded;
 
+		/// <summary>
+		/// Triggered once the level has loaded and the input was waited for.
+		/// </summary>
+		public event Action LevelLoaded;
+
 		private bool GameplayTimerRunning
 		{
 			get
@@ -241,7 +251,7 @@ namespace Game.Scripts
 
 			// LevelLoaded runs only after the blackout is hidden and input has been waited for, so
 			// the flags and stage subscriptions are set up then, not at start.
-			new Operation (Blackout.Instance.Hide) .AppendWaitForInput() .Append(LevelLoaded) .Execute (this);
+			new Operation (Blackout.Instance.Hide) .AppendWaitForInput() .Append(OnLevelLoaded) .Execute (this);
 		}
 
 		private void Instance_AppResumed ()
@@ -277,7 +287,7 @@ namespace Game.Scripts
 			Blackout.Instance.Show (false);
 		}
 		
-		private void LevelLoaded () {
+		private void OnLevelLoaded () {
 			gameStarted = false;
 			levelFinished = false;
 			
@@ -289,6 +299,24 @@ namespace Game.Scripts
 			EventManager.Instance.OnStageTransitionFinished += OnStageTransitionFinished;
 			
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
+
+			LevelLoaded?.Invoke();
+		}
+
+		/// <summary>
+		/// Gives the board its input back once the step named by the reason is done.
+		/// </summary>
+		public void RestoreInteractable(string reason)
+		{
+			Level?.AllowInput();
+		}
+
+		/// <summary>
+		/// The victory condition's tile collection condition that collects the given tile type.
+		/// </summary>
+		public TileCollectionCondition GetTaskTileCollectionCondition(string tileTypeToCollect)
+		{
+			return VictoryCondition.TileConditions.Find(condition => condition.TileTypeToCollect == tileTypeToCollect);
 		}
 			
 		
@@ -353,7 +381,7 @@ namespace Game.Scripts
 					// Built only after LevelEndScreenDelay has elapsed. WhenLevelFinished
 					// subscribers are notified before the end screen is created and handed the
 					// same arguments.
-					var levelFinishedEventArgs = new LevelFinishedEventArgs(finishedState, rewards, remainingSteps, boosterReminderEventArgs);
+					var levelFinishedEventArgs = new LevelFinishedEventArgs { Success = finishedState == LevelEndMode.Success, Rewards = rewards, RemainingSteps = remainingSteps, BoosterReminderEventArgs = boosterReminderEventArgs };
 					whenLevelFinished.OnNext(levelFinishedEventArgs);
 					LevelEndSequence.ScreenToShow.Path(this).CreateInHierarchy<Game.Scripts.ViewController>().HandleEvent(levelFinishedEventArgs);
 				})

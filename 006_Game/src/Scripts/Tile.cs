@@ -537,6 +537,19 @@ namespace Game.Scripts
             }
         }
 
+        /// <summary>
+        /// Runs the action on each of this tile's attachments, with its index.
+        /// </summary>
+        public void PerformWithAttachments(Action<Attachment, int> action)
+        {
+            if (this.attachments == null)
+                return;
+
+            var current = this.attachments.ToArray();
+            for (int i = 0; i < current.Length; i++)
+                action(current[i], i);
+        }
+
         public void Attach(List<Attachment> attachments)
         {
             if (attachments != null)

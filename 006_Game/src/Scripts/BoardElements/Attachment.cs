@@ -8,6 +8,7 @@ namespace Game.Scripts.BoardElements
     using Ixtarex.Util;
     using Manhattan;
     using Scripts.BoardElements;
+    using Scripts.TapLogic;
     using Utils;
     using Component = Ixtarex.Engine.Component;
 
@@ -87,6 +88,14 @@ namespace Game.Scripts.BoardElements
         public virtual void OnBeingCollected(Component tile)
         {
             this.eventManager.NotifyEventStep(EventManager.EventStep.BeingCollected, tile);
+        }
+
+        /// <summary>
+        /// Collects this attachment with its tile: it is told it is being collected by its tile.
+        /// </summary>
+        public void Collect(CollectType collectType, float delay = 0f, ClusterProviderType clusterProviderType = ClusterProviderType.None)
+        {
+            this.OnBeingCollected(this.Tile);
         }
 
         public virtual void SetEnabled(bool enabled)

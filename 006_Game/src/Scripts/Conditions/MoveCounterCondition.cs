@@ -48,6 +48,14 @@ namespace Game.Scripts.Conditions
             Timing.Instance.ScheduleRealTimeTimer(_ => MovePurchaseCounter = 0, 1);
         }
 
+        /// <summary>
+        /// Sets the moves used from the moves left.
+        /// </summary>
+        public void Update(int movesLeft)
+        {
+            Progress = TargetAmount - movesLeft;
+        }
+
         void OnMoved(Tile tile)
         {
             Progress++;

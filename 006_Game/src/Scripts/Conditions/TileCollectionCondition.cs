@@ -40,6 +40,7 @@ namespace Game.Scripts.Conditions
         {
             // Maps the chosen key through the level's Tags. A key missing from Tags throws
             // KeyNotFoundException.
+            get { return tileTypeToCollect; }
             set { tileTypeToCollect = Tags[value]; }
         }
 
