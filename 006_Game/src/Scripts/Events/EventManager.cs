@@ -122,6 +122,19 @@ namespace Game.Scripts.Events
 		}
 		
 		/// <summary>
+		/// The steps of a board element's life on its tile that it tells the game about.
+		/// </summary>
+		public enum EventStep
+		{
+			AttachedOnTile,
+			DetachedOnTile,
+			BeingShuffled,
+			AfterShuffle,
+			BeingCollected,
+			OnDetected
+		}
+
+		/// <summary>
 		/// Carries results back from CreateFlyer to the caller, currently only the flight time.
 		/// </summary>
 		public class FlyerReturnParameters 
@@ -158,6 +171,25 @@ namespace Game.Scripts.Events
         public Action<Cluster> OnClusterCollected { get; set; }
 
         public Action<Tile> OnTileHighlighted { get; set; }
+
+        /// <summary>
+        /// Raised at each step of a board element's life, with the object it concerns (null when none).
+        /// </summary>
+        public Action<EventStep, object> OnEventStep { get; set; }
+
+        public void NotifyEventStep(EventStep step, object target = null)
+        {
+            OnEventStep?.Invoke(step, target);
+        }
+
+        /// <summary>
+        /// Raises the step, then lets the caller go on.
+        /// </summary>
+        public Task NotifyEventStepAsync(EventStep step, object target = null)
+        {
+            NotifyEventStep(step, target);
+            return Task.CompletedTask;
+        }
 
         public Action OnHighlightEnded { get; set; }
 
