@@ -588,6 +588,7 @@ namespace Game.Scripts
         {
             // The flag is set even when nobody is subscribed, and this method never clears it.
             this.IsBeingCollected = true;
+            EventManager.Instance?.NotifyTileBeingCollected(this);
             
             Action<Tile> beingCollected = this.OnBeingCollected;
             if (beingCollected != null)

@@ -177,6 +177,26 @@ namespace Game.Scripts.Events
         /// </summary>
         public Action<EventStep, object> OnEventStep { get; set; }
 
+        private Action<Tile> onTileBeingCollected;
+
+        public void AddTileBeingCollected(Action<Tile> listener)
+        {
+            onTileBeingCollected += listener;
+        }
+
+        public void RemoveTileBeingCollected(Action<Tile> listener)
+        {
+            onTileBeingCollected -= listener;
+        }
+
+        /// <summary>
+        /// Tells the listeners added through AddTileBeingCollected that a tile is being collected.
+        /// </summary>
+        public void NotifyTileBeingCollected(Tile tile)
+        {
+            onTileBeingCollected?.Invoke(tile);
+        }
+
         public void NotifyEventStep(EventStep step, object target = null)
         {
             OnEventStep?.Invoke(step, target);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Game.Scripts.Events;
 using Game.Utils;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Scripts.Shuffling
 {

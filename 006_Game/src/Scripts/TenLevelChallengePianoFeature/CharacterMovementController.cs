@@ -54,7 +54,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 			// Every sequence in the list is played; the ranges are not consulted here.
 			foreach (var item in _animationSequenceSelector.AllComponentByRange)
 			{
-				item.Component.PlaySequence();
+				item.Component.PlayAnimationSequence();
 			}
 		}
 
