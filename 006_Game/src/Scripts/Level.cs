@@ -219,6 +219,22 @@ namespace Game.Scripts
         public event Action<Cluster> OnClusterCollected;
 
         /// <summary>
+        /// Called when a move has finished: no cluster is left to collect.
+        /// </summary>
+        public Action MoveFinishedCallback { get; set; }
+
+        /// <summary>
+        /// The beaver stubs on the level.
+        /// </summary>
+        public List<Beaver.Stub> Stubs => GameObject.GetComponentsInChildren<Beaver.Stub>().ToList();
+
+        /// <summary>
+        /// The level's tiles by their tag, built on every read.
+        /// </summary>
+        public Dictionary<string, List<Tile>> tilesByTag =>
+            AllTiles.Where(t => t.Tag != null).GroupBy(t => t.Tag).ToDictionary(g => g.Key, g => g.ToList());
+
+        /// <summary>
         /// Emits once the board is created and then completes, so a later subscriber still hears it.
         /// </summary>
         public IObservable<Unit> WhenInputAvailable => whenInputAvailable;
@@ -1015,7 +1031,10 @@ namespace Game.Scripts
 
             // The board change fires only when no cluster is left to collect.
             if (!clustersToCollect.Any())
+            {
                 OnBoardChanged();
+                MoveFinishedCallback?.Invoke();
+            }
         }
 
         private void DestroyTileGameObject(Tile tile)
