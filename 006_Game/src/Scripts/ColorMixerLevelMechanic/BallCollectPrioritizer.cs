@@ -48,12 +48,12 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         public override void OnActivate()
         {
             // Subscribes only while active; OnDeactivate removes the same delegate.
-            EventManager.AddBallCollectedListener(OnTileCollected);
+            EventManager.OnTileCollected += OnTileCollected;
         }
 
         public override void OnDeactivate()
         {
-            EventManager.RemoveBallCollectedListener(OnTileCollected);
+            EventManager.OnTileCollected -= OnTileCollected;
         }
 
         /// <summary>

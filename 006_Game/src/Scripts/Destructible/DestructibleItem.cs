@@ -47,6 +47,14 @@ namespace Game.Scripts.Destructible
 
         public abstract int MaximumHealth { get; }
 
+        /// <summary>
+        /// Whether the item has health left.
+        /// </summary>
+        protected bool CheckHealthPositive()
+        {
+            return currentHealth > 0;
+        }
+
         public string CurrentHitVfx { get; private set; }
 
         public void Hit()

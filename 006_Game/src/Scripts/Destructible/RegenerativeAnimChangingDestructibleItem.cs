@@ -46,7 +46,7 @@ namespace Game.Scripts.Destructible
             // both places, or handlers outlive the component.
             EventManager.OnMoved += OnMoved;
             EventManager.BeforeClusterCollectionStarted += OnBeforeClusterCollectionStarted;
-            EventManager.Register(GameLogic.MoveEnded, OnMoveEnded);
+            GameLogic.OnMoveEnded += OnMoveEnded;
         }
         public override void OnStop()
         {
@@ -54,7 +54,7 @@ namespace Game.Scripts.Destructible
             base.OnStop();
             EventManager.OnMoved -= OnMoved;
             EventManager.BeforeClusterCollectionStarted -= OnBeforeClusterCollectionStarted;
-            EventManager.Unregister(GameLogic.MoveEnded, OnMoveEnded);
+            GameLogic.OnMoveEnded -= OnMoveEnded;
         }
         void OnMoved(Tile obj)
         {

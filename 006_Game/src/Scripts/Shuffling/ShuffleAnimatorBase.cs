@@ -56,7 +56,7 @@ namespace Game.Scripts.Shuffling
             
             BeforeShuffle();
 
-            this.Services().Scheduler.Schedule(Animate(ValidChanges));
+            GameObject.AddComponent(new Coroutine(Animate(ValidChanges)));
 
             AfterShuffle();
             
@@ -70,14 +70,14 @@ namespace Game.Scripts.Shuffling
                 // Components implementing IShuffleAnimator are excluded from the block and still
                 // receive input.
                 blockScope.AddBlockExclusions(component => component is IShuffleAnimator);
-                boardFreezer.ApplyFreeze();
+                boardFreezer.FreezeBoard();
             }
         }
 
         private void AfterShuffle()
         {
-            // Passing false undoes the freeze applied in BeforeShuffle.
-            boardFreezer.Freeze(false);
+            // Undoes the freeze applied in BeforeShuffle.
+            boardFreezer.UnfreezeBoard();
         }
     }
 }

@@ -323,7 +323,7 @@ namespace Game.Scripts.Stages
 
                 foreach(var malakistage_k in cringeStagesPath)
                 {
-                    malakistage_k.onStageActivated();
+                    malakistage_k.StageActivated();
                 }
 
                 var madlad = false;
