@@ -261,6 +261,11 @@ namespace Game.Scripts
         public event Action<Tile> OnAfterShuffled;
 
         /// <summary>
+        /// called when this tile is destroyed.
+        /// </summary>
+        public event Action<Tile> OnDestroyed;
+
+        /// <summary>
         /// called when this tile gets reset
         /// </summary>
         public event Action<Tile> OnBeingReset;
@@ -281,6 +286,12 @@ namespace Game.Scripts
             set { this.attachments = value; }
         }
         
+        protected override void OnDestroy()
+        {
+            this.OnDestroyed?.Invoke(this);
+            base.OnDestroy();
+        }
+
         protected override void OnCreate()
         {
             this.IsTappable = true;
