@@ -261,6 +261,11 @@ namespace Game.Scripts
         public event Action<Tile> OnAfterShuffled;
 
         /// <summary>
+        /// called when this tile is destroyed.
+        /// </summary>
+        public event Action<Tile> OnDestroyed;
+
+        /// <summary>
         /// called when this tile gets reset
         /// </summary>
         public event Action<Tile> OnBeingReset;
@@ -281,6 +286,12 @@ namespace Game.Scripts
             set { this.attachments = value; }
         }
         
+        protected override void OnDestroy()
+        {
+            this.OnDestroyed?.Invoke(this);
+            base.OnDestroy();
+        }
+
         protected override void OnCreate()
         {
             this.IsTappable = true;
@@ -537,6 +548,19 @@ namespace Game.Scripts
             }
         }
 
+        /// <summary>
+        /// Runs the action on each of this tile's attachments, with its index.
+        /// </summary>
+        public void PerformWithAttachments(Action<Attachment, int> action)
+        {
+            if (this.attachments == null)
+                return;
+
+            var current = this.attachments.ToArray();
+            for (int i = 0; i < current.Length; i++)
+                action(current[i], i);
+        }
+
         public void Attach(List<Attachment> attachments)
         {
             if (attachments != null)
@@ -575,6 +599,7 @@ namespace Game.Scripts
         {
             // The flag is set even when nobody is subscribed, and this method never clears it.
             this.IsBeingCollected = true;
+            EventManager.Instance?.NotifyTileBeingCollected(this);
             
             Action<Tile> beingCollected = this.OnBeingCollected;
             if (beingCollected != null)
