@@ -1,7 +1,6 @@
 using Game.Characters;
 using Game.Components;
 using Game.Items;
-using Game.Localization;
 using Game.Scripts;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
