@@ -11,14 +11,6 @@ using Ixtarex.Engine.UI;
 
 namespace UserInterface.MovieClips
 {
-    /// <summary>
-    /// When a booster has infinite play, the infinity icon replaces the number.
-    /// </summary>
-    public class BoosterSlotAmount : UITextField
-    {
-        public MovieClip iconInfinity;
-    }
-
     public class BoosterSlot : UIButton
     {
         public MovieClip bg;

@@ -51,17 +51,6 @@ namespace UserInterface.MovieClips
         }
     }
 
-    public class ChestContentTooltipBubbleRight : ChestContentTooltipBubble
-    {
-        /// <summary>
-        /// Passes the rewards and position to the base unchanged; when X or Y are omitted they
-        /// default to 0.
-        /// </summary>
-        public ChestContentTooltipBubbleRight(List<QuantifiedReward> quantifiedRewards, float X = 0, float Y = 0) : base(quantifiedRewards, X, Y)
-        {
-        }        
-    }
-
     /// <summary>
     /// Every field is public and assigned nowhere in this class, so each is null until set from
     /// outside.
