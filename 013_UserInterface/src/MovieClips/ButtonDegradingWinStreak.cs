@@ -20,6 +20,7 @@ namespace UserInterface.MovieClips
         public MovieClip bg;
         public MovieClip iconReward;
         public MovieClip effectContainer;
+        public MovieClip iconContainer;
 
         IDisposable scoreChanged;
 

@@ -65,6 +65,10 @@ namespace UserInterface.MovieClips
       this.OnSizeChanged(this);
     }
 
+    private void OnArrowUpdate(object a)
+    {
+    }
+
     private void OnArrowUpdateSecond(object a)
     {
     }
