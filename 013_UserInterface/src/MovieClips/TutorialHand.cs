@@ -22,11 +22,4 @@ namespace UserInterface.MovieClips
     public class ClickTutorialArrow : MovieClip
     {
     }
-
-    /// <summary>
-    /// Star-reward tutorial bubble; it adds no members to NarrativeBubble.
-    /// </summary>
-    public class TutorialBubbleForStarReward : NarrativeBubble
-    {
-    }
 }

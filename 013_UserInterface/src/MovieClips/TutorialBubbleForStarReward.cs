@@ -1,0 +1,9 @@
+namespace UserInterface.MovieClips
+{
+    /// <summary>
+    /// Star-reward tutorial bubble; it adds no members to NarrativeBubble.
+    /// </summary>
+    public class TutorialBubbleForStarReward : NarrativeBubble
+    {
+    }
+}
