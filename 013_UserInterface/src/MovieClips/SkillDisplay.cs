@@ -1,7 +1,6 @@
 using Game.Characters;
 using Game.Characters.Animators;
 using Game.Components;
-using Game.Localization;
 using Game.Scripts;
 using Game.Scripts.CharacterSkills;
 
