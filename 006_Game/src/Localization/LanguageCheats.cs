@@ -26,12 +26,12 @@ namespace Game.Localization
             { "default" , "default"}
         };
 
-        private static World World => Game.Scripts.API.Program.Instance.World;
+        private static World World => GameApplication.Instance.World;
 
         [Debug("Debug")]
         public static void SetLanguage([DebugMethodParam("LanguageCodesParam")] string languageCode)
         {
-            LanguageLibrary.SetCurrentLanguage(languageCode);
+            World.Root.FindComponent<LocalizationComponent>().SetLanguage(languageCode);
         }
     }
 }
