@@ -1,7 +1,6 @@
 using Game;
 using Game.Rewards;
 using Game.SocialEvents;
-using Game.SocialEvents.Rewarding;
 using UserInterface.Components;
 using Game.SocialEvents.TemplateReaders;
 
