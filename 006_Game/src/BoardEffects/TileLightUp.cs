@@ -5,12 +5,6 @@ using Ixtarex.Engine;
 
 namespace Game.BoardEffects
 {
-    public class TileLightUpSettings
-    {
-        public float TransitionTime { get; set; }
-        public float TargetFade { get; set; }
-    }
-
     /// <summary>
     /// Fades the "highlight" material in and out. Supports an optional start delay and an optional
     /// automatic fade back after staying lit for a while.

@@ -4,29 +4,6 @@ using Game.Transitions;
 
 namespace Game.BoardEffects
 {
-    public class ScaleUpDownSettings
-    {
-        public ScaleUpSettings ScaleUpSettings
-        {
-            get;
-            set;
-        }
-
-        public ScaleDownSettings ScaleDownSettings
-        {
-            get;
-            set;
-        }
-    }
-
-    public class ScaleUpSettings : ScaleSettings
-    {
-    }
-
-    public class ScaleDownSettings : ScaleSettings
-    {
-    }
-
     [MakeFastAccess]
     public class UpDownScaler : Component, IFastAccess
     {

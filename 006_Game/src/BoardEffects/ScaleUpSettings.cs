@@ -1,0 +1,8 @@
+using Game.Transitions;
+
+namespace Game.BoardEffects
+{
+    public class ScaleUpSettings : ScaleSettings
+    {
+    }
+}
