@@ -22,6 +22,7 @@ using Ixtarex.CaptainPlanet;
 using Game.Components;
 using System.Runtime.CompilerServices;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+using Debug = System.Diagnostics.Debug;
 using Game.Levels;
 
 namespace Game.Online
