@@ -43,21 +43,21 @@ namespace Game.Animation.FlyerAnimator.Movement
                     childNode.LocalScale = localScale;
 
             // The only place the finish handler gets subscribed.
-            GameObject.AddEventListener(AnimatorComponent.EventAnimatorEvent.Function, AnimatorEventHandler);
+            Animator.AddEventHandler(AnimatorEventHandler);
         }
 
         private void FinishMovement()
         {
             OnFinishMovement?.Invoke();
             // Unsubscribed so a later "/TransitionOut" does not finish the movement again.
-            GameObject.RemoveEventListener(AnimatorComponent.EventAnimatorEvent.Function, AnimatorEventHandler);
+            Animator.RemoveEventHandler(AnimatorEventHandler);
         }
         #endregion
 
         #region EventHandlers
         private void AnimatorEventHandler(object sender, AnimatorEventArgs eventArgs)
         {
-            if (eventArgs.EventParams[EmbeddedAnimatorComponent.FunctionParamName] == "/TransitionOut")
+            if (eventArgs.Name == "/TransitionOut")
                 FinishMovement();
         }
         #endregion
