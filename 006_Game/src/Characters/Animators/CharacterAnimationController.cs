@@ -748,7 +748,7 @@ namespace Game.Characters.Animators
                 return;
             }
 
-            var eventargs = new AnimatorEventArgs(0, eventName, "", 0, this.Animator);
+            var eventargs = new AnimatorEventArgs(eventName, 0);
             var result = new List<string>();
             embed.HandlingMonoBehaviourCallbackOnAnimatorEvent(this.GameObject, eventargs, result.Add);
         }
