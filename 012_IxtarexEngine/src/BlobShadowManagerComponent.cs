@@ -256,7 +256,7 @@ namespace Ixtarex.Engine
 			// Alpha rises with the square of opacity. For example, an opacity of 0.5 gives a lerp
 			// factor of 0.25.
 			var icolor = Color.Lerp(new Color(1, 1, 1, 0), new Color(1, 1, 1, 1),
-				Mathf.Pow(Mathf.Clamp01(opacity), 2.0f)).ToInteger(ColorFormat.RGBA);
+				Mathf.Pow(Mathf.Clamp01(opacity), 2.0f)).ToRgba32();
 
 			var normal = new Vector3(0.0f, 1.0f, 0.0f);
 			var uv1 = new Vector2(innerRadius, -1.0f);

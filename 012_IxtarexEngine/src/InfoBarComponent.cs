@@ -275,7 +275,7 @@ namespace Ixtarex.Engine
             bg.transform.concatenatedMatrix = bg.transform.matrix;
             // parent - SWFComponent
             displayMatrix = Matrix.Multiply(bg.transform.concatenatedMatrix, transform.concatenatedMatrix);
-            bg.graphics.DrawRect(displayMatrix, backgroundColor.ToPixelColor().a * bg.alpha, 0);
+            bg.graphics.DrawRect(displayMatrix, ((Color32)backgroundColor).a * bg.alpha, 0);
 
         }
     }

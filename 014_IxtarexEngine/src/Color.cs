@@ -67,6 +67,15 @@ namespace Ixtarex.Engine
             return ((uint)ToByte(A) << 24) | ((uint)ToByte(R) << 16) | ((uint)ToByte(G) << 8) | ToByte(B);
         }
 
+        /// <summary>
+        /// Packed as 0xRRGGBBAA (the order <see cref="FromRgba32"/> reads), each channel clamped to
+        /// [0, 1] and rounded.
+        /// </summary>
+        public uint ToRgba32()
+        {
+            return ((uint)ToByte(R) << 24) | ((uint)ToByte(G) << 16) | ((uint)ToByte(B) << 8) | ToByte(A);
+        }
+
         internal static byte ToByte(float channel)
         {
             return (byte)Math.Round(Math.Max(0, Math.Min(1, channel)) * 255);

@@ -9,6 +9,11 @@ namespace Ixtarex.Engine
     [Serializable]
     public struct Time : IEquatable<Time>, IComparable<Time>
     {
+        /// <summary>
+        /// A tick is a microsecond, the finest unit that <see cref="Time(int, int)"/> takes.
+        /// </summary>
+        public const int TicksPerSecond = 1000000;
+
         private float seconds;
 
         public static readonly Time Zero = new Time();
@@ -37,6 +42,27 @@ namespace Ixtarex.Engine
 
         public float ToSeconds() { return seconds; }
         public Time Add(Time other) { return new Time(seconds + other.seconds); }
+
+        /// <summary>
+        /// The span in whole ticks, rounded to the nearest.
+        /// </summary>
+        public int Ticks { get { return (int)Math.Round((double)seconds * TicksPerSecond); } }
+
+        /// <summary>
+        /// This span lengthened by the given ticks (shortened when they are negative).
+        /// </summary>
+        public Time AddTicks(int ticks) { return new Time((float)(seconds + (double)ticks / TicksPerSecond)); }
+
+        /// <summary>
+        /// By how many ticks this span is longer than the given tick count (negative when shorter).
+        /// </summary>
+        public int CalculateDifferenceInTicks(int ticks) { return Ticks - ticks; }
+
+        /// <summary>
+        /// This span as the given game object lives it. The engine's game objects all run on the one
+        /// clock (none has a time scale of its own), so it is this span.
+        /// </summary>
+        public Time GameObjectEquivalent(GameObject gameObject) { return this; }
 
         public static Time FromSeconds(double seconds) { return new Time((float)seconds); }
         public static Time Milliseconds(double milliseconds) { return new Time((float)(milliseconds / 1000.0)); }

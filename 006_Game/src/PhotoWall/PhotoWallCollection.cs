@@ -406,9 +406,9 @@ namespace Game.PhotoWall
             #pragma warning disable 472
             // The page field is tried first; any token it does not take goes to the generic object
             // setter.
-            if (!FastAccessReplaceValue(this, ref page, __FastAccessMap, token, level, value)) 
+            if (!FastAccess.SetByToken(this, GetType(), __FastAccessMap, token, level, value)) 
             #pragma warning restore 472
-               FastAccessSetObject(this, token, level, value);
+               this.FastSetFallback(token, level, value);
 
         }
 

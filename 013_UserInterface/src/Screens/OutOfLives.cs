@@ -221,12 +221,12 @@ namespace UserInterface.Screens
 					{
 						// Without a purchase the player goes on to the level start screen. After a
 						// purchase they go home only if home is the comeback screen.
-						this.SharedRedirect(UserInterface.Redirections.Redirection.ExtractFrom( Ixtarex.Aspects.FastEnum<RedirectScreen>.Enumerate.LevelStartScreen.ToString() ) ) ;
+						this.SharedRedirect(UserInterface.Redirections.Redirection.ExtractFrom( RedirectScreen.LevelStartScreen.ToString() ) ) ;
 					}else
 					{
 						if(app.GetComebackScreenString().FullyParsed().CenterScreen == RedirectScreen.HomeScreen.ToString())
 						{
-							this.SharedRedirect(Redirection.ExtractFrom( Ixtarex.Aspects.FastEnum<RedirectScreen>.Enumerate.HomeScreen.ToString() ) ) ;
+							this.SharedRedirect(Redirection.ExtractFrom( RedirectScreen.HomeScreen.ToString() ) ) ;
 							Close();
 
 							// Checked one second after Close, through the command queue.

@@ -56,6 +56,14 @@ namespace Ixtarex.Aspects
 			FastAccess.SetByToken(target, target.GetType(), GetMap(target.GetType()), token, level, value);
 		}
 
+		/// <summary>
+		/// The token of a member name, as its key holds it.
+		/// </summary>
+		public static int GetFastToken(this string name)
+		{
+			return new FastTokenKey(name).token;
+		}
+
 		private static Dictionary<FastTokenKey, int> GetMap(Type type)
 		{
 			FieldInfo field = type.GetField(MapFieldName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);

@@ -26,6 +26,8 @@ namespace Program.Tests.EngineMath
 			Assert.Equal(0x80FF1020u, (uint)new Color32(0xFF, 0x10, 0x20, 0x80));
 			Assert.Equal(0x80FF1020u, new Color(1, 16 / 255f, 32 / 255f, 128 / 255f).ToArgb());
 			Assert.Equal((Color)new Color32(0x11, 0x22, 0x33, 0x44), Color.FromRgba32(0x11223344));
+			Assert.Equal(0x11223344u, Color.FromRgba32(0x11223344).ToRgba32());
+			Assert.Equal(0xFF0000FFu, new Color(2, -1, 0, 1).ToRgba32());
 		}
 
 		[Fact]

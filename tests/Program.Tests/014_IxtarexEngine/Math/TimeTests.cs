@@ -20,6 +20,18 @@ namespace Program.Tests.EngineMath
 		}
 
 		[Fact]
+		public void TicksAreWholeMicroseconds()
+		{
+			Time interval = new Time(250, 0);
+			Assert.Equal(250000, interval.Ticks);
+			Assert.Equal(16667, ((Time)(1 / 60f)).Ticks);
+			Assert.Equal(0.2505, interval.AddTicks(500).Seconds, 6);
+			Assert.Equal(0.2495, interval.AddTicks(-500).Seconds, 6);
+			Assert.Equal(1000, interval.CalculateDifferenceInTicks(249000));
+			Assert.Equal(-1000, interval.CalculateDifferenceInTicks(251000));
+		}
+
+		[Fact]
 		public void ArithmeticAndComparisonAreThoseOfTheSeconds()
 		{
 			Time flight = 0.666f;
