@@ -150,7 +150,7 @@ namespace UserInterface.Flyers
                         Ixtarex.Engine.GameObject obj = Ixtarex.Engine.GameObject.Create(Time.ZERO, Ixtarex.Engine.LayerMask.New(0));
                         obj.SetPosition(FVectorHelper.To2D(this.startPosition.WorldPosition));
 
-                        Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(this.startRotation.Degrees);
+                        Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(this.startRotation.RadianAngle90);
                         Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.startPosition.gameObj.Rotation2DAsDegree);
                         // The rotation blends from the stored start rotation toward the start
                         // object's rotation by its NormalizedZ. At 0 it keeps the stored rotation;
@@ -181,7 +181,7 @@ namespace UserInterface.Flyers
                             p.SetPosition(FVectorHelper.To2D(part.WorldPosition));
 
                             p.SetRotation(Ixtarex.Engine.Angle.FromDegrees(part.gameObj.Rotation2DAsDegree +
-                                   (Ixtarex.Engine.Angle.FromDegrees(this.startRotation.Degrees) - Ixtarex.Engine.Angle.FromDegrees(this.startPosition.gameObj.Rotation2DAsDegree))));
+                                   (Ixtarex.Engine.Angle.FromDegrees(this.startRotation.RadianAngle90) - Ixtarex.Engine.Angle.FromDegrees(this.startPosition.gameObj.Rotation2DAsDegree))));
 
                             p.CameraOffset = part.gameObj.CameraOffset;
 
@@ -276,7 +276,7 @@ namespace UserInterface.Flyers
 
                 obj.SetPosition(Vector2.Lerp(FVectorHelper.To2D(this.startPosition.WorldPosition), FVectorHelper.To2D(this.targetPosition.WorldPosition), progress));
 
-                Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(angleDistance.Degrees);
+                Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(angleDistance.RadianAngle90);
                 Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.targetPosition.gameObj.Rotation2DAsDegree);
                 obj.SetRotation(Ixtarex.Engine.Angle.Lerp(rotation, toRotation, this.targetPosition.gameObj.NormalizedZ));
                 obj.CameraOffset = this.targetPosition.gameObj.CameraOffset;
@@ -285,7 +285,7 @@ namespace UserInterface.Flyers
             {
                 obj.SetPosition(FVectorHelper.To2D(this.targetPosition.WorldPosition));
 
-                Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(this.startRotation.Degrees);
+                Ixtarex.Engine.Angle rotation = Ixtarex.Engine.Angle.FromDegrees(this.startRotation.RadianAngle90);
                 Ixtarex.Engine.Angle toRotation = Ixtarex.Engine.Angle.FromDegrees(this.targetPosition.gameObj.Rotation2DAsDegree);
                 obj.SetRotation(Ixtarex.Engine.Angle.Lerp(rotation, toRotation, this.targetPosition.gameObj.NormalizedZ));
                 obj.CameraOffset = this.startPosition.gameObj.CameraOffset;
