@@ -2,6 +2,7 @@ using System.Runtime.InteropServices;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
+using Ixtarex.VSS;
 
 namespace Game.Components
 {
@@ -54,6 +55,30 @@ namespace Game.Components
 
         private void RefreshSoundStatus()
         {
+        }
+
+        /// <summary>
+        /// Turns the whole sound back on: the world's audio context resumes rendering.
+        /// </summary>
+        public void MasterOn()
+        {
+            var audioContext = World.Root.FindComponent<AudioContextComponent>();
+            if (audioContext != null)
+            {
+                audioContext.ResumeAudioRendering();
+            }
+        }
+
+        /// <summary>
+        /// Turns the whole sound off: the world's audio context pauses its master bus.
+        /// </summary>
+        public void MasterOff()
+        {
+            var audioContext = World.Root.FindComponent<AudioContextComponent>();
+            if (audioContext != null)
+            {
+                audioContext.PauseAudioRendering();
+            }
         }
 
         public bool IsMusicEnabled

@@ -4,5 +4,7 @@ namespace Game.SaveData
 	{
 		public bool IsMusicEnabled;
 		public bool IsSfxAmbEnabled;
+		public ArmatureSoundData[] armatures;
+		public SfxSoundData[] sfxs;
 	}
 }

@@ -19,6 +19,7 @@ namespace UserInterface.MovieClips
 
         public void Show()
         {
+            Visible = true;
         }
 
         #region IFastAccess

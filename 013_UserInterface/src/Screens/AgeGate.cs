@@ -72,11 +72,15 @@ namespace UserInterface.Screens
         //--------------------------------------------------------------------------------
         public AgeGate(bool showOnlyCMP)
         {
+            this.showOnlyCMP = showOnlyCMP;
         }
 
         //--------------------------------------------------------------------------------
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
+            base.OnAddedToStage(sender, e);
+            // The gate opens on the age entry, or straight on the consent when only that is asked.
+            ShowPanel(showOnlyCMP ? AgeGatePanels.consent : AgeGatePanels.numbers, true);
         }
 
         //--------------------------------------------------------------------------------
@@ -87,45 +91,94 @@ namespace UserInterface.Screens
         //--------------------------------------------------------------------------------
         protected override void AddFocusedListeners()
         {
+            base.AddFocusedListeners();
+            foreach (var (button, handler) in PanelButtons())
+            {
+                button.TouchTap += handler;
+            }
         }
 
         //--------------------------------------------------------------------------------
         protected override void RemoveFocusedListeners()
         {
+            foreach (var (button, handler) in PanelButtons())
+            {
+                button.TouchTap -= handler;
+            }
+            base.RemoveFocusedListeners();
+        }
+
+        /// <summary>
+        /// Each panel's buttons and links with the handler their tap goes to.
+        /// </summary>
+        private (InteractiveObject, TouchEventHandler)[] PanelButtons()
+        {
+            return new (InteractiveObject, TouchEventHandler)[]
+            {
+                (numbersPanel.btnAccept, BtnAcceptAge_TouchTap),
+                (genderPanel.btnAccept, BtnAcceptGender_TouchTap),
+                (genderPanel.cookiesPolicy, CookiesPolicy_TouchTap),
+                (genderPanel.EULA, TextEndUser_TouchTap),
+                (genderPanel.termsOfUse, TextTermsOfUse_TouchTap),
+                (genderPanel.privacyPolicy, TextPrivacyPolicy_TouchTap),
+                (consentPanel.btnLearnMore, ConsentLearnMore_TouchTap),
+                (consentPanel.btnAccept, ConsentAccept_TouchTap),
+                (consentPanel.btnDecline, ConsentDecline_TouchTap),
+                (googlePanel.btnClose, GoogleClose_TouchTap),
+                (googlePanel.btnPrivacyPolicy, TextPrivacyPolicy_TouchTap),
+                (googlePanel.btnAcceptAndPlay, GoogleAcceptAndPlay_TouchTap),
+            };
         }
 
         //--------------------------------------------------------------------------------
         private void BtnAcceptAge_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            // The typed age is kept and the gate moves on to the gender; without a number it stays.
+            if (int.TryParse(numbersPanel.textAge.Text, out age))
+            {
+                ShowPanel(AgeGatePanels.gender);
+            }
         }
 
         //--------------------------------------------------------------------------------
         private void BtnAcceptGender_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            var gender = genderPanel.maleButton.Checked ? CaptainPlanet.Gender.Male
+                : genderPanel.femaleButton.Checked ? CaptainPlanet.Gender.Female
+                : CaptainPlanet.Gender.Unknown;
+            OnAccepted?.Invoke(age, gender);
+            ShowPanel(AgeGatePanels.consent);
         }
 
         private void CookiesPolicy_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.InGameBrowser_OpenPage(CaptainPlanet.IGB_Page.CookiesPolicy);
         }
 
         private void TextEndUser_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.InGameBrowser_OpenPage(CaptainPlanet.IGB_Page.EULA);
         }
 
         private void TextTermsOfUse_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.InGameBrowser_OpenPage(CaptainPlanet.IGB_Page.TermsOfUse);
         }
 
         private void TextPrivacyPolicy_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.InGameBrowser_OpenPage(CaptainPlanet.IGB_Page.PrivacyPolicy);
         }
 
         private void ConsentLearnMore_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.CMP_ShowPreferences();
         }
 
         private void ConsentAccept_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.CMP_SetUserAgreeToAll();
+            OnCMPAccepted?.Invoke();
         }
 
         private void ConsentDecline_TouchTap(object sender, TouchEventArgs touchEvent)
@@ -148,6 +201,20 @@ namespace UserInterface.Screens
         //--------------------------------------------------------------------------------
         public async void ShowPanel(AgeGatePanels panel, bool instant = false)
         {
+            currentPanel = panel == AgeGatePanels.numbers ? numbersPanel
+                : panel == AgeGatePanels.gender ? genderPanel
+                : panel == AgeGatePanels.consent ? (AgeGatePanel)consentPanel
+                : googlePanel;
+            foreach (var other in new AgeGatePanel[] { numbersPanel, genderPanel, consentPanel, googlePanel })
+            {
+                other.Visible = other == currentPanel;
+            }
+            if (currentPanel == googlePanel)
+            {
+                // Only the google panel offered with a close button can be left without accepting.
+                googlePanel.btnClose.Visible = panel == AgeGatePanels.googleWithClose;
+            }
+            currentPanel.Show();
         }
 
         //Auto generated code

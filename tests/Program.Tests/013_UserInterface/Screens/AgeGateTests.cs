@@ -1,0 +1,74 @@
+using System;
+using Xunit;
+using UserInterface.Screens;
+using UserInterface.MovieClips;
+using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.CaptainPlanet;
+
+namespace Program.Tests.UserInterface
+{
+	/// <summary>
+	/// The age gate opens on the age entry, moves on to the gender once a number is typed, and then
+	/// reports the age and gender and asks for consent.
+	/// </summary>
+	public class AgeGateTests
+	{
+		public AgeGateTests()
+		{
+			Stubs.NativeStandIn.Map(typeof(Textfield).Assembly);
+		}
+
+		sealed class ShownAgeGate : AgeGate
+		{
+			public ShownAgeGate() : base(false)
+			{
+				numbersPanel = new AgeGateNumbersPanel { textAge = new Textfield(), btnAccept = new UIButton() };
+				genderPanel = new AgeGateGenderPanel
+				{
+					maleButton = new AgeGateCheckBox(), femaleButton = new AgeGateCheckBox(), btnAccept = new UIButton(),
+					privacyPolicy = new AgeGateLink(), termsOfUse = new AgeGateLink(), EULA = new AgeGateLink(), cookiesPolicy = new AgeGateLink(),
+				};
+				consentPanel = new AgeGateConsentPanel { btnAccept = new UIButton(), btnLearnMore = new UIButton(), btnDecline = new UIButton() };
+				googlePanel = new AgeGateGooglePanel { btnClose = new UIButton(), btnPrivacyPolicy = new UIButton(), btnAcceptAndPlay = new UIButton() };
+			}
+
+			public void ShowAndFocus()
+			{
+				OnAddedToStage(this, EventArgs.Empty);
+				AddFocusedListeners();
+			}
+		}
+
+		static void Tap(UIButton button) => button.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+
+		[Fact]
+		public void AgeThenGenderAreAcceptedBeforeTheConsentIsAsked()
+		{
+			var gate = new ShownAgeGate();
+			(int age, CaptainPlanet.Gender gender)? accepted = null;
+			gate.OnAccepted += (age, gender) => accepted = (age, gender);
+			gate.ShowAndFocus();
+			Assert.True(gate.numbersPanel.Visible);
+			Assert.False(gate.genderPanel.Visible);
+
+			Tap(gate.numbersPanel.btnAccept);
+			Assert.True(gate.numbersPanel.Visible);
+
+			gate.numbersPanel.textAge.Text = "15";
+			Tap(gate.numbersPanel.btnAccept);
+			Assert.False(gate.numbersPanel.Visible);
+			Assert.True(gate.genderPanel.Visible);
+			Assert.Null(accepted);
+
+			gate.genderPanel.femaleButton.Checked = true;
+			Tap(gate.genderPanel.btnAccept);
+
+			Assert.Equal((15, CaptainPlanet.Gender.Female), accepted);
+			Assert.False(gate.genderPanel.Visible);
+			Assert.True(gate.consentPanel.Visible);
+		}
+	}
+}
