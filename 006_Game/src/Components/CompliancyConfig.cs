@@ -47,7 +47,7 @@ namespace Game.Components
 
         async void CompliancyAct(string assetName)
         {
-            var _gfsm = GetGameObject().GetComponent<GFSM>();
+            var _gfsm = GameObject.GetComponent<GFSM>();
             _gfsm.ActivateState(GameStatesID.State_Compliancy);
         }
     }
