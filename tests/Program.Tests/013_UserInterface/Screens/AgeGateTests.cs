@@ -12,7 +12,7 @@ namespace Program.Tests.UserInterface
 {
 	/// <summary>
 	/// The age gate opens on the age entry, moves on to the gender once a number is typed, and then
-	/// reports the age and gender and asks for consent.
+	/// reports the age and gender and asks for consent; asked for the consent alone, it opens on it.
 	/// </summary>
 	public class AgeGateTests
 	{
@@ -23,7 +23,7 @@ namespace Program.Tests.UserInterface
 
 		sealed class ShownAgeGate : AgeGate
 		{
-			public ShownAgeGate() : base(false)
+			public ShownAgeGate(bool showOnlyCMP = false) : base(showOnlyCMP)
 			{
 				numbersPanel = new AgeGateNumbersPanel { textAge = new Textfield(), btnAccept = new UIButton() };
 				genderPanel = new AgeGateGenderPanel
@@ -69,6 +69,17 @@ namespace Program.Tests.UserInterface
 			Assert.Equal((15, CaptainPlanet.Gender.Female), accepted);
 			Assert.False(gate.genderPanel.Visible);
 			Assert.True(gate.consentPanel.Visible);
+		}
+
+		[Fact]
+		public void AGateForTheConsentAloneOpensOnTheConsent()
+		{
+			var gate = new ShownAgeGate(showOnlyCMP: true);
+
+			gate.ShowAndFocus();
+
+			Assert.True(gate.consentPanel.Visible);
+			Assert.False(gate.numbersPanel.Visible);
 		}
 	}
 }
