@@ -46,6 +46,10 @@ namespace Game.Tutorials
         [Browsable(true)]
         public bool IsDailyLoginEnabled { get; private set; } = false;
 
+        public CompanionsRootFeature CompanionsRootFeature { get; } = new CompanionsRootFeature();
+
+        public SocialFeature SocialFeature { get; } = new SocialFeature();
+
         #endregion FEATURES
 
 
@@ -57,7 +61,7 @@ namespace Game.Tutorials
 
         CharacterDataTable CharacterDataTable => Game.Components.Find.First<CharacterDataTable>();
 
-        Inventory Inventory => InventoryManager.Get(IDs.CharactersInventory);
+        Inventory Inventory => Game.Components.Find.First<Inventory>();
 
         static Ixtarex.CaptainPlanet.CaptainPlanet CaptainPlanet => Ixtarex.CaptainPlanet.CaptainPlanet.Instance;
 

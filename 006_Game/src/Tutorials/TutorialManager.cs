@@ -70,7 +70,7 @@ namespace Game.Tutorials
 				};
 
 				// Disable Companions tutorial/requirement
-				if (Game.Instance.Features.CompanionsRootFeature.AreCompanionsEnabled)
+				if (Find.First<Features>().CompanionsRootFeature.AreCompanionsEnabled)
 				{
 					hardTutorialIDs.Add("Tutorial_Booter_CompanionsUnlocked");
 					hardTutorialIDs.Add("Tutorial_Booter_CompanionsLiked");
@@ -82,7 +82,7 @@ namespace Game.Tutorials
 				}
 
 				// Disable Social
-				if (Game.Instance.Features.SocialFeature.IsSocialEnabled)
+				if (Find.First<Features>().SocialFeature.IsSocialEnabled)
 				{
 					hardTutorialIDs.Add("Tutorial_Booter_ShopUnlocked");
 				}
@@ -105,9 +105,12 @@ namespace Game.Tutorials
 			base.OnStart();
 
 			// A restart cancels the current tutorial unless it has already completed.
-			this.BindEvent<GameRestartEventArgs>(evt => OnGameRestart(evt.Args), Game.Instance);
+			Find.First<EventManager>().OnGameRestart += OnGameRestart;
 
-			Game.Instance.CaptainPlanet.ListenInitialized(OnCaptainPlanetInitialized);
+			Ixtarex.CaptainPlanet.CaptainPlanet.Instance.ListenInitialized(OnCaptainPlanetInitialized);
+
+			GameApplication.Instance.AppFocusLost += OnAppFocusLost;
+			GameApplication.Instance.AppFocusGained += OnAppFocusGained;
 		}
 
 		void OnGameRestart(GameRestartEventArgs args)
@@ -134,6 +137,9 @@ namespace Game.Tutorials
 		public override void OnStop()
 		{
 			base.OnStop();
+
+			GameApplication.Instance.AppFocusLost -= OnAppFocusLost;
+			GameApplication.Instance.AppFocusGained -= OnAppFocusGained;
 		}
 
 		/// <summary>
@@ -141,7 +147,7 @@ namespace Game.Tutorials
 		/// </summary>
 		void OnAppFocusLost()
 		{
-			SaveData.Save();
+			persistence.MarkAsDirty(SerializedName, true);
 		}
 
 		void OnAppFocusGained()
@@ -199,7 +205,7 @@ namespace Game.Tutorials
 
 			OnTutorialStarted();
 
-			SaveData.Save();
+			persistence.MarkAsDirty(SerializedName, true);
 		}
 #endregion
 
@@ -209,9 +215,18 @@ namespace Game.Tutorials
 		/// </summary>
 		public void SetTutorialFinished(string tutorialId)
 		{
-			InvokeEvent(new Ixtarex.Engine.EventArgs<string>(tutorialId, Game.Instance));
+			Find.First<EventManager>().FireEvent(tutorialId);
 			AddToTraining(tutorialId);
 		}
+
+		void AddToTraining(string tutorialId)
+		{
+			SaveData.FinishedTutorials.Add(tutorialId);
+		}
+
+		partial void OnTutorialStarted();
+
+		partial void OnTutorialEnded();
 
 		void OnTutorialFinished()
 		{
@@ -235,7 +250,7 @@ namespace Game.Tutorials
 			// Runs after the next tutorial may already have started.
 			OnTutorialEnded();
 
-			SaveData.Save();
+			persistence.MarkAsDirty(SerializedName, true);
 		}
 
 		/// <summary>
@@ -249,7 +264,7 @@ namespace Game.Tutorials
 
 			OnTutorialEnded();
 
-			SaveData.Save();
+			persistence.MarkAsDirty(SerializedName, true);
 
 			QuestMilestonesManager.Instance?.CheckConditionForCampaignTutorialsCompleted();
 		}
@@ -296,7 +311,7 @@ namespace Game.Tutorials
 		void CreateTutorialBooters(List<Booter> booters)
 		{
 			#region Companion
-			if (Game.Instance.Features.CompanionsRootFeature.AreCompanionsEnabled)
+			if (Find.First<Features>().CompanionsRootFeature.AreCompanionsEnabled)
 			{
 				// Unlock First Companion
 				Booter companionUnlockBooter = new Booter();
@@ -316,7 +331,7 @@ namespace Game.Tutorials
 
 	#region Social Tutorial
 
-			if (Game.Instance.Features.SocialFeature.IsSocialEnabled)
+			if (Find.First<Features>().SocialFeature.IsSocialEnabled)
 			{
 				Booter socialBooter = new Booter();
 				socialBooter.TutorialID = "Tutorial_Booter_ShopUnlocked";

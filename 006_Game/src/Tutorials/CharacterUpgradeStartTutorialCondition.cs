@@ -1,0 +1,20 @@
+using UserInterface.Tutorials;
+
+namespace Game.Tutorials
+{
+    /// <summary>
+    /// When the character page is first opened.
+    /// Nothing in the game announces this condition's moment, so it never becomes valid and its
+    /// tutorial is not booted.
+    /// </summary>
+    public class CharacterUpgradeStartTutorialCondition : TutorialCondition
+    {
+        protected override void RegisterEvents()
+        {
+        }
+
+        protected override void UnregisterEvents()
+        {
+        }
+    }
+}
