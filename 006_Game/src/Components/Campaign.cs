@@ -2,6 +2,7 @@ using Ixtarex.Aspects;
 using System.Collections.Generic;
 using System.Linq;
 using Game.DataTables;
+using Game.Scripts.Events;
 using Ixtarex.Logs;
 
 namespace Game.Components
@@ -48,8 +49,8 @@ namespace Game.Components
 
         public override void OnStart()
         {
-            Ixtarex.Engine.Event.AddObserver<NarrativeCompleted, string>(OnNarrativeCompleted);
-            Ixtarex.Engine.Event.AddObserver<CharacterUnlocked, CharacterData>(OnCharacterUnlocked);
+            Find.First<EventManager>().OnNarrativeCompleted += OnNarrativeCompleted;
+            Find.First<EventManager>().OnCharacterUnlocked += OnCharacterUnlocked;
 
             progression = Find.First<Progression>();
             characterDataTable = Find.First<CharacterDataTable>();
@@ -117,8 +118,8 @@ namespace Game.Components
 
         public override void OnStop()
         {
-            Ixtarex.Engine.Event.RemoveObserver<NarrativeCompleted, string>(OnNarrativeCompleted);
-            Ixtarex.Engine.Event.RemoveObserver<CharacterUnlocked, CharacterData>(OnCharacterUnlocked);
+            Find.First<EventManager>().OnNarrativeCompleted -= OnNarrativeCompleted;
+            Find.First<EventManager>().OnCharacterUnlocked -= OnCharacterUnlocked;
         }
 
         /// <summary>
