@@ -41,10 +41,10 @@ namespace Game.Components
         {
             base.OnStart();
 
-            var inventory = PlayerSave.Instance.Inventory;
+            var inventory = Find.First<Inventory>();
 
-            characterDataTable = ConfigManager.GetDataTable<CharacterDataTable>();
-            campaignDataTable = ConfigManager.GetDataTable<CampaignDataTable>();
+            characterDataTable = Find.First<CharacterDataTable>();
+            campaignDataTable = Find.First<CampaignDataTable>();
 
             // The campaign data row is looked up by the same id the campaign is added with, so
             // campaignDataTable has to be loaded on the line above before this runs.
@@ -53,7 +53,7 @@ namespace Game.Components
             // before any later step in this method touches the campaign.
             campaign.IslandReachedInjector = gameObject.GetScriptSafe<InjectIslandReached>();
 
-            questManager = gameObject.GetScript<QuestManager>();
+            questManager = GameObject.GetComponent<QuestManager>();
         }
     }
 }
