@@ -77,7 +77,7 @@ namespace Game
 
 		public void ClearDLCsCheat()
 		{
-			var dataManager = Engine.Instance.GetSystem<DataManager>();
+			var dataManager = GameApplication.Instance.FindSystem<DataManager>();
 			// A true flag skips clearing; a missing or non-bool entry lets it proceed.
 			if (dataManager.SaveData["clearing_dlc_with_data_in_progress"] is bool clearProgress && clearProgress)
 			{
@@ -123,7 +123,7 @@ namespace Game
 				TocUpdateFinished.Wait();
 			}
 
-			Engine.Instance.gameObject.ChangeState<AppInitState>();
+			GameApplication.Instance.GameDefinition.ChangeState<AppInitState>();
 		}
 
 
@@ -138,7 +138,7 @@ namespace Game
 		}
 
 
-		public static DlcManager Instance => Engine.Instance.GetSystem<DlcManager>();
+		public static DlcManager Instance => GameApplication.Instance.FindSystem<DlcManager>();
 
 
 		public IEnumerable<string> MandatoryDlc
@@ -234,7 +234,7 @@ namespace Game
 		/// Downloads are offered only when the TOC is present and its version matches
 		/// settings.ToCVersion.
 		/// </summary>
-		public bool IsDownloadAvaiable => assetManager.IsToCDownloaded && assetManager.UpdateManager.CurrentToCVersion == settings.ToCVersion;
+		public bool IsDownloadAvaiable => assetManager.IsInitialized && assetManager.Version == settings.ToCVersion;
 
 		public List<Installation> ActiveInstallations { get; private set; }
 
@@ -422,7 +422,7 @@ namespace Game
 			activeInstallations.Remove(dlcName);
 			installationState.Remove(installation);
 
-			var dataManager = Engine.Instance.GetSystem<DataManager>();
+			var dataManager = GameApplication.Instance.FindSystem<DataManager>();
 
 			if (succeeded)
 			{
@@ -535,7 +535,7 @@ namespace Game
 								var path = np.FromRelativeUri();
 								if (path.Exists)
 								{
-									File.Delete(path);
+									path.Delete();
 								}
 							}
 						}
@@ -610,7 +610,7 @@ namespace Game
 			{
 				// Bundles are unloaded only on Android and iOS, and the mountedDLCs entry is kept
 				// either way.
-				if (new[] { TargetPlatform.Android, TargetPlatform.iOS }.Contains(Toc.CurrentPlatform))
+				if (new[] { PlatformInfo.PlatformType.Android, PlatformInfo.PlatformType.iOS }.Contains(PlatformInfo.CurrentPlatform))
 				{
 					Log.Info("DLCManager", "Unloading bundle " + assetName);
 					if (bundlePath.Exists())
@@ -676,7 +676,7 @@ namespace Game
 							if (installation != null && installation.State == Installation.InstallationState.Failed)
 								assets.AddRange(installation.Assets.Skip(1));
 							else
-								if (!assetManager.Util.UserState.IsInstalled(asset))
+								if (!asset.IsInstalled)
 									assetManager.Dependencies(asset).ForEach(op => { if (!assets.Contains(op)) assets.Add(op); });
 								else
 									Log.Debug("DLCManager", "Dependency found installed!");
@@ -708,7 +708,7 @@ namespace Game
 			// Cleared before clearing content; Init reads it to decide whether the DLC tester
 			// overrides apply.
 			EnableDLC = false;
-			Action internalClearCommand = Engine.Instance.GetSystem<DlcManager>().ClearDLCsCheat;
+			Action internalClearCommand = GameApplication.Instance.FindSystem<DlcManager>().ClearDLCsCheat;
 			internalClearCommand();
 		}
 
@@ -744,12 +744,12 @@ namespace Game
 
 		private void Init()
 		{
-			var capturePlanet = Engine.Instance.GetSystem<CaptainPlanet>();
+			var capturePlanet = GameApplication.Instance.FindSystem<CaptainPlanet>();
 			// First throws if the configs contain no asset named Settings.
 			settings = (Settings)assetSet.Configs.First(a => a.name == "Settings");
 			settings.DataFiles = new List<string>();
 			settings.DataFilesLocalized = new List<string>();
-			string[] languages = lang().GetSupportedLanguages();
+			string[] languages = lang()?.SupportedLanguages?.ToArray() ?? new string[0];
 			foreach (LocalizationTableAsset localizations in settings.LocalizationTables)
 			{
 				// Each localization table name with the locale placeholder becomes one file name
@@ -757,19 +757,19 @@ namespace Game
 				settings.DataFilesLocalized.AddRange(from l in languages select localizations.name.Replace(LocalizationTables.AnyLocalePlaceholder, l));
 			}
 
-			string userId = capturePlanet.UserId;
-			string applicationGoogleBundle = capturePlanet.ApplicationGoogleBundle;
-			string applicationAppleId = capturePlanet.ApplicationAppleId;
+			string userId = capturePlanet.AnonymousCredential;
+			string applicationGoogleBundle = GameApplication.Instance.BundleId;
+			string applicationAppleId = GameApplication.Instance.BundleId;
 
 			if (EnableDLC)
 			{
-				userId = Debug.Instance.GetSystem<DebugShortcutManager>().DlcTester.UserId;
+				userId = GameApplication.Instance.FindSystem<DebugShortcutManager>().DlcTester.UserId;
 
-				settings.Environment = Debug.Instance.GetSystem<DebugShortcutManager>().DlcTester.Environment;
+				settings.Environment = GameApplication.Instance.FindSystem<DebugShortcutManager>().DlcTester.Environment;
 				// HostBaseUri holds the tester CDN address only while assetManager.Init runs;
 				// HostBaseUriInternal is written back afterwards.
 				settings.HostBaseUriInternal = settings.HostBaseUri;
-				settings.HostBaseUri = Debug.Instance.GetSystem<DebugShortcutManager>().DlcTester.CdnAddress;
+				settings.HostBaseUri = GameApplication.Instance.FindSystem<DebugShortcutManager>().DlcTester.CdnAddress;
 				settings.Prefix = "DLC_1_4";
 				applicationGoogleBundle += ".debug";
 				applicationAppleId += ".debug";
@@ -805,7 +805,7 @@ namespace Game
 				}
 			}
 			foreach (var kvp in mountedDLCs)
-				kvp.Value.LoadBundle().Core.Unload();
+				kvp.Value.LoadBundle().Unload();
 		}
 
 
@@ -837,7 +837,7 @@ namespace Game
 		void IDLCAssetManagerDelagete.OnInitializationFailed(Manhattan.Result result)
 		{
 			var exception = new InitializationFailedException();
-			Log.Error("DLCManager", $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}", exception);
+			Log.Error("DLCManager", $"{Enum.Parse(typeof(ResultCode), result.ErrorCode)}", exception);
 			initializationCompletionSource.SetException(exception);
 		}
 
@@ -858,7 +858,7 @@ namespace Game
 						break;
 					case Manhattan.Result.Status.Error:
 						Track(GameTrackingComponent.DlcAssetName.NotAvailable, result as Manhattan.Result.Error);
-						Log.Error("DLCManager", $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}");
+						Log.Error("DLCManager", $"{Enum.Parse(typeof(ResultCode), result.ErrorCode)}");
 						break;
 				}
 			});
@@ -881,7 +881,7 @@ namespace Game
 		void IDLCAssetManagerDelagete.OnTocUpdateFailed(Manhattan.Result result)
 		{
 			var exception = new TocDownloadFailedException();
-			Log.Error("DLCManager", $"{Enum.Parse(typeof(ErrorCode), result.ErrorCode)}", exception);
+			Log.Error("DLCManager", $"{Enum.Parse(typeof(ResultCode), result.ErrorCode)}", exception);
 
 			var isInitiallyDownloaded = tocUpdateCompletionSource == null;
 			tocUpdateCompletionSource?.SetException(exception);
@@ -1027,14 +1027,14 @@ namespace Game
 					break;
 			}
 
-			var playerStatus = Engine.Instance.GetSystem<GameTrackingComponent>().State == GameTrackingComponent.Chapter.None ? GameTrackingComponent.PlayerStatus.NotLoggedIn : GameTrackingComponent.PlayerStatus.LoggedIn;
+			var playerStatus = Components.Find.First<GameTrackingComponent>().State == GameTrackingComponent.Chapter.None ? GameTrackingComponent.PlayerStatus.NotLoggedIn : GameTrackingComponent.PlayerStatus.LoggedIn;
 			var downloadLocation = isBackgroundDownload ? GameTrackingComponent.DlcDownloadLocation.Main : GameTrackingComponent.DlcDownloadLocation.Popup;
 
-			Engine.Instance.GetSystem<GameTrackingComponent>().TrackDlcChapter(name, downloadLocation, internetConnection, playerStatus);
+			Components.Find.First<GameTrackingComponent>().TrackDlcChapter(name, downloadLocation, internetConnection, playerStatus);
 			if (result != null && result.IsFailed)
 			{
 				var error = result;
-				Engine.Instance.GetSystem<GameTrackingComponent>().TrackDlcError(error);
+				Components.Find.First<GameTrackingComponent>().TrackDlcError(error);
 			}
 		}
 
@@ -1042,7 +1042,7 @@ namespace Game
 		public void ShowDLCPopup(params string[] assetNames)
 		{
 			var uIManager = UIHelpers.Instance;
-			var gameTrackingComponent = Engine.Instance.GetSystem<GameTrackingComponent>();
+			var gameTrackingComponent = Components.Find.First<GameTrackingComponent>();
 			// True when no name without its extension is a key of MountConfigs.AllTables; an empty
 			// list is also true.
 			var isEverythingDownloaded = assetNames.All(name => MountConfigs.Instance.AllTables.All(p => p.Key != Path.GetFileNameWithoutExtension(name)));
@@ -1052,7 +1052,7 @@ namespace Game
 				{
 					uIManager.DiscardAllPopups();
 					uIManager.CleanUpUI();
-					Engine.Instance.gameObject.ChangeState<AppInitState>();
+					GameApplication.Instance.GameDefinition.ChangeState<AppInitState>();
 					return Task.CompletedTask;
 				}));
 			}
@@ -1065,7 +1065,7 @@ namespace Game
 					gameTrackingComponent.TrackDlcOpenPopup(GameTrackingComponent.LocationList.LocationInternetPopup);
 					uIManager.DiscardAllPopups();
 					uIManager.CleanUpUI();
-					Engine.Instance.gameObject.ChangeState<AppInitState>();
+					GameApplication.Instance.GameDefinition.ChangeState<AppInitState>();
 					return Task.CompletedTask;
 				}, onDownloadButtonAction: async delegate
 				{

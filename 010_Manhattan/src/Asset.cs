@@ -125,6 +125,11 @@ namespace Manhattan
             }
         }
         public bool IsInstalled {[MethodImpl(MethodImplOptions.NoInlining)] get { return AssetAdapter_GetIsInstalled(this.self); } }
+        public string AbsolutePath => InstalledFilePath;
+        /// <summary>
+        /// Where the given part of this asset lands when downloaded: its file in the cache folder.
+        /// </summary>
+        public string GetUriInDownloadDirectory(Bundle.Part i_part) => global::System.IO.Path.Combine(AssetManager.CacheFolder, FileName ?? Name ?? "");
         [DoNotSerialize]
         global::System.IntPtr INativeReference.Self {[MethodImpl(MethodImplOptions.NoInlining)] get { return this.self; } }
         /// <summary>

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
+using Ixtarex.Engine;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 
@@ -375,6 +380,110 @@ namespace Manhattan
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			get { return AssetManagerAdapter_IsInitialized(self); }
 		}
+
+		/// <summary>
+		/// The version of the table of contents the manager has.
+		/// </summary>
+		public UInt32 Version
+		{
+			[MethodImpl( MethodImplOptions.NoInlining )]
+			get { return AssetManagerAdapter_GetVersion(self); }
+		}
+
+		/// <summary>
+		/// The failed result of the last initialization, or null.
+		/// </summary>
+		public Result MgrError { get; private set; }
+
+		public ResultCode? MgrErrorStatus => MgrError?.Code;
+
+		private Settings mSettings;
+
+		/// <summary>
+		/// Starts the manager for a game's user and application, on the given table-of-contents
+		/// version and, when one is given, on a forced server environment. A failure is kept in
+		/// MgrError.
+		/// </summary>
+		public Result Init(object i_owner, string i_userId, UInt32 i_tocVersion, string i_googleBundle, string i_appleId, Environment? i_environment)
+		{
+			mSettings = new Settings();
+			mSettings.ClientId = i_userId;
+			mSettings.GameVersion = i_tocVersion.ToString();
+			mSettings.Profile = i_environment?.ToString();
+			mSettings.Platform = PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS ? i_appleId : i_googleBundle;
+			Result result = Initialize(mSettings);
+			MgrError = result.IsFailed ? result : null;
+			return result;
+		}
+
+		/// <summary>
+		/// Checks the server for a newer table of contents; the strategy hears the outcome.
+		/// </summary>
+		public Task<Result> DownloadToC() => Task.FromResult(Poll());
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public Result Poll()
+		{
+			return new Result(AssetManagerAdapter_CheckUpdate(self));
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public Result StopManager()
+		{
+			return new Result(AssetManagerAdapter_Pause(self));
+		}
+
+		public string TocFile => "toc";
+
+		/// <summary>
+		/// The table of contents' file, as a URI.
+		/// </summary>
+		public string TocUri() => new Uri(Path.GetFullPath(FileInMountedDirectory(TocFile))).AbsoluteUri;
+
+		public Toc TocVersion => new Toc(this);
+
+		/// <summary>
+		/// The mandatory assets of the table of contents.
+		/// </summary>
+		public AssetSet CurrentConfigData => GetAssets(CommonAssetSelector.IsMandatory, null);
+
+		public static string DLCRootFolder => Marshal.PtrToStringAnsi(AssetManagerAdapter_GetDLCRootFolder()) ?? "";
+
+		public static string CacheFolder
+		{
+			get
+			{
+				StringBuilder buffer = new StringBuilder(1024);
+				AssetManagerAdapter_GetCacheFolder(buffer, (UInt64)buffer.Capacity);
+				return buffer.ToString();
+			}
+		}
+
+		public string NameBasedMountedBundlePath() => DLCRootFolder;
+
+		public string FileInMountedDirectory(string i_file) => Path.Combine(NameBasedMountedBundlePath(), i_file);
+
+		public string DLCMountFile => FileInMountedDirectory("mount");
+
+		public string MountedBundlePaths(string i_name) => FileInMountedDirectory(i_name);
+
+		public string DownloadBundlePaths(string i_name) => Path.Combine(CacheFolder, i_name);
+
+		/// <summary>
+		/// The bundles of the set that are not installed.
+		/// </summary>
+		public IEnumerable<Bundle> ModifiedAssets(AssetSet i_assetSet) => i_assetSet.OfType<Bundle>().Where(b => !b.IsInstalled);
+
+		public bool TryFindAsset(string i_name, out Asset o_asset)
+		{
+			o_asset = GetAssets(a => a.Name == i_name, null).FirstOrDefault();
+			return o_asset != null;
+		}
+
+		/// <summary>
+		/// The assets the given one needs: the installer keeps none between assets.
+		/// </summary>
+		public List<Asset> Dependencies(Asset i_asset) => new List<Asset>();
 
 		/// <summary>
 		/// Installs the assets the selector picks, in the order the sorter gives (native order

@@ -73,6 +73,11 @@ namespace Manhattan
             }
         }
 
+        /// <summary>
+        /// The bytes downloaded so far.
+        /// </summary>
+        public ulong CurrentValue => DownloadProgress.CurrentValue;
+
         public global::Manhattan.Progress DownloadProgress
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -292,9 +292,72 @@ public partial class Installation : System.IDisposable, INativeReference, System
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return new AssetSet(InstallationAdapter_GetAssets(self));
+			return mContext ?? new AssetSet(InstallationAdapter_GetAssets(self));
 		}
 	}
+
+	[DllImport("__Internal", CallingConvention=CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+	static extern System.IntPtr /* Installation* */ InstallationAdapter_Construct_AssetSetAdapter(System.IntPtr /* AssetSet* */ i_assetSet);
+
+	/// <summary>
+	/// The asset set a game asked this installation for, when it made it itself.
+	/// </summary>
+	private AssetSet mContext;
+
+	private static readonly System.Collections.Generic.List<Installation> sRegistered = new System.Collections.Generic.List<Installation>();
+
+	/// <summary>
+	/// An installation of the given asset set.
+	/// </summary>
+	public static Installation ForContext(AssetSet i_context)
+	{
+		return new Installation(InstallationAdapter_Construct_AssetSetAdapter(((INativeReference)i_context).Self)) { mContext = i_context };
+	}
+
+	/// <summary>
+	/// Keeps the installation until it finishes, so its events reach the game.
+	/// </summary>
+	public static void Register(Installation i_installation)
+	{
+		lock (sRegistered)
+			sRegistered.Add(i_installation);
+		i_installation.OnFinished += (sender, e) => { lock (sRegistered) sRegistered.Remove(i_installation); };
+	}
+
+	public enum InstallationState
+	{
+		NotInstalled,
+		Downloaded,
+		Installed,
+		Failed,
+	}
+
+	/// <summary>
+	/// Not installed until it finishes; then installed or failed, as its result says.
+	/// </summary>
+	public InstallationState State
+	{
+		get
+		{
+			if (!IsFinished)
+				return InstallationState.NotInstalled;
+			return Result.IsSucceeded ? InstallationState.Installed : InstallationState.Failed;
+		}
+	}
+
+	public string Id { get; } = System.Guid.NewGuid().ToString();
+
+	/// <summary>
+	/// The bytes downloaded so far, as the last progress event told.
+	/// </summary>
+	public ulong Progress { get; private set; }
+
+	public bool CanBeCancelled => !IsFinished;
+
+	/// <summary>
+	/// The first bundle of the asset set.
+	/// </summary>
+	public Bundle MainBundle => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<Bundle>(Assets));
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public Result Start()
@@ -569,6 +632,7 @@ public partial class Installation : System.IDisposable, INativeReference, System
 				var eventData = new ProgressEventData(i_progressEventData);
 				try
 				{
+					wrapper.Progress = eventData.Progress.CurrentValue;
 					wrapper.mOnProgress(wrapper, eventData);
 				}
 				finally

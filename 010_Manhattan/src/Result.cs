@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace Manhattan
 {
-    public partial class Result : IDisposable, INativeReference
+    public partial class Result : IDisposable, INativeReference, IResult
     {
         #region PInvoke preamble
         [DllImport("__Internal", EntryPoint = "ResultAdapter_Destruct", CallingConvention = CallingConvention.Cdecl)]
@@ -157,6 +157,40 @@ namespace Manhattan
             if (!IsFailed)
                 throw new InvalidOperationException("Expected a failed result, got " + Code);
             return this;
+        }
+
+        /// <summary>
+        /// The result itself, for a caller that expects success: a failed one throws.
+        /// </summary>
+        public IResult AssertOk()
+        {
+            if (IsFailed)
+                throw new InvalidOperationException("Expected a succeeded result, got " + Code);
+            return this;
+        }
+
+        /// <summary>
+        /// The code's name, as the logs and the game's error codes spell it.
+        /// </summary>
+        public string ErrorCode => Code.ToString();
+
+        Status IResult.Status => IsSucceeded ? Status.Ok : Code == ResultCode.ErrorInstallationCancelled ? Status.Cancelled : Status.Error;
+
+        public enum Status
+        {
+            Ok,
+            Cancelled,
+            Error,
+        }
+
+        /// <summary>
+        /// A result that failed.
+        /// </summary>
+        public class Error : Result
+        {
+            internal Error(IntPtr _self) : base(_self)
+            {
+            }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

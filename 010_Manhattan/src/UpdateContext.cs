@@ -177,6 +177,14 @@ namespace Manhattan
     }
 
     /// <summary>
+    /// Takes the fresh table of contents: switches to the new version and tells the caller the
+    /// outcome.
+    /// </summary>
+    public void DownloadFreshToc(Action<IResult> i_onFinished) {
+      i_onFinished(SwitchTo());
+    }
+
+    /// <summary>
     /// Switches to the new version, cancelling the active installations or letting them run.
     /// </summary>
     [MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -21,6 +21,16 @@ namespace Game.DataTables
 		{
 			set { m_Placeholder = value; }
 		}
+		/// <summary>
+		/// The asset the DLC is installed from: the one its Id names.
+		/// </summary>
+		public string AssetName => m_Id;
+		public ulong AssetSize { get; set; }
+		/// <summary>
+		/// The bytes of the DLC's files kept beside its asset.
+		/// </summary>
+		public ulong CachedSize { get; private set; }
+		public void Cache(ulong size) => CachedSize = size;
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Ixtarex.Logs;
 using Game.Components;
 using Game.Scripts;
 using System.Runtime.CompilerServices;
@@ -37,6 +38,20 @@ namespace Game.Tracking
         public enum UiAction { cancel }
         public enum WinStreakEventType { End }
         #endregion
+
+        /// <summary>
+        /// The chapter of the game the player is in; None before signing in.
+        /// </summary>
+        public Chapter State { get; set; }
+
+        public void TrackDlcChapter(DlcAssetName name, DlcDownloadLocation location, InternetConnection connection, PlayerStatus status)
+            => Log.Info("Tracking", $"DLC {name} from {location} on {connection}, {status}");
+
+        public void TrackDlcError(Manhattan.Result error)
+            => Log.Info("Tracking", $"DLC error {error.Code}: {error.Description}");
+
+        public void TrackDlcOpenPopup(LocationList location)
+            => Log.Info("Tracking", $"DLC popup opened at {location}");
 
         /// <summary>
         /// Request handler whose payload is a JSON object, assigned through JSonData.

@@ -1,0 +1,11 @@
+using Manhattan;
+
+namespace Game
+{
+	/// <summary>
+	/// An asset streamed from its file rather than loaded as a bundle.
+	/// </summary>
+	public class StreamingAsset : Asset
+	{
+	}
+}
