@@ -397,8 +397,6 @@ namespace Manhattan
 
 		public ResultCode? MgrErrorStatus => MgrError?.Code;
 
-		private Settings mSettings;
-
 		/// <summary>
 		/// Starts the manager for a game's user and application, on the given table-of-contents
 		/// version and, when one is given, on a forced server environment. A failure is kept in
@@ -406,12 +404,13 @@ namespace Manhattan
 		/// </summary>
 		public Result Init(object i_owner, string i_userId, UInt32 i_tocVersion, string i_googleBundle, string i_appleId, Environment? i_environment)
 		{
-			mSettings = new Settings();
-			mSettings.ClientId = i_userId;
-			mSettings.GameVersion = i_tocVersion.ToString();
-			mSettings.Profile = i_environment?.ToString();
-			mSettings.Platform = PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS ? i_appleId : i_googleBundle;
-			Result result = Initialize(mSettings);
+			Settings settings = new Settings();
+			settings.ClientId = PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS ? i_appleId : i_googleBundle;
+			settings.Platform = PlatformInfo.CurrentPlatform.ToString();
+			settings.GameVersion = i_tocVersion.ToString();
+			settings.Profile = i_environment?.ToString();
+			settings.SetDeviceIdentifiers(new[] { i_userId });
+			Result result = Initialize(settings);
 			MgrError = result.IsFailed ? result : null;
 			return result;
 		}

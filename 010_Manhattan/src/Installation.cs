@@ -354,10 +354,23 @@ public partial class Installation : System.IDisposable, INativeReference, System
 
 	public bool CanBeCancelled => !IsFinished;
 
+	private Bundle mMainBundle;
+
 	/// <summary>
-	/// The first bundle of the asset set.
+	/// The first bundle of the asset set; a plain first asset is taken as a bundle of its name.
 	/// </summary>
-	public Bundle MainBundle => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<Bundle>(Assets));
+	public Bundle MainBundle
+	{
+		get
+		{
+			if (mMainBundle == null)
+			{
+				Asset first = System.Linq.Enumerable.FirstOrDefault(Assets);
+				mMainBundle = first as Bundle ?? (first == null ? null : new Bundle { name = first.Name });
+			}
+			return mMainBundle;
+		}
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public Result Start()

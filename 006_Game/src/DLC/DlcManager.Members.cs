@@ -46,6 +46,18 @@ namespace Game
 
 
 		/// <summary>
+		/// The screens the DLC manager opens.
+		/// </summary>
+		private static class Screen
+		{
+			/// <summary>
+			/// Tells the player a download failed; its button retries.
+			/// </summary>
+			public static Popup RetryPopup(Func<Task> onRetry) => new Popup { Name = "RetryPopup", OnAction = onRetry };
+		}
+
+
+		/// <summary>
 		/// The names of the DLCs whose parameter rows are cached, and those rows by type.
 		/// </summary>
 		public class CachedParams
