@@ -29,12 +29,14 @@ namespace UserInterface.MovieClips
 	public partial class ChestContentTooltipBubble : global::Ixtarex.Engine.UI.Controls.Control
 	{
 		/// <summary>
-		/// Fade length and the pause before hiding, in the tween's time unit. A self-destroying
+		/// Fade length and the pause before hiding, in milliseconds. A self-destroying
 		/// bubble fades in over AnimTime, holds for DelayTime, then fades out over AnimTime: 200 +
 		/// 3000 + 200 = 3400 in all.
 		/// </summary>
 		private const float AnimTime = 200;
 		private const float DelayTime = 3000;
+
+		public ScrollRectEx ContainerRewards;
 
 		private TweenCancellationToken cancellationToken;
 		private List<QuantifiedReward> quantifiedRewards;
@@ -92,12 +94,12 @@ namespace UserInterface.MovieClips
 			// bubble is still transparent.
 			this.ContainerRewards.RecalcContent();
 			this.ContainerRewards.ArrangeScrollerVertically();
-			this.Refresh();
+			this.UpdateLayout();
 
 			// The previous tween is cancelled before its token is replaced; otherwise it would
 			// keep running and could still fire its onComplete.
 			cancellationToken?.Invoke();
-			cancellationToken = this.TweenAlpha(1, AnimTime, EasingType.CubicEaseOut, onComplete: (object a) =>
+			cancellationToken = this.TweenAlpha(1, AnimTime, EaseType.CubicOut, onComplete: (object a) =>
 			{
 				// Only a self-destroying bubble chains into hiding; otherwise it stays visible
 				// until StartHideAnimation is called.
@@ -115,11 +117,11 @@ namespace UserInterface.MovieClips
 		{
 			cancellationToken?.Invoke();
 
-			cancellationToken = this.TweenAlpha(0, AnimTime, EasingType.CubicEaseOut, delay: DelayTime, onComplete: (object a) =>
+			cancellationToken = this.TweenAlpha(0, AnimTime, EaseType.CubicOut, delay: DelayTime, onComplete: (object a) =>
 			{
 				if ((bool)DestroyAfterHideBool)
 				{
-					this.Destroy();
+					this.Dispose();
 				}
 			});
 		}

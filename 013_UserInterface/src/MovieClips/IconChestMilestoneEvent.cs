@@ -50,7 +50,7 @@ namespace UserInterface.MovieClips
 			{
 				Loop = false;
 
-				RemoveEventHandler(EventType.EnterFrame, IconChestMilestoneEvent_EnterFrame);
+				EnterFrame -= IconChestMilestoneEvent_EnterFrame;
 
 				// if event callback is set then callback
 				if(OnAnimationEnded != null)

@@ -13,6 +13,7 @@ namespace Ixtarex.Engine.UI.Controls
 	{
 		public Sprite Content
         {
+			get { return contentSprite; }
 			[MethodImpl(MethodImplOptions.NoInlining)] set { if (contentSprite != null) RemoveChild(contentSprite); contentSprite = value; if (value != null) { AddChildAt(value, 0); value.Mask = contentMask; } }
 		}
 
@@ -138,7 +139,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void SetBoundsRect()
+		protected void SetBoundsRect()
 		{
 			boundsRect = contentMask != null ? new Rectangle(contentMask.X, contentMask.Y, contentMask.Width, contentMask.Height) : new Rectangle(0, 0, Width, Height);
 		}

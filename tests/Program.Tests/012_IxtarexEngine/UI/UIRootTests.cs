@@ -11,7 +11,7 @@ namespace Program.Tests.UI
 	/// <summary>
 	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
 	/// empty root on its stage, draws what is put there, and each frame of the world steps the UI
-	/// timers, and with them the tweens; a touch that the native core hands to the input manager
+	/// timers, and with them the tweens, and raises EnterFrame on the objects on the stage; a touch that the native core hands to the input manager
 	/// reaches its stage, is hit-tested and bubbles from the object under it; a key going down is told
 	/// to the stage.
 	/// </summary>
@@ -116,6 +116,33 @@ namespace Program.Tests.UI
 			Assert.Equal(10f, target.X);
 		}
 	
+
+		[Fact]
+		public void EachFrameOfTheStageRaisesEnterFrameAndAClipThatDoesNotLoopStopsAtItsEnd()
+		{
+			var component = this.AddUIRoot();
+			this.world.Update(0.1);
+			var root = (DisplayObjectContainer)component.Stage.Children[0];
+			var looping = new MovieClip();
+			var once = new MovieClip { Loop = false };
+			int frames = 0;
+			once.EnterFrame += (sender, e) => frames++;
+			root.AddChild(looping);
+			root.AddChild(once);
+			looping.Play();
+			once.Play();
+
+			this.world.Update(0.1);
+			this.world.Update(0.1);
+
+			Assert.Equal(2, frames);
+			Assert.True(looping.IsPlaying);
+			Assert.False(once.IsPlaying);
+
+			root.RemoveChild(once);
+			this.world.Update(0.1);
+			Assert.Equal(2, frames);
+		}
 
 		private static bool Touch(InputManager.InputEventType type, ulong finger, short x, short y)
 		{

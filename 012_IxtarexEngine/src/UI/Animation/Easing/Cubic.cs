@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 namespace Ixtarex.Engine.UI.Animation.Easing
 {
     /// <summary>
-    /// Cubic curve; EasingExtensions has no entry for it, so no EaseType reaches it.
+    /// Cubic curve, reached through EaseType.CubicIn, CubicOut and CubicInOut.
     /// </summary>
     public class Cubic
     {

@@ -35,5 +35,8 @@ namespace Ixtarex.Engine.UI.Animation.Easing
 		SineIn,
 		SineOut,
 		SineInOut,
+		CubicIn,
+		CubicOut,
+		CubicInOut,
 	}
 }

@@ -9,7 +9,7 @@ namespace Ixtarex.Engine.UI.Animation.Easing
 	public static class EasingExtensions
     {
 		/// <summary>
-		/// Ten curve families times In, Out and InOut give 30 entries, and Cubic is absent. Each
+		/// Eleven curve families times In, Out and InOut give 33 entries. Each
 		/// method group must match Tween.EaseDelegate. The initializer calls Add, so a duplicate
 		/// EaseType throws when the type is first initialized.
 		/// </summary>
@@ -54,6 +54,10 @@ namespace Ixtarex.Engine.UI.Animation.Easing
             { EaseType.SineIn,Sine.EaseIn },
             { EaseType.SineOut,Sine.EaseOut },
             { EaseType.SineInOut,Sine.EaseInOut },
+
+            { EaseType.CubicIn,Cubic.EaseIn },
+            { EaseType.CubicOut,Cubic.EaseOut },
+            { EaseType.CubicInOut,Cubic.EaseInOut },
         };
 
 		public static Tween.EaseDelegate ToEaseDelegate(this EaseType type)

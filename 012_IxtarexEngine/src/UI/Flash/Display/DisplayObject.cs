@@ -187,6 +187,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		internal void ExecuteAnimations(ref TimeSpan dt, bool resync)
 		{
 			Advance(ref dt);
+			enterFrame?.Invoke(this, EventArgs.Empty);
+		}
+
+		private EventHandler enterFrame;
+
+		/// <summary>
+		/// Raised on each frame of the stage while this object is on it, after its timeline has
+		/// stepped. A handler makes the stage advance this object.
+		/// </summary>
+		public event EventHandler EnterFrame
+		{
+			add
+			{
+				enterFrame += value;
+				NeedsAdvance = true;
+			}
+			remove
+			{
+				enterFrame -= value;
+			}
 		}
 
 		internal virtual void UpdateWorldMatrices()
@@ -441,6 +461,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			IsDisposed = true;
 			AddedToStage = null;
 			RemovedFromStage = null;
+			enterFrame = null;
 			base.Dispose();
 		}
 

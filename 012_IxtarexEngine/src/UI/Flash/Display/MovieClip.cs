@@ -44,6 +44,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public bool IsPlaying { get { return isPlaying; } internal set { isPlaying = value; } }
 
 
+		/// <summary>
+		/// Whether the timeline goes on from the first frame after its last; when false, the clip
+		/// stops on its last frame.
+		/// </summary>
+		[Category("MovieClip")]
+		public bool Loop { get; set; } = true;
+
 		private int currentFrameNumber;
 		private bool isPlaying;
 
@@ -271,11 +278,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			}
 
 
-			// On looping, the script stored under key 1 is queued for the next step.
+			// On looping, the script stored under key 1 is queued for the next step; a clip that
+			// does not loop stops on its last frame.
 			if (currentFrameNumber >= TotalFrames)
 			{
 				// if we reach the last frame we loop and navigate back to the beginning
-                GotoAndPlay(1);
+				if (Loop)
+					GotoAndPlay(1);
+				else
+					Stop();
 			}
 		}
 
