@@ -39,8 +39,8 @@ namespace UserInterface.MovieClips
 			sequence.Add(action: () =>
 			{
 				MovieClip display = new MovieClip(this.GetLinkedDisplayObject("SingleBrickWin"));
-				display.PlayMovieClip("pre");
-				display.PlayMovieClip("loopNotEnough");
+				display.GotoAndPlay("pre");
+				display.GotoAndPlay("loopNotEnough");
 				// Removal follows the created clip's END, so the control stays for the delay plus
 				// the clip's length.
 				this.RemoveOnAnimationEnd(display);

@@ -368,6 +368,19 @@ namespace Ixtarex.Engine.UI.Animation
 		}
 
 		/// <summary>
+		/// Appends a step that waits delay milliseconds after the member before it ends, then calls
+		/// the action when there is one.
+		/// </summary>
+		public TweenSequence Add(float delay = 0, Action action = null)
+		{
+			var step = new Tween { Delay = delay / 1000f };
+			if (action != null)
+				step.OnComplete = param => action();
+			Add(step);
+			return this;
+		}
+
+		/// <summary>
 		/// Plays the sequence; the task ends with it: true when it completed, false when it was
 		/// killed without completing.
 		/// </summary>

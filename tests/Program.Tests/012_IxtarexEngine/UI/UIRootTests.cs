@@ -118,7 +118,7 @@ namespace Program.Tests.UI
 	
 
 		[Fact]
-		public void EachFrameOfTheStageRaisesEnterFrameAndAClipThatDoesNotLoopStopsAtItsEnd()
+		public void EachFrameOfTheStageRaisesEnterFrameAndAClipThatDoesNotLoopStopsAtItsEndAndTellsIt()
 		{
 			var component = this.AddUIRoot();
 			this.world.Update(0.1);
@@ -127,6 +127,8 @@ namespace Program.Tests.UI
 			var once = new MovieClip { Loop = false };
 			int frames = 0;
 			once.EnterFrame += (sender, e) => frames++;
+			var ended = new List<DisplayObject>();
+			once.AddEventListener(Ixtarex.Engine.UI.Animation.AnimationEvent.END, clip => ended.Add(clip));
 			root.AddChild(looping);
 			root.AddChild(once);
 			looping.Play();
@@ -138,6 +140,7 @@ namespace Program.Tests.UI
 			Assert.Equal(2, frames);
 			Assert.True(looping.IsPlaying);
 			Assert.False(once.IsPlaying);
+			Assert.Equal(new DisplayObject[] { once }, ended);
 
 			root.RemoveChild(once);
 			this.world.Update(0.1);

@@ -356,6 +356,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			AddListener(type, handler);
 		}
 
+		/// <summary>
+		/// A listener told only which object the event reached.
+		/// </summary>
+		public void AddEventListener(string type, Action<DisplayObject> handler)
+		{
+			AddListener(type, handler);
+		}
+
 		public void RemoveEventListener(string type, EventHandler handler)
 		{
 			RemoveListener(type, handler);
@@ -444,6 +452,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					touchHandler(this, (TouchEventArgs)e);
 				else if (handler is EventHandler plain)
 					plain(this, EventArgs.Empty);
+				else if (handler is Action<DisplayObject> told)
+					told(this);
 				else
 					handler.DynamicInvoke(this, e);
 			}

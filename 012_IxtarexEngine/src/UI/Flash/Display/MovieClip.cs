@@ -247,8 +247,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				var frameTimeSpan = TimeSpan.FromSeconds(1.0 / Character.FrameRate);
 				this.timeAccumulator = this.timeAccumulator.Add(dt);
 				
-				// while we have overtime we need catch up
-				while(this.timeAccumulator >= frameTimeSpan)
+				// while we have overtime we need catch up, until a frame stops the clip
+				while(IsPlaying && this.timeAccumulator >= frameTimeSpan)
 				{
 					AdvanceTimeline();
 					this.timeAccumulator = this.timeAccumulator.Subtract(frameTimeSpan);
@@ -287,6 +287,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					GotoAndPlay(1);
 				else
 					Stop();
+				DispatchEvent(new Event(Animation.AnimationEvent.END));
 			}
 		}
 

@@ -89,6 +89,23 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		protected MovieClipDefinition Character => movieDef;
 
+		/// <summary>
+		/// The movie clip that this sprite's movie exports under the name (its linkage name), or
+		/// null when the movie exports none by that name.
+		/// </summary>
+		public MovieClipDefinition GetLinkedDisplayObject(string exportName)
+		{
+			var file = movieDef?.SwfFile;
+			if (file?.symbolMapping == null || file.definitions == null)
+				return null;
+			foreach (var symbol in file.symbolMapping)
+			{
+				if (symbol.Value == exportName && file.definitions.TryGetValue(symbol.Key, out var definition))
+					return definition as MovieClipDefinition;
+			}
+			return null;
+		}
+
 		private void CreateGraphics()
 		{
 			graphics = new Graphics(this);
