@@ -29,8 +29,8 @@ namespace Ixtarex.Engine.UI.Controls
 		private DisplayObjectContainer Items { get { return (DisplayObjectContainer)Content ?? this; } }
 
 		/// <summary>
-		/// Sizes the content sprite to cover its items, takes the visible bounds again, and keeps
-		/// the content scrolled within them.
+		/// Sizes the content sprite to cover its visible items, takes the visible bounds again, and
+		/// keeps the content scrolled within them.
 		/// </summary>
 		public void RecalcContent()
 		{
@@ -40,6 +40,8 @@ namespace Ixtarex.Engine.UI.Controls
 				float right = 0, bottom = 0;
 				foreach (var item in content.Children ?? new DisplayObject[0])
 				{
+					if (!item.Visible)
+						continue;
 					right = Math.Max(right, item.X + item.Width);
 					bottom = Math.Max(bottom, item.Y + item.Height);
 				}

@@ -9,7 +9,8 @@ namespace Program.Tests.UI
 	/// A views stack shows the view it takes in its type's container, gives the top view the focus
 	/// and hands it back to the view below when the top one leaves. A list view's children are its
 	/// items; setting the selected indexes deselects the others and selects the new ones, and a new
-	/// item is handed its entry of the data source.
+	/// item is handed its entry of the data source. A scroll rect stacks its visible items in a
+	/// column.
 	/// </summary>
 	public class ControlsTests
 	{
@@ -195,6 +196,27 @@ namespace Program.Tests.UI
 			Assert.Equal(2, list.NumChildren);
 			list.RefreshItems();
 			Assert.Equal(new object[] { "y", "x", "y" }, refreshed);
+		}
+
+		[Fact]
+		public void AScrollRectStacksItsVisibleItemsInAColumnAndKeepsTheContentScrolledWithinItsBounds()
+		{
+			var pane = new ScrollRectEx { Vertical = true };
+			var content = new Sprite { Y = -100 };
+			pane.Content = content;
+			pane.Bounds = new Sprite { Width = 100, Height = 40 };
+			var first = new Sprite { Y = 70, Width = 50, Height = 30 };
+			var hidden = new Sprite { Height = 100, Visible = false };
+			var second = new Sprite { Width = 80, Height = 20 };
+			content.AddChild(first);
+			content.AddChild(hidden);
+			content.AddChild(second);
+
+			pane.ArrangeScrollerVertically();
+
+			Assert.Equal(new[] { 0f, 30f }, new[] { first.Y, second.Y });
+			Assert.Equal(new[] { 80f, 50f }, new[] { content.Width, content.Height });
+			Assert.Equal(-10f, content.Y);
 		}
 	}
 }

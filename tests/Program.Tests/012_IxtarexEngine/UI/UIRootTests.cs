@@ -11,7 +11,7 @@ namespace Program.Tests.UI
 	/// <summary>
 	/// A SWF component on a game object of a world: given a movie that isn't there, it makes an
 	/// empty root on its stage, draws what is put there, and each frame of the world steps the UI
-	/// timers, and with them the tweens, and raises EnterFrame on the objects on the stage; a touch that the native core hands to the input manager
+	/// timers, and with them the tweens (a container's fade among them), and raises EnterFrame on the objects on the stage; a touch that the native core hands to the input manager
 	/// reaches its stage, is hit-tested and bubbles from the object under it; a key going down is told
 	/// to the stage.
 	/// </summary>
@@ -116,6 +116,31 @@ namespace Program.Tests.UI
 			Assert.Equal(10f, target.X);
 		}
 	
+
+		[Fact]
+		public void AContainerFadesOverMillisecondsOfTheUIRootsFramesAndAnInvokedTokenStopsItsFade()
+		{
+			this.AddUIRoot();
+			this.world.Update(0.02);
+			var shown = new DisplayObjectContainer { Alpha = 0 };
+			var kept = new DisplayObjectContainer();
+			int completed = 0;
+			shown.TweenAlpha(1, 60, Ixtarex.Engine.UI.Animation.Easing.EaseType.CubicOut, onComplete: param => completed++);
+			kept.TweenAlpha(0, 60, onComplete: param => completed += 10).Invoke();
+
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (completed == 0 && watch.ElapsedMilliseconds < 5000)
+			{
+				Thread.Sleep(20);
+				this.world.Update(0.02);
+			}
+			Thread.Sleep(100);
+			this.world.Update(0.02);
+
+			Assert.Equal(1, completed);
+			Assert.Equal(1f, shown.Alpha);
+			Assert.Equal(1f, kept.Alpha);
+		}
 
 		[Fact]
 		public void EachFrameOfTheStageRaisesEnterFrameAndAClipThatDoesNotLoopStopsAtItsEndAndTellsIt()
