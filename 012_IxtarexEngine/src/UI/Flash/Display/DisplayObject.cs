@@ -187,6 +187,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		internal void ExecuteAnimations(ref TimeSpan dt, bool resync)
 		{
 			Advance(ref dt);
+			enterFrame?.Invoke(this, EventArgs.Empty);
+		}
+
+		private EventHandler enterFrame;
+
+		/// <summary>
+		/// Raised on each frame of the stage while this object is on it, after its timeline has
+		/// stepped. A handler makes the stage advance this object.
+		/// </summary>
+		public event EventHandler EnterFrame
+		{
+			add
+			{
+				enterFrame += value;
+				NeedsAdvance = true;
+			}
+			remove
+			{
+				enterFrame -= value;
+			}
 		}
 
 		internal virtual void UpdateWorldMatrices()
@@ -336,6 +356,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			AddListener(type, handler);
 		}
 
+		/// <summary>
+		/// A listener told only which object the event reached.
+		/// </summary>
+		public void AddEventListener(string type, Action<DisplayObject> handler)
+		{
+			AddListener(type, handler);
+		}
+
 		public void RemoveEventListener(string type, EventHandler handler)
 		{
 			RemoveListener(type, handler);
@@ -424,6 +452,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					touchHandler(this, (TouchEventArgs)e);
 				else if (handler is EventHandler plain)
 					plain(this, EventArgs.Empty);
+				else if (handler is Action<DisplayObject> told)
+					told(this);
 				else
 					handler.DynamicInvoke(this, e);
 			}
@@ -441,6 +471,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			IsDisposed = true;
 			AddedToStage = null;
 			RemovedFromStage = null;
+			enterFrame = null;
 			base.Dispose();
 		}
 
