@@ -666,10 +666,10 @@ namespace Game.Scripts
 
         public void InvokeBeingShuffled(Tile destinationTile)
         {
-			// With no destination, a new instance with this object's ID is spawned from the pool
-			// even if nobody is subscribed. Subscribers get the destination tile, not this one.
+			// With no destination, a new instance is made from this object's template even if
+			// nobody is subscribed. Subscribers get the destination tile, not this one.
 			if (destinationTile == null)
-				destinationTile = (Tile)this.GameObjectPool.GetInstance().Spawn(this.GameObject.ID);
+				destinationTile = ((GameObject)this.GameObject.Template.ConvertToNodeType(new TemplateContext(), typeof(GameObject))).GetComponent<Tile>();
 			
 			Action<Tile> beingShuffled = this.OnBeingShuffled;
             if (beingShuffled != null)

@@ -3,6 +3,7 @@ namespace Game.Scripts.BoardElements
     using System.ComponentModel;
     using DataTables;
     using Events;
+    using Game.Flyer;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
     using Ixtarex.Util;
@@ -163,54 +164,33 @@ namespace Game.Scripts.BoardElements
         /// <param name="moverCreateOptions"/>
         /// <param name="additionalOnStart"> This action will execute when the flyer in the element starts </param>
         public async void CreateFlyer(bool destroyOnComplete = false, int delayMS = 0,
-            CreateOptions moverCreateOptions = ( CreateOptions.SetActive | CreateOptions.AutoDisable ),
+            CreateOptions moverCreateOptions = null,
             System.Action additionalOnStart = null)
         {
-            // The start position and the destination are both the current position.
-            var data = new Scripts.Events.EventManager.FlyerParameters(this.flyerPathTemplateFileName)
+            // The flyer starts at the current position and flies to the tile holding this element.
+            // Refreshable elements use the board flyer's path; all others use the plain one.
+            var data = new Scripts.Events.EventManager.FlyerParameters
             {
-                targetTransform = Tile.Transform,
-                ShouldRefresh = this.refreshable,
-                startPosition = GameObject.WorldPosition,
-                FlyDestination = GameObject.WorldPosition,
-                onStart = additionalOnStart
+                PathTemplateFilename = this.refreshable ? this.boardFlyerPathTemplateFileName : this.flyerPathTemplateFileName,
+                StartPosition = new FlyerPosition(GameObject.WorldPosition),
+                TargetPosition = new FlyerPosition(Tile.GameObject),
+                IntroDelay = Time.FromSeconds(delayMS / 1000.0),
+                MoverCreateOptions = moverCreateOptions
             };
 
             // The flyer is created only after this notification completes. Because the method is
             // async void, the caller returns at this await, and exceptions never reach it.
             await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, GameObject.Parent);
 
-            // transform.parent must be set. A parent without a Tile falls back to the "RandomTile"
-            // tag.
-            var tile = GameObject.Parent.GetComponent<Tile>(false);
-            var tag = tile == null ? "RandomTile" : tile.Tag;
-            // Self-destroy happens only when the caller asks for it and neither
-            // DestroyMoverOnComplete nor AutoDestroyLast is set. For example,
-            // SetActive|AutoDisable|DestroyMoverOnComplete with destroyOnComplete true gives
-            // false.
-            var destroy = (moverCreateOptions & CreateOptions.DestroyMoverOnComplete) == 0 && 
-                          (moverCreateOptions & CreateOptions.AutoDestroyLast) == 0 && destroyOnComplete;
-
-            data.onComplete = () =>
+            data.OnComplete = () =>
             {
-                if (destroy)
+                if (destroyOnComplete)
                 {
                     Destroy();
                 }
             };
 
-            // This flag is added after destroy is computed, so it never affects that decision.
-            moverCreateOptions |= CreateOptions.ShouldDestroySeqOnComplete;
-
-            // Refreshable elements use the board flyer; all others use the plain flyer.
-            if (this.refreshable)
-            {
-                this.eventManager.CreateBoardFlyer(ref data, delayMS, tag, moverCreateOptions);
-            }
-            else
-            {
-                this.eventManager.CreateFlyer(ref data, delayMS, tag, moverCreateOptions);
-            }
+            this.eventManager.CreateFlyer(data, _ => additionalOnStart?.Invoke());
         }
 
         /// <summary>
@@ -230,20 +210,18 @@ namespace Game.Scripts.BoardElements
         /// <seealso cref="CreateFlyer(bool, int, CreateOptions, System.Action)"/>
         public async void CreateFlyer(GameObject startDestination, GameObject targetDestination,
             Vector3 diffTargetPosition,  Time flyDuration, bool destroyOnComplete = false, int delayMS = 0,
-            CreateOptions moverCreateOptions = CreateOptions.SetActive | CreateOptions.AutoDisable,
+            CreateOptions moverCreateOptions = null,
             System.Action additionalOnStart = null, System.Action additionalOnComplete = null)
         {
-            var flyDistance = Time.FromSeconds((float)DataTableManager.animation_Info.Get(flyerPathTemplateFileName).duration);
-            flyDuration = flyDistance;
-
-            var data = new Scripts.Events.EventManager.FlyerParameters(this.flyerPathTemplateFileName)
+            var data = new Scripts.Events.EventManager.FlyerParameters
             {
-                startPosition = GameObject.WorldPosition,
-                FlyDestination = GameObject.WorldPosition,
-                targetTransform = Tile.Transform,
-                vectorToTargetDiference = diffTargetPosition,
-                onStart = additionalOnStart,
-                onComplete = () =>
+                PathTemplateFilename = this.flyerPathTemplateFileName,
+                StartPosition = new FlyerPosition(startDestination.WorldPosition),
+                TargetPosition = new FlyerPosition(Tile.GameObject, diffTargetPosition),
+                FlyDurationOverride = flyDuration,
+                IntroDelay = Time.FromSeconds(delayMS / 1000.0),
+                MoverCreateOptions = moverCreateOptions,
+                OnComplete = () =>
                 {
                     // The caller's callback runs before the element is destroyed.
                     additionalOnComplete?.Invoke();
@@ -256,14 +234,8 @@ namespace Game.Scripts.BoardElements
             // As in the other overload, the flyer waits for this notification, and the caller has
             // already returned.
             await this.eventManager.NotifyEventStepAsync(EventManager.EventStep.OnDetected, GameObject.Parent);
-            var itemData = DataTableManager.items.Get(this.flyerPathTemplateFileName);
-            var tile = GameObject.Parent.GetComponent<Tile>(false);
-            // "RandomTile" is used when the parent has no Tile.
-            var tag = tile == null ? "RandomTile" : tile.Tag;
 
-            // Options are passed through unchanged here. ShouldDestroySeqOnComplete is not added,
-            // and destroyOnComplete is not gated by the options.
-            this.eventManager.CreateFlyerFromTarget(ref data, delayMS, tag, startDestination.WorldPosition, diffTargetPosition, flyDuration, moverCreateOptions);
+            this.eventManager.CreateFlyer(data, _ => additionalOnStart?.Invoke());
         }
     }
 }
