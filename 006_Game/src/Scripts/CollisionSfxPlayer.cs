@@ -32,7 +32,7 @@ namespace Game.Scripts
         {
             // A null or empty label plays nothing.
             if(!string.IsNullOrEmpty(SfxActionLabel))
-                AudioManagerFacade.PlaySfx(SfxActionLabel);
+                Find.First<Ixtarex.VSS.AudioGlobalActorComponent>()?.StartAction(SfxActionLabel);
         }
     }
 }

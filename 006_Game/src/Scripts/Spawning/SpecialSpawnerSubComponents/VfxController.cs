@@ -29,11 +29,14 @@ namespace Game.Scripts.Spawning.SpecialSpawnerSubComponents
 		/// <summary>
 		/// Creates the VFX used when destroying the SpecialSpawner instance.
 		/// </summary>
-		public void CreateDestroyVfx()
+		public async void CreateDestroyVfx()
 		{
 			// The VFX is created in the point's world under the point's parent, so it sits beside
 			// the point and not beneath it.
-			destroyVfxPoint.CreateWorldInstance(destroyVfxTemplateName, destroyVfxPoint.World, destroyVfxPoint.Parent);
+			// The world gives no object when the template file can't be read.
+			var vfx = await destroyVfxPoint.World.CreateAsync(destroyVfxTemplateName);
+			if (vfx != null)
+				vfx.Parent = destroyVfxPoint.Parent;
 		}
 	}
 }
