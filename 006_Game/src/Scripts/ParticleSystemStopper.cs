@@ -58,7 +58,7 @@ namespace Game.Scripts
 
         private void SetBirthsEnabled(bool enabled)
         {
-            particleSystems.ForEach(ps => ps.EnableStartBirthTimes = enabled);
+            particleSystems.ForEach(ps => ps.BirthEnabled = enabled);
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         {
             if (partileSystem != null)
             {
-                partileSystem.Play();
+                partileSystem.BirthEnabled = true;
             }
         }
 

@@ -1,4 +1,3 @@
-using Ixtarex.CaptainPlanet.Common.Extensions;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.Collections.Generic;
@@ -7,8 +6,8 @@ using System.Linq;
 namespace Game.Scripts.TenLevelChallengePianoFeature
 {
     /// <summary>
-    /// Tints piano keys to show progress. Each key's texture is switched through a
-    /// PianoKeyTextureSetter, which is added to the key if it has none.
+    /// Tints piano keys to show progress. Each key switches between its default and coloured
+    /// look.
     /// </summary>
     [Component("Scripts/TenLevelChallenge/PianoKeyColoring")]
     public class PianoKeyColoring : Component
@@ -21,20 +20,20 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
             // keyCount is one-based, so 3 selects PianoColoredKeys[2]. A count of 0, a negative
             // count or one past the list falls back to the first key.
             var key = PianoColoredKeys.ElementAtOrDefault(keyCount - 1) ?? PianoColoredKeys.First();
-            key.GetOrCreateComponent<PianoKeyTextureSetter>().SetDefaultKeyTexture();
+            key.SwitchToDefaultKey();
         }
 
         public void SwitchToColoredKey()
         {
             // Picks any key at random, whatever the progress.
-            var coloredKey = PianoColoredKeys.GetRandom();
-            coloredKey.GetOrCreateComponent<PianoKeyTextureSetter>().SetColoredKeyTexture();
+            var coloredKey = PianoColoredKeys[Random.Range(0, PianoColoredKeys.Count)];
+            coloredKey.SwitchToColoredKey();
         }
 
         public void SwitchToColoredKey(int keyCount)
         {
             var key = PianoColoredKeys.ElementAtOrDefault(keyCount - 1) ?? PianoColoredKeys.First();
-            key.GetOrCreateComponent<PianoKeyTextureSetter>().SetColoredKeyTexture();
+            key.SwitchToColoredKey();
         }
     }
 }
