@@ -358,7 +358,7 @@ namespace Game.Scripts.TapLogic
 
             // Runs after 0.6 seconds. The moving flag is captured now, so movement that starts or
             // stops during the wait is not seen.
-            this.Invoke(arg =>
+            new Operation(() => { }).AppendWait(Time.FromSeconds(0.6)).Append(() =>
                         {
                             if (areaTilesMoving)
                             {
@@ -381,7 +381,7 @@ namespace Game.Scripts.TapLogic
                             {
                                 inputHook.Enabled = true;
                             }
-                        }, 0.6f);
+                        }).Execute(this);
         }
         #endregion
 
