@@ -67,7 +67,7 @@ namespace Game.Components
 
             EventLocations = campaignDataTable.Locations.Where(location => location.EventID != null).ToList();
 
-            var availablePois = locations.SelectMany(location => location.POIs);
+            var availablePois = locations.SelectMany(location => location.Pois);
             var cities = availablePois as IList<CampaignDataTable.PoiData> ?? availablePois.ToList();
             // Only non-event locations feed the initial map. ToDictionary throws if two POIs share
             // an ID.
@@ -136,7 +136,7 @@ namespace Game.Components
                 return;
             }
 
-            if (narrativeStep.DisablePoiID.TryGet(out var disablePoiId))
+            if (narrativeStep.DisablePoiID is string disablePoiId)
             {
                 var poiData = disabledPois.FirstOrDefault(poi => poi.POI == disablePoiId);
                 if (poiData == null)
@@ -184,7 +184,7 @@ namespace Game.Components
                 else
                 {
                     // Unlocking any other customization performs the customization.
-                    var (result, description) = Customizations.UpdateCustomizationIfValid(characterData.CustomizationID, characterData.CustomizationID);
+                    var (result, description) = Customizations.UpdateCustomizationIfValid(characterData.CustomizationID, int.Parse(characterData.CustomizationID));
                     Customizations = result;
                     Ixtarex.Logs.Log.Debug($"BLAH CHARACTER CUSTOMIZATION BLAH: {description}");
                     unlock = characterData.CustomizationID;

@@ -242,6 +242,11 @@ namespace Game.DataTables
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			IReadOnlyList<PoiData> pois;
 			public IReadOnlyList<PoiData> Pois { set { pois = value; } get { return this.pois; } }
+
+			/// <summary>
+			/// The event this location belongs to; null for a location of the main campaign.
+			/// </summary>
+			public string EventID { set; get; }
 		}
 
 		public class PoiData
@@ -351,6 +356,21 @@ namespace Game.DataTables
 			/// </summary>
 			public POIAndCustomization[] Customizations => Enumerable.Range(0, this.CustomizationNarratives.Length).Select(index => new POIAndCustomization(this, index)).ToArray();
 			public LocId NameLocId { get { return LocId.FromString(this.POI); } }
+
+			/// <summary>
+			/// The narrative that locks or unlocks this POI; null when no narrative does.
+			/// </summary>
+			public string LockedOrUnlockedInNarrative { set; get; }
+
+			/// <summary>
+			/// The event the POI is held for; null when it is not an event POI.
+			/// </summary>
+			public string RequiredEventType { set; get; }
+
+			/// <summary>
+			/// The customization level shown when the POI is unlocked.
+			/// </summary>
+			public int CustomizationType { set; get; }
 		}
 
 		public enum LocationType

@@ -115,6 +115,11 @@ namespace Game.DataTables
 		public String TLE { private get { return this.tle; } set { this.tle = value; } }
 
 		/// <summary>
+		/// The POI customization this character unlocks; null when it unlocks none.
+		/// </summary>
+		public String CustomizationID { get; set; }
+
+		/// <summary>
 		/// An inventory item is this character when it has the same id.
 		/// </summary>
 		public bool Equals(IInventoryItem other)

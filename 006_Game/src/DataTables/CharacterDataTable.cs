@@ -2,6 +2,7 @@ namespace Game.DataTables {
 	 using System;
 	 using System.Diagnostics;
 	 using System.Collections.Generic;
+	 using System.Linq;
 	 using System.Reactive;
 	 using System.Reactive.Subjects;
 	 using System.Reactive.Disposables;
@@ -62,6 +63,13 @@ namespace Game.DataTables {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
 		}
+
+		/// <summary>
+		/// The characters the player holds: a character is unlocked once it is in the inventory.
+		/// </summary>
+		public IEnumerable<CharacterData> Unlocked => Game.Components.Find.First<Inventory>() is Inventory inventory
+			? characters.Values.Where(character => inventory.Items.ContainsKey(character))
+			: Enumerable.Empty<CharacterData>();
 		
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		Dictionary<string, List<CharacterPoolData>> characterPools;

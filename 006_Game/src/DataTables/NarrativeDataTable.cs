@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
 using Ixtarex.CaptainPlanet;
@@ -10,6 +11,20 @@ namespace Game.DataTables
     public class NarrativeDataTable : CrmTableComponent
     {
         private readonly Dictionary<string, NarrativeTable> tables = new Dictionary<string, NarrativeTable>();
+        private readonly HashSet<string> locked = new HashSet<string>();
+        private readonly HashSet<string> unlocked = new HashSet<string>();
+
+        /// <summary>
+        /// Ids of the narratives that are locked, and of those that are unlocked.
+        /// </summary>
+        public IReadOnlyCollection<string> Locked => locked;
+        public IReadOnlyCollection<string> Unlocked => unlocked;
+
+        /// <summary>
+        /// The step with this id in any narrative; null when none has it.
+        /// </summary>
+        public NarrativeStep GetNarrativeStep(string stepId) =>
+            tables.Values.Select(table => table.StepsByID.TryGetValue(stepId, out var step) ? step : null).FirstOrDefault(step => step != null);
 
         /// <summary>
         /// Remote table refreshes take no action in this component.

@@ -53,6 +53,15 @@ namespace Game.DataTables
         public float RevealEffectScale { set => this.revealEffectScale = value; }
         public bool CanRevert { set => this.canRevert = value; }
 
+        /// <summary>
+        /// The POI this step disables when it completes; null when it disables none.
+        /// </summary>
+        public string DisablePoiID { get; set; }
+        /// <summary>
+        /// The step that follows when this one succeeds; null at the end of the line.
+        /// </summary>
+        public string SuccessNextStep { get; set; }
+
     }
 
     public class NarrativeTable
