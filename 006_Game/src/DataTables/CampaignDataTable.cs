@@ -247,6 +247,24 @@ namespace Game.DataTables
 			/// The event this location belongs to; null for a location of the main campaign.
 			/// </summary>
 			public string EventID { set; get; }
+
+			/// <summary>
+			/// The prefab of the location's scene.
+			/// </summary>
+			public AssetReference<GameObject> LocationAsset { set; get; }
+
+			/// <summary>
+			/// The areas of the location's model and background on the ground; null when absent.
+			/// </summary>
+			public AxisBox2? ModelArea { set; get; }
+			public AxisBox2? BackgroundArea { set; get; }
+			public bool? HasModelArea => ModelArea.HasValue ? true : null;
+			public bool? HasBackgroundArea => BackgroundArea.HasValue ? true : null;
+
+			/// <summary>
+			/// The region assets of the location, found by id from a POI's region path.
+			/// </summary>
+			public IReadOnlyList<RegionData> Regions { set; get; } = new RegionData[0];
 		}
 
 		public class PoiData
@@ -371,6 +389,12 @@ namespace Game.DataTables
 			/// The customization level shown when the POI is unlocked.
 			/// </summary>
 			public int CustomizationType { set; get; }
+		}
+
+		public class RegionData
+		{
+			public string RegionId { set; get; }
+			public string RegionAsset { set; get; }
 		}
 
 		public enum LocationType

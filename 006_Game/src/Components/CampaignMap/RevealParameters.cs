@@ -18,12 +18,25 @@ namespace Game.Components.CampaignMap
 
         public string EffectPositionNode
         {
+            get => effectPositionNode;
             set => effectPositionNode = value;
         }
 
         public float? EffectScale
         {
+            get => effectScale;
             set => effectScale = value;
         }
+
+        /// <summary>
+        /// The id of the location's region asset placed at the effect node; null when there is
+        /// none.
+        /// </summary>
+        public string RegionPath { get; set; }
+
+        /// <summary>
+        /// 0 sets the region's base on the node; otherwise the region is centred on it.
+        /// </summary>
+        public int SizePivot { get; set; }
     }
 }

@@ -58,8 +58,8 @@ namespace Game.Components.CampaignMap.Locations
 
             // Model and background areas widen the bounds when present; an empty box is replaced
             // outright rather than merged.
-            if (this.locationData.HasModelArea.HasValue) locationBounds = locationBounds.IsEmpty ? this.locationData.ModelArea.Value : locationBounds.Union(this.locationData.ModelArea.Value);
-            if (this.locationData.HasBackgroundArea.HasValue) locationBounds = locationBounds.IsEmpty ? this.locationData.BackgroundArea.Value : locationBounds.Union(this.locationData.BackgroundArea.Value);
+            if (this.locationData.HasModelArea.HasValue) locationBounds = locationBounds.IsEmpty ? this.locationData.ModelArea.Value : AxisBox2.Merge(locationBounds, this.locationData.ModelArea.Value);
+            if (this.locationData.HasBackgroundArea.HasValue) locationBounds = locationBounds.IsEmpty ? this.locationData.BackgroundArea.Value : AxisBox2.Merge(locationBounds, this.locationData.BackgroundArea.Value);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Game.Components.CampaignMap.Locations
                     // those using the "Lines" technique.
                     if (poi is Mountain)
                     {
-                        foreach (var material in poi.GameObject.GetComponents<MaterialComponent>())
+                        foreach (var material in poi.POINode.GetComponents<MaterialComponent>())
                         {
                             if (material.Technique != "Lines")
                             {
@@ -113,7 +113,7 @@ namespace Game.Components.CampaignMap.Locations
             {
                 if (poi?.IsRegionRequired ?? false)
                 {
-                    GameObject pObj = poi.GameObject;
+                    GameObject pObj = poi.POINode;
                     // Without a configured node the name defaults to the object's name plus
                     // "_effectPos"; a missing child is created under the object.
                     string effectNodeName = poi.RegionParameters.EffectPositionNode ?? pObj.Name + "_effectPos";

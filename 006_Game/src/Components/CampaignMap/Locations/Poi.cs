@@ -31,9 +31,20 @@ namespace Game.Components.CampaignMap.Locations
         /// </summary>
         private CancellationTokenSource setMeshCancellationTokenSource;
 
+        /// <summary>
+        /// Where the POI's region is placed and how big it is; a POI without a region path has none.
+        /// </summary>
+        public RevealParameters RegionParameters { get; set; }
+        public bool IsRegionRequired => RegionParameters?.RegionPath != null;
+
         public Poi(string locationID, CampaignDataTable.PoiData poiData, GameObject poiNode, GameObject characterNodeObject, GameObject homelessNodeObject, GameObject notificationNodeObject)
         {
-
+            LocationID = locationID;
+            POIData = poiData;
+            POINode = poiNode;
+            CharacterNode = characterNodeObject;
+            HomelessNode = homelessNodeObject;
+            NotificationNodeObject = notificationNodeObject;
         }
 
         public void ResetNodePositions()

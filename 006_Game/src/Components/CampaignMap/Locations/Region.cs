@@ -64,6 +64,39 @@ namespace Game.Components.CampaignMap.Locations
             
         }
 
+        /// <summary>
+        /// Set when the region is shown as already unlocked.
+        /// </summary>
+        public bool IsUnlocked
+        {
+            get => unlocked;
+            set => unlocked = value;
+        }
+
+        /// <summary>
+        /// Shows or hides the region's grayout and cutout objects.
+        /// </summary>
+        public bool Enabled
+        {
+            set
+            {
+                foreach (var regionObject in new[] { grayoutIncrementObject, grayoutDecrementObject, cutoutObject })
+                {
+                    if (regionObject != null) regionObject.Enabled = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Frees the region's grayout and cutout objects.
+        /// </summary>
+        public void Dispose()
+        {
+            grayoutIncrementObject?.Dispose();
+            grayoutDecrementObject?.Dispose();
+            cutoutObject?.Dispose();
+        }
+
         public void Unlock()
         {
             
