@@ -234,7 +234,7 @@ namespace Game.DataTables
 			/// </summary>
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			LocationType type;
-			public LocationType Type { set { type = value; } private get { return this.type; } }
+			public LocationType Type { set { type = value; } get { return this.type; } }
 
 			/// <summary>
 			/// Pois contained in this location

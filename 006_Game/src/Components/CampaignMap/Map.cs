@@ -61,8 +61,8 @@ namespace Game.Components.CampaignMap
             }
         }
 
-        public bool IsCurrentLocationIsland => CurrentLocation.LocationData.LocationType == LocationData.Type.Island;
-        public LocationData LocationAfterTransportStory { private get; set; }
+        public bool IsCurrentLocationIsland => CurrentLocation.LocationData.Type == CampaignDataTable.LocationType.Island;
+        public CampaignDataTable.LocationData LocationAfterTransportStory { private get; set; }
         /// <summary>
         /// Each event starts with an empty handler, so it can be raised without a null check.
         /// OnCharacterShown relies on this.
@@ -72,7 +72,7 @@ namespace Game.Components.CampaignMap
         public event Action<MapSwitchingEventArgs> OnSwitchStarted = delegate { };
         public event Action<MapSwitchingEventArgs> OnSwitchEnded = delegate { };
         
-        private CameraBrain cameraBrain => GameLogic.Singleton.MainCameraBrain;
+        private CameraBrain cameraBrain => Find.First<CameraBrain>();
 
         protected override void OnCreate()
         {
@@ -82,8 +82,8 @@ namespace Game.Components.CampaignMap
                 session.DatabaseReference.CharacterDataTable : 
                 default;
             
-            campaign = Game.Instance.GetComponent<Campaign>();
-            progression = Game.Instance.GetComponent<Progression>();
+            campaign = Find.First<Campaign>();
+            progression = Find.First<Progression>();
             campaign.Subscribe(nameof(campaign.Redirection), OnRedirectionSet);
             GetComponent<Kernel>().Subscribe<GameRestartEventArgs>(OnGameRestarting);
         }
@@ -111,12 +111,12 @@ namespace Game.Components.CampaignMap
             base.OnStart();
             
             // References from OnCreate are kept and fetched again only if missing.
-            campaign ??= Game.Instance.GetComponent<Campaign>();
-            progression ??= Game.Instance.GetComponent<Progression>();
+            campaign ??= Find.First<Campaign>();
+            progression ??= Find.First<Progression>();
             // A new source on every start is needed because OnStop cancels the previous one, and a
             // cancelled source cannot be reused.
             switchCancellationTokenSource = new CancellationTokenSource();
-            locationFactory = new LocationFactory();
+            locationFactory = new LocationFactory(gameObject.World, MapParent);
             
             GetComponent<Kernel>().Subscribe<GameRestartEventArgs>(OnGameRestarting);
             
@@ -220,7 +220,7 @@ namespace Game.Components.CampaignMap
                 // duration the handler reports back through the parameter.
                 var parameter = Parameter.Create(false);
                 child.TrySendMessage(nameof(MeshMessages.Show), parameter);
-                Game.Instance.GetComponent<Kernel>().Clock.Delay(parameter.ExecutedDurationInSeconds);
+                Find.First<Kernel>().Clock.Delay(parameter.ExecutedDurationInSeconds);
             }
         }
         
@@ -270,7 +270,7 @@ namespace Game.Components.CampaignMap
             var characters = CampaignMapUtilities.GetCharactersFromNarrative(narrativeId);
             foreach (var character in characters)
             {
-                var node = FindFirstObjectByTypeTraverseHierarchy(transform, character.MainPoiOfCharacter.PoiName);
+                var node = gameObject.Find(character.MainPoiOfCharacter.PoiName, true);
                 // Characters whose POI node is not under this map are skipped.
                 if (node == null) continue;
 
@@ -353,7 +353,7 @@ namespace Game.Components.CampaignMap
             async void UpdateTemplate(string template)
             {
                 poi.MeshParent.TrySendMessage<GameObject>(MeshMessages.Hide, poi.Mesh);
-                await Game.Instance.GetComponent<Kernel>().Clock.WaitFor(meshParameters.finalState.Duration);
+                await Find.First<Kernel>().Clock.WaitFor(meshParameters.finalState.Duration);
                 poi.MeshParent.TrySendMessage<GameObject>(MeshMessages.Show, poi.Mesh);
                 poi.CustomizeMeshAsync(template);
             }
@@ -385,7 +385,7 @@ namespace Game.Components.CampaignMap
             UpdateBoundingBox();
             UpdateShadowMapLight();
             
-            Game.Instance.GetComponent<Kernel>().Clock.Delay(0.25f, oldCamPosition => cameraBrain.State.Position = oldCamPosition, oldPos, dependentComponent: this);
+            Find.First<Kernel>().Clock.Delay(0.25f, oldCamPosition => cameraBrain.State.Position = oldCamPosition, oldPos, dependentComponent: this);
         }
         
         private void UpdateShadowMapLight()
@@ -394,7 +394,7 @@ namespace Game.Components.CampaignMap
             // the ShadowMapLight node takes its position and orientation.
             if (!(cameraBrain.Camera.ShadowMapLight is null))
             {
-                var shadowMapLights = FindFirstObjectByTypeTraverseHierarchy(transform, nameof(cameraBrain.Camera.ShadowMapLight)).ChildrenArray;
+                var shadowMapLights = gameObject.Find(nameof(cameraBrain.Camera.ShadowMapLight), true).ChildrenArray;
 
                 for(int i=0; i<shadowMapLights.Count; i++)
                 {
@@ -408,7 +408,7 @@ namespace Game.Components.CampaignMap
         {
             if (targetPoi == null)
             {
-                var progression = Game.Instance.GetComponent<Progression>();
+                var progression = Find.First<Progression>();
 
                 var lastUnlockedNarrativeId = progression.NarrativeUnlocked[^1];
                 // Requires at least one unlocked narrative whose id has three or more characters,
@@ -487,7 +487,7 @@ namespace Game.Components.CampaignMap
                 revealEffectInstance.LocalScale *= effectScale;
 
                 // The reveal instance lives 3 seconds before the cleanup lookup runs.
-                await Game.Instance.GetComponent<Kernel>().Clock.WaitForSeconds(3);
+                await Find.First<Kernel>().Clock.WaitForSeconds(3);
                 revealEffectId.FindFirstObjectByTypeTraverseHierarchy(revealEffectId.FindFirstObjectByTypeTraverseHierarchy(DatabaseReference, nameof(DatabaseReference)));
             }
 
@@ -495,7 +495,7 @@ namespace Game.Components.CampaignMap
             // only spawns once loading completes.
             if (string.IsNullOrEmpty(RevealFxTemplate))
             {
-                Game.Instance.GetComponent<Kernel>().LoadAsset<GameObject, string>(
+                Find.First<Kernel>().LoadAsset<GameObject, string>(
                     CampaignMapUtilities.StateRevealParameters,
                     revealEffectName => RevealEffect(revealEffectName));
             }
@@ -578,7 +578,7 @@ namespace Game.Components.CampaignMap
         {
             for (int i = 0; i < region.Nodes.Length; i++)
             {
-                var nodeObject = FindFirstObjectByTypeTraverseHierarchy(transform, region.Nodes[i]);
+                var nodeObject = gameObject.Find(region.Nodes[i], true);
                 if (nodeObject == null) continue;
 
                 nodeObject.Send("ActivateNode", null);
@@ -613,7 +613,7 @@ namespace Game.Components.CampaignMap
 
             if (!string.IsNullOrEmpty(poiData.UnlockNarration))
             {
-                Game.Instance.GetComponent<Director>().ChangeNarrative(poiData.UnlockNarration, poi.gameObject);
+                Find.First<Director>().ChangeNarrative(poiData.UnlockNarration, poi.gameObject);
             }
 
             if (poiData is FacilityData facility)
@@ -733,7 +733,7 @@ namespace Game.Components.CampaignMap
                 return;
             }
 
-            GameObject node = FindFirstObjectByTypeTraverseHierarchy(transform, nodeName);
+            GameObject node = gameObject.Find(nodeName, true);
             if (node == null) return;
             
             AddCharacterToNode(character, node);
@@ -745,7 +745,7 @@ namespace Game.Components.CampaignMap
             // node is found.
             MapPoiManager.Instance.MainPoiOfCharacters[characterData].Update(characterData);
             
-            var node = FindFirstObjectByTypeTraverseHierarchy(transform, characterData.MainPoiOfCharacter.PoiName)?.FindFirstObjectByTypeTraverseHierarchy("CharacterPlate_01/CharacterSlot");
+            var node = gameObject.Find(characterData.MainPoiOfCharacter.PoiName, true)?.Find("CharacterPlate_01/CharacterSlot");
             if (node != null)
             {
                 node.Send<bool>(MeshMessages.ShowCharacterOnNode, false);
@@ -772,8 +772,8 @@ namespace Game.Components.CampaignMap
             void ShowCharacterMesh(GameObject template)
             {
                 string meshToShow = characterDataTable[meshName].Mesh;
-                var characterSlot = Game.Instance.GetComponent<Kernel>().Instantiate<GameObject>(template, node);
-                var attachedMesh = characterSlot.FindFirstObjectByTypeTraverseHierarchy(meshToShow);
+                var characterSlot = Find.First<Kernel>().Instantiate<GameObject>(template, node);
+                var attachedMesh = characterSlot.Find(meshToShow, true);
                 attachedMesh.TryUpdate(nameof(CharacterController.RandomSpawn), true);
                 if (clickable)
                 {
