@@ -20,6 +20,13 @@ namespace Game.Components.CampaignMap
         public ControlType Controller { get; set; }
 
         /// <summary>
+        /// The camera's motion: its sway amplitude and its speeds along X and Y; zero stops it.
+        /// </summary>
+        public float Amplitude { get; set; }
+        public float SpeedX { get; set; }
+        public float SpeedY { get; set; }
+
+        /// <summary>
         /// Static, so the saved details are shared across all CameraBrain instances and survive any
         /// single one stopping.
         /// </summary>
