@@ -934,6 +934,21 @@ namespace Ixtarex.CaptainPlanet
             CaptainPlanet_CMP_SetUserDisagreeToAll(self);
         }
 
+        /// <summary>
+        /// The player's answer on data collection, passed to the consent platform as agreeing or
+        /// disagreeing to all.
+        /// </summary>
+        public bool DataCollectionAllowed
+        {
+            set
+            {
+                if (value)
+                    CMP_SetUserAgreeToAll();
+                else
+                    CMP_SetUserDisagreeToAll();
+            }
+        }
+
         public void CMP_ShowPreferences()
         {
             CaptainPlanet_CMP_ShowPreferences(self);
@@ -1205,6 +1220,11 @@ namespace Ixtarex.CaptainPlanet
         public static CaptainPlanet Instance { get; private set; }
 
         /// <summary>
+        /// The client id the online services were created with; null before Init.
+        /// </summary>
+        public string SavedClientId { get; private set; }
+
+        /// <summary>
         /// Preserve keeps the managed linker from stripping this parameterless constructor when
         /// nothing references it statically.
         /// </summary>
@@ -1258,7 +1278,8 @@ namespace Ixtarex.CaptainPlanet
                 return;
             // The client id and data center the program was started with, when it was given them.
             GameApplication.Arguments args = GameApplication.Instance != null ? GameApplication.Instance.Args : null;
-            OnCreate_private(args?.ClientId, null, null, 0, null, null, null, null, IntPtr.Zero, 0);
+            SavedClientId = args?.ClientId;
+            OnCreate_private(SavedClientId, null, null, 0, null, null, null, null, IntPtr.Zero, 0);
             if (!string.IsNullOrEmpty(args?.DataCenter))
                 Gaia_SetSavedDataCenter(args.DataCenter);
             HestiaStorage hestia = new HestiaStorage();

@@ -190,6 +190,16 @@ namespace Game.Components
 		[Description("Seed for Tile generation. If the value is less than 0, then a time-dependent seed value will be used")]
 		public int TileGeneratorRandomSeed { set => mTileGenetaroRandomSeed = value; }
 
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		int mNumberOfTriesConsiderNewPlayer;
+		[Description("A player still counts as new on a main level while its tries are at most this number.")]
+		public int NumberOfTriesConsiderNewPlayer { get => mNumberOfTriesConsiderNewPlayer; set => mNumberOfTriesConsiderNewPlayer = value; }
+
+		/// <summary>
+		/// The game settings of the running world; null when it has none.
+		/// </summary>
+		public static GameSettings data => Find.First<GameSettings>();
+
 		#endregion
 	}
 }

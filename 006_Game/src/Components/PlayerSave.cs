@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Boosters;
 using Game.SaveData;
+using Game.Tracking;
+using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using GameUtils = SpaceShooter.GameUtils;
@@ -12,6 +14,60 @@ namespace Game.Components
 	[Component("Components/PlayerSave")]
 	public class PlayerSave : PermanentComponent<PlayerSaveData>
 	{
+		/// <summary>
+		/// The player's save as the running world holds it; null when the world has none.
+		/// </summary>
+		public static PlayerSave Instance => Find.First<PlayerSave>();
+
+		CaptainPlanet captainPlanet => CaptainPlanet.Instance;
+
+		GameTrackingComponent analytics => Find.First<GameTrackingComponent>();
+
+		/// <summary>
+		/// Writes the save to its file now.
+		/// </summary>
+		public void Save() => persistence.MarkAsDirty(SerializedName, true);
+
+		/// <summary>
+		/// The parts of the player's progress that are components of their own, as the running world
+		/// holds them.
+		/// </summary>
+		public Progression Progression => Find.First<Progression>();
+
+		public Game.Online.Inbox Inbox => Find.First<Game.Online.Inbox>();
+
+		public TenDailyChallengeSave TenDailyChallengeSave => Find.First<TenDailyChallengeSave>();
+
+		[TemplateIgnore(true)]
+		public int ContentLevel => SaveData.ContentLevel;
+
+		[TemplateIgnore(true)]
+		public int MaxLevelSeen => SaveData.MaxLevelSeen;
+
+		[TemplateIgnore(true)]
+		public bool UseSoftCurrencies => SaveData.UseSoftCurrencies;
+
+		[TemplateIgnore(true)]
+		public int CompletedEmptyEvents { get => SaveData.CompletedEmptyEvents; set => SaveData.CompletedEmptyEvents = value; }
+
+		[TemplateIgnore(true)]
+		public uint SubscriptionMask { get => SaveData.SubscriptionMask; set => SaveData.SubscriptionMask = value; }
+
+		[TemplateIgnore(true)]
+		public int ConnectionErrorCounter => SaveData.ConnectionErrorCounter;
+
+		[TemplateIgnore(true)]
+		public int GooglePlayGamesImportantPopupVersionShown { get => SaveData.GooglePlayGamesImportantPopupVersionShown; set => SaveData.GooglePlayGamesImportantPopupVersionShown = value; }
+
+		[TemplateIgnore(true)]
+		public DateTime? FirstLoadRequestUtc { get => SaveData.FirstLoadRequestUtc; set => SaveData.FirstLoadRequestUtc = value; }
+
+		[TemplateIgnore(true)]
+		public DateTime? LastConnectionAttemptUtc { get => SaveData.LastConnectionAttemptUtc; set => SaveData.LastConnectionAttemptUtc = value; }
+
+		[TemplateIgnore(true)]
+		public DateTime? LastSuccessfulConnectionUtc { get => SaveData.LastSuccessfulConnectionUtc; set => SaveData.LastSuccessfulConnectionUtc = value; }
+
 		event Action<bool> consecutiveChanged;
 		public event Action<bool> ConsecutiveChanged
 		{

@@ -119,6 +119,26 @@ namespace Game.SaveData
         [JsonProperty("DataConflictPopUpLastTime")]
         public DateTimeOffset DataConflictPopUpLastTime { get; set; }
 
+        public int ContentLevel { get; set; } = 0;
+
+        public int MaxLevelSeen { get; set; } = 0;
+
+        public bool UseSoftCurrencies { get; set; } = false;
+
+        public int CompletedEmptyEvents { get; set; } = 0;
+
+        public uint SubscriptionMask { get; set; } = 0;
+
+        public int ConnectionErrorCounter { get; set; } = 0;
+
+        public int GooglePlayGamesImportantPopupVersionShown { get; set; } = 0;
+
+        public DateTime? FirstLoadRequestUtc { get; set; } = null;
+
+        public DateTime? LastConnectionAttemptUtc { get; set; } = null;
+
+        public DateTime? LastSuccessfulConnectionUtc { get; set; } = null;
+
         public class RateGameData
         {
             public bool RateGamePopupAccepted { get; set; } = false;

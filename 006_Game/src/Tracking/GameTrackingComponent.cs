@@ -54,6 +54,12 @@ namespace Game.Tracking
             => Log.Info("Tracking", $"DLC popup opened at {location}");
 
         /// <summary>
+        /// Forgets the device's tracking id in the online services, as when the player declines data
+        /// collection.
+        /// </summary>
+        public void CaptainPlanetReset() => Ixtarex.CaptainPlanet.CaptainPlanet.Gaia_ResetDeviceGLUID();
+
+        /// <summary>
         /// Request handler whose payload is a JSON object, assigned through JSonData.
         /// </summary>
         public class TrackingRequestHandler : RequestHandler
