@@ -38,6 +38,10 @@ namespace Game.Components
 
 		public TenDailyChallengeSave TenDailyChallengeSave => Find.First<TenDailyChallengeSave>();
 
+		public PlayerSaveData.TLESaveData TLESave => SaveData.TLESave ??= new PlayerSaveData.TLESaveData();
+
+		public PlayerSaveData.LevelChallengeSaveData LevelChallengeSave => SaveData.LevelChallengeSave ??= new PlayerSaveData.LevelChallengeSaveData();
+
 		[TemplateIgnore(true)]
 		public int ContentLevel => SaveData.ContentLevel;
 

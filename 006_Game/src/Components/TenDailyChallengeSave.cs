@@ -17,6 +17,22 @@ namespace Game.Components {
 
 		public IReadOnlyDictionary<string, Pint> Levels { get { return this.SaveData.Levels; } }
 
+		readonly System.Reactive.Subjects.Subject<int> attemptedLevelIndexChanged = new System.Reactive.Subjects.Subject<int>();
+
+		/// <summary>
+		/// The index of the challenge level the player last attempted, counted from 0. Setting it
+		/// notifies WhenAttemptedLevelIndexChanged.
+		/// </summary>
+		public int AttemptedLevelIndex {
+			get => this.SaveData.AttemptedLevelIndex;
+			set {
+				this.SaveData.AttemptedLevelIndex = value;
+				this.attemptedLevelIndexChanged.OnNext(value);
+			}
+		}
+
+		public System.IObservable<int> WhenAttemptedLevelIndexChanged => this.attemptedLevelIndexChanged;
+
 		private TimeManager TimeManager => GameObject.FindWithTag("GameRoot")?.GetComponent<TimeManager>();
 
 		/// <summary>

@@ -187,7 +187,7 @@ namespace Game.Levels
             var progressLevels = levelDataTable.Levels;
             var progressLevel = MainLevelsCompleted + 1;
             usedLevelNames.AddRange(progressLevels.Select(x => x.Id));
-            levelLines[LevelType.Main] = new LevelLine(LevelType.Main, progressLevels, PlayerSave, false);
+            levelLines[LevelType.Main] = new LevelLine(LevelType.Main, progressLevels, PlayerSave.SaveData);
 
             {
                 //endless
@@ -224,7 +224,7 @@ namespace Game.Levels
         private void UpdateTLELevels()
         {
             var tleLevels = tleLevelDataTable.Levels;
-            levelLines[LevelType.TimeLimited] = new LevelLine(LevelType.TimeLimited, tleLevels, PlayerSave, false, false);
+            levelLines[LevelType.TimeLimited] = new LevelLine(LevelType.TimeLimited, tleLevels, PlayerSave.SaveData);
             levelLines[LevelType.TimeLimited].CurrentLevel = PlayerSave.TLESave.AttemptedLevelIndex + 1;
             InvokeLevelLineChanged(LevelType.TimeLimited);
         }
@@ -235,7 +235,7 @@ namespace Game.Levels
             var levels = tenDailyLevelDataTable.Levels.ToList();
             levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
                 levels,
-                PlayerSave, false, false);
+                PlayerSave.SaveData);
             
             if (tenDailySave.AttemptedLevelIndex + 1 >= levels.Count)
             {
@@ -246,13 +246,13 @@ namespace Game.Levels
 
             levelLines[LevelType.TenDailyChallenge] = new LevelLine(LevelType.TenDailyChallenge,
                 levels,
-                PlayerSave, false, false);
+                PlayerSave.SaveData);
         }
 
         private void UpdatePostProgressLevels(bool reset)
         {
             var postProgressLevels = levelDataTable.GetEndlessLevels();
-            levelLines[LevelType.PostProgress] = new LevelLine(LevelType.PostProgress, postProgressLevels, PlayerSave, false, false);
+            levelLines[LevelType.PostProgress] = new LevelLine(LevelType.PostProgress, postProgressLevels, PlayerSave.SaveData);
             if (reset)
                 levelLines[LevelType.PostProgress].CurrentLevel = 1;
             InvokeLevelLineChanged(LevelType.PostProgress);
@@ -262,7 +262,7 @@ namespace Game.Levels
         {
             var levelChallengeLevelNames = PlayerSave.LevelChallengeSave.ActiveLevelNames;
             var levelData = levelChallengeLevelNames.Select(LevelChallengeLevelDataTable.GetLevelChallengeLevelData);
-            levelLines[LevelType.LevelSpecific] = new LevelLine(LevelType.LevelSpecific, levelData, PlayerSave, false, false);
+            levelLines[LevelType.LevelSpecific] = new LevelLine(LevelType.LevelSpecific, levelData, PlayerSave.SaveData);
             InvokeLevelLineChanged(LevelType.LevelSpecific);
         }
 

@@ -186,5 +186,23 @@ namespace Game.SaveData
         /// into it under this spelling.
         /// </summary>
         public MigrationRewards MigrationRewads;
+
+        public class TLESaveData
+        {
+            /// <summary>
+            /// The index of the time-limited event level last attempted, counted from 0.
+            /// </summary>
+            public int AttemptedLevelIndex { get; set; } = 0;
+        }
+        public TLESaveData TLESave;
+
+        public class LevelChallengeSaveData
+        {
+            /// <summary>
+            /// The ids of the level challenge's levels now in play.
+            /// </summary>
+            public List<string> ActiveLevelNames { get; set; } = new List<string>();
+        }
+        public LevelChallengeSaveData LevelChallengeSave;
     }
 }

@@ -26,5 +26,8 @@ namespace Game.SaveData
 		/// </summary>
 		[JsonProperty("Levels")]
 		public Dictionary<string, Pint> Levels { get; set; }
+
+		[JsonProperty("AttemptedLevelIndex")]
+		public int AttemptedLevelIndex { get; set; }
 	}
 }
