@@ -19,8 +19,10 @@ namespace Game.SaveData
 			[JsonProperty("displayName")]
 			public string DisplayName
 			{
+				get => displayName;
 				set
 				{
+					displayName = value;
 				}
 			}
 
@@ -29,14 +31,17 @@ namespace Game.SaveData
 			{
 				set
 				{
+					avatar = value;
 				}
 			}
 
 			[JsonProperty("displayNameTimestamp")]
 			public DateTimeOffset DisplayNameTimestamp
 			{
+				get => displayNameTimestamp;
 				set
 				{
+					displayNameTimestamp = value;
 				}
 			}
 
@@ -45,6 +50,7 @@ namespace Game.SaveData
 			{
 				set
 				{
+					displayNameCounter = value;
 				}
 			}
 		}
@@ -59,6 +65,7 @@ namespace Game.SaveData
 			{
 				set
 				{
+					lottoCategory = value;
 				}
 			}
 
@@ -67,6 +74,7 @@ namespace Game.SaveData
 			{
 				set
 				{
+					randomBooster = value;
 				}
 			}
 		}
@@ -84,6 +92,7 @@ namespace Game.SaveData
 		{
 			set
 			{
+				userDisplayInfo = value;
 			}
 		}
 
@@ -92,6 +101,7 @@ namespace Game.SaveData
 		{
 			set
 			{
+				randomRewards = value;
 			}
 		}
 
@@ -100,6 +110,7 @@ namespace Game.SaveData
 		{
 			set
 			{
+				age = value;
 			}
 		}
 
@@ -108,6 +119,7 @@ namespace Game.SaveData
 		{
 			set
 			{
+				gender = value;
 			}
 		}
 
@@ -116,6 +128,7 @@ namespace Game.SaveData
 		{
 			set
 			{
+				registrationCountry = value;
 			}
 		}
 
@@ -128,6 +141,7 @@ namespace Game.SaveData
 		{
 			set
 			{
+				handledTransactions = value;
 			}
 		}
 
@@ -135,6 +149,27 @@ namespace Game.SaveData
 		/// Saved under the short key "sem"; the property name can change, the key cannot without
 		/// breaking existing saves.
 		/// </summary>
+		/// <summary>
+		/// The player's display name; null until the server sends one.
+		/// </summary>
+		[JsonIgnore]
+		public string ProfileName => userDisplayInfo?.DisplayName;
+
+		[JsonIgnore]
+		public bool IsProfileNameSet => !string.IsNullOrEmpty(ProfileName);
+
+		/// <summary>
+		/// When the display name last changed; default before any name is set.
+		/// </summary>
+		[JsonIgnore]
+		public DateTimeOffset LastNameChangeTime => userDisplayInfo?.DisplayNameTimestamp ?? default;
+
+		/// <summary>
+		/// The online events the save keeps (those not dropped as irrelevant); null before any are set.
+		/// </summary>
+		[JsonIgnore]
+		public SocialEvent[] ValidEvents => onlineEvents?.Values.ToArray();
+
 		[JsonProperty("sem")]
 		public Dictionary<string, SocialEvent> OnlineEvents
 		{
