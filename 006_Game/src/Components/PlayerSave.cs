@@ -42,6 +42,15 @@ namespace Game.Components
 
 		public PlayerSaveData.LevelChallengeSaveData LevelChallengeSave => SaveData.LevelChallengeSave ??= new PlayerSaveData.LevelChallengeSaveData();
 
+		/// <summary>
+		/// The player's stock of the pre-level boosters, as the inventory holds it.
+		/// </summary>
+		public int Bombs => Api.Inventories.GetInventoryValue(new BoosterBomb());
+
+		public int Rockets => Api.Inventories.GetInventoryValue(new BoosterRocket());
+
+		public int Discoballs => Api.Inventories.GetInventoryValue(new BoosterDiscoBall());
+
 		[TemplateIgnore(true)]
 		public int ContentLevel => SaveData.ContentLevel;
 
