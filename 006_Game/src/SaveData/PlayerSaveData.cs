@@ -119,6 +119,26 @@ namespace Game.SaveData
         [JsonProperty("DataConflictPopUpLastTime")]
         public DateTimeOffset DataConflictPopUpLastTime { get; set; }
 
+        public int ContentLevel { get; set; } = 0;
+
+        public int MaxLevelSeen { get; set; } = 0;
+
+        public bool UseSoftCurrencies { get; set; } = false;
+
+        public int CompletedEmptyEvents { get; set; } = 0;
+
+        public uint SubscriptionMask { get; set; } = 0;
+
+        public int ConnectionErrorCounter { get; set; } = 0;
+
+        public int GooglePlayGamesImportantPopupVersionShown { get; set; } = 0;
+
+        public DateTime? FirstLoadRequestUtc { get; set; } = null;
+
+        public DateTime? LastConnectionAttemptUtc { get; set; } = null;
+
+        public DateTime? LastSuccessfulConnectionUtc { get; set; } = null;
+
         public class RateGameData
         {
             public bool RateGamePopupAccepted { get; set; } = false;
@@ -166,5 +186,23 @@ namespace Game.SaveData
         /// into it under this spelling.
         /// </summary>
         public MigrationRewards MigrationRewads;
+
+        public class TLESaveData
+        {
+            /// <summary>
+            /// The index of the time-limited event level last attempted, counted from 0.
+            /// </summary>
+            public int AttemptedLevelIndex { get; set; } = 0;
+        }
+        public TLESaveData TLESave;
+
+        public class LevelChallengeSaveData
+        {
+            /// <summary>
+            /// The ids of the level challenge's levels now in play.
+            /// </summary>
+            public List<string> ActiveLevelNames { get; set; } = new List<string>();
+        }
+        public LevelChallengeSaveData LevelChallengeSave;
     }
 }
