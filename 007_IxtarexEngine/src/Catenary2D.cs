@@ -171,6 +171,13 @@ namespace Ixtarex.Engine
 		public float ShapeOverlapPercentage { [MethodImpl(MethodImplOptions.NoInlining)] set { SetShapeOverlapPercentage_private(value); } }
 
 		/// <summary>
+		/// The local transform a holder saved for the rope, to put it back to.
+		/// </summary>
+		public Vector3 SavedLocalPosition { get; set; }
+		public Quaternion SavedLocalRotation { get; set; }
+		public Vector3 SavedLocalScale { get; set; }
+
+		/// <summary>
 		/// Native chain object; every Catenary2D_ extern takes it as its first argument.
 		/// </summary>
 		[TemplateIgnore(true)] private IntPtr self;

@@ -248,6 +248,30 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Whether the simulation is moving the body. Setting it false stops the body (no linear or
+		/// angular velocity), which lets the simulation put it to sleep; setting it true does nothing.
+		/// </summary>
+		public bool IsAwake
+		{
+			get { return RigidBody2D_IsAwake((this as INativeReference).Self); }
+			set
+			{
+				if (!value)
+				{
+					LinearVelocity = new Vector2();
+					AngularVelocity = 0f;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The local transform a holder saved for the body, to put it back to.
+		/// </summary>
+		public Vector3 SavedLocalPosition { get; set; }
+		public Quaternion SavedLocalRotation { get; set; }
+		public Vector3 SavedLocalScale { get; set; }
+
+		/// <summary>
 		/// C# constructor
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

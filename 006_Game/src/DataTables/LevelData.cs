@@ -12,6 +12,16 @@ public int TrackingID { get; set; }
 public int LevelVersion { get; set; }
 public string PostProgressCategory { get; set; }
 /// <summary>
+/// The tag of the tile a level's spawner creates first.
+/// </summary>
+public string FirstTileType { get; set; }
+/// <summary>
+/// The chapter of the map the level is on, and its number in that chapter.
+/// </summary>
+public int Chapter { get; set; }
+public int Level { get; set; }
+public Game.Scripts.BoardType BoardType { get; set; }
+/// <summary>
 /// Currency spent to play a level. It is virtual so subclasses such as LevelChallengeLevelData can
 /// spend a different one.
 /// </summary>

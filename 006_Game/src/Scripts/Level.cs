@@ -61,6 +61,25 @@ namespace Game.Scripts
         private InputBlockScope loadingInputBlock;
         private readonly AsyncSubject<Unit> whenInputAvailable = new AsyncSubject<Unit>();
 
+        // Renderers get an explicit sorting order from DefaultSortingLayerOrder up; a meta skill's
+        // order counts only above DefaultSortingMetaSkillOrder.
+        private const int DefaultSortingLayerOrder = 0;
+        private const int DefaultSortingMetaSkillOrder = 0;
+        private MetaSkillOrder metaSkillBasedOrder;
+
+        private bool shuffleFlowEnabled;
+        private bool enableShuffleVFX = true;
+        private bool enableGemSelectPowerupFX = true;
+        private bool tutorialAffectsTileReplacement;
+
+        /// <summary>
+        /// The sorting order a meta skill gives the tiles it replaces.
+        /// </summary>
+        private struct MetaSkillOrder
+        {
+            public int SortingOrder;
+        }
+
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public TileSpawner TileSpawner
         {
@@ -297,21 +316,21 @@ namespace Game.Scripts
                 foreach (var rigidBody2D in frozenBodies.ToList())
                 {
                     // && binds tighter than ||, so an entry is dropped when it is null, has no
-                    // object, or its object is deprecated with neither a parent nor a family.
+                    // object, or its object is destroyed with neither a parent nor a world.
                     if (rigidBody2D == null ||
-                        rigidBody2D.ParentObject == null ||
-                        rigidBody2D.ParentObject.Deprecated && rigidBody2D.ParentObject.ParentObject == null &&
-                        rigidBody2D.ParentObject.Family == null)
+                        rigidBody2D.GameObject == null ||
+                        rigidBody2D.GameObject.Destroyed && rigidBody2D.GameObject.Parent == null &&
+                        rigidBody2D.GameObject.World == null)
                     {
                         frozenBodies.Remove(rigidBody2D);
                     }
                     else
                     {
-                        // A deprecated object that still has a parent hands the component over to
+                        // A destroyed object that still has a parent hands the component over to
                         // that parent, so the body keeps being held.
-                        if (rigidBody2D.ParentObject.Deprecated && rigidBody2D.ParentObject.ParentObject != null)
+                        if (rigidBody2D.GameObject.Destroyed && rigidBody2D.GameObject.Parent != null)
                         {
-                            rigidBody2D.ParentObject = rigidBody2D.ParentObject.ParentObject;
+                            rigidBody2D.GameObject.Parent.AddComponent(rigidBody2D);
                         }
 
                         rigidBody2D.transform.localPosition = rigidBody2D.SavedLocalPosition;
@@ -323,17 +342,17 @@ namespace Game.Scripts
                 foreach (var catenary2D in frozenCatenaries.ToList())
                 {
                     if (catenary2D == null ||
-                        catenary2D.ParentObject == null ||
-                        catenary2D.ParentObject.Deprecated && catenary2D.ParentObject.ParentObject == null &&
-                        catenary2D.ParentObject.Family == null)
+                        catenary2D.GameObject == null ||
+                        catenary2D.GameObject.Destroyed && catenary2D.GameObject.Parent == null &&
+                        catenary2D.GameObject.World == null)
                     {
                         frozenCatenaries.Remove(catenary2D);
                     }
                     else
                     {
-                        if (catenary2D.ParentObject.Deprecated && catenary2D.ParentObject.ParentObject != null)
+                        if (catenary2D.GameObject.Destroyed && catenary2D.GameObject.Parent != null)
                         {
-                            catenary2D.ParentObject = catenary2D.ParentObject.ParentObject;
+                            catenary2D.GameObject.Parent.AddComponent(catenary2D);
                         }
 
                         catenary2D.transform.localPosition = catenary2D.SavedLocalPosition;
@@ -395,7 +414,7 @@ namespace Game.Scripts
             {
                 BoardInitializer.InitializeFallingBoard(tileSpawner, data);
 
-                var allSpawningPoints = data.SpawningPointManager.AllSpawningPoints;
+                var allSpawningPoints = GameObject.GetComponentsInChildren<SpawningPoint>().ToList();
 
                 // Snaps each tile that is bound to a spawning point onto that point's position
                 // after the falling board is initialized.
@@ -405,7 +424,7 @@ namespace Game.Scripts
 
                     Tile tile = AllTiles.FirstOrDefault(t => t.SpawningPoint == spawningPoint);
                     if (tile != null)
-                        tile.GameObject.WorldPosition = spawningPoint.GetTransform(false).Position;
+                        tile.GameObject.WorldPosition = spawningPoint.transform.position;
                 }
             }
 
@@ -436,8 +455,8 @@ namespace Game.Scripts
 
             if (SpamControl.Instance.IsLimitReached(Analytics.kLoadingLevel))
             {
-                State.GetCamera().gameObject.RecursiveFindComponentOfType<DisableCache>().enabled = false;
-                State.LightInstance.gameObject.RecursiveFindComponentOfType<DisableCache>().enabled = false;
+                State.GetCamera().gameObject.GetComponentInChildren<DisableCache>().enabled = false;
+                State.LightInstance.gameObject.GetComponentInChildren<DisableCache>().enabled = false;
             }
 
             // IsLoaded is set before onLevelLoaded runs, so its callback sees the level as loaded.
@@ -465,7 +484,7 @@ namespace Game.Scripts
             // A skillCaptainController condition with a goal of 0 is removed from its object.
             CorrectSkillRemaining((tileCondition) =>
             {
-                if (tileCondition.ConditionTag == TileType.skillCaptainController && tileCondition.Goal == 0)
+                if (tileCondition.TileTypeToCollect == TileType.skillCaptainController && tileCondition.TargetAmount == 0)
                     tileCondition.GameObject.RemoveComponent(tileCondition);
             });
 
@@ -483,7 +502,7 @@ namespace Game.Scripts
             DarkOverlay.Instance.CutoutSource = this;
 
             StateManager.topLevel = this;
-            TweenOperation tween;
+            Coroutine tween;
 
             if (Application.levelIsLoaded)
             {
@@ -510,7 +529,7 @@ namespace Game.Scripts
                         // callback, after the TilesParent is moved under this level's object.
                         tileSpawner.SpawnStaticBoard(data, levelReady: () =>
                         {
-                            GameObject.GetComponentInChildren<TilesParent>().ParentObject = ParentObject;
+                            GameObject.AddComponent(GameObject.GetComponentInChildren<TilesParent>());
 
                             CreateLevel();
                         });
@@ -522,13 +541,13 @@ namespace Game.Scripts
                         CreateLevel();
                     }
 
-                    tween = State.GetCamera().GetComponentOfTypeInMyFamily<ArrowMovementForMapScene>().TweenTo(GameObject.GetComponentInChildren<PanCameraPoint>().transform.position);
+                    tween = State.GetCamera().GameObject.GetComponentInChildren<ArrowMovementForMapScene>().TweenTo(GameObject.GetComponentInChildren<PanCameraPoint>().transform.position);
                 }
             }
             else
             {
                 var panCameraSizeComp = GameObject.GetComponentInChildren<PanCameraSize>();
-                State.GetCamera().Size = State.GetCamera().Size * panCameraSizeComp.GetSizeRatio();
+                State.GetCamera().Magnification = State.GetCamera().Magnification * panCameraSizeComp.GetSizeRatio();
 
                 if (data.BoardType == BoardType.NonFalling && IsCleared(allTiles.Select(t => t.SpawningPoint), x => x != null))
                 {
@@ -543,6 +562,27 @@ namespace Game.Scripts
             if (shuffleFlowEnabled)
             {
                 NearestMoveTileChecker.Instance.FindNearestTiles(this);
+            }
+        }
+
+        /// <summary>
+        /// Runs the fix on each tile collection condition of the level.
+        /// </summary>
+        private void CorrectSkillRemaining(Action<TileCollectionCondition> fix)
+        {
+            foreach (var condition in GameObject.GetComponentsInChildren<TileCollectionCondition>().ToList())
+                fix(condition);
+        }
+
+        /// <summary>
+        /// Turns on the level's disabled objects, one a frame.
+        /// </summary>
+        private System.Collections.IEnumerator LoadLevelEnvironment()
+        {
+            foreach (var child in GameObject.Children.Where(c => !c.Enabled).ToList())
+            {
+                child.Enabled = true;
+                yield return null;
             }
         }
 
@@ -767,7 +807,7 @@ namespace Game.Scripts
             clusterProvider.Delay = collectionDelay;
             clusterProvider.ProviderType = providerType;
 
-            var delayedActivationPowerups = clusterProvider.Cluster.SortedTiles.Select(t => t.Powerup).Where(pw => pw is DelayedActivationPowerup).ToList();
+            var delayedActivationPowerups = clusterProvider.Cluster.SortedTiles.Select(t => t.GetComponent<Powerup>()).OfType<DelayedActivationPowerup>().ToList();
             // Union removes duplicates, so a tile shared by two powerups' activation clusters is
             // discarded once.
             var powerupsEmptyTiles = delayedActivationPowerups.Aggregate(new List<Tile>(), (current, powerup) => current.Union(powerup.ActivationCluster.TilesInCluster.Except(clusterProvider.Cluster.SortedTiles)).ToList());
@@ -787,7 +827,7 @@ namespace Game.Scripts
                 }
 
                 foreach (var powerupsEmptyTile in powerupsEmptyTiles)
-                    DiscardTile(powerupsEmptyTile, powerupsEmptyTile.TileLifeCycleHandler, powerupsEmptyTile.SpawningPoint, tilesToSkip);
+                    DiscardTile(powerupsEmptyTile, powerupsEmptyTile.GetComponent<TileLifeCycleHandler>(), powerupsEmptyTile.SpawningPoint, tilesToSkip);
             }
 
             // Used for cluster collection step (2) in bot
@@ -838,7 +878,7 @@ namespace Game.Scripts
 
             if (triggerTimedPowerupCollection && Tutorial.ExpectsCollectingTimedPowerup(cluster))
             {
-                if (cluster.TilesInCluster.Any(t => t.Powerup is TimedPowerup))
+                if (cluster.TilesInCluster.Any(t => t.GetComponent<Powerup>() is TimedPowerup))
                     Tutorial.TriggerSignal(TutorialGlobals.Signals.TimedPowerupCollected);
             }
 
@@ -857,7 +897,7 @@ namespace Game.Scripts
         {
             if (delay == null)
             {
-                DiscardTile(tile, tile.TileLifeCycleHandler, tile.SpawningPoint);
+                DiscardTile(tile, tile.GetComponent<TileLifeCycleHandler>(), tile.SpawningPoint);
             }
             else
             {
@@ -865,7 +905,7 @@ namespace Game.Scripts
                 // destroy animation.
                 tile.DOTweenDelayedCall(
                     (float)delay,
-                    () => tile.RunDestroyAnimation(() => DiscardTile(tile, tile.TileLifeCycleHandler, tile.SpawningPoint)));
+                    () => tile.RunDestroyAnimation(() => DiscardTile(tile, tile.GetComponent<TileLifeCycleHandler>(), tile.SpawningPoint)));
             }
         }
 
@@ -876,7 +916,7 @@ namespace Game.Scripts
                 return;
 
             RemoveTile(activatedPowerupTile);
-            var tileLifeCycleHandler = activatedPowerupTile.TileLifeCycleHandler;
+            var tileLifeCycleHandler = activatedPowerupTile.GetComponent<TileLifeCycleHandler>();
             tileLifeCycleHandler.MarkTileAsRemoved(activatedPowerupTile);
             tileLifeCycleHandler.RemoveFromHierarchy(activatedPowerupTile);
         }
@@ -919,7 +959,7 @@ namespace Game.Scripts
 
         private void OnTileCollectionAnimationComplete(string tileTag)
         {
-            EventManager.FireTileUpdateCondition(this, tileTag);
+            EventManager.Instance.OnTileCollectionAnimationComplete?.Invoke(tileTag);
         }
 
         private void OnTileReplaced(Tile collectedTile, Cluster clusterCollected, string replaceTo, bool tap, Action<Tile> OnTileReplaced)
@@ -985,7 +1025,7 @@ namespace Game.Scripts
 
             // The collection is deferred by MathConstants.EPSILON, so it runs after the
             // replacement below.
-            tile.DOTweenDelayedCall(MathConstants.EPSILON, () => CollectTile(tile, Time.ZERO, providerType));
+            tile.DOTweenDelayedCall(Mathf.epsilon, () => CollectTile(tile, Time.ZERO, providerType));
 
             var newTile = BoardInitializer.TryInitializeTile(tile.GameObject.WorldPosition);
             if (newTile == null) return;
@@ -1021,6 +1061,72 @@ namespace Game.Scripts
             DiscardTile(discardedTile);
         }
 
+        /// <summary>
+        /// The board's tiles changed: the level's bounding box is computed again when next needed.
+        /// </summary>
+        private void OnBoardChanged()
+        {
+            levelBoundingBox = null;
+        }
+
+        /// <summary>
+        /// Drops the tiles whose objects are gone, and tells whether any tile's body still moves.
+        /// </summary>
+        private void UpdateTiles()
+        {
+            AllTiles.RemoveAll(t => t == null || t.GameObject == null);
+            AreTilesMoving = AllTiles.Any(t => t.RigidBody != null && t.RigidBody.IsAwake);
+        }
+
+        /// <summary>
+        /// The box around the spawning points of the level's tiles; null when no tile has one.
+        /// </summary>
+        private void ResetLevelBoundingBox()
+        {
+            levelBoundingBox = null;
+            foreach (var tile in AllTiles.Where(t => t.SpawningPoint != null))
+            {
+                var position = tile.SpawningPoint.transform.position;
+                var point = new AxisBox2(new Vector2(position.X, position.Y), new Vector2(position.X, position.Y));
+                levelBoundingBox = levelBoundingBox == null ? point : AxisBox2.Merge(levelBoundingBox.Value, point);
+            }
+        }
+
+        /// <summary>
+        /// Takes a tile off the board: it leaves the level, its handler marks it removed and its
+        /// spawning point is freed; its object is destroyed unless it is one of tilesToSkip.
+        /// </summary>
+        private void DiscardTile(Tile tile, TileLifeCycleHandler lifeCycleHandler = null, SpawningPoint spawningPoint = null, List<Tile> tilesToSkip = null)
+        {
+            if (tile == null)
+                return;
+
+            RemoveTile(tile);
+            lifeCycleHandler?.MarkTileAsRemoved(tile);
+
+            if (spawningPoint != null && tile.SpawningPoint == spawningPoint)
+                tile.SpawningPoint = null;
+
+            if (tilesToSkip == null || !tilesToSkip.Contains(tile))
+                DestroyTileGameObject(tile);
+        }
+
+        /// <summary>
+        /// The clusters the tile joins when it is of the given tag: its own cluster, if it has one.
+        /// </summary>
+        public IEnumerable<Cluster> GetConnectedClusters(Tile tile, string tag)
+        {
+            var cluster = tile.Tag == tag ? GetCluster(tile) : null;
+            return cluster == null ? Enumerable.Empty<Cluster>() : new[] { cluster };
+        }
+
+        private static bool HasSortingLayerTile(Tile tile, out SortingLayerTag layerTag, out SortingLayerTagTiles layerTagTiles)
+        {
+            layerTag = tile.GetComponent<SortingLayerTag>();
+            layerTagTiles = tile.GetComponent<SortingLayerTagTiles>();
+            return layerTag != null || layerTagTiles != null;
+        }
+
         private void CheckIfClusterCollected(Cluster clusterCollected)
         {
             if (clusterCollected.Collected)
@@ -1051,7 +1157,7 @@ namespace Game.Scripts
                 if (levelBoundingBox.Value.Contains3(tile.SpawningPoint.transform.position.WithZ(0))) ResetLevelBoundingBox();
             }
             tile.GameObject.Destroy();
-            tile.RemoveFromParent();
+            tile.GameObject.Parent = null;
             // Also unsubscribes OnDestroyed, so the tile does not call back into this method.
             RemoveTile(tile);
             tile.ClearClusters();
@@ -1074,15 +1180,18 @@ namespace Game.Scripts
 
             GameObject.GetComponentsInChildren<RigidBody2D>(false).ForEach(rigidBody2D =>
             {
-                rigidBody2D.transform.ProcessChildrenWithFilter(child =>
+                rigidBody2D.GameObject.Children.Count(child =>
                 {
-                    var childRigidbody = child.ParentObject.ReferencedComponentOfType<RigidBody2D>();
+                    var childRigidbody = child.GetComponent<RigidBody2D>();
 
                     if (childRigidbody != null)
                     {
                         // A body is listed once for each child with a RigidBody2D, so it can
                         // appear more than once.
                         frozenBodies.Add(rigidBody2D);
+                        rigidBody2D.SavedLocalPosition = rigidBody2D.transform.localPosition;
+                        rigidBody2D.SavedLocalRotation = rigidBody2D.transform.localRotation;
+                        rigidBody2D.SavedLocalScale = rigidBody2D.transform.localScale;
                         return true;
                     }
 
@@ -1096,14 +1205,17 @@ namespace Game.Scripts
             // Catenaries are recorded for the transform reset but are not put to sleep.
             GameObject.GetComponentsInChildren<Catenary2D>().ForEach(catenary2D =>
             {
-                catenary2D.transform.ProcessChildrenWithFilter(child =>
+                catenary2D.GameObject.Children.Count(child =>
                 {
-                    var childRigidbody = child.ParentObject.ReferencedComponentOfType<RigidBody2D>();
-                    var childCatenary = child.ParentObject.ReferencedComponentOfType<Catenary2D>();
+                    var childRigidbody = child.GetComponent<RigidBody2D>();
+                    var childCatenary = child.GetComponent<Catenary2D>();
 
                     if (childRigidbody != null || childCatenary != null)
                     {
                         frozenCatenaries.Add(catenary2D);
+                        catenary2D.SavedLocalPosition = catenary2D.transform.localPosition;
+                        catenary2D.SavedLocalRotation = catenary2D.transform.localRotation;
+                        catenary2D.SavedLocalScale = catenary2D.transform.localScale;
                         return true;
                     }
 
