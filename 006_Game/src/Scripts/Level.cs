@@ -529,7 +529,7 @@ namespace Game.Scripts
                         // callback, after the TilesParent is moved under this level's object.
                         tileSpawner.SpawnStaticBoard(data, levelReady: () =>
                         {
-                            GameObject.AddComponent(GameObject.GetComponentInChildren<TilesParent>());
+                            GameObject.GetComponentInChildren<TilesParent>().GameObject.Parent = GameObject;
 
                             CreateLevel();
                         });
@@ -575,13 +575,13 @@ namespace Game.Scripts
         }
 
         /// <summary>
-        /// Turns on the level's disabled objects, one a frame.
+        /// Turns on the objects of the level's environment (its lighting environments), one a frame.
         /// </summary>
         private System.Collections.IEnumerator LoadLevelEnvironment()
         {
-            foreach (var child in GameObject.Children.Where(c => !c.Enabled).ToList())
+            foreach (var environment in GameObject.GetComponentsInChildren<EnvironmentComponent>().ToList())
             {
-                child.Enabled = true;
+                environment.GameObject.Enabled = true;
                 yield return null;
             }
         }
