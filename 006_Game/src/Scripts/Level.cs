@@ -1,5 +1,6 @@
 using Game.Components;
 using Game.DataTables;
+using Game.Scripts.BoardElements;
 using Game.Scripts.Conditions;
 using Game.Scripts.Destructible;
 using Game.Scripts.Events;
@@ -7,6 +8,7 @@ using Game.Scripts.Powerups;
 using Game.Scripts.Spawning;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
+using Game.Tracking;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
