@@ -57,6 +57,7 @@ namespace UserInterface
         private Func<float> fadeAlpha;
         public IconCurrencies IconDisplay;
         
+        private int numChildrenNoThrow;
         private GameObject uiComponentsRoot;
         private static bool showSafeArea;
         
@@ -122,11 +123,34 @@ namespace UserInterface
 
             AddedToStage += Root_AddedToStage;
 
-            fpsCounter = new Textfield(true);
-            fpsCounter.defaultTextFormat.textColorIndex = 1;
+            fpsCounter = new Textfield();
+            fpsCounter.TextColor = 0xFFFFFF;
             PositionFPSCounter();
         }
 
+
+        private void PositionFPSCounter()
+        {
+            fpsCounter.x = outline;
+            fpsCounter.y = topNotchSize + outline;
+        }
+
+        internal void ToggleFpsCounter()
+        {
+            if (fpsCounter.parent == this)
+                removeChild(fpsCounter);
+            else
+                addChild(fpsCounter);
+        }
+
+        internal void UpdateSafeArea()
+        {
+            var safeArea = getChildByName(SafeArea.kSafeAreaName);
+            if (safeArea == null && showSafeArea)
+                addChild(new SafeArea { name = SafeArea.kSafeAreaName });
+            else if (safeArea != null)
+                safeArea.visible = showSafeArea;
+        }
 
         public void PushPopup(UIMenu popup)
         {
@@ -185,7 +209,7 @@ namespace UserInterface
             fadeCover.height = Stage.StageHeight;
             fadeCover.alpha = 0.0f;
 
-            int index = GetChildIndex(MenuStack);
+            int index = GetChildIndex(MenuStack.Top);
             addChildAt(fadeCover, index + 1);
             
             float buttonChances = 0.0f;
@@ -223,7 +247,7 @@ namespace UserInterface
             }
             
             TweenCancellationToken tweenCancellationToken = fadeBeginArgs.TweenCancellationToken;
-            Tween tween = new Tween( f => fadeCover.alpha = f, 0.0f, 1.0f, 1.0f, "linear");
+            Tween tween = new Tween(fadeCover, 1.0f, new TweenProperties(new { alpha = 1.0f }));
             fadeCover.addTween(tween, 0.0f).whenComplete(() =>
             {
                 if (tweenCancellationToken.IsCancelled)
@@ -237,7 +261,7 @@ namespace UserInterface
         public void FadeEnd(NarrativeFadeEndEventArgs fadeEndArgs)
         {
             TweenCancellationToken tweenCancellationToken = fadeEndArgs.TweenCancellationToken;
-            Tween tween = new Tween( f => fadeCover.alpha = f, 1.0f, 0.0f, 0.7f, "linear");
+            Tween tween = new Tween(fadeCover, 0.7f, new TweenProperties(new { alpha = 0.0f }));
             fadeCover.addTween(tween, 0.0f).whenComplete(() =>
             {
                 if (tweenCancellationToken.IsCancelled)
@@ -310,7 +334,6 @@ namespace UserInterface
                              queryStartedEventArgs.InputAccess.OverridesDirectTouchAccess();
             if (overrides)
             {
-                numChildren--;
                 numChildrenNoThrow--;
             }
 
@@ -327,7 +350,6 @@ namespace UserInterface
 
             System.Diagnostics.Debug.Assert(numChildren > 0);
             System.Diagnostics.Debug.Assert(numChildrenNoThrow > 0);
-            numChildren++;
             numChildrenNoThrow++;
 
             var popup = this.MenuStack.PeekMenu() as UIMenu;
@@ -429,7 +451,7 @@ namespace UserInterface
                 return;
             }
 
-            if (e.Type == MenuEventType.PREVIEW_SHOWN)
+            if (e.Type == MenuEvent.FocusIn)
             {
                 int backgroundMenuDepth = this.GetChildIndex(menu);
                 int depth;
@@ -448,7 +470,7 @@ namespace UserInterface
                     if (child is Menu)
                     {
                         var action = Utils.StackPreviewChanged.ChangeVisibility;
-                        var payload = new Utils.StackPreviewChanged(wasShown: e.Type == MenuEventType.PREVIEW_SHOWN);
+                        var payload = new Utils.StackPreviewChanged(wasShown: e.Type == MenuEvent.FocusIn);
                         child.trySendMessageTo(
                             "OnStackPreviewChanged",
                             action,
@@ -458,7 +480,7 @@ namespace UserInterface
                 }
             }
             var action2 = UIAction.UpdateMenu;
-            var payload2 = new UpdateMenuPayload(reason: e.Type == MenuEventType.PREVIEW_SHOWN ? UpdateMenuReason.VISIBLE : UpdateMenuReason.TOP);
+            var payload2 = new UpdateMenuPayload(reason: e.Type == MenuEvent.FocusIn ? UpdateMenuReason.VISIBLE : UpdateMenuReason.TOP);
             menu.trySendMessageTo("OnUpdateMenu", action2, payload2, sendOption: SendMessageExOptions.DontRequireReceiver);
         }
 
@@ -1261,7 +1283,6 @@ namespace UserInterface
             MenuStack.Register("ii_tle_challenge_pop_offer", getChildByName("TLE_Challenge_PopOffer"));
             MenuStack.RegisterProvider("ii_tle_challenge_pop_offer", () => new TLEChallengePopOffer());
             MenuStack.Register("ii_loading", getChildByName("LoadingScreen"));
-            MenuStack.RegisterProvider("ii_loading", () => new IngameLoading());
             MenuStack.Register("ii_splash", getChildByName("Splash"));
             MenuStack.RegisterProvider("ii_splash", () => new Splash());
             MenuStack.Register("ii_title", getChildByName("TitleMenu"));

@@ -422,6 +422,15 @@ namespace Ixtarex.Engine.UI.Animation
 		}
 
 		/// <summary>
+		/// Runs the action when the tween completes; hands the tween back.
+		/// </summary>
+		public Tween whenComplete(Action action)
+		{
+			Complete += sender => action();
+			return this;
+		}
+
+		/// <summary>
 		/// Plays a tween of the target's members to the values given (an object or a dictionary of
 		/// names and values).
 		/// </summary>

@@ -10,6 +10,10 @@ namespace Ixtarex.Engine.UI.Controls
 	{
 		public MenuEvent Type { internal set; get; }
 		public object Param { internal set; get; }
+		/// <summary>
+		/// The menu the stack did it with.
+		/// </summary>
+		public Menu Item { internal set; get; }
 		// remember the action
 		public ViewsStackActionArgs<Menu>.ActionType Action { internal set; get; }
 

@@ -120,6 +120,8 @@ namespace Ixtarex.Engine.UI.Controls
 				Log.Warning("MenuStack: no menu is registered as " + key);
 				return null;
 			}
+			if (item.callback != null && !item.callback(item.menu))
+				return null;
 
 			Menu menu = item.provider != null ? item.provider() : item.display as Menu;
 			if (menu == null)
@@ -134,7 +136,53 @@ namespace Ixtarex.Engine.UI.Controls
 
 			item.menu = menu;
 			this.Push(menu, args);
+			item.pushed?.Invoke(menu);
+			if (item.touched != null)
+			{
+				menu.TouchTap -= item.touched;
+				menu.TouchTap += item.touched;
+			}
 			return menu;
+		}
+
+		/// <summary>
+		/// Sets what decides whether a push by the key shows its menu now (it gets the menu the
+		/// last push made, or null).
+		/// </summary>
+		public void RegisterCallback(string key, Func<Menu, bool> callback)
+		{
+			this.GetItem(key).callback = callback;
+		}
+
+		/// <summary>
+		/// Sets what runs when the menu of the key is pushed by its key, gets the focus, and is
+		/// tapped.
+		/// </summary>
+		public void AddEvent(string key, Action<Menu> pushed = null, Action<Menu> shown = null, TouchEventHandler touched = null)
+		{
+			MenuStackItem item = this.GetItem(key);
+			item.pushed = pushed;
+			item.shown = shown;
+			item.touched = touched;
+		}
+
+		/// <summary>
+		/// Pops the menus down to and with the menu pushed by the key (or named so). When it is not
+		/// in the stack, nothing is popped and notFound (top, key, this stack) answers.
+		/// </summary>
+		public bool PopUntilMenu(string key, Func<Menu, string, MenuStack, bool> notFound = null)
+		{
+			MenuStackItem item;
+			Menu menu = this.items.TryGetValue(key, out item) && item.menu != null && this.Contains(item.menu)
+				? item.menu
+				: this.stack.FindLast(m => m.Name == key);
+			if (menu == null)
+				return notFound != null && notFound(this.Top, key, this);
+
+			while (this.Count > 0 && this.Pop() != menu)
+			{
+			}
+			return true;
 		}
 
 		/// <summary>
@@ -200,7 +248,7 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				// Every StackChanged notification passes a null param and MenuAction.Invalid, so
 				// listeners can tell them apart only by MenuEvent.
-				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Added, null, MenuStackEventArgs.MenuAction.Invalid));
+				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Added, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 			this.OnChange(this, new ViewsStackActionArgs<Menu>(item, ViewsStackActionArgs<Menu>.ActionType.Add));
 		}
@@ -209,7 +257,7 @@ namespace Ixtarex.Engine.UI.Controls
 			item.MenuStack = this;
 			if (this.onChanged != null)
 			{
-				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Push, null, MenuStackEventArgs.MenuAction.Invalid));
+				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Push, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 			item.OnMenuStackPush(args != null && args.Length > 0 ? args[0] : null);
 		}
@@ -217,9 +265,14 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (this.onChanged != null)
 			{
-				this.onChanged(this, new MenuStackEventArgs(MenuEvent.FocusIn, null, MenuStackEventArgs.MenuAction.Invalid));
+				this.onChanged(this, new MenuStackEventArgs(MenuEvent.FocusIn, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 			item.OnFocusIn();
+			foreach (MenuStackItem registered in this.items.Values)
+			{
+				if (registered.menu == item && registered.shown != null)
+					registered.shown(item);
+			}
 			// Hiding runs after StackChanged subscribers have been notified.
 			this.HideMenusBelow();
 		}
@@ -227,7 +280,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (this.onChanged != null)
 			{
-				this.onChanged(this, new MenuStackEventArgs(MenuEvent.FocusOut, null, MenuStackEventArgs.MenuAction.Invalid));
+				this.onChanged(this, new MenuStackEventArgs(MenuEvent.FocusOut, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 			item.OnFocusOut();
 		}
@@ -235,7 +288,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (this.onChanged != null)
 			{
-				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Pop, null, MenuStackEventArgs.MenuAction.Invalid));
+				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Pop, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 			item.OnMenuStackPop();
 		}
@@ -243,7 +296,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (this.onChanged != null)
 			{
-				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Removed, null, MenuStackEventArgs.MenuAction.Invalid));
+				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Removed, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 
 			// For a menu with DisposeOnRemove set, the stack's Destroyed event is raised, with the

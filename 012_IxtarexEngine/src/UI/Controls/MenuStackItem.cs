@@ -15,6 +15,13 @@ namespace Ixtarex.Engine.UI.Controls
 		public Func<Menu> provider;
 		public Menu menu;
 		public float stackActivityTransparency;
+		/// <summary>
+		/// Whether a push by the key may show the menu now; null lets every push through.
+		/// </summary>
+		public Func<Menu, bool> callback;
+		public Action<Menu> pushed;
+		public Action<Menu> shown;
+		public TouchEventHandler touched;
 
 		public MenuStackItem(string key)
 		{

@@ -25,6 +25,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
 	/// </summary>
 	public class MovieClip : Sprite, IFastAccess
 	{
+		/// <summary>
+		/// The type of the event that tells a clip its showing is over (a cover or an indicator
+		/// that is taken away).
+		/// </summary>
+		public const string FINISHED = "finished";
+
 		[Category("MovieClip")]
 		public int CurrentFrame { get { return currentFrameNumber; } internal set { currentFrameNumber = value; } }
 

@@ -71,6 +71,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			InitializeMovieDef(movieDef);
 		}
 
+		/// <summary>
+		/// Plays the tween on this sprite after the delay and hands it back.
+		/// </summary>
+		public Ixtarex.Engine.UI.Animation.Tween addTween(Ixtarex.Engine.UI.Animation.Tween tween, float delay)
+		{
+			tween.Target = this;
+			tween.Delay = delay;
+			tween.Play();
+			return tween;
+		}
+
 		internal MovieClipDefinition MovieDef
 		{
 			set
