@@ -137,7 +137,7 @@ namespace UserInterface
 
         internal void ToggleFpsCounter()
         {
-            if (fpsCounter.parent == this)
+            if (fpsCounter.Parent == this)
                 removeChild(fpsCounter);
             else
                 addChild(fpsCounter);
@@ -250,7 +250,7 @@ namespace UserInterface
             Tween tween = new Tween(fadeCover, 1.0f, new TweenProperties(new { alpha = 1.0f }));
             fadeCover.addTween(tween, 0.0f).whenComplete(() =>
             {
-                if (tweenCancellationToken.IsCancelled)
+                if (tweenCancellationToken.HasBeenInvoked)
                 {
                     return;
                 }
@@ -264,7 +264,7 @@ namespace UserInterface
             Tween tween = new Tween(fadeCover, 0.7f, new TweenProperties(new { alpha = 0.0f }));
             fadeCover.addTween(tween, 0.0f).whenComplete(() =>
             {
-                if (tweenCancellationToken.IsCancelled)
+                if (tweenCancellationToken.HasBeenInvoked)
                 {
                     return;
                 }
@@ -636,7 +636,7 @@ namespace UserInterface
 
         private void StopComponentsExecutingOnExit()
         {
-            foreach (var component in container.GetComponents<Game.Scripts.Coroutine>())
+            foreach (var component in uiComponentsRoot.GetComponents<Game.Scripts.Coroutine>())
             {
                 if (component.ExecuteInEditMode)
                 {
@@ -645,13 +645,31 @@ namespace UserInterface
                 }
             }
             
-            foreach (var component in container.GetComponents<Game.Scripts.DelayedComponent>())
+            foreach (var component in uiComponentsRoot.GetComponents<Game.Scripts.DelayedComponent>())
             {
                 if (component.ExecuteInEditMode)
                 {
                     component.Cancel();
                 }
             }
+        }
+
+        private void LevelCompletedPopup()
+        {
+            MenuStack.Push("ii_level_won_menu");
+        }
+
+        /// <summary>
+        /// The splash screen of the stack, the lowest first.
+        /// </summary>
+        private Task<Splash> GetFirstActiveSplashScreen()
+        {
+            return Task.FromResult(MenuStack.OfType<Splash>().FirstOrDefault());
+        }
+
+        private void ShowCompensationMenu(List<QuantifiedReward> rewards, string message)
+        {
+            PushPopup(new Compensation(rewards, string.Empty, message));
         }
 
         private void ShowPostFinalLevel()
@@ -681,7 +699,7 @@ namespace UserInterface
                 errorAction: () =>
                 {
                     this.removeChild(popup);
-                    System.Diagnostics.Debug.Assert(popup.parent == null);
+                    System.Diagnostics.Debug.Assert(popup.Parent == null);
                     var stackItem = MenuStack.top;
                     if (!(stackItem is null) && popup == stackItem.menu)
                     {

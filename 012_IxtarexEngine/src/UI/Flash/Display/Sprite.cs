@@ -82,6 +82,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			return tween;
 		}
 
+		/// <summary>
+		/// After the delay, tweens the alpha to the value given over the duration.
+		/// </summary>
+		public Ixtarex.Engine.UI.Animation.Tween FadeOut(float delay, float alpha, float duration)
+		{
+			var properties = new Ixtarex.Engine.UI.Animation.TweenProperties(new { alpha });
+			return addTween(new Ixtarex.Engine.UI.Animation.Tween(this, duration, properties), delay);
+		}
+
 		internal MovieClipDefinition MovieDef
 		{
 			set
