@@ -312,7 +312,7 @@ namespace UserInterface
             BackKeyHandler.Instance.Add(BackKeyReleased);
             AssetManager.Instance.ReloadFonts();
 
-            Display.GetMain().ResizeEvent += StageResized;
+            Stage.StageResized += StageResized;
         }
 
         private void OnLoadedScene(object sender, LoadingEventArgs args)
@@ -440,7 +440,7 @@ namespace UserInterface
         {
             BackKeyHandler.Instance.Remove(BackKeyReleased);
 
-            Display.GetMain().ResizeEvent -= StageResized;
+            Stage.StageResized -= StageResized;
         }
 
         private void MenuStackChanged(object sender, MenuEventArgs e)
@@ -813,6 +813,11 @@ namespace UserInterface
             PushPopup(popup);
         }
         
+        public void UI_ShowOKPopup(string message, string labelOverride, TaskCompletionSource<bool> completion, bool hideButton)
+        {
+            ShowOKPopup(completion ?? new TaskCompletionSource<bool>(), message, labelOverride: labelOverride, hideButton: hideButton);
+        }
+
         private void ShowRetryPopup(TaskCompletionSource<bool> completion, string message, bool accBackKey = true)
         {
             bool completitionResult = true;

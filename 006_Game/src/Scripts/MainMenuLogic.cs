@@ -20,6 +20,7 @@ namespace Game.Scripts
         [Category(referencesCategory)]
         public Map Map
         {
+            get { return _map; }
             set { _map = value; }
         }
 
@@ -36,6 +37,11 @@ namespace Game.Scripts
         }
 
         public string FailureReason { get; private set; }
+
+        /// <summary>
+        /// The main menu's logic in the running world.
+        /// </summary>
+        public static MainMenuLogic Instance => Game.Components.Find.First<MainMenuLogic>();
 
         public Game.Narrative.RecreateNarrativePhoto RecreateNarrativePhoto => campaign.GetComponent<Game.Narrative.RecreateNarrativePhoto>();
         #endregion
@@ -76,12 +82,13 @@ namespace Game.Scripts
         }
 
         /// <summary>
-        /// Never returns false. A non-null forcedNarrativeID replaces the POI boss narrative.
+        /// Never returns false. A non-null forcedNarrativeID replaces the narrative of the POI's
+        /// customization.
         /// </summary>
         public async Task<bool> CheckAnnounceMap(POIAndCustomization poiAndCustomization, string forcedNarrativeID)
         {
-            string narrativeID = forcedNarrativeID ?? DataManager.Get<POIData>(poiAndCustomization.POI.POIID).BossData.NarrativeID;
-            CharacterData charData = DataManager.Get<CharacterData>(poiAndCustomization.Customization.CharacterID);
+            string narrativeID = forcedNarrativeID ?? poiAndCustomization.NarrativeID;
+            CharacterData charData = Game.Components.Find.First<CharacterDataTable>().Characters[poiAndCustomization.CharacterID];
 
             // With no unused occurrence left, returns before adding a hotspot or starting the
             // tutorial.
@@ -98,7 +105,7 @@ namespace Game.Scripts
                 await Task.Yield();
 
             campaign.FightController.ChosenFighter = charData;
-            campaign.FightController.ChosenPOI = poiAndCustomization.POI.POIID;
+            campaign.FightController.ChosenPOI = poiAndCustomization.POI.POI;
             campaign.FightController.ChosenCustomization = poiAndCustomization.Customization;
             campaign.FightController.IsChosenVillainBoss = false;
 
