@@ -680,7 +680,7 @@ namespace UserInterface
         private void ShowButtonlessPopup(string message)
         {
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
             PushPopup(popup);
         }
 
@@ -727,7 +727,7 @@ namespace UserInterface
             }
             else
             {
-                ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+                popup.SetText(message);
             }
             void ActiveCleaner()
             {
@@ -742,7 +742,7 @@ namespace UserInterface
         {
             bool completitionResult = false;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
             void ActiveCleaner()
             {
                 popup.name = null;
@@ -756,7 +756,7 @@ namespace UserInterface
         {
             bool completitionResult = false;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
 
             void ActiveCleaner()
             {
@@ -798,7 +798,7 @@ namespace UserInterface
         {
             bool completitionResult = true;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
             void ActiveCleaner()
             {
                 popup.name = null;
@@ -809,7 +809,7 @@ namespace UserInterface
             else
                 popup.SetActionBtnWithNewLabel(ActiveCleaner, labelOverride);
             if (hideButton)
-                popup.HideCloseButton();
+                popup.ShowCloseButton(false);
             PushPopup(popup);
         }
         
@@ -822,7 +822,7 @@ namespace UserInterface
         {
             bool completitionResult = true;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
 
             void ActiveCleaner() 
             {
