@@ -314,6 +314,39 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainMenu()
         {
+            map = Find.First<Map>();
+            mainMenuLogic = Find.First<Game.Scripts.MainMenuLogic>();
+            battlePassData = Find.First<Game.SideProgress.BattlePass.BattlePassDataProvider>();
+
+            showAlbumScreen = new MainMenuCommands.ShowAlbumScreen();
+            showPhotoWall = new MainMenuCommands.ShowPhotoWall(this);
+            showTaskListCommand = new MainMenuCommands.ShowTaskListCommand(this);
+            showNewCharacter = new MainMenuCommands.ShowNewCharacter(this);
+            HandleUncheckedCharactersCommand = new MainMenuCommands.HandleUncheckedCharacters(showNewCharacter);
+            showLotteryScreenCommand = new MainMenuCommands.ShowLotteryScreenCommand(this);
+            showSideProgressEventMainCommand = new MainMenuCommands.ShowSideProgressEventMainCommand();
+            showSideProgressEventStartedCommand = new MainMenuCommands.ShowSideProgressEventStartedCommand();
+            showTenLevelChallengeEventMainCommand = new MainMenuCommands.ShowTenLevelChallengeEventMainCommand();
+            redirectToTenLevelChallengeEventMainCommand = new MainMenuCommands.RedirectToTenLevelChallengeEventMainCommand();
+            handleDailyLoginCommand = new MainMenuCommands.HandleDailyLoginCommand(Find.First<Game.DailyLogin.DailyLoginComponent>());
+            handleOnlineSwitchCommand = new MainMenuCommands.HandleOnlineSwitchCommand(new MainMenuCommands.HandleDataConflictCommand(), false);
+            applyHestiaConfigCommand = new MainMenuCommands.ApplyHestiaConfigCommand();
+            handleAccountConflictCommand = new MainMenuCommands.HandleAccountConflictCommand();
+            triggerLaunchPointcutCommand = new MainMenuCommands.TriggerLaunchPointcutCommand();
+            triggerMapPointcutCommand = new MainMenuCommands.TriggerMapPointcutCommand();
+            showAllLevelsCompletedCommand = new MainMenuCommands.ShowAllLevelsCompletedCommand(this);
+
+            // Each command runs when it raises CanExecuteChanged, so the order here is no order of
+            // running.
+            commandExecutor = new MenuCommandExecutor(this, new ICommand[]
+            {
+                triggerLaunchPointcutCommand, handleOnlineSwitchCommand, handleAccountConflictCommand,
+                applyHestiaConfigCommand, handleDailyLoginCommand, HandleUncheckedCharactersCommand,
+                showNewCharacter, showAllLevelsCompletedCommand, showTaskListCommand, showAlbumScreen,
+                showPhotoWall, showLotteryScreenCommand, showSideProgressEventMainCommand,
+                showSideProgressEventStartedCommand, showTenLevelChallengeEventMainCommand,
+                redirectToTenLevelChallengeEventMainCommand, triggerMapPointcutCommand,
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
