@@ -16,11 +16,16 @@ namespace UserInterface
         public string ID;
         public string LabelID;
         public ColorType colorType;
+        /// <summary>
+        /// What a tap of the button runs: the callback given, with the descriptor as sender.
+        /// </summary>
+        public System.Action OnClick;
 
         public UIButtonDescriptor(string ID, string LabelID, TouchEventHandler Callback)
         {
             this.ID = ID;
             this.LabelID = LabelID;
+            this.OnClick = () => Callback?.Invoke(this, null);
         }
 
         /// <summary>
