@@ -382,6 +382,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnDataCollection_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            MenuStack.Instance.Push("ii_data_choice_menu");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -467,6 +468,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnLottery_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            showLotteryScreenCommand.Execute();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -548,11 +550,13 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnSettings_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            MenuStack.Instance.Push("ii_settings_menu");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void AlbumButton_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            showAlbumScreen.Execute();
         }
 
         /// <summary>
@@ -563,6 +567,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowExit(object sender, TouchEventArgs touchEvent)
         {
+            MenuStack.Instance.Push("ii_quit_game_menu");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -870,6 +875,8 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Dispose()
         {
+            commandExecutor.Dispose();
+            base.Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
