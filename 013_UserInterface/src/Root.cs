@@ -231,9 +231,9 @@ namespace UserInterface
             if(fadeBeginArgs.AreButtonsUnlocked)
             {
                 IconDisplay.Update();
-                IconDisplay.container.visible = true;
+                IconDisplay.visible = true;
                 float xPos = -(Stage.StageWidth - Root.GreenButtonDistance) + backButtonDistance;
-                IconDisplay.container.x = xPos;
+                IconDisplay.x = xPos;
             }
             
             HudElement button = Level.GetGreenButton();
