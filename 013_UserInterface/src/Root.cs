@@ -57,6 +57,7 @@ namespace UserInterface
         private Func<float> fadeAlpha;
         public IconCurrencies IconDisplay;
         
+        private int numChildrenNoThrow;
         private GameObject uiComponentsRoot;
         private static bool showSafeArea;
         
@@ -122,11 +123,34 @@ namespace UserInterface
 
             AddedToStage += Root_AddedToStage;
 
-            fpsCounter = new Textfield(true);
-            fpsCounter.defaultTextFormat.textColorIndex = 1;
+            fpsCounter = new Textfield();
+            fpsCounter.TextColor = 0xFFFFFF;
             PositionFPSCounter();
         }
 
+
+        private void PositionFPSCounter()
+        {
+            fpsCounter.x = outline;
+            fpsCounter.y = topNotchSize + outline;
+        }
+
+        internal void ToggleFpsCounter()
+        {
+            if (fpsCounter.Parent == this)
+                removeChild(fpsCounter);
+            else
+                addChild(fpsCounter);
+        }
+
+        internal void UpdateSafeArea()
+        {
+            var safeArea = getChildByName(SafeArea.kSafeAreaName);
+            if (safeArea == null && showSafeArea)
+                addChild(new SafeArea { name = SafeArea.kSafeAreaName });
+            else if (safeArea != null)
+                safeArea.visible = showSafeArea;
+        }
 
         public void PushPopup(UIMenu popup)
         {
@@ -185,7 +209,7 @@ namespace UserInterface
             fadeCover.height = Stage.StageHeight;
             fadeCover.alpha = 0.0f;
 
-            int index = GetChildIndex(MenuStack);
+            int index = GetChildIndex(MenuStack.Top);
             addChildAt(fadeCover, index + 1);
             
             float buttonChances = 0.0f;
@@ -207,9 +231,9 @@ namespace UserInterface
             if(fadeBeginArgs.AreButtonsUnlocked)
             {
                 IconDisplay.Update();
-                IconDisplay.container.visible = true;
+                IconDisplay.visible = true;
                 float xPos = -(Stage.StageWidth - Root.GreenButtonDistance) + backButtonDistance;
-                IconDisplay.container.x = xPos;
+                IconDisplay.x = xPos;
             }
             
             HudElement button = Level.GetGreenButton();
@@ -223,10 +247,10 @@ namespace UserInterface
             }
             
             TweenCancellationToken tweenCancellationToken = fadeBeginArgs.TweenCancellationToken;
-            Tween tween = new Tween( f => fadeCover.alpha = f, 0.0f, 1.0f, 1.0f, "linear");
+            Tween tween = new Tween(fadeCover, 1.0f, new TweenProperties(new { alpha = 1.0f }));
             fadeCover.addTween(tween, 0.0f).whenComplete(() =>
             {
-                if (tweenCancellationToken.IsCancelled)
+                if (tweenCancellationToken.HasBeenInvoked)
                 {
                     return;
                 }
@@ -237,10 +261,10 @@ namespace UserInterface
         public void FadeEnd(NarrativeFadeEndEventArgs fadeEndArgs)
         {
             TweenCancellationToken tweenCancellationToken = fadeEndArgs.TweenCancellationToken;
-            Tween tween = new Tween( f => fadeCover.alpha = f, 1.0f, 0.0f, 0.7f, "linear");
+            Tween tween = new Tween(fadeCover, 0.7f, new TweenProperties(new { alpha = 0.0f }));
             fadeCover.addTween(tween, 0.0f).whenComplete(() =>
             {
-                if (tweenCancellationToken.IsCancelled)
+                if (tweenCancellationToken.HasBeenInvoked)
                 {
                     return;
                 }
@@ -288,7 +312,7 @@ namespace UserInterface
             BackKeyHandler.Instance.Add(BackKeyReleased);
             AssetManager.Instance.ReloadFonts();
 
-            Display.GetMain().ResizeEvent += StageResized;
+            Stage.StageResized += StageResized;
         }
 
         private void OnLoadedScene(object sender, LoadingEventArgs args)
@@ -310,7 +334,6 @@ namespace UserInterface
                              queryStartedEventArgs.InputAccess.OverridesDirectTouchAccess();
             if (overrides)
             {
-                numChildren--;
                 numChildrenNoThrow--;
             }
 
@@ -327,7 +350,6 @@ namespace UserInterface
 
             System.Diagnostics.Debug.Assert(numChildren > 0);
             System.Diagnostics.Debug.Assert(numChildrenNoThrow > 0);
-            numChildren++;
             numChildrenNoThrow++;
 
             var popup = this.MenuStack.PeekMenu() as UIMenu;
@@ -418,7 +440,7 @@ namespace UserInterface
         {
             BackKeyHandler.Instance.Remove(BackKeyReleased);
 
-            Display.GetMain().ResizeEvent -= StageResized;
+            Stage.StageResized -= StageResized;
         }
 
         private void MenuStackChanged(object sender, MenuEventArgs e)
@@ -429,7 +451,7 @@ namespace UserInterface
                 return;
             }
 
-            if (e.Type == MenuEventType.PREVIEW_SHOWN)
+            if (e.Type == MenuEvent.FocusIn)
             {
                 int backgroundMenuDepth = this.GetChildIndex(menu);
                 int depth;
@@ -448,7 +470,7 @@ namespace UserInterface
                     if (child is Menu)
                     {
                         var action = Utils.StackPreviewChanged.ChangeVisibility;
-                        var payload = new Utils.StackPreviewChanged(wasShown: e.Type == MenuEventType.PREVIEW_SHOWN);
+                        var payload = new Utils.StackPreviewChanged(wasShown: e.Type == MenuEvent.FocusIn);
                         child.trySendMessageTo(
                             "OnStackPreviewChanged",
                             action,
@@ -458,7 +480,7 @@ namespace UserInterface
                 }
             }
             var action2 = UIAction.UpdateMenu;
-            var payload2 = new UpdateMenuPayload(reason: e.Type == MenuEventType.PREVIEW_SHOWN ? UpdateMenuReason.VISIBLE : UpdateMenuReason.TOP);
+            var payload2 = new UpdateMenuPayload(reason: e.Type == MenuEvent.FocusIn ? UpdateMenuReason.VISIBLE : UpdateMenuReason.TOP);
             menu.trySendMessageTo("OnUpdateMenu", action2, payload2, sendOption: SendMessageExOptions.DontRequireReceiver);
         }
 
@@ -614,7 +636,7 @@ namespace UserInterface
 
         private void StopComponentsExecutingOnExit()
         {
-            foreach (var component in container.GetComponents<Game.Scripts.Coroutine>())
+            foreach (var component in uiComponentsRoot.GetComponents<Game.Scripts.Coroutine>())
             {
                 if (component.ExecuteInEditMode)
                 {
@@ -623,13 +645,31 @@ namespace UserInterface
                 }
             }
             
-            foreach (var component in container.GetComponents<Game.Scripts.DelayedComponent>())
+            foreach (var component in uiComponentsRoot.GetComponents<Game.Scripts.DelayedComponent>())
             {
                 if (component.ExecuteInEditMode)
                 {
                     component.Cancel();
                 }
             }
+        }
+
+        private void LevelCompletedPopup()
+        {
+            MenuStack.Push("ii_level_won_menu");
+        }
+
+        /// <summary>
+        /// The splash screen of the stack, the lowest first.
+        /// </summary>
+        private Task<Splash> GetFirstActiveSplashScreen()
+        {
+            return Task.FromResult(MenuStack.OfType<Splash>().FirstOrDefault());
+        }
+
+        private void ShowCompensationMenu(List<QuantifiedReward> rewards, string message)
+        {
+            PushPopup(new Compensation(rewards, string.Empty, message));
         }
 
         private void ShowPostFinalLevel()
@@ -640,7 +680,7 @@ namespace UserInterface
         private void ShowButtonlessPopup(string message)
         {
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
             PushPopup(popup);
         }
 
@@ -659,7 +699,7 @@ namespace UserInterface
                 errorAction: () =>
                 {
                     this.removeChild(popup);
-                    System.Diagnostics.Debug.Assert(popup.parent == null);
+                    System.Diagnostics.Debug.Assert(popup.Parent == null);
                     var stackItem = MenuStack.top;
                     if (!(stackItem is null) && popup == stackItem.menu)
                     {
@@ -687,7 +727,7 @@ namespace UserInterface
             }
             else
             {
-                ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+                popup.SetText(message);
             }
             void ActiveCleaner()
             {
@@ -702,7 +742,7 @@ namespace UserInterface
         {
             bool completitionResult = false;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
             void ActiveCleaner()
             {
                 popup.name = null;
@@ -716,7 +756,7 @@ namespace UserInterface
         {
             bool completitionResult = false;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
 
             void ActiveCleaner()
             {
@@ -758,7 +798,7 @@ namespace UserInterface
         {
             bool completitionResult = true;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
             void ActiveCleaner()
             {
                 popup.name = null;
@@ -769,15 +809,20 @@ namespace UserInterface
             else
                 popup.SetActionBtnWithNewLabel(ActiveCleaner, labelOverride);
             if (hideButton)
-                popup.HideCloseButton();
+                popup.ShowCloseButton(false);
             PushPopup(popup);
         }
         
+        public void UI_ShowOKPopup(string message, string labelOverride, TaskCompletionSource<bool> completion, bool hideButton)
+        {
+            ShowOKPopup(completion ?? new TaskCompletionSource<bool>(), message, labelOverride: labelOverride, hideButton: hideButton);
+        }
+
         private void ShowRetryPopup(TaskCompletionSource<bool> completion, string message, bool accBackKey = true)
         {
             bool completitionResult = true;
             var popup = new PopupGeneric();
-            ((Textfield) popup.middleground.getChildByName("popup_text")).text = message;
+            popup.SetText(message);
 
             void ActiveCleaner() 
             {
@@ -1261,7 +1306,6 @@ namespace UserInterface
             MenuStack.Register("ii_tle_challenge_pop_offer", getChildByName("TLE_Challenge_PopOffer"));
             MenuStack.RegisterProvider("ii_tle_challenge_pop_offer", () => new TLEChallengePopOffer());
             MenuStack.Register("ii_loading", getChildByName("LoadingScreen"));
-            MenuStack.RegisterProvider("ii_loading", () => new IngameLoading());
             MenuStack.Register("ii_splash", getChildByName("Splash"));
             MenuStack.RegisterProvider("ii_splash", () => new Splash());
             MenuStack.Register("ii_title", getChildByName("TitleMenu"));

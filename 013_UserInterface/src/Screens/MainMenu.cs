@@ -314,6 +314,39 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainMenu()
         {
+            map = Find.First<Map>();
+            mainMenuLogic = Find.First<Game.Scripts.MainMenuLogic>();
+            battlePassData = Find.First<Game.SideProgress.BattlePass.BattlePassDataProvider>();
+
+            showAlbumScreen = new MainMenuCommands.ShowAlbumScreen();
+            showPhotoWall = new MainMenuCommands.ShowPhotoWall(this);
+            showTaskListCommand = new MainMenuCommands.ShowTaskListCommand(this);
+            showNewCharacter = new MainMenuCommands.ShowNewCharacter(this);
+            HandleUncheckedCharactersCommand = new MainMenuCommands.HandleUncheckedCharacters(showNewCharacter);
+            showLotteryScreenCommand = new MainMenuCommands.ShowLotteryScreenCommand(this);
+            showSideProgressEventMainCommand = new MainMenuCommands.ShowSideProgressEventMainCommand();
+            showSideProgressEventStartedCommand = new MainMenuCommands.ShowSideProgressEventStartedCommand();
+            showTenLevelChallengeEventMainCommand = new MainMenuCommands.ShowTenLevelChallengeEventMainCommand();
+            redirectToTenLevelChallengeEventMainCommand = new MainMenuCommands.RedirectToTenLevelChallengeEventMainCommand();
+            handleDailyLoginCommand = new MainMenuCommands.HandleDailyLoginCommand(Find.First<Game.DailyLogin.DailyLoginComponent>());
+            handleOnlineSwitchCommand = new MainMenuCommands.HandleOnlineSwitchCommand(new MainMenuCommands.HandleDataConflictCommand(), false);
+            applyHestiaConfigCommand = new MainMenuCommands.ApplyHestiaConfigCommand();
+            handleAccountConflictCommand = new MainMenuCommands.HandleAccountConflictCommand();
+            triggerLaunchPointcutCommand = new MainMenuCommands.TriggerLaunchPointcutCommand();
+            triggerMapPointcutCommand = new MainMenuCommands.TriggerMapPointcutCommand();
+            showAllLevelsCompletedCommand = new MainMenuCommands.ShowAllLevelsCompletedCommand(this);
+
+            // Each command runs when it raises CanExecuteChanged, so the order here is no order of
+            // running.
+            commandExecutor = new MenuCommandExecutor(this, new ICommand[]
+            {
+                triggerLaunchPointcutCommand, handleOnlineSwitchCommand, handleAccountConflictCommand,
+                applyHestiaConfigCommand, handleDailyLoginCommand, HandleUncheckedCharactersCommand,
+                showNewCharacter, showAllLevelsCompletedCommand, showTaskListCommand, showAlbumScreen,
+                showPhotoWall, showLotteryScreenCommand, showSideProgressEventMainCommand,
+                showSideProgressEventStartedCommand, showTenLevelChallengeEventMainCommand,
+                redirectToTenLevelChallengeEventMainCommand, triggerMapPointcutCommand,
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -349,6 +382,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnDataCollection_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            MenuStack.Instance.Push("ii_data_choice_menu");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -434,6 +468,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnLottery_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            showLotteryScreenCommand.Execute();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -515,11 +550,13 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnSettings_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            MenuStack.Instance.Push("ii_settings_menu");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void AlbumButton_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            showAlbumScreen.Execute();
         }
 
         /// <summary>
@@ -530,6 +567,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowExit(object sender, TouchEventArgs touchEvent)
         {
+            MenuStack.Instance.Push("ii_quit_game_menu");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -837,6 +875,8 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Dispose()
         {
+            commandExecutor.Dispose();
+            base.Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

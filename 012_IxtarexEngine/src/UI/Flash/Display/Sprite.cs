@@ -71,6 +71,26 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			InitializeMovieDef(movieDef);
 		}
 
+		/// <summary>
+		/// Plays the tween on this sprite after the delay and hands it back.
+		/// </summary>
+		public Ixtarex.Engine.UI.Animation.Tween addTween(Ixtarex.Engine.UI.Animation.Tween tween, float delay)
+		{
+			tween.Target = this;
+			tween.Delay = delay;
+			tween.Play();
+			return tween;
+		}
+
+		/// <summary>
+		/// After the delay, tweens the alpha to the value given over the duration.
+		/// </summary>
+		public Ixtarex.Engine.UI.Animation.Tween FadeOut(float delay, float alpha, float duration)
+		{
+			var properties = new Ixtarex.Engine.UI.Animation.TweenProperties(new { alpha });
+			return addTween(new Ixtarex.Engine.UI.Animation.Tween(this, duration, properties), delay);
+		}
+
 		internal MovieClipDefinition MovieDef
 		{
 			set
