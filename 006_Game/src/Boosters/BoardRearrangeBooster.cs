@@ -36,6 +36,11 @@ namespace Game.Boosters
 		public string RearrangeItemId {get;}
 		
 		/// <summary>
+		/// How many times the booster rearranged the board (the level's booster tally reads it).
+		/// </summary>
+		public int UsageCount {get; private set;}
+		
+		/// <summary>
 		/// May have no subscribers, so raise it with a null-conditional invoke.
 		/// </summary>
 		public event Action OnRearrangeBoosterDeactivated;

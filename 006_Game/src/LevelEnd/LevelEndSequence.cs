@@ -45,6 +45,11 @@ namespace Game.LevelEnd
 
         public bool IsSkippable { get; set; }
 
+        /// <summary>
+        /// The screen the game logic opens when the level is over.
+        /// </summary>
+        public HierarchyPath ScreenToShow { get; set; }
+
         public LevelEndBombing LevelEndBombing { get; private set; }
         public IReadOnlyList<QuantifiedReward> LevelEndRewards { get; private set; }
 
@@ -225,7 +230,7 @@ namespace Game.LevelEnd
 
         private void SpawnConfetti()
         {
-            GameObject.NewPrefabInstance<LevelEndConfetti>();
+            new HierarchyPath(nameof(LevelEndConfetti)).Path(this).CreateInHierarchy<LevelEndConfetti>();
         }
 
         private void OnBombExploded(object sender, EventArgs args)

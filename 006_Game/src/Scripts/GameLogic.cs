@@ -112,6 +112,21 @@ namespace Game.Scripts
 		/// </summary>
 		/// <value>The move counter.</value>
 		public Pint MoveCounter { get; set; }
+
+		/// <summary>
+		/// The moves left, as the level end counts them.
+		/// </summary>
+		public int MovesCount => MoveCounter;
+
+		/// <summary>
+		/// What the level's scoring has already counted of the moves.
+		/// </summary>
+		public LevelScoring Scoring { get; } = new LevelScoring();
+
+		/// <summary>
+		/// The rewards the level's pools gave during play; the level end pays them out.
+		/// </summary>
+		public List<QuantifiedReward> PoolRewards { get; } = new List<QuantifiedReward>();
 		
 		/// <summary>
 		///  Gets a value indicating whether this \c GameLogic is level started.
