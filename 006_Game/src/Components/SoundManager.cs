@@ -58,6 +58,14 @@ namespace Game.Components
         }
 
         /// <summary>
+        /// The sound effect of the name, to be played.
+        /// </summary>
+        public static SoundEffect CreateSoundEffect(string name)
+        {
+            return new SoundEffect(name);
+        }
+
+        /// <summary>
         /// Turns the whole sound back on: the world's audio context resumes rendering.
         /// </summary>
         public void MasterOn()

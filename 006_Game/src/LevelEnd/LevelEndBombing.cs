@@ -123,6 +123,35 @@ namespace Game.LevelEnd
 
         public event EventHandler OnBombExploded;
 
+        /// <summary>
+        /// The bomb and rocket clusters placed on the board, in the order placed.
+        /// </summary>
+        private List<Cluster> ClusterList { get; } = new List<Cluster>();
+
+        /// <summary>
+        /// The tiles replaced so far.
+        /// </summary>
+        public override IEnumerable<Tile> GetAffectedTiles()
+        {
+            return affectedTiles ?? new List<Tile>();
+        }
+
+        /// <summary>
+        /// The level end asks for no particular ending action for the tiles it collects.
+        /// </summary>
+        public override EndingAction GetActionOnEnd(Tile tile)
+        {
+            return default(EndingAction);
+        }
+
+        /// <summary>
+        /// The controllable of the cluster's object, or of an object below it.
+        /// </summary>
+        private T GetControllable<T>(Cluster cluster) where T : class
+        {
+            return cluster.Data.Item1.GetComponentInChildren<T>();
+        }
+
         public void Init(int remainingMoves)
         {
             // Re-applied on every Init because the shared dispenser setting may have changed since
@@ -179,7 +208,8 @@ namespace Game.LevelEnd
                     var b = BombPool.Shared.Create(BombFactory.EmptyTile, level, sized.Width, sized.Height);
                     var tile = level.GetTileAtOrNull(t.X, t.Y);
 
-                    var cluster = new Cluster(new List<Tile>(b.Bomb), tile);
+                    var cluster = new Cluster(ClusterDelay, ProviderType, tile);
+                    cluster.AddEachToNewLayer(b.Bomb);
 
                     var bombObj = GameObject.Instantiate(bombTemplateName);
                     b.VisualsObject = bombObj;
@@ -215,7 +245,8 @@ namespace Game.LevelEnd
                     var b = Rocket.Pool.Create(RocketFactory.EmptyTile, level, sized.Width, sized.Height);
                     var tile = level.GetTileAtOrNull(t.X, t.Y);
 
-                    var cluster = new Cluster(new List<Tile>(b.Row), tile);
+                    var cluster = new Cluster(ClusterDelay, ProviderType, tile);
+                    cluster.AddEachToNewLayer(b.Row);
 
                     var bombObj = GameObject.Instantiate(rocketTemplateName);
                     b.VisualsObject = bombObj;
@@ -247,7 +278,7 @@ namespace Game.LevelEnd
             rectTransform.SetParent(Game.Components.Find.First<Level>().Content());
             // The rect position is taken in the background tile's space and turned into world
             // space, so the object keeps its screen spot after moving under the playfield.
-            Vector2 worldPosition = Game.Components.Find.First<Level>().BackgroundTile.GetComponent<RectTransform>().TransformPoint(rectTransform.rect.position);
+            Vector3 worldPosition = Game.Components.Find.First<Level>().BackgroundTile.GetComponent<RectTransform>().TransformPoint(new Vector2(rectTransform.rect.X, rectTransform.rect.Y));
             rectTransform.SetParent(dependencies.Required<AspectPlayground>().PlayFieldTransform);
             rectTransform.position = worldPosition;
 
@@ -255,7 +286,7 @@ namespace Game.LevelEnd
 
             var gridPosition = DispenserLogic.Instance.CalculateGridPosition(rectTransform);
 
-            var targetPosition = new FlyerPosition(gridPosition.x, gridPosition.y, level.Width, level.Height, Direction.Inverse.North);
+            var targetPosition = new FlyerPosition(worldPosition);
 
             // Captured for the delayed launch below.
             Cluster clusterClosure = cluster;
@@ -332,7 +363,7 @@ namespace Game.LevelEnd
                 var go = cluster.Data.Item1;
                 go.transform.SetParent(dependencies.Required<AspectPlayground>().PlayFieldTransform);
                 go.transform.localScale = Vector3.zero;
-                Destroy(go, 0.1f);
+                World.TimeManager.Add(0.1f, go.Destroy);
 
                 for (int j = 0; j < cluster.Count; ++j)
                 {

@@ -1,0 +1,17 @@
+using System;
+using Game.Scripts;
+using Ixtarex.Engine;
+
+namespace Game.LevelEnd
+{
+    /// <summary>
+    /// Makes the tiles of the level-end bombs.
+    /// </summary>
+    public class BombFactory
+    {
+        /// <summary>
+        /// A tile with nothing on it, on an object of the level's world.
+        /// </summary>
+        public static Func<Level, Tile> EmptyTile { get; } = level => new GameObject(level.World, "EmptyTile").AddComponent<Tile>();
+    }
+}
