@@ -32,12 +32,12 @@ namespace Game.Components
 
         public void ActivateFrenzy()
         {
-            World.Root.FindComponent<AudioGlobalActorComponent>()?.SetVariable(AudioFrenzy, 1f);
+            Find.First<AudioGlobalActorComponent>()?.SetVariable(AudioFrenzy, 1f);
         }
 
         public void DeactivateFrenzy(string frenzy)
         {
-            World.Root.FindComponent<AudioGlobalActorComponent>()?.SetVariable(frenzy, 0f);
+            Find.First<AudioGlobalActorComponent>()?.SetVariable(frenzy, 0f);
         }
     }
 }

@@ -46,6 +46,14 @@ namespace Game.LevelEnd
         public bool IsSkippable { get; set; }
 
         /// <summary>
+        /// Whether the sequence darkened the board with the radial fader, and the opacity it left
+        /// it at; the board effects keep that opacity when they restore the board.
+        /// </summary>
+        public bool UsedRadial { get; set; }
+
+        public float RadialOpacity { get; set; }
+
+        /// <summary>
         /// The screen the game logic opens when the level is over.
         /// </summary>
         public HierarchyPath ScreenToShow { get; set; }

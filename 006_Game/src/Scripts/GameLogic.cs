@@ -141,6 +141,21 @@ namespace Game.Scripts
 		}
 
 		/// <summary>
+		/// Whether the player can still play on: the level has not ended.
+		/// </summary>
+		public bool PlayerCanContinue => !IsLevelEnded;
+
+		/// <summary>
+		/// Whether the level is played in stages (its object has a staged level).
+		/// </summary>
+		public bool HasStagedLevel => Level?.GetComponent<StagedLevel>() != null;
+
+		/// <summary>
+		/// The event manager the level's events go through.
+		/// </summary>
+		public EventManager EventManager => EventManager.Instance;
+
+		/// <summary>
 		/// Gets a value indicating whether this <see cref="Game.Scripts.GameLogic"/> is level ended.
 		/// </summary>
 		/// <value><c>true</c> if is level ended; otherwise, <c>false</c>.</value>
