@@ -276,6 +276,8 @@ namespace Game.Scripts
 		public override void OnStart ()
 		{
 			level = Find.First<Level>();
+			LevelEndSequence = Find.First<LevelEndSequence>();
+			MoveCounterCondition = Find.First<MoveCounterCondition>();
 			GameApplication.Instance.AppMinimized += Instance_AppMinimized;
 			GameApplication.Instance.AppResumed	+= Instance_AppResumed;
 
