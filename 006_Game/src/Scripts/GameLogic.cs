@@ -112,6 +112,21 @@ namespace Game.Scripts
 		/// </summary>
 		/// <value>The move counter.</value>
 		public Pint MoveCounter { get; set; }
+
+		/// <summary>
+		/// The moves left, as the level end counts them.
+		/// </summary>
+		public int MovesCount => MoveCounter;
+
+		/// <summary>
+		/// What the level's scoring has already counted of the moves.
+		/// </summary>
+		public LevelScoring Scoring { get; } = new LevelScoring();
+
+		/// <summary>
+		/// The rewards the level's pools gave during play; the level end pays them out.
+		/// </summary>
+		public List<QuantifiedReward> PoolRewards { get; } = new List<QuantifiedReward>();
 		
 		/// <summary>
 		///  Gets a value indicating whether this \c GameLogic is level started.
@@ -124,6 +139,21 @@ namespace Game.Scripts
 				return gameStarted;
 			}
 		}
+
+		/// <summary>
+		/// Whether the player can still play on: the level has not ended.
+		/// </summary>
+		public bool PlayerCanContinue => !IsLevelEnded;
+
+		/// <summary>
+		/// Whether the level is played in stages (its object has a staged level).
+		/// </summary>
+		public bool HasStagedLevel => Level?.GetComponent<StagedLevel>() != null;
+
+		/// <summary>
+		/// The event manager the level's events go through.
+		/// </summary>
+		public EventManager EventManager => EventManager.Instance;
 
 		/// <summary>
 		/// Gets a value indicating whether this <see cref="Game.Scripts.GameLogic"/> is level ended.
@@ -246,6 +276,8 @@ namespace Game.Scripts
 		public override void OnStart ()
 		{
 			level = Find.First<Level>();
+			LevelEndSequence = Find.First<LevelEndSequence>();
+			MoveCounterCondition = Find.First<MoveCounterCondition>();
 			GameApplication.Instance.AppMinimized += Instance_AppMinimized;
 			GameApplication.Instance.AppResumed	+= Instance_AppResumed;
 
