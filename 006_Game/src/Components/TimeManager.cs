@@ -14,6 +14,11 @@ namespace Game.Components
 		private static bool TimeUntilNextDayEndedInvoked;
 
 		/// <summary>
+		/// A date, in ticks, that debug tools set to try the game at another time.
+		/// </summary>
+		public static long simulatedDate;
+
+		/// <summary>
 		/// Listeners that cooldowns leave when they end.
 		/// </summary>
 		public event Action TimeAdditionalListeners;

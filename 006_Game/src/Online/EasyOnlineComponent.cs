@@ -24,6 +24,8 @@ using System.Runtime.CompilerServices;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 using Debug = System.Diagnostics.Debug;
 using Game.Levels;
+using Ixtarex.Engine.UI.Utils;
+using UserInterface.Screens;
 
 namespace Game.Online
 {
@@ -327,9 +329,9 @@ namespace Game.Online
         }
 
         [TemplateIgnore(true)]
-        public string ActiveCampaignTags
+        private string ActiveCampaignTags
         {
-            private set
+            set
             {
                 // An empty string clears the campaign tags. For the EveAPI list the value is split
                 // on single spaces, so "a b" gives two tags, and null is treated like empty there.
@@ -356,12 +358,12 @@ namespace Game.Online
         [Debug("Online")]
         public static void DesyncTest()
         {
-            ulong levelDirtyness = GetComponent<LevelManager>().levelDirtiness;
+            ulong levelDirtyness = Find.First<LevelManager>().levelDirtiness;
 
             // The check flag is set only when the incremented value is exactly 1, that is, when
             // dirtiness was 0 before this call.
             if (++levelDirtyness == 1)
-                GetComponent<LevelManager>().DirtinessCheck = true;
+                Find.First<LevelManager>().DirtinessCheck = true;
 
             Ixtarex.Logs.Log.Info("incrementing user dirtiness: " + levelDirtyness);
 
@@ -454,7 +456,7 @@ namespace Game.Online
             {
                 try
                 {
-                    ConsolePopup popup = GetComponent<ConsoleGroup>().CreatePopup();
+                    ConsolePopup popup = Find.First<ConsoleGroup>().CreatePopup();
                     popup.SetText("request timeout");
                     popup.SetColor(Color.Red);
                     popup.Spawn();
@@ -464,7 +466,7 @@ namespace Game.Online
                 return;
             }
 
-            ConsolePopup popup2 = GetComponent<ConsoleGroup>().CreatePopup();
+            ConsolePopup popup2 = Find.First<ConsoleGroup>().CreatePopup();
 
             // success must be present as a bool, or this cast throws.
             popup2.SetText(((bool)(msg.GetParam("success")) ? "ping test succeed!" : "ping test failed!"));
@@ -478,8 +480,8 @@ namespace Game.Online
         {
             // Random.Next returns a non-negative int, so the key stays within 0 to int.MaxValue.
             // It is persisted under "SyncKey".
-            Find.First<EasyOnlineComponent>().userSyncKey = (uint)new Random().Next();
-            Preference.PreferenceManager.Instance.Set("SyncKey", Find.First<EasyOnlineComponent>().userSyncKey, "persistent");
+            Find.First<EasyOnlineComponent>().userSyncKey = (uint)new System.Random().Next();
+            AppPreferences.SetPreference("SyncKey", (int)Find.First<EasyOnlineComponent>().userSyncKey);
         }
 
         [Debug("Online")]
@@ -787,7 +789,7 @@ namespace Game.Online
                 {
                     Debug.Assert(GameInfo.Instance.SaveLocation != "override");
                     PlayerSave.Instance.WriteToPath("");
-                    Application.Log("[Save/Synch] Saved data after the following app code (Write) in the following location:" + GameInfo.Instance.SaveLocation);
+                    Ixtarex.Logs.Log.Info("[Save/Synch] Saved data after the following app code (Write) in the following location:" + GameInfo.Instance.SaveLocation);
                 }
                 else
                 {
@@ -795,7 +797,7 @@ namespace Game.Online
                     {
                         Ixtarex.Logs.Log.Info("esecuzione dalla line 1502");
                         PlayerSave.Instance.WriteToPath("");
-                        Application.Log("[Save/Synch] Saved data after the following app code (Write) in the following location:" + GameInfo.Instance.SaveLocation);
+                        Ixtarex.Logs.Log.Info("[Save/Synch] Saved data after the following app code (Write) in the following location:" + GameInfo.Instance.SaveLocation);
                     }
                 }
             }
@@ -943,6 +945,7 @@ namespace Game.Online
         [Category("LocalServer"), EnabledIf("LocalServer")]
         public string LocalHost
         {
+            get => dispatcher.GetSessionLocation(LevelId).First;
             set
             {
                 dispatcher.MapSessionTo(LevelId, value);
@@ -952,6 +955,7 @@ namespace Game.Online
         [Category("LocalServer"), EnabledIf("LocalServer")]
         public int LocalPort
         {
+            get => dispatcher.GetSessionLocation(LevelId).Second;
             set
             {
                 dispatcher.MapSessionTo(LevelId, dispatcher.GetSessionLocation(LevelId).First, value);
@@ -1083,8 +1087,8 @@ namespace Game.Online
                 client.DefaultRequestHeaders.Add("Fed-OSName", Environment.Instance.SharedOSName);
 
             Add(new WatcherComponent());
-            dispatcher = GetComponent<MessageDispatcherComponent>(Destroy.Auto);
-            dispatcher.RegisterHandler("TestConnection", (errors, msg) =>
+            dispatcher = GetComponent<MessageDispatcherComponent>() ?? Add(new MessageDispatcherComponent());
+            dispatcher.RegisterHandler("TestConnection", msg =>
             {
                 Request<EasyOnlineComponent>("TestConnection", msg);
             });
@@ -1149,7 +1153,7 @@ namespace Game.Online
                 // list.
                 if (boostersParam is int)
                     boosters.Add("booster_" + (int)boostersParam);
-                else if (boostersParam is Object.List boostersList)
+                else if (boostersParam is JArray boostersList)
                 {
                     foreach (int i in boostersList)
                         boosters.Add("booster_" + i);
@@ -1193,7 +1197,7 @@ namespace Game.Online
 
                 if (boostersParam is int)
                     boosters.Add("booster_" + (int)boostersParam);
-                else if (boostersParam is Object.List boostersList)
+                else if (boostersParam is JArray boostersList)
                 {
                     foreach (int i in boostersList)
                         boosters.Add("booster_" + i);
@@ -1321,7 +1325,7 @@ namespace Game.Online
             {
                 if (loginWatch != null)
                 {
-                    Analytics.Instance.OnlineDisconnect((ulong)(HardwareLocalIdentifier.LocalId), "disconnect_" + (wasConnecting ? "connecting" : "standby"), CancelableTimer.DeltaTime, GetComponent<SceneManager>().GetCurrentSceneName(), GetComponent<HardwareComponent>().GetPerformanceCategory());
+                    Analytics.Instance.OnlineDisconnect((ulong)(HardwareLocalIdentifier.LocalId), "disconnect_" + (wasConnecting ? "connecting" : "standby"), (float)loginWatch.Elapsed.TotalSeconds, GameObject.World?.CurrentLevelPath, GetComponent<HardwareComponent>().GetPerformanceCategory());
                 }
             }
         }
@@ -1374,7 +1378,7 @@ namespace Game.Online
 
             // The save is loaded only for Active and SoftBanned accounts. If the remote JSON fails
             // to parse, the current local save is used instead.
-            if (ConfigStatus == CaptainPlanet.ConnectionStatus.Active
+            if (ConfigStatus == CaptainPlanet.ConnectionStatus.Success
                 || ConfigStatus == CaptainPlanet.ConnectionStatus.SoftBanned)
             {
                 var save = PlayerSave.Instance;
@@ -1403,7 +1407,7 @@ namespace Game.Online
                     PlayerSave.WriteCurrentToFile();
                 }
             }
-            else if (ConfigStatus == CaptainPlanet.ConnectionStatus.HardBanned)
+            else if (ConfigStatus == CaptainPlanet.ConnectionStatus.Ban)
             {
                 Ixtarex.Logs.Log.Warning("Account is banned! Msg from server: " + (!string.IsNullOrEmpty(banMessage) ? banMessage : "<no ban msg>"));
 
@@ -1419,7 +1423,7 @@ namespace Game.Online
             // The wait doubles before each relogin: 2000 ms on the first call, then 4000, then
             // 8000. A new session id is set before waiting.
             reloginDelayTime *= 2;
-            Instance.SessionID = (GenerateSessionID(sessionIDKey));
+            Instance.SessionId = (GenerateSessionID(sessionIDKey));
             await Task.Delay(reloginDelayTime);
             canReloginGameCenter = true;
 
@@ -1435,12 +1439,12 @@ namespace Game.Online
             if (useMainThread)
                 Ixtarex.Engine.UI.MTAnimation.Run(delegate
                 {
-                    CaptainPlanet.Instance.Initialize();
+                    CaptainPlanet.Instance.InitOnlineLibs();
                 });
             else
                 Ixtarex.Engine.UI.MTAnimation.Run(delegate
                 {
-                    CaptainPlanet.Instance.Initialize();
+                    CaptainPlanet.Instance.InitOnlineLibs();
                 }, 0, 0, null, true);
         }
 

@@ -73,14 +73,45 @@ namespace Game.Online
 		}
 
 		public bool Connected {
-			get;
+			get => client != null && client.Connected;
 		}
+
+		/// <summary>
+		/// Whether the socket may be connected; turning it off closes the connection.
+		/// </summary>
+		public bool enableConnection {
+			get => connectionEnabled;
+			set {
+				connectionEnabled = value;
+				if (!value)
+					Close();
+			}
+		}
+
+		private bool connectionEnabled;
 
 		/// <summary>
 		/// Turns on TCP keep-alive through ServicePointManager, a process-wide setting: first probe
 		/// after 10000 ms idle, then every 10000 ms.
 		/// </summary>
-		public GameSocket(string host, int port) => ServicePointManager.SetTcpKeepAlive(true, 10000, 10000);
+		public GameSocket(string host, int port)
+		{
+			this.host = host;
+			this.port = port;
+			ServicePointManager.SetTcpKeepAlive(true, 10000, 10000);
+		}
+
+		public GameSocket() : this(null, 0)
+		{
+		}
+
+		/// <summary>
+		/// Whether a game server is known to connect to, after the server configuration changed.
+		/// </summary>
+		public Task<bool> UpdatePandoraServer()
+		{
+			return Task.FromResult(!string.IsNullOrEmpty(host));
+		}
 
         enum EProtocolError {
             UnreportedError,
@@ -93,6 +124,10 @@ namespace Game.Online
     
 		public void Close()
 		{
+			stream?.Dispose();
+			client?.Close();
+			stream = null;
+			client = null;
 		}
 
 		/// <summary>

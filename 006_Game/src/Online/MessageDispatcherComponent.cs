@@ -26,6 +26,9 @@ namespace Game.Online {
 
         public DeferredAction OnMessagesRegistered = new DeferredAction();
         private Dictionary<ENetworkMessageType, MessageEntry> entries = new Dictionary<ENetworkMessageType, MessageEntry>();
+        private Dictionary<string, MessageHandler> namedHandlers = new Dictionary<string, MessageHandler>();
+        private Dictionary<int, (string First, int Second)> sessionLocations = new Dictionary<int, (string First, int Second)>();
+        private Dictionary<int, string> sessionIds = new Dictionary<int, string>();
 
         private const int MAX_PROCESSED_MESSAGE_PER_FRAME = 5;
 
@@ -73,7 +76,8 @@ namespace Game.Online {
                 NetworkMessage msg = IncommingMessages.Peek();
                 ENetworkMessageType type = (ENetworkMessageType)msg.Id;
                 Log.Debug("[TODO] Process message: " + type);
-                if(!entries.TryGetValue(type, out var entry)) {
+                MessageHandler named = null;
+                if(!entries.TryGetValue(type, out var entry) && (msg.Name == null || !namedHandlers.TryGetValue(msg.Name, out named))) {
                     Log.Warning($"Unkown message received {type}");
                     break;
                 }
@@ -91,7 +95,7 @@ namespace Game.Online {
                     }
                 }
 
-                entry.handler(msg);
+                (named ?? entry.handler)(msg);
 
                 IncommingMessages.Dequeue();
                 msg.Dispose();
@@ -209,6 +213,38 @@ namespace Game.Online {
             foreach(NetworkMessage msg in tempList) {
                 cachedMessages.Remove(msg);
             }
+        }
+
+        /// <summary>
+        /// Registers the handler of a message the server sends by name; a later one replaces it.
+        /// </summary>
+        public void RegisterHandler(string name, MessageHandler handler) {
+            namedHandlers[name] = handler;
+        }
+
+        /// <summary>
+        /// Maps a session to a server host, keeping its port.
+        /// </summary>
+        public void MapSessionTo(int session, string host) {
+            MapSessionTo(session, host, GetSessionLocation(session).Second);
+        }
+
+        public void MapSessionTo(int session, string host, int port) {
+            sessionLocations[session] = (host, port);
+        }
+
+        /// <summary>
+        /// The host and port a session is mapped to; no host and port 0 when it isn't mapped.
+        /// </summary>
+        public (string First, int Second) GetSessionLocation(int session) {
+            return sessionLocations.TryGetValue(session, out var location) ? location : (null, 0);
+        }
+
+        /// <summary>
+        /// Sets the id (the room) the session joins on the server.
+        /// </summary>
+        public void SetCurrentSessionId(int session, string sessionId) {
+            sessionIds[session] = sessionId;
         }
 
         private void RegisterMessages() {

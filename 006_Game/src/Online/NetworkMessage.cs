@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using Game.Components;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -236,6 +237,29 @@ namespace Game.Online
             if (value == null || value.Type == JTokenType.Null)
                 return null;
             return value is JValue plain ? plain.Value : value;
+        }
+
+        public enum MessageType
+        {
+            MESSAGE,
+            ERROR
+        }
+
+        /// <summary>
+        /// ERROR when the server answered with an error parameter, else MESSAGE.
+        /// </summary>
+        public MessageType GetMessageType()
+        {
+            return (object)GetParam("error") != null ? MessageType.ERROR : MessageType.MESSAGE;
+        }
+
+        /// <summary>
+        /// Answers this message: the reply goes back to the server on the dispatcher's socket,
+        /// which the message came in on.
+        /// </summary>
+        public void Return(NetworkMessage reply)
+        {
+            Find.First<MessageDispatcherComponent>()?.SendMessage(reply);
         }
 
         /// <summary>
