@@ -869,7 +869,19 @@ namespace Game.Online
         private int automatchRetryTimeIndex = 0;
         private int[] automatchRetryTiming;
 
-        public EConnectionStatus ConnectionStatus { get; private set; }
+        public EConnectionStatus ConnectionStatus
+        {
+            get => connectionStatus;
+            private set
+            {
+                if (connectionStatus == value)
+                    return;
+                connectionStatus = value;
+                OnConnectionStatusChanged?.Invoke(value);
+            }
+        }
+
+        private EConnectionStatus connectionStatus;
 
         public string LastConnectionError { get; private set; }
 
@@ -1356,6 +1368,7 @@ namespace Game.Online
             // a forced call fetches immediately.
             getEvent.Interval = timeout;
             getEvent.AutoReset = false;
+            getEvent.Start();
             if (forced)
                 GetEventList();
         }
