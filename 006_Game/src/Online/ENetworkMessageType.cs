@@ -6,6 +6,7 @@ namespace Game.Online
 	/// </summary>
 	public enum ENetworkMessageType : ushort
 	{
-		HESTIA_CONFIG_RESPONSE
+		HESTIA_CONFIG_RESPONSE,
+		LEVEL_FINISHED_NEW
 	}
 }

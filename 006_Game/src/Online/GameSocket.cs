@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 
+using Game.Components;
 using Ixtarex;
 using Ixtarex.Engine.UI.Diagnostics;
 
@@ -152,6 +153,19 @@ namespace Game.Online
 			}
 
 			this.stream.Write(frame, 0, frame.Length);
+		}
+
+		/// <summary>
+		/// Sends a request on this socket and waits for the server's answer, which the dispatcher
+		/// pairs with it; null when none came in time, or at once when the socket is offline.
+		/// </summary>
+		public Task<NetworkMessage> SendRequestAsync(NetworkMessage msg)
+		{
+			if (!Connected || !connectionEnabled)
+				return Task.FromResult<NetworkMessage>(null);
+			MessageDispatcherComponent dispatcher = Find.First<MessageDispatcherComponent>();
+			dispatcher.Socket = this;
+			return dispatcher.SendMessageWaitResponse(msg, 3000);
 		}
 
 		/// <summary>

@@ -18,7 +18,7 @@ namespace Game.Online
         private readonly Subject<bool> levelFinishAnswered;
         private IDisposable disposable;
 
-        private PlayerSave PlayerSave => Entity.GetComponent<PlayerSave>();
+        private PlayerSave PlayerSave => GameObject.GetComponent<PlayerSave>();
 
         [FastAccess]
         public IObservable<bool> LevelFinishAnswered { get; }
@@ -44,8 +44,8 @@ namespace Game.Online
         {
             // Not awaited. ContinueWith without options also runs when the request faults or is
             // cancelled, so errors reach only ReceiveLevelFinishedDelayed.
-            Entity.GetComponent<GameSocket>()
-                  .SendRequestAsync(CreateNetworkMessage(Protocol.LEVEL_FINISHED_NEW))
+            Find.First<EasyOnlineComponent>().Session<GameSocket>()
+                  .SendRequestAsync(CreateNetworkMessage(ENetworkMessageType.LEVEL_FINISHED_NEW))
                   .ContinueWith(this.ReceiveLevelFinishedDelayed);
         }
     }
