@@ -47,7 +47,7 @@ namespace Game.Online {
 			Ixtarex.CaptainPlanet.CaptainPlanet cp = Ixtarex.CaptainPlanet.CaptainPlanet.Instance;
 			SocialManager sm = SocialManager.Instance;
 
-			EasyOnlineComponent eoc = m_Entity.GetComponent<EasyOnlineComponent>();
+			EasyOnlineComponent eoc = GetComponent<EasyOnlineComponent>();
 
 			// -----
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Game.Components;
+using Newtonsoft.Json.Linq;
 
 namespace Game.Online
 {
@@ -226,6 +227,33 @@ namespace Game.Online
             if (response == null)
                 throw new TimeoutException(name + ": no answer within " + timeout + " ms");
             return (TResponse)response;
+        }
+
+        /// <summary>
+        /// Asks the server for the account's status. The task ends with true once it answered;
+        /// response then holds its "account" object, absent while the player has no account.
+        /// </summary>
+        public Task<bool> Account_Status(out JObject response)
+        {
+            JObject status = new JObject();
+            response = status;
+            return AccountStatusAsync(status);
+        }
+
+        private async Task<bool> AccountStatusAsync(JObject status)
+        {
+            try
+            {
+                NetworkMessage answer = await Request<EasyOnlineComponent, NetworkMessage>("account_status", new NetworkMessage("account_status"));
+                if (answer.GetParam("account") is JObject account)
+                    status["account"] = account;
+                return true;
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Logs.Log.Debug("account_status: " + e.Message);
+                return false;
+            }
         }
 
         /// <summary>
