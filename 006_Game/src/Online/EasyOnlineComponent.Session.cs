@@ -180,9 +180,17 @@ namespace Game.Online
             return Task.FromResult(false);
         }
 
-        public void Send(NetworkMessage msg)
+        /// <summary>
+        /// Sends on the level session and gives the server's answer; null offline or when none
+        /// came within the timeout.
+        /// </summary>
+        public Task<NetworkMessage> Send(NetworkMessage msg)
         {
-            Send(LevelId, msg);
+            GameSocket sessionSocket = SessionSocket(LevelId);
+            if (sessionSocket == null || !sessionSocket.Connected || !sessionSocket.enableConnection)
+                return Task.FromResult<NetworkMessage>(null);
+            dispatcher.Socket = sessionSocket;
+            return dispatcher.SendMessageWaitResponse(msg, timeout);
         }
 
         /// <summary>
