@@ -14,6 +14,11 @@ namespace Game.Components
 		private static bool TimeUntilNextDayEndedInvoked;
 
 		/// <summary>
+		/// The time manager of the running world.
+		/// </summary>
+		public static TimeManager Instance => Find.First<TimeManager>();
+
+		/// <summary>
 		/// A date, in ticks, that debug tools set to try the game at another time.
 		/// </summary>
 		public static long simulatedDate;

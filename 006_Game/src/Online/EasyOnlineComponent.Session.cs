@@ -134,7 +134,7 @@ namespace Game.Online
         /// offline, only a forced connect goes on. Without a connection the component goes
         /// offline and tries again after the timeout.
         /// </summary>
-        public void Connect(bool forced = false)
+        public async void Connect(bool forced = false)
         {
             if (ForceOffline && !forced)
                 return;
@@ -146,10 +146,30 @@ namespace Game.Online
             ConnectionStatus = EConnectionStatus.CONNECTING;
             connectedTask = new TaskCompletionSource<bool>();
             socket.enableConnection = true;
-            Connected = socket.Connected;
+            var location = dispatcher.GetSessionLocation(LevelId);
+            Connected = await socket.ConnectAsync(location.First, location.Second);
             if (!Connected)
             {
-                LastConnectionError = "no connection to " + (dispatcher?.GetSessionLocation(LevelId).First ?? "the game server");
+                LastConnectionError = "no connection to " + (location.First ?? "the game server");
+                Disconnect(reconnect: true);
+            }
+        }
+
+        /// <summary>
+        /// Hands the messages the server sent in full to the dispatcher, which handles them. A
+        /// malformed one drops the connection, which is tried again after the timeout.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            try
+            {
+                NetworkMessage msg;
+                while (socket != null && (msg = socket.Receive()) != null)
+                    dispatcher.IncommingMessages.Enqueue(msg);
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Logs.Log.Warning("Game server connection dropped: " + e.Message);
                 Disconnect(reconnect: true);
             }
         }

@@ -1058,6 +1058,7 @@ namespace Game.Online
         public override void OnStart()
         {
             socket = new GameSocket();
+            socket.ClientDisconnected += ClientDisconnected;
             // Sessions 0 to 3 all share this one socket. Enabling or disabling it affects every
             // session.
             for (int i = 0; i < 4; ++i)

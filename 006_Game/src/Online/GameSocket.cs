@@ -155,6 +155,86 @@ namespace Game.Online
 			this.stream.Write(frame, 0, frame.Length);
 		}
 
+		private readonly System.Collections.Generic.List<byte> received = new System.Collections.Generic.List<byte>();
+
+		/// <summary>
+		/// Connects to the game server at host and port, which the socket keeps, while the
+		/// connection is enabled. False when no server is named or it can't be reached.
+		/// </summary>
+		public async Task<bool> ConnectAsync(string host, int port)
+		{
+			this.host = host;
+			this.port = port;
+			if (!connectionEnabled || string.IsNullOrEmpty(host))
+				return false;
+			Close();
+			TcpClient connection = new TcpClient();
+			try
+			{
+				await connection.ConnectAsync(host, port);
+			}
+			catch (SocketException)
+			{
+				connection.Dispose();
+				return false;
+			}
+			client = connection;
+			stream = client.GetStream();
+			received.Clear();
+			return true;
+		}
+
+		/// <summary>
+		/// The next message the server sent in full (its header as Send writes it, then its
+		/// payload), or null while none has come in full. A connection the server closed is closed
+		/// here too, and ClientDisconnected is raised.
+		/// </summary>
+		public NetworkMessage Receive()
+		{
+			if (stream == null)
+				return null;
+			if (client.Client.Poll(0, SelectMode.SelectRead) && client.Available == 0)
+			{
+				Close();
+				ClientDisconnected?.Invoke(this, EventArgs.Empty);
+				return null;
+			}
+			if (rawReadBuffer == null)
+				rawReadBuffer = new byte[READ_BUFFER_SIZE];
+			while (stream.DataAvailable)
+			{
+				int count = stream.Read(rawReadBuffer, 0, rawReadBuffer.Length);
+				received.AddRange(new ArraySegment<byte>(rawReadBuffer, 0, count));
+			}
+			if (received.Count < NetworkMessage.k_HeadSize)
+				return null;
+			byte[] head = received.GetRange(0, NetworkMessage.k_HeadSize).ToArray();
+			if (head[NetworkMessage.k_HeadStartByteOffset] != NetworkMessage.k_HeadStartByte)
+				throw new MalformedNetworkMessageException();
+			ushort type = BinaryPrimitives.ReadUInt16LittleEndian(head.AsSpan(NetworkMessage.k_HeadMessageTypeOffset));
+			uint length = BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadPayloadLengthOffset));
+			if (length > MAX_SEND_MESSAGE_SIZE)
+				throw new MalformedNetworkMessageException(type);
+			if (received.Count < NetworkMessage.k_HeadSize + length)
+				return null;
+			byte[] payload = received.GetRange(NetworkMessage.k_HeadSize, (int)length).ToArray();
+			received.RemoveRange(0, NetworkMessage.k_HeadSize + (int)length);
+
+			NetworkMessage msg = new NetworkMessage();
+			msg.SetInternals(null, type, length,
+				BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadTimeStampOffset)),
+				BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadIndexOffset)),
+				BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadRpcKeyOffset)),
+				false, false);
+			using (NetworkByteStream payloadStream = new NetworkByteStream(payload, (int)length))
+			{
+				if (!msg.DeserializePayload(payloadStream))
+					throw new MalformedNetworkMessageException(type);
+			}
+			LastArrivedMessageTimeLocal = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return msg;
+		}
+
 		/// <summary>
 		/// Sends a request on this socket and waits for the server's answer, which the dispatcher
 		/// pairs with it; null when none came in time, or at once when the socket is offline.
