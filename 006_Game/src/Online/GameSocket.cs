@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 
+using Game.Components;
 using Ixtarex;
 using Ixtarex.Engine.UI.Diagnostics;
 
@@ -73,14 +74,45 @@ namespace Game.Online
 		}
 
 		public bool Connected {
-			get;
+			get => client != null && client.Connected;
 		}
+
+		/// <summary>
+		/// Whether the socket may be connected; turning it off closes the connection.
+		/// </summary>
+		public bool enableConnection {
+			get => connectionEnabled;
+			set {
+				connectionEnabled = value;
+				if (!value)
+					Close();
+			}
+		}
+
+		private bool connectionEnabled;
 
 		/// <summary>
 		/// Turns on TCP keep-alive through ServicePointManager, a process-wide setting: first probe
 		/// after 10000 ms idle, then every 10000 ms.
 		/// </summary>
-		public GameSocket(string host, int port) => ServicePointManager.SetTcpKeepAlive(true, 10000, 10000);
+		public GameSocket(string host, int port)
+		{
+			this.host = host;
+			this.port = port;
+			ServicePointManager.SetTcpKeepAlive(true, 10000, 10000);
+		}
+
+		public GameSocket() : this(null, 0)
+		{
+		}
+
+		/// <summary>
+		/// Whether a game server is known to connect to, after the server configuration changed.
+		/// </summary>
+		public Task<bool> UpdatePandoraServer()
+		{
+			return Task.FromResult(!string.IsNullOrEmpty(host));
+		}
 
         enum EProtocolError {
             UnreportedError,
@@ -93,6 +125,10 @@ namespace Game.Online
     
 		public void Close()
 		{
+			stream?.Dispose();
+			client?.Close();
+			stream = null;
+			client = null;
 		}
 
 		/// <summary>
@@ -117,6 +153,99 @@ namespace Game.Online
 			}
 
 			this.stream.Write(frame, 0, frame.Length);
+		}
+
+		private readonly System.Collections.Generic.List<byte> received = new System.Collections.Generic.List<byte>();
+
+		/// <summary>
+		/// Connects to the game server at host and port, which the socket keeps, while the
+		/// connection is enabled. False when no server is named or it can't be reached.
+		/// </summary>
+		public async Task<bool> ConnectAsync(string host, int port)
+		{
+			this.host = host;
+			this.port = port;
+			if (!connectionEnabled || string.IsNullOrEmpty(host))
+				return false;
+			Close();
+			TcpClient connection = new TcpClient();
+			try
+			{
+				await connection.ConnectAsync(host, port);
+			}
+			catch (SocketException)
+			{
+				connection.Dispose();
+				return false;
+			}
+			client = connection;
+			stream = client.GetStream();
+			received.Clear();
+			return true;
+		}
+
+		/// <summary>
+		/// The next message the server sent in full (its header as Send writes it, then its
+		/// payload), or null while none has come in full. A connection the server closed is closed
+		/// here too, and ClientDisconnected is raised.
+		/// </summary>
+		public NetworkMessage Receive()
+		{
+			if (stream == null)
+				return null;
+			if (client.Client.Poll(0, SelectMode.SelectRead) && client.Available == 0)
+			{
+				Close();
+				ClientDisconnected?.Invoke(this, EventArgs.Empty);
+				return null;
+			}
+			if (rawReadBuffer == null)
+				rawReadBuffer = new byte[READ_BUFFER_SIZE];
+			while (stream.DataAvailable)
+			{
+				int count = stream.Read(rawReadBuffer, 0, rawReadBuffer.Length);
+				received.AddRange(new ArraySegment<byte>(rawReadBuffer, 0, count));
+			}
+			if (received.Count < NetworkMessage.k_HeadSize)
+				return null;
+			byte[] head = received.GetRange(0, NetworkMessage.k_HeadSize).ToArray();
+			if (head[NetworkMessage.k_HeadStartByteOffset] != NetworkMessage.k_HeadStartByte)
+				throw new MalformedNetworkMessageException();
+			ushort type = BinaryPrimitives.ReadUInt16LittleEndian(head.AsSpan(NetworkMessage.k_HeadMessageTypeOffset));
+			uint length = BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadPayloadLengthOffset));
+			if (length > MAX_SEND_MESSAGE_SIZE)
+				throw new MalformedNetworkMessageException(type);
+			if (received.Count < NetworkMessage.k_HeadSize + length)
+				return null;
+			byte[] payload = received.GetRange(NetworkMessage.k_HeadSize, (int)length).ToArray();
+			received.RemoveRange(0, NetworkMessage.k_HeadSize + (int)length);
+
+			NetworkMessage msg = new NetworkMessage();
+			msg.SetInternals(null, type, length,
+				BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadTimeStampOffset)),
+				BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadIndexOffset)),
+				BinaryPrimitives.ReadUInt32LittleEndian(head.AsSpan(NetworkMessage.k_HeadRpcKeyOffset)),
+				false, false);
+			using (NetworkByteStream payloadStream = new NetworkByteStream(payload, (int)length))
+			{
+				if (!msg.DeserializePayload(payloadStream))
+					throw new MalformedNetworkMessageException(type);
+			}
+			LastArrivedMessageTimeLocal = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return msg;
+		}
+
+		/// <summary>
+		/// Sends a request on this socket and waits for the server's answer, which the dispatcher
+		/// pairs with it; null when none came in time, or at once when the socket is offline.
+		/// </summary>
+		public Task<NetworkMessage> SendRequestAsync(NetworkMessage msg)
+		{
+			if (!Connected || !connectionEnabled)
+				return Task.FromResult<NetworkMessage>(null);
+			MessageDispatcherComponent dispatcher = Find.First<MessageDispatcherComponent>();
+			dispatcher.Socket = this;
+			return dispatcher.SendMessageWaitResponse(msg, 3000);
 		}
 
 		/// <summary>
