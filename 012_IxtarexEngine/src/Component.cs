@@ -878,6 +878,18 @@ namespace Ixtarex.Engine
 		public bool IsRunning { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.Started && this.Active && !this.paused; } }
 
 		/// <summary>
+		/// Set by SetDirty when the component's data changed; the component clears it once it has
+		/// brought itself up to date.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public bool IsDirty { get; set; }
+
+		public void SetDirty()
+		{
+			this.IsDirty = true;
+		}
+
+		/// <summary>
 		/// Stops the component running until Resume; the world pauses its running components so.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -752,6 +752,7 @@ namespace Ixtarex.Engine
 
 		public string Name
 		{
+			get { return STRING(Material_GetName_private(Handle)); }
 			set { Material_SetName_private(Handle, NATIVE(value)); }
 		}
 

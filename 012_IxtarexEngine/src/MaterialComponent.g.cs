@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Ixtarex.Vfs;
 using Ixtarex.Util;
 using System.Linq;
-using Ixtarex.ValueTypes;
 using Newtonsoft;
 using Newtonsoft.Json.Utilities;
 using Ixtarex.Aspects;
-using Ixtarex.Common;
-using Ixtarex.Compression;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
 
@@ -126,16 +122,17 @@ namespace Ixtarex.Engine
             {
                 using (var x = this.GetMaterialProviders<IMaterialProvider>().
                     Where(_ => _.Materials != null).
-                    Where(_ => _.Materials.Count > 0).
+                    Where(_ => _.Materials.Any()).
                     SelectMany(p => p.Materials).
-                    Select(m => m.File).
+                    Select(m => m.FileName).
                     Where(_ => !string.IsNullOrEmpty(_)).
                     Distinct().
                     GetEnumerator())
                 {
                     if (x.MoveNext())
                     {
-                        return x.Current.GetTechniques();
+                        using (var file = new Material(x.Current))
+                            return file.Techniques.ToDictionary(t => t, t => t);
                     }
                     else
                     {
@@ -179,7 +176,7 @@ namespace Ixtarex.Engine
         public void Dispose()
         {
             SetDirty();
-            base.Dispose();
+            Destroy();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// The material of a game object: read from FileName, given the technique, render states and
+	/// named parameters set on the component, and handed to the material providers (meshes,
+	/// particles) of the same object, which use it in place of their material of the same name.
+	/// </summary>
+	public partial class MaterialComponent
+	{
+		private CullMode? cullMode;
+		private bool? depthTestEnabled;
+		private bool? depthWriteEnabled;
+		private StencilMode? stencil;
+		private BlendMode? blend;
+		private bool? sortByMaterial;
+
+		/// <summary>
+		/// The material read from FileName, or null while there is none.
+		/// </summary>
+		public Material Material { get { return material; } }
+
+		/// <summary>
+		/// Sets a parameter of the material's shader by name.
+		/// </summary>
+		public void AddShaderParam(string name, Vector3 value) { SetPropertyValue(name, value); }
+
+		public void AddShaderParam(string name, Color value) { SetPropertyValue(name, value); }
+
+		/// <summary>
+		/// The material's parameter of that name; null while there is no material.
+		/// </summary>
+		public IMaterialParameter GetMaterialParameter(string name)
+		{
+			return material?.GetParameter(name);
+		}
+
+		/// <summary>
+		/// Keeps the value under its name, so that a material read later gets it too, and hands it
+		/// to the material.
+		/// </summary>
+		public void SetPropertyValue(string name, object value)
+		{
+			(parameters ?? (parameters = new Dictionary<string, object>()))[name] = value;
+			if (material == null)
+			{
+				applyParametersOnCreate = true;
+				return;
+			}
+			material.Set(name, value);
+			parameterChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void OnFileNameChanged(string value)
+		{
+			fileName = value;
+			material = string.IsNullOrEmpty(value) ? null : new Material(value);
+			if (material == null)
+				return;
+			applyTechniqueOnCreate = !string.IsNullOrEmpty(technique);
+			applyParametersOnCreate = parameters != null;
+			ApplyMaterial();
+			propertyProviderChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void OnTechniqueChanged(string value)
+		{
+			technique = value;
+			applyTechniqueOnCreate = !string.IsNullOrEmpty(value);
+			ApplyMaterial();
+		}
+
+		private void OnCullModeChanged(CullMode value) { cullMode = value; ApplyMaterial(); }
+
+		private void OnAdvancedChanged(bool value) { advanced = value; ApplyMaterial(); }
+
+		private void OnDepthTestEnabledChanged(bool value) { depthTestEnabled = value; ApplyMaterial(); }
+
+		private void OnDepthWriteEnabledChanged(bool value) { depthWriteEnabled = value; ApplyMaterial(); }
+
+		private void OnStencilChanged(StencilMode value) { stencil = value; ApplyMaterial(); }
+
+		private void OnBlendChanged(BlendMode value) { blend = value; ApplyMaterial(); }
+
+		private void OnSortByMaterialChanged(bool value) { sortByMaterial = value; ApplyMaterial(); }
+
+		/// <summary>
+		/// Gives the material what was set on the component: the technique, the render states (the
+		/// depth, stencil and blend states only when Advanced) and the kept parameters; then hands
+		/// it to the providers once the component has its object.
+		/// </summary>
+		private void ApplyMaterial()
+		{
+			if (material == null)
+				return;
+			if (applyTechniqueOnCreate)
+			{
+				material.CurrentTechnique = technique;
+				applyTechniqueOnCreate = false;
+			}
+			if (cullMode.HasValue)
+				material.CullMode = cullMode.Value;
+			if (advanced)
+			{
+				if (depthTestEnabled.HasValue)
+					material.DepthTestEnabled = depthTestEnabled.Value;
+				if (depthWriteEnabled.HasValue)
+					material.DepthWriteEnabled = depthWriteEnabled.Value;
+				if (stencil.HasValue)
+					material.Stencil = stencil.Value;
+				if (blend.HasValue)
+					material.BlendMode = blend.Value;
+			}
+			if (sortByMaterial.HasValue)
+				material.UserData.SortByMaterial = sortByMaterial.Value;
+			if (applyParametersOnCreate && parameters != null)
+			{
+				foreach (var parameter in parameters)
+					material.Set(parameter.Key, parameter.Value);
+				applyParametersOnCreate = false;
+			}
+			if (Created)
+				UpdateMaterialProvider();
+			else
+				applyMaterialOnCreate = true;
+		}
+
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			if (applyMaterialOnCreate)
+			{
+				applyMaterialOnCreate = false;
+				UpdateMaterialProvider();
+			}
+		}
+
+		/// <summary>
+		/// The components of the object that provide materials.
+		/// </summary>
+		private IEnumerable<T> GetMaterialProviders<T>() where T : class, IMaterialProvider
+		{
+			return GameObject != null ? GameObject.GetComponents<T>() : Enumerable.Empty<T>();
+		}
+
+		/// <summary>
+		/// Hands the material to every provider of the object, in place of its material of the same
+		/// name, and follows the providers' material changes. A change that the handing itself
+		/// causes is not followed again.
+		/// </summary>
+		private void UpdateMaterialProvider()
+		{
+			if (updatingMaterials)
+				return;
+			updatingMaterials = true;
+			try
+			{
+				foreach (var provider in providers)
+					provider.OnMaterialsChanged -= OnProviderMaterialsChanged;
+				providers.Clear();
+				providers.AddRange(GetMaterialProviders<IMaterialProvider>());
+				foreach (var provider in providers)
+				{
+					provider.OnMaterialsChanged += OnProviderMaterialsChanged;
+					if (material != null)
+						provider.OverrideMaterial(material.Name, material, true);
+				}
+			}
+			finally
+			{
+				updatingMaterials = false;
+			}
+		}
+
+		private void OnProviderMaterialsChanged(object sender, EventArgs e)
+		{
+			OnMaterialProviderUpdateRequested(this);
+		}
+
+		/// <summary>
+		/// A component made around a native material takes the managed material checked in under
+		/// it.
+		/// </summary>
+		private void InitFromHandle(IntPtr handle)
+		{
+			material = NativeManager.Instance().Find(handle) as Material;
+		}
+	}
+}
