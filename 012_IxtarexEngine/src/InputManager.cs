@@ -959,6 +959,22 @@ namespace Ixtarex.Engine
 					return isAttached;
 				}
 			}
+
+			/// <summary>
+			/// Whether the hook takes input: disabling it unhooks it from the manager, enabling it
+			/// hooks it again.
+			/// </summary>
+			public bool Enabled
+			{
+				get { return IsHooked; }
+				set
+				{
+					if ( value )
+						HookInput ();
+					else
+						UnHookInput ();
+				}
+			}
 		}
 
 		/// <summary>

@@ -152,8 +152,20 @@ namespace Ixtarex.Engine
             {
                 NativeManager.Instance().CheckInNative(this);
                 ParticleSystemComponent_OnPostUpdate_private(CachedPointer);
+                bool alive = HasParticlesAlive;
+                if (wasAlive && !alive)
+                    OnStopped?.Invoke();
+                wasAlive = alive;
             }
         }
+
+        private bool wasAlive;
+
+        /// <summary>
+        /// Raised when the last living particle of the system has died.
+        /// </summary>
+        public event Action OnStopped;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
