@@ -940,6 +940,14 @@ namespace Ixtarex.Engine
 			return root.SelfAndDescendants(recursion);
 		}
 
+		/// <summary>
+		/// This object and all objects below it, each before its children.
+		/// </summary>
+		public IEnumerable<GameObject> GetAllObjects()
+		{
+			return SelfAndDescendants(Recursion.PreOrder);
+		}
+
 		private IEnumerable<GameObject> SelfAndDescendants(Recursion recursion)
 		{
 			if (recursion != Recursion.PostOrder)

@@ -999,6 +999,14 @@ namespace Ixtarex.Engine
 		public bool IsValid { get { return Handle != IntPtr.Zero; } }
 
 		/// <summary>
+		/// Sets the parameter of that id, as the native material numbers them.
+		/// </summary>
+		public void SetShaderParameter(int id, float value)
+		{
+			Material_SetValueFloat_private(Handle, id, value);
+		}
+
+		/// <summary>
 		/// Hands a kept value to its parameter through the setter of the value's type.
 		/// </summary>
 		internal static void SetValueObject(IMaterialParameter parameter, object value)
