@@ -105,7 +105,7 @@ namespace Ixtarex.Engine
 
                         foreach (SpriteComponent sprite in fadedSprites)
                         {
-                            sprite.opacity = value;
+                            sprite.Opacity = value;
                         }
                         
                         foreach (var mat in fadedMaterials)
@@ -211,7 +211,37 @@ namespace Ixtarex.Engine
 
             for (int i = 0; i < fadedMaterials.Count; ++i)
             {
-                fadedMaterialsOriginalTechnique.Add(fadedMaterials[i].getTechnique());
+                fadedMaterialsOriginalTechnique.Add(fadedMaterials[i].Technique);
+            }
+        }
+
+        /// <summary>
+        /// Adds the sprites and materials of the object and of every object below it to the
+        /// targets, each with the opacity it has now (a material without a _BlinkFade constant
+        /// counts as opaque).
+        /// </summary>
+        private void RecursiveLookForFade(GameObject target)
+        {
+            foreach (SpriteComponent sprite in target.GetComponents<SpriteComponent>())
+            {
+                fadedSprites.Add(sprite);
+                fadedSpritesOriginalOpacity.Add(sprite.Opacity);
+            }
+
+            foreach (MaterialComponent mat in target.GetComponents<MaterialComponent>())
+            {
+                float opacity = 1;
+                mat.setVector4Constant("_BlinkFade", found =>
+                {
+                    opacity = found.Value.X;
+                });
+                fadedMaterials.Add(mat);
+                fadedMaterialsOriginalOpacity.Add(opacity);
+            }
+
+            foreach (GameObject child in target.Children)
+            {
+                RecursiveLookForFade(child);
             }
         }
 
@@ -241,7 +271,7 @@ namespace Ixtarex.Engine
 
             foreach (SpriteComponent sprite in fadedSprites)
             {
-                sprite.opacity = value;
+                sprite.Opacity = value;
             }
 
             foreach (var mat in fadedMaterials)
@@ -296,7 +326,7 @@ namespace Ixtarex.Engine
 
             float value;
             // The target is 100 when the lookup gives false, otherwise 0.
-            if (!(bool)gameObject.Get("isValueHidden", true))
+            if (!(bool)(gameObject.GetAttribute("isValueHidden") ?? true))
             {
                 value = 100.0f;
             }
@@ -315,7 +345,7 @@ namespace Ixtarex.Engine
             {
                 foreach (SpriteComponent sprite in fadedSprites)
                 {
-                    sprite.opacity = awf;
+                    sprite.Opacity = awf;
                 }
                 
                 foreach (var mat in fadedMaterials)
@@ -361,7 +391,7 @@ namespace Ixtarex.Engine
             
             foreach (SpriteComponent sprite in fadedSprites)
             {
-                sprite.opacity = value;
+                sprite.Opacity = value;
             }
             
             foreach (var mat in fadedMaterials)
@@ -403,7 +433,7 @@ namespace Ixtarex.Engine
 
             foreach (SpriteComponent sprite in fadedSprites)
             {
-                sprite.opacity = value;
+                sprite.Opacity = value;
             }
 
             foreach (MaterialComponent mat in fadedMaterials)

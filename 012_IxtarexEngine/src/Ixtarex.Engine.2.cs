@@ -769,6 +769,7 @@ public bool UseSRGB
 [global::System.ComponentModel.Category("General")]
 public float Opacity
 {
+get { return opacity; }
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ opacity = value; }
 }
 

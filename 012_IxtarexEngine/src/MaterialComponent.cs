@@ -55,6 +55,58 @@ namespace Ixtarex.Engine
 			parameterChanged?.Invoke(this, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// Hands the material's Vector4 constant of that name to change, when the material has one;
+		/// what change writes through the constant's streamer is kept and goes to the material.
+		/// </summary>
+		public void setVector4Constant(string name, Action<Vector4Constant> change)
+		{
+			if (material == null || !material.Parameters.Contains(name))
+				return;
+			object kept = null;
+			parameters?.TryGetValue(name, out kept);
+			change(new Vector4Constant(this, name, kept is Vector4 value ? value : Vector4.Zero));
+		}
+
+		/// <summary>
+		/// A Vector4 constant of the material, written one component at a time through its
+		/// streamer (the constant itself).
+		/// </summary>
+		public class Vector4Constant
+		{
+			private readonly MaterialComponent owner;
+			private readonly string name;
+			private Vector4 value;
+
+			internal Vector4Constant(MaterialComponent owner, string name, Vector4 value)
+			{
+				this.owner = owner;
+				this.name = name;
+				this.value = value;
+			}
+
+			public Vector4 Value { get { return value; } }
+
+			public Vector4Constant getStreamer() { return this; }
+
+			/// <summary>
+			/// Sets the component at that index (0 to 3: x, y, z, w) and hands the constant to the
+			/// material.
+			/// </summary>
+			public void set(int index, float component)
+			{
+				switch (index)
+				{
+					case 0: value.X = component; break;
+					case 1: value.Y = component; break;
+					case 2: value.Z = component; break;
+					case 3: value.W = component; break;
+					default: throw new ArgumentOutOfRangeException(nameof(index));
+				}
+				owner.SetPropertyValue(name, value);
+			}
+		}
+
 		private void OnFileNameChanged(string value)
 		{
 			fileName = value;

@@ -37,6 +37,7 @@ namespace Ixtarex.Engine
         [Choice("TechniqueNames")]
         public string Technique
         {
+            get => technique;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => OnTechniqueChanged(value);
         }

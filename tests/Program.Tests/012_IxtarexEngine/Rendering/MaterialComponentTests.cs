@@ -51,5 +51,22 @@ namespace Program.Tests.Engine
 
 			Assert.Equal(new Vector3(0.3f, 0.3f, 0.3f), component.Material.Parameters["_Color"].Value);
 		}
+
+		[Fact]
+		public void AFadeReachesTheBlinkFadeConstantOfTheMaterialsBelowIt()
+		{
+			var button = new GameObject("button");
+			var icon = new GameObject("icon");
+			button.AddChild(icon);
+			var material = icon.AddComponent<MaterialComponent>();
+			material.FileName = "icon.bdae";
+			var fade = button.AddComponent<FadeComponent>();
+			fade.UpdateMaterials();
+
+			fade.FadeTo(0.4f);
+			fade.StopPulse();
+
+			Assert.Equal(new Vector4(0.4f, 0, 0, 0), material.Material.Parameters["_BlinkFade"].Value);
+		}
 	}
 }
