@@ -45,6 +45,7 @@ namespace Ixtarex.Engine
         [Category("Render States")]
         public CullMode CullMode
         {
+            get => cullMode ?? material?.CullMode ?? default(CullMode);
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => OnCullModeChanged(value);
         }
