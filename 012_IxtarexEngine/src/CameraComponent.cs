@@ -73,6 +73,16 @@ namespace Ixtarex.Engine {
 		public OpaqueSortingMethod OpaqueSortingMethod { get; set; } = OpaqueSortingMethod.FrontToBackDistanceFirst;
 
 		/// <summary>
+		/// The material the camera draws meshes with in place of their own; its material is null
+		/// unless one is set.
+		/// </summary>
+		public MaterialReplacement ReplacementMaterial { get; set; }
+
+		public struct MaterialReplacement {
+			public Material material;
+		}
+
+		/// <summary>
 		/// The culling state the world draws this camera's passes with; empty for the camera's own view.
 		/// </summary>
 		public RenderInfo.State CullingState { get; private set; }

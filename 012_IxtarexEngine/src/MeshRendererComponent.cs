@@ -200,13 +200,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnBeforeRender(RenderInfo renderInfo)
 		{
-			bool flag = renderInfo != null;
+			bool flag = renderInfo.Camera != null;
 			if (flag)
 			{
 				// Rebuild the mesh list when this frame's visibility state changed, and push the
 				// material again whenever the camera has a replacement material.
 				this.MeshesDirty = renderInfo.ConsumeState(SceneNodeDirtyState.VisibilityMask, SceneNodeDirtyState.Visibility);
-				this.MaterialDirty = renderInfo.CurrentCamera.ReplacementMaterial.material != null;
+				this.MaterialDirty = renderInfo.Camera.ReplacementMaterial.material != null;
 			}
 		}
 

@@ -22,6 +22,7 @@ namespace Ixtarex.Engine
         private State _cullingState;
         private State _state;
         private Time _renderDeltaTime;
+        private SceneNodeDirtyState _dirtyState;
 
         /// <summary>
         /// What a pass culls against: the view and projection of a culling layer. The default
@@ -169,6 +170,17 @@ namespace Ixtarex.Engine
         {
             _state = default(State);
             _currentCullingLayer = World.RenderLayer.Default;
+        }
+
+        /// <summary>
+        /// Whether the scene-node changes of this frame under mask are those of state; the changes
+        /// under mask are then cleared from this render info.
+        /// </summary>
+        public bool ConsumeState(SceneNodeDirtyState mask, SceneNodeDirtyState state)
+        {
+            bool matches = (_dirtyState & mask) == state;
+            _dirtyState &= ~mask;
+            return matches;
         }
 
         /// <summary>
