@@ -78,6 +78,7 @@ namespace Ixtarex.Engine
 			bool flag4 = this.meshes.Add(mesh);
 			if (flag4)
 			{
+				mesh.renderers.Add(this);
 				this.MeshesDirty = true;
 				bool flag5 = mesh.SceneNode != IntPtr.Zero;
 				if (flag5)
@@ -113,6 +114,7 @@ namespace Ixtarex.Engine
 			bool flag = this.meshes.Remove(mesh);
 			if (flag)
 			{
+				mesh.renderers.Remove(this);
 				this.MeshesDirty = true;
 			}
 		}
@@ -132,6 +134,7 @@ namespace Ixtarex.Engine
 					{
 						meshComponent.SceneNodeBound -= this.Mesh_SceneNodeBound;
 						meshComponent.Destroying -= this.Mesh_Destroying;
+						meshComponent.renderers.Remove(this);
 					}
 				}
 				this.ClearMeshes_private();

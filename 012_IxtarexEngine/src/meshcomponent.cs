@@ -383,6 +383,13 @@ namespace Ixtarex.Engine
 			get;
 		}
 
+		internal readonly List<MeshRendererComponent> renderers = new List<MeshRendererComponent>();
+
+		/// <summary>
+		/// The renderers that draw the mesh (MeshRendererComponent.AddMesh).
+		/// </summary>
+		public IEnumerable<MeshRendererComponent> Renderers { get { return renderers; } }
+
 		/// <summary>
 		/// The number of materials used by the mesh.
 		/// </summary>
