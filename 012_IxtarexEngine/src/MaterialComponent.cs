@@ -32,6 +32,25 @@ namespace Ixtarex.Engine
 		public void AddShaderParam(string name, Color value) { SetPropertyValue(name, value); }
 
 		/// <summary>
+		/// Shifts the texture coordinates (the first texture set) of the object's meshes, unscaled.
+		/// </summary>
+		public Vector2 TextureOffset { set { texScaleOffset = new Vector4(1, 1, value.X, value.Y); } }
+
+		/// <summary>
+		/// The scale (x, y) and offset (z, w) of the texture coordinates (the first texture set) of
+		/// the object's meshes, part by part.
+		/// </summary>
+		public Vector4 texScaleOffset
+		{
+			set
+			{
+				foreach (var mesh in GetMaterialProviders<MeshComponent>())
+					for (int part = 0; part < mesh.PartCount; part++)
+						mesh.SetTexCoordScaleOffset(part, 0, value);
+			}
+		}
+
+		/// <summary>
 		/// The material's parameter of that name; null while there is no material.
 		/// </summary>
 		public IMaterialParameter GetMaterialParameter(string name)
