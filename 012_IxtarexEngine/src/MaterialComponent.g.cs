@@ -24,7 +24,7 @@ namespace Ixtarex.Engine
         private string fileName;
         private bool advanced;
         private string technique;
-        private Material material;
+        internal Material material;
         private Dictionary<string, object> parameters;
 
         [FileName("Effect Library", "*.bdae", MustExist = true, AuthorizeAllFiles = false)]
