@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Ixtarex.Vfs;
 using Ixtarex.Util;
 using System.Linq;
-using Ixtarex.ValueTypes;
 using Newtonsoft;
 using Newtonsoft.Json.Utilities;
 using Ixtarex.Aspects;
-using Ixtarex.Common;
-using Ixtarex.Compression;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
 
@@ -28,7 +24,7 @@ namespace Ixtarex.Engine
         private string fileName;
         private bool advanced;
         private string technique;
-        private Material material;
+        internal Material material;
         private Dictionary<string, object> parameters;
 
         [FileName("Effect Library", "*.bdae", MustExist = true, AuthorizeAllFiles = false)]
@@ -41,6 +37,7 @@ namespace Ixtarex.Engine
         [Choice("TechniqueNames")]
         public string Technique
         {
+            get => technique;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => OnTechniqueChanged(value);
         }
@@ -48,6 +45,7 @@ namespace Ixtarex.Engine
         [Category("Render States")]
         public CullMode CullMode
         {
+            get => cullMode ?? material?.CullMode ?? default(CullMode);
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => OnCullModeChanged(value);
         }
@@ -126,16 +124,17 @@ namespace Ixtarex.Engine
             {
                 using (var x = this.GetMaterialProviders<IMaterialProvider>().
                     Where(_ => _.Materials != null).
-                    Where(_ => _.Materials.Count > 0).
+                    Where(_ => _.Materials.Any()).
                     SelectMany(p => p.Materials).
-                    Select(m => m.File).
+                    Select(m => m.FileName).
                     Where(_ => !string.IsNullOrEmpty(_)).
                     Distinct().
                     GetEnumerator())
                 {
                     if (x.MoveNext())
                     {
-                        return x.Current.GetTechniques();
+                        using (var file = new Material(x.Current))
+                            return file.Techniques.ToDictionary(t => t, t => t);
                     }
                     else
                     {
@@ -179,7 +178,7 @@ namespace Ixtarex.Engine
         public void Dispose()
         {
             SetDirty();
-            base.Dispose();
+            Destroy();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
