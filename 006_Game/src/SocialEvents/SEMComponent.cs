@@ -81,6 +81,15 @@ namespace Game.SocialEvents
 
         private JToken eventsJson;
 
+        /// <summary>
+        /// Work queued for the SEM: state checks (k_EventCheckStateEvent) and event asset bundles.
+        /// </summary>
+        internal const string k_EventCheckStateEvent = "EventCheckState";
+
+        internal readonly List<object> EventQueue = new List<object>();
+
+        internal T GetLast<T>() where T : class => EventQueue.OfType<T>().LastOrDefault();
+
         public IObservable<SocialEvent> ContentReady
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -519,7 +528,7 @@ namespace Game.SocialEvents
                     AddToCache(storedEvent);
 
                     // Email sign-up events are updated silently.
-                    if (storedEvent.Info.EventType != SocialEvent.EventType.NextDayEmailSignUpPopup && storedEvent.Info.EventType != SocialEvent.EventType.NextDayEmailSignUpMailBox)
+                    if (storedEvent.EventType != "NextDayEmailSignUpPopup" && storedEvent.EventType != "NextDayEmailSignUpMailBox")
                     {
                         Subject<SocialEvent> subject;
                         // A state change takes priority over a validity change. Losing validity

@@ -27,7 +27,7 @@ namespace Game.SocialEvents
             {
                 // Keeps only email sign-up events on assignment. Where throws
                 // ArgumentNullException on a null value.
-                offlineEvents = value.Where(kvp => kvp.Value.Info.EventType == SocialEvent.EventType.NextDayEmailSignUpMailBox || kvp.Value.Info.EventType == SocialEvent.EventType.NextDayEmailSignUpPopup).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
+                offlineEvents = value.Where(kvp => kvp.Value.EventType == "NextDayEmailSignUpMailBox" || kvp.Value.EventType == "NextDayEmailSignUpPopup").ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
             }
         }
     }

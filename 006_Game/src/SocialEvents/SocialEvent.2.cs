@@ -1,24 +1,17 @@
 using Game.Components;
 using System;
 using System.Collections.Generic;
-using Game.Logics;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using Game.Player;
-using I2.Loc;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
-using Ixtarex.Localization;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Game.Combats.BTCore;
 using Game.Maps;
-using Game.Networking;
 using Game.Tracking;
 using Ixtarex.Sequences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using static Game.Tracking.GameTrackingComponent;
 
 namespace Game.SocialEvents
@@ -72,6 +65,13 @@ namespace Game.SocialEvents
         [JsonProperty]
         public DateTimeOffset EndTime { get; private set; }
 
+        /// <summary>
+        /// The rewarding that took this event in its OnInit.
+        /// </summary>
+        public EventRewarding EventRewarding { get; internal set; }
+
+        public SocialEventUIData UIData { get; } = new SocialEventUIData();
+
         public bool IsValid { get; private set; }
         /// <summary>
         /// Both bounds are strict. At exactly StartTime the event is not started yet, and at
@@ -98,8 +98,8 @@ namespace Game.SocialEvents
         public abstract EventScoring GetScoring();
         public abstract EventRewarding GetRewarding();
         internal abstract void CopyProgressFrom(SocialEvent other);
-        internal abstract IncomeSource GetTrackingIncomeSource();
-        internal abstract TleType GetTrackingTleType();
+        internal virtual IncomeSource GetTrackingIncomeSource() => default;
+        internal virtual TleType GetTrackingTleType() => default;
 
         /// <summary>
         /// Id and Type must be present, because Value on a missing key throws. Version and Addons
@@ -121,8 +121,8 @@ namespace Game.SocialEvents
                 Log.Error($"Event {Id}'s Tag is not set by server");
             }
 
-            ReadTournament(eventJson[nameof(Tournament)]);
-            ReadTemplate(eventJson[nameof(Template)]);
+            ReadTournament(eventJson["Tournament"]);
+            ReadTemplate(eventJson["Template"]);
 
             // Runs last so subclasses see every field already filled.
             OnInit();
@@ -146,13 +146,13 @@ namespace Game.SocialEvents
         {
             if (template != null)
             {
-                string templateId = template[nameof(Template.TemplateId)]?.Value<string>();
+                string templateId = template["TemplateId"]?.Value<string>();
 
                 if (!string.IsNullOrEmpty(templateId))
                 {
-                    EventTuned.DeserializeTemplate(Tag, templateId, template[nameof(Template.Global)], LanguageCode.None);
+                    EventTuned.DeserializeTemplate(Tag, templateId, template["Global"], LanguageCode.None);
 
-                    foreach (KeyValuePair<LanguageCode, JToken> item in template[nameof(Template.Locals)]?.ToObject<Dictionary<LanguageCode, JToken>>() ?? new Dictionary<LanguageCode, JToken>())
+                    foreach (KeyValuePair<LanguageCode, JToken> item in template["Locals"]?.ToObject<Dictionary<LanguageCode, JToken>>() ?? new Dictionary<LanguageCode, JToken>())
                     {
                         EventTuned.DeserializeTemplate(Tag, templateId, item.Value, item.Key);
                     }
@@ -177,7 +177,7 @@ namespace Game.SocialEvents
             // Reported as "offline" when the connection is offline, otherwise "end". The start is
             // sent as StartTime.Ticks.
             string connection_status = "end";
-            if (Game.Networking.Connection.GetInstance().Status() == (int)Game.Networking.Connection.ConnectionStatus.OFFLINE)
+            if (Game.Connection.Check() == NetworkConnection.None)
             {
                 connection_status = "offline";
             }

@@ -57,7 +57,7 @@ namespace Game.SocialEvents.Rewarding
                 ReadTournament(tournament);
             }
 
-            SimpleLog.Log(ReadTemplateLog.Success).WithParams(this.GetType().Name, template?.ToString(), milestoneJson?.ToString());
+            Ixtarex.Logs.Log.Debug(nameof(Game), $"Read template of {this.GetType().Name}: {template} {milestoneJson}");
 
             // The service receives the state as it stands after all readers have run.
             ServiceLocator.Get<ISocialEventsService>().ContestState = SocialEvent.State;
@@ -94,7 +94,7 @@ namespace Game.SocialEvents.Rewarding
             }
         }
 
-        public abstract bool HasUncheckedRewards();
+        public virtual bool HasUncheckedRewards() => false;
 
         /// <summary>
         /// Without an override this is always false.
