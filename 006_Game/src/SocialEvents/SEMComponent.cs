@@ -206,14 +206,14 @@ namespace Game.SocialEvents
         public IEnumerable<SocialEvent> RunningEvents
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ActiveEvents.Where(socialEvent => socialEvent.IsRunning); }
+            get { return ActiveEvents.Where(socialEvent => socialEvent.IsActive); }
         }
 
         public IEnumerable<EventRewarding> ValidRewardings
         {
             // Valid events that have no EventRewarding type are left out.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ValidEvents.Select(socialEvent => socialEvent.Type<EventRewarding>()).Where(rewarding => rewarding != null); }
+            get { return ValidEvents.Select(socialEvent => socialEvent.GetRewarding()).Where(rewarding => rewarding != null); }
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ForceCreateEvent(JToken token)
         {
-            var socialEvent = new SocialEvent(token);
+            var socialEvent = token.ToObject<SocialEvent>(JsonSerializer.Create(new JsonSerializerSettings { Converters = { new Game.Utils.JsonConverters.SocialEventConverter() } }));
             AddEvent(socialEvent);
         }
 
@@ -462,7 +462,7 @@ namespace Game.SocialEvents
         {
             // A repeat with the same OfflineId replaces the earlier entry. Entries are not dropped
             // here when the conditions stop holding; the Check methods do that.
-            if (socialEvent.State == SocialEvent.StateType.Postponed)
+            if (socialEvent.State == SocialEventState.Postponed)
             {
                 this.postponedEvents[socialEvent.OfflineId] = socialEvent;
             }
@@ -520,7 +520,7 @@ namespace Game.SocialEvents
                     storedEvent.IsValid = newEvent.IsValid;
                     storedEvent.State = newEvent.State;
                     storedEvent.Data = newEvent.Data;
-                    if (newEvent.State == SocialEvent.StateType.PartnerParticipate || newEvent.State == SocialEvent.StateType.Expired)
+                    if (newEvent.State == SocialEventState.PartnerParticipate || newEvent.State == SocialEventState.Expired)
                     {
                         RemoveEvent(storedEvent);
                         continue;
@@ -535,13 +535,13 @@ namespace Game.SocialEvents
                         // gives an invalidated notification, and gaining it gives an update.
                         if (sESource.State != storedEvent.State)
                         {
-                            if (storedEvent.State == SocialEvent.StateType.Active)
+                            if (storedEvent.State == SocialEventState.Active)
                             {
                                 subject = this.participatedSocialEvent;
                             }
                             else
                             {
-                                if (storedEvent.State == SocialEvent.StateType.PartnerParticipate)
+                                if (storedEvent.State == SocialEventState.PartnerParticipate)
                                 {
                                     subject = this.removedSocialEvent;
                                 }
@@ -592,7 +592,7 @@ namespace Game.SocialEvents
             // ToList snapshot so entries can be removed during the loop.
             foreach (SocialEvent socialEvent in this.postponedEvents.Values.ToList())
             {
-                if (socialEvent.State != SocialEvent.StateType.Postponed)
+                if (socialEvent.State != SocialEventState.Postponed)
                 {
                     this.postponedEvents.Remove(socialEvent.OfflineId);
                 }

@@ -8,6 +8,8 @@ using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Game.Maps;
+using Game.Scripts.Events;
+using System.Reactive.Linq;
 using Game.Tracking;
 using Ixtarex.Sequences;
 using Newtonsoft.Json;
@@ -72,7 +74,30 @@ namespace Game.SocialEvents
 
         public SocialEventUIData UIData { get; } = new SocialEventUIData();
 
-        public bool IsValid { get; private set; }
+        public bool IsValid { get; internal set; }
+
+        /// <summary>
+        /// The server JSON the event was built from; the SEM saves it back as the event's JSON.
+        /// </summary>
+        public JToken OriginToken { get; private set; }
+
+        /// <summary>
+        /// The event's Id, under the names the SEM keys its server content and its saved events by.
+        /// </summary>
+        public string ContentId => Id;
+        public string OfflineId => Id;
+
+        /// <summary>
+        /// The game's event manager, whose level and board events the scorings listen to.
+        /// </summary>
+        public EventManager EventManager => Find.First<EventManager>();
+
+        /// <summary>
+        /// Each finished level; Success tells whether it was won.
+        /// </summary>
+        public IObservable<LevelFinishedEventArgs> LevelComplete => EventManager.WhenLevelFinished;
+
+        public IObservable<bool> Success => LevelComplete.Select(args => args.Success);
         /// <summary>
         /// Both bounds are strict. At exactly StartTime the event is not started yet, and at
         /// exactly EndTime it is not yet expired.
@@ -107,6 +132,7 @@ namespace Game.SocialEvents
         /// </summary>
         internal void Init(JToken eventJson)
         {
+            OriginToken = eventJson;
             Id = eventJson[k_EventId].Value<string>();
             EventType = eventJson[k_EventType].Value<string>();
             Version = eventJson[k_Version]?.Value<int>() ?? (int?)null;

@@ -536,10 +536,10 @@ namespace Game.SocialEvents.Scoring
 					args => {
 						// Only a lost level costs a life. Reaching 0 through LifeLost starts the
 						// cooldown.
-						if (!args.Won)
+						if (!args.Success)
 							LifeManager.Lives--;
 
-						UpdateConsecutiveLosses(args.Won);
+						UpdateConsecutiveLosses(args.Success);
 					}
 				)
 			);
