@@ -5,6 +5,7 @@ using System.Reactive.Linq;
 using Game.Components;
 using Game.DataTables;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 using static Ixtarex.Util.Extensions;
 using Game.Rewards;
 using Game.SaveData;
@@ -24,7 +25,7 @@ namespace Game.SideProgress.BattlePass
 
         public bool IsPurchased
         {
-            set { SaveData.IsPurchased = value; }
+            set { SaveData.IsBattlePassPurchased = value; }
         }
 
         public int RewardClaimLevel
@@ -54,10 +55,10 @@ namespace Game.SideProgress.BattlePass
 
         protected SideProgressEventSaveData.BattlePassData SaveData
         {
-            get { return Application.Instance.World.GetWorldCommponent<SaveGame>().GetSaveData(saveDataGetter); }
+            get { return saveDataGetter(); }
         }
 
-        protected TLELevelDataTable tleLevelDataTable => Application.Instance.World.GetWorldCommponent<TLELevelDataTable>();
+        protected TLELevelDataTable tleLevelDataTable => Find.First<TLELevelDataTable>();
 
         public BattlePassManager(Func<SideProgressEventSaveData.BattlePassData> saveDataGetter, PlayerSaveStorage playerSaveStorage, int size = 30)
         {
@@ -88,7 +89,7 @@ namespace Game.SideProgress.BattlePass
             int index = 0;
             // Chunks of two, with the free reward first and the extra second. An odd count leaves
             // a one-item chunk, and rewards[1] then throws.
-            foreach (var rewards in rewardData.ToList().ChunkBy(2))
+            foreach (var rewards in rewardData.Chunk(2))
             {
                 var freeReward = rewards[0].ToQuantifiedReward();
                 var extraReward = rewards[1].ToQuantifiedReward();
@@ -109,10 +110,10 @@ namespace Game.SideProgress.BattlePass
             // RewardOne takes the extra reward and RewardTwo the free one, so the argument order
             // is the reverse of the slot order.
             tier.RewardOne.QuantifiedReward = extra;
-            tier.RewardOne.Id = extra.GetID();
+            tier.RewardOne.Id = extra.Reward.Id;
 
             tier.RewardTwo.QuantifiedReward = free;
-            tier.RewardTwo.Id = free.GetID();
+            tier.RewardTwo.Id = free.Reward.Id;
 
             tier.IsPhotoReward = isPhotoReward;
         }
@@ -137,7 +138,7 @@ namespace Game.SideProgress.BattlePass
         {
             // The unlocked state comes from the saved purchase flag and claim level, not from the
             // tierLevel passed to UnlockTiersUntil.
-            tier.Unlock(SaveData.IsPurchased, SaveData.RewardClaimLevel);
+            tier.Unlock(SaveData.IsBattlePassPurchased, SaveData.RewardClaimLevel);
         }
     }
 }

@@ -31,6 +31,8 @@ namespace Game.SocialEvents.ConcreteEvents
 			get { yield return TileTypeToSpawn; }
 		}
         
+        public override int RequiredLevel { get; }
+
         public bool IsBattlePass => false;
         /// <summary>
         /// There is no title tuning, so the event Id doubles as the title.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Game.Rewards;
 using Game.SocialEvents.TemplateReaders;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Game.SocialEvents.Rewarding
@@ -18,6 +19,9 @@ namespace Game.SocialEvents.Rewarding
 
         [Milestones("", SEMTemplateAttribute.EventTemplateType.AppendList, typeof(MilestoneData))]
         public List<MilestoneData> Milestone { get; private set; }
+
+        [JsonProperty]
+        public int Reference { get; private set; }
 
         public bool HasProgress => Progress != 0;
 
