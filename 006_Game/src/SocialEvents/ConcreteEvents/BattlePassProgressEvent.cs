@@ -43,7 +43,7 @@ namespace Game.SocialEvents.ConcreteEvents
         /// Id of the first character reward in the last milestone; null when there are no
         /// milestones or that tier has no character reward.
         /// </summary>
-        public string ShowableCharacter => LastElement(Rewarding.Milestone)?.Reward
+        public string ShowableCharacter => Rewarding.Milestone.LastOrDefault()?.Reward
                 .Select(reward => reward.Reward)
                 .OfType<CharacterReward>()
                 .Select(reward => reward.CharacterId)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
@@ -173,7 +174,7 @@ namespace Game.SocialEvents.Rewarding
         /// </summary>
         public override bool IsCompleted => (this as IBattlePassDataProvider).UnlockLevel >= Milestone.Count;
         
-        string IBattlePassDataProvider.Id => SocialEvent.EventId;
+        string IBattlePassDataProvider.Id => SocialEvent.Id;
         
         IBattlePassSaveData IBattlePassDataProvider.SaveData => this;
         
@@ -183,7 +184,7 @@ namespace Game.SocialEvents.Rewarding
         QuantifiedReward IBattlePassDataProvider.FreeFeaturedReward => FreeFeaturedReward;
         QuantifiedReward IBattlePassDataProvider.PremiumFeaturedReward => PremiumFeaturedReward;
 
-        string IBattlePassDataProvider.IrisEventIconName => IconName;
+        string IBattlePassDataProvider.IrisEventIconName => IconName?.AssetPath;
         /// <summary>
         /// Tokens are not stored here. They are read each time from the BattlePass leaderboard
         /// score.
@@ -230,7 +231,7 @@ namespace Game.SocialEvents.Rewarding
 
         int IBattlePassDataProvider.LastUnlockedItemIndex => lastUnlockedTier;
         
-        DateTimeOffset IBattlePassDataProvider.EndTime => SocialEvent.EndDate;
+        DateTimeOffset IBattlePassDataProvider.EndTime => SocialEvent.EndTime;
         BattlePassType IBattlePassDataProvider.BattlePassType => BattlePassType.Classic400;
         
         public bool IsEventRunning => SocialEvent.State == SocialEventState.Started;

@@ -105,10 +105,10 @@ namespace Game.SocialEvents.Rewarding
         }
 
         /// <summary>
-        /// When LastElement yields null, the lifted comparison is false, so a track without
+        /// When there is no last milestone, the lifted comparison is false, so a track without
         /// milestones never counts as completed.
         /// </summary>
-        public override bool IsCompleted => ClaimedTokenCount >= LastElement(Milestone)?.RequiredTokens;
+        public override bool IsCompleted => ClaimedTokenCount >= Milestone.LastOrDefault()?.RequiredTokens;
 
         private void SerializePlayerSaveStorage()
         {
