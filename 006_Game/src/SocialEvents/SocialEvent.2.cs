@@ -98,6 +98,7 @@ namespace Game.SocialEvents
         public IObservable<LevelFinishedEventArgs> LevelComplete => EventManager.WhenLevelFinished;
 
         public IObservable<bool> Success => LevelComplete.Select(args => args.Success);
+
         /// <summary>
         /// Both bounds are strict. At exactly StartTime the event is not started yet, and at
         /// exactly EndTime it is not yet expired.
