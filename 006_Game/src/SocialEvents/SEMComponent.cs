@@ -81,6 +81,15 @@ namespace Game.SocialEvents
 
         private JToken eventsJson;
 
+        /// <summary>
+        /// Work queued for the SEM: state checks (k_EventCheckStateEvent) and event asset bundles.
+        /// </summary>
+        internal const string k_EventCheckStateEvent = "EventCheckState";
+
+        internal readonly List<object> EventQueue = new List<object>();
+
+        internal T GetLast<T>() where T : class => EventQueue.OfType<T>().LastOrDefault();
+
         public IObservable<SocialEvent> ContentReady
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -197,14 +206,14 @@ namespace Game.SocialEvents
         public IEnumerable<SocialEvent> RunningEvents
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ActiveEvents.Where(socialEvent => socialEvent.IsRunning); }
+            get { return ActiveEvents.Where(socialEvent => socialEvent.IsActive); }
         }
 
         public IEnumerable<EventRewarding> ValidRewardings
         {
             // Valid events that have no EventRewarding type are left out.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ValidEvents.Select(socialEvent => socialEvent.Type<EventRewarding>()).Where(rewarding => rewarding != null); }
+            get { return ValidEvents.Select(socialEvent => socialEvent.GetRewarding()).Where(rewarding => rewarding != null); }
         }
 
         /// <summary>
@@ -256,7 +265,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ForceCreateEvent(JToken token)
         {
-            var socialEvent = new SocialEvent(token);
+            var socialEvent = token.ToObject<SocialEvent>(JsonSerializer.Create(new JsonSerializerSettings { Converters = { new Game.Utils.JsonConverters.SocialEventConverter() } }));
             AddEvent(socialEvent);
         }
 
@@ -453,7 +462,7 @@ namespace Game.SocialEvents
         {
             // A repeat with the same OfflineId replaces the earlier entry. Entries are not dropped
             // here when the conditions stop holding; the Check methods do that.
-            if (socialEvent.State == SocialEvent.StateType.Postponed)
+            if (socialEvent.State == SocialEventState.Postponed)
             {
                 this.postponedEvents[socialEvent.OfflineId] = socialEvent;
             }
@@ -511,7 +520,7 @@ namespace Game.SocialEvents
                     storedEvent.IsValid = newEvent.IsValid;
                     storedEvent.State = newEvent.State;
                     storedEvent.Data = newEvent.Data;
-                    if (newEvent.State == SocialEvent.StateType.PartnerParticipate || newEvent.State == SocialEvent.StateType.Expired)
+                    if (newEvent.State == SocialEventState.PartnerParticipate || newEvent.State == SocialEventState.Expired)
                     {
                         RemoveEvent(storedEvent);
                         continue;
@@ -519,20 +528,20 @@ namespace Game.SocialEvents
                     AddToCache(storedEvent);
 
                     // Email sign-up events are updated silently.
-                    if (storedEvent.Info.EventType != SocialEvent.EventType.NextDayEmailSignUpPopup && storedEvent.Info.EventType != SocialEvent.EventType.NextDayEmailSignUpMailBox)
+                    if (storedEvent.EventType != "NextDayEmailSignUpPopup" && storedEvent.EventType != "NextDayEmailSignUpMailBox")
                     {
                         Subject<SocialEvent> subject;
                         // A state change takes priority over a validity change. Losing validity
                         // gives an invalidated notification, and gaining it gives an update.
                         if (sESource.State != storedEvent.State)
                         {
-                            if (storedEvent.State == SocialEvent.StateType.Active)
+                            if (storedEvent.State == SocialEventState.Active)
                             {
                                 subject = this.participatedSocialEvent;
                             }
                             else
                             {
-                                if (storedEvent.State == SocialEvent.StateType.PartnerParticipate)
+                                if (storedEvent.State == SocialEventState.PartnerParticipate)
                                 {
                                     subject = this.removedSocialEvent;
                                 }
@@ -583,7 +592,7 @@ namespace Game.SocialEvents
             // ToList snapshot so entries can be removed during the loop.
             foreach (SocialEvent socialEvent in this.postponedEvents.Values.ToList())
             {
-                if (socialEvent.State != SocialEvent.StateType.Postponed)
+                if (socialEvent.State != SocialEventState.Postponed)
                 {
                     this.postponedEvents.Remove(socialEvent.OfflineId);
                 }

@@ -1,24 +1,19 @@
 using Game.Components;
 using System;
 using System.Collections.Generic;
-using Game.Logics;
 using Game.SocialEvents.Rewarding;
 using Game.SocialEvents.Scoring;
-using Game.Player;
-using I2.Loc;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
-using Ixtarex.Localization;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Game.Combats.BTCore;
 using Game.Maps;
-using Game.Networking;
+using Game.Scripts.Events;
+using System.Reactive.Linq;
 using Game.Tracking;
 using Ixtarex.Sequences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using static Game.Tracking.GameTrackingComponent;
 
 namespace Game.SocialEvents
@@ -72,7 +67,38 @@ namespace Game.SocialEvents
         [JsonProperty]
         public DateTimeOffset EndTime { get; private set; }
 
-        public bool IsValid { get; private set; }
+        /// <summary>
+        /// The rewarding that took this event in its OnInit.
+        /// </summary>
+        public EventRewarding EventRewarding { get; internal set; }
+
+        public SocialEventUIData UIData { get; } = new SocialEventUIData();
+
+        public bool IsValid { get; internal set; }
+
+        /// <summary>
+        /// The server JSON the event was built from; the SEM saves it back as the event's JSON.
+        /// </summary>
+        public JToken OriginToken { get; private set; }
+
+        /// <summary>
+        /// The event's Id, under the names the SEM keys its server content and its saved events by.
+        /// </summary>
+        public string ContentId => Id;
+        public string OfflineId => Id;
+
+        /// <summary>
+        /// The game's event manager, whose level and board events the scorings listen to.
+        /// </summary>
+        public EventManager EventManager => Find.First<EventManager>();
+
+        /// <summary>
+        /// Each finished level; Success tells whether it was won.
+        /// </summary>
+        public IObservable<LevelFinishedEventArgs> LevelComplete => EventManager.WhenLevelFinished;
+
+        public IObservable<bool> Success => LevelComplete.Select(args => args.Success);
+
         /// <summary>
         /// Both bounds are strict. At exactly StartTime the event is not started yet, and at
         /// exactly EndTime it is not yet expired.
@@ -98,8 +124,8 @@ namespace Game.SocialEvents
         public abstract EventScoring GetScoring();
         public abstract EventRewarding GetRewarding();
         internal abstract void CopyProgressFrom(SocialEvent other);
-        internal abstract IncomeSource GetTrackingIncomeSource();
-        internal abstract TleType GetTrackingTleType();
+        internal virtual IncomeSource GetTrackingIncomeSource() => default;
+        internal virtual TleType GetTrackingTleType() => default;
 
         /// <summary>
         /// Id and Type must be present, because Value on a missing key throws. Version and Addons
@@ -107,6 +133,7 @@ namespace Game.SocialEvents
         /// </summary>
         internal void Init(JToken eventJson)
         {
+            OriginToken = eventJson;
             Id = eventJson[k_EventId].Value<string>();
             EventType = eventJson[k_EventType].Value<string>();
             Version = eventJson[k_Version]?.Value<int>() ?? (int?)null;
@@ -121,8 +148,8 @@ namespace Game.SocialEvents
                 Log.Error($"Event {Id}'s Tag is not set by server");
             }
 
-            ReadTournament(eventJson[nameof(Tournament)]);
-            ReadTemplate(eventJson[nameof(Template)]);
+            ReadTournament(eventJson["Tournament"]);
+            ReadTemplate(eventJson["Template"]);
 
             // Runs last so subclasses see every field already filled.
             OnInit();
@@ -146,13 +173,13 @@ namespace Game.SocialEvents
         {
             if (template != null)
             {
-                string templateId = template[nameof(Template.TemplateId)]?.Value<string>();
+                string templateId = template["TemplateId"]?.Value<string>();
 
                 if (!string.IsNullOrEmpty(templateId))
                 {
-                    EventTuned.DeserializeTemplate(Tag, templateId, template[nameof(Template.Global)], LanguageCode.None);
+                    EventTuned.DeserializeTemplate(Tag, templateId, template["Global"], LanguageCode.None);
 
-                    foreach (KeyValuePair<LanguageCode, JToken> item in template[nameof(Template.Locals)]?.ToObject<Dictionary<LanguageCode, JToken>>() ?? new Dictionary<LanguageCode, JToken>())
+                    foreach (KeyValuePair<LanguageCode, JToken> item in template["Locals"]?.ToObject<Dictionary<LanguageCode, JToken>>() ?? new Dictionary<LanguageCode, JToken>())
                     {
                         EventTuned.DeserializeTemplate(Tag, templateId, item.Value, item.Key);
                     }
@@ -177,7 +204,7 @@ namespace Game.SocialEvents
             // Reported as "offline" when the connection is offline, otherwise "end". The start is
             // sent as StartTime.Ticks.
             string connection_status = "end";
-            if (Game.Networking.Connection.GetInstance().Status() == (int)Game.Networking.Connection.ConnectionStatus.OFFLINE)
+            if (Game.Connection.Check() == NetworkConnection.None)
             {
                 connection_status = "offline";
             }
