@@ -32,5 +32,10 @@ namespace Game.BoardEffects
         /// </summary>
         private bool explosionEnabled;
         private bool skillEffectRunning;
+
+        /// <summary>
+        /// False while a skill effect runs on the board.
+        /// </summary>
+        public bool AreBoardEffectsComplete => !skillEffectRunning;
     }
 }

@@ -128,6 +128,11 @@ namespace Game.Components
 		public Time BallCounterDelay { set => mBallCounterDelay = value; }
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		float mMinimumTimeForSelectionRefresh;
+		[Description("The shortest time between two refreshes of the tap selection.")]
+		public float MinimumTimeForSelectionRefresh { get => mMinimumTimeForSelectionRefresh; set => mMinimumTimeForSelectionRefresh = value; }
+
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		Time mTimeToShowPowerupHint;
 		[Description("The time when the game will show powerup hints.")]
 		public Time TimeToShowPowerupHint { set => mTimeToShowPowerupHint = value; }

@@ -24,6 +24,11 @@ namespace Game.Scripts.Stages
             set => isInTransition = value;
         }
 
+        /// <summary>
+        /// Where the level's play is; the tap logic handles taps only during <see cref="Scripts.GameState.GamePlay"/>.
+        /// </summary>
+        public GameState GameState { get; set; }
+
         public IReadOnlyList<Stage> Stages => stages;
         public IEnumerable<Stage> ShowcaseStages => showcaseStages.ToArray();
 

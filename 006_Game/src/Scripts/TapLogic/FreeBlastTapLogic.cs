@@ -338,6 +338,16 @@ namespace Game.Scripts.TapLogic
             ClearQueuedTaps();
         }
 
+        /// <summary>
+        /// Drops the tapped tile, the highlight and the selected cluster.
+        /// </summary>
+        private void ClearSelection()
+        {
+            tappedTile = null;
+            currentHighlight = null;
+            CurrentSelectionCluster = null;
+        }
+
         #region Event handling for InputHook
         private void RefreshSelection()
         {
