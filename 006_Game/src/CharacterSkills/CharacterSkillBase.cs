@@ -13,5 +13,15 @@ namespace Game.CharacterSkills
         public override ClusterProviderType ProviderType => ClusterProviderType.PreCluster & ClusterProviderType.OnTapCluster;
 
         public abstract void ActivateSkill(Cluster cluster);
+
+        /// <summary>
+        /// The cluster the skill's visual effects play on.
+        /// </summary>
+        public Cluster ClusterForVFX { get; set; }
+
+        /// <summary>
+        /// True while the skill's character is out of the map.
+        /// </summary>
+        public bool IsOUTOFMAP { get; set; }
     }
 }

@@ -73,6 +73,22 @@ namespace Game.Characters
     public CharacterData ForcedCharacter { get; set; }
 
     /// <summary>
+    /// The characters in play: the current character, or none.
+    /// </summary>
+    public IEnumerable<Character> CharacterList
+    {
+      get { return Character == null ? Enumerable.Empty<Character>() : new[] { Character }; }
+    }
+
+    /// <summary>
+    /// True when the character in play is of the given type.
+    /// </summary>
+    public bool IsCharacterOnMap(CharacterType characterType)
+    {
+      return Character?.Data != null && Character.Data.CharacterType == characterType;
+    }
+
+    /// <summary>
     /// A forced character always wins over the selected one; null when neither is set.
     /// </summary>
     private CharacterData CurrentCharacter

@@ -106,7 +106,7 @@ namespace Game.Components
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		float mMaxNeighbourDistance;
 		[Description("The maximum distance between two neighbours")]
-		public float MaxNeighbourDistance { set => mMaxNeighbourDistance = value; }
+		public float MaxNeighbourDistance { get => mMaxNeighbourDistance; set => mMaxNeighbourDistance = value; }
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		int mFailSafeMinimumTilesToPop;

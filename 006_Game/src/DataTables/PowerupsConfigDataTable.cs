@@ -105,12 +105,18 @@ namespace Game.DataTables
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnTableRefreshed()
         {
+            Instance = this;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Validate()
         {
         }
+
+        /// <summary>
+        /// The table last refreshed; null until a refresh completes.
+        /// </summary>
+        public static TileConnectionDataTable Instance { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TileConnectionDataTable()

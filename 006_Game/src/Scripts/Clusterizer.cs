@@ -24,7 +24,18 @@ namespace Game.Scripts {
     PowerupCombinator powerupCombinator;
     FreeBlastTapLogic freeBlastTapLogic;
     CharacterManager characterManager;
+    LevelManager levelManager;
     List<AreaBase> areas;
+
+    /// <summary>
+    /// The ball the clusters are found around: the game logic's.
+    /// </summary>
+    Ball ball => gameLogic.ball;
+
+    /// <summary>
+    /// When set, the cluster search spreads from every tile, powerups included.
+    /// </summary>
+    bool needFreeBlastCheck;
     
     readonly int numOfClusterUpdatesPerFrame = 3;
     int lastUpdateFrame;
@@ -53,6 +64,13 @@ namespace Game.Scripts {
 
 
     public override void OnStart() {
+      gameLogic = Find.First<GameLogic>();
+      level = Find.First<Level>();
+      gameSettings = Find.First<GameSettings>();
+      powerupCombinator = Find.First<PowerupCombinator>();
+      freeBlastTapLogic = Find.First<FreeBlastTapLogic>();
+      characterManager = Find.First<CharacterManager>();
+      levelManager = Find.First<LevelManager>();
       EventManager.Instance.OnStageTransitionStarted += OnStageTransitionStart;
       EventManager.Instance.OnStageTransitionFinished += OnStageTransitionEnd;
     }
@@ -60,6 +78,10 @@ namespace Game.Scripts {
     public override void OnStop() {
       EventManager.Instance.OnStageTransitionStarted -= OnStageTransitionStart;
       EventManager.Instance.OnStageTransitionFinished -= OnStageTransitionEnd;
+    }
+
+    public override void OnUpdate() {
+      UpdateClustersIfNeeded();
     }
 
     void OnStageTransitionStart(Stage obj) {
@@ -156,8 +178,8 @@ namespace Game.Scripts {
           if (!seenTiles.Contains(tile)) {
             Cluster cluster = freeBlastTapLogic.CheckTile(tile, currentState);
             if (cluster != null && cluster.IsValid()) {
-              allClusters.AddRange(cluster.TilesInCluster.Where(
-                  t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
+              foreach (Tile t in cluster.TilesInCluster.Where(
+                  t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL))) allClusters[t] = cluster;
               var clusterCandidates = freeBlastTapLogic.FindTileCandidates(tile, currentState);
               clusterCandidates = clusterCandidates.FindAll(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL));
               // Without the free-blast check, the search spreads only from Item tiles that are not
@@ -264,7 +286,7 @@ namespace Game.Scripts {
                 if (candidate.HaveTag(TAGS.FIXED_BALL) && newCluster.Count <= 1)
                   fixes = false;
                 // While a FILTER character is on the map, a new cluster needs at least 3 tiles.
-                if (fixes && characterManager.IsCharacterOnMap(CharacterData.CharacterType.FILTER) && newCluster.Count < 3)
+                if (fixes && characterManager.IsCharacterOnMap(CharacterType.FILTER) && newCluster.Count < 3)
                   fixes = false;
                 // This applies the same threshold rule as for cached clusters, but against the new
                 // cluster's own tile count.
@@ -297,7 +319,7 @@ namespace Game.Scripts {
         if (!seenTiles.Contains(tile2)) {
           Cluster cluster = tapLogic.CheckTile(tile2, PowerupState.PlacementPower);
           if (cluster != null && cluster.IsValid()) {
-            allClusters.AddRange(cluster.TilesInCluster.Where(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
+            foreach (Tile t in cluster.TilesInCluster.Where(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL))) allClusters[t] = cluster;
             var clusterCandidates = tapLogic.FindTileCandidates(tile2, PowerupState.PlacementPower);
             clusterCandidates = clusterCandidates.FindAll(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL));
             candidates = candidates.Union(clusterCandidates).ToList();
@@ -359,7 +381,7 @@ namespace Game.Scripts {
     /// </summary>
     public void NotifyTileRemoved(Tile tile) {
       if (tile.HaveTag(TAGS.FIXED_BALL))
-        foreach (Tile otherTile in tile.Ball.Cluster.Tiles) {
+        foreach (Tile otherTile in tile.Ball.Cluster.TilesInCluster) {
           if (otherTile != tile) {
             otherTile.ClearCachedComputations();
           }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.BoardEffects;
 using Game.Components;
+using Game.Levels.Action_Masks_for_Tiles;
 using Game.Scripts.BoardElements;
 using Game.Scripts.Events;
 using Game.Scripts.TapLogic;
@@ -30,6 +31,54 @@ namespace Game.Scripts
         const float kGlowTransitionTime = 0.15f;
         
         public bool IsProtected { get; }
+
+        /// <summary>
+        /// The kind of object the tile holds.
+        /// </summary>
+        public ObjectType type { get; set; }
+
+        /// <summary>
+        /// What the tile is doing; a free tile has <see cref="NoMask"/>.
+        /// </summary>
+        public ActionMask ActionMask { get; set; } = new NoMask();
+
+        /// <summary>
+        /// The ball on the tile, if any.
+        /// </summary>
+        public Ball Ball { get; set; }
+
+        /// <summary>
+        /// The id of the tile's powerup (see <see cref="Powerups.PowerupID"/>).
+        /// </summary>
+        public int powerupID;
+
+        public int PowerupID => powerupID;
+
+        /// <summary>
+        /// The level's other tiles within the neighbour distance of this one.
+        /// </summary>
+        public List<Tile> Neighbours
+        {
+            get
+            {
+                float maxDistance = Find.First<GameSettings>().MaxNeighbourDistance;
+                return Find.First<Level>().AllTiles.FindAll(other => other != this &&
+                    Vector3.Distance(other.GameObject.WorldPosition, this.GameObject.WorldPosition) <= maxDistance);
+            }
+        }
+
+        public bool HaveTag(string tag)
+        {
+            return this.NotNull(tag);
+        }
+
+        /// <summary>
+        /// Drops what the tile's ball cluster has worked out about the ball.
+        /// </summary>
+        public void ClearCachedComputations()
+        {
+            this.Ball?.Cluster?.ResetHasBallCache();
+        }
         
         /// <summary>
         /// Sets a tile in magnetic mode.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Newtonsoft.Json;
@@ -42,6 +43,60 @@ namespace Game.Scripts.Powerups
         /// </summary>
         public bool IsMerging      { get; private set; } = false;
         bool mergeHappening         = false; 
+
+        /// <summary>
+        /// The fewest tiles a cluster needs, and the fewest a combo cluster needs.
+        /// </summary>
+        public int MinClusterSize { get; set; }
+        public int MinComboClusterSize { get; set; }
+
+        /// <summary>
+        /// A state above the plain one is reached while a combo is found.
+        /// </summary>
+        public bool CheckCurrentState(PowerupState state)
+        {
+            return state == PowerupState.ShortComboTime || comboData != null;
+        }
+
+        /// <summary>
+        /// Only tiles of the ball tile's type may join its clusters.
+        /// </summary>
+        public bool IsAllowedType(Tile ballTile, ObjectType type)
+        {
+            return ballTile != null && ballTile.type == type;
+        }
+
+        /// <summary>
+        /// The cluster of the tile and the tiles connected to it; null when none is connected.
+        /// </summary>
+        public void MakeConnectedClusterWithCluster(Tile tile, List<Tile> connectedTiles, out Cluster cluster)
+        {
+            cluster = null;
+            if (connectedTiles == null || connectedTiles.Count == 0)
+            {
+                return;
+            }
+
+            cluster = new Cluster(Time.Zero, ClusterProviderType.PreCluster, tile);
+            cluster.AddElement(new ClusterElement { Tile = tile });
+            foreach (var connectedTile in connectedTiles)
+            {
+                cluster.AddElement(new ClusterElement { Tile = connectedTile });
+            }
+        }
+
+        /// <summary>
+        /// The level's powerup tiles, which the level's end sets off.
+        /// </summary>
+        public Cluster CreateClusterForLevelEndBomb(Level level)
+        {
+            var cluster = new Cluster(Time.Zero, ClusterProviderType.LevelFinish);
+            foreach (var powerupTile in level.AllTiles.Where(t => t.IsPowerup))
+            {
+                cluster.AddElement(new ClusterElement { Tile = powerupTile });
+            }
+            return cluster;
+        }
 
         public override void OnStart()
         {

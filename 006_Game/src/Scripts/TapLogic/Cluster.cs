@@ -1,3 +1,4 @@
+using Game.Scripts.Powerups;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System;
@@ -18,6 +19,9 @@ namespace Game.Scripts.TapLogic
         /// </summary>
         private HashSet<IClusterElement> clusterElements;
         private IClusterElement firstTileElement;
+        private HashSet<ObjectType> clusterTileTypesListStorage;
+        private PowerupState state;
+        private readonly Dictionary<Tile, bool> hasBallCache = new Dictionary<Tile, bool>();
 
         /// <summary>
         /// The <see cref="IClusterProvider"/> type that generated the cluster.
@@ -106,6 +110,80 @@ namespace Game.Scripts.TapLogic
             // Milliseconds from Environment.TickCount. The copy constructor overwrites this with
             // the source's value.
             CreatedAt = Environment.TickCount;
+        }
+
+        /// <summary>
+        /// An empty cluster with no delay.
+        /// </summary>
+        public Cluster()
+            : this(Time.Zero, default(ClusterProviderType))
+        {
+        }
+
+        /// <summary>
+        /// The power the cluster's powerup needs.
+        /// </summary>
+        public int PowerupPower { get; set; }
+
+        /// <summary>
+        /// True once <see cref="UpdateClusterTileTypesListStorage"/> has stored the tile types.
+        /// </summary>
+        public bool ClusterTileTypesListStorageIsCreated => clusterTileTypesListStorage != null;
+
+        /// <summary>
+        /// The types of the cluster's tiles as last stored; empty until they are stored.
+        /// </summary>
+        public ICollection<ObjectType> ClusterTileTypesListStorage => clusterTileTypesListStorage ?? new HashSet<ObjectType>();
+
+        /// <summary>
+        /// Stores the types of the tiles now in the cluster.
+        /// </summary>
+        public void UpdateClusterTileTypesListStorage()
+        {
+            clusterTileTypesListStorage = new HashSet<ObjectType>(TilesInCluster?.Select(tile => tile.type) ?? Enumerable.Empty<ObjectType>());
+        }
+
+        public PowerupState GetState()
+        {
+            return state;
+        }
+
+        /// <summary>
+        /// A cluster with at least one element.
+        /// </summary>
+        public bool IsValid()
+        {
+            return Count > 0;
+        }
+
+        public bool Contains(Tile tile)
+        {
+            return TilesInCluster?.Contains(tile) ?? false;
+        }
+
+        /// <summary>
+        /// True when the ball's tile is in the cluster; the answer is kept until
+        /// <see cref="ResetHasBallCache"/>.
+        /// </summary>
+        public bool HasBall(Tile ballTile)
+        {
+            if (ballTile == null)
+            {
+                return false;
+            }
+
+            if (!hasBallCache.TryGetValue(ballTile, out bool hasBall))
+            {
+                hasBall = Contains(ballTile);
+                hasBallCache[ballTile] = hasBall;
+            }
+
+            return hasBall;
+        }
+
+        public void ResetHasBallCache()
+        {
+            hasBallCache.Clear();
         }
 
         /// <summary>

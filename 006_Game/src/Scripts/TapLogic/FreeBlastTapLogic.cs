@@ -348,6 +348,55 @@ namespace Game.Scripts.TapLogic
             CurrentSelectionCluster = null;
         }
 
+        /// <summary>
+        /// The tap logic of the mover and of the swapper powerups.
+        /// </summary>
+        public FreeBlastTapLogic mover;
+        public FreeBlastTapLogic swapper;
+
+        /// <summary>
+        /// Makes the tile the one the tap logic works from.
+        /// </summary>
+        public void SetCurrentState(Tile tile)
+        {
+            tappedTile = tile;
+        }
+
+        /// <summary>
+        /// The tiles a cluster search may go on to from the tile: its neighbours.
+        /// </summary>
+        public List<Tile> FindTileCandidates(Tile tile, PowerupState state)
+        {
+            return tile.Neighbours;
+        }
+
+        /// <summary>
+        /// The cluster of the tile: the tiles joined to it through neighbours of its type.
+        /// </summary>
+        public Cluster CheckTile(Tile tile, PowerupState state)
+        {
+            var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tile);
+            var open = new Queue<Tile>();
+            var seen = new HashSet<Tile> { tile };
+            open.Enqueue(tile);
+
+            while (open.Count > 0)
+            {
+                var current = open.Dequeue();
+                cluster.AddElement(new ClusterElement { Tile = current });
+
+                foreach (var neighbour in FindTileCandidates(current, state))
+                {
+                    if (neighbour.type == tile.type && seen.Add(neighbour))
+                    {
+                        open.Enqueue(neighbour);
+                    }
+                }
+            }
+
+            return cluster;
+        }
+
         #region Event handling for InputHook
         private void RefreshSelection()
         {

@@ -1,0 +1,12 @@
+namespace Game.Scripts
+{
+    /// <summary>
+    /// The kind of object a tile holds.
+    /// </summary>
+    public enum ObjectType
+    {
+        Tile,
+        Ball,
+        Item
+    }
+}
