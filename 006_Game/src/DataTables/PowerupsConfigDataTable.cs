@@ -61,6 +61,7 @@ namespace Game.DataTables
    {
        public string Id { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
        public List<string> Tags { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+       public int NumForWin { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
    }
 
    public class TargetSeekerTags : GenericElement<string>

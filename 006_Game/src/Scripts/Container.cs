@@ -70,6 +70,12 @@ namespace Game.Scripts
         public string Tag { get; }
         public int CollectValue { get; private set; }
 
+        /// <summary>
+        /// The tag a level goal counts this collectable under, and how many of it the goal needs.
+        /// </summary>
+        public string CounterTag { get; set; }
+        public int NumForWin { get; set; }
+
         public bool HasItemToShowContainerTemplate { get; private set; }
 
         /// <summary>

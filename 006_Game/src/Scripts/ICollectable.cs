@@ -9,5 +9,17 @@ namespace Game.Scripts
         /// A component of the collectable's object (every collectable is a component).
         /// </summary>
         T GetComponent<T>() where T : class;
+
+        /// <summary>
+        /// The tag a level goal counts the collectable under.
+        /// </summary>
+        string CounterTag { get; }
+
+        /// <summary>
+        /// How many of it a level goal needs.
+        /// </summary>
+        int NumForWin { get; }
+
+        string Tag { get; }
     }
 }

@@ -31,6 +31,14 @@ namespace Game.Scripts
         /// Get-only with no initializer or constructor here, so these stay 0 and null.
         /// </summary>
         public int CollectValue { get; }
+
+        /// <summary>
+        /// The tag a level goal counts this collectable under, and how many of it the goal needs.
+        /// </summary>
+        public string CounterTag { get; set; }
+        public int NumForWin { get; set; }
+
+        string ICollectable.Tag => _Tag;
         public string AttachmentsTemplatePropertyName { get; }
 
         /// <summary>

@@ -24,6 +24,12 @@ namespace Game.Scripts
         /// <summary>
         /// The value stays 0 until the doll's own tile is collected.
         /// </summary>
+        /// <summary>
+        /// The tag a level goal counts this collectable under, and how many of it the goal needs.
+        /// </summary>
+        public string CounterTag { get; set; }
+        public int NumForWin { get; set; }
+
         public int CollectValue { get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 
         private set; }

@@ -228,6 +228,17 @@ namespace Game.Scripts
         
         public int CollectValue { get; }
 
+        /// <summary>
+        /// The tag a level goal counts this collectable under, and how many of it the goal needs.
+        /// </summary>
+        public string CounterTag { get; set; }
+        public int NumForWin { get; set; }
+
+        /// <summary>
+        /// The name its <see cref="Game.Components.Tag"/> gives it.
+        /// </summary>
+        public string Tag => this.GameObject.GetComponent<Game.Components.Tag>()?.TagName;
+
         public float Radius { get; internal set; }
         
         public MaterialComponent TileMaterial { get; private set; }

@@ -31,7 +31,7 @@ namespace Game.Scripts.Conditions
 
         Dictionary<string, TileCollectionTags> tileCollectionTags
         {
-            get { return DataManager.Instance.TableManager.GetData<TilesCollectionTagsTable>().Data; }
+            get { return TileConnectionDataTable.Instance.TileCollectionTags; }
         }
 
         [Category(kConfigCategory)]

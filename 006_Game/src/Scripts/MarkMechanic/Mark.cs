@@ -17,6 +17,17 @@ namespace Game.Scripts.MarkMechanic {
         bool _shuffleable;
         TileLightUp _tileLightUp;
         
+        /// <summary>
+        /// The tag a level goal counts this collectable under, and how many of it the goal needs.
+        /// </summary>
+        public string CounterTag { get; set; }
+        public int NumForWin { get; set; }
+
+        /// <summary>
+        /// The name its <see cref="Game.Components.Tag"/> gives it.
+        /// </summary>
+        public string Tag => this.GameObject.GetComponent<Game.Components.Tag>()?.TagName;
+
         public int CollectValue
         {
             get;
