@@ -66,7 +66,7 @@ namespace Game.Scripts
         private void PrePool(string templateName, int instancesToPrePool)
         {
             // The pool name is this object's name, a dot, then the template name.
-            var pool = new GameObjectPool(templateName, this.GameObject.name + "." + templateName);
+            var pool = new GameObjectPool(templateName, this.GameObject.Name + "." + templateName);
 
             this.pools.Add(pool);
 
