@@ -25,5 +25,20 @@ namespace Game.Components {
 		}
 
 		private Dictionary<string, string> Tags { get; }
+
+		/// <summary>
+		/// The amounts the tag's counter texts show: the one kept for the goal, and the one that
+		/// follows each collection as it happens.
+		/// </summary>
+		public int AmountText { get; private set; }
+		public int AmountDynamicText { get; private set; }
+
+		public void DecreaseAmountText(int amount) {
+			this.AmountText -= amount;
+		}
+
+		public void DecreaseAmountDynamicText(int amount) {
+			this.AmountDynamicText -= amount;
+		}
 	}
 }
