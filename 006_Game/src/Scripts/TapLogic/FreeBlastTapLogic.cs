@@ -355,11 +355,16 @@ namespace Game.Scripts.TapLogic
         public FreeBlastTapLogic swapper;
 
         /// <summary>
-        /// Makes the tile the one the tap logic works from.
+        /// The tile the last cluster search started from.
+        /// </summary>
+        public Tile CurrentStateTile { get; private set; }
+
+        /// <summary>
+        /// Makes the tile the one the cluster search starts from.
         /// </summary>
         public void SetCurrentState(Tile tile)
         {
-            tappedTile = tile;
+            CurrentStateTile = tile;
         }
 
         /// <summary>
@@ -371,7 +376,7 @@ namespace Game.Scripts.TapLogic
         }
 
         /// <summary>
-        /// The cluster of the tile: the tiles joined to it through neighbours of its type.
+        /// The cluster of the tile: the tiles joined to it through neighbours of its type and tag.
         /// </summary>
         public Cluster CheckTile(Tile tile, PowerupState state)
         {
@@ -387,7 +392,7 @@ namespace Game.Scripts.TapLogic
 
                 foreach (var neighbour in FindTileCandidates(current, state))
                 {
-                    if (neighbour.type == tile.type && seen.Add(neighbour))
+                    if (neighbour.type == tile.type && neighbour.Tag == tile.Tag && seen.Add(neighbour))
                     {
                         open.Enqueue(neighbour);
                     }
