@@ -71,7 +71,7 @@ namespace Game.Scripts.PaintArea {
         {
             // ApplyState writes to this sprite, so it must not run before OnCreate.
             sprite = GameObject.AddComponent<SpriteComponent>();
-            sprite.Material = Resources.LoadMaterial("level_prefab/carpet_0");
+            sprite.Material = Resources.Load<Material>("level_prefab/carpet_0");
         }
 
         public override void OnStart()
