@@ -106,7 +106,7 @@ namespace Game.Components
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		float mMaxNeighbourDistance;
 		[Description("The maximum distance between two neighbours")]
-		public float MaxNeighbourDistance { set => mMaxNeighbourDistance = value; }
+		public float MaxNeighbourDistance { get => mMaxNeighbourDistance; set => mMaxNeighbourDistance = value; }
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		int mFailSafeMinimumTilesToPop;
@@ -126,6 +126,11 @@ namespace Game.Components
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		Time mBallCounterDelay;		
 		public Time BallCounterDelay { set => mBallCounterDelay = value; }
+
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		float mMinimumTimeForSelectionRefresh;
+		[Description("The shortest time between two refreshes of the tap selection.")]
+		public float MinimumTimeForSelectionRefresh { get => mMinimumTimeForSelectionRefresh; set => mMinimumTimeForSelectionRefresh = value; }
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		Time mTimeToShowPowerupHint;

@@ -61,6 +61,7 @@ namespace Game.DataTables
    {
        public string Id { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
        public List<string> Tags { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+       public int NumForWin { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
    }
 
    public class TargetSeekerTags : GenericElement<string>
@@ -105,12 +106,18 @@ namespace Game.DataTables
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnTableRefreshed()
         {
+            Instance = this;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Validate()
         {
         }
+
+        /// <summary>
+        /// The table last refreshed; null until a refresh completes.
+        /// </summary>
+        public static TileConnectionDataTable Instance { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TileConnectionDataTable()

@@ -338,6 +338,70 @@ namespace Game.Scripts.TapLogic
             ClearQueuedTaps();
         }
 
+        /// <summary>
+        /// Drops the tapped tile, the highlight and the selected cluster.
+        /// </summary>
+        private void ClearSelection()
+        {
+            tappedTile = null;
+            currentHighlight = null;
+            CurrentSelectionCluster = null;
+        }
+
+        /// <summary>
+        /// The tap logic of the mover and of the swapper powerups.
+        /// </summary>
+        public FreeBlastTapLogic mover;
+        public FreeBlastTapLogic swapper;
+
+        /// <summary>
+        /// The tile the last cluster search started from.
+        /// </summary>
+        public Tile CurrentStateTile { get; private set; }
+
+        /// <summary>
+        /// Makes the tile the one the cluster search starts from.
+        /// </summary>
+        public void SetCurrentState(Tile tile)
+        {
+            CurrentStateTile = tile;
+        }
+
+        /// <summary>
+        /// The tiles a cluster search may go on to from the tile: its neighbours.
+        /// </summary>
+        public List<Tile> FindTileCandidates(Tile tile, PowerupState state)
+        {
+            return tile.Neighbours;
+        }
+
+        /// <summary>
+        /// The cluster of the tile: the tiles joined to it through neighbours of its type and tag.
+        /// </summary>
+        public Cluster CheckTile(Tile tile, PowerupState state)
+        {
+            var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tile);
+            var open = new Queue<Tile>();
+            var seen = new HashSet<Tile> { tile };
+            open.Enqueue(tile);
+
+            while (open.Count > 0)
+            {
+                var current = open.Dequeue();
+                cluster.AddElement(new ClusterElement { Tile = current });
+
+                foreach (var neighbour in FindTileCandidates(current, state))
+                {
+                    if (neighbour.type == tile.type && neighbour.Tag == tile.Tag && seen.Add(neighbour))
+                    {
+                        open.Enqueue(neighbour);
+                    }
+                }
+            }
+
+            return cluster;
+        }
+
         #region Event handling for InputHook
         private void RefreshSelection()
         {
