@@ -123,11 +123,11 @@ namespace UserInterface.Screens
 		
 		private Game.Characters.CharacterManager characterManager
 		{
-			// Resolved from Services on every access, so each use in a handler gets whatever
-			// instance is registered at that moment.
+			// Looked up in the world on every access, so each use in a handler gets whatever
+			// instance is there at that moment.
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get =>
-				Services.GetInstance<Game.Characters.CharacterManager>();
+				Game.Components.Find.First<Game.Characters.CharacterManager>();
 		}
 		
 		private bool isCharacterQuestActive;

@@ -1474,7 +1474,7 @@ namespace UserInterface.Screens
             }
 
             CollectionController.Init(characterSelector, allCharacters, initialSelectedIndex);
-            CollectionController.CenterValueChanged += CollectionValueChanged;
+            CollectionController.OnValueChanged += CollectionValueChanged;
 
             void InitBonusIcon(CharacterData character, MovieClip target, Dictionary<int, MovieClip> repo)
             {

@@ -156,6 +156,7 @@ namespace Ixtarex.Engine.UI.Animation
 			if(properties != null)
 			{
 				SetTweenProperties(properties);
+				properties.tween = this;
 			}
 
 			if(immediateRender)

@@ -124,6 +124,28 @@ namespace Ixtarex.Engine.UI.Animation
 			return this;
 		}
 
+		/// <summary>
+		/// The tween last played from these properties; null while none has been.
+		/// </summary>
+		internal Tween tween;
+
+		/// <summary>
+		/// Whether a tween was played from these properties.
+		/// </summary>
+		public bool HasTween { get { return tween != null; } }
+
+		/// <summary>
+		/// Runs onComplete when the tween ends; it also reaches a tween already played from these
+		/// properties.
+		/// </summary>
+		public TweenProperties Complete(Action<object> onComplete)
+		{
+			this.onComplete = onComplete;
+			if (tween != null)
+				tween.OnComplete = onComplete;
+			return this;
+		}
+
 		public TweenProperties SetDelay(float delay)
 		{
 			this.delay = delay;
