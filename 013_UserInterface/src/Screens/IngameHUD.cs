@@ -468,6 +468,21 @@ namespace UserInterface.Screens
 		public void ShowSoftTutorial(SoftTutorialType softTutorialType, bool showInstantly)
 		{
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private bool HasActiveSoftTutorial()
+		{
+			return isSoftTutorialActive;
+		}
+
+		/// <summary>
+		/// Proceeds the active soft tutorial as a tap on it would, which ends it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ClickToProceedSoftTutorial()
+		{
+			isSoftTutorialActive = false;
+		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnFocusIn(ViewsStackActionArgs<Menu> actionArgs)
