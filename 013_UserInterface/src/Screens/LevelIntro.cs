@@ -894,17 +894,17 @@ namespace UserInterface.Screens
             float slotY = showRandomBoosterOffer ? 0 : 30;
 
             boosterBomb.y = slotY;
-            boosterBomb.Label = GameStats.Instance.Bombs.ToString();
+            boosterBomb.Label = PlayerSave.Instance.Bombs.ToString();
             boosterBomb.MouseChildren = false;
             boosterBomb.iconClickMovie.visible = false;
 
             boosterRocket.y = slotY;
-            boosterRocket.Label = GameStats.Instance.Rockets.ToString();
+            boosterRocket.Label = PlayerSave.Instance.Rockets.ToString();
             boosterRocket.MouseChildren = false;
             boosterRocket.iconClickMovie.visible = false;
 
             boosterDiscoBall.y = slotY;
-            boosterDiscoBall.Label = GameStats.Instance.Discoballs.ToString();
+            boosterDiscoBall.Label = PlayerSave.Instance.Discoballs.ToString();
             boosterDiscoBall.MouseChildren = false;
             boosterDiscoBall.iconClickMovie.visible = false;
 

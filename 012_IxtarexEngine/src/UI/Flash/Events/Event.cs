@@ -14,6 +14,12 @@ namespace Ixtarex.Engine.UI.Flash.Events
 		/// </summary>
 		public const string DISPOSE = "dispose";
 
+		/// <summary>
+		/// The type of the event a movie clip dispatches when its timeline reaches its last frame
+		/// (AnimationEvent.END under its ActionScript name).
+		/// </summary>
+		public const string ANIMATION_COMPLETE = Animation.AnimationEvent.END;
+
 		public readonly bool Cancelable;
 
 		/// <summary>
