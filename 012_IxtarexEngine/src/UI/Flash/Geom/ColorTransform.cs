@@ -58,6 +58,20 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 			a = new Vector2(data[3], data[7]);
 		}
 
+		/// <summary>
+		/// The ActionScript form: the red, green, blue and alpha multipliers, then the offsets, which
+		/// default to 0.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ColorTransform(float redMultiplier, float greenMultiplier, float blueMultiplier, float alphaMultiplier,
+			float redOffset = 0, float greenOffset = 0, float blueOffset = 0, float alphaOffset = 0)
+		{
+			r = new Vector2(redMultiplier, redOffset);
+			g = new Vector2(greenMultiplier, greenOffset);
+			b = new Vector2(blueMultiplier, blueOffset);
+			a = new Vector2(alphaMultiplier, alphaOffset);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static ColorTransform()
 		{
