@@ -272,6 +272,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			return GetChildByName(name);
 		}
 
+		/// <summary>
+		/// The child with the name, as ActionScript reads a clip's children by name (clip["name"]).
+		/// </summary>
+		public DisplayObject this[string name]
+		{
+			get { return GetChildByName(name); }
+		}
+
 		public T getChildByName<T>(string name) where T : DisplayObject
 		{
 			return GetChildByName<T>(name);
