@@ -1649,7 +1649,7 @@ namespace UserInterface.Screens
             {
                 if (charactersObject.Parent != null)
                 {
-                    charactersObject?.remove();
+                    charactersObject?.RemoveFromParent();
                     charactersObject = null;
                 }
             }
