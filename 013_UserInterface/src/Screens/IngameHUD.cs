@@ -123,11 +123,11 @@ namespace UserInterface.Screens
 		
 		private Game.Characters.CharacterManager characterManager
 		{
-			// Resolved from Services on every access, so each use in a handler gets whatever
-			// instance is registered at that moment.
+			// Looked up in the world on every access, so each use in a handler gets whatever
+			// instance is there at that moment.
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get =>
-				Services.GetInstance<Game.Characters.CharacterManager>();
+				Game.Components.Find.First<Game.Characters.CharacterManager>();
 		}
 		
 		private bool isCharacterQuestActive;
@@ -467,6 +467,21 @@ namespace UserInterface.Screens
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowSoftTutorial(SoftTutorialType softTutorialType, bool showInstantly)
 		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private bool HasActiveSoftTutorial()
+		{
+			return isSoftTutorialActive;
+		}
+
+		/// <summary>
+		/// Proceeds the active soft tutorial as a tap on it would, which ends it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ClickToProceedSoftTutorial()
+		{
+			isSoftTutorialActive = false;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
