@@ -20,7 +20,7 @@ namespace Ixtarex.CaptainPlanet
     /// with no instance.
     /// </summary>
     [DependsOf(typeof(PerformanceOptionSystem))]
-    public class CaptainPlanet :IDisposable, INativeReference, ISystem, IPerformanceOptionProvider
+    public partial class CaptainPlanet :IDisposable, INativeReference, ISystem, IPerformanceOptionProvider
     {
         /// <summary>
         /// Holds IntPtr.Zero until a native object is attached. INativeReference.Self returns this
@@ -833,6 +833,47 @@ namespace Ixtarex.CaptainPlanet
         public void SetCRMOnlineStatus(bool connected)
         {
             CaptainPlanet_SetCRMOnlineStatus(self, connected);
+        }
+
+        /// <summary>
+        /// The game server answered the time token: the CRM's requests go online.
+        /// </summary>
+        public void InitNonce(Game.Online.NetworkMessage msg)
+        {
+            SetCRMOnlineStatus(true);
+        }
+
+        /// <summary>
+        /// Whether the config fetch of the initialized Gaia is under way: Gaia still initializes.
+        /// </summary>
+        public bool StartingConfigFetch()
+        {
+            return CaptainPlanet_Gaia_IsInitializing(self);
+        }
+
+        /// <summary>
+        /// Whether Gaia's initialization has not finished yet, so the caller waits on.
+        /// </summary>
+        public bool IsInitializationPaused
+        {
+            get { return CaptainPlanet_Gaia_IsInitializing(self); }
+        }
+
+        /// <summary>
+        /// Runs one update of the native libraries, then lets the caller's loop go on.
+        /// </summary>
+        public async Task UpdateTask()
+        {
+            OnUpdate_private(0);
+            await Task.Yield();
+        }
+
+        /// <summary>
+        /// Ends when Gaia has reported its initialization.
+        /// </summary>
+        public Task ResumingConfigFetch()
+        {
+            return gaiaInitializedSource.Task;
         }
 
         public void InGameBrowser_RefreshUnreadNewsNumber()
@@ -1897,6 +1938,7 @@ namespace Ixtarex.CaptainPlanet
             Maintenance = 4,
             Ban = 5,
             Optional = 6,
+            SoftBanned = 7,
         }
 
         /// <summary>

@@ -552,6 +552,20 @@ namespace Ixtarex.Engine
 			this.Name = name ?? typeof(GameObject).Name;
 		}
 
+		/// <summary>
+		/// A new game object under the root of the stage's world, with a component of each type
+		/// the factory names, in its order.
+		/// </summary>
+		public static GameObject Create(IEnumerable<Type> factory, Ixtarex.Engine.UI.Flash.Display.Stage stage)
+		{
+			World world = stage?.World;
+			var gameObject = new GameObject(world, null);
+			foreach (Type type in factory)
+				gameObject.AddComponent(type);
+			world?.Root.AddChild(gameObject);
+			return gameObject;
+		}
+
 		#endregion
 
 		/// <summary>
@@ -1600,6 +1614,15 @@ namespace Ixtarex.Engine
 		/// The value the object carries under that name (see <see cref="SetAttribute"/>); null when
 		/// none was set.
 		/// </summary>
+		/// <summary>
+		/// What the program hangs on the object, carried as its attribute "userData".
+		/// </summary>
+		public object userData
+		{
+			get { return this.GetAttribute(nameof(userData)); }
+			set { this.SetAttribute(nameof(userData), value); }
+		}
+
 		public object GetAttribute(string name)
 		{
 			object value = null;

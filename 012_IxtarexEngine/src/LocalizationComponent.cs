@@ -262,6 +262,28 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The text of the key in the language shown, from the string tables of the game
+		/// definition's formatter; null when no table holds it.
+		/// </summary>
+		public string GetTextLocalizedValueForKey(string key)
+		{
+			return GetTextLocalizedValueForKey(key, null);
+		}
+
+		/// <summary>
+		/// The text of the key with the arguments in its places {0}, {1}...; defaultValue when no
+		/// table holds the key.
+		/// </summary>
+		public string GetTextLocalizedValueForKey(string key, string defaultValue, params object[] arguments)
+		{
+			var formatter = GameApplication.Instance?.GameDefinition?.GetComponent<LocalizationFormatterComponent>();
+			string text = formatter?.GetString(new LocId(key), LocalizationManager.MainLanguage);
+			if (text == null)
+				return defaultValue;
+			return arguments == null || arguments.Length == 0 ? text : string.Format(text, arguments);
+		}
+
+		/// <summary>
 		/// The language of code (its exact code first, then its language part: "fr-BE" is French),
 		/// or null when it names none.
 		/// </summary>

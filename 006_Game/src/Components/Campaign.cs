@@ -19,6 +19,11 @@ namespace Game.Components
         public IReadOnlyList<CampaignDataTable.LocationData> Locations { get; private set; }
         public IReadOnlyList<CampaignDataTable.LocationData> AllLocations { get; private set; }
         public CampaignDataTable CampaignDataTable { get; private set; }
+
+        /// <summary>
+        /// The progression's island-reached injector, handed over when the campaign is added.
+        /// </summary>
+        public InjectIslandReached IslandReachedInjector { get; set; }
         /// <summary>
         /// Write-only from outside; it replaces the backing list that OnNarrativeCompleted and
         /// OnCharacterUnlocked edit in place.

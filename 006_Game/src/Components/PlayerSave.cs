@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Game.Boosters;
 using Game.SaveData;
 using Game.Tracking;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
+using Newtonsoft.Json.Linq;
 using GameUtils = SpaceShooter.GameUtils;
 
 namespace Game.Components
@@ -27,6 +30,75 @@ namespace Game.Components
 		/// Writes the save to its file now.
 		/// </summary>
 		public void Save() => persistence.MarkAsDirty(SerializedName, true);
+
+		/// <summary>
+		/// The save as the JSON document the server sends and keeps: a save read from the server
+		/// keeps the document it came as; the running save gives its data.
+		/// </summary>
+		JObject document;
+
+		JObject Document => document ?? JObject.FromObject(PermanentData);
+
+		/// <summary>
+		/// The save a JSON text holds, as the server sends it.
+		/// </summary>
+		public static PlayerSave Parse(string json) => FromDocument(JObject.Parse(json));
+
+		/// <summary>
+		/// The save a stream holds as JSON text; an empty stream gives an empty save (Size 0).
+		/// </summary>
+		public static PlayerSave Read(Stream stream)
+		{
+			string json;
+			using (var reader = new StreamReader(stream, Encoding.UTF8))
+				json = reader.ReadToEnd();
+			return FromDocument(string.IsNullOrWhiteSpace(json) ? new JObject() : JObject.Parse(json));
+		}
+
+		/// <summary>
+		/// The save of a document, on an object of its own outside the world.
+		/// </summary>
+		static PlayerSave FromDocument(JObject document)
+		{
+			var save = new GameObject(nameof(PlayerSave)).AddComponent<PlayerSave>();
+			save.document = document;
+			save.PermanentData = document.ToObject<PlayerSaveData>();
+			return save;
+		}
+
+		/// <summary>
+		/// The number of values the save's document holds.
+		/// </summary>
+		public int Size => Document.Count;
+
+		public bool Contains(string key) => Document.ContainsKey(key);
+
+		/// <summary>
+		/// Writes the save's document to the file of the save location at path; an empty path
+		/// writes the save to its own storage now.
+		/// </summary>
+		public void WriteToPath(string path)
+		{
+			if (string.IsNullOrEmpty(path))
+			{
+				Save();
+				return;
+			}
+			byte[] bytes = Encoding.UTF8.GetBytes(Document.ToString());
+			using (var stream = new TalrolinStream(path, TalrolinStream_private.LocationType.Save, TalrolinStream_private.OpenMode.Write))
+				stream.Write(bytes, 0, bytes.Length);
+		}
+
+		/// <summary>
+		/// Whether the running save's storage holds its latest data ("saved") or the data changed
+		/// since it was written ("changed"); "none" when the world has no save.
+		/// </summary>
+		public static string State => Instance == null ? "none" : Instance.persistence?.IsBackedUp == false ? "changed" : "saved";
+
+		/// <summary>
+		/// Writes the running save to its storage now.
+		/// </summary>
+		public static void WriteCurrentToFile() => Instance?.WriteToPath("");
 
 		/// <summary>
 		/// The parts of the player's progress that are components of their own, as the running world

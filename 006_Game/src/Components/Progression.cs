@@ -37,6 +37,13 @@ namespace Game.Components
         public List<IReward> UncheckedStoryRewards { [MethodImpl(MethodImplOptions.NoInlining)] get; } = new List<IReward>();
 
         private NarrativeDataTable narrativeDataTable { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// The type of the event whose cities the campaign shows beside its own; none (null) while
+        /// no event is unlocked.
+        /// </summary>
+        public string UnlockedEventType { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)] public override void OnStart()
         {
             base.OnStart();
@@ -46,12 +53,11 @@ namespace Game.Components
             characterDataTable = Find.First<CharacterDataTable>();
             campaignDataTable = Find.First<CampaignDataTable>();
 
-            // The campaign data row is looked up by the same id the campaign is added with, so
-            // campaignDataTable has to be loaded on the line above before this runs.
-            campaign = gameObject.AddScript<Campaign>(LevelSelection.CampaignId, campaignDataTable[LevelSelection.CampaignId]);
+            // The campaign reads its data table itself when it starts.
+            campaign = gameObject.AddComponent<Campaign>();
             // The island-reached injector is attached straight after the campaign is created,
             // before any later step in this method touches the campaign.
-            campaign.IslandReachedInjector = gameObject.GetScriptSafe<InjectIslandReached>();
+            campaign.IslandReachedInjector = gameObject.GetComponent<InjectIslandReached>();
 
             questManager = GameObject.GetComponent<QuestManager>();
         }

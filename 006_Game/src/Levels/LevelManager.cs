@@ -30,6 +30,16 @@ namespace Game.Levels
         public int TenDailyLevelsCompleted => PlayerSave.TenDailyChallengeSave.AttemptedLevelIndex;
         public int? ConfigAvailableLevelsCount => ConfigDataTable.Config.AvailableLevels;
         public bool AfterHardTutorialLevel { get; private set; }
+
+        /// <summary>
+        /// The dirtiness counter of the player's save: how often its data changed.
+        /// </summary>
+        public ulong levelDirtiness => (ulong)PlayerSave.SaveData.DirtinessCounter;
+
+        /// <summary>
+        /// Set when the save turned dirty from clean, so that its data is checked with the server.
+        /// </summary>
+        public bool DirtinessCheck { get; set; }
         
         /// <summary>
         /// Only for very internal use of LevelManager!

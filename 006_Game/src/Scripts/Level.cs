@@ -173,6 +173,44 @@ namespace Game.Scripts
         }
 
         /// <summary>
+        /// The board's columns and rows of cells: the distinct positions of its spawning points
+        /// across and down.
+        /// </summary>
+        public int Width => SpawningColumns().Count;
+
+        public int Height => SpawningRows().Count;
+
+        /// <summary>
+        /// The object the tiles lie on; the level-end bombs are laid on it at their cells.
+        /// </summary>
+        public GameObject BackgroundTile => TilesParentObj;
+
+        /// <summary>
+        /// The transform of the level's content, the object that holds the whole level.
+        /// </summary>
+        public Transform Content() => GameObject.Transform;
+
+        /// <summary>
+        /// The tile bound to the spawning point of column x and row y (row 0 at the top); null
+        /// when the cell is off the board or holds no tile.
+        /// </summary>
+        public Tile GetTileAtOrNull(int x, int y)
+        {
+            var columns = SpawningColumns();
+            var rows = SpawningRows();
+            if (x < 0 || y < 0 || x >= columns.Count || y >= rows.Count)
+                return null;
+            return AvailableTiles.FirstOrDefault(t => t.SpawningPoint != null
+                && t.SpawningPoint.transform.position.X == columns[x] && t.SpawningPoint.transform.position.Y == rows[y]);
+        }
+
+        private List<float> SpawningColumns() =>
+            GameObject.GetComponentsInChildren<SpawningPoint>().Select(p => p.transform.position.X).Distinct().OrderBy(x => x).ToList();
+
+        private List<float> SpawningRows() =>
+            GameObject.GetComponentsInChildren<SpawningPoint>().Select(p => p.transform.position.Y).Distinct().OrderByDescending(y => y).ToList();
+
+        /// <summary>
         /// Max over int? skips nulls, so this is null when no available tile has a cluster; sizes
         /// 3, none and 5 give 5.
         /// </summary>

@@ -44,6 +44,12 @@ namespace Game.Tracking
         /// </summary>
         public Chapter State { get; set; }
 
+        /// <summary>
+        /// The step the online login stopped at, as the login's tracking reports it ("no_internet",
+        /// "no_timetoken").
+        /// </summary>
+        public string loginLog { get; set; }
+
         public void TrackDlcChapter(DlcAssetName name, DlcDownloadLocation location, InternetConnection connection, PlayerStatus status)
             => Log.Info("Tracking", $"DLC {name} from {location} on {connection}, {status}");
 
