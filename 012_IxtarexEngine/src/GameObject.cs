@@ -566,6 +566,15 @@ namespace Ixtarex.Engine
 			return gameObject;
 		}
 
+		/// <summary>
+		/// A new object made from the template at templatePath in this object's world; the caller
+		/// places it under a parent.
+		/// </summary>
+		public GameObject Instantiate(string templatePath)
+		{
+			return this.World.CreateAsync(templatePath).Result;
+		}
+
 		#endregion
 
 		/// <summary>
