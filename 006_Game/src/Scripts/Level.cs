@@ -186,6 +186,12 @@ namespace Game.Scripts
         public GameObject BackgroundTile => TilesParentObj;
 
         /// <summary>
+        /// The level's settings as its editor sets them, the ones its conditions read (the tile
+        /// tags by name).
+        /// </summary>
+        public CampaignLevelSettings TemplateEditorData => Find.First<GameLogic>().CampaignLevelSettings;
+
+        /// <summary>
         /// The transform of the level's content, the object that holds the whole level.
         /// </summary>
         public Transform Content() => GameObject.Transform;
