@@ -3,6 +3,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Filters;
 using System;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Ixtarex.Engine.UI.Animation;
 
 namespace UserInterface.Components
 {
@@ -46,6 +48,32 @@ namespace UserInterface.Components
             set
             {
             }
+        }
+
+        /// <summary>
+        /// Shows the background: it fades in while it scales to the scale given (1 is its own
+        /// size), over duration seconds; the task ends with the tween.
+        /// </summary>
+        public Task TaskShow(float scale, float duration)
+        {
+            this.Visible = true;
+            return this.TaskTween(new { ScaleX = scale, ScaleY = scale, Alpha = 1f }, duration);
+        }
+
+        /// <summary>
+        /// Hides the background: it fades out while it scales to the scale given, over duration
+        /// seconds; the task ends with the tween.
+        /// </summary>
+        public Task TaskHide(float scale, float duration)
+        {
+            return this.TaskTween(new { ScaleX = scale, ScaleY = scale, Alpha = 0f }, duration);
+        }
+
+        private Task TaskTween(object toValues, float duration)
+        {
+            var completion = new TaskCompletionSource<bool>();
+            Tween.To(this, duration, toValues).whenComplete(() => completion.TrySetResult(true));
+            return completion.Task;
         }
     }
 }

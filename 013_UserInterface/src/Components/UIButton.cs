@@ -24,8 +24,22 @@ namespace UserInterface.Components
             this.LabelID = descriptor.LabelID;
         }
 
+        private System.DateTime touchesProcessedFrom;
+
+        /// <summary>
+        /// The button leaves taps unprocessed for the seconds given.
+        /// </summary>
+        public void DelayTouchProcessed(float seconds)
+        {
+            this.touchesProcessedFrom = System.DateTime.UtcNow.AddSeconds(seconds);
+        }
+
         protected override void OnTap(object sender, TouchEventArgs touchEvent)
         {
+            if (System.DateTime.UtcNow < this.touchesProcessedFrom)
+            {
+                return;
+            }
             base.OnTap(sender, touchEvent);
             this.OnTouchTap(sender, touchEvent);
         }

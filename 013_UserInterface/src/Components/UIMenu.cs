@@ -39,6 +39,16 @@ namespace UserInterface.Components
 
         public string MenuPath { get; private set; }
 
+        private MenuContext ctx;
+
+        /// <summary>
+        /// The strings and the screen this menu is shown with.
+        /// </summary>
+        public MenuContext Ctx
+        {
+            get { return this.ctx ?? (this.ctx = new MenuContext(this)); }
+        }
+
         /// <summary>
         /// Whether the popup shows a loading state; the UI root clears it when it pushes the popup
         /// other than through a redirection to it.
@@ -79,6 +89,18 @@ namespace UserInterface.Components
             {
                 handler.DispatchTouchTap(new TouchEventArgs(TouchEventArgs.TOUCH_TAP));
             }
+        }
+
+        /// <summary>
+        /// Closes this screen: off the menu stack that holds it, else out of its parent.
+        /// </summary>
+        public void KillMySelf(object sender = null)
+        {
+            if (this.MenuStack != null && this.Name != null && this.MenuStack.TryRemoveMenu(this.Name))
+            {
+                return;
+            }
+            this.Parent?.RemoveChild(this);
         }
 
         public virtual void SetFastValue(int token, int level, object value)

@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using System;
+using System.Collections.Generic;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Events;
 
@@ -22,11 +23,27 @@ namespace UserInterface.Screens
         public MovieClip bgText;
         public MovieClip panel;
         public UIButton btnClose;
+        public UIButton btnOK;
+        public UIButton btnNO;
         private readonly PopupBlur popupBlur;
         private ScrollableTextfield scrollingText = null;
         private bool isAcceptBackKey;
         private string text;
         private bool isLocIdText;
+
+        /// <summary>
+        /// The popup's name while no one has taken its answer; whoever takes it clears the name.
+        /// </summary>
+        private const string PopupName = "popupGeneric";
+        private Action action;
+        private Action closeAction;
+        private readonly ShowPopupSettings settings;
+
+        /// <summary>
+        /// Raised when one of the popup's buttons is tapped, before the popup runs the action of
+        /// that button: the tapped button is the event's tapped object, the popup its current target.
+        /// </summary>
+        public event TouchEventHandler OnTouch;
 
         /// <summary>
         /// The setter ignores the assigned value, so setting this property has no effect.
@@ -41,20 +58,27 @@ namespace UserInterface.Screens
         /// later use checks for that. When accBackKey is false, BackKeyHandler returns null without
         /// closing.
         /// </summary>
-        public PopupGeneric(bool showBlur = true, bool accBackKey = true)
+        public PopupGeneric(bool showBlur = true, bool accBackKey = true) : base(PopupName)
         {
             isAcceptBackKey = accBackKey;
             AddedToStage += OnAddedToStage;
             if (showBlur)
             {
                 this.popupBlur = new PopupBlur();
-                this.Add(this.popupBlur);
+                GameApplication.Instance?.World?.Root?.AddComponent(this.popupBlur);
             }
+        }
+
+        public PopupGeneric(ShowPopupSettings settings) : this()
+        {
+            this.settings = settings;
         }
 
         protected override async void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
+            this.btnClose.TouchTap += this.BtnClose_TouchTap;
+            this.Ctx.localization.AnyLanguageChanged += this.LanguageChanged;
             // The blur is closed and its buffer captured only after the background show task
             // completes.
             await this.bg.TaskShow(1f, 0.2f);
@@ -143,8 +167,143 @@ namespace UserInterface.Screens
                 return;
             }
             this.bg.TaskHide(2f, 0.2f);
+            this.Answer(this.btnClose, this.closeAction ?? this.action);
 
             this.Close();
+        }
+
+        /// <summary>
+        /// Tells the listeners which button was tapped; the action then runs only if no listener
+        /// took the answer (each clears the popup's name when it does).
+        /// </summary>
+        private void Answer(UIButton button, Action answerAction)
+        {
+            var touchEvent = new TouchEventArgs(TouchEventArgs.TOUCH_TAP);
+            touchEvent.Target = button;
+            touchEvent.CurrentTarget = this;
+            this.OnTouch?.Invoke(this, touchEvent);
+            if (this.Name == PopupName)
+            {
+                answerAction?.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// Gives the popup its answer buttons (btnOK, and btnNO when a label is given for it): a tap
+        /// answers with the action and closes the popup.
+        /// </summary>
+        private void SetAnswerButtons(Action action, string okLabelId, string noLabelId = null)
+        {
+            this.action = action;
+            var descriptors = new List<UIButtonDescriptor> { new UIButtonDescriptor("btnOK", okLabelId, null) };
+            if (noLabelId != null)
+            {
+                descriptors.Add(new UIButtonDescriptor("btnNO", noLabelId, null));
+            }
+            this.AddButtons(descriptors.ToArray());
+            foreach (var button in this.Buttons)
+            {
+                if (button.Name == "btnOK")
+                {
+                    this.btnOK = button;
+                }
+                else if (button.Name == "btnNO")
+                {
+                    this.btnNO = button;
+                }
+                var tapped = button;
+                tapped.TouchTap += (sender, e) =>
+                {
+                    this.Answer(tapped, this.action);
+                    this.Close();
+                };
+            }
+        }
+
+        public void SetActionBtn(Action action)
+        {
+            this.SetAnswerButtons(action, "UI_OK");
+        }
+
+        public void SetActionBtnWithNewLabel(Action action, string label)
+        {
+            this.SetAnswerButtons(action, "UI_OK");
+            this.btnOK.SetText(label);
+        }
+
+        public void SetCoinsActionBtn(Action action)
+        {
+            this.SetAnswerButtons(action, "UI_COINS");
+        }
+
+        public void SetOkCancelActionBtn(Action action)
+        {
+            this.SetAnswerButtons(action, "UI_YES", "UI_CANCEL");
+        }
+
+        public void SetRetryActionBtn(Action action)
+        {
+            this.SetAnswerButtons(action, "UI_RETRY");
+        }
+
+        public void SetAccBtnBackKey(bool accBackKey)
+        {
+            this.isAcceptBackKey = accBackKey;
+        }
+
+        /// <summary>
+        /// The back key leaves the popup open.
+        /// </summary>
+        public void SetBackKeyPrevention()
+        {
+            this.isAcceptBackKey = false;
+        }
+
+        /// <summary>
+        /// A popup that waits on a connection: the message, and the close button when enabled. Closing
+        /// it gives up (errorAction); an answer button, if one is added, answers with onDone.
+        /// </summary>
+        public void SetIncrementalLoadingText(string message, Action onDone, Action errorAction, bool enableCloseButton)
+        {
+            this.SetText(message);
+            this.action = onDone;
+            this.closeAction = errorAction;
+            this.ShowCloseButton(enableCloseButton);
+        }
+
+        /// <summary>
+        /// A title above the text; with showOkButton an OK button that only closes the popup.
+        /// </summary>
+        public void SetText(string title, string desc, bool showOkButton = false)
+        {
+            this.SetText(string.IsNullOrEmpty(title) ? desc : title + "\n" + desc);
+            if (showOkButton)
+            {
+                this.SetActionBtn(null);
+            }
+        }
+
+        /// <summary>
+        /// The popup that offers to download the content packs named (btnOK), or that tells the text
+        /// given.
+        /// </summary>
+        public void SetDLCText(IEnumerable<string> resourceIds, string text = null)
+        {
+            if (text != null)
+            {
+                this.SetText(text);
+                return;
+            }
+            this.SetText(this.Ctx.localization.GetString("UI_DLC_DOWNLOAD") + "\n" + string.Join(", ", resourceIds ?? new string[0]));
+            this.SetAnswerButtons(null, "UI_DOWNLOAD");
+        }
+
+        /// <summary>
+        /// The popup that asks to check the internet connection.
+        /// </summary>
+        public void SetWifiText()
+        {
+            this.RefreshText(this.Ctx.localization.GetString("TXT_CHECK_INTERNET"));
         }
 
         public void SetText(string desc)
@@ -182,7 +341,7 @@ namespace UserInterface.Screens
                     if (e.type != TouchEvent.END) return;
                     b.OnClick?.Invoke();
                 };
-                this.Add(button);
+                this.AddChild(button);
                 this.Buttons[i] = button;
             }
         }
@@ -197,6 +356,10 @@ namespace UserInterface.Screens
                 this.popupBlur.Open();
             this.btnClose.TouchTap -= this.BtnClose_TouchTap;
 			this.Ctx.uiContext.ResetScreen();
+            if (this.settings != null && this.settings.ShouldEnableUIAfterRemove)
+            {
+                TouchHandler.Instance.enabled = true;
+            }
         }
 
         private void Close()
@@ -218,6 +381,14 @@ namespace UserInterface.Screens
                 this.Close();
                 return this.OnBackKey;
             }
+        }
+
+        /// <summary>
+        /// The button the back key taps: the close button.
+        /// </summary>
+        private InteractiveObject OnBackKey
+        {
+            get { return this.btnClose; }
         }
     }
 }

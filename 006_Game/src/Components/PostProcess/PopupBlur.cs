@@ -178,6 +178,37 @@ namespace Game.Components.PostProcess
             await showTaskCompletionSource.Task;
         }
 
+        /// <summary>
+        /// Closes the blur in around a popup: the screen behind it blurs (nothing is hidden).
+        /// </summary>
+        public void Close()
+        {
+            Show(new Ixtarex.Engine.UI.Flash.Display.DisplayObject[0]);
+        }
+
+        /// <summary>
+        /// Opens the blur again as the popup leaves: the screen behind it clears.
+        /// </summary>
+        public void Open()
+        {
+            Hide();
+        }
+
+        /// <summary>
+        /// Takes the screenshot that is blurred again (as after a resize); the task ends when the
+        /// blur over the new screenshot stands. Nothing is taken while no blur is shown.
+        /// </summary>
+        public Task BufferCapture()
+        {
+            if (blurState != BlurState.Started)
+            {
+                return Task.CompletedTask;
+            }
+            drawState = DrawState.InitialScreenshot;
+            showTaskCompletionSource = new TaskCompletionSource<bool>();
+            return showTaskCompletionSource.Task;
+        }
+
         public void Dispose()
         {
             blurHMaterial?.Dispose();

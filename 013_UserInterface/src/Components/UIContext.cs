@@ -1,0 +1,60 @@
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace UserInterface.Components
+{
+    /// <summary>
+    /// The screen a menu is laid out on: the size of its stage, and the room kept free at the top
+    /// (Offset) and at the bottom (bottomPadding), in stage pixels.
+    /// </summary>
+    public class UIContext
+    {
+        private readonly UIMenu menu;
+
+        public float Offset;
+        public float bottomPadding;
+
+        public UIContext(UIMenu menu)
+        {
+            this.menu = menu;
+        }
+
+        public float ScreenWidth
+        {
+            get { return this.menu.Stage != null ? this.menu.Stage.StageWidth : 0f; }
+        }
+
+        public float ScreenHeight
+        {
+            get { return this.menu.Stage != null ? this.menu.Stage.StageHeight : 0f; }
+        }
+
+        /// <summary>
+        /// The height the UI movies are laid out for: the stage's own.
+        /// </summary>
+        public float refDeviceHeight
+        {
+            get { return this.ScreenHeight; }
+        }
+
+        /// <summary>
+        /// The size an object takes on screen, its scale applied.
+        /// </summary>
+        public void GetGameObjectSize(DisplayObject displayObject, out float width, out float height)
+        {
+            width = displayObject != null ? displayObject.Width : 0f;
+            height = displayObject != null ? displayObject.Height : 0f;
+        }
+
+        /// <summary>
+        /// Gives the screen back as it was before the menu came: the menu, if still shown, is taken
+        /// off.
+        /// </summary>
+        public void ResetScreen()
+        {
+            if (this.menu.Stage != null)
+            {
+                this.menu.KillMySelf();
+            }
+        }
+    }
+}
