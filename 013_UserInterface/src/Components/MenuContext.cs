@@ -11,7 +11,7 @@ namespace UserInterface.Components
 
         public MenuContext(UIMenu menu)
         {
-            this.localization = new MenuLocalization(menu);
+            this.localization = new MenuLocalization();
             this.uiContext = new UIContext(menu);
         }
     }

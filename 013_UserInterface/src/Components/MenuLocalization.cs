@@ -1,42 +1,29 @@
+using Game.Components;
 using Ixtarex.Engine;
 
 namespace UserInterface.Components
 {
     /// <summary>
-    /// The strings of a screen: looked up in the string tables of the world its stage belongs to
-    /// (the game's world while it is off stage), in the language shown.
+    /// The strings of a screen in the language shown, and the news that the language changed.
     /// </summary>
     public class MenuLocalization
     {
-        private readonly UIMenu menu;
-
-        public MenuLocalization(UIMenu menu)
-        {
-            this.menu = menu;
-        }
-
-        private GameObject Root
-        {
-            get { return (this.menu.Stage?.World ?? GameApplication.Instance?.World)?.Root; }
-        }
-
         /// <summary>
         /// The text of a string id; null when no table holds it.
         /// </summary>
         public string GetString(string stringId)
         {
-            var formatter = this.Root?.GetComponentInChildren<LocalizationFormatterComponent>();
-            return formatter?.GetString(new LocId(stringId), LocalizationManager.MainLanguage);
+            return Localization.Get(stringId);
         }
 
         /// <summary>
-        /// Raised when the world's localization changes the language shown.
+        /// Raised when the game's localization changes the language shown.
         /// </summary>
         public event LocalizationComponent.LanguageChangedHandler AnyLanguageChanged
         {
             add
             {
-                var localization = this.Root?.GetComponentInChildren<LocalizationComponent>();
+                var localization = Find.First<LocalizationComponent>();
                 if (localization != null)
                 {
                     localization.LanguageChanged += value;
@@ -44,7 +31,7 @@ namespace UserInterface.Components
             }
             remove
             {
-                var localization = this.Root?.GetComponentInChildren<LocalizationComponent>();
+                var localization = Find.First<LocalizationComponent>();
                 if (localization != null)
                 {
                     localization.LanguageChanged -= value;

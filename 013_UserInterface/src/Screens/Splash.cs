@@ -255,22 +255,77 @@ namespace UserInterface.Screens
 
         private void OnMapLoaded(Game.Components.CampaignMap.Map map)
         {
-            
+            mapLoadedSource.TrySetResult(true);
         }
 
         private void OnSaveLoaded()
         {
-            
+            saveLoadedSource.TrySetResult(true);
         }
 
         private void OnOfflineStoreLoaded(OfflineStoreData storeData)
         {
-            
+            offlineStoreLoadedSource.TrySetResult(true);
         }
 
         private async void OnConnectionStatusChanged(EasyOnlineComponent.EConnectionStatus state)
         {
-            
+            // The connection is settled once it is online or offline: the gate tells which.
+            if (state == EasyOnlineComponent.EConnectionStatus.ONLINE || state == EasyOnlineComponent.EConnectionStatus.OFFLINE)
+            {
+                connectedSource.TrySetResult(state == EasyOnlineComponent.EConnectionStatus.ONLINE);
+            }
+        }
+
+        /// <summary>
+        /// Shows the splash once its assets are loaded: the splash art and its buttons.
+        /// </summary>
+        public void ShowUI()
+        {
+            if (splash != null)
+            {
+                splash.Visible = true;
+            }
+            EnableButtonsVisibility(true);
+        }
+
+        /// <summary>
+        /// Shows the start, profile and social-link buttons, or hides them.
+        /// </summary>
+        public void EnableButtonsVisibility(bool visible)
+        {
+            foreach (var button in new DisplayObject[] { btnStart, btnChangeProfile, btnConnect, btnConnectRed, btnConnectApple })
+            {
+                if (button != null)
+                {
+                    button.Visible = visible;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the loading icon and text while the splash waits, or hides them.
+        /// </summary>
+        public void SetLoading(bool value)
+        {
+            if (iconLoading != null)
+            {
+                iconLoading.Visible = value;
+            }
+            if (textLoading != null)
+            {
+                textLoading.Visible = value;
+            }
+        }
+
+        /// <summary>
+        /// The login after a restart: ends once the online connection is settled and the save is
+        /// loaded.
+        /// </summary>
+        public async Task HandleLoginFlow()
+        {
+            await connectedSource.Task;
+            await saveLoadedSource.Task;
         }
 
         private async void ShowSelectSaveData()
