@@ -18,6 +18,22 @@ namespace UserInterface.Components
             this.menu = menu;
         }
 
+        /// <summary>
+        /// The stage the menu is shown on; null off stage.
+        /// </summary>
+        public Stage Stage
+        {
+            get { return this.menu.Stage; }
+        }
+
+        /// <summary>
+        /// Takes every menu above the bottom one off the stack that shows this menu.
+        /// </summary>
+        public void PopToRoot()
+        {
+            this.menu.MenuStack?.PopToRoot();
+        }
+
         public float ScreenWidth
         {
             get { return this.menu.Stage != null ? this.menu.Stage.StageWidth : 0f; }
