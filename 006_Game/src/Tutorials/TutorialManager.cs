@@ -46,6 +46,17 @@ namespace Game.Tutorials
 		public bool IsGoldEnabledAfterLevel { private get; set; }
 
 		public List<Booter> TutorialBooters { get; private set; } = new List<Booter>();
+
+		/// <summary>
+		/// The hard tutorial lists (013 HardTutorialListA/B) register here from their static
+		/// constructors: each gives its booters, in order, as it is enumerated.
+		/// </summary>
+		static readonly List<System.Func<IEnumerable<Booter>>> hardTutorialLists = new List<System.Func<IEnumerable<Booter>>>();
+
+		public static void RegisterHardTutorialList(System.Func<IEnumerable<Booter>> getList)
+		{
+			hardTutorialLists.Add(getList);
+		}
 		/// <summary>
 		/// This getter also prunes TutorialBooters, so reading it removes finished booters and
 		/// booters for disabled features.

@@ -100,6 +100,15 @@ namespace UserInterface.Tutorials
 		}
 
 		/// <summary>
+		/// Goes on to the step declared after the current one (the handlers of a step's tap or
+		/// wait call it).
+		/// </summary>
+		protected void Advance()
+		{
+			JumpNow(NextStep);
+		}
+
+		/// <summary>
 		/// Ends the tutorial where it stands, without completing it.
 		/// </summary>
 		public void Stop()
