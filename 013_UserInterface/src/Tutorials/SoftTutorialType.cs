@@ -71,6 +71,37 @@ namespace UserInterface.Tutorials
         StoneWallTuto,
         SunflowerTuto,
         SurpriseContainerTuto,
-        WaterTuto
+        WaterTuto,
+
+        // The types the soft-tutorial screen, the object tutorials and the booster and soft
+        // tutorial lists name; they follow the list above so that its values keep their numbers.
+        BrickAndMortarTutorial1,
+        BrickAndMortarTutorial2,
+        BuyBeePower,
+        BuyChop,
+        BuyCross,
+        BuyFreq,
+        BuyHeal,
+        BuySnip,
+        BuySuper,
+        ColorBombSpecial,
+        DUAL_HEROES,
+        Lightning1,
+        Lightning2,
+        PopWeaselTutorial,
+        Promotion,
+        RAD_WEAPON,
+        RailwayRaceTutorial1,
+        RailwayRaceTutorial2,
+        SWADOW_STRIKE,
+        StarSpecial,
+        StoriesQuests,
+        UseBeePower,
+        UseChop,
+        UseCross,
+        UseFreq,
+        UseHeal,
+        UseSnip,
+        UseSuper
     }
 }
