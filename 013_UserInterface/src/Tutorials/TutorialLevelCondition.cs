@@ -10,6 +10,18 @@ namespace UserInterface.Tutorials
 	/// </summary>
 	public class TutorialLevelCondition : TutorialCondition
 	{
+		/// <summary>
+		/// The level the soft tutorial list names for its entry: its codename and zero-based
+		/// index in that codename's levels.
+		/// </summary>
+		public string levelCodename;
+		public int levelIndex;
+
+		/// <summary>
+		/// The soft tutorial this condition leads to (the pre-level booster tutorial reads it).
+		/// </summary>
+		public SoftTutorialType tutorialType;
+
 		protected override void RegisterEvents()
 		{
 			Find.First<EventManager>().OnLevelIntroLoaded += OnLevelIntroLoaded;
