@@ -46,6 +46,11 @@ namespace Ixtarex.Engine
         /// The clip that was playing when the event was raised; null when the animator names none.
         /// </summary>
         public string ClipName { get; internal set; }
+
+        /// <summary>
+        /// The animator that raised the event.
+        /// </summary>
+        public BaseAnimatorComponent Animator { get; internal set; }
     }
 
     [Component("Graphics/Base Animator", true)]
@@ -154,6 +159,8 @@ namespace Ixtarex.Engine
         {
             if (e.GameObject == null)
                 e.GameObject = this.GameObject;
+            if (e.Animator == null)
+                e.Animator = this;
             this.eventHandlers?.Invoke(this, e);
             globalEventHandler?.Invoke(this, e);
         }

@@ -116,6 +116,17 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Hands an event to the handlers as if this animator had raised it on gameObject, then
+		/// tells handled its name.
+		/// </summary>
+		public void HandlingMonoBehaviourCallbackOnAnimatorEvent(GameObject gameObject, AnimatorEventArgs e, Action<string> handled)
+		{
+			e.GameObject = gameObject;
+			this.RaiseAnimatorEvent(e);
+			handled?.Invoke(e.Name);
+		}
+
+		/// <summary>
 		/// Plays the current clip from the given time (seconds), keeping its time scale.
 		/// </summary>
 		public void Play(float time)

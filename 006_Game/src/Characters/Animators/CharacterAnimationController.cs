@@ -1,6 +1,7 @@
 namespace Game.Characters.Animators
 {
     using System;
+    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using Ixtarex.Aspects;
@@ -118,6 +119,8 @@ namespace Game.Characters.Animators
         private bool animEnded;
 
         private readonly AnimationPathDirectionByNameContainer AnimationPathDirectionByNameContainer;
+
+        private Coroutine skillCustomEventCoroutine;
 
         /// <summary>
         /// The cluster of the skill last activated; set before the subclasses' handling runs.
@@ -376,6 +379,64 @@ namespace Game.Characters.Animators
         public Action<FlyerParameters> FlyerParametersModifier { get; set; }
 
         public GameObject SkillStartNode { get; set; }
+
+        /// <summary>
+        /// The board tile the character acts from.
+        /// </summary>
+        public Tile Tile { get; set; }
+
+        /// <summary>
+        /// The tile the skill aims at.
+        /// </summary>
+        public Tile TargetTile
+        {
+            get { return this.CharacterSkill?.TargetTile; }
+        }
+
+        /// <summary>
+        /// The level of the board the character acts on.
+        /// </summary>
+        protected Level ConnectedLevel
+        {
+            get { return this.Tile?.Level; }
+        }
+
+        protected bool IsModelStopped
+        {
+            get { return this.isStopped; }
+        }
+
+        /// <summary>
+        /// The names of the skill's effect templates.
+        /// </summary>
+        public SkillTemplateNames SkillTemplateName { get; set; } = new SkillTemplateNames();
+
+        public class SkillTemplateNames
+        {
+            /// <summary>
+            /// The effect played where a flyer ends; none when empty.
+            /// </summary>
+            public string EndVfxKey { get; set; }
+        }
+
+        /// <summary>
+        /// Runs the given sequence's commands to the animator's frames, and the callback with it.
+        /// </summary>
+        public class SelfCommand : SequenceCommand
+        {
+            private readonly Action<CharacterAnimationController> action;
+
+            public SelfCommand(Action<CharacterAnimationController> action)
+            {
+                this.action = action;
+            }
+
+            public override bool Update(GameObject owner)
+            {
+                this.action(owner.GetComponent<CharacterAnimationController>());
+                return true;
+            }
+        }
         #endregion
 
         #region Methods
@@ -403,7 +464,7 @@ namespace Game.Characters.Animators
             this.isStopped = false;
 
             this.currentGlobalTimeScale = this.previousGlobalTimeScale = this.Animator.GlobalTimeScale = 1;
-            this.audioGlobalActor = this.GameObject.GetComponentFromParentOrChildrenOrCreateIfNone<AudioGlobalActorComponent>();
+            this.audioGlobalActor = this.GameObject.GetComponentInParent<AudioGlobalActorComponent>() ?? this.GameObject.GetComponentInChildren<AudioGlobalActorComponent>() ?? this.GameObject.AddComponent<AudioGlobalActorComponent>();
         }
 
         #endregion
@@ -524,7 +585,7 @@ namespace Game.Characters.Animators
                     target = this.Tile;
                 }
 
-                string template = this.FlyerTemplateNameProvider.GetFlyer(target);
+                string template = this.FlyerTemplateNameProvider.GetFlyer(target.GameObject.WorldPosition);
 
                 this.StartFlyerFX(template, this.SkillStartNode.WorldPosition, endWorldPosition, OnClipEnd, gameObj => flyerModifier?.Invoke(gameObj));
             }
@@ -537,7 +598,7 @@ namespace Game.Characters.Animators
         public virtual void StartFlyerFX(string flyerTemplateName, Vector3 startWorldPosition, Vector3 endWorldPosition, Action OnClipEnd = null, Action<GameObject> FlyerModifier = null)
         {
             // Pop Flyer
-            ((AnimatorInstantiator)this.Animator.EventHandlers).LaunchFlyers(
+            ((AnimatorInstantiator)this.Animator).LaunchFlyers(
                 this.FlyerCount,
                 startWorldPosition,
                 endWorldPosition,
@@ -570,9 +631,9 @@ namespace Game.Characters.Animators
 
         public virtual void StartImpactFX(Vector3 endWorldPosition, Action OnClipEnd = null)
         {
-            string template = this.FlyerTemplateNameProvider.GetTileImpact(this.TargetTile);
+            string template = this.FlyerTemplateNameProvider.GetTileImpact(this.TargetTile.GameObject.WorldPosition);
 
-            ((AnimatorInstantiator)this.Animator.EventHandlers).LaunchFlyers(
+            ((AnimatorInstantiator)this.Animator).LaunchFlyers(
                 this.FlyerCount,
                 this.SkillStartNode.WorldPosition,
                 endWorldPosition,
@@ -580,7 +641,7 @@ namespace Game.Characters.Animators
                 OnImpactVfxInstantiationSuccessful: impactVfxObj =>
                 {
                     // Remove Impact Colliders
-                    RemoveComponentsRecursively<ColliderComponent>(impactVfxObj.SceneNode);
+                    RemoveComponentsRecursively<LegacyColliderComponent>(impactVfxObj);
 
                     // Call Transition
                     Sequence sequence = new Sequence()
@@ -638,9 +699,67 @@ namespace Game.Characters.Animators
             }
         }
 
+        protected virtual void OnAnimationEarlyEnd(CharacterSkill skill)
+        {
+        }
+
+        protected virtual void OnAnimationEnd(Character character)
+        {
+        }
+
+        /// <summary>
+        /// The skill's world action is over on its target tile.
+        /// </summary>
+        protected virtual void OnWorldActionEndedHandler(CharacterSkill skill, Tile targetTile)
+        {
+        }
+
+        /// <summary>
+        /// Plays the sequence that follows a matched cluster.
+        /// </summary>
+        protected virtual void OnClusterMatched(Sequence sequence)
+        {
+            this.Animator.SequenceRunner.PushAndRun(sequence);
+        }
+
+        /// <summary>
+        /// Plays the sequence that follows the end of a clip.
+        /// </summary>
+        protected virtual void OnClipEnded(Sequence sequence)
+        {
+            this.Animator.SequenceRunner.PushAndRun(sequence);
+        }
+
+        /// <summary>
+        /// A morphing character returns to its own shape; the others have none to end.
+        /// </summary>
+        protected virtual void EndMorph()
+        {
+        }
+
         #endregion
 
         #region Vfx Methods
+
+        private void LaunchInstantiator(string templateName)
+        {
+            this.LaunchInstantiator(templateName, this.GameObject.GetComponent<SceneNodeComponent>(), null);
+        }
+
+        /// <summary>
+        /// Makes an object from the template under the node's object (the character's own when
+        /// none) and hands it to the callback.
+        /// </summary>
+        private void LaunchInstantiator(string templateName, SceneNodeComponent node, Action<GameObject> onInstantiated)
+        {
+            GameObject parent = node?.GameObject ?? this.GameObject;
+            GameObject instance = parent.World.CreateAsync(templateName).Result;
+
+            if (instance != null)
+                parent.AddChild(instance);
+
+            onInstantiated?.Invoke(instance);
+        }
 
         private void StartVfx(string vfxName)
         {
@@ -652,9 +771,18 @@ namespace Game.Characters.Animators
             this.LaunchInstantiator(vfxName);
         }
 
+        private static void RemoveComponentsRecursively<T>(GameObject gameObject) where T : Component
+        {
+            foreach (T component in gameObject.GetComponents<T>().ToList())
+                gameObject.RemoveComponent(component);
+
+            foreach (GameObject child in gameObject.Children)
+                RemoveComponentsRecursively<T>(child);
+        }
+
         private void StopVfx(GameObject vfxObject)
         {
-            ((GlobalGameInstance)Instance).DestroyObjectAndLights(vfxObject);
+            vfxObject.Destroy();
         }
 
         private void StopAllVfx()
@@ -694,7 +822,7 @@ namespace Game.Characters.Animators
                     }
 
                     // The landing point is 30 units above the chosen tile's world position.
-                    string template = this.FlyerTemplateNameProvider.GetFlyer(target);
+                    string template = this.FlyerTemplateNameProvider.GetFlyer(target.GameObject.WorldPosition);
 
                     // Pop Flyer
                     ((AnimatorInstantiator)e.Animator).LaunchFlyers(
@@ -719,6 +847,15 @@ namespace Game.Characters.Animators
             this.ForceAnimation(this.forcedAnimationClip, this.forcedTime, this.forceAnimationFrame, this.forceAnimationLoop, this.forceAnimationResetToIdleOnEnd);
         }
 
+        /// <summary>
+        /// Raises a queued skill event on the animator, from the next frame.
+        /// </summary>
+        private IEnumerator AddSkillCustomEvent(string eventName)
+        {
+            yield return null;
+            this.Animator.RaiseEvent(eventName);
+        }
+
         #endregion
 
         public override void OnStop()
@@ -741,7 +878,7 @@ namespace Game.Characters.Animators
         {
             // Only an embedded animator wrapping this same Animator is used, and the call does
             // nothing when none exists. The collected results are discarded.
-            EmbeddedAnimatorComponent embed = this.GameObject.GetComponent<EmbeddedAnimatorComponent>(compo => compo.Animator == this.Animator);
+            EmbeddedAnimatorComponent embed = this.GameObject.GetComponents<EmbeddedAnimatorComponent>().FirstOrDefault(compo => compo.GameObject == this.Animator.GameObject);
 
             if (embed == null)
             {
@@ -920,8 +1057,9 @@ namespace Game.Characters.Animators
             }
             else
             {
-                ((ClearField)Instance).StopCoroutine("AddSkillCustomEvent");
-                ((ClearField)Instance).StartCoroutine("AddSkillCustomEvent", this.RaiseEventQueue[0]);
+                this.skillCustomEventCoroutine?.Cancel();
+                this.skillCustomEventCoroutine = new Coroutine(this.AddSkillCustomEvent(this.RaiseEventQueue[0]));
+                this.GameObject.AddComponent(this.skillCustomEventCoroutine);
             }
         }
 

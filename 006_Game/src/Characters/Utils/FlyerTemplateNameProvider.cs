@@ -10,6 +10,7 @@ namespace Game.Characters.Utils
     private List<List<string>> flyerTemplateNames;
     private ISelector<string> m_selector;
     private readonly ISelector<string> defaultSelector;
+    private List<string> selectedTemplateNames;
 
     public List<List<string>> FlyerTemplateNames { set { flyerTemplateNames = value; } }
 
@@ -24,7 +25,7 @@ namespace Game.Characters.Utils
 
         // One name per group, in group order; an empty group yields a null entry.
         // FlyerTemplateNames must be set before this setter.
-        var selectedTemplateNames =
+        selectedTemplateNames =
           flyerTemplateNames
             .Select(names => names.Count > 0 ? names[randomGenerator.Next(0, names.Count)] : null).ToList();
 
@@ -34,5 +35,23 @@ namespace Game.Characters.Utils
     }
 
     public ISelector<string> Selector { set { m_selector = value; } }
+
+    /// <summary>
+    /// The flyer template for a tile: the first group's name drawn for the tile's position.
+    /// </summary>
+    public string GetFlyer(Vector3 tileWorldPosition)
+    {
+      this.WorldPosition = tileWorldPosition;
+      return selectedTemplateNames.FirstOrDefault();
+    }
+
+    /// <summary>
+    /// The impact template for a tile: the last group's name drawn for the tile's position.
+    /// </summary>
+    public string GetTileImpact(Vector3 tileWorldPosition)
+    {
+      this.WorldPosition = tileWorldPosition;
+      return selectedTemplateNames.LastOrDefault();
+    }
   }
 }
