@@ -365,6 +365,8 @@ namespace Ixtarex.Engine
 		/// <summary>The global time scale, this will time scale all in engine animations.</summary>
 		public float GlobalTimeScale {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return AnimatorComponent_GetGlobalTimeScale_private(self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { GlobalTimeScale_private = value; }
 		}
 

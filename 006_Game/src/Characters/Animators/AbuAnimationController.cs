@@ -33,7 +33,7 @@ namespace Game.Characters.Animators
 			base.OnSkillClusterActivated(cluster);
 			// LastCluster is set only while the first tile still has a game object; the base call
 			// runs either way.
-			if (cluster.FirstTile.GameObject)
+			if (cluster.FirstTile.GameObject != null)
 			{
 				cluster.FirstTile.LastCluster = cluster;
 			}

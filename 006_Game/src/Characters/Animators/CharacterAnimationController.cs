@@ -420,7 +420,7 @@ namespace Game.Characters.Animators
         }
 
         /// <summary>
-        /// Runs the given sequence's commands to the animator's frames, and the callback with it.
+        /// Runs an action on the controller of the object whose runner plays it.
         /// </summary>
         public class SelfCommand : SequenceCommand
         {

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using Game.Scripts.TapLogic;
 
 namespace Game.Characters.Utils
 {
   internal partial class PositionQueue
   {
+    private readonly Queue<Scripts.Tile> positionQueue = new Queue<Scripts.Tile>();
+
     public int Count { get { return positionQueue.Count; } }
     public bool IsEmpty { get { return positionQueue.Count == 0; } }
 
