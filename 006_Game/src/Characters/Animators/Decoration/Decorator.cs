@@ -17,6 +17,10 @@ namespace Game.Characters.Animators.Decoration
 
 		public CharacterAnimationController CharacterAnimationController
 		{
+			protected get
+			{
+				return characterAnimationController;
+			}
 			set
 			{
 				characterAnimationController = value;

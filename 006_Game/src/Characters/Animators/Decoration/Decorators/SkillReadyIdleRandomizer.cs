@@ -29,5 +29,32 @@ namespace Game.Characters.Animators.Decoration.Decorators
 
             base.Animator_EventHandlers(sender, eventArgs);
         }
+
+        private readonly System.Random random = new System.Random();
+        private string idleClipName;
+
+        /// <summary>
+        /// A random index among the skill-ready idle clips; -1 when there is none.
+        /// </summary>
+        private int GetIdleClipIndex()
+        {
+            return skillReadyIdleClipNames == null || skillReadyIdleClipNames.Count == 0 ? -1 : random.Next(skillReadyIdleClipNames.Count);
+        }
+
+        private void GoToIdleClipByIndex(int index)
+        {
+            idleClipName = index < 0 ? null : skillReadyIdleClipNames[index];
+        }
+
+        /// <summary>
+        /// Makes the chosen clip the controller's skill-ready idle while its animator is active.
+        /// </summary>
+        private void ApplyToAnimatorIfPlaying()
+        {
+            CharacterAnimationController controller = CharacterAnimationController;
+
+            if (idleClipName != null && controller?.Animator != null && controller.Animator.Active)
+                controller.SkillReadyIdleDefaultClipName = idleClipName;
+        }
     }
 }
