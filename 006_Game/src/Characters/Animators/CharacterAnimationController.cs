@@ -876,7 +876,7 @@ namespace Game.Characters.Animators
         /// <param name="eventName">An event who will be parse by animation event.</param>
         public void HandleEvent(string eventName)
         {
-            // Only an embedded animator wrapping this same Animator is used, and the call does
+            // Only an embedded animator on the same object as the Animator is used, and the call does
             // nothing when none exists. The collected results are discarded.
             EmbeddedAnimatorComponent embed = this.GameObject.GetComponents<EmbeddedAnimatorComponent>().FirstOrDefault(compo => compo.GameObject == this.Animator.GameObject);
 
