@@ -89,17 +89,48 @@ namespace Game.Components
             }
         }
 
+        /// <summary>
+        /// The music switch of the options: kept in the sound settings and saved with them.
+        /// </summary>
         public bool IsMusicEnabled
         {
+            get { return cacheData.IsMusicEnabled; }
             set
             {
+                cacheData.IsMusicEnabled = value;
+                lsb?.SaveCache(cacheData);
             }
         }
 
+        /// <summary>
+        /// The sound-effects and ambience switch of the options: kept in the sound settings and
+        /// saved with them.
+        /// </summary>
         public bool IsSfxAmbEnabled
         {
+            get { return cacheData.IsSfxAmbEnabled; }
             set
             {
+                cacheData.IsSfxAmbEnabled = value;
+                lsb?.SaveCache(cacheData);
+            }
+        }
+
+        /// <summary>
+        /// The whole sound, as the options' sound switch sees it: on while music or effects are
+        /// on; switching it sets both and turns the master sound on or off.
+        /// </summary>
+        public bool IsAudioEnabled
+        {
+            get { return IsMusicEnabled || IsSfxAmbEnabled; }
+            set
+            {
+                IsMusicEnabled = value;
+                IsSfxAmbEnabled = value;
+                if (value)
+                    MasterOn();
+                else
+                    MasterOff();
             }
         }
 

@@ -5,6 +5,8 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Aspects;
 using UserInterface.Components;
+using Ixtarex.Engine;
+using Game.Components;
 
 namespace UserInterface.Buttons
 {
@@ -27,11 +29,17 @@ namespace UserInterface.Buttons
         {
             set
             {
+                isInPauseMenuValue = value;
             }
         }
 
+        /// <summary>
+        /// The line across the icon shows while the music is off.
+        /// </summary>
         private void SetState(bool enabled)
         {
+            if (line != null)
+                line.visible = !enabled;
         }
 
         /// <summary>
@@ -39,6 +47,10 @@ namespace UserInterface.Buttons
         /// </summary>
         protected override void OnTap(object sender, TouchEventArgs touchEvent)
         {
+            // A tap switches the music in the sound manager, which keeps the choice.
+            var soundManager = GameApplication.Instance.World.Root.FindComponent<SoundManager>();
+            soundManager.IsMusicEnabled = !soundManager.IsMusicEnabled;
+            SetState(soundManager.IsMusicEnabled);
         }
     }
 }

@@ -21,6 +21,26 @@ namespace UserInterface.Screens
             this.isOn = isOn;
         }
 
+        /// <summary>
+        /// Whether the sound is shown as on; screens set it from the sound manager when shown.
+        /// </summary>
+        public bool On
+        {
+            get { return isOn; }
+            set { isOn = value; }
+        }
+
+        /// <summary>
+        /// Brings the master sound in line with On.
+        /// </summary>
+        public void UpdateSoundButton()
+        {
+            if (isOn)
+                TurnOn();
+            else
+                TurnOff();
+        }
+
         public void TurnOn()
         {
             StartActionTurnOn();
