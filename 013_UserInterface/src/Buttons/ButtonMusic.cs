@@ -34,6 +34,14 @@ namespace UserInterface.Buttons
         }
 
         /// <summary>
+        /// Shows the switch as the sound manager holds it.
+        /// </summary>
+        public void UpdateSoundFrame()
+        {
+            SetState(GameApplication.Instance.World.Root.FindComponent<SoundManager>().IsMusicEnabled);
+        }
+
+        /// <summary>
         /// The line across the icon shows while the music is off.
         /// </summary>
         private void SetState(bool enabled)

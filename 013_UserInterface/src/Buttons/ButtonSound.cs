@@ -34,6 +34,14 @@ namespace UserInterface.Buttons
         }
 
         /// <summary>
+        /// Shows the switch as the sound manager holds it.
+        /// </summary>
+        public void UpdateSoundFrame()
+        {
+            SetState(GameApplication.Instance.World.Root.FindComponent<SoundManager>().IsSfxAmbEnabled);
+        }
+
+        /// <summary>
         /// The line across the icon shows while the sound effects are off.
         /// </summary>
         private void SetState(bool enabled)

@@ -1,6 +1,8 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Layout;
 
 namespace UserInterface.Components
 {
@@ -32,6 +34,63 @@ namespace UserInterface.Components
 
         protected virtual void OnTouchTap(object sender, TouchEventArgs touchEvent)
         {
+        }
+
+        /// <summary>
+        /// The button's label text.
+        /// </summary>
+        public string textValue
+        {
+            get { return this.Label; }
+            set { this.Label = value; }
+        }
+
+        /// <summary>
+        /// How the button lays out its content horizontally; the layout works on this button.
+        /// </summary>
+        public HorizontalLayout horizontalLayout
+        {
+            get { return horizontalLayoutValue; }
+            set
+            {
+                horizontalLayoutValue = value;
+                if (value != null)
+                {
+                    value.Container = this;
+                }
+            }
+        }
+
+        private HorizontalLayout horizontalLayoutValue;
+
+        /// <summary>
+        /// The font size of the button's label field ("tfText").
+        /// </summary>
+        public int textSize
+        {
+            set
+            {
+                if (getChildByName("tfText") is Textfield label)
+                {
+                    label.FontSize = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Data the button carries for what it shows beside it (the options' tooltip).
+        /// </summary>
+        public object MixData { get; set; }
+
+        /// <summary>
+        /// Centres the label field ("tfText") across the button.
+        /// </summary>
+        public void relocateInCenter()
+        {
+            if (getChildByName("tfText") is Textfield label)
+            {
+                label.x = (this.width - label.width) / 2;
+            }
         }
 
         public void SetText(string text)

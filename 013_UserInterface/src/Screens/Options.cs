@@ -16,7 +16,6 @@ using static Ixtarex.CaptainPlanet.SocialManager;
 using UserInterface.Components;
 using UserInterface.MovieClips;
 using UserInterface.Screens;
-using SimpleIoc = Ixtarex.VSSFramework.ServiceLocator;
 using System.Threading;
 using Ixtarex.Collections;
 using Ixtarex.Util;
@@ -25,6 +24,8 @@ using System.Diagnostics;
 using Ixtarex.Aspects;
 using Game.Components;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Social;
+using Ixtarex.GoBackend721;
 
 namespace UserInterface.Screens
 {
@@ -108,7 +109,7 @@ namespace UserInterface.Screens
 
             if(audio != null)
             {
-                audio.On = SimpleIoc.Resolve<SoundManager>().IsAudioEnabled;
+                audio.On = GameApplication.Instance.World.Root.FindComponent<SoundManager>().IsAudioEnabled;
                 audio.UpdateSoundButton();
             }
         }
@@ -118,13 +119,95 @@ namespace UserInterface.Screens
         /// </summary>
         private void TurnAudioOn()
         {
-            SoundManager _SoundManager = SimpleIoc.Resolve<SoundManager>();
+            SoundManager _SoundManager = GameApplication.Instance.World.Root.FindComponent<SoundManager>();
             _SoundManager.IsAudioEnabled = true;
             AudioSystemManager.Instance.StopMusic();
             AudioSystemManager.Instance.StopSounds();
         }
 
         private CancellationTokenSource cancellationTokenSource;
+
+        /// <summary>
+        /// Tween times here are written in milliseconds; this turns them into the seconds tweens
+        /// take.
+        /// </summary>
+        private readonly float ToSec = 0.001f;
+
+        /// <summary>
+        /// Set by StartHideAnimation while the buttons slide out.
+        /// </summary>
+        private bool StartHideAnimationFlag;
+
+        /// <summary>
+        /// The information button passes its special title on the first visit only.
+        /// </summary>
+        private bool analyticsButtonFirstVisit = true;
+
+        /// <summary>
+        /// Whether the terms are asked before the profile, contacts and information pages, and
+        /// whether they were accepted (asked again on every focus).
+        /// </summary>
+        private bool allowToShowTerms;
+        private bool acceptedTerms;
+
+        /// <summary>
+        /// The area the screens are laid out in: the layout's reference size (960 wide on the
+        /// wide layout).
+        /// </summary>
+        private Ixtarex.Engine.UI.Flash.Geom.Rectangle currentLayout
+        {
+            get { return new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, LayoutManager.Strategy.ReferenceSize.x, LayoutManager.Strategy.ReferenceSize.y); }
+        }
+
+        /// <summary>
+        /// The screen is still on stage and shown; the menu's polling loop ends once it is not.
+        /// </summary>
+        private bool worksAndVisible
+        {
+            get { return this.stage != null && this.visible; }
+        }
+
+        /// <summary>
+        /// A sub-page is opened from the menu: the menu stops being the active one, its title
+        /// drops away when animateTitle, and the sound and music buttons show only when
+        /// showSoundButtons.
+        /// </summary>
+        private void ProcessSubMenuClick(bool animateTitle = true, bool showSoundButtons = true)
+        {
+            IsMainMenuActive = false;
+            if (animateTitle)
+            {
+                HideTitle();
+            }
+            if (btnSound != null && btnMusic != null)
+            {
+                btnSound.visible = showSoundButtons;
+                btnMusic.visible = showSoundButtons;
+            }
+        }
+
+        /// <summary>
+        /// Opens the terms popup of the menu key and answers whether the player accepted them,
+        /// both through the task and to answered when given.
+        /// </summary>
+        private Task<bool> ShowTermsForWP(string termsMenu, Action<bool> answered = null)
+        {
+            var answer = new TaskCompletionSource<bool>();
+            var termsPopup = (GobbleTermsOfUsePopup)MenuStack.Instance.Push(termsMenu);
+            termsPopup.onYes = () => { answered?.Invoke(true); answer.TrySetResult(true); };
+            termsPopup.onNo = () => { answered?.Invoke(false); answer.TrySetResult(false); };
+            return answer.Task;
+        }
+
+        /// <summary>
+        /// Links the account through the Facebook connection and reports whether a new account got
+        /// linked.
+        /// </summary>
+        private void StartNewLogin(Action<bool> accountLinked)
+        {
+            ConnectWithFacebook();
+            accountLinked(IsNewAccountLinked);
+        }
 
         public bool IsMainMenuActive
         {
@@ -346,7 +429,7 @@ namespace UserInterface.Screens
                  * EAGLView for rendering), but we securely reset the value here.
                  * Until further investigation is done this extra line of code shall remaint.
                  */
-                btnClose.filters = new FlashFilter[] { };
+                btnClose.filters = new Ixtarex.Engine.UI.Flash.Filters.Filter[] { };
 
                 sequence.Add(new Tween(btnClose, 0, new TweenProperties().Set("visible", true).PropertyToTween("visible")), 0);
                 sequence.Add(new Tween(btnClose, AnimInTime, new TweenProperties().Set("y", btnClose.y - 190).PropertyToTween("y", "ease-out-sin")));
@@ -378,7 +461,7 @@ namespace UserInterface.Screens
 
             #region Shows sound and music buttons
 
-            if (ApplicationInfo.Instance.OnPlatform(Platform.XBOX))
+            if (Ixtarex.Engine.Platform.IsConsole())
             {
                 // On XBOX the close button shifts left by one sound-button width and sits on the
                 // same row as the sound button.
@@ -399,7 +482,7 @@ namespace UserInterface.Screens
                     }
                 }
             }
-            else if (ApplicationInfo.Instance.OnPlatform(Platform.IOS, Platform.ANDROID, Platform.BB, Platform.WP))
+            else if (PlatformInfo.CurrentPlatform is PlatformInfo.PlatformType.iOS or PlatformInfo.PlatformType.Android or PlatformInfo.PlatformType.UWP)
             {
                 // On mobile platforms the sound button is aligned to the music row. Both are added
                 // as children here, so their stage checks in later loops pass.
@@ -526,20 +609,20 @@ namespace UserInterface.Screens
             NavigatorController.Instance.OpenManageMyChoicesSecondStep(this, null);
 
             // The terms popup opens on top of the page just opened. No closes only the popup.
-            var termsOfUsePopUp = (GobbleTermsOfUsePopup)MenuManager.Instance.Open(UIProps.GobbleTermsOfUsePopup);
+            var termsOfUsePopUp = (GobbleTermsOfUsePopup)MenuStack.Instance.Push(UIProps.GobbleTermsOfUsePopup);
             termsOfUsePopUp.onNo = () =>
             {
-                MenuManager.Instance.Close(termsOfUsePopUp, true);
+                MenuStack.Instance.TryRemoveMenu(termsOfUsePopUp.Name);
             };
             termsOfUsePopUp.onYes = () =>
             {
                 // Yes rebuilds the menu stack and works on the new Options instance from
-                // MenuManager.View. Its hide flag is cleared before ShowMainMenu so the connect
+                // the menu stack's top menu. Its hide flag is cleared before ShowMainMenu so the connect
                 // buttons refresh.
-                MenuManager.Instance.CloseAll();
-                MenuManager.Instance.Open(ScreenID.OptionsScreen);
+                MenuStack.Instance.PopToRoot();
+                MenuStack.Instance.Push(ScreenID.OptionsScreen);
                 Ixtarex.GoBackend721.UserUtils.RemoveGobbleSession();
-                Options optionsMainMenu = (Options)MenuManager.Instance.View;
+                Options optionsMainMenu = (Options)MenuStack.Instance.PeekMenu();
                 optionsMainMenu.StartHideAnimationFlag = false;
                 optionsMainMenu.ShowMainMenu(true);
                 EventDispatcher.Dispatch(null, bootstrap.ACTIVATE_NEW_LOGIN, true);
@@ -563,7 +646,7 @@ namespace UserInterface.Screens
             else
             {
                 ProcessSubMenuClick();
-                MenuManager.Instance.Open(UIProps.GobbleDataCollectionView, this.ShowSubMenuCallback);
+                MenuStack.Instance.Push(UIProps.GobbleDataCollectionView, this.ShowSubMenuCallback);
             }
         }
 
@@ -587,7 +670,7 @@ namespace UserInterface.Screens
             StartHideAnimation();
             // On Windows Phone with terms pending, the profile opens only after the terms are
             // accepted. Under-13 consent sends the player to the consent page instead.
-            if (ApplicationInfo.Instance.OnPlatform(Platform.WP) && this.allowToShowTerms)
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.UWP && this.allowToShowTerms)
             {
                 this.acceptedTerms = await this.ShowTermsForWP(UIProps.WPProfileManage);
                 if (this.acceptedTerms)
@@ -619,7 +702,7 @@ namespace UserInterface.Screens
         {
             ProcessSubMenuClick();
             StartHideAnimation();
-            if (ApplicationInfo.Instance.OnPlatform(Platform.WP) && this.allowToShowTerms)
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.UWP && this.allowToShowTerms)
             {
                 this.acceptedTerms = await this.ShowTermsForWP(UIProps.WPProfileManage);
                 if (this.acceptedTerms)
@@ -657,7 +740,7 @@ namespace UserInterface.Screens
         {
             ProcessSubMenuClick();
             StartHideAnimation();
-            MenuManager.Instance.Open(UIProps.MoreGamesScreenFake);
+            MenuStack.Instance.Push(UIProps.MoreGamesScreenFake);
         }
 
         void BtnCookiesPolicy_TouchTap(object sender, TouchEventArgs touchEvent)
@@ -709,7 +792,7 @@ namespace UserInterface.Screens
                 titleId = TextDatabase.getTextById(15008);
                 analyticsButtonFirstVisit = false;
             }
-            if (ApplicationInfo.Instance.OnPlatform(Platform.WP) && this.allowToShowTerms)
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.UWP && this.allowToShowTerms)
             {
                 this.acceptedTerms = await this.ShowTermsForWP(UIProps.WPProfileManage);
                 if (this.acceptedTerms)
@@ -820,14 +903,14 @@ namespace UserInterface.Screens
         {
             // Offline taps open the no-internet popup and never reach the login. A tap while
             // already logged in only refreshes the button.
-            if (NetworkManager.Instance.IsConnected == false)
+            if (Ixtarex.Engine.Platform.PlatformUtil.IsConnected() == false)
             {
-                var noInternetPopupRoot = MenuManager.Instance.Open(UIProps.NoInternetPopUpBox);
-                var postProgressNoInternet = noInternetPopupRoot.componentAs<PostProgressNoInternet>();
+                var noInternetPopupRoot = MenuStack.Instance.Push(UIProps.NoInternetPopUpBox);
+                var postProgressNoInternet = noInternetPopupRoot as PostProgressNoInternet;
 
                 postProgressNoInternet.gameStateTemplate = this;
                 //needs this delay to black screen after no-Internet screen
-                await new Promise(500);
+                await Task.Delay(500);
 
                 var closeNoInternetMenu = true;
                 await postProgressNoInternet.OpenPopup(closeNoInternetMenu);
@@ -851,7 +934,7 @@ namespace UserInterface.Screens
         /// </summary>
         private void ConnectWithFacebook()
         {
-            if (ApplicationInfo.Instance.OnPlatform(Platform.WP) && allowToShowTerms)
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.UWP && allowToShowTerms)
             {
                 // Facebook only opens after the terms callback reports acceptance. Declining does
                 // nothing.
@@ -899,14 +982,14 @@ namespace UserInterface.Screens
         /// </summary>
         async void BtnConnectRed_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            if (NetworkManager.Instance.IsConnected == false)
+            if (Ixtarex.Engine.Platform.PlatformUtil.IsConnected() == false)
             {
-                var noInternetPopupRoot = MenuManager.Instance.Open(UIProps.NoInternetPopUpBox);
-                var postProgressNoInternet = noInternetPopupRoot.componentAs<PostProgressNoInternet>();
+                var noInternetPopupRoot = MenuStack.Instance.Push(UIProps.NoInternetPopUpBox);
+                var postProgressNoInternet = noInternetPopupRoot as PostProgressNoInternet;
 
                 postProgressNoInternet.gameStateTemplate = this;
                 //needs this delay to black screen after no-Internet screen
-                await new Promise(500);
+                await Task.Delay(500);
 
                 var closeNoInternetMenu = true;
                 await postProgressNoInternet.OpenPopup(closeNoInternetMenu);
@@ -1045,12 +1128,12 @@ namespace UserInterface.Screens
             tweenSequence.AddCallback(callback, 200 * this.ToSec);
 
             // Sound and music slide out only on the platforms where ShowMainMenu added them.
-            if (ApplicationInfo.Instance.OnPlatform(Platform.XBOX))
+            if (Ixtarex.Engine.Platform.IsConsole())
             {
                 tweenSequence.Add(new Tween(this.btnSound, AnimInTime, new TweenProperties().Set("y", this.btnSound.y + 190).PropertyToTween("y")));
                 tweenSequence.Add(new Tween(this.btnMusic, AnimInTime, new TweenProperties().Set("y", this.btnMusic.y + 190).PropertyToTween("y")));
             }
-            else if (ApplicationInfo.Instance.OnPlatform(Platform.IOS, Platform.ANDROID, Platform.BB, Platform.WP))
+            else if (PlatformInfo.CurrentPlatform is PlatformInfo.PlatformType.iOS or PlatformInfo.PlatformType.Android or PlatformInfo.PlatformType.UWP)
             {
                 tweenSequence.Add(new Tween(this.btnSound, AnimInTime, new TweenProperties().Set("y", this.btnSound.y + 190).PropertyToTween("y")));
                 tweenSequence.Add(new Tween(this.btnMusic, AnimInTime, new TweenProperties().Set("y", this.btnMusic.y + 190).PropertyToTween("y")));
@@ -1119,7 +1202,7 @@ namespace UserInterface.Screens
             // on Windows Phone it is parent info.
             this.btnConnect.x = this.getChildByName("btnCookiesPolicy").x;
 
-            if (ApplicationInfo.Instance.OnPlatform(Platform.IOS))
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS)
             {
                 // Only present on IOS when Facebook is set as a packet.
                 if (SNSManager.FacebookToken != null)
@@ -1128,16 +1211,16 @@ namespace UserInterface.Screens
                 }
             }
 
-            if (ApplicationInfo.Instance.OnPlatform(Platform.WP))
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.UWP)
             {
                 this.btnConnect.x = this.getChildByName("btnParentInfo").x;
             }
 
             // Fixing layout for regions with long button labels
-            var confirmedRight = rightSide == false ? this.btnConnect.x == LayoutManager.Instance.currentLayout.x : this.btnConnect.x + this.btnConnect.width == LayoutManager.Instance.currentLayout.x + LayoutManager.Instance.currentLayout.width;
-            if (confirmedRight == false && (ApplicationInfo.Instance.OnPlatform(Platform.IOS) == false))
+            var confirmedRight = rightSide == false ? this.btnConnect.x == currentLayout.x : this.btnConnect.x + this.btnConnect.width == currentLayout.x + currentLayout.width;
+            if (confirmedRight == false && (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS == false))
             {
-                this.btnConnect.x = LayoutManager.Instance.currentLayout.x + this.btnConnect.width * 0.07f;
+                this.btnConnect.x = currentLayout.x + this.btnConnect.width * 0.07f;
             }
             this.btnConnect.textValue = TextDatabase.getTextById(10484);
         }
@@ -1171,7 +1254,7 @@ namespace UserInterface.Screens
             }
             else if (isConsentRequired == true)
             {
-                enabled = ApplicationInfo.Instance.OnPlatform(Platform.IOS);
+                enabled = PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS;
             }
             else
             {
@@ -1188,8 +1271,9 @@ namespace UserInterface.Screens
 
                 // Simplified Chinese and Korean labels are moved by -15 within the new profile
                 // button.
-                if (Language.Id == Language.LANGUAGES.CHINESE_SIMPL ||
-                    Language.Id == Language.LANGUAGES.KOREAN)
+                var language = LocalizationManager.MainLanguage;
+                if (LanguageInfo.ChineseSimplifiedMandarin.Equals(language) ||
+                    LanguageInfo.Korean.Equals(language))
                 {
                     (btnProfileNew as SquareButtonWithFixedTextPosition).fixTextPosition = -15;
                 }
@@ -1198,7 +1282,7 @@ namespace UserInterface.Screens
             btnContacts.visible = enabled;
             // Customer care follows the same rule only on Windows Phone. Elsewhere its visibility
             // is left unchanged.
-            if (ApplicationInfo.Instance.OnPlatform(Platform.WP) == true)
+            if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.UWP == true)
             {
                 btnCustomerCare.visible = enabled;
             }
@@ -1233,14 +1317,14 @@ namespace UserInterface.Screens
 
                 this.btnConnect.textValue = TextDatabase.getTextById(11704);
                 this.btnConnect.relocateInCenter();
-                SimpleButton simpleButton = null;
+                Button simpleButton = null;
 
                 // The tooltip anchors to btnConnect on iOS and to btnConnectRed on Android.
-                if (ApplicationInfo.Instance.OnPlatform(Platform.IOS))
+                if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.iOS)
                 {
                     simpleButton = this.btnConnect;
                 }
-                else if (ApplicationInfo.Instance.OnPlatform(Platform.ANDROID))
+                else if (PlatformInfo.CurrentPlatform == PlatformInfo.PlatformType.Android)
                 {
                     simpleButton = this.btnConnectRed;
                     this.btnConnectRed.relocateInCenter();
@@ -1252,7 +1336,7 @@ namespace UserInterface.Screens
                 clearData.width = this.getChildByName("btnMoreInfo").width;
                 // On a 960-wide layout the tooltip width is fixed at 584 instead of following a
                 // button.
-                if (LayoutManager.Instance.currentLayout.width == 960)
+                if (currentLayout.width == 960)
                 {
                     clearData.width = 584;
                 }
@@ -1269,13 +1353,13 @@ namespace UserInterface.Screens
                 var name = isFacebookLoggedIn ? SNSManager.FacebookToken.Username : AccountsHelper.Instance.GetAccountEmail(SNSType.Google);
                 UIUtils.setInfoInTwoLines(this.btnConnect, thirdParty, name);
 
-                clearData.background = (btnConnect as SquareButtonBrown).GetChildByNameAs<MovieClip>("bg");
+                clearData.background = (btnConnect as SquareButtonBrown).getChildByName<MovieClip>("bg");
                 var connectTextID = SNSManager.FacebookToken != null ? 10283 : 15005;
                 clearData.connectTextID = connectTextID;
                 clearData.connectTextSize = UIUtils.GetTextSizeFromTextField(btnConnect.getChildByName("tfText") as Textfield);
                 clearData.textValue = this.btnConnect.textValue;
                 clearData.width = (btnConnect as SquareButtonBrown).width;
-                if (LayoutManager.Instance.currentLayout.width == 960)
+                if (currentLayout.width == 960)
                 {
                     clearData.width = 584;
                 }
@@ -1289,12 +1373,12 @@ namespace UserInterface.Screens
                 name = name ?? ""; // GNP-20256 - email not always provided by apple
                 UIUtils.setInfoInTwoLines(this.btnConnect, thirdParty, name);
 
-                clearData.background = (btnConnect as SquareButtonBrown).GetChildByNameAs<MovieClip>("bg");
+                clearData.background = (btnConnect as SquareButtonBrown).getChildByName<MovieClip>("bg");
                 clearData.connectTextID = 15006;
                 clearData.connectTextSize = UIUtils.GetTextSizeFromTextField(btnConnect.getChildByName("tfText") as Textfield);
                 clearData.textValue = this.btnConnect.textValue;
                 clearData.width = (btnConnect as SquareButtonBrown).width;
-                if (LayoutManager.Instance.currentLayout.width == 960)
+                if (currentLayout.width == 960)
                 {
                     clearData.width = 584;
                 }

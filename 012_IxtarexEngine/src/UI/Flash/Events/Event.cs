@@ -105,6 +105,20 @@ namespace Ixtarex.Engine.UI.Flash.Events
 		}
 
 		/// <summary>
+		/// Heard by whoever follows the events dispatched to all through Dispatch.
+		/// </summary>
+		public static event Action<object, string, object> Dispatched;
+
+		/// <summary>
+		/// Sends an event of the type, about the target and with the data, to all who follow
+		/// Dispatched, at once.
+		/// </summary>
+		public static void Dispatch(object target, string type, object data)
+		{
+			Dispatched?.Invoke(target, type, data);
+		}
+
+		/// <summary>
 		/// Drops an event of the type for the target that waits to be delivered. Events are
 		/// delivered when they are raised here, so none waits.
 		/// </summary>
