@@ -33,9 +33,27 @@ namespace UserInterface.Screens
         private int currentCrabAnimationClipIndex;
         private TaskCompletionSource<bool> tcs;
 
+        /// <summary>
+        /// The screen the popup shows over (set by the screen that opens it).
+        /// </summary>
+        public UIMenu gameStateTemplate;
+
         public PostProgressNoInternet()
         {
             
+        }
+
+        /// <summary>
+        /// Waits until the player retries, closes the popup or presses back; then, when closeMenu,
+        /// the popup leaves the menu stack.
+        /// </summary>
+        public async Task OpenPopup(bool closeMenu)
+        {
+            if (this.tcs == null)
+                this.tcs = new TaskCompletionSource<bool>();
+            await this.tcs.Task;
+            if (closeMenu)
+                Ixtarex.Engine.UI.Controls.MenuStack.Instance.TryRemoveMenu(this.Name);
         }
 
         /// <summary>
