@@ -53,8 +53,17 @@ namespace Game.Components
         {
         }
 
+        /// <summary>
+        /// The switches reach the sound: the world's user preferences play music and effects at
+        /// full volume while they are on and silence them while they are off.
+        /// </summary>
         private void RefreshSoundStatus()
         {
+            var preferences = World?.Root.FindComponent<UserPreferencesComponent>();
+            if (preferences == null)
+                return;
+            preferences.MusicVolume = cacheData.IsMusicEnabled ? 1f : 0f;
+            preferences.SFXVolume = cacheData.IsSfxAmbEnabled ? 1f : 0f;
         }
 
         /// <summary>
@@ -98,6 +107,7 @@ namespace Game.Components
             set
             {
                 cacheData.IsMusicEnabled = value;
+                RefreshSoundStatus();
                 lsb?.SaveCache(cacheData);
             }
         }
@@ -112,6 +122,7 @@ namespace Game.Components
             set
             {
                 cacheData.IsSfxAmbEnabled = value;
+                RefreshSoundStatus();
                 lsb?.SaveCache(cacheData);
             }
         }

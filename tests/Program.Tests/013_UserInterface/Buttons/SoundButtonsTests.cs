@@ -11,7 +11,8 @@ namespace Program.Tests.UserInterface
 {
 	/// <summary>
 	/// The options' music and sound buttons switch the game's sound manager, which keeps the
-	/// choice; the options' data reads the game options by name, with the default for one not given.
+	/// choice and sets the sound's volumes by it; the options' data reads the game options by
+	/// name, with the default for one not given.
 	/// </summary>
 	[Collection("Start")]
 	public class SoundButtonsTests
@@ -24,11 +25,13 @@ namespace Program.Tests.UserInterface
 				var holder = new GameObject(application.World, "Sound");
 				application.World.Root.AddChild(holder);
 				var soundManager = holder.AddComponent<SoundManager>();
+				var preferences = application.World.Root.FindComponent<UserPreferencesComponent>() ?? holder.AddComponent<UserPreferencesComponent>();
 				var music = new ButtonMusic { line = new MovieClip() };
 
 				music.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
 
 				Assert.False(soundManager.IsMusicEnabled);
+				Assert.Equal(0f, preferences.MusicVolume);
 				Assert.True(soundManager.IsSfxAmbEnabled);
 				Assert.True(music.line.visible);
 
@@ -37,6 +40,7 @@ namespace Program.Tests.UserInterface
 
 				music.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
 				Assert.True(soundManager.IsMusicEnabled);
+				Assert.Equal(1f, preferences.MusicVolume);
 				Assert.False(music.line.visible);
 			});
 		}
