@@ -53,8 +53,17 @@ namespace Game.Components
         {
         }
 
+        /// <summary>
+        /// The switches reach the sound: the world's user preferences play music and effects at
+        /// full volume while they are on and silence them while they are off.
+        /// </summary>
         private void RefreshSoundStatus()
         {
+            var preferences = World?.Root.FindComponent<UserPreferencesComponent>();
+            if (preferences == null)
+                return;
+            preferences.MusicVolume = cacheData.IsMusicEnabled ? 1f : 0f;
+            preferences.SFXVolume = cacheData.IsSfxAmbEnabled ? 1f : 0f;
         }
 
         /// <summary>
@@ -89,17 +98,50 @@ namespace Game.Components
             }
         }
 
+        /// <summary>
+        /// The music switch of the options: kept in the sound settings and saved with them.
+        /// </summary>
         public bool IsMusicEnabled
         {
+            get { return cacheData.IsMusicEnabled; }
             set
             {
+                cacheData.IsMusicEnabled = value;
+                RefreshSoundStatus();
+                lsb?.SaveCache(cacheData);
             }
         }
 
+        /// <summary>
+        /// The sound-effects and ambience switch of the options: kept in the sound settings and
+        /// saved with them.
+        /// </summary>
         public bool IsSfxAmbEnabled
         {
+            get { return cacheData.IsSfxAmbEnabled; }
             set
             {
+                cacheData.IsSfxAmbEnabled = value;
+                RefreshSoundStatus();
+                lsb?.SaveCache(cacheData);
+            }
+        }
+
+        /// <summary>
+        /// The whole sound, as the options' sound switch sees it: on while music or effects are
+        /// on; switching it sets both and turns the master sound on or off.
+        /// </summary>
+        public bool IsAudioEnabled
+        {
+            get { return IsMusicEnabled || IsSfxAmbEnabled; }
+            set
+            {
+                IsMusicEnabled = value;
+                IsSfxAmbEnabled = value;
+                if (value)
+                    MasterOn();
+                else
+                    MasterOff();
             }
         }
 
