@@ -759,6 +759,12 @@ public string TextureName
 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{ textureName = value; }
 }
 
+public Material Material
+{
+get { return material; }
+set { material = value; }
+}
+
 [global::System.ComponentModel.Description("Creates the texture with SRGB format")]
 public bool UseSRGB
 {

@@ -66,7 +66,7 @@ namespace Game.BoardEffects
             
             // Subscriptions are made on the level that is current when it loads.
             gameLogic.Level.OnTileAdded += OnTileAdded;
-            gameLogic.Level.OnTileCollected += OnTileCollected;
+            eventManager.OnTileCollected += OnTileCollected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -32,7 +32,7 @@ namespace Game.Components
 			{
 				foreach (var materialComponent in materialComponents)
 				{
-					materialComponent.Material.SetFloatParam(kFadePropertyName, fade);
+					materialComponent.Material.Set(kFadePropertyName, fade);
 				}
 			}
 		}

@@ -151,6 +151,11 @@ namespace Game.Scripts
 		public bool HasStagedLevel => Level?.GetComponent<StagedLevel>() != null;
 
 		/// <summary>
+		/// The ball the board's clusters are found around.
+		/// </summary>
+		public Ball ball;
+
+		/// <summary>
 		/// The event manager the level's events go through.
 		/// </summary>
 		public EventManager EventManager => EventManager.Instance;
@@ -325,6 +330,9 @@ namespace Game.Scripts
 			
 			// Cleared so a minimise before the level loaded does not leave the timer stopped.
 			paused = false;
+
+			// The staged level's taps are handled from here on.
+			if (HasStagedLevel) Level.GetComponent<StagedLevel>().GameState = GameState.GamePlay;
 		
 			// Stage transitions pause the gameplay timer for their duration.
 			EventManager.Instance.OnStageTransitionStarted += OnStageTransitionStarted;
@@ -407,6 +415,7 @@ namespace Game.Scripts
 			// The lambdas capture the parameter variable, so the value chosen here is what the
 			// later step reads. An explicit argument wins; otherwise the BoosterReminderEventArgs
 			// property is read when this step runs, not when FinishLevel is called.
+			if (HasStagedLevel) Level.GetComponent<StagedLevel>().GameState = finishedState == LevelEndMode.Success ? GameState.LevelFinished : GameState.LevelFailed;
 			new Operation(() => { boosterReminderEventArgs = boosterReminderEventArgs == null ? BoosterReminderEventArgs : boosterReminderEventArgs; })
 				.AppendWait(LevelEndScreenDelay)
 				.Append(() => {

@@ -14,6 +14,7 @@ namespace Game.Scripts
     using System.Diagnostics;
     using Game.Scripts.Destructible;
     using Game.Scripts.Powerups;
+    using Game.Scripts.Events;
 
     /// <summary>
     /// Colors paint areas around tiles of a collected cluster and remembers which board tile each
@@ -39,14 +40,14 @@ namespace Game.Scripts
         {
             base.OnStart();
             level = Find.First<Level>();
-            level.OnClusterWillBeCollected += ClusterWillBeCollected;
-            level.OnTileCollected += OnTileCollected;
+            EventManager.Instance.OnClusterWillBeCollected += ClusterWillBeCollected;
+            EventManager.Instance.OnTileCollected += OnTileCollected;
         }
 
         public override void OnStop()
         {
-            level.OnClusterWillBeCollected -= ClusterWillBeCollected;
-            level.OnTileCollected -= OnTileCollected;
+            EventManager.Instance.OnClusterWillBeCollected -= ClusterWillBeCollected;
+            EventManager.Instance.OnTileCollected -= OnTileCollected;
             level = null;
 
             base.OnStop();
@@ -159,7 +160,7 @@ namespace Game.Scripts
                 }
                 else
                 {
-                    var actions = collectedTile.Components.GetAll<DestructibleAction>();
+                    var actions = collectedTile.GameObject.GetComponents<DestructibleAction>();
                     if(actions != null)
                     {
                         var action = actions.FirstOrDefault(a => Array.Exists(a.TargetTags, t => t.Equals(BoardItems.ITEM_TAG_SEAGULL)) == true);

@@ -239,6 +239,19 @@ namespace Game.Scripts
         /// </summary>
         public string Tag => this.GameObject.GetComponent<Game.Components.Tag>()?.TagName;
 
+        /// <summary>
+        /// Where the tile stands in the world.
+        /// </summary>
+        public Vector3 Position => this.GameObject.WorldPosition;
+
+        /// <summary>
+        /// The board cursor over a position: the position on the board plane.
+        /// </summary>
+        public static Vector3 GetCursor(Vector3 position)
+        {
+            return new Vector3(position.X, position.Y, 0);
+        }
+
         public float Radius { get; internal set; }
         
         public MaterialComponent TileMaterial { get; private set; }

@@ -19,7 +19,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 		[Ixtarex.Util.Verb]
         public override void UpdateMaterialComponentProperty()
         {
-            this.MaterialComponent.SetProperty(this.MaterialPropertyName, this.MaterialPropertyValue);
+            this.MaterialComponent.SetPropertyValue(this.MaterialPropertyName, this.MaterialPropertyValue);
         }
     }
 }

@@ -33,6 +33,8 @@ namespace Game.Scripts.Destructible
 
         Tile Tile => GameObject.GetComponentInParent<Tile>();
 
+        public Tile Subject => Tile;
+
         /// <summary>
         /// Setting health refreshes the visuals but leaves originalHealth unchanged.
         /// </summary>

@@ -48,7 +48,7 @@ namespace Game.Scripts.Destructible
             if(stateTextures.Count > 0)
             {
                 // Health n shows texture n-1, so health 1 shows the first entry.
-                sprite.SetTexture(stateTextures[currentHealth - 1]);
+                sprite.TextureName = stateTextures[currentHealth - 1];
             }
         }
         #endregion

@@ -214,6 +214,8 @@ namespace Game.Scripts.Events
         public Action OnHighlightEnded { get; set; }
 
         public Action<Tile, bool> OnTileCollected { get; set; }
+
+        public Action<Cluster, bool> OnClusterWillBeCollected { get; set; }
         
         public Action<string> OnTileCollectionAnimationStarted { get; set; }
         

@@ -76,6 +76,8 @@ namespace Game.Scripts.PaintArea {
 
         public override void OnStart()
         {
+            // Starts following the tiles the area touches, so the first collection finds them.
+            Area?.CollidingTiles();
         }
 
         public void AffectWith(Tile tile) 
@@ -116,6 +118,15 @@ namespace Game.Scripts.PaintArea {
         public virtual bool PaintsTile(Tile tile)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Whether the board cursor, placed by the board position of an item outside the board,
+        /// lies within the area's radius.
+        /// </summary>
+        public bool CanPaint(Vector3 boardPosition, Vector3 cursor)
+        {
+            return Vector3.Distance(boardPosition + cursor, Tile.GetCursor(GameObject.WorldPosition)) <= Radius;
         }
 
         public void SetLogicReference(PaintAreaLogic paintAreaLogic)

@@ -1,0 +1,10 @@
+namespace Game.Loader
+{
+    /// <summary>
+    /// Tags the level's board items are known by.
+    /// </summary>
+    public static class BoardItems
+    {
+        public const string ITEM_TAG_SEAGULL = "seagull";
+    }
+}
