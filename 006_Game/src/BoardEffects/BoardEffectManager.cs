@@ -37,5 +37,21 @@ namespace Game.BoardEffects
         /// False while a skill effect runs on the board.
         /// </summary>
         public bool AreBoardEffectsComplete => !skillEffectRunning;
+
+        /// <summary>
+        /// Starts a board effect of the type on the board effects' object, on the level's behalf.
+        /// </summary>
+        public T SpawnGeneratedByLevel<T>() where T : Component
+        {
+            return GameObject.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// Stops the effect (removes it from its object) once the duration has passed.
+        /// </summary>
+        public void AddDurationEffect<T>(T effect, Time duration) where T : Component
+        {
+            new Operation(() => { }).AppendWait(duration).Append(() => effect.GameObject?.RemoveComponent(effect)).Execute(this);
+        }
     }
 }

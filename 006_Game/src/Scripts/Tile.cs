@@ -252,6 +252,21 @@ namespace Game.Scripts
             return new Vector3(position.X, position.Y, 0);
         }
 
+        /// <summary>
+        /// The tiles merged into this one when it replaced them.
+        /// </summary>
+        public List<Tile> MergedTiles { get; } = new List<Tile>();
+
+        /// <summary>
+        /// Shows the tile as it is again: its own colour and render layers.
+        /// </summary>
+        public void UpdateView()
+        {
+            this.ResetDarkening();
+            if (this.BaseRenderLayers != null)
+                this.RestoreRenderLayer();
+        }
+
         public float Radius { get; internal set; }
         
         public MaterialComponent TileMaterial { get; private set; }

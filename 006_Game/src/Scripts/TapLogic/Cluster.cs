@@ -50,6 +50,18 @@ namespace Game.Scripts.TapLogic
         }
 
         /// <summary>
+        /// The element at the position in the order the elements were added (the level-end
+        /// bombing's elements are all <see cref="ClusterElement"/>s).
+        /// </summary>
+        public ClusterElement this[int index] => clusterElements.ElementAt(index) as ClusterElement;
+
+        /// <summary>
+        /// The object that shows the cluster and a second item it carries (the level end plays the
+        /// return animation of clusters that have one).
+        /// </summary>
+        public (GameObject, object) Data { get; set; }
+
+        /// <summary>
         /// The first tile in this cluster.
         /// </summary>
         public Tile FirstTile

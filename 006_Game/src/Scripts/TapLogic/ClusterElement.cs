@@ -50,5 +50,10 @@ namespace Game.Scripts.TapLogic
         /// The action to be executed at the end of the collection.
         /// </value>
         public EndingAction ActionOnEnd { set; get; }
+
+        /// <summary>
+        /// The element's object (its tile's) and no second item.
+        /// </summary>
+        public (GameObject, object) Data => (Tile?.GameObject, null);
     }
 }
