@@ -60,6 +60,22 @@ namespace Game.Scripts.Powerups
 
         public override ClusterProviderType ProviderType { get; }
 
+        /// <summary>
+        /// The tiles of the cluster the powerup was activated with.
+        /// </summary>
+        public override IEnumerable<Tile> GetAffectedTiles()
+        {
+            return activateCluster?.TilesInCluster ?? new List<Tile>();
+        }
+
+        /// <summary>
+        /// A powerup asks for no particular ending action for the tiles it collects.
+        /// </summary>
+        public override EndingAction GetActionOnEnd(Tile tile)
+        {
+            return default(EndingAction);
+        }
+
         public void ConnectPowerup(Powerup other)
         {
         }
