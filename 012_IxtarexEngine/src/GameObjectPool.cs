@@ -22,6 +22,18 @@ namespace Ixtarex.Engine
 			this.MaxSize = maxSize;
 		}
 
+		/// <summary>
+		/// A pool named poolName of objects made from the template at templateName, in the running
+		/// world (the scene root), with no size limit.
+		/// </summary>
+		public GameObjectPool(string templateName, string poolName)
+		{
+			this.World = Scene.Root;
+			this.TemplateName = templateName;
+			this.Name = poolName;
+			this.MaxSize = int.MaxValue;
+		}
+
 		public World World { get; }
 
 		public TObject Template { get; }
@@ -31,6 +43,23 @@ namespace Ixtarex.Engine
 		public int MaxSize { get; }
 
 		public bool Destroyed { get; private set; }
+
+		public string TemplateName { get; }
+
+		public string Name { get; }
+
+		/// <summary>
+		/// Makes one object from the pool's template ahead of use and keeps it; returns it.
+		/// </summary>
+		public GameObject PrePush()
+		{
+			var go = this.Template != null
+				? this.World.CreateAsync(this.Template, this.Name ?? "NoName").Result
+				: this.World.CreateAsync(this.TemplateName, this.Name ?? "NoName").Result;
+			this.free.Push(go);
+			this.totalSize++;
+			return go;
+		}
 
 		/// <summary>
 		/// Drops the kept objects that were destroyed since the last update.

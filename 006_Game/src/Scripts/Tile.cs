@@ -258,6 +258,38 @@ namespace Game.Scripts
         public List<Tile> MergedTiles { get; } = new List<Tile>();
 
         /// <summary>
+        /// The clusters that hold the tile.
+        /// </summary>
+        public List<Cluster> Clusters { get; } = new List<Cluster>();
+
+        public void ClearClusters()
+        {
+            Clusters.Clear();
+        }
+
+        private ClusterProvider boundProvider;
+        private ClusterProvider ownProvider;
+
+        /// <summary>
+        /// Makes the tile collect through the provider (a cluster's root provider).
+        /// </summary>
+        public void BindProvider(ClusterProvider provider)
+        {
+            boundProvider = provider;
+        }
+
+        /// <summary>
+        /// The provider the tile is collected through: the one bound to it, else its own, for the
+        /// first cluster that holds it.
+        /// </summary>
+        public ClusterProvider TileProvider => boundProvider ?? (ownProvider ??= new ClusterProvider(this, Clusters.FirstOrDefault()));
+
+        /// <summary>
+        /// Whether the tile is bound to the root provider of the cluster it provides for.
+        /// </summary>
+        public bool IsRootProvider => boundProvider != null && boundProvider.Tile == this && boundProvider.Cluster?.RootClusterProvider == boundProvider;
+
+        /// <summary>
         /// Shows the tile as it is again: its own colour and render layers.
         /// </summary>
         public void UpdateView()

@@ -62,6 +62,35 @@ namespace Game.Scripts.TapLogic
         public (GameObject, object) Data { get; set; }
 
         /// <summary>
+        /// Whether the level has collected the cluster.
+        /// </summary>
+        public bool Collected { get; set; }
+
+        /// <summary>
+        /// The providers of the cluster's tiles.
+        /// </summary>
+        public List<ClusterProvider> ClusterProviders { get; } = new List<ClusterProvider>();
+
+        /// <summary>
+        /// The provider the whole cluster is collected through; it may be another cluster's. Null
+        /// when the cluster has none.
+        /// </summary>
+        public ClusterProvider RootClusterProvider { get; set; }
+
+        /// <summary>
+        /// Whether the tile is the one the cluster's root provider stands for.
+        /// </summary>
+        public bool IsClusterProvider(Tile tile)
+        {
+            return RootClusterProvider != null && RootClusterProvider.Tile == tile;
+        }
+
+        /// <summary>
+        /// The cluster's tiles in the order they are collected (by their collection delay).
+        /// </summary>
+        public IEnumerable<Tile> SortedTiles => clusterElements?.OrderBy(elem => elem.CollectionDelay).Select(elem => elem.Tile) ?? Enumerable.Empty<Tile>();
+
+        /// <summary>
         /// The first tile in this cluster.
         /// </summary>
         public Tile FirstTile
@@ -231,6 +260,7 @@ namespace Game.Scripts.TapLogic
             if (clusterElementToRemove != null)
             {
                 clusterElements.Remove(clusterElementToRemove);
+                tileToRemove?.Clusters.Remove(this);
             }
         }
 
@@ -265,6 +295,10 @@ namespace Game.Scripts.TapLogic
 
             // Gather the delay for this element
             clusterElements.Add(clusterElement);
+
+            // The tile knows the clusters that hold it.
+            if (clusterElement.Tile != null && !clusterElement.Tile.Clusters.Contains(this))
+                clusterElement.Tile.Clusters.Add(this);
 
             // Determine max delay
             UpdateMaxDelay();

@@ -1,0 +1,35 @@
+using Ixtarex.Engine;
+
+namespace Game.Scripts.TapLogic
+{
+    /// <summary>
+    /// What provides a cluster's collection: the tile it stands for and its cluster, and how the
+    /// level collects it (whether it is collected, after what delay, for which kind of provider).
+    /// </summary>
+    public class ClusterProvider
+    {
+        public ClusterProvider(Tile tile, Cluster cluster)
+        {
+            Tile = tile;
+            Cluster = cluster;
+        }
+
+        public Tile Tile { get; }
+
+        public Cluster Cluster { get; }
+
+        public bool IsCollected { get; set; }
+
+        public ClusterProviderType ProviderType { get; set; }
+
+        /// <summary>
+        /// The delay of the collection; null while it is not being collected.
+        /// </summary>
+        public Time? Delay { get; set; }
+
+        /// <summary>
+        /// The sound the level plays when it collects the cluster.
+        /// </summary>
+        public string CustomCollectSoundString { get; set; }
+    }
+}
