@@ -290,6 +290,33 @@ namespace Game.Scripts
         public bool IsRootProvider => boundProvider != null && boundProvider.Tile == this && boundProvider.Cluster?.RootClusterProvider == boundProvider;
 
         /// <summary>
+        /// The size of the matched cluster the tile replaced (0 when it replaced no cluster).
+        /// </summary>
+        public int tileReplaceMatchCount;
+
+        /// <summary>
+        /// Called once when the tile has replaced another; the level clears it afterwards.
+        /// </summary>
+        public Action OnTileReplaced { get; set; }
+
+        /// <summary>
+        /// Runs the action after the delay, on this tile's clock.
+        /// </summary>
+        public void DOTweenDelayedCall(float delay, Action action)
+        {
+            new Operation(() => { }).AppendWait(delay).Append(action).Execute(this);
+        }
+
+        /// <summary>
+        /// Turns on the renderers of the tile and its children.
+        /// </summary>
+        public void EnableRenderers()
+        {
+            foreach (var renderer in this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true))
+                renderer.Enabled = true;
+        }
+
+        /// <summary>
         /// Shows the tile as it is again: its own colour and render layers.
         /// </summary>
         public void UpdateView()

@@ -136,6 +136,15 @@ namespace Game.Scripts.Conditions
             }
         }
 
+        /// <summary>
+        /// Checks the conditions again, raising ConditionFulfilled or ConditionFailed when the
+        /// combined result has changed.
+        /// </summary>
+        public void CheckCompletedConditions()
+        {
+            ConditionChanged();
+        }
+
         [Verb]
         public void ForceFulfill()
         {

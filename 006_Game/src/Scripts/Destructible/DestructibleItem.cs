@@ -36,6 +36,11 @@ namespace Game.Scripts.Destructible
         public Tile Subject => Tile;
 
         /// <summary>
+        /// The tile objects related to the item (the level adds each tile it places).
+        /// </summary>
+        public List<GameObject> RelationList { get; } = new List<GameObject>();
+
+        /// <summary>
         /// Setting health refreshes the visuals but leaves originalHealth unchanged.
         /// </summary>
         public virtual int CurrentHealth

@@ -216,6 +216,37 @@ namespace Game.Scripts.Events
         public Action<Tile, bool> OnTileCollected { get; set; }
 
         public Action<Cluster, bool> OnClusterWillBeCollected { get; set; }
+
+        public Action<List<Component>> OnPositionTile { get; set; }
+
+        public Action<List<Component>> OnNeighbourTile { get; set; }
+
+        public Action<List<char>> OnBoardScenesChanged { get; set; }
+
+        /// <summary>
+        /// Tells the listeners of the running event manager that the components' tiles were placed.
+        /// </summary>
+        public static void FirePositionTileEvent(List<Component> components)
+        {
+            Instance?.OnPositionTile?.Invoke(components);
+        }
+
+        /// <summary>
+        /// Tells the listeners that the components' tiles have new neighbours.
+        /// </summary>
+        public static void FireNeighbourTileEvent(List<Component> components)
+        {
+            Instance?.OnNeighbourTile?.Invoke(components);
+        }
+
+        /// <summary>
+        /// Tells the listeners that the board's scenes changed, with the kinds of change (none
+        /// given means any).
+        /// </summary>
+        public static void FireBoardScenesChangedEvent(List<char> changes = null)
+        {
+            Instance?.OnBoardScenesChanged?.Invoke(changes);
+        }
         
         public Action<string> OnTileCollectionAnimationStarted { get; set; }
         

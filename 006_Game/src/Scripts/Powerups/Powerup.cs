@@ -61,6 +61,14 @@ namespace Game.Scripts.Powerups
         public override ClusterProviderType ProviderType { get; }
 
         /// <summary>
+        /// The kinds of powerup the board tells its scenes about.
+        /// </summary>
+        public enum PowerupType
+        {
+            TileReplacement
+        }
+
+        /// <summary>
         /// The tiles of the cluster the powerup was activated with.
         /// </summary>
         public override IEnumerable<Tile> GetAffectedTiles()
