@@ -300,6 +300,12 @@ namespace Game.Scripts
         public Action OnTileReplaced { get; set; }
 
         /// <summary>
+        /// Called when the level collects the tile, with the cluster it was collected as part of
+        /// (null when that is its provider's own cluster).
+        /// </summary>
+        public Action<Tile, Cluster> OnCollected { get; set; }
+
+        /// <summary>
         /// Runs the action after the delay, on this tile's clock.
         /// </summary>
         public void DOTweenDelayedCall(float delay, Action action)
