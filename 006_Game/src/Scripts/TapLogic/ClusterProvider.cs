@@ -18,6 +18,11 @@ namespace Game.Scripts.TapLogic
 
         public Cluster Cluster { get; }
 
+        /// <summary>
+        /// The tag of the tile the provider stands for.
+        /// </summary>
+        public string Tag => Tile?.Tag;
+
         public bool IsCollected { get; set; }
 
         public ClusterProviderType ProviderType { get; set; }
