@@ -239,6 +239,99 @@ namespace Game.Scripts
         /// </summary>
         public string Tag => this.GameObject.GetComponent<Game.Components.Tag>()?.TagName;
 
+        /// <summary>
+        /// Where the tile stands in the world.
+        /// </summary>
+        public Vector3 Position => this.GameObject.WorldPosition;
+
+        /// <summary>
+        /// The board cursor over a position: the position on the board plane.
+        /// </summary>
+        public static Vector3 GetCursor(Vector3 position)
+        {
+            return new Vector3(position.X, position.Y, 0);
+        }
+
+        /// <summary>
+        /// The tiles merged into this one when it replaced them.
+        /// </summary>
+        public List<Tile> MergedTiles { get; } = new List<Tile>();
+
+        /// <summary>
+        /// The clusters that hold the tile.
+        /// </summary>
+        public List<Cluster> Clusters { get; } = new List<Cluster>();
+
+        public void ClearClusters()
+        {
+            Clusters.Clear();
+        }
+
+        private ClusterProvider boundProvider;
+        private ClusterProvider ownProvider;
+
+        /// <summary>
+        /// Makes the tile collect through the provider (a cluster's root provider).
+        /// </summary>
+        public void BindProvider(ClusterProvider provider)
+        {
+            boundProvider = provider;
+        }
+
+        /// <summary>
+        /// The provider the tile is collected through: the one bound to it, else its own, for the
+        /// first cluster that holds it.
+        /// </summary>
+        public ClusterProvider TileProvider => boundProvider ?? (ownProvider ??= new ClusterProvider(this, Clusters.FirstOrDefault()));
+
+        /// <summary>
+        /// Whether the tile is bound to the root provider of the cluster it provides for.
+        /// </summary>
+        public bool IsRootProvider => boundProvider != null && boundProvider.Tile == this && boundProvider.Cluster?.RootClusterProvider == boundProvider;
+
+        /// <summary>
+        /// The size of the matched cluster the tile replaced (0 when it replaced no cluster).
+        /// </summary>
+        public int tileReplaceMatchCount;
+
+        /// <summary>
+        /// Called once when the tile has replaced another; the level clears it afterwards.
+        /// </summary>
+        public Action OnTileReplaced { get; set; }
+
+        /// <summary>
+        /// Called when the level collects the tile, with the cluster it was collected as part of
+        /// (null when that is its provider's own cluster).
+        /// </summary>
+        public Action<Tile, Cluster> OnCollected { get; set; }
+
+        /// <summary>
+        /// Runs the action after the delay, on this tile's clock.
+        /// </summary>
+        public void DOTweenDelayedCall(float delay, Action action)
+        {
+            new Operation(() => { }).AppendWait(delay).Append(action).Execute(this);
+        }
+
+        /// <summary>
+        /// Turns on the renderers of the tile and its children.
+        /// </summary>
+        public void EnableRenderers()
+        {
+            foreach (var renderer in this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true))
+                renderer.Enabled = true;
+        }
+
+        /// <summary>
+        /// Shows the tile as it is again: its own colour and render layers.
+        /// </summary>
+        public void UpdateView()
+        {
+            this.ResetDarkening();
+            if (this.BaseRenderLayers != null)
+                this.RestoreRenderLayer();
+        }
+
         public float Radius { get; internal set; }
         
         public MaterialComponent TileMaterial { get; private set; }

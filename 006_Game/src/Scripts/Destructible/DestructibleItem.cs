@@ -33,6 +33,13 @@ namespace Game.Scripts.Destructible
 
         Tile Tile => GameObject.GetComponentInParent<Tile>();
 
+        public Tile Subject => Tile;
+
+        /// <summary>
+        /// The tile objects related to the item (the level adds each tile it places).
+        /// </summary>
+        public List<GameObject> RelationList { get; } = new List<GameObject>();
+
         /// <summary>
         /// Setting health refreshes the visuals but leaves originalHealth unchanged.
         /// </summary>
