@@ -15,6 +15,16 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
+		/// Logs the exception as an error in the category of <paramref name="context"/>'s type (the
+		/// exception's own type when there is no context), then throws it.
+		/// </summary>
+		public static void logAndThrow(this Exception exception, object context)
+		{
+			Ixtarex.Logs.Log.Error((context ?? exception).GetType().Name, exception.Message, exception);
+			throw exception;
+		}
+
+		/// <summary>
 		/// The public instance properties and fields of a type, by name; a base type's member hidden by
 		/// one of the same name is left out.
 		/// </summary>

@@ -187,7 +187,8 @@ namespace Ixtarex.CaptainPlanet
 			Google = 11,
 			MicrosoftGraph = 14,
 			AppleSignIn = 19,
-			Unsupported = 20
+			Unsupported = 20,
+			FacebookCapacitor = 21
 		}
 
 		/// <summary>
@@ -344,6 +345,39 @@ namespace Ixtarex.CaptainPlanet
 		public void Logout(Ixtarex.CaptainPlanet.SocialManager.SNSType snsType)
 		{
 			Ixtarex.CaptainPlanet.SocialManager.SocialManager_Logout(this.self, snsType);
+		}
+
+		/// <summary>
+		/// Leaves the check that follows a login on <paramref name="snsType"/>. The sign-in service is a
+		/// host that isn't rebuilt here, so the check has nothing left to wait for.
+		/// </summary>
+		public System.Threading.Tasks.Task OnSnsLoginCheckLeaveRegion(Ixtarex.CaptainPlanet.SocialManager.SNSType snsType)
+		{
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
+		/// <summary>
+		/// Asks <paramref name="snsType"/> for the player's name, which comes with a login there.
+		/// </summary>
+		public void RequestSnsUsername(Ixtarex.CaptainPlanet.SocialManager.SNSType snsType)
+		{
+			this.Login(snsType);
+		}
+
+		/// <summary>
+		/// Ends a logout asked by the player on the network numbered <paramref name="OpType"/>; the
+		/// logout itself ends in <see cref="OnFacebookLogoutFinish"/>.
+		/// </summary>
+		public void OnInputFacebookLogoutFinish(int OpType)
+		{
+		}
+
+		/// <summary>
+		/// Ends a logout of the network numbered <paramref name="OpType"/>.
+		/// </summary>
+		public void OnFacebookLogoutFinish(int OpType)
+		{
+			this.Logout((Ixtarex.CaptainPlanet.SocialManager.SNSType)OpType);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

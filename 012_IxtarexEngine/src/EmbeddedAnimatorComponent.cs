@@ -87,6 +87,18 @@ namespace Ixtarex.Engine
 			this.EventHandlers += handler;
 		}
 
+		/// <summary>
+		/// Adds a handler for the events of one clip only.
+		/// </summary>
+		public void AddEventHandler(AnimatorEventHandler handler, string clipName)
+		{
+			this.EventHandlers += (sender, e) =>
+			{
+				if (e.ClipName == clipName)
+					handler(sender, e);
+			};
+		}
+
 		public void RemoveEventHandler(AnimatorEventHandler handler)
 		{
 			this.EventHandlers -= handler;

@@ -1160,6 +1160,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The first component of the type or derived from it; null when there is none.
+		/// </summary>
+		public T TryGetComponent<T>() where T : class
+		{
+			return this.GetComponent<T>();
+		}
+
+		/// <summary>
 		/// The component of that name on this object; false when there is none.
 		/// </summary>
 		public bool TryGetComponent(string name, out Component component)
@@ -1343,6 +1351,14 @@ namespace Ixtarex.Engine
 			this.SetStatus(StatusFlags.Destroyed, true);
 			this.parent?.children.Remove(this);
 			this.DisposeNative();
+		}
+
+		/// <summary>
+		/// Gives up an object its user is done with. No pool keeps loaded objects, so it is destroyed.
+		/// </summary>
+		public void Recycle()
+		{
+			this.Destroy();
 		}
 
 		bool ILockable.Locked { get { return (this.statusFlags & StatusFlags.Locked) != 0; } }

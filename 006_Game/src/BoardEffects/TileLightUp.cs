@@ -89,6 +89,28 @@ namespace Game.BoardEffects
             initialDelayTimer = 0.0f;
         }
 
+        /// <summary>
+        /// Lights the tile up at once, or takes it back to normal at once.
+        /// </summary>
+        public bool LightedUp
+        {
+            set
+            {
+                if (value)
+                    LightUp(0.0f, 1.0f);
+                else
+                    BackToNormal(0.0f);
+            }
+        }
+
+        /// <summary>
+        /// Tints the highlight (its shader's _Color).
+        /// </summary>
+        public void SetTileFadeColor(Color fadeTo)
+        {
+            highlightMaterial.AddShaderParam("_Color", fadeTo);
+        }
+
         public override void OnUpdate()
         {
             float dt = Time.DeltaTime.GameObjectEquivalent(GameObject);

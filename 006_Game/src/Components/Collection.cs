@@ -550,13 +550,12 @@ namespace Game.Components
                 scale -= Math.Min(Math.Abs(offset) / settings.ScaleDownDistance, 1f) * settings.ScaleDownRatio;
             }
 
-            Transform transform = default(Transform);
+            Transform transform = entryObject.Transform;
             // Entries sit EntryScale.x * StretchLength apart along x. For offset -1, x 2 and
             // stretch 1.5, the position is -3.
-            transform.Position = new Vector3(offset * settings.EntryScale.x * settings.StretchLength, 0f, 0f);
-            transform.Rotation = new Vector3(0f, 0f, 0f);
-            transform.Scale = new Vector3(settings.EntryScale.x * scale, settings.EntryScale.y * scale, settings.EntryScale.z * scale);
-            entryObject.Transform = transform;
+            transform.LocalPosition = new Vector3(offset * settings.EntryScale.x * settings.StretchLength, 0f, 0f);
+            transform.LocalRotation = Quaternion.Identity;
+            transform.LocalScale = new Vector3(settings.EntryScale.x * scale, settings.EntryScale.y * scale, settings.EntryScale.z * scale);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,6 +22,14 @@ namespace Game.Online
             Info = info;
         }
 
+        /// <summary>
+        /// True once the conflict is resolved by taking the other account's data, which the game
+        /// only loads when it starts again.
+        /// </summary>
+        public bool RequiresRestart =>
+            Resolution.IsCompletedSuccessfully &&
+            (Resolution.Result == AccountLinker.EAccountLinkerChoice.SwitchRemote || Resolution.Result == AccountLinker.EAccountLinkerChoice.MergeRemote);
+
         public void Resolve(AccountLinker.EAccountLinkerChoice choice)
         {
             // Throws InvalidOperationException if Resolve or Cancel was already called.

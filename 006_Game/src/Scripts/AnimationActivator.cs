@@ -72,6 +72,13 @@ public class AnimationActivator : Component, ITileCollectingAnimationActivator {
 		onTriggerEvent?.Invoke();
 	}
 
+	/// <summary>
+	/// Plays the clip that the activation table names for this activation.
+	/// </summary>
+	public void AnimationActivated() {
+		TriggerEvent(nameof(AnimationActivated));
+	}
+
 	public void Pause() {
 		Animator?.Pause(true);
 	}

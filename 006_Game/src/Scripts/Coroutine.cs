@@ -47,6 +47,97 @@ namespace Game.Scripts
             this.finalize = finalize;
         }
 
+        /// <summary>
+        /// The steps of a coroutine made for a target: coroutines and actions, in the order
+        /// appended.
+        /// </summary>
+        private readonly List<(IEnumerator Routine, ParallelCoroutinesCompletion Completion, Action Action)> steps = new List<(IEnumerator, ParallelCoroutinesCompletion, Action)>();
+
+        private readonly Component target;
+
+        /// <summary>
+        /// A coroutine that runs the steps appended to it (AppendCoroutine, AppendAction) for the
+        /// target, and stops when the target's object is gone.
+        /// </summary>
+        public Coroutine(Component target)
+        {
+            this.target = target;
+            this.enumerator = this.RunSteps();
+        }
+
+        public void AppendCoroutine(IEnumerator routine, ParallelCoroutinesCompletion completion)
+        {
+            this.steps.Add((routine, completion, null));
+        }
+
+        public void AppendAction(Action action)
+        {
+            this.steps.Add((null, ParallelCoroutinesCompletion.Break, action));
+        }
+
+        /// <summary>
+        /// Starts the coroutine on an update list instead of an object: it steps each time the list
+        /// runs, and leaves the list when it ends or when the owner's or the target's object is gone.
+        /// </summary>
+        public void PlaceCoroutineObject(Component owner, List<Action> updates)
+        {
+            this.OnStart();
+            Action step = null;
+            step = () =>
+            {
+                if (this.Task.IsCompleted || IsGone(owner) || IsGone(this.target))
+                {
+                    updates.Remove(step);
+                    this.Cancel();
+                }
+                else
+                {
+                    this.OnUpdate();
+                }
+            };
+            updates.Add(step);
+        }
+
+        private static bool IsGone(Component component)
+        {
+            return component != null && (component.GameObject == null || component.GameObject.Destroyed);
+        }
+
+        /// <summary>
+        /// Runs the appended steps: a coroutine appended with Continue runs beside the next steps; one
+        /// appended with Break is waited for, and stops those beside it when it ends.
+        /// </summary>
+        private IEnumerator RunSteps()
+        {
+            var beside = new List<IEnumerator>();
+            for (int i = 0; i < this.steps.Count; i++)
+            {
+                var step = this.steps[i];
+                if (step.Action != null)
+                {
+                    step.Action();
+                }
+                else if (step.Completion == ParallelCoroutinesCompletion.Continue)
+                {
+                    beside.Add(step.Routine);
+                }
+                else
+                {
+                    while (step.Routine.MoveNext())
+                    {
+                        beside.RemoveAll(routine => !routine.MoveNext());
+                        yield return null;
+                    }
+                    beside.Clear();
+                }
+            }
+            while (beside.Count > 0)
+            {
+                beside.RemoveAll(routine => !routine.MoveNext());
+                yield return null;
+            }
+        }
+
         public override void OnStart()
         {
             if (this.running.Count == 0 && !this.taskCompletionSource.Task.IsCompleted)

@@ -67,6 +67,26 @@ namespace Game.Scripts
             }
         }
 
+        /// <summary>
+        /// The nearest neighbour on the right (on the tile's row, within half the neighbour
+        /// distance up or down); null when there is none.
+        /// </summary>
+        public Tile Right => NearestInRow(1f);
+
+        /// <summary>
+        /// The nearest neighbour on the left; null when there is none.
+        /// </summary>
+        public Tile Left => NearestInRow(-1f);
+
+        private Tile NearestInRow(float side)
+        {
+            float halfRow = Find.First<GameSettings>().MaxNeighbourDistance * 0.5f;
+            return Neighbours
+                .Where(other => (other.Position.x - Position.x) * side > 0f && Math.Abs(other.Position.y - Position.y) <= halfRow)
+                .OrderBy(other => Math.Abs(other.Position.x - Position.x))
+                .FirstOrDefault();
+        }
+
         public bool HaveTag(string tag)
         {
             return this.NotNull(tag);

@@ -51,6 +51,14 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// Moves the background down by the room kept free at the top of the screen.
+        /// </summary>
+        public void ApplyOffset(float offset)
+        {
+            this.y += offset;
+        }
+
+        /// <summary>
         /// Shows the background: it fades in while it scales to the scale given (1 is its own
         /// size), over duration seconds; the task ends with the tween.
         /// </summary>

@@ -62,6 +62,22 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// Moves an object laid out from the top of the screen down by the room kept free there.
+        /// </summary>
+        public void ApplyOffsetTopScreen(DisplayObject displayObject)
+        {
+            displayObject.y += this.Offset;
+        }
+
+        /// <summary>
+        /// Moves an object laid out from the bottom of the screen up by the room kept free there.
+        /// </summary>
+        public void ApplyOffsetBottomScreen(DisplayObject displayObject)
+        {
+            displayObject.y -= this.bottomPadding;
+        }
+
+        /// <summary>
         /// Gives the screen back as it was before the menu came: the menu, if still shown, is taken
         /// off.
         /// </summary>

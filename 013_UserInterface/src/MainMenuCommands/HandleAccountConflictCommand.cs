@@ -46,7 +46,7 @@ namespace UserInterface.MainMenuCommands
         /// true.
         /// </summary>
         void UpdateState() =>
-            canExecute = accountLinker?.Conflict?.RequiresRestart == true;
+            canExecute = accountLinker?.AccountConflict?.RequiresRestart == true;
 
         #endregion
 

@@ -86,7 +86,7 @@ namespace UserInterface.Screens
             {
                 var crab = await Fs.LoadAsync<GameObject>(render.LocalPath + "Crab.bin", this.fadeObjects, null);
                 this.currentCrabAnimationClipIndex = 0;
-                this.crabAnimator = crab.GetComponentInChild<EmbeddedAnimatorComponent>();
+                this.crabAnimator = crab.GetComponentInChildren<EmbeddedAnimatorComponent>();
 
                 this.crabAnimator.AddEventHandler(this.CrabAnimator_EventHandlers, this.crabAnimationClips[this.currentCrabAnimationClipIndex]);
                 this.crabAnimator.Play(this.crabAnimationClips[this.currentCrabAnimationClipIndex]);

@@ -73,6 +73,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// </summary>
 		private TimeSpan timeAccumulator;
 
+		/// <summary>
+		/// The folder of the movie file this clip comes from, ending with a separator, so that the
+		/// files that go with the movie are named from it; empty for a clip made in code.
+		/// </summary>
+		public string LocalPath
+		{
+			get
+			{
+				string folder = System.IO.Path.GetDirectoryName(this.Character?.SwfFile?.filename ?? string.Empty);
+				return string.IsNullOrEmpty(folder) ? string.Empty : folder + System.IO.Path.DirectorySeparatorChar;
+			}
+		}
+
 		/** @internal */
 		public MovieClip() : this(null) {}
 		public MovieClip(MovieClipDefinition movieDef = null) : base(movieDef ?? MovieClipDefinition.EMPTY)
