@@ -16,5 +16,13 @@ namespace Ixtarex.Engine
 		}
 
 		public IntPtr Self { get { return this.self; } }
+
+		/// <summary>
+		/// An object the manager sorts into cells, by its bounds.
+		/// </summary>
+		public class ObjectInfo
+		{
+			public AxisBox3 bounds;
+		}
 	}
 }

@@ -72,6 +72,11 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The box seen from above: its X and Z ranges as the X and Y of a 2D box.
+        /// </summary>
+        public AxisBox2 BoundsXZ { get { return new AxisBox2(new Vector2(Min.X, Min.Z), new Vector2(Max.X, Max.Z)); } }
+
+        /// <summary>
         /// Corner i takes Max where bit 0 (X), bit 1 (Y) or bit 2 (Z) of i is set, else Min:
         /// Corner0 is Min, Corner7 is Max, and 0, 1, 3, 2 go round the bottom face.
         /// </summary>

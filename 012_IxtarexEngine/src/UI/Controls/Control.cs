@@ -457,5 +457,15 @@ namespace Ixtarex.Engine.UI.Controls
         {
             return managedSpritesNames;
         }
+
+        /// <summary>
+        /// Whether the control's touches are tested against its collider.
+        /// </summary>
+        public bool UseCollider { get; set; }
+
+        /// <summary>
+        /// The control that holds the UI focus, if any; while one does, a switch refuses touches.
+        /// </summary>
+        protected static Control uiFocus;
     }
 }

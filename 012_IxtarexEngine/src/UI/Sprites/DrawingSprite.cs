@@ -111,6 +111,11 @@ namespace Ixtarex.Engine.UI.Sprites
         /// Abstract, so every concrete drawing sprite has to report its own region.
         /// </summary>
         protected abstract void UpdateRegion();
+        /// <summary>
+        /// The regions that scale the sprite along x and along y; none unless set.
+        /// </summary>
+        protected ScaleRegion SXRegion { get; set; }
+        protected ScaleRegion SYRegion { get; set; }
         protected void NeedsRedraw() { }
         protected void Draw() { }
         /// <summary>

@@ -631,9 +631,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			rawChildren.Insert(index >= 0 ? index : rawChildren.Count, child);
 		}
 
-		public float SX { get { return scaleX; } }
+		public float SX { get { return scaleX; } set { ScaleX = value; } }
 
-		public float SY { get { return scaleY; } }
+		public float SY { get { return scaleY; } set { ScaleY = value; } }
 
 		public virtual Filters.Filter[] Filters { get { return filters; } set { filters = value; } }
 
