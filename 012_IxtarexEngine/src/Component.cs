@@ -1293,7 +1293,12 @@ namespace Ixtarex.Engine
 				}
 			}
 
-			public IEnumerable<EventBinding> Bindings { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.bindings; } }
+			public IEnumerable<EventBinding> Bindings { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.bindings; } set { this.bindings = new List<EventBinding>(value); } }
+
+			/// <summary>
+			/// The game object of the binder's component.
+			/// </summary>
+			public GameObject gameObject { get { return this.component?.GameObject; } }
 
 			private Action<Component> destroying;
 
@@ -1480,6 +1485,11 @@ namespace Ixtarex.Engine
 							UpdateHandler();
 					}
 				}
+
+				/// <summary>
+				/// The game object the binding targets.
+				/// </summary>
+				public GameObject Target { get; set; }
 
 				[TemplateIgnore(true)]
 				public MethodInfo MethodInfo

@@ -125,6 +125,7 @@ namespace Ixtarex.Engine.UI.Layout
 		/// <value>The count.</value>
 		public int Count
 		{
+			get { return count; }
 			set
 			{
 				count = value;
@@ -166,7 +167,7 @@ namespace Ixtarex.Engine.UI.Layout
 		/// It will return correctly the projected position as well for the set operations.
 		/// Like this you can also query this class even before settings the Count with SetCount.
 		/// </summary>
-		public Rectangle this[int index] { set {} }
+		public Rectangle this[int index] { get { Rectangle bounds; boundsEntries.TryGetValue( index, out bounds ); return bounds; } set {} }
 
 		public float ContentMinEdge { get; private set; }
 		public float ContentMaxEdge { get; private set; }
@@ -312,6 +313,49 @@ namespace Ixtarex.Engine.UI.Layout
 		}
 
 		public void Invalidate() { FlagDirty(); }
+
+		/// <summary>
+		/// The index of the first known bounds equal to the item, or -1.
+		/// </summary>
+		public int IndexOf( Rectangle item )
+		{
+			foreach ( var entry in boundsEntries.OrderBy( e => e.Key ) )
+				if ( entry.Value.Equals( item ) )
+					return entry.Key;
+			return -1;
+		}
+
+		public bool Contains( Rectangle item ) { return IndexOf( item ) >= 0; }
+
+		public bool Remove( Rectangle item )
+		{
+			int index = IndexOf( item );
+			if ( index >= 0 )
+				RemoveAt( index );
+			return index >= 0;
+		}
+
+		/// <summary>
+		/// The known bounds in index order.
+		/// </summary>
+		public IEnumerator<Rectangle> GetEnumerator()
+		{
+			return boundsEntries.OrderBy( e => e.Key ).Select( e => e.Value ).GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+		/// <summary>
+		/// Updates the content bounds only when they were flagged dirty since the last update.
+		/// </summary>
+		void ValidateContentBounds()
+		{
+			if ( needUpdateContentBounds )
+			{
+				UpdateContentBounds();
+				needUpdateContentBounds = false;
+			}
+		}
 
 		public void CopyTo( Rectangle[] array, int arrayIndex ) { }
 

@@ -196,6 +196,14 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 			Expand(rect.X + rect.Width, rect.Y + rect.Height);
 		}
 
+		/// <summary>
+		/// The rectangle moved by the offset, with its size kept.
+		/// </summary>
+		public Rectangle Add(Vector2 offset)
+		{
+			return new Rectangle(x + offset.X, y + offset.Y, width, height);
+		}
+
         void IFastAccess.SetFastValue(int token, int level, object value) { }
     }
 }
