@@ -7,7 +7,7 @@ namespace Ixtarex.Engine.Templates
     /// <summary>
     /// Names of the fields read and written when a cinematic timeline is converted to a template.
     /// </summary>
-    internal class CinematicConverter : ITemplateConverter
+    internal class CinematicConverter : DefaultConverter
     {
         /// <summary>
         /// A compile-time constant, unlike the TName fields below, which are static fields set when
@@ -49,7 +49,7 @@ namespace Ixtarex.Engine.Templates
         public static TName TYPE = nameof(Cinematic);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public CinematicConverter()
+        public CinematicConverter() : base(typeof(Cinematic))
         {
         }
     }
