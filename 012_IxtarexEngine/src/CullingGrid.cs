@@ -58,8 +58,8 @@ namespace Ixtarex.Engine
         private void Recell()
         {
             // Snapshot first, because AllPoints reads lazily from the dictionary that is cleared
-            // next.
-            var all = AllPoints.ToArray();
+            // next; once each, since Add puts an object back into every cell it spans.
+            var all = AllPoints.Distinct().ToArray();
             cells.Clear();
 
             foreach (var point in all)
