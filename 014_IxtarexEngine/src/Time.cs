@@ -24,6 +24,11 @@ namespace Ixtarex.Engine
         /// </summary>
         public static Time DeltaTime { get; set; }
 
+        /// <summary>
+        /// The frames a second at the pace of the frame being updated.
+        /// </summary>
+        public static float frameRate { get { return 1f / DeltaTime.seconds; } }
+
         public Time(float seconds)
         {
             this.seconds = seconds;

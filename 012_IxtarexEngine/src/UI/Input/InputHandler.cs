@@ -92,6 +92,19 @@ namespace Ixtarex.Engine.UI.Input
             }
         }
 
+        /// <summary>
+        /// Calls the handler on each frame of the target's stage, until it is removed.
+        /// </summary>
+        protected void AddUpdateHandler(EventHandler handler)
+        {
+            target.EnterFrame += handler;
+        }
+
+        protected void RemoveUpdateHandler(EventHandler handler)
+        {
+            target.EnterFrame -= handler;
+        }
+
         internal virtual void DereferenceTarget()
         {
             if (target != null)

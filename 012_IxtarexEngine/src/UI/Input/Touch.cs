@@ -4,7 +4,6 @@ using System.Linq;
 
 using Ixtarex;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Vectoring;
 
 
 namespace Ixtarex.Engine.UI.Input
