@@ -1429,6 +1429,18 @@ namespace Ixtarex.Engine
 			set { GameObject_SetWorldPosition_private(this.self, (IntPtr)(&value)); }
 		}
 
+		/// <summary>
+		/// The centre of the bounds of the object's meshes, in the world; its position without one.
+		/// </summary>
+		public Vector3 WorldBoundingBoxCentre
+		{
+			get
+			{
+				var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
+				return boxes.Count == 0 ? WorldPosition : WorldPosition + AxisBox3.Merge(boxes).Center;
+			}
+		}
+
 		public unsafe Quaternion WorldRotation
 		{
 			get { Quaternion value; GameObject_GetWorldRotation_private(this.self, (IntPtr)(&value)); return value; }

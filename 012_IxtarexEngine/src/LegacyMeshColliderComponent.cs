@@ -238,5 +238,16 @@ namespace Ixtarex.Engine
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
         }
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        static extern void LegacyMeshColliderComponent_CreateQuadTree(nint self);
+
+        /// <summary>
+        /// Builds the native quad tree over the collider's mesh, for height queries.
+        /// </summary>
+        public void CreateQuadTree()
+        {
+            LegacyMeshColliderComponent_CreateQuadTree(self);
+        }
     }
 }

@@ -509,5 +509,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { shadowNearPlane = value; }
 		}
+
+		/// <summary>
+		/// The light's place and orientation in the world: its game object's.
+		/// </summary>
+		public Vector3 Position { get { return GameObject.WorldPosition; } set { GameObject.WorldPosition = value; } }
+
+		public Quaternion Orientation { get { return GameObject.WorldRotation; } set { GameObject.WorldRotation = value; } }
 	}
 }

@@ -4052,6 +4052,17 @@ namespace Ixtarex.Engine
             return result;
         }
 
+        /// <summary>
+        /// A new object made from the prefab at path and placed under parent. The prefab's
+        /// template is loaded on demand, so preload changes nothing here.
+        /// </summary>
+        public async Task<GameObject> InstantiatePrefab(string path, GameObject parent, bool preload = true, CancellationToken ct = default)
+        {
+            var gameObject = await CreateAsync(path, cancellationToken: ct);
+            if (gameObject != null) gameObject.Parent = parent;
+            return gameObject;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<GameObject> CreateAsync(string path, string name = "NoName", CreateOptions options = default, IProgress<float> progress = null, CancellationToken cancellationToken = default)
         {

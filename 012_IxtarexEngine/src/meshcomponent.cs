@@ -1008,6 +1008,17 @@ namespace Ixtarex.Engine
 			}
 			UpdateBoundingBox();
 		}
+
+		[DllImport("__Internal", CallingConvention=CallingConvention.Cdecl, EntryPoint="MeshComponent_GetBoundingBox")]
+		private static extern void MeshComponent_GetBoundingBox(IntPtr self, IntPtr ret);
+
+		/// <summary>
+		/// The mesh's local bounding box, as the native mesh keeps it.
+		/// </summary>
+		public AxisBox3 BoundingBox
+		{
+			get { AxisBox3 ret = default; unsafe { MeshComponent_GetBoundingBox(self, (IntPtr)(&ret)); } return ret; }
+		}
 	}
 
 }

@@ -58,6 +58,11 @@ namespace Ixtarex.Engine
         public float Top { get { return Max.Y; } }
 
         /// <summary>
+        /// The area of the box seen from above.
+        /// </summary>
+        public float XZArea { get { return (Max.X - Min.X) * (Max.Z - Min.Z); } }
+
+        /// <summary>
         /// Half the diagonal of the box seen from above: the radius of the circle on the ground
         /// that holds it.
         /// </summary>

@@ -132,6 +132,13 @@ namespace Ixtarex.Engine {
         public float y { get { return Y; } set { Y = value; } }
         public float z { get { return Z; } set { Z = value; } }
 
+        /// <summary>
+        /// This vector with dy added to Y.
+        /// </summary>
+        public Vector3 AddY(float dy) { return new Vector3(X, Y + dy, Z); }
+
+        public Vector2 XY { get { return new Vector2(X, Y); } }
+
         public void Set(Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
 
         /// <summary>

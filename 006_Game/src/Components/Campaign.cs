@@ -52,6 +52,46 @@ namespace Game.Components
         /// </summary>
         private (CampaignDataTable.PoiData customization, int level) temporaryCustomization;
 
+        private LocationRedirection redirection;
+        private System.Action onRedirectionSet;
+        private readonly System.Threading.Tasks.TaskCompletionSource<LocationRedirection> redirected = new System.Threading.Tasks.TaskCompletionSource<LocationRedirection>();
+
+        /// <summary>
+        /// The map's move to its next location; subscribers of Redirection hear each one set.
+        /// </summary>
+        public LocationRedirection Redirection
+        {
+            get => redirection;
+            set
+            {
+                redirection = value;
+                redirected.TrySetResult(value);
+                onRedirectionSet?.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// The ambient sound of the location the map moves to.
+        /// </summary>
+        public string AmbientSound => Redirection?.Destination?.AmbientSound;
+
+        public IReadOnlyList<CampaignDataTable.PoiData> NarrativeUnlockedPOIs => unlockedPois;
+
+        public void Subscribe(string property, System.Action handler)
+        {
+            if (property == nameof(Redirection)) onRedirectionSet += handler;
+        }
+
+        public void Unsubscribe(string property, System.Action handler)
+        {
+            if (property == nameof(Redirection)) onRedirectionSet -= handler;
+        }
+
+        /// <summary>
+        /// Completes once the first redirection is set.
+        /// </summary>
+        public System.Threading.Tasks.Task WaitForRedirection() => redirected.Task;
+
         public override void OnStart()
         {
             Find.First<EventManager>().OnNarrativeCompleted += OnNarrativeCompleted;

@@ -44,6 +44,13 @@ namespace Game.Components
         /// </summary>
         public string UnlockedEventType { get; set; }
 
+        /// <summary>
+        /// The narratives unlocked and completed, in order, and the characters unlocked on the map.
+        /// </summary>
+        public List<string> NarrativeUnlocked { get; set; } = new List<string>();
+        public List<string> NarrativeCompleted { get; set; } = new List<string>();
+        public List<object> UnlockedCharacters { get; set; } = new List<object>();
+
         [MethodImpl(MethodImplOptions.NoInlining)] public override void OnStart()
         {
             base.OnStart();

@@ -227,7 +227,7 @@ namespace Game.DataTables
 			/// <summary>
 			/// Sound that will play when a location is unlocked
 			/// </summary>
-			public string AmbientSound { set; private get; }
+			public string AmbientSound { set; get; }
 
 			/// <summary>
 			/// Type of location
@@ -265,6 +265,25 @@ namespace Game.DataTables
 			/// The region assets of the location, found by id from a POI's region path.
 			/// </summary>
 			public IReadOnlyList<RegionData> Regions { set; get; } = new RegionData[0];
+
+			/// <summary>
+			/// The location that holds this one (an island for its locations); the location itself
+			/// when none does.
+			/// </summary>
+			LocationData region;
+			public LocationData Region { set { region = value; } get { return this.region ?? this; } }
+
+			public IEnumerable<PoiData> GetPois() => Pois ?? new PoiData[0];
+
+			/// <summary>
+			/// The POI of that id here; null when the location has none.
+			/// </summary>
+			public PoiData GetPOI(string poi) => GetPois().FirstOrDefault(data => data.POI == poi);
+
+			/// <summary>
+			/// A POI of this location that no narrative still holds back.
+			/// </summary>
+			public bool IsUnlocked(PoiData poi) => GetPois().Contains(poi) && poi.LockedOrUnlockedInNarrative == null;
 		}
 
 		public class PoiData
@@ -389,6 +408,23 @@ namespace Game.DataTables
 			/// The customization level shown when the POI is unlocked.
 			/// </summary>
 			public int CustomizationType { set; get; }
+
+			/// <summary>
+			/// The characters that may live at the POI, by name; null or empty when none.
+			/// </summary>
+			public string Characters { set; get; }
+
+			public string PoiName => this.POI;
+
+			/// <summary>
+			/// The narrative that plays when the POI is unlocked; null when none does.
+			/// </summary>
+			public string UnlockNarration { set; get; }
+
+			/// <summary>
+			/// Whether other is data of the same POI.
+			/// </summary>
+			public bool IsType(PoiData other) => other != null && other.POI == this.POI;
 		}
 
 		public class RegionData

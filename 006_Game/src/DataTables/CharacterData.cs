@@ -23,7 +23,7 @@ namespace Game.DataTables
 		/// <summary>
 		/// The asset bundle and mesh to use for the "Card" mode representation of this character.
 		/// </summary>
-		public String Mesh { private get; set; }
+		public String Mesh { get; set; }
 
 		public String SkillId { private get; set; }
 
@@ -136,6 +136,19 @@ namespace Game.DataTables
 		{
 			return this.Id == null ? 0 : this.Id.GetHashCode();
 		}
+
+		public String Name => Id;
+
+		/// <summary>
+		/// The POI the character lives at on the campaign map; null while it has none.
+		/// </summary>
+		public Game.Components.CampaignMap.Locations.Poi MainPoiOfCharacter { get; set; }
+
+		/// <summary>
+		/// Whether the character stands on the map while the map's characters are shown or hidden:
+		/// an enabled character is shown with them and never while they are hidden.
+		/// </summary>
+		public bool IsOnMap(bool show) => show && Enabled;
 	}
 	        
     public class IPData : GenericElement<String>

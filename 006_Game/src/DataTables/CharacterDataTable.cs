@@ -169,5 +169,12 @@ namespace Game.DataTables {
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
+
+		public IEnumerable<CharacterData> Items => characters?.Values ?? Enumerable.Empty<CharacterData>();
+
+		/// <summary>
+		/// The character of that id; null when the table has none.
+		/// </summary>
+		public CharacterData this[string id] => id != null && characters != null && characters.TryGetValue(id, out var character) ? character : null;
 	}
 }

@@ -8,7 +8,7 @@ namespace Game.Components.CampaignMap
     [Component("Scripts/CameraBrain")]
     public class CameraBrain : Component
     {
-        public CampaignCamera PossessedCamera { set{} }  //Who is usually the camera to do the fake move
+        public CampaignCamera PossessedCamera { set{ possessedCamera = value; } }  //Who is usually the camera to do the fake move
 
         public enum ControlType {
             /// <summary>
@@ -18,6 +18,12 @@ namespace Game.Components.CampaignMap
         }
 
         public ControlType Controller { get; set; }
+
+        /// <summary>
+        /// Where the brain places the map camera, and the camera it possesses.
+        /// </summary>
+        public CameraBrainState State { get; } = new CameraBrainState();
+        public CampaignCamera Camera => possessedCamera;
 
         /// <summary>
         /// The camera's motion: its sway amplitude and its speeds along X and Y; zero stops it.
@@ -42,6 +48,7 @@ namespace Game.Components.CampaignMap
 
         public void Possess(CampaignCamera camera)
         {
+            possessedCamera = camera;
         }
 
         /// <summary>

@@ -72,6 +72,11 @@ namespace Game.Components.CampaignMap
         public bool IsAnimating { private get; set; }
         public CameraComponent Camera { private set; get; }
 
+        /// <summary>
+        /// The light that casts the map's shadows; null when the map has none.
+        /// </summary>
+        public LightComponent ShadowMapLight { get; set; }
+
         private TutorialManager tutorialManager;
         private bool isCameraChanged;
 

@@ -78,8 +78,8 @@ namespace Game.Components.CampaignMap
         {
             // characterDataTable stays null when no Session exists. Every method that walks its
             // Items needs a Session to be present.
-            characterDataTable = Find.First<Session>() is Session session ?
-                session.DatabaseReference.CharacterDataTable : 
+            characterDataTable = Find.First<CharacterDataTable>() is CharacterDataTable session ?
+                session : 
                 default;
             
             campaign = Find.First<Campaign>();
@@ -128,7 +128,7 @@ namespace Game.Components.CampaignMap
             // Not awaited: OnStart returns without waiting for the redirection.
             _ = campaign.WaitForRedirection();
 
-            if (TryGetComponent(out Inventories.Inventory inventory))
+            if (gameObject.TryGetComponent(out InventoryManager inventory))
             {
                 inventory.AddInventory(nameof(campaign.NarrativeUnlockedPOIs), OnPOIsUnlocked);
             }
@@ -203,7 +203,7 @@ namespace Game.Components.CampaignMap
         
         public void PlayMenuMusic()
         {
-            audioGlobalActor?.PerformAction(VCSActionTypes.EnumAction.PLAY.ToString());
+            audioGlobalActor?.StartAction(VCSActionTypes.EnumAction.PLAY.ToString());
         }
 
         public override void OnDeactivate()
@@ -372,8 +372,8 @@ namespace Game.Components.CampaignMap
             // world centre.
             cameraBrain.State.WorldCentre = transform.GetChild(0).Position;
             (Vector3 relativePosition, Vector3 forward) cameraOverviewSetup;
-            cameraOverviewSetup.relativePosition = GetComponent<Inventories.Inventory>()["camera_params"]["pos.relative"];
-            cameraOverviewSetup.forward = GetComponent<Inventories.Inventory>()["camera_params"]["forward"];
+            cameraOverviewSetup.relativePosition = GetComponent<InventoryManager>()["camera_params"]["pos.relative"];
+            cameraOverviewSetup.forward = GetComponent<InventoryManager>()["camera_params"]["forward"];
             // The overview offset is added to the current position only for a moment. The delayed
             // call below puts the old position back after 0.25 s. For example, old (0, 10, -20)
             // plus relative (0, 5, 5) gives (0, 15, -15), then returns to (0, 10, -20).
@@ -394,12 +394,12 @@ namespace Game.Components.CampaignMap
             // the ShadowMapLight node takes its position and orientation.
             if (!(cameraBrain.Camera.ShadowMapLight is null))
             {
-                var shadowMapLights = gameObject.Find(nameof(cameraBrain.Camera.ShadowMapLight), true).ChildrenArray;
+                var shadowMapLights = gameObject.Find(nameof(cameraBrain.Camera.ShadowMapLight), true).Children;
 
                 for(int i=0; i<shadowMapLights.Count; i++)
                 {
-                    shadowMapLights[i].GetLightComponent().Position = cameraBrain.Camera.ShadowMapLight.Position;
-                    shadowMapLights[i].GetLightComponent().Orientation = cameraBrain.Camera.ShadowMapLight.Orientation;
+                    shadowMapLights[i].GetComponent<LightComponent>().Position = cameraBrain.Camera.ShadowMapLight.Position;
+                    shadowMapLights[i].GetComponent<LightComponent>().Orientation = cameraBrain.Camera.ShadowMapLight.Orientation;
                 }
             }
         }
@@ -419,15 +419,15 @@ namespace Game.Components.CampaignMap
 
                 targetPoi = MapPoiManager.Instance.GetPoiFromPointOfInterestList(lastInteractedNarrative);
 
-                cameraBrain.State.NominalOffset = GetComponent<Inventories.Inventory>()["camera_params"]["forward"];
+                cameraBrain.State.NominalOffset = GetComponent<InventoryManager>()["camera_params"]["forward"];
             }
 
-            var targetTransform = targetPoi.gameObject.LocalTransform;
+            var targetTransform = targetPoi.gameObject.Transform;
             var brainState = cameraBrain.State;
 
             // The centre moves only halfway toward the POI. A centre of (0, 0) and a POI at (10,
             // 4) give (5, 2), so repeated calls close in step by step.
-            cameraBrain.State.WorldCentre = brainState.WorldCentre.Lerp(targetTransform.Position, 0.5f);
+            cameraBrain.State.WorldCentre = Vector3.Lerp(brainState.WorldCentre, targetTransform.Position, 0.5f);
         }
 
         private void UpdateBoundingBox()
@@ -473,7 +473,7 @@ namespace Game.Components.CampaignMap
             // The offset's direction follows the side of the exit point. With an offset of 0.5 and
             // a negative exit x, z grows by 0.5; with a positive exit x, it shrinks by 0.5.
             effectPosition.z -= RevealEffectOffsetTowardsCamera * Mathf.Sign(poi.ExitPoint.x);
-            effectPosition.Send(nameof(MeshMessages.PlayRevealFx), parameters);
+            poi.Mesh.Send(nameof(MeshMessages.PlayRevealFx), parameters);
             PlayRevealEffect(effectPosition, RevealEffectDefaultScale);
         }
 
@@ -620,7 +620,7 @@ namespace Game.Components.CampaignMap
             {
                 // The movie is chosen by the current culture name, and a facility without movies
                 // passes null.
-                Scripts.GameLogic.GetComponent<Director>().PlayMovieFromPool(facility.BackgroundMovies?[Language.GetCultureInfo().Name], facility.MovieVolumeInDB);
+                Find.First<Director>().PlayMovieFromPool(facility.BackgroundMovies?[Language.GetCultureInfo().Name], facility.MovieVolumeInDB);
             }
         }
 
@@ -695,7 +695,7 @@ namespace Game.Components.CampaignMap
                         {
                             if (poi.State == Poi.ActiveState.Active)
                             {
-                                Scripts.GameLogic.GetComponent<Director>().PlayMovieFromPool(facility.BackgroundMovies?[Language.GetCultureInfo().Name], facility.MovieVolumeInDB);
+                                Find.First<Director>().PlayMovieFromPool(facility.BackgroundMovies?[Language.GetCultureInfo().Name], facility.MovieVolumeInDB);
                             }
                         }
                     }
@@ -792,5 +792,46 @@ namespace Game.Components.CampaignMap
             new ConfigurationInventoryAccessor(GetComponent<Configurations>().CurrentLevel.Name)["characters.state.atlocation"]
                 .CreateOrUpdateLoadAsync<GameObject, GameObject>(ShowCharacterMesh, DatabaseReference);
         }
+
+        /// <summary>
+        /// The world the map's objects are found and made in.
+        /// </summary>
+        private World DatabaseReference => gameObject.World;
+
+        /// <summary>
+        /// The redirection before the one that brought the map to its current location.
+        /// </summary>
+        private LocationRedirection OldRedirection => currentLocation?.Redirection?.PrevRedirection;
+
+        /// <summary>
+        /// Switches the map to the redirection's destination: the new location replaces the current
+        /// one, then its characters are placed. A cancelled switch leaves the current location.
+        /// </summary>
+        private async Task HandleRedirection(LocationRedirection redirection)
+        {
+            switchCancellationTokenSource = new CancellationTokenSource();
+            var args = new MapSwitchingEventArgs { LocationToSwitch = redirection.Destination };
+            OnSwitchStarted(args);
+            try
+            {
+                var location = await locationFactory.CreateLocation(redirection.Destination, switchCancellationTokenSource.Token);
+                location.Redirection = redirection;
+                currentLocation?.Dispose();
+                CurrentLocation = location;
+                SetCharactersOnLocation();
+            }
+            catch (OperationCanceledException)
+            {
+                return;
+            }
+            OnSwitchEnded(args);
+        }
+
+        private IEnumerable<Poi> GetNodePOIs(CampaignDataTable.PoiData poiData) => currentLocation?.GetNodePOIs(poiData);
+
+        /// <summary>
+        /// The node a POI's character stands on.
+        /// </summary>
+        private GameObject GetNodePoiParent(Poi poi) => GetNodePOIs(poi.PoiData)?.SingleOrDefault(p => p.PoiData == poi.PoiData)?.ParentPoiObject;
     }
 }

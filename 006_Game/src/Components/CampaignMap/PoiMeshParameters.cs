@@ -4,7 +4,7 @@ using Ixtarex.Engine;
 namespace Game.Components.CampaignMap
 {
     /// <summary>
-    /// Only setters are exposed; Default is one shared instance for every user.
+    /// Unlocked and Visible are set-only; Default is one shared instance for every user.
     /// </summary>
     public class PoiMeshParameters
     {
@@ -22,5 +22,11 @@ namespace Game.Components.CampaignMap
         {
             set => visible = value;
         }
+
+        /// <summary>
+        /// The POI mesh's look before and after its customization.
+        /// </summary>
+        public PoiMeshState initialState = new PoiMeshState();
+        public PoiMeshState finalState = new PoiMeshState();
     }
 }

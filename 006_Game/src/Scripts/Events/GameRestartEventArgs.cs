@@ -4,8 +4,8 @@ using System.Diagnostics;
 namespace Game.Scripts.Events
 {
     /// <summary>
-    /// Payload for a game restart. Its values can only be set, through the write-only properties
-    /// below.
+    /// Payload for a game restart. Its cause and level kind can only be set, through the
+    /// write-only properties below.
     /// </summary>
     public class GameRestartEventArgs : EventArgs
     {
@@ -18,5 +18,10 @@ namespace Game.Scripts.Events
         public EventManager.GameRestartCause RestartCause { set { restartCause = value; } }
 
         public bool IsNormalLevel { set { isNormalLevel = value; } }
+
+        /// <summary>
+        /// The stage the restart has reached.
+        /// </summary>
+        public Game.Components.CampaignMap.RestartGameMessage.State GameState { get; set; }
     }
 }

@@ -69,7 +69,7 @@ namespace Game.Components.CampaignMap.Locations
         void SetupHeightMap()
         {
             HeightMap = GameObject.GetComponent<LegacyMeshColliderComponent>();
-            if (!HeightMap) return;
+            if (HeightMap == null) return;
             HeightMap.CreateQuadTree();
         }
 
@@ -121,7 +121,7 @@ namespace Game.Components.CampaignMap.Locations
                         ? pObj.Parent
                         : pObj.GetChild(effectNodeName) ?? new GameObject(effectNodeName) { Parent = pObj };
                     // Needs at least one mesh with a positive XZ area, otherwise First throws.
-                    AxisBox3 bounds = pObj.GetComponents<MeshComponent>().Where(m => m.BoudingBox.XZArea > 0).Select(m => m.BoudingBox).First();
+                    AxisBox3 bounds = pObj.GetComponents<MeshComponent>().Where(m => m.BoundingBox.XZArea > 0).Select(m => m.BoundingBox).First();
                     // An explicit EffectScale wins; otherwise the radius comes from the mesh
                     // bounds.
                     float effectRadius = poi.RegionParameters.EffectScale.GetValueOrDefault(bounds.XZRadius);
@@ -136,7 +136,7 @@ namespace Game.Components.CampaignMap.Locations
                     // sits at the node.
                     if (cm != null && poi.RegionParameters.SizePivot == 0)
                     {
-                        AxisBox3 boundingBox = cm.BoudingBox;
+                        AxisBox3 boundingBox = cm.BoundingBox;
                         region.GameObject.Transform.Position = region.GameObject.Transform.Position.AddY(-boundingBox.Min.Y);
                     }
                     region.IsUnlocked = true;
@@ -157,6 +157,20 @@ namespace Game.Components.CampaignMap.Locations
                 Regions = null;
             }
         }
+
+        /// <summary>
+        /// The redirection that brought the map here.
+        /// </summary>
+        public LocationRedirection Redirection { get; set; }
+
+        public IEnumerable<GameObject> NodesPOIs => Pois.Select(poi => poi.POINode);
+
+        /// <summary>
+        /// The location's POI data of that name; null when it has none.
+        /// </summary>
+        public CampaignDataTable.PoiData GetPOI(string name) => LocationData.Pois.FirstOrDefault(poi => poi.POI == name);
+
+        public IEnumerable<Poi> GetNodePOIs(CampaignDataTable.PoiData poiData) => Pois.Where(poi => poi.POIData == poiData);
 
         internal static void DisableOtherTechniques(GameObject gameObject, string technique)
         {

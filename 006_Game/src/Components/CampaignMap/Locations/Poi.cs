@@ -8,10 +8,10 @@ namespace Game.Components.CampaignMap.Locations
     /// A map location: its data row plus the scene nodes for its character, homeless spot and
     /// notification.
     /// </summary>
-    public class Poi
+    public partial class Poi
     {
         public string LocationID { get; }
-        public CampaignDataTable.PoiData POIData { get; }
+        public CampaignDataTable.PoiData POIData { get; private set; }
         public GameObject POINode { get; }
         public GameObject CharacterNode { get; }
         public GameObject HomelessNode { get; }
@@ -55,6 +55,63 @@ namespace Game.Components.CampaignMap.Locations
         public void SetMesh(string meshTemplate, GameObject newMesh)
         {
 
+        }
+
+        /// <summary>
+        /// The POI as the map addresses it: its node, name and data.
+        /// </summary>
+        public GameObject gameObject => POINode;
+        public string name => POINode?.Name;
+        public string PoiName => POIData?.POI;
+        public string PoiDataName => POIData?.POI;
+        public CampaignDataTable.PoiData PoiData { get => POIData; set => POIData = value; }
+
+        public enum ActiveState
+        {
+            Inactive,
+            Active,
+        }
+
+        /// <summary>
+        /// State is the POI's shown state, BaseState the one it had when the location was made.
+        /// </summary>
+        public ActiveState State { get; set; }
+        public ActiveState BaseState { get; set; }
+        public string PropState { get; set; }
+
+        /// <summary>
+        /// The POI's current mesh, under its node.
+        /// </summary>
+        public GameObject Mesh => CurrentPoiMeshObject;
+        public GameObject MeshParent => POINode;
+        public GameObject ParentPoiObject => POINode?.Parent;
+        public Vector3 ExitPoint { get; set; }
+
+        /// <summary>
+        /// The character standing at the POI, if any.
+        /// </summary>
+        public CharacterData CharacterData { get; private set; }
+
+        public AnimatorButton PoiCoinButton { get; set; }
+        public CoinCounter PoiCoinCounter { get; set; }
+        public AnimatorButton PoiPlateButton { get; set; }
+
+        public void Update(CharacterData characterData)
+        {
+            CharacterData = characterData;
+        }
+
+        public void ActivateMesh()
+        {
+            State = ActiveState.Active;
+        }
+
+        /// <summary>
+        /// Swaps the POI's mesh for the customization template's.
+        /// </summary>
+        public void CustomizeMeshAsync(string template)
+        {
+            SetMesh(template, CurrentPoiMeshObject);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixtarex.Engine;
 using static Ixtarex.Engine.World;
 
@@ -58,6 +59,24 @@ namespace Game.Components.CampaignMap.Locations
         public Region(LockedSettings lockedSettings)
         {            
         }
+
+        /// <summary>
+        /// A region made from its asset under parent, scaled to size.
+        /// </summary>
+        public Region(GameObject parent, Game.DataTables.AssetReference<GameObject> regionAsset, float size)
+        {
+            this.parent = parent;
+            GameObject = parent.Instantiate(regionAsset.Prefab);
+            GameObject.Parent = parent;
+            GameObject.Transform.LocalScale = new Vector3(size);
+        }
+
+        public GameObject GameObject { get; }
+
+        /// <summary>
+        /// The names of the region's nodes; none without a region object.
+        /// </summary>
+        public string[] Nodes => GameObject?.Children.Select(node => node.Name).ToArray() ?? new string[0];
 
         private Region (Settings settings)
         {

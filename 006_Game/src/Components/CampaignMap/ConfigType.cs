@@ -1,0 +1,8 @@
+
+namespace Game.Components.CampaignMap
+{
+    public enum ConfigType
+    {
+        Game,
+    }
+}
