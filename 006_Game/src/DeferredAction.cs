@@ -8,6 +8,11 @@ namespace Game
 		T obj;
 
 		public bool IsInvoked { get; private set; }
+
+		public DeferredAction (Action<T> action)
+		{
+			this.action = action;
+		}
 		
 		public void Invoke (T obj)
 		{

@@ -448,6 +448,14 @@ namespace Ixtarex.Engine {
 			}
 		}
 
+		/// <summary>
+		/// The height the camera sees while orthogonal, its clipping flags and the projection that
+		/// replaces its own when set.
+		/// </summary>
+		public float OrthographicSize { get; set; }
+		public uint ClippingFlags { get; set; }
+		public Matrix4? CustomProjectionMatrix { get; set; }
+
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CameraComponent_SetMagnification_private(System.IntPtr self, float value);
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]

@@ -131,6 +131,38 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// A new hook in the game's world at the priority, which follows touches once enabled.
+		/// </summary>
+		public InputHook AddHook ( eInputHookPriority priority )
+		{
+			InputHook hook = null;
+			hook = new InputHook ( inputEvent => hook.TrackTouch ( inputEvent ), (uint)priority, GameApplication.Instance?.World );
+			return hook;
+		}
+
+		/// <summary>
+		/// Hook priorities; TOP sorts first.
+		/// </summary>
+		public enum eInputHookPriority : uint
+		{
+			TOP = 0,
+		}
+
+		public enum eTouchPadEventType
+		{
+			TYPE_TOUCH_UP,
+		}
+
+		/// <summary>
+		/// A touch of the touch pad: what happened, and to which touch.
+		/// </summary>
+		public class TouchPadEvent
+		{
+			public eTouchPadEventType Type { get; set; }
+			public ulong TouchID { get; set; }
+		}
+
+		/// <summary>
 		/// Returns the live list, not a copy. Enumerating it while CheckConnectedDevices adds or
 		/// removes entries throws InvalidOperationException.
 		/// </summary>
@@ -863,6 +895,32 @@ namespace Ixtarex.Engine
 		public class InputHook : System.IDisposable
 		{
 			public delegate bool OnInputEvent ( InputEvent inputEvent );
+
+			private readonly System.Collections.Generic.HashSet<ulong> touches = new System.Collections.Generic.HashSet<ulong> ();
+
+			/// <summary>
+			/// Whether the hook follows touches, and more than one at once.
+			/// </summary>
+			public bool IsTouchEventEnable { get; set; }
+			public bool IsMultiTouch { get; set; }
+
+			/// <summary>
+			/// The touches the hook has seen begin and not yet end.
+			/// </summary>
+			public int GetTouchCount () => this.touches.Count;
+
+			public void ResetInputs () => this.touches.Clear ();
+
+			/// <summary>
+			/// Follows the touches; the event goes on to the hooks after this one.
+			/// </summary>
+			internal bool TrackTouch ( InputEvent inputEvent )
+			{
+				if ( !this.IsTouchEventEnable ) return false;
+				if ( inputEvent.Type == InputEventType.Touchpad_Began && ( this.IsMultiTouch || this.touches.Count == 0 ) ) this.touches.Add ( inputEvent.TouchId );
+				if ( inputEvent.Type == InputEventType.Touchpad_Ended ) this.touches.Remove ( inputEvent.TouchId );
+				return false;
+			}
 
 			public OnInputEvent hook;
 			/// <summary>

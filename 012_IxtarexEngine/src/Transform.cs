@@ -41,6 +41,16 @@ namespace Ixtarex.Engine
 
 		public Quaternion Rotation { get { return this.owner.WorldRotation; } set { this.owner.WorldRotation = value; } }
 
+		/// <summary>
+		/// The placement as one value, to copy from one object to another: position, rotation and
+		/// local scale.
+		/// </summary>
+		public (Vector3 Position, Quaternion Rotation, Vector3 LocalScale) SerializableTransformation
+		{
+			get { return (Position, Rotation, LocalScale); }
+			set { Position = value.Position; Rotation = value.Rotation; LocalScale = value.LocalScale; }
+		}
+
 		public Quaternion LocalRotation { get { return this.owner.LocalRotation; } set { this.owner.LocalRotation = value; } }
 
 		public Vector3 LocalScale { get { return this.owner.LocalScale; } set { this.owner.LocalScale = value; } }

@@ -134,6 +134,13 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The rotation that undoes q, for a unit q.
+		/// </summary>
+		public static Quaternion Inverse(Quaternion q) {
+			return new Quaternion(-q.X, -q.Y, -q.Z, q.W);
+		}
+
+		/// <summary>
 		/// The vector v rotated by q (q v q*, for a unit q).
 		/// </summary>
 		public static Vector3 operator *(Quaternion q, Vector3 v) {

@@ -139,6 +139,11 @@ namespace Ixtarex.Engine {
 
         public Vector2 XY { get { return new Vector2(X, Y); } }
 
+        /// <summary>
+        /// This vector multiplied by scale component by component.
+        /// </summary>
+        public Vector3 Scaled(Vector3 scale) { return new Vector3(X * scale.X, Y * scale.Y, Z * scale.Z); }
+
         public void Set(Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
 
         /// <summary>

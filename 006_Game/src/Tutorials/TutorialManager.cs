@@ -447,5 +447,10 @@ namespace Game.Tutorials
 			Ixtarex.Aspects.FastAccess.SetFastValue<TutorialManager>(__FastAccessMap, this, token, level, value);
 		}
 #endregion
+
+		/// <summary>
+		/// The map event the tutorial paused on; null while none is.
+		/// </summary>
+		public Game.Components.CampaignMap.MapEvent pausedMapEvent { get; set; }
 	}
 }

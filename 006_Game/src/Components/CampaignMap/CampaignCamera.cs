@@ -95,7 +95,7 @@ namespace Game.Components.CampaignMap
             SetIsPersistent(true);
 
             // Subscribe to events
-            GetOrCreate<Game.Scripts.Events>().Create("map_created", OnMapCreated);
+            GetOrCreate<Game.Scripts.Events.EventManager>().Create("map_created", OnMapCreated);
 
             // Persist in game
             SetIsPersistent(true);
@@ -147,7 +147,7 @@ namespace Game.Components.CampaignMap
         public override void OnStop()
         {
             // Removes the hook added in OnPostStart.
-            Entity.Scene.OS.InputManager.RemoveHook(inputHook);
+            inputHook.Dispose();
         }
 
         public void AnimateTo(Vector3? lookAt, float? zoomTarget = new float?(), Action onComplete = null, bool easeOutQuint = false)
@@ -162,8 +162,8 @@ namespace Game.Components.CampaignMap
             // drive the camera at once.
             StopAnimation();
 
-            animationCoroutine = Coroutine.Factory.CreateCoroutine(this.AnimateToRoutine(zoomTarget, onComplete, easeOutQuint));
-            Coroutine.Factory.RunOnWaitable(animationCoroutine);
+            animationCoroutine = new Coroutine(this.AnimateToRoutine(zoomTarget, onComplete, easeOutQuint));
+            gameObject.AddComponent(animationCoroutine);
         }
 
         public void MoveCameraTo(Vector3 lookAt)
@@ -188,10 +188,10 @@ namespace Game.Components.CampaignMap
 
         private void OnMapCreated(Map map)
         {
-            this.map = GetMgr<PlanetAssetManager>().Map;
+            this.map = map;
 
             // Focus on first node
-            var lookAt = this.map.Data.Nodes[0].MapTile.Transform.Position;
+            var lookAt = this.map.transform.GetChild(0).Position;
             MoveCameraTo(lookAt);
         }
 
@@ -211,7 +211,7 @@ namespace Game.Components.CampaignMap
                 toLookAt = tutorialManager.pausedMapEvent.MapTile.Transform.Position;
             }
 
-            Vector3 delta = toLookAt.GetVector3() - fromLookAt.GetVector3();
+            Vector3 delta = toLookAt - fromLookAt;
 
             float panSpeed;
             AnimationCurve animationCurve;
@@ -249,7 +249,7 @@ namespace Game.Components.CampaignMap
                     Camera.FOV = Angle.FromDegrees(zoomTarget.GetValueOrDefault());
                 }
 
-                Entity.Scene.Camera.LookAt = toLookAt.GetVector3();
+                Entity.Scene.Camera.LookAt = toLookAt;
                 IsAnimating = false;
             };
 
@@ -273,15 +273,15 @@ namespace Game.Components.CampaignMap
             if (animationCurve == AnimationCurve.EaseOutQuint)
                 ResetZoom();
 
-            animationCoroutine = Coroutine.Factory.CreateCoroutine(new List<IWaitable>
+            animationCoroutine = new Coroutine(new List<IWaitable>
             {
                 new WaitForAnimation(Entity.Scene.Camera.GetAnimationController()),
                 new WaitForAnimation(Camera.GetAnimationController())
-            });
+            }.GetEnumerator());
 
             isCameraChanged = true;
 
-            MoveCameraTo(toLookAt.GetVector3());
+            MoveCameraTo(toLookAt);
 
 			yield break;
 		}
@@ -392,13 +392,14 @@ namespace Game.Components.CampaignMap
 
         private void UpdatePanning(Vector3 deltaMovement)
         {
-            var cache = Matrix.Inverse(Camera.Transform.GetMatrix());
+            var cache = Quaternion.Inverse(Camera.Transform.Rotation);
                 
             // Moves the delta out of camera space and zeroes its Y, so panning only slides the
             // camera horizontally. Height is left to UpdateCameraHeightCorrection.
-            deltaMovement = Vector3.TransformCoord(deltaMovement, cache).Scaled(new Vector3(1, 0, 1));
+            deltaMovement = (cache * deltaMovement).Scaled(new Vector3(1, 0, 1));
                 
             Camera.Transform.Position += deltaMovement;
+            lastMoveTime = DateTime.UtcNow;
             // The next UpdateCameraHeightCorrection sees this and targets an offset of 0.
             cameraPositionChangedSinceHeightCorrection = true;
 
@@ -435,7 +436,7 @@ namespace Game.Components.CampaignMap
 
             // Takes the serialized transform from the first Transformation on the other camera's
             // entity.
-            Camera.Transform.SerializableTransformation = other.Entity.GetComponentsByType<Transformation>()[0]
+            Camera.Transform.SerializableTransformation = other.Transform
                 .SerializableTransformation;
 
             Camera.ClippingFlags = other.ClippingFlags;
@@ -536,6 +537,62 @@ namespace Game.Components.CampaignMap
 			}
 		}
 		
+
+        private Entity Entity => new Entity(gameObject);
+
+        private DateTime lastMoveTime;
+        private float nextCorrectionDistance;
+        private Vector2 velocity;
+
+        /// <summary>
+        /// Seconds since the camera was last panned.
+        /// </summary>
+        private float TimeSinceLastMove => (float)(DateTime.UtcNow - lastMoveTime).TotalSeconds;
+
+        /// <summary>
+        /// Keeps the camera's object (or lets it go) when another scene loads.
+        /// </summary>
+        private void SetIsPersistent(bool persistent)
+        {
+            gameObject.Flags = persistent ? gameObject.Flags | GameObject.FlagsType.KeepOnLoad : gameObject.Flags & ~GameObject.FlagsType.KeepOnLoad;
+        }
+
+        /// <summary>
+        /// The world's component of the type, added to the camera's object when there is none.
+        /// </summary>
+        private T GetOrCreate<T>() where T : Component => Game.Components.Find.First<T>() ?? gameObject.AddComponent<T>();
+
+        private float GetDeltaSec() => (float)World.ConstantDeltaTime.Seconds;
+
+        private void StopAnimation()
+        {
+            animationCoroutine?.Cancel();
+            animationCoroutine = null;
+        }
+
+        /// <summary>
+        /// current moved toward target by at most the height correction's top speed over the
+        /// time; straight to target when immediate.
+        /// </summary>
+        private float StepTo(float current, float target, float deltaSec, bool immediate)
+        {
+            float step = CameraHeightCorrection_MaxSpeed * deltaSec;
+            return immediate ? target : current + Math.Clamp(target - current, -step, step);
+        }
+
+        /// <summary>
+        /// The touch ends; with no touch left the camera stops moving.
+        /// </summary>
+        private void OnTouchUp(TouchPadEvent touchEvent)
+        {
+            currentTouches.Remove(touchEvent.TouchID);
+            if (currentTouches.Count == 0) currentCameraMovement = CameraMovement.None;
+        }
+
+        private void CalculateVelocity(Vector2 movement)
+        {
+            velocity = movement;
+        }
 
         private enum CameraMovement
         {

@@ -659,5 +659,14 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
+
+        /// <summary>
+        /// Creates the deferred action of the named event with its handler: "map_created" is
+        /// MainMenuMapCreated.
+        /// </summary>
+        public void Create(string eventName, Action<Map> handler)
+        {
+            if (eventName == "map_created") MainMenuMapCreated = new DeferredAction<Map>(handler);
+        }
 	}
 }

@@ -1,0 +1,9 @@
+
+namespace Game.Components.CampaignMap
+{
+    public enum AnimationDirection
+    {
+        Forward,
+        Both,
+    }
+}

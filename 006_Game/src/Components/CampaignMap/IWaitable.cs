@@ -1,0 +1,11 @@
+
+namespace Game.Components.CampaignMap
+{
+    /// <summary>
+    /// Something a routine can wait for.
+    /// </summary>
+    public interface IWaitable
+    {
+        bool IsDone { get; }
+    }
+}
