@@ -137,8 +137,6 @@ namespace Ixtarex.Engine {
         /// </summary>
         public Vector3 AddY(float dy) { return new Vector3(X, Y + dy, Z); }
 
-        public Vector2 XY { get { return new Vector2(X, Y); } }
-
         /// <summary>
         /// This vector multiplied by scale component by component.
         /// </summary>

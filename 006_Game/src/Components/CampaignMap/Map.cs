@@ -435,7 +435,7 @@ namespace Game.Components.CampaignMap
             const string radiusKeyName = "radius";
             // The bounds always extend 5 units around the current world centre, whatever the map's
             // size.
-            MapBounds = new AxisBox2(cameraBrain.State.WorldCentre.XY, 5.0f);
+            MapBounds = new AxisBox2(cameraBrain.State.WorldCentre.Sizzle.XY, 5.0f);
             BoundingBox boundingBox = GetComponent<BoundingBox>();
             if (boundingBox.ContainsKey(radiusKeyName))
             {
