@@ -434,8 +434,7 @@ namespace Game.Components.CampaignMap
 
             Camera.OrthographicSize = other.OrthographicSize;
 
-            // Takes the serialized transform from the first Transformation on the other camera's
-            // entity.
+            // Takes the serialized transform of the other camera's object.
             Camera.Transform.SerializableTransformation = other.Transform
                 .SerializableTransformation;
 

@@ -48,11 +48,6 @@ namespace Game.Components.CampaignMap
                 get => values.TryGetValue(key, out var value) ? value : default;
                 set => values[key] = value;
             }
-
-            public void AddPois(List<CampaignDataTable.PoiData> pois)
-            {
-                OnPoisAdded?.Invoke(pois);
-            }
         }
     }
 }
