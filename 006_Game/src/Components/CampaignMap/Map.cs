@@ -76,10 +76,10 @@ namespace Game.Components.CampaignMap
 
         protected override void OnCreate()
         {
-            // characterDataTable stays null when no Session exists. Every method that walks its
-            // Items needs a Session to be present.
-            characterDataTable = Find.First<CharacterDataTable>() is CharacterDataTable session ?
-                session : 
+            // characterDataTable stays null when the world has no character table. Every method
+            // that walks its Items needs one to be present.
+            characterDataTable = Find.First<CharacterDataTable>() is CharacterDataTable table ?
+                table : 
                 default;
             
             campaign = Find.First<Campaign>();
