@@ -132,6 +132,16 @@ namespace Ixtarex.Engine {
         public float y { get { return Y; } set { Y = value; } }
         public float z { get { return Z; } set { Z = value; } }
 
+        /// <summary>
+        /// This vector with dy added to Y.
+        /// </summary>
+        public Vector3 AddY(float dy) { return new Vector3(X, Y + dy, Z); }
+
+        /// <summary>
+        /// This vector multiplied by scale component by component.
+        /// </summary>
+        public Vector3 Scaled(Vector3 scale) { return new Vector3(X * scale.X, Y * scale.Y, Z * scale.Z); }
+
         public void Set(Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
 
         /// <summary>
