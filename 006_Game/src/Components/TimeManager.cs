@@ -82,6 +82,11 @@ namespace Game.Components
 			}
 		}
 
+		/// <summary>
+		/// The time as seconds since 1970 (UTC).
+		/// </summary>
+		public static double TimeToSecond(DateTimeOffset time) => time.ToUnixTimeMilliseconds() / 1000.0;
+
 		public static TimeSpan TimeUntilNextDay
 		{
 			get

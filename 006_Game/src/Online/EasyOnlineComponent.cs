@@ -133,7 +133,8 @@ namespace Game.Online
             STANDBY,
             LOADING,
             ONLINE,
-            CONFLICT
+            CONFLICT,
+            EConnStatus_EventsList
         }
 
         private enum EDNSResolutionType

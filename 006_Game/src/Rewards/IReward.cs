@@ -1,3 +1,5 @@
+using Game.Components;
+
 namespace Game.Rewards
 {
 	/// <summary>
@@ -11,5 +13,10 @@ namespace Game.Rewards
 		/// How many of it one reward gives; a reward that has no amount of its own gives one.
 		/// </summary>
 		int Amount => 1;
+
+		/// <summary>
+		/// Gives the player the amount of this reward, through the game's reward managers.
+		/// </summary>
+		void Receive(int amount) => Find.First<RewardFacade>().ProcessRewards(new[] { new QuantifiedReward(this, amount) });
 	}
 }

@@ -39,5 +39,11 @@ namespace Game.Rewards
         /// </summary>
         public QuantifiedReward(IReward reward)=>
             (Reward, Amount) = (reward, reward.Amount);
+
+        /// <summary>
+        /// Gives the player this reward's amount; the source and the income criteria are the
+        /// tracking's, which the reward managers report themselves.
+        /// </summary>
+        public void Receive(object source, Tracking.GameTrackingComponent.IncomeCriteria incomeCriteria) => Reward.Receive(Amount);
     }
 }

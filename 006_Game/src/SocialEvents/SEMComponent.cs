@@ -24,8 +24,10 @@ namespace Game.SocialEvents
     /// and missing-content events, and reports each change through the subjects below.
     /// </summary>
     [Component("Online/SEMComponent", true)]
-    public class SEMComponent : PermanentComponent<SEMComponentSaveData>, IFastAccess
+    public class SEMComponent : PermanentComponent<SEMComponentSaveData>, IFastAccess, ISocialEventsService
     {
+        public SocialEventState ContestState { get; set; }
+
         /// <summary>
         /// Subjects call subscribers synchronously inside OnNext, so every notification below runs
         /// listener code before the calling method continues.
@@ -80,6 +82,29 @@ namespace Game.SocialEvents
 
 
         private JToken eventsJson;
+
+        internal JToken EventsJson => eventsJson;
+
+        /// <summary>
+        /// Each rewarding's saved progress as JSON, by its key.
+        /// </summary>
+        public Dictionary<string, string> SavedPlayerData => SaveData.SavedPlayerData;
+
+        public Game.Tracking.GameTrackingComponent SocialEventsAnalytics => Find.First<Game.Tracking.GameTrackingComponent>();
+
+        /// <summary>
+        /// Marks the saved events changed, so that the next save carries their state.
+        /// </summary>
+        public void SaveCurrentEventStateToLogin() => SaveData.MarkDirty();
+
+        /// <summary>
+        /// A claimed reward changes the running events' progress: each is reported as updated.
+        /// </summary>
+        public void OnEventRewardClaim()
+        {
+            foreach (SocialEvent socialEvent in RunningEvents.ToArray())
+                updatedSocialEvent.OnNext(socialEvent);
+        }
 
         /// <summary>
         /// Work queued for the SEM: state checks (k_EventCheckStateEvent) and event asset bundles.
@@ -179,7 +204,7 @@ namespace Game.SocialEvents
             get
             {
                 return
-                    from pair in SaveDataPermanent.Value.OfflineEvents
+                    from pair in SaveData.OfflineEvents
                     select pair.Value;
             }
         }
@@ -223,12 +248,12 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReceiveEvents(NetworkMessage msg)
         {
-            if (!msg.isSuccess())
+            if (msg.GetMessageType() == NetworkMessage.MessageType.ERROR)
             {
                 return;
             }
 
-            StoreEvents((Newtonsoft.Json.Linq.JToken)msg.responseObject["events"]);
+            StoreEvents((Newtonsoft.Json.Linq.JToken)msg.GetParam("events"));
             ApplyEvents();
             receivedSocialEvents.OnNext(Unit.Default);
         }
@@ -241,15 +266,15 @@ namespace Game.SocialEvents
         public void RemoveEndedNextDayEvent()
         {
             TimeSpan maxElapsedTime; 
-            if (TimeSpan.TryParse(SaveDataPermanent.Value.NextDayEventHandle, out maxElapsedTime))
+            if (TimeSpan.TryParse(SaveData.NextDayEventHandle, out maxElapsedTime))
             {
-                foreach (SocialEvent socialEvent in SaveDataPermanent.Value.OfflineEvents.Values.ToArray())
+                foreach (SocialEvent socialEvent in SaveData.OfflineEvents.Values.ToArray())
                 {
                     // Matches exact runtime type names only, so a subclass with another name is
                     // kept.
                     if (socialEvent.GetType().Name == "NextDayEvent" || socialEvent.GetType().Name == "NextDayEventTournament")
                     {
-                        if (maxElapsedTime >= TimeSpan.FromSeconds(socialEvent.TimeData.DurationSecond))
+                        if (maxElapsedTime >= socialEvent.EndTime - socialEvent.StartTime)
                         {
                             RemoveEvent(socialEvent);
                         }
@@ -371,17 +396,16 @@ namespace Game.SocialEvents
             SocialEvent[] previousEvents = ActiveEvents.ToArray();
             // The setter filters this empty dictionary; the Add calls below write to the stored
             // dictionary directly and are not filtered.
-            SaveDataPermanent.Value.OfflineEvents = new Dictionary<string, SocialEvent>();
+            SaveData.OfflineEvents = new Dictionary<string, SocialEvent>();
             Ixtarex.Logs.Log.Info("ActiveEvents.Count() = " + ActiveEvents.Count());
-            // Works on a deep clone so eventsJson itself keeps its milestones.
-            foreach (KeyValuePair<string, SocialEvent> pair in ((JObject)eventsJson.DeepClone()).RemoveMilestones().GetDeserializer<JsonConverter<SocialEvent>>()(jObject))
+            foreach (KeyValuePair<string, SocialEvent> pair in jObject.ToObject<Dictionary<string, SocialEvent>>(SocialEvent.Serializer))
             {
                 SocialEvent socialEvent = pair.Value;
                 // State and Data come from the previous event with the same ContentId, so progress
                 // survives the rebuild.
                 socialEvent.State = previousEvents.Where((SocialEvent se) => se.ContentId == socialEvent.ContentId).FirstOrDefault().State;
-                socialEvent.Data = previousEvents.Where((SocialEvent se) => se.ContentId == socialEvent.ContentId).FirstOrDefault().Data;
-                SaveDataPermanent.Value.OfflineEvents.Add(pair.Key, socialEvent);
+                socialEvent.CopyProgressFrom(previousEvents.Where((SocialEvent se) => se.ContentId == socialEvent.ContentId).FirstOrDefault());
+                SaveData.OfflineEvents.Add(pair.Key, socialEvent);
             }
         }
 
@@ -392,7 +416,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveEvents(params SocialEvent[] removeEvents)
         {
-            SEMComponentSaveData value = SaveDataPermanent.Value;
+            SEMComponentSaveData value = SaveData;
             foreach (SocialEvent current in removeEvents)
             {
                 var source =
@@ -417,7 +441,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveEvent(SocialEvent socialEvent)
         {
-            SEMComponentSaveData value = SaveDataPermanent.Value;
+            SEMComponentSaveData value = SaveData;
 
             value.OfflineEvents.Remove(socialEvent.OfflineId);
             RemoveFromCache(socialEvent);
@@ -450,7 +474,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddEvent(SocialEvent socialEvent)
         {
-            SEMComponentSaveData value = SaveDataPermanent.Value;
+            SEMComponentSaveData value = SaveData;
 
             this.tempReceivedEvents[socialEvent.OfflineId] = socialEvent.Clone<SocialEvent>();
             AddToCache(socialEvent);
@@ -476,18 +500,18 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateEvents(SocialEvent[] updateEvents)
         {
-            SEMComponentSaveData value = SaveDataPermanent.Value;
+            SEMComponentSaveData value = SaveData;
             foreach (SocialEvent newEvent in updateEvents)
             {
                 // Expects each event to be stored under its OfflineId; the indexer throws
                 // KeyNotFoundException otherwise.
-                SocialEvent storedEvent = SaveDataPermanent.Value.OfflineEvents[newEvent.OfflineId];
+                SocialEvent storedEvent = SaveData.OfflineEvents[newEvent.OfflineId];
 
                 // Compare date
-                double oldSecond = TimeManager.TimeToSecond(storedEvent.Date.Start);
-                double newSecond = TimeManager.TimeToSecond(newEvent.Date.Start);
-                double oldSecond2 = TimeManager.TimeToSecond(storedEvent.Date.End);
-                double newSecond2 = TimeManager.TimeToSecond(newEvent.Date.End);
+                double oldSecond = TimeManager.TimeToSecond(storedEvent.StartTime);
+                double newSecond = TimeManager.TimeToSecond(newEvent.StartTime);
+                double oldSecond2 = TimeManager.TimeToSecond(storedEvent.EndTime);
+                double newSecond2 = TimeManager.TimeToSecond(newEvent.EndTime);
 
                 // Reload event timer
                 if (!oldSecond.Equals(newSecond) || !oldSecond2.Equals(newSecond2))
@@ -519,7 +543,7 @@ namespace Game.SocialEvents
                     SocialEvent sESource = storedEvent.Clone<SocialEvent>();
                     storedEvent.IsValid = newEvent.IsValid;
                     storedEvent.State = newEvent.State;
-                    storedEvent.Data = newEvent.Data;
+                    storedEvent.CopyProgressFrom(newEvent);
                     if (newEvent.State == SocialEventState.PartnerParticipate || newEvent.State == SocialEventState.Expired)
                     {
                         RemoveEvent(storedEvent);
@@ -621,8 +645,8 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CleanupEvents()
         {
-            TimeSpan maxElapsedTime = this.timeManager.LocalTime.TimeOfDay;
-            int num = new DateTime(this.timeManager.ServerTime.Year, this.timeManager.ServerTime.Month, this.timeManager.ServerTime.Day).Subtract(new DateTime(this.timeManager.LocalTime.Year, this.timeManager.LocalTime.Month, this.timeManager.LocalTime.Day)).Days - 1;
+            TimeSpan maxElapsedTime = this.timeManager.LocalNow.TimeOfDay;
+            int num = new DateTime(this.timeManager.ServerNow.Year, this.timeManager.ServerNow.Month, this.timeManager.ServerNow.Day).Subtract(new DateTime(this.timeManager.LocalNow.Year, this.timeManager.LocalNow.Month, this.timeManager.LocalNow.Day)).Days - 1;
             if (num >= 0)
             {
                 maxElapsedTime = maxElapsedTime.Add(TimeSpan.FromDays(num));
@@ -661,7 +685,7 @@ namespace Game.SocialEvents
             base.OnPostStart();
             this.onPostStarted.OnNext(Unit.Default);
             // Cleanup runs here only when offline.
-            if (!this.Engine.GetComponent<ConnectionComponent>().Online)
+            if (Game.Connection.Check() == NetworkConnection.None)
             {
                 this.CleanupEvents();
             }
@@ -676,14 +700,14 @@ namespace Game.SocialEvents
         private void OnSaveDataLoaded()
         {
             // CleanupEvents depends on timeManager being set here first.
-            this.timeManager = this.Engine.GetComponent<TimeManager>();
+            this.timeManager = TimeManager.Instance;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
             // Marks the save as changed on every stop, even when no event changed.
-            SaveDataPermanent.Value.MarkDirty();
+            SaveData.MarkDirty();
             base.OnStop();
         }
 
@@ -696,7 +720,7 @@ namespace Game.SocialEvents
             this.ApplyEvents();
             this.CleanupEvents();
             // LoadData runs after cleanup, so removed events are not loaded.
-            foreach (SocialEvent current in this.SaveDataPermanent.Value.OfflineEvents.Values.ToArray<SocialEvent>())
+            foreach (SocialEvent current in this.SaveData.OfflineEvents.Values.ToArray<SocialEvent>())
             {
                 current.LoadData();
             }
@@ -706,7 +730,7 @@ namespace Game.SocialEvents
         private void LoadFromLocalStorage()
         {
             // Same mapping as StoreEvents, but reads the JSON kept in the save.
-            this.eventsJson = this.SaveDataPermanent.Value.ServerEvents;
+            this.eventsJson = this.SaveData.ServerEvents;
             this.receivedEvents =
                 new ConcurrentDictionary<SocialEvent, JToken>(
                     from pair in this.eventsJson.Children<JProperty>()

@@ -30,5 +30,31 @@ namespace Game.SocialEvents
                 offlineEvents = value.Where(kvp => kvp.Value.EventType == "NextDayEmailSignUpMailBox" || kvp.Value.EventType == "NextDayEmailSignUpPopup").ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
             }
         }
+
+        /// <summary>
+        /// How long a next-day event may have run to be removed, as a TimeSpan text ("1.00:00:00").
+        /// </summary>
+        [JsonProperty]
+        public string NextDayEventHandle { get; set; }
+
+        /// <summary>
+        /// The server's last list of events, by id.
+        /// </summary>
+        [JsonProperty]
+        public JToken ServerEvents { get; set; }
+
+        /// <summary>
+        /// Each rewarding's saved progress as JSON, by its key.
+        /// </summary>
+        [JsonProperty]
+        public Dictionary<string, string> SavedPlayerData { get; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// How often the data changed, as the player's save counts it.
+        /// </summary>
+        [JsonProperty]
+        public long DirtinessCounter { get; private set; }
+
+        public void MarkDirty() => DirtinessCounter++;
     }
 }

@@ -276,5 +276,46 @@ namespace Game.SocialEvents
         {
 
         }
+
+        /// <summary>
+        /// Reads events as the server sends them, each as the class its Type names.
+        /// </summary>
+        internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new Game.Utils.JsonConverters.SocialEventConverter() } });
+
+        /// <summary>
+        /// Makes the event of this Id afresh from the SEM's current server JSON.
+        /// </summary>
+        public static SocialEvent Get(string id) => Find.First<SEMComponent>().EventsJson[id].ToObject<SocialEvent>(Serializer);
+
+        /// <summary>
+        /// Events are the same event when they have the same OfflineId; the SEM compares the
+        /// server's list with its saved events so.
+        /// </summary>
+        public override bool Equals(object obj) => obj is SocialEvent other && other.OfflineId == OfflineId;
+
+        public override int GetHashCode() => OfflineId?.GetHashCode() ?? 0;
+
+        /// <summary>
+        /// A shallow copy: it shares its scoring and rewarding with this event.
+        /// </summary>
+        public T Clone<T>() where T : SocialEvent => (T)MemberwiseClone();
+
+        public bool IsContentAvailable => hasAllIrisAsset;
+
+        internal void Participate() => State = SocialEventState.Active;
+
+        internal void Postpone() => State = SocialEventState.Postponed;
+
+        /// <summary>
+        /// Ended before the given time back from now (the SEM passes the time since local midnight).
+        /// </summary>
+        internal bool HasEnded(TimeSpan maxElapsedTime) => Now - maxElapsedTime > EndTime;
+
+        internal bool HasEndedNextDay() => GetType().Name.StartsWith("NextDayEvent") && IsExpired;
+
+        /// <summary>
+        /// Fills the rewarding with the progress saved for this event.
+        /// </summary>
+        internal void LoadData() => EventRewarding?.LoadData();
     }
 }

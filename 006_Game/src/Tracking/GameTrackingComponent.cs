@@ -59,6 +59,12 @@ namespace Game.Tracking
         public void TrackDlcOpenPopup(LocationList location)
             => Log.Info("Tracking", $"DLC popup opened at {location}");
 
+        public void TrackEventState(string id, string tag, IncomeSource incomeSource, Game.SocialEvents.TleType tleType, long startTicks, string connectionStatus)
+            => Log.Info("Tracking", $"event {id} ({tag}, {incomeSource}, {tleType}) started at {startTicks}: {connectionStatus}");
+
+        public void EventRewardReceived(string reward, int amount, string origin)
+            => Log.Info("Tracking", $"event reward {reward} x{amount} ({origin})");
+
         /// <summary>
         /// Forgets the device's tracking id in the online services, as when the player declines data
         /// collection.

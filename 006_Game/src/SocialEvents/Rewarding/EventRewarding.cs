@@ -112,5 +112,18 @@ namespace Game.SocialEvents.Rewarding
         protected virtual void CopyProgressFrom(EventRewarding other)
         {
         }
+
+        /// <summary>
+        /// Reads the progress saved apart from the event; a rewarding that saves none reads none.
+        /// </summary>
+        internal virtual void LoadData()
+        {
+        }
+
+        /// <summary>
+        /// The event's parameters from the server; an exchange event's give its token cost.
+        /// </summary>
+        [JsonProperty("EventParameters")]
+        public EventParameters EventParameters { get; private set; }
     }
 }

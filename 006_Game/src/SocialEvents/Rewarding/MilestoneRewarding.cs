@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Game.Components;
 using Game.Rewards;
 using Game.SocialEvents.TemplateReaders;
 using Newtonsoft.Json;
@@ -16,6 +17,12 @@ namespace Game.SocialEvents.Rewarding
     {
         private const string k_ClaimsCount = "ClaimsCount";
         private const string k_EventCheckState = "EventCheckState";
+        private const string k_SavedEventData = "SavedEventData_";
+
+        /// <summary>
+        /// The event whose progress this is, which names its saved data.
+        /// </summary>
+        private string Source => SocialEvent.Id;
         
         public class MilestoneData: ISEMTemplateReadable
         {
@@ -77,13 +84,13 @@ namespace Game.SocialEvents.Rewarding
 
         private void ReceiveQuantifiedRewards(IEnumerable<QuantifiedReward> quantifiedRewards)
         {
-            EventDataManager.Instance.SaveCurrentEventStateToLogin();
+            Find.First<SEMComponent>().SaveCurrentEventStateToLogin();
             TrackRewards(quantifiedRewards);
             foreach (var quantifiedReward in quantifiedRewards)
             {
                 quantifiedReward.Reward.Receive(quantifiedReward.Amount);
             }
-            SocialEventsManager.Unlock().OnEventRewardClaim();
+            Find.First<SEMComponent>().OnEventRewardClaim();
         }
 
         private void TrackRewards(IEnumerable<QuantifiedReward> quantifiedRewards)
@@ -91,7 +98,7 @@ namespace Game.SocialEvents.Rewarding
             foreach (var quantifiedReward in quantifiedRewards)
             {
                 // Every reward is reported with the same "reward EOE" label.
-                SocialEventsManager.Unlock().SocialEventsAnalytics.EventRewardReceived(quantifiedReward.Reward.Type, quantifiedReward.Amount, "reward EOE");
+                Find.First<SEMComponent>().SocialEventsAnalytics.EventRewardReceived(quantifiedReward.Reward.Id, quantifiedReward.Amount, "reward EOE");
             }
         }
 
@@ -110,9 +117,15 @@ namespace Game.SocialEvents.Rewarding
         /// </summary>
         public override bool IsCompleted => ClaimedTokenCount >= Milestone.LastOrDefault()?.RequiredTokens;
 
+        internal override void LoadData()
+        {
+            if (Find.First<SEMComponent>().SavedPlayerData.TryGetValue(k_SavedEventData + Source, out string json))
+                JsonConvert.PopulateObject(json, this);
+        }
+
         private void SerializePlayerSaveStorage()
         {
-            EventDataManager.Instance.SavedPlayerData[k_SavedEventData + Source] = JsonConvert.SerializeObject(this);
+            Find.First<SEMComponent>().SavedPlayerData[k_SavedEventData + Source] = JsonConvert.SerializeObject(this);
         }
     }
 }
