@@ -70,6 +70,8 @@ namespace Game.Components
 			this.SetBalance(currency, this.SaveData.CurrencyAmount[currency] + amount);
 		}
 
+		public int GetLives() => this.SaveData.CurrencyAmount[Game.DataTables.CurrencyType.Lives];
+
 		/// <inheritdoc />
 		public bool TryGiveReward(Game.Rewards.IReward reward, int amount)
 		{

@@ -349,5 +349,41 @@ namespace Game.Components
 				}
 			}
 		}
+
+		private readonly System.Reactive.Subjects.Subject<int> lifeLost = new System.Reactive.Subjects.Subject<int>();
+		private readonly System.Reactive.Subjects.Subject<int> lifeWon = new System.Reactive.Subjects.Subject<int>();
+
+		/// <summary>
+		/// The player's lives; setting it loses or gains the difference, told through LifeLost or
+		/// LifeWon with the new count.
+		/// </summary>
+		public int Lives
+		{
+			get => (int)LevelManager.GetPlayerLives(CurrencyType.Life);
+			set
+			{
+				int lives = Lives;
+				if (value < lives)
+				{
+					LoseLife(CurrencyType.Life, lives - value);
+					lifeLost.OnNext(Lives);
+				}
+				else if (value > lives)
+				{
+					GainLife(CurrencyType.Life, value - lives);
+					lifeWon.OnNext(Lives);
+				}
+			}
+		}
+
+		public IObservable<int> LifeLost => lifeLost;
+
+		public IObservable<int> LifeWon => lifeWon;
+
+		public int MaxLifeNum => (int)LevelManager.GetPlayerCurrencyData(CurrencyType.Life).Limit;
+
+		public IObservable<CurrencyType> InfiniteLivesDelta => System.Reactive.Linq.Observable.Where(LifeAmountChanged, type => type == CurrencyType.InfiniteLife);
+
+		public bool HasInfiniteLives => LevelManager.GetPlayerLives(CurrencyType.InfiniteLife) > 0;
 	}
 }

@@ -10,7 +10,7 @@ namespace Game.Cooldowns
     /// Only members marked JsonProperty are serialized.
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
-    public class Cooldown
+    public partial class Cooldown
     {
         [JsonProperty]
         public DateTimeOffset StartTime { get; private set; }
@@ -25,6 +25,17 @@ namespace Game.Cooldowns
         }
 
         public TimeSpan Duration { get; private set; }
+
+        /// <summary>
+        /// The name the cooldown managers keep it under.
+        /// </summary>
+        [JsonProperty]
+        public string name { get; private set; }
+
+        /// <summary>
+        /// Told once when the cooldown ends.
+        /// </summary>
+        public event Action Fired;
 
         public DateTimeOffset EndTime => StartTime + Duration;
 
@@ -44,6 +55,19 @@ namespace Game.Cooldowns
             Duration = duration;
         }
 
+        public Cooldown(string name, TimeSpan duration)
+        {
+            this.name = name;
+            Duration = duration;
+        }
+
+        public void Start(DateTimeOffset now) => StartTime = now;
+
+        /// <summary>
+        /// Ends it silently: its Fired listeners are dropped.
+        /// </summary>
+        public void Dispose() => Fired = null;
+
         /// <summary>
         /// Emits once and then completes. After completion, the subject ignores further OnNext
         /// calls.
@@ -52,6 +76,7 @@ namespace Game.Cooldowns
         {
             ended.OnNext(Unit.Default);
             ended.OnCompleted();
+            Fired?.Invoke();
         }
     }
 }

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Subjects;
 using Game.Components;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -9,6 +12,10 @@ namespace Game.Cooldowns
     public class CooldownManager : Component, IFastAccess
     {
         private readonly HashSet<Cooldown> cooldowns = new HashSet<Cooldown>();
+
+        private readonly Subject<Cooldown> added = new Subject<Cooldown>();
+
+        internal IObservable<Cooldown> Added => added;
 
         private TimeManager TimeManager => GameObject.FindWithTag("GameRoot")?.GetComponent<TimeManager>();
 
@@ -31,6 +38,16 @@ namespace Game.Cooldowns
                 }
             }
         }
+
+        public Cooldown GetCooldown(string name) => cooldowns.FirstOrDefault(cooldown => cooldown.name == name);
+
+        public void AddCooldown(Cooldown cooldown)
+        {
+            cooldowns.Add(cooldown);
+            added.OnNext(cooldown);
+        }
+
+        public void RemoveCooldown(string name) => cooldowns.RemoveWhere(cooldown => cooldown.name == name);
 
         private void Unregister(Cooldown cooldown)
         {

@@ -40,6 +40,17 @@ namespace Game.Levels
         /// Set when the save turned dirty from clean, so that its data is checked with the server.
         /// </summary>
         public bool DirtinessCheck { get; set; }
+
+        /// <summary>
+        /// Whether a level is being played (not the main menu).
+        /// </summary>
+        public bool IsOperational => currentLevel != null && !currentLevel.IsMainMenu;
+
+        /// <summary>
+        /// Called with each tile spawned while a level is played: before and after the board settles.
+        /// </summary>
+        public Action<Scripts.Tile> OperationalEarlySpawnFunction { get; set; }
+        public Action<Scripts.Tile> OperationalLateSpawnFunction { get; set; }
         
         /// <summary>
         /// Only for very internal use of LevelManager!

@@ -272,11 +272,6 @@ namespace Game.SocialEvents
             SequenceHelper.TriggerNode(Constant.TRIGGER_OPEN_EVENT_TIME_HERO_SCENE, null, null);
         }
 
-        protected virtual void OnInit()
-        {
-
-        }
-
         /// <summary>
         /// Reads events as the server sends them, each as the class its Type names.
         /// </summary>
@@ -317,5 +312,10 @@ namespace Game.SocialEvents
         /// Fills the rewarding with the progress saved for this event.
         /// </summary>
         internal void LoadData() => EventRewarding?.LoadData();
+
+        protected virtual void OnInit()
+        {
+
+        }
     }
 }

@@ -332,6 +332,15 @@ namespace Game.Scripts.Events
 
         public EventHandler<LevelFinishedEventArgs> OnLevelFinished { get; set; }
 
+        public Game.Levels.LevelManager LevelManager => Game.Components.Find.First<Game.Levels.LevelManager>();
+
+        public Game.Cooldowns.CooldownManager CooldownManager => Game.Components.Find.First<Game.Cooldowns.CooldownManager>();
+
+        /// <summary>
+        /// Whether the game's time runs in a level or elsewhere.
+        /// </summary>
+        public GameTime GameTime { get; } = new GameTime();
+
         /// <summary>
         /// Each read builds a new observable. Nothing is attached to OnLevelFinished until someone
         /// subscribes, each subscriber attaches its own handler, and disposing the subscription

@@ -273,11 +273,11 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RewardSpawned(Tile rewardTile)
 		{
-			if (rewardTile.Power.Type == PowerType.Trail && PowerUpTypesToGenerate.Contains(rewardTile.Power.ID))
+			if (rewardTile.IsPowerup && PowerUpTypesToGenerate.Contains(rewardTile.Tag))
 			{
 				// One subscription is added per qualifying spawn, and each call removes one. After
 				// a win the first call adds the count and zeroes it, so later calls add 0.
-				SocialEvent.EventManager.LevelManager.LevelFinished += LevelFinished;
+				SocialEvent.EventManager.OnLevelFinished += LevelFinished;
 				UnaccountedScore++;
 			}
 		}
@@ -285,7 +285,7 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LevelFinished(object sender, LevelFinishedEventArgs args)
 		{
-			SocialEvent.EventManager.LevelManager.LevelFinished -= LevelFinished;
+			SocialEvent.EventManager.OnLevelFinished -= LevelFinished;
 
 			if (!args.Success)
 				return;
@@ -319,13 +319,13 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void AddGeneralListeners()
 		{
-			SocialEvent.EventManager.LevelManager.LevelFinished += LevelFinished;
+			SocialEvent.EventManager.OnLevelFinished += LevelFinished;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RemoveGeneralListeners()
 		{
-			SocialEvent.EventManager.LevelManager.LevelFinished -= LevelFinished;
+			SocialEvent.EventManager.OnLevelFinished -= LevelFinished;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -427,6 +427,11 @@ namespace Game.SocialEvents.Scoring
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
 		}
+		private Economy CurrencyManager
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get => Find.First<Economy>();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void AddGeneralListeners()
@@ -460,7 +465,7 @@ namespace Game.SocialEvents.Scoring
 				{
 					if (LifeCooldown is object)
 					{
-						if (LifeCooldown.GetEndTime() > eventLifeCooldown.GetEndTime())
+						if (LifeCooldown.EndTime > eventLifeCooldown.EndTime)
 						{
 							LifeCooldown.Dispose();
 							CooldownManager.AddCooldown(LifeCooldown);
@@ -502,7 +507,7 @@ namespace Game.SocialEvents.Scoring
 			);
 
 			generalDisposables.Value.Add(
-				CurrencyManager.ChangedEvent.Where(newValue => newValue == CurrencyType.Lives)
+				CurrencyManager.CurrencyAmountChanged.Where(newValue => newValue == CurrencyType.Lives)
 					.Subscribe(newValue => { LifeManager.Lives = CurrencyManager.GetLives(); })
 			);
 
@@ -622,8 +627,8 @@ namespace Game.SocialEvents.Scoring
 				levelManager.OperationalEarlySpawnFunction += OnTileSpawned;
 				levelManager.OperationalLateSpawnFunction += OnTileSpawned;
 
-				SocialEvent.EventManager.MatchFinished += OnMatchFinished;
-				SocialEvent.EventManager.BasicTileCollected += OnTileCollected;
+				SocialEvent.EventManager.OnClusterCollected += OnMatchFinished;
+				SocialEvent.EventManager.OnTileCollected += OnTileCollected;
 			}
 		}
 
@@ -636,8 +641,8 @@ namespace Game.SocialEvents.Scoring
 				levelManager.OperationalEarlySpawnFunction -= OnTileSpawned;
 				levelManager.OperationalLateSpawnFunction -= OnTileSpawned;
 
-				SocialEvent.EventManager.MatchFinished -= OnMatchFinished;
-				SocialEvent.EventManager.BasicTileCollected -= OnTileCollected;
+				SocialEvent.EventManager.OnClusterCollected -= OnMatchFinished;
+				SocialEvent.EventManager.OnTileCollected -= OnTileCollected;
 			}
 		}
 
@@ -668,11 +673,9 @@ namespace Game.SocialEvents.Scoring
 				return;
 			}
 
-			// The tag is looked up by identifier on every collection, so tag changes take effect
-			// immediately.
 			var eventTagToCollect =
-				SocialEvent.EventManager.TagManager.Tags.FirstOrDefault(tag => tag.Identifier == TagToCollect);
-			bool isTagRelevant = tile.Logic.Tags.Contains(eventTagToCollect);
+				TagToCollect;
+			bool isTagRelevant = tile.HaveTag(eventTagToCollect);
 
 			if (!isTagRelevant)
 				return;
