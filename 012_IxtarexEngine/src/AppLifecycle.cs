@@ -18,12 +18,17 @@ namespace Ixtarex.Engine
 
 		public static event Action ApplicationWindowFocusGained;
 
+		/// <summary>
+		/// Whether the app's window has the focus: from the start until the core reports it lost.
+		/// </summary>
+		public static bool IsFocused { get; private set; } = true;
+
 		internal static void OnApplicationMinimized() { ApplicationMinimized?.Invoke(); }
 
 		internal static void OnApplicationResumed() { ApplicationResumed?.Invoke(); }
 
-		internal static void OnApplicationWindowFocusLost() { ApplicationWindowFocusLost?.Invoke(); }
+		internal static void OnApplicationWindowFocusLost() { IsFocused = false; ApplicationWindowFocusLost?.Invoke(); }
 
-		internal static void OnApplicationWindowFocusGained() { ApplicationWindowFocusGained?.Invoke(); }
+		internal static void OnApplicationWindowFocusGained() { IsFocused = true; ApplicationWindowFocusGained?.Invoke(); }
 	}
 }

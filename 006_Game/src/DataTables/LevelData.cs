@@ -26,5 +26,9 @@ public Game.Scripts.BoardType BoardType { get; set; }
 /// spend a different one.
 /// </summary>
 public virtual CurrencyType LifeType => CurrencyType.Life;
+/// <summary>
+/// The level's file: its path and its data.
+/// </summary>
+public JsonFile Json { get; set; }
 }
 }

@@ -299,6 +299,13 @@ namespace Game.DataTables
         /// </summary>
         public LevelData GetLevelData(string id) => Levels?.FirstOrDefault(level => level.Id == id);
 
+        /// <summary>
+        /// The endless (post-progress) levels: those of the stationary map, or with allTables those
+        /// of every post-progress table.
+        /// </summary>
+        public List<LevelData> GetEndlessLevels(bool allTables = false) =>
+            allTables ? PostProgressLevels.Values.SelectMany(levels => levels).ToList() : PostProgressLevels[""];
+
         public void RefreshLevelData()
         {
             TutorialABTestVersion? currentVersion =

@@ -182,6 +182,22 @@ namespace Game.Levels
 
         }
 
+        /// <summary>
+        /// The first post-progress level (1 to 10) whose numbered tutorial is finished in neither
+        /// numbering; -1 when each has one finished.
+        /// </summary>
+        private int GetMissingProgressLevel(TutorialType first, TutorialType firstAlternative)
+        {
+            var finishedTutorials = TutorialManager.SaveData.FinishedTutorials;
+            for (int level = 1; level <= 10; level++)
+            {
+                if (!finishedTutorials.Contains(TutorialManager.GetTutorialID(first + level - 1))
+                    && !finishedTutorials.Contains(TutorialManager.GetTutorialID(firstAlternative + level - 1)))
+                    return level;
+            }
+            return -1;
+        }
+
         private void LevelChallengeLevelDataTableRefreshed(object sender, System.EventArgs args)
         {
             UpdateLevelChallengeLevels();
@@ -192,7 +208,7 @@ namespace Game.Levels
             var initialLevelLineCurrentLevel = levelLines[LevelType.Main].CurrentLevel;
             if ((initialLevelLineCurrentLevel == PlayerSave.MainLevelsCompleted + 1)
                 && !( arg.ExitType == ExitType.Restart || arg.ExitType == ExitType.Next))
-                levelLines.Values.Where(x => x.LevelType != LevelType.MainMenu).ForEach(x => x.ResetBooster());
+                PlayerSave.PreLevelBoosters?.Clear();
         }
 
         private void UpdateLevels()
@@ -230,9 +246,9 @@ namespace Game.Levels
                 && currentLevel.IsProgress
                 && !progressLevels.Any(x => x.Id == currentLevel.Data.Id))
             {
-                if(SceneHelper.ActiveSceneIndex != SceneID.Level)
+                if(!IsOperational)
                     ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
-                else if (SceneHelper.ActiveSceneIndex == SceneID.Level)
+                else if (IsOperational)
                     DialogManager.GetInstance().StackBackgroundScene(new ChangeModeDialog());
                 forceInvokeEvent = true;
             }
@@ -293,7 +309,7 @@ namespace Game.Levels
             const string path = "Path";
             
             var usedLevelPaths = new HashSet<string>(usedLevels.Select(l => l.Json.FilePath));
-            var candidates = tenDailyLevelDataTable.GetAvailableTenDailyChallengeLevels()
+            var candidates = levelDataTable.Levels
                 .Where(x => !usedLevelPaths.Contains(x.Json.FilePath)).ToList();
             var selectedCandidate = candidates[Random.Range(0, candidates.Count)];
             var newJson = new JsonFile {data = new Dictionary<string, Dictionary<string, string>>{{id, selectedCandidate.Json.data[id]}, { path, selectedCandidate.Json.data[path] }}};

@@ -178,7 +178,7 @@ namespace Game.Tutorials
 		/// </summary>
 		void ActivateTutorialBooters()
 		{
-			if (ApplicationDelegate.IsFocused)
+			if (AppLifecycle.IsFocused)
 			{
 				foreach (Booter booter in TutorialBooters)
 				{
@@ -190,7 +190,7 @@ namespace Game.Tutorials
 		void DeactivateTutorialBooters()
 		{
 			// Input is reset to None before the conditions go quiet.
-			CameraFocusManager.Instance.SetInputState(Game.Scripts.UI.Dialog.Selection.CameraFocusManager.InputKind.None);
+			Game.Scripts.UI.Dialog.Selection.CameraFocusManager.Instance.SetInputState(Game.Scripts.UI.Dialog.Selection.CameraFocusManager.InputKind.None);
 
 			foreach (Booter booter in TutorialBooters)
 			{
@@ -250,7 +250,7 @@ namespace Game.Tutorials
 			// HardTutorialBooters.
 			finishedBooter.Constructor = null;
 
-			QuestMilestonesManager.Instance?.CheckConditionForCampaignTutorialsCompleted();
+			Find.First<QuestManager>()?.TryToStartQuests();
 
 			// Cleared before the next start, because StartTutorial sets the flag again. In the
 			// reverse order the new tutorial would look idle.
@@ -277,13 +277,31 @@ namespace Game.Tutorials
 
 			persistence.MarkAsDirty(SerializedName, true);
 
-			QuestMilestonesManager.Instance?.CheckConditionForCampaignTutorialsCompleted();
+			Find.First<QuestManager>()?.TryToStartQuests();
 		}
 
 		/// <summary>
 		/// Starts at most one tutorial: the first booter, in list order, whose condition holds.
 		/// Passing null checks all booters.
 		/// </summary>
+		/// <summary>
+		/// The ID of a numbered tutorial: "Tutorial" and its number.
+		/// </summary>
+		public static string GetTutorialID(TutorialType tutorial) => "Tutorial" + (int)tutorial;
+
+		/// <summary>
+		/// The booter of the numbered tutorial while it is still to run (or, with includeFinished,
+		/// at all); null when there is none.
+		/// </summary>
+		public Booter TryGetProceedingTutorials(TutorialType tutorial, bool includeFinished)
+			=> TutorialBooters.Find(booter => booter.TutorialID == GetTutorialID(tutorial) && (includeFinished || booter.Constructor != null));
+
+		/// <summary>
+		/// Starts the numbered tutorial when its condition holds.
+		/// </summary>
+		public void TryTriggerTutorial(TutorialType tutorial)
+			=> TryToStartNextTutorial(TutorialBooters.FindAll(booter => booter.TutorialID == GetTutorialID(tutorial)));
+
 		public void TryToStartNextTutorial(List<Booter> booters = null)
 		{
 			DeactivateTutorialBooters();

@@ -18,5 +18,7 @@ namespace Game.Scripts.Events
         public EventManager.GameRestartCause RestartCause { set { restartCause = value; } }
 
         public bool IsNormalLevel { set { isNormalLevel = value; } }
+
+        public ExitType ExitType { get; set; }
     }
 }

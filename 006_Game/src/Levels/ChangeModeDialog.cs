@@ -1,0 +1,9 @@
+namespace Game.Levels
+{
+	/// <summary>
+	/// Tells the player, over the level being played, that the level lines changed.
+	/// </summary>
+	public class ChangeModeDialog
+	{
+	}
+}
