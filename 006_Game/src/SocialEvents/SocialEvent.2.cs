@@ -265,7 +265,7 @@ namespace Game.SocialEvents
                 return;
             }
 
-            Texture2D ScreenShot = Find.First<MapManager>().GetScreenShot();
+            Texture ScreenShot = Find.First<MapManager>().GetScreenShot();
             var Component = Find.First<Game.Boss.BossEventGameplayComponent>();
             Component.IrisData.LastScreenShot = ScreenShot;
             DataCenter.Set(Component);

@@ -57,6 +57,25 @@ namespace Game.SideProgress.BattlePass
             rewardTwo = new FreeReward(order);
         }
 
+        /// <summary>
+        /// The tokens the tier needs; 0 for a tier made from its order alone.
+        /// </summary>
+        public int RequiredTokens { get; }
+
+        /// <summary>
+        /// A tier of an event's track: its free and premium rewards, the tokens it needs, and which
+        /// of its rewards are granted already.
+        /// </summary>
+        public Tier(QuantifiedReward freeReward, QuantifiedReward paidReward, int requiredTokens, bool freeRewardGranted, bool paidRewardGranted, int order) : this(order)
+        {
+            RequiredTokens = requiredTokens;
+            rewardTwo.QuantifiedReward = freeReward;
+            rewardOne.QuantifiedReward = paidReward;
+            IsUnlocked = freeRewardGranted;
+            RewardTwo.Unlock(freeRewardGranted);
+            RewardOne.Unlock(paidRewardGranted);
+        }
+
         public void Unlock(bool isBattlePassPurchased, int rewardClaimLevel)
         {
             // Order is 1-based. A claim level of 3 unlocks orders 1 to 3, and a level of 0 unlocks

@@ -11,6 +11,7 @@ using Game.SocialEvents.TemplateReaders;
 using Game.SideProgress;
 using Game.SideProgress.BattlePass;
 using Game.Tracking;
+using Game.Leaderboard;
 using Ixtarex.Logs;
 
 namespace Game.SocialEvents.Rewarding
@@ -105,8 +106,7 @@ namespace Game.SocialEvents.Rewarding
             // recomputes this the same way.
             lastUnlockedTier = (lastClaimedTier - 1) * 2;
 
-            // Rewards are granted before they are tracked. Only GridReward inner items are
-            // reported by TrackRewards.
+            // Rewards are granted before they are tracked.
             ReceiveQuantifiedRewards(milestoneRewards, GameTrackingComponent.IncomeCriteria.MiniEvent);
             TrackRewards(milestoneRewards, GameTrackingComponent.IncomeCriteria.MiniEvent);
         }
@@ -132,17 +132,14 @@ namespace Game.SocialEvents.Rewarding
                 
             foreach (QuantifiedReward quantifiedReward in quantifiedRewards)
             {
-                (quantifiedReward as GridReward)?.ExtractInnerItems(null).ForEach(reward => Amplitude.CurrencyItemIncome(new CurrencyItemIncomeArgs(new AmplitudeContext(
-                    Amplitude.Instance.CurrentSession?.EventSessionUUID), incomeCriteria, reward.type, reward.subType, reward.quantity, 0, reward.GetIncomeSource())));
+                ServiceLocator.Get<GameTrackingComponent>()?.EventRewardReceived(quantifiedReward.Reward.Id, quantifiedReward.Amount, incomeCriteria.ToString());
             }
         }
         
         protected override void AddGameListeners()
         {
-            // This subscribes to a static event. The handler stays attached until
-            // RemoveGameListeners disposes the subscription.
-            scoreChange = Observable.FromEvent<int>(onHandler => ListenerManagerEvents.OnScoreChanged += onHandler,
-                onHandler => ListenerManagerEvents.OnScoreChanged -= onHandler).Subscribe(OnScoreChanged);
+            // The handler stays attached until RemoveGameListeners disposes the subscription.
+            scoreChange = SocialEvent.GetScoring().ScoreChanged.Subscribe(OnScoreChanged);
         }
         
         protected override void RemoveGameListeners()
@@ -173,6 +170,12 @@ namespace Game.SocialEvents.Rewarding
         /// An empty milestone list counts as completed at once.
         /// </summary>
         public override bool IsCompleted => (this as IBattlePassDataProvider).UnlockLevel >= Milestone.Count;
+
+        /// <summary>
+        /// The free reward of each tier after the claimed ones that the score reaches.
+        /// </summary>
+        private List<QuantifiedReward> GetUnclaimedRewards(int score) =>
+            Milestone.Skip(ClaimsCount).TakeWhile(milestone => milestone.RequiredTokens <= score).Select(milestone => milestone.RewardTwo).ToList();
         
         string IBattlePassDataProvider.Id => SocialEvent.Id;
         
@@ -186,10 +189,9 @@ namespace Game.SocialEvents.Rewarding
 
         string IBattlePassDataProvider.IrisEventIconName => IconName?.AssetPath;
         /// <summary>
-        /// Tokens are not stored here. They are read each time from the BattlePass leaderboard
-        /// score.
+        /// Tokens are not stored here. They are read each time from the event's score.
         /// </summary>
-        int IBattlePassDataProvider.CollectedTokens => ServiceLocator.Get<IUserScorePoints>().GetScore(LeaderboardNames.BattlePass);
+        int IBattlePassDataProvider.CollectedTokens => SocialEvent.GetScoring().Score;
         
         int IBattlePassDataProvider.UnlockLevel => ClaimsCount;
 
@@ -262,8 +264,8 @@ namespace Game.SocialEvents.Rewarding
                     QuantifiedReward freeReward = rewardTierData.RewardTwo;
                     QuantifiedReward paidReward = rewardTierData.RewardOne;
 
-                    Log.Assert(freeReward != null, "Tier(" + tierIdx + ") FreeCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.EventConfigName + "/Tiers[" + tierIdx + "]/free_reward !");
-                    Log.Assert(paidReward != null, "Tier(" + tierIdx + ") PremiumCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.EventConfigName + "/Tiers[" + tierIdx + "]/premium_reward !");
+                    Log.Assert(freeReward != null, "Tier(" + tierIdx + ") FreeCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.Tag + "/Tiers[" + tierIdx + "]/free_reward !");
+                    Log.Assert(paidReward != null, "Tier(" + tierIdx + ") PremiumCoinsReward reward is undefined from event. Review Tuning/Event/" + SocialEvent.Tag + "/Tiers[" + tierIdx + "]/premium_reward !");
                 
                     // Tiers are still yielded when a reward is null.
                     yield return new Tier(freeReward, paidReward, rewardTierData.RequiredTokens, freeRewardGranted, paidRewardGranted,
@@ -280,10 +282,7 @@ namespace Game.SocialEvents.Rewarding
         {
             if (PassiveLifeReward > 0)
             {
-               var request = RequestManager.Instance.Send(new FillLivesRequest(PassiveLifeReward));
-               PopupsManager.Instance.ShowLoadingPopup(request);
-               
-               request.Then(responce => PopupsManager.Instance.Enqueue(new GainRewardPopupData(new CurrenciesReward(new [] {new CurrencyReward(CurrencyRewardType.Lives, PassiveLifeReward)}), "shopSponsorPromo", string.Empty)));
+               ServiceLocator.Get<Components.LifeManager>().GainLife(DataTables.CurrencyType.Life, PassiveLifeReward);
             }
         }
 
@@ -298,7 +297,7 @@ namespace Game.SocialEvents.Rewarding
         /// <summary>
         /// For example, ShortName "SPRING" gives the key "TXT_EVENT_SPRING_TITLE".
         /// </summary>
-        string IBattlePassDataProvider.TitleText => Game.Localization.GameLocalization.GetLocalizationKey("TXT_EVENT_" + ShortName + "_TITLE");
+        string IBattlePassDataProvider.TitleText => UserInterface.Localization.Get("TXT_EVENT_" + ShortName + "_TITLE");
 
         bool IBattlePassSaveData.IsBattlePassPurchased => IsPurchased;
 
