@@ -18,7 +18,7 @@ namespace Game.Components
 
 		public IObservable<Game.DataTables.CurrencyType> CurrencyAmountChanged
 		{
-			get;
+			get => currencyAmountChanged;
 		}
 
 		private TimeManager TimeManager

@@ -40,7 +40,7 @@ namespace Game.SocialEvents.Scoring
 
 		[JsonProperty("ScoreGained")]
 		public int ScoreGained { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
-		public int Score { [MethodImpl(MethodImplOptions.NoInlining)] protected set; get; }
+		public int Score { [MethodImpl(MethodImplOptions.NoInlining)] protected set => score = value; get => score; }
 		public IObservable<int> ScoreChanged { [MethodImpl(MethodImplOptions.NoInlining)] get => scoreChanged; }
 		public int MaxScore
 		{
@@ -135,6 +135,7 @@ namespace Game.SocialEvents.Scoring
 				// maxScore is still 0, the score cannot rise above 0.
 				if (this.score > this.maxScore)
 					this.score = this.maxScore;
+				scoreChanged.OnNext(this.score);
 			}
 			else
 			{
