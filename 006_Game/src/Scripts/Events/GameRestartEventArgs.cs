@@ -15,10 +15,10 @@ namespace Game.Scripts.Events
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool isNormalLevel;
 
+        public ExitType ExitType { get; set; }
+
         public EventManager.GameRestartCause RestartCause { set { restartCause = value; } }
 
         public bool IsNormalLevel { set { isNormalLevel = value; } }
-
-        public ExitType ExitType { get; set; }
     }
 }
