@@ -18,7 +18,7 @@ namespace Game.Components
 
 		public IObservable<Game.DataTables.CurrencyType> CurrencyAmountChanged
 		{
-			get;
+			get => currencyAmountChanged;
 		}
 
 		private TimeManager TimeManager
@@ -69,6 +69,8 @@ namespace Game.Components
 			Ixtarex.Logs.Log.Assert(amount >= 0 && amount < long.MaxValue, "Currency amount exceeds maximum value");
 			this.SetBalance(currency, this.SaveData.CurrencyAmount[currency] + amount);
 		}
+
+		public int GetLives() => this.SaveData.CurrencyAmount[Game.DataTables.CurrencyType.Lives];
 
 		/// <inheritdoc />
 		public bool TryGiveReward(Game.Rewards.IReward reward, int amount)

@@ -40,7 +40,7 @@ namespace Game.SocialEvents.Scoring
 
 		[JsonProperty("ScoreGained")]
 		public int ScoreGained { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
-		public int Score { [MethodImpl(MethodImplOptions.NoInlining)] protected set; get; }
+		public int Score { [MethodImpl(MethodImplOptions.NoInlining)] protected set => score = value; get => score; }
 		public IObservable<int> ScoreChanged { [MethodImpl(MethodImplOptions.NoInlining)] get => scoreChanged; }
 		public int MaxScore
 		{
@@ -135,6 +135,7 @@ namespace Game.SocialEvents.Scoring
 				// maxScore is still 0, the score cannot rise above 0.
 				if (this.score > this.maxScore)
 					this.score = this.maxScore;
+				scoreChanged.OnNext(this.score);
 			}
 			else
 			{
@@ -273,11 +274,11 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RewardSpawned(Tile rewardTile)
 		{
-			if (rewardTile.Power.Type == PowerType.Trail && PowerUpTypesToGenerate.Contains(rewardTile.Power.ID))
+			if (rewardTile.IsPowerup && PowerUpTypesToGenerate.Contains(rewardTile.Tag))
 			{
 				// One subscription is added per qualifying spawn, and each call removes one. After
 				// a win the first call adds the count and zeroes it, so later calls add 0.
-				SocialEvent.EventManager.LevelManager.LevelFinished += LevelFinished;
+				SocialEvent.EventManager.OnLevelFinished += LevelFinished;
 				UnaccountedScore++;
 			}
 		}
@@ -285,7 +286,7 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LevelFinished(object sender, LevelFinishedEventArgs args)
 		{
-			SocialEvent.EventManager.LevelManager.LevelFinished -= LevelFinished;
+			SocialEvent.EventManager.OnLevelFinished -= LevelFinished;
 
 			if (!args.Success)
 				return;
@@ -319,13 +320,13 @@ namespace Game.SocialEvents.Scoring
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void AddGeneralListeners()
 		{
-			SocialEvent.EventManager.LevelManager.LevelFinished += LevelFinished;
+			SocialEvent.EventManager.OnLevelFinished += LevelFinished;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RemoveGeneralListeners()
 		{
-			SocialEvent.EventManager.LevelManager.LevelFinished -= LevelFinished;
+			SocialEvent.EventManager.OnLevelFinished -= LevelFinished;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -427,6 +428,11 @@ namespace Game.SocialEvents.Scoring
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
 		}
+		private Economy CurrencyManager
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get => Find.First<Economy>();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void AddGeneralListeners()
@@ -460,7 +466,7 @@ namespace Game.SocialEvents.Scoring
 				{
 					if (LifeCooldown is object)
 					{
-						if (LifeCooldown.GetEndTime() > eventLifeCooldown.GetEndTime())
+						if (LifeCooldown.EndTime > eventLifeCooldown.EndTime)
 						{
 							LifeCooldown.Dispose();
 							CooldownManager.AddCooldown(LifeCooldown);
@@ -502,7 +508,7 @@ namespace Game.SocialEvents.Scoring
 			);
 
 			generalDisposables.Value.Add(
-				CurrencyManager.ChangedEvent.Where(newValue => newValue == CurrencyType.Lives)
+				CurrencyManager.CurrencyAmountChanged.Where(newValue => newValue == CurrencyType.Lives)
 					.Subscribe(newValue => { LifeManager.Lives = CurrencyManager.GetLives(); })
 			);
 
@@ -622,8 +628,8 @@ namespace Game.SocialEvents.Scoring
 				levelManager.OperationalEarlySpawnFunction += OnTileSpawned;
 				levelManager.OperationalLateSpawnFunction += OnTileSpawned;
 
-				SocialEvent.EventManager.MatchFinished += OnMatchFinished;
-				SocialEvent.EventManager.BasicTileCollected += OnTileCollected;
+				SocialEvent.EventManager.OnClusterCollected += OnMatchFinished;
+				SocialEvent.EventManager.OnTileCollected += OnTileCollected;
 			}
 		}
 
@@ -636,8 +642,8 @@ namespace Game.SocialEvents.Scoring
 				levelManager.OperationalEarlySpawnFunction -= OnTileSpawned;
 				levelManager.OperationalLateSpawnFunction -= OnTileSpawned;
 
-				SocialEvent.EventManager.MatchFinished -= OnMatchFinished;
-				SocialEvent.EventManager.BasicTileCollected -= OnTileCollected;
+				SocialEvent.EventManager.OnClusterCollected -= OnMatchFinished;
+				SocialEvent.EventManager.OnTileCollected -= OnTileCollected;
 			}
 		}
 
@@ -668,11 +674,9 @@ namespace Game.SocialEvents.Scoring
 				return;
 			}
 
-			// The tag is looked up by identifier on every collection, so tag changes take effect
-			// immediately.
 			var eventTagToCollect =
-				SocialEvent.EventManager.TagManager.Tags.FirstOrDefault(tag => tag.Identifier == TagToCollect);
-			bool isTagRelevant = tile.Logic.Tags.Contains(eventTagToCollect);
+				TagToCollect;
+			bool isTagRelevant = tile.HaveTag(eventTagToCollect);
 
 			if (!isTagRelevant)
 				return;
