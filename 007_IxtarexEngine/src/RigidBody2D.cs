@@ -595,6 +595,8 @@ namespace Ixtarex.Engine
 		public Vector2 LinearVelocity
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { Vector2 ret; unsafe { RigidBody2D_GetLinearVelocity((this as INativeReference).Self, (IntPtr)(&ret)); } return ret; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				using (TempAllocator @__value_tempalloc = new TempAllocator(value))

@@ -349,6 +349,16 @@ namespace Ixtarex.Engine
                 return keys.Count == 0;
             }
         }
+
+        /// <summary>
+        /// The largest key position (the curve's time span); 0 without keys.
+        /// </summary>
+        public float MaxTime => keys.Count == 0 ? 0 : keys.Max(key => key.Position);
+
+        /// <summary>
+        /// The largest key value; 0 without keys.
+        /// </summary>
+        public float MaxValue => keys.Count == 0 ? 0 : keys.Max(key => key.Value);
         #endregion //Properties
     }
 

@@ -7,6 +7,7 @@ using Tile = Game.Scripts.Tile;
 using Floater = Game.Utils.Transitioning.Floater;
 using Ixtarex.Engine;
 using Ixtarex;
+using Game.Boosters;
 
 namespace Game.BoardEffects
 {
@@ -20,7 +21,7 @@ namespace Game.BoardEffects
         {
             set
             {
-                backgroundFadeOpacityParameter = value.Get<IMaterialParameter>();
+                backgroundFadeOpacityParameter = value.GetComponent<MaterialComponent>()?.GetMaterialParameter(kOpacityParameterName);
             }
         }
 
@@ -42,6 +43,24 @@ namespace Game.BoardEffects
 
         private float tileFadeTarget;
         private float leveledgeFadeTarget;
+
+        private float tileTransitionTime;
+        private float? undarkenTimeOverride;
+
+        /// <summary>
+        /// Set while a hint keeps the board darkened.
+        /// </summary>
+        public bool IsBoardDarkened { get; set; }
+
+        /// <summary>
+        /// The values of the fader that its floaters drive.
+        /// </summary>
+        private static class Field
+        {
+            public static readonly System.Action<BoardFader, float> kBackgroundOpacity = (fader, value) => fader.backgroundFadeOpacityParameter.SetValue(value);
+            public static readonly System.Action<BoardFader, float> kTileOpacity = (fader, value) => fader.level.TileOpacity = value;
+            public static readonly System.Action<BoardFader, float> kLevelEdgeOpacity = (fader, value) => fader.lemg.OpacityTop = value;
+        }
 
         protected override void OnCreate()
         {
@@ -87,7 +106,7 @@ namespace Game.BoardEffects
         {
             // Uses the last target from DarkenTiles. RestoreTiles does not change it, and before
             // any darken it is 0.
-            tile.Opacity = tileFadeTarget;
+            tile.SetTileFadeColor(new Color(tileFadeTarget, tileFadeTarget, tileFadeTarget));
         }
 
         public void AddTileToCurrent(IDarkenable tile)
@@ -127,6 +146,7 @@ namespace Game.BoardEffects
         public void DarkenTiles(float transitionTime, float tileFadeTarget)
         {
             this.tileFadeTarget = tileFadeTarget;
+            tileTransitionTime = transitionTime;
             tileFading = Floater.ToValue(level.TileOpacity, tileFadeTarget, transitionTime)
                           .Target(this, Field.kTileOpacity)
                           .Easing(Api.Animations.PlayInCurve);
@@ -196,6 +216,33 @@ namespace Game.BoardEffects
             levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)
                                           .Target(this, Field.kLevelEdgeOpacity)
                                           .Easing(Api.Animations.PlayInCurve);
+        }
+
+        /// <summary>
+        /// Undarkens the tiles over the overriding time, if one is set, else over the last darkening's.
+        /// </summary>
+        public void UndarkenTiles()
+        {
+            RestoreTiles(undarkenTimeOverride ?? tileTransitionTime);
+        }
+
+        public void OverrideUndarkenTimeForBoard(float transitionLength)
+        {
+            undarkenTimeOverride = transitionLength;
+        }
+
+        public void ResetOverrideUndarkenTimeForBoard()
+        {
+            undarkenTimeOverride = null;
+        }
+
+        /// <summary>
+        /// Stops the running fades where they stand.
+        /// </summary>
+        public void StopAllFading()
+        {
+            foreach (var fading in new[] { backgroundFading, tileFading, levelEdgeFading })
+                (fading as Floater)?.Stop();
         }
 
         public void RestoreTiles(float transitionLength)

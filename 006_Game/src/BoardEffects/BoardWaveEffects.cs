@@ -2,6 +2,7 @@ using Game.Scripts;
 using Ixtarex;
 using Ixtarex.Engine;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Game.BoardEffects
 {
@@ -30,7 +31,7 @@ namespace Game.BoardEffects
     public class BoardWaveEffector
     {
         public List<Tile> AffectedTiles { get; private set; }
-        public float Amplitude { get; private set; }
+        public float Amplitude { get; set; }
         private float frequency;
         private float phaseOffset;
         private float rampUpTime;
@@ -69,6 +70,7 @@ namespace Game.BoardEffects
             float rampDownTime = 0,
             float falloffDistance = -1)
         {
+            OriginWorldPosition = originPosition;
             this.Amplitude = amplitude;
             this.frequency = frequency;
             this.phaseOffset = phaseOffset;
@@ -113,13 +115,112 @@ namespace Game.BoardEffects
 
         }
 
+        /// <summary>
+        /// A wave for its owner at the origin, holding no tiles yet.
+        /// </summary>
+        public BoardWaveEffector(Component owner, Vector3 originPosition, float frequency = 0, float amplitude = 0, float distanceDelay = 0)
+            : this(originPosition, new List<Tile>(), frequency, amplitude, Time.Zero, distanceDelay: distanceDelay)
+        {
+        }
+
+        public Vector3 OriginWorldPosition { get; private set; }
+
+        /// <summary>
+        /// How strongly the wave moves its tiles, from 0 (still) to 1.
+        /// </summary>
+        public float Intensity { get; set; }
+
+        /// <summary>
+        /// A permanent wave keeps moving its tiles until it is stopped.
+        /// </summary>
+        public bool Permanent { get; set; }
+
+        public float DistanceDelay { set { distanceDelay = value; } }
+
+        public List<Tile> Attachments => AffectedTiles;
+
+        public bool IsEffected(Tile tile) => tilesWithTimeOffset.ContainsKey(tile);
+
+        /// <summary>
+        /// True while the wave moves any tile.
+        /// </summary>
+        public bool HasRegisteredWaveEvent() => AffectedTiles.Count > 0;
+
+        public void RepositionOrigin(Vector3 originPosition)
+        {
+            OriginWorldPosition = originPosition;
+        }
+
+        /// <summary>
+        /// Sets the wave up and adds the tiles, starting after the delay (seconds) plus each tile's distance delay.
+        /// </summary>
+        public void CreateWaveOfTiles(List<Tile> tiles, float frequency, float amplitude, float distanceDelay, float delay = 0)
+        {
+            this.frequency = frequency;
+            Amplitude = amplitude;
+            this.distanceDelay = distanceDelay;
+            tiles.ForEach(tile => AddTile(tile, delay, true));
+        }
+
+        /// <summary>
+        /// Adds the darkenable tiles the wave does not move yet, from the start time on.
+        /// </summary>
+        public void AddWaveEffectsOn(IEnumerable<IDarkenable> darkenables, Time startAt = default(Time))
+        {
+            foreach (var tile in darkenables.OfType<Tile>().Where(tile => !IsEffected(tile)).ToList())
+                AddTile(tile, startAt, true);
+        }
+
+        public void Attach(Tile tile)
+        {
+            AddTile(tile, Time.Zero, false);
+        }
+
+        public void AddDelayInSeconds(Tile tile, float delay)
+        {
+            tilesWithTimeOffset[tile] += delay;
+        }
+
+        public void ResetTime(Tile tile, Time resetTime)
+        {
+            tilesWithTimeOffset[tile] = resetTime;
+        }
+
+        public void RemoveWaveEffectsFromTile(Tile tile)
+        {
+            AffectedTiles.Remove(tile);
+            tilesWithTimeOffset.Remove(tile);
+            currentValues.Remove(tile);
+        }
+
+        public void Detach(Tile tile)
+        {
+            RemoveWaveEffectsFromTile(tile);
+        }
+
+        /// <summary>
+        /// Lets go of every tile.
+        /// </summary>
+        public void Detach()
+        {
+            AffectedTiles.ToList().ForEach(RemoveWaveEffectsFromTile);
+        }
+
+        /// <summary>
+        /// Keeps only the newest tiles, at most the limit.
+        /// </summary>
+        public void RemoveUnnecessaryReferences(int limit)
+        {
+            AffectedTiles.Take(AffectedTiles.Count - limit).ToList().ForEach(RemoveWaveEffectsFromTile);
+        }
+
         public void AddTile(Tile tile, Time currentTime, bool calculateDistanceDelay)
         {
-            // The delay is the squared grid distance times distanceDelay. A tile 3,4 away from the
+            // The delay is the squared distance times distanceDelay. A tile 3,4 away from the
             // origin gives 25, and with distanceDelay 0.02 it starts 0.5 later. The origin tile
             // and calls without the flag get 0.
             var offset = calculateDistanceDelay && AffectedTiles.Count > 0 ?
-                (tile.GridPosition - AffectedTiles[0].GridPosition).SqrMagnitude() * distanceDelay :
+                (tile.Position - AffectedTiles[0].Position).LengthSq * distanceDelay :
                 0;
             // Dictionary.Add throws if the same tile is added twice.
             tilesWithTimeOffset.Add(tile, currentTime + offset);

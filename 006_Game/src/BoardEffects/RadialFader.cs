@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Game.Utils.Transitioning;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace Game.BoardEffects
 {
@@ -58,7 +59,7 @@ namespace Game.BoardEffects
         #region Backgorund fading
 
         /// <summary>The transitioning value controlling the target's erosion, or null if there's no transition in progress.</summary>
-        ITransitioning<float> radialFading;
+        Floater radialFading;
 
         //Erosion
         IMaterialParameter radialErosionFactor;
@@ -91,14 +92,14 @@ namespace Game.BoardEffects
         private void InitRadialFading()
         {
             // If the aspect is missing, the three parameters stay null.
-            IMaterialProperty radialMaterialAspect = BackgroundRadialFade.GetAspect<IMaterialProperty>();
+            MaterialComponent radialMaterialAspect = BackgroundRadialFade.GetComponent<MaterialComponent>();
 
             if (radialMaterialAspect != null)
             {
-                radialMaterialAspect.GetMaterial(0).SetAllParamsTextureWithModifiers();
-                radialErosionFactor = radialMaterialAspect.GetMaterial(0).GetParameterByName(kErosionFactorParameterName);
-                radialSoftness = radialMaterialAspect.GetMaterial(0).GetParameterByName(kSoftnessParameterName);
-                radialOpacity = radialMaterialAspect.GetMaterial(0).GetParameterByName(kOpacityParameterName);
+                radialMaterialAspect.Material?.UploadParameters();
+                radialErosionFactor = radialMaterialAspect.GetMaterialParameter(kErosionFactorParameterName);
+                radialSoftness = radialMaterialAspect.GetMaterialParameter(kSoftnessParameterName);
+                radialOpacity = radialMaterialAspect.GetMaterialParameter(kOpacityParameterName);
             }
 
         }
@@ -121,7 +122,7 @@ namespace Game.BoardEffects
                                         radialOpacity,
                                         backgroundFadeTarget,
                                         Ixtarex.Engine.Time.FromSeconds(transitionTime),
-                                        Easing.Lineal);
+                                        Linear.EaseNone);
         }
 
         //Restores a radial image with opacity
@@ -138,7 +139,7 @@ namespace Game.BoardEffects
                                         radialOpacity,
                                         BaseOpacity,
                                         Ixtarex.Engine.Time.FromSeconds(transitionLength),
-                                        Easing.Lineal);
+                                        Linear.EaseNone);
         }
 
 
@@ -157,7 +158,7 @@ namespace Game.BoardEffects
             }
             radialFading = MaterialInterpolation.TweenParameter(radialErosionFactor, backgroundFadeTarget,
                                                                             Ixtarex.Engine.Time.FromSeconds(transitionTime),
-                                                                            Easing.Lineal);
+                                                                            Linear.EaseNone);
         }
 
         //Restores a radial image with erosion
@@ -172,7 +173,7 @@ namespace Game.BoardEffects
             }
             radialFading = MaterialInterpolation.TweenParameter(radialErosionFactor, BaseErosionFactor,
                                                                             Ixtarex.Engine.Time.FromSeconds(transitionLength),
-                                                                            Easing.Lineal);
+                                                                            Linear.EaseNone);
         }
 
         

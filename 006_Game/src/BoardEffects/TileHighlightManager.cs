@@ -37,10 +37,10 @@ namespace Game.BoardEffects
             origin.ParticipateInHighlight();
 
             // assert that the origin has a darkenable perentOutter
-            DarkenableAspect originShaderParentOutOfChain = origin.GetAspect<DarkenableAspect>();
+            TileLightUp originShaderParentOutOfChain = origin.GetComponent<TileLightUp>();
             Ixtarex.Logs.Log.Assert(
                 originShaderParentOutOfChain != null,
-                $"A Tile object without a {nameof(DarkenableAspect)} found");
+                $"A Tile object without a {nameof(TileLightUp)} found");
 
             for (int i = 0; i < tilesInSelection.Count; i++)
             {
@@ -84,19 +84,14 @@ namespace Game.BoardEffects
             // assigned before the target.
             if (initialDelay > 0f)
             {
-                tile.Thing.GetAspect<DarkenableAspect>().StartCoroutine(
-                    CoroutineUtil.Execute(
-                        new WaitSeconds(initialDelay),
-                        ExecuteSyncCodeBlock.Do(
+                new Operation(() => { }).AppendWait(initialDelay).Append(
                             () =>
                             {
-                                tile.NextFadingDuration = transitionTime;
-                                tile.TargetFadeFactor = fadeTarget;
-                            })));
+                                (tile as Tile)?.TileLightUp?.LightUp(transitionTime, fadeTarget);
+                            }).Execute(this);
                 return;
             }
-            tile.NextFadingDuration = transitionTime;
-            tile.TargetFadeFactor = fadeTarget;
+            (tile as Tile)?.TileLightUp?.LightUp(transitionTime, fadeTarget);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -118,20 +113,15 @@ namespace Game.BoardEffects
 
             if (initialDelay > 0f)
             {
-                tile.Thing.GetAspect<DarkenableAspect>().transform.StartCoroutine(
-                    CoroutineUtil.Execute(
-                        new WaitSeconds(initialDelay),
-                        ExecuteSyncCodeBlock.Do(
+                new Operation(() => { }).AppendWait(initialDelay).Append(
                             () =>
                             {
-                                tile.NextFadingDuration = transitionTime;
-                                tile.TargetFadeFactor = 0f;
-                            })));
+                                (tile as Tile)?.TileLightUp?.BackToNormal(transitionTime);
+                            }).Execute(this);
             }
             else
             {
-                tile.NextFadingDuration = transitionTime;
-                tile.TargetFadeFactor = 0f;
+                (tile as Tile)?.TileLightUp?.BackToNormal(transitionTime);
             }
 
             litUpTiles.Remove(tile);

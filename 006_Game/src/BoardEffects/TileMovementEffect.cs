@@ -137,13 +137,13 @@ namespace Game.BoardEffects
             // Only living Tile attachments are reset. Tiles without an attachment for this
             // component are skipped.
             waveEffector.Attachments
-                .Where(item => item.Alive && item is Tile)
+                .Where(item => !item.Destroyed && item is Tile)
                 .Cast<Tile>()
                 .ToList()
                 .ForEach(
                     tile =>
                     {
-                        tile.Attachments.GetValueOrDefault(this)?.WaveObject.ResetTime(resetTime);
+                        waveEffector.ResetTime(tile, resetTime);
                     });
         }
 
@@ -161,8 +161,8 @@ namespace Game.BoardEffects
                     {
                         // The delay uses world distance, not cells: 2.5 units with DistanceDelay
                         // 0.1 gives 0.25 s.
-                        float distance = (wave.OriginWorldPosition - tile.transform.WorldPosition).Length();
-                        tile.Attachments[this].AddDelayInSeconds(distance * DistanceDelay);
+                        float distance = (wave.OriginWorldPosition - tile.transform.WorldPosition).Length;
+                        wave.AddDelayInSeconds(tile, distance * DistanceDelay);
                     }
                 });
             }
@@ -211,7 +211,7 @@ namespace Game.BoardEffects
         {
             if (originPosition == null)
             {
-                originPosition = ComponentUtils.CalculateWorldPosOf(freeBlastTapLogic.transform);
+                originPosition = freeBlastTapLogic.transform.WorldPosition;
             }
 
             // Every running magnetic wave is stopped first, which also clears MagneticWave.
@@ -228,7 +228,7 @@ namespace Game.BoardEffects
                     StopMotion(wave, new Time());
                     ResetWaveTime(wave, new Time());
                     wave.DistanceDelay = distanceDelay;
-                    wave.RemoveSelf();
+                    wave.Detach();
                     wave.RepositionOrigin(originPosition);
                     AddTilesToWave(wave, tiles, true);
                 });
@@ -272,7 +272,7 @@ namespace Game.BoardEffects
                 }
                 // When the original tile is a bomb, the bomb multiplier passed below replaces this
                 // one.
-                effector.ForceMultiplier = collectedCluster.CollectionType == ClusterCollectionType.Rocket ? RocketClusterForceMultiplier : 1;
+                effector.ForceMultiplier = collectedCluster.ProviderType == ClusterProviderType.ColumnClearScreenBlast ? RocketClusterForceMultiplier : 1;
                 effector.ActivateOnTileCollection = activateOnTileCollection;
 
                 AddExplosionEffector(effector, collectedCluster.FirstTile.IsBombOrUltraBomb() ? BombForceMultiplier : (float?)null);
@@ -286,7 +286,7 @@ namespace Game.BoardEffects
         public void AddExplosionEffector(Vector3 worldPosition, Time delay, float? forceMultiplier)
         {
             // A null delay means no delay. Only the tile nearest to the position is pushed.
-            ForceEffector effector = new ForceEffector(worldPosition, delay ?? new Time())
+            ForceEffector effector = new ForceEffector(worldPosition, delay)
             {
                 EffectLengthInSec = effectLength * 2
             };
@@ -341,7 +341,7 @@ namespace Game.BoardEffects
                 var removalHelper = new List<(Tile tile, float delayInSec)>();
                 foreach (var pair in effector.AffectedTilesAndDelays)
                 {
-                    float removedValue = GameStateProvider.DeltaMeasureTime.ToSeconds();
+                    float removedValue = Time.DeltaTime.ToSeconds();
                     removalHelper.Add((pair.Key, removedValue));
                 }
                 removalHelper.ForEach(pair =>
@@ -357,7 +357,7 @@ namespace Game.BoardEffects
             // state. An effector with no tiles is removed on the next update.
             effectors = effectors.Where(effector =>
                 effector.AffectedTilesAndDelays.Keys
-                    .Any(tile => tile.Alive && tile.Particles.GetState(ParticleMotionState.Forced))
+                    .Any(tile => !tile.Destroyed && tile.RigidBody?.LinearVelocity.IsZero == false)
                 ).ToList();
         }
 
@@ -501,7 +501,7 @@ namespace Game.BoardEffects
             {
                 EffectorWorldPosition = worldPosition;
                 // No tile is tracked here, so a collection never postpones this effector.
-                Tile nearestTile = BoardHelper.SearchForNearestTileInCollection(EffectorWorldPosition, Component.Level.Board.Tiles);
+                Tile nearestTile = Components.Find.First<Level>().AllTiles.OrderBy(tile => (tile.Position - EffectorWorldPosition).LengthSq).FirstOrDefault();
 
                 // If no tile is found, the effector affects nothing.
                 if (nearestTile != null)

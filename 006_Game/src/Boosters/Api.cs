@@ -31,5 +31,13 @@ namespace Game.Boosters
 				return inventory != null && inventory.Items.TryGetValue(item, out var amount) ? amount : 0;
 			}
 		}
+
+		public static class Animations
+		{
+			/// <summary>
+			/// The easing that fades play in with.
+			/// </summary>
+			public static Ixtarex.Engine.UI.Animation.Tween.EaseDelegate PlayInCurve { get; } = Ixtarex.Engine.UI.Animation.Easing.Linear.EaseNone;
+		}
 	}
 }

@@ -448,5 +448,13 @@ namespace Game.Components
 
         public void SetLevelObjectsFadeColor(Color fadeTo) {
         }
+
+        /// <summary>
+        /// The opacity of the level edge's top, which the board fader raises to OpacityTopMax and
+        /// lowers back to 0.
+        /// </summary>
+        public float OpacityTop { get; set; }
+
+        public float OpacityTopMax { get; set; }
 	}
 }

@@ -1330,5 +1330,15 @@ namespace Game.Scripts
         }
         #endregion
 
+        /// <summary>
+        /// The tiles' opacity, which the board fader fades.
+        /// </summary>
+        public float TileOpacity { get; set; } = 1f;
+
+        /// <summary>
+        /// The wave whose tiles the board fader keeps darkened, if one runs.
+        /// </summary>
+        public BoardEffects.BoardWaveEffector BoardWaveEffector { get; set; }
+
     }
 }

@@ -1169,5 +1169,31 @@ namespace Game.Scripts
             this.ResetRigidBody();
             this.ResetDarkening();
         }
+
+        /// <summary>
+        /// Readies the tile to be lit by a highlight: it looks up its light-up again if it has none.
+        /// </summary>
+        public void ParticipateInHighlight()
+        {
+            TileLightUp = TileLightUp ?? this.GameObject.GetComponent<BoardEffects.TileLightUp>();
+        }
+
+        /// <summary>
+        /// A bomb blasts the area around it: a plain explosive or a level-end bomb, not a line or
+        /// hammer blast.
+        /// </summary>
+        public bool IsBombOrUltraBomb()
+        {
+            var explosive = this.GameObject.GetComponent<Powerups.Explosive>();
+            return explosive != null && (explosive.GetType() == typeof(Powerups.Explosive) || explosive is Powerups.LevelEndBomb);
+        }
+
+        /// <summary>
+        /// Pushes the tile's body with the force along the direction.
+        /// </summary>
+        public void ApplyImpulse(float force, Vector3 direction)
+        {
+            this.RigidBody?.AddForce(new Vector2(direction * force), ForceMode2D.Impulse);
+        }
     }
 }

@@ -475,5 +475,10 @@ namespace Game.Scripts.TapLogic
         private readonly List<TimedTapData> timedTaps = new List<TimedTapData>();
 #pragma warning restore IDE1006 // Naming Styles Must Begin with Upper Case Letter
         #endregion
+
+        /// <summary>
+        /// Raised with a cluster that an explosion collected.
+        /// </summary>
+        public event Action<Cluster> ClusterCollectedByExplosion;
     }
 }
