@@ -20,6 +20,15 @@ namespace Game.BoardEffects
         private RadialFader radialFader;
         private TileHighlightManager tileHighlightManager;
         private TileMovementEffect tileMovementEffect;
+        private BoardWaveController boardWaveController;
+        /// <summary>
+        /// The wave that keeps moving the board's tiles, if the level has one; it restarts them from
+        /// the level's PermanentWaveReset.
+        /// </summary>
+        private BoardWaveEffector permanentWave;
+        private Game.DataTables.LevelData currentLevelSO;
+        private readonly List<Tile> tilesThatNeedToHighlight = new List<Tile>();
+        private readonly List<Tile> allAffectedTiles = new List<Tile>();
         /// <summary>
         /// The tiles that HideHintInstantly undarkens and then clears.
         /// </summary>
@@ -37,6 +46,19 @@ namespace Game.BoardEffects
         /// False while a skill effect runs on the board.
         /// </summary>
         public bool AreBoardEffectsComplete => !skillEffectRunning;
+
+        /// <summary>
+        /// The width of a board cell, a tile's diameter: distances in cells are measured by it.
+        /// </summary>
+        public float BoardCellSize => 2 * Constants.defaultTileRadius;
+
+        /// <summary>
+        /// Darkens the whole board for the screen that follows the level.
+        /// </summary>
+        private void BeginScreenTransition()
+        {
+            boardFader.DarkenBoard(SkillBoardDarkenInTransitionLength, SkillDarkenMaxBackgroundFade, SkillTileDarkenFadeTarget);
+        }
 
         /// <summary>
         /// Starts a board effect of the type on the board effects' object, on the level's behalf.

@@ -80,7 +80,7 @@ namespace Game.BoardEffects
             
             boardWaveController.AddWaveEffect(explosionEffect);
             // Every explosion also darkens the background, not just the tiles.
-            boardFader.DarkenBackground();
+            boardFader.DarkenBackground(SkillBoardDarkenInTransitionLength, SkillDarkenMaxBackgroundFade);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

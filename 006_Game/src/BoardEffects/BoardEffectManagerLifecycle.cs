@@ -40,7 +40,7 @@ namespace Game.BoardEffects
             eventManager = GameObject.GetComponent<EventManager>();
             if (eventManager != null)
             {
-                eventManager.Events["Level_OnLevelLoaded"] += Level_OnLevelLoaded;
+                GameObject.GetComponent<GameLogic>().LevelLoaded += Level_OnLevelLoaded;
             }
 
             boardWaveController = GameObject.GetComponent<BoardWaveController>();
@@ -58,9 +58,9 @@ namespace Game.BoardEffects
         {
             // Highlights only the selectable tiles in bottom-row cells that are slot targets for
             // the selected node.
-            IEnumerable<IHighlightable> tilesThatNeedToHighlight = gameLogic.Level.BottomRow
+            IEnumerable<IDarkenable> tilesThatNeedToHighlight = gameLogic.Level.BottomRow
                 .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
-                .Select(cell => cell.Tile as IHighlightable);
+                .Select(cell => cell.Tile as IDarkenable);
 
             tileHighlightManager.UpdateHighlightedTiles(tilesThatNeedToHighlight, true);
             
@@ -75,7 +75,7 @@ namespace Game.BoardEffects
             gameLogic = GameObject.GetComponent<GameLogic>();
             if (eventManager != null)
             {
-                eventManager.Events["Level_OnLevelLoaded"] -= Level_OnLevelLoaded;
+                gameLogic.LevelLoaded -= Level_OnLevelLoaded;
             }
         }
 
@@ -85,8 +85,8 @@ namespace Game.BoardEffects
             // Running fades are stopped before the reset, so no transition keeps changing values
             // afterwards.
             boardFader.StopAllFading();
-            boardFader.ResetAll();
-            ClearRadial();
+            boardFader.RestoreBoard(0);
+            radialFader.RestoreRadialWithOpacity(0);
 
             RestoreLevelObjects();
             
@@ -103,7 +103,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SelectTile(Tile selectedTile, List<Tile> tilesInSelection)
         {
-            selectedTile.Darken(false);
+            selectedTile.DarkenTile();
             
             // This query is lazy, so it is re-evaluated against tilesInSelection both when
             // darkening and when adding to the wave.
@@ -117,7 +117,7 @@ namespace Game.BoardEffects
             
             foreach (var darkenedTile in darkenedTiles)
             {
-                darkenedTile.DarkenInstantly();
+                darkenedTile.DarkenTile();
             }
             
             if (TileSelectEnabled)
@@ -134,7 +134,7 @@ namespace Game.BoardEffects
         {
             void ClearSelectedTile(Tile selectedTile)
             {
-                selectedTile.Undarken();
+                selectedTile.ResetDarkening();
             }
 
             foreach (Tile tile in selectedTiles)
@@ -180,7 +180,7 @@ namespace Game.BoardEffects
             highlight.UpdateHighlightedTiles(
                 gameLogic.Level.BottomRow
                     .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
-                    .Select(cell => cell.Tile as IHighlightable), true);
+                    .Select(cell => cell.Tile as IDarkenable), true);
             
             // Hint tiles are restored instantly, with no transition, before the board flag is
             // cleared.
@@ -188,7 +188,7 @@ namespace Game.BoardEffects
             
             void UndarkenHintTileInstantly(IDarkenable darkenable)
             {
-                darkenable.UndarkenInstantly();
+                darkenable.ResetDarkening();
             }
 
             foreach (IDarkenable darkenable in undarkenableTiles)
@@ -220,7 +220,7 @@ namespace Game.BoardEffects
             highlight.UpdateHighlightedTiles(
                 gameLogic.Level.BottomRow
                     .Where(cell => cell.IsSlotTargetForSelectedNode && cell.ContainsTile && cell.Tile.IsSelectable)
-                    .Select(cell => cell.Tile as IHighlightable), true);
+                    .Select(cell => cell.Tile as IDarkenable), true);
             
             // With no permanent wave, the reset time passed on is Time.Zero.
             HideHint(HintHideTransitionTime, HintHideDelay, permanentWave != null ? currentLevelSO.PermanentWaveReset : Time.Zero);
@@ -231,7 +231,7 @@ namespace Game.BoardEffects
         {
             void UndarkenHintTile(IDarkenable darkenable)
             {
-                darkenable.Undarken();
+                darkenable.ResetDarkening();
             }
 
             foreach (IDarkenable darkenable in hintHighlightedTiles)
@@ -251,7 +251,7 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DarkenTiles(float transitionTime)
         {
-            boardFader.DarkenTiles();
+            boardFader.DarkenTiles(transitionTime, SkillTileDarkenFadeTarget);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -274,13 +274,13 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DarkenBackground()
         {
-            boardFader.DarkenBackground();
+            boardFader.DarkenBackground(SkillBoardDarkenInTransitionLength, SkillDarkenMaxBackgroundFade);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UndarkenBackground()
         {
-            boardFader.UndarkenBackground();
+            boardFader.RestoreBackground(SkillDarkenOutTransitionLength);
         }
         #endregion
         #region Radial darkening
@@ -318,7 +318,7 @@ namespace Game.BoardEffects
         {
             // The tile is undarkened instantly first; its transition time then returns to the
             // tile-selection value.
-            tile.UndarkenInstantly();
+            tile.ResetDarkening();
             tile.TransitionTime = TileSelectTransitionTime;
         }
 
@@ -333,7 +333,7 @@ namespace Game.BoardEffects
         private void HighlightDarkenable(IDarkenable darkenable)
         {
             // Undarkening first means the highlight settings take effect from an undarkened state.
-            darkenable.UndarkenInstantly();
+            darkenable.ResetDarkening();
             darkenable.DarkenedFadeTarget = SkillTileHighlightFadeTarget;
             darkenable.TransitionInTime = SkillTileHighlightTransitionInTime;
             darkenable.TransitionOutTime = SkillTileHighlightTransitionOutTime;
@@ -350,7 +350,7 @@ namespace Game.BoardEffects
             // A single wrapped darkenable attachment is preferred. Otherwise only the first
             // non-null attachment is highlighted. foreach casts each entry to IDarkenable, so
             // entries must be darkenable or null.
-            if (tile.Attachment is AttachmentComponent<Tile> attachment && attachment.Attachment is IDarkenable attachedDarkenable)
+            if (tile.Attachments.Count == 1 && tile.Attachments[0] is IDarkenable attachedDarkenable)
             {
                 HighlightDarkenable(attachedDarkenable);
             }
@@ -377,7 +377,7 @@ namespace Game.BoardEffects
                 {
                     if (cell.IsSlotTargetForSelectedNode && cell.ContainsTile)
                     {
-                        cell.Tile.Darken(false);
+                        cell.Tile.DarkenTile();
                     }
                 }
             }

@@ -56,6 +56,14 @@ namespace Game.BoardEffects
             [MethodImpl(MethodImplOptions.NoInlining)]
             set;
         }
+
+        /// <summary>
+        /// Sets the radial's opacity at once.
+        /// </summary>
+        public float Opacity
+        {
+            set { radialOpacity?.SetValue(value); }
+        }
         #region Backgorund fading
 
         /// <summary>The transitioning value controlling the target's erosion, or null if there's no transition in progress.</summary>

@@ -138,6 +138,18 @@ namespace Game.BoardEffects
             }
         }
 
+        /// <summary>
+        /// Makes these tiles the lit ones at once: lit tiles not among them are reset, the new ones
+        /// lit fully. ignoreDelays skips the stored per-tile delays of the resets.
+        /// </summary>
+        public void UpdateHighlightedTiles(IEnumerable<IDarkenable> tiles, bool ignoreDelays)
+        {
+            var highlighted = tiles.ToList();
+            ResetTileHighlights(litUpTiles.Except(highlighted).ToList(), 0f, 0f, ignoreDelays);
+            foreach (var tile in highlighted.Where(tile => litUpTiles.Add(tile)).ToList())
+                LightUpTile(tile, 0f, 1f, 0f);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetAllTileHighlights(float transitionTime, float initialDelay, bool ignoreDelays = false)
         {

@@ -22,6 +22,10 @@ public int Chapter { get; set; }
 public int Level { get; set; }
 public Game.Scripts.BoardType BoardType { get; set; }
 /// <summary>
+/// The time a permanent wave's tiles restart from when a hint hides or a tile joins the wave.
+/// </summary>
+public Time PermanentWaveReset { get; set; }
+/// <summary>
 /// Currency spent to play a level. It is virtual so subclasses such as LevelChallengeLevelData can
 /// spend a different one.
 /// </summary>

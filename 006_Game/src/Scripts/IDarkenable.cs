@@ -21,5 +21,19 @@ namespace Game
         /// Tints the element's tile with the colour given.
         /// </summary>
         void SetTileFadeColor(Color fadeTo);
+
+        /// <summary>
+        /// The fade settings the board effects give an element before they darken the board. The
+        /// elements here darken and undarken at once, so they keep none of them.
+        /// </summary>
+        float TransitionTime { set { } }
+
+        float TransitionInTime { set { } }
+
+        float TransitionOutTime { set { } }
+
+        float DarkenedFadeTarget { set { } }
+
+        bool FadeAsGroup { set { } }
     }
 }

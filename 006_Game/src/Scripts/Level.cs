@@ -1340,5 +1340,25 @@ namespace Game.Scripts
         /// </summary>
         public BoardEffects.BoardWaveEffector BoardWaveEffector { get; set; }
 
+        /// <summary>
+        /// The cells of the board's bottom row.
+        /// </summary>
+        public List<Cell> BottomRow { get; } = new List<Cell>();
+
+        /// <summary>
+        /// The nodes that break when the level's goal is met.
+        /// </summary>
+        public List<Node> NodesThatBreak { get; } = new List<Node>();
+
+        /// <summary>
+        /// The board effect containers among the level's objects.
+        /// </summary>
+        public IEnumerable<BoardEffects.BoardEffectContainer> BoardEffectContainers => GameObject.GetComponentsInChildren<BoardEffects.BoardEffectContainer>();
+
+        /// <summary>
+        /// The level's pair slots; an empty one is null.
+        /// </summary>
+        public List<BoardEffects.BoardEffectContainer> PairSlots { get; } = new List<BoardEffects.BoardEffectContainer>();
+
     }
 }

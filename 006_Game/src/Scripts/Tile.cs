@@ -1179,6 +1179,18 @@ namespace Game.Scripts
         }
 
         /// <summary>
+        /// The board cell holding the tile, if the board has cells.
+        /// </summary>
+        public Cell Cell { get; set; }
+
+        /// <summary>
+        /// A tile the player can select: one that is not being collected.
+        /// </summary>
+        public bool IsSelectable => CanBeCollected();
+
+        public bool ContainsAttachment => this.attachments != null && this.attachments.Count > 0;
+
+        /// <summary>
         /// A bomb blasts the area around it: a plain explosive or a level-end bomb, not a line or
         /// hammer blast.
         /// </summary>
