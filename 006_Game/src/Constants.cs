@@ -67,6 +67,16 @@ namespace Game
         /// </summary>
         public const int UnknownTrackingValue                           = -1;
 #endregion
+
+#region Flyer paths
+        /// <summary>
+        /// The cell size of the noise lattice the flyer paths bend along, per axis. No path data
+        /// came with the code: one unit a cell.
+        /// </summary>
+        public const float GridX                                        = 1f;
+        public const float GridY                                        = 1f;
+        public const float GridZ                                        = 1f;
+#endregion
     }
 
     /// <summary>

@@ -43,6 +43,15 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// A curve through the keyframes (time, value), which span the duration.
+        /// </summary>
+        public Curve(Time duration, params Keyframe[] keyframes)
+        {
+            foreach (var keyframe in keyframes)
+                Add(new Vector2(keyframe.Time, keyframe.Value));
+        }
+
         public Curve(Curve other)
         {
             foreach (var key in other.keys)
@@ -75,6 +84,16 @@ namespace Ixtarex.Engine
         }
 
 
+
+        /// <summary>
+        /// The curve's value at the time: start before its first key, end after its last.
+        /// </summary>
+        public float GetCurveValue(float start, float end, float time)
+        {
+            if (keys.Count == 0 || time <= keys.Min(key => key.Position))
+                return start;
+            return time >= MaxTime ? end : Calculate(time);
+        }
 
         public float Calculate(float argument)
         {

@@ -21,6 +21,24 @@ namespace Ixtarex.Engine
 		private bool loop = true;
 		private float timeScale = 1f;
 		private float elapsed;
+		private readonly Dictionary<string, AnimationClipState> clips = new Dictionary<string, AnimationClipState>();
+		private Dictionary<string, AnimatorEventHandler> listeners;
+
+		/// <summary>
+		/// A clip the animator has played: its name and the seconds it ran before it last ended
+		/// (0 until it has ended once). Clip is the state itself.
+		/// </summary>
+		public class AnimationClipState
+		{
+			public string Name;
+			public float loopTime;
+			public AnimationClipState Clip { get { return this; } }
+		}
+
+		/// <summary>
+		/// The clips played, in the order they were first played.
+		/// </summary>
+		public IEnumerable<AnimationClipState> AnimationList { get { return this.clips.Values; } }
 
 		/// <summary>
 		/// The animator itself: callers reach the animator of a holder through it.
@@ -52,6 +70,8 @@ namespace Ixtarex.Engine
 		{
 			if (clipName != null)
 				this.clip = clipName;
+			if (this.clip != null && !this.clips.ContainsKey(this.clip))
+				this.clips[this.clip] = new AnimationClipState { Name = this.clip };
 			this.timeScale = timeScale;
 			this.elapsed = 0f;
 			this.paused = false;
@@ -92,6 +112,27 @@ namespace Ixtarex.Engine
 			this.EventHandlers -= handler;
 		}
 
+		/// <summary>
+		/// Calls the handler on each event of that name, until RemoveListener; a second listener of
+		/// the name replaces the first.
+		/// </summary>
+		public void AddListener(string eventName, AnimatorEventHandler handler)
+		{
+			RemoveListener(eventName);
+			AnimatorEventHandler listener = (sender, e) => { if (e.Name == eventName) handler(sender, e); };
+			(this.listeners ?? (this.listeners = new Dictionary<string, AnimatorEventHandler>()))[eventName] = listener;
+			AddEventHandler(listener);
+		}
+
+		public void RemoveListener(string eventName)
+		{
+			if (this.listeners != null && this.listeners.TryGetValue(eventName, out var listener))
+			{
+				this.listeners.Remove(eventName);
+				RemoveEventHandler(listener);
+			}
+		}
+
 		public override void OnUpdate()
 		{
 			if (this.IsPlaying)
@@ -107,6 +148,8 @@ namespace Ixtarex.Engine
 				e.ClipName = this.clip;
 			if (e.Name == AnimatorEventArgs.ClipEnd)
 			{
+				if (this.clip != null && this.clips.TryGetValue(this.clip, out var state))
+					state.loopTime = this.elapsed;
 				if (this.loop)
 					this.elapsed = 0f;
 				else

@@ -41,6 +41,14 @@ namespace Game.Flyer
 
         public bool IsValid => referenceType != ReferenceType.Invalid;
 
+        /// <summary>
+        /// Where in the noise lattice the flyers' embedded animations sample their path bends: the
+        /// middle of a cell, where the noise is not held at zero.
+        /// </summary>
+        public const float EMBEDDED_ANIM_POSTIION_X = 0.5f;
+        public const float EMBEDDED_ANIM_POSTIION_Y = 0.5f;
+        public const float EMBEDDED_ANIM_POSTIION_Z = 0.5f;
+
         private bool IsUIElem => referenceType == ReferenceType.UIElem;
         private bool IsScreenRatio => referenceType == ReferenceType.ScreenRatio;
         private bool IsWorldPosition => referenceType == ReferenceType.WorldPosition;

@@ -111,6 +111,23 @@ namespace Game.Scripts
             this.End(finalize, false);
         }
 
+        /// <summary>
+        /// A step that waits the seconds out, a frame at a time, when the coroutine yields it.
+        /// </summary>
+        public IEnumerator WaitForSeconds(float seconds)
+        {
+            for (float waited = 0; waited < seconds; waited += Time.DeltaTime.GameObjectEquivalent(this.GameObject))
+                yield return null;
+        }
+
+        /// <summary>
+        /// Yielded, the coroutine goes on at the next frame's update.
+        /// </summary>
+        public object WaitForFixedUpdate()
+        {
+            return null;
+        }
+
         private void End(bool runFinalize, bool result)
         {
             if (runFinalize)

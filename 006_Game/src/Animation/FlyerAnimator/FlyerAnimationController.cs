@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Game.Animation.FlyerAnimator.Movement;
 using Game.Flyer;
 using Ixtarex.Engine;
@@ -46,8 +47,8 @@ namespace Game.Animation.FlyerAnimator
         /// </summary>
         private void VfxModifier(GameObject gameObject)
         {
-            if (gameObject.GetComponent<ParticleEmitterComponent>() != null)
-                vfxService.SetParentWithLayer(gameObject);
+            if (gameObject.GetComponent<ParticleSystemComponent>() != null)
+                Utils.GameObjectExtension.SetRenderingLayer(gameObject);
             else
                 foreach (var childGameObject in gameObject.Children)
                     VfxModifier(childGameObject);
@@ -61,7 +62,7 @@ namespace Game.Animation.FlyerAnimator
                 SetupFlyerForCurveMovement();
             else
             {
-                var originalDirection = flyerGameObject.Direction.ToVector3();
+                var originalDirection = flyerGameObject.Transform.Forward;
                 if (flyerAnimator == null
                     || HandleLinearMovementWithEmbeddedMovementTransition(originalDirection)
                     || HandleLinearMovementWithoutEmbeddedMovementTransition(originalDirection))
@@ -69,6 +70,27 @@ namespace Game.Animation.FlyerAnimator
                 else
                     SetupFlyerForPathMovement(originalDirection);
             }
+        }
+
+        /// <summary>
+        /// The flyer's animator moves it when it has "mover" children, which path movement scales.
+        /// </summary>
+        private bool HasEmbeddedMovementTransition => flyerGameObject.Children.Any(child => child.Name.Contains("mover"));
+
+        /// <summary>
+        /// A flyer that its animator would move but that faces no direction flies straight.
+        /// </summary>
+        private bool HandleLinearMovementWithEmbeddedMovementTransition(Vector3 originalDirection)
+        {
+            return HasEmbeddedMovementTransition && originalDirection.LengthSq == 0;
+        }
+
+        /// <summary>
+        /// A flyer that its animator does not move flies straight.
+        /// </summary>
+        private bool HandleLinearMovementWithoutEmbeddedMovementTransition(Vector3 originalDirection)
+        {
+            return !HasEmbeddedMovementTransition;
         }
 
         private void SetupFlyerForLinearMovement()

@@ -50,8 +50,8 @@ namespace Game.Animation.FlyerAnimator.Movement
 
                     // Nonzero only for durations under 0.2. For example, 0.15 gives -0.05, which
                     // makes the outro check below start 0.05 earlier.
-                    var durationSecondsDelay = Duration.amount < 0.2f
-                        ? Duration.amount - 0.2f
+                    var durationSecondsDelay = Duration < 0.2f
+                        ? Duration - 0.2f
                         : 0.0f;
                     var startOfTransitionOutro = Duration - OutroTime;
                     // The first pass samples time 0 because deltaTime starts at 0.

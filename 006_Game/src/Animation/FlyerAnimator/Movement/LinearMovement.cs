@@ -24,7 +24,7 @@ namespace Game.Animation.FlyerAnimator.Movement
                     var elapsed = 0f;
 
                     // The path index is random and offset by minElements, so it is never below 3.
-                    var index = Random.Value.NextInt(minElements, PathsPerlin.GetLinearPositionsNumber(GameObject.Template.Name) + minElements);
+                    var index = Random.Range(minElements, PathsPerlin.GetLinearPositionsNumber(GameObject.Template.Name) + minElements);
                     var parametersForGetPosition = new LinearMovementParameters
                     {
                         StartPosition = FlyerPosition.EMBEDDED_ANIM_POSTIION_X,
@@ -41,7 +41,7 @@ namespace Game.Animation.FlyerAnimator.Movement
                     // whatever the frame rate. Example: Duration 1 gives roughly eleven samples.
                     while (elapsed <= Duration)
                     {
-                        var t = elapsed / Duration.amount;
+                        var t = elapsed / Duration;
                         // The current world position is passed as the path start on each tick. t
                         // is clamped to 0..1.
                         GameObject.LocalPosition = PathsPerlin.GetPositionOnPath(parametersForGetPosition, GameObject.WorldPosition, EndWorldPosition.WorldPosition, Math.Max(0f, Math.Min(1f,  t)));
