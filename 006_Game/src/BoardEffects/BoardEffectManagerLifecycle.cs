@@ -347,7 +347,7 @@ namespace Game.BoardEffects
             // A null tile, or a tile with no attachment, is ignored.
             if (tile == null || !tile.ContainsAttachment) return;
             
-            // A single wrapped darkenable attachment is preferred. Otherwise only the first
+            // A single darkenable attachment is preferred. Otherwise only the first
             // non-null attachment is highlighted. foreach casts each entry to IDarkenable, so
             // entries must be darkenable or null.
             if (tile.Attachments.Count == 1 && tile.Attachments[0] is IDarkenable attachedDarkenable)

@@ -80,8 +80,8 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LightUpTile(IDarkenable tile, float transitionTime, float fadeTarget, float initialDelay)
         {
-            // A delay of zero or less applies the fade at once. In both branches the duration is
-            // assigned before the target.
+            // A delay of zero or less applies the fade at once. In both branches the tile's light-up
+            // fades to the target over the duration.
             if (initialDelay > 0f)
             {
                 new Operation(() => { }).AppendWait(initialDelay).Append(
