@@ -171,9 +171,13 @@ namespace Game.BoardEffects
                 AddTile(tile, startAt, true);
         }
 
+        /// <summary>
+        /// Adds the tile, with no delay, unless the wave moves it already.
+        /// </summary>
         public void Attach(Tile tile)
         {
-            AddTile(tile, Time.Zero, false);
+            if (!IsEffected(tile))
+                AddTile(tile, Time.Zero, false);
         }
 
         public void AddDelayInSeconds(Tile tile, float delay)
