@@ -37,10 +37,10 @@ namespace Game.BoardEffects
             origin.ParticipateInHighlight();
 
             // assert that the origin has a darkenable perentOutter
-            DarkenableAspect originShaderParentOutOfChain = origin.GetAspect<DarkenableAspect>();
+            TileLightUp originShaderParentOutOfChain = origin.GetComponent<TileLightUp>();
             Ixtarex.Logs.Log.Assert(
                 originShaderParentOutOfChain != null,
-                $"A Tile object without a {nameof(DarkenableAspect)} found");
+                $"A Tile object without a {nameof(TileLightUp)} found");
 
             for (int i = 0; i < tilesInSelection.Count; i++)
             {
@@ -80,23 +80,18 @@ namespace Game.BoardEffects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LightUpTile(IDarkenable tile, float transitionTime, float fadeTarget, float initialDelay)
         {
-            // A delay of zero or less applies the fade at once. In both branches the duration is
-            // assigned before the target.
+            // A delay of zero or less applies the fade at once. In both branches the tile's light-up
+            // fades to the target over the duration.
             if (initialDelay > 0f)
             {
-                tile.Thing.GetAspect<DarkenableAspect>().StartCoroutine(
-                    CoroutineUtil.Execute(
-                        new WaitSeconds(initialDelay),
-                        ExecuteSyncCodeBlock.Do(
+                new Operation(() => { }).AppendWait(initialDelay).Append(
                             () =>
                             {
-                                tile.NextFadingDuration = transitionTime;
-                                tile.TargetFadeFactor = fadeTarget;
-                            })));
+                                (tile as Tile)?.TileLightUp?.LightUp(transitionTime, fadeTarget);
+                            }).Execute(this);
                 return;
             }
-            tile.NextFadingDuration = transitionTime;
-            tile.TargetFadeFactor = fadeTarget;
+            (tile as Tile)?.TileLightUp?.LightUp(transitionTime, fadeTarget);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -118,20 +113,15 @@ namespace Game.BoardEffects
 
             if (initialDelay > 0f)
             {
-                tile.Thing.GetAspect<DarkenableAspect>().transform.StartCoroutine(
-                    CoroutineUtil.Execute(
-                        new WaitSeconds(initialDelay),
-                        ExecuteSyncCodeBlock.Do(
+                new Operation(() => { }).AppendWait(initialDelay).Append(
                             () =>
                             {
-                                tile.NextFadingDuration = transitionTime;
-                                tile.TargetFadeFactor = 0f;
-                            })));
+                                (tile as Tile)?.TileLightUp?.BackToNormal(transitionTime);
+                            }).Execute(this);
             }
             else
             {
-                tile.NextFadingDuration = transitionTime;
-                tile.TargetFadeFactor = 0f;
+                (tile as Tile)?.TileLightUp?.BackToNormal(transitionTime);
             }
 
             litUpTiles.Remove(tile);
@@ -146,6 +136,18 @@ namespace Game.BoardEffects
             {
                 ResetTileHighlight(preservedOuter, transitionTime, initialDelay, ignoreDelays);
             }
+        }
+
+        /// <summary>
+        /// Makes these tiles the lit ones at once: lit tiles not among them are reset, the new ones
+        /// lit fully. ignoreDelays skips the stored per-tile delays of the resets.
+        /// </summary>
+        public void UpdateHighlightedTiles(IEnumerable<IDarkenable> tiles, bool ignoreDelays)
+        {
+            var highlighted = tiles.ToList();
+            ResetTileHighlights(litUpTiles.Except(highlighted).ToList(), 0f, 0f, ignoreDelays);
+            foreach (var tile in highlighted.Where(tile => litUpTiles.Add(tile)).ToList())
+                LightUpTile(tile, 0f, 1f, 0f);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1330,5 +1330,35 @@ namespace Game.Scripts
         }
         #endregion
 
+        /// <summary>
+        /// The tiles' opacity, which the board fader fades.
+        /// </summary>
+        public float TileOpacity { get; set; } = 1f;
+
+        /// <summary>
+        /// The wave whose tiles the board fader keeps darkened, if one runs.
+        /// </summary>
+        public BoardEffects.BoardWaveEffector BoardWaveEffector { get; set; }
+
+        /// <summary>
+        /// The cells of the board's bottom row.
+        /// </summary>
+        public List<Cell> BottomRow { get; } = new List<Cell>();
+
+        /// <summary>
+        /// The nodes that break when the level's goal is met.
+        /// </summary>
+        public List<Node> NodesThatBreak { get; } = new List<Node>();
+
+        /// <summary>
+        /// The board effect containers among the level's objects.
+        /// </summary>
+        public IEnumerable<BoardEffects.BoardEffectContainer> BoardEffectContainers => GameObject.GetComponentsInChildren<BoardEffects.BoardEffectContainer>();
+
+        /// <summary>
+        /// The level's pair slots; an empty one is null.
+        /// </summary>
+        public List<BoardEffects.BoardEffectContainer> PairSlots { get; } = new List<BoardEffects.BoardEffectContainer>();
+
     }
 }
