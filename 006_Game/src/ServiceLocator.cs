@@ -1,12 +1,11 @@
-using Game.Components;
-
 namespace Game
 {
 	/// <summary>
-	/// Finds a service of the game: the world's component that is of the type or implements it.
+	/// The game's services under the name the social events use: the same lookup as
+	/// <see cref="Services"/>.
 	/// </summary>
 	public static class ServiceLocator
 	{
-		public static T Get<T>() where T : class => Find.First<T>();
+		public static T Get<T>() where T : class => Services.Get<T>();
 	}
 }
