@@ -26,6 +26,16 @@ namespace Game.Components
 
 		GameTrackingComponent analytics => Find.First<GameTrackingComponent>();
 
+		readonly TaskManager taskManager = new TaskManager();
+
+		/// <summary>
+		/// The shared helpers the first-try flags read.
+		/// </summary>
+		static class singletons
+		{
+			public static readonly MainLevelsDataManager MainLevelsDataManager = new MainLevelsDataManager();
+		}
+
 		/// <summary>
 		/// Writes the save to its file now.
 		/// </summary>

@@ -35,6 +35,11 @@ namespace Game.Components
 
         public event Action OnServerSaveReceived;
 
+        /// <summary>
+        /// Tells of each request to save the player's progress.
+        /// </summary>
+        public IObservable<System.Reactive.Unit> PlayerSaveRequested { get; } = new System.Reactive.Subjects.Subject<System.Reactive.Unit>();
+
         [TemplateIgnore(true)]
         public bool DisableSerialize { [MethodImpl( MethodImplOptions.NoInlining )] set{} }
 

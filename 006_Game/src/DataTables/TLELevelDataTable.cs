@@ -90,5 +90,10 @@ namespace Game.DataTables
         }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Whether the event level of that order is a tutorial one: one that shows a soft tutorial.
+        /// </summary>
+        public bool IsTutorial(int level) => !string.IsNullOrEmpty(Levels?.Find(data => data.LevelOrder == level)?.VisualSoftTutorial);
     }
 }

@@ -13,6 +13,11 @@ namespace Game.Levels
     public partial class LevelLine
     {
         public LevelType LevelType { get; }
+
+        /// <summary>
+        /// The line's name: its level type's.
+        /// </summary>
+        public string Name => LevelType.ToString();
         public IReadOnlyList<LevelData> Levels { get; }
 
         private readonly PlayerSaveData saveData;

@@ -1413,7 +1413,7 @@ namespace Game.Online
                 if (appliedForceLocal)
                 {
                     setProperty("_failed_dirty_check", true, null, EasyOnline.ECredentialType.CT_KEEP, null);
-                    var saveEventLogId = GetComponent<LoadingScreen>().saveLogEventId;
+                    var saveEventLogId = GetComponent<LoadingScreen>()?.saveLogEventId;
                     var eventName = "Dirty user data bypass - forced local save - state: " + PlayerSave.State;
                     Ixtarex.Logs.Log.Debug(eventName);
                     Analytics.Instance.Log(eventName, (int)Game.Tracking.Analytics.LogCategory.System);

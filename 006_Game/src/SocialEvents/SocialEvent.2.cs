@@ -276,5 +276,10 @@ namespace Game.SocialEvents
         {
 
         }
+
+        /// <summary>
+        /// A saved copy of an event that has ended is of no more use.
+        /// </summary>
+        public bool IsIrrelevantCache => IsExpired;
     }
 }

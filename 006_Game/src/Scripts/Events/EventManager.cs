@@ -659,5 +659,10 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
+
+        /// <summary>
+        /// The levels completed on each level line, by the line's name.
+        /// </summary>
+        public static Dictionary<string, int> LevelCounts { get; } = new Dictionary<string, int>();
 	}
 }

@@ -12,6 +12,16 @@ namespace Game.SideProgress.BattlePass
     /// </summary>
     public abstract class Reward
     {
+        private static class Tags
+        {
+            public const string BATTLE_PASS = "BattlePass";
+        }
+
+        private static class Messages
+        {
+            public const string BATTLE_PASS_REWARDS_CAN_NOT_BE_CLAIMED_IN_TUTORIAL = "Battle pass rewards can not be claimed in the tutorial";
+        }
+
         private string m_Id;
 
         private RewardState m_State;
@@ -75,7 +85,7 @@ namespace Game.SideProgress.BattlePass
             if (isTutorial)
             {
                 // The base only logs during the tutorial. Granting happens in overrides.
-                SF.LogError(Tags.BATTLE_PASS, Messages.BATTLE_PASS_REWARDS_CAN_NOT_BE_CLAIMED_IN_TUTORIAL);
+                Log.Error(Tags.BATTLE_PASS, Messages.BATTLE_PASS_REWARDS_CAN_NOT_BE_CLAIMED_IN_TUTORIAL);
             }
         }
     }

@@ -19,10 +19,9 @@ namespace Game.SideProgress.BattlePass
         }
 
         /// <summary>
-        /// When RewardIndex is set, the quantity comes from the level data table. Otherwise the
-        /// reward's own Quantifier is used.
+        /// The reward's own quantity.
         /// </summary>
-        public override int Amount => originalQuantifiedReward.RewardIndex.Maybe().Select(TLELevelDataTable.GetRewardQuantityByIndex).WithDefault(originalQuantifiedReward.Quantifier);
+        public override int Amount => originalQuantifiedReward.Amount;
 
         protected override void ReceiveRewards()
         {
@@ -32,8 +31,7 @@ namespace Game.SideProgress.BattlePass
             var isTutorial = TLELevelDataTable?.IsTutorial(DataHolderV2.TLE.tle_level) ?? false;
             if (!isTutorial)
             {
-                // Income is attributed to the TIER_CLAIM source.
-                rewardFacade.Apply(new[] { QuantifiedReward }, Game.Tracking.SourceName.TIER_CLAIM);
+                rewardFacade.ProcessRewards(new[] { QuantifiedReward });
             }
         }
     }

@@ -11,6 +11,11 @@ namespace Ixtarex.Engine.UI.Utils
 	/// </summary>
 	public class LoadingScreen : MovieClip
 	{
+		/// <summary>
+		/// The id of the save event logged while this screen shows.
+		/// </summary>
+		public int saveLogEventId;
+
 		public LoadingScreen()
 		{
 		}
