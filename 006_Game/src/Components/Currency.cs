@@ -2,6 +2,12 @@ namespace Game.Components
 {
 	public class Currency : Game.Rewards.IReward
 	{
+		/// <summary>
+		/// The currencies' keys in the server's gift messages.
+		/// </summary>
+		public const string GOLD = "GOLD";
+		public const string TOKENS = "TOKENS";
+
 		private readonly Game.DataTables.CurrencyType currencyType;
 
 		public string Id

@@ -34,7 +34,7 @@ namespace Game.Online
                     inbox.Add(new SaveData.DataCenterMessage
                     {
                         unclaimed = true,
-                        msg_type = Protocol.INBOX_DATA_CENTER,
+                        msgType = Protocol.INBOX_DATA_CENTER,
                         mail = mail["mail"].Value<string>(),
                         GiftID = versionInfo.GiftID,
                         DataID = versionInfo.InboxDataID
@@ -79,7 +79,7 @@ namespace Game.Online
         private void ClaimMessage(SaveData.InboxMessage msg)
         {
             // The server is told the message was read before the gift is paid.
-            GameLogic.Instance.Socket.SendMessage(OnlineManager.CreateArea(MessageArea.DataCenter, Protocol.READ_INBOX, new string[] { msg.id }));
+            Find.First<MessageDispatcherComponent>().SendMessage(OnlineManager.CreateArea(MessageArea.DataCenter, Protocol.READ_INBOX, new string[] { msg.id }));
 
             ProcessMessage(msg);
 

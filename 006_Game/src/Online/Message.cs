@@ -7,6 +7,16 @@ namespace Game.Online {
     /// <summary>
     /// Getters are private; the JsonProperty attributes still let Newtonsoft write these fields.
     /// </summary>
+    /// <summary>
+    /// Forwards the mails the inbox does not handle itself to whoever listens.
+    /// </summary>
+    public static class Message {
+
+        public static event System.Action<Newtonsoft.Json.Linq.JToken> MessageSent;
+
+        public static void SendMessage(Newtonsoft.Json.Linq.JToken mail) => MessageSent?.Invoke(mail);
+    }
+
     public class Attachment {
 
         

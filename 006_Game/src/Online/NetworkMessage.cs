@@ -196,6 +196,11 @@ namespace Game.Online
             }
         }
 
+        /// <summary>
+        /// The mail a message of the inbox carries: its parameters.
+        /// </summary>
+        public JToken MailData => Params;
+
         public void SetParam(string key, object value)
         {
             JObject parameters = Params;

@@ -21,6 +21,20 @@ namespace Game.SaveData
         [JsonProperty("action")]
         public DataCenterMessageAction action;
 
+        /// <summary>
+        /// The mail's text and the gift it carries, paid when the player claims the message.
+        /// </summary>
+        [JsonProperty("mail")]
+        public string mail;
+        [JsonProperty("gift_id")]
+        public string GiftID;
+        [JsonProperty("data_id")]
+        public string DataID;
+        [JsonProperty("gift_type")]
+        public Game.Scripts.GiftTypes type;
+        [JsonProperty("amount")]
+        public long amount;
+
         [JsonIgnore]
         public override bool Immediate { get; } = true;
 

@@ -5,5 +5,7 @@ namespace Game.SaveData
 	/// </summary>
 	public enum InboxMessageType
 	{
+		INBOX_DATA_CENTER,
+		INBOX_TEST_ADD_JSON
 	}
 }

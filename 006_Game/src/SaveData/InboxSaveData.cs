@@ -41,6 +41,8 @@ namespace Game.SaveData
         public bool processed;
         [JsonProperty("type")]
         public InboxMessageType msgType;
+        [JsonProperty("unclaimed")]
+        public bool unclaimed;
 
         /// <summary>
         /// JsonIgnore keeps Immediate out of the saved JSON.

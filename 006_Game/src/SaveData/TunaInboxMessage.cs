@@ -9,5 +9,11 @@ namespace Game.SaveData
         /// </summary>
         [JsonProperty("gifts")]
         public System.Collections.Generic.Dictionary<string, long> gifts;
+
+        /// <summary>
+        /// The gifts to pay, as their keys joined by '!'.
+        /// </summary>
+        [JsonProperty("param")]
+        public string param;
     }
 }
