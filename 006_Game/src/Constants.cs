@@ -67,6 +67,13 @@ namespace Game
         /// </summary>
         public const int UnknownTrackingValue                           = -1;
 #endregion
+
+#region Sounds
+        public static class Sounds
+        {
+            public const string PopupSound                              = "Popup";
+        }
+#endregion
     }
 
     /// <summary>

@@ -735,6 +735,11 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The first component of the type in the application's world, or null.
+		/// </summary>
+		public static T Find<T>() where T : class => GameApplication.Instance?.World?.Root?.GetComponentInChildren<T>();
+
+		/// <summary>
 		/// The first child of that name, or null.
 		/// </summary>
 		public GameObject GetChild(string name)

@@ -53,7 +53,7 @@ namespace Game.Components
 
 		public event Action<Game.DataTables.CurrencyType, long> OnCurrencyChanged;
 
-		private void SetBalance(Game.DataTables.CurrencyType currency, long amount)
+		public void SetBalance(Game.DataTables.CurrencyType currency, long amount)
 		{
 			this.SaveData.CurrencyAmount[currency] = (int)amount;
 			// The balance is stored before notifying, so both the event and the observable

@@ -11,6 +11,8 @@ namespace Game.Components
 	using Tracking.DataClasses;
 	using Scripts.Events;
 	using System.Linq;
+	using System.Reactive.Linq;
+	using Ixtarex.Util;
 	using Ixtarex.Engine.UI;
 	using Tutorials;
 
@@ -42,6 +44,13 @@ namespace Game.Components
 
 		public static bool ShowRefillLivesReward;
 
+		/// <summary>
+		/// The lives' own saved data, and writing it.
+		/// </summary>
+		private LifeManagerSaveData PersistentData => SaveData;
+
+		private void PersistentDataSave() => persistence.MarkAsDirty(SerializedName, true);
+
 		public override void OnStart()
 		{
 			if (PersistentData.Life.WasLossOccured != 0)
@@ -49,12 +58,12 @@ namespace Game.Components
 
 			// Both streams emit the current persisted life type, not the event's own currency
 			// type.
-			LifeAmountChanged = Observable.MergeLazy(Observable.CreateLazy<CurrencyType>(observer =>
+			LifeAmountChanged = Observable.Merge(Observable.Create<CurrencyType>(observer =>
 				EventManager.EventRegistrator.RegisterListener(EventManager.Life.OnLifeGained, args =>
 				{
 					if (args.CurrencyType.IsAnyLifeType())
 						observer.OnNext(PersistentData.Life.ToCurrencyType());
-				})), Observable.CreateLazy<CurrencyType>(observer =>
+				})), Observable.Create<CurrencyType>(observer =>
 				EventManager.EventRegistrator.RegisterListener(EventManager.Life.OnLifeConsumed, args =>
 				{
 					if (args.CurrencyType.IsAnyLifeType())
@@ -124,7 +133,7 @@ namespace Game.Components
 				PlayUIScreenAction.Start(UIScreenHandlers.Shop(DLCScreenType.Vouchers, UIPopupType.LifeShopPopup));
 				
 				// Sound feedback
-				SoundPlayer.Instance.Play2dSfxAutoplay(Constants.Sounds.PopupPath, Constants.Sounds.PopupSound, 1.0f);
+				SoundManager.CreateSoundEffect(Constants.Sounds.PopupSound).Play();
 			}
 
 			// Grants at most one due entry per level start, and only while no loss is recorded.
@@ -156,7 +165,7 @@ namespace Game.Components
 				return;
 
 			if (!SharedData.Get<GenericDevelopmentParameters>()
-								.NewPlayerTutorialActive || TutorialManager.CurrentTutorial == Tutorials.Tutorials.Type.Disabled)
+								.NewPlayerTutorialActive || TutorialManager.CurrentTutorial == null)
 			{
 				if (!args.Success)
 				{
@@ -199,7 +208,7 @@ namespace Game.Components
 			var lifeGainAmount = Math.Min(amount, lifeData.Limit - lifeData.Amount);
 			if (lifeGainAmount > 0)
 			{
-				Events.LifeGained(lifeType, lifeGainAmount);
+				EventManager.Life.LifeGained(lifeType, lifeGainAmount);
 				LevelManager.SetPlayerLives(lifeType , LevelManager.GetPlayerLives(lifeType) + lifeGainAmount);
 				PersistentDataSave();
 				GameTrackingComponent.CurrencyIncome(trackingArgs =>
@@ -222,7 +231,7 @@ namespace Game.Components
 			var lifeConsumeAmount = Math.Min(amount, LevelManager.GetPlayerLives(lifeType));
 			if (lifeConsumeAmount > 0)
 			{
-				Events.LifeConsumed(lifeType, lifeConsumeAmount);
+				EventManager.Life.LifeConsumed(lifeType, lifeConsumeAmount);
 				LevelManager.SetPlayerLives(lifeType, LevelManager.GetPlayerLives(lifeType) - lifeConsumeAmount);
 				
 				GameTrackingComponent.CurrencySpent(trackingArgs =>

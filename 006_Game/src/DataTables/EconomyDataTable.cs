@@ -31,6 +31,17 @@ namespace Game.DataTables
 		/// unlike the setter-only fields above.
 		/// </summary>
 		public long AbsoluteMaxLimit { get; }
+
+		/// <summary>
+		/// The most the player can hold, and the milliseconds one unit takes to come back.
+		/// </summary>
+		public long Limit => m_MaxLimit;
+		public long RegenerationTime => m_GenerationTime;
+
+		/// <summary>
+		/// The player's amount, on the copy the level manager hands out as the player's data.
+		/// </summary>
+		public long Amount { get; set; }
 		public LocId NameLocId { get; }
 		public LocId ShortDescLocId { get; }
 		public LocId LongDescLocId { get; }
@@ -44,6 +55,11 @@ namespace Game.DataTables
 		/// </summary>
 		public ExtraMovesData ExtraMovesRewardData { get; private set; }
 		public ExtraMovesCapData ExtraMovesCapData { get; private set; }
+
+		/// <summary>
+		/// The regular lives' row.
+		/// </summary>
+		public CurrencyData LifeDataTable => CurrenciesData[CurrencyType.Life];
 
 		/// <summary>
 		/// A refresh here raises no event and runs no validation.

@@ -367,6 +367,28 @@ namespace Game.Levels
             levelsCompletedChanged.OnNext(value);
             eventManager.FireEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
         }
+
+        /// <summary>
+        /// The player's lives of a type: the economy's balance of that currency.
+        /// </summary>
+        public uint GetPlayerLives(CurrencyType lifeType) =>
+            dependencies.Required<Economy>().SaveData.CurrencyAmount.TryGetValue(lifeType, out var lives) ? (uint)(int)lives : 0;
+
+        public void SetPlayerLives(CurrencyType lifeType, long lives) => dependencies.Required<Economy>().SetBalance(lifeType, lives);
+
+        /// <summary>
+        /// The player's data of a currency: its table row's limits with the player's amount.
+        /// </summary>
+        public CurrencyData GetPlayerCurrencyData(CurrencyType currency)
+        {
+            var row = dependencies.Required<EconomyDataTable>().CurrenciesData[currency];
+            return new CurrencyData { Id = currency, MaxLimit = row.Limit, GenerationTime = row.RegenerationTime, Amount = GetPlayerLives(currency) };
+        }
+
+        /// <summary>
+        /// Infinite lives are counted in minutes: the time is added to that currency.
+        /// </summary>
+        public void AddInfiniteLives(CurrencyType lifeType, TimeSpan time) => dependencies.Required<Economy>().Gain(lifeType, (long)time.TotalMinutes);
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {

@@ -69,5 +69,8 @@ namespace Game.SaveData
             {
             }
         }
+
+        [JsonProperty("Life")]
+        public LifeData Life { get; set; } = new LifeData();
     }
 }

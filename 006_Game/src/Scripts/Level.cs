@@ -1281,6 +1281,16 @@ namespace Game.Scripts
         }
         #endregion
 
+        /// <summary>
+        /// The type of the level being played, as the level manager holds it.
+        /// </summary>
+        public Game.Levels.LevelType LevelType => Find.First<Game.Levels.LevelManager>().CurrentLevel.Type;
+
+        /// <summary>
+        /// Closes the level: its board takes no more taps.
+        /// </summary>
+        public void CloseAll() => DisableBoard();
+
         #region Get set
 
         /// <summary>

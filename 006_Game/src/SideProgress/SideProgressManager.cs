@@ -401,5 +401,10 @@ namespace Game.SideProgress
 		private DateTimeOffset ConfigStartTime { [MethodImpl(MethodImplOptions.NoInlining)] get => ConfigData.StartTime; }
 		private DateTimeOffset ConfigEndTime { [MethodImpl(MethodImplOptions.NoInlining)] get => ConfigData.EndTime; }
 		private DateTimeOffset? ForcedEndTime { [MethodImpl(MethodImplOptions.NoInlining)] set => forcedEndTime = value; }
+
+		/// <summary>
+		/// Whether the side event has been stopped.
+		/// </summary>
+		public bool IsFinished => ActiveEvent != null && !ActiveEvent.IsActive;
 	}
 }

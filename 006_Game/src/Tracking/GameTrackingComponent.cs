@@ -50,6 +50,28 @@ namespace Game.Tracking
         /// </summary>
         public string loginLog { get; set; }
 
+        /// <summary>
+        /// Where the current action comes from, as the currency records' origins number it.
+        /// </summary>
+        public int ActionOrigin { get; set; }
+
+        /// <summary>
+        /// Records a currency gained or spent, with the values the callback fills in.
+        /// </summary>
+        public void CurrencyIncome(System.Action<DataClasses.CurrencyItemIncomeArgs> fill)
+        {
+            var args = new DataClasses.CurrencyItemIncomeArgs();
+            fill(args);
+            Log.Info("Tracking", $"{args.CurrencyType} +{args.CurrencyAmountObtained} = {args.CurrencyAmountBalance} from {args.ObtainingOrigin} {args.RewardName}");
+        }
+
+        public void CurrencySpent(System.Action<DataClasses.CurrencySpentArgs> fill)
+        {
+            var args = new DataClasses.CurrencySpentArgs(default, 0);
+            fill(args);
+            Log.Info("Tracking", $"{args.CurrencyType} -{args.CurrencyAmountSpent} = {args.CurrencyAmountBalance} for {args.ConsumingOrigin}");
+        }
+
         public void TrackDlcChapter(DlcAssetName name, DlcDownloadLocation location, InternetConnection connection, PlayerStatus status)
             => Log.Info("Tracking", $"DLC {name} from {location} on {connection}, {status}");
 

@@ -10,7 +10,7 @@ namespace Game.Scripts.Events
     /// Payload sent when a level ends. It carries the outcome, the rewards, the moves left and an
     /// optional booster reminder.
     /// </summary>
-    public class LevelFinishedEventArgs : EventArgs, ILevelFinishedEventArgs
+    public partial class LevelFinishedEventArgs : EventArgs, ILevelFinishedEventArgs
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private LevelInfo levelInfo;
@@ -47,5 +47,10 @@ namespace Game.Scripts.Events
         /// Set to mark that all levels count as complete.
         /// </summary>
         public bool AllLevelComplete { set { allLevelComplete = value; } }
+
+        /// <summary>
+        /// Whether the player revived in the level, which then costs no life.
+        /// </summary>
+        public bool HasRevived { get; set; }
     }
 }

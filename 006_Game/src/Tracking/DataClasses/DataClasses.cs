@@ -56,6 +56,11 @@ namespace Game.Tracking.DataClasses
 		public int action_points_earned = Constants.UnknownTrackingValue;
 		public int purchased_hard_currency_earned = Constants.UnknownTrackingValue;
 		public GameTrackingComponent.ItemName compensated_character = GameTrackingComponent.ItemName.Ascended_Ice_Rocket;
+		public long CurrencyAmountObtained;
+		public long CurrencyAmountBalance;
+		public ObtainingOrigin ObtainingOrigin;
+		public GameTracking.Life CurrencyType;
+		public string RewardName;
 	}
 
 	/// <summary>
@@ -76,6 +81,10 @@ namespace Game.Tracking.DataClasses
 		public int free_currency_paid = Constants.UnknownTrackingValue;
 		public int purchased_currency_paid = Constants.UnknownTrackingValue;
 		public int level_version = Constants.UnknownTrackingValue;
+		public long CurrencyAmountSpent;
+		public long CurrencyAmountBalance;
+		public ConsumingOrigin ConsumingOrigin;
+		public GameTracking.Life CurrencyType;
 
 		/// <summary>
 		/// There is no parameterless constructor, so every instance must name a currency and an

@@ -1,0 +1,10 @@
+namespace Game.Components
+{
+    /// <summary>
+    /// The shop's sections.
+    /// </summary>
+    public enum DLCScreenType
+    {
+        Vouchers
+    }
+}
