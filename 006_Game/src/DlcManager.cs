@@ -140,6 +140,11 @@ namespace Game
 
 		public static DlcManager Instance => GameApplication.Instance.FindSystem<DlcManager>();
 
+		/// <summary>
+		/// The names of the DLCs mounted now.
+		/// </summary>
+		public static ICollection<string> ActiveDlcs => Instance.mountedDLCs.Keys;
+
 
 		public IEnumerable<string> MandatoryDlc
 		{

@@ -111,5 +111,15 @@ namespace Game.Components
 			// from earlier timers.
 			timeUntilNextDayEnded?.Invoke();
 		}
+
+		/// <summary>
+		/// Debug: every level counts as unlocked.
+		/// </summary>
+		public bool IsDebugLevelUnlock { get; set; }
+
+		/// <summary>
+		/// Writes the player's save now, with the times it holds.
+		/// </summary>
+		public void Save() => PlayerSave.Instance?.Save();
 	}
 }

@@ -212,6 +212,24 @@ namespace Game.DataTables
 			}
 		}
 
+		/// <summary>
+		/// The map's adventure shown now, the adventures by name, and the area (location) of a
+		/// chapter, counted from 1.
+		/// </summary>
+		public Adventure Adventure { get; } = new Adventure();
+		public Dictionary<string, Adventure> Adventures { get; } = new Dictionary<string, Adventure>();
+		public LocationData FindArea(int chapter) => Locations?.ElementAtOrDefault(chapter - 1);
+
+		/// <summary>
+		/// The level lines the campaign has loaded, by name. A line loaded here holds no level
+		/// yet: the other map's files that its base path and scripts node name are not read.
+		/// </summary>
+		private readonly Dictionary<string, Game.Levels.LevelLine> levelLines = new Dictionary<string, Game.Levels.LevelLine>();
+		public bool ContainsLevelLine(string name) => levelLines.ContainsKey(name);
+		public Game.Levels.LevelLine GetLevelLine(string name) => levelLines[name];
+		public Game.Levels.LevelLine LoadLevelLine(string name, string basePath = null, string scriptsParentNodeName = null) =>
+			levelLines[name] = new Game.Levels.LevelLine(Game.Levels.LevelType.Event, new LevelData[0], new Game.SaveData.PlayerSaveData());
+
 		public class LocationData : GenericElement<string>
 		{
 			/// <summary>
@@ -265,6 +283,11 @@ namespace Game.DataTables
 			/// The region assets of the location, found by id from a POI's region path.
 			/// </summary>
 			public IReadOnlyList<RegionData> Regions { set; get; } = new RegionData[0];
+
+			/// <summary>
+			/// The area's adventure.
+			/// </summary>
+			public Adventure Adventure { get; } = new Adventure();
 		}
 
 		public class PoiData

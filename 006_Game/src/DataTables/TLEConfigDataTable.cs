@@ -51,6 +51,21 @@ namespace Game.DataTables
 			public string ExtraCharacter { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 			/// <summary>
+			/// The event's name and times (the start and end in milliseconds since 1970), the days
+			/// before the start that it is announced, its end-time check, and its level line.
+			/// </summary>
+			public string Name => TLEActiveEventName;
+			public string EventName => TLEActiveEventName;
+			public DateTimeOffset StartTime => DateTimeOffset.FromUnixTimeMilliseconds(TLEStartTime);
+			public DateTimeOffset EndTime => DateTimeOffset.FromUnixTimeMilliseconds(TLEEndTime);
+			public int ReminderDays { private set; get; }
+			public bool IsNotEndTimeValid { private set; get; }
+			public string EventCheck { private set; get; } = "";
+			public string LevelLineName { private set; get; }
+			public string LevelLineBasePath { private set; get; }
+			public string LevelLineScriptsParentNodeName { private set; get; }
+
+			/// <summary>
 			/// Setters are private to this nested type. Even the enclosing table cannot assign
 			/// them, so values must be set from inside TLEConfigData.
 			/// </summary>

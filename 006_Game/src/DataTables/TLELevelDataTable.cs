@@ -95,5 +95,10 @@ namespace Game.DataTables
         /// Whether the event level of that order is a tutorial one: one that shows a soft tutorial.
         /// </summary>
         public bool IsTutorial(int level) => !string.IsNullOrEmpty(Levels?.Find(data => data.LevelOrder == level)?.VisualSoftTutorial);
+
+        /// <summary>
+        /// The configured events, as the table lists them.
+        /// </summary>
+        public List<TLEConfigDataTable.TLEConfigData> EventConfigList { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; } = new List<TLEConfigDataTable.TLEConfigData>();
     }
 }

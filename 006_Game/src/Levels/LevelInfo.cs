@@ -13,6 +13,11 @@ namespace Game.Levels
         public int Number { get; }
 
         /// <summary>
+        /// The name of the level's line: its type's.
+        /// </summary>
+        public string Line => Type.ToString();
+
+        /// <summary>
         /// The main-menu scene, and a level of the campaign (the progress line).
         /// </summary>
         public bool IsMainMenu => Type == LevelType.MainMenu;

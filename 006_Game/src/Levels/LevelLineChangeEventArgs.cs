@@ -10,6 +10,11 @@ namespace Game.Levels
         public LevelType LevelType { get; }
         public LevelLine LevelLine { get; }
 
+        /// <summary>
+        /// The line before the change, when the change names it.
+        /// </summary>
+        public LevelLine BeforeLevelLine { get; init; }
+
         public LevelLineChangeEventArgs(LevelType levelType, LevelLine levelLine)
         {
             LevelType = levelType;

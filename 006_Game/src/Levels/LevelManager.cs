@@ -389,6 +389,34 @@ namespace Game.Levels
         /// Infinite lives are counted in minutes: the time is added to that currency.
         /// </summary>
         public void AddInfiniteLives(CurrencyType lifeType, TimeSpan time) => dependencies.Required<Economy>().Gain(lifeType, (long)time.TotalMinutes);
+
+        /// <summary>
+        /// The level manager of the running world.
+        /// </summary>
+        public static LevelManager Instance => Find.First<LevelManager>();
+
+        /// <summary>
+        /// Puts the line of that name on the level given; notify tells the line's listeners.
+        /// </summary>
+        public void ChangeLevelLine(string lineName, int level, bool force, bool notify)
+        {
+            var line = levelLines.Values.FirstOrDefault(levelLine => levelLine.Name == lineName);
+            if (line == null || (!force && line.CurrentLevel == level))
+                return;
+            line.CurrentLevel = level;
+            if (notify)
+                InvokeLevelLineChanged(line.LevelType);
+        }
+
+        /// <summary>
+        /// The lines are the level types' own, so a line of that name is there when its type is;
+        /// notify tells its listeners.
+        /// </summary>
+        public void AddLevelLine(string lineName, bool notify)
+        {
+            if (notify && Enum.TryParse(lineName, out LevelType levelType) && levelLines.ContainsKey(levelType))
+                InvokeLevelLineChanged(levelType);
+        }
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {
@@ -397,5 +425,7 @@ namespace Game.Levels
         }
 
         public LevelInfo LevelInfo {get;}
+
+        public LevelInfo Level => LevelInfo;
     }
 }

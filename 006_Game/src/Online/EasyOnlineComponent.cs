@@ -506,6 +506,11 @@ namespace Game.Online
             TimeManager.simulatedDate = DateTime.Now.AddSeconds(21601.0).Ticks;
         }
 
+        /// <summary>
+        /// Asks the server for its time again; HandleTimeTokenNegotiation takes the answer.
+        /// </summary>
+        public void SyncClock() => Send(LevelId, new NetworkMessage("timetoken_request"));
+
         [Debug("Online")]
         static public void QuantumRefresh()
         {

@@ -51,6 +51,18 @@ namespace Game.SaveData {
 			set;
 		}
 
+		/// <summary>
+		/// The event running now (empty when none), the events downloaded, the days in a row each
+		/// event was played, the new milestone rewards to show, and whether the event was shown
+		/// and may still spawn its first-time material.
+		/// </summary>
+		public SavedString CurrentlyActiveEvent { get; set; } = "";
+		public List<string> DownloadedEvents { get; set; } = new List<string>();
+		public ConsecutiveEventsData ConsecutiveEvents { get; set; } = new ConsecutiveEventsData();
+		public List<string> NewMilestoneRewards { get; set; } = new List<string>();
+		public bool HasEventBeenShown { get; set; }
+		public bool CanSpawnFTUEMaterial { get; set; } = true;
+
 		public class BattlePassData : IBattlePassSaveData {
 			public bool IsBattlePassPurchased {
 				get;
@@ -61,6 +73,11 @@ namespace Game.SaveData {
 				get;
 				set;
 			}
+
+			/// <summary>
+			/// The season the pass was saved for.
+			/// </summary>
+			public DateTimeOffset SeasonStart { get; set; }
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Game.SideProgress
 		public BattlePassManager BattlePass { [MethodImpl(MethodImplOptions.NoInlining)] private set => battlepass = value; get => battlepass; }
 		string IBattlePassDataProvider.Id { [MethodImpl(MethodImplOptions.NoInlining)] get => "SideProgressEvent"; }
 		string IBattlePassDataProvider.UIEventId { [MethodImpl(MethodImplOptions.NoInlining)] get => "SideProgressEvent"; }
-		IBattlePassSaveData IBattlePassDataProvider.SaveData { [MethodImpl(MethodImplOptions.NoInlining)] get => SaveData; }
+		IBattlePassSaveData IBattlePassDataProvider.SaveData { [MethodImpl(MethodImplOptions.NoInlining)] get => SaveData.BattlePass; }
 		IEnumerable<Tier> IBattlePassDataProvider.Tiers { [MethodImpl(MethodImplOptions.NoInlining)] get => BattlePass.Tiers; }
 		string IBattlePassDataProvider.TitleText { [MethodImpl(MethodImplOptions.NoInlining)] get => ActiveEvent.NameWithTLEPrefix; }
 		string IBattlePassDataProvider.Theme { [MethodImpl(MethodImplOptions.NoInlining)] get => "event7"; }
@@ -90,26 +90,26 @@ namespace Game.SideProgress
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
-			levelManager.SceneLoaded.Subscribe(_ => disposables?.Dispose());
+			levelManager.WheneSceneLoaded.Subscribe(_ => disposables?.Dispose());
 			UpdateActiveEvent();
 			easyOnline.OnConnectionStatusChanged += OnConnectionStatusChanged;
-			Ixtarex.Engine.Databases.Database.GetTable<TLELevelDataTable>(DataTable.DataResource.MetaSOS).TableDataRefreshed += TLELevelDataTableRefreshed;
+			Find.First<TLELevelDataTable>().OnRefreshed += TLELevelDataTableRefreshed;
 			disposables = GameEvents.TLELevelEnded.Subscribe(_ => SaveData.CanSpawnFTUEMaterial = false);
-			ParticipatedEventNames.AddRange(SaveData.ParticipatedEventNames);
+			ParticipatedEventNames.UnionWith(SaveData.ParticipatedEventNames);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
 			easyOnline.OnConnectionStatusChanged -= OnConnectionStatusChanged;
-			Ixtarex.Engine.Databases.Database.GetTable<TLELevelDataTable>(DataTable.DataResource.MetaSOS).TableDataRefreshed -= TLELevelDataTableRefreshed;
+			Find.First<TLELevelDataTable>().OnRefreshed -= TLELevelDataTableRefreshed;
 			disposables?.Dispose();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnConnectionStatusChanged(EasyOnlineComponent.EConnectionStatus status)
         {
-        	if (status == EasyOnlineComponent.EConnectionStatus.Online)
+        	if (status == EasyOnlineComponent.EConnectionStatus.ONLINE)
         	{
         		UpdateActiveEvent();
         		TryAddEvent();
@@ -117,7 +117,7 @@ namespace Game.SideProgress
         		UpdateConsecutives(true);
         	}
 
-			if (status == EasyOnlineComponent.EConnectionStatus.Offline)
+			if (status == EasyOnlineComponent.EConnectionStatus.OFFLINE)
 			{
 				UpdateActiveEvent();
         		TryStopEvent();
@@ -228,15 +228,15 @@ namespace Game.SideProgress
 			if (levelManager == null)
 			{
 				LevelManager = LevelManager.Instance;
-				BattlePass = new BattlePassManager((this as IComponent).GetParent().GetComponent<CustomerPurchase>());
+				BattlePass = new BattlePassManager(() => SaveData.BattlePass, Find.First<PlayerSaveStorage>());
 			}
 
-			var activeDlcs = DLCManager.ActiveDlcs;
+			var activeDlcs = DlcManager.ActiveDlcs;
 			var currentlyActiveEvent = SaveData.CurrentlyActiveEvent;
 
 			foreach (var name in SaveData.DownloadedEvents)
 			{
-				var ev = campaignDataTable.HasLevelLine(name) ? campaignDataTable.GetLevelLine(name) : campaignDataTable.LoadLevelLine(name);
+				var ev = campaignDataTable.ContainsLevelLine(name) ? campaignDataTable.GetLevelLine(name) : campaignDataTable.LoadLevelLine(name);
 
 				if (!activeDlcs.Contains(ev.Name))
 					continue;
@@ -341,7 +341,7 @@ namespace Game.SideProgress
 			campaignDataTable.Adventure.ChangeAdventureMap(NPCLocations.NPC_TLE_HQ.Narrative.AdventureTrigger.Adventure.Name, null, false);
 			campaignDataTable.Adventure.Maps[0].PortalScriptValid = true;
 			campaignDataTable.Adventure.Maps[1].PortalScriptValid = true;
-			campaignDataTable.FindArea(LevelManager.Instance.CurrentLevelData.Data.Area).Adventure.MaxAreaLevel = LevelManager.Instance.CurrentLevelData.Data.AreaLevel;
+			campaignDataTable.FindArea(LevelManager.Instance.CurrentLevel.Data.Chapter).Adventure.MaxAreaLevel = LevelManager.Instance.CurrentLevel.Data.Level;
 			ConfiguredEvent = null;
 			ActiveEvent = null;
 		}

@@ -666,6 +666,11 @@ namespace Game.Scripts.Events
         public static Dictionary<string, int> LevelCounts { get; } = new Dictionary<string, int>();
 
         /// <summary>
+        /// Logs a named game event.
+        /// </summary>
+        public static void LogEvent(string eventName) => Ixtarex.Logs.Log.Info("Events", eventName);
+
+        /// <summary>
         /// The lives' events: a life gained or consumed, with its currency type and amount.
         /// </summary>
         public LifeEvents Life { get; } = new LifeEvents();

@@ -134,6 +134,33 @@ namespace Game.SideProgress.BattlePass
             });
         }
 
+        /// <summary>
+        /// The start of the pass's season.
+        /// </summary>
+        public DateTimeOffset StartTime { get; set; }
+
+        /// <summary>
+        /// A pass saved for another season starts over: nothing claimed or bought.
+        /// </summary>
+        public void ResetIfNeeded()
+        {
+            if (SaveData.SeasonStart == StartTime)
+                return;
+            SaveData.SeasonStart = StartTime;
+            SaveData.IsBattlePassPurchased = false;
+            SaveData.RewardClaimLevel = 0;
+            UnlockTiersUntil(Tiers.Count());
+        }
+
+        /// <summary>
+        /// Marks the pass bought, once the store's purchase is done, and unlocks its tiers again.
+        /// </summary>
+        public void PurchaseBattlePass()
+        {
+            IsPurchased = true;
+            UnlockTiersUntil(SaveData.RewardClaimLevel);
+        }
+
         private void UnlockTier(Tier tier)
         {
             // The unlocked state comes from the saved purchase flag and claim level, not from the
