@@ -57,6 +57,13 @@ namespace Game
         public const string materialObjectName                          = "Materials";
 #endregion
 
+#region Sounds
+        public static class Sounds
+        {
+            public const string PopupSound                              = "Popup";
+        }
+#endregion
+
 #region References
         public const string kReferencesCategory                         = "References";
 #endregion
@@ -66,13 +73,6 @@ namespace Game
         /// What a tracking record's int field reports until it is set, so that it differs from a real zero.
         /// </summary>
         public const int UnknownTrackingValue                           = -1;
-#endregion
-
-#region Sounds
-        public static class Sounds
-        {
-            public const string PopupSound                              = "Popup";
-        }
 #endregion
     }
 

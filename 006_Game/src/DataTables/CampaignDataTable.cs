@@ -267,6 +267,11 @@ namespace Game.DataTables
 			public string EventID { set; get; }
 
 			/// <summary>
+			/// The area's adventure.
+			/// </summary>
+			public Adventure Adventure { get; } = new Adventure();
+
+			/// <summary>
 			/// The prefab of the location's scene.
 			/// </summary>
 			public AssetReference<GameObject> LocationAsset { set; get; }
@@ -283,11 +288,6 @@ namespace Game.DataTables
 			/// The region assets of the location, found by id from a POI's region path.
 			/// </summary>
 			public IReadOnlyList<RegionData> Regions { set; get; } = new RegionData[0];
-
-			/// <summary>
-			/// The area's adventure.
-			/// </summary>
-			public Adventure Adventure { get; } = new Adventure();
 		}
 
 		public class PoiData

@@ -376,6 +376,41 @@ namespace Game.Scripts.Events
 
         #endregion
 
+        /// <summary>
+        /// The levels completed on each level line, by the line's name.
+        /// </summary>
+        public static Dictionary<string, int> LevelCounts { get; } = new Dictionary<string, int>();
+
+        /// <summary>
+        /// Logs a named game event.
+        /// </summary>
+        public static void LogEvent(string eventName) => Ixtarex.Logs.Log.Info("Events", eventName);
+
+        /// <summary>
+        /// The lives' events: a life gained or consumed, with its currency type and amount.
+        /// </summary>
+        public LifeEvents Life { get; } = new LifeEvents();
+
+        public class LifeEvents
+        {
+            private readonly System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)> onLifeGained = new System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)>();
+            private readonly System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)> onLifeConsumed = new System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)>();
+
+            public IObservable<(CurrencyType CurrencyType, long Amount)> OnLifeGained => onLifeGained;
+            public IObservable<(CurrencyType CurrencyType, long Amount)> OnLifeConsumed => onLifeConsumed;
+
+            public void LifeGained(CurrencyType lifeType, long amount) => onLifeGained.OnNext((lifeType, amount));
+            public void LifeConsumed(CurrencyType lifeType, long amount) => onLifeConsumed.OnNext((lifeType, amount));
+        }
+
+        /// <summary>
+        /// Registers a listener on one of the events; disposing the result removes it.
+        /// </summary>
+        public static class EventRegistrator
+        {
+            public static IDisposable RegisterListener<T>(IObservable<T> source, Action<T> listener) => source.Subscribe(listener);
+        }
+
         #region Captain Planet events
 
         /// <summary>
@@ -659,40 +694,5 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
-
-        /// <summary>
-        /// The levels completed on each level line, by the line's name.
-        /// </summary>
-        public static Dictionary<string, int> LevelCounts { get; } = new Dictionary<string, int>();
-
-        /// <summary>
-        /// Logs a named game event.
-        /// </summary>
-        public static void LogEvent(string eventName) => Ixtarex.Logs.Log.Info("Events", eventName);
-
-        /// <summary>
-        /// The lives' events: a life gained or consumed, with its currency type and amount.
-        /// </summary>
-        public LifeEvents Life { get; } = new LifeEvents();
-
-        public class LifeEvents
-        {
-            private readonly System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)> onLifeGained = new System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)>();
-            private readonly System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)> onLifeConsumed = new System.Reactive.Subjects.Subject<(CurrencyType CurrencyType, long Amount)>();
-
-            public IObservable<(CurrencyType CurrencyType, long Amount)> OnLifeGained => onLifeGained;
-            public IObservable<(CurrencyType CurrencyType, long Amount)> OnLifeConsumed => onLifeConsumed;
-
-            public void LifeGained(CurrencyType lifeType, long amount) => onLifeGained.OnNext((lifeType, amount));
-            public void LifeConsumed(CurrencyType lifeType, long amount) => onLifeConsumed.OnNext((lifeType, amount));
-        }
-
-        /// <summary>
-        /// Registers a listener on one of the events; disposing the result removes it.
-        /// </summary>
-        public static class EventRegistrator
-        {
-            public static IDisposable RegisterListener<T>(IObservable<T> source, Action<T> listener) => source.Subscribe(listener);
-        }
 	}
 }
