@@ -21,6 +21,18 @@ namespace Game.Online
         [FastAccess]
         public List<SaveData.InboxMessage> SystemInbox { get; private set; }
 
+        /// <summary>
+        /// The data a data-center mail carries.
+        /// </summary>
+        public static class DataCenter
+        {
+            public class VersionInfo
+            {
+                public string GiftID;
+                public string InboxDataID;
+            }
+        }
+
         private void HandleMail(JToken mail, List<SaveData.InboxMessage> inbox)
         {
             // The "data" field holds a JSON string, so it is deserialized a second time here.
