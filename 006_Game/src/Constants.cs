@@ -57,6 +57,13 @@ namespace Game
         public const string materialObjectName                          = "Materials";
 #endregion
 
+#region Sounds
+        public static class Sounds
+        {
+            public const string PopupSound                              = "Popup";
+        }
+#endregion
+
 #region References
         public const string kReferencesCategory                         = "References";
 #endregion

@@ -394,6 +394,56 @@ namespace Game.Levels
             levelsCompletedChanged.OnNext(value);
             eventManager.FireEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
         }
+
+        /// <summary>
+        /// The player's lives of a type: the economy's balance of that currency.
+        /// </summary>
+        public uint GetPlayerLives(CurrencyType lifeType) =>
+            dependencies.Required<Economy>().SaveData.CurrencyAmount.TryGetValue(lifeType, out var lives) ? (uint)(int)lives : 0;
+
+        public void SetPlayerLives(CurrencyType lifeType, long lives) => dependencies.Required<Economy>().SetBalance(lifeType, lives);
+
+        /// <summary>
+        /// The player's data of a currency: its table row's limits with the player's amount.
+        /// </summary>
+        public CurrencyData GetPlayerCurrencyData(CurrencyType currency)
+        {
+            var row = dependencies.Required<EconomyDataTable>().CurrenciesData[currency];
+            return new CurrencyData { Id = currency, MaxLimit = row.Limit, GenerationTime = row.RegenerationTime, Amount = GetPlayerLives(currency) };
+        }
+
+        /// <summary>
+        /// Infinite lives are counted in minutes: the time is added to that currency.
+        /// </summary>
+        public void AddInfiniteLives(CurrencyType lifeType, TimeSpan time) => dependencies.Required<Economy>().Gain(lifeType, (long)time.TotalMinutes);
+
+        /// <summary>
+        /// The level manager of the running world.
+        /// </summary>
+        public static LevelManager Instance => Find.First<LevelManager>();
+
+        /// <summary>
+        /// Puts the line of that name on the level given; notify tells the line's listeners.
+        /// </summary>
+        public void ChangeLevelLine(string lineName, int level, bool force, bool notify)
+        {
+            var line = levelLines.Values.FirstOrDefault(levelLine => levelLine.Name == lineName);
+            if (line == null || (!force && line.CurrentLevel == level))
+                return;
+            line.CurrentLevel = level;
+            if (notify)
+                InvokeLevelLineChanged(line.LevelType);
+        }
+
+        /// <summary>
+        /// The lines are the level types' own, so a line of that name is there when its type is;
+        /// notify tells its listeners.
+        /// </summary>
+        public void AddLevelLine(string lineName, bool notify)
+        {
+            if (notify && Enum.TryParse(lineName, out LevelType levelType) && levelLines.ContainsKey(levelType))
+                InvokeLevelLineChanged(levelType);
+        }
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {
@@ -402,5 +452,7 @@ namespace Game.Levels
         }
 
         public LevelInfo LevelInfo {get;}
+
+        public LevelInfo Level => LevelInfo;
     }
 }

@@ -507,6 +507,11 @@ namespace Game.Online
             TimeManager.simulatedDate = DateTime.Now.AddSeconds(21601.0).Ticks;
         }
 
+        /// <summary>
+        /// Asks the server for its time again; HandleTimeTokenNegotiation takes the answer.
+        /// </summary>
+        public void SyncClock() => Send(LevelId, new NetworkMessage("timetoken_request"));
+
         [Debug("Online")]
         static public void QuantumRefresh()
         {
@@ -1414,7 +1419,7 @@ namespace Game.Online
                 if (appliedForceLocal)
                 {
                     setProperty("_failed_dirty_check", true, null, EasyOnline.ECredentialType.CT_KEEP, null);
-                    var saveEventLogId = GetComponent<LoadingScreen>().saveLogEventId;
+                    var saveEventLogId = GetComponent<LoadingScreen>()?.saveLogEventId;
                     var eventName = "Dirty user data bypass - forced local save - state: " + PlayerSave.State;
                     Ixtarex.Logs.Log.Debug(eventName);
                     Analytics.Instance.Log(eventName, (int)Game.Tracking.Analytics.LogCategory.System);

@@ -21,6 +21,18 @@ namespace Game.Online
         [FastAccess]
         public List<SaveData.InboxMessage> SystemInbox { get; private set; }
 
+        /// <summary>
+        /// The data a data-center mail carries.
+        /// </summary>
+        public static class DataCenter
+        {
+            public class VersionInfo
+            {
+                public string GiftID;
+                public string InboxDataID;
+            }
+        }
+
         private void HandleMail(JToken mail, List<SaveData.InboxMessage> inbox)
         {
             // The "data" field holds a JSON string, so it is deserialized a second time here.
@@ -34,7 +46,7 @@ namespace Game.Online
                     inbox.Add(new SaveData.DataCenterMessage
                     {
                         unclaimed = true,
-                        msg_type = Protocol.INBOX_DATA_CENTER,
+                        msgType = Protocol.INBOX_DATA_CENTER,
                         mail = mail["mail"].Value<string>(),
                         GiftID = versionInfo.GiftID,
                         DataID = versionInfo.InboxDataID
@@ -79,7 +91,7 @@ namespace Game.Online
         private void ClaimMessage(SaveData.InboxMessage msg)
         {
             // The server is told the message was read before the gift is paid.
-            GameLogic.Instance.Socket.SendMessage(OnlineManager.CreateArea(MessageArea.DataCenter, Protocol.READ_INBOX, new string[] { msg.id }));
+            Find.First<MessageDispatcherComponent>().SendMessage(OnlineManager.CreateArea(MessageArea.DataCenter, Protocol.READ_INBOX, new string[] { msg.id }));
 
             ProcessMessage(msg);
 
