@@ -48,6 +48,12 @@ namespace Ixtarex.Engine
         public string ClipName { get; internal set; }
 
         /// <summary>
+        /// The clip's own name, without the path of the animation package it came from ("pack/hit"
+        /// gives "hit").
+        /// </summary>
+        public string ClipNameWithoutFramework { get { return ClipName?.Substring(ClipName.LastIndexOf('/') + 1); } }
+
+        /// <summary>
         /// The animator that raised the event.
         /// </summary>
         public BaseAnimatorComponent Animator { get; internal set; }

@@ -41,6 +41,11 @@ namespace Ixtarex.Engine
 		public bool IsPlaying { get { return this.playing && !this.paused; } }
 
 		/// <summary>
+		/// Raised when a clip ends, after the animator's event handlers.
+		/// </summary>
+		public event EventHandler<AnimatorEventArgs> ClipEnd;
+
+		/// <summary>
 		/// Seconds (scaled) since the clip started.
 		/// </summary>
 		public float ElapsedTime { get { return this.elapsed; } }
@@ -113,6 +118,8 @@ namespace Ixtarex.Engine
 					this.playing = false;
 			}
 			base.RaiseAnimatorEvent(e);
+			if (e.Name == AnimatorEventArgs.ClipEnd)
+				this.ClipEnd?.Invoke(this, e);
 		}
 
 		/// <summary>

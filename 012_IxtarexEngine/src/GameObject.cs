@@ -788,6 +788,11 @@ namespace Ixtarex.Engine
 		public bool IsRoot { get { return this.parent == null; } }
 
 		/// <summary>
+		/// The object's animation component, or null.
+		/// </summary>
+		public AnimationComponent Animation { get { return this.GetComponent<AnimationComponent>(); } }
+
+		/// <summary>
 		/// The scene the object is in: the nearest of itself and its parents that roots a scene,
 		/// else the top of its tree.
 		/// </summary>

@@ -173,7 +173,33 @@ namespace Ixtarex.Engine
         public float TimeSpeed { get; set; }
         [AllowNull(false)]
         public List<AnimationTrack> Tracks { get; set; }
+        /// <summary>
+        /// The clips by name; one clip may stand under several names.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public Dictionary<string, AnimationTrack> Animations { get; } = new Dictionary<string, AnimationTrack>();
         #endregion Properties
+        /// <summary>
+        /// Whether a clip stands under the name.
+        /// </summary>
+        public bool ContainsClip(string name)
+        {
+            return Animations.ContainsKey(name);
+        }
+        /// <summary>
+        /// Registers the clip under the name, in place of any clip of that name.
+        /// </summary>
+        public void CreateClip(string name, AnimationTrack clip)
+        {
+            Animations[name] = clip;
+        }
+        /// <summary>
+        /// Stops the component's animation, whatever clip plays.
+        /// </summary>
+        public void StopAll()
+        {
+            Stop();
+        }
         #region FastAccess
         /// <summary>
         /// Ixtarex.Aspects.IFastAccess: Sets the fast value using the a map

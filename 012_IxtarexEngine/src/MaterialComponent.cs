@@ -20,9 +20,10 @@ namespace Ixtarex.Engine
 		private bool? sortByMaterial;
 
 		/// <summary>
-		/// The material read from FileName, or null while there is none.
+		/// The material read from FileName, or null while there is none; a material set here is
+		/// used in its place.
 		/// </summary>
-		public Material Material { get { return material; } }
+		public Material Material { get { return material; } set { material = value; ApplyMaterial(); } }
 
 		/// <summary>
 		/// Sets a parameter of the material's shader by name.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 
 namespace Ixtarex.Engine
 {
@@ -10,8 +11,20 @@ namespace Ixtarex.Engine
 	public static class Scene
 	{
 		private static List<GameObject> roots = new List<GameObject>();
+		private static readonly Stopwatch clock = Stopwatch.StartNew();
 
 		public static World Root { get; set; }
+
+		/// <summary>
+		/// The world's time in seconds: its constant frames so far, so it stands while the world is
+		/// paused; 0 with no world.
+		/// </summary>
+		public static float Time { get { return Root == null ? 0f : Root.TotalConstantFrames * (float)Root.ConstantDeltaTime; } }
+
+		/// <summary>
+		/// Seconds since the scene clock was first read, paused or not.
+		/// </summary>
+		public static float RealTime { get { return (float)clock.Elapsed.TotalSeconds; } }
 
 		/// <summary>
 		/// The world's level scene is loaded next: the world becomes the scene's root and its

@@ -46,19 +46,19 @@ namespace Game.Components
 		/// </summary>
 		public override void OnStart()
 		{
-			if (GameObject.GetComponent<MeshRenderer>())
+			if (GameObject.GetComponent<MeshRenderer>() != null)
 			{
 				materialComponents = new[] {(MaterialComponent) GameObject.GetComponent<MeshRenderer>()};
 				return;
 			}
 
-			if (GameObject.GetComponent<SpriteRenderer>())
+			if (GameObject.GetComponent<SpriteRenderer>() != null)
 			{
 				materialComponents = new[] {(MaterialComponent) GameObject.GetComponent<SpriteRenderer>()};
 				return;
 			}
 			
-			materialComponents = GameObject.GetDescendantsAndSelf().OfType<MaterialComponent>();
+			materialComponents = GameObject.GetComponentsInChildren<MaterialComponent>();
 		}
 
 		public override void OnStop()

@@ -1330,5 +1330,11 @@ namespace Game.Scripts
         }
         #endregion
 
+        /// <summary>
+        /// The names under which a board item's animation registers its idle and level-end clips.
+        /// </summary>
+        public const string ANIM_IDLE_NAME = "level_idle";
+        public const string ANIM_LEVEL_END_NAME = "level_end";
+
     }
 }

@@ -15,7 +15,7 @@ namespace Game.Scripts
         {
             get
             {
-                var state = this.Owner.Scene.GetManager<GameStateManager>().State;
+                var state = this.GameObject.Scene.GetComponent<GameStateManager>().State;
                 // Scene time while playing, so the throttle pauses with the game; real time
                 // otherwise.
                 return state == GameStateManager.GameState.Play ? Scene.Time : Scene.RealTime;

@@ -117,7 +117,7 @@ namespace Game.Scripts.Destructible
 
             void RegisterClips()
             {
-                Animation animationComponent = GameObject.Parent.Animation;
+                var animationComponent = GameObject.Parent.Animation;
 
                 // The idle clip is taken from "idle", falling back to "idle_<creature id>" when
                 // there is no "idle".

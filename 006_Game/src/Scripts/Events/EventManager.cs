@@ -659,5 +659,18 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
+
+        /// <summary>
+        /// Raised when a destructible item's last hit starts its cluster popping.
+        /// </summary>
+        public Action ClusterStartedPoppingEvent { get; set; }
+
+        /// <summary>
+        /// Calls the event's listeners, if it has any.
+        /// </summary>
+        public void Fire(Action handler)
+        {
+            handler?.Invoke();
+        }
 	}
 }
