@@ -104,6 +104,22 @@ namespace Ixtarex.Engine
             visualPoints = Flatten(visualQuality);
         }
 
+        /// <summary>
+        /// Builds the outline's mesh on the object: a line strip along the visual points, closed
+        /// unless the shape is open.
+        /// </summary>
+        public void GenerateMesh()
+        {
+            if (GameObject == null || visualPoints == null)
+                return;
+            var mesh = GameObject.GetComponent<MeshComponent>() ?? GameObject.AddComponent<MeshComponent>();
+            var points = new List<Vector2>(visualPoints);
+            if (!IsNotClosed && points.Count > 0)
+                points.Add(points[0]);
+            mesh.InitializeAsLinesOrTriangles("line_strip", points, points);
+            mesh.GenerateMesh();
+        }
+
         List<Vector2> Flatten(float quality)
         {
             var points = new List<Vector2>();

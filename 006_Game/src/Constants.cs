@@ -61,6 +61,30 @@ namespace Game
         public const string kReferencesCategory                         = "References";
 #endregion
 
+#region Tags
+        public static class Tags
+        {
+            /// <summary>
+            /// The tag of the level's edge objects and their colliders.
+            /// </summary>
+            public const string LevelEdge                               = "LevelEdge";
+        }
+#endregion
+
+#region Paths
+        /// <summary>
+        /// The materials and textures of the generated level shapes and edges.
+        /// </summary>
+        public static class Paths
+        {
+            public const string LevelMaterialShapeEdge                  = "Level/Materials/LevelShapeEdge.bdae";
+            public const string LevelMaterialShape                      = "Level/Materials/LevelShape.bdae";
+            public const string LevelMaterialStencilShape               = "Level/Materials/LevelStencilShape.bdae";
+            public static readonly string LevelTextureEdge              = "Level/Textures/LevelEdge.png";
+            public static readonly string LevelTextureBackground        = "Level/Textures/LevelBackground.png";
+        }
+#endregion
+
 #region Tracking
         /// <summary>
         /// What a tracking record's int field reports until it is set, so that it differs from a real zero.

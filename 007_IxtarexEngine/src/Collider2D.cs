@@ -71,6 +71,16 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private static extern void Collider2D_UpdateFilterData(IntPtr self);
 
+		/// <summary>
+		/// The collision categories a collider belongs to and collides with.
+		/// </summary>
+		[Flags]
+		public enum CategoryFlag
+		{
+			None = 0,
+			Category1 = 1
+		}
+
 		public event Action<CollisionData2D> OnCollisionEnter2D;
 		public event Action<CollisionData2D> OnCollisionExit2D;
 		public event Action<Collider2D> OnTriggerEnter2D;

@@ -167,6 +167,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The components of the type on the component's object; none while it has no object.
+		/// </summary>
+		public IEnumerable<T> GetComponents<T>() where T : class
+		{
+			return this.gameobject?.GetComponents<T>() ?? Enumerable.Empty<T>();
+		}
+
+		/// <summary>
 		/// The game object that adds this component to its list takes it.
 		/// </summary>
 		internal void SetGameObject(GameObject owner)
@@ -693,6 +701,27 @@ namespace Ixtarex.Engine
 			where T : RoutedEventArgs
 		{
 			this.handlers = RoutedEventNode.AddHandler(this.handlers, routedEvent, handler);
+		}
+
+		/// <summary>
+		/// Hands the handler to the source's event of that name (its case aside); a source
+		/// without such an event, or none, is left as it is.
+		/// </summary>
+		public void AddHandler(object source, string eventName, Delegate handler)
+		{
+			var sourceEvent = FindEvent(source, eventName);
+			sourceEvent?.AddEventHandler(source, Delegate.CreateDelegate(sourceEvent.EventHandlerType, handler.Target, handler.Method));
+		}
+
+		public void RemoveHandler(object source, string eventName, Delegate handler)
+		{
+			var sourceEvent = FindEvent(source, eventName);
+			sourceEvent?.RemoveEventHandler(source, Delegate.CreateDelegate(sourceEvent.EventHandlerType, handler.Target, handler.Method));
+		}
+
+		private static EventInfo FindEvent(object source, string eventName)
+		{
+			return source?.GetType().GetEvent(eventName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

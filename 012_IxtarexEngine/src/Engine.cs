@@ -719,6 +719,13 @@ namespace Ixtarex.Engine
 		protected virtual void Dispose2(bool disposing) {
 		}
 
+		/// <summary>
+		/// The device log has no levels: an error goes out as any other line.
+		/// </summary>
+		public static void LogError(string log) {
+			Log(log);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Log(string log) {
 			// Converts the string to a native buffer that this method owns until it calls Free.

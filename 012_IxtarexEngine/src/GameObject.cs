@@ -1198,6 +1198,14 @@ namespace Ixtarex.Engine
 			return this.GetComponentInChildren<T>();
 		}
 
+		/// <summary>
+		/// The first component of the type on the object or below it, or null.
+		/// </summary>
+		public static T GetFirstComponentOnDescendants<T>(GameObject gameObject) where T : class
+		{
+			return gameObject.GetComponentInChildren<T>();
+		}
+
 		public T GetComponentInChildren<T>(bool includeDisabled = true) where T : class
 		{
 			return this.GetComponentsInChildren<T>(includeDisabled).FirstOrDefault();

@@ -708,6 +708,16 @@ namespace Ixtarex.Engine
 		{
 			set { Material_SetCurrentTechnique_private(Handle, Material_GetTechniqueId_private(Handle, NATIVE(value))); }
 		}
+
+		/// <summary>
+		/// Draws the material with the named shader (technique) of its effect; none named keeps the
+		/// current one.
+		/// </summary>
+		public void LoadShader(string shader)
+		{
+			if (!string.IsNullOrEmpty(shader))
+				CurrentTechnique = shader;
+		}
 		public string EffectiveTechnique { get { return STRING(Material_GetEffectiveTechniqueName_private(Handle, -1)); } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

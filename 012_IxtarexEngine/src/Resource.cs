@@ -27,6 +27,20 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The material (a .bdae file) or texture of the file of that name in the data paths; null
+		/// when no data path holds it.
+		/// </summary>
+		public static object Load(string name)
+		{
+			string path = GetPath<object>(name, null);
+			if (path == null)
+				return null;
+			if (path.EndsWith(".bdae", StringComparison.OrdinalIgnoreCase))
+				return new Material(path);
+			return Texture.Create2DFromFile(path, ResourceCreationFlags.None);
+		}
+
+		/// <summary>
 		/// The texture or material that the file at that path describes.
 		/// </summary>
 		public static T Create<T>(string path, ResourceCreationFlags flags) where T : class

@@ -993,6 +993,51 @@ namespace Ixtarex.Engine
 			AddPart(PrimitiveType.IndexedTriangleList, positions, normals, tangents, colors, indices);
 		}
 
+		private PrimitiveType customPrimitive;
+		private List<Vector2> customPositions;
+		private List<Vector2> customTexcoords;
+
+		/// <summary>
+		/// Keeps a flat mesh of the named primitives ("triangle_list", "line_strip", else lines),
+		/// with a 2D position and texture coordinate for each vertex, in order; GenerateMesh builds
+		/// it.
+		/// </summary>
+		public void InitializeAsLinesOrTriangles(string primitive, List<Vector2> positions, List<Vector2> texcoords)
+		{
+			customPrimitive = primitive == "triangle_list" ? PrimitiveType.IndexedTriangleList
+				: primitive == "line_strip" ? PrimitiveType.IndexedLineStripList : PrimitiveType.IndexedLineList;
+			customPositions = positions;
+			customTexcoords = texcoords;
+		}
+
+		/// <summary>
+		/// Builds the kept flat mesh as a part of its own, vertex i at index i; nothing while none
+		/// is kept.
+		/// </summary>
+		public unsafe void GenerateMesh()
+		{
+			if (customPositions == null)
+				return;
+			var positions = new Vector3[customPositions.Count];
+			var indices = new int[customPositions.Count];
+			for (int i = 0; i < positions.Length; i++)
+			{
+				positions[i] = new Vector3(customPositions[i].X, customPositions[i].Y, 0);
+				indices[i] = i;
+			}
+			var texcoords = customTexcoords.ToArray();
+			int part = MeshComponent_CreateMeshPart_private(CachedPointer, customPrimitive, positions.Length, indices.Length, default(GlitchVertexDescriptor), IntPtr.Zero, false, false);
+			fixed (Vector3* position = positions)
+			fixed (Vector2* texcoord = texcoords)
+			fixed (int* index = indices)
+			{
+				MeshComponent_SetVertexData_private(self, part, (glitch.video.E_VERTEX_ATTRIBUTE)VertexAttributes.Position, (IntPtr)position, positions.Length, sizeof(Vector3), MeshVertexOptions.None);
+				MeshComponent_SetVertexData_private(self, part, (glitch.video.E_VERTEX_ATTRIBUTE)VertexAttributes.Texture0, (IntPtr)texcoord, texcoords.Length, sizeof(Vector2), MeshVertexOptions.None);
+				MeshComponent_SetIndexData_private(self, part, (IntPtr)index, indices.Length, sizeof(int), MeshIndexOptions.None);
+			}
+			UpdateBoundingBox();
+		}
+
 		private unsafe void AddPart(PrimitiveType primitive, Vector3[] positions, Vector3[] normals, Vector3[] tangents, Color32[] colors, int[] indices)
 		{
 			int part = MeshComponent_CreateMeshPart_private(CachedPointer, primitive, positions.Length, indices.Length, default(GlitchVertexDescriptor), IntPtr.Zero, false, false);

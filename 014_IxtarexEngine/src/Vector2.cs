@@ -125,6 +125,22 @@ namespace Ixtarex.Engine
         public static float Dot(Vector2 a, Vector2 b) { return a.X * b.X + a.Y * b.Y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length; }
 
+        /// <summary>
+        /// Where the segment a1-a2 crosses the segment b1-b2; parallel segments don't intersect.
+        /// </summary>
+        public static (bool Intersects, Vector2 Point) Intersection(Vector2 a1, Vector2 a2, Vector2 b1, Vector2 b2)
+        {
+            Vector2 r = a2 - a1, s = b2 - b1;
+            float denominator = r.X * s.Y - r.Y * s.X;
+            if (denominator == 0)
+                return (false, NaN);
+            Vector2 d = b1 - a1;
+            float t = (d.X * s.Y - d.Y * s.X) / denominator;
+            float u = (d.X * r.Y - d.Y * r.X) / denominator;
+            bool intersects = t >= 0 && t <= 1 && u >= 0 && u <= 1;
+            return (intersects, intersects ? a1 + r * t : NaN);
+        }
+
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
         public static Vector2 operator -(Vector2 v) { return new Vector2(-v.X, -v.Y); }

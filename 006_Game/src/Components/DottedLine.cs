@@ -29,6 +29,21 @@ namespace Game.Components
 			get;
 		}
 
+		/// <summary>
+		/// The belt the line runs along; the line's dots go the belt's way, or the other way when
+		/// shown reversed, starting at the direction offset (0 to 1).
+		/// </summary>
+		public ConveyorBeltComponent ConveyorBelt { set; private get; }
+
+		public bool ShowInReversedOrder { set; private get; }
+
+		public float DirectionOffset { set; private get; }
+
+		/// <summary>
+		/// The object of the line's dots.
+		/// </summary>
+		public GameObject EdgeObject { get { return this.Mesh; } }
+
 		public override void OnActivate()
 		{
 			if(this.Mesh != null)

@@ -10,9 +10,10 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Game.Utils.Triangulator;
 using JetBrains.Annotations;
 using Rect2D = Ixtarex.Engine.Rect;
-using Debug = UnityEngine.Debug;
+using Debug = Ixtarex.Engine.DeviceLogger;
 
 namespace Game.Components
 {
@@ -77,6 +78,11 @@ namespace Game.Components
 		public List<GameObject> DarkenableObjects { get; private set; }
 		
 		public List<GameObject> DottedLines { get; private set; }
+
+		/// <summary>
+		/// The logic of the level the edges belong to, which tells when the level has loaded.
+		/// </summary>
+		private Game.Scripts.GameLogic LoadedData => Find.First<Game.Scripts.GameLogic>();
 
 		#endregion
 		#region System Methods
@@ -210,11 +216,11 @@ namespace Game.Components
 				bool isConveyor = svg is ConveyorBeltComponent;
 				var points = MeshHelper.GetPoints(svg);
 				var indices = Triangulator.Tessellate(points);
-				var gameObject = new GameObject(isConveyor ? svg.Name + "_ConveyorBelt" : svg.Name + "_Edge", Structure.Hierarchy);
+				var gameObject = new GameObject(isConveyor ? svg.Name + "_ConveyorBelt" : svg.Name + "_Edge");
 
 				var component = (isConveyor ? gameObject.AddComponent<ConveyorBeltComponent>() : gameObject.AddComponent<SvgComponent>()) as SvgComponent;
-				component.BezierSegments = svg.BezierSegments;
-				component.Path = svg.Path;
+				component.ControlPoints = svg.ControlPoints;
+				component.pathPoints = svg.pathPoints;
 
 				component.GenerateMesh();
 				edgeObjects.Add(gameObject);
@@ -231,7 +237,7 @@ namespace Game.Components
 					texcoordsList.Add(new Ixtarex.Engine.Vector2(p.X, p.Y));
 				}
 
-				var shapeGameObject = new GameObject(svg.Name + "_mesh_shape", Structure.Hierarchy);
+				var shapeGameObject = new GameObject(svg.Name + "_mesh_shape");
 				var shapeMeshComponent = shapeGameObject.AddComponent<MeshComponent>();
 
 				shapeMeshComponent.InitializeAsLinesOrTriangles("triangle_list", pointsList, texcoordsList);
@@ -284,7 +290,7 @@ namespace Game.Components
 			{
 				var rect = rects [i];
 
-				var gameObject = new GameObject(svg.Name + "_Collider", Structure.Flat);
+				var gameObject = new GameObject(svg.Name + "_Collider");
 				gameObject.Tags.Add(Constants.Tags.LevelEdge);
 
 				var collider = gameObject.AddComponent<QuadCollider2D>();
@@ -376,7 +382,7 @@ namespace Game.Components
 		private void LoadMaterial() {
             this.meshMaterialFile = Constants.Paths.LevelMaterialShapeEdge;
 				
-            var materialAsset = AssetManager.Load(this.meshMaterialFile) as MaterialAsset;
+            var materialAsset = Resource.Load(this.meshMaterialFile) as Material;
             if (materialAsset != null) {
                 this.edgeMeshMaterial = new Material(materialAsset);
                 // Fog distances at float.MaxValue push the fog range beyond any visible depth.
@@ -390,7 +396,7 @@ namespace Game.Components
                 Debug.LogError("Failed loaded LevelEdgeMeshMaterial : " + this.meshMaterialFile);
             }
 			
-            var shapeMaterialAsset = AssetManager.Load(Constants.Paths.LevelMaterialShape) as MaterialAsset;
+            var shapeMaterialAsset = Resource.Load(Constants.Paths.LevelMaterialShape) as Material;
             if (shapeMaterialAsset != null) {
                 this.shapeMeshMaterial = new Material(shapeMaterialAsset);
             }
@@ -398,7 +404,7 @@ namespace Game.Components
                 Debug.LogError("Failed loaded LevelMeshMaterial : " + Constants.Paths.LevelMaterialShape);
             }
 			
-			var stencilShapeMaterialAsset = AssetManager.Load(Constants.Paths.LevelMaterialStencilShape) as MaterialAsset;
+			var stencilShapeMaterialAsset = Resource.Load(Constants.Paths.LevelMaterialStencilShape) as Material;
 			if (stencilShapeMaterialAsset != null) {
 				this.stencilShapeMeshMaterial = new Material(stencilShapeMaterialAsset);
 			}
@@ -413,7 +419,7 @@ namespace Game.Components
 			// keeps the previous texture.
 			this.edgeTextureFile = Constants.Paths.LevelTextureEdge;
 			
-			var texture = AssetManager.Load(this.edgeTextureFile) as TextureAsset;
+			var texture = Resource.Load(this.edgeTextureFile) as Texture;
 			if (texture != null) {
 				this.edgeTexture = texture;
 			}
@@ -423,7 +429,7 @@ namespace Game.Components
 
 			this.bgTextureFile = Constants.Paths.LevelTextureBackground;
 			
-			var bgTexture = AssetManager.Load(this.bgTextureFile) as TextureAsset;
+			var bgTexture = Resource.Load(this.bgTextureFile) as Texture;
 			if (bgTexture != null) {
 				this.bgTexture = bgTexture;
 			}

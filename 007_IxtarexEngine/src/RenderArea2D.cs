@@ -1,0 +1,10 @@
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Marks its object's mesh as a 2D area that is rendered.
+	/// </summary>
+	[Component("Physics/RenderArea2D", false)]
+	public class RenderArea2D : Component
+	{
+	}
+}
