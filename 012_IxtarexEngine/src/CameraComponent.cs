@@ -87,6 +87,14 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		public RenderInfo.State CullingState { get; private set; }
 
+		/// <summary>
+		/// The target the camera draws into, and the values it hands the shaders of the materials
+		/// it draws (their scissor) at run time.
+		/// </summary>
+		public RenderTarget RenderTarget { get; set; }
+
+		public System.Collections.Generic.Dictionary<string, object> RuntimeUniforms { get; } = new System.Collections.Generic.Dictionary<string, object>();
+
 		public void SetState(RenderInfo.State state = default(RenderInfo.State))
 		{
 			CullingState = state;

@@ -152,6 +152,19 @@ namespace Ixtarex.Engine
 		public bool enabled { get { return this.Enabled; } set { this.Enabled = value; } }
 
 		/// <summary>
+		/// The game object that holds this component.
+		/// </summary>
+		protected GameObject owner { get { return this.gameobject; } }
+
+		/// <summary>
+		/// Destroys the object (one the component made) at once.
+		/// </summary>
+		protected void FastDestroy(GameObject gameObject)
+		{
+			gameObject?.Destroy();
+		}
+
+		/// <summary>
 		/// The placement of the component's game object, or null without one.
 		/// </summary>
 		public Transform Transform { get { return this.gameobject?.Transform; } }

@@ -1463,6 +1463,28 @@ namespace Ixtarex.Engine
 
 		public Transform transform { get { return this.Transform; } }
 
+		/// <summary>
+		/// The renderer that draws the object's meshes, or null.
+		/// </summary>
+		public MeshRendererComponent Renderer { get { return this.GetComponent<MeshRendererComponent>(); } }
+
+		/// <summary>
+		/// Tells the object's listeners that its render layers are to be taken anew.
+		/// </summary>
+		public void RenderLayersUpdate()
+		{
+			this.renderLayerChangedHandler?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Has the object's renderers (and, if asked, those below it) take their meshes anew.
+		/// </summary>
+		public void RecreateRendererList(bool recursive)
+		{
+			foreach (var renderer in recursive ? this.GetComponentsInChildren<MeshRendererComponent>() : this.GetComponents<MeshRendererComponent>())
+				renderer.Update();
+		}
+
 		#endregion
 
 		/// <summary>

@@ -464,10 +464,23 @@ namespace Ixtarex.Engine
 		[Manhattan.MonoPInvokeCallback(typeof(OnTouchPadEvent))]
 		public static bool OnTouchPadEventCallback ( uint type, int touchPadIndex, ulong touchId, float touchForce, short pointX, short pointY, long timestampMS )
 		{
+			touchMaxX = Math.Max ( touchMaxX, pointX );
+			touchMaxY = Math.Max ( touchMaxY, pointY );
 			if ( InputManager.instance == null )
 				return false;
 			return InputManager.instance.DispatchToHooks ( new InputEvent ( (InputEventType)type, null ) { TouchId = touchId, Position = new Vector2 ( pointX, pointY ) } );
 		}
+
+		/// <summary>
+		/// The furthest touch place seen on each axis.
+		/// </summary>
+		public static int touchMaxX;
+		public static int touchMaxY;
+
+		/// <summary>
+		/// The offset given to touches at the screen's edge.
+		/// </summary>
+		public Vector2 TouchOffsetAtTheEdge { get; set; }
 
 		/// <summary>
 		/// The sender is null because this is raised from a static native callback.

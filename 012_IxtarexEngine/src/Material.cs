@@ -182,8 +182,21 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public class TechniqueModifier
 		{
-			internal TechniqueModifier(Material material, string name) { this.Name = name; this.materialHandle = material.Handle; modifierId = Material_GetTechniqueModifierId_private(materialHandle, NATIVE(name)); }
-			public string Name { get { return name; } private set { name = value; } }
+			internal TechniqueModifier(Material material, string name) { this.material = material; this.Name = name; this.materialHandle = material.Handle; modifierId = Material_GetTechniqueModifierId_private(materialHandle, NATIVE(name)); }
+			/// <summary>
+			/// A modifier of the material the renderer draws with, named afterwards.
+			/// </summary>
+			public TechniqueModifier(MeshRendererComponent renderer) { this.material = renderer?.Material; this.materialHandle = material?.Handle ?? IntPtr.Zero; }
+			/// <summary>
+			/// Naming a modifier of a material binds it to the material's modifier of that name.
+			/// </summary>
+			public string Name { get { return name; } set { name = value; if (materialHandle != IntPtr.Zero) modifierId = Material_GetTechniqueModifierId_private(materialHandle, NATIVE(value)); } }
+			/// <summary>
+			/// The modifier's parameters are its material's.
+			/// </summary>
+			public void SetParam(string parameterName, object value) { material?.Set(parameterName, value); }
+			public IMaterialParameter GetParam(string parameterName) { return material?.GetParameter(parameterName); }
+			private Material material;
 			/// <summary>
 			/// Write-only; the enabled state is not read back through this class.
 			/// </summary>

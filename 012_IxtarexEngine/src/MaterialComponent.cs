@@ -25,6 +25,13 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public Material Material { get { return material; } set { material = value; ApplyMaterial(); } }
 
+		private MaterialModel model;
+
+		/// <summary>
+		/// How the component draws its material: its techniques and the modifiers added to them.
+		/// </summary>
+		public MaterialModel Model { get { return model ?? (model = new MaterialModel(material)); } }
+
 		/// <summary>
 		/// Sets a parameter of the material's shader by name.
 		/// </summary>

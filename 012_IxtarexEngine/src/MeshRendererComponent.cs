@@ -213,9 +213,31 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The camera the renderer draws for.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public CameraComponent Camera { get; set; }
+
+		/// <summary>
+		/// Clips what the renderer's camera draws to between the lower and upper borders (screen
+		/// coordinates), widened by the overflow; the camera hands the borders, the offset and the
+		/// projection on to its materials as their scissor.
+		/// </summary>
+		public void ApplyClipping(Matrix4 projection, float upperBorder, float lowerBorder, float overflow, float offset)
+		{
+			if (Camera == null)
+				return;
+			if (Camera.RenderTarget != null)
+				Camera.RenderTarget.Scissor = new AxisBox2(new Vector2(-1f, lowerBorder - overflow), new Vector2(1f, upperBorder + overflow));
+			Camera.RuntimeUniforms["ScissorProjection"] = projection;
+			Camera.RuntimeUniforms["Scissor"] = new Vector4(upperBorder, lowerBorder, overflow, offset);
+		}
+
 		[TemplateIgnore(true)]
 		public Material Material
 		{
+			get { return this.material; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

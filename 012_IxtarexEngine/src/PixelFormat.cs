@@ -7,5 +7,6 @@ namespace Ixtarex.Engine
 	{
 		Unknown,
 		RGBA8,
+		RGBA16,
 	}
 }

@@ -13,6 +13,18 @@ namespace Ixtarex.Engine
 		static readonly string[] extensions = { ".json", ".txt", "" };
 
 		/// <summary>
+		/// A new object made from the prefab template at that path, under the parent, drawn in the
+		/// render layer.
+		/// </summary>
+		public static GameObject InstantiatePrefab(string path, Transform parent, int renderLayer)
+		{
+			var gameObject = parent.GameObject.Instantiate(path);
+			parent.GameObject.AddChild(gameObject);
+			gameObject.RenderLayers = renderLayer.ToString();
+			return gameObject;
+		}
+
+		/// <summary>
 		/// The resource of that name as a T: built from the file's text when T takes a string,
 		/// else read from the file's JSON; null when no data path holds the file.
 		/// </summary>

@@ -79,6 +79,14 @@ namespace Game.Components
         private const string kFadeToTextureModifierName = "FadeToTexture";
         private const string kOpacityParameterName = "Opacity";
 
+        /// <summary>
+        /// The reference camera the top scene's mesh is laid out for is the virtual canvas; touches
+        /// at the screen's edge get no vertical offset.
+        /// </summary>
+        private static float kReferenceCameraWidth => ScriptingCanvasFit.VirtualCanvasSizeInPixels.x;
+        private static float kReferenceCameraHeight => ScriptingCanvasFit.VirtualCanvasSizeInPixels.y;
+        private const float kCameraYLimit = 0f;
+
         private RenderTarget renderTarget;
         private CameraComponent camera;
         private Scripts.Stages.Stage topStage;
@@ -110,22 +118,22 @@ namespace Game.Components
             base.OnStart();
             // The current stage's content must be owned by a StagedLevel. The assert below holds
             // that rule in debug builds.
-            Game.Scripts.Stages.StageContent topStageContent = Stage.GetStage().Substate as Scripts.Stages.StageContent;
+            Game.Scripts.Stages.StageContent topStageContent = Stage.Instance.Substate as Scripts.Stages.StageContent;
             var topStageLevel = topStageContent.Owner as Game.Scripts.Stages.StagedLevel;
-            Assert.IsNotNull(topStageLevel, "Board Edge fade is only intended to work between two StagedLevel sibling stages.");
+            Ixtarex.Logs.Log.Assert(topStageLevel != null, "Board Edge fade is only intended to work between two StagedLevel sibling stages.");
 
             // Transition handling is wired only when the parent stage is also a StagedLevel.
             // Otherwise topStage and bottomStage stay null here.
             if (topStageLevel.ParentStage is Scripts.Stages.StagedLevel belowStagedLevel)
             {
-                topStage = topStageContent.Owner.Stage;
-                bottomStage = belowStagedLevel.LevelStageContent.Owner.Stage;
+                topStage = topStageContent.Owner.CurrentStage;
+                bottomStage = belowStagedLevel.LevelStageContent.Owner.CurrentStage;
                 topStage.TransitionStarted += StageTransitionStarted;
                 bottomStage.TransitionStarted += StageTransitionStarted;
                 topStage.TransitionFinished += StageTransitionFinished;
                 bottomStage.TransitionFinished += StageTransitionFinished;
 
-                eventManager = topStage.GetStage().EventManager;
+                eventManager = topStage.EventManager;
                 eventManager.AddEventListener(EventMessages.Events.LEVEL_STARTED, f => LevelStarted());
                 // If the bottom stage is already transitioning at start, the top scene object is
                 // built now, so a start mid-transition still has one.
@@ -133,7 +141,7 @@ namespace Game.Components
                     InitializeTopScene();
             }
             NativeComponent nativeComponent = owner.GetComponent<NativeComponent>();
-            if (nativeComponent)
+            if (nativeComponent != null)
             {
                 // Hooked to PostEnable so every re-enable re-subscribes. It is also called once
                 // here, so activation doesn't wait for the next enable.
@@ -153,7 +161,7 @@ namespace Game.Components
             topStage = bottomStage = null;
             eventManager = null;
             // The top scene object is created by this component, so it is destroyed here with it.
-            if (TopSceneObject)
+            if (TopSceneObject != null)
             {
                 FastDestroy(TopSceneObject);
                 TopSceneObject = null;
@@ -204,6 +212,17 @@ namespace Game.Components
         }
 
         /// <summary>
+        /// Makes the edge's fade transition when it has none; it runs while the edge's material
+        /// is enabled.
+        /// </summary>
+        private void IntializeEdgeTransition(ref Utils.Transitioning.Transitioning<float> transition, bool materialEnabled)
+        {
+            if (transition == null)
+                transition = new Utils.Transitioning.WeightedTransitioning<float>();
+            transition.Enabled = materialEnabled;
+        }
+
+        /// <summary>
         /// This component gets BE's from RenderLayerSwapper.
         /// Edges to be used for rendering the stage transition.
         /// </summary>
@@ -218,7 +237,7 @@ namespace Game.Components
                     // The cap uses the screen rectangle's top pulled in by scissorOverflow,
                     // mirrored for the bottom. With top 1.0 and overflow 0.1 the borders stay
                     // within -0.9 and 0.9.
-                    float top = clipping.ScreenRectangle.top - scissorOverflow;
+                    float top = clipping.ScreenRectangle.YMax - scissorOverflow;
                     // A larger upper inset, in pixels, moves the upper border down before
                     // conversion to screen units.
                     float upperScissorYBorder = ScriptingUtility.ConvertPixelToScreen(clipping.Height - clipping.Clipping.MinClipping - upperInset);
@@ -287,10 +306,10 @@ namespace Game.Components
         /// i.e. when the character leaves the brick area and enters the bud ceiling.</summary>
         private void CharacterLandedOnTopScene(GameObject characterObject)
         {
-            LevelModel level = topStage.gameObjectMap["Level"].GetComponent<LevelModel>();
+            Scripts.Level level = topStage.GameObject.Find("Level").GetComponent<Scripts.Level>();
             // If pieces already exist nothing is queued. Otherwise the landing position is
             // captured now and passed on once this level reports its pieces created.
-            if (!level.ArePiecesDoneWithCreation)
+            if (!level.IsLoaded)
             {
                 var characterPosition = new Vector2(characterObject.transform.Position.x, characterObject.transform.Position.y);
                 eventManager.AddEventListener(new EventFilter(EventMessages.Events.LEVEL_START_PIECES_CREATED, f => f == level), f => f.Invoke<Vector2>(characterPosition));
@@ -322,7 +341,7 @@ namespace Game.Components
             // 8. The cast truncates any fraction.
             int height = (int)(cameraScript.ViewportHeightInWorld * ScriptingCanvasFit.VirtualCanvasSizeInPixels.x / ScriptingCanvasFit.VirtualCanvasSizeInPixels.y);
 
-            renderTarget = new RenderTarget(width, height, RenderTargetType.RBGA_16Bit);
+            renderTarget = new RenderTarget(width, height, PixelFormat.RGBA16);
 
             // The camera renders into this target, which both edge modifiers then sample as their
             // diffuse texture.
@@ -331,7 +350,7 @@ namespace Game.Components
             // The modifier name is also the prefix used for the techniques cloned into the top
             // scene.
             upperFadeToTextureModifier.Name = kFadeToTextureModifierName;
-            upperFadeToTextureModifier.IsActive = true;
+            upperFadeToTextureModifier.Enabled = true;
             upperFadeToTextureModifier.SetParam(kDiffuseTextureParameterName, renderTarget);
             upperFadeToTextureModifier.SetParam(kFadeTextureParameterName, fadeTexture);
             upperFadeRatioParameter = upperFadeToTextureModifier.GetParam(kFadeRatioParameterName);
@@ -339,7 +358,7 @@ namespace Game.Components
 
             lowerFadeToTextureModifier = new TechniqueModifier(owner.Renderer);
             lowerFadeToTextureModifier.Name = kFadeToTextureModifierName;
-            lowerFadeToTextureModifier.IsActive = true;
+            lowerFadeToTextureModifier.Enabled = true;
             lowerFadeToTextureModifier.SetParam(kDiffuseTextureParameterName, renderTarget);
             lowerFadeToTextureModifier.SetParam(kFadeTextureParameterName, fadeTexture);
             lowerFadeRatioParameter = lowerFadeToTextureModifier.GetParam(kFadeRatioParameterName);
@@ -361,13 +380,13 @@ namespace Game.Components
         {
             // The prefab is created under this object's parent, one layer above Menu, and sits at
             // depth Menu + 0.5.
-            TopSceneObject = Resources.Instance.InstantiatePrefab("Level/BoardEdges/TopSceneFixed", owner.transform.Parent, renderLayer: RenderLayers.Menu + 1);
+            TopSceneObject = Resources.InstantiatePrefab("Level/BoardEdges/TopSceneFixed", owner.transform.Parent, renderLayer: RenderLayers.Menu + 1);
             Scripts.ScreenMesh topScreenMesh = TopSceneObject.GetComponentInChildren<Scripts.ScreenMesh>();
             TopSceneObject.transform.LocalPosition = new Vector3(0, 0, RenderLayers.Menu + 0.5f);
             topScreenMesh.VirtualCameraMinWidth = kReferenceCameraWidth;
             topScreenMesh.VirtualCameraMinHeight = kReferenceCameraHeight;
             topScreenMesh.FillingType = Scripts.ScreenMesh.EFillingType.Fit;
-            topScreenMesh.BasePosition = new Vector2((float)Ixtarex.Engine.Input.touchMaxX, (float)Ixtarex.Engine.Input.touchMaxY);
+            topScreenMesh.BasePosition = new Vector2((float)InputManager.touchMaxX, (float)InputManager.touchMaxY);
             MaterialComponent topSceneMaterial = TopSceneObject.GetComponentInChildren<MaterialComponent>();
 
             foreach (MaterialTechnique technique in upperMaterial.Model)
@@ -391,8 +410,8 @@ namespace Game.Components
 
         private void InitializeCamera()
         {
-            Ixtarex.Engine.Input.Instance.TouchOffsetAtTheEdge = new Vector2(0, -kCameraYLimit);
-            camera = Managers.Camera.Instance.GetComponent<CameraComponent>();
+            InputManager.Instance.TouchOffsetAtTheEdge = new Vector2(0, -kCameraYLimit);
+            camera = Scripts.Managers.Camera.Instance.GetComponent<CameraComponent>();
         }
 
         private void Validate()
@@ -407,10 +426,10 @@ namespace Game.Components
 
         private void InitializeMesh()
         {
-            upperMesh.Active = upperMesh.Visible = true;
+            upperMesh.Enabled = upperMesh.Visible = true;
             upperMesh.FixOnScreenBorders = false;
 
-            lowerMesh.Active = lowerMesh.Visible = true;
+            lowerMesh.Enabled = lowerMesh.Visible = true;
             lowerMesh.FixOnScreenBorders = false;
         }
 
@@ -418,14 +437,14 @@ namespace Game.Components
         {
             // The bottom stage is the current stage's parent. The subscriptions match those made
             // in OnStart.
-            topStage = Stage.GetStage();
-            bottomStage = topStage.Parent;
+            topStage = Stage.Instance;
+            bottomStage = topStage.parentStage;
             topStage.TransitionStarted += StageTransitionStarted;
             bottomStage.TransitionStarted += StageTransitionStarted;
             topStage.TransitionFinished += StageTransitionFinished;
             bottomStage.TransitionFinished += StageTransitionFinished;
 
-            eventManager = topStage.GetStage().EventManager;
+            eventManager = topStage.EventManager;
             eventManager.AddEventListener(EventMessages.Events.LEVEL_STARTED, f => LevelStarted());
         }
     }

@@ -34,6 +34,25 @@ namespace Game.Scripts
         [Category(kConfigCategory)]
         public bool TransparentBottom { set { } }
 
+        /// <summary>
+        /// How the mesh fills the screen: fitted within it.
+        /// </summary>
+        public enum EFillingType
+        {
+            Fit
+        }
+
+        /// <summary>
+        /// The least size of the virtual camera the mesh is laid out for, how it fills the screen,
+        /// its base position, whether it shows and whether it is fixed on the screen's borders.
+        /// </summary>
+        [Category(kConfigCategory)] public float VirtualCameraMinWidth { set; private get; }
+        [Category(kConfigCategory)] public float VirtualCameraMinHeight { set; private get; }
+        [Category(kConfigCategory)] public EFillingType FillingType { set; private get; }
+        [Category(kConfigCategory)] public Vector2 BasePosition { set; private get; }
+        [Category(kConfigCategory)] public bool Visible { set; private get; }
+        [Category(kConfigCategory)] public bool FixOnScreenBorders { set; private get; }
+
         private CameraComponent camera;
         private MaterialComponent material;
         private float top;

@@ -141,6 +141,30 @@ namespace Game.Scripts.Stages
         public event Action ConditionFulfilled;
 
         /// <summary>
+        /// The transitions between the level's stages, as the event manager tells them.
+        /// </summary>
+        public event Action<Stage> TransitionStarted { add => EventManager.OnStageTransitionStarted += value; remove => EventManager.OnStageTransitionStarted -= value; }
+
+        public event Action<Stage> TransitionFinished { add => EventManager.OnStageTransitionFinished += value; remove => EventManager.OnStageTransitionFinished -= value; }
+
+        /// <summary>
+        /// Set by what moves between the stages: whether the stage is in a transition, whether it
+        /// is left (true) or entered, and how far (0 to 1) the transition goes.
+        /// </summary>
+        public bool IsTransitioning { get; set; }
+
+        public bool TransitionInOut { get; set; }
+
+        public float TransitionLength { get; set; }
+
+        public Game.Scripts.Events.EventManager EventManager => Game.Scripts.Events.EventManager.Instance;
+
+        /// <summary>
+        /// The content of the staged level the stage belongs to.
+        /// </summary>
+        public StageContent Substate => GameObject.GetComponentInParent<StagedLevel>()?.LevelStageContent;
+
+        /// <summary>
         /// Other code can set this, but only the stage reads it.
         /// </summary>
         public List<Tile> TilesOnWholseStage

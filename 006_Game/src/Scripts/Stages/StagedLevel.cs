@@ -372,5 +372,14 @@ namespace Game.Scripts.Stages
                 camera.MoveCameraToStage(targetStage, onComplete: OnCameraMoveComplete);
             }
         }
+
+        /// <summary>
+        /// The staged level this one sits in, if any, and this level's content.
+        /// </summary>
+        public StagedLevel ParentStage => GameObject.Parent?.GetComponentInParent<StagedLevel>();
+
+        public StageContent LevelStageContent => levelStageContent ?? (levelStageContent = new StageContent(this));
+
+        private StageContent levelStageContent;
     }
 }

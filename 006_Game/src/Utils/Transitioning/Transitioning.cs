@@ -29,6 +29,11 @@ namespace Game.Utils.Transitioning
 		public bool IsTransitioning { get; private set; }
 
 		/// <summary>
+		/// Whether the transition runs.
+		/// </summary>
+		public bool Enabled { get; set; }
+
+		/// <summary>
 		/// Override this to change equality for TValue. The default is
 		/// EqualityComparer&lt;TValue&gt;.Default.
 		/// </summary>
