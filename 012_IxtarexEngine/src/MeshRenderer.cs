@@ -8,5 +8,12 @@ namespace Ixtarex.Engine
 		public bool CastShadows { get; set; }
 
 		public bool ReceiveShadows { get; set; }
+
+		/// <summary>
+		/// The mesh of the renderer's object, and its materials.
+		/// </summary>
+		public MeshComponent Mesh { get { return GameObject?.GetComponent<MeshComponent>(); } }
+
+		public System.Collections.Generic.IEnumerable<Material> Materials { get { return Mesh?.Materials; } }
 	}
 }

@@ -376,12 +376,26 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Materials used by the mesh.
 		///  @note The returned value is cached.
+		/// Setting them gives the mesh's buffers their materials in turn.
 		/// </summary>
 		public IEnumerable<Material> Materials
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return materials; }
+			set
+			{
+				materials = new List<Material>(value);
+				int bufferIndex = 0;
+				foreach (var material in value)
+					SetMaterial(bufferIndex++, material.Handle, false);
+				SendMaterialsChanged();
+			}
 		}
+
+		/// <summary>
+		/// The model object whose mesh this one shows in place of its own.
+		/// </summary>
+		public GameObject RawModel { get; set; }
 
 		internal readonly List<MeshRendererComponent> renderers = new List<MeshRendererComponent>();
 

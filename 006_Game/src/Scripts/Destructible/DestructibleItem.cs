@@ -163,7 +163,7 @@ namespace Game.Scripts.Destructible
                 {
                     GameObject.Animation.StopAll();
                     GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.RawModel = go.Parent;
-                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
+                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
                 }
             };
         }
