@@ -40,6 +40,15 @@ namespace Game.Scripts.Stages
         public Stage NextStage => stages[currentStageIndex + 1];
         public Stage PreviousStage => stages[currentStageIndex - 1];
 
+        /// <summary>
+        /// The staged level this one sits in, if any, and this level's content.
+        /// </summary>
+        public StagedLevel ParentStage => GameObject.Parent?.GetComponentInParent<StagedLevel>();
+
+        public StageContent LevelStageContent => levelStageContent ?? (levelStageContent = new StageContent(this));
+
+        private StageContent levelStageContent;
+
         private List<Stage> stages;
         private List<Stage> showcaseStages;
         private StagedCamera camera;
@@ -372,14 +381,5 @@ namespace Game.Scripts.Stages
                 camera.MoveCameraToStage(targetStage, onComplete: OnCameraMoveComplete);
             }
         }
-
-        /// <summary>
-        /// The staged level this one sits in, if any, and this level's content.
-        /// </summary>
-        public StagedLevel ParentStage => GameObject.Parent?.GetComponentInParent<StagedLevel>();
-
-        public StageContent LevelStageContent => levelStageContent ?? (levelStageContent = new StageContent(this));
-
-        private StageContent levelStageContent;
     }
 }
