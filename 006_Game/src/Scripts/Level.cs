@@ -48,6 +48,12 @@ namespace Game.Scripts
         
         private const string kReferencesCategory = "References";
 
+        /// <summary>
+        /// The names under which a board item's animation registers its idle and level-end clips.
+        /// </summary>
+        public const string ANIM_IDLE_NAME = "level_idle";
+        public const string ANIM_LEVEL_END_NAME = "level_end";
+
         private readonly Dictionary<Cluster, List<Tile>> clustersToCollect = new Dictionary<Cluster, List<Tile>>();
         private readonly Dictionary<Cluster, InputBlockScope> collectInputBlocks = new Dictionary<Cluster, InputBlockScope>();
 
@@ -1329,12 +1335,6 @@ namespace Game.Scripts
             }
         }
         #endregion
-
-        /// <summary>
-        /// The names under which a board item's animation registers its idle and level-end clips.
-        /// </summary>
-        public const string ANIM_IDLE_NAME = "level_idle";
-        public const string ANIM_LEVEL_END_NAME = "level_end";
 
     }
 }

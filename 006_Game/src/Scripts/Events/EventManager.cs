@@ -173,6 +173,75 @@ namespace Game.Scripts.Events
         public Action<Tile> OnTileHighlighted { get; set; }
 
         /// <summary>
+        /// Raised when a destructible item's last hit starts its cluster popping.
+        /// </summary>
+        public Action ClusterStartedPoppingEvent { get; set; }
+
+        /// <summary>
+        /// Calls the event's listeners, if it has any.
+        /// </summary>
+        public void Fire(Action handler)
+        {
+            handler?.Invoke();
+        }
+
+        #region Named events (EventMessages.Events)
+
+        private readonly Dictionary<Action<object>, Delegate> namedListeners = new Dictionary<Action<object>, Delegate>();
+
+        private readonly List<KeyValuePair<EventFilter, Action<EventFilter>>> filteredListeners = new List<KeyValuePair<EventFilter, Action<EventFilter>>>();
+
+        /// <summary>
+        /// Listens to the event of that name: the level's start (OnLevelStarted) or a character
+        /// landing on the top scene (OnCharacterLandedOnTopScene), whose listener gets the
+        /// character. Other names have no source here.
+        /// </summary>
+        public void AddEventListener(string eventName, Action<object> listener)
+        {
+            Delegate handler = null;
+            if (eventName == EventMessages.Events.LEVEL_STARTED)
+                OnLevelStarted += (Action)(handler = (Action)(() => listener(null)));
+            else if (eventName == EventMessages.Events.STAGED_LEVEL_LAND_ON_TOP_SCENE)
+                OnCharacterLandedOnTopScene += (Action<GameObject>)(handler = (Action<GameObject>)(character => listener(character)));
+            if (handler != null)
+                namedListeners[listener] = handler;
+        }
+
+        /// <summary>
+        /// Listens to the event of that name for the objects under the scope's object only.
+        /// </summary>
+        public void AddEventListener(string eventName, Component scope, Action<GameObject> listener)
+        {
+            AddEventListener(eventName, source =>
+            {
+                var gameObject = source as GameObject;
+                if (scope == null || gameObject == scope.GameObject || (gameObject != null && System.Linq.Enumerable.Contains(gameObject.Parents, scope.GameObject)))
+                    listener(gameObject);
+            });
+        }
+
+        /// <summary>
+        /// Keeps the listener for the events that the filter lets through.
+        /// </summary>
+        public void AddEventListener(EventFilter filter, Action<EventFilter> listener)
+        {
+            filteredListeners.Add(new KeyValuePair<EventFilter, Action<EventFilter>>(filter, listener));
+        }
+
+        public void RemoveEventListener(string eventName, Action<object> listener)
+        {
+            if (!namedListeners.TryGetValue(listener, out var handler))
+                return;
+            namedListeners.Remove(listener);
+            if (handler is Action started)
+                OnLevelStarted -= started;
+            else
+                OnCharacterLandedOnTopScene -= (Action<GameObject>)handler;
+        }
+
+        #endregion
+
+        /// <summary>
         /// Raised at each step of a board element's life, with the object it concerns (null when none).
         /// </summary>
         public Action<EventStep, object> OnEventStep { get; set; }
@@ -359,62 +428,6 @@ namespace Game.Scripts.Events
 
         public Action<GameObject> OnCharacterLandedOnTopScene { get; set; }
         
-        #endregion
-
-        #region Named events (EventMessages.Events)
-
-        private readonly Dictionary<Action<object>, Delegate> namedListeners = new Dictionary<Action<object>, Delegate>();
-
-        private readonly List<KeyValuePair<EventFilter, Action<EventFilter>>> filteredListeners = new List<KeyValuePair<EventFilter, Action<EventFilter>>>();
-
-        /// <summary>
-        /// Listens to the event of that name: the level's start (OnLevelStarted) or a character
-        /// landing on the top scene (OnCharacterLandedOnTopScene), whose listener gets the
-        /// character. Other names have no source here.
-        /// </summary>
-        public void AddEventListener(string eventName, Action<object> listener)
-        {
-            Delegate handler = null;
-            if (eventName == EventMessages.Events.LEVEL_STARTED)
-                OnLevelStarted += (Action)(handler = (Action)(() => listener(null)));
-            else if (eventName == EventMessages.Events.STAGED_LEVEL_LAND_ON_TOP_SCENE)
-                OnCharacterLandedOnTopScene += (Action<GameObject>)(handler = (Action<GameObject>)(character => listener(character)));
-            if (handler != null)
-                namedListeners[listener] = handler;
-        }
-
-        /// <summary>
-        /// Listens to the event of that name for the objects under the scope's object only.
-        /// </summary>
-        public void AddEventListener(string eventName, Component scope, Action<GameObject> listener)
-        {
-            AddEventListener(eventName, source =>
-            {
-                var gameObject = source as GameObject;
-                if (scope == null || gameObject == scope.GameObject || (gameObject != null && System.Linq.Enumerable.Contains(gameObject.Parents, scope.GameObject)))
-                    listener(gameObject);
-            });
-        }
-
-        /// <summary>
-        /// Keeps the listener for the events that the filter lets through.
-        /// </summary>
-        public void AddEventListener(EventFilter filter, Action<EventFilter> listener)
-        {
-            filteredListeners.Add(new KeyValuePair<EventFilter, Action<EventFilter>>(filter, listener));
-        }
-
-        public void RemoveEventListener(string eventName, Action<object> listener)
-        {
-            if (!namedListeners.TryGetValue(listener, out var handler))
-                return;
-            namedListeners.Remove(listener);
-            if (handler is Action started)
-                OnLevelStarted -= started;
-            else
-                OnCharacterLandedOnTopScene -= (Action<GameObject>)handler;
-        }
-
         #endregion
 
         #region Misc events
@@ -715,18 +728,5 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
-
-        /// <summary>
-        /// Raised when a destructible item's last hit starts its cluster popping.
-        /// </summary>
-        public Action ClusterStartedPoppingEvent { get; set; }
-
-        /// <summary>
-        /// Calls the event's listeners, if it has any.
-        /// </summary>
-        public void Fire(Action handler)
-        {
-            handler?.Invoke();
-        }
 	}
 }
