@@ -152,6 +152,19 @@ namespace Ixtarex.Engine
 		public bool enabled { get { return this.Enabled; } set { this.Enabled = value; } }
 
 		/// <summary>
+		/// The game object that holds this component.
+		/// </summary>
+		protected GameObject owner { get { return this.gameobject; } }
+
+		/// <summary>
+		/// Destroys the object (one the component made) at once.
+		/// </summary>
+		protected void FastDestroy(GameObject gameObject)
+		{
+			gameObject?.Destroy();
+		}
+
+		/// <summary>
 		/// The placement of the component's game object, or null without one.
 		/// </summary>
 		public Transform Transform { get { return this.gameobject?.Transform; } }
@@ -164,6 +177,14 @@ namespace Ixtarex.Engine
 		public T GetComponent<T>() where T : class
 		{
 			return this.gameobject?.GetComponent<T>();
+		}
+
+		/// <summary>
+		/// The components of the type on the component's object; none while it has no object.
+		/// </summary>
+		public IEnumerable<T> GetComponents<T>() where T : class
+		{
+			return this.gameobject?.GetComponents<T>() ?? Enumerable.Empty<T>();
 		}
 
 		/// <summary>
@@ -693,6 +714,27 @@ namespace Ixtarex.Engine
 			where T : RoutedEventArgs
 		{
 			this.handlers = RoutedEventNode.AddHandler(this.handlers, routedEvent, handler);
+		}
+
+		/// <summary>
+		/// Hands the handler to the source's event of that name (its case aside); a source
+		/// without such an event, or none, is left as it is.
+		/// </summary>
+		public void AddHandler(object source, string eventName, Delegate handler)
+		{
+			var sourceEvent = FindEvent(source, eventName);
+			sourceEvent?.AddEventHandler(source, Delegate.CreateDelegate(sourceEvent.EventHandlerType, handler.Target, handler.Method));
+		}
+
+		public void RemoveHandler(object source, string eventName, Delegate handler)
+		{
+			var sourceEvent = FindEvent(source, eventName);
+			sourceEvent?.RemoveEventHandler(source, Delegate.CreateDelegate(sourceEvent.EventHandlerType, handler.Target, handler.Method));
+		}
+
+		private static EventInfo FindEvent(object source, string eventName)
+		{
+			return source?.GetType().GetEvent(eventName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -793,6 +793,11 @@ namespace Ixtarex.Engine
 		public bool IsRoot { get { return this.parent == null; } }
 
 		/// <summary>
+		/// The object's animation component, or null.
+		/// </summary>
+		public AnimationComponent Animation { get { return this.GetComponent<AnimationComponent>(); } }
+
+		/// <summary>
 		/// The scene the object is in: the nearest of itself and its parents that roots a scene,
 		/// else the top of its tree.
 		/// </summary>
@@ -1206,6 +1211,14 @@ namespace Ixtarex.Engine
 			return this.GetComponentInChildren<T>();
 		}
 
+		/// <summary>
+		/// The first component of the type on the object or below it, or null.
+		/// </summary>
+		public static T GetFirstComponentOnDescendants<T>(GameObject gameObject) where T : class
+		{
+			return gameObject.GetComponentInChildren<T>();
+		}
+
 		public T GetComponentInChildren<T>(bool includeDisabled = true) where T : class
 		{
 			return this.GetComponentsInChildren<T>(includeDisabled).FirstOrDefault();
@@ -1482,6 +1495,28 @@ namespace Ixtarex.Engine
 		public Transform Transform { get { return this.transformView ?? (this.transformView = new Transform(this)); } }
 
 		public Transform transform { get { return this.Transform; } }
+
+		/// <summary>
+		/// The renderer that draws the object's meshes, or null.
+		/// </summary>
+		public MeshRendererComponent Renderer { get { return this.GetComponent<MeshRendererComponent>(); } }
+
+		/// <summary>
+		/// Tells the object's listeners that its render layers are to be taken anew.
+		/// </summary>
+		public void RenderLayersUpdate()
+		{
+			this.renderLayerChangedHandler?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Has the object's renderers (and, if asked, those below it) take their meshes anew.
+		/// </summary>
+		public void RecreateRendererList(bool recursive)
+		{
+			foreach (var renderer in recursive ? this.GetComponentsInChildren<MeshRendererComponent>() : this.GetComponents<MeshRendererComponent>())
+				renderer.Update();
+		}
 
 		#endregion
 

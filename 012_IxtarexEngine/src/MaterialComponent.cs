@@ -20,9 +20,17 @@ namespace Ixtarex.Engine
 		private bool? sortByMaterial;
 
 		/// <summary>
-		/// The material read from FileName, or null while there is none.
+		/// The material read from FileName, or null while there is none; a material set here is
+		/// used in its place.
 		/// </summary>
-		public Material Material { get { return material; } }
+		public Material Material { get { return material; } set { material = value; ApplyMaterial(); } }
+
+		private MaterialModel model;
+
+		/// <summary>
+		/// How the component draws its material: its techniques and the modifiers added to them.
+		/// </summary>
+		public MaterialModel Model { get { return model ?? (model = new MaterialModel(material)); } }
 
 		/// <summary>
 		/// Sets a parameter of the material's shader by name.

@@ -117,7 +117,7 @@ namespace Game.Scripts.Destructible
 
             void RegisterClips()
             {
-                Animation animationComponent = GameObject.Parent.Animation;
+                var animationComponent = GameObject.Parent.Animation;
 
                 // The idle clip is taken from "idle", falling back to "idle_<creature id>" when
                 // there is no "idle".
@@ -163,7 +163,7 @@ namespace Game.Scripts.Destructible
                 {
                     GameObject.Animation.StopAll();
                     GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.RawModel = go.Parent;
-                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.Model.RawMeshModel.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
+                    GameObject.Children[GameObject.Children.Count - 1].GetComponent<MeshRenderer>(false).Mesh.Materials = go.Parent.GetComponentInChildren<MeshRenderer>(true).Materials;
                 }
             };
         }
