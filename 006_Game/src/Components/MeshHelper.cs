@@ -1,14 +1,23 @@
 using System.Collections.Generic;
+using Game.Components.CampaignMap.Locations;
 using Ixtarex.Engine;
 
 namespace Game.Components
 {
 	/// <summary>
 	/// Geometry of a level shape's outline: its points, their normals and the stroke quads of its
-	/// edge.
+	/// edge; and the names of the map's POI meshes.
 	/// </summary>
 	public static class MeshHelper
 	{
+		/// <summary>
+		/// The name of a POI prop's customization in a state, as "prop_Active".
+		/// </summary>
+		public static string GetCustomizationNameForState(string propState, Poi.ActiveState state)
+		{
+			return $"{propState}_{state}";
+		}
+
 		/// <summary>
 		/// One quad of a stroke, around one segment of an outline.
 		/// </summary>
