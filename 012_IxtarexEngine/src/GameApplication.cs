@@ -1480,5 +1480,10 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", EntryPoint = "GameApplication_GetRenderResolution", CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static extern IntPtr GameApplication_GetRenderResolution(IntPtr self);
+
+		/// <summary>
+		/// Whether the main world has a level and is done loading it.
+		/// </summary>
+		public static bool levelIsLoaded => _Instance?._World != null && _Instance._World.PlayMode != PlayMode.Loading;
 	}
 }

@@ -118,6 +118,15 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Moves the object under another transform (or, given null, to no parent), keeping its
+		/// place in the world.
+		/// </summary>
+		public void SetParent(Transform parent)
+		{
+			this.SetParent(parent, true);
+		}
+
+		/// <summary>
 		/// Moves the object under another parent (or to no parent). With worldPositionStays the
 		/// object keeps its place in the world; otherwise it keeps its local values.
 		/// </summary>

@@ -22,6 +22,17 @@ namespace Game.Tracking
 
 		public static Analytics Instance { get; } = new Analytics();
 
+		/// <summary>
+		/// The keys of the events and extra information the game reports.
+		/// </summary>
+		public const string kLoadingLevel = "LoadingLevel";
+		public const string kCollectable = "Collectable";
+
+		/// <summary>
+		/// Extra information the game adds to the events it reports next, by key.
+		/// </summary>
+		public static readonly System.Collections.Generic.Dictionary<string, string> ExtraInformation = new System.Collections.Generic.Dictionary<string, string>();
+
 		public void Log(string eventName, int category)
 		{
 			Console.Error.WriteLine("[analytics] " + (LogCategory)category + ": " + eventName);

@@ -21,5 +21,10 @@ namespace Game
         /// Tints the element's tile with the colour given.
         /// </summary>
         void SetTileFadeColor(Color fadeTo);
+
+        /// <summary>
+        /// The tile a tutorial points at to collect the element.
+        /// </summary>
+        Game.Scripts.Tile CollectibleTile { get; }
     }
 }

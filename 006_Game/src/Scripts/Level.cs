@@ -497,7 +497,7 @@ namespace Game.Scripts
                     break;
             }
 
-            EventManager.FirePositionTileEvent(new List<Component> { this, this.ParentObject });
+            EventManager.FirePositionTileEvent(new List<Component> { this, tilesParentObj.GetComponent<TilesParent>() });
 
             if (SpamControl.Instance.IsLimitReached(Analytics.kLoadingLevel))
             {
@@ -550,7 +550,7 @@ namespace Game.Scripts
             StateManager.topLevel = this;
             Coroutine tween;
 
-            if (Application.levelIsLoaded)
+            if (GameApplication.levelIsLoaded)
             {
                 if (data.BoardType == BoardType.Falling)
                 {
@@ -635,6 +635,17 @@ namespace Game.Scripts
         private void OnLevelRequirementsHidden()
         {
             CreateLevel();
+        }
+
+        /// <summary>
+        /// A tile a character skill can use has joined: the skill-charge tool, one of the in-level
+        /// tools the player unlocks, is on once it is unlocked.
+        /// </summary>
+        private void CheckForUnlockables()
+        {
+            var skillChargeBooster = Find.First<GameLogic>()?.SkillChargeBooster;
+            if (skillChargeBooster != null)
+                skillChargeBooster.Enabled = !Game.Boosters.SkillChargeBooster.IsBoosterLocked;
         }
         #endregion
 
@@ -1016,11 +1027,11 @@ namespace Game.Scripts
             if (newTile == null) return;
             if (tap) newTile.tileReplaceMatchCount = clusterCollected.Count;
 
-            var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_CaptainShuffle_Cast);
+            var clip = VfxKeyList.VFX_Skill_CaptainShuffle_Cast;
 
             if (clip != null && enableShuffleVFX)
             {
-                State.SpawnEffect(clip.Prefab, collectedTile.GameObject.WorldPosition);
+                State.SpawnEffect(clip, collectedTile.GameObject.WorldPosition);
             }
 
             ReplaceTile(newTile, collectedTile);
@@ -1063,10 +1074,10 @@ namespace Game.Scripts
 
             if (onPowerupReplaced == null || !onPowerupReplaced.Replaceable) return;
 
-            var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_DwarfShuffle_Cast);
+            var clip = VfxKeyList.VFX_Skill_DwarfShuffle_Cast;
             if (clip != null && enableShuffleVFX)
             {
-                State.SpawnEffect(clip.Prefab, tile.GameObject.WorldPosition);
+                State.SpawnEffect(clip, tile.GameObject.WorldPosition);
             }
 
             // The collection is deferred by MathConstants.EPSILON, so it runs after the

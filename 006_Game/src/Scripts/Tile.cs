@@ -1169,5 +1169,81 @@ namespace Game.Scripts
             this.ResetRigidBody();
             this.ResetDarkening();
         }
+
+        /// <summary>
+        /// Whether a character skill may pick the tile: it is not excluded from the skills.
+        /// </summary>
+        public bool CanBeUsedForSkill => !this.ExcludedInCharacterSkill;
+
+        /// <summary>
+        /// The tile a tutorial points at to collect this one: the tile itself.
+        /// </summary>
+        public Tile CollectibleTile => this;
+
+        /// <summary>
+        /// The tile this one is collected through: the tile of its provider (itself unless it is
+        /// bound to another tile's provider).
+        /// </summary>
+        public Tile Connector => this.TileProvider.Tile;
+
+        /// <summary>
+        /// The tile's +1 particles, its child of that name, which the level leaves behind where a
+        /// replaced tile was.
+        /// </summary>
+        public Transform plusOneParticles => this.GameObject.Find(nameof(plusOneParticles))?.Transform;
+
+        /// <summary>
+        /// Turns the tile's renderers and collider on while it lies within the main camera's far
+        /// distance, and off beyond it.
+        /// </summary>
+        public void EnableDisableComponentsByDistance()
+        {
+            var camera = State.GetCamera();
+            if (camera == null)
+                return;
+
+            bool near = Vector3.Distance(camera.GameObject.WorldPosition, this.GameObject.WorldPosition) <= camera.Far;
+            foreach (var renderer in this.GameObject.GetComponentsInChildren<MeshRendererComponent>(true))
+                renderer.Enabled = near;
+            if (this.collider != null)
+                this.collider.Enabled = near;
+        }
+
+        /// <summary>
+        /// Plays the tile's destroy animation, its meshes going out, then runs onComplete.
+        /// </summary>
+        public void RunDestroyAnimation(Action onComplete = null)
+        {
+            this.DisableMeshes();
+            onComplete?.Invoke();
+        }
+
+        /// <summary>
+        /// Plays the animation of a tile a skill powerup has just made: the tile glows up and back.
+        /// </summary>
+        public void RunSkillPowerupAnimation()
+        {
+            this.TriggerGlowTileBeingCollected();
+        }
+
+        /// <summary>
+        /// Logs a board event of the tile while it is a valid source: it still has its object.
+        /// </summary>
+        public void LogEventIfValidSource(string message)
+        {
+            if (this.GameObject != null)
+                Ixtarex.Logs.Log.Debug(nameof(Tile), message);
+        }
+
+        /// <summary>
+        /// Makes the tile initialised for this one's cluster the powerup it turns into; isFake
+        /// marks a tile made at a position no tile stands on.
+        /// </summary>
+        public void InitializePowerup(Tile powerupTile, bool isFake)
+        {
+            powerupTile.IsPowerup = true;
+            powerupTile.IsFakeTile = isFake;
+            powerupTile.MergedTiles.Add(this);
+        }
     }
 }

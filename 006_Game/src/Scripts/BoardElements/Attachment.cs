@@ -237,5 +237,15 @@ namespace Game.Scripts.BoardElements
 
             this.eventManager.CreateFlyer(data, _ => additionalOnStart?.Invoke());
         }
+
+        /// <summary>
+        /// The tag of the frozen items (the ice cubes), which are never offered for replacement.
+        /// </summary>
+        public const string FrozenItemType = "ice_cube";
+
+        /// <summary>
+        /// The tile a tutorial points at to collect this element: the tile that holds it.
+        /// </summary>
+        public Tile CollectibleTile => Tile;
     }
 }

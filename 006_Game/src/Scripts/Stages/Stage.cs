@@ -228,5 +228,15 @@ namespace Game.Scripts.Stages
             FollowTileWithTag,
             LockedToStage
         }
+
+        /// <summary>
+        /// The stage being played: the first stage in the world; null when there is none.
+        /// </summary>
+        public static Stage Instance => Game.Components.Find.First<Stage>();
+
+        /// <summary>
+        /// The camera that shows the stage; the level gives it its own camera.
+        /// </summary>
+        public CameraComponent Camera { get; set; }
     }
 }
