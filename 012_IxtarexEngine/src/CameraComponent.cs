@@ -609,5 +609,10 @@ namespace Ixtarex.Engine {
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The field of view in degrees.
+		/// </summary>
+		public float fieldOfView => this.FOV.Degrees;
 	}
 }

@@ -448,5 +448,37 @@ namespace Game.Components
 
         public void SetLevelObjectsFadeColor(Color fadeTo) {
         }
+
+		/// <summary>
+		/// Set by the staged camera, which moves the level's edge points in world space itself.
+		/// </summary>
+		public bool OverrideLevedgePointsWorldSpace { get; set; }
+
+		/// <summary>
+		/// The indices of the four level-edge corners the current stage shows.
+		/// </summary>
+		public int[] ActiveLevelEdgeCornerIndices { get; set; }
+
+		/// <summary>
+		/// The objects a stage leaves as they are when it turns its children on or off: the
+		/// level's parts.
+		/// </summary>
+		public ICollection<GameObject> NoChangeEntityMask => LevelPartObjects;
+
+		/// <summary>
+		/// The world position of the level, the parent the generator's parts are found under.
+		/// </summary>
+		public Vector3 LevelPosition
+		{
+			get => transform.parent.position;
+			set => transform.parent.position = value;
+		}
+
+		/// <summary>
+		/// The level edge's glow, the generator's child of that name.
+		/// </summary>
+		public Transform LevelEdgeGlowObject => GameObject.Find("LevelEdgeGlow")?.Transform;
+
+		public Transform LevelEdgeGlowWorldTransform => LevelEdgeGlowObject;
 	}
 }

@@ -197,6 +197,11 @@ namespace Game.Scripts
         public Transform Content() => GameObject.Transform;
 
         /// <summary>
+        /// The first of the level's tiles with the tag; null when none has it.
+        /// </summary>
+        public Tile FindTileWithTag(string tag) => AllTiles.FirstOrDefault(t => t.Tag == tag);
+
+        /// <summary>
         /// The tile bound to the spawning point of column x and row y (row 0 at the top); null
         /// when the cell is off the board or holds no tile.
         /// </summary>

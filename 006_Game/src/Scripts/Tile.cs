@@ -1245,5 +1245,10 @@ namespace Game.Scripts
             powerupTile.IsFakeTile = isFake;
             powerupTile.MergedTiles.Add(this);
         }
+
+        /// <summary>
+        /// The object a camera follows for the tile: its own object, once the tile has started.
+        /// </summary>
+        public GameObject FollowedObject => this.Started ? this.GameObject : null;
     }
 }

@@ -238,5 +238,54 @@ namespace Game.Scripts.Stages
         /// The camera that shows the stage; the level gives it its own camera.
         /// </summary>
         public CameraComponent Camera { get; set; }
+
+        /// <summary>
+        /// The stage's size, its width and height in world units.
+        /// </summary>
+        [Category("Config")]
+        public Vector2 StageSize { get; set; }
+
+        /// <summary>
+        /// How near on x the camera must come to the stage before a pan to it ends (plus 2 units).
+        /// </summary>
+        [Category("Config")]
+        public Vector2 FlashPoint { get; set; }
+
+        /// <summary>
+        /// The four level-edge corners the stage shows, by index.
+        /// </summary>
+        [Category("Config")]
+        public List<int> LevelEdgeCornerIndices { private get; set; }
+
+        /// <summary>
+        /// The stage's own camera, the camera among its children.
+        /// </summary>
+        public CameraComponent UniqueCamera => GameObject.GetComponentInChildren<CameraComponent>();
+
+        public List<int> GetLevelEdges() => LevelEdgeCornerIndices;
+
+        /// <summary>
+        /// Where the camera stands to show the stage: the stage's position.
+        /// </summary>
+        public Vector3 GetLevelPosition() => GameObject.WorldPosition;
+
+        /// <summary>
+        /// Makes the stage's own camera the one that renders.
+        /// </summary>
+        public void EnableUniqueCamera()
+        {
+            UniqueCamera.Enabled = true;
+            UniqueCamera.Main = true;
+        }
+
+        /// <summary>
+        /// Fits the stage's camera to the stage: its aspect ratio is the stage's width over its
+        /// height, when the stage has a size.
+        /// </summary>
+        public void UpdateProjection()
+        {
+            if (StageSize.y > 0)
+                UniqueCamera.TargetAspectRatio = StageSize.x / StageSize.y;
+        }
     }
 }

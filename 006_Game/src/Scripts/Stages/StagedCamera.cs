@@ -75,10 +75,17 @@ namespace Game.Scripts.Stages
             set => horizontalFollowLock = value;
         }
 
+        private Vector3 positionOffset;
+
         public Vector3 PositionOffset
         {
             set => positionOffset = value;
         }
+
+        /// <summary>
+        /// The staged camera's own camera, on its object.
+        /// </summary>
+        private CameraComponent UniqueCamera => GameObject.GetComponent<CameraComponent>();
 
         private IEnumerator cameraMovement;
         private Action movedOneStage;
@@ -110,11 +117,11 @@ namespace Game.Scripts.Stages
             if (currentStage != null)
             {
                 currentStage.GameObject.SetActive(false);
-                currentStage.OnDeactivate(OnCameraMoveComplete == null);
+                currentStage.OnDeactivate();
             }
             currentStage = stage;
             currentStage.GameObject.SetActive(true);
-            currentStage.OnActivate(OnCameraMoveComplete == null);
+            currentStage.OnActivate();
 
             HorizontalFollowLock = OnCameraMoveComplete == null;
 
@@ -229,7 +236,7 @@ namespace Game.Scripts.Stages
                 onComplete?.Invoke();
             }
             
-            Coroutines.OnUpdate(Wrap(MovementCoroutine(), "Camera System"));
+            State.StartCoroutine(MovementCoroutine());
         }
 
         /// <summary>
@@ -306,7 +313,7 @@ namespace Game.Scripts.Stages
                 yield return null;
             }
             
-            Coroutines.OnUpdate(Wrap(MovementCoroutine(), "Camera System"));
+            State.StartCoroutine(MovementCoroutine());
         }
 
         /// <summary>
@@ -343,7 +350,7 @@ namespace Game.Scripts.Stages
                 }
 			}
                 
-            Coroutines.OnUpdate(Wrap(MovementCoroutine(), "Camera System"));
+            State.StartCoroutine(MovementCoroutine());
         }
 
         /// <summary>
@@ -434,10 +441,10 @@ namespace Game.Scripts.Stages
                     .GetComponentInParent<Level>()
                     .FindTileWithTag(tileTag);
                 
-                if(!tileToFollow)
+                if(tileToFollow == null)
                 {
                     Log.Warning(
-                        $"Tag to follow was not set for stage object {currentStage.GameObject.name}, or a tile with that tag could not be found.");
+                        $"Tag to follow was not set for stage object {currentStage.GameObject.Name}, or a tile with that tag could not be found.");
                 }
                 else
                 {
@@ -463,7 +470,7 @@ namespace Game.Scripts.Stages
                 OnCameraMoveComplete?.Invoke();
             }
             
-            Coroutines.OnUpdate(Wrap(SearchAndFollow(), "Camera System"));
+            State.StartCoroutine(SearchAndFollow());
         }
     }
 }
