@@ -316,13 +316,5 @@ namespace Game.Scripts.Spawning
                 OnTilesInsideChanged?.Invoke();
             }
         }
-
-        /// <summary>
-        /// Marks the point active again (waiting for tiles) or inactive.
-        /// </summary>
-        public void SetActiveTile(bool active)
-        {
-            CurrentState = active ? State.Active : State.Inactive;
-        }
     }
 }

@@ -292,20 +292,5 @@ namespace Game.Scripts.Spawning
                 triggered = false;
             }
         }
-
-        /// <summary>
-        /// The tag of the tile the spawner creates first, from the level's data.
-        /// </summary>
-        public string FirstTileType { private get; set; }
-
-        /// <summary>
-        /// Lays out a static board from the level's data (it spawns nothing more), then calls
-        /// levelReady.
-        /// </summary>
-        public void SpawnStaticBoard(Game.DataTables.LevelData data, Action levelReady)
-        {
-            BoardInitializer.InitializeStaticBoard(this, data);
-            levelReady?.Invoke();
-        }
     }
 }
