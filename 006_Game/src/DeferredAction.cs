@@ -29,6 +29,7 @@ namespace Game
 	public class DeferredAction
 	{
 		Action action;
+		System.Threading.Tasks.TaskCompletionSource<bool> invoked;
 
 		public bool IsInvoked { get; private set; }
 		
@@ -40,6 +41,19 @@ namespace Game
 			action ();
 			// Same ordering as the generic version.
 			IsInvoked = true;
+			invoked?.TrySetResult(true);
+		}
+
+		/// <summary>
+		/// A task that completes once the action has been invoked; the name tells what it waits
+		/// for (its state).
+		/// </summary>
+		public System.Threading.Tasks.Task ToRunAsync (string name)
+		{
+			invoked ??= new System.Threading.Tasks.TaskCompletionSource<bool>(name);
+			if (IsInvoked)
+				invoked.TrySetResult(true);
+			return invoked.Task;
 		}
 		
 		public void Reset ()

@@ -1938,5 +1938,14 @@ namespace Ixtarex.Engine
 			Destroyed = 1 << 5,
 			Detached = 1 << 6,
 		}
+
+		/// <summary>
+		/// Writes the value to the component's field of that name (a field that fast access
+		/// reaches).
+		/// </summary>
+		protected void SetFastField(string fieldName, object value)
+		{
+			this.GetType().GetField(fieldName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.SetValue(this, value);
+		}
 	}
 }

@@ -387,5 +387,10 @@ namespace Game.Scripts {
           }
         }
     }
+
+    /// <summary>
+    /// Finds the stage the stages a staged level passes through have in common.
+    /// </summary>
+    public readonly Stages.LcaFinder lcaFinder = new Stages.LcaFinder();
   }
 }

@@ -659,5 +659,11 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
+
+        /// <summary>
+        /// Raised with the name of each game event that starts ("event_start"); a stage runs the
+        /// commands it keeps for that event.
+        /// </summary>
+        public Action<string> OnGameEvent { get; set; }
 	}
 }

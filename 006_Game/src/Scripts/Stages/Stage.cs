@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Scripts.BoardElements;
 using Game.Scripts.Conditions;
 using Game.Scripts.Conditions.StageConditions;
@@ -240,22 +241,21 @@ namespace Game.Scripts.Stages
         public CameraComponent Camera { get; set; }
 
         /// <summary>
-        /// The stage's size, its width and height in world units.
+        /// The stage's settings for the staged camera and level: its size (width and height in
+        /// world units); how near on x the camera must come to it before a pan ends (plus 2
+        /// units); the four level-edge corners it shows, by index; the wait before the showcase
+        /// pan to it starts and the time the pan takes; whether it saves a checkpoint once
+        /// fulfilled; whether the level's path of stages splits at it; whether it is set up for
+        /// debugging (it then counts as fulfilled).
         /// </summary>
-        [Category("Config")]
-        public Vector2 StageSize { get; set; }
-
-        /// <summary>
-        /// How near on x the camera must come to the stage before a pan to it ends (plus 2 units).
-        /// </summary>
-        [Category("Config")]
-        public Vector2 FlashPoint { get; set; }
-
-        /// <summary>
-        /// The four level-edge corners the stage shows, by index.
-        /// </summary>
-        [Category("Config")]
-        public List<int> LevelEdgeCornerIndices { private get; set; }
+        [Category("Config")] public Vector2 StageSize { get; set; }
+        [Category("Config")] public Vector2 FlashPoint { get; set; }
+        [Category("Config")] public List<int> LevelEdgeCornerIndices { private get; set; }
+        [Category("Config")] public Time WhenToStart { get; set; }
+        [Category("Config")] public Time CameraShowcaseDuration { get; set; }
+        [Category("Config")] public bool CheckPointed { get; set; }
+        [Category("Config")] public bool Splitter { get; set; }
+        [Category("Config")] public bool isDebugStage { get; set; }
 
         /// <summary>
         /// The stage's own camera, the camera among its children.
@@ -286,6 +286,85 @@ namespace Game.Scripts.Stages
         {
             if (StageSize.y > 0)
                 UniqueCamera.TargetAspectRatio = StageSize.x / StageSize.y;
+        }
+
+        private readonly List<GameCommand> commands = new List<GameCommand>();
+        private readonly Dictionary<string, GameCommand> commandsByTrigger = new Dictionary<string, GameCommand>();
+
+        /// <summary>
+        /// The state the stage starts in (a FulfilledState for a stage that starts fulfilled).
+        /// </summary>
+        public object DefaultState { get; set; }
+
+        /// <summary>
+        /// Raised with each state the stage is set to.
+        /// </summary>
+        public event Action<object> OnStateChange;
+
+        /// <summary>
+        /// The stage on the nearest parent object, and the stages on the stage's child objects.
+        /// </summary>
+        public Stage parentStage => GameObject.Parent?.GetComponentInParent<Stage>();
+
+        public List<Stage> childStages => GameObject.Children.Select(child => child.GetComponent<Stage>()).Where(stage => stage != null).ToList();
+
+        public void SetFulfilled(bool fulfilled, object state)
+        {
+            this.fulfilled = fulfilled;
+            OnStateChange?.Invoke(state);
+        }
+
+        /// <summary>
+        /// The staged level has moved back before this stage: its children are turned off.
+        /// </summary>
+        public void onStageDeactivated()
+        {
+            SetAllChildrenActive(false);
+        }
+
+        /// <summary>
+        /// The first T on the stage's object (unless includeStartInFind is false) or on any of
+        /// its descendants.
+        /// </summary>
+        public T GetComponentInChildrenRecursive<T>(bool includeStartInFind = true) where T : Component
+        {
+            if (includeStartInFind)
+                return GameObject.GetComponentInChildren<T>(true);
+            return GameObject.Children.Select(child => child.GetComponentInChildren<T>(true)).FirstOrDefault(component => component != null);
+        }
+
+        /// <summary>
+        /// Keeps the command to run on the trigger ("game_start"), at the place order gives among
+        /// the stage's commands (after the others without one); the first command of each trigger
+        /// is kept in memory for the stage.
+        /// </summary>
+        public void AddCommand(string trigger, GameCommand command, int order = -1)
+        {
+            commands.Insert(order < 0 ? commands.Count : Math.Min(order, commands.Count), command);
+            if (!commandsByTrigger.ContainsKey(trigger))
+                commandsByTrigger.Add(trigger, command);
+            Game.StateMachine.InMemoryStorage.Set(this, commandsByTrigger);
+        }
+
+        /// <summary>
+        /// Runs the command each time the event manager raises the game event it waits for.
+        /// </summary>
+        public void AddCommand(Game.Scripts.Events.EventManager eventManager, OnEventCommand command)
+        {
+            eventManager.OnGameEvent += eventName =>
+            {
+                if (eventName == command.EventName)
+                    command.Execute();
+            };
+        }
+
+        /// <summary>
+        /// Runs the stage's commands in their order.
+        /// </summary>
+        public void RunCommands()
+        {
+            foreach (var command in commands.ToArray())
+                command.Execute();
         }
     }
 }

@@ -46,5 +46,13 @@ namespace Game.Scripts.Stages
         private void HandleMagneticClear(Tile tile)
         {
         }
+
+        /// <summary>
+        /// The staged level moves to another stage: the clearer clears the stage it holds.
+        /// </summary>
+        public void OnStagedLevelSetStage()
+        {
+            HandleStageClear(stage);
+        }
     }
 }
