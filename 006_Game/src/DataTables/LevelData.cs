@@ -26,5 +26,23 @@ public Game.Scripts.BoardType BoardType { get; set; }
 /// spend a different one.
 /// </summary>
 public virtual CurrencyType LifeType => CurrencyType.Life;
+/// <summary>The table of the level's own reward pools; null for the table's official levels.</summary>
+public string RewardPoolsTable { get; set; }
+/// <summary>The level's place on the map and the point of interest it belongs to.</summary>
+public Vector3? Location { get; set; }
+public string PointOfInterestName { get; set; }
+/// <summary>
+/// Replaces the wildcards in the level's names (its name, top scene and reward pool).
+/// </summary>
+public void ExpandWildCards(WildcardExpander expander) {
+	Name = expander.Expand(Name);
+	TopScene = expander.Expand(TopScene);
+	RewardPool = expander.Expand(RewardPool);
+}
+/// <summary>The level's id before any override replaced it, and the id shown to the player.</summary>
+public string OriginalId { get; set; }
+public string FriendlyId { get; set; }
+/// <summary>For a post-progress level, whether the stationary map shows it.</summary>
+public bool ShowOnStationaryMap { get; set; }
 }
 }

@@ -130,16 +130,16 @@ namespace Game.DataTables
             // replaces the entry.
             Levels.ForEach(level =>
             {
-                LevelLocationTableData locationData = GameEngine.Instance.ComponentData.Reference<LevelLocationDataTable>().GetTableData(level.Id);
+                LevelLocationTableData locationData = Game.Components.Find.First<LevelLocationDataTable>().GetTableData(level.Id);
                 if (locationData != null)
                 {
                     level.Location = locationData.Location;
                 }
                 else if (level.Location == null)
                 {
-                    level.Location = new Location(0,0,0);
+                    level.Location = new Vector3(0,0,0);
                 }
-                level.Location = level.Location ?? new Location(0,0,0);
+                level.Location = level.Location ?? new Vector3(0,0,0);
                 level.PointOfInterestName = locationData?.PointOfInterest;
                 level.OriginalId = level.Id;
                 level.ExpandWildCards(WildcardExpander.Instance);
@@ -148,7 +148,7 @@ namespace Game.DataTables
             bool hasTutorial = false;
             if(tutorialVersion != null)
             {
-                var tutorialDataTable = GameEngine.Instance.ComponentData.Reference<TutorialDataTable>();
+                var tutorialDataTable = Game.Components.Find.First<TutorialDataTable>();
                 TutorialData tutorData = tutorialDataTable.GetCurrentVersionData(TutorialABTestVersion.V2);
                 if(tutorData.TutorialWithoutLevel == null)
                 {
@@ -295,6 +295,25 @@ namespace Game.DataTables
         }
 
         /// <summary>
+        /// Loads the named table's rows into a list, or a table of pools by key (each pool its
+        /// rows of cells); false, with an empty one, when the table can't be loaded.
+        /// </summary>
+        private static bool TryLoadList<T>(string tableName, out List<T> rows) => GameLevelDataLoader.LoadFromCrmTable(tableName, out rows);
+
+        private static bool TryLoadOrderedDict(string tableName, out Dictionary<string, List<List<RewardData>>> pools) => GameLevelDataLoader.LoadFromCrmTable(tableName, out pools);
+
+        /// <summary>
+        /// Each row of a pool table (its reward's id, then its amount) as a reward pool entry.
+        /// </summary>
+        private static List<RewardPoolData> ConvertRewardPoolFormat(List<List<RewardData>> rows) =>
+            rows.Select(row => new RewardPoolData(row[0].ToString(), System.Convert.ToInt32(row[1].Value))).ToList();
+
+        private static Dictionary<string, List<RewardPoolData>> ConvertRewardPoolsFormat(Dictionary<string, List<List<RewardData>>> pools) =>
+            pools.ToDictionary(pool => pool.Key, pool => ConvertRewardPoolFormat(pool.Value));
+
+        private static List<T> Filter<T>(List<T> items, System.Predicate<T> keep) => items.FindAll(keep);
+
+        /// <summary>
         /// The level of that id, or null when the table has none.
         /// </summary>
         public LevelData GetLevelData(string id) => Levels?.FirstOrDefault(level => level.Id == id);
@@ -302,7 +321,7 @@ namespace Game.DataTables
         public void RefreshLevelData()
         {
             TutorialABTestVersion? currentVersion =
-                GameEngine.Instance.ComponentData.Reference<TutorialABTestVersioningDataTable>()
+                Game.Components.Find.First<TutorialABTestVersioningDataTable>()
                     .GetCurrentVersion(TutorialABTestVersion.V2);
             InitLevels(currentVersion);
             Validate();

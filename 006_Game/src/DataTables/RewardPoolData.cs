@@ -17,5 +17,9 @@ public string Id { get; set; }
 /// </summary>
 public int Amount { get { return this.Private_amount; } set { this.Private_amount = value; } }
 Pint Private_amount { get; set; }
+/// <summary>
+/// The milestone rewards of the post-progress pattern the pool was made for.
+/// </summary>
+public MilestoneReward MilestoneReward { get; set; }
 }
 }

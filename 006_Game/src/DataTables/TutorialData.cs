@@ -14,6 +14,14 @@ namespace Game.DataTables
         public string Level { set; get; }
 
         public bool Enabled { set; get; }
+
+        /// <summary>
+        /// For a version's row (TutorialDataTable): the tutorial it runs without a level, and the
+        /// levels of its tutorials, which go before the table's levels.
+        /// </summary>
+        public string TutorialWithoutLevel { set; get; }
+
+        public System.Collections.Generic.List<LevelData> Levels { set; get; }
     }
 
     public class TutorialOverrideData : GenericElement<string>
