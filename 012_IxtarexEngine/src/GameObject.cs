@@ -1450,6 +1450,11 @@ namespace Ixtarex.Engine
 
 		public Transform transform { get { return this.Transform; } }
 
+		/// <summary>
+		/// The object itself, as a component's gameObject gives its object.
+		/// </summary>
+		public GameObject gameObject { get { return this; } }
+
 		#endregion
 
 		/// <summary>

@@ -12,6 +12,7 @@ using Game.Scripts;
 using Game.Tutorials;
 using Rotator = Game.Characters.Animators.Rotator;
 using Ixtarex.Aspects;
+using Ixtarex.Util;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 namespace Game.Characters
@@ -61,7 +62,7 @@ namespace Game.Characters
     /// <summary>
     /// Reads through collection, so it is valid only while a collection exists.
     /// </summary>
-    public int SelectedIndex { get { return collection.ItemIndex; } }
+    public int SelectedIndex { get { return collection.CenterIndex; } }
 
     private Func<Tuple<int, float>> displacementGetter;
 
@@ -153,7 +154,7 @@ namespace Game.Characters
       if (collection == null) return;
 
       // Resets the browse position to the first entry before the entries are torn down.
-      collection.SetItemIndex(0);
+      collection.MoveTo(0, 0);
 
       // Pooled character objects are handed back only while the pool factory still exists.
       if (ObjectPoolFactory.IsCreated)
@@ -164,7 +165,7 @@ namespace Game.Characters
           if (entry != null)
           {
             CharacterFactory.Instance.RemoveCharacter(characterData);
-            GameObject.Destroy(entry.gameObject);
+            entry.gameObject.Destroy();
             collection.RemoveEntry(characterData.Id);
           }
         }
@@ -189,7 +190,7 @@ namespace Game.Characters
 
       foreach (CharacterData characterData in Entries)
       {
-        Component entry = collection.WrapEntry(
+        collection.WrapEntry(
           CharacterFactory.Instance.GetCharacterObject(characterData), 
           characterData.Id);
       }
@@ -205,7 +206,7 @@ namespace Game.Characters
     {
       if (collection != null)
       {
-        collection.Destroy();
+        collection.Dispose();
         collection = null;
       }
     }
@@ -310,7 +311,7 @@ namespace Game.Characters
 
           var characterNode = characterObject.transform.GetChild(0).gameObject;
 
-          if (i == collection.ItemIndex)
+          if (i == collection.CenterIndex)
           {
             // Only the selected entry spins; 360 * 1.5 gives 540.
             RotateCharacter(characterNode, 55f, 360f * 1.5f);
@@ -328,7 +329,7 @@ namespace Game.Characters
           }
 
           // Every entry except the selected one is drawn as a silhouette.
-          ToggleCharacterSilhuette(characterObject, i != collection.ItemIndex);
+          ToggleCharacterSilhuette(characterObject, i != collection.CenterIndex);
         }
       }
     }
@@ -339,7 +340,7 @@ namespace Game.Characters
     /// </summary>
     private void ToggleCharacterSilhuette(GameObject characterObject, bool enable)
     {
-      MaterialsController[] materialControllers;
+      IEnumerable<MaterialsController> materialControllers;
       materialControllers = enable ? 
         characterObject.GetComponentsInChildren<MaterialsController>(false) : 
         characterObject.GetComponents<MaterialsController>();
@@ -400,7 +401,7 @@ namespace Game.Characters
       var collectionItemIndex = BacktrackClusterToEndIndex(characterIndex);
 
       // if there is no current character, nothing to be done
-      var itemObject = collection.ActualEntries[collectionItemIndex == null ? collection.ItemIndex : collectionItemIndex.Value];
+      var itemObject = collection.ActualEntries[collectionItemIndex == null ? collection.CenterIndex : collectionItemIndex.Value];
       if (itemObject == null) return;
 
       MonoSimpleCurve3 curve = GetAnimationCurve(itemObject, out (GameObject, GameObject) parents);
@@ -421,15 +422,15 @@ namespace Game.Characters
       cameraTransitionRoutine = Coroutine.Run(
         characterEnterDetailsAnimator.MoveCameraToDetails(Camera.transform, EnterDetailAnimationLength));
 
-      await cameraTransitionRoutine.OperationTask;
+      await cameraTransitionRoutine.Task;
 
-      cameraTransitionRoutine.OperationTask.Dispose();
+      cameraTransitionRoutine.Task.Dispose();
       // Parents are restored only after the camera move finishes, and before the curve is
       // destroyed.
       curve.RestoreParent(parents.Item1, parents.Item2);
       
-      Destroy(curve);
-      Destroy(characterEnterDetailsAnimator); //to prevent other monobehaviors from being messed up with, from OnDisable
+      curve.Destroy();
+      characterEnterDetailsAnimator.Destroy(); //to prevent other monobehaviors from being messed up with, from OnDisable
     }
 
     public void ResumeCharacterAnimation(int index)
@@ -439,7 +440,7 @@ namespace Game.Characters
       var animationController = collection.GetEntry(index).GetComponentInChildren<CharacterAnimationController>();
       if (animationController == null) return;
 
-      animationController.ResumeAnimationPlayingCommand.FireAndForget();
+      animationController.ResumeAnimation();
     }
 
     public void PauseCharacterAnimation(int index)
@@ -447,8 +448,56 @@ namespace Game.Characters
       var animationController = collection.GetEntry(index).GetComponentInChildren<CharacterAnimationController>();
       if (animationController == null) return;
 
-      animationController.PauseAnimationPlayingCommand.FireAndForget();
+      animationController.PauseAnimation();
     }
     #endregion
+
+    /// <summary>
+    /// The characters the selector shows: the unlocked ones.
+    /// </summary>
+    private CharacterData[] GetCharacterDataList() => CharacterManager.UnlockedCharacters.ToArray();
+
+    private readonly Dictionary<GameObject, float> characterAngles = new Dictionary<GameObject, float>();
+
+    /// <summary>
+    /// Turns the character's node toward the angle (degrees about the up axis), by at most speed
+    /// degrees a second; at once when no speed is given.
+    /// </summary>
+    private void RotateCharacter(GameObject node, float angle, float speed = 0f)
+    {
+      characterAngles.TryGetValue(node, out float current);
+      float step = speed * Time.DeltaTime;
+      current = speed <= 0f || Math.Abs(angle - current) <= step ? angle : current + Math.Sign(angle - current) * step;
+      characterAngles[node] = current;
+      node.transform.localRotation = new Quaternion(Vector3.Up, Angle.FromDegrees(current));
+    }
+
+    /// <summary>
+    /// The collection's item of the character's index; null when the collection has none there.
+    /// </summary>
+    private int? BacktrackClusterToEndIndex(int characterIndex) =>
+      characterIndex >= 0 && characterIndex < collection.ActualEntries.Length ? characterIndex : (int?)null;
+
+    /// <summary>
+    /// The curve the item moves along into its details, put on the item; the parents are the
+    /// item's and the character node's, which the curve gives back.
+    /// </summary>
+    private MonoSimpleCurve3 GetAnimationCurve(GameObject itemObject, out (GameObject, GameObject) parents)
+    {
+      parents = (itemObject.Parent, characterNode.Parent);
+      var curve = itemObject.AddComponent<MonoSimpleCurve3>();
+      (curve.Item, curve.Node) = (itemObject, characterNode);
+      return curve;
+    }
+
+    /// <summary>
+    /// Plays the character's entry, its fever time on when wanted.
+    /// </summary>
+    private System.Threading.Tasks.Task PlayTask(bool wantsFeverTime, FeverCharacterController feverController)
+    {
+      if (feverController != null)
+        feverController.Enabled = wantsFeverTime;
+      return System.Threading.Tasks.Task.CompletedTask;
+    }
   }
 }

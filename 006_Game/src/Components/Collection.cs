@@ -568,5 +568,37 @@ namespace Game.Components
             entry.Unload();
             entry.Attach(gameObject);
         }
+
+        /// <summary>
+        /// The objects of the entries, in order (null for an entry not loaded).
+        /// </summary>
+        public GameObject[] ActualEntries => entries.Select(entry => entry.GameObject).ToArray();
+
+        public GameObject GetEntry(int index) => entries[index].GameObject;
+
+        /// <summary>
+        /// Adds an entry of that name holding the object given, at the end.
+        /// </summary>
+        public void WrapEntry(GameObject gameObject, string name)
+        {
+            var entry = new Entry(settings.Root, name);
+            int index = entries.Count;
+            entry.OnLoaded += () => EntryLoaded(entry, index);
+            entry.OnUnload += () => EntryUnload(entry, index);
+            entry.OnUnloaded += () => EntryUnloaded(index);
+            entries.Add(entry);
+            entry.Attach(gameObject);
+        }
+
+        /// <summary>
+        /// Takes the entry of that name out of the collection; its object, or null when no entry
+        /// has the name.
+        /// </summary>
+        public GameObject RemoveEntry(string name)
+        {
+            var entry = entries.Find(item => item.TemplateName == name);
+            entries.Remove(entry);
+            return entry?.GameObject;
+        }
     }
 }

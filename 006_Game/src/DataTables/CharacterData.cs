@@ -136,6 +136,26 @@ namespace Game.DataTables
 		{
 			return this.Id == null ? 0 : this.Id.GetHashCode();
 		}
+
+		/// <summary>
+		/// The character's skill animations: a token the character table maps to the animation,
+		/// and the ability's effects and sound.
+		/// </summary>
+		public AbilityAnimation[] AbilityAnimationData { get; set; } = new AbilityAnimation[0];
+
+		public class AbilityAnimation
+		{
+			public String Token { get; set; }
+
+			public AbilityEffects Ability { get; set; } = new AbilityEffects();
+		}
+
+		public class AbilityEffects
+		{
+			public List<String> FXs { get; set; } = new List<String>();
+
+			public String Sound { get; set; }
+		}
 	}
 	        
     public class IPData : GenericElement<String>

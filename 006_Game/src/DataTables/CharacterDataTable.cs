@@ -169,5 +169,10 @@ namespace Game.DataTables {
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
+
+		/// <summary>
+		/// The key of the skill animation mapped to the token, the config row that names it.
+		/// </summary>
+		public string GetSkillMapAnimation(string token) => "SkillMapAnimation_" + token;
 	}
 }

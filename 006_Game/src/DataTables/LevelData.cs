@@ -44,5 +44,7 @@ public string OriginalId { get; set; }
 public string FriendlyId { get; set; }
 /// <summary>For a post-progress level, whether the stationary map shows it.</summary>
 public bool ShowOnStationaryMap { get; set; }
+/// <summary>Whether the level lets the player choose among characters of different ranks.</summary>
+public CharacterRankMixing CharacterRankMixing { get; set; }
 }
 }

@@ -331,5 +331,30 @@ namespace Game.DataTables
             if (handler != null) handler(this, new System.EventArgs());
 
         }
+
+        /// <summary>
+        /// One cell of a reward pool table's row: a row is the reward's id and its amount.
+        /// </summary>
+        [JsonConverter(typeof(Converter))]
+        public class RewardData
+        {
+            public RewardData(object value)
+            {
+                Value = value;
+            }
+
+            public object Value { get; }
+
+            public override string ToString() => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
+
+            private class Converter : JsonConverter<RewardData>
+            {
+                public override RewardData ReadJson(JsonReader reader, System.Type objectType, RewardData existingValue, bool hasExistingValue, JsonSerializer serializer) =>
+                    new RewardData((Newtonsoft.Json.Linq.JToken.Load(reader) as Newtonsoft.Json.Linq.JValue)?.Value);
+
+                public override void WriteJson(JsonWriter writer, RewardData value, JsonSerializer serializer) =>
+                    serializer.Serialize(writer, value.Value);
+            }
+        }
     }
 }

@@ -111,6 +111,16 @@ namespace Game.Scripts
             this.End(finalize, false);
         }
 
+        /// <summary>
+        /// Runs the routine one step a frame on the world's root.
+        /// </summary>
+        public static Coroutine Run(IEnumerator routine)
+        {
+            var coroutine = new Coroutine(routine);
+            GameApplication.Instance.World.Root.AddComponent(coroutine);
+            return coroutine;
+        }
+
         private void End(bool runFinalize, bool result)
         {
             if (runFinalize)

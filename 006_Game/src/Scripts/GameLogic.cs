@@ -341,6 +341,7 @@ namespace Game.Scripts
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 
 			LevelLoaded?.Invoke();
+			Game.Characters.GameState.Instance.LevelStarted();
 		}
 
 		/// <summary>

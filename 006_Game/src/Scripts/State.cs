@@ -48,12 +48,7 @@ namespace Game.Scripts
         /// <summary>
         /// Runs the routine one step a frame on the world's root.
         /// </summary>
-        public static Coroutine StartCoroutine(IEnumerator routine)
-        {
-            var coroutine = new Coroutine(routine);
-            GameApplication.Instance.World.Root.AddComponent(coroutine);
-            return coroutine;
-        }
+        public static Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Run(routine);
 
         /// <summary>
         /// An effect object named after the effect, at the world position.

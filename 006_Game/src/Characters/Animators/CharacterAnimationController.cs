@@ -1110,5 +1110,15 @@ namespace Game.Characters.Animators
 
         #endregion
         #endregion
+
+        /// <summary>
+        /// The skill animations the character plays, by name, with their effects and sound.
+        /// </summary>
+        public Dictionary<string, (List<string> Fxs, string Sound)> SkillAnimations { get; } = new Dictionary<string, (List<string> Fxs, string Sound)>();
+
+        public void AddSkillAnimation(string animationName, List<string> fxs, string sound)
+        {
+            SkillAnimations[animationName ?? string.Empty] = (fxs, sound);
+        }
     }
 }

@@ -1,0 +1,69 @@
+using System;
+using Game.Components;
+using Game.DataTables;
+using Game.Scripts;
+using Ixtarex.Engine;
+
+namespace Game.Characters
+{
+    /// <summary>
+    /// The game's state as the characters read it: its data tables, the level selected and its
+    /// start, and the mode the game was last known in.
+    /// </summary>
+    public class GameState
+    {
+        public static GameState Instance { get; } = new GameState();
+
+        public Tables GameDataTable { get; } = new Tables();
+
+        public ProgressionTable ProgressionDataTable { get; } = new ProgressionTable();
+
+        public GameMode LastKnownMode { get; set; }
+
+        /// <summary>
+        /// Raised when a level has started; the game logic tells it once its level is loaded.
+        /// </summary>
+        public event Action OnLevelStarted;
+
+        public void LevelStarted() => OnLevelStarted?.Invoke();
+
+        /// <summary>
+        /// Whether the data table T is there to be read.
+        /// </summary>
+        public DataTableStatus GetDataTableStatus<T>() where T : class => new DataTableStatus(Find.First<T>() != null);
+
+        /// <summary>
+        /// The value of the config table's row of that key; T's default when there is none.
+        /// </summary>
+        public T Get<T>(string key)
+        {
+            var config = Find.First<ConfigDataTable>();
+            return config == null ? default(T) : config.TryGetValue<T>(key);
+        }
+
+        /// <summary>
+        /// The game's data tables, found in the world.
+        /// </summary>
+        public class Tables
+        {
+            public T GetTable<T>() where T : class => Find.First<T>();
+        }
+
+        public class DataTableStatus
+        {
+            private readonly bool ready;
+
+            public DataTableStatus(bool ready) => this.ready = ready;
+
+            public bool IsReady() => ready;
+        }
+
+        /// <summary>
+        /// The player's progression: the level selected to play, the level the game targets.
+        /// </summary>
+        public class ProgressionTable
+        {
+            public LevelData GetLevelSelected() => LevelMetadataManager.TargetLevel?.Data;
+        }
+    }
+}
