@@ -21,11 +21,14 @@ namespace Game.Characters
         public GameMode LastKnownMode { get; set; }
 
         /// <summary>
-        /// Raised when a level has started; the game logic tells it once its level is loaded.
+        /// Raised when a level has started: the event manager's level start, which the game logic
+        /// raises once its level is loaded.
         /// </summary>
-        public event Action OnLevelStarted;
-
-        public void LevelStarted() => OnLevelStarted?.Invoke();
+        public event Action OnLevelStarted
+        {
+            add => Game.Scripts.Events.EventManager.Instance.OnLevelStarted += value;
+            remove => Game.Scripts.Events.EventManager.Instance.OnLevelStarted -= value;
+        }
 
         /// <summary>
         /// Whether the data table T is there to be read.

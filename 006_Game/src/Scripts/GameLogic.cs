@@ -341,7 +341,7 @@ namespace Game.Scripts
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 
 			LevelLoaded?.Invoke();
-			Game.Characters.GameState.Instance.LevelStarted();
+			EventManager.Instance.OnLevelStarted?.Invoke();
 		}
 
 		/// <summary>
