@@ -31,6 +31,20 @@ namespace Game.Characters
         }
 
         /// <summary>
+        /// Raised when a level is closed: the event manager's level close.
+        /// </summary>
+        public event Action OnLevelClosed
+        {
+            add => Game.Scripts.Events.EventManager.Instance.OnLevelClosed += value;
+            remove => Game.Scripts.Events.EventManager.Instance.OnLevelClosed -= value;
+        }
+
+        /// <summary>
+        /// The player's inventory in use, the one in the world.
+        /// </summary>
+        public Game.Inventories.Inventory ActiveInventory => Find.First<Game.Inventories.Inventory>();
+
+        /// <summary>
         /// Whether the data table T is there to be read.
         /// </summary>
         public DataTableStatus GetDataTableStatus<T>() where T : class => new DataTableStatus(Find.First<T>() != null);
