@@ -1518,6 +1518,11 @@ namespace Ixtarex.Engine
 				renderer.Update();
 		}
 
+		/// <summary>
+		/// The object itself, as a component's gameObject gives its object.
+		/// </summary>
+		public GameObject gameObject { get { return this; } }
+
 		#endregion
 
 		/// <summary>

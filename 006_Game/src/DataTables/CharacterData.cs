@@ -149,6 +149,26 @@ namespace Game.DataTables
 		/// an enabled character is shown with them and never while they are hidden.
 		/// </summary>
 		public bool IsOnMap(bool show) => show && Enabled;
+
+		/// <summary>
+		/// The character's skill animations: a token the character table maps to the animation,
+		/// and the ability's effects and sound.
+		/// </summary>
+		public AbilityAnimation[] AbilityAnimationData { get; set; } = new AbilityAnimation[0];
+
+		public class AbilityAnimation
+		{
+			public String Token { get; set; }
+
+			public AbilityEffects Ability { get; set; } = new AbilityEffects();
+		}
+
+		public class AbilityEffects
+		{
+			public List<String> FXs { get; set; } = new List<String>();
+
+			public String Sound { get; set; }
+		}
 	}
 	        
     public class IPData : GenericElement<String>

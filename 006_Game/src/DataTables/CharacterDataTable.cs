@@ -176,5 +176,10 @@ namespace Game.DataTables {
 		/// The character of that id; null when the table has none.
 		/// </summary>
 		public CharacterData this[string id] => id != null && characters != null && characters.TryGetValue(id, out var character) ? character : null;
+
+		/// <summary>
+		/// The key of the skill animation mapped to the token, the config row that names it.
+		/// </summary>
+		public string GetSkillMapAnimation(string token) => "SkillMapAnimation_" + token;
 	}
 }

@@ -219,6 +219,16 @@ namespace Game.Scripts
             return null;
         }
 
+        /// <summary>
+        /// Runs the routine one step a frame on the world's root.
+        /// </summary>
+        public static Coroutine Run(IEnumerator routine)
+        {
+            var coroutine = new Coroutine(routine);
+            GameApplication.Instance.World.Root.AddComponent(coroutine);
+            return coroutine;
+        }
+
         private void End(bool runFinalize, bool result)
         {
             if (runFinalize)

@@ -341,6 +341,7 @@ namespace Game.Scripts
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 
 			LevelLoaded?.Invoke();
+			EventManager.Instance.OnLevelStarted?.Invoke();
 		}
 
 		/// <summary>

@@ -35,5 +35,10 @@ namespace Game
         float DarkenedFadeTarget { set { } }
 
         bool FadeAsGroup { set { } }
+
+        /// <summary>
+        /// The tile a tutorial points at to collect the element.
+        /// </summary>
+        Game.Scripts.Tile CollectibleTile { get; }
     }
 }

@@ -203,6 +203,11 @@ namespace Game.Scripts
         public Transform Content() => GameObject.Transform;
 
         /// <summary>
+        /// The first of the level's tiles with the tag; null when none has it.
+        /// </summary>
+        public Tile FindTileWithTag(string tag) => AllTiles.FirstOrDefault(t => t.Tag == tag);
+
+        /// <summary>
         /// The tile bound to the spawning point of column x and row y (row 0 at the top); null
         /// when the cell is off the board or holds no tile.
         /// </summary>
@@ -503,7 +508,7 @@ namespace Game.Scripts
                     break;
             }
 
-            EventManager.FirePositionTileEvent(new List<Component> { this, this.ParentObject });
+            EventManager.FirePositionTileEvent(new List<Component> { this, tilesParentObj.GetComponent<TilesParent>() });
 
             if (SpamControl.Instance.IsLimitReached(Analytics.kLoadingLevel))
             {
@@ -556,7 +561,7 @@ namespace Game.Scripts
             StateManager.topLevel = this;
             Coroutine tween;
 
-            if (Application.levelIsLoaded)
+            if (GameApplication.levelIsLoaded)
             {
                 if (data.BoardType == BoardType.Falling)
                 {
@@ -641,6 +646,17 @@ namespace Game.Scripts
         private void OnLevelRequirementsHidden()
         {
             CreateLevel();
+        }
+
+        /// <summary>
+        /// A tile a character skill can use has joined: the skill-charge tool, one of the in-level
+        /// tools the player unlocks, is on once it is unlocked.
+        /// </summary>
+        private void CheckForUnlockables()
+        {
+            var skillChargeBooster = Find.First<GameLogic>()?.SkillChargeBooster;
+            if (skillChargeBooster != null)
+                skillChargeBooster.Enabled = !Game.Boosters.SkillChargeBooster.IsBoosterLocked;
         }
         #endregion
 
@@ -1022,11 +1038,11 @@ namespace Game.Scripts
             if (newTile == null) return;
             if (tap) newTile.tileReplaceMatchCount = clusterCollected.Count;
 
-            var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_CaptainShuffle_Cast);
+            var clip = VfxKeyList.VFX_Skill_CaptainShuffle_Cast;
 
             if (clip != null && enableShuffleVFX)
             {
-                State.SpawnEffect(clip.Prefab, collectedTile.GameObject.WorldPosition);
+                State.SpawnEffect(clip, collectedTile.GameObject.WorldPosition);
             }
 
             ReplaceTile(newTile, collectedTile);
@@ -1069,10 +1085,10 @@ namespace Game.Scripts
 
             if (onPowerupReplaced == null || !onPowerupReplaced.Replaceable) return;
 
-            var clip = VFXManager.Instance.GetClip(VfxKeyList.VFX_Skill_DwarfShuffle_Cast);
+            var clip = VfxKeyList.VFX_Skill_DwarfShuffle_Cast;
             if (clip != null && enableShuffleVFX)
             {
-                State.SpawnEffect(clip.Prefab, tile.GameObject.WorldPosition);
+                State.SpawnEffect(clip, tile.GameObject.WorldPosition);
             }
 
             // The collection is deferred by MathConstants.EPSILON, so it runs after the

@@ -781,5 +781,11 @@ namespace Game.Scripts.Events
         {
             if (eventName == "map_created") MainMenuMapCreated = new DeferredAction<Map>(handler);
         }
+
+        /// <summary>
+        /// Raised with the name of each game event that starts ("event_start"); a stage runs the
+        /// commands it keeps for that event.
+        /// </summary>
+        public Action<string> OnGameEvent { get; set; }
 	}
 }
