@@ -123,6 +123,11 @@ namespace Ixtarex.Engine
 		public float Radius
 		{
 			[MethodImpl (MethodImplOptions.NoInlining)]
+			get
+			{
+				return CircleCollider2D_GetRadius_private((this as INativeReference).Self);
+			}
+			[MethodImpl (MethodImplOptions.NoInlining)]
 			set
 			{
 				SetRadius_private(value);

@@ -54,7 +54,7 @@ namespace UserInterface.Screens
             }
 
             // The screen removes itself from the stage instead of popping to root.
-            Ctx.uiContext.Stage.Remove(this);
+            Ctx.uiContext.Stage.RemoveChild(this);
         }
 
         public override InteractiveObject BackKeyHandler

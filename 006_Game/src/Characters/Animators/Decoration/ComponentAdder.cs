@@ -16,7 +16,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			get
 			{
-				var level = Game.GetComponent<Level> ();
+				var level = Game.Components.Find.First<Level> ();
 				return level;
 			}
 		}
@@ -40,7 +40,7 @@ namespace Game.Characters.Animators.Decoration
 			if (hasCorrectTileType)
 			{
 				// Created through Game first, then attached to the tile.
-				var component = Game.AddComponent<TCommponent> ();
+				var component = System.Activator.CreateInstance<TCommponent> ();
 				tile.GameObject.AddComponent (component);
 			}
 		}

@@ -50,7 +50,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents
             animator.Loop = false;
             animator.Play(collectClipName);
             // The sound starts together with the clip, after any delay.
-            SFX.Instance.PlayEvent("Berry_Collect");
+            Game.Components.Find.First<Ixtarex.VSS.AudioGlobalActorComponent>()?.StartAction("Berry_Collect");
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents
             set => tile = value;
         }
 
-        private Level Level => Application.Instance.Level;
+        private Level Level => Game.Components.Find.First<Level>();
 
         public Time CollectionDelay { set; private get; }
 
