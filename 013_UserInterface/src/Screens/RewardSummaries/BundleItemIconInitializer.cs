@@ -56,7 +56,7 @@ namespace UserInterface.Screens.RewardSummaries
 				const string DIGIT_GROUP = "{0:#,0}";
 				scale ??= 2.775f;
 				var scaleX = scale.Value;
-				amount.Scale(scaleX, scaleX);
+				amount.ScaleX = amount.ScaleY = scaleX;
 				text = String.Format(DIGIT_GROUP, reward.Amount);
 			}
 
@@ -69,7 +69,7 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			amount.Visible = isVisible;
 			// Only the first child of the icon is toggled, not the icon clip itself.
-			icon.Child[0].Visible = isVisible;
+			icon.GetChildAt(0).Visible = isVisible;
 		}
 	}
 }

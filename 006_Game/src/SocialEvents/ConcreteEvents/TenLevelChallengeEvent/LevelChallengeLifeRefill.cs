@@ -21,7 +21,7 @@ namespace Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            var lifeManager = Manager.Get<LifeManager>();
+            var lifeManager = Find.First<LifeManager>();
             disposables = lifeManager.CurrentLives.Subscribe(l => {
                 // The lives stream can carry null, and nothing happens until a value arrives.
                 if(l != null)

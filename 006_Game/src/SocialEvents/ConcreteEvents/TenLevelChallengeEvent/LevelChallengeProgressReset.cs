@@ -21,8 +21,8 @@ namespace Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent
     {
         private IDisposable disposables;
         private SEMComponent SEMComponent { [MethodImpl(MethodImplOptions.NoInlining)] get => GetComponent<SEMComponent>()!; }
-        private LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Manager.Get<LevelManager>(); }
-        private Game.Components.LifeManager LifeManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Manager.Get<Game.Components.LifeManager>(); }
+        private LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Game.Components.Find.First<LevelManager>(); }
+        private Game.Components.LifeManager LifeManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Game.Components.Find.First<Game.Components.LifeManager>(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()

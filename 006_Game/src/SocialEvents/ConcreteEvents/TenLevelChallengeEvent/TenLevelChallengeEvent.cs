@@ -37,13 +37,13 @@ namespace Game.SocialEvents.ConcreteEvents.TenLevelChallengeEvent
         public static void StopLevelChallengeCooldown()
             => AllScoring.ToList().ForEach(s => s.StopCooldown());
 
-        private static LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Manager.Get<LevelManager>(); }
+        private static LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<LevelManager>(); }
 
         /// <summary>
         /// The ! only silences nullable warnings. A missing SEMComponent surfaces later as a
         /// NullReferenceException.
         /// </summary>
-        private static SEMComponent SemComponent { [MethodImpl(MethodImplOptions.NoInlining)] get => GetComponent<SEMComponent>()!; }
+        private static SEMComponent SemComponent { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<SEMComponent>()!; }
 
         /// <summary>
         /// ToArray takes a snapshot, so scorings changed by the debug actions do not re-run the
