@@ -1,13 +1,14 @@
 namespace UserInterface.Components
 {
     /// <summary>
-    /// What a screen reaches through its Ctx: the strings of the language shown and the screen it
-    /// is laid out on.
+    /// What a screen reaches through its Ctx: the strings of the language shown, the screen it
+    /// is laid out on and the interstitial ads.
     /// </summary>
     public class MenuContext
     {
         public readonly MenuLocalization localization;
         public readonly UIContext uiContext;
+        public readonly Game.Components.Interstitial.InterstitialService interstitialService = new Game.Components.Interstitial.InterstitialService();
 
         public MenuContext(UIMenu menu)
         {
