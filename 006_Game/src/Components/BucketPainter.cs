@@ -26,8 +26,8 @@ namespace Game.Components
                 get
                 {
                     // Rebuilt on every read, so tag configuration changes show up at once.
-                    Dictionary<string, string> tmp = Game.Board.Configuration
-                        .TagConfigurationComponent.Tags.Where(s => s.Key.Contains("Paintable"))
+                    Dictionary<string, string> tmp = Find.First<Game.Scripts.GameLogic>().CampaignLevelSettings
+                        .Tags.Where(s => s.Key.Contains("Paintable"))
                         .ToDictionary(x => x.Key, x => x.Value);
 
                     // This can't collide with a filtered key, since "None" doesn't contain

@@ -18,9 +18,9 @@ namespace Game.Scripts.PaintArea
         public string AffectedByTag { set => affectedByTag = value; }
 
         /// <summary>
-        /// Read from TagDataTable again on every access.
+        /// Read from the level's settings again on every access.
         /// </summary>
-        private Dictionary<string, string> Tags => GameObject.GetComponent<TagDataTable>().Tags;
+        private Dictionary<string, string> Tags => Game.Components.Find.First<GameLogic>().CampaignLevelSettings.Tags;
 
         public PaintAreaAffectedByTag()
         {
