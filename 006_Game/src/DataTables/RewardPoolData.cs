@@ -2,7 +2,7 @@ using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
 namespace Game.DataTables {
-public class RewardPoolData : GenericElement<string> {
+public class RewardPoolData : GenericElement<string>, Game.Rewards.IReward {
 public RewardPoolData() {
 }
 

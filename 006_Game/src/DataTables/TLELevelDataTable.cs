@@ -23,6 +23,32 @@ namespace Game.DataTables
         /// initializer.
         /// </summary>
         public override CurrencyType LifeType { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// The move the board is revealed at, counted in moves left; the table's column of that name.
+        /// </summary>
+        public int FlashRevealThreshold { get; set; }
+
+        /// <summary>
+        /// The moves the level gives; the table's column of that name.
+        /// </summary>
+        public int MoveCount { get; set; }
+
+        /// <summary>
+        /// An event level's row gives the reward of its pool, not a photo.
+        /// </summary>
+        public bool IsPhotoData => false;
+
+        /// <summary>
+        /// The row's reward: the first of the level's pool in the event levels' table; null when the
+        /// table holds no pool for the level.
+        /// </summary>
+        public QuantifiedReward ToQuantifiedReward()
+        {
+            List<RewardPoolData> pool = null;
+            Game.Components.Find.First<TLELevelDataTable>()?.RewardPools?.TryGetValue(this, out pool);
+            return pool != null && pool.Count > 0 ? new QuantifiedReward(pool[0]) : null;
+        }
     }
 
     [Component("DataTables/LevelDataTable", true)]

@@ -22,6 +22,21 @@ namespace Game.Rewards
         /// Hands each reward to the first manager that keeps its kind; a reward that no manager
         /// keeps is logged and not given.
         /// </summary>
+        /// <summary>
+        /// Logs each reward of the pools that names nothing or gives nothing.
+        /// </summary>
+        public void ValidateRewards(IEnumerable<List<Game.DataTables.RewardPoolData>> pools)
+        {
+            foreach (List<Game.DataTables.RewardPoolData> pool in pools)
+            {
+                foreach (Game.DataTables.RewardPoolData reward in pool)
+                {
+                    if (string.IsNullOrEmpty(reward.Id) || reward.Amount <= 0)
+                        Log.Error(nameof(RewardFacade), $"A reward pool gives {reward.Amount} of '{reward.Id}'");
+                }
+            }
+        }
+
         public void ProcessRewards(IEnumerable<QuantifiedReward> rewards)
         {
             foreach (var reward in rewards)
