@@ -48,6 +48,26 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
+		/// A dictionary of the items, keyed and valued by the selectors; a repeated key keeps the last.
+		/// </summary>
+		public static Dictionary<TKey, TValue> ToDict<T, TKey, TValue>(this IEnumerable<T> enumerable, Func<T, TKey> key, Func<T, TValue> value)
+		{
+			var dict = new Dictionary<TKey, TValue>();
+			foreach (var item in enumerable)
+				dict[key(item)] = value(item);
+			return dict;
+		}
+
+		/// <summary>
+		/// Sets each pair into the dictionary; a key already there takes the new value.
+		/// </summary>
+		public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dict, IEnumerable<KeyValuePair<TKey, TValue>> pairs)
+		{
+			foreach (var pair in pairs)
+				dict[pair.Key] = pair.Value;
+		}
+
+		/// <summary>
 		/// Private adapter that wraps a Func&lt;T, T, int&gt; as an IComparer&lt;T&gt;; being
 		/// nested, only MoreLinq can use it.
 		/// </summary>

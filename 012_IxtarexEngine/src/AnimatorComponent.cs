@@ -258,6 +258,17 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Raises the event now, or once the delay has passed on the world's clock.
+		/// </summary>
+		public void UpdateEvent (string eventName, Time delay = default(Time))
+		{
+			if (delay == Time.Zero)
+				RaiseEvent(eventName);
+			else
+				World.TimeManager.Add(delay, () => RaiseEvent(eventName), GameObject);
+		}
+
+		/// <summary>
 		/// The int returned here is the idx that the Set and Get value calls take.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1301,6 +1301,35 @@ namespace Ixtarex.Engine
 
 		public FlagsType Flags { get { return this.flags; } set { this.flags = value; } }
 
+		/// <summary>
+		/// The pool that made this object, which takes it back; null for an object made outside a pool.
+		/// </summary>
+		public GameObjectPool Pool { get; set; }
+
+		/// <summary>
+		/// A new object made from the template at that path in the running world (the scene root).
+		/// </summary>
+		public static GameObject AddGameObject(string path)
+		{
+			return Ixtarex.Engine.Scene.Root.CreateAsync(path, path).Result;
+		}
+
+		/// <summary>
+		/// The object's box in its parent's space: its 2D box collider's size, scaled, around its
+		/// local position; empty without a box collider.
+		/// </summary>
+		public Rect Bounds
+		{
+			get
+			{
+				var box = this.GetComponent<BoxCollider2D>();
+				if (box == null)
+					return default(Rect);
+				float width = box.Size.X * this.LocalScale.X, height = box.Size.Y * this.LocalScale.Y;
+				return new Rect(this.LocalPosition.X - width / 2, this.LocalPosition.Y - height / 2, width, height);
+			}
+		}
+
 		public bool VisibleInPlayMode { get { return (this.flags & FlagsType.EditorOnly) == 0; } }
 
 		public bool VisibleInStopMode { get { return true; } }

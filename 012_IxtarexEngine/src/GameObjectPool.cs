@@ -56,9 +56,18 @@ namespace Ixtarex.Engine
 			var go = this.Template != null
 				? this.World.CreateAsync(this.Template, this.Name ?? "NoName").Result
 				: this.World.CreateAsync(this.TemplateName, this.Name ?? "NoName").Result;
+			go.Pool = this;
 			this.free.Push(go);
 			this.totalSize++;
 			return go;
+		}
+
+		/// <summary>
+		/// Takes an object made by this pool back, to be kept for reuse.
+		/// </summary>
+		public void Return(GameObject go)
+		{
+			this.free.Push(go);
 		}
 
 		/// <summary>

@@ -77,7 +77,7 @@ namespace Game.DataTables
    }
 
     [Component("DataTables/TileConnectionDataTable", true)]
-    public class TileConnectionDataTable : CrmTableComponent, IFastAccess
+    public partial class TileConnectionDataTable : CrmTableComponent, IFastAccess
     {
         /// <summary>
         /// All lookup tables have private setters, so only this component can replace them. Callers

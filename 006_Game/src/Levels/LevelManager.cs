@@ -367,6 +367,11 @@ namespace Game.Levels
             levelsCompletedChanged.OnNext(value);
             eventManager.FireEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
         }
+
+        /// <summary>
+        /// The highest powerup power a cluster may have to be offered on the current level.
+        /// </summary>
+        public int CurrentPowerupPower { get; set; }
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {

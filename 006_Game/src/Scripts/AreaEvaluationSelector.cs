@@ -18,14 +18,14 @@ namespace Game.Scripts
         private void LogEvaluateArea(GameObject area, IEnumerable<Tile> availableTiles, TapLogic.Cluster affectedTiles, float score)
         {
             // Writes one JSON trace per evaluated area for test hooks. Each tile is printed as
-            // color[row, column] so boards compare as text.
+            // tag[y, x] so boards compare as text.
             Ixtarex.Logs.Log.Debug("TestHooks", JsonConvert.SerializeObject(new
             {
                 Log = "EvaluateArea",
                 EffectId = $"{this.GameObject.Name}",
                 SelectedAreaPosition = area.LocalPosition,
-                AvailableTiles = availableTiles.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
-                AffectedTiles = affectedTiles.TilesInCluster.Select(tile => $"{tile.ColorType}[{tile.Character.Row}, {tile.Character.Column}]").ToArray(),
+                AvailableTiles = availableTiles.Select(tile => $"{tile.Tag}[{tile.Position.Y}, {tile.Position.X}]").ToArray(),
+                AffectedTiles = affectedTiles.TilesInCluster.Select(tile => $"{tile.Tag}[{tile.Position.Y}, {tile.Position.X}]").ToArray(),
                 Score = score,
             }));
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Game.Scripts.Conditions;
-using Object = Ixtarex.Engine.Object;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 using System.Linq;
 using System.Reactive.Linq;

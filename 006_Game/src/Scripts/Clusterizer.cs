@@ -13,6 +13,7 @@ using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 
 namespace Game.Scripts {
   public partial class Clusterizer : Component, IFastAccess {
@@ -178,8 +179,8 @@ namespace Game.Scripts {
           if (!seenTiles.Contains(tile)) {
             Cluster cluster = freeBlastTapLogic.CheckTile(tile, currentState);
             if (cluster != null && cluster.IsValid()) {
-              foreach (Tile t in cluster.TilesInCluster.Where(
-                  t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL))) allClusters[t] = cluster;
+              allClusters.AddRange(cluster.TilesInCluster.Where(
+                  t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
               var clusterCandidates = freeBlastTapLogic.FindTileCandidates(tile, currentState);
               clusterCandidates = clusterCandidates.FindAll(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL));
               // Without the free-blast check, the search spreads only from Item tiles that are not
@@ -319,7 +320,7 @@ namespace Game.Scripts {
         if (!seenTiles.Contains(tile2)) {
           Cluster cluster = tapLogic.CheckTile(tile2, PowerupState.PlacementPower);
           if (cluster != null && cluster.IsValid()) {
-            foreach (Tile t in cluster.TilesInCluster.Where(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL))) allClusters[t] = cluster;
+            allClusters.AddRange(cluster.TilesInCluster.Where(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL)).ToDict(t => t, _ => cluster));
             var clusterCandidates = tapLogic.FindTileCandidates(tile2, PowerupState.PlacementPower);
             clusterCandidates = clusterCandidates.FindAll(t => t.ActionMask is NoMask && t.HaveTag(TAGS.FREE_BALL));
             candidates = candidates.Union(clusterCandidates).ToList();

@@ -1330,5 +1330,19 @@ namespace Game.Scripts
         }
         #endregion
 
+        /// <summary>
+        /// Set while the level's end sequence runs: the clusterizer then builds the level end's bomb cluster.
+        /// </summary>
+        public bool LevelEnd { get; set; }
+
+        /// <summary>
+        /// The level's stages, found among its children on start.
+        /// </summary>
+        public StagedLevel StageManager => stagedLevel;
+
+        /// <summary>
+        /// The board's size in world units, across and up.
+        /// </summary>
+        public static float Size { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using Game.Components;
 using Game.DataTables;
@@ -204,6 +205,7 @@ namespace Game.Scripts.Spawning
                 Collider.OnTriggerEnter2D += TriggerEntered;
                 Collider.OnTriggerExit2D += TriggerExited;
             }
+            Game.Scripts.Events.EventManager.Instance.OnClusterCollected += ClusterCollected;
             CurrentState = State.Active;
             Initialized = true;
         }
@@ -216,6 +218,7 @@ namespace Game.Scripts.Spawning
                 Collider.OnTriggerEnter2D -= TriggerEntered;
                 Collider.OnTriggerExit2D -= TriggerExited;
             }
+            Game.Scripts.Events.EventManager.Instance.OnClusterCollected -= ClusterCollected;
             CurrentState = State.Inactive;
         }
 
@@ -315,6 +318,48 @@ namespace Game.Scripts.Spawning
                 tile.OnMovedInstantly -= Moved;
                 OnTilesInsideChanged?.Invoke();
             }
+        }
+
+        /// <summary>
+        /// A point spawns only with at least one tile type to spawn.
+        /// </summary>
+        public bool ShouldSpawn => TileTypesToSpawn.Count > 0;
+
+        /// <summary>
+        /// The tile types this point spawns, with their weights.
+        /// </summary>
+        public WeightedTileGenerator TileGenerator => new WeightedTileGenerator(TileTypesToSpawn.Select(item => item.WeightedType));
+
+        /// <summary>
+        /// A ball may be spawned while the point waits for a tile.
+        /// </summary>
+        public bool IsBallAvailable => CurrentState == State.Active;
+
+        public event Action OnBallSpawned;
+
+        /// <summary>
+        /// Raised for each collected cluster; OnSpecialTileClusterCollected instead when it holds a powerup.
+        /// </summary>
+        public event Action<TapLogic.Cluster> OnClusterCollected;
+
+        public event Action<TapLogic.Cluster> OnSpecialTileClusterCollected;
+
+        /// <summary>
+        /// Marks the point as waiting for a tile again (true), or as holding the ball just spawned at it (false).
+        /// </summary>
+        public void SetActiveTile(bool active)
+        {
+            CurrentState = active ? State.Active : State.TileEntered;
+            if (!active)
+                OnBallSpawned?.Invoke();
+        }
+
+        private void ClusterCollected(TapLogic.Cluster cluster)
+        {
+            if (cluster.TilesInCluster.Any(tile => tile.IsPowerup))
+                OnSpecialTileClusterCollected?.Invoke(cluster);
+            else
+                OnClusterCollected?.Invoke(cluster);
         }
     }
 }

@@ -15,6 +15,8 @@ namespace Game.Scripts.Spawning
         {
             [AllowNull(false)] public string TileType { private get; set; }
             public int Weight { private get; set; }
+
+            public KeyValuePair<string, int> WeightedType => new KeyValuePair<string, int>(TileType, Weight);
         }
 
         public class SpecialItemSettings

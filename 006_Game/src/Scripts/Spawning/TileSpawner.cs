@@ -53,6 +53,11 @@ namespace Game.Scripts.Spawning
         public Action<Tile> OnTileCreated { private get; set; }
 
         /// <summary>
+        /// The level data's first tile type, handed over by the level.
+        /// </summary>
+        public string FirstTileType { private get; set; }
+
+        /// <summary>
         /// The currently active spawning points.
         /// </summary>
         public IEnumerable<SpawningPoint> ActiveSpawningPoints { get; private set; }
@@ -81,6 +86,8 @@ namespace Game.Scripts.Spawning
         public override void OnStart()
         {
             base.OnStart();
+            eventManager = EventManager.Instance;
+            level = Game.Components.Find.First<Level>();
             
             // These three listeners must match the three removed in OnStop, method for method, or
             // a stopped spawner keeps reacting to level events.
@@ -167,9 +174,7 @@ namespace Game.Scripts.Spawning
             var staged = new Staged<SpawningPoint>(level);
             // Only spawning points in visible stage children are collected; points whose
             // ShouldSpawn is false are dropped on the next line.
-            var spawningPoints = staged.Visible.WithComponent<SpawningPoint>()
-                                       .GetComponentsInChildrenOnly<SpawningPoint>()
-                                       .ToArray();
+            var spawningPoints = staged.Visible.ToArray();
             var activeSpawningPoints = spawningPoints.Where(item => item.ShouldSpawn).ToArray();
             
             // Handlers come off the previous set before the new set gets them, so a point that
@@ -291,6 +296,55 @@ namespace Game.Scripts.Spawning
                 // Cleared after Spawn, so one trigger produces one spawn.
                 triggered = false;
             }
+        }
+
+        /// <summary>
+        /// Spawns a tile at each active point that has a ball available.
+        /// </summary>
+        private void Spawn()
+        {
+            IsSpawning = true;
+            foreach (var spawningPoint in ActiveSpawningPoints.Where(item => item.IsBallAvailable).ToArray())
+                SpawnTile(spawningPoint);
+            IsSpawning = false;
+        }
+
+        private void SpawnTile(SpawningPoint spawningPoint)
+        {
+            onSpawning?.Invoke(spawningPoint);
+            var tile = BoardInitializer.TryInitializeTile(spawningPoint.GameObject.WorldPosition);
+            if (tile == null)
+                return;
+            tile.SpawningPoint = spawningPoint;
+            spawningPoint.SetActiveTile(false);
+            OnTileCreated?.Invoke(tile);
+        }
+
+        /// <summary>
+        /// Lays a static board out once, a tile at each spawning point of the level, then calls
+        /// levelReady.
+        /// </summary>
+        public void SpawnStaticBoard(Game.DataTables.LevelData data, Action levelReady)
+        {
+            foreach (var spawningPoint in Game.Components.Find.First<Level>().GameObject.GetComponentsInChildren<SpawningPoint>())
+                SpawnTile(spawningPoint);
+            levelReady?.Invoke();
+        }
+
+        /// <summary>
+        /// Listens, once, for the next tile to appear on the board: the spawn a collected cluster
+        /// asked for.
+        /// </summary>
+        private void SubscribeTileAppearedEvent()
+        {
+            eventManager.OnTileAdded -= OnTileAppeared;
+            eventManager.OnTileAdded += OnTileAppeared;
+        }
+
+        private void OnTileAppeared(Tile tile)
+        {
+            eventManager.OnTileAdded -= OnTileAppeared;
+            RecalculateRequiredBallCount();
         }
     }
 }

@@ -372,5 +372,17 @@ namespace Game.Scripts.Stages
                 camera.MoveCameraToStage(targetStage, onComplete: OnCameraMoveComplete);
             }
         }
+
+        public int CurrentStageIndex => currentStageIndex;
+
+        /// <summary>
+        /// The current stage, then each stage a transition finishes on.
+        /// </summary>
+        public IObservable<Stage> ObserveCurrentStage()
+        {
+            var eventManager = Game.Scripts.Events.EventManager.Instance;
+            return System.Reactive.Linq.Observable.Concat(System.Reactive.Linq.Observable.Return(CurrentStage),
+                System.Reactive.Linq.Observable.FromEvent<Stage>(h => eventManager.OnStageTransitionFinished += h, h => eventManager.OnStageTransitionFinished -= h));
+        }
     }
 }

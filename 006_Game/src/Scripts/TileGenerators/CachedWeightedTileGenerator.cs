@@ -11,6 +11,14 @@ namespace Game.Scripts.TileGenerators
         public bool UseCachedTileData { private get; set; }
         #endregion
 
+        public CachedWeightedTileGenerator()
+        {
+        }
+
+        public CachedWeightedTileGenerator(KeyValuePair<string, int>[] possibleTiles) : base(possibleTiles)
+        {
+        }
+
         #region Private Members
         /// <summary>
         /// Item data kept in first-in, first-out order. Being readonly, the queue instance is never

@@ -4,7 +4,7 @@ namespace Game.Characters.Animators.Decoration
 {
     /// <summary>
     /// Relays one animator event into another. When HandleEventName arrives, it fires
-    /// TriggerEventName on the owner's AnimatorController.
+    /// TriggerEventName on the owner's animator.
     /// </summary>
     [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/HandleEvent")]
     public class HandleEvent : Decorator
@@ -27,9 +27,9 @@ namespace Game.Characters.Animators.Decoration
             
             if(eventArgs.Name.Equals(HandleEventName))
             {
-                // An empty TriggerEventName relays nothing. A delay equal to RelayTime.Zero fires
+                // An empty TriggerEventName relays nothing. A delay equal to Time.Zero fires
                 // immediately instead of scheduling.
-                if (TriggerEventName != "" && TriggerEventDelay != RelayTime.Zero)
+                if (TriggerEventName != "" && TriggerEventDelay != Time.Zero)
                     TriggerEventDelayed();
                 else if(TriggerEventName != "")
                     TriggerEvent();
@@ -42,13 +42,13 @@ namespace Game.Characters.Animators.Decoration
 
         private void TriggerEventDelayed()
         {
-            AnimatorController animatorController = GameObject.GetComponent<AnimatorController>();
+            AnimatorComponent animatorController = GameObject.GetComponent<AnimatorComponent>();
             animatorController.UpdateEvent(TriggerEventName, TriggerEventDelay);
         }
 
         private void TriggerEvent()
         {
-            AnimatorController animatorController = GameObject.GetComponent<AnimatorController>();
+            AnimatorComponent animatorController = GameObject.GetComponent<AnimatorComponent>();
             animatorController.UpdateEvent(TriggerEventName);
         }
 
