@@ -24,6 +24,11 @@ namespace Ixtarex.Engine
         /// </summary>
         public static Time DeltaTime { get; set; }
 
+        /// <summary>
+        /// How fast the game's clock runs against real time; 0 stops it.
+        /// </summary>
+        public static float TimeScale { get; set; } = 1f;
+
         public Time(float seconds)
         {
             this.seconds = seconds;

@@ -35,5 +35,9 @@ public bool EnabledInEditor { get; set; }
 /// </summary>
 public bool EnabledInSpawner { get; set; }
 public ItemType Type { get; set; }
+/// <summary>
+/// The tile type the item spawns as.
+/// </summary>
+public string SpawnTag { get; set; }
 }
 }

@@ -35,5 +35,10 @@ void Validate() {
 	// Every refresh empties Tags.
 	this.Tags.Clear();
 }
+
+/// <summary>
+/// The items enabled in the item spawner, in the table's order.
+/// </summary>
+public List<ItemData> GetItemDataListFiltered() => this.Items.Values.Where(item => item.EnabledInSpawner).ToList();
 }
 }

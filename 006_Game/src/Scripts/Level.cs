@@ -1344,5 +1344,15 @@ namespace Game.Scripts
         /// The board's size in world units, across and up.
         /// </summary>
         public static float Size { get; set; }
+
+        /// <summary>
+        /// Draws the level's board effects, such as a skill's highlight on tiles.
+        /// </summary>
+        public LevelRenderer LevelRenderer { get; } = new LevelRenderer();
+
+        /// <summary>
+        /// Where the tile is in the world.
+        /// </summary>
+        public Vector3 getWorldPosition(Tile tile) => tile.GameObject.WorldPosition;
     }
 }

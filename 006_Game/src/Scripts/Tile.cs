@@ -1169,5 +1169,34 @@ namespace Game.Scripts
             this.ResetRigidBody();
             this.ResetDarkening();
         }
+
+        /// <summary>
+        /// The powerup on this tile's object, which a selected powerup tile activates with.
+        /// </summary>
+        public Powerups.Powerup PowerupActivator => GameObject.GetComponent<Powerups.Powerup>();
+
+        /// <summary>
+        /// The level whose board holds this tile.
+        /// </summary>
+        public Level Level => GameObject.GetComponentInParent<Level>();
+
+        /// <summary>
+        /// Whether the tile's collection starts its flyer and impact effects; a skill's highlight turns them off.
+        /// </summary>
+        public bool StartFlyerAndImpactVFX { get; set; } = true;
+
+        /// <summary>
+        /// A pop effect template set for every tile at once.
+        /// </summary>
+        public static string OverridePopVfx { get; set; }
+
+        /// <summary>
+        /// Plays an effect made for this tile where the tile is.
+        /// </summary>
+        public void PlayCustomVfx(GameObject vfxObj, string vfxTemplateName)
+        {
+            vfxObj.WorldPosition = GameObject.WorldPosition;
+            vfxObj.SetActive(true);
+        }
     }
 }

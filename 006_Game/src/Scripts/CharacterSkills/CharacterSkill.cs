@@ -91,5 +91,10 @@ namespace Game.Scripts.CharacterSkills
         public void OverCharge(int numTilesToChargeSkill) { }
         public abstract void SetData(SkillData data);
         protected abstract IEnumerable<Tile> CollectAvailableTiles();
+
+        /// <summary>
+        /// The tile the skill aims at.
+        /// </summary>
+        public Tile TargetTile { get; set; }
     }
 }

@@ -214,5 +214,10 @@ namespace Game.Scripts.Conditions
                 Progress = Progress + difference;
             }
         }
+
+        /// <summary>
+        /// Called with the property's name when one of this condition's properties is set in the editor.
+        /// </summary>
+        public Action<Ixtarex.Engine.Component, string> OnPropertySetEditor { get; set; }
     }
 }

@@ -659,5 +659,10 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
+
+		/// <summary>
+		/// The running social event's activity.
+		/// </summary>
+		public Game.SocialEvents.EventActivity ActiveEvent => Game.Components.Find.First<Game.SocialEvents.EventActivity>();
 	}
 }

@@ -179,5 +179,13 @@ namespace Game.Scripts.Powerups
         private void SetSpring(SpringJoint2D otherRb)
         {
         }
+
+        /// <summary>
+        /// A timed tap reached the tile while this powerup was selected: the powerup collects it.
+        /// </summary>
+        public void OnTileTimedCollectCallback(Tile tile)
+        {
+            tile.CollectOnSkillOver(ProviderType);
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace Game.Scripts.Spawning
 
             itemDataTable = GameObject.GetComponent<CollectiblesManager>().ItemDataTable;
             
-            disposables = gameLogic.Events.MoveComplete.Subscribe(OnMoveComplete);
+            disposables = System.Reactive.Linq.Observable.FromEvent(h => gameLogic.OnMoveEnded += h, h => gameLogic.OnMoveEnded -= h).Subscribe(OnMoveComplete);
 
             spawnQueue = new Queue<ItemData>();
 
@@ -108,7 +108,7 @@ namespace Game.Scripts.Spawning
             // tag match ends the search, and no match leaves the field unchanged.
             foreach(var itemData in itemDataTable.GetItemDataListFiltered())
             {
-                if(itemData.spawnTag != tileTypeToSpawn)
+                if(itemData.SpawnTag != tileTypeToSpawn)
                 {
                     continue;
                 }
@@ -117,14 +117,14 @@ namespace Game.Scripts.Spawning
 
                 if(index == -1)
                 {
-                    Log.Warning($"{itemData.name}'s spawnTag doesn't match any available collectible item.");
+                    Log.Warning($"{itemData.Id}'s spawnTag doesn't match any available collectible item.");
                     return;
                 }
 
                 var item = itemDataTable.GetItemDataListFiltered()[index];
                 if(item == null)
                 {
-                    Log.Warning($"{itemData.name}'s spawnTag is empty.");
+                    Log.Warning($"{itemData.Id}'s spawnTag is empty.");
                     return;
                 }
 
@@ -156,5 +156,19 @@ namespace Game.Scripts.Spawning
         /// Tries to spawn a queued item once a move has completed
         /// </summary>
         private void OnMoveComplete(Unit unit) => _ = SpawnFromQueue;
+
+        /// <summary>
+        /// Spawns the item on the board; true when it was spawned. Nothing spawns until the board sets it.
+        /// </summary>
+        public Func<ItemData, bool> on_request_spawn_collectible { private get; set; } = _ => false;
+
+        /// <summary>
+        /// Takes the tile type the collection event spawns as the collectible's tag, with its item data.
+        /// </summary>
+        private void PopulateDataFromCollectionEvent()
+        {
+            CollectibleItemTag = collectionEvent.TileTypeToSpawn;
+            AssignCollectibleItemData(collectionEvent.TileTypeToSpawn);
+        }
     }
 }

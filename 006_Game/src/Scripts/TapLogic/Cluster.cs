@@ -355,5 +355,19 @@ namespace Game.Scripts.TapLogic
             // Example: delays 0.1, 0.3 and 0.2 give a CurrentMaxDelay of 0.3.
             CurrentMaxDelay = clusterElements.Max(clusterElem => clusterElem.CollectionDelay);
         }
+
+        /// <summary>
+        /// The particles a character's skill plays for this cluster, and the highlight it puts on the cluster's tiles.
+        /// </summary>
+        public string SkillParticlesTemplateName { get; set; }
+
+        public string SkillTileHighlightTemplateName { get; set; }
+
+        /// <summary>
+        /// What runs once the cluster's skill animation reaches it.
+        /// </summary>
+        public Action Callback { get; set; }
+
+        public void RunCallback() => Callback?.Invoke();
     }
 }

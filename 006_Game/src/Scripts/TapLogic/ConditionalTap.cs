@@ -40,17 +40,17 @@ namespace Game.Scripts.TapLogic
         {
             // Must sit under a Tile. Otherwise the cast gives null and the subscription below
             // fails.
-            tile = Parent as Tile;
+            tile = GameObject.GetComponentInParent<Tile>();
             tapLogic = Find.First<FreeBlastTapLogic>();
             // Drops this tile's pending timed taps when it is destroyed, so none of them fire for
             // a dead tile.
-            tile.OnTileDestroy += _ => tapLogic.RemoveTileFromTimedTaps(tile);
+            tile.OnDestroyed += _ => tapLogic.RemoveTileFromTimedTaps(tile);
 
             if (ShowRemainingCounter)
             {
                 // With the counter on, a TileCollectionCondition child is required. First() throws
                 // if there is none.
-                tileCollectionCondition = Children.Filter<TileCollectionCondition>().First();
+                tileCollectionCondition = GameObject.GetComponentsInChildren<TileCollectionCondition>().First();
                 // This is an assignment, so it replaces any other handler. OnStop sets it back to
                 // null.
                 tileCollectionCondition.OnPropertySetEditor = TileConditionPropertyChanged;
@@ -68,8 +68,8 @@ namespace Game.Scripts.TapLogic
 
         private void TileConditionPropertyChanged(Component sender, string propertyName)
         {
-            // Only a change to Count refreshes the label. Other property edits are ignored.
-            if (propertyName == Helpers.GetInspectorName((TileCollectionCondition c) => c.Count))
+            // Only a change to Progress refreshes the label. Other property edits are ignored.
+            if (propertyName == Helpers.GetInspectorName((TileCollectionCondition c) => c.Progress))
             {
                 UpdateCounter();
             }
@@ -78,7 +78,7 @@ namespace Game.Scripts.TapLogic
         private void ConditionFulfilled()
         {
             // Requires a TapCondition child. Its delay, in total time, schedules the timed tap.
-            tapLogic.TimedTap(tile, GetChild<TapCondition>().TapDelay.TotalTime);
+            tapLogic.TimedTap(tile, GetChild<TapCondition>().TapDelay);
         }
 
         private void UpdateCounter()

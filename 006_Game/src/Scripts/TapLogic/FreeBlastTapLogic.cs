@@ -250,7 +250,7 @@ namespace Game.Scripts.TapLogic
 
             // With time scale 0 the clock never advances, so the tap fires at once. Otherwise the
             // current time must be strictly past the tap time.
-            if (Time.TimeScale == 0f || EngineCore.Instance.TimeManager.CurrentTime > peekedTap.TriggerAt)
+            if (Time.TimeScale == 0f || World.TimeManager.Now > peekedTap.TriggerAt)
             {
                 TriggerTimedTap(peekedTap);
                 timedTaps.RemoveAt(0);
@@ -265,7 +265,7 @@ namespace Game.Scripts.TapLogic
                 return;
             }
 
-            foreach (var normalCanceler in tapData.Tile.Children.Filter<NormalCanceler>())
+            foreach (var normalCanceler in tapData.Tile.GameObject.GetComponentsInChildren<NormalCanceler>())
             {
                 // Cancelers on the tile are notified before the tap's action runs.
                 normalCanceler.OnTilesCanceled(tapData.Tile.GetComponent<ConditionalTap>());
@@ -311,6 +311,32 @@ namespace Game.Scripts.TapLogic
         public void RemoveTileFromTimedTaps(Tile tile)
         {
             RemoveAllTimedTaps(timedTap => timedTap.Tile == tile);
+        }
+
+        /// <summary>
+        /// Taps the tile once the delay has passed on the world's clock.
+        /// </summary>
+        public void TimedTap(Tile tile, Time delay)
+        {
+            timedTaps.Add(new TimedTapData { Tile = tile, TriggerAt = (float)World.TimeManager.Now + delay, Action = tile.OnPointerDown });
+        }
+
+        /// <summary>
+        /// The tiles of the current selection, which a special tile is being made of.
+        /// </summary>
+        public IEnumerable<Tile> CurrentStreak => CurrentSelectionCluster?.TilesInCluster ?? Enumerable.Empty<Tile>();
+
+        /// <summary>
+        /// Stops taps until ResumeBlast.
+        /// </summary>
+        public void StopBlast()
+        {
+            inputHook.Enabled = false;
+        }
+
+        public void ResumeBlast()
+        {
+            RefreshSelection();
         }
 
         /// <summary>

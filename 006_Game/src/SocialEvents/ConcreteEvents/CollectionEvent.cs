@@ -68,5 +68,20 @@ namespace Game.SocialEvents.ConcreteEvents
             }, socialEvent.Scoring);
         }
 
+
+        /// <summary>
+        /// The items of the kind the event has to collect, in the item table's spawner order.
+        /// </summary>
+        public List<Game.DataTables.ItemData> GetFilteredItemDataList(Game.DataTables.ItemKind kind)
+        {
+            return Game.Components.Find.First<Game.DataTables.ItemDataTable>().GetItemDataListFiltered();
+        }
+
+        public int GetFilteredItemDataCount(Game.DataTables.ItemKind kind) => GetFilteredItemDataList(kind).Count;
+
+        /// <summary>
+        /// How many of the event's items the player has completed.
+        /// </summary>
+        public int CompletedItemCount { get; private set; }
     }
 }
