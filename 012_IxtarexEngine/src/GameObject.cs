@@ -1306,6 +1306,19 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public GameObjectPool Pool { get; set; }
 
+		private Dictionary<string, object> scopes;
+
+		/// <summary>
+		/// The object's scope of that name: one T kept per name on this object, made on first use.
+		/// </summary>
+		public T GetScope<T>(string name) where T : class
+		{
+			this.scopes ??= new Dictionary<string, object>();
+			if (!this.scopes.TryGetValue(name, out var scope))
+				this.scopes[name] = scope = Activator.CreateInstance<T>();
+			return (T)scope;
+		}
+
 		/// <summary>
 		/// A new object made from the template at that path in the running world (the scene root).
 		/// </summary>

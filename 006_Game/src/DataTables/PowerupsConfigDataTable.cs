@@ -20,11 +20,18 @@ namespace Game.DataTables
     /// Combining all the powerups in Ids yields Result. ComboSFX is the sound tied to that
     /// combination.
     /// </summary>
-    public class PowerupCombo
+    public partial class PowerupCombo
     {
         public List<string> Ids { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public string Result { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public string ComboSFX { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// The combo's effect, and the ones over buckets of up to 4 and up to 9 of its tiles.
+        /// </summary>
+        public string vfxToSpawn { get; set; }
+        public string midVfx { get; set; }
+        public string bigVfx { get; set; }
     }
 
     public class ChainLengthReward

@@ -1354,5 +1354,19 @@ namespace Game.Scripts
         /// Where the tile is in the world.
         /// </summary>
         public Vector3 getWorldPosition(Tile tile) => tile.GameObject.WorldPosition;
+
+        /// <summary>
+        /// The board's size in cells: its spawning columns and rows.
+        /// </summary>
+        public void GetLevelSize(out int width, out int height)
+        {
+            width = Width;
+            height = Height;
+        }
+
+        /// <summary>
+        /// A tile joins clusters while it can be tapped.
+        /// </summary>
+        public bool IsTileClusterable(Tile tile) => tile.IsTappable;
     }
 }

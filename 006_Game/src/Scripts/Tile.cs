@@ -1198,5 +1198,22 @@ namespace Game.Scripts
             vfxObj.WorldPosition = GameObject.WorldPosition;
             vfxObj.SetActive(true);
         }
+
+        /// <summary>
+        /// The tile's configuration as the combo search reads it: its object type's code and name.
+        /// </summary>
+        public TileConfig Config => new TileConfig { TypeCode = (int)type, Type = type.ToString() };
+
+        public bool IsRemovable => !Indestructible;
+
+        /// <summary>
+        /// The stage the tile lives on; null for a tile of the whole level.
+        /// </summary>
+        public Stages.Stage StageSurvivalInfo => GameObject.GetComponentInParent<Stages.Stage>();
+
+        /// <summary>
+        /// Held in place while a merge takes it.
+        /// </summary>
+        public bool Pinned { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -125,7 +126,7 @@ namespace Game.Scripts.Powerups
             level.GetLevelSize(out levelWidth, out levelHeight);
             var clusterizer        = new PrimitiveClusterizer(level.IsTileClusterable, levelWidth, levelHeight);
 
-            tiles                  = level.GameObject.GetComponentsInChildren<Tile>();
+            tiles                  = level.GameObject.GetComponentsInChildren<Tile>().ToArray();
             // Tiles with type code 18 join clustering even outside the active stage, so clusters
             // that contain one can be found and skipped below.
             var clusters           = clusterizer.Clusterize(tiles.Where(t => 
@@ -135,7 +136,7 @@ namespace Game.Scripts.Powerups
 
             // run all powerup combos over all tiles
             var tileConnectors      = new TileConnectors(level);
-            foreach (var cluster in GameObject.GetComponent<PowerupComboDataTable>().GetPowerupCombos())
+            foreach (var cluster in tileConnectionDataTable.PowerupCombos)
             {
                 // For each combo in table order, every cluster with at least one matching node is
                 // a candidate.
@@ -151,6 +152,7 @@ namespace Game.Scripts.Powerups
                     var tilesInCluster = node.Nodes.Select(n => n.Value.Tile).Where(t => t != null);
 
                     // if found combo, start destroying cluster with merge animation
+                    comboData = cluster;
                     Merge(node);
                     // Returning here keeps a second cluster from merging in the same frame.
                     return;
@@ -171,7 +173,7 @@ namespace Game.Scripts.Powerups
                 cluster.ElementAt(i).Tile.Pinned = true;
             }
 
-            level.StartCoroutine(MergeCoroutine(cluster));
+            State.StartCoroutine(MergeCoroutine(cluster));
         }
 
         /// <summary>
@@ -227,6 +229,34 @@ namespace Game.Scripts.Powerups
             vfxObj.OnActivate += (vfx) => inputBlock.IsBlocked = true;
 
             vfxObj.OnStop += (vfx) => inputBlock.IsBlocked = false;
+        }
+
+        /// <summary>
+        /// The merge: on the next frame the combo's effects go over the cluster, then its tiles are
+        /// let go and merging ends.
+        /// </summary>
+        private IEnumerator MergeCoroutine(Cluster cluster)
+        {
+            IsMerging = true;
+            var mergedTiles = cluster.TilesInCluster.ToList();
+            yield return null;
+            SpawnCombo(cluster);
+            foreach (var tile in mergedTiles)
+                tile.Pinned = false;
+            mergeHappening = false;
+            IsMerging = false;
+        }
+
+        /// <summary>
+        /// An effect over the cluster at its base tile: made now, shown on the world clock's next
+        /// tick and stopped once the merge's length has passed.
+        /// </summary>
+        private ComboVfx SpawnVfxOverCluster(Tile baseTile, string vfxToSpawn, JObject vfx, int count)
+        {
+            var comboVfx = new ComboVfx(State.SpawnEffect(vfxToSpawn, baseTile.Position));
+            World.TimeManager.Add(Time.Zero, comboVfx.Activate);
+            World.TimeManager.Add(MergeDuration, comboVfx.Stop);
+            return comboVfx;
         }
     }
 }

@@ -376,6 +376,11 @@ namespace Game.Scripts.Stages
         public int CurrentStageIndex => currentStageIndex;
 
         /// <summary>
+        /// A tile's stage is active when it is the current one; a tile of no stage always is.
+        /// </summary>
+        public bool IsCurrentStageActive(Stage stage) => stage == null || stage == CurrentStage;
+
+        /// <summary>
         /// The current stage, then each stage a transition finishes on.
         /// </summary>
         public IObservable<Stage> ObserveCurrentStage()
