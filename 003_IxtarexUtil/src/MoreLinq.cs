@@ -68,6 +68,28 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
+		/// At most count of the items with the greatest key, drawn at random among them.
+		/// </summary>
+		public static List<T> MaxWithRandomizedDraw<T>(this IEnumerable<T> items, Func<T, int> key, int count)
+		{
+			var best = new List<T>();
+			int max = int.MinValue;
+			foreach (var item in items)
+			{
+				int value = key(item);
+				if (value > max)
+				{
+					max = value;
+					best.Clear();
+				}
+				if (value == max)
+					best.Add(item);
+			}
+			best.Shuffle(new Random());
+			return best.GetRange(0, Math.Min(count, best.Count));
+		}
+
+		/// <summary>
 		/// Private adapter that wraps a Func&lt;T, T, int&gt; as an IComparer&lt;T&gt;; being
 		/// nested, only MoreLinq can use it.
 		/// </summary>

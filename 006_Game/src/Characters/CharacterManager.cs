@@ -11,6 +11,7 @@ using Game.Inventories;
 using Game.SaveData;
 using Game.Items;
 using Ixtarex.Aspects;
+using Ixtarex.Util;
 
 namespace Game.Characters
 {

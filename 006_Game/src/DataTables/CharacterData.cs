@@ -120,6 +120,16 @@ namespace Game.DataTables
 		public String CustomizationID { get; set; }
 
 		/// <summary>
+		/// An exclusive character is offered on its own; the others by their group (attacker, jumper,
+		/// gliding), the best star rank first.
+		/// </summary>
+		public bool Exclusive { get; set; }
+
+		public String Group { get; set; }
+
+		public Int32 StarRank { get; set; }
+
+		/// <summary>
 		/// An inventory item is this character when it has the same id.
 		/// </summary>
 		public bool Equals(IInventoryItem other)

@@ -70,6 +70,16 @@ namespace Game.DataTables {
 		public IEnumerable<CharacterData> Unlocked => Game.Components.Find.First<Inventory>() is Inventory inventory
 			? characters.Values.Where(character => inventory.Items.ContainsKey(character))
 			: Enumerable.Empty<CharacterData>();
+
+		public IEnumerable<CharacterData> UnlockedExclusiveCharacters => Unlocked.Where(character => character.Exclusive);
+
+		public IEnumerable<CharacterData> UnlockedNonExclusiveAttackerCharacters => UnlockedNonExclusive("attacker");
+
+		public IEnumerable<CharacterData> UnlockedNonExclusiveJumperCharacters => UnlockedNonExclusive("jumper");
+
+		public IEnumerable<CharacterData> UnlockedNonExclusiveGlidingCharacters => UnlockedNonExclusive("gliding");
+
+		private IEnumerable<CharacterData> UnlockedNonExclusive(string group) => Unlocked.Where(character => !character.Exclusive && character.Group == group);
 		
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		Dictionary<string, List<CharacterPoolData>> characterPools;

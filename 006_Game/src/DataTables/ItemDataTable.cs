@@ -40,5 +40,16 @@ void Validate() {
 /// The items enabled in the item spawner, in the table's order.
 /// </summary>
 public List<ItemData> GetItemDataListFiltered() => this.Items.Values.Where(item => item.EnabledInSpawner).ToList();
+
+/// <summary>
+/// The tile id of an item type at a health level: the table's place of the item "type_hp"; -1
+/// when the table has none.
+/// </summary>
+public int GetTileId(string itemType, int hp) => GetTileId(itemType + "_" + hp);
+
+/// <summary>
+/// The tile id of an item: its place in the table; -1 when the table lacks it.
+/// </summary>
+public int GetTileId(string itemId) => this.Items.Keys.ToList().IndexOf(itemId);
 }
 }

@@ -1215,5 +1215,17 @@ namespace Game.Scripts
         /// Held in place while a merge takes it.
         /// </summary>
         public bool Pinned { get; set; }
+
+        /// <summary>
+        /// The tile's id: its kind's (tag's) place in the item table.
+        /// </summary>
+        public int ID => Find.First<Game.DataTables.ItemDataTable>().GetTileId(Tag);
+
+        /// <summary>
+        /// Raised when the tile moves, and when it is put somewhere at once.
+        /// </summary>
+        public event Action<Tile> OnMoved;
+
+        public event Action<Tile> OnMovedInstantly;
     }
 }

@@ -32,7 +32,7 @@ namespace Game.Scripts.Spawning
         public List<TileSettings> TileTypesToSpawn { set; private get; }        
         
         [Category(kSpawningCategory)]
-        public Direction Direction { private get { return direction; } set { direction = value; } }
+        public Direction Direction { get { return direction; } set { direction = value; } }
         [Category(kSpawningCategory)]
         public float InitialForce { private get { return initialForce; } set { initialForce = value; } }
 
@@ -361,5 +361,12 @@ namespace Game.Scripts.Spawning
             else
                 OnClusterCollected?.Invoke(cluster);
         }
+
+        /// <summary>
+        /// The special items this point takes turns spawning, and those it spawns as the board changes.
+        /// </summary>
+        private List<SpecialItemSettings> SpecialItemRotation { get; } = new List<SpecialItemSettings>();
+
+        private List<SpecialItemSettings> SpecialItemDynamicRotation { get; } = new List<SpecialItemSettings>();
     }
 }
