@@ -1308,6 +1308,40 @@ namespace Ixtarex.Engine
 
 		private Dictionary<string, object> scopes;
 
+		private Action updateLateListeners;
+		private static readonly List<GameObject> lateUpdatedObjects = new List<GameObject>();
+
+		/// <summary>
+		/// Called after the components' post-updates of every frame.
+		/// </summary>
+		public event Action UpdateLateListeners
+		{
+			add
+			{
+				if (this.updateLateListeners == null)
+					lateUpdatedObjects.Add(this);
+				this.updateLateListeners += value;
+			}
+			remove
+			{
+				this.updateLateListeners -= value;
+				if (this.updateLateListeners == null)
+					lateUpdatedObjects.Remove(this);
+			}
+		}
+
+		/// <summary>
+		/// Runs the late-update listeners of the live objects that have some.
+		/// </summary>
+		internal static void UpdateLate()
+		{
+			foreach (var gameObject in lateUpdatedObjects.ToArray())
+			{
+				if (!gameObject.Destroyed)
+					gameObject.updateLateListeners?.Invoke();
+			}
+		}
+
 		/// <summary>
 		/// The object's scope of that name: one T kept per name on this object, made on first use.
 		/// </summary>

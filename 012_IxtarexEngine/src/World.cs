@@ -3616,6 +3616,7 @@ namespace Ixtarex.Engine
         private void PostUpdate(Action<Time> editorUpdate)
         {
             this.RunMethodGroup(this.postUpdateMethodGroup, component => component.OnPostUpdate());
+            GameObject.UpdateLate();
             editorUpdate(Time.DeltaTime);
         }
 
@@ -3826,6 +3827,14 @@ namespace Ixtarex.Engine
         private int m_order2(Component component)
         {
             return component.ExecutionOrder;
+        }
+
+        /// <summary>
+        /// An init entry: the action runs once, on the world clock's next tick (the name tells it in logs).
+        /// </summary>
+        public void CreateInitFile(string name, Action action)
+        {
+            this.TimeManager.Add(Time.Zero, action);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

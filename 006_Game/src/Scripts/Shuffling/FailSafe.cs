@@ -16,9 +16,15 @@ namespace Game.Scripts.Shuffling
     {
         private FreeBlastTapLogic tapLogic;
         private Level level;
-        private IShuffleMethod shuffleMethod;
+        private GraphBasedShuffleMethod shuffleMethod;
         private IShuffleAnimator shuffleAnimator;
         private bool shouldHelp;
+
+        /// <summary>
+        /// The name of the check running: "Help" or "Interrupted"; the coroutines run by name.
+        /// </summary>
+        private string state;
+        private readonly Dictionary<string, Coroutine> coroutines = new Dictionary<string, Coroutine>();
 
         public bool IsRunning { get; private set; }
 
@@ -147,6 +153,18 @@ namespace Game.Scripts.Shuffling
             // runs.
             gameObject.UpdateLateListeners -= failsafe.UpdateLateMoveHelper;
             gameObject.UpdateLateListeners += failsafe.UpdateLateMoveHelper;
+        }
+
+        private void StartCoroutine(string name, IEnumerator routine)
+        {
+            StopCoroutine(name);
+            GameObject.AddComponent(coroutines[name] = new Coroutine(routine));
+        }
+
+        private void StopCoroutine(string name)
+        {
+            if (coroutines.Remove(name, out var coroutine))
+                coroutine.Cancel();
         }
     }
 }

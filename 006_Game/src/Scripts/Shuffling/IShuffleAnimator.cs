@@ -3,7 +3,7 @@ namespace Game.Scripts.Shuffling
     /// <summary>
     /// Shows a shuffle of the board's tiles.
     /// </summary>
-    public interface IShuffleAnimator
+    public partial interface IShuffleAnimator
     {
     }
 }

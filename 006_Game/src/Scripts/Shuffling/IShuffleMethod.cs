@@ -3,7 +3,7 @@ namespace Game.Scripts.Shuffling
     /// <summary>
     /// A way of rearranging the board's tiles when no move is left.
     /// </summary>
-    public interface IShuffleMethod
+    public partial interface IShuffleMethod
     {
     }
 }

@@ -19,6 +19,8 @@ namespace Game.Scripts.Shuffling
 
         protected abstract IEnumerator Animate(IDictionary<Tile, ShuffleChange> changes);
 
+        IEnumerator IShuffleAnimator.Animate(IDictionary<Tile, ShuffleChange> changes) => Animate(changes);
+
         public bool IsRunning { get; }
 
         /// <summary>

@@ -50,5 +50,14 @@ namespace Game.Scripts.TapLogic
         {
             return tapLogic.IsTimeToHelp && CheckMoveHelperConditions();
         }
+
+        /// <summary>
+        /// Helps when it is time to: run on the game object's late updates.
+        /// </summary>
+        public void UpdateLateMoveHelper()
+        {
+            if (CheckActionHelperConditions())
+                Help();
+        }
     }
 }

@@ -1,0 +1,19 @@
+using System.Collections;
+using Ixtarex.Engine;
+
+namespace Game.Scripts.Shuffling
+{
+    /// <summary>
+    /// Waits a coroutine yields: s and f wait that many seconds of the game's clock.
+    /// </summary>
+    public static class np
+    {
+        public static IEnumerator s(float seconds)
+        {
+            for (float left = seconds; left > 0; left -= Time.DeltaTime)
+                yield return null;
+        }
+
+        public static IEnumerator f(float seconds) => s(seconds);
+    }
+}
