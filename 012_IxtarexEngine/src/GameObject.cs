@@ -1308,6 +1308,17 @@ namespace Ixtarex.Engine
 
 		private Dictionary<string, object> scopes;
 
+		/// <summary>
+		/// The value, as text, at the path "component.member" of this object's T component (the path
+		/// ends with the member's name); null without such a component or member.
+		/// </summary>
+		public string GetValue<T>(string path) where T : class
+		{
+			var component = this.GetComponent<T>();
+			var member = path.Substring(path.LastIndexOf('.') + 1);
+			return component?.GetType().GetProperty(member)?.GetValue(component)?.ToString();
+		}
+
 		private Action updateLateListeners;
 		private static readonly List<GameObject> lateUpdatedObjects = new List<GameObject>();
 

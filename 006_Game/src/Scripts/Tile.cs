@@ -1227,5 +1227,15 @@ namespace Game.Scripts
         public event Action<Tile> OnMoved;
 
         public event Action<Tile> OnMovedInstantly;
+
+        /// <summary>
+        /// A pre-level booster's tile is a booster; the others are plain tiles.
+        /// </summary>
+        public BasicTile Element => IsPreLevelBooster ? BasicTile.Booster : BasicTile.None;
+
+        /// <summary>
+        /// The component that makes the tile's element, such as an obstacle.
+        /// </summary>
+        public Component TileElement { get; set; }
     }
 }
