@@ -48,6 +48,48 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
+		/// A dictionary of the items, keyed and valued by the selectors; a repeated key keeps the last.
+		/// </summary>
+		public static Dictionary<TKey, TValue> ToDict<T, TKey, TValue>(this IEnumerable<T> enumerable, Func<T, TKey> key, Func<T, TValue> value)
+		{
+			var dict = new Dictionary<TKey, TValue>();
+			foreach (var item in enumerable)
+				dict[key(item)] = value(item);
+			return dict;
+		}
+
+		/// <summary>
+		/// Sets each pair into the dictionary; a key already there takes the new value.
+		/// </summary>
+		public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dict, IEnumerable<KeyValuePair<TKey, TValue>> pairs)
+		{
+			foreach (var pair in pairs)
+				dict[pair.Key] = pair.Value;
+		}
+
+		/// <summary>
+		/// At most count of the items with the greatest key, drawn at random among them.
+		/// </summary>
+		public static List<T> MaxWithRandomizedDraw<T>(this IEnumerable<T> items, Func<T, int> key, int count)
+		{
+			var best = new List<T>();
+			int max = int.MinValue;
+			foreach (var item in items)
+			{
+				int value = key(item);
+				if (value > max)
+				{
+					max = value;
+					best.Clear();
+				}
+				if (value == max)
+					best.Add(item);
+			}
+			best.Shuffle(new Random());
+			return best.GetRange(0, Math.Min(count, best.Count));
+		}
+
+		/// <summary>
 		/// Private adapter that wraps a Func&lt;T, T, int&gt; as an IComparer&lt;T&gt;; being
 		/// nested, only MoreLinq can use it.
 		/// </summary>

@@ -1327,6 +1327,93 @@ namespace Ixtarex.Engine
 
 		public FlagsType Flags { get { return this.flags; } set { this.flags = value; } }
 
+		/// <summary>
+		/// The pool that made this object, which takes it back; null for an object made outside a pool.
+		/// </summary>
+		public GameObjectPool Pool { get; set; }
+
+		private Dictionary<string, object> scopes;
+
+		/// <summary>
+		/// The value, as text, at the path "component.member" of this object's T component (the path
+		/// ends with the member's name); null without such a component or member.
+		/// </summary>
+		public string GetValue<T>(string path) where T : class
+		{
+			var component = this.GetComponent<T>();
+			var member = path.Substring(path.LastIndexOf('.') + 1);
+			return component?.GetType().GetProperty(member)?.GetValue(component)?.ToString();
+		}
+
+		private Action updateLateListeners;
+		private static readonly List<GameObject> lateUpdatedObjects = new List<GameObject>();
+
+		/// <summary>
+		/// Called after the components' post-updates of every frame.
+		/// </summary>
+		public event Action UpdateLateListeners
+		{
+			add
+			{
+				if (this.updateLateListeners == null)
+					lateUpdatedObjects.Add(this);
+				this.updateLateListeners += value;
+			}
+			remove
+			{
+				this.updateLateListeners -= value;
+				if (this.updateLateListeners == null)
+					lateUpdatedObjects.Remove(this);
+			}
+		}
+
+		/// <summary>
+		/// Runs the late-update listeners of the live objects that have some.
+		/// </summary>
+		internal static void UpdateLate()
+		{
+			foreach (var gameObject in lateUpdatedObjects.ToArray())
+			{
+				if (!gameObject.Destroyed)
+					gameObject.updateLateListeners?.Invoke();
+			}
+		}
+
+		/// <summary>
+		/// The object's scope of that name: one T kept per name on this object, made on first use.
+		/// </summary>
+		public T GetScope<T>(string name) where T : class
+		{
+			this.scopes ??= new Dictionary<string, object>();
+			if (!this.scopes.TryGetValue(name, out var scope))
+				this.scopes[name] = scope = Activator.CreateInstance<T>();
+			return (T)scope;
+		}
+
+		/// <summary>
+		/// A new object made from the template at that path in the running world (the scene root).
+		/// </summary>
+		public static GameObject AddGameObject(string path)
+		{
+			return Ixtarex.Engine.Scene.Root.CreateAsync(path, path).Result;
+		}
+
+		/// <summary>
+		/// The object's box in its parent's space: its 2D box collider's size, scaled, around its
+		/// local position; empty without a box collider.
+		/// </summary>
+		public Rect Bounds
+		{
+			get
+			{
+				var box = this.GetComponent<BoxCollider2D>();
+				if (box == null)
+					return default(Rect);
+				float width = box.Size.X * this.LocalScale.X, height = box.Size.Y * this.LocalScale.Y;
+				return new Rect(this.LocalPosition.X - width / 2, this.LocalPosition.Y - height / 2, width, height);
+			}
+		}
+
 		public bool VisibleInPlayMode { get { return (this.flags & FlagsType.EditorOnly) == 0; } }
 
 		public bool VisibleInStopMode { get { return true; } }

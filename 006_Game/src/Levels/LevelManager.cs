@@ -444,6 +444,11 @@ namespace Game.Levels
             if (notify && Enum.TryParse(lineName, out LevelType levelType) && levelLines.ContainsKey(levelType))
                 InvokeLevelLineChanged(levelType);
         }
+
+        /// <summary>
+        /// The highest powerup power a cluster may have to be offered on the current level.
+        /// </summary>
+        public int CurrentPowerupPower { get; set; }
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {

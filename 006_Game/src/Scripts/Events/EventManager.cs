@@ -787,5 +787,10 @@ namespace Game.Scripts.Events
         /// commands it keeps for that event.
         /// </summary>
         public Action<string> OnGameEvent { get; set; }
+
+		/// <summary>
+		/// The running social event's activity.
+		/// </summary>
+		public Game.SocialEvents.EventActivity ActiveEvent => Game.Components.Find.First<Game.SocialEvents.EventActivity>();
 	}
 }

@@ -381,5 +381,22 @@ namespace Game.Scripts.Stages
                 camera.MoveCameraToStage(targetStage, onComplete: OnCameraMoveComplete);
             }
         }
+
+        public int CurrentStageIndex => currentStageIndex;
+
+        /// <summary>
+        /// A tile's stage is active when it is the current one; a tile of no stage always is.
+        /// </summary>
+        public bool IsCurrentStageActive(Stage stage) => stage == null || stage == CurrentStage;
+
+        /// <summary>
+        /// The current stage, then each stage a transition finishes on.
+        /// </summary>
+        public IObservable<Stage> ObserveCurrentStage()
+        {
+            var eventManager = Game.Scripts.Events.EventManager.Instance;
+            return System.Reactive.Linq.Observable.Concat(System.Reactive.Linq.Observable.Return(CurrentStage),
+                System.Reactive.Linq.Observable.FromEvent<Stage>(h => eventManager.OnStageTransitionFinished += h, h => eventManager.OnStageTransitionFinished -= h));
+        }
     }
 }
