@@ -10,9 +10,13 @@ namespace Game.Characters
     public class CharacterLanding : Component
     {
         /// <summary>
-        /// Raised with a character's object when it lands on the top scene.
+        /// Raised with a character's object when it lands on the top scene: the event manager's.
         /// </summary>
-        public static event Action<GameObject> OnCharacterLandedOnTopScene;
+        public static event Action<GameObject> OnCharacterLandedOnTopScene
+        {
+            add { Game.Scripts.Events.EventManager.Instance.OnCharacterLandedOnTopScene += value; }
+            remove { Game.Scripts.Events.EventManager.Instance.OnCharacterLandedOnTopScene -= value; }
+        }
 
         /// <summary>
         /// Puts the character's object on this spot.

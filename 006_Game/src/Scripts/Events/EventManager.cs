@@ -357,6 +357,11 @@ namespace Game.Scripts.Events
         
         public Action OnLevelStarted { get; set; }   
 
+        /// <summary>
+        /// The running social event's activity.
+        /// </summary>
+        public Game.SocialEvents.EventActivity ActiveEvent => Game.Components.Find.First<Game.SocialEvents.EventActivity>();
+
         public Action<GameObject> OnCharacterLandedOnTopScene { get; set; }
         
         #endregion
@@ -659,10 +664,5 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
-
-		/// <summary>
-		/// The running social event's activity.
-		/// </summary>
-		public Game.SocialEvents.EventActivity ActiveEvent => Game.Components.Find.First<Game.SocialEvents.EventActivity>();
 	}
 }
