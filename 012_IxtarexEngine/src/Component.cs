@@ -167,6 +167,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The first T on this component's game object or below it.
+		/// </summary>
+		public T GetChild<T>() where T : class
+		{
+			return this.gameobject?.GetComponentInChildren<T>();
+		}
+
+		/// <summary>
 		/// The game object that adds this component to its list takes it.
 		/// </summary>
 		internal void SetGameObject(GameObject owner)
@@ -215,14 +223,6 @@ namespace Ixtarex.Engine
 		}
 
 		public World World { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject?.World; } }
-
-		/// <summary>
-		/// The first T on this component's game object or below it.
-		/// </summary>
-		public T GetChild<T>() where T : class
-		{
-			return this.gameobject?.GetComponentInChildren<T>();
-		}
 
 		/// <summary>
 		/// Takes the component from its game object, which stops and destroys it.

@@ -20,14 +20,14 @@ namespace Ixtarex.Engine
         public static readonly Time ZERO = new Time();
 
         /// <summary>
-        /// How fast the game's clock runs against real time; 0 stops it.
-        /// </summary>
-        public static float TimeScale { get; set; } = 1f;
-
-        /// <summary>
         /// The length of the frame being updated; the frame loop sets it before each update.
         /// </summary>
         public static Time DeltaTime { get; set; }
+
+        /// <summary>
+        /// How fast the game's clock runs against real time; 0 stops it.
+        /// </summary>
+        public static float TimeScale { get; set; } = 1f;
 
         public Time(float seconds)
         {

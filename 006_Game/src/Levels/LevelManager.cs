@@ -32,11 +32,6 @@ namespace Game.Levels
         public bool AfterHardTutorialLevel { get; private set; }
 
         /// <summary>
-        /// The highest powerup power a cluster may have to be offered on the current level.
-        /// </summary>
-        public int CurrentPowerupPower { get; set; }
-
-        /// <summary>
         /// The dirtiness counter of the player's save: how often its data changed.
         /// </summary>
         public ulong levelDirtiness => (ulong)PlayerSave.SaveData.DirtinessCounter;
@@ -372,6 +367,11 @@ namespace Game.Levels
             levelsCompletedChanged.OnNext(value);
             eventManager.FireEvent(new LevelsCompletedChangedEventArgs { LevelsCompletedBefore = oldValue, LevelsCompleted = value});   
         }
+
+        /// <summary>
+        /// The highest powerup power a cluster may have to be offered on the current level.
+        /// </summary>
+        public int CurrentPowerupPower { get; set; }
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {

@@ -181,45 +181,6 @@ namespace Game.Scripts
         public int Height => SpawningRows().Count;
 
         /// <summary>
-        /// Set while the level's end sequence runs: the clusterizer then builds the level end's bomb cluster.
-        /// </summary>
-        public bool LevelEnd { get; set; }
-
-        /// <summary>
-        /// The level's stages, found among its children on start.
-        /// </summary>
-        public StagedLevel StageManager => stagedLevel;
-
-        /// <summary>
-        /// The board's size in world units, across and up.
-        /// </summary>
-        public static float Size { get; set; }
-
-        /// <summary>
-        /// Draws the level's board effects, such as a skill's highlight on tiles.
-        /// </summary>
-        public LevelRenderer LevelRenderer { get; } = new LevelRenderer();
-
-        /// <summary>
-        /// Where the tile is in the world.
-        /// </summary>
-        public Vector3 getWorldPosition(Tile tile) => tile.GameObject.WorldPosition;
-
-        /// <summary>
-        /// The board's size in cells: its spawning columns and rows.
-        /// </summary>
-        public void GetLevelSize(out int width, out int height)
-        {
-            width = Width;
-            height = Height;
-        }
-
-        /// <summary>
-        /// A tile joins clusters while it can be tapped.
-        /// </summary>
-        public bool IsTileClusterable(Tile tile) => tile.IsTappable;
-
-        /// <summary>
         /// The object the tiles lie on; the level-end bombs are laid on it at their cells.
         /// </summary>
         public GameObject BackgroundTile => TilesParentObj;
@@ -1369,5 +1330,43 @@ namespace Game.Scripts
         }
         #endregion
 
+        /// <summary>
+        /// Set while the level's end sequence runs: the clusterizer then builds the level end's bomb cluster.
+        /// </summary>
+        public bool LevelEnd { get; set; }
+
+        /// <summary>
+        /// The level's stages, found among its children on start.
+        /// </summary>
+        public StagedLevel StageManager => stagedLevel;
+
+        /// <summary>
+        /// The board's size in world units, across and up.
+        /// </summary>
+        public static float Size { get; set; }
+
+        /// <summary>
+        /// Draws the level's board effects, such as a skill's highlight on tiles.
+        /// </summary>
+        public LevelRenderer LevelRenderer { get; } = new LevelRenderer();
+
+        /// <summary>
+        /// Where the tile is in the world.
+        /// </summary>
+        public Vector3 getWorldPosition(Tile tile) => tile.GameObject.WorldPosition;
+
+        /// <summary>
+        /// The board's size in cells: its spawning columns and rows.
+        /// </summary>
+        public void GetLevelSize(out int width, out int height)
+        {
+            width = Width;
+            height = Height;
+        }
+
+        /// <summary>
+        /// A tile joins clusters while it can be tapped.
+        /// </summary>
+        public bool IsTileClusterable(Tile tile) => tile.IsTappable;
     }
 }

@@ -369,74 +369,6 @@ namespace Game.Scripts
         /// </summary>
         public Spawning.SpawningPoint SpawningPoint { get; set; }
 
-        /// <summary>
-        /// The powerup on this tile's object, which a selected powerup tile activates with.
-        /// </summary>
-        public Powerups.Powerup PowerupActivator => GameObject.GetComponent<Powerups.Powerup>();
-
-        /// <summary>
-        /// The level whose board holds this tile.
-        /// </summary>
-        public Level Level => GameObject.GetComponentInParent<Level>();
-
-        /// <summary>
-        /// Whether the tile's collection starts its flyer and impact effects; a skill's highlight turns them off.
-        /// </summary>
-        public bool StartFlyerAndImpactVFX { get; set; } = true;
-
-        /// <summary>
-        /// A pop effect template set for every tile at once.
-        /// </summary>
-        public static string OverridePopVfx { get; set; }
-
-        /// <summary>
-        /// Plays an effect made for this tile where the tile is.
-        /// </summary>
-        public void PlayCustomVfx(GameObject vfxObj, string vfxTemplateName)
-        {
-            vfxObj.WorldPosition = GameObject.WorldPosition;
-            vfxObj.SetActive(true);
-        }
-
-        /// <summary>
-        /// The tile's configuration as the combo search reads it: its object type's code and name.
-        /// </summary>
-        public TileConfig Config => new TileConfig { TypeCode = (int)type, Type = type.ToString() };
-
-        public bool IsRemovable => !Indestructible;
-
-        /// <summary>
-        /// The stage the tile lives on; null for a tile of the whole level.
-        /// </summary>
-        public Stages.Stage StageSurvivalInfo => GameObject.GetComponentInParent<Stages.Stage>();
-
-        /// <summary>
-        /// Held in place while a merge takes it.
-        /// </summary>
-        public bool Pinned { get; set; }
-
-        /// <summary>
-        /// The tile's id: its kind's (tag's) place in the item table.
-        /// </summary>
-        public int ID => Find.First<Game.DataTables.ItemDataTable>().GetTileId(Tag);
-
-        /// <summary>
-        /// Raised when the tile moves, and when it is put somewhere at once.
-        /// </summary>
-        public event Action<Tile> OnMoved;
-
-        public event Action<Tile> OnMovedInstantly;
-
-        /// <summary>
-        /// A pre-level booster's tile is a booster; the others are plain tiles.
-        /// </summary>
-        public BasicTile Element => IsPreLevelBooster ? BasicTile.Booster : BasicTile.None;
-
-        /// <summary>
-        /// The component that makes the tile's element, such as an obstacle.
-        /// </summary>
-        public Component TileElement { get; set; }
-
         private RigidBody2D rigidBody;
         
         private Collider2D collider;
@@ -1237,5 +1169,73 @@ namespace Game.Scripts
             this.ResetRigidBody();
             this.ResetDarkening();
         }
+
+        /// <summary>
+        /// The powerup on this tile's object, which a selected powerup tile activates with.
+        /// </summary>
+        public Powerups.Powerup PowerupActivator => GameObject.GetComponent<Powerups.Powerup>();
+
+        /// <summary>
+        /// The level whose board holds this tile.
+        /// </summary>
+        public Level Level => GameObject.GetComponentInParent<Level>();
+
+        /// <summary>
+        /// Whether the tile's collection starts its flyer and impact effects; a skill's highlight turns them off.
+        /// </summary>
+        public bool StartFlyerAndImpactVFX { get; set; } = true;
+
+        /// <summary>
+        /// A pop effect template set for every tile at once.
+        /// </summary>
+        public static string OverridePopVfx { get; set; }
+
+        /// <summary>
+        /// Plays an effect made for this tile where the tile is.
+        /// </summary>
+        public void PlayCustomVfx(GameObject vfxObj, string vfxTemplateName)
+        {
+            vfxObj.WorldPosition = GameObject.WorldPosition;
+            vfxObj.SetActive(true);
+        }
+
+        /// <summary>
+        /// The tile's configuration as the combo search reads it: its object type's code and name.
+        /// </summary>
+        public TileConfig Config => new TileConfig { TypeCode = (int)type, Type = type.ToString() };
+
+        public bool IsRemovable => !Indestructible;
+
+        /// <summary>
+        /// The stage the tile lives on; null for a tile of the whole level.
+        /// </summary>
+        public Stages.Stage StageSurvivalInfo => GameObject.GetComponentInParent<Stages.Stage>();
+
+        /// <summary>
+        /// Held in place while a merge takes it.
+        /// </summary>
+        public bool Pinned { get; set; }
+
+        /// <summary>
+        /// The tile's id: its kind's (tag's) place in the item table.
+        /// </summary>
+        public int ID => Find.First<Game.DataTables.ItemDataTable>().GetTileId(Tag);
+
+        /// <summary>
+        /// Raised when the tile moves, and when it is put somewhere at once.
+        /// </summary>
+        public event Action<Tile> OnMoved;
+
+        public event Action<Tile> OnMovedInstantly;
+
+        /// <summary>
+        /// A pre-level booster's tile is a booster; the others are plain tiles.
+        /// </summary>
+        public BasicTile Element => IsPreLevelBooster ? BasicTile.Booster : BasicTile.None;
+
+        /// <summary>
+        /// The component that makes the tile's element, such as an obstacle.
+        /// </summary>
+        public Component TileElement { get; set; }
     }
 }

@@ -357,11 +357,6 @@ namespace Game.Scripts.Events
         
         public Action OnLevelStarted { get; set; }   
 
-        /// <summary>
-        /// The running social event's activity.
-        /// </summary>
-        public Game.SocialEvents.EventActivity ActiveEvent => Game.Components.Find.First<Game.SocialEvents.EventActivity>();
-
         public Action<GameObject> OnCharacterLandedOnTopScene { get; set; }
         
         #endregion
@@ -664,5 +659,10 @@ namespace Game.Scripts.Events
 			ProfileReset,
 			NormalExit
 		}
+
+		/// <summary>
+		/// The running social event's activity.
+		/// </summary>
+		public Game.SocialEvents.EventActivity ActiveEvent => Game.Components.Find.First<Game.SocialEvents.EventActivity>();
 	}
 }
