@@ -10,13 +10,9 @@ namespace Game.Characters
     public class CharacterLanding : Component
     {
         /// <summary>
-        /// Raised with a character's object when it lands on the top scene: the event manager's.
+        /// Raised with a character's object when it lands on the top scene.
         /// </summary>
-        public static event Action<GameObject> OnCharacterLandedOnTopScene
-        {
-            add { Game.Scripts.Events.EventManager.Instance.OnCharacterLandedOnTopScene += value; }
-            remove { Game.Scripts.Events.EventManager.Instance.OnCharacterLandedOnTopScene -= value; }
-        }
+        public static event Action<GameObject> OnCharacterLandedOnTopScene;
 
         /// <summary>
         /// Puts the character's object on this spot.
