@@ -62,10 +62,12 @@ namespace Game.DataTables
 		public CurrencyData LifeDataTable => CurrenciesData[CurrencyType.Life];
 
 		/// <summary>
-		/// A refresh here raises no event and runs no validation.
+		/// A refresh reads the currencies' rows under their ids; it raises no event and runs no
+		/// validation.
 		/// </summary>
 		protected override void OnTableRefreshed()
 		{
+			CurrenciesData = Refresh<Dictionary<CurrencyType, CurrencyData>, CurrencyData>();
 		}
 	}
 }
