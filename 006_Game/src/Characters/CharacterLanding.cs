@@ -10,9 +10,16 @@ namespace Game.Characters
     public class CharacterLanding : Component
     {
         /// <summary>
-        /// Raised with a character's object when it lands on the top scene.
+        /// Raised with a character's object when it lands on the top scene: the event manager's
+        /// event of that name.
         /// </summary>
-        public static event Action<GameObject> OnCharacterLandedOnTopScene;
+        public static event Action<GameObject> OnCharacterLandedOnTopScene
+        {
+            add { EventManager.OnCharacterLandedOnTopScene += value; }
+            remove { EventManager.OnCharacterLandedOnTopScene -= value; }
+        }
+
+        private static Game.Scripts.Events.EventManager EventManager => Game.Components.Find.First<Game.Scripts.Events.EventManager>();
 
         /// <summary>
         /// Puts the character's object on this spot.
