@@ -1004,6 +1004,11 @@ namespace Game.Online
 
         public event Action<EConnectionStatus> OnConnectionStatusChanged;
 
+        /// <summary>
+        /// The transaction handler that PurchaseManager.InitNet puts on this game object.
+        /// </summary>
+        public TransactionHandler transactionHandler => GetComponent<TransactionHandler>();
+
         private void SetCrashlyticsValues()
         {
             var deviceReputation = DeviceManager.GetInstance().GetComponent<DeviceReputation>();

@@ -75,6 +75,27 @@ namespace Game.Online
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPendingDynamicGiftTransaction(string transactionId)
         {
+            AddPendingTransaction(TransactionType.DynamicGift, transactionId);
+        }
+
+        private readonly Dictionary<TransactionType, List<string>> pendingTransactions = new Dictionary<TransactionType, List<string>>();
+
+        private void AddPendingTransaction(TransactionType transactionType, string transactionId)
+        {
+            if (!pendingTransactions.TryGetValue(transactionType, out var transactionIds))
+            {
+                pendingTransactions[transactionType] = transactionIds = new List<string>();
+            }
+
+            transactionIds.Add(transactionId);
+        }
+
+        /// <summary>
+        /// The ids of the transactions of the type added as pending.
+        /// </summary>
+        public IEnumerable<string> GetPendingTransactions(TransactionType transactionType)
+        {
+            return pendingTransactions.TryGetValue(transactionType, out var transactionIds) ? transactionIds : new List<string>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -234,6 +234,11 @@ namespace Game.SocialEvents
             get { return ActiveEvents.Where(socialEvent => socialEvent.IsActive); }
         }
 
+        /// <summary>
+        /// The running social event; null when none runs.
+        /// </summary>
+        public SocialEvent ActiveSocialEvent => RunningEvents.FirstOrDefault();
+
         public IEnumerable<EventRewarding> ValidRewardings
         {
             // Valid events that have no EventRewarding type are left out.

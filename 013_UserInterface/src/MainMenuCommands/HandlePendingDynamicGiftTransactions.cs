@@ -50,7 +50,7 @@ namespace UserInterface.MainMenuCommands
         protected void UpdateStatus()
         {
             var newCanExecute = easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE
-                                && transactionHandler.GetPendingTransactions(TransactionHandler.ETransactionType.DYNAMIC_GIFT).Any();
+                                && transactionHandler.GetPendingTransactions(TransactionHandler.TransactionType.DynamicGift).Any();
 
             if (newCanExecute == canExecute)
             {
