@@ -449,6 +449,11 @@ namespace Game.Levels
         /// The highest powerup power a cluster may have to be offered on the current level.
         /// </summary>
         public int CurrentPowerupPower { get; set; }
+
+        /// <summary>
+        /// Loads the main menu's scene; the scene events tell the listeners.
+        /// </summary>
+        public Task ReturnToMainMenu() => LoadScene(mainMenuLevelPath);
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {

@@ -222,6 +222,11 @@ namespace Game.SocialEvents
             get { return missingContentEventIds.Select(SocialEvent.Get); }
         }
 
+        /// <summary>
+        /// The first saved event of the given type, whatever its state; null when there is none.
+        /// </summary>
+        public T GetEvent<T>() where T : SocialEvent => ActiveEvents.OfType<T>().FirstOrDefault();
+
         public IEnumerable<SocialEvent> ValidEvents
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -322,5 +322,17 @@ namespace Game.SocialEvents
         /// A saved copy of an event that has ended is of no more use.
         /// </summary>
         public bool IsIrrelevantCache => IsExpired;
+
+        public enum EActiveState
+        {
+            INACTIVE,
+            ACTIVE,
+            FINISHED,
+        }
+
+        /// <summary>
+        /// ACTIVE while IsActive, FINISHED once expired, INACTIVE before the start or while invalid.
+        /// </summary>
+        public EActiveState ActiveState => IsActive ? EActiveState.ACTIVE : IsExpired ? EActiveState.FINISHED : EActiveState.INACTIVE;
     }
 }

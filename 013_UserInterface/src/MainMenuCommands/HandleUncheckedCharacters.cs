@@ -25,7 +25,7 @@ namespace UserInterface.MainMenuCommands
 
         private async Task HandleUncheckedCharactersAsync()
         {
-            Progression progression = PlayerSave.Progression;
+            Progression progression = PlayerSave.Instance.Progression;
 
             CharacterData rewardedCharacter = progression.CheckNewCharacters(NarrativeMode.CharacterUnlocked).FirstOrDefault();
 
@@ -34,14 +34,14 @@ namespace UserInterface.MainMenuCommands
             {
                 ShowNewCharacter.Parameters parameters = new ShowNewCharacter.Parameters
                 {
-                    contentLevel = PlayerSave.ContentLevel,
-                    rewardedCharacter = rewardedCharacter,
+                    contentLevel = PlayerSave.Instance.ContentLevel,
+                    Character = rewardedCharacter,
                 };
 
-                await showNewCharacter.Execute(parameters);
+                await showNewCharacter.ExecuteAsync(parameters);
 
                 // Marked checked only after the screen completes.
-                progression.SetCharacterChecked(rewardedCharacter.name);
+                progression.SetCharacterChecked(rewardedCharacter.Name);
             }
             else
             {

@@ -46,12 +46,12 @@ namespace UserInterface.MainMenuCommands
         /// </summary>
         public RedirectToTenLevelChallengeEventMainCommand() : base()
         {
-            LevelManager.OnLoadingScene += OnLoadingScene;
+            LevelManager.SceneLoading += OnLoadingScene;
         }
 
         public void Dispose()
         {
-            LevelManager.OnLoadingScene -= OnLoadingScene;
+            LevelManager.SceneLoading -= OnLoadingScene;
         }
 
         public override void Execute()

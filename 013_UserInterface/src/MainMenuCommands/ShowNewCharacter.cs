@@ -27,6 +27,11 @@ namespace UserInterface.MainMenuCommands
             /// </summary>
             public CharacterData Character { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+            /// <summary>
+            /// The player's content level when the character was found.
+            /// </summary>
+            public int contentLevel;
+
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Parameters()
             {

@@ -57,6 +57,11 @@ namespace UserInterface.Screens
             set;
         }
 
+        /// <summary>
+        /// The main menu made last, until it is disposed.
+        /// </summary>
+        public static MainMenu Instance { get; private set; }
+
         public ButtonMainMenuAlbum btnAlbum;
 
         public ButtonMainMenuShop btnShop;
@@ -314,6 +319,7 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainMenu()
         {
+            Instance = this;
             map = Find.First<Map>();
             mainMenuLogic = Find.First<Game.Scripts.MainMenuLogic>();
             battlePassData = Find.First<Game.SideProgress.BattlePass.BattlePassDataProvider>();
@@ -875,6 +881,8 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Dispose()
         {
+            if (Instance == this)
+                Instance = null;
             commandExecutor.Dispose();
             base.Dispose();
         }
