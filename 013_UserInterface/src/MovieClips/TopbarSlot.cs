@@ -66,6 +66,13 @@ namespace UserInterface.MovieClips
         }
 
         /// <summary>
+        /// For the slots that track no UI action of their own (lives, soft currency, stars).
+        /// </summary>
+        public TopbarSlot()
+        {
+        }
+
+        /// <summary>
         /// instant defaults to false here and in SetAmount, but to true in InitValue.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

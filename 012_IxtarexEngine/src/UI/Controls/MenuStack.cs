@@ -28,6 +28,9 @@ namespace Ixtarex.Engine.UI.Controls
 			remove { this.onDisposed -= value; }
 		}
 
+		/// <summary>
+		/// The menu the last push by key went to.
+		/// </summary>
 		public Menu TargetMenu
 		{
 			get; private set;
@@ -135,6 +138,7 @@ namespace Ixtarex.Engine.UI.Controls
 				menu.Name = key;
 
 			item.menu = menu;
+			this.TargetMenu = menu;
 			this.Push(menu, args);
 			item.pushed?.Invoke(menu);
 			if (item.touched != null)
