@@ -103,6 +103,11 @@ namespace UserInterface.Components
             this.Parent?.RemoveChild(this);
         }
 
+        /// <summary>
+        /// The screen's type name; screens that show one thing (a screen and its info) share it.
+        /// </summary>
+        protected string m_GameScreenType;
+
         public virtual void SetFastValue(int token, int level, object value)
         {
             this.FastSetFallback(token, level, value);

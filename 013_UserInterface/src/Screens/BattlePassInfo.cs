@@ -55,7 +55,7 @@ namespace UserInterface.Screens
 
         void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            UIManager.Instance.GoBack(false);
+            this.KillMySelf();
             // Marks the tap handled only after the navigation back has been requested.
             touchEvent.handled = true;
         }

@@ -57,7 +57,7 @@ namespace UserInterface.Screens
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            Close();
+            KillMySelf();
         }
 
         protected override void OnRemovedFromStage(object sender, EventArgs e)
