@@ -58,7 +58,7 @@ namespace UserInterface.Screens
             {
                 this.Ctx.uiContext.PopToRoot();
                 // The stack is popped to root first, so the pack screen is added above the root.
-                this.Ctx.uiContext.Stage.Add(new IncrementalPack());
+                this.Ctx.uiContext.Stage.AddChild(new IncrementalPack());
             }
         }
 

@@ -50,14 +50,14 @@ namespace UserInterface.Screens.RewardSummaries
 		/// <summary>
 		/// Localized again on every read.
 		/// </summary>
-		public string TitleHtmlText => $"{LocalizationDataTable.Instance.GetLocalizedText(localizedTitle)}";
+		public string TitleHtmlText => $"{Localization.Get(localizedTitle)}";
 		/// <summary>
 		/// Each of these returns the first reward of its runtime type, or default when there is
 		/// none. Reading them before Rewards is set throws from FirstOrDefault.
 		/// </summary>
-		public QuantifiedReward GoldItem => rewards.FirstOrDefault(x => x.Reward is GoldRewardRuntime);
-		public QuantifiedReward CharacterItem => rewards.FirstOrDefault(x => x.Reward is CharacterRewardRuntime);
-		public QuantifiedReward AvatarItem => rewards.FirstOrDefault(x => x.Reward is AvatarRewardRuntime);
+		public QuantifiedReward GoldItem => rewards.FirstOrDefault(x => x.Reward is Game.Components.Currency { Type: CurrencyType.GOLD });
+		public QuantifiedReward CharacterItem => rewards.FirstOrDefault(x => x.Reward is CharacterData);
+		public QuantifiedReward AvatarItem => rewards.FirstOrDefault(x => x.Reward is AvatarData);
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		string entryId;
