@@ -80,6 +80,7 @@ namespace Ixtarex.Engine.UI.Controls
         [TemplateIgnore(true)]
         public int ItemCount
         {
+            get { return itemCount; }
             set
             {
                 itemCount = value;

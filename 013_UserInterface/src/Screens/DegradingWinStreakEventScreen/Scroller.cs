@@ -57,9 +57,9 @@ namespace UserInterface.Screens.DegradingWinStreakEventScreen
             ScrollToCurrentItem();
             // Seconds are converted to milliseconds: 3.0f * 1000 = 3000.
             await Task.Delay((int)(timeBeforeScrollSeconds * 1000), cancellationToken);
-            ScrollingList.scrollDown(scrollUpDurationMsec);
+            ScrollingList.ScrollTo(ScrollingList.ItemCount - 1, scrollUpDurationMsec);
             await Task.Delay((int)(timeBeforeScrollDownSeconds * 1000), cancellationToken);
-            ScrollingList.scrollUp(scrollDownDurationMsec);
+            ScrollingList.ScrollTo(0, scrollDownDurationMsec);
             await Task.Delay((int)scrollDownDurationMsec, cancellationToken);
             ScrollToCurrentItem();
         }
@@ -68,7 +68,7 @@ namespace UserInterface.Screens.DegradingWinStreakEventScreen
         {
             for (var i = 0; i < 10000; i++)
             {
-                ScrollingList.scrollUp(durationMsec);
+                ScrollingList.ScrollTo(0, durationMsec);
             }
         }
 
@@ -76,7 +76,7 @@ namespace UserInterface.Screens.DegradingWinStreakEventScreen
         {
             for (var i = 0; i < 10000; i++)
             {
-                ScrollingList.scrollDown(durationMsec);
+                ScrollingList.ScrollTo(ScrollingList.ItemCount - 1, durationMsec);
             }
         }
 
