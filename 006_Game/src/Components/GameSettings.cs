@@ -205,6 +205,12 @@ namespace Game.Components
 		/// </summary>
 		public static GameSettings data => Find.First<GameSettings>();
 
+		[Description("The Iris asset that lists the migration rewards.")]
+		public string IrisMigrationRewardsList { get; set; }
+
+		[Description("The users that get migration rewards.")]
+		public string RewardsUsers { get; set; }
+
 		#endregion
 	}
 }

@@ -1376,5 +1376,10 @@ namespace Game.Scripts
         /// The component that makes the tile's element, such as an obstacle.
         /// </summary>
         public Component TileElement { get; set; }
+
+        /// <summary>
+        /// The skill cluster a character's animation last set on this tile.
+        /// </summary>
+        public Cluster LastCluster { get; set; }
     }
 }

@@ -33,7 +33,7 @@ namespace Game.Characters.Animators
 		{
 			// skillCluster is read after the base call, so the base call has to come first.
 			base.OnSkillClusterActivated(cluster);
-			skillCluster.TilesInCluster.First().GameObject.Visible = false;
+			skillCluster.TilesInCluster.First().GameObject.Enabled = false;
 		}
 	}
 }

@@ -15,6 +15,13 @@ namespace Game.SocialEvents.Types
 	{
 		public IReadOnlyList<PercentileReward> ByPercentile { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		public IReadOnlyList<RankedReward> ByRank { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		/// <summary>True when the leaderboard ranks higher scores first.</summary>
+		public bool Descending { get; }
+
+		public LeaderboardRewards(JToken awards, bool descending) : this(awards)
+		{
+			Descending = descending;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LeaderboardRewards(JToken awards)

@@ -52,7 +52,7 @@ namespace Game.Characters.Animators.Decoration
 				{
 					var clipName = clipTiming.ClipPath;
 					var loop = clipTiming.NumLoop;
-					PlayAnimationClip (clipName, loop);
+					CharacterAnimationController.ForceAnimation (clipName, loop: loop);
 				});
 		}
 

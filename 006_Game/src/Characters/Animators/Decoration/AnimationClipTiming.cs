@@ -12,5 +12,8 @@ namespace Game.Characters.Animators.Decoration
         public List<string> AnimationClipNames{[MethodImpl( MethodImplOptions.NoInlining )] set{} }
         public Time Time{[MethodImpl( MethodImplOptions.NoInlining )] set{} }
         public bool Loop{[MethodImpl( MethodImplOptions.NoInlining )] set{} }
+        /// <summary>The clip to play and how many times it loops.</summary>
+        public string ClipPath { get; set; }
+        public int NumLoop { get; set; }
     }
 }

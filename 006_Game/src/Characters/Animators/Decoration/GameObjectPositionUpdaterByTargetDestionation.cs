@@ -54,8 +54,8 @@ namespace Game.Characters.Animators.Decoration
             // Does nothing while TargetGameObject is unset.
             if (TargetGameObject != null)
             {
-                GameObject.Transform.Position.SetValue(TargetGameObject.Transform.WorldPosition + PositionOffset);
-                Ixtarex.Logs.Log.Debug(GetType().Name, "Update position to=" + GameObject.Transform.Position.GetValue());
+                GameObject.Transform.Position = TargetGameObject.Transform.WorldPosition + PositionOffset;
+                Ixtarex.Logs.Log.Debug(GetType().Name, "Update position to=" + GameObject.Transform.Position);
             }
         }
 
