@@ -11,6 +11,12 @@ namespace Game.SocialEvents.ConcreteEvents
     public partial class ConcreteEventCheats
     {
         /// <summary>
+        /// The running event of the given type; null when none runs.
+        /// </summary>
+        private static T GetInstanceOfType<T>() where T : SocialEvent =>
+            Game.Components.Find.First<SEMComponent>()?.RunningEvents.OfType<T>().FirstOrDefault();
+
+        /// <summary>
         /// Debug cheats that act on the running CollectionSagaMapEvent.
         /// </summary>
         public class CollectionSagaMapEventCheats
@@ -24,7 +30,7 @@ namespace Game.SocialEvents.ConcreteEvents
             [Debug("Events")]
             public static void CollectionSagaMapEventClaimAllUnclaimedRewards()
             {
-                ClaimableRewardsController.ClaimRewardsOfEvent(CollectionSagaMapEventInstance);
+                CollectionSagaMapEventInstance.Rewarding.ClaimAllUnclaimedRewards();
             }
             
             [Debug("Events")]
@@ -33,7 +39,7 @@ namespace Game.SocialEvents.ConcreteEvents
                 CollectionSagaMapEvent socialEvent = CollectionSagaMapEventInstance;
                 TileCollectScoring scoring = socialEvent.Scoring;
                 // Adds the value straight to the event's scoring.
-                scoring.Add(value);
+                scoring.AddScore(value);
             }
             
             /// <summary>
