@@ -670,6 +670,7 @@ namespace Game.Scripts.Events
         public Action<bool> OnPostProgressLevelsRefreshed { get; set; }
         public Action<BoosterType> OnBoosterUsed { get; set; }
         public Action<Tile> OnPowerUpTriggered { get; set; }
+        public Action<Game.SocialEvents.Scoring.CollectTileMessage, bool> OnAddCollectTileMessage { get; set; }
 
         #endregion
 

@@ -13,7 +13,7 @@ namespace Game.SocialEvents.Scoring
     {
         private Ixtarex.Engine.World World => Ixtarex.Engine.GameApplication.Instance.World;
         private EventManager EventManager => EventManager.Instance;
-        private PlayerSave PlayerSave => PlayerSaveRequestHandler.Instance.PlayerSave;
+        private PlayerSave PlayerSave => PlayerSave.Instance;
 
         [EventTuning("_tag_to_collect", SEMTemplateAttribute.EventTemplateType.PlainText)]
         public string PowerUpTypeToTrigger
@@ -47,14 +47,14 @@ namespace Game.SocialEvents.Scoring
 
         protected override void AddGameListeners()
         {
-            TileActionsMessage.OnConsecutiveMinigameChanged += OnConsecutiveChanged;
-            TileActionsMessage.OnPowerUpTriggered += OnPowerUpTriggered;
+            PlayerSave.ConsecutiveChanged += OnConsecutiveChanged;
+            EventManager.OnPowerUpTriggered += OnPowerUpTriggered;
         }
 
         protected override void RemoveGameListeners()
         {
-            TileActionsMessage.OnConsecutiveMinigameChanged -= OnConsecutiveChanged;
-            TileActionsMessage.OnPowerUpTriggered -= OnPowerUpTriggered;
+            PlayerSave.ConsecutiveChanged -= OnConsecutiveChanged;
+            EventManager.OnPowerUpTriggered -= OnPowerUpTriggered;
         }
 
         private void OnConsecutiveChanged(bool success)
