@@ -68,6 +68,8 @@ namespace Ixtarex.Engine
         public static readonly BlendMode Premultiplied;
 		
         public static readonly BlendMode Screen;
+
+        public static readonly BlendMode Subtract;
 		#endregion Default constants
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -78,6 +80,7 @@ namespace Ixtarex.Engine
             Additive = new BlendMode { Enabled = true, SourceBlend = Blend.SourceAlpha, DestBlend = Blend.One };
             Premultiplied = new BlendMode { Enabled = true, SourceBlend = Blend.One, DestBlend = Blend.InverseSourceAlpha };
             Screen = new BlendMode { Enabled = true, SourceBlend = Blend.One, DestBlend = Blend.InverseSourceColor };
+            Subtract = new BlendMode { Enabled = true, SourceBlend = Blend.SourceAlpha, DestBlend = Blend.One, Function = BlendFunction.ReverseSubtract };
         }
     } // BlendMode
 
