@@ -20,6 +20,7 @@ namespace UserInterface.MovieClips
 		
 		public TransitionCover()
 		{
+			AddedToStage += TransitionCover_AddedToStage;
 		}
 		
 		void TransitionCover_AddedToStage(object sender, EventArgs e)

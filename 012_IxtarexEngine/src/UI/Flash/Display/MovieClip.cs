@@ -235,6 +235,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public void RemoveFrameScript(int frame) { frameScripts.Remove(frame - 1); }
 
 		private Dictionary<int, FrameScript> FrameScripts { set { frameScripts = value; } }
+
+		/// <summary>
+		/// Raised with the clip each time one of its frame scripts is initialized (its frame entered).
+		/// </summary>
+		public event Action<MovieClip> _FrameScript;
         
         // called by the Frame Scripting if you explicitly navigate to a new frame using GotoAndPlay or GotoAndStop
         // decompiled swf files usually only provide scripts as functions, but this is how you would normally 
@@ -247,7 +252,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
             // if we navigate to a new frame we need to initialize its script before we run it
 			if (currentFrameScript != null)
+			{
 				currentFrameScript.Init();
+				_FrameScript?.Invoke(this);
+			}
 		}
         #endregion
 
@@ -294,6 +302,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				gotoFrameScript.Init();
 				currentFrameScript = gotoFrameScript;
 				gotoFrameScript = null;
+				_FrameScript?.Invoke(this);
 			}
 
 
