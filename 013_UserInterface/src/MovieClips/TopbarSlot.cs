@@ -66,6 +66,13 @@ namespace UserInterface.MovieClips
         }
 
         /// <summary>
+        /// The slots of the top bar (life, soft currency, stars) are made with no tracked action.
+        /// </summary>
+        protected TopbarSlot()
+        {
+        }
+
+        /// <summary>
         /// instant defaults to false here and in SetAmount, but to true in InitValue.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
