@@ -927,7 +927,7 @@ namespace UserInterface
             dlcPopup.SetDLCText(resourceIds);
             dlcPopup.OnTouch += (sender, evt) =>
             {
-                PopupGeneric popup = evt.currentTarget as PopupGeneric;
+                PopupGeneric popup = evt.CurrentTarget as PopupGeneric;
                 
                 if(popup.btnOK.name.Equals(evt.tappedObject.name)) 
                 {
