@@ -66,9 +66,9 @@ namespace UserInterface.MovieClips
         }
 
         /// <summary>
-        /// For the slots that track no UI action of their own (lives, soft currency, stars).
+        /// The slots of the top bar (life, soft currency, stars) are made with no tracked action.
         /// </summary>
-        public TopbarSlot()
+        protected TopbarSlot()
         {
         }
 
