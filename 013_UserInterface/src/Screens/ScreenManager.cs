@@ -11,9 +11,9 @@ namespace UserInterface.Screens
         public static ScreenManager Instance { get; } = new ScreenManager();
 
         /// <summary>
-        /// The screen the navigation goes to.
+        /// The screen the navigation goes to: the menu stack's target menu.
         /// </summary>
-        public Menu DestinationScreen { get; set; }
+        public Menu DestinationScreen => MenuStack.Instance?.TargetMenu;
 
         public bool IsRetailVersion2 { get; set; }
     }
