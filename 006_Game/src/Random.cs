@@ -9,6 +9,11 @@ namespace Game
     {
         protected int seed;
 
+        /// <summary>
+        /// The seed the generator's sequence starts from.
+        /// </summary>
+        public int Seed => seed;
+
         public abstract int Next();
 
         public abstract double NextDouble();
@@ -50,6 +55,11 @@ namespace Game
         /// Needs an earlier Init for this type. ?. only skips a generator stored as null.
         /// </summary>
         public static void Reset(RandomType type = RandomType.Default) => dict[type]?.Reset();
+
+        /// <summary>
+        /// The seed of the default generator.
+        /// </summary>
+        public static int Seed => Generator(RandomType.Default).Seed;
 
         /// <summary>
         /// A draw in [minValue, maxValue) from the type's generator.

@@ -16,7 +16,7 @@ namespace Game.AI
     public partial class AIEnvironment : Ixtarex.Engine.Component, IFastAccess
     {
         /// <summary>
-        /// Captured from Rand.Seed when the environment is constructed, not when it starts.
+        /// Captured from Random.Seed when the environment is constructed, not when it starts.
         /// </summary>
         private int seed;
 
@@ -53,7 +53,7 @@ namespace Game.AI
 
         public AIEnvironment(ISnapshotManager snapshotManager)
         {
-            this.seed = Rand.Seed;
+            this.seed = Random.Seed;
             this.snapshotManager = snapshotManager;
         }
 
@@ -146,7 +146,7 @@ namespace Game.AI
         private void HumanMove(Tile tile)
         {
             //click
-            LevelView.OnTileTouch(tile);
+            Level.OnPressTile(tile);
         }
 
         private void ResetTilesStopped()

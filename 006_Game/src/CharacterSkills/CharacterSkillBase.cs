@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixtarex.Aspects;
 using Game.Scripts.TapLogic;
 
@@ -23,5 +24,13 @@ namespace Game.CharacterSkills
         /// True while the skill's character is out of the map.
         /// </summary>
         public bool IsOUTOFMAP { get; set; }
+
+        /// <summary>
+        /// Uses the skill on the level, when it can be activated, on the level's first possible cluster.
+        /// </summary>
+        public void TestSkill(Game.Scripts.Level level)
+        {
+            if (CanActivate()) ActivateSkill(level.PossibleClusters.FirstOrDefault());
+        }
     }
 }

@@ -417,6 +417,7 @@ namespace Game.Scripts
 			// later step reads. An explicit argument wins; otherwise the BoosterReminderEventArgs
 			// property is read when this step runs, not when FinishLevel is called.
 			if (HasStagedLevel) Level.GetComponent<StagedLevel>().GameState = finishedState == LevelEndMode.Success ? GameState.LevelFinished : GameState.LevelFailed;
+			if (Level != null) (finishedState == LevelEndMode.Success ? Level.onLevelCompleted : Level.onLevelFailed)?.Invoke();
 			new Operation(() => { boosterReminderEventArgs = boosterReminderEventArgs == null ? BoosterReminderEventArgs : boosterReminderEventArgs; })
 				.AppendWait(LevelEndScreenDelay)
 				.Append(() => {

@@ -364,6 +364,7 @@ namespace Game.Scripts
         public override void OnUpdate()
         {
             Bot.TilesDebugging.OnTopLevelUpdated(this);
+            RaiseTilesReachedSpeedZero();
 
             // While frozen, every update puts each recorded body and catenary back to its saved
             // local transform, so nothing drifts until UnfreezeBoard.
@@ -1430,5 +1431,57 @@ namespace Game.Scripts
         /// A tile joins clusters while it can be tapped.
         /// </summary>
         public bool IsTileClusterable(Tile tile) => tile.IsTappable;
+
+        /// <summary>
+        /// Raised for a tile whose body has come to rest after moving.
+        /// </summary>
+        public Action<Tile> onTileReachedSpeedZero;
+
+        /// <summary>
+        /// Raised when the level ends in a win (<see cref="onLevelFailed"/> when it ends in a loss).
+        /// </summary>
+        public Action onLevelCompleted;
+        public Action onLevelFailed;
+
+        /// <summary>
+        /// Raised for a tile the player touches.
+        /// </summary>
+        public Action<Tile> onTileTouched;
+
+        /// <summary>
+        /// The tiles whose bodies were moving at the last update.
+        /// </summary>
+        private readonly List<Tile> movingTiles = new List<Tile>();
+
+        /// <summary>
+        /// True while the level is played: started and not yet ended.
+        /// </summary>
+        public bool IsSimulating => Find.First<GameLogic>() is GameLogic logic && logic.IsLevelStarted && !logic.IsLevelEnded;
+
+        /// <summary>
+        /// True once the level has ended.
+        /// </summary>
+        public bool IsSimulationOver => Find.First<GameLogic>()?.IsLevelEnded ?? false;
+
+        /// <summary>
+        /// A press on a tile: the tile is touched and its cluster is collected as a tap.
+        /// </summary>
+        public void OnPressTile(Tile tile)
+        {
+            onTileTouched?.Invoke(tile);
+            CollectTile(tile, Time.ZERO, ClusterProviderType.Tap);
+        }
+
+        /// <summary>
+        /// Raises onTileReachedSpeedZero for each tile that moved at the last update and now rests.
+        /// </summary>
+        private void RaiseTilesReachedSpeedZero()
+        {
+            foreach (var tile in AllTiles.Where(t => t.RigidBody != null).ToList())
+            {
+                if (tile.RigidBody.IsAwake) { if (!movingTiles.Contains(tile)) movingTiles.Add(tile); }
+                else if (movingTiles.Remove(tile)) onTileReachedSpeedZero?.Invoke(tile);
+            }
+        }
     }
 }

@@ -30,9 +30,9 @@ namespace Game.AI.Agents
 
                 IAIAction aiAction = new ClickTileAIAction(AIEnvironment);
 
-                ((ClickTileAIAction)aiAction).Target = cluster.GetFirstComponent<Tile>();
+                ((ClickTileAIAction)aiAction).Target = cluster.FirstTile;
                 
-                return new KeyValuePair<float, IAIAction>(cluster.ClusterScore, aiAction);
+                return new KeyValuePair<float, IAIAction>(cluster.Count, aiAction);
 
             }).ToList();
             

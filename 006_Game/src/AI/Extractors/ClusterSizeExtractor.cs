@@ -17,7 +17,7 @@ namespace Game.AI.Extractors
         {
             // One float per possible cluster, holding its computed score. The literal 80 equals
             // MaxNumberOfFeatures, so change both together.
-            Features = this.level.PossibleClusters.Select(c => (float)c.ComputeClusterScore()).InjectAsIsOrPad(80);
+            Features = this.level.PossibleClusters.Select(c => (float)c.Count).InjectAsIsOrPad(80);
         }
 
         protected override string FeatureToString()
