@@ -1328,6 +1328,15 @@ namespace Ixtarex.Engine
 		public FlagsType Flags { get { return this.flags; } set { this.flags = value; } }
 
 		/// <summary>
+		/// Whether touches pick the object: its Pickable flag.
+		/// </summary>
+		public bool Touchable
+		{
+			get { return (this.flags & FlagsType.Pickable) != 0; }
+			set { this.flags = value ? this.flags | FlagsType.Pickable : this.flags & ~FlagsType.Pickable; }
+		}
+
+		/// <summary>
 		/// The pool that made this object, which takes it back; null for an object made outside a pool.
 		/// </summary>
 		public GameObjectPool Pool { get; set; }

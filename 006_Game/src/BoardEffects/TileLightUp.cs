@@ -111,6 +111,22 @@ namespace Game.BoardEffects
             highlightMaterial.AddShaderParam("_Color", fadeTo);
         }
 
+        /// <summary>
+        /// Darkens the highlight as a tile is darkened (its shader's _Color).
+        /// </summary>
+        public void DarkenTile()
+        {
+            highlightMaterial.AddShaderParam("_Color", Game.Scripts.ColorConstants.DarkerTileColor);
+        }
+
+        /// <summary>
+        /// Takes the darkening off the highlight.
+        /// </summary>
+        public void ResetDarkening()
+        {
+            highlightMaterial.AddShaderParam("_Color", Game.Scripts.ColorConstants.White);
+        }
+
         public override void OnUpdate()
         {
             float dt = Time.DeltaTime.GameObjectEquivalent(GameObject);

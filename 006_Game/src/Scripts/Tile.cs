@@ -1376,5 +1376,13 @@ namespace Game.Scripts
         /// The component that makes the tile's element, such as an obstacle.
         /// </summary>
         public Component TileElement { get; set; }
+
+        /// <summary>
+        /// The ball colour the tile's tag names (BallRed is Red); None for a tag that names no ball.
+        /// </summary>
+        public Game.Utils.BallColorUtils.BallColor GetBallColor()
+        {
+            return System.Enum.TryParse(Tag, out Game.Utils.BallColorUtils.BallTagName tagName) ? (Game.Utils.BallColorUtils.BallColor)tagName : Game.Utils.BallColorUtils.BallColor.None;
+        }
     }
 }

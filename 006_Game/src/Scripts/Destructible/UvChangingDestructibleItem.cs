@@ -63,7 +63,7 @@ namespace Game.Scripts.Destructible
             materials[currentHealth - 1].gameObject.SetActive(true);
             // Health n activates material n-1 and moves this transform to offset n-1. Materials
             // activated by earlier health values are not deactivated here.
-            GameObject.LocalPosition = _uvOffsets[currentHealth - 1];
+            GameObject.LocalPosition = new Vector3(_uvOffsets[currentHealth - 1]);
         }
         #endregion
         #region Constructor
