@@ -141,6 +141,14 @@ namespace Ixtarex.Engine
 			AddEventHandler(listener);
 		}
 
+		/// <summary>
+		/// Sends the animator a message: an event of that name, with the argument, to its handlers.
+		/// </summary>
+		public void SendMessage(string message, string argument)
+		{
+			this.RaiseAnimatorEvent(new AnimatorEventArgs(message, this.elapsed) { Arguments = new List<string> { argument } });
+		}
+
 		public void RemoveListener(string eventName)
 		{
 			if (this.listeners != null && this.listeners.TryGetValue(eventName, out var listener))

@@ -94,7 +94,7 @@ namespace Game.Scripts.Quests
 
         private void ComboSpawned(Tile comboTile)
         {
-            ClusterProvider powerupProvider = (ClusterProvider)comboTile.GameObject.GetComponent("PowerupProvider");
+            ClusterProvider powerupProvider = comboTile.TileProvider;
 
             // This is a substring test on the tags string, not an exact tag match.
             if (targetTags.Contains(powerupProvider.Tag))

@@ -47,9 +47,9 @@ namespace Game.Scripts.Quests
 
         private void LevelFinished(object sender, Game.Scripts.Events.LevelFinishedEventArgs args)
         {
-            // Only LevelResultWinVS results count; other finishes leave the count unchanged and
+            // Only won levels count; other finishes leave the count unchanged and
             // raise no notification.
-            if (args.LevelResult is LevelResultWinVS)
+            if (args.Success)
             {
                 WinAmount++;
                 TrackQuest();
