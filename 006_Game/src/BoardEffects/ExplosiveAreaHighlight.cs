@@ -53,7 +53,7 @@ namespace Game.BoardEffects
                 currentFadeTime, 
                 isJustStarting, 
                 hasJustFinished, 
-                Ease.Linear);
+                Ixtarex.Engine.UI.Animation.Easing.Linear.EaseNone);
 
             // Publishes the current fade value each frame.
             OpacityTarget = currentFadeValue;

@@ -32,6 +32,22 @@ namespace Game.Utils.Transitioning
 			return floater;
 		}
 
+		/// <summary>
+		/// The value elapsed seconds into a move from one value to another lasting duration, along
+		/// the easing: onStart is told while none of it has elapsed, onFinish once the duration is reached.
+		/// </summary>
+		public static float Towards(float from, float to, float duration, float elapsed, Action onStart, Action onFinish, Tween.EaseDelegate easing)
+		{
+			if (elapsed >= duration)
+			{
+				onFinish?.Invoke();
+				return to;
+			}
+			if (elapsed <= 0f)
+				onStart?.Invoke();
+			return (float)easing(elapsed, from, to - from, duration);
+		}
+
 		public Floater Target<TOwner>(TOwner owner, Action<TOwner, float> field)
 		{
 			target = value => field(owner, value);
