@@ -23,6 +23,7 @@ namespace Ixtarex.Engine
 		private float elapsed;
 		private readonly Dictionary<string, AnimationClipState> clips = new Dictionary<string, AnimationClipState>();
 		private Dictionary<string, AnimatorEventHandler> listeners;
+		private AnimationEventsTiming? eventsTiming;
 
 		/// <summary>
 		/// A clip the animator has played: its name and the seconds it ran before it last ended
@@ -78,9 +79,21 @@ namespace Ixtarex.Engine
 			if (this.clip != null && !this.clips.ContainsKey(this.clip))
 				this.clips[this.clip] = new AnimationClipState { Name = this.clip };
 			this.timeScale = timeScale;
+			this.eventsTiming = null;
 			this.elapsed = 0f;
 			this.paused = false;
 			this.playing = this.clip != null;
+		}
+
+		/// <summary>
+		/// Plays the clip from its start as the settings say: looping or not, and handing its
+		/// events on only when they fall due.
+		/// </summary>
+		public void Play(string clipName, AnimatorPlaybackSettings settings)
+		{
+			Play(clipName);
+			this.loop = settings.Loop;
+			this.eventsTiming = settings.EventsTiming;
 		}
 
 		public void Stop()
@@ -180,6 +193,8 @@ namespace Ixtarex.Engine
 				else
 					this.playing = false;
 			}
+			if (this.eventsTiming == AnimationEventsTiming.OnFinished && e.Name != AnimatorEventArgs.ClipEnd)
+				return;
 			base.RaiseAnimatorEvent(e);
 			if (e.Name == AnimatorEventArgs.ClipEnd)
 				this.ClipEnd?.Invoke(this, e);
