@@ -372,12 +372,14 @@ namespace Game.Scripts
 			// condition sees it, so 20 left becomes 19 and MoveCounterCondition is updated with
 			// 19. The booster tally and OnMoveEnded follow.
 			if(IsLevelStarted && !IsLevelEnded) {
+				EventManager?.Trigger(typeof(MoveStartedEvent), tile);
 				MoveCounter.Set(MoveCounter - 1);
 				MoveCounterCondition.Update(MoveCounter);
 				
 				TrackPowerUps();
 
 				OnMoveEnded?.Invoke();
+				EventManager?.Trigger(typeof(MoveEndedEvent));
 			}
 		}
 

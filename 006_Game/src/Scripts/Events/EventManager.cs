@@ -757,6 +757,55 @@ namespace Game.Scripts.Events
             return completion.Task;
         }
 
+        /// <summary>
+        /// Listeners of the events triggered by type with a payload (Trigger), by that type.
+        /// </summary>
+        private readonly Dictionary<Type, List<Delegate>> payloadListeners = new Dictionary<Type, List<Delegate>>();
+
+        /// <summary>
+        /// Calls the listener with the payload of each event of type T triggered from now on.
+        /// </summary>
+        /// <returns>An id for this listening, new at each call.</returns>
+        public int AddListener<T>(Delegate listener)
+        {
+            if (!payloadListeners.TryGetValue(typeof(T), out var typeListeners))
+            {
+                typeListeners = new List<Delegate>();
+                payloadListeners[typeof(T)] = typeListeners;
+            }
+            typeListeners.Add(listener);
+            return ++lastListenerId;
+        }
+
+        /// <summary>
+        /// Stops calling the listener (an equal delegate) for the events of type T triggered.
+        /// </summary>
+        public void RemoveListener<T>(Delegate listener)
+        {
+            if (payloadListeners.TryGetValue(typeof(T), out var typeListeners))
+            {
+                typeListeners.Remove(listener);
+            }
+        }
+
+        /// <summary>
+        /// Calls every listener of the event type with the payload, in the order they were added.
+        /// </summary>
+        /// <returns>How many listeners were called.</returns>
+        public int Trigger(Type eventType, params object[] payload)
+        {
+            if (!payloadListeners.TryGetValue(eventType, out var typeListeners))
+            {
+                return 0;
+            }
+            var due = new List<Delegate>(typeListeners);
+            foreach (var listener in due)
+            {
+                listener.DynamicInvoke(payload);
+            }
+            return due.Count;
+        }
+
         #endregion
 
         /// <summary>
