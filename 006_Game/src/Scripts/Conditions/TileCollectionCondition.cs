@@ -144,6 +144,7 @@ namespace Game.Scripts.Conditions
             {
                 TileConditionFulfilled(tileTag);
             }
+            Game.Scripts.Events.EventManager.Instance?.Trigger(typeof(Game.Scripts.Events.TileConditionFulfilled), tileTag);
 
             // Decremented for every tag but incremented only for tileTypeToCollect, so it can go
             // negative until OnLevelLoaded clamps it.

@@ -26,12 +26,12 @@ namespace Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents
         public void StartListenConditions()
         {
             StopListenConditions();
-            Application.Instance.EventManager.AddListener<TileConditionFulfilled>(OnConditionFulfilled);
+            EventManager.Instance.AddListener<TileConditionFulfilled>(OnConditionFulfilled);
         }
 
         public void StopListenConditions()
         {
-            Application.Instance.EventManager.RemoveListener<TileConditionFulfilled>(OnConditionFulfilled);
+            EventManager.Instance.RemoveListener<TileConditionFulfilled>(OnConditionFulfilled);
         }
 
         /// <summary>
