@@ -372,12 +372,14 @@ namespace Game.Scripts
 			// condition sees it, so 20 left becomes 19 and MoveCounterCondition is updated with
 			// 19. The booster tally and OnMoveEnded follow.
 			if(IsLevelStarted && !IsLevelEnded) {
+				EventManager?.Trigger(typeof(MoveStartedEvent), tile);
 				MoveCounter.Set(MoveCounter - 1);
 				MoveCounterCondition.Update(MoveCounter);
 				
 				TrackPowerUps();
 
 				OnMoveEnded?.Invoke();
+				EventManager?.Trigger(typeof(MoveEndedEvent));
 			}
 		}
 
@@ -417,6 +419,7 @@ namespace Game.Scripts
 			// later step reads. An explicit argument wins; otherwise the BoosterReminderEventArgs
 			// property is read when this step runs, not when FinishLevel is called.
 			if (HasStagedLevel) Level.GetComponent<StagedLevel>().GameState = finishedState == LevelEndMode.Success ? GameState.LevelFinished : GameState.LevelFailed;
+			if (Level != null) (finishedState == LevelEndMode.Success ? Level.onLevelCompleted : Level.onLevelFailed)?.Invoke();
 			new Operation(() => { boosterReminderEventArgs = boosterReminderEventArgs == null ? BoosterReminderEventArgs : boosterReminderEventArgs; })
 				.AppendWait(LevelEndScreenDelay)
 				.Append(() => {

@@ -1381,5 +1381,13 @@ namespace Game.Scripts
         /// The skill cluster a character's animation last set on this tile.
         /// </summary>
         public Cluster LastCluster { get; set; }
+
+        /// <summary>
+        /// The ball colour the tile's tag names (BallRed is Red); None for a tag that names no ball.
+        /// </summary>
+        public Game.Utils.BallColorUtils.BallColor GetBallColor()
+        {
+            return System.Enum.TryParse(Tag, out Game.Utils.BallColorUtils.BallTagName tagName) ? (Game.Utils.BallColorUtils.BallColor)tagName : Game.Utils.BallColorUtils.BallColor.None;
+        }
     }
 }
