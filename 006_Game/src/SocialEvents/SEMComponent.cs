@@ -478,14 +478,13 @@ namespace Game.SocialEvents
         }
 
         /// <summary>
-        /// Only the clone in tempReceivedEvents and the caches change here; OfflineEvents is left
-        /// as it was.
+        /// The event is kept in OfflineEvents under its OfflineId, and its clone in tempReceivedEvents.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddEvent(SocialEvent socialEvent)
         {
             SEMComponentSaveData value = SaveData;
-
+            value.OfflineEvents[socialEvent.OfflineId] = socialEvent;
             this.tempReceivedEvents[socialEvent.OfflineId] = socialEvent.Clone<SocialEvent>();
             AddToCache(socialEvent);
             this.removedSocialEvent.OnNext(socialEvent);

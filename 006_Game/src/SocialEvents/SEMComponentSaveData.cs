@@ -13,7 +13,7 @@ namespace Game.SocialEvents
         {
         }
 
-        private Dictionary<string, SocialEvent> offlineEvents;
+        private Dictionary<string, SocialEvent> offlineEvents = new Dictionary<string, SocialEvent>();
 
         /// <summary>
         /// Saved under the JSON name "ActiveEvents"; renaming it stops existing saves from loading.

@@ -317,7 +317,7 @@ namespace Game.Tutorials
 			{
 				foreach (Booter booter in booters)
 				{
-					if (booter.Condition.IsConditionValid())
+					if (booter.Constructor != null && booter.Condition.IsConditionValid())
 					{
 						StartTutorial(booter);
 						break;
