@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using Game.Components;
+using Game.DataTables;
+using Game.Online;
+using Game.Rewards;
+using Game.SaveData;
+using Newtonsoft.Json.Linq;
+using Program.Tests.GameModel;
+using Xunit;
+
+namespace Program.Tests.Online
+{
+	/// <summary>
+	/// G39: the server's inbox mail: gold the server adds is paid at once to the player's balance, a data-center gift
+	/// is kept unclaimed for the player to claim.
+	/// </summary>
+	[Collection("Start")]
+	public class InboxTests
+	{
+		static NetworkMessage Mail(string mail)
+		{
+			var message = new NetworkMessage();
+			foreach (var field in JObject.Parse(mail).Properties())
+				message.SetParam(field.Name, field.Value);
+			return message;
+		}
+
+		[Fact]
+		public void AddedGoldIsPaidAtOnceAndADataCenterGiftWaitsUnclaimed()
+		{
+			GameRun.InWorld(application =>
+			{
+				var player = RewardFacadeTests.AddPlayer(application);
+				var economy = player.AddComponent<Economy>();
+				player.AddComponent<RewardFacade>();
+				var inbox = player.AddComponent<Inbox>();
+				economy.SaveData.CurrencyAmount = new Dictionary<CurrencyType, Pint> { [CurrencyType.GOLD] = 10 };
+
+				inbox.ReadInboxHandler(Mail(@"{ ""type"": ""TunaAdd"", ""mail"": ""m1"", ""data"": ""{\""GOLD\"": 50, \""AVATAR\"": 1}"" }"));
+				Assert.Equal(60, (int)economy.SaveData.CurrencyAmount[CurrencyType.GOLD]);
+				Assert.Empty(inbox.SystemInbox);
+
+				inbox.ReadInboxHandler(Mail(@"{ ""type"": ""DataCenter"", ""mail"": ""m2"", ""data"": ""{\""GiftID\"": \""g7\"", \""InboxDataID\"": \""d7\""}"" }"));
+				var gift = Assert.IsType<DataCenterMessage>(inbox.SystemInbox.Single());
+				Assert.Equal(("m2", "g7", "d7", true), (gift.mail, gift.GiftID, gift.DataID, gift.unclaimed));
+			});
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.Components;
+using Game.DataTables;
+using Game.Rewards;
+using Game.SaveData;
+using Game.SideProgress.BattlePass;
+using Program.Tests.GameModel;
+using Xunit;
+
+namespace Program.Tests.SideProgress
+{
+	/// <summary>
+	/// G36: the battle pass takes its rewards in free and premium pairs, one pair a tier; the tiers
+	/// up to the saved claim level are unlocked, their free rewards counted as taken, and their
+	/// premium rewards wait until the pass is bought.
+	/// </summary>
+	[Collection("Start")]
+	public class BattlePassManagerTests
+	{
+		[Fact]
+		public void PremiumRewardsOfTheUnlockedTiersWaitUntilThePassIsBought()
+		{
+			GameRun.InWorld(application =>
+			{
+				var storage = RewardFacadeTests.AddPlayer(application).GetComponent<PlayerSaveStorage>();
+				var save = new SideProgressEventSaveData.BattlePassData { RewardClaimLevel = 2 };
+				var pass = new BattlePassManager(() => save, storage, size: 3);
+				var rewards = new[] { CurrencyType.GOLD, CurrencyType.GEM, CurrencyType.COINS, CurrencyType.Kit, CurrencyType.Life, CurrencyType.HEART }
+					.Select(type => new QuantifiedReward(new Currency(type), 1)).ToList();
+
+				pass.FillBattlePass(rewards);
+				var tiers = pass.Tiers.ToList();
+				Assert.Equal((rewards[1], rewards[0]), (tiers[0].RewardOne.QuantifiedReward, tiers[0].RewardTwo.QuantifiedReward));
+				Assert.Equal((rewards[5], rewards[4]), (tiers[2].RewardOne.QuantifiedReward, tiers[2].RewardTwo.QuantifiedReward));
+				Assert.Equal(new[] { true, true, false }, tiers.Select(tier => tier.IsUnlocked));
+				Assert.Equal(new[] { RewardState.CLAIMED, RewardState.CLAIMED, RewardState.UNLOCKED }, tiers.Select(tier => tier.RewardTwo.State));
+				Assert.Equal(new Reward[] { tiers[0].RewardOne, tiers[1].RewardOne }, pass.UnclaimedRewards);
+
+				pass.PurchaseBattlePass();
+				Assert.True(save.IsBattlePassPurchased);
+				Assert.Empty(pass.UnclaimedRewards);
+				Assert.Equal(RewardState.UNLOCKED, tiers[2].RewardOne.State);
+			});
+		}
+	}
+}
