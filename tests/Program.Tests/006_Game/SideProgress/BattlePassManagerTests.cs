@@ -37,7 +37,8 @@ namespace Program.Tests.SideProgress
 				Assert.Equal(new[] { RewardState.CLAIMED, RewardState.CLAIMED, RewardState.UNLOCKED }, tiers.Select(tier => tier.RewardTwo.State));
 				Assert.Equal(new Reward[] { tiers[0].RewardOne, tiers[1].RewardOne }, pass.UnclaimedRewards);
 
-				pass.PurchaseBattlePass();
+				pass.IsPurchased = true;
+				pass.UnlockTiersUntil(2);
 				Assert.True(save.IsBattlePassPurchased);
 				Assert.Empty(pass.UnclaimedRewards);
 				Assert.Equal(RewardState.UNLOCKED, tiers[2].RewardOne.State);

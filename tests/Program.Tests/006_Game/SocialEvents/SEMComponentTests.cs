@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Game.Online;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
@@ -9,7 +11,8 @@ namespace Program.Tests.SocialEvents
 {
 	/// <summary>
 	/// G30: the events the server sends are built as the kind their Type names and kept by the
-	/// social event manager; an answer with an error changes nothing.
+	/// social event manager; an answer with an error changes nothing, a later list reloads the
+	/// events whose times changed and drops those it no longer holds.
 	/// </summary>
 	[Collection("Start")]
 	public class SEMComponentTests
@@ -29,13 +32,43 @@ namespace Program.Tests.SocialEvents
 				answer.SetParam("events", events);
 
 				sem.ReceiveEvents(failed);
-				Assert.Null(sem.GetEvent<ProgressEvent>());
+				Assert.Empty(sem.SaveData.OfflineEvents);
 
 				sem.ReceiveEvents(answer);
-				var received = sem.GetEvent<ProgressEvent>();
+				var received = Assert.IsType<ProgressEvent>(Assert.Single(sem.SaveData.OfflineEvents).Value);
 				Assert.Equal(("spring", "ProgressEvent", "flowers", 3), (received.Id, received.EventType, received.Tag, received.Version));
 				Assert.Equal(2030, received.EndTime.Year);
 				Assert.False(received.IsExpired);
+			});
+		}
+
+		[Fact]
+		public void ALaterListReloadsAnEventWhoseTimesChangedAndDropsTheEventsItLacks()
+		{
+			GameRun.InWorld(application =>
+			{
+				var sem = RewardFacadeTests.AddPlayer(application).AddComponent<SEMComponent>();
+				var reloaded = new List<SocialEvent>();
+				sem.ReloadSocialEvent.Subscribe(reloaded.Add);
+				NetworkMessage List(string events)
+				{
+					var answer = new NetworkMessage();
+					answer.SetParam("events", JObject.Parse(events));
+					return answer;
+				}
+				const string spring = @"""spring"": { ""Id"": ""spring"", ""Type"": ""ProgressEvent"", ""Tag"": ""flowers"", ""EndTime"": ""2030-01-01T00:00:00+00:00"" }";
+
+				sem.ReceiveEvents(List("{" + spring + "}"));
+				var kept = sem.SaveData.OfflineEvents["spring"];
+				sem.ReceiveEvents(List("{" + spring + "}"));
+				Assert.Empty(reloaded);
+
+				sem.ReceiveEvents(List("{" + spring.Replace("2030", "2031") + "}"));
+				Assert.Same(kept, Assert.Single(reloaded));
+				Assert.Same(kept, sem.SaveData.OfflineEvents["spring"]);
+
+				sem.ReceiveEvents(List("{}"));
+				Assert.Empty(sem.SaveData.OfflineEvents);
 			});
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Game.Scripts.Events;
 using Game.Tutorials;
+using Ixtarex.Engine;
 using Program.Tests.GameModel;
 using Xunit;
 
@@ -10,7 +11,7 @@ namespace Program.Tests.Tutorials
 	/// <summary>
 	/// G45: the tutorial manager starts the first booter whose condition holds, in the booters'
 	/// order; a finished tutorial is recorded in the save, never boots again, and the next one
-	/// starts.
+	/// starts; a cancelled one keeps its booter.
 	/// </summary>
 	[Collection("Start")]
 	public class TutorialManagerTests
@@ -45,15 +46,23 @@ namespace Program.Tests.Tutorials
 			Condition = new When { Holds = holds },
 		};
 
+		/// <summary>
+		/// A tutorial manager in a player's world, with no tutorial started yet.
+		/// </summary>
+		static TutorialManager AddTutorials(GameApplication application)
+		{
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.AddComponent<EventManager>();
+			Steps.Started.Clear();
+			return player.AddComponent<TutorialManager>();
+		}
+
 		[Fact]
 		public void TheFirstHoldingBooterStartsAndAFinishedOneGivesWayToTheNext()
 		{
 			GameRun.InWorld(application =>
 			{
-				var player = RewardFacadeTests.AddPlayer(application);
-				player.AddComponent<EventManager>();
-				var tutorials = player.AddComponent<TutorialManager>();
-				Steps.Started.Clear();
+				var tutorials = AddTutorials(application);
 				tutorials.TutorialBooters.AddRange(new[] { Boot("Story", false), Boot("Skill", true), Boot("Album", true) });
 
 				tutorials.TryToStartNextTutorial();
@@ -64,6 +73,27 @@ namespace Program.Tests.Tutorials
 				Assert.Null(tutorials.TutorialBooters[1].Constructor);
 				Assert.Equal(new[] { "Skill", "Album" }, Steps.Started);
 				Assert.Equal("Album", tutorials.CurrentTutorial.TutorialID);
+			});
+		}
+
+		[Fact]
+		public void OnlyTheGivenBootersAreTriedAndACancelledTutorialCanBootAgain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var tutorials = AddTutorials(application);
+				var boss = Boot("Boss", true);
+				tutorials.TutorialBooters.AddRange(new[] { Boot("Skill", true), boss });
+
+				tutorials.TryToStartNextTutorial(new List<Booter> { boss });
+				Assert.Equal(new[] { "Boss" }, Steps.Started);
+
+				tutorials.CurrentTutorial.Cancel();
+				Assert.Equal(new[] { "Boss", "Skill" }, Steps.Started);
+				tutorials.CurrentTutorial.Cancel();
+				Assert.Equal(new[] { "Boss", "Skill", "Skill" }, Steps.Started);
+				Assert.Empty(tutorials.SaveData.FinishedTutorials);
+				Assert.NotNull(boss.Constructor);
 			});
 		}
 	}
