@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using Game.SocialEvents.Scoring;
+using Xunit;
+
+namespace Program.Tests.SocialEvents
+{
+	/// <summary>
+	/// G30, G33: an event's score rises up to its maximum and has no floor; a score set outright
+	/// goes through the same change, and every change is told with the new score.
+	/// </summary>
+	public class EventScoringTests
+	{
+		[Fact]
+		public void TheScoreIsCappedAtItsMaximumButNotFloored()
+		{
+			var streak = new ResetingLevelCompleteScoring { MaxScore = 5 };
+			var told = new List<int>();
+			streak.ScoreChanged.Subscribe(told.Add);
+
+			streak.AddScore(3);
+			streak.AddScore(4);
+			Assert.Equal(5, streak.Score);
+
+			streak.SetScore(1);
+			streak.SubtractScore(3);
+			Assert.Equal(-2, streak.Score);
+
+			streak.AddScore(9, calculateChange: false);
+			Assert.Equal(new[] { 3, 5, 1, -2, 5 }, told);
+		}
+	}
+}
