@@ -294,8 +294,8 @@ namespace Game.SocialEvents
         }
 
         /// <summary>
-        /// Goes through AddEvent, so the event is cached and put in tempReceivedEvents but not in
-        /// OfflineEvents.
+        /// Goes through AddEvent, so the event is cached, kept in OfflineEvents and put in
+        /// tempReceivedEvents.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ForceCreateEvent(JToken token)
