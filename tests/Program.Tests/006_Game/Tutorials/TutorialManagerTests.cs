@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using Game.Scripts.Events;
+using Game.Tutorials;
+using Ixtarex.Engine;
+using Program.Tests.GameModel;
+using Xunit;
+
+namespace Program.Tests.Tutorials
+{
+	/// <summary>
+	/// G45: the tutorial manager starts the first booter whose condition holds, in the booters'
+	/// order; a finished tutorial is recorded in the save, never boots again, and the next one
+	/// starts; a cancelled one keeps its booter.
+	/// </summary>
+	[Collection("Start")]
+	public class TutorialManagerTests
+	{
+		class When : ITutorialCondition
+		{
+			public bool Holds;
+			public void Activate() { }
+			public void Deactivate() { }
+			public bool IsConditionValid() => Holds;
+		}
+
+		class Steps : ITutorial
+		{
+			public string TutorialID { get; set; }
+			public bool IsCompleted { get; private set; }
+			public event EventHandler FinishedCompleting;
+			public event EventHandler FinishedCancelling;
+			public void Start() => Started.Add(TutorialID);
+			public void Cancel() => FinishedCancelling?.Invoke(this, EventArgs.Empty);
+			public void Complete()
+			{
+				IsCompleted = true;
+				FinishedCompleting?.Invoke(this, EventArgs.Empty);
+			}
+			public static readonly List<string> Started = new List<string>();
+		}
+
+		static Booter Boot(string id, bool holds) => new Booter(booter => new Steps { TutorialID = booter.TutorialID })
+		{
+			TutorialID = id,
+			Condition = new When { Holds = holds },
+		};
+
+		/// <summary>
+		/// A tutorial manager in a player's world, with no tutorial started yet.
+		/// </summary>
+		static TutorialManager AddTutorials(GameApplication application)
+		{
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.AddComponent<EventManager>();
+			Steps.Started.Clear();
+			return player.AddComponent<TutorialManager>();
+		}
+
+		[Fact]
+		public void TheFirstHoldingBooterStartsAndAFinishedOneGivesWayToTheNext()
+		{
+			GameRun.InWorld(application =>
+			{
+				var tutorials = AddTutorials(application);
+				tutorials.TutorialBooters.AddRange(new[] { Boot("Story", false), Boot("Skill", true), Boot("Album", true) });
+
+				tutorials.TryToStartNextTutorial();
+				Assert.Equal(new[] { "Skill" }, Steps.Started);
+
+				((Steps)tutorials.CurrentTutorial).Complete();
+				Assert.Contains("Skill", tutorials.SaveData.FinishedTutorials);
+				Assert.Null(tutorials.TutorialBooters[1].Constructor);
+				Assert.Equal(new[] { "Skill", "Album" }, Steps.Started);
+				Assert.Equal("Album", tutorials.CurrentTutorial.TutorialID);
+			});
+		}
+
+		[Fact]
+		public void OnlyTheGivenBootersAreTriedAndACancelledTutorialCanBootAgain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var tutorials = AddTutorials(application);
+				var boss = Boot("Boss", true);
+				tutorials.TutorialBooters.AddRange(new[] { Boot("Skill", true), boss });
+
+				tutorials.TryToStartNextTutorial(new List<Booter> { boss });
+				Assert.Equal(new[] { "Boss" }, Steps.Started);
+
+				tutorials.CurrentTutorial.Cancel();
+				Assert.Equal(new[] { "Boss", "Skill" }, Steps.Started);
+				tutorials.CurrentTutorial.Cancel();
+				Assert.Equal(new[] { "Boss", "Skill", "Skill" }, Steps.Started);
+				Assert.Empty(tutorials.SaveData.FinishedTutorials);
+				Assert.NotNull(boss.Constructor);
+			});
+		}
+	}
+}
