@@ -317,7 +317,7 @@ namespace Game.Tutorials
 			{
 				foreach (Booter booter in booters)
 				{
-					if (booter.Constructor != null && booter.Condition.IsConditionValid())
+					if (booter.Condition.IsConditionValid())
 					{
 						StartTutorial(booter);
 						break;

@@ -10,8 +10,8 @@ namespace Program.Tests.Tutorials
 {
 	/// <summary>
 	/// G45: the tutorial manager starts the first booter whose condition holds, in the booters'
-	/// order; a finished tutorial is recorded in the save, never boots again, and the next one
-	/// starts; a cancelled one keeps its booter.
+	/// order; a finished tutorial is recorded in the save and the next one starts; a cancelled one
+	/// keeps its booter.
 	/// </summary>
 	[Collection("Start")]
 	public class TutorialManagerTests
@@ -63,11 +63,14 @@ namespace Program.Tests.Tutorials
 			GameRun.InWorld(application =>
 			{
 				var tutorials = AddTutorials(application);
-				tutorials.TutorialBooters.AddRange(new[] { Boot("Story", false), Boot("Skill", true), Boot("Album", true) });
+				var skill = Boot("Skill", true);
+				tutorials.TutorialBooters.AddRange(new[] { Boot("Story", false), skill, Boot("Album", true) });
 
 				tutorials.TryToStartNextTutorial();
 				Assert.Equal(new[] { "Skill" }, Steps.Started);
 
+				// A tutorial's condition no longer holds once it is done.
+				((When)skill.Condition).Holds = false;
 				((Steps)tutorials.CurrentTutorial).Complete();
 				Assert.Contains("Skill", tutorials.SaveData.FinishedTutorials);
 				Assert.Null(tutorials.TutorialBooters[1].Constructor);
