@@ -97,12 +97,12 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected Component()
 		{
-			// The code creating a component must push the owning GameObject onto this thread's
-			// stack before the constructor runs and pop it afterwards. Peek does not remove the
-			// entry, and on an empty stack it throws InvalidOperationException. Because the stack
-			// is per thread, components built on two threads at once each see their own owner, and
+			// The code creating a component for a GameObject pushes it onto this thread's stack
+			// before the constructor runs and pops it afterwards; a component made on its own
+			// (new, then AddComponent) has no owner until it is added. Because the stack is per
+			// thread, components built on two threads at once each see their own owner, and
 			// nested creation sees the innermost owner.
-			this.gameobject = ConstructorOwnerStack.Value.Peek();
+			this.gameobject = ConstructorOwnerStack.Value.Count > 0 ? ConstructorOwnerStack.Value.Peek() : null;
 			this.status = StatusFlags.Enabled;
 		}
 

@@ -325,7 +325,7 @@ namespace Game.Scripts
 		}
 		
 		private void OnLevelLoaded () {
-			gameStarted = false;
+			gameStarted = true;
 			levelFinished = false;
 			
 			// Cleared so a minimise before the level loaded does not leave the timer stopped.
@@ -391,6 +391,8 @@ namespace Game.Scripts
 		/// </summary>
 		public void GiveUp()
 		{
+			levelFinished = true;
+			FinishLevel(LevelEndMode.GiveUp, new List<QuantifiedReward>(), MoveCounter);
 		}
 		
 		/// <summary>
