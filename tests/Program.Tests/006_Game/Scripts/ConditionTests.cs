@@ -48,5 +48,38 @@ namespace Program.Tests.GameBoard
 			Assert.True(goal.Fulfilled);
 			Assert.Equal(3, changes.Count);
 		}
+
+		[Fact]
+		public void AllGoalsMustBeReachedAnyOneSufficesAndALaterUnreachedGoalFailsAllAgain()
+		{
+			var level = new GameObject("Victory");
+			var first = new GameObject("First");
+			var second = new GameObject("Second");
+			level.AddChild(first);
+			level.AddChild(second);
+			var firstGoal = first.AddComponent<Goal>();
+			var secondGoal = second.AddComponent<Goal>();
+			firstGoal.TargetAmount = secondGoal.TargetAmount = 1;
+			var all = level.AddComponent<ConditionHandler>();
+			all.MatchCondition = ConditionHandler.MatchConditionType.All;
+			var events = new List<string>();
+			all.ConditionFulfilled += () => events.Add("fulfilled");
+			all.ConditionFailed += () => events.Add("failed");
+
+			firstGoal.Count(1);
+			Assert.False(all.Fulfilled);
+			all.MatchCondition = ConditionHandler.MatchConditionType.Any;
+			Assert.True(all.Fulfilled);
+			all.MatchCondition = ConditionHandler.MatchConditionType.All;
+			secondGoal.Count(1);
+			Assert.True(all.Fulfilled);
+
+			var third = new GameObject("Third");
+			level.AddChild(third);
+			third.AddComponent<Goal>().TargetAmount = 1;
+			all.CheckCompletedConditions();
+			Assert.False(all.Fulfilled);
+			Assert.Equal(new[] { "fulfilled", "failed" }, events);
+		}
 	}
 }

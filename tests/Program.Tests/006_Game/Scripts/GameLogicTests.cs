@@ -84,6 +84,48 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void ACollectionGoalTargetsItsEnabledCollectablesAndCountsOnlyTheirCollections()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				logic.CampaignLevelSettings = new CampaignLevelSettings();
+				var board = logic.Level.GameObject;
+				CollectionCounter AddCollectable(string tag, int numForWin, bool counts = true)
+				{
+					var collectable = new GameObject(application.World, tag);
+					collectable.AddComponent<MaterialComponent>();
+					var tile = collectable.AddComponent<Tile>();
+					tile.CounterTag = tag;
+					tile.NumForWin = numForWin;
+					var counter = collectable.AddComponent<CollectionCounter>();
+					counter.Enabled = counts;
+					board.AddChild(collectable);
+					return counter;
+				}
+				var firstLeaf = AddCollectable("leaf", 3);
+				var secondLeaf = AddCollectable("leaf", 2);
+				var stone = AddCollectable("stone", 4);
+				var offLeaf = AddCollectable("leaf", 5, counts: false);
+				var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
+				application.World.Root.AddChild(goalObject);
+				var goal = goalObject.AddComponent<TileCollectionCondition>();
+				goal.SubTileTypeToCollect = new List<string> { "leaf" };
+				goalObject.Enabled = true;
+
+				firstLeaf.Count("leaf", 2);
+				stone.Count("stone", 4);
+				offLeaf.Count("leaf", 5);
+				Assert.Equal(5, goal.TargetAmount);
+				Assert.Equal(2, goal.Progress);
+				Assert.False(goal.Fulfilled);
+
+				secondLeaf.Count("leaf", 3);
+				Assert.True(goal.Fulfilled);
+			});
+		}
+
+		[Fact]
 		public void TheLastMoveFailsTheLevelAndGivingUpEndsItWithTheLevelEndScreen()
 		{
 			GameRun.InWorld(application =>
