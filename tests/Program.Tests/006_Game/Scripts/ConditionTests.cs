@@ -53,12 +53,14 @@ namespace Program.Tests.GameBoard
 		public void AllGoalsMustBeReachedAnyOneSufficesAndALaterUnreachedGoalFailsAllAgain()
 		{
 			var level = new GameObject("Victory");
-			var first = new GameObject("First");
-			var second = new GameObject("Second");
-			level.AddChild(first);
-			level.AddChild(second);
-			var firstGoal = first.AddComponent<Goal>();
-			var secondGoal = second.AddComponent<Goal>();
+			Goal AddGoal()
+			{
+				var goal = new GameObject("Goal");
+				level.AddChild(goal);
+				return goal.AddComponent<Goal>();
+			}
+			var firstGoal = AddGoal();
+			var secondGoal = AddGoal();
 			firstGoal.TargetAmount = secondGoal.TargetAmount = 1;
 			var all = level.AddComponent<ConditionHandler>();
 			all.MatchCondition = ConditionHandler.MatchConditionType.All;
@@ -74,9 +76,7 @@ namespace Program.Tests.GameBoard
 			secondGoal.Count(1);
 			Assert.True(all.Fulfilled);
 
-			var third = new GameObject("Third");
-			level.AddChild(third);
-			third.AddComponent<Goal>().TargetAmount = 1;
+			AddGoal().TargetAmount = 1;
 			all.CheckCompletedConditions();
 			Assert.False(all.Fulfilled);
 			Assert.Equal(new[] { "fulfilled", "failed" }, events);
