@@ -6,6 +6,7 @@ using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Game.Scripts.Events;
+using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Program.Tests.GameModel;
 using Xunit;
@@ -14,6 +15,7 @@ namespace Program.Tests.GameBoard
 {
 	/// <summary>
 	/// G07 and G14: the game logic of a loaded level counts the moves down, its move goal follows,
+	/// the level collects a tapped tile's cluster and a collection goal counts its collectables,
 	/// the last move fails the level, and giving up ends it.
 	/// </summary>
 	[Collection("Start")]
@@ -51,6 +53,16 @@ namespace Program.Tests.GameBoard
 			return logic;
 		}
 
+		/// <summary>
+		/// A tile as its template makes it: with the material it is drawn with.
+		/// </summary>
+		static Tile NewTile(Ixtarex.Engine.World world, string name)
+		{
+			var tileObject = new GameObject(world, name);
+			tileObject.AddComponent<MaterialComponent>();
+			return tileObject.AddComponent<Tile>();
+		}
+
 		static void RunOut(Coroutine coroutine)
 		{
 			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
@@ -67,9 +79,7 @@ namespace Program.Tests.GameBoard
 				EventManager.Instance.AddTileBeingCollected(collected.Add);
 				int movesEnded = 0;
 				logic.OnMoveEnded += () => movesEnded++;
-				var tileObject = new GameObject(application.World, "Tile");
-				tileObject.AddComponent<MaterialComponent>();
-				var tile = tileObject.AddComponent<Tile>();
+				var tile = NewTile(application.World, "Tile");
 
 				tile.OnPointerDown();
 				logic.Move(tile);
@@ -93,14 +103,12 @@ namespace Program.Tests.GameBoard
 				var board = logic.Level.GameObject;
 				CollectionCounter AddCollectable(string tag, int numForWin, bool counts = true)
 				{
-					var collectable = new GameObject(application.World, tag);
-					collectable.AddComponent<MaterialComponent>();
-					var tile = collectable.AddComponent<Tile>();
+					var tile = NewTile(application.World, tag);
 					tile.CounterTag = tag;
 					tile.NumForWin = numForWin;
-					var counter = collectable.AddComponent<CollectionCounter>();
+					var counter = tile.GameObject.AddComponent<CollectionCounter>();
 					counter.Enabled = counts;
-					board.AddChild(collectable);
+					board.AddChild(tile.GameObject);
 					return counter;
 				}
 				var firstLeaf = AddCollectable("leaf", 3);
@@ -122,6 +130,34 @@ namespace Program.Tests.GameBoard
 
 				secondLeaf.Count("leaf", 3);
 				Assert.True(goal.Fulfilled);
+			});
+		}
+
+		[Fact]
+		public void CollectingATileMarksItsClustersProviderWithTheTapAndALoneTileIsIgnored()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				var clusterizerObject = new GameObject(application.World, "Clusterizer");
+				application.World.Root.AddChild(clusterizerObject);
+				var clusterizer = clusterizerObject.AddComponent<Clusterizer>();
+				var tiles = Enumerable.Range(0, 3).Select(i => NewTile(application.World, "Leaf" + i)).ToList();
+				var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tiles[0]);
+				foreach (var tile in tiles)
+				{
+					cluster.AddElement(new ClusterElement { Tile = tile });
+					clusterizer.OverrideTileCluster(tile, cluster);
+				}
+
+				level.CollectTile(NewTile(application.World, "Lone"), Time.Zero, ClusterProviderType.Tap);
+				Assert.False(level.IsCollecting);
+
+				level.CollectTile(tiles[1], Time.FromSeconds(0.2), ClusterProviderType.Tap);
+				Assert.True(level.IsCollecting);
+				Assert.True(tiles[1].TileProvider.IsCollected);
+				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
+				Assert.Equal(Time.FromSeconds(0.2), tiles[1].TileProvider.Delay);
 			});
 		}
 
