@@ -1451,7 +1451,9 @@ namespace Ixtarex.Engine
 				return;
 			while (this.children.Count > 0)
 				this.children[this.children.Count - 1].Destroy();
-			for (int i = this.components.Count - 1; i >= 0; i--)
+			// A component's destruction may destroy this object again (a tile's level does), which
+			// takes the rest of the components at once.
+			for (int i = this.components.Count - 1; i >= 0; i = System.Math.Min(i, this.components.Count) - 1)
 				this.components.RemoveAt(i);
 			this.SetStatus(StatusFlags.Destroyed, true);
 			this.parent?.children.Remove(this);

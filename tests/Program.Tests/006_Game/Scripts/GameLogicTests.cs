@@ -134,6 +134,30 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void ATileJoinsTheBoardOnceUnderItsTilesAndLeavesItWhenItsObjectIsDestroyed()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				var tilesObject = new GameObject(application.World, "Tiles");
+				level.GameObject.AddChild(tilesObject);
+				tilesObject.AddComponent<TilesParent>();
+				var added = new List<Tile>();
+				level.OnTileAdded += added.Add;
+				var tile = NewTile(application.World, "Leaf");
+
+				level.AddTile(tile);
+				level.AddTile(tile);
+				Assert.Same(tilesObject, tile.GameObject.Parent);
+				Assert.Equal(new[] { tile }, level.AllTiles);
+				Assert.Equal(new[] { tile }, added);
+
+				tile.GameObject.Destroy();
+				Assert.Empty(level.AllTiles);
+			});
+		}
+
+		[Fact]
 		public void CollectingATileMarksItsClustersProviderWithTheTapAndALoneTileIsIgnored()
 		{
 			GameRun.InWorld(application =>
