@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using Game.LevelEnd;
+using Game.Scripts;
+using Game.Scripts.Conditions;
+using Game.Scripts.Events;
+using Game.Scripts.TapLogic;
+using Ixtarex.Engine;
+using Program.Tests.GameModel;
+using Xunit;
+
+namespace Program.Tests.GameBoard
+{
+	/// <summary>
+	/// G07 and G14: the game logic of a loaded level counts the moves down, its move goal follows,
+	/// the level collects a tapped tile's cluster and a collection goal counts its collectables,
+	/// the last move fails the level, and giving up ends it.
+	/// </summary>
+	[Collection("Start")]
+	public class GameLogicTests
+	{
+		/// <summary>
+		/// A level as its scene holds it: the event hub, the board (not started: its start builds
+		/// the scene from the level's templates), the fail condition on the moves, the level end
+		/// and the game logic, run until the level has loaded.
+		/// </summary>
+		static GameLogic LoadLevel(GameApplication application, int moves)
+		{
+			var world = application.World;
+			var events = new GameObject(world, "Events");
+			world.Root.AddChild(events);
+			events.AddComponent<EventManager>();
+
+			var board = new GameObject(world, "Level") { Enabled = false };
+			world.Root.AddChild(board);
+			board.AddComponent<Level>();
+			board.AddComponent<LevelEndSequence>().ScreenToShow = new HierarchyPath("Screens/LevelEnd");
+
+			var fail = new GameObject(world, "Fail");
+			var movesLeft = new GameObject(world, "Moves");
+			fail.AddChild(movesLeft);
+			movesLeft.AddComponent<MoveCounterCondition>().TargetAmount = moves;
+			world.Root.AddChild(fail);
+
+			var logicObject = new GameObject(world, "GameLogic");
+			world.Root.AddChild(logicObject);
+			var logic = logicObject.AddComponent<GameLogic>();
+			logic.FailCondition = fail.AddComponent<ConditionHandler>();
+			logic.MoveCounter = new Pint(moves);
+			RunOut(logicObject.GetComponent<Coroutine>());
+			return logic;
+		}
+
+		/// <summary>
+		/// A tile as its template makes it: with the material it is drawn with.
+		/// </summary>
+		static Tile NewTile(Ixtarex.Engine.World world, string name)
+		{
+			var tileObject = new GameObject(world, name);
+			tileObject.AddComponent<MaterialComponent>();
+			return tileObject.AddComponent<Tile>();
+		}
+
+		static void RunOut(Coroutine coroutine)
+		{
+			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
+				coroutine.OnUpdate();
+		}
+
+		[Fact]
+		public void ATappedTileIsCollectedAndTheMoveCountsDownWithTheMoveGoal()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				var collected = new List<Tile>();
+				EventManager.Instance.AddTileBeingCollected(collected.Add);
+				int movesEnded = 0;
+				logic.OnMoveEnded += () => movesEnded++;
+				var tile = NewTile(application.World, "Tile");
+
+				tile.OnPointerDown();
+				logic.Move(tile);
+
+				Assert.True(logic.IsLevelStarted);
+				Assert.True(tile.IsBeingCollected);
+				Assert.Equal(new[] { tile }, collected);
+				Assert.Equal(19, logic.MovesCount);
+				Assert.Equal(1, logic.MoveCounterCondition.Progress);
+				Assert.Equal(1, movesEnded);
+			});
+		}
+
+		[Fact]
+		public void ACollectionGoalTargetsItsEnabledCollectablesAndCountsOnlyTheirCollections()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				logic.CampaignLevelSettings = new CampaignLevelSettings();
+				var board = logic.Level.GameObject;
+				CollectionCounter AddCollectable(string tag, int numForWin, bool counts = true)
+				{
+					var tile = NewTile(application.World, tag);
+					tile.CounterTag = tag;
+					tile.NumForWin = numForWin;
+					var counter = tile.GameObject.AddComponent<CollectionCounter>();
+					counter.Enabled = counts;
+					board.AddChild(tile.GameObject);
+					return counter;
+				}
+				var firstLeaf = AddCollectable("leaf", 3);
+				var secondLeaf = AddCollectable("leaf", 2);
+				var stone = AddCollectable("stone", 4);
+				var offLeaf = AddCollectable("leaf", 5, counts: false);
+				var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
+				application.World.Root.AddChild(goalObject);
+				var goal = goalObject.AddComponent<TileCollectionCondition>();
+				goal.SubTileTypeToCollect = new List<string> { "leaf" };
+				goalObject.Enabled = true;
+
+				firstLeaf.Count("leaf", 2);
+				stone.Count("stone", 4);
+				offLeaf.Count("leaf", 5);
+				Assert.Equal(5, goal.TargetAmount);
+				Assert.Equal(2, goal.Progress);
+				Assert.False(goal.Fulfilled);
+
+				secondLeaf.Count("leaf", 3);
+				Assert.True(goal.Fulfilled);
+			});
+		}
+
+		[Fact]
+		public void ATileJoinsTheBoardOnceUnderItsTilesAndLeavesItWhenItsObjectIsDestroyed()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				var tilesObject = new GameObject(application.World, "Tiles");
+				level.GameObject.AddChild(tilesObject);
+				tilesObject.AddComponent<TilesParent>();
+				var added = new List<Tile>();
+				level.OnTileAdded += added.Add;
+				var tile = NewTile(application.World, "Leaf");
+
+				level.AddTile(tile);
+				level.AddTile(tile);
+				Assert.Same(tilesObject, tile.GameObject.Parent);
+				Assert.Equal(new[] { tile }, level.AllTiles);
+				Assert.Equal(new[] { tile }, added);
+
+				tile.GameObject.Destroy();
+				Assert.Empty(level.AllTiles);
+			});
+		}
+
+		[Fact]
+		public void CollectingATileMarksItsClustersProviderWithTheTapAndALoneTileIsIgnored()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				var clusterizerObject = new GameObject(application.World, "Clusterizer");
+				application.World.Root.AddChild(clusterizerObject);
+				var clusterizer = clusterizerObject.AddComponent<Clusterizer>();
+				var tiles = Enumerable.Range(0, 3).Select(i => NewTile(application.World, "Leaf" + i)).ToList();
+				var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tiles[0]);
+				foreach (var tile in tiles)
+				{
+					cluster.AddElement(new ClusterElement { Tile = tile });
+					clusterizer.OverrideTileCluster(tile, cluster);
+				}
+
+				level.CollectTile(NewTile(application.World, "Lone"), Time.Zero, ClusterProviderType.Tap);
+				Assert.False(level.IsCollecting);
+
+				level.CollectTile(tiles[1], Time.FromSeconds(0.2), ClusterProviderType.Tap);
+				Assert.True(level.IsCollecting);
+				Assert.True(tiles[1].TileProvider.IsCollected);
+				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
+				Assert.Equal(Time.FromSeconds(0.2), tiles[1].TileProvider.Delay);
+			});
+		}
+
+		[Fact]
+		public void TheLastMoveFailsTheLevelAndGivingUpEndsItWithTheLevelEndScreen()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 2);
+				int failed = 0;
+				logic.FailCondition.ConditionFulfilled += () => failed++;
+				var finished = new List<LevelFinishedEventArgs>();
+				logic.WhenLevelFinished.Subscribe(finished.Add);
+
+				logic.Move(null);
+				Assert.Equal(0, failed);
+				logic.Move(null);
+				Assert.Equal(1, failed);
+				Assert.Equal(0, logic.MovesCount);
+
+				logic.GiveUp();
+				logic.Move(null);
+				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
+
+				Assert.True(logic.IsLevelEnded);
+				Assert.Equal(0, logic.MovesCount);
+				Assert.False(Assert.Single(finished).Success);
+				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
+			});
+		}
+	}
+}
