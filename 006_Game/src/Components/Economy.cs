@@ -65,9 +65,9 @@ namespace Game.Components
 		public void Gain(Game.DataTables.CurrencyType currency, long amount)
 		{
 			// The amount must be non-negative and below long.MaxValue. The resulting sum with the
-			// current balance is not range-checked here.
+			// current balance (none yet counts as 0) is not range-checked here.
 			Ixtarex.Logs.Log.Assert(amount >= 0 && amount < long.MaxValue, "Currency amount exceeds maximum value");
-			this.SetBalance(currency, this.SaveData.CurrencyAmount[currency] + amount);
+			this.SetBalance(currency, (this.SaveData.CurrencyAmount.TryGetValue(currency, out var balance) ? (int)balance : 0) + amount);
 		}
 
 		public int GetLives() => this.SaveData.CurrencyAmount[Game.DataTables.CurrencyType.Lives];

@@ -84,6 +84,14 @@ namespace Game.DataTables
         protected override void OnTableRefreshed()
         {
             // TLE: TLELevels can be null
+            Levels = Refresh<List<TLELevelData>, TLELevelData>();
+            // Each level's pool is the table "TLELevels.<its RewardPool>", named as the hourly tiers name theirs.
+            RewardPools = new Dictionary<LevelData, List<RewardPoolData>>();
+            foreach (var level in Levels)
+            {
+                GameLevelDataLoader.LoadFromCrmTable(TableName + "." + level.RewardPool, out List<RewardPoolData> pool);
+                RewardPools[level] = pool;
+            }
 
             if (Levels != null)
             {

@@ -37,6 +37,7 @@ namespace Game.DataTables
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            base.OnStart();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,6 +48,7 @@ namespace Game.DataTables
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnTableRefreshed()
         {
+            Levels = Refresh<List<TenLevelData>, TenLevelData>();
         }
 
         public event EventHandler OnRefreshed;

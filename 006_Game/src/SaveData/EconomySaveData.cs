@@ -19,7 +19,7 @@ namespace Game.SaveData
         }
 
 		[JsonProperty("currencyAmount")]
-		public Dictionary<CurrencyType, Pint> CurrencyAmount{ get; set; }
+		public Dictionary<CurrencyType, Pint> CurrencyAmount{ get; set; } = new Dictionary<CurrencyType, Pint>();
 
 		[JsonProperty("passiveCurrency")]
 		public PassiveCurrencyData PassiveCurrency{ set; private get; }
