@@ -33,12 +33,13 @@ namespace Game.Components
         private readonly Dictionary<string, IPermanentComponent> components = new Dictionary<string, IPermanentComponent>();
 
         /// <summary>
-        /// Takes in a started component and gives it the data saved under its name.
+        /// Takes in a started component, gives it the data saved under its name and tells it so.
         /// </summary>
         public void Add(IPermanentComponent component)
         {
             this.components[component.SerializedName] = component;
             this.Deserialize(component);
+            component.OnAfterDeserialize();
         }
 
         /// <summary>

@@ -478,7 +478,8 @@ namespace Game.SocialEvents
         }
 
         /// <summary>
-        /// The event is kept in OfflineEvents under its OfflineId, and its clone in tempReceivedEvents.
+        /// The event is kept in OfflineEvents under its OfflineId, and its clone in tempReceivedEvents;
+        /// it starts, and is told as updated, as a new version of an event is in UpdateEvents.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddEvent(SocialEvent socialEvent)
@@ -487,7 +488,8 @@ namespace Game.SocialEvents
             value.OfflineEvents[socialEvent.OfflineId] = socialEvent;
             this.tempReceivedEvents[socialEvent.OfflineId] = socialEvent.Clone<SocialEvent>();
             AddToCache(socialEvent);
-            this.removedSocialEvent.OnNext(socialEvent);
+            socialEvent.OnStart();
+            this.updatedSocialEvent.OnNext(socialEvent);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -704,6 +706,11 @@ namespace Game.SocialEvents
                 this.ValidateOnlineOnlyEvents();
             }
         }
+
+        /// <summary>
+        /// The storage has read the SEM's saved data into it.
+        /// </summary>
+        public override void OnAfterDeserialize() => OnSaveDataLoaded();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnSaveDataLoaded()

@@ -62,6 +62,7 @@ namespace Game.SocialEvents
         [EventTuning("_tag", SEMTemplateAttribute.EventTemplateType.PlainText, null, null)]
         public string Tag { get; private set; }
 
+        [JsonProperty]
         public DateTimeOffset StartTime { get; private set; }
 
         [JsonProperty]
@@ -151,6 +152,12 @@ namespace Game.SocialEvents
             ReadTournament(eventJson["Tournament"]);
             ReadTemplate(eventJson["Template"]);
 
+            // The scoring and the rewarding read the same event JSON. An event read so is valid
+            // until the SEM invalidates it.
+            GetScoring().OnInit(this, eventJson);
+            GetRewarding().OnInit(this, eventJson);
+            IsValid = true;
+
             // Runs last so subclasses see every field already filled.
             OnInit();
         }
@@ -189,8 +196,11 @@ namespace Game.SocialEvents
 
         internal void OnStart()
         {
-            // Only queues a state check; the check itself runs from the SEM event queue.
+            // Queues a state check (the check itself runs from the SEM event queue) and starts the
+            // event's scoring and rewarding.
             Find.First<SEMComponent>().EventQueue.Add(SEMComponent.k_EventCheckStateEvent);
+            GetScoring().OnStart();
+            GetRewarding().OnStart();
         }
 
         internal void OnStop()

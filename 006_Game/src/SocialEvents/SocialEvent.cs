@@ -22,9 +22,9 @@ namespace Game.SocialEvents
             CopyProgressFrom((SocialEvent<TEventScoring, TEventRewarding>)other);
         }
 
-        [JsonProperty] public TEventRewarding Rewarding { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        [JsonProperty] public TEventRewarding Rewarding { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; } = new TEventRewarding();
 
-        [JsonProperty] public TEventScoring Scoring { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        [JsonProperty] public TEventScoring Scoring { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; } = new TEventScoring();
 
         public sealed override EventScoring GetScoring() => Scoring;
 

@@ -36,6 +36,7 @@ namespace Program.Tests.GameModel
 				player.AddComponent<RewardFacade>();
 				player.AddComponent<EventManager>();
 				player.AddComponent<TutorialManager>();
+				player.AddComponent<GameSettings>();
 				player.AddComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress] = 1;
 				player.AddComponent<TenDailyChallengeSave>();
 				player.AddComponent<GameTrackingComponent>();

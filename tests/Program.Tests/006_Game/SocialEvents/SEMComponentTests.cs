@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Game.Online;
+using Game.Scripts.Events;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
+using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
 using Program.Tests.GameModel;
 using Xunit;
@@ -17,12 +19,47 @@ namespace Program.Tests.SocialEvents
 	[Collection("Start")]
 	public class SEMComponentTests
 	{
+		/// <summary>
+		/// The SEM on a player whose event manager tells the events' scorings of finished levels.
+		/// </summary>
+		static SEMComponent AddSem(GameApplication application)
+		{
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.AddComponent<EventManager>();
+			return player.AddComponent<SEMComponent>();
+		}
+
+		[Fact]
+		public void AnEventReceivedWithinItsTimesRunsAndItsScoringCountsTheLevelsWon()
+		{
+			GameRun.InWorld(application =>
+			{
+				var sem = AddSem(application);
+				var answer = new NetworkMessage();
+				answer.SetParam("events", JObject.Parse(@"{ ""spring"": { ""Id"": ""spring"", ""Type"": ""ProgressEvent"", ""Tag"": ""flowers"",
+					""StartTime"": ""2020-01-01T00:00:00+00:00"", ""EndTime"": ""2030-01-01T00:00:00+00:00"" } }"));
+
+				sem.ReceiveEvents(answer);
+				var spring = Assert.IsType<ProgressEvent>(Assert.Single(sem.RunningEvents));
+				Assert.Equal(2020, spring.StartTime.Year);
+				Assert.Same(spring.Rewarding, spring.EventRewarding);
+
+				// Nothing in the code sets a scoring's maximum yet; the score is capped at it.
+				spring.Scoring.MaxScore = 5;
+				var levels = application.World.Root.GetComponentInChildren<EventManager>();
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = false });
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
+				Assert.Equal(2, spring.Scoring.Score);
+			});
+		}
+
 		[Fact]
 		public void ReceivedEventsAreBuiltAsTheirTypeAndKeptUnlessTheAnswerIsAnError()
 		{
 			GameRun.InWorld(application =>
 			{
-				var sem = RewardFacadeTests.AddPlayer(application).AddComponent<SEMComponent>();
+				var sem = AddSem(application);
 				var events = JObject.Parse(@"{ ""spring"": { ""Id"": ""spring"", ""Type"": ""ProgressEvent"",
 					""Tag"": ""flowers"", ""Version"": 3, ""EndTime"": ""2030-01-01T00:00:00+00:00"" } }");
 				var failed = new NetworkMessage();
@@ -47,7 +84,7 @@ namespace Program.Tests.SocialEvents
 		{
 			GameRun.InWorld(application =>
 			{
-				var sem = RewardFacadeTests.AddPlayer(application).AddComponent<SEMComponent>();
+				var sem = AddSem(application);
 				var reloaded = new List<SocialEvent>();
 				sem.ReloadSocialEvent.Subscribe(reloaded.Add);
 				NetworkMessage List(string events)
