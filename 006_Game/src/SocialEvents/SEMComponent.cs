@@ -479,7 +479,7 @@ namespace Game.SocialEvents
 
         /// <summary>
         /// The event is kept in OfflineEvents under its OfflineId, and its clone in tempReceivedEvents;
-        /// it starts, and is told as updated, as a new version of an event is in UpdateEvents.
+        /// it is started and told as updated, as UpdateEvents tells a new version of an event.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddEvent(SocialEvent socialEvent)
