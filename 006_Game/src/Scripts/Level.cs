@@ -901,6 +901,7 @@ namespace Game.Scripts
 
             // Used for cluster collection step (2) in bot
             clustersToCollect[cluster] = clusterProvider.Cluster.SortedTiles.ToList();
+            CollectCluster(cluster);
         }
 
         public void CollectTile(Tile tile, Vector3 fakeTilePosition)
@@ -1201,6 +1202,7 @@ namespace Game.Scripts
             if (clusterCollected.Collected)
             {
                 clustersToCollect.Remove(clusterCollected);
+                if (collectInputBlocks.Remove(clusterCollected, out var inputBlock)) inputBlock.Dispose();
                 OnClusterCollected?.Invoke(clusterCollected);
             }
 
@@ -1464,12 +1466,15 @@ namespace Game.Scripts
         public bool IsSimulationOver => Find.First<GameLogic>()?.IsLevelEnded ?? false;
 
         /// <summary>
-        /// A press on a tile: the tile is touched and its cluster is collected as a tap.
+        /// A press on a tile: the tile is touched, its cluster is collected as a tap, and the
+        /// press is the player's move (Moved, then the game logic counts it).
         /// </summary>
         public void OnPressTile(Tile tile)
         {
             onTileTouched?.Invoke(tile);
             CollectTile(tile, Time.ZERO, ClusterProviderType.Tap);
+            EventManager.Instance.OnMoved?.Invoke(tile);
+            Find.First<GameLogic>().Move(tile);
         }
 
         /// <summary>

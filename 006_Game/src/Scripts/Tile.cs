@@ -756,8 +756,9 @@ namespace Game.Scripts
         public void OnPointerDown()
         {
             // Pointer down raises OnBeingCollected directly, without the CanBeCollected guard or
-            // the collected-tile count used in CollectTile.
+            // the collected-tile count used in CollectTile, then hands the press on to the board.
             this.InvokeBeingCollected();
+            Find.First<GameLogic>().Level.OnPressTile(this);
         }
         
         /// <summary>

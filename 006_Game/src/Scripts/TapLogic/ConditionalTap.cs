@@ -45,6 +45,7 @@ namespace Game.Scripts.TapLogic
             // Drops this tile's pending timed taps when it is destroyed, so none of them fire for
             // a dead tile.
             tile.OnDestroyed += _ => tapLogic.RemoveTileFromTimedTaps(tile);
+            ConditionHandler.ConditionFulfilled += ConditionFulfilled;
 
             if (ShowRemainingCounter)
             {
@@ -60,6 +61,7 @@ namespace Game.Scripts.TapLogic
 
         public override void OnStop()
         {
+            ConditionHandler.ConditionFulfilled -= ConditionFulfilled;
             if (ShowRemainingCounter)
             {
                 tileCollectionCondition.OnPropertySetEditor = null;

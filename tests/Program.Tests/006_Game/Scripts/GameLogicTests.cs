@@ -63,6 +63,24 @@ namespace Program.Tests.GameBoard
 			return tileObject.AddComponent<Tile>();
 		}
 
+		/// <summary>
+		/// Tiles the world's clusterizer holds in one cluster.
+		/// </summary>
+		static List<Tile> NewCluster(GameApplication application, int size)
+		{
+			var clusterizerObject = new GameObject(application.World, "Clusterizer");
+			application.World.Root.AddChild(clusterizerObject);
+			var clusterizer = clusterizerObject.AddComponent<Clusterizer>();
+			var tiles = Enumerable.Range(0, size).Select(i => NewTile(application.World, "Leaf" + i)).ToList();
+			var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tiles[0]);
+			foreach (var tile in tiles)
+			{
+				cluster.AddElement(new ClusterElement { Tile = tile });
+				clusterizer.OverrideTileCluster(tile, cluster);
+			}
+			return tiles;
+		}
+
 		static void RunOut(Coroutine coroutine)
 		{
 			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
@@ -82,7 +100,6 @@ namespace Program.Tests.GameBoard
 				var tile = NewTile(application.World, "Tile");
 
 				tile.OnPointerDown();
-				logic.Move(tile);
 
 				Assert.True(logic.IsLevelStarted);
 				Assert.True(tile.IsBeingCollected);
@@ -163,16 +180,7 @@ namespace Program.Tests.GameBoard
 			GameRun.InWorld(application =>
 			{
 				var level = LoadLevel(application, 20).Level;
-				var clusterizerObject = new GameObject(application.World, "Clusterizer");
-				application.World.Root.AddChild(clusterizerObject);
-				var clusterizer = clusterizerObject.AddComponent<Clusterizer>();
-				var tiles = Enumerable.Range(0, 3).Select(i => NewTile(application.World, "Leaf" + i)).ToList();
-				var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tiles[0]);
-				foreach (var tile in tiles)
-				{
-					cluster.AddElement(new ClusterElement { Tile = tile });
-					clusterizer.OverrideTileCluster(tile, cluster);
-				}
+				var tiles = NewCluster(application, 3);
 
 				level.CollectTile(NewTile(application.World, "Lone"), Time.Zero, ClusterProviderType.Tap);
 				Assert.False(level.IsCollecting);
@@ -182,6 +190,26 @@ namespace Program.Tests.GameBoard
 				Assert.True(tiles[1].TileProvider.IsCollected);
 				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
 				Assert.Equal(Time.FromSeconds(0.2), tiles[1].TileProvider.Delay);
+			});
+		}
+
+		[Fact]
+		public void ATapOnAClusteredTileCollectsItsClusterAsTheTapAndIsOneMovedAndCountedMove()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				var tiles = NewCluster(application, 2);
+				var moved = new List<Tile>();
+				EventManager.Instance.OnMoved += moved.Add;
+
+				tiles[1].OnPointerDown();
+
+				Assert.True(logic.Level.IsCollecting);
+				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
+				Assert.Equal(new[] { tiles[1] }, moved);
+				Assert.Equal(19, logic.MovesCount);
+				Assert.Equal(1, logic.MoveCounterCondition.Progress);
 			});
 		}
 
