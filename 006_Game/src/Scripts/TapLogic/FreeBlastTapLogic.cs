@@ -78,7 +78,7 @@ namespace Game.Scripts.TapLogic
             level = Find.First<Level>();
             stagedLevel = Find.First<StagedLevel>();
             clusterizer = Find.First<Clusterizer>();
-            inputHook = Find.First<InputHook>();
+            inputHook = InputManager.Instance.AddHook(eInputHookPriority.TOP);
             powerupCombinator = Find.First<PowerupCombinator>();
             boardEffectManager = Find.First<BoardEffectManager>();
             gameLogic = Find.First<GameLogic>();
