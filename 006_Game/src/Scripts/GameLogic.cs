@@ -340,6 +340,11 @@ namespace Game.Scripts
 			
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 
+			// The level is won when its victory condition is fulfilled and lost when its fail
+			// condition is (the moves have run out).
+			VictoryCondition.ConditionFulfilled += LevelConditionFulfilled;
+			FailCondition.ConditionFulfilled += () => FinishLevel(LevelEndMode.Failure, new List<QuantifiedReward>(), MoveCounter);
+
 			LevelLoaded?.Invoke();
 			EventManager.Instance.OnLevelStarted?.Invoke();
 		}
@@ -386,6 +391,8 @@ namespace Game.Scripts
 		private void LevelConditionFulfilled()
 		{
 			gameStarted = false;
+			OnLevelEnding?.Invoke(LevelEndSequence);
+			FinishLevel(LevelEndMode.Success, PoolRewards, MoveCounter);
 		}
 		
 		/// <summary>
@@ -393,7 +400,6 @@ namespace Game.Scripts
 		/// </summary>
 		public void GiveUp()
 		{
-			levelFinished = true;
 			FinishLevel(LevelEndMode.GiveUp, new List<QuantifiedReward>(), MoveCounter);
 		}
 		
@@ -417,6 +423,7 @@ namespace Game.Scripts
 		/// </summary>
 		public void FinishLevel(LevelEndMode finishedState, IReadOnlyList<QuantifiedReward> rewards, int remainingSteps, BoosterReminderEventArgs boosterReminderEventArgs = null)
 		{
+			levelFinished = true;
 			// The lambdas capture the parameter variable, so the value chosen here is what the
 			// later step reads. An explicit argument wins; otherwise the BoosterReminderEventArgs
 			// property is read when this step runs, not when FinishLevel is called.

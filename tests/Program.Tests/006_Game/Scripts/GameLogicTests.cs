@@ -14,17 +14,17 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G07 and G14: the game logic of a loaded level counts the moves down, its move goal follows,
-	/// the level collects a tapped tile's cluster and a collection goal counts its collectables,
-	/// the last move fails the level, and giving up ends it.
+	/// G07, G13 and G14: the game logic of a loaded level counts the moves down, its move goal
+	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
+	/// collectables, reaching the goal wins the level, the last move fails it, and giving up ends it.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
 	{
 		/// <summary>
 		/// A level as its scene holds it: the event hub, the board (not started: its start builds
-		/// the scene from the level's templates), the fail condition on the moves, the level end
-		/// and the game logic, run until the level has loaded.
+		/// the scene from the level's templates), the fail condition on the moves, the victory
+		/// condition (no goal yet), the level end and the game logic, run until the level has loaded.
 		/// </summary>
 		static GameLogic LoadLevel(GameApplication application, int moves)
 		{
@@ -43,11 +43,14 @@ namespace Program.Tests.GameBoard
 			fail.AddChild(movesLeft);
 			movesLeft.AddComponent<MoveCounterCondition>().TargetAmount = moves;
 			world.Root.AddChild(fail);
+			var victory = new GameObject(world, "Victory");
+			world.Root.AddChild(victory);
 
 			var logicObject = new GameObject(world, "GameLogic");
 			world.Root.AddChild(logicObject);
 			var logic = logicObject.AddComponent<GameLogic>();
 			logic.FailCondition = fail.AddComponent<ConditionHandler>();
+			logic.VictoryCondition = victory.AddComponent<ConditionHandler>();
 			logic.MoveCounter = new Pint(moves);
 			RunOut(logicObject.GetComponent<Coroutine>());
 			return logic;
@@ -134,6 +137,40 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void ReachingTheGoalWinsTheLevelWithTheMovesLeftAndLaterMovesDoNotCount()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				logic.CampaignLevelSettings = new CampaignLevelSettings();
+				var leaf = NewTile(application.World, "leaf");
+				leaf.CounterTag = "leaf";
+				leaf.NumForWin = 2;
+				var counter = leaf.GameObject.AddComponent<CollectionCounter>();
+				logic.Level.GameObject.AddChild(leaf.GameObject);
+				var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
+				logic.VictoryCondition.GameObject.AddChild(goalObject);
+				goalObject.AddComponent<TileCollectionCondition>().SubTileTypeToCollect = new List<string> { "leaf" };
+				goalObject.Enabled = true;
+				var finished = new List<LevelFinishedEventArgs>();
+				logic.WhenLevelFinished.Subscribe(finished.Add);
+				LevelEndSequence ending = null;
+				logic.OnLevelEnding += sequence => ending = sequence;
+
+				logic.Move(null);
+				counter.Count("leaf", 2);
+				logic.Move(null);
+				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
+
+				Assert.True(logic.IsLevelEnded);
+				Assert.Same(logic.LevelEndSequence, Assert.IsType<LevelEndSequence>(ending));
+				Assert.Equal(19, logic.MovesCount);
+				Assert.True(Assert.Single(finished).Success);
+				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
+			});
+		}
+
+		[Fact]
 		public void ATileJoinsTheBoardOnceUnderItsTilesAndLeavesItWhenItsObjectIsDestroyed()
 		{
 			GameRun.InWorld(application =>
@@ -200,6 +237,7 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(0, failed);
 				logic.Move(null);
 				Assert.Equal(1, failed);
+				Assert.True(logic.IsLevelEnded);
 				Assert.Equal(0, logic.MovesCount);
 
 				logic.GiveUp();
