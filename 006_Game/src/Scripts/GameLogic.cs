@@ -392,6 +392,7 @@ namespace Game.Scripts
 		{
 			gameStarted = false;
 			OnLevelEnding?.Invoke(LevelEndSequence);
+			EventManager?.FireEvent(LevelEndSequence);
 			FinishLevel(LevelEndMode.Success, PoolRewards, MoveCounter);
 		}
 		

@@ -154,8 +154,9 @@ namespace Program.Tests.GameBoard
 				goalObject.Enabled = true;
 				var finished = new List<LevelFinishedEventArgs>();
 				logic.WhenLevelFinished.Subscribe(finished.Add);
-				LevelEndSequence ending = null;
-				logic.OnLevelEnding += sequence => ending = sequence;
+				var endings = new List<LevelEndSequence>();
+				logic.OnLevelEnding += endings.Add;
+				EventManager.Instance.AddListener<LevelEndSequence>(endings.Add);
 
 				logic.Move(null);
 				counter.Count("leaf", 2);
@@ -163,7 +164,8 @@ namespace Program.Tests.GameBoard
 				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
 
 				Assert.True(logic.IsLevelEnded);
-				Assert.Same(logic.LevelEndSequence, Assert.IsType<LevelEndSequence>(ending));
+				Assert.NotNull(logic.LevelEndSequence);
+				Assert.Equal(new[] { logic.LevelEndSequence, logic.LevelEndSequence }, endings);
 				Assert.Equal(19, logic.MovesCount);
 				Assert.True(Assert.Single(finished).Success);
 				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
