@@ -55,6 +55,7 @@ namespace Game.Components
 		{
 			if (PersistentData.Life.WasLossOccured != 0)
 				AccountForLivesLost();
+			EventManager.OnLevelFinished += OnLevelFinish;
 
 			// Both streams emit the current persisted life type, not the event's own currency
 			// type.

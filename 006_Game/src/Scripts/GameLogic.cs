@@ -433,11 +433,13 @@ namespace Game.Scripts
 			new Operation(() => { boosterReminderEventArgs = boosterReminderEventArgs == null ? BoosterReminderEventArgs : boosterReminderEventArgs; })
 				.AppendWait(LevelEndScreenDelay)
 				.Append(() => {
-					// Built only after LevelEndScreenDelay has elapsed. WhenLevelFinished
-					// subscribers are notified before the end screen is created and handed the
-					// same arguments.
-					var levelFinishedEventArgs = new LevelFinishedEventArgs { Success = finishedState == LevelEndMode.Success, Rewards = rewards, RemainingSteps = remainingSteps, BoosterReminderEventArgs = boosterReminderEventArgs };
+					// Built only after LevelEndScreenDelay has elapsed, for the level manager's
+					// current level. WhenLevelFinished subscribers, then the event hub's
+					// OnLevelFinished listeners, are notified before the end screen is created and
+					// handed the same arguments.
+					var levelFinishedEventArgs = new LevelFinishedEventArgs { LevelInfo = EventManager?.LevelManager?.CurrentLevel, Success = finishedState == LevelEndMode.Success, Rewards = rewards, RemainingSteps = remainingSteps, BoosterReminderEventArgs = boosterReminderEventArgs };
 					whenLevelFinished.OnNext(levelFinishedEventArgs);
+					EventManager?.OnLevelFinished?.Invoke(this, levelFinishedEventArgs);
 					LevelEndSequence.ScreenToShow.Path(this).CreateInHierarchy<Game.Scripts.ViewController>().HandleEvent(levelFinishedEventArgs);
 				})
 				.Execute(this);

@@ -1,56 +1,70 @@
 using System.IO;
+using System.Linq;
 using Game.Components;
 using Game.DataTables;
 using Game.Levels;
 using Game.Rewards;
 using Game.Scripts.Events;
+using Game.SideProgress;
 using Game.Tracking;
 using Game.Tutorials;
 using Ixtarex.Engine;
+using Program.Tests.GameBoard;
 using Xunit;
 
 namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G15: lives are the economy's balance that the level manager keeps; losing one takes it from
-	/// the balance, gaining stops at the economy table's limit.
+	/// the balance, gaining stops at the economy table's limit, and a lost level costs one.
 	/// </summary>
 	[Collection("Start")]
 	public class LifeManagerTests
 	{
+		/// <summary>
+		/// The player with the level manager and the life manager, and the event hub unless the
+		/// world has one (a loaded level's).
+		/// </summary>
+		static (LevelManager, LifeManager) AddLives(GameApplication application)
+		{
+			// Two post-progress levels, the second current: the level manager's start reads
+			// the post-progress line before the main one is there.
+			string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(data);
+			File.WriteAllText(Path.Combine(data, "post-progress-unlocks.json"), @"[
+				{ ""Id"": ""a"", ""Levels"": [ ""pp1"" ], ""MilestoneRewards"": {} },
+				{ ""Id"": ""b"", ""Levels"": [ ""pp2"" ], ""MilestoneRewards"": {} } ]");
+			application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
+
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.AddComponent<RewardFacade>();
+			if (Find.First<EventManager>() == null)
+				player.AddComponent<EventManager>();
+			player.AddComponent<TutorialManager>();
+			player.AddComponent<GameSettings>();
+			player.AddComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress] = 1;
+			player.AddComponent<TenDailyChallengeSave>();
+			player.AddComponent<GameTrackingComponent>();
+			player.AddComponent<Economy>();
+			DataTableTests.AddTable<TutorialABTestVersioningDataTable>(application, "[]");
+			DataTableTests.AddTable<TutorialDataTable>(application, @"[ { ""Id"": ""V2"", ""TutorialWithoutLevel"": ""none"" } ]");
+			DataTableTests.AddTable<TLELevelDataTable>(application, "[]");
+			DataTableTests.AddTable<TenDailyLevelDataTable>(application, @"[ { ""Id"": ""d1"" }, { ""Id"": ""d2"" } ]");
+			DataTableTests.AddTable<LevelChallengeLevelDataTable>(application, "[]");
+			DataTableTests.AddTable<EconomyDataTable>(application, @"[ { ""Id"": ""Life"", ""MaxLimit"": 5 } ]");
+			player.AddComponent<LevelDataTable>();
+			var levels = player.AddComponent<LevelManager>();
+			var lives = player.AddComponent<LifeManager>();
+			Directory.Delete(data, true);
+			return (levels, lives);
+		}
+
 		[Fact]
 		public void LosingALifeTakesOneAndGainingStopsAtTheTablesLimit()
 		{
 			GameRun.InWorld(application =>
 			{
-				// Two post-progress levels, the second current: the level manager's start reads
-				// the post-progress line before the main one is there.
-				string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-				Directory.CreateDirectory(data);
-				File.WriteAllText(Path.Combine(data, "post-progress-unlocks.json"), @"[
-					{ ""Id"": ""a"", ""Levels"": [ ""pp1"" ], ""MilestoneRewards"": {} },
-					{ ""Id"": ""b"", ""Levels"": [ ""pp2"" ], ""MilestoneRewards"": {} } ]");
-				application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
-
-				var player = RewardFacadeTests.AddPlayer(application);
-				player.AddComponent<RewardFacade>();
-				player.AddComponent<EventManager>();
-				player.AddComponent<TutorialManager>();
-				player.AddComponent<GameSettings>();
-				player.AddComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress] = 1;
-				player.AddComponent<TenDailyChallengeSave>();
-				player.AddComponent<GameTrackingComponent>();
-				player.AddComponent<Economy>();
-				DataTableTests.AddTable<TutorialABTestVersioningDataTable>(application, "[]");
-				DataTableTests.AddTable<TutorialDataTable>(application, @"[ { ""Id"": ""V2"", ""TutorialWithoutLevel"": ""none"" } ]");
-				DataTableTests.AddTable<TLELevelDataTable>(application, "[]");
-				DataTableTests.AddTable<TenDailyLevelDataTable>(application, @"[ { ""Id"": ""d1"" }, { ""Id"": ""d2"" } ]");
-				DataTableTests.AddTable<LevelChallengeLevelDataTable>(application, "[]");
-				DataTableTests.AddTable<EconomyDataTable>(application, @"[ { ""Id"": ""Life"", ""MaxLimit"": 5 } ]");
-				player.AddComponent<LevelDataTable>();
-				var levels = player.AddComponent<LevelManager>();
-				var lives = player.AddComponent<LifeManager>();
-				Directory.Delete(data, true);
+				var (levels, lives) = AddLives(application);
 
 				lives.GainLife(CurrencyType.Life, 7);
 				Assert.Equal(5u, levels.GetPlayerLives(CurrencyType.Life));
@@ -60,6 +74,27 @@ namespace Program.Tests.GameModel
 
 				lives.GainLife(CurrencyType.Life, 3);
 				Assert.Equal(5u, levels.GetPlayerLives(CurrencyType.Life));
+			});
+		}
+
+		[Fact]
+		public void ALevelLostOnItsLastMoveCostsOneLife()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 1);
+				var (levels, lives) = AddLives(application);
+				lives.GameObject.AddComponent<GenericDevelopmentParameters>();
+				// No side event running (its manager not started).
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
+				application.World.Root.AddChild(side);
+				side.AddComponent<SideProgressManager>();
+				lives.GainLife(CurrencyType.Life, 5);
+
+				logic.Move(null);
+				GameLogicTests.RunOut(logic.GameObject.GetComponents<Game.Scripts.Coroutine>().Last());
+
+				Assert.Equal(4u, levels.GetPlayerLives(CurrencyType.Life));
 			});
 		}
 	}

@@ -26,7 +26,7 @@ namespace Program.Tests.GameBoard
 		/// the scene from the level's templates), the fail condition on the moves, the victory
 		/// condition (no goal yet), the level end and the game logic, run until the level has loaded.
 		/// </summary>
-		static GameLogic LoadLevel(GameApplication application, int moves)
+		internal static GameLogic LoadLevel(GameApplication application, int moves)
 		{
 			var world = application.World;
 			var events = new GameObject(world, "Events");
@@ -84,7 +84,7 @@ namespace Program.Tests.GameBoard
 			return tiles;
 		}
 
-		static void RunOut(Coroutine coroutine)
+		internal static void RunOut(Coroutine coroutine)
 		{
 			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
 				coroutine.OnUpdate();
