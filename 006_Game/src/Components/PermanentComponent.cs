@@ -10,6 +10,7 @@ namespace Game.Components
 	{
 		bool IsStarted { get; }
 		string SerializedName { get; }
+		BaseSaveData PermanentData { get; }
 		void OnAfterDeserialize();
 		void OnBeforeSerialize();
 	}

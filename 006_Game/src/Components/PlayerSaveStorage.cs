@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 using Game.Scripts.TapLogic;
 using Game.Online;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
@@ -53,6 +54,7 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            base.OnStart();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -68,6 +70,7 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            base.OnStop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -154,6 +157,7 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Deserialize(IPermanentComponent component)
         {
+            Deserialize(component, (JObject)Get(component.SerializedName));
         }
 
         /// <summary>
@@ -162,11 +166,15 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Deserialize(IPermanentComponent component, JObject jData)
         {
+            if (jData != null)
+                JsonConvert.PopulateObject(jData.ToString(), component.PermanentData);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Serialize(IPermanentComponent component)
         {
+            component.OnBeforeSerialize();
+            Set(component.SerializedName, JObject.FromObject(component.PermanentData));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using Game.Components;
 using Ixtarex.Engine;
 using Stubs;
 
@@ -14,6 +16,10 @@ namespace Program.Tests.GameModel
 	{
 		public static void InWorld(Action<GameApplication> action)
 		{
+			// Each run starts as a first install: no player's save is left by an earlier one.
+			string save = Path.Combine(AppContext.BaseDirectory, "Save", nameof(PlayerSaveStorage) + ".json");
+			if (File.Exists(save))
+				File.Delete(save);
 			NativeStandIn.Map(typeof(GameApplication).Assembly);
 			NativeStandIn.SetFrameLimit(100000);
 			Exception failure = null;
