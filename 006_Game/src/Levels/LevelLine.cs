@@ -29,8 +29,9 @@ namespace Game.Levels
         {
             set
             {
-                // Setting only notifies current subscribers; a plain Subject does not replay
-                // values to later ones.
+                // Recorded in the save, which GetProgress reads. Subscribers are notified only
+                // when current; a plain Subject does not replay values to later ones.
+                saveData.LevelsCompleted[LevelType] = value;
                 levelsCompletedChanged.OnNext(value);
             }
         }
@@ -114,6 +115,7 @@ namespace Game.Levels
                 // Only first-time wins of this type count; numbers count from 1, so winning
                 // level 5 reports 5.
                 LevelsCompleted = args.LevelInfo.Number;
+                CurrentLevel = NextLevelIndex + 1;
             }
         }
     }

@@ -378,6 +378,7 @@ namespace Game.Levels
         {
             if(args.LevelInfo.Type == LevelType.LevelSpecific)
                 return;
+            levelLines[args.LevelInfo.Type].LevelFinished(args);
         }
         
         internal void ForceSetLevelsCompleted(int value)

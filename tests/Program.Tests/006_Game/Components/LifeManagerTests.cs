@@ -25,15 +25,14 @@ namespace Program.Tests.GameModel
 		/// The player with the level manager and the life manager, and the event hub unless the
 		/// world has one (a loaded level's).
 		/// </summary>
-		static (LevelManager, LifeManager) AddLives(GameApplication application)
+		internal static (LevelManager, LifeManager) AddLives(GameApplication application, int postProgressLevels = 2)
 		{
-			// Two post-progress levels, the second current: the level manager's start reads
-			// the post-progress line before the main one is there.
+			// Post-progress levels (two unless asked), the second current: the level manager's
+			// start reads the post-progress line before the main one is there.
 			string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(data);
-			File.WriteAllText(Path.Combine(data, "post-progress-unlocks.json"), @"[
-				{ ""Id"": ""a"", ""Levels"": [ ""pp1"" ], ""MilestoneRewards"": {} },
-				{ ""Id"": ""b"", ""Levels"": [ ""pp2"" ], ""MilestoneRewards"": {} } ]");
+			File.WriteAllText(Path.Combine(data, "post-progress-unlocks.json"), "[" + string.Join(",", Enumerable.Range(1, postProgressLevels)
+				.Select(i => $@"{{ ""Id"": ""p{i}"", ""Levels"": [ ""pp{i}"" ], ""MilestoneRewards"": {{}} }}")) + "]");
 			application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
 
 			var player = RewardFacadeTests.AddPlayer(application);

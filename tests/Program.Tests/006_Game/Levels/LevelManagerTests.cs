@@ -1,0 +1,42 @@
+using System.Linq;
+using Game.Components;
+using Game.Levels;
+using Game.Scripts;
+using Game.SideProgress;
+using Ixtarex.Engine;
+using Program.Tests.GameBoard;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G07 and G13: a won level reaches the level manager, which hands it to its level's line; the
+	/// line records the win in the player's save and moves on to the next level.
+	/// </summary>
+	[Collection("Start")]
+	public class LevelManagerTests
+	{
+		[Fact]
+		public void WinningTheCurrentLevelRecordsItAndMovesItsLineToTheNextLevel()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var (levels, lives) = LifeManagerTests.AddLives(application, postProgressLevels: 3);
+				lives.GameObject.AddComponent<GenericDevelopmentParameters>();
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
+				application.World.Root.AddChild(side);
+				side.AddComponent<SideProgressManager>();
+				var line = levels.LevelLines[LevelType.PostProgress];
+				Assert.Equal(2, levels.CurrentLevel.Number);
+
+				logic.FinishLevel(GameLogic.LevelEndMode.Success, logic.PoolRewards, logic.MoveCounter);
+				GameLogicTests.RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
+
+				Assert.Equal(2, (int)lives.GameObject.GetComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress]);
+				Assert.Equal(3, line.CurrentLevel);
+				Assert.Equal("pp3", line.CurrentInfo.Data.Id);
+			});
+		}
+	}
+}
