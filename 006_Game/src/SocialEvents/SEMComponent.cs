@@ -439,14 +439,15 @@ namespace Game.SocialEvents
                 {
                     value.OfflineEvents.Remove(keyValue.Key);
                     RemoveFromCache(keyValue.Value);
+                    keyValue.Value.OnStop();
                     removedSocialEvent.OnNext(keyValue.Value);
                 }
             }
         }
 
         /// <summary>
-        /// Removes by OfflineId whatever instance is stored under it, and notifies even when
-        /// nothing was stored.
+        /// Removes by OfflineId whatever instance is stored under it, stops the given event, and
+        /// notifies even when nothing was stored.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveEvent(SocialEvent socialEvent)
@@ -455,6 +456,7 @@ namespace Game.SocialEvents
 
             value.OfflineEvents.Remove(socialEvent.OfflineId);
             RemoveFromCache(socialEvent);
+            socialEvent.OnStop();
             removedSocialEvent.OnNext(socialEvent);
         }
 

@@ -205,7 +205,10 @@ namespace Game.SocialEvents
 
         internal void OnStop()
         {
+            // Reports the end and stops the event's scoring and rewarding, as OnStart starts them.
             SendConnectionEventStateChanged();
+            GetScoring().OnStop();
+            GetRewarding().OnStop();
         }
 
         private void SendConnectionEventStateChanged()

@@ -20,12 +20,14 @@ namespace Program.Tests.SocialEvents
 	public class SEMComponentTests
 	{
 		/// <summary>
-		/// The SEM on a player whose event manager tells the events' scorings of finished levels.
+		/// The SEM on a player whose event manager tells the events' scorings of finished levels
+		/// and whose tracking is told of the events that end.
 		/// </summary>
 		static SEMComponent AddSem(GameApplication application)
 		{
 			var player = RewardFacadeTests.AddPlayer(application);
 			player.AddComponent<EventManager>();
+			player.AddComponent<Game.Tracking.GameTrackingComponent>();
 			return player.AddComponent<SEMComponent>();
 		}
 
@@ -51,6 +53,32 @@ namespace Program.Tests.SocialEvents
 				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = false });
 				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
 				Assert.Equal(2, spring.Scoring.Score);
+			});
+		}
+
+		[Fact]
+		public void AnEventDroppedByALaterListStopsAndNoLongerCountsTheLevelsWon()
+		{
+			GameRun.InWorld(application =>
+			{
+				var sem = AddSem(application);
+				NetworkMessage List(string events)
+				{
+					var answer = new NetworkMessage();
+					answer.SetParam("events", JObject.Parse(events));
+					return answer;
+				}
+				sem.ReceiveEvents(List(@"{ ""spring"": { ""Id"": ""spring"", ""Type"": ""ProgressEvent"", ""Tag"": ""flowers"",
+					""StartTime"": ""2020-01-01T00:00:00+00:00"", ""EndTime"": ""2030-01-01T00:00:00+00:00"" } }"));
+				var spring = Assert.IsType<ProgressEvent>(Assert.Single(sem.RunningEvents));
+				spring.Scoring.MaxScore = 5;
+				var levels = application.World.Root.GetComponentInChildren<EventManager>();
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
+
+				sem.ReceiveEvents(List("{}"));
+				levels.OnLevelFinished?.Invoke(levels, new LevelFinishedEventArgs { Success = true });
+				Assert.Equal(1, spring.Scoring.Score);
+				Assert.Equal(SocialEventState.Completed, spring.State);
 			});
 		}
 
