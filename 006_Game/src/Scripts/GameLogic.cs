@@ -337,6 +337,7 @@ namespace Game.Scripts
 			// Stage transitions pause the gameplay timer for their duration.
 			EventManager.Instance.OnStageTransitionStarted += OnStageTransitionStarted;
 			EventManager.Instance.OnStageTransitionFinished += OnStageTransitionFinished;
+			EventManager.Instance.OnMovesPurchased += OnMovesPurchased;
 			
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 
@@ -466,6 +467,9 @@ namespace Game.Scripts
 
 		private void OnMovesPurchased()
 		{
+			// The bought moves join the moves left and the level plays on.
+			MoveCounter.Add(MoveCounterCondition.MovePurchaseCounter);
+			levelFinished = false;
  			// Buying moves also tallies boosters, not just a completed Move.
  			TrackPowerUps();
 		}

@@ -33,6 +33,7 @@ namespace Game.Scripts.Conditions
             Progress -= amount;
             
             MovePurchaseCounter = amount;
+            EventManager.Instance.OnMovesPurchased?.Invoke();
             
             // MovePurchaseCounter holds the last purchased amount until a 1-unit real-time timer
             // resets it to 0.
@@ -44,6 +45,7 @@ namespace Game.Scripts.Conditions
             Progress = Progress - amount;
 
             MovePurchaseCounter = amount;
+            EventManager.Instance.OnMovesPurchased?.Invoke();
             
             Timing.Instance.ScheduleRealTimeTimer(_ => MovePurchaseCounter = 0, 1);
         }

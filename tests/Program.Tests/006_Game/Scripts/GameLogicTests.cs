@@ -16,7 +16,8 @@ namespace Program.Tests.GameBoard
 	/// <summary>
 	/// G07, G13 and G14: the game logic of a loaded level counts the moves down, its move goal
 	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
-	/// collectables, reaching the goal wins the level, the last move fails it, and giving up ends it.
+	/// collectables, reaching the goal wins the level, the last move fails it, moves bought then let
+	/// the player play on, and giving up ends it.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -278,6 +279,24 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(0, logic.MovesCount);
 				Assert.False(Assert.Single(finished).Success);
 				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
+			});
+		}
+
+		[Fact]
+		public void MovesBoughtAfterTheLastMoveLetThePlayerMoveOnFromTheBoughtAmount()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 2);
+				logic.Move(null);
+				logic.Move(null);
+				Assert.True(logic.IsLevelEnded);
+
+				logic.MoveCounterCondition.PurchaseMoves(5);
+				logic.Move(null);
+
+				Assert.False(logic.IsLevelEnded);
+				Assert.Equal(4, logic.MovesCount);
 			});
 		}
 	}
