@@ -56,6 +56,7 @@ namespace Game.Components
 			if (PersistentData.Life.WasLossOccured != 0)
 				AccountForLivesLost();
 			EventManager.OnLevelFinished += OnLevelFinish;
+			EventManager.OnLevelStarted += OnLevelStarted;
 
 			// Both streams emit the current persisted life type, not the event's own currency
 			// type.
@@ -120,6 +121,8 @@ namespace Game.Components
 
 		public override void OnStop()
 		{
+			EventManager.OnLevelFinished -= OnLevelFinish;
+			EventManager.OnLevelStarted -= OnLevelStarted;
 		}
 
 		private void OnLevelStarted()

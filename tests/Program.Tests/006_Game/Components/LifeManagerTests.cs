@@ -96,5 +96,34 @@ namespace Program.Tests.GameModel
 				Assert.Equal(4u, levels.GetPlayerLives(CurrencyType.Life));
 			});
 		}
+
+		[Fact]
+		public void ALevelStartGrantsOneLifeThatHasComeDue()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 1);
+				var (levels, lives) = AddLives(application);
+				// The clock: the time manager reads the game root's online time (not started: no connection).
+				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+				root.Tags.Add("GameRoot");
+				application.World.Root.AddChild(root);
+				root.AddComponent<Game.Online.EasyOnlineComponent>();
+				lives.GameObject.AddComponent<TimeManager>();
+				// Three lives below the limit queue three entries, due at once.
+				lives.GainLife(CurrencyType.Life, 3);
+
+				// The next level's game logic, on the same board and conditions, runs until it has started.
+				var next = new GameObject(application.World, "NextLevel");
+				application.World.Root.AddChild(next);
+				var nextLogic = next.AddComponent<Game.Scripts.GameLogic>();
+				nextLogic.FailCondition = logic.FailCondition;
+				nextLogic.VictoryCondition = logic.VictoryCondition;
+				nextLogic.MoveCounter = new Game.Pint(1);
+				GameLogicTests.RunOut(next.GetComponent<Game.Scripts.Coroutine>());
+
+				Assert.Equal(4u, levels.GetPlayerLives(CurrencyType.Life));
+			});
+		}
 	}
 }
