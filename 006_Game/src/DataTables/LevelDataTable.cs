@@ -128,9 +128,10 @@ namespace Game.DataTables
             // A location from LevelLocationDataTable wins; otherwise the level keeps its own
             // location or falls back to the origin. OriginalId is taken here, before any override
             // replaces the entry.
+            LevelLocationDataTable locationTable = Game.Components.Find.First<LevelLocationDataTable>();
             Levels.ForEach(level =>
             {
-                LevelLocationTableData locationData = Game.Components.Find.First<LevelLocationDataTable>().GetTableData(level.Id);
+                LevelLocationTableData locationData = locationTable.GetTableData(level.Id);
                 if (locationData != null)
                 {
                     level.Location = locationData.Location;
