@@ -300,7 +300,7 @@ namespace Game.SocialEvents
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ForceCreateEvent(JToken token)
         {
-            var socialEvent = token.ToObject<SocialEvent>(JsonSerializer.Create(new JsonSerializerSettings { Converters = { new Game.Utils.JsonConverters.SocialEventConverter() } }));
+            var socialEvent = token.ToObject<SocialEvent>(SocialEvent.Serializer);
             AddEvent(socialEvent);
         }
 
