@@ -67,8 +67,13 @@ namespace Game.Components
 			// The amount must be non-negative and below long.MaxValue. The resulting sum with the
 			// current balance (none yet counts as 0) is not range-checked here.
 			Ixtarex.Logs.Log.Assert(amount >= 0 && amount < long.MaxValue, "Currency amount exceeds maximum value");
-			this.SetBalance(currency, (this.SaveData.CurrencyAmount.TryGetValue(currency, out var balance) ? (int)balance : 0) + amount);
+			this.SetBalance(currency, this.GetBalance(currency) + amount);
 		}
+
+		/// <summary>
+		/// The player's balance of the currency; none yet counts as 0.
+		/// </summary>
+		public long GetBalance(Game.DataTables.CurrencyType currency) => this.SaveData.CurrencyAmount.TryGetValue(currency, out var balance) ? (int)balance : 0;
 
 		public int GetLives() => this.SaveData.CurrencyAmount[Game.DataTables.CurrencyType.Lives];
 

@@ -400,7 +400,7 @@ namespace Game.Levels
         /// The player's lives of a type: the economy's balance of that currency.
         /// </summary>
         public uint GetPlayerLives(CurrencyType lifeType) =>
-            dependencies.Required<Economy>().SaveData.CurrencyAmount.TryGetValue(lifeType, out var lives) ? (uint)(int)lives : 0;
+            (uint)dependencies.Required<Economy>().GetBalance(lifeType);
 
         public void SetPlayerLives(CurrencyType lifeType, long lives) => dependencies.Required<Economy>().SetBalance(lifeType, lives);
 
