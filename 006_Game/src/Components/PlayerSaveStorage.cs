@@ -167,7 +167,8 @@ namespace Game.Components
         public void Deserialize(IPermanentComponent component, JObject jData)
         {
             if (jData != null)
-                JsonConvert.PopulateObject(jData.ToString(), component.PermanentData);
+                using (JsonReader reader = jData.CreateReader())
+                    JsonSerializer.CreateDefault().Populate(reader, component.PermanentData);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
