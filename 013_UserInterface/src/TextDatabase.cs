@@ -10,8 +10,7 @@ namespace UserInterface
     {
         public static string getTextById(int id)
         {
-            var formatter = GameApplication.Instance?.World?.Root?.GetComponentInChildren<LocalizationFormatterComponent>();
-            return formatter?.GetString(new LocId(id.ToString()), LocalizationManager.MainLanguage);
+            return Localization.Get(id.ToString());
         }
     }
 }

@@ -39,7 +39,7 @@ namespace UserInterface.MovieClips
             get
             {
                 // DestinationScreen must not be null here, or GetType throws.
-                if (disabledOn.Contains(Ixtarex.Engine.UI.Controls.MenuStack.Instance.TargetMenu.GetType()))
+                if (disabledOn.Contains(ScreenManager.Instance.DestinationScreen.GetType()))
                     return false;
 
                 return true;
