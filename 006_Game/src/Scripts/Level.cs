@@ -1132,11 +1132,11 @@ namespace Game.Scripts
         }
 
         /// <summary>
-        /// The board's tiles changed: the level's bounding box is computed again when next needed.
+        /// The board's tiles changed. The level's bounding box is only rebuilt where a replaced tile
+        /// needs it (ReplaceTile, DestroyTileGameObject), so nothing is done here.
         /// </summary>
         private void OnBoardChanged()
         {
-            levelBoundingBox = null;
         }
 
         /// <summary>
