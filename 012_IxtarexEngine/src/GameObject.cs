@@ -1462,8 +1462,8 @@ namespace Ixtarex.Engine
 				this.children[this.children.Count - 1].Destroy();
 			// A component's destruction may destroy this object again (a tile's level does), which
 			// takes the rest of the components at once.
-			for (int i = this.components.Count - 1; i >= 0; i = System.Math.Min(i, this.components.Count) - 1)
-				this.components.RemoveAt(i);
+			while (this.components.Count > 0)
+				this.components.RemoveAt(this.components.Count - 1);
 			this.SetStatus(StatusFlags.Destroyed, true);
 			this.parent?.children.Remove(this);
 			this.DisposeNative();
