@@ -53,6 +53,7 @@ namespace Game.Components
 
 		public override void OnStart()
 		{
+			base.OnStart();
 			if (PersistentData.Life.WasLossOccured != 0)
 				AccountForLivesLost();
 			EventManager.OnLevelFinished += OnLevelFinish;
@@ -123,6 +124,7 @@ namespace Game.Components
 		{
 			EventManager.OnLevelFinished -= OnLevelFinish;
 			EventManager.OnLevelStarted -= OnLevelStarted;
+			base.OnStop();
 		}
 
 		private void OnLevelStarted()

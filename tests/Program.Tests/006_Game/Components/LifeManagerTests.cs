@@ -77,6 +77,22 @@ namespace Program.Tests.GameModel
 		}
 
 		[Fact]
+		public void ALostLifeIsKeptInThePlayersSave()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, lives) = AddLives(application);
+				lives.GainLife(CurrencyType.Life, 5);
+
+				lives.LoseLife(CurrencyType.Life);
+				lives.Destroy();
+
+				var saved = lives.GameObject.GetComponent<PlayerSaveStorage>().Get(lives.SerializedName);
+				Assert.Equal(1u, (uint)saved["Life"]["WasLossOccured"]);
+			});
+		}
+
+		[Fact]
 		public void ALevelLostOnItsLastMoveCostsOneLife()
 		{
 			GameRun.InWorld(application =>
