@@ -94,6 +94,7 @@ namespace Game.Components
 
         public override void OnStart()
         {
+            base.OnStart();
             Find.First<EventManager>().OnNarrativeCompleted += OnNarrativeCompleted;
             Find.First<EventManager>().OnCharacterUnlocked += OnCharacterUnlocked;
 
@@ -165,6 +166,7 @@ namespace Game.Components
         {
             Find.First<EventManager>().OnNarrativeCompleted -= OnNarrativeCompleted;
             Find.First<EventManager>().OnCharacterUnlocked -= OnCharacterUnlocked;
+            base.OnStop();
         }
 
         /// <summary>

@@ -34,12 +34,14 @@ namespace Game.Components {
 		/// progression.
 		/// </summary>
 		public override void OnStart() {
+			base.OnStart();
 			InitDependencies();
 			StartListenEventManager();
 		}
 
 		public override void OnStop() {
 			StopListenEventManager();
+			base.OnStop();
 		}
 
 		public void ClearNewStoryToCheck() {

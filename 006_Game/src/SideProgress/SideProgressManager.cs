@@ -90,6 +90,7 @@ namespace Game.SideProgress
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
+			base.OnStart();
 			levelManager.WheneSceneLoaded.Subscribe(_ => disposables?.Dispose());
 			UpdateActiveEvent();
 			easyOnline.OnConnectionStatusChanged += OnConnectionStatusChanged;
@@ -104,6 +105,7 @@ namespace Game.SideProgress
 			easyOnline.OnConnectionStatusChanged -= OnConnectionStatusChanged;
 			Find.First<TLELevelDataTable>().OnRefreshed -= TLELevelDataTableRefreshed;
 			disposables?.Dispose();
+			base.OnStop();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]

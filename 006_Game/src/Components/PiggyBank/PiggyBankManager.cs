@@ -106,6 +106,7 @@ namespace Game.Components.PiggyBank
         /// </summary>
         public override void OnStart()
         {
+            base.OnStart();
             // if not enabled just skip auto refresh and initializing progress
             if (!IsEventEnabled) return;
 
