@@ -1,4 +1,5 @@
 using Game.Components;
+using Game.Scripts.ColorMixerLevelMechanic;
 using Ixtarex.Collections;
 using System.Runtime.CompilerServices;
 

@@ -26,6 +26,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             Log.Debug($"Block input for {BlockerId}");
 
             inputBlockScope = new InputBlockScope();
+            InputBlocked();
         }
 
         public void FreeInput()
@@ -35,6 +36,15 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             // Without a prior BlockInput, or on a second call, this only logs.
             inputBlockScope?.Dispose();
             inputBlockScope = null;
+            InputAvailable();
+        }
+
+        protected virtual void InputBlocked()
+        {
+        }
+
+        protected virtual void InputAvailable()
+        {
         }
 
         #endregion
