@@ -88,5 +88,15 @@ namespace UserInterface.Components
         }
 
         #endregion
+
+        /// <summary>
+        /// The text fields among this label's children, in child order.
+        /// </summary>
+        public Textfield[] TxtFields => Enumerable.Range(0, NumChildren).Select(GetChildAt).OfType<Textfield>().ToArray();
+
+        /// <summary>
+        /// The label this one sits in, or null.
+        /// </summary>
+        public UITextField ParentTextfield => Parent as UITextField;
     }
 }

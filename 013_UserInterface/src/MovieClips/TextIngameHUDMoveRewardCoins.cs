@@ -15,8 +15,8 @@ namespace UserInterface.MovieClips
     /// </summary>
     private void TextIngameHUDMoveRewardCoins_RemovedFromStage(object sender, System.EventArgs e)
     {
-      this.RemovedFromStage -= new Ixtarex.Engine.UI.Flash.Events.DisplayEventHandler(this.TextIngameHUDMoveRewardCoins_RemovedFromStage);
-      this.EnterFrame -= new Ixtarex.Engine.UI.Flash.Events.UpEventHandler(this.TextIngameHUDMoveRewardCoins_EnterFrame);
+      this.RemovedFromStage -= new System.EventHandler(this.TextIngameHUDMoveRewardCoins_RemovedFromStage);
+      this.EnterFrame -= new System.EventHandler(this.TextIngameHUDMoveRewardCoins_EnterFrame);
     }
 
     /// <summary>
