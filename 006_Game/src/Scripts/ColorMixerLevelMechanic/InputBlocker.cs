@@ -33,7 +33,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         {
             Log.Debug($"Free input for {BlockerId}");
 
-            // Without a prior BlockInput, or on a second call, this only logs.
+            // Without a prior BlockInput, or on a second call, this frees nothing.
             inputBlockScope?.Dispose();
             inputBlockScope = null;
             InputAvailable();
