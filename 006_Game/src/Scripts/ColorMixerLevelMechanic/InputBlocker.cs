@@ -26,15 +26,25 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             Log.Debug($"Block input for {BlockerId}");
 
             inputBlockScope = new InputBlockScope();
+            InputBlocked();
         }
 
         public void FreeInput()
         {
             Log.Debug($"Free input for {BlockerId}");
 
-            // Without a prior BlockInput, or on a second call, this only logs.
+            // Without a prior BlockInput, or on a second call, this frees nothing.
             inputBlockScope?.Dispose();
             inputBlockScope = null;
+            InputAvailable();
+        }
+
+        protected virtual void InputBlocked()
+        {
+        }
+
+        protected virtual void InputAvailable()
+        {
         }
 
         #endregion
