@@ -83,5 +83,29 @@ namespace UserInterface.Components
             Tween.To(this, duration, toValues).whenComplete(() => completion.TrySetResult(true));
             return completion.Task;
         }
+
+        /// <summary>
+        /// Writes the title into the background's title field (its child "textTitle"), when it
+        /// has one.
+        /// </summary>
+        public void SetTitle(string title)
+        {
+            if (this.getChildByName("textTitle") is Ixtarex.Engine.UI.Flash.Text.Textfield titleField)
+            {
+                titleField.Text = title;
+            }
+        }
+
+        public void SetSize(float width, float height)
+        {
+            this.Width = width;
+            this.Height = height;
+        }
+
+        public void Scale(float scaleX, float scaleY)
+        {
+            this.ScaleX = scaleX;
+            this.ScaleY = scaleY;
+        }
     }
 }

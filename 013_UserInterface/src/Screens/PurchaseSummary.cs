@@ -18,6 +18,7 @@ namespace UserInterface.Screens
 	{
 		#region Variables
 		public Textfield textTitle;
+		public MovieClip textShadow;
 		public Textfield textDesc;
 
 		public Textfield textGoldAmount;
@@ -57,6 +58,11 @@ namespace UserInterface.Screens
 
 		RewardSummaries.RewardShower _rewardShower;
 
+		/// <summary>
+		/// What the screen shows; the asset loaders read the store item from it.
+		/// </summary>
+		public RewardSummaries.Data data;
+
 		#endregion Component Init
 		
 		#region Inits
@@ -71,14 +77,14 @@ namespace UserInterface.Screens
 			Debug.Assert(_assetLoader != null);
 			Debug.Assert(_rewardShower != null);
 
-			_initializer.Init();
+			_initializer.InitScreen();
 		}
 		#endregion Inits
 		
 		#region LifeCycle
 		protected override void OnAddedToStage(object sender, EventArgs e)
 		{
-			_assetLoader.Load();
+			_assetLoader.LoadAsset();
 		}
 		
 		/// <summary>
@@ -91,7 +97,7 @@ namespace UserInterface.Screens
 
 			base.OnRemovedFromStack(actionArgs);
 
-			Main.USoundManager.PlaySound("hideUI");
+			AudioManager.Instance.OnEvent("hideUI");
 		}
 
 
@@ -109,12 +115,12 @@ namespace UserInterface.Screens
 					// start reward shower only on the second time
 					// when we get focus in, after remove from stack
 					if (actionArgs != null)
-						_rewardShower.Start();
+						_rewardShower.ShowReward();
 					break;
 				// Any other initializer starts the reward shower on every focus-in, including the
 				// first one.
 				default:
-					_rewardShower.Start();
+					_rewardShower.ShowReward();
 					break;
 			}
 		}
@@ -130,6 +136,22 @@ namespace UserInterface.Screens
 			{
 				return btnOk;
 			}
+		}
+
+		/// <summary>
+		/// The listeners the screen keeps while it is on stage (the base menu's).
+		/// </summary>
+		public void AddRegularListeners()
+		{
+			AddBaseListeners();
+		}
+
+		/// <summary>
+		/// The summary's animation is over (the player tapped OK): the screen closes.
+		/// </summary>
+		public void AnimationEnd()
+		{
+			KillMySelf();
 		}
 		#endregion Button Related
 	}

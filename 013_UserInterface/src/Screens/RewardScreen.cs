@@ -1,6 +1,7 @@
 using Game.Components;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Controls;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -61,15 +62,15 @@ namespace UserInterface.Screens
                     // Can't happen.
                     return;
                 case 1:
-                    Game.CloseEventScreen();
+                    MenuStack.Instance.Pop();
                     break;
                 default:
-                    CloseSelectedScreen(true, false);
+                    MenuStack.Instance.Pop();
                     break;
             }
 
-            FirstInQueue().Info2($"Next screen: {GetType().Name}");
-            Game.AddMenu(this);
+            Ixtarex.Logs.Log.Info($"Next screen: {GetType().Name}");
+            MenuStack.Instance.Push(this);
         }
 
         protected override void OnAddedToStage(object sender, EventArgs e)
@@ -90,7 +91,7 @@ namespace UserInterface.Screens
         {
             if (!string.IsNullOrEmpty(actionLabel))
             {
-                AudioManager.Instance.Play(actionLabel);
+                AudioManager.Instance.OnEvent(actionLabel);
             }
         }
     }

@@ -48,6 +48,15 @@ namespace UserInterface.Screens.RewardSummaries
 		}
 
 		/// <summary>
+		/// The store item bought; the asset loaders read it back.
+		/// </summary>
+		public IapStoreItem StoreItem
+		{
+			get => storeItem;
+			set => storeItem = value;
+		}
+
+		/// <summary>
 		/// Localized again on every read.
 		/// </summary>
 		public string TitleHtmlText => $"{Localization.Get(localizedTitle)}";
@@ -58,6 +67,10 @@ namespace UserInterface.Screens.RewardSummaries
 		public QuantifiedReward GoldItem => rewards.FirstOrDefault(x => x.Reward is Game.Components.Currency { Type: CurrencyType.GOLD });
 		public QuantifiedReward CharacterItem => rewards.FirstOrDefault(x => x.Reward is CharacterData);
 		public QuantifiedReward AvatarItem => rewards.FirstOrDefault(x => x.Reward is AvatarData);
+		/// <summary>
+		/// The items of the store item's bundle.
+		/// </summary>
+		public List<BundleItem> BundleItems => storeItem.BundleItems;
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		string entryId;
@@ -71,5 +84,7 @@ namespace UserInterface.Screens.RewardSummaries
 		string localizedTitle;
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		string addToStageAudioActionLabel;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		IapStoreItem storeItem;
 	}
 }

@@ -70,7 +70,7 @@ namespace UserInterface.Screens.RewardSummaries
 		void InitBg()
 		{
 			screen.AddRegularListeners();
-			screen.enabled = false;
+			screen.MouseEnabled = false;
 			screen.visible = false;
 			screen.alpha = 0;
 		}
@@ -79,11 +79,11 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			// Queued reward sounds are flushed before the OK button is wired.
 			RewardSoundManager.Instance.Flush();
-			screen.btnOk.AddEventHandlerTouchTap((o, _2) =>
+			screen.btnOk.TouchTap += (o, _2) =>
 			{
-				AudioManager.Instance.PlaySystemSound(SOUND_ENUM.GAMEPLAY_LEVEL_UP_COLLECT);
+				AudioManager.Instance.OnEvent("GAMEPLAY_LEVEL_UP_COLLECT");
 				screen.AnimationEnd();
-			});
+			};
 		}
 
 		void InitBundleItems()

@@ -28,6 +28,13 @@ namespace UserInterface.Screens.RewardSummaries
 
 		public abstract void ShowReward();
 
+		/// <summary>
+		/// The screen leaves the stack: a shower that keeps something running stops it here.
+		/// </summary>
+		public virtual void Stop()
+		{
+		}
+
 		public virtual void Init(PurchaseSummary screen, Data data)
 		{
 			Screen = screen;
