@@ -46,6 +46,10 @@ namespace Game.Store
 		public StoreItem(OfflineStoreItem item)
 			: base(null)
 		{
+			offlineStoreItem = item;
+			IsValid = true;
+			Id = item.Name;
+			Quantity = item.Quantity;
 		}
 	}
 }

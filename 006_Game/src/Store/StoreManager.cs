@@ -24,21 +24,29 @@ namespace Game.Store
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StoreManager()
 		{
+			store = new Dictionary<string, StoreItem>();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
+			CaptainPlanet.Instance.OnOfflineStoreLoaded += StoreManager_OnOfflineStoreLoaded;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
+			CaptainPlanet.Instance.OnOfflineStoreLoaded -= StoreManager_OnOfflineStoreLoaded;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void StoreManager_OnOfflineStoreLoaded(OfflineStoreData storeData)
 		{
+			store.Clear();
+			foreach (OfflineStoreItem item in storeData.Items)
+				store[item.Name] = new StoreItem(item);
+			offlinePromoData = storeData.PromoData;
+			IsLoaded = true;
 		}
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;

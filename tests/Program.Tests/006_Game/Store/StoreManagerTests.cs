@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using Game.Store;
+using Ixtarex.CaptainPlanet;
+using Ixtarex.Engine;
+using Program.Tests.OnlineServices;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G17: the started store manager takes in the offline store catalogue that the online services
+	/// read from the social settings when billing starts, with its promotion.
+	/// </summary>
+	[Collection("Start")]
+	public class StoreManagerTests
+	{
+		[Fact]
+		public void TheStoreIsLoadedWithThePromotionOfTheCatalogue()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(folder, "Config"));
+			File.WriteAllText(Path.Combine(folder, "Config", "snsconfig.json"), @"{ ""promo"": { ""endTime"": ""2031-03-31 23:59:59"", ""description"": ""spring"" },
+				""items"": [ { ""item"": ""gems_small"", ""quantity"": 50, ""category"": [""gems""],
+				  ""platform"": [ { ""name"": ""AppStore"", ""type"": ""iap"", ""price"": [ { ""currency"": ""USD"", ""price"": 1.99 } ] } ] } ] }");
+			StoreManager store = null;
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					var ui = new GameObject(application.World, "UI");
+					application.World.Root.AddChild(ui);
+					store = ui.AddComponent<StoreManager>();
+					Assert.False(store.IsLoaded);
+
+					CaptainPlanet.Instance.InitOnlineLibs();
+				});
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+
+			Assert.True(store.IsLoaded);
+			Assert.Equal("spring", store.offlinePromoData.Description);
+		}
+	}
+}
