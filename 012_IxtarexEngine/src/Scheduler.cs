@@ -31,6 +31,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		internal void Run()
 		{
+			RunScheduled();
 			List<KeyValuePair<Action<object>, object>> due;
 			lock (this)
 			{
@@ -41,6 +42,70 @@ namespace Ixtarex.Engine
 			}
 			foreach (var call in due)
 				call.Key(call.Value);
+		}
+
+		private List<ScheduledCall> scheduled = new List<ScheduledCall>();
+
+		/// <summary>
+		/// Calls the action once the delay has passed, counted over the world's updates; destroying
+		/// the component returned cancels the call.
+		/// </summary>
+		public Component Schedule(Action action, TimeSpan delay)
+		{
+			var call = new ScheduledCall(action, delay);
+			lock (this)
+				this.scheduled.Add(call);
+			return call;
+		}
+
+		/// <summary>
+		/// Counts this update's time off the scheduled calls and runs those that are due.
+		/// </summary>
+		private void RunScheduled()
+		{
+			List<ScheduledCall> pending;
+			lock (this)
+			{
+				if (this.scheduled.Count == 0)
+					return;
+				pending = new List<ScheduledCall>(this.scheduled);
+			}
+			float dt = Time.DeltaTime;
+			foreach (var call in pending)
+			{
+				if (call.Tick(dt))
+					lock (this)
+						this.scheduled.Remove(call);
+			}
+		}
+
+		/// <summary>
+		/// A call waiting for its delay; destroyed, it is dropped without running.
+		/// </summary>
+		private class ScheduledCall : Component
+		{
+			private readonly Action action;
+			private double left;
+
+			public ScheduledCall(Action action, TimeSpan delay)
+			{
+				this.action = action;
+				this.left = delay.TotalSeconds;
+				this.InvokeCreate();
+			}
+
+			/// <summary>
+			/// True once the call has run or was destroyed.
+			/// </summary>
+			public bool Tick(float dt)
+			{
+				if (this.Destroyed)
+					return true;
+				if ((this.left -= dt) > 0)
+					return false;
+				this.action();
+				return true;
+			}
 		}
 	}
 }

@@ -124,6 +124,54 @@ public class AnimationActivator : Component, ITileCollectingAnimationActivator {
 			PlayIdleClip();
 	}
 
+	/// <summary>
+	/// Raised when a clip has played to its end.
+	/// </summary>
+	public event Action AnimationCompleteEvent { add { OnClipEnd += value; } remove { OnClipEnd -= value; } }
+
+	/// <summary>
+	/// Raised when a clip started by Activate or Trigger is replaced by another before its end.
+	/// </summary>
+	public event Action AnimationInterruptEvent;
+
+	private bool isPlayingClip;
+
+	/// <summary>
+	/// Plays the clip of that name once.
+	/// </summary>
+	public void Activate(string clipName) {
+		if (Animator == null)
+			return;
+
+		StartClip();
+		SetClipName(clipName, false);
+		Animator.Play();
+	}
+
+	/// <summary>
+	/// Plays the clip that the activation table names for the event; false when it names none.
+	/// </summary>
+	public bool Trigger(string eventName) {
+		if (Animator == null || activationTable == null || !activationTable.ContainsKey(eventName))
+			return false;
+
+		StartClip();
+		TriggerEvent(eventName);
+		return true;
+	}
+
+	private void StartClip() {
+		if (isPlayingClip)
+			AnimationInterruptEvent?.Invoke();
+		isPlayingClip = true;
+		OnClipEnd -= EndClip;
+		OnClipEnd += EndClip;
+	}
+
+	private void EndClip() {
+		isPlayingClip = false;
+	}
+
 }
 public class AnimationActivatorGroup : Component, ITileCollectingAnimationActivator {
 

@@ -77,5 +77,15 @@ namespace Game.Components
         {
             IsBlocked = false;
         }
+
+        private readonly System.Collections.Generic.List<Func<Ixtarex.Engine.Component, bool>> blockExclusions = new System.Collections.Generic.List<Func<Ixtarex.Engine.Component, bool>>();
+
+        /// <summary>
+        /// Components for which exclusion holds are left out of the block and still take input.
+        /// </summary>
+        public void AddBlockExclusions(Func<Ixtarex.Engine.Component, bool> exclusion)
+        {
+            blockExclusions.Add(exclusion);
+        }
     }
 }

@@ -22,5 +22,15 @@ namespace Game.Components
         /// True while an open <see cref="InputBlockScope"/> blocks this handler's input.
         /// </summary>
         public bool IsBlocked => Blocks > 0 || BlocksOnAll > 0;
+
+        /// <summary>
+        /// What opens block scopes on this handler: the handler itself.
+        /// </summary>
+        public InputHandler MetaController => this;
+
+        /// <summary>
+        /// Opens a scope that blocks this handler's input.
+        /// </summary>
+        public InputBlockScope BlockScope() => new InputBlockScope(this);
     }
 }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Util;
-using Random = Ixtarex.Util.Random;
+using Random = Game.Random;
 
 namespace Game.Scripts
 {
@@ -105,6 +105,14 @@ namespace Game.Scripts
         private void StopRandomIdleAnimations()
         {
             IsPlaying = false;
+        }
+
+        /// <summary>
+        /// An idle animation cut off by another clip schedules the next one, as a completed one does.
+        /// </summary>
+        private void OnAnimationInterrupted()
+        {
+            PlayRandomIdleAnimations();
         }
     }
 }

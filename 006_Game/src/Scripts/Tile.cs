@@ -1390,5 +1390,25 @@ namespace Game.Scripts
         {
             return System.Enum.TryParse(Tag, out Game.Utils.BallColorUtils.BallTagName tagName) ? (Game.Utils.BallColorUtils.BallColor)tagName : Game.Utils.BallColorUtils.BallColor.None;
         }
+
+        /// <summary>
+        /// The provider type the tile's cluster provider was last collected as.
+        /// </summary>
+        public ClusterProviderType ClusterProviderType => TileProvider.ProviderType;
+
+        /// <summary>
+        /// True while the tile's life-cycle handler is a falling one.
+        /// </summary>
+        public bool IsFalling() => this.GameObject.GetComponent<TileLifeCycleHandler>() is IFallingTile;
+
+        /// <summary>
+        /// True once the tile is being collected.
+        /// </summary>
+        public bool IsDisappearing() => this.IsBeingCollected;
+
+        /// <summary>
+        /// Taps the tile as a press on it does.
+        /// </summary>
+        public void TriggerTap() => this.OnPointerDown();
     }
 }
