@@ -170,5 +170,24 @@ namespace Game.Scripts.Spawning
             CollectibleItemTag = collectionEvent.TileTypeToSpawn;
             AssignCollectibleItemData(collectionEvent.TileTypeToSpawn);
         }
+
+        /// <summary>
+        /// Queues the collectible item count times.
+        /// </summary>
+        public void AddToSpawnQueue(int count)
+        {
+            for (int i = 0; i < count; i++)
+                AddToSpawnQueue(collectibleItemData);
+        }
+
+        /// <summary>
+        /// Spawns the collectible item at once, outside the queue.
+        /// </summary>
+        public void SpawnFreeContent() => _ = on_request_spawn_collectible(collectibleItemData);
+
+        /// <summary>
+        /// Spawns the next waiting item of the queue now, as a completed move does.
+        /// </summary>
+        public void SpawnOnWaiting() => _ = SpawnFromQueue;
     }
 }
