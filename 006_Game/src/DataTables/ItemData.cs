@@ -39,5 +39,9 @@ public ItemType Type { get; set; }
 /// The tile type the item spawns as.
 /// </summary>
 public string SpawnTag { get; set; }
+/// <summary>
+/// How many of the item a container spawns.
+/// </summary>
+public int Num { get; set; }
 }
 }

@@ -1410,5 +1410,10 @@ namespace Game.Scripts
         /// Taps the tile as a press on it does.
         /// </summary>
         public void TriggerTap() => this.OnPointerDown();
+
+        /// <summary>
+        /// True while an ice cube is attached to the tile.
+        /// </summary>
+        public bool IsFrozen() => this.attachments != null && this.attachments.Any(a => a.GameObject.GetComponent<Game.Components.Tag>()?.TagName == Attachment.FrozenItemType);
     }
 }
