@@ -1832,5 +1832,21 @@ namespace Ixtarex.Engine
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Turns the object on, so that its components start (an effect object plays).
+		/// </summary>
+		public void Start()
+		{
+			this.SetActive(true);
+		}
+
+		/// <summary>
+		/// Turns the object off, so that its components are deactivated.
+		/// </summary>
+		public void Stop()
+		{
+			this.SetActive(false);
+		}
 	}
 }
