@@ -221,6 +221,28 @@ namespace Ixtarex.Engine
 			this.playing = this.clip != null;
 		}
 
+		/// <summary>
+		/// The clips of the layer (the animator has one, layer 0), in the order of AnimationList.
+		/// </summary>
+		public List<EmbeddedAnimatorClipInfo> GetCurrentAnimatorClipInfo(int layer)
+		{
+			var infos = new List<EmbeddedAnimatorClipInfo>();
+			if (layer == 0)
+				foreach (AnimationClipState state in this.clips.Values)
+					infos.Add(new EmbeddedAnimatorClipInfo { clip = state });
+			return infos;
+		}
+
+		/// <summary>
+		/// Plays the clip at that place of the layer's list (GetCurrentAnimatorClipInfo) from the given
+		/// time (seconds).
+		/// </summary>
+		public void Play(int layer, int clipIndex, float time)
+		{
+			Play(GetCurrentAnimatorClipInfo(layer)[clipIndex].clip.Name);
+			Play(time);
+		}
+
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 			FastAccess.SetFastValue<EmbeddedAnimatorComponent>(__FastAccessMap, this, token, level, value);

@@ -220,5 +220,13 @@ namespace Game.Scripts.Conditions
         /// Called with the property's name when one of this condition's properties is set in the editor.
         /// </summary>
         public Action<Ixtarex.Engine.Component, string> OnPropertySetEditor { get; set; }
+
+        /// <summary>
+        /// True when the tag is the tile type this condition collects.
+        /// </summary>
+        public bool IsMatched(string tag)
+        {
+            return tag == tileTypeToCollect;
+        }
     }
 }

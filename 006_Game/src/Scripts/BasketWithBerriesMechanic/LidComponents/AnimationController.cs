@@ -129,7 +129,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
 
             // The clip is matched by its exact name, and its position in the list is passed to
             // Play.
-            int index = clips.FindIndex(clip => clip.clip.name == clipName);
+            int index = clips.FindIndex(clip => clip.clip.Name == clipName);
             if (index < 0)
             {
                 return;

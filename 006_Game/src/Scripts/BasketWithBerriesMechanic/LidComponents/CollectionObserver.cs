@@ -23,7 +23,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
             set => condition = value;
         }
 
-        private EventManager EventManager => Application.Instance.EventManager;
+        private EventManager EventManager => EventManager.Instance;
         private bool IsCollecting => collectionCount > 0;
 
         public void Start()

@@ -61,7 +61,19 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
 
         private void DestroyCondition()
         {
-            data.TileCollectionCondition?.OnDestroy();
+            data.TileCollectionCondition?.Destroy();
+        }
+
+        /// <summary>
+        /// Joins the lid's parts: data and UI kept in step, the collection events played as the
+        /// lid's clips.
+        /// </summary>
+        private void Activate()
+        {
+            InitDataAndUISynchronizer();
+            InitCollectionObserver();
+            dataAndUISynchronizer.Start();
+            collectionObserver.Start();
         }
     }
 }
