@@ -18,14 +18,14 @@ namespace Game.Scripts
         public void CreateCustomFlyer()
         {
 
-            var eventManager = Find.First<Level>().ComponentEventManager;
+            var eventManager = Find.First<EventManager>();
 
             // The tag comes from the cluster's tile, not this.Tile, so Tile and its Cluster must
             // both be set.
-            string tag = this.Tile.Cluster.Tile.Tag;
+            string tag = this.Tile.Cluster.FirstTile.Tag;
 
             // The event carries both this tile and the cluster's tag.
-            eventManager.ExecuteEvent(new CustomFlyerSpawnStartedEvent(this.Tile, tag));
+            eventManager.FireEvent(new CustomFlyerSpawnStartedEvent(this.Tile, tag));
         }
     }
 }

@@ -1390,5 +1390,10 @@ namespace Game.Scripts
         {
             return System.Enum.TryParse(Tag, out Game.Utils.BallColorUtils.BallTagName tagName) ? (Game.Utils.BallColorUtils.BallColor)tagName : Game.Utils.BallColorUtils.BallColor.None;
         }
+
+        /// <summary>
+        /// The first cluster that holds the tile; null when none does.
+        /// </summary>
+        public Cluster Cluster => Clusters.FirstOrDefault();
     }
 }
