@@ -1832,5 +1832,13 @@ namespace Ixtarex.Engine
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The type of the object's first component; null when it has none.
+		/// </summary>
+		public Type GetComponentType()
+		{
+			return this.components.Count == 0 ? null : this.components[0].GetType();
+		}
 	}
 }

@@ -54,6 +54,12 @@ namespace Game.Scripts
         {
             this.done = true;
             this.Action?.Invoke();
+            this.OnEnded?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised when the action has run.
+        /// </summary>
+        public event EventHandler OnEnded;
     }
 }
