@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
@@ -66,5 +69,57 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         }
 
         #endregion
+
+        /// <summary>
+        /// A call the handler scheduled after a delay, and the notification it was scheduled with.
+        /// </summary>
+        protected class ScheduledAction
+        {
+            public object Notification { get; set; }
+        }
+
+        /// <summary>
+        /// The notifications a handler schedules after a delay.
+        /// </summary>
+        protected static class NotificationAfterDelay
+        {
+            /// <summary>
+            /// The notification of the handler's calls after a delay: the handler itself.
+            /// </summary>
+            public static object SettleValue(AnimationHandler handler) => handler;
+        }
+
+        private readonly List<ScheduledAction> scheduledActions = new List<ScheduledAction>();
+
+        /// <summary>
+        /// Calls back once the delay has passed on the world's clock, unless the call is cancelled
+        /// first or the handler's object is destroyed.
+        /// </summary>
+        protected ScheduledAction NotifyAfterDelay(Time delay, Action<ScheduledAction> callback)
+        {
+            var action = new ScheduledAction { Notification = NotificationAfterDelay.SettleValue(this) };
+            scheduledActions.Add(action);
+            GameApplication.Instance.World.TimeManager.Add(delay, () =>
+            {
+                if (scheduledActions.Remove(action))
+                {
+                    callback(action);
+                }
+            }, GameObject);
+            return action;
+        }
+
+        /// <summary>
+        /// The calls scheduled and not yet run or cancelled that match.
+        /// </summary>
+        protected IEnumerable<ScheduledAction> FindScheduledActions(Func<ScheduledAction, bool> match)
+        {
+            return scheduledActions.Where(match);
+        }
+
+        protected void CancelScheduledAction(ScheduledAction action)
+        {
+            scheduledActions.Remove(action);
+        }
     }
 }

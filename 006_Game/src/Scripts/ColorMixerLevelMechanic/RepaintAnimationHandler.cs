@@ -16,8 +16,8 @@ namespace Game.Scripts.ColorMixerLevelMechanic
     {
         #region Attributes
 
-        [NotEmpty] public List<EmbeddedAnimatorComponent> ParticleSystemAnimators { private get; set; }
-        [NotEmpty] public List<ParticleSystemComponent> ParticleSystems { private get; set; }
+        [AllowEmpty(false)] public List<EmbeddedAnimatorComponent> ParticleSystemAnimators { private get; set; }
+        [AllowEmpty(false)] public List<ParticleSystemComponent> ParticleSystems { private get; set; }
         public Time AnimationDuration { private get; set; }
         
         #endregion
