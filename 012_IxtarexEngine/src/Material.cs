@@ -1214,5 +1214,18 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void CopyFrom_private(IntPtr material, IntPtr otherMaterial) { Material_CopyFrom_private(material, otherMaterial); }
 		#endregion
+
+		/// <summary>
+		/// The names of the material's parameters, in the native material's order.
+		/// </summary>
+		public IEnumerable<string> ParameterNames
+		{
+			get
+			{
+				int count = Material_GetParameterCount_private(Handle);
+				for (int id = 0; id < count; id++)
+					yield return STRING(Material_GetParameterName_private(Handle, id));
+			}
+		}
 	}
 }

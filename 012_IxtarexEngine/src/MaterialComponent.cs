@@ -268,5 +268,26 @@ namespace Ixtarex.Engine
 		{
 			material = NativeManager.Instance().Find(handle) as Material;
 		}
+
+		/// <summary>
+		/// The parameters the material offers; none while there is no material.
+		/// </summary>
+		public IEnumerable<MaterialParameterEntry> MaterialParameters
+		{
+			get { return material == null ? Enumerable.Empty<MaterialParameterEntry>() : material.ParameterNames.Select(name => new MaterialParameterEntry(name)); }
+		}
+
+		/// <summary>
+		/// One parameter of the material, by the property name it is set under.
+		/// </summary>
+		public class MaterialParameterEntry
+		{
+			internal MaterialParameterEntry(string propertyName)
+			{
+				PropertyName = propertyName;
+			}
+
+			public string PropertyName { get; }
+		}
 	}
 }
