@@ -13,5 +13,10 @@ namespace Game.Labels
         /// Sets the offset from the label's origin.
         /// </summary>
         public Vector2 Offset { set; private get; } = Vector2.Zero;
+
+        /// <summary>
+        /// Gets the label target the element is placed in: the one on its object or the nearest above.
+        /// </summary>
+        public LabelTarget Parent => this.GameObject?.GetComponentInParent<LabelTarget>();
     }
 }
