@@ -1848,5 +1848,13 @@ namespace Ixtarex.Engine
 		{
 			this.SetActive(false);
 		}
+
+		/// <summary>
+		/// The type of the object's first component; null when it has none.
+		/// </summary>
+		public Type GetComponentType()
+		{
+			return this.components.Count == 0 ? null : this.components[0].GetType();
+		}
 	}
 }

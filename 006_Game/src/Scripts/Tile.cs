@@ -1415,5 +1415,10 @@ namespace Game.Scripts
         /// True while an ice cube is attached to the tile.
         /// </summary>
         public bool IsFrozen() => this.attachments != null && this.attachments.Any(a => a.GameObject.GetComponent<Game.Components.Tag>()?.TagName == Attachment.FrozenItemType);
+
+        /// <summary>
+        /// The first cluster that holds the tile; null when none does.
+        /// </summary>
+        public Cluster Cluster => Clusters.FirstOrDefault();
     }
 }
