@@ -30,8 +30,8 @@ namespace Game
 	    [Component("Transitions/Position", false)]
 		public class PositionTransitioning	: Transitioning< Vector3 >
 		{
-			public PositionTransitioning( Func<Vector3> fromValueProvider, Func<Vector3> toValueProvider, Time duration )
-				: base( fromValueProvider, toValueProvider, duration ) {}
+			public PositionTransitioning( Func<Vector3> fromValueProvider, Func<Vector3> toValueProvider, Time duration, Game.Utils.EaseHelper.BaseFunction baseFunction = defaultBaseFunction )
+				: base( fromValueProvider, toValueProvider, duration, baseFunction ) {}
 
 			protected override Vector3 Interpolate( Vector3 fromValue, Vector3 toValue, float ratio ) => Vector3.Lerp( fromValue, toValue, ratio );
 
@@ -46,8 +46,8 @@ namespace Game
 	    [Component("Transitions/Rotation", false)]
 		public class RotationTransitioning	: Transitioning< Quaternion >
 		{
-			public RotationTransitioning( Func<Quaternion> fromValueProvider, Func<Quaternion> toValueProvider, Time duration )
-				: base( fromValueProvider, toValueProvider, duration ) {}
+			public RotationTransitioning( Func<Quaternion> fromValueProvider, Func<Quaternion> toValueProvider, Time duration, Game.Utils.EaseHelper.BaseFunction baseFunction = defaultBaseFunction )
+				: base( fromValueProvider, toValueProvider, duration, baseFunction ) {}
 
 			/// <summary>
 			/// Normalized linear blend along the shorter arc; the ratio is clamped to [0, 1] as in Vector3.Lerp.

@@ -1832,5 +1832,10 @@ namespace Ixtarex.Engine
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The object itself while it stands (not destroyed); null once it is destroyed.
+		/// </summary>
+		public GameObject NodeOrNull => this.Destroyed ? null : this;
 	}
 }

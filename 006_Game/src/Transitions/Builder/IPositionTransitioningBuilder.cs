@@ -1,0 +1,9 @@
+namespace Game.Transitions.Builder
+{
+	/// <summary>
+	/// What PositionTransitioningBuilder is built as.
+	/// </summary>
+	public interface IPositionTransitioningBuilder
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Game.Transitions.Builder
+{
+	/// <summary>
+	/// What RotationTransitioningBuilder is built as.
+	/// </summary>
+	public interface IRotationTransitioningBuilder
+	{
+	}
+}
