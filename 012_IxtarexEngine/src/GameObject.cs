@@ -1837,5 +1837,47 @@ namespace Ixtarex.Engine
 		/// The object itself while it stands (not destroyed); null once it is destroyed.
 		/// </summary>
 		public GameObject NodeOrNull => this.Destroyed ? null : this;
+
+		private ActivationDelegate onDeactivated;
+		private bool enabledWhenDeactivatedWatched;
+
+		/// <summary>
+		/// Called with the object each time it is switched off (Enabled turns false).
+		/// </summary>
+		public ActivationDelegate OnDeactivated
+		{
+			get { return this.onDeactivated; }
+			set
+			{
+				if (this.onDeactivated == null && value != null)
+				{
+					this.enabledWhenDeactivatedWatched = this.Enabled;
+					this.StatusChanged += this.RaiseDeactivated;
+				}
+				else if (this.onDeactivated != null && value == null)
+					this.StatusChanged -= this.RaiseDeactivated;
+				this.onDeactivated = value;
+			}
+		}
+
+		private void RaiseDeactivated(object sender, EventArgs e)
+		{
+			bool wasEnabled = this.enabledWhenDeactivatedWatched;
+			this.enabledWhenDeactivatedWatched = this.Enabled;
+			if (wasEnabled && !this.Enabled)
+				this.onDeactivated?.Invoke(this);
+		}
+
+		/// <summary>
+		/// The height of the bounds of the object's meshes; 0 without one.
+		/// </summary>
+		public float Height
+		{
+			get
+			{
+				var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
+				return boxes.Count == 0 ? 0 : AxisBox3.Merge(boxes).Size.Y;
+			}
+		}
 	}
 }

@@ -68,5 +68,16 @@ namespace Game.Characters.Animators
 			GameObject.Enabled = visible;
 			IsBirdFlying = birdIsFlying;
 		}
+
+		/// <summary>
+		/// Whether the bird itself flies as the flyer: so while the character has no flyer effect of
+		/// its own.
+		/// </summary>
+		private bool IsBirdFlying { get; set; }
+
+		/// <summary>
+		/// The character's own flyer effect, the child of its model named so; null without one.
+		/// </summary>
+		private GameObject body_fx_flyer => GameObject.Find("body_fx_flyer", true);
 	}
 }

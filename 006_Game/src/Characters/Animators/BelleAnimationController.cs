@@ -39,7 +39,7 @@ namespace Game.Characters.Animators
 			// The character goes back to idle after the Activate clip.
 			PlayTargetClip("Activate", null, delegate
 			{
-				Idle();
+				ResetToIdle();
 			});
 		}
 	}

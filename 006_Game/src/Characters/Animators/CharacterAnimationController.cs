@@ -1120,5 +1120,27 @@ namespace Game.Characters.Animators
         {
             SkillAnimations[animationName ?? string.Empty] = (fxs, sound);
         }
+
+        /// <summary>
+        /// Plays a clip of the character: onStarted runs as it is forced, onEnded once the animator
+        /// tells that this clip has ended.
+        /// </summary>
+        public void PlayTargetClip(string clipName, Action onStarted = null, Action onEnded = null)
+        {
+            if (onEnded != null)
+            {
+                AnimatorEventHandler clipEnd = null;
+                clipEnd = (sender, e) =>
+                {
+                    if (e.Name != AnimatorEventArgs.ClipEnd || e.ClipNameWithoutFramework != clipName)
+                        return;
+                    this.Animator.EventHandlers -= clipEnd;
+                    onEnded();
+                };
+                this.Animator.EventHandlers += clipEnd;
+            }
+            this.ForceAnimation(clipName);
+            onStarted?.Invoke();
+        }
     }
 }

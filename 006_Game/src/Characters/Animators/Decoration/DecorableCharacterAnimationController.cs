@@ -136,5 +136,19 @@ namespace Game.Characters.Animators.Decoration
 
 
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		/// <summary>
+		/// Offset from the target of where the impact effect shows.
+		/// </summary>
+		protected Vector3 ImpactFxWorldPositionOffset { get; set; }
+
+		/// <summary>
+		/// Switches the character's effects (the objects of its particle systems) on or off.
+		/// </summary>
+		internal void ActivateFxs(bool value)
+		{
+			foreach (ParticleSystemComponent fx in GameObject.GetComponentsInChildren<ParticleSystemComponent>())
+				fx.GameObject.Enabled = value;
+		}
 	}
 }
