@@ -71,12 +71,12 @@ namespace Game
 	    [Component("Transitions/Scale", false)]
 		public class ScaleTransitioning		: Transitioning< Vector3 >
 		{
-			public ScaleTransitioning( Func<Vector3> fromValueProvider, Func<Vector3> toValueProvider, Time duration )
-				: base( fromValueProvider, toValueProvider, duration ) {}
+			public ScaleTransitioning( Func<Vector3> fromValueProvider, Func<Vector3> toValueProvider, Time duration, Game.Utils.EaseHelper.BaseFunction baseFunction = defaultBaseFunction )
+				: base( fromValueProvider, toValueProvider, duration, baseFunction ) {}
 
 			protected override Vector3 Interpolate( Vector3 fromValue, Vector3 toValue, float ratio ) => Vector3.Lerp( fromValue, toValue, ratio );
 
-			[MethodImpl( MethodImplOptions.NoInlining )] protected sealed override void UpdateValue( Vector3 value ){}
+			[MethodImpl( MethodImplOptions.NoInlining )] protected sealed override void UpdateValue( Vector3 value ){ GameObject.LocalScale = value; }
 		}
 	}
 }

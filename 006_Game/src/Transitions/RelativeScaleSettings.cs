@@ -13,8 +13,8 @@ namespace Game.Transitions
 	/// </summary>
 	public class RelativeScaleSettings
 	{
-		public BaseFunction EaseBaseFunction { private get; set; } = BaseFunction.Quadratic;
+		public BaseFunction EaseBaseFunction { internal get; set; } = BaseFunction.Quadratic;
 
-		public Time Duration { private get; set; }
+		public Time Duration { internal get; set; }
 	}
 }

@@ -5,12 +5,12 @@ using Ixtarex.Engine;
 namespace Game.Transitions
 {
 	/// <summary>
-	/// Adds explicit start and end scale vectors, which only this class can read.
+	/// Adds explicit start and end scale vectors, which only this assembly can read.
 	/// </summary>
 	public class ScaleSettings : RelativeScaleSettings
 	{
-		public Vector3 From { private get; set; }
-		public Vector3 To { private get; set; }
+		public Vector3 From { internal get; set; }
+		public Vector3 To { internal get; set; }
 
 	}
 }
