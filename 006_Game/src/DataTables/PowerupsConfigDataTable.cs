@@ -113,6 +113,7 @@ namespace Game.DataTables
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnTableRefreshed()
         {
+            PowerupCombos = TryGetValue<List<PowerupCombo>>(nameof(PowerupCombos));
             Instance = this;
         }
 

@@ -60,7 +60,7 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// A tile as its template makes it: with the material it is drawn with.
 		/// </summary>
-		static Tile NewTile(Ixtarex.Engine.World world, string name)
+		internal static Tile NewTile(Ixtarex.Engine.World world, string name)
 		{
 			var tileObject = new GameObject(world, name);
 			tileObject.AddComponent<MaterialComponent>();
