@@ -18,42 +18,66 @@ namespace Program.Tests.GameBoard
 	[Collection("Start")]
 	public class PowerupCombinatorTests
 	{
+		/// <summary>
+		/// A loaded level whose tiles of these tags lie in a row at these columns, one apart (the
+		/// neighbour distance is 1.5), and the combinator on it with a combo of rockets.
+		/// </summary>
+		static (PowerupCombinator, Tile[]) Board(GameApplication application, params (string Tag, int Column)[] kinds)
+		{
+			var world = application.World;
+			var level = GameLogicTests.LoadLevel(application, 20).Level;
+			var board = level.GameObject;
+			var tilesObject = new GameObject(world, "Tiles");
+			board.AddChild(tilesObject);
+			tilesObject.AddComponent<TilesParent>();
+			var settings = new GameObject(world, "Settings");
+			world.Root.AddChild(settings);
+			settings.AddComponent<GameSettings>().MaxNeighbourDistance = 1.5f;
+			board.AddComponent<StagedLevel>();
+			var table = board.AddComponent<TileConnectionDataTable>();
+			table.FileName = System.IO.Path.GetTempFileName();
+			System.IO.File.WriteAllText(table.FileName, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
+			table.RefreshTable();
+			System.IO.File.Delete(table.FileName);
+			var tiles = kinds.Select(kind =>
+			{
+				var tile = GameLogicTests.NewTile(world, kind.Tag);
+				tile.GameObject.AddComponent<Tag>().TagName = kind.Tag;
+				level.AddTile(tile);
+				tile.GameObject.WorldPosition = new Vector3(kind.Column, 0, 0);
+				return tile;
+			}).ToArray();
+			var combinator = board.AddComponent<PowerupCombinator>();
+			combinator.OnStart();
+			return (combinator, tiles);
+		}
+
 		[Fact]
 		public void ThreeNeighbouringPowerupsOfAComboAreHeldWhileTheyMerge()
 		{
 			GameRun.InWorld(application =>
 			{
-				var world = application.World;
-				var level = GameLogicTests.LoadLevel(application, 20).Level;
-				var board = level.GameObject;
-				var tilesObject = new GameObject(world, "Tiles");
-				board.AddChild(tilesObject);
-				tilesObject.AddComponent<TilesParent>();
-				var settings = new GameObject(world, "Settings");
-				world.Root.AddChild(settings);
-				settings.AddComponent<GameSettings>().MaxNeighbourDistance = 1.5f;
-				board.AddComponent<StagedLevel>();
-				var table = board.AddComponent<TileConnectionDataTable>();
-				table.FileName = System.IO.Path.GetTempFileName();
-				System.IO.File.WriteAllText(table.FileName, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
-				table.RefreshTable();
-				System.IO.File.Delete(table.FileName);
-				var tiles = new[] { ("rocket", 0), ("rocket", 1), ("rocket", 2), ("bomb", 5) }.Select(kind =>
-				{
-					var tile = GameLogicTests.NewTile(world, kind.Item1);
-					tile.GameObject.AddComponent<Tag>().TagName = kind.Item1;
-					level.AddTile(tile);
-					tile.GameObject.WorldPosition = new Vector3(kind.Item2, 0, 0);
-					return tile;
-				}).ToArray();
-				var combinator = board.AddComponent<PowerupCombinator>();
-				combinator.OnStart();
+				var (combinator, tiles) = Board(application, ("rocket", 0), ("rocket", 1), ("rocket", 2), ("bomb", 5));
 
 				combinator.OnPostUpdate();
 				Assert.Equal(new[] { true, true, true, false }, tiles.Select(tile => tile.Pinned));
 
-				GameLogicTests.RunOut(world.Root.GetComponents<Coroutine>().Last());
-				world.TimeManager.Dispatch();
+				GameLogicTests.RunOut(application.World.Root.GetComponents<Coroutine>().Last());
+				application.World.TimeManager.Dispatch();
+				Assert.False(combinator.IsMerging);
+				Assert.All(tiles, tile => Assert.False(tile.Pinned));
+			});
+		}
+
+		[Fact]
+		public void TwoNeighbouringPowerupsOfAComboDoNotMerge()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (combinator, tiles) = Board(application, ("rocket", 0), ("rocket", 1), ("rocket", 3));
+
+				combinator.OnPostUpdate();
+
 				Assert.False(combinator.IsMerging);
 				Assert.All(tiles, tile => Assert.False(tile.Pinned));
 			});
