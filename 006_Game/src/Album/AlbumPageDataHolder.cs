@@ -12,8 +12,8 @@ namespace Game.Album
     {
         public List<AlbumPageData> AlbumPages { get; private set; } 
 
-        private CharacterManager CharacterManager { get; }
-        private Campaign Campaign { get; }
+        private CharacterManager CharacterManager => Find.First<CharacterManager>();
+        private Campaign Campaign => Find.First<Campaign>();
 
         private int order = 0;
 
@@ -90,7 +90,7 @@ namespace Game.Album
         private void AddPageWithCharacters(List<CharacterData> characters, CharacterType characterType)
         {
             // Copies the list, so callers may clear and reuse theirs afterwards.
-            AlbumPageData pageData = new AlbumPageData(new List<CharacterData>(characters), Campaign.DataTable.ActiveLocation, characterType, order);
+            AlbumPageData pageData = new AlbumPageData(new List<CharacterData>(characters), Campaign.CampaignDataTable.ActiveLocation, characterType, order);
             AlbumPages.Add(pageData);
 
             order++;
@@ -104,7 +104,7 @@ namespace Game.Album
                 if(!character.IsIslandCharacter)
                     continue;
 
-                AlbumPageData pageData = new AlbumPageData(new List<CharacterData>() { character }, Campaign.DataTable.ActiveLocation, character.CharacterType, order);
+                AlbumPageData pageData = new AlbumPageData(new List<CharacterData>() { character }, Campaign.CampaignDataTable.ActiveLocation, character.CharacterType, order);
                 AlbumPages.Add(pageData);
 
                 order++;

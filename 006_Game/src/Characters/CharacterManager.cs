@@ -243,5 +243,10 @@ namespace Game.Characters
       DISABLE = 1,
       RESET = 2,
     }
+
+    /// <summary>
+    /// Every character of the character table, unlocked or not.
+    /// </summary>
+    public IEnumerable<CharacterData> AllCharacters => Find.First<CharacterDataTable>()?.Items ?? Enumerable.Empty<CharacterData>();
   }
 }

@@ -469,5 +469,10 @@ namespace Game.DataTables
 			InterPOI = 2,
 			TLEPOI = 3,
 		}
+
+		/// <summary>
+		/// The location the campaign map shows now; null while no map shows one.
+		/// </summary>
+		public LocationData ActiveLocation => Game.Components.Find.First<Game.Components.CampaignMap.Map>()?.CurrentLocation?.LocationData;
 	}
 }

@@ -166,6 +166,13 @@ namespace Game.DataTables
 		/// </summary>
 		public AbilityAnimation[] AbilityAnimationData { get; set; } = new AbilityAnimation[0];
 
+		/// <summary>
+		/// A character of a timed event (its TLE is set), or of an island (its Island is set).
+		/// </summary>
+		public bool IsEventCharacter => !string.IsNullOrEmpty(TLE);
+
+		public bool IsIslandCharacter => !string.IsNullOrEmpty(Island);
+
 		public class AbilityAnimation
 		{
 			public String Token { get; set; }
