@@ -3,6 +3,7 @@ using Game.Components;
 using Game.Inventories;
 using Game.Online;
 using Game.SaveData;
+using Game.Tracking;
 using Ixtarex.Aspects;
 
 namespace Game.Rewards
