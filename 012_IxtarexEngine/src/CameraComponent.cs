@@ -630,5 +630,18 @@ namespace Ixtarex.Engine {
 		/// The field of view in degrees.
 		/// </summary>
 		public float fieldOfView => this.FOV.Degrees;
+
+		/// <summary>
+		/// Sets the field of view and the axis it is measured on.
+		/// </summary>
+		public void SetFOVOnHorizontal(Angle fov) {
+			FOVMode = FOVModeType.Horizontal;
+			FOV = fov;
+		}
+
+		public void SetFOVOnVertical(Angle fov) {
+			FOVMode = FOVModeType.Vertical;
+			FOV = fov;
+		}
 	}
 }
