@@ -30,7 +30,15 @@ namespace Game.SocialEvents
 
         public sealed override EventRewarding GetRewarding() => Rewarding;
         
+		/// <summary>
+		/// Copies the other event's score and reward progress; an event that overrides this copies
+		/// them only where it calls the base.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        protected abstract void CopyProgressFrom(SocialEvent<TEventScoring, TEventRewarding> other);
+        protected virtual void CopyProgressFrom(SocialEvent<TEventScoring, TEventRewarding> other)
+        {
+            Scoring.CopyProgress(other.Scoring);
+            Rewarding.CopyProgress(other.Rewarding);
+        }
     }
 }

@@ -34,6 +34,11 @@ namespace Game.SocialEvents.Rewarding
 
             [SEMTemplate("_free_reward", SEMTemplateAttribute.EventTemplateType.SingleList, typeof(QuantifiedReward))]
             public QuantifiedReward RewardTwo { get; private set; }
+
+            /// <summary>
+            /// The tier's rewards: the premium one, then the free one, each when set.
+            /// </summary>
+            public IEnumerable<QuantifiedReward> Reward => new[] { RewardOne, RewardTwo }.Where(reward => reward != null);
         }
         
         /// <summary>

@@ -223,6 +223,19 @@ namespace Game.SocialEvents.Scoring
 		protected virtual void CopyProgressFrom(EventScoring other)
 		{
 		}
+
+		/// <summary>
+		/// Copies the values of the named properties to the other scoring: template values that an
+		/// event hands on to the next run of itself.
+		/// </summary>
+		public void CopyCachedTemplateDataTo(List<string> propertyNames, EventScoring other)
+		{
+			foreach (string propertyName in propertyNames)
+			{
+				var property = GetType().GetProperty(propertyName);
+				property.SetValue(other, property.GetValue(this));
+			}
+		}
 	}
 
 	public class GeneratePowerupScoring : EventScoring
@@ -303,6 +316,14 @@ namespace Game.SocialEvents.Scoring
 		protected override void OnConsecutiveChanged(bool success)
 		{
 		}
+
+		/// <summary>
+		/// The tag of the collectible the pass counts, how many of it the current level collected,
+		/// and whether the player may get the first-time multiplier.
+		/// </summary>
+		public string CollectibleTag { private set; get; }
+		public int CollectedAmountInLevel { private set; get; }
+		public bool IsEligibleForMultiplier { private set; get; }
 	}
 
 	public class DegradingLevelCompleteScoring : LevelCompleteScoring

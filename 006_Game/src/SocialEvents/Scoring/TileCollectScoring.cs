@@ -18,18 +18,6 @@ namespace Game.SocialEvents.Scoring
 		public string TargetBagKey { private set; get; }
 
 		/// <summary>
-		/// Copies the values of the named properties to the other scoring.
-		/// </summary>
-		public void CopyCachedTemplateDataTo(List<string> propertyNames, TileCollectScoring other)
-		{
-			foreach (string propertyName in propertyNames)
-			{
-				var property = typeof(TileCollectScoring).GetProperty(propertyName);
-				property.SetValue(other, property.GetValue(this));
-			}
-		}
-
-		/// <summary>
 		/// A spawned tile scores nothing until it is collected.
 		/// </summary>
 		private void OnTileSpawned(Tile tile)
