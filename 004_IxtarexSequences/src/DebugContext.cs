@@ -6,15 +6,6 @@ using System.Runtime.CompilerServices;
 namespace Ixtarex.Sequences
 {
     /// <summary>
-    /// Type of event that can be fired
-    /// when there's an instance event, like
-    /// for example a breakpoint reached.
-    /// </summary>
-    /// <param name="e">Contains data about the instance that triggered the event.</param>
-    /// <param name="sender">The instance related to this event.</param>
-    public delegate void InstanceEventHandler(object sender, InstanceEventArgs e);
-
-    /// <summary>
     /// Encapsulates all the debug functionality of the sequence.
     /// Keeps a list of breakpoints and handles behaviour when
     /// each of them is reached.
