@@ -34,19 +34,37 @@ namespace Ixtarex.Engine
 			this.MaxSize = int.MaxValue;
 		}
 
+		/// <summary>
+		/// A pool of objects made from the template in the world, one at a time, with no size
+		/// limit.
+		/// </summary>
+		public GameObjectPool(TObject template, World world) : this(world, template, 1, int.MaxValue)
+		{
+		}
+
 		public World World { get; }
 
 		public TObject Template { get; }
 
 		public int Increment { get; }
 
-		public int MaxSize { get; }
+		public int MaxSize { get; set; }
 
 		public bool Destroyed { get; private set; }
 
 		public string TemplateName { get; }
 
 		public string Name { get; }
+
+		/// <summary>
+		/// How many objects the pool is meant to hold from the start.
+		/// </summary>
+		public int InitialSize { get; set; }
+
+		/// <summary>
+		/// Whether the pool is there to have its objects made ahead of use.
+		/// </summary>
+		public bool IsForPreloading { get; set; }
 
 		/// <summary>
 		/// Makes one object from the pool's template ahead of use and keeps it; returns it.
@@ -95,6 +113,14 @@ namespace Ixtarex.Engine
 			}
 			this.totalSize = 0;
 			this.Destroyed = true;
+		}
+
+		/// <summary>
+		/// Stops the pool: the objects it keeps are destroyed.
+		/// </summary>
+		public void Dispose()
+		{
+			Stop();
 		}
 	}
 }

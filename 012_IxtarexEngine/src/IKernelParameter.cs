@@ -25,6 +25,7 @@ namespace Ixtarex.Engine
 		void SetValue(Vector4[] value);
 		void SetValue(Matrix4[] value);
 		void SetValueTexture(IntPtr value);
+		void SetValue(glitch.core.IReference value);
 
 		bool IsValid { get; }
 		bool IsGlobal { get; }

@@ -84,7 +84,7 @@ namespace Ixtarex.Engine
                 // A failed load leaves the template null. OnTemplateChanged then drops the pool
                 // and logs a warning.
                 template = null;
-                Core.LogError(_ex.Message);
+                Logs.Log.LogError(_ex.Message);
             }
             OnTemplateChanged();
         }
@@ -99,13 +99,13 @@ namespace Ixtarex.Engine
             {
                 // Reads GameObject.Template.Name, so it expects the owner and its template to be
                 // set.
-                Core.LogWarning("ObjectPoolComponent: Pool on object '{0} ({1})' uses null template", GameObject.Name, GameObject.Template.Name);
+                Logs.Log.LogWarning(string.Format("ObjectPoolComponent: Pool on object '{0} ({1})' uses null template", GameObject.Name, GameObject.Template.Name));
                 pool = null;
                 return;
             }
 
             // Sizes are applied after construction through OnPoolChanged, not passed here.
-            pool = new GameObjectPool(template, Scene);
+            pool = new GameObjectPool(template, World);
             OnPoolChanged();
         }
 

@@ -484,6 +484,10 @@ namespace Ixtarex.Engine {
             {
             }
 
+            public void SetValue(glitch.core.IReference value)
+            {
+            }
+
             public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
             public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -633,6 +637,11 @@ namespace Ixtarex.Engine {
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value)
+            {
+                CachedValue = value;
+            }
+
+            public void SetValue(glitch.core.IReference value)
             {
                 CachedValue = value;
             }
