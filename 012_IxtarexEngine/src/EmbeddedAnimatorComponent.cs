@@ -60,6 +60,14 @@ namespace Ixtarex.Engine
 		public bool IsPlaying { get { return this.playing && !this.paused; } }
 
 		/// <summary>
+		/// The last frame of the clip and its frames a second: the clip ends at EndFrame / FrameRate
+		/// seconds.
+		/// </summary>
+		public float EndFrame { get; set; }
+
+		public float FrameRate { get; set; } = 30f;
+
+		/// <summary>
 		/// Raised when a clip ends, after the animator's event handlers.
 		/// </summary>
 		public event EventHandler<AnimatorEventArgs> ClipEnd;

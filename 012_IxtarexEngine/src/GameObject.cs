@@ -1832,5 +1832,29 @@ namespace Ixtarex.Engine
 		}
 
 		#endregion
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void GameObject_SetMatrix_private(IntPtr self, IntPtr value);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void GameObject_SetTmpMatrix_private(IntPtr self, IntPtr value);
+
+		/// <summary>
+		/// Sets the object's own transform to the matrix (a UI world object places its object so).
+		/// </summary>
+		public unsafe void SetMatrix(UI.Flash.Geom.Matrix matrix)
+		{
+			GameObject_SetMatrix_private(this.self, (IntPtr)(&matrix));
+		}
+
+		/// <summary>
+		/// The matrix the object is drawn with this time, in place of its own transform.
+		/// </summary>
+		public unsafe void SetTmpMatrix(UI.Flash.Geom.Matrix matrix)
+		{
+			GameObject_SetTmpMatrix_private(this.self, (IntPtr)(&matrix));
+		}
 	}
 }

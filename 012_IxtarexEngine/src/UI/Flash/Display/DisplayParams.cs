@@ -100,5 +100,21 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			DisplayCallbackList = null;
 			Mask = null;
 		}
+
+		/// <summary>
+		/// The object drawn inside the display list from outside it (a 3D world object), while it
+		/// is drawn.
+		/// </summary>
+		internal DisplayObject AppendedChild;
+
+		internal void AppendChild(DisplayObject child)
+		{
+			AppendedChild = child;
+		}
+
+		internal void RemoveAppendedChild()
+		{
+			AppendedChild = null;
+		}
 }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 
@@ -204,6 +205,24 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 			M41 = tx * M11 + ty * M21 + M41;
 			M42 = tx * M12 + ty * M22 + M42;
 			M11 = m11; M12 = m12; M21 = m21; M22 = m22;
+		}
+
+		/// <summary>
+		/// The matrix as the native math takes it: an XNA matrix, whose sixteen row-major floats
+		/// this one already is.
+		/// </summary>
+		public static Matrix FromXnaMatrix(Matrix matrix)
+		{
+			return matrix;
+		}
+
+		/// <summary>
+		/// The matrix itself, to be written in place.
+		/// </summary>
+		[UnscopedRef]
+		public ref Matrix Object()
+		{
+			return ref this;
 		}
 }
 }

@@ -22,6 +22,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
 		public float UniformScale { set { nativeWorldObject.Scale = value; } }
 
 		/// <summary>
+		/// The size the object is drawn at, before its placement: its own size.
+		/// </summary>
+		private Matrix sizeMatrix = Matrix.Identity;
+
+		/// <summary>
 		/// Creates a World Object from an initial GameObject
 		/// </summary>
 		/// <param name="gameObject">GameObject to create the World Object from</param>
@@ -50,7 +55,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
 				// places it.
 				gameObject.SetMatrix(Matrix.Identity);
 
-				Matrix tranf = transform;
+				Matrix tranf = GlobalMatrix;
 
                 Matrix temp = new Matrix();
 
@@ -70,7 +75,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
 		{
             // Only a live object detaches its game object. The native world object is released
             // either way.
-            if (alive)
+            if (!IsDisposed)
                 SetObject(null);
             nativeWorldObject.Dispose();
             nativeWorldObject = null;
