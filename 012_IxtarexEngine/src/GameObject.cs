@@ -1856,5 +1856,22 @@ namespace Ixtarex.Engine
 		{
 			GameObject_SetTmpMatrix_private(this.self, (IntPtr)(&matrix));
 		}
+
+		/// <summary>
+		/// The object's orientation: its world rotation.
+		/// </summary>
+		public Quaternion Orientation { get { return WorldRotation; } set { WorldRotation = value; } }
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void GameObject_AddRef(IntPtr self);
+
+		/// <summary>
+		/// Adds a reference to the native object, which keeps it alive while a holder uses it.
+		/// </summary>
+		public void AddRef()
+		{
+			GameObject_AddRef(this.self);
+		}
 	}
 }
