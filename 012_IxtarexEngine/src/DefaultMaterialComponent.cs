@@ -40,9 +40,11 @@ namespace Ixtarex.Engine
         
         public override string DefaultShader
         {
+            get { return defaultShader; }
             [System.Runtime.CompilerServices.MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                defaultShader = value;
             }
         }
         

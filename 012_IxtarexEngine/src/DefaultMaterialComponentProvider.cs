@@ -118,6 +118,29 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The solid-colour textures offered beside the texture files, by name.
+		/// </summary>
+		private readonly Dictionary<string, string> m_solidColorNamesMapping = new Dictionary<string, string>();
+
+		/// <summary>
+		/// Keeps a parameter of the material under its key; a key given again replaces it.
+		/// </summary>
+		protected void AddParameter<T>(string key, T parameter)
+		{
+			parameters[key] = parameter;
+		}
+
+		/// <summary>
+		/// Loads the material of the shader file and draws it with the default technique.
+		/// </summary>
+		protected void LoadMaterial(string shader)
+		{
+			material?.Dispose();
+			material = string.IsNullOrEmpty(shader) ? null : new Material(shader);
+			material?.LoadShader(defaultTechnique);
+		}
+
 		#region FastAccess
 		//--------------------------------------------
 

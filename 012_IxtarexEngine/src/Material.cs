@@ -1214,5 +1214,19 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void CopyFrom_private(IntPtr material, IntPtr otherMaterial) { Material_CopyFrom_private(material, otherMaterial); }
 		#endregion
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern Int32 Material_GetTechniquePassCount_private(IntPtr material, Int32 technique);
+
+		/// <summary>
+		/// The named technique of the material's effect, with its passes.
+		/// </summary>
+		internal Graphics.Technique GetTechnique(string name)
+		{
+			var technique = new Graphics.Technique();
+			for (int i = 0, count = Material_GetTechniquePassCount_private(Handle, Material_GetTechniqueId_private(Handle, NATIVE(name))); i < count; i++)
+				technique.Passes.Add(i);
+			return technique;
+		}
 	}
 }

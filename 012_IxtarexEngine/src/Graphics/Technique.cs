@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine.Graphics
@@ -12,5 +13,10 @@ namespace Ixtarex.Engine.Graphics
 		{
 
 		}
+
+		/// <summary>
+		/// The technique's passes, by index.
+		/// </summary>
+		public List<int> Passes { get; } = new List<int>();
     }
 }
