@@ -1903,5 +1903,46 @@ namespace Ixtarex.Engine
 				return boxes.Count == 0 ? 0 : AxisBox3.Merge(boxes).Size.Y;
 			}
 		}
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void GameObject_SetMatrix_private(IntPtr self, IntPtr value);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void GameObject_SetTmpMatrix_private(IntPtr self, IntPtr value);
+
+		/// <summary>
+		/// Sets the object's own transform to the matrix (a UI world object places its object so).
+		/// </summary>
+		public unsafe void SetMatrix(UI.Flash.Geom.Matrix matrix)
+		{
+			GameObject_SetMatrix_private(this.self, (IntPtr)(&matrix));
+		}
+
+		/// <summary>
+		/// The matrix the object is drawn with this time, in place of its own transform.
+		/// </summary>
+		public unsafe void SetTmpMatrix(UI.Flash.Geom.Matrix matrix)
+		{
+			GameObject_SetTmpMatrix_private(this.self, (IntPtr)(&matrix));
+		}
+
+		/// <summary>
+		/// The object's orientation: its world rotation.
+		/// </summary>
+		public Quaternion Orientation { get { return WorldRotation; } set { WorldRotation = value; } }
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void GameObject_AddRef(IntPtr self);
+
+		/// <summary>
+		/// Adds a reference to the native object, which keeps it alive while a holder uses it.
+		/// </summary>
+		public void AddRef()
+		{
+			GameObject_AddRef(this.self);
+		}
 	}
 }
