@@ -60,7 +60,7 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// A tile as its template makes it: with the material it is drawn with.
 		/// </summary>
-		static Tile NewTile(Ixtarex.Engine.World world, string name)
+		internal static Tile NewTile(Ixtarex.Engine.World world, string name)
 		{
 			var tileObject = new GameObject(world, name);
 			tileObject.AddComponent<MaterialComponent>();
@@ -70,7 +70,7 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// Tiles the world's clusterizer holds in one cluster.
 		/// </summary>
-		static List<Tile> NewCluster(GameApplication application, int size)
+		internal static List<Tile> NewCluster(GameApplication application, int size)
 		{
 			var clusterizerObject = new GameObject(application.World, "Clusterizer");
 			application.World.Root.AddChild(clusterizerObject);
