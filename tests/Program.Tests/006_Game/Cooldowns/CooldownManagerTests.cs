@@ -1,0 +1,47 @@
+using System;
+using Game.Components;
+using Game.Cooldowns;
+using Ixtarex.Engine;
+using Program.Tests.GameModel;
+using Xunit;
+
+namespace Program.Tests.Cooldowns
+{
+	/// <summary>
+	/// G18: the cooldowns the world's cooldown manager keeps end once the game's clock has passed
+	/// them.
+	/// </summary>
+	[Collection("Start")]
+	public class CooldownManagerTests
+	{
+		[Fact]
+		public void ACooldownThatHasComeDueEndsOnTheNextUpdateAndLeavesTheManager()
+		{
+			GameRun.InWorld(application =>
+			{
+				// The clock: the time manager on the game root reads its online time (not started: no connection).
+				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+				root.Tags.Add("GameRoot");
+				application.World.Root.AddChild(root);
+				root.AddComponent<Game.Online.EasyOnlineComponent>();
+				var clock = root.AddComponent<TimeManager>();
+				// The manager, which a world makes with its level (no level is loaded here).
+				var cooldowns = root.AddComponent<CooldownManager>();
+				var due = new Cooldown("due", TimeSpan.Zero);
+				due.Start(clock.Now);
+				var later = new Cooldown("later", TimeSpan.FromHours(1));
+				later.Start(clock.Now);
+				int fired = 0;
+				due.Fired += () => fired++;
+				cooldowns.AddCooldown(due);
+				cooldowns.AddCooldown(later);
+
+				cooldowns.OnUpdate();
+
+				Assert.Equal(1, fired);
+				Assert.Null(cooldowns.GetCooldown("due"));
+				Assert.Same(later, cooldowns.GetCooldown("later"));
+			});
+		}
+	}
+}
