@@ -137,6 +137,7 @@ namespace Game.DataTables {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnTableRefreshed()
 		{
+			characters = this.Refresh<Dictionary<string, CharacterData>, CharacterData>();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
