@@ -14,7 +14,9 @@ namespace Program.Tests.Characters
 {
 	/// <summary>
 	/// G06: the character selector of a level that lets the player choose puts the player's
-	/// unlocked characters in its carousel when the level starts, centred on the first.
+	/// unlocked characters in its carousel when the level starts, centred on the first; the
+	/// carousel shows the entries near its centre (the shorter way round when it loops) and lays
+	/// them out one apart around it.
 	/// </summary>
 	[Collection("Start")]
 	public class CharacterSelectorTests
@@ -57,6 +59,36 @@ namespace Program.Tests.Characters
 				{
 					LevelMetadataManager.Target(null);
 				}
+			});
+		}
+
+		[Fact]
+		public void ALoopingCarouselShowsTheEntriesNearItsCentreAndLaysThemOutAroundIt()
+		{
+			GameRun.InWorld(application =>
+			{
+				var carousel = new GameObject(application.World, "Carousel");
+				application.World.Root.AddChild(carousel);
+				var settings = carousel.AddComponent<Collection.Settings>();
+				settings.Root = carousel;
+				settings.Loop = true;
+				settings.PreloadRange = 5;
+				settings.ActiveVisibleRange = 1;
+				settings.InactiveVisibleRange = 1;
+				var collection = CollectionFactory.Instance.CreateCollection(settings);
+				var entries = Enumerable.Range(0, 5).Select(i => new GameObject(application.World, "Entry" + i)).ToList();
+				for (int i = 0; i < entries.Count; i++)
+					collection.WrapEntry(entries[i], "e" + i);
+				int shown = 0;
+				collection.OnEntryBecameVisible += entry => shown++;
+
+				collection.Visible = true;
+				collection.MoveTo(0, 0.5f);
+
+				Assert.Equal(new[] { true, true, false, false, true }, entries.Select(e => e.Enabled));
+				Assert.Equal(3, shown);
+				Assert.Equal(0.5f, entries[1].Transform.LocalPosition.x);
+				Assert.Equal(-1.5f, entries[4].Transform.LocalPosition.x);
 			});
 		}
 	}
