@@ -70,7 +70,7 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// Tiles the world's clusterizer holds in one cluster.
 		/// </summary>
-		static List<Tile> NewCluster(GameApplication application, int size)
+		internal static List<Tile> NewCluster(GameApplication application, int size)
 		{
 			var clusterizerObject = new GameObject(application.World, "Clusterizer");
 			application.World.Root.AddChild(clusterizerObject);
