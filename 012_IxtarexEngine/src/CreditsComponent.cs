@@ -582,6 +582,10 @@ public class CreditsComponent : Component, IFastAccess
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { _LanguageCode = value; }
         }
+        /// <summary>
+        /// The language code's first two letters ("fr" of "fr-CA").
+        /// </summary>
+        public string TwoLetterCode => LanguageCode == null || LanguageCode.Length < 2 ? LanguageCode : LanguageCode.Substring(0, 2);
         private int _LanguageIndex;
         public int LanguageIndex
         {

@@ -89,5 +89,21 @@ namespace Ixtarex.Engine
 			JToken value = this.rows.Cast<JObject>().FirstOrDefault(row => (string)row["Id"] == key)?["Value"];
 			return value == null ? default(T) : value.ToObject<T>();
 		}
+
+		/// <summary>
+		/// The tables of the data folder of that name: each JSON file in it, under every data path,
+		/// is one table, an array of rows read into T.
+		/// </summary>
+		protected List<JsonTable<T>> LoadTables<T>(string name)
+		{
+			var tables = new List<JsonTable<T>>();
+			var fileSystem = GameApplication.Instance?.FindSystem<FileSystemManager>();
+			if (fileSystem == null)
+				return tables;
+			foreach (var folder in fileSystem.DataPaths.Select(dataPath => System.IO.Path.Combine(dataPath, name)).Where(Directory.Exists))
+				foreach (var file in Directory.GetFiles(folder, "*.json"))
+					tables.Add(new JsonTable<T> { Values = JArray.Parse(File.ReadAllText(file)).ToObject<List<T>>() });
+			return tables;
+		}
 	}
 }

@@ -14,6 +14,8 @@ namespace Game.DataTables
     [Component("DataTables/LocalizationOverrideDataTable", true)]
     public class LocalizationOverrideDataTable : TableComponent
     {
+        private List<JsonTable<LocOverride>> Tables { get; set; }
+
         public override void OnStart()
         {
             base.OnStart();

@@ -6,6 +6,7 @@ using Ixtarex.Engine.TableLoader;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Newtonsoft.Json;
+using Game.LevelEnd;
 
 namespace Game.DataTables
 {

@@ -1,3 +1,4 @@
+using Ixtarex.Templates;
 using Ixtarex.Engine;
 
 namespace Game.LevelEnd
@@ -16,6 +17,17 @@ namespace Game.LevelEnd
             var effect = await World.CreateAsync(EffectsFolder + name, name);
             if (effect != null && !target.Destroyed)
                 target.AddChild(effect);
+        }
+
+        public static EffectManager Instance => Game.Components.Find.First<EffectManager>();
+
+        /// <summary>
+        /// The effect's template in the effects folder, or null when it is not there.
+        /// </summary>
+        public TObject GetEffect(string name)
+        {
+            try { return TemplateCollection.Instance.GetTemplate(EffectsFolder + name); }
+            catch (TemplateLoadFailedException) { return null; }
         }
     }
 }
