@@ -18,6 +18,7 @@ namespace Game.DataTables
 
         protected override void OnTableRefreshed()
         {
+            Items = Refresh<Dictionary<string, VFXData>, VFXData>();
             Validate();
         }
 
