@@ -6,6 +6,7 @@ using Ixtarex.Engine.TableLoader;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using Newtonsoft.Json;
+using Game.LevelEnd;
 
 namespace Game.DataTables
 {
@@ -17,6 +18,7 @@ namespace Game.DataTables
 
         protected override void OnTableRefreshed()
         {
+            Items = Refresh<Dictionary<string, VFXData>, VFXData>();
             Validate();
         }
 
