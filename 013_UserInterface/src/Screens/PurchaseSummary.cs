@@ -34,6 +34,11 @@ namespace UserInterface.Screens
 
 		public TemplateBg bg;
 		public TemplateBg bgReward;
+
+		// The gold reward's clips: the amount's box, its sparkle and the coin animation.
+		public MovieClip mcItemInfo_0;
+		public MovieClip dabloonFx;
+		public MovieClip coinAnim;
 		#endregion Variables
 		
 		#region Component Init

@@ -1,6 +1,7 @@
 using Game.Rewards;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Text;
+using Game.Components;
 
 namespace UserInterface.Screens.RewardSummaries
 {
@@ -10,15 +11,15 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			// Only the first reward is shown. If the first child is not a Textfield, the cast
 			// gives null and setting Text throws.
-			var goldReward = Screen.mcItemInfo_0.FirstChild as Textfield;
-			goldReward.Text = Rewards[0].ComparableReward.ValueAs<string>();
+			var goldReward = Screen.mcItemInfo_0.GetChildAt(0) as Textfield;
+			goldReward.Text = Rewards[0].Amount.ToString();
 			Screen.mcItemInfo_0.Visible = true;
 			Screen.iconGold.Visible = true;
 			Screen.dabloonFx.Visible = true;
-			AudioManager.Instance.PlaySystemSound(SOUND_ENUM.PURCHASESUMMARY_GOT_IT);
+			AudioManager.Instance.OnEvent("PURCHASESUMMARY_GOT_IT");
 
 			Screen.coinAnim.visible = true;
-			Screen.coinAnim.currentAnim = "coin_b_anim";
+			Screen.coinAnim.GotoAndPlay("coin_b_anim");
 		}
 	}
 }
