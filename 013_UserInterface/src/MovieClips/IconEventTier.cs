@@ -26,5 +26,12 @@ namespace UserInterface.MovieClips
 		}
 		
 		static System.Collections.Generic.Dictionary<FastTokenKey,int> __FastAccessMap;
+
+		/// <summary>
+		/// The free tier: the one tier label that buttons of free rewards hold.
+		/// </summary>
+		public static IconEventTier Free => free ??= new IconEventTier();
+
+		private static IconEventTier free;
 	}
 }
