@@ -23,6 +23,14 @@ namespace Game.DataTables
 		{
 			set { m_LevelMargin = value; }
 		}
+
+		/// <summary>
+		/// The level at which the row's tier appears, the tier's id and the seconds from the
+		/// start after which it is given.
+		/// </summary>
+		public int LevelAppearance { get; set; }
+		public string Tier { get; set; }
+		public int TimeSinceStart { get; set; }
 	}
 
 	public class TierData : Ixtarex.Engine.TableLoader.GenericElement<string>
@@ -35,6 +43,7 @@ namespace Game.DataTables
 		Pint m_AmountRewardTwo;
 		public string Id
 		{
+			get { return m_Id; }
 			set { m_Id = value; }
 		}
 		public int TimeAmount

@@ -30,7 +30,7 @@ namespace UserInterface.MovieClips
     /// </summary>
     public void Init(int index, List<LevelTierData> levelTierDataTable, List<TierData> tierDataTable)
     {
-      this.textLevelAmount.TxtFields[0].text = index.ToString();
+      this.textLevelAmount.text = index.ToString();
       int count = levelTierDataTable.Where<LevelTierData>((System.Func<LevelTierData, bool>) (elem => elem.LevelAppearance == index)).Distinct<LevelTierData>((System.Collections.Generic.IEqualityComparer<LevelTierData>) new LevelTierDataComparer()).Count<LevelTierData>();
       // With no matching entries only the level number is written; every row keeps its previous
       // state.
@@ -50,7 +50,7 @@ namespace UserInterface.MovieClips
         hourlyRewardInfoText.textGold.Visible = false;
         hourlyRewardInfoText.textPlus.Visible = false;
         // Minutes and zero-padded seconds, e.g. 125 shows as 2:05 and 600 as 10:00.
-        hourlyRewardInfoText.textTime.TxtFields[0].text = levelTierData.TimeSinceStart / 60 + ":" + (levelTierData.TimeSinceStart % 60 < 10 ? "0" : "") + levelTierData.TimeSinceStart % 60;
+        hourlyRewardInfoText.textTime.text = levelTierData.TimeSinceStart / 60 + ":" + (levelTierData.TimeSinceStart % 60 < 10 ? "0" : "") + levelTierData.TimeSinceStart % 60;
         hourlyRewardInfoText.booster.Visible = false;
         hourlyRewardInfoText.iconSc.Visible = false;
         hourlyRewardInfoText.booster.Visible = true;
