@@ -13,5 +13,10 @@ namespace Game
 		{
 			return Find.First<T>() ?? GameApplication.Instance?.FindSystem<T>();
 		}
+
+		/// <summary>
+		/// The game's own registries.
+		/// </summary>
+		public static GameServices Game { get; } = new GameServices();
 	}
 }

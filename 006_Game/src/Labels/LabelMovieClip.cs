@@ -23,5 +23,23 @@ namespace Game.Labels
         /// Sets the scale of the movie clip.
         /// </summary>
         public Vector2 Scale { set; private get; } = Vector2.One;
+
+        /// <summary>
+        /// The export name of the movie clip shown.
+        /// </summary>
+        public string MovieClipName { get; set; }
+
+        /// <summary>
+        /// Where the clip stands in its label, as fractions of the label's width and height.
+        /// </summary>
+        public float MovieAnchorX { get; set; }
+        public float MovieAnchorY { get; set; }
+
+        public bool Visible { get; set; } = true;
+
+        /// <summary>
+        /// The rectangle of the label target the clip is placed in; empty with no target.
+        /// </summary>
+        public System.Drawing.Rectangle ParentRect => this.Parent?.Rect ?? System.Drawing.Rectangle.Empty;
     }
 }

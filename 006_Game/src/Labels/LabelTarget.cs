@@ -88,5 +88,10 @@ namespace Game.Labels
         private void TextureParameterSelectorValueChanged(object sender, EventArgs args)
         {
         }
+
+        /// <summary>
+        /// The label's area: the texture's size.
+        /// </summary>
+        public System.Drawing.Rectangle Rect => new System.Drawing.Rectangle(0, 0, this.textureWidth, this.textureHeight);
     }
 }
