@@ -63,6 +63,7 @@ namespace Game.SideProgress.BattlePass
         public BattlePassManager(Func<SideProgressEventSaveData.BattlePassData> saveDataGetter, PlayerSaveStorage playerSaveStorage, int size = 30)
         {
             this.saveDataGetter = saveDataGetter;
+            instance = this;
             // Tier orders run from 1 to size, which defaults to 30.
             Tiers = Enumerable.Range(1, size).Select(i => new Tier(i)).ToList();
             // Rebuilds tier and reward states from the saved claim level.
@@ -167,5 +168,16 @@ namespace Game.SideProgress.BattlePass
             // tierLevel passed to UnlockTiersUntil.
             tier.Unlock(SaveData.IsBattlePassPurchased, SaveData.RewardClaimLevel);
         }
+
+        /// <summary>
+        /// The pass made last; the UI reads it.
+        /// </summary>
+        public static BattlePassManager instance { get; private set; }
+
+        /// <summary>
+        /// The level and score reached in the current series.
+        /// </summary>
+        public int currentSeriesLevel { get; set; }
+        public float currentSeriesScore { get; set; }
     }
 }
