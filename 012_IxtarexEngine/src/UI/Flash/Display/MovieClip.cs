@@ -423,5 +423,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// The frame script the timeline runs now, or null before one has been reached.
 		/// </summary>
 		protected FrameScript script { get { return currentFrameScript; } }
+
+		/// <summary>
+		/// Shows the image file at the path in this clip.
+		/// </summary>
+		public void Load(string path)
+		{
+			AddChild(new Ixtarex.Engine.UI.Sprites.ImageSprite(path));
+		}
     }
 }

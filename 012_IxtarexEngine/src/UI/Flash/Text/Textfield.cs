@@ -1139,5 +1139,18 @@ namespace Ixtarex.Engine.UI.Flash.Text
             endIndex = Math.Min(endIndex, text.Length);
             this.Text = text.Substring(0, beginIndex) + newText + text.Substring(endIndex);
         }
+
+        /// <summary>
+        /// Shows the text of a string id in the language shown, from the string tables of the
+        /// world the field's stage belongs to; the id itself when none holds it.
+        /// </summary>
+        public string LabelID
+        {
+            set
+            {
+                var formatter = Stage?.World?.Root?.GetComponentInChildren<LocalizationFormatterComponent>();
+                Text = formatter?.GetString(new LocId(value), LocalizationManager.MainLanguage) ?? value;
+            }
+        }
     }
 }
