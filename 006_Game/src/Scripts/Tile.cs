@@ -1420,5 +1420,15 @@ namespace Game.Scripts
         /// The first cluster that holds the tile; null when none does.
         /// </summary>
         public Cluster Cluster => Clusters.FirstOrDefault();
+
+        /// <summary>
+        /// The character whose animation controller holds the tile in its tree; null when none does.
+        /// </summary>
+        public Game.Characters.Animators.CharacterAnimationController ParentCharacter => this.GameObject?.GetComponentInParent<Game.Characters.Animators.CharacterAnimationController>();
+
+        /// <summary>
+        /// The game objects that stand on the tile: its game object's children.
+        /// </summary>
+        public IEnumerable<GameObject> GetGameObjects() => this.GameObject.Children;
     }
 }

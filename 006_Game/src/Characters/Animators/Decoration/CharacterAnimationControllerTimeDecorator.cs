@@ -26,7 +26,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			get
 			{
-				var parentCharacter = (Node as Tile)?.ParentCharacter;
+				var parentCharacter = Node?.GetComponent<Tile>()?.ParentCharacter;
 				var animator = parentCharacter?.Animator;
 				return animator;
 			}

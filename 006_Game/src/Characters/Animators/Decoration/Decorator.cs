@@ -58,5 +58,10 @@ namespace Game.Characters.Animators.Decoration
 
 
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		/// <summary>
+		/// The game object the decorator sits on.
+		/// </summary>
+		protected GameObject Node => GameObject;
 	}
 }
