@@ -474,5 +474,18 @@ namespace Game.Scripts
  			TrackPowerUps();
 		}
 
+
+		/// <summary>
+		/// A player of the board (PlayerList) and the character it plays first.
+		/// </summary>
+		public class Player
+		{
+			public Game.DataTables.CharacterData primaryCharacterData;
+
+			/// <summary>
+			/// True when the primary character's skill can be activated now.
+			/// </summary>
+			public bool HasSkillActiveAvailable() => primaryCharacterData?.Skill?.CanActivate() == true;
+		}
 	}
 }

@@ -40,8 +40,8 @@ namespace Game.AI.Agents
                 {
                     FieldInfo clusterScoreNeedsRefreshInfo = cluster.GetType().GetField("clusterScoreNeedsRefresh", BindingFlags.Instance | BindingFlags.NonPublic);
                     clusterScoreNeedsRefreshInfo.SetValue(cluster, false);
-                    PropertyInfo clusterScoreProperty = typeof(TileCluster).GetProperty("ClusterScore", BindingFlags.Instance | BindingFlags.Public);
-                    MethodInfo setPublicPropertyMethod = typeof(TileCluster).GetMethod("set_" + clusterScoreProperty.Name, BindingFlags.NonPublic | BindingFlags.Instance);
+                    PropertyInfo clusterScoreProperty = typeof(Scripts.TapLogic.Cluster).GetProperty("ClusterScore", BindingFlags.Instance | BindingFlags.Public);
+                    MethodInfo setPublicPropertyMethod = typeof(Scripts.TapLogic.Cluster).GetMethod("set_" + clusterScoreProperty.Name, BindingFlags.NonPublic | BindingFlags.Instance);
                     setPublicPropertyMethod.Invoke(cluster, new object[] { cluster.ComputeClusterScore() });
                 }
 

@@ -22,8 +22,8 @@ namespace Game.AI.Agents
             // first player with a skill has one available, otherwise a tile click. &&
             // short-circuits, so the second lookup runs only if the first found a player. Neither
             // action gets its Skill or Target set here.
-            actions = (aiEnv.Level.GetFirstComponentInChildren<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null) != null &&
-                       aiEnv.Level.GetFirstComponentInChildren<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null).HasSkillActiveAvailable()) ?
+            actions = (aiEnv.Level.GetChild<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null) != null &&
+                       aiEnv.Level.GetChild<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null).HasSkillActiveAvailable()) ?
             (
                 new List<KeyValuePair<float, IAIAction>> {
                 new KeyValuePair<float, IAIAction>(0, new UseSkillAIAction(aiEnv)),

@@ -369,5 +369,28 @@ namespace Game.Scripts.TapLogic
         public Action Callback { get; set; }
 
         public void RunCallback() => Callback?.Invoke();
+
+        private bool clusterScoreNeedsRefresh = true;
+
+        /// <summary>
+        /// True until the cluster's score is computed (the AI agents compute it when they rank
+        /// the possible clusters).
+        /// </summary>
+        public bool ClusterScoreNeedsRefresh => clusterScoreNeedsRefresh;
+
+        /// <summary>
+        /// The score last computed by ComputeClusterScore.
+        /// </summary>
+        public float ClusterScore { get; private set; }
+
+        /// <summary>
+        /// The cluster's score: its size, as the AI's cluster size feature reads it.
+        /// </summary>
+        public float ComputeClusterScore() => Count;
+
+        /// <summary>
+        /// The first tile of the cluster that is a T; null when none is.
+        /// </summary>
+        public T GetFirstComponent<T>() where T : class => TilesInCluster.OfType<T>().FirstOrDefault();
     }
 }
