@@ -74,6 +74,12 @@ namespace Game
 			public ScaleTransitioning( Func<Vector3> fromValueProvider, Func<Vector3> toValueProvider, Time duration, Game.Utils.EaseHelper.BaseFunction baseFunction = defaultBaseFunction )
 				: base( fromValueProvider, toValueProvider, duration, baseFunction ) {}
 
+			/// <summary>
+			/// Holds the target at the scale the builder has already set on it (no duration).
+			/// </summary>
+			public ScaleTransitioning( GameObject target, Game.Utils.EaseHelper.BaseFunction baseFunction )
+				: this( () => target.LocalScale, () => target.LocalScale, Time.Zero, baseFunction ) {}
+
 			protected override Vector3 Interpolate( Vector3 fromValue, Vector3 toValue, float ratio ) => Vector3.Lerp( fromValue, toValue, ratio );
 
 			[MethodImpl( MethodImplOptions.NoInlining )] protected sealed override void UpdateValue( Vector3 value ){ GameObject.LocalScale = value; }

@@ -26,6 +26,11 @@ namespace Game.Transitions.Builder
 			}
 		}
 
+		/// <summary>
+		/// The transitioning itself, built anew on each read.
+		/// </summary>
+		public PositionTransitioning AsComponent => CreateTransitioning();
+
 		public PositionTransitioningBuilder(GameObject target, ReferenceMode referenceMode)
 		{
 			this.target = target;

@@ -25,6 +25,11 @@ namespace Game.Transitions.Builder
 			}
 		}
 
+		/// <summary>
+		/// The transitioning itself, built anew on each read.
+		/// </summary>
+		public RotationTransitioning AsComponent => CreateTransitioning();
+
 		public RotationTransitioningBuilder(GameObject target, ReferenceMode referenceMode)
 		{
 			this.target = target;

@@ -14,12 +14,17 @@ namespace Game.Transitions.Builder
         /// <summary>
         /// Each read creates a new controller and starts another play of this transition.
         /// </summary>
-        public Task AsCompletionTask => new TransitioningController().AddTransitioning(new List<BaseTransitioning>() { new ScaleTransitioning(target, baseFunction) }).Play();
+        public Task AsCompletionTask => new TransitioningController().AddTransitioning(new List<Transitioning>() { new ScaleTransitioning(target, baseFunction) }).Play();
+
+        /// <summary>
+        /// The transitioning itself, built anew on each read.
+        /// </summary>
+        public ScaleTransitioning AsComponent => new ScaleTransitioning(target, baseFunction);
 
         public ScaleTransitioningBuilder(GameObject target)
         {
             this.target = target;
-            this.baseFunction = EaseHelper.Linear;
+            this.baseFunction = EaseHelper.BaseFunction.Linear;
         }
 
         public ScaleTransitioningBuilder SetScale(Vector2 targetScale)

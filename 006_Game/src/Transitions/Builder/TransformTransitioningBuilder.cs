@@ -22,7 +22,7 @@ namespace Game.Transitions.Builder
         /// Every read builds a new controller and plays all three components again, so read it once
         /// per run.
         /// </summary>
-        public Task AsCompletionTask => new TransitioningController().AddTransitioning(new List<BaseTransitioning>() { positionBuilder.AsComponent, rotationBuilder.AsComponent, scaleBuilder.AsComponent }).Play();
+        public Task AsCompletionTask => new TransitioningController().AddTransitioning(new List<Transitioning>() { positionBuilder.AsComponent, rotationBuilder.AsComponent, scaleBuilder.AsComponent }).Play();
 
         public TransformTransitioningBuilder(GameObject target, ReferenceMode positionReferenceMode = ReferenceMode.Local, ReferenceMode rotationReferenceMode = ReferenceMode.Local)
         {
