@@ -23,6 +23,21 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The template that LoadTemplate reads from the file.
+		/// </summary>
+		private TObject template;
+
+		public override TObject ReadDefaultTemplate()
+		{
+			return template;
+		}
+
+		public override IEnumerable<string> GetLayerNames()
+		{
+			return new List<string>();
+		}
+
+		/// <summary>
 		/// Any use raises a compiler warning directing callers to DefaultMaterial. The property is
 		/// write-only.
 		/// </summary>

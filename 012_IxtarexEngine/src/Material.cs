@@ -1241,5 +1241,11 @@ namespace Ixtarex.Engine
 				technique.Passes.Add(i);
 			return technique;
 		}
+
+		/// <summary>
+		/// The kernel the bilateral blur materials are written for: their weight and offset
+		/// parameters, one a sample (BlurMaterial), are as many as its samples.
+		/// </summary>
+		public static LinearGaussianKernel LinearKernel { get; } = new LinearGaussianKernel(1, 3);
 	}
 }

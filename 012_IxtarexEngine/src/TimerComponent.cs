@@ -137,6 +137,16 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// The time until the timer is next due, kept at the end of each update.
+		/// </summary>
+		Time dueTime;
+
+		void AddTicks(Time time)
+		{
+			dueTime = time;
+		}
+
+		/// <summary>
 		/// Toggle this instance.
 		/// </summary>
 		[Scriptable]
