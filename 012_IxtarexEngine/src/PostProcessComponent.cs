@@ -9,7 +9,7 @@ namespace Ixtarex.Engine
     /// and fill parameters in UpdateMaterialParameters.
     /// </summary>
     [KeepInHeadlessMode(false)]
-    public class PostProcessComponent : Component, IPostProcess, IDisposable, IFastAccess
+    public class PostProcessComponent : Component, IPostProcess, IDisposable, IFastAccess, IRenderable
     {
         private string renderLayer;
         private bool useDepth;
@@ -99,6 +99,26 @@ namespace Ixtarex.Engine
             if (material != null)
                 material.Dispose();
             material = null;
+        }
+
+        void IRenderable.ReloadMaterial()
+        {
+            UpdateMaterial();
+        }
+
+        /// <summary>
+        /// The effect that composes the pass: the pass's material.
+        /// </summary>
+        protected Material composer => material;
+
+        protected static Material GetComposerMaterial(Material composer)
+        {
+            return composer;
+        }
+
+        protected void DisposeComposerEffect(Material composer)
+        {
+            DisposeMaterial();
         }
     }
 }

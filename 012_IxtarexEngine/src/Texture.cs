@@ -783,5 +783,30 @@ namespace Ixtarex.Engine
         if (fileNamePtr != IntPtr.Zero) Marshal.FreeHGlobal(fileNamePtr);
       }
     }
+
+    /// <summary>
+    /// A texture with no native texture yet; Load gives it one from a file.
+    /// </summary>
+    public static Texture Create()
+    {
+      return new Texture();
+    }
+
+    /// <summary>
+    /// Reads the file into this texture: the native texture loaded from it becomes this texture's.
+    /// The native load takes no options, so they change nothing here.
+    /// </summary>
+    public void Load(string fileName, object options)
+    {
+      IntPtr fileNamePtr = Marshal.StringToHGlobalAnsi(fileName);
+      try
+      {
+        InitHandle(Texture_LoadGlitchTexture_private(fileNamePtr, CreateOptions.Default), true);
+      }
+      finally
+      {
+        Marshal.FreeHGlobal(fileNamePtr);
+      }
+    }
   }
 }
