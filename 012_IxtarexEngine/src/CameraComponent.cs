@@ -643,5 +643,11 @@ namespace Ixtarex.Engine {
 			FOVMode = FOVModeType.Vertical;
 			FOV = fov;
 		}
+
+		/// <summary>
+		/// The distance at which each lod ends for this camera (0: the lod preset's own); null for
+		/// the presets' distances throughout.
+		/// </summary>
+		public float[] LODDistances { get; set; }
 	}
 }

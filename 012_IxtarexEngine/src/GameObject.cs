@@ -1944,5 +1944,21 @@ namespace Ixtarex.Engine
 		{
 			GameObject_AddRef(this.self);
 		}
+
+		/// <summary>
+		/// Whether this object is active (enabled, and so are its parents).
+		/// </summary>
+		public bool CheckActive()
+		{
+			return Active;
+		}
+
+		/// <summary>
+		/// The first component of this object that is a T and meets the condition; null if none.
+		/// </summary>
+		public T GetComponent<T>(Func<T, bool> predicate) where T : class
+		{
+			return GetComponents<T>().FirstOrDefault(predicate);
+		}
 	}
 }

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Vfs;
 using Ixtarex.Util;
 using System.Linq;
-using Ixtarex.ValueTypes;
 using Newtonsoft;
 using Newtonsoft.Json.Utilities;
 using Ixtarex.Aspects;
-using Ixtarex.Common;
-using Ixtarex.Compression;
 using System.Runtime.CompilerServices;
 
 
@@ -258,7 +254,7 @@ namespace Ixtarex.Engine
 
             // determine the lod index
             this.currentLod = 0;
-            float distToPlayerSqr = this.CameraRelativeWorldPosition.GetMagnitudeSq();
+            float distToPlayerSqr = this.CameraRelativeWorldPosition.LengthSq;
             float[] dist = this.ActiveCamera.LODDistances;
             while (true)
             {
