@@ -97,6 +97,16 @@ namespace Ixtarex.Engine.UI.Input
 		public static void SetDefaultConfiguration( GestureConfiguration config )
 		{
 		}
+
+		/// <summary>
+		/// How long a touch must be held down before it is a hold rather than a tap, in seconds.
+		/// </summary>
+		public float MinimumTapTime { get; set; }
+
+		/// <summary>
+		/// How far a touch may move and still be a tap rather than a swipe.
+		/// </summary>
+		public float MaximumSwipeDistance { get; set; }
 	}
 
 	/// <summary>

@@ -76,7 +76,7 @@ namespace Ixtarex.Engine.UI.Input
 		/// </summary>
 		private void Target_TouchBegin(object sender, TouchEventArgs touchEvent)
 		{
-			if (Unity.Time != null && isTrackingInputs == false)
+			if (isTrackingInputs == false)
 			{
 				StartTrackingInput();
 				touchID = touchEvent.TouchPointID;
@@ -135,9 +135,9 @@ namespace Ixtarex.Engine.UI.Input
 
 			// Keeps the largest stage-space distance between the target's local origin and the
 			// touch point. With the origin at (100,100) and the touch at (103,104) it becomes 5.
-			if( greatestDisplacement < currentTouchTarget.LocalToGlobal(Vector3.zero).distance(new Vector3(stage.TouchEventData.mouseX, stage.TouchEventData.mouseY)) )
+			if( greatestDisplacement < Vector2.Distance(currentTouchTarget.LocalToGlobal(Vector2.zero), new Vector2(touchEvent.StageX, touchEvent.StageY)) )
 			{
-				greatestDisplacement = currentTouchTarget.LocalToGlobal(Vector3.zero).distance(new Vector3(stage.TouchEventData.mouseX, stage.TouchEventData.mouseY));
+				greatestDisplacement = Vector2.Distance(currentTouchTarget.LocalToGlobal(Vector2.zero), new Vector2(touchEvent.StageX, touchEvent.StageY));
 			}
 		}
 
@@ -188,8 +188,8 @@ namespace Ixtarex.Engine.UI.Input
 
 			args.StageX = touchEvent.StageX;
 			args.StageY = touchEvent.StageY;
-			args.LocalX = currentTouchTarget.GlobalToLocal(new Vector2(touchEvent.StageX, touchEvent.StageY), true).x;
-			args.LocalY = currentTouchTarget.GlobalToLocal(new Vector2(touchEvent.StageX, touchEvent.StageY), true).y;
+			args.LocalX = currentTouchTarget.GlobalToLocal(new Vector2(touchEvent.StageX, touchEvent.StageY)).x;
+			args.LocalY = currentTouchTarget.GlobalToLocal(new Vector2(touchEvent.StageX, touchEvent.StageY)).y;
 
 			// Only Tap and Hold are raised here.
 			switch(type)

@@ -166,5 +166,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		/// back over is told again.
 		/// </summary>
 		public DisplayObject LastElementTouchDown { get; set; }
+
+		/// <summary>
+		/// Raised when a touch is taken over (captured) by the stage, so that those tracking it let it go.
+		/// </summary>
+		public event TouchEventHandler CapturedTouch = delegate { };
 	}
 }
