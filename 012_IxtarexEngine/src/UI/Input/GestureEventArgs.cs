@@ -19,15 +19,11 @@ namespace Ixtarex.Engine.UI.Input
 			Hold
 		}
 
-		public EventType Type { get; private set; }
-		public InteractiveObject Target { get; private set; }
-		public float Displacement { get; private set; }
-		public float Duration { get; private set; }
+		public readonly EventType Type;
+		public readonly InteractiveObject Target;
+		public readonly float Displacement, Duration;
 
-		public float StageX;
-		public float StageY;
-		public float LocalX;
-		public float LocalY;
+		public float StageX, StageY, LocalX, LocalY;
 
 		public GestureEventArgs(EventType type, InteractiveObject target, float displacement, float duration)
 		{
