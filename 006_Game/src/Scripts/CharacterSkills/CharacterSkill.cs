@@ -96,5 +96,20 @@ namespace Game.Scripts.CharacterSkills
         /// The tile the skill aims at.
         /// </summary>
         public Tile TargetTile { get; set; }
+
+        /// <summary>
+        /// A skill can be activated while it is idle.
+        /// </summary>
+        public override bool CanActivate() => State == CharacterSkillState.Idle;
+
+        /// <summary>
+        /// The tiles the skill acts on are the ones it collects.
+        /// </summary>
+        public override IEnumerable<Tile> GetAffectedTiles() => CollectAvailableTiles();
+
+        /// <summary>
+        /// A skill asks for no particular ending action for the tiles it collects.
+        /// </summary>
+        public override EndingAction GetActionOnEnd(Tile tile) => default(EndingAction);
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Game.DataTables;
 using Game.DataTables.Skills;
 using Game.Scripts.TapLogic;
@@ -22,5 +24,15 @@ namespace Game.Scripts.CharacterSkills
         public override void OnPostStart() { }
 
         public override void SetData(SkillData data) { }
+
+        /// <summary>
+        /// The skill can clear any ball of the level that is offered to skills.
+        /// </summary>
+        protected override IEnumerable<Tile> CollectAvailableTiles() => Level?.AvailableBallsForSkill ?? Enumerable.Empty<Tile>();
+
+        /// <summary>
+        /// The more tiles a cluster holds, the better it is placed.
+        /// </summary>
+        protected override float CalculatePlacementScore(Cluster tiles) => tiles.Count;
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Game.DataTables.Skills;
 using Game.Scripts.Conditions;
 using Game.Scripts.TapLogic;
@@ -20,5 +22,15 @@ namespace Game.Scripts.CharacterSkills
         {
             skillData = data as PopSkillData;
         }
+
+        /// <summary>
+        /// The skill can pop any ball of the level that is offered to skills.
+        /// </summary>
+        protected override IEnumerable<Tile> CollectAvailableTiles() => Level?.AvailableBallsForSkill ?? Enumerable.Empty<Tile>();
+
+        /// <summary>
+        /// The more tiles a cluster holds, the better it is placed.
+        /// </summary>
+        protected override float CalculatePlacementScore(Cluster tiles) => tiles.Count;
     }
 }
