@@ -360,6 +360,13 @@ namespace Ixtarex.Util
             ViewType = type;
         }
 
+        /// <summary>
+        /// Lets the editor choose the view (Auto).
+        /// </summary>
+        public ForceEnumListAttribute() : this(ViewTypes.Auto)
+        {
+        }
+
         private ViewTypes viewType;
     }
 

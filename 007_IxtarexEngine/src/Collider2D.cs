@@ -204,6 +204,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void InvokeTriggerEnter2D(Collider2D otherCollider)
 		{
+			CollidersInside.Add(otherCollider);
 			if (OnTriggerEnter2D != null)
 			{
 				OnTriggerEnter2D(otherCollider);
@@ -213,6 +214,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void InvokeTriggerExit2D(Collider2D otherCollider)
 		{
+			CollidersInside.Remove(otherCollider);
 			if (OnTriggerExit2D != null)
 			{
 				OnTriggerExit2D(otherCollider);
@@ -391,5 +393,17 @@ namespace Ixtarex.Engine
 		{
 			Collider2D_UpdateFilterData((this as INativeReference).Self);
 		}
+
+		/// <summary>
+		/// The colliders now inside this trigger: added when they enter it, removed when they exit.
+		/// </summary>
+		public HashSet<Collider2D> CollidersInside { get; } = new HashSet<Collider2D>();
+
+		/// <summary>
+		/// The rigid body of this collider's object, looked up once and kept.
+		/// </summary>
+		public RigidBody2D CachedRigidbody => cachedRigidbody ?? (cachedRigidbody = GameObject?.GetComponent<RigidBody2D>());
+
+		private RigidBody2D cachedRigidbody;
 	}
 }

@@ -1,3 +1,4 @@
+using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -240,7 +241,7 @@ namespace Game.Scripts
         {
             // OnBodyExited fires after this call whatever the removal outcome. RemoveTile checks
             // Contains first, so it raises the event only for listed bodies.
-            bodiesInside.TryRemove(body);
+            bodiesInside.Remove(body);
             
             if (OnBodyExited != null)
             {
@@ -250,8 +251,8 @@ namespace Game.Scripts
 
         private void RemoveTile(Tile tile)
         {
-            if (bodiesInside.Contains(tile.M_Collider.Rigidbody2D))
-                RemoveBody(tile.M_Collider.Rigidbody2D);
+            if (bodiesInside.Contains(tile.Collider.CachedRigidbody))
+                RemoveBody(tile.Collider.CachedRigidbody);
         }
     }
 }

@@ -33,5 +33,13 @@ namespace Ixtarex.Aspects
 				kept[typeof(T)] = asComponent;
 			return result;
 		}
+
+		/// <summary>
+		/// The colliders now inside the trigger of the component's own collider.
+		/// </summary>
+		public static IEnumerable<Collider2D> GetCollidersInside(Component component)
+		{
+			return (IEnumerable<Collider2D>)Get<Collider2D>(component)?.CollidersInside ?? new Collider2D[0];
+		}
 	}
 }
