@@ -254,5 +254,20 @@ namespace Game.Scripts
             if (bodiesInside.Contains(tile.Collider.CachedRigidbody))
                 RemoveBody(tile.Collider.CachedRigidbody);
         }
+
+        /// <summary>
+        /// Raised when the shape of the field's collider changes.
+        /// </summary>
+        public event Action OnShapeChanged
+        {
+            add { ComponentCache.Get<Collider2D>(this).OnShapeChanged += value; }
+            remove { ComponentCache.Get<Collider2D>(this).OnShapeChanged -= value; }
+        }
+
+        /// <summary>
+        /// The component on the field's object that interpolates the velocity of the bodies inside.
+        /// </summary>
+        [Category(kForceCategory)]
+        public Component VelocityInterpolator { get; set; }
     }
 }
