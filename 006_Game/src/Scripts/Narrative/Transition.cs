@@ -21,6 +21,9 @@ namespace Game.Scripts.Narrative {
 		public Action OnFadeOutComplete { set { _onFadeOutComplete = value; } }
 		public float Fade { set { fade = value; } }
 		public bool Canceled { get; private set; }
+
+		// The fade being run, stopped on a cancel.
+		Coroutine Running;
         
 		public Transition(float fadeInTime, float fadeOutTime)
 		{

@@ -368,5 +368,15 @@ namespace Game.Scripts.Spawning
         private List<SpecialItemSettings> SpecialItemRotation { get; } = new List<SpecialItemSettings>();
 
         private List<SpecialItemSettings> SpecialItemDynamicRotation { get; } = new List<SpecialItemSettings>();
+
+        /// <summary>
+        /// The level the point spawns in.
+        /// </summary>
+        public Level Level => Find.First<Level>();
+
+        /// <summary>
+        /// How many balls the point still spawns downward.
+        /// </summary>
+        public int RemainingDownwardBallCount { get; set; }
     }
 }

@@ -36,5 +36,12 @@ namespace Game.Scripts.TapLogic
         /// The sound the level plays when it collects the cluster.
         /// </summary>
         public string CustomCollectSoundString { get; set; }
+
+        /// <summary>
+        /// The template names of the balls and special tiles pooled at a level's start.
+        /// </summary>
+        public System.Collections.Generic.List<string> PooledBallTypes { get; } = new System.Collections.Generic.List<string>();
+
+        public System.Collections.Generic.List<string> PooledSpecialTypes { get; } = new System.Collections.Generic.List<string>();
     }
 }

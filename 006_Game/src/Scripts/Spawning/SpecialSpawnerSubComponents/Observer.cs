@@ -55,7 +55,7 @@ namespace Game.Scripts.Spawning.SpecialSpawnerSubComponents
 		/// <summary>
 		/// Gets the world the level is a part of.
 		/// </summary>
-		private World World => spawningPoint.world;
+		private World World => spawningPoint.World;
 
 		/// <summary>
 		/// Called when a spawning point property value is changed.
