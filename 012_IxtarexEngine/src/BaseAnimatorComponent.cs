@@ -57,6 +57,16 @@ namespace Ixtarex.Engine
         /// The animator that raised the event.
         /// </summary>
         public BaseAnimatorComponent Animator { get; internal set; }
+
+        /// <summary>
+        /// The label of the block the animator reached, the block it plays, and the block it goes to
+        /// next (a handler may change it).
+        /// </summary>
+        public string BlockLabel { get; internal set; }
+
+        public int CurrentBlock { get; internal set; }
+
+        public int NextBlock { get; set; }
     }
 
     [Component("Graphics/Base Animator", true)]

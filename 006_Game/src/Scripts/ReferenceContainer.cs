@@ -8,6 +8,18 @@ namespace Game.Scripts
 
         public Ixtarex.Engine.Component Component { set { component = value; } }
         
+        /// <summary>
+        /// The reference, looked up again when it is no longer valid.
+        /// </summary>
+        public T Ref
+        {
+            get
+            {
+                AssertReferenceValidity();
+                return Reference;
+            }
+        }
+
         public T Reference { get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private set; }
 

@@ -53,7 +53,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
             _shuffleAnimator.Ref.SetFollowTransform(GameObject);
             
             // Null entries and tiles not flagged Shuffleable are left out.
-            List<Tile> elementsToShuffle = _areaCollider.CollidingItems<Tile>(tile => tile != null && tile.Shuffleable);
+            List<Tile> elementsToShuffle = _areaCollider.CollidingTiles().Where(tile => tile != null && tile.Shuffleable).ToList();
             GameObject.AddComponent(new Coroutine(_shuffleMethod.Ref.Shuffle(elementsToShuffle, _shuffleAnimator.Ref, allTilesShuffled: FreeInput)));
         }
 

@@ -1,3 +1,5 @@
+using Ixtarex.Engine;
+
 namespace Game.Scripts.Shuffling
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace Game.Scripts.Shuffling
     /// </summary>
     public partial interface IShuffleAnimator
     {
+        /// <summary>
+        /// The object whose transform the animation follows during the shuffle.
+        /// </summary>
+        void SetFollowTransform(GameObject target);
     }
 }

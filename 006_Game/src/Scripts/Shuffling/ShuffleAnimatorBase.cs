@@ -81,5 +81,15 @@ namespace Game.Scripts.Shuffling
             // Undoes the freeze applied in BeforeShuffle.
             boardFreezer.UnfreezeBoard();
         }
+
+        /// <summary>
+        /// The object whose transform the animation follows.
+        /// </summary>
+        protected GameObject FollowTransform { get; private set; }
+
+        public void SetFollowTransform(GameObject target)
+        {
+            FollowTransform = target;
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace Game.Scripts.Powerups.VFX
 			{
 				fxTimerActive = true;
 
-				glowAnimator.When(initDelay, () =>
+				glowAnimator.World.TimeManager.Add(initDelay, () =>
 				{
 					glowAnimator.Play("effect");
 					fxTimerActive = false;
