@@ -2007,5 +2007,10 @@ namespace Ixtarex.Engine
 		{
 			this.GetType().GetField(fieldName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.SetValue(this, value);
 		}
+
+		/// <summary>
+		/// The transform of the component's object.
+		/// </summary>
+		public Transform CachedTransform { get { return this.Transform; } }
 	}
 }

@@ -1944,5 +1944,18 @@ namespace Ixtarex.Engine
 		{
 			GameObject_AddRef(this.self);
 		}
+
+		/// <summary>
+		/// The nearest component of the type on this object or its parents, or null.
+		/// </summary>
+		public T GetNearParent<T>() where T : class
+		{
+			return this.GetComponentInParent<T>();
+		}
+
+		/// <summary>
+		/// The object's transform, kept once made.
+		/// </summary>
+		public Transform CachedTransform { get { return this.Transform; } }
 	}
 }

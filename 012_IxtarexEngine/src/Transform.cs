@@ -185,5 +185,13 @@ namespace Ixtarex.Engine
 		public int childCount { get { return this.ChildCount; } }
 
 		#endregion
+
+		/// <summary>
+		/// Puts the child's object under this transform's object.
+		/// </summary>
+		public void AddChild(Transform child)
+		{
+			this.GameObject.AddChild(child.GameObject);
+		}
 	}
 }
