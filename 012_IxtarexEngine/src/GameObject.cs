@@ -1957,5 +1957,41 @@ namespace Ixtarex.Engine
 		/// The object's transform, kept once made.
 		/// </summary>
 		public Transform CachedTransform { get { return this.Transform; } }
+
+		/// <summary>
+		/// Loads the template that data names ("tname") into this object and puts it under parent;
+		/// the modifier then gets the loaded object.
+		/// </summary>
+		public void Load(Newtonsoft.Json.Linq.JObject data, GameObject parent, Action<GameObject> modifier = null)
+		{
+			var template = TemplateManager.Default.Load((string)data["tname"]).Result;
+			if (template.LoadError == TObject.Error.None)
+				template.ApplyTo(this);
+			parent?.AddChild(this);
+			modifier?.Invoke(this);
+		}
+
+		/// <summary>
+		/// Turns the object on, as Start does.
+		/// </summary>
+		public void Activate()
+		{
+			this.Start();
+		}
+
+		/// <summary>
+		/// Called once every frame, after the components' updates.
+		/// </summary>
+		public event Action OnUpdate { add { this.UpdateLateListeners += value; } remove { this.UpdateLateListeners -= value; } }
+
+		/// <summary>
+		/// Called with the object when it stops (is switched off).
+		/// </summary>
+		public event ActivationDelegate OnStop { add { this.OnDeactivated += value; } remove { this.OnDeactivated -= value; } }
+
+		/// <summary>
+		/// The time of the clock the object's animations run on.
+		/// </summary>
+		public Time Time { get { return UI.Animation.TimerUtils.Time; } }
 	}
 }
