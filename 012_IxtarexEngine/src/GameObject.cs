@@ -1993,5 +1993,10 @@ namespace Ixtarex.Engine
 		/// The time of the clock the object's animations run on.
 		/// </summary>
 		public Time Time { get { return UI.Animation.TimerUtils.Time; } }
+
+		/// <summary>
+		/// The object as a node of the scene.
+		/// </summary>
+		public IGameNode Node { get { return this; } }
 	}
 }

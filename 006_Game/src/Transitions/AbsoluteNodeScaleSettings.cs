@@ -12,5 +12,10 @@ namespace Game.Transitions
 		public GameObject ToNode { private get; set; }
 
 		protected Time _delay;
+
+		/// <summary>
+		/// One node of a path: the node and the value it gives.
+		/// </summary>
+		public record Data(IGameNode Node, Vector3 Value);
 	}
 }

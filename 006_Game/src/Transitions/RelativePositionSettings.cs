@@ -14,7 +14,7 @@ namespace Game.Transitions
 	/// </summary>
 	public class RelativePositionSettings
 	{
-		public Time Duration { private get; set; }
+		public Time Duration { internal get; set; }
 
 		public BaseFunction EaseBaseFunction { private get; set; } = BaseFunction.Quadratic;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 
 using Ixtarex.Engine;
@@ -24,6 +25,15 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		#region Components
 		private List<ComponentByRange<TComponent>> _allComponentByRange;
 		#endregion
+
+		/// <summary>
+		/// The component whose range holds the value (bounds included); the default when none does.
+		/// </summary>
+		public TComponent ComponentFromNormalizedValue(int value)
+		{
+			var entry = _allComponentByRange?.FirstOrDefault(item => item.Range.Min <= value && value <= item.Range.Max);
+			return entry == null ? default : entry.Component;
+		}
 	}
 	
 	/// <summary>

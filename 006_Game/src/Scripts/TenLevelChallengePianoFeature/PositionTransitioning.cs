@@ -15,7 +15,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		public override void Init()
 		{
 			Settings.Key = nameof(Transform.localPosition);
-			Settings.Target = transform;
+			Settings.Target = GameObject;
 			Settings.UpdateComponent = true;
 
 			Build();

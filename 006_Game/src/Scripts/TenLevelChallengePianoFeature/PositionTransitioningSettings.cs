@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Game.Transitions;
 using Ixtarex.Engine;
 
@@ -22,6 +23,28 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		#region Variables
 		private GameObject _target;
 		#endregion
+
+		/// <summary>
+		/// The property of the target's transform that the animation sets ("localPosition").
+		/// </summary>
+		public string Key { set; internal get; }
+
+		/// <summary>
+		/// Set when the transitioning component starts; the animation sets the value through the
+		/// transform either way.
+		/// </summary>
+		public bool UpdateComponent { set; internal get; }
+
+		/// <summary>
+		/// The nodes the animation goes through, in order.
+		/// </summary>
+		internal List<Data> Nodes { get; } = new List<Data>();
+
+		public void AddNode(Data node) => Nodes.Add(node);
+
+		internal GameObject AnimatedObject => _target;
+
+		internal Time StartDelay => _delay;
 	}
 
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Game.Transitions;
 using Ixtarex.Engine;
 
@@ -22,6 +23,22 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		#region Variables
 		private GameObject _target;
 		#endregion
+
+		internal GameObject AnimatedObject => _target;
+
+		internal Time StartDelay => _delay;
+
+		/// <summary>
+		/// The nodes the animation goes through, in order; as for positions, Key names the
+		/// transform's property ("localScale") and UpdateComponent is only kept.
+		/// </summary>
+		internal List<Data> Nodes { get; } = new List<Data>();
+
+		public void AddNode(Data node) => Nodes.Add(node);
+
+		public string Key { set; internal get; }
+
+		public bool UpdateComponent { set; internal get; }
 	}
 
 }

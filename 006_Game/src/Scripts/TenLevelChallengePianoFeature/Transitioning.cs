@@ -24,6 +24,11 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 		public abstract void Init();
 
 		public abstract void Start();
+
+		/// <summary>
+		/// Runs the animations built from the settings.
+		/// </summary>
+		protected AnimationService AnimationService { get; } = new AnimationService();
 	}
 
 }
