@@ -85,6 +85,16 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 				return;
 			}
 		}
+
+		/// <summary>
+		/// The jump callback under the name the piano uses: called when the jump starts.
+		/// </summary>
+		public Action OnAnimJump { get => OnJumpStarted; set => OnJumpStarted = value; }
+
+		/// <summary>
+		/// The character whose animator events are handled.
+		/// </summary>
+		public Component Character => _animator;
 	}
 
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -68,6 +70,38 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
 			// Both indices must lie within Movement.KeyPositions.
 			_movement.StartKeyIndex = _jumpFromKeyPositionIndex;
 			_movement.EndKeyIndex = _jumpToKeyPositionIndex;
+		}
+
+		/// <summary>
+		/// The world positions of the keys the character moves between, in key order.
+		/// </summary>
+		public List<Vector3> PositionWorldSpaces => _movement.KeyPositions.Select(key => key.Transform.Position).ToList();
+
+		/// <summary>
+		/// Walks the character from the key nearest its position to the key at the target position.
+		/// </summary>
+		public void PlayWalkToNextPosition(Vector3 currentPosition, Vector3 targetPosition)
+		{
+			SetJump(currentPosition, targetPosition);
+			Init();
+			StartJump();
+		}
+
+		/// <summary>
+		/// Sets the jump from the first position to the second up, without starting it.
+		/// </summary>
+		public void JumpToFirstPosition(Vector3 firstPosition, Vector3 secondPosition)
+		{
+			SetJump(firstPosition, secondPosition);
+			Init();
+		}
+
+		private void SetJump(Vector3 from, Vector3 to)
+		{
+			var positions = PositionWorldSpaces;
+			int Nearest(Vector3 position) => positions.IndexOf(positions.OrderBy(key => Vector3.Distance(key, position)).First());
+			_jumpFromKeyPositionIndex = Nearest(from);
+			_jumpToKeyPositionIndex = Nearest(to);
 		}
 	}
 

@@ -54,7 +54,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
         [Verb]
         public void Play()
         {
-            var characterCurrentPosition = CharacterEventHandler.Character.gameObject.transform.GetPosition();
+            var characterCurrentPosition = CharacterEventHandler.Character.gameObject.transform.position;
             // NextKeyPositionIndex must be a valid index into PositionWorldSpaces.
             var pianoKeyPosition = CharacterMovementController.PositionWorldSpaces[NextKeyPositionIndex];
             CharacterMovementController.PlayWalkToNextPosition(characterCurrentPosition, pianoKeyPosition);
