@@ -411,5 +411,25 @@ namespace Ixtarex.Engine
             var maskData = new RenderNativeData { Matrix = maskWorldMatrix, ColorTransform = UI.Flash.Geom.ColorTransform.Default };
             RenderAlphaMask(renderHandler, new RenderNativeData(displayParams), maskData, maskBitmapInfo);
         }
+
+        /// <summary>
+        /// Reads the image file at the path into this bitmap; false when it can't be read.
+        /// </summary>
+        public bool InitFromFile(string path)
+        {
+            IntPtr name = StringMarshaler.Instance.ConvertManagedToNative(path);
+            try
+            {
+                return NativeBitmapData_InitFromFile(self, name);
+            }
+            finally
+            {
+                StringMarshaler.Instance.CleanUpNativeData(name);
+            }
+        }
+
+        public int Width { get { return NativeBitmapData_GetWidth(self); } }
+
+        public int Height { get { return NativeBitmapData_GetHeight(self); } }
     }
 }

@@ -10,15 +10,6 @@ using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine.UI.Controls
 {
-    public class ImageLoadingResult
-    {
-        public bool Success { set; private get; }
-
-        public ImageLoadingResult(bool success)
-        {
-            this.Success = success;
-        }
-    }
     public struct OptionData
     {
         public string Label { set; get; }

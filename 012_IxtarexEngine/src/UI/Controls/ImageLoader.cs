@@ -146,6 +146,11 @@ namespace Ixtarex.Engine.UI.Controls
 
         protected Bitmap bitmap;
 
+        /// <summary>
+        /// The clip the image is loaded through: the loader's own clip.
+        /// </summary>
+        MovieClip _mainClip => this;
+
         private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;
 
         [TemplateIgnore(true)]

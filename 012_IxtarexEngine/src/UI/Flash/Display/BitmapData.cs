@@ -307,6 +307,20 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The image file at the path as a bitmap of its size, or null when it can't be read.
+		/// </summary>
+		internal static BitmapData FromFile(string path)
+		{
+			var native = new NativeBitmapData();
+			if (!native.InitFromFile(path))
+			{
+				native.Dispose();
+				return null;
+			}
+			return new BitmapData(native) { Width = native.Width, Height = native.Height };
+		}
 	}
 
 	internal class BitmapDataManager

@@ -431,5 +431,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			AddChild(new Ixtarex.Engine.UI.Sprites.ImageSprite(path));
 		}
+
+		/// <summary>
+		/// Reads the image file at the path into a bitmap for display; the result is null when the
+		/// file can't be read.
+		/// </summary>
+		public System.Threading.Tasks.Task<BitmapData> LoadDisplayImage(string path)
+		{
+			return System.Threading.Tasks.Task.FromResult(BitmapData.FromFile(path));
+		}
     }
 }
