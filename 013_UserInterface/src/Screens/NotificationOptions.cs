@@ -91,7 +91,7 @@ namespace UserInterface.Screens
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            viewsManager.Close(this);
+            KillMySelf();
         }
 
         protected override void OnResize(object sender, EventArgs e)
