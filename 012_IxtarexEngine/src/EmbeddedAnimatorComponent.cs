@@ -255,5 +255,38 @@ namespace Ixtarex.Engine
 		{
 			FastAccess.SetFastValue<EmbeddedAnimatorComponent>(__FastAccessMap, this, token, level, value);
 		}
+
+		/// <summary>
+		/// The range of values (frames) the clip shows, from its first to its last.
+		/// </summary>
+		public float MinValue { get; set; }
+
+		public float MaxValue { get; set; }
+
+		/// <summary>
+		/// Shows the clip at that value (frame) now.
+		/// </summary>
+		public void DisplayNow(float value)
+		{
+			this.elapsed = value / this.FrameRate;
+		}
+
+		/// <summary>
+		/// The place in the clip, from 0 (its start) to 1 (its end at EndFrame).
+		/// </summary>
+		public float Ratio
+		{
+			get { return this.EndFrame > 0f ? this.elapsed * this.FrameRate / this.EndFrame : 0f; }
+			set { this.elapsed = value * this.EndFrame / this.FrameRate; }
+		}
+
+		/// <summary>
+		/// True while the clip plays backwards (a negative time scale).
+		/// </summary>
+		public bool Reversed
+		{
+			get { return this.timeScale < 0f; }
+			set { this.timeScale = value ? -Math.Abs(this.timeScale) : Math.Abs(this.timeScale); }
+		}
 	}
 }

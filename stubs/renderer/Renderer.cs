@@ -8,5 +8,14 @@ namespace Ixtarex.Engine
 		public static event System.Action OrientationChanged;
 
 		public static CameraComponent DefaultCamera => GameApplication.Instance?.World?.MainCamera;
+
+		public static Renderer Instance { get; } = new Renderer();
+
+		/// <summary>
+		/// Marks the mesh to be drawn again; nothing is drawn here, so there is nothing to mark.
+		/// </summary>
+		public void SetUpdated(MeshComponent mesh)
+		{
+		}
 	}
 }

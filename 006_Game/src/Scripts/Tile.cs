@@ -1430,5 +1430,10 @@ namespace Game.Scripts
         /// The game objects that stand on the tile: its game object's children.
         /// </summary>
         public IEnumerable<GameObject> GetGameObjects() => this.GameObject.Children;
+
+        /// <summary>
+        /// The component that holds the tile's ball colour; null on a tile with none.
+        /// </summary>
+        public TileColorComponent ColorComponent => this.GameObject.GetComponent<TileColorComponent>();
     }
 }

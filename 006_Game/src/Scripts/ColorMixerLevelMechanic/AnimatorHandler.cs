@@ -16,6 +16,11 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         public EmbeddedAnimatorComponent Animator { private get; set; }
         public string ClipName { private get; set; }
 
+        /// <summary>
+        /// The animator's playback parameters (its place in the clip and its direction).
+        /// </summary>
+        public EmbeddedAnimatorComponent AnimatorParam => Animator;
+
         #endregion
 
         #region Methods

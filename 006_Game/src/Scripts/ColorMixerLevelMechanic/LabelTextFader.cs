@@ -26,6 +26,11 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         public string LabelTextFadeTriggerValue { private get; set; }
         public string LabelTextValue { private get; set; }
 
+        /// <summary>
+        /// When set, a fade ends at once: the label takes the target alpha on the next update.
+        /// </summary>
+        public bool IgnoreFaderIfEnabled { private get; set; }
+
         private byte targetFadeAlpha;
 
         public enum FadeState { Idle, FadeIn, FadeOut }
@@ -115,7 +120,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             else
                 fadeStateFinished = CurrentFadeAlpha <= targetFadeAlpha;
 
-            if (fadeStateFinished)
+            if (fadeStateFinished || IgnoreFaderIfEnabled)
             {
                 // Snaps back from any overshoot. For example, fading in from 195 towards 200 with
                 // step 10 reaches 205, and the next frame sets it to 200.

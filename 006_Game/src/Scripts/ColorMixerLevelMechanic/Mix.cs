@@ -29,5 +29,17 @@ namespace Game.Scripts.ColorMixerLevelMechanic
                     this.ParticleSystemMaterialBallColorHandler.BallColor = value;
 			}
         }
+
+		/// <summary>
+		/// Full once it holds a colour; closing keeps the colour, so a closed mix is still full.
+		/// </summary>
+		public bool IsFull => this.ballColor != BallColorUtils.BallColor.None;
+
+		/// <summary>
+		/// Closing is played by the mix's own template; the mix keeps its colour.
+		/// </summary>
+		public void Close()
+		{
+		}
 	}
 }

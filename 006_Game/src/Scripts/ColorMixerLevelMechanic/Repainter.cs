@@ -15,7 +15,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 
 		public uint TargetBallCount { private get; set; }
 
-		public FlyerAnimator.FlyerParameters FlyerParameters { private get; set; }
+		public Animation.FlyerAnimator.FlyerParameters FlyerParameters { private get; set; }
 
 		public string ImpactVfxTemplateName { private get; set; }
 
@@ -61,7 +61,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 
 		private void StartFlyer(Tile targetTile)
 		{
-			FlyerAnimator.StartFlyer(this.FlyerParameters, targetTile.GameObject, () => this.OnRepaintFlyerEnd(targetTile));
+			Animation.FlyerAnimator.FlyerAnimator.StartFlyer(this.FlyerParameters, targetTile.GameObject, () => this.OnRepaintFlyerEnd(targetTile));
 		}
 
 		private void OnRepaintFlyerEnd(Tile targetTile)
@@ -84,7 +84,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 				tile.ColorComponent.Decoration.Color = BallColorUtils.BallColorToUnityColor(BallColorUtils.ColorToBallColor(tile.ColorComponent.Color));
 
 			// Marks the mesh for redraw so the new colour shows.
-			Renderer.Instance.SetUpdated(tile.ColorComponent.ParentMeshComponent as VisualComponent);
+			Renderer.Instance.SetUpdated(tile.ColorComponent.ParentMeshComponent as MeshComponent);
 		}
 
 		private void CreateImpactVfx(Vector3 worldPosition, Action<GameObject> modifier)
@@ -121,5 +121,15 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 			this.inputBlocker?.FreeInput();
 			this.inputBlocker = null;
 		}
+
+		/// <summary>
+		/// Full once every repaint the target count allows has started.
+		/// </summary>
+		public bool IsFull => this.currentRepaintsCount >= this.TargetBallCount;
+
+		/// <summary>
+		/// True from the first repaint until the last flyer has landed (input is blocked meanwhile).
+		/// </summary>
+		public bool IsRepainting => this.inputBlocker != null;
 	}
 }
