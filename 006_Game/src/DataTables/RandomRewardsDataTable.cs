@@ -5,6 +5,7 @@ using Ixtarex.Engine;
 using Game.DataTables.LotteryWheel;
 using Game.DataTables.RandomBooster;
 using Game.Utils;
+using Ixtarex.Util;
 
 namespace Game.DataTables
 {
@@ -40,7 +41,7 @@ namespace Game.DataTables
         private void Validate()
         {
             // Per-row range checks run first, then per-setup odds sums, then booster rows.
-            Validate(this.LotteryWheelData.AsIndexValue());
+            this.LotteryWheelData.AsIndexValue().ForEach(Validate);
             this.LotteryWheelData.GroupBy(wheelData => wheelData.SetupName).ForEach(Validate);
             this.RandomBoosterData.ForEach(Validate);
         }

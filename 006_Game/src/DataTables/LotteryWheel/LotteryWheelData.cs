@@ -17,5 +17,12 @@ namespace Game.DataTables.LotteryWheel
         public int RewardAmount { get; private set; }
         public float RewardChanceWeight { private set; get; }
         public int WheelSegment { private set; get; }
+        public string SetupName { private set; get; }
+        public int MinAmount { private set; get; }
+        public int MaxAmount { private set; get; }
+        public int MinSegments { private set; get; }
+        public int MaxSegments { private set; get; }
+        public float Odds { private set; get; }
+        public ReplaceMethod ReplaceSegmentsFrom { private set; get; }
     }
 }
