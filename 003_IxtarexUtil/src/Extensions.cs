@@ -38,5 +38,23 @@ namespace Ixtarex.Util
 				if (names.Add(field.Name))
 					yield return new KeyValuePair<string, PropertyReference>(field.Name, new PropertyReference(field));
 		}
+
+		/// <summary>
+		/// Hands the value to the action.
+		/// </summary>
+		public static void Apply<T>(this T value, Action<T> action)
+		{
+			action(value);
+		}
+
+		/// <summary>
+		/// The value itself; a null value is logged as an error with the message.
+		/// </summary>
+		public static T DebugLogNonNullResult<T>(this T value, string message) where T : class
+		{
+			if (value == null)
+				Ixtarex.Logs.Log.Error(typeof(T).Name, message);
+			return value;
+		}
 	}
 }

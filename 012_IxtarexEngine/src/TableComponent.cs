@@ -105,5 +105,10 @@ namespace Ixtarex.Engine
 					tables.Add(new JsonTable<T> { Values = JArray.Parse(File.ReadAllText(file)).ToObject<List<T>>() });
 			return tables;
 		}
+
+		/// <summary>
+		/// The rows as read, one object a row, in the table's order.
+		/// </summary>
+		protected IEnumerable<JObject> Rows => this.rows.Cast<JObject>();
 	}
 }

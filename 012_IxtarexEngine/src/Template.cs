@@ -28,5 +28,37 @@ namespace Ixtarex.Engine
 		{
 			GameObject.Destroy();
 		}
+
+		/// <summary>
+		/// What the data tables built on templates share: the end of the templates' bootstrap, and
+		/// the template group each quest row belongs to.
+		/// </summary>
+		public static class TemplatesDataTablesRecord
+		{
+			/// <summary>
+			/// The end of the templates' bootstrap. No template table is read before the others
+			/// here, so it has ended from the start.
+			/// </summary>
+			public static readonly Bootstrap FinishedBootstrap = new Bootstrap();
+
+			/// <summary>
+			/// Puts the quest row in the group: every row of the group shares the group's template.
+			/// </summary>
+			public static void AssignQuest(Game.DataTables.Quests.QuestData quest, Game.DataTables.Quests.GroupTemplate group)
+			{
+				quest.Template = group;
+			}
+
+			public class Bootstrap
+			{
+				/// <summary>
+				/// Runs the call now that the bootstrap has ended.
+				/// </summary>
+				public void AttemptCall(object sender, System.Action call)
+				{
+					call();
+				}
+			}
+		}
 	}
 }

@@ -1,10 +1,12 @@
 using Game.DataTables;
+using Game.DataTables.Quests;
 using Game.Inventories;
 using Game.SaveData;
 using Game.Scripts.Quests;
 using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
@@ -86,32 +88,106 @@ namespace Game.Components
 		public readonly Lazy<QuestFactory> QuestFactory;
         [MethodImpl(MethodImplOptions.NoInlining)] public QuestManager()
 		{
+			OngoingQuests = ongoingQuests;
+			QuestFactory = new Lazy<QuestFactory>(() => new QuestFactory(ongoingQuestsRoot));
 		}
+		/// <summary>
+		/// Once the quests feature is on, each unlocked character with a quest chain and no quest
+		/// going starts the next quest of its chain (the one after those it has finished).
+		/// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] public void TryToStartQuests()
 		{
+			var chains = Find.First<QuestsChainsDataTable>()?.QuestsChainsData;
+			var quests = Find.First<QuestsDataTable>()?.Quests;
+			var characters = Find.First<CharacterDataTable>();
+			if (Find.First<Game.Tutorials.Features>()?.AreQuestsEnabled != true || chains == null || quests == null || characters == null)
+				return;
+			foreach (CharacterData character in characters.Unlocked.ToList())
+			{
+				FinishedQuests.TryGetValue(character.Id, out int finished);
+				if (ongoingQuests.ContainsKey(character.Id) || !chains.TryGetValue(character.Id, out QuestChainData chain) || finished >= chain.Quests.Length
+					|| chain.Quests[finished] == null || !quests.TryGetValue(chain.Quests[finished], out QuestData data))
+					continue;
+				Quest quest = QuestFactory.Value.Create(data, character.Id);
+				if (quest == null)
+					continue;
+				Add(quest);
+				onQuestStarted?.Invoke(quest);
+			}
+			persistence.MarkAsDirty(SerializedName);
 		}
 
+		/// <summary>
+		/// Ends the quest: its character counts one more finished quest, the quest goes, and the
+		/// next quest of the chain starts.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] public void FinishQuest(Quest quest)
 		{
-
+			ongoingQuests.Remove(quest.CharacterId);
+			FinishedQuests.TryGetValue(quest.CharacterId, out int finished);
+			FinishedQuests[quest.CharacterId] = finished + 1;
+			quest.Destroy();
+			onQuestFinished?.Invoke(quest);
+			TryToStartQuests();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)] public override void OnStart()
 		{
-
+			base.OnStart();
+			LoadQuest();
+			Find.First<Game.Scripts.Events.EventManager>().OnCharacterUnlocked += OnCharacterUnlocked;
+			TryToStartQuests();
 		}
+		/// <summary>
+		/// The saved finished counts, and the saved quests going on again under the quests' root.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] private void LoadQuest()
 		{
+			FinishedQuests.Clear();
+			foreach (var finished in SaveData.FinishedQuests)
+				FinishedQuests[finished.Key] = finished.Value;
+			foreach (Quest quest in SaveData.OngoingQuests.Values.Where(quest => quest != null))
+			{
+				ongoingQuestsRoot.AddComponent(quest);
+				Add(quest);
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] public override void OnStop()
 		{
-
+			var events = Find.First<Game.Scripts.Events.EventManager>();
+			if (events != null)
+				events.OnCharacterUnlocked -= OnCharacterUnlocked;
+			base.OnStop();
+			DestroyOngoingQuests();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] private void OnCharacterUnlocked(CharacterData obj)
 		{
+			TryToStartQuests();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] private void DestroyOngoingQuests()
 		{
+			foreach (Quest quest in ongoingQuests.Values.ToList())
+				quest.Destroy();
+			ongoingQuests.Clear();
+		}
+
+		private readonly Dictionary<string, Quest> ongoingQuests = new Dictionary<string, Quest>();
+
+		/// <summary>
+		/// The quest goes on for its character: its fulfilment is told on, and each change of its
+		/// progress is kept.
+		/// </summary>
+		private void Add(Quest quest)
+		{
+			ongoingQuests[quest.CharacterId] = quest;
+			quest.OnFulfilled += () => onQuestFulfilled?.Invoke(quest);
+			quest.OnProgressChanged += () => persistence.MarkAsDirty(SerializedName);
+		}
+
+		public override void OnBeforeSerialize()
+		{
+			SaveData.OngoingQuests = new Dictionary<string, Quest>(ongoingQuests);
+			SaveData.FinishedQuests = new Dictionary<string, int>(FinishedQuests);
 		}
     }
 }

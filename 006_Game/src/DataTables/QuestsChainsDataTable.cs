@@ -65,6 +65,7 @@ namespace Game.DataTables
 
         protected override void OnTableRefreshed()
         {
+            QuestsChainsData = Refresh<Dictionary<string, QuestChainData>, QuestChainData>();
         }
 
         #endregion

@@ -2,6 +2,7 @@ using Game.DataTables.Quests;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
+using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +96,7 @@ namespace Game.DataTables
                     // Per template group, quests are split by exact runtime type, so subclasses
                     // are not merged with their base. Each split goes to that type's Validate, and
                     // empty splits return early.
-                    questsGroups.Values
+                    questsGroups
                     .ToList()
 
                     //Separate each quest group for specific quest type
@@ -144,5 +145,15 @@ namespace Game.DataTables
         {
             base.SetFastValue(token, level, value);
         }
+
+        /// <summary>
+        /// The table's parse value: the rows under their "Id", each read as the quest data type
+        /// its "Type" column names with the data suffix ("WinLevelsUsingCharacter" is a
+        /// WinLevelsUsingCharacterQuestData); a row of no such type is left out.
+        /// </summary>
+        private object value => Rows
+            .Select(row => (Row: row, Type: questDataTypes.FirstOrDefault(type => type.Name == (string)row["Type"] + "QuestData")))
+            .Where(row => row.Type != null)
+            .ToDict(row => (string)row.Row["Id"], row => (QuestData)row.Row.ToObject(row.Type));
     }
 }

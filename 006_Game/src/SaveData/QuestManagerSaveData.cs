@@ -10,7 +10,7 @@ namespace Game.SaveData
         /// Default handling reuses the existing dictionary on load, so saved entries are added to
         /// whatever it holds.
         /// </summary>
-        [JsonProperty("ongoingQuests")]
+        [JsonProperty("ongoingQuests", ItemConverterType = typeof(Game.Utils.JsonConverters.QuestConverter))]
         public Dictionary<string, Quest> OngoingQuests { get; set; } = new Dictionary<string, Quest>();
 
         [JsonProperty("finishedQuests")] 

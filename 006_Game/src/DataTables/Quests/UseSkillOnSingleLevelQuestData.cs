@@ -7,5 +7,8 @@ namespace Game.DataTables.Quests
     public class UseSkillOnSingleLevelQuestData : QuestData
     {
         public int Amount { get; set; }
+
+        public static void Validate(System.Collections.Generic.Dictionary<string, QuestData> quests, System.Collections.Generic.IReadOnlyDictionary<string, QuestData> allQuests) =>
+            ValidateAmounts(quests, quest => ((UseSkillOnSingleLevelQuestData)quest).Amount);
     }
 }

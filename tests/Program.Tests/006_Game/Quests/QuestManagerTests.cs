@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.Components;
+using Game.DataTables;
+using Game.Inventories;
+using Game.Rewards;
+using Game.Scripts.Quests;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G28: an unlocked character starts the first quest of its chain in the quests' table, the
+	/// quest counts what its type counts (levels won), is fulfilled at its target, and finishing it
+	/// starts the chain's next one.
+	/// </summary>
+	[Collection("Start")]
+	public class QuestManagerTests
+	{
+		/// <summary>
+		/// A loaded level, and the player holding the character "hero", with the quests feature on,
+		/// the quests' tables (hero's chain: win one level, then two) and the quest manager.
+		/// </summary>
+		internal static (Game.Scripts.GameLogic, QuestManager) AddQuests(GameApplication application)
+		{
+			var logic = GameBoard.GameLogicTests.LoadLevel(application, 20);
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.GetComponent<Inventory>().AddItem(new CharacterData { Id = "hero" });
+			DataTableTests.AddTable<CharacterDataTable>(application, @"[ { ""Id"": ""hero"" } ]");
+			DataTableTests.AddTable<QuestsDataTable>(application, @"[
+				{ ""Id"": ""win1"", ""Type"": ""WinLevelsUsingCharacter"", ""Amount"": 1 },
+				{ ""Id"": ""win2"", ""Type"": ""WinLevelsUsingCharacter"", ""Amount"": 2 } ]");
+			DataTableTests.AddTable<QuestsChainsDataTable>(application, @"[ { ""Id"": ""hero"", ""Quest01"": ""win1"", ""Quest02"": ""win2"" } ]");
+			((Ixtarex.Aspects.IFastAccess)player.AddComponent<Game.Tutorials.Features>()).SetFastValue(4, 0, true);
+			// As the player's template makes it: the manager with its quests' root, then started.
+			player.Enabled = false;
+			var quests = player.AddComponent<QuestManager>();
+			var root = new GameObject(application.World, "OngoingQuests");
+			player.AddChild(root);
+			quests.OngoingQuestsRoot = root;
+			player.Enabled = true;
+			return (logic, quests);
+		}
+
+		internal static void WinLevel(Game.Scripts.GameLogic logic)
+		{
+			logic.FinishLevel(Game.Scripts.GameLogic.LevelEndMode.Success, new List<QuantifiedReward>(), 5);
+			GameBoard.GameLogicTests.RunOut(logic.GameObject.GetComponents<Game.Scripts.Coroutine>().Last());
+		}
+
+		[Fact]
+		public void AWonLevelFulfilsTheCharactersQuestAndFinishingItStartsTheNextOfItsChain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (logic, quests) = AddQuests(application);
+				var fulfilled = new List<Quest>();
+				quests.OnQuestFulfilled += fulfilled.Add;
+				var quest = Assert.IsType<WinLevelsUsingCharacterQuest>(quests.OngoingQuests["hero"]);
+				Assert.Equal("win1", quest.QuestId);
+				Assert.False(quest.Fulfilled);
+
+				WinLevel(logic);
+
+				Assert.Equal(1, quest.Progress);
+				Assert.True(quest.Fulfilled);
+				Assert.Equal(new[] { quest }, fulfilled);
+
+				quests.FinishQuest(quest);
+
+				Assert.Equal(1, quests.FinishedQuests["hero"]);
+				var next = Assert.IsType<WinLevelsUsingCharacterQuest>(quests.OngoingQuests["hero"]);
+				Assert.Equal("win2", next.QuestId);
+				Assert.Equal(0, next.Progress);
+			});
+		}
+	}
+}
