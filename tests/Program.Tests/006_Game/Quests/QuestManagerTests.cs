@@ -33,14 +33,21 @@ namespace Program.Tests.GameModel
 				{ ""Id"": ""win2"", ""Type"": ""WinLevelsUsingCharacter"", ""Amount"": 2 } ]");
 			DataTableTests.AddTable<QuestsChainsDataTable>(application, @"[ { ""Id"": ""hero"", ""Quest01"": ""win1"", ""Quest02"": ""win2"" } ]");
 			((Ixtarex.Aspects.IFastAccess)player.AddComponent<Game.Tutorials.Features>()).SetFastValue(4, 0, true);
-			// As the player's template makes it: the manager with its quests' root, then started.
-			player.Enabled = false;
-			var quests = player.AddComponent<QuestManager>();
 			var root = new GameObject(application.World, "OngoingQuests");
 			player.AddChild(root);
+			return (logic, StartManager(player, root));
+		}
+
+		/// <summary>
+		/// As the player's template makes it: the manager with its quests' root, then started.
+		/// </summary>
+		static QuestManager StartManager(GameObject player, GameObject root)
+		{
+			player.Enabled = false;
+			var quests = player.AddComponent<QuestManager>();
 			quests.OngoingQuestsRoot = root;
 			player.Enabled = true;
-			return (logic, quests);
+			return quests;
 		}
 
 		internal static void WinLevel(Game.Scripts.GameLogic logic)
@@ -73,6 +80,29 @@ namespace Program.Tests.GameModel
 				var next = Assert.IsType<WinLevelsUsingCharacterQuest>(quests.OngoingQuests["hero"]);
 				Assert.Equal("win2", next.QuestId);
 				Assert.Equal(0, next.Progress);
+			});
+		}
+
+		[Fact]
+		public void AStoppedManagerKeepsItsQuestsProgressInThePlayersSaveAndReadsItBackOnItsNextStart()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (logic, quests) = AddQuests(application);
+				quests.FinishQuest(quests.OngoingQuests["hero"]);
+				WinLevel(logic);
+
+				var player = quests.GameObject;
+				var root = player.Find("OngoingQuests");
+				quests.Destroy();
+				Assert.Empty(root.GetComponents<Quest>());
+				quests = StartManager(player, root);
+
+				var quest = Assert.IsType<WinLevelsUsingCharacterQuest>(quests.OngoingQuests["hero"]);
+				Assert.Equal("win2", quest.QuestId);
+				Assert.Equal(1, quest.Progress);
+				Assert.False(quest.Fulfilled);
+				Assert.Equal(1, quests.FinishedQuests["hero"]);
 			});
 		}
 	}
