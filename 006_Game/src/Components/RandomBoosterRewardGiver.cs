@@ -5,6 +5,7 @@ using Game.Online;
 using Game.Rewards;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace Game.Components
 {
@@ -40,6 +41,9 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)] public override void OnStart()
 		{
 			base.OnStart();
+			rewardFacade = Find.First<RewardFacade>();
+			onlineOnly = GetComponent<OnlineOnlyComponent>();
+			configDataTable = Find.First<ConfigDataTable>();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] public void UseCurrentBooster()
 		{
@@ -49,6 +53,33 @@ namespace Game.Components
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] public RandomBoosterRewardGiver()
 		{
+		}
+
+		/// <summary>
+		/// Asks the game server to use a random booster token; no answer offline.
+		/// </summary>
+		protected override Task<NetworkMessage> SendUseTokenMessage() =>
+			EasyOnlineComponent.Instance?.Send(new NetworkMessage("use_random_booster_token")) ?? Task.FromResult<NetworkMessage>(null);
+
+		/// <summary>
+		/// The server's answer lets the token be used: the booster is then drawn among those the
+		/// config's filter names. None for an error answer.
+		/// </summary>
+		protected override Booster ParseReward(NetworkMessage message)
+		{
+			if (message.GetMessageType() == NetworkMessage.MessageType.ERROR)
+				return null;
+			CurrentRandomBoosterId = message.GetParam("randomBooster")?.ToString();
+			return currentRandomBooster;
+		}
+
+		/// <summary>
+		/// The booster goes to the player's inventory.
+		/// </summary>
+		protected override bool AddReward(Booster reward)
+		{
+			Find.First<Inventories.Inventory>().AddItem(reward, 1);
+			return true;
 		}
     }
 }

@@ -380,5 +380,21 @@ namespace Game.DataTables
                 }
             }
         }
+
+        /// <summary>
+        /// The lottery wheel's rows, read from the table's "LotteryWheel" row (an array, as the
+        /// starting inventory is); none when the table has no such row.
+        /// </summary>
+        public IReadOnlyCollection<global::Game.DataTables.LotteryWheel.LotteryWheelData> LotteryWheel => TryGetValue<List<global::Game.DataTables.LotteryWheel.LotteryWheelData>>("LotteryWheel") ?? new List<global::Game.DataTables.LotteryWheel.LotteryWheelData>();
+
+        /// <summary>
+        /// A row's value read as text; its text is null when no row holds the key.
+        /// </summary>
+        public ConfigValue this[string key] => new ConfigValue { strValue = TryGetValue<string>(key) };
+
+        public class ConfigValue
+        {
+            public string strValue;
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Game.DataTables;
 using Game.Items.AdTokens;
 using Game.Online;
@@ -45,10 +47,10 @@ namespace Game.Lottery
         {
             base.OnStart();
 
-            rewardFacade = Game.Libraries.GameLibrary.Instance.RewardFacade;
+            rewardFacade = Game.Components.Find.First<RewardFacade>();
             
             onlineOnly = GetComponent<OnlineOnlyComponent>();
-            configDataTable = ConfigLibrary.Data;
+            configDataTable = Game.Components.Find.First<ConfigDataTable>();
 
             // Both setups are built from the same LotteryWheel table, each under its own id.
             setups = new Dictionary<Data.LotterySetupId, Data.LotterySetup>
@@ -66,7 +68,34 @@ namespace Game.Lottery
         /// </summary>
         protected override void TrackReward(QuantifiedReward reward)
         {
-            reward.Reward.Do(reward.Amount);
+            reward.Reward.Receive(reward.Amount);
         }
+
+        /// <summary>
+        /// Asks the game server to use a lottery token on the current setup; no answer offline.
+        /// </summary>
+        protected override Task<NetworkMessage> SendUseTokenMessage()
+        {
+            var message = new NetworkMessage("use_lottery_token");
+            message.SetParamString("setup", CurrentSetup.Id.Id);
+            return EasyOnlineComponent.Instance?.Send(message) ?? Task.FromResult<NetworkMessage>(null);
+        }
+
+        /// <summary>
+        /// The server's answer lets the token be used: the reward is then drawn among the current
+        /// setup's segments, each as likely as its chance. None for an error answer.
+        /// </summary>
+        protected override QuantifiedReward ParseReward(NetworkMessage message)
+        {
+            if (message.GetMessageType() == NetworkMessage.MessageType.ERROR)
+                return null;
+            float draw = (float)System.Random.Shared.NextDouble() * CurrentSetup.Segments.Sum(segment => segment.Chance);
+            return CurrentSetup.Segments.FirstOrDefault(segment => (draw -= segment.Chance) < 0)?.Reward;
+        }
+
+        /// <summary>
+        /// Nothing is added here: the reward is given when it is tracked.
+        /// </summary>
+        protected override bool AddReward(QuantifiedReward reward) => true;
     }
 }

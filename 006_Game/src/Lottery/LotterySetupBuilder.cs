@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using Game.Components;
+using Game.DataTables;
 using Game.DataTables.LotteryWheel;
 using Game.Lottery.Data;
 using Game.Rewards;
@@ -17,6 +21,17 @@ namespace Game.Lottery
         {
             this.rewardFacade = rewardFacade;
             this.lotteryWheelData = lotteryWheelData;
+        }
+
+        /// <summary>
+        /// The setup of that id: a segment for each wheel row whose RewardSetup is the id, in the
+        /// table's order. A row's reward is the currency it names, else the pool reward of its name.
+        /// </summary>
+        public LotterySetup Build(LotterySetupId id)
+        {
+            return new LotterySetup(id, lotteryWheelData.Where(row => row.RewardSetup == id.Id)
+                .Select(row => new LotterySegment(new QuantifiedReward(Enum.TryParse(row.Reward, out CurrencyType currency) ? new Currency(currency) : (IReward)new RewardPoolData(row.Reward, row.RewardAmount), row.RewardAmount), row.RewardChanceWeight, row.WheelSegment))
+                .ToList());
         }
     }
 }

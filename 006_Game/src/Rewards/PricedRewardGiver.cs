@@ -15,7 +15,7 @@ namespace Game.Rewards
     /// reward it returns is added locally.
     /// </summary>
     public abstract class PricedRewardGiver<TPrice, TReward> : Component, IFastAccess
-        where TPrice : IInventoryItem
+        where TPrice : IInventoryItem, new()
         where TReward : class
     {
         private Inventory inventory;
@@ -69,5 +69,11 @@ namespace Game.Rewards
 
             return reward;
         }
+
+        /// <summary>
+        /// The reward bought with one item of the price (GiveRewardWithPrice), as the video ad
+        /// sequence asks for it.
+        /// </summary>
+        public Task<TReward> GetProduct() => GiveRewardWithPrice(new TPrice());
     }
 }

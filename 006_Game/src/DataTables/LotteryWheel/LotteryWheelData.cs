@@ -12,10 +12,15 @@ namespace Game.DataTables.LotteryWheel
     /// </summary>
     public class LotteryWheelData
     {
+        [JsonProperty]
         public string RewardSetup { private set; get; }
+        [JsonProperty]
         public string Reward { private set; get; }
+        [JsonProperty]
         public int RewardAmount { get; private set; }
+        [JsonProperty]
         public float RewardChanceWeight { private set; get; }
+        [JsonProperty]
         public int WheelSegment { private set; get; }
     }
 }

@@ -11,5 +11,12 @@ namespace Game.Lottery.Data
         {
             Id = id;
         }
+
+        /// <summary>
+        /// Two ids of the same string are the same setup, as the giver's setups are looked up.
+        /// </summary>
+        public override bool Equals(object obj) => obj is LotterySetupId other && other.Id == Id;
+
+        public override int GetHashCode() => Id?.GetHashCode() ?? 0;
     }
 }

@@ -1,0 +1,14 @@
+using System;
+
+namespace Ixtarex.Aspects
+{
+	/// <summary>
+	/// Marks a property whose value the component's processing reads or sets.
+	/// A mark for the fast-access generator, which writes a class's SetFastValue and __FastAccessMap;
+	/// the program reads nothing from it at run time.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+	public class ProcessPropertyAttribute : Attribute
+	{
+	}
+}
