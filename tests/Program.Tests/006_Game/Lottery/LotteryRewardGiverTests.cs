@@ -15,7 +15,7 @@ namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G19: a spin of the lottery wheel spends a token and gives the reward drawn among the wheel
-	/// table's segments of the current setup.
+	/// table's segments of the current setup; the server's refusal keeps the token.
 	/// </summary>
 	[Collection("Start")]
 	public class LotteryRewardGiverTests
@@ -60,6 +60,11 @@ namespace Program.Tests.GameModel
 				Assert.Equal(50, reward.Amount);
 				Assert.Equal(50, economy.GetBalance(CurrencyType.GOLD));
 				Assert.Equal(1, (int)inventory.Items[new LotteryToken()]);
+
+				lottery.Answer.SetParamString("error", "no_token");
+				Assert.Null(lottery.GetProduct().Result);
+				Assert.Equal(1, (int)inventory.Items[new LotteryToken()]);
+				Assert.Equal(50, economy.GetBalance(CurrencyType.GOLD));
 			});
 		}
 	}
