@@ -2012,5 +2012,13 @@ namespace Ixtarex.Engine
 		/// The transform of the component's object.
 		/// </summary>
 		public Transform CachedTransform { get { return this.Transform; } }
+
+		/// <summary>
+		/// The component of the type on this component's object or the nearest of its parents, or null.
+		/// </summary>
+		public T GetComponentDisc<T>() where T : class
+		{
+			return this.gameobject?.GetComponentInParent<T>();
+		}
 	}
 }

@@ -90,5 +90,24 @@ namespace Game.Components
 		public Economy()
 		{
 		}
+
+		/// <summary>
+		/// Adds the amount to the currency's balance; the income step is the tracking's.
+		/// </summary>
+		public void Add(Game.DataTables.CurrencyType currency, long amount, int incomeStep) => this.Gain(currency, amount);
+
+		/// <summary>
+		/// The currencies the rewards name (by their target paths) with the amounts given of each.
+		/// </summary>
+		public System.Collections.Generic.Dictionary<Game.DataTables.CurrencyType, Pint> ToCurrenciesList(System.Collections.Generic.List<Game.Rewards.QuantifiedReward> rewards)
+		{
+			var currencies = new System.Collections.Generic.Dictionary<Game.DataTables.CurrencyType, Pint>();
+			foreach (var reward in rewards)
+			{
+				if (Enum.TryParse(reward.TargetPath, out Game.DataTables.CurrencyType currency))
+					currencies[currency] = (currencies.TryGetValue(currency, out Pint amount) ? (int)amount : 0) + reward.Amount;
+			}
+			return currencies;
+		}
 	}
 }

@@ -135,14 +135,14 @@ namespace Game.DailyLogin
             if (m_rewardData?.Gifts == null)
                 return;
             
-            var rewardSource = GetComponent<RewardSource>(RewardSource.Id);
+            var rewardSource = GetComponent<RewardSource>();
 
             RewardData rewardsClaimed = rewardSource.GetReward(m_rewardData.Gifts, new IncreaseRecognition());
             
-            // If no BalanceComponent rewards are present, the popup opens with an empty currency
+            // If no Economy rewards are present, the popup opens with an empty currency
             // dictionary.
-            var rewardCurrencies = rewardsClaimed.ComponentRewards.ContainsKey(typeof(BalanceComponent)) 
-                ? GetComponent<BalanceComponent>().ToCurrenciesList(rewardsClaimed.ComponentRewards[typeof(BalanceComponent)]) 
+            var rewardCurrencies = rewardsClaimed.ComponentRewards.ContainsKey(typeof(Economy)) 
+                ? GetComponent<Economy>().ToCurrenciesList(rewardsClaimed.ComponentRewards[typeof(Economy)]) 
                 : new Dictionary<CurrencyType, Pint>();
 
             Popup_CurrencyGain.Open(rewardCurrencies);
@@ -164,7 +164,7 @@ namespace Game.DailyLogin
                     case RewardTypes.Currency:
                         // A gift whose target path does not resolve to a CurrencyType is skipped.
                         if (Disclose.TryGetProp(reward.TargetPath, out CurrencyType balanceType))
-                            GetComponentDisc<BalanceComponent>().Add(balanceType, reward.Amount, income_step);
+                            GetComponentDisc<Economy>().Add(balanceType, reward.Amount, income_step);
 
                         break;
                     case RewardTypes.Resource:

@@ -45,5 +45,26 @@ namespace Game.Rewards
         /// tracking's, which the reward managers report themselves.
         /// </summary>
         public void Receive(object source, Tracking.GameTrackingComponent.IncomeCriteria incomeCriteria) => Reward.Receive(Amount);
+
+        /// <summary>
+        /// The reward's name (a gift's, as the server names it).
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Where a reward known by its name is kept and the balance or resource it adds to; other
+        /// rewards have no target path.
+        /// </summary>
+        public RewardTypes Type => (Reward as Game.DailyLogin.Reward)?.Type ?? default;
+        public string TargetPath => (Reward as Game.DailyLogin.Reward)?.TargetPath;
+
+        /// <summary>
+        /// The gifts of a server's message: an object of reward names and amounts, each amount read
+        /// by the converter; null when there are none.
+        /// </summary>
+        public static System.Collections.Generic.List<QuantifiedReward> FromToken(Newtonsoft.Json.Linq.JToken gifts, System.Func<Newtonsoft.Json.Linq.JToken, int> amount) =>
+            gifts is Newtonsoft.Json.Linq.JObject named
+                ? new System.Collections.Generic.List<QuantifiedReward>(System.Linq.Enumerable.Select(named.Properties(), gift => new QuantifiedReward(Game.DailyLogin.Reward.FromRewardName(gift.Name), amount(gift.Value)) { Name = gift.Name }))
+                : null;
     }
 }

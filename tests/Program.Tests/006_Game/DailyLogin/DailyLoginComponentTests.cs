@@ -1,0 +1,47 @@
+using Game.Components;
+using Game.DailyLogin;
+using Game.DataTables;
+using Game.Scripts.Events;
+using Ixtarex.Engine;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G20: the daily login reward, claimed when the player enters the main menu, from the reward
+	/// the server pushed (the offline fallback: no server answers here).
+	/// </summary>
+	[Collection("Start")]
+	public class DailyLoginComponentTests
+	{
+		static DailyLoginComponent AddDailyLogin(GameApplication application, string reward)
+		{
+			var player = RewardFacadeTests.AddPlayer(application);
+			if (EventManager.Instance == null)
+				player.AddComponent<EventManager>();
+			player.AddComponent<Economy>();
+			player.AddComponent<RewardSource>();
+			var dailyLogin = player.AddComponent<DailyLoginComponent>();
+			dailyLogin.PushDailyReward(JObject.Parse(reward));
+			return dailyLogin;
+		}
+
+		[Fact]
+		public void EnteringTheMainMenuGivesTheDaysGiftsToTheBalances()
+		{
+			GameRun.InWorld(application =>
+			{
+				var dailyLogin = AddDailyLogin(application, @"{ ""week"": 1, ""day"": 3, ""week_type"": 0,
+					""gifts"": { ""GOLD"": 50, ""HEART"": 2 },
+					""meta_file"": { ""current"": [ ""coin,50"" ], ""next"": ""[ \""bundle_a,3\"" ]"" } }");
+				var economy = dailyLogin.GetComponent<Economy>();
+
+				EventManager.Instance.OnEnterMainMenu(new EnterMainMenuEventArgs(false));
+
+				Assert.Equal(50, economy.GetBalance(CurrencyType.GOLD));
+				Assert.Equal(2, economy.GetBalance(CurrencyType.HEART));
+			});
+		}
+	}
+}
