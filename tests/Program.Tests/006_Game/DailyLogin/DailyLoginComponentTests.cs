@@ -43,5 +43,22 @@ namespace Program.Tests.GameModel
 				Assert.Equal(2, economy.GetBalance(CurrencyType.HEART));
 			});
 		}
+
+		[Fact]
+		public void ADayWithoutGiftsIsStillToldToListenersAndGivesNothing()
+		{
+			GameRun.InWorld(application =>
+			{
+				var dailyLogin = AddDailyLogin(application, @"{ ""week"": 1, ""day"": 4, ""week_type"": 0,
+					""meta_file"": { ""current"": [], ""next"": [] } }");
+				int told = 0;
+				dailyLogin.OnRewardAcquired += (sender, args) => told++;
+
+				dailyLogin.OfflineCheckDailyReward();
+
+				Assert.Equal(1, told);
+				Assert.Equal(0, dailyLogin.GetComponent<Economy>().GetBalance(CurrencyType.GOLD));
+			});
+		}
 	}
 }
