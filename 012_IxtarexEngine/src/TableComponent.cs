@@ -105,5 +105,15 @@ namespace Ixtarex.Engine
 					tables.Add(new JsonTable<T> { Values = JArray.Parse(File.ReadAllText(file)).ToObject<List<T>>() });
 			return tables;
 		}
+
+		/// <summary>
+		/// The table's rows as read from its file.
+		/// </summary>
+		protected TableLoader.Table Table { get { return new TableLoader.Table(this.rows); } }
+
+		/// <summary>
+		/// The other tables this table reaches.
+		/// </summary>
+		protected TableLoader.TableContext Context { get; } = new TableLoader.TableContext();
 	}
 }

@@ -31,6 +31,18 @@ namespace Game.DataTables
 		public int LevelAppearance { get; set; }
 		public string Tier { get; set; }
 		public int TimeSinceStart { get; set; }
+
+		/// <summary>
+		/// The hourly reward's columns: the tier's number, the order of the row's level, the
+		/// post-progress pattern and categories and the amount a victory gives; the row's place
+		/// once the tiers are ordered.
+		/// </summary>
+		public int TierId { get; set; }
+		public int LevelOrder { get; set; }
+		public string PostProgressPattern { get; set; }
+		public string PostProgressCategories { get; set; }
+		public int AmountForVictory { get; set; }
+		public sbyte InstanceNumber { get; set; }
 	}
 
 	public class TierData : Ixtarex.Engine.TableLoader.GenericElement<string>
@@ -82,5 +94,11 @@ namespace Game.DataTables
 		{
 			set { m_AmountRewardTwo = value; }
 		}
+
+		/// <summary>
+		/// The score the tier needs, and the id of its reward pool.
+		/// </summary>
+		public int RequiredScore { get; set; }
+		public string NotificationRewards { get; set; }
 	}
 }

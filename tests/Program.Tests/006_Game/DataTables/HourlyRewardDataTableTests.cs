@@ -1,0 +1,35 @@
+using System.Linq;
+using Game.DataTables;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G21: the hourly reward chest's tiers, read as the other tables are; once the player's save
+	/// is chosen the tiers are ordered by the score they need and their reward pools gathered.
+	/// </summary>
+	[Collection("Start")]
+	public class HourlyRewardDataTableTests
+	{
+		[Fact]
+		public void TiersLoadAndAreOrderedByTheirScoreOnceThePlayersSaveIsChosen()
+		{
+			GameRun.InWorld(application =>
+			{
+				var table = DataTableTests.AddTable<HourlyRewardDataTable>(application, @"[
+					{ ""Id"": ""gold"", ""RequiredScore"": 30, ""NotificationRewards"": ""big"" },
+					{ ""Id"": ""bronze"", ""RequiredScore"": 10, ""NotificationRewards"": ""small"" } ]");
+				int refreshed = 0;
+				table.OnRefreshed += () => refreshed++;
+				Assert.Equal(new[] { "gold", "bronze" }, table.TierDataTable.Select(tier => tier.Id));
+
+				table.ContinueLoadData();
+				application.Context.Update();
+
+				Assert.Equal(new[] { "bronze", "gold" }, table.TierDataTable.Select(tier => tier.Id));
+				Assert.NotNull(table.RewardPools);
+				Assert.Equal(1, refreshed);
+			});
+		}
+	}
+}
