@@ -31,5 +31,22 @@ namespace Program.Tests.GameModel
 				Assert.Equal(1, refreshed);
 			});
 		}
+
+		[Fact]
+		public void ATierTableThatCanNotBeReadKeepsTheTiersLoadedBefore()
+		{
+			GameRun.InWorld(application =>
+			{
+				var table = DataTableTests.AddTable<HourlyRewardDataTable>(application, @"[ { ""Id"": ""bronze"", ""RequiredScore"": 10 } ]");
+				string unreadable = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".json");
+				System.IO.File.WriteAllText(unreadable, @"[ { ""Id"": ""gold"", ""RequiredScore"": ""many"" } ]");
+
+				table.FileName = unreadable;
+				table.RefreshTable();
+				System.IO.File.Delete(unreadable);
+
+				Assert.Equal("bronze", Assert.Single(table.TierDataTable).Id);
+			});
+		}
 	}
 }
