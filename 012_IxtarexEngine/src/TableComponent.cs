@@ -110,5 +110,15 @@ namespace Ixtarex.Engine
 		/// The rows as read, one object a row, in the table's order.
 		/// </summary>
 		protected IEnumerable<JObject> Rows => this.rows.Cast<JObject>();
+
+		/// <summary>
+		/// The table's rows as read from its file.
+		/// </summary>
+		protected TableLoader.Table Table { get { return new TableLoader.Table(this.rows); } }
+
+		/// <summary>
+		/// The other tables this table reaches.
+		/// </summary>
+		protected TableLoader.TableContext Context { get; } = new TableLoader.TableContext();
 	}
 }
