@@ -50,7 +50,7 @@ namespace UserInterface.MovieClips
 		
 		private void PlaySfx()
 		{
-			SingletonMono<SfxController>.Instance.PlaySfx(SfxName.NoEncouragement);
+			Game.Components.AudioManager.Instance?.OnEvent(SfxName.NoEncouragement);
 		}
 	}
 }

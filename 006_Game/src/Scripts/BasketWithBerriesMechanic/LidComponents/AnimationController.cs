@@ -97,7 +97,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
         {
             PlayAnimationClip(openLidClipName);
             // The reveal sound plays with the clip, so it is delayed along with it.
-            var handle = SFX.Instance.PlayEvent("Boot_Reveal");
+            Game.Components.AudioManager.Instance?.OnEvent("Boot_Reveal");
         }
 
         private void CloseLidImmediately()
