@@ -1946,27 +1946,11 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Whether this object is active (enabled, and so are its parents).
-		/// </summary>
-		public bool CheckActive()
-		{
-			return Active;
-		}
-
-		/// <summary>
 		/// The first component of this object that is a T and meets the condition; null if none.
 		/// </summary>
 		public T GetComponent<T>(Func<T, bool> predicate) where T : class
 		{
 			return GetComponents<T>().FirstOrDefault(predicate);
-		}
-
-		/// <summary>
-		/// The nearest component of the type on this object or its parents, or null.
-		/// </summary>
-		public T GetNearParent<T>() where T : class
-		{
-			return this.GetComponentInParent<T>();
 		}
 
 		/// <summary>

@@ -80,7 +80,7 @@ namespace Ixtarex.Engine
         public override void OnPostUpdate()
         {
             Boolean componentIsEnable = isActiveAndEnabled;
-            Boolean goIsActive = gameObject != null && gameObject.CheckActive();
+            Boolean goIsActive = gameObject != null && gameObject.Active;
 
             // If the go is inside the pool, we have to disable lods everywhere.
             Boolean inactive = !componentIsEnable || !goIsActive;
