@@ -233,7 +233,9 @@ namespace Game.SocialEvents.Scoring
 			foreach (string propertyName in propertyNames)
 			{
 				var property = GetType().GetProperty(propertyName);
-				property.SetValue(other, property.GetValue(this));
+				// A computed one (HasScoreMultiplier) has no setter: it follows what it is computed from.
+				if (property.CanWrite)
+					property.SetValue(other, property.GetValue(this));
 			}
 		}
 	}

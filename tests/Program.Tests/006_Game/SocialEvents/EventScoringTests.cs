@@ -29,5 +29,18 @@ namespace Program.Tests.SocialEvents
 			streak.AddScore(9, calculateChange: false);
 			Assert.Equal(new[] { 3, 5, 1, -2, 5 }, told);
 		}
+
+		[Fact]
+		public void TheBattlePassHandsOnItsCachedValuesThoughOneOfThemIsComputed()
+		{
+			var scoring = new BattlePassProgressLevelCompleteScoring();
+			typeof(BattlePassProgressLevelCompleteScoring).GetProperty(nameof(scoring.CollectibleTag)).SetValue(scoring, "berry");
+			var other = new BattlePassProgressLevelCompleteScoring();
+
+			// The names BattlePassProgressEvent.CopyProgressFrom hands on.
+			scoring.CopyCachedTemplateDataTo(new List<string> { nameof(scoring.CollectibleTag), nameof(scoring.IsEligibleForMultiplier), nameof(scoring.HasScoreMultiplier) }, other);
+
+			Assert.Equal("berry", other.CollectibleTag);
+		}
 	}
 }
