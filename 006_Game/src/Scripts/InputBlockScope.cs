@@ -81,7 +81,8 @@ namespace Game.Components
         private readonly System.Collections.Generic.List<Func<Ixtarex.Engine.Component, bool>> blockExclusions = new System.Collections.Generic.List<Func<Ixtarex.Engine.Component, bool>>();
 
         /// <summary>
-        /// Components for which exclusion holds are left out of the block and still take input.
+        /// Keeps an exclusion (the components meant to still take input); the block reads none of
+        /// them: it still covers every component of the handler.
         /// </summary>
         public void AddBlockExclusions(Func<Ixtarex.Engine.Component, bool> exclusion)
         {
