@@ -168,7 +168,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public DisplayObject LastElementTouchDown { get; set; }
 
 		/// <summary>
-		/// Raised when a touch is taken over (captured) by the stage, so that those tracking it let it go.
+		/// Meant for a touch taken over (captured) by the stage, so that those tracking it let it go;
+		/// nothing raises it: the stage takes no touch over.
 		/// </summary>
 		public event TouchEventHandler CapturedTouch = delegate { };
 	}
