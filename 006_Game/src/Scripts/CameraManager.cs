@@ -1,6 +1,6 @@
 namespace Game.Scripts {
   /// <summary>
-  /// Moves the background's camera with touch input, unless told not to.
+  /// Holds whether touch input may move the background's camera; nothing here moves it.
   /// </summary>
   public class CameraManager {
     /// <summary>
