@@ -23,7 +23,7 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The template that LoadTemplate reads from the file.
+		/// The template read from the file; LoadTemplate, empty, reads none, so it stays null.
 		/// </summary>
 		private TObject template;
 
