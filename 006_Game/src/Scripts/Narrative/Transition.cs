@@ -22,7 +22,7 @@ namespace Game.Scripts.Narrative {
 		public float Fade { set { fade = value; } }
 		public bool Canceled { get; private set; }
 
-		// The fade being run, stopped on a cancel.
+		// The fade being run, stopped on a cancel; StartTransition runs none, so it stays null.
 		Coroutine Running;
         
 		public Transition(float fadeInTime, float fadeOutTime)
