@@ -1,8 +1,9 @@
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// The tree of scene nodes that a model was loaded with, on the model's game object. Its root
-    /// shows or hides the whole model (the LOD component hides the lods it doesn't show).
+    /// The tree of scene nodes that a model was loaded with, on the model's game object. Its root's
+    /// Visible says whether the whole model is to show (the LOD component clears it for the lods it
+    /// doesn't show); nothing here draws or hides the model.
     /// </summary>
     [Component("Graphics/Metadata Tree", false)]
     public class MetadataTreeComponent : Component
