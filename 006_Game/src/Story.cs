@@ -30,5 +30,10 @@ namespace Game
             CurrentStep = currentStep;
             TotalStep = totalStep;
         }
+
+        /// <summary>
+        /// The data the story was made from; null for a story not made from a photo.
+        /// </summary>
+        public StoryData StoryConfig { get; internal set; }
     }
 }

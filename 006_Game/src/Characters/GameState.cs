@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Game.Components;
 using Game.DataTables;
 using Game.Scripts;
@@ -56,6 +57,32 @@ namespace Game.Characters
         {
             var config = Find.First<ConfigDataTable>();
             return config == null ? default(T) : config.TryGetValue<T>(key);
+        }
+
+        /// <summary>
+        /// The game's component T, the one in the world.
+        /// </summary>
+        public T GetComponent<T>() where T : class => Find.First<T>();
+
+        /// <summary>
+        /// The stories of the photos: each the main narrative of the photo's POI in the campaign
+        /// table, unlocked when the player's progression has it visible. A photo whose POI the
+        /// campaign has not makes no story.
+        /// </summary>
+        public IReadOnlyList<Story> GetStories(StoryData[] datas)
+        {
+            var pois = Find.First<CampaignDataTable>()?.POIs;
+            var progression = GetComponent<Progression>();
+            var stories = new List<Story>();
+            foreach (var data in datas)
+            {
+                if (pois == null || data.Photo.POI == null || !pois.TryGetValue(data.Photo.POI, out var poi))
+                    continue;
+                var main = new POIAndCustomization(poi, 0);
+                bool unlocked = progression != null && progression.GetStoryValue(data, Flags.Visible);
+                stories.Add(new MainStory(main, null, main.NarrativeID, null, unlocked, 0, 0) { StoryConfig = data });
+            }
+            return stories;
         }
 
         /// <summary>

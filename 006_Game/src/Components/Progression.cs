@@ -68,5 +68,15 @@ namespace Game.Components
 
             questManager = GameObject.GetComponent<QuestManager>();
         }
+
+        /// <summary>
+        /// A flag of the story of a photo: Visible once the narrative of the photo's POI is
+        /// unlocked.
+        /// </summary>
+        public bool GetStoryValue(StoryData story, Flags flag)
+        {
+            var poi = story?.Photo?.POI == null ? null : Find.First<CampaignDataTable>()?.POIs.GetValueOrDefault(story.Photo.POI);
+            return flag == Game.Components.Flags.Visible && poi != null && NarrativeUnlocked.Contains(poi.Narrative);
+        }
     }
 }

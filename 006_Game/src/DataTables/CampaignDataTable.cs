@@ -307,6 +307,11 @@ namespace Game.DataTables
 			/// A POI of this location that no narrative still holds back.
 			/// </summary>
 			public bool IsUnlocked(PoiData poi) => GetPois().Contains(poi) && poi.LockedOrUnlockedInNarrative == null;
+
+			/// <summary>
+			/// The segments of the location's photo wall, in their order.
+			/// </summary>
+			public List<PhotoWallLocationData> PhotoWallsData { set; get; } = new List<PhotoWallLocationData>();
 		}
 
 		public class PoiData

@@ -39,5 +39,13 @@ namespace Game.PhotoWall
         {
             SegmentId = segmentId;
         }
+
+        /// <summary>
+        /// A single story, on the left; the segment's pages and the bonus make these.
+        /// </summary>
+        public PhotoWallEntry(Story story)
+        {
+            Left = story;
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Game.Characters;
 using Game.DataTables;
 using Game.Components;
 using Game.Utils;
@@ -14,10 +16,10 @@ namespace Game.PhotoWall
         public PhotoWallSegment(PhotoWallLocationData photoWallLocationData)
         {
             // Stories come from the current game state, one per photo data row.
-            Stories = PhotoWall.CurrentGameState.GetStories(photoWallLocationData.PhotoDatas.BindToArray(story => new StoryData(story)));
+            Stories = GameState.Instance.GetStories(photoWallLocationData.PhotoDatas.Select(story => new StoryData(story)).ToArray());
 
-            SegmentId = photoWallLocationData.ID;
-            CompletitionReward = new PhotoWallSegmentReward(photoWallLocationData.RewardPoolTableName);
+            SegmentId = photoWallLocationData.SegmentId;
+            CompletitionReward = new PhotoWallSegmentReward(photoWallLocationData.RewardPool);
         }
 
         /// <summary>
@@ -26,7 +28,7 @@ namespace Game.PhotoWall
         /// </summary>
         public IEnumerable<PhotoWallEntry> GetEntries()
         {
-            var progression = PhotoWall.CurrentGameState.GetComponent<Progression>();
+            var progression = GameState.Instance.GetComponent<Progression>();
             foreach (var story in Stories)
             {
                 var isVisible = progression.GetStoryValue(story.StoryConfig, Flags.Visible);

@@ -14,7 +14,8 @@ namespace Game.PhotoWall
             // With no table name, RewardPoolData stays null rather than empty.
             if(string.IsNullOrEmpty(rewardPoolTableName))
                 return;
-            RewardPoolData = DataTableManager.GetTable(rewardPoolTableName).RowDatas.ConvertAll(row=>(RewardPoolData)row);
+            GameLevelDataLoader.LoadFromCrmTable(rewardPoolTableName, out List<RewardPoolData> rows);
+            RewardPoolData = rows;
         }
     }
 }

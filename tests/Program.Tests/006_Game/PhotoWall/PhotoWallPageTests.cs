@@ -1,0 +1,46 @@
+using System.Linq;
+using Game;
+using Game.Components;
+using Game.DataTables;
+using Game.PhotoWall;
+using Game.Scripts.Events;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G27, the photo wall: a location's page holds, segment by segment, the photos whose POI's
+	/// narrative the player has unlocked, then the bonus story.
+	/// </summary>
+	[Collection("Start")]
+	public class PhotoWallPageTests
+	{
+		[Fact]
+		public void APhotoShowsOnItsPageOnceItsNarrativeIsUnlocked()
+		{
+			GameRun.InWorld(application =>
+			{
+				var campaign = DataTableTests.AddTable<CampaignDataTable>(application, @"[
+					{ ""Id"": ""island"", ""Type"": ""Island"", ""PhotoWallsData"": [ { ""SegmentId"": ""harbour"" } ], ""Pois"": [
+						{ ""POI"": ""bakery"", ""Type"": ""Building"", ""Narrative"": ""bakery_intro"" },
+						{ ""POI"": ""pier"", ""Type"": ""Transport"", ""Narrative"": ""pier_intro"" } ] } ]");
+				DataTableTests.AddTable<PhotoWallDataTable>(application, @"[
+					{ ""SegmentId"": ""harbour"", ""POI"": ""bakery"" },
+					{ ""SegmentId"": ""harbour"", ""POI"": ""pier"" },
+					{ ""SegmentId"": ""square"", ""POI"": ""bakery"" } ]");
+				var player = RewardFacadeTests.AddPlayer(application);
+				player.AddComponent<EventManager>();
+				DataTableTests.AddTable<NarrativeDataTable>(application, "[]");
+				player.AddComponent<Progression>().NarrativeUnlocked.Add("bakery_intro");
+
+				var entries = new PhotoWallPage(campaign.Locations[0]).Entries;
+
+				Assert.Equal(new[] { 0, 1 }, entries.Select(entry => entry.Index));
+				var photo = entries[0].Value.Left;
+				Assert.Equal("bakery_intro", photo.NarrativeId);
+				Assert.True(photo.Unlocked);
+				Assert.IsType<ExclamationStory>(entries[1].Value.Left);
+			});
+		}
+	}
+}
