@@ -1,16 +1,18 @@
+using System.IO;
 using System.Linq;
 using Game;
 using Game.Components;
 using Game.DataTables;
 using Game.PhotoWall;
 using Game.Scripts.Events;
+using Ixtarex.Engine;
 using Xunit;
 
 namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G27, the photo wall: a location's page holds, segment by segment, the photos whose POI's
-	/// narrative the player has unlocked, then the bonus story.
+	/// narrative the player has unlocked, then the bonus story; a segment's reward is its pool.
 	/// </summary>
 	[Collection("Start")]
 	public class PhotoWallPageTests
@@ -40,6 +42,25 @@ namespace Program.Tests.GameModel
 				Assert.Equal("bakery_intro", photo.NarrativeId);
 				Assert.True(photo.Unlocked);
 				Assert.IsType<ExclamationStory>(entries[1].Value.Left);
+			});
+		}
+
+		[Fact]
+		public void ASegmentsRewardIsItsPoolTablesRowsAndNoneWithoutAPool()
+		{
+			GameRun.InWorld(application =>
+			{
+				string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+				Directory.CreateDirectory(data);
+				File.WriteAllText(Path.Combine(data, "PhotoWall.harbour.json"), @"[ { ""Id"": ""gold"", ""Amount"": 50 }, { ""Id"": ""life"", ""Amount"": 1 } ]");
+				application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
+
+				var reward = new PhotoWallSegmentReward("PhotoWall.harbour");
+				Directory.Delete(data, true);
+
+				Assert.Equal(new[] { "gold", "life" }, reward.RewardPoolData.Select(row => row.Id));
+				Assert.Equal(50, reward.RewardPoolData[0].Amount);
+				Assert.Null(new PhotoWallSegmentReward("").RewardPoolData);
 			});
 		}
 	}
