@@ -54,5 +54,9 @@ public string FriendlyId { get; set; }
 public bool ShowOnStationaryMap { get; set; }
 /// <summary>Whether the level lets the player choose among characters of different ranks.</summary>
 public CharacterRankMixing CharacterRankMixing { get; set; }
+/// <summary>
+/// The ids of a post-progress level's reward pools: a post-progress pool carries its level's id.
+/// </summary>
+public System.Collections.Generic.IEnumerable<string> PostProgressRewardPool => new[] { Id };
 }
 }

@@ -341,6 +341,21 @@ namespace Game.DataTables
         }
 
         /// <summary>
+        /// Runs a named query over the post-progress rows (the levels of every post-progress
+        /// table, or their reward pools): each row whose id equals one condition's value goes to
+        /// onRow, in the table's order. The rows hold the properties the generators would give.
+        /// </summary>
+        public void Query<T>(string query, QueryCondition[] conditions, System.Action<object> onRow, Dictionary<string, System.Func<T, object>> propertyGenerators)
+        {
+            var rows = query == Tables.GameEventTables.Queries.GetPostProgressLevels
+                ? GetEndlessLevels(true).Select(level => (level.Id, (object)level))
+                : PostProgressRewardPools.Values.SelectMany(pools => pools).Select(pool => (pool.Id, (object)pool));
+            foreach (var (id, row) in rows)
+                if (conditions.Any(condition => Equals(condition.Value, id)))
+                    onRow?.Invoke(row);
+        }
+
+        /// <summary>
         /// One cell of a reward pool table's row: a row is the reward's id and its amount.
         /// </summary>
         [JsonConverter(typeof(Converter))]

@@ -118,5 +118,10 @@ namespace Game.Levels
                 CurrentLevel = NextLevelIndex + 1;
             }
         }
+
+        /// <summary>
+        /// The current level's index in Levels, counted from 0.
+        /// </summary>
+        public int CurrentLevelIndex => CurrentLevel - 1;
     }
 }

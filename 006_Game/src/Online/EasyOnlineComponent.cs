@@ -1044,7 +1044,7 @@ namespace Game.Online
             socket.enableConnection = await socket.UpdatePandoraServer();
         }
 
-        public IObservable<EConnectionStatus> WhenConnectionStatusChanged { get; }
+        public IObservable<EConnectionStatus> WhenConnectionStatusChanged => System.Reactive.Linq.Observable.FromEvent<EConnectionStatus>(h => OnConnectionStatusChanged += h, h => OnConnectionStatusChanged -= h);
 
         protected override void OnCreate()
         {

@@ -283,5 +283,10 @@ namespace Game.Online
             MakeDirt = makeSaveDirty;
             CacheDuringLogin = cacheDuringLogin;
         }
+
+        /// <summary>
+        /// The message's parameters read as a T.
+        /// </summary>
+        public T GetCustomBody<T>() => Params.ToObject<T>();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using Game.Components;
 using Game.DataTables;
 using Game.Online;
@@ -10,8 +11,8 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using static Game.Analytics.AnalyticsAgent;
 using Game.Levels;
+using Game.Utils;
 using static Game.Levels.LevelLine;
 
 namespace Game.PostProgress
@@ -42,10 +43,11 @@ namespace Game.PostProgress
 
         [FastAccessProperty(1283012004)]
         public bool CanGetNewLevels =>
-            PermanentComponent<EasyOnlineComponent>.I.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE;
+            Find.First<EasyOnlineComponent>().ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE;
 
         private LevelManager LevelManager => Find.First<LevelManager>();
-        private LevelLine LevelLine => Find.First<LevelLine>();
+        private LevelLine LevelLine => LevelManager.MainLevelLine;
+        private PostProgressLevelsSaveData Save => SaveData;
 
         private bool gettingNewLevels;
 
@@ -60,19 +62,20 @@ namespace Game.PostProgress
                 return;
             }
 
-            levelDataTable = PermanentComponentSingleton<CacheManager>.I.GetLevelDataTable();
+            levelDataTable = Find.First<LevelDataTable>();
             LoadPostProgressLevels();
 
             // The later subscriptions are added to this by ref, so one Dispose in OnStop releases
             // all three.
-            disposables = LevelLine.ObserveEvent(OnLevelLineChanged);
+            disposables = LevelManager.LevelLineChanged.Subscribe(OnLevelLineChanged);
 
-            LevelManager
-                .ObserveStatusChange()
+            Find.First<EasyOnlineComponent>()
+                .WhenConnectionStatusChanged
                 .Subscribe(OnConnectionStatusChanged)
                 .AddTo(ref disposables);
 
-            Publisher<EnterMainMenuEventArgs>.Subscribe(OnEnterMainMenu)
+            Find.First<EventManager>().OnEnterMainMenu += OnEnterMainMenu;
+            Disposable.Create(() => Find.First<EventManager>().OnEnterMainMenu -= OnEnterMainMenu)
                 .AddTo(ref disposables);
             base.OnStart();
         }
@@ -97,7 +100,7 @@ namespace Game.PostProgress
             };
 
             levelDataTable.Query(Game.DataTables.Tables.GameEventTables.Queries.GetPostProgressLevels,
-                Save.PostProgressLevels.Select(Q.Property("LevelID").EqualTo).ToArray(), null, propertyGenerators);
+                Save.PostProgressLevels.Select(Q.Property("LevelID").EqualTo).ToArray(), data => PostProgressLevels.Add((LevelData) data), propertyGenerators);
 
             LoadRewardPools();
         }
@@ -119,7 +122,7 @@ namespace Game.PostProgress
             LoadRewardPools();
 
             HasNewLevels = false;
-            LevelLine.OnEvent(new HasNewLevelEventArgs {hasNewPostProgress = false});
+            Find.First<EventManager>().FireEvent(new HasNewLevelEventArgs {hasNewPostProgress = false});
         }
 
         private void SavePostProgressLevels(List<LevelData> newLevels)
@@ -129,13 +132,13 @@ namespace Game.PostProgress
             // the current level, which is 4 entries, before the new ones.
             if (Save.PostProgressState == PostProgressState.NotInPostProgress)
             {
-                string currentLevel = Find.First<LevelManager>().CurrentLevel;
+                string currentLevel = Find.First<LevelManager>().CurrentLevel.Data.Id;
 
                 ResetPostProgressSave();
 
                 for (int i = 0; i < LevelLine.CurrentLevelIndex; i++)
                 {
-                    Save.SetPostProgressLevel(LevelLine.Levels[i]);
+                    Save.SetPostProgressLevel(LevelLine.Levels[i].Id);
                 }
 
                 Save.SetPostProgressLevel(currentLevel);
@@ -145,11 +148,11 @@ namespace Game.PostProgress
 
             foreach (var newLevel in newLevels)
             {
-                Save.SetPostProgressLevel(newLevel.Name);
+                Save.SetPostProgressLevel(newLevel.Id);
             }
 
             // The data is written once, after every level has been recorded.
-            SaveManager.Save();
+            persistence.MarkAsDirty(SerializedName, true);
         }
 
         private void ResetPostProgressSave()
@@ -162,10 +165,10 @@ namespace Game.PostProgress
             // This stays true while the request is awaited, so other triggers do not send a second
             // one.
             this.gettingNewLevels = true;
-            var param = new MessageJsonParam().SetProperty("levels", Save.PostProgressLevels);
-            var message = new NetworkMessage("postprogress_levels", param: param);
+            var message = new NetworkMessage("postprogress_levels");
+            message.SetParam("levels", Save.PostProgressLevels);
 
-            var response = await PermanentComponent<EasyOnlineComponent>.I.Send(message);
+            var response = await Find.First<EasyOnlineComponent>().Send(message);
             // A null response or body changes nothing, and the flag is cleared so a later trigger
             // can retry.
             if (response != null)
@@ -188,7 +191,7 @@ namespace Game.PostProgress
         {
             var propertyGenerators = new Dictionary<string, Func<RewardPoolData, object>>
             {
-                {"RewardsData", Id}
+                {"RewardsData", pool => pool}
             };
 
             // Each level runs one query for its own reward pool IDs.
@@ -237,7 +240,7 @@ namespace Game.PostProgress
             if (Save.PostProgressState != PostProgressState.NotInPostProgress &&
                 LevelLine.CurrentLevelIndex + 1 > Save.PostProgressLevelsCount)
             {
-                OnLevelFinished(this, new LevelFinishedEventArgs { LevelID = LevelLine.CurrentLevelID });
+                OnLevelFinished(this, new LevelFinishedEventArgs { LevelInfo = LevelLine.CurrentInfo });
             }
         }
     }

@@ -21,5 +21,18 @@ namespace Game.SaveData
         public DateTimeOffset LastFinishedLevelDate { get; set; } = default;
         
         public int LastPlayedLevelNum { get; set; } = 0;
+
+        /// <summary>
+        /// The saved post-progress levels: the ids in CurrentLevels.
+        /// </summary>
+        [JsonIgnore]
+        public HashSet<string> PostProgressLevels => CurrentLevels;
+
+        [JsonIgnore]
+        public int PostProgressLevelsCount => CurrentLevels.Count;
+
+        public void SetPostProgressLevel(string levelId) => CurrentLevels.Add(levelId);
+
+        public void ResetPostProgress() => CurrentLevels.Clear();
     }
 }

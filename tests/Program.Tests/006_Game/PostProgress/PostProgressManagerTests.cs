@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.Components;
+using Game.Online;
+using Game.PostProgress;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G38: past the campaign, the post-progress manager takes the new levels the server sends,
+	/// saves them after the levels played, gives each its reward pool from the post-progress
+	/// tables, and loads the saved ones again.
+	/// </summary>
+	[Collection("Start")]
+	public class PostProgressManagerTests
+	{
+		/// <summary>
+		/// The player with the level manager (post-progress levels pp1 to pp3) and the post-progress
+		/// manager; the game root's online component is not started (no connection).
+		/// </summary>
+		static PostProgressManager AddPostProgress(GameApplication application)
+		{
+			var (levels, _) = LifeManagerTests.AddLives(application, postProgressLevels: 3);
+			var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+			application.World.Root.AddChild(root);
+			root.AddComponent<EasyOnlineComponent>();
+			return levels.GameObject.AddComponent<PostProgressManager>();
+		}
+
+		[Fact]
+		public void NewLevelsAreSavedWithTheirRewardPoolsAndLoadedAgain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var manager = AddPostProgress(application);
+
+				manager.SetNewPostProgressLevels(new List<string> { "pp3" });
+
+				Assert.True(manager.MayNeedNewLevels);
+				var level = Assert.Single(manager.PostProgressLevels);
+				Assert.Equal("pp3", level.Id);
+				Assert.Equal("pp3", Assert.Single(manager.RewardPools[level]).Id);
+				var saved = manager.GameObject.GetComponent<PlayerSaveStorage>().Get(manager.SerializedName)["currentLevels"];
+				Assert.Equal(new[] { "pp2", "pp3" }, saved.Select(id => (string)id));
+
+				manager.LoadPostProgressLevels();
+
+				Assert.Equal(new[] { "pp2", "pp3" }, manager.PostProgressLevels.Select(data => data.Id));
+			});
+		}
+	}
+}
