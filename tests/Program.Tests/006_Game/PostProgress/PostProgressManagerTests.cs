@@ -50,5 +50,21 @@ namespace Program.Tests.GameModel
 				Assert.Equal(new[] { "pp2", "pp3" }, manager.PostProgressLevels.Select(data => data.Id));
 			});
 		}
+
+		[Fact]
+		public void LaterLevelsAreAddedToTheSaveWithoutStartingItAgain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var manager = AddPostProgress(application);
+				manager.SetNewPostProgressLevels(new List<string> { "pp3" });
+
+				manager.SetNewPostProgressLevels(new List<string> { "pp1" });
+
+				Assert.Equal("pp1", Assert.Single(manager.PostProgressLevels).Id);
+				Assert.Equal(new[] { "pp2", "pp3", "pp1" }, manager.SaveData.CurrentLevels);
+				Assert.Equal(new[] { "pp3", "pp1" }, manager.RewardPools.Keys.Select(level => level.Id));
+			});
+		}
 	}
 }
