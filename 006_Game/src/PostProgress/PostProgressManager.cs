@@ -55,6 +55,7 @@ namespace Game.PostProgress
 
         public override void OnStart()
         {
+            base.OnStart();
             // A negative saved count turns the feature off: nothing loads, nothing subscribes, and
             // PostProgressLevels and RewardPools stay null.
             if (Save.PostProgressLevelsCount < 0)
@@ -77,7 +78,6 @@ namespace Game.PostProgress
             Find.First<EventManager>().OnEnterMainMenu += OnEnterMainMenu;
             Disposable.Create(() => Find.First<EventManager>().OnEnterMainMenu -= OnEnterMainMenu)
                 .AddTo(ref disposables);
-            base.OnStart();
         }
 
         public override void OnStop()

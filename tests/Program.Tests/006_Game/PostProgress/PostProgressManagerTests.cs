@@ -45,7 +45,9 @@ namespace Program.Tests.GameModel
 				var saved = manager.GameObject.GetComponent<PlayerSaveStorage>().Get(manager.SerializedName)["currentLevels"];
 				Assert.Equal(new[] { "pp2", "pp3" }, saved.Select(id => (string)id));
 
-				manager.LoadPostProgressLevels();
+				// Started again, it loads the saved levels.
+				manager.Destroy();
+				manager = manager.GameObject.AddComponent<PostProgressManager>();
 
 				Assert.Equal(new[] { "pp2", "pp3" }, manager.PostProgressLevels.Select(data => data.Id));
 			});
