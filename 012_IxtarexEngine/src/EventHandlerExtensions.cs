@@ -11,5 +11,23 @@ namespace Ixtarex.Engine
 		{
 			handler?.Invoke(sender, e);
 		}
+
+		/// <summary>
+		/// Calls every handler of the action; one that throws is logged and the others still run.
+		/// </summary>
+		public static void SafeInvoke(this Action action)
+		{
+			foreach (Action handler in action.GetInvocationList())
+			{
+				try
+				{
+					handler();
+				}
+				catch (Exception e)
+				{
+					Ixtarex.Logs.Log.Error(nameof(EventHandlerExtensions), "SafeInvoke", e);
+				}
+			}
+		}
 	}
 }

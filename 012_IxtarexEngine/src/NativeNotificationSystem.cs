@@ -140,6 +140,7 @@ namespace Ixtarex.Engine
 		{
 			DeviceToken = deviceToken;
 			DeviceTokenReceived?.Invoke(this, deviceToken);
+			OnPushTokenRegistered?.Invoke(this, deviceToken);
 		}
 
 		/// <summary>
@@ -157,6 +158,50 @@ namespace Ixtarex.Engine
 		internal void OnAlertWasDismissed(int tag)
 		{
 			AlertWasDismissed?.Invoke(this, tag);
+		}
+
+		/// <summary>
+		/// Raised with the push token when the device hands it, in the form the game listens with.
+		/// </summary>
+		public event Action<object, string> OnPushTokenRegistered;
+
+		/// <summary>
+		/// Asks for the device's push token: one the device already gave is raised at once; else it
+		/// comes when the native component reports it.
+		/// </summary>
+		public void GetDeviceToken()
+		{
+			if (DeviceToken != null)
+				OnPushTokenRegistered?.Invoke(this, DeviceToken);
+		}
+
+		/// <summary>
+		/// Local notifications are kept by the system itself, so they are always supported.
+		/// </summary>
+		public bool CheckSupportNotification()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The user's consent is the device's to give (see IsNotificationSettingsEnabled): there is
+		/// nothing to ask for here.
+		/// </summary>
+		public void RequestNotificationPermissions()
+		{
+		}
+
+		public LocalNotificationBuilder CreateNotificationBuilder(string key, string message)
+		{
+			return new LocalNotificationBuilder(key, message);
+		}
+
+		/// <summary>
+		/// Schedules a built notification, replacing the one of its key.
+		/// </summary>
+		public void Schedule(NotificationArgs args)
+		{
+			ScheduleLocalNotification(args);
 		}
 	}
 }

@@ -7,8 +7,8 @@ using System;
 namespace Game.DataTables
 {
     /// <summary>
-    /// Filled through its public setters, as UsedImplicitly marks. Values cannot be read back from
-    /// outside. Offset is a TimeSpan, so Newtonsoft expects a form like "01:30:00".
+    /// Filled through its public setters, as UsedImplicitly marks. The notification controller reads
+    /// the id, message, group, kind and triggers. Offset is a TimeSpan, so Newtonsoft expects a form like "01:30:00".
     /// </summary>
     public class NotificationData
     {
@@ -28,5 +28,17 @@ namespace Game.DataTables
         [UsedImplicitly] public TimeSpan Offset { set => offset = value; }
 
         [UsedImplicitly] public List<string> LocParameters { set => locParameters = value; }
+
+        [UsedImplicitly] public Setting Setting { get; set; }
+        [UsedImplicitly] public NotificationTrigger Fire { get; set; }
+        [UsedImplicitly] public NotificationTrigger Time { get; set; }
+        [UsedImplicitly] public NotificationTrigger Third { get; set; }
+
+        public string Identifier => id;
+        public string Message => locID;
+        public NotificationGroup Group => notificationGroup;
+        public bool FirstTriggerSet => Fire != null;
+        public bool SecondTriggerSet => Time != null;
+        public bool ThirdTriggerSet => Third != null;
     }
 }

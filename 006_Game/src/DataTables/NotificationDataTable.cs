@@ -38,6 +38,7 @@ namespace Game.DataTables
         #region Refresh and Trigger Methods
         protected override void OnTableRefreshed()
         {
+            NotificationData = Refresh<List<NotificationData>, NotificationData>();
         }
         #endregion
 

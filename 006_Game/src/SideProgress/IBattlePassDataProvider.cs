@@ -51,5 +51,7 @@ namespace Game.SideProgress
 		EventState EventCheckState { set; }
 
 		void PurchaseBattlePass();
+
+		bool IsUnlocked { set; }
 	}
 }

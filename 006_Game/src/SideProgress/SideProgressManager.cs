@@ -408,5 +408,10 @@ namespace Game.SideProgress
 		/// Whether the side event has been stopped.
 		/// </summary>
 		public bool IsFinished => ActiveEvent != null && !ActiveEvent.IsActive;
+
+		/// <summary>
+		/// Set by the battle-pass data provider from its own state.
+		/// </summary>
+		public bool IsUnlocked { get; set; }
 	}
 }

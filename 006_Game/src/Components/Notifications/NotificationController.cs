@@ -30,12 +30,12 @@ namespace Game.Components.Notifications
         /// scheduling.
         /// </summary>
         public event Action OnBeforeNotificationsScheduled;
-        public NativeNotificationSystem NativeNotificationController { get; }
+        public NativeNotificationSystem NativeNotificationController { get; } = NativeNotificationSystem.Instance;
 
         /// <summary>
         /// Must hold a DAILY_LOGIN entry, or the First calls in ScheduleLocalNotifications throw.
         /// </summary>
-        public List<NotificationData> NotificationData { get; }
+        public List<NotificationData> NotificationData => Find.First<NotificationDataTable>()?.NotificationData;
         public BattlePassDataProvider BattlePassData { get; }
 
         /// <summary>
@@ -52,11 +52,20 @@ namespace Game.Components.Notifications
         #region Base Class Methods and Overrides
         public override void OnPostStart()
         {
+            // A new player has every group of the table on.
+            _binder = new LocalStorageBinder<NotificationController, NotificationControllerSaveData>(this, false);
+            CacheData = new NotificationControllerSaveData
+            {
+                NotificationPreferences = NotificationData.Select(d => d.Group).Distinct().ToDictionary(group => group, group => true)
+            };
+            ScheduleLocalNotifications();
         }
 
         //Stops after the base stop
         public override void OnStop()
         {
+            base.OnStop();
+            NativeNotificationController.OnPushTokenRegistered -= OnDeviceTokenRegistered;
         }
         #endregion
 
@@ -64,6 +73,7 @@ namespace Game.Components.Notifications
 
         public async void RegisterNotification()
         {
+            await NativeNotificationController.RegisterAsync(System.Threading.CancellationToken.None);
         }
 
         public void CancelNotifications()
@@ -82,13 +92,13 @@ namespace Game.Components.Notifications
 
             // The handler is added only when a DailyReward exists on the engine object. Without
             // one, claiming the daily login does not reschedule.
-            var sender = Engine.instance.gameObject.GetComponent(typeof(DailyReward)) as DailyReward;
+            var sender = gameObject.GetComponent(typeof(DailyReward)) as DailyReward;
             EventHandler evt = OnDailyLoginAcquired;
             if (sender != null) sender.OnDailyLoginAcquired += evt;
            
             // The first run only asks for the device token. Later runs request permissions and
             // register for push.
-            if (!GameWorld.GetComponent<UserDataProviderController>().FirstRunComplete)
+            if (!GetComponent<UserDataProviderController>().FirstRunComplete)
             {
                 NativeNotificationController.GetDeviceToken();
             }
@@ -105,7 +115,7 @@ namespace Game.Components.Notifications
             // The full set is rebuilt on first run or once per calendar day. For example, a cached
             // date of day N and a current date of day N+1 rebuild everything, while the same day
             // takes the short path. A null CacheData compares as false here.
-            if (!GameWorld.GetComponent<UserDataProviderController>().FirstRunComplete ||
+            if (!GetComponent<UserDataProviderController>().FirstRunComplete ||
                 DateTimeOffset.Now.Date > CacheData?.DailyLoginNotificationTime.Date)
             {
                 new DailyLoginBuilder().BuildNotifications(NotificationData).Concat(BuildTLCandTLE())
@@ -200,7 +210,7 @@ namespace Game.Components.Notifications
                 NotificationPreferences = CacheData.NotificationPreferences,
                 DailyLoginNotificationTime = new DailyLoginBuilder().BuildTime(NotificationData)
             };
-            _binder.Set(CacheData);
+            _binder.SaveCache(CacheData);
         }
 
         private void ScheduleLocalNotification(NotificationData properData)

@@ -96,16 +96,16 @@ namespace Game.SideProgress.BattlePass
                 return;
             }
 
-            // This is a static local, so it captures nothing. It sets the flag on every
+            // This is a static local, so it captures nothing. It marks purchased every
             // IBattlePassDataProvider that Components.For visits.
-            static void MarkPurchased(IBattlePassDataProvider provider) => provider.IsPurchased = true;
+            static void MarkPurchased(IBattlePassDataProvider provider) => provider.PurchaseBattlePass();
 
             Components.For(MarkPurchased);
         }
 
         public override void OnStart()
         {
-            sem = Application.Instance.Services.GetService<SEMComponent>();
+            sem = Game.Components.Find.First<SEMComponent>();
         }
 
         public override void OnStop()

@@ -315,5 +315,10 @@ namespace Game.SocialEvents.Rewarding
                 lastUnlockedTier = (ClaimsCount - 1) * 2;
             }
         }
+
+        /// <summary>
+        /// Set by the battle-pass data provider from its own state.
+        /// </summary>
+        public bool IsUnlocked { get; set; }
     }
 }
