@@ -60,5 +60,19 @@ namespace Program.Tests.GameModel
 				Assert.InRange(now + scheduled["tle"].Offset - new DateTime(2100, 1, 1, 12, 0, 0), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
 			});
 		}
+
+		[Fact]
+		public void TurningEveryGroupOffCancelsTheOtherRowsButKeepsTheDailyLogin()
+		{
+			GameRun.InWorld(application =>
+			{
+				var controller = AddController(application);
+
+				controller.SetAllNotification(false);
+
+				Assert.Equal(new[] { "1", "daily" }, Scheduled().Keys.OrderBy(key => key));
+				Assert.False(controller.CacheData.NotificationPreferences[(NotificationGroup)1]);
+			});
+		}
 	}
 }
