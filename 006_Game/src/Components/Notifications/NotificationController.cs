@@ -52,13 +52,10 @@ namespace Game.Components.Notifications
         #region Base Class Methods and Overrides
         public override void OnPostStart()
         {
-            // A new player has every group of the table on.
+            // A new player has every group of the table on; turning them on schedules.
             _binder = new LocalStorageBinder<NotificationController, NotificationControllerSaveData>(this, false);
-            CacheData = new NotificationControllerSaveData
-            {
-                NotificationPreferences = NotificationData.Select(d => d.Group).Distinct().ToDictionary(group => group, group => true)
-            };
-            ScheduleLocalNotifications();
+            CacheData = new NotificationControllerSaveData();
+            SetAllNotification(true);
         }
 
         //Stops after the base stop
