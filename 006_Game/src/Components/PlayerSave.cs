@@ -324,5 +324,10 @@ namespace Game.Components
 			// Collection is allowed only when the player has both agreed and seen the disclaimer.
 			captainPlanet.DataCollectionAllowed = SaveData.DataCollection?.IsDataCollectionEnabled == true && SaveData.DataCollection.IsDataCollectionPopupShown;
 		}
+
+		/// <summary>
+		/// The player's notification controller, which schedules again once the save is loaded.
+		/// </summary>
+		public Notifications.NotificationController Notification => Find.First<Notifications.NotificationController>();
 	}
 }

@@ -34,6 +34,15 @@ namespace Game.Components.Notifications
                 data.Third.GoAfterPrevious);
         }
 
+        /// <summary>
+        /// A loaded save may change the player's run and segmentation: the notifications are
+        /// scheduled again.
+        /// </summary>
+        public void OnSaveLoaded()
+        {
+            ScheduleLocalNotifications();
+        }
+
         private bool IsGroupOn(NotificationGroup group)
         {
             return CacheData.NotificationPreferences.TryGetValue(group, out bool enabled) && enabled;
