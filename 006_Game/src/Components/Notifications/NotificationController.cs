@@ -87,7 +87,7 @@ namespace Game.Components.Notifications
         {
             OnBeforeNotificationsScheduled?.SafeInvoke();
 
-            // The handler is added only when a DailyReward exists on the engine object. Without
+            // The handler is added only when a DailyReward exists on the player's object. Without
             // one, claiming the daily login does not reschedule.
             var sender = gameObject.GetComponent(typeof(DailyReward)) as DailyReward;
             EventHandler evt = OnDailyLoginAcquired;
