@@ -2009,5 +2009,10 @@ namespace Ixtarex.CaptainPlanet
             Custom_1 = 7,
             Custom_2 = 8,
         }
+
+        /// <summary>
+        /// The application's manifest: what the game ships, as the online services tell it.
+        /// </summary>
+        public Manifest Manifest { get; } = new Manifest();
     }
 }

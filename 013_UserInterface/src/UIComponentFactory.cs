@@ -25,7 +25,7 @@ namespace UserInterface
             typeof(GameLogic),
             typeof(Inventory),
             typeof(Level),
-            typeof(LocalizationComponent),
+            typeof(Game.Components.GameLocalizationComponent),
             typeof(RewardFacade),
             typeof(StoreManager),
             typeof(TutorialManager),

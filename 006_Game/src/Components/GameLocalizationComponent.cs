@@ -30,9 +30,9 @@ namespace Game.Components
 		{
 			base.OnCreate();
 
-			foreach (var languageId in Captain.Instance.Manifest.GetSupportedLanguages())
+			foreach (var languageId in CaptainPlanet.Instance.Manifest.GetSupportedLanguages())
 			{
-				var info = new LanguageInfo(languageId);
+				var info = FindLanguage(languageId);
 				if (info.Equals(LocalizationManager.Instance.CurrentLanguage)) continue;
 
 				LocalizationManager.Instance.AddLanguage(info);
@@ -82,6 +82,25 @@ namespace Game.Components
 			// No matching system language, or no list at all: the default language becomes the
 			// required one.
 			RequiredLanguage = LocalizationManager.Instance.GetLanguage(GameLocalization.DefaultLanguage);
+		}
+
+		/// <summary>
+		/// Makes sure the game shows a language: the fallback tells whether one is required, and a
+		/// required language is set.
+		/// </summary>
+		void EnsureLanguageSelected()
+		{
+			HandleFallbackLanguage();
+			if (RequiredLanguage != null)
+				SetLanguage(RequiredLanguage);
+		}
+
+		/// <summary>
+		/// The code of the language the game is shown in.
+		/// </summary>
+		string LoadGameLanguage()
+		{
+			return Culture.Language?.LanguageCode;
 		}
     }
 }

@@ -20,13 +20,20 @@ namespace Game.DataTables
         {
             base.OnStart();
             Reload();
+            Formatter?.StringTableChanged += OverrideLocalization;
         }
 
         public override void OnStop()
         {
             base.OnStop();
             Tables = null;
+            Formatter?.StringTableChanged -= OverrideLocalization;
         }
+
+        /// <summary>
+        /// The game definition's string tables, which the overrides apply to as each is loaded.
+        /// </summary>
+        private static LocalizationFormatterComponent Formatter => GameApplication.Instance?.GameDefinition?.GetComponent<LocalizationFormatterComponent>();
 
         public void Reload()
         {
