@@ -134,7 +134,7 @@ namespace UserInterface.Screens
         {
 #line 3426 "UI Code/LanguageSelector.as"
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get => Find.First<GameLocalizationComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
