@@ -186,6 +186,11 @@ namespace Game.DataTables
 
 			public String Sound { get; set; }
 		}
+
+		/// <summary>
+		/// Every character of the character table; none while no table is loaded.
+		/// </summary>
+		public static IEnumerable<CharacterData> all => Game.Components.Find.First<CharacterDataTable>()?.Characters?.Values ?? (IEnumerable<CharacterData>)new CharacterData[0];
 	}
 	        
     public class IPData : GenericElement<String>

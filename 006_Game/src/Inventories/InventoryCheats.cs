@@ -22,7 +22,7 @@ namespace Game.Inventories
 		/// Game characters
 		/// </summary>
 		public static Dictionary<string, object> CheatCharacters { [MethodImpl(MethodImplOptions.NoInlining)] get; } =
-			Game.DataTables.CharacterData.all.ToDictionary(sc => sc.characterName, sc => (object) sc);
+			Game.DataTables.CharacterData.all.ToDictionary(sc => sc.Name, sc => (object) sc);
 
 		/// <summary>
 		/// Removes a character from the Inventory
@@ -222,6 +222,15 @@ namespace Game.Inventories
 			{
 				MatchManager.Instance.AddBooster(item);
 			}
+		}
+
+		/// <summary>
+		/// The characters the player's inventory holds, taken out of it before any is removed.
+		/// </summary>
+		private static List<Game.DataTables.CharacterData> GetCharacterIemsForRemoval()
+		{
+			var inventory = Game.Components.Find.First<Inventory>();
+			return inventory == null ? new List<Game.DataTables.CharacterData>() : inventory.Items.Keys.OfType<Game.DataTables.CharacterData>().ToList();
 		}
 	}
 }

@@ -1,0 +1,35 @@
+using Game.Boosters;
+using Game.Inventories;
+using Xunit;
+
+namespace Program.Tests.GameModel
+{
+	/// <summary>
+	/// G53 (cheats): the inventory cheats give boosters to the player's inventory, remove the bombs
+	/// and line bombs only, and reset the hammers to one.
+	/// </summary>
+	[Collection("Start")]
+	public class InventoryCheatsTests
+	{
+		[Fact]
+		public void CheatsGiveBoostersRemoveOnlyTheBombsAndResetTheHammersToOne()
+		{
+			GameRun.InWorld(application =>
+			{
+				var inventory = RewardFacadeTests.AddPlayer(application).GetComponent<Inventory>();
+
+				InventoryCheats.AddBoosterBomb(3);
+				InventoryCheats.AddBoosterRocket(2);
+				InventoryCheats.AddBoosterHammer(5);
+				Assert.Equal(3, (int)inventory.Items[new BoosterBomb()]);
+
+				InventoryCheats.RemoveAllBoosters();
+				InventoryCheats.ResetHammers();
+
+				Assert.False(inventory.Items.TryGetValue(new BoosterBomb(), out var bombs) && bombs > 0);
+				Assert.Equal(2, (int)inventory.Items[new BoosterRocket()]);
+				Assert.Equal(1, (int)inventory.Items[new BoosterHammer()]);
+			});
+		}
+	}
+}
