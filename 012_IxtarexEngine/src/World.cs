@@ -1917,6 +1917,11 @@ namespace Ixtarex.Engine
                 this.LoadingTime = loadingTime;
                 this.Phase = eType.Post;
             }
+
+            /// <summary>
+            /// The loading starts: the level is not built yet.
+            /// </summary>
+            public bool Start => Phase == eType.Pre;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -833,5 +833,26 @@ namespace Game.Components.CampaignMap
         /// The node a POI's character stands on.
         /// </summary>
         private GameObject GetNodePoiParent(Poi poi) => GetNodePOIs(poi.PoiData)?.SingleOrDefault(p => p.PoiData == poi.PoiData)?.ParentPoiObject;
+
+        /// <summary>
+        /// Moves the map to the location offset places from the one it is at (or moves to) in the
+        /// campaign table's list; past either end nothing moves.
+        /// </summary>
+        public void ChangeLocationBy(int offset)
+        {
+            var locations = Find.First<CampaignDataTable>()?.Locations;
+            var current = campaign?.Redirection?.Destination ?? CurrentLocation?.LocationData;
+            int index = locations == null || current == null ? -1 : locations.ToList().IndexOf(current);
+            if (index >= 0 && index + offset >= 0 && index + offset < locations.Count)
+                NavigateToLocation(locations[index + offset]);
+        }
+
+        /// <summary>
+        /// Moves the map to the location: the campaign's next redirection leads there.
+        /// </summary>
+        public void NavigateToLocation(CampaignDataTable.LocationData location)
+        {
+            campaign?.Redirection = new LocationRedirection(location, campaign.Redirection);
+        }
     }
 }

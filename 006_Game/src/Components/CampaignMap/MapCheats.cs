@@ -19,8 +19,8 @@ namespace Game.Components.CampaignMap
         private static Lazy<Map> map = new Lazy<Map>(() => Client.GetGameState<CampaignState>().Map);
 
         /// <summary>
-        /// Keyed by location name; null entries are skipped, a repeated name keeps the last entry,
-        /// and the result is empty when the tweakable or its Structures are missing.
+        /// Keyed by location id; null entries are skipped, a repeated id keeps the last entry,
+        /// and the result is empty when the campaign table or its locations are missing.
         /// </summary>
         private static Dictionary<string, object> Locations
         {
@@ -28,14 +28,14 @@ namespace Game.Components.CampaignMap
             {
                 var map = new Dictionary<string, object>();
 
-                var data = Client.GetComponent<TweakablesComponent>(Client.MainObject)?.Tweakable<CampaignDataTable>("Campaign Datatable");
-                if (data?.Structures.HasValue == true)
+                var data = Find.First<CampaignDataTable>();
+                if (data?.Locations != null)
                 {
-                    foreach (var location in data.Structures.Value.Locations)
+                    foreach (var location in data.Locations)
                     {
                         if (location != null)
                         {
-                            map[location.Location] = location;
+                            map[location.Id] = location;
                         }
                     }
                 }
