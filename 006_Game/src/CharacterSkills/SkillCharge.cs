@@ -1,6 +1,8 @@
 namespace Game.CharacterSkills
 {
 	using System;
+	using System.Collections.Generic;
+	using System.Linq;
 	using Game.Characters;
 	using Game.DataTables;
 	using Game.Scripts;
@@ -12,10 +14,9 @@ namespace Game.CharacterSkills
 	public partial class SkillCharge : Component, IFastAccess
 	{
 		/// <summary>
-		/// Get-only, so this can be set only at construction, unlike the settable any-ball count
-		/// below.
+		/// The tiles that fill the meter: the any-ball count below, which the template sets.
 		/// </summary>
-		public int NumTilesToChargeSkill {get;}
+		public int NumTilesToChargeSkill => NumTilesToChargeSkillAnyBall;
 		private SkillChargeData skillChargeData;
 		
 		public int NumTilesToChargeSkillAnyBall {get; set;}
@@ -24,21 +25,41 @@ namespace Game.CharacterSkills
 		private CharacterManager characterManager;
 		private GameLogic gameLogic;
 		
+		/// <summary>
+		/// Each move of the player sends the tiles of the cluster it collects to the meter.
+		/// </summary>
 		public override void OnStart()
 		{
+			characterManager = Game.Components.Find.First<CharacterManager>();
+			gameLogic = Game.Components.Find.First<GameLogic>();
+			Game.Scripts.Events.EventManager.Instance.OnMoved += tile =>
+			{
+				foreach (var collected in tile?.TileProvider.Cluster?.TilesInCluster.ToList() ?? new List<Tile>())
+					OnTileAction(collected, null);
+			};
 		}
 		
 		public void OnTileAction(Tile tile, Action onComplete)
 		{
+			Score(tile);
+			onComplete?.Invoke();
 		}
 		
 		private void Score(Tile tile)
 		{
+			characterManager?.Character?.Skill?.AddScore(1);
 		}
 
+		/// <summary>
+		/// Fills the meter of the character in play.
+		/// </summary>
 		[Debug("Level")]
 		public static void ChargeSkill()
 		{
+			var skill = Game.Components.Find.First<CharacterManager>()?.Character?.Skill;
+			var charge = Game.Components.Find.First<SkillCharge>();
+			if (skill != null && charge != null)
+				skill.AddScore(charge.NumTilesToChargeSkill - skill.SkillScore);
 		}
 
 		public static void OverChargeSkill()

@@ -193,9 +193,9 @@ namespace Game.Characters
 
     private void InitCharacter(GameObject characterObject)
     {
-      Character = characterObject.GetComponent<Character>();
+      Character = characterObject.GetComponent<Game.Scripts.CharacterSkills.CharacterSkill>() is { } skill ? new Character(CurrentCharacter, skill, null) : null;
       // Listeners are called before the null check below, so they can receive null when the object
-      // has no Character component.
+      // has no character skill.
       if (_onCharacterLoaded != null)
       {
         _onCharacterLoaded(Character);
@@ -203,7 +203,7 @@ namespace Game.Characters
 
       if (Character == null)
       {
-        // the object does not have a Character component attached
+        // the object does not have a character skill attached
         return;
       }
       

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
 using Game.Scripts.TapLogic;
 using Ixtarex.Aspects;
 
@@ -9,7 +12,21 @@ namespace Game.Scripts.CharacterSkills
         public int SectionCount { set { } }
         protected override void OnSkillStart() { }
         protected override void OnSkillStop() { }
-        protected override void PrepareSkill() { }
+        /// <summary>
+        /// Aims at the best placed cluster of the tiles the skill can take, one a tile colour.
+        /// </summary>
+        protected override void PrepareSkill()
+        {
+            ClusterForVFX = CollectAvailableTiles().GroupBy(t => t.Tag).Select(NewCluster).OrderByDescending(CalculatePlacementScore).FirstOrDefault();
+            TargetTile = ClusterForVFX?.FirstTile;
+        }
+        private static Cluster NewCluster(IEnumerable<Tile> tiles)
+        {
+            var cluster = new Cluster(Time.Zero, ClusterProviderType.RegularSkill, tiles.First());
+            foreach (var tile in tiles)
+                cluster.AddElement(new ClusterElement { Tile = tile });
+            return cluster;
+        }
         /// <summary>
         /// Every concrete area skill must rank a candidate cluster by returning a float score for
         /// it.

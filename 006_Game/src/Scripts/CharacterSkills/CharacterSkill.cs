@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using Game.Scripts.Conditions;
 using Game.Scripts.TapLogic;
@@ -71,24 +72,86 @@ namespace Game.Scripts.CharacterSkills
         /// </summary>
         protected GoalArea ResultGoalArea { get; set; }
 
-        public void Prepare() { }
+        /// <summary>
+        /// A full meter lets the idle skill fire: it picks its tiles, then fires on them.
+        /// </summary>
+        public void Prepare()
+        {
+            if (State != CharacterSkillState.Idle || SkillCharge == null || SkillScore < SkillCharge.NumTilesToChargeSkill)
+                return;
+            State = CharacterSkillState.Prepare;
+            PrepareSkill();
+            Prepared();
+        }
         protected virtual void PrepareSkill() { }
-        protected void Prepared() { }
-        public override void ActivateSkill(Cluster cluster) { }
-        protected virtual void PerformSkill(Cluster cluster) { }
+        protected void Prepared()
+        {
+            State = CharacterSkillState.Clusterize;
+            ActivateSkill(ClusterForVFX);
+        }
+        /// <summary>
+        /// Fires on the cluster: the meter is spent (what overcharged it is kept) and the activation is told.
+        /// </summary>
+        public override void ActivateSkill(Cluster cluster)
+        {
+            State = CharacterSkillState.Active;
+            SkillScore = 0;
+            Game.Scripts.Events.EventManager.Instance?.OnSkillActivated?.Invoke(cluster);
+            PerformSkill(cluster);
+        }
+        /// <summary>
+        /// Collects the cluster's tiles as a skill collects them, then the skill is over.
+        /// </summary>
+        protected virtual void PerformSkill(Cluster cluster)
+        {
+            foreach (var tile in cluster?.TilesInCluster.ToList() ?? new List<Tile>())
+            {
+                tile.IsBeingCollectedBySkill = true;
+                tile.CollectOnSkillOver(ClusterProviderType.RegularSkill);
+            }
+            FinishSkill();
+        }
         /// <summary>
         /// OnStart, OnStop and OnUpdate are sealed, so subclasses must hook in through
         /// OnSkillStart, OnSkillStop and OnUpdateSkill.
         /// </summary>
-        public sealed override void OnStart() { }
-        public sealed override void OnStop() { }
+        public sealed override void OnStart()
+        {
+            GameLogic = Find.First<GameLogic>();
+            Level = GameLogic?.Level;
+            SkillCharge = Find.First<SkillCharge>();
+            OnSkillStart();
+        }
+        public sealed override void OnStop() { OnSkillStop(); }
         protected virtual void OnSkillStart() { }
         protected virtual void OnSkillStop() { }
-        public sealed override void OnUpdate() { }
+        public sealed override void OnUpdate() { OnUpdateSkill(); }
         protected virtual void OnUpdateSkill() { }
-        protected void FinishSkill() { }
-        public void AddScore(int amount) { }
-        public void OverCharge(int numTilesToChargeSkill) { }
+        protected void FinishSkill()
+        {
+            State = CharacterSkillState.Idle;
+            Game.Scripts.Events.EventManager.Instance?.OnSkillOver?.Invoke();
+        }
+        /// <summary>
+        /// Charges the meter; the charge past a full meter is kept as overcharge.
+        /// </summary>
+        public void AddScore(int amount)
+        {
+            int full = SkillCharge?.NumTilesToChargeSkill ?? 0;
+            bool wasFull = SkillScore >= full;
+            SkillScore += amount;
+            if (full > 0 && SkillScore >= full)
+            {
+                if (!wasFull)
+                    Find.First<Game.Tracking.OneLinerTracking>()?.OnSkillCharged(this);
+                OverCharge(full);
+            }
+        }
+        public void OverCharge(int numTilesToChargeSkill)
+        {
+            OverchargedSkillScore += SkillScore - numTilesToChargeSkill;
+            SkillScore = numTilesToChargeSkill;
+        }
         public abstract void SetData(SkillData data);
         protected abstract IEnumerable<Tile> CollectAvailableTiles();
 

@@ -14,6 +14,6 @@ namespace Game.Scripts.CharacterSkills
         /// The nearest base override is AreaSkill.PrepareSkill, since ColorClearSkill does not
         /// override it.
         /// </summary>
-        protected override void PrepareSkill() { }
+        protected override void PrepareSkill() { base.PrepareSkill(); }
     }
 }
