@@ -14,11 +14,34 @@ namespace Program.Tests.GameBoard
 	/// <summary>
 	/// G10: the cluster a player's move collects charges the skill of the character that landed for
 	/// the level; a skill fires only on a full meter, then takes the board's largest colour of tiles
-	/// and collects them as a skill does.
+	/// and collects them as a skill does. A move past a full meter is kept as overcharge; a lone
+	/// tile's move charges nothing.
 	/// </summary>
 	[Collection("Start")]
 	public class CharacterSkillTests
 	{
+		/// <summary>
+		/// The character chosen for the level, its skill on its object (as its template makes it),
+		/// landed when the level starts, with the level's meter of the given size.
+		/// </summary>
+		static DonaldSkill LandSkill(GameApplication application, GameLogic logic, string id, int meter)
+		{
+			var world = application.World;
+			var hero = DataTableTests.AddTable<CharacterDataTable>(application, $"[ {{ \"Id\": \"{id}\" }} ]")[id];
+			RewardFacadeTests.AddPlayer(application);
+			var characters = new GameObject(world, "Characters");
+			world.Root.AddChild(characters);
+			characters.AddComponent<CharacterManager>().SelectedCharacter = hero;
+			logic.GameObject.AddComponent<SkillCharge>().NumTilesToChargeSkillAnyBall = meter;
+			var skill = CharacterFactory.Instance.GetCharacterObject(hero).AddComponent<DonaldSkill>();
+			var landing = new GameObject(world, "Landing");
+			characters.AddChild(landing);
+			landing.AddComponent<CharacterLanding>();
+			EventManager.Instance.OnCharacterLandedOnTopScene(landing);
+			EventManager.Instance.OnLevelStarted();
+			return skill;
+		}
+
 		[Fact]
 		public void APlayersClustersChargeTheSkillAndAFullMeterFiresItOnTheLargestColour()
 		{
@@ -26,19 +49,8 @@ namespace Program.Tests.GameBoard
 			{
 				var world = application.World;
 				var logic = GameLogicTests.LoadLevel(application, 20);
-				var table = DataTableTests.AddTable<CharacterDataTable>(application, @"[ { ""Id"": ""g10hero"", ""Exclusive"": true } ]");
-				RewardFacadeTests.AddPlayer(application);
-				var hero = table["g10hero"];
-				var characters = new GameObject(world, "Characters");
-				world.Root.AddChild(characters);
-				var manager = characters.AddComponent<CharacterManager>();
-				manager.SelectedCharacter = hero;
-				logic.GameObject.AddComponent<SkillCharge>().NumTilesToChargeSkillAnyBall = 4;
-				// The character's object as its template makes it: with its skill.
-				var skill = CharacterFactory.Instance.GetCharacterObject(hero).AddComponent<DonaldSkill>();
-				var landing = new GameObject(world, "Landing");
-				characters.AddChild(landing);
-				landing.AddComponent<CharacterLanding>();
+				var skill = LandSkill(application, logic, "g10hero", 4);
+				Assert.Same(skill, Game.Components.Find.First<CharacterManager>().Character.Skill);
 				var tilesObject = new GameObject(world, "Tiles");
 				logic.Level.GameObject.AddChild(tilesObject);
 				tilesObject.AddComponent<TilesParent>();
@@ -60,10 +72,6 @@ namespace Program.Tests.GameBoard
 				var activated = 0;
 				EventManager.Instance.OnSkillActivated += cluster => activated++;
 
-				EventManager.Instance.OnCharacterLandedOnTopScene(landing);
-				EventManager.Instance.OnLevelStarted();
-				Assert.Same(skill, manager.Character.Skill);
-
 				leaves[0].OnPointerDown();
 				Assert.Equal(3, skill.SkillScore);
 				skill.Prepare();
@@ -77,6 +85,23 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(CharacterSkill.CharacterSkillState.Idle, skill.State);
 				Assert.All(berries, b => Assert.True(b.IsBeingCollectedBySkill && b.IsBeingCollected));
 				Assert.False(leaves[1].IsBeingCollectedBySkill);
+			});
+		}
+
+		[Fact]
+		public void AMovePastAFullMeterOverchargesItAndALoneTilesMoveChargesNothing()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var skill = LandSkill(application, logic, "g10over", 2);
+
+				GameLogicTests.NewTile(application.World, "Lone").OnPointerDown();
+				Assert.Equal(0, skill.SkillScore);
+
+				GameLogicTests.NewCluster(application, 3)[0].OnPointerDown();
+				Assert.Equal((2, 1), (skill.SkillScore, skill.OverchargedSkillScore));
+				Assert.Equal(18, logic.MovesCount);
 			});
 		}
 	}
