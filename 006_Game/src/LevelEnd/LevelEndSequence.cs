@@ -108,6 +108,10 @@ namespace Game.LevelEnd
 
             // Looked up from the parent's game object rather than this one.
             inputHandler = GameObject.Parent.FindComponent<InputHandler>();
+            LevelEndBombing = Find.First<LevelEndBombing>();
+
+            // The sequence starts when the game logic reaches the level's goal and fires it on the hub.
+            eventManager.AddListener<LevelEndSequence>(OnLevelEnding);
         }
 
         public override void OnStop()
@@ -115,6 +119,7 @@ namespace Game.LevelEnd
             // Cleared after disposal so a second stop does not dispose it again.
             inputBlock?.Dispose();
             inputBlock = null;
+            eventManager.RemoveListener<LevelEndSequence>(OnLevelEnding);
         }
 
         #endregion
@@ -134,6 +139,22 @@ namespace Game.LevelEnd
         /// Searches again on every access; nothing is cached.
         /// </summary>
         private LevelManager LevelManager => Find.First<LevelManager>();
+
+        /// <summary>
+        /// Starts the sequence: the level is in its end (its left-over moves become the level-end
+        /// bombs and rockets), no more special items spawn, the frenzy music and the confetti come,
+        /// and the level's pool rewards are given.
+        /// </summary>
+        private void OnLevelEnding(LevelEndSequence sequence)
+        {
+            level.LevelEnd = true;
+            RemoveSpecialItemsFromSpawningPoints();
+            TryActivateFrenzyMusic();
+            SpawnConfetti();
+            LevelEndBombing?.Init(gameLogic.MovesCount);
+            LevelEndRewards = gameLogic.PoolRewards;
+            GiveRewards(LevelEndRewards);
+        }
 
         private void RemoveSpecialItemsFromSpawningPoints()
         {
