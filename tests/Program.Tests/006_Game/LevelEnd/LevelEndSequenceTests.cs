@@ -16,7 +16,8 @@ namespace Program.Tests.LevelEnd
 {
 	/// <summary>
 	/// G13: reaching a level's goal starts its level-end sequence, which turns the moves left into
-	/// the level-end bombing, shows the confetti and gives the player the level's pool rewards.
+	/// the level-end bombing, shows the confetti and gives the player the level's pool rewards;
+	/// on its start the action points carried on the board become the pool's one currency reward.
 	/// </summary>
 	[Collection("Start")]
 	public class LevelEndSequenceTests
@@ -55,6 +56,30 @@ namespace Program.Tests.LevelEnd
 				Assert.Same(bombing, sequence.LevelEndBombing);
 				Assert.NotNull(levelEnd.Find("LevelEndConfetti").GetComponent<LevelEndConfetti>());
 				Assert.Equal(1, (int)player.GetComponent<Inventory>().Items[new CharacterData { Id = "hero" }]);
+			});
+		}
+
+		[Fact]
+		public void TheActionPointsCarriedOnTheBoardBecomeTheLevelsOnlyCurrencyRewardAndOtherCurrencyIsGivenAtOnce()
+		{
+			GameRun.InWorld(application =>
+			{
+				var player = RewardFacadeTests.AddPlayer(application);
+				var economy = player.AddComponent<Economy>();
+				player.AddComponent<RewardFacade>();
+				PersistenceManager.Local.Set(StorageKeys.PersistedPTSBoard, 12);
+				var logic = GameLogicTests.LoadLevel(application, 4);
+				logic.PoolRewards.Add(new QuantifiedReward(new Currency(CurrencyType.GOLD), 5));
+				logic.PoolRewards.Add(new QuantifiedReward(new Currency(CurrencyType.ActionPoints), 3, enums.GameSource.PointsBoard));
+				var levelEnd = new GameObject(application.World, "LevelEnd");
+				application.World.Root.AddChild(levelEnd);
+
+				levelEnd.AddComponent<LevelEndSequence>();
+
+				Assert.Equal(5, economy.GetBalance(CurrencyType.GOLD));
+				var points = Assert.Single(logic.PoolRewards);
+				Assert.Equal(CurrencyType.ActionPoints, ((Currency)points.Reward).Type);
+				Assert.Equal(12, points.Amount);
 			});
 		}
 	}
