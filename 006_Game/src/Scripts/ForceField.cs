@@ -175,6 +175,18 @@ namespace Game.Scripts
             // Refreshed on every activation, so a collider swapped while inactive is picked up on
             // the next activate.
             collider = ComponentCache.Get<Collider2D>(this);
+            if (collider != null)
+            {
+                collider.OnTriggerEnter2D += TriggerEnter;
+                collider.OnTriggerExit2D += TriggerExit;
+            }
+            AddAllBodiesInTrigger();
+        }
+
+        public override void OnStart()
+        {
+            // The engine's first enable starts the component without activating it.
+            OnActivate();
         }
         
         /// <summary>
@@ -183,6 +195,11 @@ namespace Game.Scripts
         public override void OnDeactivate()
         {
             base.OnDeactivate();
+            if (collider != null)
+            {
+                collider.OnTriggerEnter2D -= TriggerEnter;
+                collider.OnTriggerExit2D -= TriggerExit;
+            }
             // Empties the list on deactivation so every OnBodyExited subscriber gets an exit for
             // each body still recorded.
             RemoveAllBodiesInside();

@@ -774,6 +774,7 @@ namespace Game.Scripts
             // The flag is set even when nobody is subscribed, and this method never clears it.
             this.IsBeingCollected = true;
             EventManager.Instance?.NotifyTileBeingCollected(this);
+            EventManager.Instance?.OnTileCollected?.Invoke(this, false);
             
             Action<Tile> beingCollected = this.OnBeingCollected;
             if (beingCollected != null)

@@ -45,6 +45,12 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 
         #region Methods
 
+        public override void OnStart()
+        {
+            // The engine's first enable starts the component without activating it.
+            OnActivate();
+        }
+
         public override void OnActivate()
         {
             // Subscribes only while active; OnDeactivate removes the same delegate.

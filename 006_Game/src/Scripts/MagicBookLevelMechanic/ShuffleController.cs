@@ -64,6 +64,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
 
         void FreeInput()
         {
+            inputBlock?.Dispose();
             inputBlock = null;
         }
     }

@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using Game.Components;
+using Game.Scripts;
+using Game.Scripts.BasketWithBerriesMechanic.LidComponents;
+using Game.Scripts.ColorMixerLevelMechanic;
+using Game.Scripts.Conditions;
+using Game.Scripts.Events;
+using Game.Scripts.MagicBookLevelMechanic;
+using Game.Scripts.Shuffling;
+using Game.Scripts.Shuffling.ShuffleMethods;
+using Ixtarex.Engine;
+using Program.Tests.GameModel;
+using Xunit;
+using static Game.Utils.BallColorUtils;
+using LidData = Game.Scripts.BasketWithBerriesMechanic.LidComponents.Data;
+using LidUI = Game.Scripts.BasketWithBerriesMechanic.LidComponents.UI;
+
+namespace Program.Tests.GameBoard
+{
+	/// <summary>
+	/// G09: the level mechanics on a started board: the colour mixer's tanks take the collected
+	/// balls of their colour, the force field follows the bodies in its trigger, the basket's lid
+	/// opens, closes and ticks with the collections of its goal, and the magic book's shuffle
+	/// gives the input back once its tiles are shuffled.
+	/// </summary>
+	[Collection("Start")]
+	public class MechanicsTests
+	{
+		[Fact]
+		public void ATappedBallFillsTheColourMixersTankOfItsColourOnly()
+		{
+			GameRun.InWorld(application =>
+			{
+				GameLogicTests.LoadLevel(application, 20);
+				var world = application.World;
+				var mixerObject = new GameObject(world, "ColorMixer") { Enabled = false };
+				world.Root.AddChild(mixerObject);
+				Tank NewTank(string name)
+				{
+					var tankObject = new GameObject(world, name);
+					mixerObject.AddChild(tankObject);
+					var tank = tankObject.AddComponent<Tank>();
+					tank.LabelTextFader = tankObject.AddComponent<LabelTextFader>();
+					tank.MaterialBallColorHandler = tankObject.AddComponent<MaterialBallColorHandler>();
+					var tick = tankObject.AddComponent<AnimatorHandler>();
+					tick.Animator = tankObject.AddComponent<EmbeddedAnimatorComponent>();
+					tank.TickMarkFadeInAnimatorHandler = tick;
+					tank.TickMarkFadeOutAnimatorHandler = tick;
+					return tank;
+				}
+				mixerObject.AddComponent<BallCollectPrioritizer>();
+				var red = NewTank("Left");
+				var blue = NewTank("Right");
+				var mixer = new ColorMixer
+				{
+					TankLeft = red,
+					TankRight = blue,
+					Mix = mixerObject.AddComponent<Mix>(),
+					Repainter = mixerObject.AddComponent<Repainter>(),
+					BallCollectAnimationHandler = mixerObject.AddComponent<AnimatorHandler>(),
+					Data = new ColorMixerData
+					{
+						TankLeftBallColor = BallColor.Red,
+						TankLeftRequiredBallCount = 2,
+						TankRightBallColor = BallColor.Blue,
+						TankRightRequiredBallCount = 3,
+						MixBallColor = BallColor.Purple,
+						RepaintTargetBallCount = 4,
+					},
+				};
+				mixerObject.AddComponent(mixer);
+				mixer.InitFromData();
+				mixerObject.Enabled = true;
+
+				void Tap(string tag)
+				{
+					var ball = GameLogicTests.NewTile(world, tag);
+					ball.GameObject.AddComponent<Tag>().TagName = tag;
+					ball.OnPointerDown();
+				}
+				Tap("BallRed");
+				Tap("BallGreen");
+				Tap("BallRed");
+				Tap("BallRed");
+
+				Assert.Equal(2u, red.CurrentBallCount);
+				Assert.True(red.IsFull);
+				Assert.Equal(0u, blue.CurrentBallCount);
+				Assert.False(mixer.IsFull);
+			});
+		}
+
+		[Fact]
+		public void TheForceFieldFollowsTheBodiesInItsTriggerAndLetsThemGoWhenItStops()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			RigidBody2D NewBody(string name, out Collider2D collider)
+			{
+				var ball = new GameObject(name);
+				collider = ball.AddComponent<CircleCollider2D>();
+				return ball.AddComponent<RigidBody2D>();
+			}
+			var inside = NewBody("Inside", out var insideCollider);
+			var comer = NewBody("Comer", out var comerCollider);
+			var fieldObject = new GameObject("Field") { Enabled = false };
+			var area = fieldObject.AddComponent<BoxCollider2D>();
+			var field = fieldObject.AddComponent<ForceField>();
+			var entered = new List<RigidBody2D>();
+			var exited = new List<RigidBody2D>();
+			field.OnBodyEntered += entered.Add;
+			field.OnBodyExited += exited.Add;
+			area.InvokeTriggerEnter2D(insideCollider);
+
+			fieldObject.Enabled = true;
+			area.InvokeTriggerEnter2D(comerCollider);
+			Assert.Equal(new[] { inside, comer }, entered);
+
+			area.InvokeTriggerExit2D(insideCollider);
+			Assert.Equal(new[] { inside }, exited);
+
+			fieldObject.Enabled = false;
+			Assert.Equal(new[] { inside, comer }, exited);
+		}
+
+		[Fact]
+		public void TheLidOpensWithTheFirstCollectionClosesAfterTheLastAndTicksWhenItsGoalIsMet()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				logic.CampaignLevelSettings = new CampaignLevelSettings();
+				logic.CampaignLevelSettings.Tags["berry"] = "berry";
+				var world = application.World;
+				var lidObject = new GameObject(world, "Lid");
+				world.Root.AddChild(lidObject);
+				var animator = lidObject.AddComponent<EmbeddedAnimatorComponent>();
+				foreach (var clip in new[] { "open", "close", "tick" })
+					animator.Play(clip);
+				animator.Stop();
+				var conditionObject = new GameObject(world, "Goal") { Enabled = false };
+				world.Root.AddChild(conditionObject);
+				var condition = conditionObject.AddComponent<TileCollectionCondition>();
+				condition.TileTypeToCollect = "berry";
+				lidObject.AddComponent(new Lid
+				{
+					Data = new LidData { TileCollectionCondition = condition },
+					UI = new LidUI(),
+					AnimationController = new AnimationController
+					{
+						Animator = animator,
+						OpenLidClipName = "open",
+						CloseLidClipName = "close",
+						ShowCheckmarkClipName = "tick",
+					},
+				});
+				var events = EventManager.Instance;
+
+				events.OnTileCollectionAnimationStarted("berry");
+				Assert.True(animator.IsPlayingClip("open"));
+				events.OnTileCollectionAnimationStarted("berry");
+				events.OnTileCollectionAnimationComplete("berry");
+				Assert.True(animator.IsPlayingClip("open"));
+				events.OnTileCollectionAnimationComplete("berry");
+				Assert.True(animator.IsPlayingClip("close"));
+
+				events.Trigger(typeof(TileConditionFulfilled), "leaf");
+				Assert.True(animator.IsPlayingClip("close"));
+				events.Trigger(typeof(TileConditionFulfilled), "berry");
+				Assert.True(animator.IsPlayingClip("tick"));
+			});
+		}
+
+		/// <summary>
+		/// The book's animator (its built ones wait for art): it shows nothing.
+		/// </summary>
+		class StillShuffleAnimator : ShuffleAnimatorBase
+		{
+			protected override System.Collections.IEnumerator Animate(IDictionary<Tile, ShuffleChange> changes)
+			{
+				yield break;
+			}
+		}
+
+		[Fact]
+		public void TheMagicBooksShuffleBlocksTheInputUntilItsTilesAreShuffled()
+		{
+			GameRun.InWorld(application =>
+			{
+				var bookObject = new GameObject(application.World, "MagicBook") { Enabled = false };
+				application.World.Root.AddChild(bookObject);
+				var input = bookObject.AddComponent<InputHandler>();
+				var controller = bookObject.AddComponent<ShuffleController>();
+				controller.AreaCollider = bookObject.AddComponent<BoxCollider2D>();
+				bookObject.AddComponent<OrderedShuffle>();
+				bookObject.AddComponent<StillShuffleAnimator>();
+				controller.ShuffleMethod = new ReferenceContainer<IShuffleMethod> { Component = bookObject.GetComponent<OrderedShuffle>() };
+				controller.ShuffleAnimator = new ReferenceContainer<IShuffleAnimator> { Component = bookObject.GetComponent<StillShuffleAnimator>() };
+				bookObject.Enabled = true;
+
+				controller.Shuffle();
+				Assert.True(input.IsBlocked);
+
+				GameLogicTests.RunOut(bookObject.GetComponent<Coroutine>());
+				Assert.False(input.IsBlocked);
+			});
+		}
+	}
+}
