@@ -52,7 +52,7 @@ namespace Game.DataTables
 		/// Only for NPC
 		/// Value of Gold to be recollected when this character is unlocked again
 		/// </summary>
-		public Int32 CompensationGoldValue { private get { return this.compensationGoldValue; } set { this.compensationGoldValue = value; } }
+		public Int32 CompensationGoldValue { get { return this.compensationGoldValue; } set { this.compensationGoldValue = value; } }
 
 		/// <summary>
 		/// encourage tools real-time texts this character can use when executing skill

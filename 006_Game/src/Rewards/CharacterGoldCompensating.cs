@@ -22,6 +22,22 @@ namespace Game.Rewards
         }
 
         private Inventory Inventory => Find.First<Inventory>();
+
+        /// <summary>
+        /// Pays the character's compensation gold when the player holds the character already;
+        /// false, with nothing paid, when the character is new to the player.
+        /// </summary>
+        public bool TryCompensate(out int goldAmount)
+        {
+            goldAmount = 0;
+            if (!Inventory.Items.ContainsKey(characterData))
+                return false;
+
+            goldAmount = characterData.CompensationGoldValue;
+            IReward gold = new Currency(CurrencyType.GOLD);
+            gold.Receive(goldAmount);
+            return true;
+        }
     }
 }
 
