@@ -29,7 +29,7 @@ namespace Game.Album
         public string PhotoId => albumPageTable.GetPageMaterial(CharacterType); 
         public string LocalizedTitle { get; }
 
-        private AlbumPageDataTable albumPageTable { get; }
+        private AlbumPageDataTable albumPageTable => Find.First<AlbumPageDataTable>();
 
         public AlbumPageData(IEnumerable<CharacterData> charactersOnPage, LocationData location, CharacterType characterType, int order)
         {

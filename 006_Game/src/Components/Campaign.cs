@@ -18,7 +18,7 @@ namespace Game.Components
         public IReadOnlyList<CampaignDataTable.LocationData> EventLocations { get; private set; }
         public IReadOnlyList<CampaignDataTable.LocationData> Locations { get; private set; }
         public IReadOnlyList<CampaignDataTable.LocationData> AllLocations { get; private set; }
-        public CampaignDataTable CampaignDataTable { get; private set; }
+        public CampaignDataTable CampaignDataTable => campaignDataTable;
 
         /// <summary>
         /// The progression's island-reached injector, handed over when the campaign is added.

@@ -30,11 +30,14 @@ namespace Game.DataTables
         }
         
         /// <summary>
-        /// Only forwards to the base refresh.
+        /// Each row names a character type ("Id") with its page's localization id ("LocId") and
+        /// photo id ("PhotoId").
         /// </summary>
         protected override void OnTableRefreshed()
         {
             base.OnTableRefreshed();
+            LocIds = this.Refresh<List<LocalizationIds>, LocalizationIds>();
+            PhotoIds = this.Refresh<List<PhotoIds>, PhotoIds>();
         }
         
         public AlbumPageDataTable()
