@@ -347,6 +347,8 @@ namespace Game.Scripts
 			FailCondition.ConditionFulfilled += () => FinishLevel(LevelEndMode.Failure, new List<QuantifiedReward>(), MoveCounter);
 
 			LevelLoaded?.Invoke();
+			// The character lands on the level's top scene, then the level starts.
+			EventManager.Instance.OnCharacterLandedOnTopScene?.Invoke(Level.GameObject);
 			EventManager.Instance.OnLevelStarted?.Invoke();
 		}
 

@@ -13,33 +13,36 @@ namespace Program.Tests.GameBoard
 {
 	/// <summary>
 	/// G10: the cluster a player's move collects charges the skill of the character that landed for
-	/// the level; a skill fires only on a full meter, then takes the board's largest colour of tiles
-	/// and collects them as a skill does. A move past a full meter is kept as overcharge; a lone
-	/// tile's move charges nothing.
+	/// the level (its load lands it, then starts it); a skill fires only on a full meter, then takes
+	/// the board's largest colour of tiles and collects them as a skill does. A move past a full
+	/// meter is kept as overcharge; a lone tile's move charges nothing.
 	/// </summary>
 	[Collection("Start")]
 	public class CharacterSkillTests
 	{
 		/// <summary>
-		/// The character chosen for the level, its skill on its object (as its template makes it),
-		/// landed when the level starts, with the level's meter of the given size.
+		/// A level whose scene holds the character chosen for it, its skill on its object (as its
+		/// template makes it), and the spot it lands on, loaded: the character lands and the level
+		/// starts; the level's meter is of the given size.
 		/// </summary>
-		static DonaldSkill LandSkill(GameApplication application, GameLogic logic, string id, int meter)
+		static (GameLogic, DonaldSkill) LoadLevelWithSkill(GameApplication application, string id, int meter)
 		{
 			var world = application.World;
-			var hero = DataTableTests.AddTable<CharacterDataTable>(application, $"[ {{ \"Id\": \"{id}\" }} ]")[id];
-			RewardFacadeTests.AddPlayer(application);
-			var characters = new GameObject(world, "Characters");
-			world.Root.AddChild(characters);
-			characters.AddComponent<CharacterManager>().SelectedCharacter = hero;
-			logic.GameObject.AddComponent<SkillCharge>().NumTilesToChargeSkillAnyBall = meter;
-			var skill = CharacterFactory.Instance.GetCharacterObject(hero).AddComponent<DonaldSkill>();
-			var landing = new GameObject(world, "Landing");
-			characters.AddChild(landing);
-			landing.AddComponent<CharacterLanding>();
-			EventManager.Instance.OnCharacterLandedOnTopScene(landing);
-			EventManager.Instance.OnLevelStarted();
-			return skill;
+			DonaldSkill skill = null;
+			var logic = GameLogicTests.LoadLevel(application, 20, () =>
+			{
+				var hero = DataTableTests.AddTable<CharacterDataTable>(application, $"[ {{ \"Id\": \"{id}\" }} ]")[id];
+				RewardFacadeTests.AddPlayer(application);
+				var characters = new GameObject(world, "Characters");
+				world.Root.AddChild(characters);
+				characters.AddComponent<CharacterManager>().SelectedCharacter = hero;
+				characters.AddComponent<SkillCharge>().NumTilesToChargeSkillAnyBall = meter;
+				skill = CharacterFactory.Instance.GetCharacterObject(hero).AddComponent<DonaldSkill>();
+				var landing = new GameObject(world, "Landing");
+				characters.AddChild(landing);
+				landing.AddComponent<CharacterLanding>();
+			});
+			return (logic, skill);
 		}
 
 		[Fact]
@@ -48,8 +51,7 @@ namespace Program.Tests.GameBoard
 			GameRun.InWorld(application =>
 			{
 				var world = application.World;
-				var logic = GameLogicTests.LoadLevel(application, 20);
-				var skill = LandSkill(application, logic, "g10hero", 4);
+				var (logic, skill) = LoadLevelWithSkill(application, "g10hero", 4);
 				Assert.Same(skill, Game.Components.Find.First<CharacterManager>().Character.Skill);
 				var tilesObject = new GameObject(world, "Tiles");
 				logic.Level.GameObject.AddChild(tilesObject);
@@ -93,8 +95,7 @@ namespace Program.Tests.GameBoard
 		{
 			GameRun.InWorld(application =>
 			{
-				var logic = GameLogicTests.LoadLevel(application, 20);
-				var skill = LandSkill(application, logic, "g10over", 2);
+				var (logic, skill) = LoadLevelWithSkill(application, "g10over", 2);
 
 				GameLogicTests.NewTile(application.World, "Lone").OnPointerDown();
 				Assert.Equal(0, skill.SkillScore);

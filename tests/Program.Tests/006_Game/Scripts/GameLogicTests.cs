@@ -25,9 +25,10 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// A level as its scene holds it: the event hub, the board (not started: its start builds
 		/// the scene from the level's templates), the fail condition on the moves, the victory
-		/// condition (no goal yet), the level end and the game logic, run until the level has loaded.
+		/// condition (no goal yet), the level end and the game logic, run until the level has loaded;
+		/// what the scene holds besides is set up before it has.
 		/// </summary>
-		internal static GameLogic LoadLevel(GameApplication application, int moves)
+		internal static GameLogic LoadLevel(GameApplication application, int moves, Action scene = null)
 		{
 			var world = application.World;
 			var events = new GameObject(world, "Events");
@@ -53,6 +54,7 @@ namespace Program.Tests.GameBoard
 			logic.FailCondition = fail.AddComponent<ConditionHandler>();
 			logic.VictoryCondition = victory.AddComponent<ConditionHandler>();
 			logic.MoveCounter = new Pint(moves);
+			scene?.Invoke();
 			RunOut(logicObject.GetComponent<Coroutine>());
 			return logic;
 		}
