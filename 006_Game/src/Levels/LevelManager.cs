@@ -452,9 +452,14 @@ namespace Game.Levels
         public int CurrentPowerupPower { get; set; }
 
         /// <summary>
-        /// Loads the main menu's scene; the scene events tell the listeners.
+        /// Loads the main menu's scene; the scene events tell the listeners, then the main menu is
+        /// entered.
         /// </summary>
-        public Task ReturnToMainMenu() => LoadScene(mainMenuLevelPath);
+        public async Task ReturnToMainMenu()
+        {
+            await LoadScene(mainMenuLevelPath);
+            eventManager.OnEnterMainMenu?.Invoke(new EnterMainMenuEventArgs(true));
+        }
     }
 
     public class SceneLoadEventArgs : ReactEventArgs {

@@ -9,8 +9,9 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G20: the daily login reward, claimed when the player enters the main menu, from the reward
-	/// the server pushed (the offline fallback: no server answers here).
+	/// G20: the daily login reward, claimed when the player enters the main menu (the level manager
+	/// loads its scene), from the reward the server pushed (the offline fallback: no server answers
+	/// here).
 	/// </summary>
 	[Collection("Start")]
 	public class DailyLoginComponentTests
@@ -32,12 +33,13 @@ namespace Program.Tests.GameModel
 		{
 			GameRun.InWorld(application =>
 			{
+				var (levels, _) = LifeManagerTests.AddLives(application);
 				var dailyLogin = AddDailyLogin(application, @"{ ""week"": 1, ""day"": 3, ""week_type"": 0,
 					""gifts"": { ""GOLD"": 50, ""HEART"": 2 },
 					""meta_file"": { ""current"": [ ""coin,50"" ], ""next"": ""[ \""bundle_a,3\"" ]"" } }");
 				var economy = dailyLogin.GetComponent<Economy>();
 
-				EventManager.Instance.OnEnterMainMenu(new EnterMainMenuEventArgs(false));
+				levels.ReturnToMainMenu();
 
 				Assert.Equal(50, economy.GetBalance(CurrencyType.GOLD));
 				Assert.Equal(2, economy.GetBalance(CurrencyType.HEART));
