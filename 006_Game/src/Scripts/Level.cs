@@ -704,7 +704,8 @@ namespace Game.Scripts
 
             tile.OnDestroyed -= DestroyTileGameObject;
 
-            AllTiles.Remove(tile);
+            if (AllTiles.Remove(tile))
+                EventManager.Instance?.OnTileRemoved?.Invoke(tile);
             // Only the level is passed, because the removed tile no longer has neighbours on the
             // board.
             EventManager.FireNeighbourTileEvent(new List<Component> { this });

@@ -16,8 +16,9 @@ namespace Program.Tests.GameBoard
 	/// <summary>
 	/// G07, G13 and G14: the game logic of a loaded level counts the moves down, its move goal
 	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
-	/// collectables, reaching the goal wins the level, the last move fails it, moves bought then let
-	/// the player play on, and giving up ends it.
+	/// collectables, a tile leaving the board is announced to the event hub once as removed,
+	/// reaching the goal wins the level, the last move fails it, moves bought then let the player
+	/// play on, and giving up ends it.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -191,7 +192,7 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
-		public void ATileJoinsTheBoardOnceUnderItsTilesAndLeavesItWhenItsObjectIsDestroyed()
+		public void ATileJoinsTheBoardOnceUnderItsTilesAndLeavesItAnnouncedOnceWhenDestroyedOrDiscarded()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -201,6 +202,8 @@ namespace Program.Tests.GameBoard
 				tilesObject.AddComponent<TilesParent>();
 				var added = new List<Tile>();
 				level.OnTileAdded += added.Add;
+				var removed = new List<Tile>();
+				EventManager.Instance.OnTileRemoved += removed.Add;
 				var tile = NewTile(application.World, "Leaf");
 
 				level.AddTile(tile);
@@ -211,6 +214,13 @@ namespace Program.Tests.GameBoard
 
 				tile.GameObject.Destroy();
 				Assert.Empty(level.AllTiles);
+
+				// A discard takes the tile off the board, then destroys its object.
+				var discarded = NewTile(application.World, "Stone");
+				level.AddTile(discarded);
+				level.SilentDiscardTile(discarded);
+				Assert.Empty(level.AllTiles);
+				Assert.Equal(new[] { tile, discarded }, removed);
 			});
 		}
 
