@@ -704,7 +704,8 @@ namespace Game.Scripts
 
             tile.OnDestroyed -= DestroyTileGameObject;
 
-            AllTiles.Remove(tile);
+            if (AllTiles.Remove(tile))
+                EventManager.Instance?.OnTileRemoved?.Invoke(tile);
             // Only the level is passed, because the removed tile no longer has neighbours on the
             // board.
             EventManager.FireNeighbourTileEvent(new List<Component> { this });
@@ -1204,6 +1205,7 @@ namespace Game.Scripts
                 clustersToCollect.Remove(clusterCollected);
                 if (collectInputBlocks.Remove(clusterCollected, out var inputBlock)) inputBlock.Dispose();
                 OnClusterCollected?.Invoke(clusterCollected);
+                EventManager.Instance?.OnClusterCollected?.Invoke(clusterCollected);
             }
 
             // The board change fires only when no cluster is left to collect.
