@@ -799,7 +799,6 @@ namespace Game.Scripts
         {
             // Raises OnBeingCollected, not a separate replace event, then clears IsBeingCollected.
             // With no subscribers the flag is left as it was.
-            EventManager.Instance?.OnTileCollected?.Invoke(this, true);
             Action<Tile> beingCollected = this.OnBeingCollected;
             if (beingCollected != null)
             {
