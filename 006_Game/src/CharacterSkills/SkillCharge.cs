@@ -32,11 +32,21 @@ namespace Game.CharacterSkills
 		{
 			characterManager = Game.Components.Find.First<CharacterManager>();
 			gameLogic = Game.Components.Find.First<GameLogic>();
-			Game.Scripts.Events.EventManager.Instance.OnMoved += tile =>
-			{
-				foreach (var collected in tile?.TileProvider.Cluster?.TilesInCluster.ToList() ?? new List<Tile>())
-					OnTileAction(collected, null);
-			};
+			eventManager = Game.Scripts.Events.EventManager.Instance;
+			eventManager.OnMoved += OnMoved;
+		}
+
+		private Game.Scripts.Events.EventManager eventManager;
+
+		public override void OnStop()
+		{
+			eventManager.OnMoved -= OnMoved;
+		}
+
+		private void OnMoved(Tile tile)
+		{
+			foreach (var collected in tile?.TileProvider.Cluster?.TilesInCluster.ToList() ?? new List<Tile>())
+				OnTileAction(collected, null);
 		}
 		
 		public void OnTileAction(Tile tile, Action onComplete)

@@ -104,5 +104,19 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(18, logic.MovesCount);
 			});
 		}
+
+		[Fact]
+		public void AStoppedMeterNoLongerChargesOnAMove()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var skill = LandSkill(application, logic, "g10stop", 4);
+				Game.Components.Find.First<SkillCharge>().Destroy();
+
+				GameLogicTests.NewCluster(application, 3)[0].OnPointerDown();
+				Assert.Equal(0, skill.SkillScore);
+			});
+		}
 	}
 }
