@@ -382,10 +382,9 @@ namespace Game.DataTables
         }
 
         /// <summary>
-        /// The lottery wheel's rows, read from the table's "LotteryWheel" row (an array, as the
-        /// starting inventory is); none when the table has no such row.
+        /// The lottery wheel's rows: the random rewards table's; none while there is no such table.
         /// </summary>
-        public IReadOnlyCollection<global::Game.DataTables.LotteryWheel.LotteryWheelData> LotteryWheel => TryGetValue<List<global::Game.DataTables.LotteryWheel.LotteryWheelData>>("LotteryWheel") ?? new List<global::Game.DataTables.LotteryWheel.LotteryWheelData>();
+        public IReadOnlyCollection<global::Game.DataTables.LotteryWheel.LotteryWheelData> LotteryWheel => Game.Components.Find.First<RandomRewardsDataTable>()?.LotteryWheelData ?? new List<global::Game.DataTables.LotteryWheel.LotteryWheelData>();
 
         /// <summary>
         /// A row's value read as text; its text is null when no row holds the key.

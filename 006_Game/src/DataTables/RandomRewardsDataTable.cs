@@ -30,8 +30,14 @@ namespace Game.DataTables
 
         #region Re-load
 
+        /// <summary>
+        /// The wheel's rows and the boosters' rows are the arrays of the table's "LotteryWheel" and
+        /// "RandomBooster" rows (none when the table has no such row).
+        /// </summary>
         protected override void OnTableRefreshed()
         {
+            LotteryWheelData = TryGetValue<List<LotteryWheelData>>(kLotteryWheelTableName) ?? new List<LotteryWheelData>();
+            RandomBoosterData = TryGetValue<List<RandomBoosterData>>(kRandomBoosterTableName) ?? new List<RandomBoosterData>();
             Validate();
         }
 

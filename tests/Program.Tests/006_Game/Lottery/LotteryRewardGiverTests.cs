@@ -44,6 +44,7 @@ namespace Program.Tests.GameModel
 			GameRun.InWorld(application =>
 			{
 				DataTableTests.AddTable<ConfigDataTable>(application, Rows);
+				DataTableTests.AddTable<RandomRewardsDataTable>(application, Rows);
 				var player = new GameObject(application.World, "Player");
 				application.World.Root.AddChild(player);
 				player.AddComponent<PlayerSaveStorage>();
