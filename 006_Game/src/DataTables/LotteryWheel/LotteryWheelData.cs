@@ -22,12 +22,12 @@ namespace Game.DataTables.LotteryWheel
         public float RewardChanceWeight { private set; get; }
         [JsonProperty]
         public int WheelSegment { private set; get; }
-        public string SetupName { private set; get; }
+        public string SetupName => RewardSetup;
         public int MinAmount { private set; get; }
         public int MaxAmount { private set; get; }
         public int MinSegments { private set; get; }
         public int MaxSegments { private set; get; }
-        public float Odds { private set; get; }
+        public float Odds => RewardChanceWeight;
         public ReplaceMethod ReplaceSegmentsFrom { private set; get; }
     }
 }
