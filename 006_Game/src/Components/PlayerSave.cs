@@ -326,7 +326,8 @@ namespace Game.Components
 		}
 
 		/// <summary>
-		/// The player's notification controller, which schedules again once the save is loaded.
+		/// The player's notification controller; the save does not tell it when it is loaded (only the
+		/// notification cheats call its OnSaveLoaded).
 		/// </summary>
 		public Notifications.NotificationController Notification => Find.First<Notifications.NotificationController>();
 	}
