@@ -62,6 +62,12 @@ namespace Game.Scripts.ColorMixerLevelMechanic
             EventManager.OnTileCollected -= OnTileCollected;
         }
 
+        public override void OnStop()
+        {
+            // A destroyed component stops without being deactivated.
+            OnDeactivate();
+        }
+
         /// <summary>
         /// The replaced flag is not used; every collected tile is forwarded.
         /// </summary>

@@ -87,6 +87,11 @@ namespace Program.Tests.GameBoard
 				Assert.True(red.IsFull);
 				Assert.Equal(0u, blue.CurrentBallCount);
 				Assert.False(mixer.IsFull);
+
+				// A stopped prioritizer (its level gone) hands no more balls on.
+				mixerObject.GetComponent<BallCollectPrioritizer>().Destroy();
+				Tap("BallBlue");
+				Assert.Equal(0u, blue.CurrentBallCount);
 			});
 		}
 
