@@ -23,7 +23,7 @@ namespace UserInterface.Screens
         /// </summary>
         public static bool IsReady(this NotificationGroup group)
         {
-            return Find.First<NotificationController>().CacheData.NotificationPreferences.TryGetValue(group, out bool enabled) && enabled;
+            return Find.First<NotificationController>().IsGroupOn(group);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Game.Components.Notifications
             ScheduleLocalNotifications();
         }
 
-        private bool IsGroupOn(NotificationGroup group)
+        public bool IsGroupOn(NotificationGroup group)
         {
             return CacheData.NotificationPreferences.TryGetValue(group, out bool enabled) && enabled;
         }
