@@ -52,7 +52,8 @@ namespace Game.Components.Notifications
         #region Base Class Methods and Overrides
         public override void OnPostStart()
         {
-            // A new player has every group of the table on; turning them on schedules.
+            // Every start turns every group of the table on (the storage binder keeps no choice of the
+            // player's); turning them on schedules.
             _binder = new LocalStorageBinder<NotificationController, NotificationControllerSaveData>(this, false);
             CacheData = new NotificationControllerSaveData();
             SetAllNotification(true);
