@@ -111,8 +111,7 @@ namespace Program.Tests.GameBoard
 		{
 			GameRun.InWorld(application =>
 			{
-				var logic = GameLogicTests.LoadLevel(application, 20);
-				var skill = LandSkill(application, logic, "g10stop", 4);
+				var (logic, skill) = LoadLevelWithSkill(application, "g10stop", 4);
 				Game.Components.Find.First<SkillCharge>().Destroy();
 
 				GameLogicTests.NewCluster(application, 3)[0].OnPointerDown();
