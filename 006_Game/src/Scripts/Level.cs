@@ -873,6 +873,8 @@ namespace Game.Scripts
             }
 
             var clusterProvider = tile.TileProvider;
+            // A cluster with no root provider yet is collected through the collecting tile's.
+            cluster.RootClusterProvider ??= clusterProvider;
             clusterProvider.IsCollected = true;
             clusterProvider.Delay = collectionDelay;
             clusterProvider.ProviderType = providerType;
@@ -957,6 +959,11 @@ namespace Game.Scripts
 
             // Dictionary.Add throws if this cluster already holds an input block.
             collectInputBlocks.Add(cluster, inputBlock);
+
+            // Each tile is collected after its delay; the cluster is collected with its last one.
+            var tilesLeft = cluster.Count;
+            foreach (var element in cluster.OfType<ClusterElement>().ToList())
+                element.Tile.DOTweenDelayedCall((float)element.CollectionDelay, () => CollectElement(element, cluster, --tilesLeft == 0));
         }
 
         public void SilentDiscardTile(Tile tile)
@@ -1488,6 +1495,29 @@ namespace Game.Scripts
                 if (tile.RigidBody.IsAwake) { if (!movingTiles.Contains(tile)) movingTiles.Add(tile); }
                 else if (movingTiles.Remove(tile)) onTileReachedSpeedZero?.Invoke(tile);
             }
+        }
+
+        /// <summary>
+        /// Ends a tile's collection through the handler its ending action names; the last tile
+        /// marks the cluster collected, and the cluster's end is checked once if no handler did.
+        /// </summary>
+        private void CollectElement(ClusterElement element, Cluster cluster, bool last)
+        {
+            var tile = element.Tile;
+            cluster.Collected |= last;
+            if (element.ActionOnEnd == EndingAction.Replace)
+                OnTileReplaced(tile, cluster, element.ReplaceTo, cluster.RootClusterProvider.ProviderType == ClusterProviderType.Tap, cluster.OnElementReplaced);
+            else if (element.ActionOnEnd == EndingAction.Discard)
+                OnTileDiscarded(tile, cluster);
+            else
+            {
+                // A tapped tile told it is being collected at its press already.
+                if (tile.CanBeCollected()) tile.InvokeBeingCollected();
+                OnTileCollected(tile, cluster);
+            }
+
+            if (last && collectInputBlocks.ContainsKey(cluster))
+                CheckIfClusterCollected(cluster);
         }
     }
 }

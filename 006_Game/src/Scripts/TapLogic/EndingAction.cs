@@ -6,5 +6,8 @@ namespace Game.Scripts.TapLogic
     /// </summary>
     public enum EndingAction
     {
+        Collect,
+        Replace,
+        Discard
     }
 }

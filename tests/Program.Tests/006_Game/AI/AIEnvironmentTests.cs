@@ -30,6 +30,7 @@ namespace Program.Tests.AI
 				Assert.True(logic.Level.IsCollecting);
 				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
 				Assert.Equal(19, logic.MovesCount);
+				GameLogicTests.RunCollections(tiles);
 			});
 		}
 	}

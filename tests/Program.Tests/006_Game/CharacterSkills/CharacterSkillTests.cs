@@ -87,6 +87,7 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(CharacterSkill.CharacterSkillState.Idle, skill.State);
 				Assert.All(berries, b => Assert.True(b.IsBeingCollectedBySkill && b.IsBeingCollected));
 				Assert.False(leaves[1].IsBeingCollectedBySkill);
+				GameLogicTests.RunCollections(leaves);
 			});
 		}
 
@@ -100,9 +101,11 @@ namespace Program.Tests.GameBoard
 				GameLogicTests.NewTile(application.World, "Lone").OnPointerDown();
 				Assert.Equal(0, skill.SkillScore);
 
-				GameLogicTests.NewCluster(application, 3)[0].OnPointerDown();
+				var tiles = GameLogicTests.NewCluster(application, 3);
+				tiles[0].OnPointerDown();
 				Assert.Equal((2, 1), (skill.SkillScore, skill.OverchargedSkillScore));
 				Assert.Equal(18, logic.MovesCount);
+				GameLogicTests.RunCollections(tiles);
 			});
 		}
 	}

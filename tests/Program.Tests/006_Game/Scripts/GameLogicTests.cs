@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game;
+using Game.Components;
 using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Conditions;
@@ -24,7 +25,7 @@ namespace Program.Tests.GameBoard
 	public class GameLogicTests
 	{
 		/// <summary>
-		/// A level as its scene holds it: the event hub, the board (not started: its start builds
+		/// A level as its scene holds it: the event hub and the sound player, the board (not started: its start builds
 		/// the scene from the level's templates), the fail condition on the moves, the victory
 		/// condition (no goal yet), the level end and the game logic, run until the level has loaded;
 		/// what the scene holds besides is set up before it has.
@@ -35,6 +36,7 @@ namespace Program.Tests.GameBoard
 			var events = new GameObject(world, "Events");
 			world.Root.AddChild(events);
 			events.AddComponent<EventManager>();
+			events.AddComponent<AudioController>();
 
 			var board = new GameObject(world, "Level") { Enabled = false };
 			world.Root.AddChild(board);
@@ -92,6 +94,19 @@ namespace Program.Tests.GameBoard
 		{
 			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
 				coroutine.OnUpdate();
+		}
+
+		/// <summary>
+		/// Runs the tiles' delayed collections for ten frames, started as on a running board (a
+		/// tile under the board that is not started is not started itself).
+		/// </summary>
+		internal static void RunCollections(IEnumerable<Tile> tiles)
+		{
+			foreach (var coroutine in tiles.SelectMany(t => t.GameObject.GetComponents<Coroutine>()).ToList())
+			{
+				coroutine.OnStart();
+				RunOut(coroutine);
+			}
 		}
 
 		[Fact]
@@ -242,6 +257,7 @@ namespace Program.Tests.GameBoard
 				Assert.True(tiles[1].TileProvider.IsCollected);
 				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
 				Assert.Equal(Time.FromSeconds(0.2), tiles[1].TileProvider.Delay);
+				RunCollections(tiles);
 			});
 		}
 
@@ -262,6 +278,42 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(new[] { tiles[1] }, moved);
 				Assert.Equal(19, logic.MovesCount);
 				Assert.Equal(1, logic.MoveCounterCondition.Progress);
+				RunCollections(tiles);
+			});
+		}
+
+		[Fact]
+		public void ATappedClustersTilesAreCollectedWhenTheirDelaysPassThenTheInputIsFree()
+		{
+			GameRun.InWorld(application =>
+			{
+				Time frame = Time.DeltaTime;
+				try
+				{
+					Time.DeltaTime = 0.1f;
+					var level = LoadLevel(application, 20).Level;
+					var input = new GameObject(application.World, "Input").AddComponent<InputHandler>();
+					var tiles = NewCluster(application, 3);
+					tiles[2].Cluster.First(e => e.Tile == tiles[2]).CollectionDelay = Time.FromSeconds(1);
+					var collected = new List<Cluster>();
+					level.OnClusterCollected += collected.Add;
+
+					tiles[1].OnPointerDown();
+					RunCollections(tiles);
+					Assert.True(tiles[0].IsBeingCollected);
+					Assert.False(tiles[2].IsBeingCollected);
+					Assert.True(input.IsBlocked);
+
+					RunCollections(tiles);
+					Assert.True(tiles[2].IsBeingCollected);
+					Assert.Equal(new[] { tiles[0].Cluster }, collected);
+					Assert.False(level.IsCollecting);
+					Assert.False(input.IsBlocked);
+				}
+				finally
+				{
+					Time.DeltaTime = frame;
+				}
 			});
 		}
 
