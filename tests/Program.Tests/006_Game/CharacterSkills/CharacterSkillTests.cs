@@ -117,8 +117,10 @@ namespace Program.Tests.GameBoard
 				var (logic, skill) = LoadLevelWithSkill(application, "g10stop", 4);
 				Game.Components.Find.First<SkillCharge>().Destroy();
 
-				GameLogicTests.NewCluster(application, 3)[0].OnPointerDown();
+				var tiles = GameLogicTests.NewCluster(application, 3);
+				tiles[0].OnPointerDown();
 				Assert.Equal(0, skill.SkillScore);
+				GameLogicTests.RunCollections(tiles);
 			});
 		}
 	}
