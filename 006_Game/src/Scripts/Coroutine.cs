@@ -167,6 +167,10 @@ namespace Game.Scripts
                 return;
             }
 
+            // A step that stopped the coroutine (its object destroyed) has left nothing to run.
+            if (this.IsCanceled)
+                return;
+
             if (!stepped)
             {
                 this.running.Pop();

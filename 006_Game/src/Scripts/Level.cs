@@ -694,6 +694,7 @@ namespace Game.Scripts
 
             EventManager.FireNeighbourTileEvent(new List<Component> { this, tile });
             OnTileAdded?.Invoke(tile);
+            EventManager.Instance?.OnTileAdded?.Invoke(tile);
 
             OnBoardChanged();
         }
@@ -1020,9 +1021,11 @@ namespace Game.Scripts
 
             onCollected(tile, sourceCluster);
 
-            // Without a collected tile no animation runs, so the condition update fires directly.
+            // Without a collected tile no animation runs, so the condition update fires directly;
+            // a collected tile's fires at its animation's end, and the tile leaves the board as a
+            // discarded one does.
             if (collectedTile != null)
-                collectedTile.RunDestroyAnimation();
+                collectedTile.RunDestroyAnimation(() => { OnTileCollectionAnimationComplete(tile.Tag); DiscardTile(collectedTile, collectedTile.GetComponent<TileLifeCycleHandler>(), collectedTile.SpawningPoint); });
             else
                 OnTileCollectionAnimationComplete(tile.Tag);
         }

@@ -17,7 +17,8 @@ namespace Program.Tests.GameBoard
 	/// <summary>
 	/// G07, G13 and G14: the game logic of a loaded level counts the moves down, its move goal
 	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
-	/// collectables, a tile leaving the board is announced to the event hub once as removed,
+	/// collectables, a tile leaving the board is announced to the event hub once as removed (a
+	/// collected one as a discarded one), a tile added to a frozen board is frozen too,
 	/// reaching the goal wins the level, the last move fails it, moves bought then let the player
 	/// play on, and giving up ends it.
 	/// </summary>
@@ -88,6 +89,17 @@ namespace Program.Tests.GameBoard
 				clusterizer.OverrideTileCluster(tile, cluster);
 			}
 			return tiles;
+		}
+
+		/// <summary>
+		/// A loaded level's board with the object its tiles are held under.
+		/// </summary>
+		internal static Level LoadBoard(GameApplication application)
+		{
+			var level = LoadLevel(application, 20).Level;
+			level.GameObject.AddChild(new GameObject(application.World, "Tiles"));
+			level.GameObject.Find("Tiles").AddComponent<TilesParent>();
+			return level;
 		}
 
 		internal static void RunOut(Coroutine coroutine)
@@ -294,6 +306,7 @@ namespace Program.Tests.GameBoard
 					var level = LoadLevel(application, 20).Level;
 					var input = new GameObject(application.World, "Input").AddComponent<InputHandler>();
 					var tiles = NewCluster(application, 3);
+					var cluster = tiles[0].Cluster;
 					tiles[2].Cluster.First(e => e.Tile == tiles[2]).CollectionDelay = Time.FromSeconds(1);
 					var collected = new List<Cluster>();
 					level.OnClusterCollected += collected.Add;
@@ -306,7 +319,7 @@ namespace Program.Tests.GameBoard
 
 					RunCollections(tiles);
 					Assert.True(tiles[2].IsBeingCollected);
-					Assert.Equal(new[] { tiles[0].Cluster }, collected);
+					Assert.Equal(new[] { cluster }, collected);
 					Assert.False(level.IsCollecting);
 					Assert.False(input.IsBlocked);
 				}
@@ -314,6 +327,42 @@ namespace Program.Tests.GameBoard
 				{
 					Time.DeltaTime = frame;
 				}
+			});
+		}
+
+		[Fact]
+		public void ATappedClustersTilesLeaveTheBoardOnceCollected()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadBoard(application);
+				var tiles = NewCluster(application, 3);
+				tiles.ForEach(t => level.AddTile(t));
+				var removed = new List<Tile>();
+				EventManager.Instance.OnTileRemoved += removed.Add;
+
+				tiles[1].OnPointerDown();
+				RunCollections(tiles);
+
+				Assert.Empty(level.AllTiles);
+				Assert.Equal(tiles, removed);
+				Assert.All(tiles, t => Assert.True(t.GameObject.Destroyed));
+			});
+		}
+
+		[Fact]
+		public void ATileAddedToTheBoardWhileItIsFrozenIsFrozenToo()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadBoard(application);
+				var tile = NewTile(application.World, "Leaf");
+				var body = tile.GameObject.AddComponent<RigidBody2D>();
+
+				new Game.Scripts.Shuffling.BoardFreezer().FreezeBoard();
+				level.AddTile(tile);
+
+				Assert.False(body.Enabled);
 			});
 		}
 
