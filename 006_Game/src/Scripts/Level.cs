@@ -1478,10 +1478,12 @@ namespace Game.Scripts
 
         /// <summary>
         /// A press on a tile: the tile is touched, its cluster is collected as a tap, and the
-        /// press is the player's move (Moved, then the game logic counts it).
+        /// press is the player's move (Moved, then the game logic counts it); refused while the
+        /// level's input is blocked (a block opened with no handler blocks all input).
         /// </summary>
         public void OnPressTile(Tile tile)
         {
+            if (inputHandler?.IsBlocked ?? InputHandler.BlocksOnAll > 0) return;
             onTileTouched?.Invoke(tile);
             CollectTile(tile, Time.ZERO, ClusterProviderType.Tap);
             EventManager.Instance.OnMoved?.Invoke(tile);

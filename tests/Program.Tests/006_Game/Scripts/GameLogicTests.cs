@@ -331,6 +331,24 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void ATapWhileAClusterIsBeingCollectedIsRefusedAndATapAfterItIsTaken()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				var tiles = NewCluster(application, 3);
+
+				tiles[0].OnPointerDown();
+				tiles[1].OnPointerDown();
+				Assert.Equal(19, logic.MovesCount);
+
+				RunCollections(tiles);
+				NewTile(application.World, "Lone").OnPointerDown();
+				Assert.Equal(18, logic.MovesCount);
+			});
+		}
+
+		[Fact]
 		public void ATappedClustersTilesLeaveTheBoardOnceCollected()
 		{
 			GameRun.InWorld(application =>

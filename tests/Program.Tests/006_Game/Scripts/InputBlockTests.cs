@@ -8,6 +8,7 @@ namespace Program.Tests.GameBoard
 	/// G07: the board takes no tap while a block is open (InputBlockScope on the level's
 	/// InputHandler, or on all handlers), and each block ends once.
 	/// </summary>
+	[Collection("Start")]
 	public class InputBlockTests
 	{
 		public InputBlockTests()
