@@ -1483,7 +1483,7 @@ namespace Game.Scripts
         /// </summary>
         public void OnPressTile(Tile tile)
         {
-            if (inputHandler?.IsBlocked ?? InputHandler.BlocksOnAll > 0) return;
+            if (IsInputBlocked) return;
             onTileTouched?.Invoke(tile);
             CollectTile(tile, Time.ZERO, ClusterProviderType.Tap);
             EventManager.Instance.OnMoved?.Invoke(tile);
@@ -1524,5 +1524,10 @@ namespace Game.Scripts
             if (last && collectInputBlocks.ContainsKey(cluster))
                 CheckIfClusterCollected(cluster);
         }
+
+        /// <summary>
+        /// True while the level's input is blocked (a block opened with no handler blocks all input).
+        /// </summary>
+        public bool IsInputBlocked => inputHandler?.IsBlocked ?? InputHandler.BlocksOnAll > 0;
     }
 }

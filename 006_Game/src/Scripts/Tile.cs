@@ -756,7 +756,9 @@ namespace Game.Scripts
         public void OnPointerDown()
         {
             // Pointer down raises OnBeingCollected directly, without the CanBeCollected guard or
-            // the collected-tile count used in CollectTile, then hands the press on to the board.
+            // the collected-tile count used in CollectTile, then hands the press on to the board;
+            // a press the board refuses (its input blocked) leaves the tile as it was.
+            if (Find.First<GameLogic>().Level.IsInputBlocked) return;
             this.InvokeBeingCollected();
             Find.First<GameLogic>().Level.OnPressTile(this);
         }

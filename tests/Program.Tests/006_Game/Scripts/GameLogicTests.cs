@@ -349,6 +349,26 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void ARefusedTapLeavesItsTileUncollected()
+		{
+			GameRun.InWorld(application =>
+			{
+				LoadLevel(application, 20);
+				var tiles = NewCluster(application, 2);
+				var lone = NewTile(application.World, "Lone");
+				var collected = new List<Tile>();
+				tiles[0].OnPointerDown();
+				EventManager.Instance.OnTileCollected += (t, _) => collected.Add(t);
+
+				lone.OnPointerDown();
+				RunCollections(tiles);
+
+				Assert.True(lone.CanBeCollected());
+				Assert.DoesNotContain(lone, collected);
+			});
+		}
+
+		[Fact]
 		public void ATappedClustersTilesLeaveTheBoardOnceCollected()
 		{
 			GameRun.InWorld(application =>
