@@ -758,9 +758,10 @@ namespace Game.Scripts
             // Pointer down raises OnBeingCollected directly, without the CanBeCollected guard or
             // the collected-tile count used in CollectTile, then hands the press on to the board;
             // a press the board refuses (its input blocked) leaves the tile as it was.
-            if (Find.First<GameLogic>().Level.IsInputBlocked) return;
+            var level = Find.First<GameLogic>().Level;
+            if (level.IsInputBlocked) return;
             this.InvokeBeingCollected();
-            Find.First<GameLogic>().Level.OnPressTile(this);
+            level.OnPressTile(this);
         }
         
         /// <summary>
