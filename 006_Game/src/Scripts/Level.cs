@@ -1464,7 +1464,7 @@ namespace Game.Scripts
         /// <summary>
         /// The tiles whose bodies were moving at the last update.
         /// </summary>
-        private readonly List<Tile> movingTiles = new List<Tile>();
+        private readonly HashSet<Tile> movingTiles = new HashSet<Tile>();
 
         /// <summary>
         /// True while the level is played: started and not yet ended.
@@ -1497,7 +1497,7 @@ namespace Game.Scripts
         {
             foreach (var tile in AllTiles.Where(t => t.RigidBody != null).ToList())
             {
-                if (tile.RigidBody.IsAwake) { if (!movingTiles.Contains(tile)) movingTiles.Add(tile); }
+                if (tile.RigidBody.IsAwake) movingTiles.Add(tile);
                 else if (movingTiles.Remove(tile)) onTileReachedSpeedZero?.Invoke(tile);
             }
         }
