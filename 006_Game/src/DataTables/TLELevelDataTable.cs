@@ -87,7 +87,7 @@ namespace Game.DataTables
             Levels = Refresh<List<TLELevelData>, TLELevelData>();
             // Each level's pool is the table "TLELevels.<its RewardPool>", named as the hourly tiers name theirs.
             RewardPools = new Dictionary<LevelData, List<RewardPoolData>>();
-            foreach (var level in Levels)
+            foreach (var level in Levels ?? new List<TLELevelData>())
             {
                 GameLevelDataLoader.LoadFromCrmTable(TableName + "." + level.RewardPool, out List<RewardPoolData> pool);
                 RewardPools[level] = pool;
