@@ -1568,9 +1568,18 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
-				return boxes.Count == 0 ? WorldPosition : WorldPosition + AxisBox3.Merge(boxes).Center;
+				var bounds = this.MeshBounds();
+				return bounds.HasValue ? WorldPosition + bounds.Value.Center : WorldPosition;
 			}
+		}
+
+		/// <summary>
+		/// The bounds of the object's meshes merged into one box; null without one.
+		/// </summary>
+		private AxisBox3? MeshBounds()
+		{
+			var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
+			return boxes.Count == 0 ? (AxisBox3?)null : AxisBox3.Merge(boxes);
 		}
 
 		public unsafe Quaternion WorldRotation
@@ -1897,11 +1906,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public float Height
 		{
-			get
-			{
-				var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
-				return boxes.Count == 0 ? 0 : AxisBox3.Merge(boxes).Size.Y;
-			}
+			get { return this.MeshBounds()?.Size.Y ?? 0; }
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
