@@ -1381,6 +1381,9 @@ namespace Ixtarex.Engine
 		/// </summary>
 		internal static void UpdateLate()
 		{
+			// Runs every frame: no copy of the list while no object listens.
+			if (lateUpdatedObjects.Count == 0)
+				return;
 			foreach (var gameObject in lateUpdatedObjects.ToArray())
 			{
 				if (!gameObject.Destroyed)
