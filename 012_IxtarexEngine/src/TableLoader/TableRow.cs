@@ -11,10 +11,14 @@ namespace Ixtarex.Engine.TableLoader
 		public TableRow(JObject row)
 		{
 			this.Json = row;
-			this.Data = row.ToObject<Dictionary<string, object>>();
 		}
 
-		public Dictionary<string, object> Data { get; }
+		private Dictionary<string, object> data;
+
+		/// <summary>
+		/// The row's values by column, converted on first use: most readers map the row from Json.
+		/// </summary>
+		public Dictionary<string, object> Data => this.data ??= this.Json.ToObject<Dictionary<string, object>>();
 
 		/// <summary>
 		/// The row as its file holds it.
