@@ -1381,6 +1381,9 @@ namespace Ixtarex.Engine
 		/// </summary>
 		internal static void UpdateLate()
 		{
+			// Runs every frame: no copy of the list while no object listens.
+			if (lateUpdatedObjects.Count == 0)
+				return;
 			foreach (var gameObject in lateUpdatedObjects.ToArray())
 			{
 				if (!gameObject.Destroyed)
@@ -1568,9 +1571,18 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
-				return boxes.Count == 0 ? WorldPosition : WorldPosition + AxisBox3.Merge(boxes).Center;
+				var bounds = this.MeshBounds();
+				return bounds.HasValue ? WorldPosition + bounds.Value.Center : WorldPosition;
 			}
+		}
+
+		/// <summary>
+		/// The bounds of the object's meshes merged into one box; null without one.
+		/// </summary>
+		private AxisBox3? MeshBounds()
+		{
+			var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
+			return boxes.Count == 0 ? (AxisBox3?)null : AxisBox3.Merge(boxes);
 		}
 
 		public unsafe Quaternion WorldRotation
@@ -1897,11 +1909,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public float Height
 		{
-			get
-			{
-				var boxes = GetComponentsInChildren<MeshComponent>().Select(mesh => mesh.BoundingBox).ToList();
-				return boxes.Count == 0 ? 0 : AxisBox3.Merge(boxes).Size.Y;
-			}
+			get { return this.MeshBounds()?.Size.Y ?? 0; }
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
