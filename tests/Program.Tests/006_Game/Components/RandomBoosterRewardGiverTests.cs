@@ -42,13 +42,10 @@ namespace Program.Tests.GameModel
 		{
 			GameRun.InWorld(application =>
 			{
-				DataTableTests.AddTable<ConfigDataTable>(application, @"[
+				var player = RewardFacadeTests.AddPlayer(application, @"[
 					{ ""Id"": ""StartingInventory"", ""Value"": [ { ""Id"": ""random_booster_token"", ""Amount"": 1 } ] },
 					{ ""Id"": ""VIDEO_REWARD_BOOSTER_FILTER"", ""Value"": ""Unknown,RocketHorizontal"" } ]");
-				var player = new Ixtarex.Engine.GameObject(application.World, "Player");
-				application.World.Root.AddChild(player);
-				player.AddComponent<PlayerSaveStorage>();
-				var inventory = player.AddComponent<Inventory>();
+				var inventory = player.GetComponent<Inventory>();
 				var giver = player.AddComponent<AnsweredRandomBooster>();
 
 				Assert.IsType<BoosterRocket>(giver.GetProduct().Result);

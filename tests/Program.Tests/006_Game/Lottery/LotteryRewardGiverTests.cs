@@ -8,7 +8,6 @@ using Game.Lottery;
 using Game.Online;
 using Game.Rewards;
 using Game;
-using Ixtarex.Engine;
 using Xunit;
 
 namespace Program.Tests.GameModel
@@ -43,12 +42,9 @@ namespace Program.Tests.GameModel
 		{
 			GameRun.InWorld(application =>
 			{
-				DataTableTests.AddTable<ConfigDataTable>(application, Rows);
+				var player = RewardFacadeTests.AddPlayer(application, Rows);
 				DataTableTests.AddTable<RandomRewardsDataTable>(application, Rows);
-				var player = new GameObject(application.World, "Player");
-				application.World.Root.AddChild(player);
-				player.AddComponent<PlayerSaveStorage>();
-				var inventory = player.AddComponent<Inventory>();
+				var inventory = player.GetComponent<Inventory>();
 				var economy = player.AddComponent<Economy>();
 				economy.SaveData.CurrencyAmount = new Dictionary<CurrencyType, Pint>();
 				player.AddComponent<RewardFacade>();

@@ -14,12 +14,12 @@ namespace Program.Tests.GameModel
 	public class RewardFacadeTests
 	{
 		/// <summary>
-		/// A player with an empty inventory kept in the player's save, and the config table it
-		/// starts from.
+		/// A player with an inventory kept in the player's save, and the config table it starts
+		/// from (empty unless rows are given).
 		/// </summary>
-		internal static GameObject AddPlayer(GameApplication application)
+		internal static GameObject AddPlayer(GameApplication application, string config = "[]")
 		{
-			DataTableTests.AddTable<ConfigDataTable>(application, "[]");
+			DataTableTests.AddTable<ConfigDataTable>(application, config);
 			var player = new GameObject(application.World, "Player");
 			application.World.Root.AddChild(player);
 			player.AddComponent<PlayerSaveStorage>();
