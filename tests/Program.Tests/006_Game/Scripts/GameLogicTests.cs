@@ -225,10 +225,8 @@ namespace Program.Tests.GameBoard
 		{
 			GameRun.InWorld(application =>
 			{
-				var level = LoadLevel(application, 20).Level;
-				var tilesObject = new GameObject(application.World, "Tiles");
-				level.GameObject.AddChild(tilesObject);
-				tilesObject.AddComponent<TilesParent>();
+				var level = LoadBoard(application);
+				var tilesObject = level.GameObject.Find("Tiles");
 				var added = new List<Tile>();
 				level.OnTileAdded += added.Add;
 				var removed = new List<Tile>();

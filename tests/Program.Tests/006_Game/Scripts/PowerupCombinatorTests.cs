@@ -25,11 +25,8 @@ namespace Program.Tests.GameBoard
 		static (PowerupCombinator, Tile[]) Board(GameApplication application, params (string Tag, int Column)[] kinds)
 		{
 			var world = application.World;
-			var level = GameLogicTests.LoadLevel(application, 20).Level;
+			var level = GameLogicTests.LoadBoard(application);
 			var board = level.GameObject;
-			var tilesObject = new GameObject(world, "Tiles");
-			board.AddChild(tilesObject);
-			tilesObject.AddComponent<TilesParent>();
 			var settings = new GameObject(world, "Settings");
 			world.Root.AddChild(settings);
 			settings.AddComponent<GameSettings>().MaxNeighbourDistance = 1.5f;
