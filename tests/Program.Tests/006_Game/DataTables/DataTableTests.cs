@@ -31,15 +31,23 @@ namespace Program.Tests.GameModel
 
 		internal static T AddTable<T>(GameApplication application, string rows) where T : TableComponent, new()
 		{
-			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
-			File.WriteAllText(file, rows);
 			var tables = new GameObject(application.World, "Tables");
 			application.World.Root.AddChild(tables);
 			var table = tables.AddComponent<T>();
+			ReadRows(table, rows);
+			return table;
+		}
+
+		/// <summary>
+		/// The table reads these rows from a file of their own, removed once read.
+		/// </summary>
+		internal static void ReadRows(TableComponent table, string rows)
+		{
+			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
+			File.WriteAllText(file, rows);
 			table.FileName = file;
 			table.RefreshTable();
 			File.Delete(file);
-			return table;
 		}
 
 		[Fact]

@@ -38,12 +38,8 @@ namespace Program.Tests.GameModel
 			GameRun.InWorld(application =>
 			{
 				var table = DataTableTests.AddTable<HourlyRewardDataTable>(application, @"[ { ""Id"": ""bronze"", ""RequiredScore"": 10 } ]");
-				string unreadable = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".json");
-				System.IO.File.WriteAllText(unreadable, @"[ { ""Id"": ""gold"", ""RequiredScore"": ""many"" } ]");
 
-				table.FileName = unreadable;
-				table.RefreshTable();
-				System.IO.File.Delete(unreadable);
+				DataTableTests.ReadRows(table, @"[ { ""Id"": ""gold"", ""RequiredScore"": ""many"" } ]");
 
 				Assert.Equal("bronze", Assert.Single(table.TierDataTable).Id);
 			});

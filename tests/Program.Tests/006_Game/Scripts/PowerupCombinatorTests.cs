@@ -32,10 +32,7 @@ namespace Program.Tests.GameBoard
 			settings.AddComponent<GameSettings>().MaxNeighbourDistance = 1.5f;
 			board.AddComponent<StagedLevel>();
 			var table = board.AddComponent<TileConnectionDataTable>();
-			table.FileName = System.IO.Path.GetTempFileName();
-			System.IO.File.WriteAllText(table.FileName, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
-			table.RefreshTable();
-			System.IO.File.Delete(table.FileName);
+			DataTableTests.ReadRows(table, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
 			var tiles = kinds.Select(kind =>
 			{
 				var tile = GameLogicTests.NewTile(world, kind.Tag);
