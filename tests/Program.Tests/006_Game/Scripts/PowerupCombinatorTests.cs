@@ -25,20 +25,14 @@ namespace Program.Tests.GameBoard
 		static (PowerupCombinator, Tile[]) Board(GameApplication application, params (string Tag, int Column)[] kinds)
 		{
 			var world = application.World;
-			var level = GameLogicTests.LoadLevel(application, 20).Level;
+			var level = GameLogicTests.LoadBoard(application);
 			var board = level.GameObject;
-			var tilesObject = new GameObject(world, "Tiles");
-			board.AddChild(tilesObject);
-			tilesObject.AddComponent<TilesParent>();
 			var settings = new GameObject(world, "Settings");
 			world.Root.AddChild(settings);
 			settings.AddComponent<GameSettings>().MaxNeighbourDistance = 1.5f;
 			board.AddComponent<StagedLevel>();
 			var table = board.AddComponent<TileConnectionDataTable>();
-			table.FileName = System.IO.Path.GetTempFileName();
-			System.IO.File.WriteAllText(table.FileName, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
-			table.RefreshTable();
-			System.IO.File.Delete(table.FileName);
+			DataTableTests.ReadRows(table, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
 			var tiles = kinds.Select(kind =>
 			{
 				var tile = GameLogicTests.NewTile(world, kind.Tag);
