@@ -1,3 +1,4 @@
+using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
@@ -16,7 +17,9 @@ namespace Game.Systems
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ISystem.OnCreate()
-        {}
+        {
+            Pointcut.OnPointcutTriggered += OnPointcutTriggered;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ISystem.OnUpdate(double dt)
@@ -24,11 +27,15 @@ namespace Game.Systems
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ISystem.OnDestroy()
-        {}
+        {
+            Pointcut.OnPointcutTriggered -= OnPointcutTriggered;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnPointcutTriggered(string location, JObject data)
         {
+            // The CRM hears each pointcut the game fires, while the online services are there.
+            CaptainPlanet.Instance?.CRM_TriggerPointcut(location, data);
         }
         #endregion
     }
