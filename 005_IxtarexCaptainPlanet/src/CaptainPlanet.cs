@@ -1169,11 +1169,6 @@ namespace Ixtarex.CaptainPlanet
             }
         }
 
-        private void TriggerPointcut(string location, JObject data)
-        {
-            CRM_TriggerPointcut(location, data);
-        }
-
         public int GameOptions2_GetInt(string name)
         {
             IntPtr namePtr = MarshalString(name);
@@ -1341,8 +1336,7 @@ namespace Ixtarex.CaptainPlanet
                 CaptainPlanet_Init_IAP_private(self, IntPtr.Zero, IntPtr.Zero);
                 LoadOfflineStore();
                 CaptainPlanet_Init_PopUps_private(self);
-                if (CaptainPlanet_Init_CRM_private(self))
-                    Pointcut.OnPointcutTriggered += TriggerPointcut;
+                CaptainPlanet_Init_CRM_private(self);
                 CaptainPlanet_Init_InGameBrowser_private(self);
             }
             // A Gaia that cannot start reports the error the way its callback would.
@@ -1384,7 +1378,6 @@ namespace Ixtarex.CaptainPlanet
         {
             if (!isInitialized)
                 return;
-            Pointcut.OnPointcutTriggered -= TriggerPointcut;
             OnDestroy_private();
             HestiaStorage = null;
             IsInitialized = false;
