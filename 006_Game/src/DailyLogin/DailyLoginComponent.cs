@@ -101,9 +101,9 @@ namespace Game.DailyLogin
         public void HandleDailyRewardMessage(NetworkMessage msg)
         {
             // The message argument is not read. The reward always comes from the stored
-            // m_rewardData.
+            // m_rewardData; with none pushed yet, only the claim's listeners are told.
             var gifts = new List<QuantifiedReward>();
-            if (m_rewardData.Gifts != null)
+            if (m_rewardData?.Gifts != null)
             {
                 foreach (var gift in m_rewardData.Gifts)
                 {
@@ -112,7 +112,8 @@ namespace Game.DailyLogin
                 }
             }
 
-            m_rewardData.Gifts = gifts;
+            if (m_rewardData != null)
+                m_rewardData.Gifts = gifts;
             
             AcquireReward(m_rewardData);
         }

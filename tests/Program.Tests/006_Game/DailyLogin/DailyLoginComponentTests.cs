@@ -47,6 +47,23 @@ namespace Program.Tests.GameModel
 		}
 
 		[Fact]
+		public void EnteringTheMainMenuBeforeAnyRewardIsPushedTellsListenersAndGivesNothing()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, lives) = LifeManagerTests.AddLives(application);
+				var dailyLogin = lives.GameObject.AddComponent<DailyLoginComponent>();
+				int told = 0;
+				dailyLogin.OnRewardAcquired += (sender, args) => told++;
+
+				levels.ReturnToMainMenu().Wait();
+
+				Assert.Equal(1, told);
+				Assert.Equal(0, dailyLogin.GetComponent<Economy>().GetBalance(CurrencyType.GOLD));
+			});
+		}
+
+		[Fact]
 		public void ADayWithoutGiftsIsStillToldToListenersAndGivesNothing()
 		{
 			GameRun.InWorld(application =>
