@@ -6,6 +6,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Game.Components.Notifications.Builders;
+using Game.DailyLogin;
 using Game.DataTables;
 using Game.SideProgress.BattlePass;
 using Game.Utils;
@@ -88,11 +89,12 @@ namespace Game.Components.Notifications
         {
             OnBeforeNotificationsScheduled?.SafeInvoke();
 
-            // The handler is added only when a DailyReward exists on the player's object. Without
-            // one, claiming the daily login does not reschedule.
-            var sender = gameObject.GetComponent(typeof(DailyReward)) as DailyReward;
+            // The handler is added only when the daily login is on the player's object. Without
+            // it, claiming the daily login does not reschedule. Each schedule adds it once.
+            var sender = gameObject.GetComponent(typeof(DailyLoginComponent)) as DailyLoginComponent;
             EventHandler evt = OnDailyLoginAcquired;
-            if (sender != null) sender.OnDailyLoginAcquired += evt;
+            if (sender != null) sender.OnRewardAcquired -= evt;
+            if (sender != null) sender.OnRewardAcquired += evt;
            
             // The first run only asks for the device token. Later runs request permissions and
             // register for push.
@@ -105,8 +107,9 @@ namespace Game.Components.Notifications
                 RegisterNotificationAtStart();
             }
             
-            // The delegate is built from this method, so the method-group removal in
-            // OnDeviceTokenRegistered matches it by target and method.
+            // The delegate is built from this method, so the method-group removals here and in
+            // OnDeviceTokenRegistered match it by target and method.
+            NativeNotificationController.OnPushTokenRegistered -= OnDeviceTokenRegistered;
             NativeNotificationController.OnPushTokenRegistered += new Action<object, string>(this.OnDeviceTokenRegistered);
             ScheduleLocalNotification(NotificationData.First(x => x.Setting == Setting.DAILY_LOGIN));
 

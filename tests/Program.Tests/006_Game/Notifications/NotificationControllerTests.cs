@@ -4,7 +4,9 @@ using System.Linq;
 using System.Reflection;
 using Game.Components;
 using Game.Components.Notifications;
+using Game.DailyLogin;
 using Game.DataTables;
+using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Xunit;
 
@@ -35,10 +37,26 @@ namespace Program.Tests.GameModel
 				.GetField("scheduled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NativeNotificationSystem.Instance);
 		}
 
-		static NotificationController AddController(GameApplication application)
+		/// <summary>
+		/// How many of the device's push-token listeners are the controller's.
+		/// </summary>
+		static int TokenListeners(NotificationController controller)
+		{
+			var listeners = (Delegate)typeof(NativeNotificationSystem)
+				.GetField("OnPushTokenRegistered", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NativeNotificationSystem.Instance);
+			return listeners?.GetInvocationList().Count(listener => listener.Target == controller) ?? 0;
+		}
+
+		static NotificationController AddController(GameApplication application, bool withDailyLogin = false)
 		{
 			NativeNotificationSystem.Instance.CancelAllLocalNotifications();
 			var player = RewardFacadeTests.AddPlayer(application);
+			if (withDailyLogin)
+			{
+				if (EventManager.Instance == null)
+					player.AddComponent<EventManager>();
+				player.AddComponent<DailyLoginComponent>();
+			}
 			DataTableTests.AddTable<NotificationDataTable>(application, Rows);
 			player.AddComponent<UserDataProviderController>();
 			return player.AddComponent<NotificationController>();
@@ -72,6 +90,24 @@ namespace Program.Tests.GameModel
 
 				Assert.Equal(new[] { "1", "daily" }, Scheduled().Keys.OrderBy(key => key));
 				Assert.False(controller.CacheData.NotificationPreferences[(NotificationGroup)1]);
+			});
+		}
+
+		[Fact]
+		public void EachClaimedDailyLoginSchedulesTheGiftAgainAndAStoppedControllerHearsNoMoreTokens()
+		{
+			GameRun.InWorld(application =>
+			{
+				var controller = AddController(application, withDailyLogin: true);
+				controller.SetNotificationGroupAbility((NotificationGroup)1, true);
+				Assert.Equal(1, TokenListeners(controller));
+				NativeNotificationSystem.Instance.CancelLocalNotification("1");
+
+				controller.GetComponent<DailyLoginComponent>().OfflineCheckDailyReward();
+
+				Assert.Equal("GiftAvailable", Scheduled()["1"].Message);
+				controller.Destroy();
+				Assert.Equal(0, TokenListeners(controller));
 			});
 		}
 	}
