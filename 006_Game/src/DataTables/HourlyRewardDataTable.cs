@@ -64,6 +64,8 @@ namespace Game.DataTables {
 		/// before LoadTable re-sorts them.
 		/// </summary>
 		protected override void OnTableRefreshed() {
+			// The tier table is this table's file; its pools are the tables named after it.
+			this.TierTableName = System.IO.Path.ChangeExtension(this.FileName, null);
 			try {
 				this.TierDataTable = this.Refresh<List<TierData>, TierData>();
 			}

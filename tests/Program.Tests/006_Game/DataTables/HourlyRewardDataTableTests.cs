@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Game.DataTables;
 using Xunit;
@@ -29,6 +30,30 @@ namespace Program.Tests.GameModel
 				Assert.Equal(new[] { "bronze", "gold" }, table.TierDataTable.Select(tier => tier.Id));
 				Assert.NotNull(table.RewardPools);
 				Assert.Equal(1, refreshed);
+			});
+		}
+
+		[Fact]
+		public void ATiersPoolIsTheTableNamedAfterTheTierTableAndItsRewardId()
+		{
+			GameRun.InWorld(application =>
+			{
+				string tiers = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+				File.WriteAllText(tiers + ".json", @"[ { ""Id"": ""bronze"", ""NotificationRewards"": ""small"" },
+					{ ""Id"": ""gold"", ""NotificationRewards"": ""big"" } ]");
+				File.WriteAllText(tiers + ".small.json", @"[ { ""Id"": ""GOLD"", ""Amount"": 20 } ]");
+				var table = DataTableTests.AddTable<HourlyRewardDataTable>(application, "[]");
+				table.FileName = tiers + ".json";
+				table.RefreshTable();
+
+				table.ContinueLoadData();
+				application.Context.Update();
+				File.Delete(tiers + ".json");
+				File.Delete(tiers + ".small.json");
+
+				var pool = Assert.Single(table.RewardPools["small"]);
+				Assert.Equal(("GOLD", 20), (pool.Id, pool.Amount));
+				Assert.False(table.RewardPools.ContainsKey("big"));
 			});
 		}
 
