@@ -148,8 +148,8 @@ namespace Game.Components
 				FinishedQuests[finished.Key] = finished.Value;
 			foreach (Quest quest in SaveData.OngoingQuests.Values.Where(quest => quest != null))
 			{
-				ongoingQuestsRoot.AddComponent(quest);
 				Add(quest);
+				ongoingQuestsRoot.AddComponent(quest);
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)] public override void OnStop()

@@ -39,13 +39,15 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// As the player's template makes it: the manager with its quests' root, then started.
+		/// As the player's template makes it: the manager with its quests' root (and its listener),
+		/// then started.
 		/// </summary>
-		static QuestManager StartManager(GameObject player, GameObject root)
+		static QuestManager StartManager(GameObject player, GameObject root, System.Action<Quest> onFulfilled = null)
 		{
 			player.Enabled = false;
 			var quests = player.AddComponent<QuestManager>();
 			quests.OngoingQuestsRoot = root;
+			quests.OnQuestFulfilled += onFulfilled;
 			player.Enabled = true;
 			return quests;
 		}
@@ -103,6 +105,24 @@ namespace Program.Tests.GameModel
 				Assert.Equal(1, quest.Progress);
 				Assert.False(quest.Fulfilled);
 				Assert.Equal(1, quests.FinishedQuests["hero"]);
+			});
+		}
+
+		[Fact]
+		public void AQuestSavedAtItsTargetIsToldFulfilledWhenTheManagerReadsItBack()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (logic, quests) = AddQuests(application);
+				WinLevel(logic);
+				var player = quests.GameObject;
+				quests.Destroy();
+				var fulfilled = new List<Quest>();
+
+				quests = StartManager(player, player.Find("OngoingQuests"), fulfilled.Add);
+
+				Assert.Equal(new[] { quests.OngoingQuests["hero"] }, fulfilled);
+				Assert.Equal("win1", fulfilled[0].QuestId);
 			});
 		}
 	}
