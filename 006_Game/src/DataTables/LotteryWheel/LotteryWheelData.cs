@@ -23,11 +23,16 @@ namespace Game.DataTables.LotteryWheel
         [JsonProperty]
         public int WheelSegment { private set; get; }
         public string SetupName => RewardSetup;
+        [JsonProperty]
         public int MinAmount { private set; get; }
+        [JsonProperty]
         public int MaxAmount { private set; get; }
+        [JsonProperty]
         public int MinSegments { private set; get; }
+        [JsonProperty]
         public int MaxSegments { private set; get; }
         public float Odds => RewardChanceWeight;
+        [JsonProperty]
         public ReplaceMethod ReplaceSegmentsFrom { private set; get; }
     }
 }
