@@ -12,5 +12,12 @@ namespace Game.Scripts
         public ICollection Target { private get; set; }
 
         public string TargetName { private get; set; }
+
+        /// <summary>
+        /// Passes when the collection is set and holds at least one item.
+        /// </summary>
+        public override bool Test => this.Target != null && this.Target.Count > 0;
+
+        public override string Text => this.TargetName + " is not empty";
     }
 }

@@ -10,5 +10,12 @@ namespace Game.Scripts
         public object Target { private get; set; }
 
         public string TargetName { private get; set; }
+
+        /// <summary>
+        /// Passes when the target is set.
+        /// </summary>
+        public override bool Test => this.Target != null;
+
+        public override string Text => this.TargetName + " is set";
     }
 }

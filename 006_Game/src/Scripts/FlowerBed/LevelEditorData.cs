@@ -14,6 +14,7 @@ namespace Game.Scripts.FlowerBed
         {
             set
             {
+                butterfliesCount = value;
             }
         }
     }
