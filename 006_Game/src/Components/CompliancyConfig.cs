@@ -39,10 +39,22 @@ namespace Game.Components
         }
 
         protected override void OnCreate()
-        {}
+        {
+            CaptainPlanet.Instance.OnGaiaInitialized += OnGaiaInitialized;
+        }
 
+        protected override void OnDestroy()
+        {
+            CaptainPlanet.Instance.OnGaiaInitialized -= OnGaiaInitialized;
+        }
+
+        /// <summary>
+        /// Once the online services have started, the game enters the compliance screen with the
+        /// local compliance asset, else the shipped one.
+        /// </summary>
         public void OnGaiaInitialized(CaptainPlanet.ConnectionStatus configStatus, string message)
         {
+            CompliancyAct(CompliancyAssetLocal ?? CompliancyAsset);
         }
 
         async void CompliancyAct(string assetName)

@@ -12,6 +12,7 @@ namespace UserInterface.Screens
 	using Ixtarex.Engine.UI.Flash.Text;
 
 	using Manhattan;
+	using Game.Components;
 	using Game.DataTables;
 	using Game.Localization;
 	using Game.Utils;
@@ -38,6 +39,10 @@ namespace UserInterface.Screens
 
 		protected override void OnAddedToStage(object sender, EventArgs e)
 		{
+			base.OnAddedToStage(sender, e);
+
+			btnYes.TouchTap += ButtonYes_TouchTap;
+			btnNo.TouchTap += ButtonNo_TouchTap;
 		}
 
 		private void StartShowAnimation()
@@ -46,18 +51,28 @@ namespace UserInterface.Screens
 
 		private void ButtonYes_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
+			SetDataCollection(true);
+			Close();
 		}
 
 		private void ButtonNo_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
+			SetDataCollection(false);
+			Close();
 		}
 
+		/// <summary>
+		/// The player's answer goes to the save, which marks the popup as seen and tells the
+		/// consent platform.
+		/// </summary>
 		private void SetDataCollection(bool isCollectData)
 		{
+			PlayerSave.Instance.IsDataCollectionAgree = isCollectData;
 		}
 
 		private void Close()
 		{
+			KillMySelf();
 		}
 	}
 }
