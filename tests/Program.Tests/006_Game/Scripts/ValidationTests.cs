@@ -15,7 +15,12 @@ namespace Program.Tests.GameBoard
 		{
 			public readonly List<string> Lines = new List<string>();
 
-			public void EntryAdded(LogEntry entry) => Lines.Add(entry.message as string);
+			public void EntryAdded(LogEntry entry)
+			{
+				// Other tests log from their own threads meanwhile.
+				lock (Lines)
+					Lines.Add(entry.Message);
+			}
 		}
 
 		[Fact]
