@@ -68,8 +68,9 @@ namespace Game.SocialEvents.Rewarding
         {
         }
 
-        private void ReadMilestones(JObject milestones)
+        internal virtual void ReadMilestones(JObject milestones)
         {
+            TemplateReaders.TemplateReader.Read(milestones, this, "Milestones");
         }
 
         internal virtual void ReadTournament(JToken tournament)

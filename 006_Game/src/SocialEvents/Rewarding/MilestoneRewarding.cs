@@ -68,6 +68,15 @@ namespace Game.SocialEvents.Rewarding
             SerializePlayerSaveStorage();
         }
 
+        /// <summary>
+        /// The event's score counts up to its highest milestone.
+        /// </summary>
+        internal override void ReadMilestones(JObject milestones)
+        {
+            base.ReadMilestones(milestones);
+            SocialEvent.GetScoring().MaxScore = Milestone.Select(milestone => milestone.RequiredTokens).DefaultIfEmpty().Max();
+        }
+
         public void ClaimAllUnclaimedRewards()
         {
             // The Skip count is fixed when this property is read, so incrementing ClaimsCount

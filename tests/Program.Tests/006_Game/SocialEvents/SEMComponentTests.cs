@@ -23,7 +23,7 @@ namespace Program.Tests.SocialEvents
 		/// The SEM on a player whose event manager tells the events' scorings of finished levels
 		/// and whose tracking is told of the events that end.
 		/// </summary>
-		static SEMComponent AddSem(GameApplication application)
+		internal static SEMComponent AddSem(GameApplication application)
 		{
 			var player = RewardFacadeTests.AddPlayer(application);
 			player.AddComponent<EventManager>();
@@ -46,7 +46,7 @@ namespace Program.Tests.SocialEvents
 				Assert.Equal(2020, spring.StartTime.Year);
 				Assert.Same(spring.Rewarding, spring.EventRewarding);
 
-				// Nothing in the code sets a scoring's maximum yet; the score is capped at it.
+				// The highest milestone sets a scoring's maximum; this event has none, and the score is capped at it.
 				spring.Scoring.MaxScore = 5;
 				var levels = application.World.Root.GetComponentInChildren<EventManager>();
 				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
