@@ -1215,6 +1215,7 @@ namespace Game.Scripts
                 clustersToCollect.Remove(clusterCollected);
                 if (collectInputBlocks.Remove(clusterCollected, out var inputBlock)) inputBlock.Dispose();
                 OnClusterCollected?.Invoke(clusterCollected);
+                EventManager.Instance?.OnClusterCollected?.Invoke(clusterCollected);
             }
 
             // The board change fires only when no cluster is left to collect.

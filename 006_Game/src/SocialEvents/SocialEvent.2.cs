@@ -152,10 +152,12 @@ namespace Game.SocialEvents
             ReadTournament(eventJson["Tournament"]);
             ReadTemplate(eventJson["Template"]);
 
-            // The scoring and the rewarding read the same event JSON. An event read so is valid
-            // until the SEM invalidates it.
+            // The scoring and the rewarding read the same event JSON, and all three their tunings
+            // from its EventTunings. An event read so is valid until the SEM invalidates it.
             GetScoring().OnInit(this, eventJson);
             GetRewarding().OnInit(this, eventJson);
+            foreach (object tuned in new object[] { this, GetScoring(), GetRewarding() })
+                TemplateReaders.TemplateReader.Read(eventJson["EventTunings"], tuned, "EventTunings");
             IsValid = true;
 
             // Runs last so subclasses see every field already filled.

@@ -69,15 +69,28 @@ namespace Game.SocialEvents.Scoring
 		{
 			AddGeneralListeners();
 
-			// Game listeners are attached only for a HappyHoursEvent in game time mode. OnStop
-			// still removes them, so removal must cope with nothing having been added.
+			// At the event's start, game listeners are attached only for a HappyHoursEvent in game
+			// time mode; any event's are when a level starts. OnStop still removes them, so
+			// removal must cope with nothing having been added.
 			if (SocialEvent is HappyHoursEvent && SocialEvent.EventManager.GameTime.CurrentMode == TimeMode.Game)
 				AddGameListeners();
+			SocialEvent.EventManager.OnLevelStarted += OnLevelStarted;
+		}
+
+		/// <summary>
+		/// The game listeners follow the level the player starts; those of an earlier level are
+		/// dropped first.
+		/// </summary>
+		private void OnLevelStarted()
+		{
+			RemoveGameListeners();
+			AddGameListeners();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void OnStop()
 		{
+			SocialEvent.EventManager.OnLevelStarted -= OnLevelStarted;
 			RemoveGeneralListeners();
 			RemoveGameListeners();
 		}
