@@ -152,7 +152,7 @@ namespace Game.SocialEvents
             ReadTournament(eventJson["Tournament"]);
             ReadTemplate(eventJson["Template"]);
 
-            // The scoring and the rewarding read the same event JSON, and all three their tunings
+            // The scoring and the rewarding read the same event JSON, and all three read their tunings
             // from its EventTunings. An event read so is valid until the SEM invalidates it.
             GetScoring().OnInit(this, eventJson);
             GetRewarding().OnInit(this, eventJson);
