@@ -28,6 +28,7 @@ namespace Game.DataTables
         protected override void OnTableRefreshed()
         {
             base.OnTableRefreshed();
+            AvatarDatas = Refresh<List<AvatarData>, AvatarData>();
         }
         
         public AvatarDataTable()
