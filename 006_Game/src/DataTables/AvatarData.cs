@@ -9,10 +9,10 @@ using Ixtarex.Engine.TableLoader;
 namespace Game.DataTables
 {
     /// <summary>
-    /// One avatar row that can also be used as an inventory item. Values come in only through
-    /// setters, and the LocId properties are set privately.
+    /// One avatar row that can also be used as an inventory item and given as a reward. Values come
+    /// in only through setters, and the LocId properties are set privately.
     /// </summary>
-    public class AvatarData : GenericElement<string>, IInventoryItem
+    public class AvatarData : GenericElement<string>, IInventoryItem, IReward
     {
         private string id;
         private string fileName;
@@ -51,6 +51,20 @@ namespace Game.DataTables
 
         public AvatarData()
         {
+        }
+
+        /// <summary>
+        /// An inventory item is this avatar when it has the same id, as the avatar read back from
+        /// the player's save is a new row.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is IInventoryItem item && item.Id == this.Id;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.Id == null ? 0 : this.Id.GetHashCode();
         }
     }
 }
