@@ -17,7 +17,7 @@ namespace Game.Online
         public override string SerializedName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get => nameof(OnlineOnlyComponent);
         }
     }
 
