@@ -1031,7 +1031,17 @@ namespace Game.Online
             ApplyHestiaConfig();
         }
 
-        public bool CanApplyHestiaConfig { get; }
+        public bool CanApplyHestiaConfig { get; private set; }
+
+        /// <summary>
+        /// Lets a stashed remote config be applied from now on and tells the listeners of
+        /// CanApplyHestiaConfigChanged at once.
+        /// </summary>
+        public void SetApplyHestiaConfig()
+        {
+            CanApplyHestiaConfig = true;
+            CanApplyHestiaConfigChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         async public void ApplyHestiaConfig(bool forced = false)
         {
@@ -1059,6 +1069,14 @@ namespace Game.Online
             };
 
             newFederationFound(Environment.Instance.FederationLogin, Environment.Instance.FederationPassword);
+            if (CaptainPlanet.Instance != null)
+                CaptainPlanet.Instance.CanApplyStashedHestiaConfigChanged += CanApplyStashedHestiaConfigChanged;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (CaptainPlanet.Instance != null)
+                CaptainPlanet.Instance.CanApplyStashedHestiaConfigChanged -= CanApplyStashedHestiaConfigChanged;
         }
 
         public void EnableConnection()

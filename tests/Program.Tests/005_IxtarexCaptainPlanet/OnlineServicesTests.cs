@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
+using Game.Online;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
@@ -168,6 +169,34 @@ namespace Program.Tests.OnlineServices
 			// Stashed: it can be applied; the services gone at the end: it can't.
 			Assert.Equal(new[] { true, false }, changes);
 			Assert.True(atNextStart);
+		}
+
+		/// <summary>
+		/// G48: the game's online component applies a stashed config once the game lets it: the game
+		/// socket takes the servers of the new config (none is known here, so its connection goes off).
+		/// </summary>
+		[Fact]
+		public void G48_AStashedConfigIsAppliedByTheOnlineComponentOnceTheGameLetsIt()
+		{
+			var allowed = new List<bool>();
+			bool connectionEnabled = true;
+			StartedProgram.Run(folder, application =>
+			{
+				var root = new GameObject(application.World, "GameRoot");
+				application.World.Root.AddChild(root);
+				root.AddComponent<PurchaseManager>();
+				var online = root.AddComponent<EasyOnlineComponent>();
+				var socket = online.Session<GameSocket>();
+				socket.enableConnection = true;
+				online.CanApplyHestiaConfigChanged += (sender, e) => allowed.Add(online.CanApplyHestiaConfig);
+
+				online.SetApplyHestiaConfig();
+				CaptainPlanet.Instance.StashHestiaConfig(JObject.Parse("{ \"version\": 4 }"));
+				connectionEnabled = socket.enableConnection;
+			});
+
+			Assert.Equal(new[] { true }, allowed);
+			Assert.False(connectionEnabled);
 		}
 
 		[Fact]
