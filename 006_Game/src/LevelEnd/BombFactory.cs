@@ -10,8 +10,14 @@ namespace Game.LevelEnd
     public class BombFactory
     {
         /// <summary>
-        /// A tile with nothing on it, on an object of the level's world.
+        /// A tile with nothing on it, on an object of the level's world, with the material every
+        /// tile is drawn with.
         /// </summary>
-        public static Func<Level, Tile> EmptyTile { get; } = level => new GameObject(level.World, "EmptyTile").AddComponent<Tile>();
+        public static Func<Level, Tile> EmptyTile { get; } = level =>
+        {
+            var tileObject = new GameObject(level.World, "EmptyTile");
+            tileObject.AddComponent<MaterialComponent>();
+            return tileObject.AddComponent<Tile>();
+        };
     }
 }

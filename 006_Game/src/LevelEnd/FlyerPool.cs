@@ -3,8 +3,8 @@ using Ixtarex.Engine;
 namespace Game.LevelEnd
 {
     /// <summary>
-    /// Makes the flyers of the level-end dispenser: objects of its world, named after the
-    /// dispenser's flyer template.
+    /// Makes the flyers of the level-end dispenser: objects of its world made from the dispenser's
+    /// flyer template.
     /// </summary>
     public class FlyerPool
     {
@@ -17,7 +17,7 @@ namespace Game.LevelEnd
 
         public GameObject Create()
         {
-            return new GameObject(world, DispenserLogic.Instance.FlyerTemplateName);
+            return world.Root.Instantiate(DispenserLogic.Instance.FlyerTemplateName);
         }
     }
 }

@@ -126,7 +126,7 @@ namespace Game.LevelEnd
         /// <summary>
         /// The bomb and rocket clusters placed on the board, in the order placed.
         /// </summary>
-        private List<Cluster> ClusterList { get; } = new List<Cluster>();
+        public List<Cluster> ClusterList { get; } = new List<Cluster>();
 
         /// <summary>
         /// The tiles replaced so far.
@@ -213,6 +213,7 @@ namespace Game.LevelEnd
 
                     var bombObj = GameObject.Instantiate(bombTemplateName);
                     b.VisualsObject = bombObj;
+                    cluster.Data = (bombObj, null);
                     var bombObjRect = bombObj.GetComponent<RectTransform>();
                     bombObjRect.SetParent(Game.Components.Find.First<Level>().BackgroundTile.transform);
                     // Created hidden at zero scale.
@@ -250,6 +251,7 @@ namespace Game.LevelEnd
 
                     var bombObj = GameObject.Instantiate(rocketTemplateName);
                     b.VisualsObject = bombObj;
+                    cluster.Data = (bombObj, null);
                     var bombObjRect = bombObj.GetComponent<RectTransform>();
                     bombObjRect.SetParent(Game.Components.Find.First<Level>().BackgroundTile.transform);
                     bombObjRect.localScale = Vector3.zero;
@@ -311,6 +313,8 @@ namespace Game.LevelEnd
                     controllable.SetObjectReference("Flyer", flyerObj);
                     controllable.SetObjectReference("Position", targetPosition);
                     await controllable.Init();
+                    // The flyer has reached the bomb or rocket: it goes off.
+                    OnBombExploded?.Invoke(this, EventArgs.Empty);
                 }
             );
             // Sent at once, carrying the same delay the launch waits for.

@@ -129,6 +129,8 @@ namespace Game.LevelEnd
         public void Skip()
         {
             skipped = true;
+            // The bombs and rockets not yet gone off are taken back and the finish plays.
+            LevelEndBombing?.Cancel();
         }
 
         #endregion
@@ -152,6 +154,12 @@ namespace Game.LevelEnd
             TryActivateFrenzyMusic();
             SpawnConfetti();
             LevelEndBombing?.Init(gameLogic.MovesCount);
+            if (LevelEndBombing != null)
+            {
+                // The bombs and rockets placed are set off; each one going off refreshes the tap logic.
+                LevelEndBombing.OnBombExploded += OnBombExploded;
+                LevelEndBombing.ClusterList.ForEach(LevelEndBombing.Activate);
+            }
             LevelEndRewards = gameLogic.PoolRewards;
             GiveRewards(LevelEndRewards);
         }

@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using Game.Components;
 using Game.DataTables;
 using Game.Inventories;
@@ -8,6 +12,7 @@ using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Ixtarex.Engine;
+using Ixtarex.Templates;
 using Program.Tests.GameBoard;
 using Program.Tests.GameModel;
 using Xunit;
@@ -31,7 +36,6 @@ namespace Program.Tests.LevelEnd
 				player.AddComponent<RewardFacade>();
 				var logic = GameLogicTests.LoadLevel(application, 4);
 				logic.CampaignLevelSettings = new CampaignLevelSettings();
-				var board = logic.Level.GameObject;
 				var levelEnd = new GameObject(application.World, "LevelEnd");
 				application.World.Root.AddChild(levelEnd);
 				levelEnd.AddComponent<AudioManager>();
@@ -39,18 +43,8 @@ namespace Program.Tests.LevelEnd
 				var bombing = levelEnd.AddComponent<LevelEndBombing>();
 				var sequence = levelEnd.AddComponent<LevelEndSequence>();
 				logic.PoolRewards.Add(new QuantifiedReward(new CharacterData { Id = "hero" }, 1));
-				var leaf = GameLogicTests.NewTile(application.World, "leaf");
-				leaf.CounterTag = "leaf";
-				leaf.NumForWin = 1;
-				var counter = leaf.GameObject.AddComponent<CollectionCounter>();
-				board.AddChild(leaf.GameObject);
-				var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
-				logic.VictoryCondition.GameObject.AddChild(goalObject);
-				goalObject.AddComponent<TileCollectionCondition>().SubTileTypeToCollect = new List<string> { "leaf" };
-				goalObject.Enabled = true;
 
-				logic.Move(null);
-				counter.Count("leaf", 1);
+				ReachTheGoal(application, logic);
 
 				Assert.True(logic.Level.LevelEnd);
 				Assert.Same(bombing, sequence.LevelEndBombing);
@@ -80,6 +74,102 @@ namespace Program.Tests.LevelEnd
 				var points = Assert.Single(logic.PoolRewards);
 				Assert.Equal(CurrencyType.ActionPoints, ((Currency)points.Reward).Type);
 				Assert.Equal(12, points.Amount);
+			});
+		}
+
+		/// <summary>
+		/// A move, then the level's one leaf goal is reached.
+		/// </summary>
+		static void ReachTheGoal(GameApplication application, GameLogic logic)
+		{
+			var counter = GameLogicTests.AddLeafGoal(application, logic, 1);
+			logic.Move(null);
+			counter.Count("leaf", 1);
+		}
+
+		/// <summary>
+		/// A template of an object with the components, written where the template manager reads
+		/// it and read once.
+		/// </summary>
+		static string WriteTemplate(string name, params Type[] components)
+		{
+			var list = new TArray("Components");
+			for (int i = 0; i < components.Length; i++)
+				list.SetNode(i.ToString(), new TObject(new TValue(TNode.TypeName, components[i].FullName)));
+			var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tx");
+			new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", name), list).Save(path);
+			TemplateManager.Default.Load(path).Wait();
+			return path;
+		}
+
+		/// <summary>
+		/// A level of four moves whose scene holds the level end: its bombing, set by the level's
+		/// data to place one bomb, with its bomb and flyer templates, the board cells, the
+		/// dispenser, the play field, and the sequence (given).
+		/// </summary>
+		static LevelEndSequence LoadLevelWithBombing(GameApplication application, Time dispenseTime, out GameLogic logic)
+		{
+			logic = GameLogicTests.LoadLevel(application, 4);
+			logic.CampaignLevelSettings = new CampaignLevelSettings();
+			var tiles = new GameObject(application.World, "Tiles");
+			logic.Level.GameObject.AddChild(tiles);
+			tiles.AddComponent<TilesParent>();
+			tiles.AddComponent<RectTransform>();
+			logic.Level.AddTile(GameLogicTests.NewTile(application.World, "Leaf"));
+			var levelEnd = new GameObject(application.World, "LevelEnd");
+			application.World.Root.AddChild(levelEnd);
+			levelEnd.AddComponent<AudioManager>();
+			levelEnd.AddComponent<AspectPlayground>();
+			levelEnd.AddComponent<EffectManager>();
+			var cells = levelEnd.AddComponent<TargetCellGeneratorAfterLevel>();
+			cells.Columns = 6;
+			cells.Rows = 6;
+			cells.CellSize = 1;
+			var dispenser = new GameObject(application.World, "Dispenser");
+			levelEnd.AddChild(dispenser);
+			dispenser.AddComponent<InGameDispenser>();
+			dispenser.AddComponent<Dispatcher>().StartPosition = dispenser;
+			var bombing = levelEnd.AddComponent<LevelEndBombing>();
+			typeof(LevelEndBombing).GetField("bombCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bombing, 1);
+			bombing.BombTemplateName = WriteTemplate("Bomb", typeof(RectTransform), typeof(Watcher), typeof(CommonScope));
+			bombing.FlyerTemplateName = WriteTemplate("Flyer", typeof(RectTransform));
+			bombing.DispenseTimeOffset = dispenseTime;
+			return levelEnd.AddComponent<LevelEndSequence>();
+		}
+
+		[Fact]
+		public void TheMovesLeftBecomeABombOnTheBoardThatTheDispensersFlyerSetsOff()
+		{
+			GameRun.InWorld(application =>
+			{
+				var bombing = LoadLevelWithBombing(application, Time.Zero, out var logic).LevelEndBombing;
+				int exploded = 0;
+				bombing.OnBombExploded += (sender, args) => exploded++;
+
+				ReachTheGoal(application, logic);
+				var clock = Stopwatch.StartNew();
+				while (exploded == 0 && clock.ElapsedMilliseconds < 5000)
+					application.Context.Update();
+
+				Assert.Equal(1, exploded);
+				var bomb = Assert.Single(bombing.ClusterList).Data.Item1;
+				Assert.Same(Game.Components.Find.First<AspectPlayground>().PlayFieldTransform, bomb.Transform.Parent);
+				Assert.Equal("Flyer", ((GameObject)bomb.GetComponent<Watcher>().GetParam("Flyer")).Name);
+			});
+		}
+
+		[Fact]
+		public void SkippingTheLevelEndTakesBackTheBombsNotYetSetOff()
+		{
+			GameRun.InWorld(application =>
+			{
+				var sequence = LoadLevelWithBombing(application, Time.FromSeconds(10), out var logic);
+				ReachTheGoal(application, logic);
+
+				sequence.Skip();
+
+				Assert.True(sequence.LevelEndBombing.Canceled);
+				Assert.True(Assert.Single(sequence.LevelEndBombing.ClusterList).Data.Item1.Destroyed);
 			});
 		}
 	}

@@ -102,6 +102,23 @@ namespace Program.Tests.GameBoard
 			return level;
 		}
 
+		/// <summary>
+		/// The level's victory goal: collecting its leaf, which counts for the number given.
+		/// </summary>
+		internal static CollectionCounter AddLeafGoal(GameApplication application, GameLogic logic, int numForWin)
+		{
+			var leaf = NewTile(application.World, "leaf");
+			leaf.CounterTag = "leaf";
+			leaf.NumForWin = numForWin;
+			var counter = leaf.GameObject.AddComponent<CollectionCounter>();
+			logic.Level.GameObject.AddChild(leaf.GameObject);
+			var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
+			logic.VictoryCondition.GameObject.AddChild(goalObject);
+			goalObject.AddComponent<TileCollectionCondition>().SubTileTypeToCollect = new List<string> { "leaf" };
+			goalObject.Enabled = true;
+			return counter;
+		}
+
 		internal static void RunOut(Coroutine coroutine)
 		{
 			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
@@ -191,15 +208,7 @@ namespace Program.Tests.GameBoard
 			{
 				var logic = LoadLevel(application, 20);
 				logic.CampaignLevelSettings = new CampaignLevelSettings();
-				var leaf = NewTile(application.World, "leaf");
-				leaf.CounterTag = "leaf";
-				leaf.NumForWin = 2;
-				var counter = leaf.GameObject.AddComponent<CollectionCounter>();
-				logic.Level.GameObject.AddChild(leaf.GameObject);
-				var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
-				logic.VictoryCondition.GameObject.AddChild(goalObject);
-				goalObject.AddComponent<TileCollectionCondition>().SubTileTypeToCollect = new List<string> { "leaf" };
-				goalObject.Enabled = true;
+				var counter = AddLeafGoal(application, logic, 2);
 				var finished = new List<LevelFinishedEventArgs>();
 				logic.WhenLevelFinished.Subscribe(finished.Add);
 				var endings = new List<LevelEndSequence>();
