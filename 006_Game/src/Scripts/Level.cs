@@ -962,9 +962,10 @@ namespace Game.Scripts
             collectInputBlocks.Add(cluster, inputBlock);
 
             // Each tile is collected after its delay; the cluster is collected with its last one.
+            // The waits run on the level, so a tile destroyed meanwhile doesn't hold its cluster.
             var tilesLeft = cluster.Count;
             foreach (var element in cluster.OfType<ClusterElement>().ToList())
-                element.Tile.DOTweenDelayedCall((float)element.CollectionDelay, () => CollectElement(element, cluster, --tilesLeft == 0));
+                new Operation(() => { }).AppendWait(element.CollectionDelay).Append(() => CollectElement(element, cluster, --tilesLeft == 0)).Execute(this);
         }
 
         public void SilentDiscardTile(Tile tile)
@@ -1510,16 +1511,14 @@ namespace Game.Scripts
         {
             var tile = element.Tile;
             cluster.Collected |= last;
-            if (element.ActionOnEnd == EndingAction.Replace)
+            // A tile destroyed before its delay has nothing left to collect.
+            if (tile.GameObject == null || tile.GameObject.Destroyed) { }
+            else if (element.ActionOnEnd == EndingAction.Replace)
                 OnTileReplaced(tile, cluster, element.ReplaceTo, cluster.RootClusterProvider.ProviderType == ClusterProviderType.Tap, cluster.OnElementReplaced);
             else if (element.ActionOnEnd == EndingAction.Discard)
                 OnTileDiscarded(tile, cluster);
             else
-            {
-                // A tapped tile told it is being collected at its press already.
-                if (tile.CanBeCollected()) tile.InvokeBeingCollected();
                 OnTileCollected(tile, cluster);
-            }
 
             if (last && collectInputBlocks.ContainsKey(cluster))
                 CheckIfClusterCollected(cluster);

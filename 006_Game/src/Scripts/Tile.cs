@@ -468,6 +468,8 @@ namespace Game.Scripts
         protected override void OnCreate()
         {
             this.IsTappable = true;
+            // The level's collection of the tile collects it (once).
+            this.OnCollected = (tile, cluster) => this.CollectTile();
             // TileLightUp is null when the object has no such component.
             this.TileLightUp = this.GameObject.GetComponent<BoardEffects.TileLightUp>();
             

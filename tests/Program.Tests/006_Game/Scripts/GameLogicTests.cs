@@ -64,12 +64,14 @@ namespace Program.Tests.GameBoard
 		}
 
 		/// <summary>
-		/// A tile as its template makes it: with the material it is drawn with.
+		/// A tile as its template makes it: with the material it is drawn with and its body on
+		/// the physics board.
 		/// </summary>
 		internal static Tile NewTile(Ixtarex.Engine.World world, string name)
 		{
 			var tileObject = new GameObject(world, name);
 			tileObject.AddComponent<MaterialComponent>();
+			tileObject.AddComponent<RigidBody2D>();
 			return tileObject.AddComponent<Tile>();
 		}
 
@@ -119,6 +121,23 @@ namespace Program.Tests.GameBoard
 			return counter;
 		}
 
+		/// <summary>
+		/// Runs the action with frames a tenth of a second long, as the board's waits count them.
+		/// </summary>
+		static void InTenthSecondFrames(Action action)
+		{
+			Time frame = Time.DeltaTime;
+			try
+			{
+				Time.DeltaTime = 0.1f;
+				action();
+			}
+			finally
+			{
+				Time.DeltaTime = frame;
+			}
+		}
+
 		internal static void RunOut(Coroutine coroutine)
 		{
 			for (int frame = 0; frame < 10 && !coroutine.Task.IsCompleted; frame++)
@@ -126,12 +145,13 @@ namespace Program.Tests.GameBoard
 		}
 
 		/// <summary>
-		/// Runs the tiles' delayed collections for ten frames, started as on a running board (a
-		/// tile under the board that is not started is not started itself).
+		/// Runs the level's delayed collections and the tiles' waits for ten frames, started as on
+		/// a running board (a tile under the board that is not started is not started itself).
 		/// </summary>
 		internal static void RunCollections(IEnumerable<Tile> tiles)
 		{
-			foreach (var coroutine in tiles.SelectMany(t => t.GameObject.GetComponents<Coroutine>()).ToList())
+			var level = Game.Components.Find.First<Level>().GameObject;
+			foreach (var coroutine in tiles.Select(t => t.GameObject).Prepend(level).SelectMany(o => o.GetComponents<Coroutine>()).ToList())
 			{
 				coroutine.OnStart();
 				RunOut(coroutine);
@@ -335,6 +355,47 @@ namespace Program.Tests.GameBoard
 					Time.DeltaTime = frame;
 				}
 			});
+		}
+
+		[Fact]
+		public void AOneTileClusterIsCollectedAndFreesTheInput()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				var collected = new List<Cluster>();
+				level.OnClusterCollected += collected.Add;
+				var lone = NewCluster(application, 1);
+				var cluster = lone[0].Cluster;
+
+				lone[0].OnPointerDown();
+				RunCollections(lone);
+
+				Assert.Equal(new[] { cluster }, collected);
+				Assert.False(level.IsInputBlocked);
+			});
+		}
+
+		[Fact]
+		public void AClusterWhoseTileIsDestroyedBeforeItsDelayIsCollectedWithoutItAndFreesTheInput()
+		{
+			GameRun.InWorld(application => InTenthSecondFrames(() =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				var collected = new List<Cluster>();
+				level.OnClusterCollected += collected.Add;
+				var tiles = NewCluster(application, 3);
+				var cluster = tiles[0].Cluster;
+				tiles[2].Cluster.First(e => e.Tile == tiles[2]).CollectionDelay = Time.FromSeconds(0.2);
+
+				tiles[0].OnPointerDown();
+				tiles[2].GameObject.Destroy();
+				RunCollections(tiles);
+
+				Assert.True(tiles[1].IsBeingCollected);
+				Assert.Equal(new[] { cluster }, collected);
+				Assert.False(level.IsInputBlocked);
+			}));
 		}
 
 		[Fact]
