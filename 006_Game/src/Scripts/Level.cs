@@ -1022,13 +1022,18 @@ namespace Game.Scripts
 
             onCollected(tile, sourceCluster);
 
+            // The hub and the tile's collection counter tell the goals that the collection's
+            // animation starts, and again when it is complete.
+            EventManager.Instance.OnTileCollectionAnimationStarted?.Invoke(tile.Tag);
+            tile.GetComponent<CollectionCounter>()?.RaiseTileConditionStarted(tile.Tag);
+
             // Without a collected tile no animation runs, so the condition update fires directly;
             // a collected tile's fires at its animation's end, and the tile leaves the board as a
             // discarded one does.
             if (collectedTile != null)
-                collectedTile.RunDestroyAnimation(() => { OnTileCollectionAnimationComplete(tile.Tag); DiscardTile(collectedTile, collectedTile.GetComponent<TileLifeCycleHandler>(), collectedTile.SpawningPoint); });
+                collectedTile.RunDestroyAnimation(() => { OnTileCollectionAnimationComplete(tile); DiscardTile(collectedTile, collectedTile.GetComponent<TileLifeCycleHandler>(), collectedTile.SpawningPoint); });
             else
-                OnTileCollectionAnimationComplete(tile.Tag);
+                OnTileCollectionAnimationComplete(tile);
         }
 
         /// <summary>
@@ -1039,9 +1044,10 @@ namespace Game.Scripts
             return !items.Any(isThere);
         }
 
-        private void OnTileCollectionAnimationComplete(string tileTag)
+        private void OnTileCollectionAnimationComplete(Tile tile)
         {
-            EventManager.Instance.OnTileCollectionAnimationComplete?.Invoke(tileTag);
+            EventManager.Instance.OnTileCollectionAnimationComplete?.Invoke(tile.Tag);
+            tile.GetComponent<CollectionCounter>()?.RaiseTileConditionFulfilled(tile.Tag);
         }
 
         private void OnTileReplaced(Tile collectedTile, Cluster clusterCollected, string replaceTo, bool tap, Action<Tile> OnTileReplaced)

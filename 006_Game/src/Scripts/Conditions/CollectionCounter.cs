@@ -27,5 +27,9 @@ namespace Game.Scripts.Conditions
         {
             ValueChanged?.Invoke(tag, difference);
         }
+
+        public void RaiseTileConditionStarted(string tag) => TileConditionStarted?.Invoke(tag);
+
+        public void RaiseTileConditionFulfilled(string tag) => TileConditionFulfilled?.Invoke(tag);
     }
 }

@@ -399,6 +399,38 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void ACollectedTileTellsTheHubAndItsGoalWhenItsCollectionAnimationStartsAndEnds()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				logic.CampaignLevelSettings = new CampaignLevelSettings();
+				var tiles = NewCluster(application, 2);
+				tiles[1].CounterTag = "leaf";
+				tiles[1].GameObject.AddComponent<CollectionCounter>();
+				logic.Level.GameObject.AddChild(tiles[1].GameObject);
+				var goalObject = new GameObject(application.World, "Goal") { Enabled = false };
+				application.World.Root.AddChild(goalObject);
+				var goal = goalObject.AddComponent<TileCollectionCondition>();
+				goal.SubTileTypeToCollect = new List<string> { "leaf" };
+				goalObject.Enabled = true;
+				var started = new List<string>();
+				var ended = new List<string>();
+				EventManager.Instance.OnTileCollectionAnimationStarted += started.Add;
+				EventManager.Instance.OnTileCollectionAnimationComplete += ended.Add;
+				int fulfilled = 0;
+				goal.TileConditionFulfilled += _ => fulfilled++;
+
+				tiles[0].OnPointerDown();
+				RunCollections(tiles);
+
+				Assert.Equal(2, started.Count);
+				Assert.Equal(2, ended.Count);
+				Assert.Equal(1, fulfilled);
+			});
+		}
+
+		[Fact]
 		public void ATapWhileAClusterIsBeingCollectedIsRefusedAndATapAfterItIsTaken()
 		{
 			GameRun.InWorld(application =>
