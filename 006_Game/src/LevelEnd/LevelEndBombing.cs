@@ -292,7 +292,9 @@ namespace Game.LevelEnd
 
             // Captured for the delayed launch below.
             Cluster clusterClosure = cluster;
-            Task.Run(async () =>
+            // The launch runs on the game's context, as the cancel's finish does: it moves the
+            // world's objects.
+            Task.Factory.StartNew(async () =>
                 {
                     await new WaitForSeconds(DispenseTimeOffset.ToSeconds());
                     // Cancel during the wait stops the launch before any flyer is created.
@@ -315,7 +317,7 @@ namespace Game.LevelEnd
                     await controllable.Init();
                     // The flyer has reached the bomb or rocket: it goes off.
                     OnBombExploded?.Invoke(this, EventArgs.Empty);
-                }
+                }, default, TaskCreationOptions.None, UnityMessage.FromSynchronizationContext
             );
             // Sent at once, carrying the same delay the launch waits for.
             InGameDispenserAndContainer InGameDispenserEvent = new InGameDispenserAndContainer(InGameDispenserEventContainer.EventContainerType.InGameDispenserEvent);

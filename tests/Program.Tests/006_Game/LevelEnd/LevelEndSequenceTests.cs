@@ -104,7 +104,7 @@ namespace Program.Tests.LevelEnd
 
 		/// <summary>
 		/// A level of four moves whose scene holds the level end: its bombing, set by the level's
-		/// data to place one bomb, with its bomb and flyer templates, the board cells, the
+		/// data to place one bomb and one rocket, with their templates and the flyer's, the board cells, the
 		/// dispenser, the play field, and the sequence (given).
 		/// </summary>
 		static LevelEndSequence LoadLevelWithBombing(GameApplication application, Time dispenseTime, out GameLogic logic)
@@ -131,14 +131,16 @@ namespace Program.Tests.LevelEnd
 			dispenser.AddComponent<Dispatcher>().StartPosition = dispenser;
 			var bombing = levelEnd.AddComponent<LevelEndBombing>();
 			typeof(LevelEndBombing).GetField("bombCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bombing, 1);
+			typeof(LevelEndBombing).GetField("rocketCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bombing, 1);
 			bombing.BombTemplateName = WriteTemplate("Bomb", typeof(RectTransform), typeof(Watcher), typeof(CommonScope));
+			bombing.RocketTemplateName = WriteTemplate("Rocket", typeof(RectTransform), typeof(Watcher), typeof(CommonScope));
 			bombing.FlyerTemplateName = WriteTemplate("Flyer", typeof(RectTransform));
 			bombing.DispenseTimeOffset = dispenseTime;
 			return levelEnd.AddComponent<LevelEndSequence>();
 		}
 
 		[Fact]
-		public void TheMovesLeftBecomeABombOnTheBoardThatTheDispensersFlyerSetsOff()
+		public void TheMovesLeftBecomeABombAndARocketOnTheBoardThatTheDispensersFlyersSetOff()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -148,13 +150,16 @@ namespace Program.Tests.LevelEnd
 
 				ReachTheGoal(application, logic);
 				var clock = Stopwatch.StartNew();
-				while (exploded == 0 && clock.ElapsedMilliseconds < 5000)
+				while (exploded < 2 && clock.ElapsedMilliseconds < 5000)
 					application.Context.Update();
 
-				Assert.Equal(1, exploded);
-				var bomb = Assert.Single(bombing.ClusterList).Data.Item1;
-				Assert.Same(Game.Components.Find.First<AspectPlayground>().PlayFieldTransform, bomb.Transform.Parent);
-				Assert.Equal("Flyer", ((GameObject)bomb.GetComponent<Watcher>().GetParam("Flyer")).Name);
+				Assert.Equal(2, exploded);
+				Assert.Equal(new[] { "Bomb", "Rocket" }, bombing.ClusterList.Select(cluster => cluster.Data.Item1.Name));
+				Assert.All(bombing.ClusterList, cluster =>
+				{
+					Assert.Same(Game.Components.Find.First<AspectPlayground>().PlayFieldTransform, cluster.Data.Item1.Transform.Parent);
+					Assert.Equal("Flyer", ((GameObject)cluster.Data.Item1.GetComponent<Watcher>().GetParam("Flyer")).Name);
+				});
 			});
 		}
 
@@ -169,7 +174,7 @@ namespace Program.Tests.LevelEnd
 				sequence.Skip();
 
 				Assert.True(sequence.LevelEndBombing.Canceled);
-				Assert.True(Assert.Single(sequence.LevelEndBombing.ClusterList).Data.Item1.Destroyed);
+				Assert.All(sequence.LevelEndBombing.ClusterList, cluster => Assert.True(cluster.Data.Item1.Destroyed));
 			});
 		}
 	}
