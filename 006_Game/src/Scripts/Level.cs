@@ -962,9 +962,10 @@ namespace Game.Scripts
             collectInputBlocks.Add(cluster, inputBlock);
 
             // Each tile is collected after its delay; the cluster is collected with its last one.
+            // The waits run on the level, so a tile destroyed meanwhile doesn't hold its cluster.
             var tilesLeft = cluster.Count;
             foreach (var element in cluster.OfType<ClusterElement>().ToList())
-                element.Tile.DOTweenDelayedCall((float)element.CollectionDelay, () => CollectElement(element, cluster, --tilesLeft == 0));
+                new Operation(() => { }).AppendWait(element.CollectionDelay).Append(() => CollectElement(element, cluster, --tilesLeft == 0)).Execute(this);
         }
 
         public void SilentDiscardTile(Tile tile)
@@ -1021,13 +1022,18 @@ namespace Game.Scripts
 
             onCollected(tile, sourceCluster);
 
+            // The hub and the tile's collection counter tell the goals that the collection's
+            // animation starts, and again when it is complete.
+            EventManager.Instance.OnTileCollectionAnimationStarted?.Invoke(tile.Tag);
+            tile.GetComponent<CollectionCounter>()?.RaiseTileConditionStarted(tile.Tag);
+
             // Without a collected tile no animation runs, so the condition update fires directly;
             // a collected tile's fires at its animation's end, and the tile leaves the board as a
             // discarded one does.
             if (collectedTile != null)
-                collectedTile.RunDestroyAnimation(() => { OnTileCollectionAnimationComplete(tile.Tag); DiscardTile(collectedTile, collectedTile.GetComponent<TileLifeCycleHandler>(), collectedTile.SpawningPoint); });
+                collectedTile.RunDestroyAnimation(() => { OnTileCollectionAnimationComplete(tile); DiscardTile(collectedTile, collectedTile.GetComponent<TileLifeCycleHandler>(), collectedTile.SpawningPoint); });
             else
-                OnTileCollectionAnimationComplete(tile.Tag);
+                OnTileCollectionAnimationComplete(tile);
         }
 
         /// <summary>
@@ -1038,9 +1044,10 @@ namespace Game.Scripts
             return !items.Any(isThere);
         }
 
-        private void OnTileCollectionAnimationComplete(string tileTag)
+        private void OnTileCollectionAnimationComplete(Tile tile)
         {
-            EventManager.Instance.OnTileCollectionAnimationComplete?.Invoke(tileTag);
+            EventManager.Instance.OnTileCollectionAnimationComplete?.Invoke(tile.Tag);
+            tile.GetComponent<CollectionCounter>()?.RaiseTileConditionFulfilled(tile.Tag);
         }
 
         private void OnTileReplaced(Tile collectedTile, Cluster clusterCollected, string replaceTo, bool tap, Action<Tile> OnTileReplaced)
@@ -1511,16 +1518,14 @@ namespace Game.Scripts
         {
             var tile = element.Tile;
             cluster.Collected |= last;
-            if (element.ActionOnEnd == EndingAction.Replace)
+            // A tile destroyed before its delay has nothing left to collect.
+            if (tile.GameObject == null || tile.GameObject.Destroyed) { }
+            else if (element.ActionOnEnd == EndingAction.Replace)
                 OnTileReplaced(tile, cluster, element.ReplaceTo, cluster.RootClusterProvider.ProviderType == ClusterProviderType.Tap, cluster.OnElementReplaced);
             else if (element.ActionOnEnd == EndingAction.Discard)
                 OnTileDiscarded(tile, cluster);
             else
-            {
-                // A tapped tile told it is being collected at its press already.
-                if (tile.CanBeCollected()) tile.InvokeBeingCollected();
                 OnTileCollected(tile, cluster);
-            }
 
             if (last && collectInputBlocks.ContainsKey(cluster))
                 CheckIfClusterCollected(cluster);
