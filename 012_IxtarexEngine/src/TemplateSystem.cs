@@ -83,7 +83,7 @@ namespace Ixtarex.Engine
                 {
                     run.GetAwaiter().GetResult();
                     return template;
-                });
+                }, TaskScheduler.Default);
             };
 
             templateInitialized = true;

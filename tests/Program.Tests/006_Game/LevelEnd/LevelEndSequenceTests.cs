@@ -89,7 +89,7 @@ namespace Program.Tests.LevelEnd
 
 		/// <summary>
 		/// A template of an object with the components, written where the template manager reads
-		/// it and read once.
+		/// it; the level end's own instantiation is its first read.
 		/// </summary>
 		static string WriteTemplate(string name, params Type[] components)
 		{
@@ -98,7 +98,6 @@ namespace Program.Tests.LevelEnd
 				list.SetNode(i.ToString(), new TObject(new TValue(TNode.TypeName, components[i].FullName)));
 			var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tx");
 			new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", name), list).Save(path);
-			TemplateManager.Default.Load(path).Wait();
 			return path;
 		}
 
