@@ -33,6 +33,8 @@ namespace Game.SocialEvents.Rewarding
             // Ascending order makes the last milestone the highest threshold, which IsCompleted
             // and CopyProgressFrom rely on. For example, 50, 10, 30 becomes 10, 30, 50.
             Milestone.Sort((x, y) => x.RequiredTokens.CompareTo(y.RequiredTokens));
+            // The streak counts up to the highest threshold.
+            SocialEvent.GetScoring().MaxScore = Milestone[Milestone.Count - 1].RequiredTokens;
         }
 
         /// <summary>

@@ -41,15 +41,15 @@ namespace Game.SocialEvents.Rewarding
             // The template may be null when it is absent, and ReadTemplate receives that null.
             JToken template = eventJson["Template"];
 
-            ReadTemplate(template);
-
             // A missing key yields null and is skipped. A value that is not an object makes this
-            // cast throw.
+            // cast throw. The milestones are read first: a template reader orders them.
             JObject milestoneJson = (JObject) eventJson["Milestones"];
             if (milestoneJson != null)
             {
                 ReadMilestones(milestoneJson);
             }
+
+            ReadTemplate(template);
 
             JToken tournament = eventJson["Tournament"];
             if (tournament != null)
