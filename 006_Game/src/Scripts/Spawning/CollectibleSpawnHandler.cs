@@ -57,7 +57,7 @@ namespace Game.Scripts.Spawning
         {
             (gameLogic, level) = (GameObject.GetComponentInParent<GameLogic>(), GameObject.GetComponentInParent<Level>());
             collectionSagaMapEvent = GameObject.GetComponent<CollectionSagaMapEvent>();
-            collectionEvent = GameObject.GetComponent<CollectionEvent>();
+            collectionEvent = Game.Components.Find.First<SEMComponent>().GetEvent<CollectionEvent>();
 
             eventActivity = GameObject.GetComponent<EventManager>().ActiveEvent;
 

@@ -1,8 +1,12 @@
+using System.Collections.Generic;
+using Game.DataTables;
 using Game.Online;
 using Game.Scripts.Events;
+using Game.Scripts.Spawning;
 using Game.SocialEvents;
 using Game.SocialEvents.ConcreteEvents;
 using Newtonsoft.Json.Linq;
+using Ixtarex.Engine;
 using Program.Tests.GameBoard;
 using Program.Tests.GameModel;
 using Xunit;
@@ -11,7 +15,9 @@ namespace Program.Tests.SocialEvents
 {
 	/// <summary>
 	/// G32: a collection event reads the tag it collects from its tunings; once a level starts, the
-	/// tiles of that tag collected in a match count towards its score when the match is over.
+	/// tiles of that tag collected in a match count towards its score when the match is over. A
+	/// level's collectible spawn handler takes the item of the tile type the running collection
+	/// event spawns, and asks the board for one queued item after each move.
 	/// </summary>
 	[Collection("Start")]
 	public class CollectionSagaMapEventTests
@@ -39,6 +45,36 @@ namespace Program.Tests.SocialEvents
 				GameLogicTests.RunCollections(tiles);
 
 				Assert.Equal(2, berries.Scoring.Score);
+			});
+		}
+
+		[Fact]
+		public void TheSpawnHandlerAsksForOneItemOfTheCollectionEventsTileAfterEachMove()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var (_, lives) = LifeManagerTests.AddLives(application);
+				var berries = new CollectionEvent();
+				typeof(CollectionEvent).GetProperty(nameof(berries.TileTypeToSpawn)).SetValue(berries, "berry");
+				lives.GameObject.AddComponent<SEMComponent>().SaveData.OfflineEvents["berries"] = berries;
+				var items = DataTableTests.AddTable<ItemDataTable>(application, @"[
+					{ ""Id"": ""leaf"", ""EnabledInSpawner"": true, ""SpawnTag"": ""leaf"" },
+					{ ""Id"": ""berry"", ""EnabledInSpawner"": true, ""SpawnTag"": ""berry"" } ]");
+				var collectibles = new GameObject(application.World, "Collectibles");
+				logic.GameObject.AddChild(collectibles);
+				collectibles.AddComponent<EventManager>();
+				collectibles.AddComponent<CollectiblesManager>().ItemDataTable = items;
+				var handler = collectibles.AddComponent<CollectibleSpawnHandler>();
+				var spawned = new List<ItemData>();
+				handler.on_request_spawn_collectible = item => { spawned.Add(item); return true; };
+
+				handler.AddToSpawnQueue(2);
+				GameLogicTests.NewTile(application.World, "Tile").OnPointerDown();
+				Assert.Equal(new[] { items.Items["berry"] }, spawned);
+				GameLogicTests.NewTile(application.World, "Tile").OnPointerDown();
+				GameLogicTests.NewTile(application.World, "Tile").OnPointerDown();
+				Assert.Equal(new[] { items.Items["berry"], items.Items["berry"] }, spawned);
 			});
 		}
 	}
