@@ -30,12 +30,12 @@ namespace Game.SaveData {
 		public HashSet<string> ParticipatedEventNames {
 			get;
 			set;
-		}
+		} = new HashSet<string>();
 
 		public BattlePassData BattlePass {
 			get;
 			set;
-		}
+		} = new BattlePassData();
 
 		/// <summary>
 		/// Stored by name, so renaming a state breaks older saves.

@@ -32,7 +32,7 @@ namespace Game.SideProgress
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private EventHandler eventEnded;
 
-		private TLELevelDataTable tleLevelDataTable;
+		private TLELevelDataTable tleLevelDataTable => Find.First<TLELevelDataTable>();
 		private EventManager eventManager;
 		
 		private SideProgressEvent activeEvent;
@@ -71,7 +71,7 @@ namespace Game.SideProgress
 
 		public string IrisEventIconName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-		public HashSet<string> ParticipatedEventNames { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public HashSet<string> ParticipatedEventNames { [MethodImpl(MethodImplOptions.NoInlining)] get; } = new HashSet<string>();
 
 		public bool IsEventRunning { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
@@ -79,7 +79,7 @@ namespace Game.SideProgress
 
 		private DataTables.TLEConfigDataTable.TLEConfigData ConfigData { [MethodImpl(MethodImplOptions.NoInlining)] get => configuredEvent == null ? null : tleLevelDataTable.EventConfigList.Find(config => config.Name == ConfiguredEvent.Name); }
 		private Components.PlayerSave PlayerSave { [MethodImpl(MethodImplOptions.NoInlining)] get => Components.PlayerSave.Instance; }
-		private Online.EasyOnlineComponent easyOnline { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		private Online.EasyOnlineComponent easyOnline { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<EasyOnlineComponent>(); }
 		private LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] set => levelManager = value; }
 		private TimeManager TimeManager { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		private LevelLine TLELevelLine { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -91,8 +91,8 @@ namespace Game.SideProgress
 		public override void OnStart()
 		{
 			base.OnStart();
-			levelManager.WheneSceneLoaded.Subscribe(_ => disposables?.Dispose());
 			UpdateActiveEvent();
+			levelManager.WheneSceneLoaded.Subscribe(_ => disposables?.Dispose());
 			easyOnline.OnConnectionStatusChanged += OnConnectionStatusChanged;
 			Find.First<TLELevelDataTable>().OnRefreshed += TLELevelDataTableRefreshed;
 			disposables = GameEvents.TLELevelEnded.Subscribe(_ => SaveData.CanSpawnFTUEMaterial = false);

@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Components;
+using Game.Online;
 using Game.DataTables;
 using Game.Rewards;
 using Game.SaveData;
+using Game.SideProgress;
 using Game.SideProgress.BattlePass;
+using Ixtarex.Engine;
 using Program.Tests.GameModel;
 using Xunit;
 
@@ -42,6 +45,31 @@ namespace Program.Tests.SideProgress
 				Assert.True(save.IsBattlePassPurchased);
 				Assert.Empty(pass.UnclaimedRewards);
 				Assert.Equal(RewardState.UNLOCKED, tiers[2].RewardOne.State);
+			});
+		}
+
+		/// <summary>
+		/// G36: the side-progress manager starts among the player's components (its tables, online
+		/// component, clock and campaign found in the world), makes its pass from the player's save,
+		/// and a pass bought through the battle-pass data provider is kept in that save.
+		/// </summary>
+		[Fact]
+		public void G36_TheSideProgressManagerStartsWithItsPassAndAPassBoughtThroughTheProviderIsSaved()
+		{
+			GameRun.InWorld(application =>
+			{
+				LifeManagerTests.AddLives(application);
+				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+				application.World.Root.AddChild(root);
+				root.AddComponent<EasyOnlineComponent>();
+				var side = new GameObject(application.World, "SideProgress");
+				application.World.Root.AddChild(side);
+				var manager = side.AddComponent<SideProgressManager>();
+				Assert.NotNull(manager.BattlePass);
+				Assert.Null(manager.ActiveEvent);
+
+				side.AddComponent<BattlePassDataProvider>().PurchaseBattlePass();
+				Assert.True(manager.SaveData.BattlePass.IsBattlePassPurchased);
 			});
 		}
 	}
