@@ -1,6 +1,7 @@
 namespace Game.Boosters
 {
 	using System;
+	using System.Linq;
 	using Game.Components;
 	using Game.Inventories;
 	using Game.Items;
@@ -53,12 +54,26 @@ namespace Game.Boosters
 		/// </summary>
 		private Inventory inventory {get;}
 
+		/// <summary>
+		/// Rearranges the board; the booster is deactivated once the tiles are shuffled. The stock
+		/// is not changed here.
+		/// </summary>
 		public void Use()
 		{
+			IsActive = true;
+			UsageCount++;
+			RearrangeBoard();
 		}
 		
+		/// <summary>
+		/// The board's shuffleable tiles are shuffled by the shuffle method and shown by the
+		/// animator, the input blocked until they are.
+		/// </summary>
 		private void RearrangeBoard()
 		{
+			inputBlock = new InputBlockScope();
+			var tiles = Find.First<Level>().AvailableTiles.Where(tile => tile.Shuffleable).ToList();
+			GameObject.AddComponent(new Coroutine(((IShuffleMethod)ShuffleMethod).Shuffle(tiles, (IShuffleAnimator)ShuffleAnimator, Deactivate)));
 		}
 		
 		public void MoveTo(Vector3 position)
@@ -71,6 +86,10 @@ namespace Game.Boosters
 
 		public void Deactivate()
 		{
+			inputBlock?.Dispose();
+			inputBlock = null;
+			IsActive = false;
+			OnRearrangeBoosterDeactivated?.Invoke();
 		}
 	}
 }

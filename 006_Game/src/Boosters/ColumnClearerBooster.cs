@@ -31,6 +31,7 @@ namespace Game.Boosters
 		/// </summary>
 		internal override void AddBoosterInventoryItem()
 		{
+			Api.Inventories.SetInventory.Call(InventoryConstants.COLUMN_CLEARER, Api.Inventories.GetInventoryValue(InventoryConstants.COLUMN_CLEARER) - 1, new ConsumeInventorySource("Column clearer used"));
 		}
 		
 		internal override void RaiseBoosterTimeEvent()

@@ -9,5 +9,6 @@ namespace Game.Boosters
 	{
 		public static readonly IInventoryItem HAMMER = new BoosterHammer();
 		public static readonly IInventoryItem ROW_CLEARER = new BoosterRowClearer();
+		public static readonly IInventoryItem COLUMN_CLEARER = new BoosterColumnClearer();
 	}
 }
