@@ -75,7 +75,10 @@ namespace Game.Components
 		/// </summary>
 		public long GetBalance(Game.DataTables.CurrencyType currency) => this.SaveData.CurrencyAmount.TryGetValue(currency, out var balance) ? (int)balance : 0;
 
-		public int GetLives() => this.SaveData.CurrencyAmount[Game.DataTables.CurrencyType.Lives];
+		/// <summary>
+		/// The player's lives: the balance the life manager keeps them under (Life); none yet is 0.
+		/// </summary>
+		public int GetLives() => (int)this.GetBalance(Game.DataTables.CurrencyType.Life);
 
 		/// <inheritdoc />
 		public bool TryGiveReward(Game.Rewards.IReward reward, int amount)

@@ -16,11 +16,12 @@ namespace Game.Cooldowns
         public DateTimeOffset StartTime { get; private set; }
 
         /// <summary>
-        /// Reads the duration from JSON as whole seconds, so 90 becomes 1 minute 30 seconds.
+        /// Reads and writes the duration in JSON as whole seconds, so 90 becomes 1 minute 30 seconds.
         /// </summary>
         [JsonProperty("Duration")]
         private int DurationSeconds
         {
+            get => (int)Duration.TotalSeconds;
             set => Duration = TimeSpan.FromSeconds(value);
         }
 

@@ -1,4 +1,5 @@
 using Game.Boosters;
+using Game.Components;
 using Game.DataTables;
 using Game.Items.AdTokens;
 using Game.SaveData;
@@ -11,6 +12,7 @@ namespace Program.Tests.GameModel
 	/// G16: the amounts the player's inventory holds (the arithmetic Inventory.AddItem, RemoveItem,
 	/// RemoveAllItem and InitStartingInventory run on).
 	/// </summary>
+	[Collection("Start")]
 	public class InventoryTests
 	{
 		[Fact]
@@ -67,6 +69,26 @@ namespace Program.Tests.GameModel
 			Assert.True(read == data);
 			Assert.IsType<BoosterBomb>(Assert.Single(read.Items.Keys, item => item.Id == new BoosterBomb().Id));
 			Assert.Equal(1, (int)read.Items[new CharacterData { Id = "hero" }]);
+		}
+
+		/// <summary>
+		/// The economy's lives are the balance the life manager counts: none yet is 0, and the
+		/// trial event's start, which sets the life manager's lives to the economy's, changes none.
+		/// </summary>
+		[Fact]
+		public void TheEconomysLivesAreTheLivesTheLifeManagerCounts()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, lives) = LifeManagerTests.AddLives(application);
+				var economy = Find.First<Economy>();
+				Assert.Equal(0, economy.GetLives());
+
+				lives.GainLife(CurrencyType.Life, 5);
+				lives.Lives = economy.GetLives();
+
+				Assert.Equal(5u, levels.GetPlayerLives(CurrencyType.Life));
+			});
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using Game.Components;
 using Game.Cooldowns;
 using Ixtarex.Engine;
+using Newtonsoft.Json;
 using Program.Tests.GameModel;
 using Xunit;
 
@@ -42,6 +43,22 @@ namespace Program.Tests.Cooldowns
 				Assert.Null(cooldowns.GetCooldown("due"));
 				Assert.Same(later, cooldowns.GetCooldown("later"));
 			});
+		}
+
+		/// <summary>
+		/// A cooldown is kept in its owner's save (the trial event's scoring keeps its life
+		/// cooldown): read back, it ends when it did, under its name.
+		/// </summary>
+		[Fact]
+		public void ACooldownReadBackFromItsSaveEndsWhenItDid()
+		{
+			var cooldown = new Cooldown("trial_lifeCooldown", TimeSpan.FromMinutes(30));
+			cooldown.Start(new DateTimeOffset(2026, 1, 2, 3, 4, 5, TimeSpan.Zero));
+
+			var read = JsonConvert.DeserializeObject<Cooldown>(JsonConvert.SerializeObject(cooldown));
+
+			Assert.Equal(cooldown.EndTime, read.EndTime);
+			Assert.Equal("trial_lifeCooldown", read.name);
 		}
 	}
 }
