@@ -19,10 +19,6 @@ namespace Game.Rewards
             rewardManagers = Find.AllWithInterface<IRewardManager>().ToArray();
 
         /// <summary>
-        /// Hands each reward to the first manager that keeps its kind; a reward that no manager
-        /// keeps is logged and not given.
-        /// </summary>
-        /// <summary>
         /// Logs each reward of the pools that names nothing or gives nothing.
         /// </summary>
         public void ValidateRewards(IEnumerable<List<Game.DataTables.RewardPoolData>> pools)
@@ -37,6 +33,10 @@ namespace Game.Rewards
             }
         }
 
+        /// <summary>
+        /// Hands each reward to the first manager that keeps its kind; a reward that no manager
+        /// keeps is logged and not given.
+        /// </summary>
         public void ProcessRewards(IEnumerable<QuantifiedReward> rewards)
         {
             foreach (var reward in rewards)
