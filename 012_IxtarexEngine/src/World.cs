@@ -1721,8 +1721,8 @@ namespace Ixtarex.Engine
                     // managerPath keeps the original value for GetLevel.
                     if (!Directory.Exists(levelPath))
                     {
-                        TObject.TryGetOwner(managerPath, out var owner);
-                        levelPath = (owner.AssetOwner as ILevelManager.ILevelInfo)?.Path;
+                        if (TObject.TryGetOwner(managerPath, out var owner))
+                            levelPath = (owner.AssetOwner as ILevelManager.ILevelInfo)?.Path;
                     }
 
                     var manager = TemplateManager.GetAsync<ILevelManager>(Path.Combine(levelPath, "Level.json"), false).Result;

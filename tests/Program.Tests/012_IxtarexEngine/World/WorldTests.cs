@@ -170,7 +170,9 @@ namespace Program.Tests.World
 
 			Assert.Equal(Ixtarex.Engine.World.LoadingEventArgs.eType.Pre, phase);
 			Assert.Same(arguments, failed);
-			Assert.NotNull(error);
+			// Its error is the missing file's, not a fault of the load itself.
+			var missing = Assert.IsType<MissingTemplateException>(error.GetBaseException());
+			Assert.Equal(System.IO.Path.Combine("Levels/NoSuchLevel", "Level.json"), missing.TObject.SourceName);
 			Assert.False(loaded);
 		}
 
