@@ -86,7 +86,7 @@ namespace Ixtarex.Templates
 
 		/// <summary>
 		/// An object made from the template of the file: of the type it names, with the template
-		/// applied. A template that could not be read gives MissingTemplateException. The object
+		/// applied. A template that could not be read gives a TemplateException. The object
 		/// is made on the loading side, so a caller that waits for it holds no thread it needs.
 		/// </summary>
 		public static async Task<T> GetAsync<T>(string path, bool cache = true)
@@ -95,7 +95,7 @@ namespace Ixtarex.Templates
 				Default.Unload(path);
 			var template = await Default.Load(path).ConfigureAwait(false);
 			if (template.LoadError != TObject.Error.None)
-				throw new Ixtarex.Engine.MissingTemplateException(template);
+				throw new TemplateException("Missing template " + template.SourceName);
 			var instance = template.ConvertToNodeType(new TemplateContext(), typeof(T));
 			if (instance is ITemplatable)
 				((ITemplatable)instance).ParentTemplate = template;

@@ -171,8 +171,8 @@ namespace Program.Tests.World
 			Assert.Equal(Ixtarex.Engine.World.LoadingEventArgs.eType.Pre, phase);
 			Assert.Same(arguments, failed);
 			// Its error is the missing file's, not a fault of the load itself.
-			var missing = Assert.IsType<MissingTemplateException>(error.GetBaseException());
-			Assert.Equal(System.IO.Path.Combine("Levels/NoSuchLevel", "Level.json"), missing.TObject.SourceName);
+			var missing = Assert.IsType<Ixtarex.Templates.TemplateException>(error.GetBaseException());
+			Assert.Equal("Missing template " + System.IO.Path.Combine("Levels/NoSuchLevel", "Level.json"), missing.Message);
 			Assert.False(loaded);
 		}
 
