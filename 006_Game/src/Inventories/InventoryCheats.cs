@@ -36,6 +36,8 @@ namespace Game.Inventories
 			{
 				RemoveAllCharacters();
 			}
+			else
+				MatchManager.Instance.RemoveCharacter(character);
 		}
 
 		/// <summary>
