@@ -5,9 +5,6 @@ using System.Collections.Generic;
 namespace Game.Online {
 
     /// <summary>
-    /// Getters are private; the JsonProperty attributes still let Newtonsoft write these fields.
-    /// </summary>
-    /// <summary>
     /// Forwards the mails the inbox does not handle itself to whoever listens.
     /// </summary>
     public static class Message {
@@ -17,6 +14,9 @@ namespace Game.Online {
         public static void SendMessage(Newtonsoft.Json.Linq.JToken mail) => MessageSent?.Invoke(mail);
     }
 
+    /// <summary>
+    /// Getters are private; the JsonProperty attributes still let Newtonsoft write these fields.
+    /// </summary>
     public class Attachment {
 
         
