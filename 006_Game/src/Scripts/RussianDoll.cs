@@ -74,6 +74,7 @@ namespace Game.Scripts
         private void InitializeItemToSpawnData()
         {
             // Num from the item data overwrites any count given through NumOfSpawn.
+            itemToSpawnData = ItemDataTable.Items[TileTagName];
             numOfSpawn = itemToSpawnData.Num;
             level = Game.Components.Find.First<Level>();
         }

@@ -1,13 +1,18 @@
+using Game.DataTables;
+using Game.Scripts;
 using Game.Scripts.Beaver;
 using Ixtarex.Engine;
+using Program.Tests.GameModel;
 using Xunit;
 
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
 	/// G09: an obstacle told to go plays its destroy clip; when that clip ends the caller hears it
-	/// and the obstacle's object is gone.
+	/// and the obstacle's object is gone. A russian doll starts with the item row of the tile it
+	/// holds.
 	/// </summary>
+	[Collection("Start")]
 	public class ObstacleTests
 	{
 		[Fact]
@@ -28,6 +33,22 @@ namespace Program.Tests.GameBoard
 			animator.Send(AnimatorEventArgs.ClipEnd);
 			Assert.Equal(1, called);
 			Assert.True(stump.Destroyed);
+		}
+
+		[Fact]
+		public void ARussianDollStartsWithTheItemRowOfTheTileItHolds()
+		{
+			GameRun.InWorld(application =>
+			{
+				DataTableTests.AddTable<ItemDataTable>(application, @"[ { ""Id"": ""berry"", ""Num"": 3 } ]");
+				var dollObject = GameLogicTests.NewTile(application.World, "Doll").GameObject;
+				dollObject.Enabled = false;
+				var doll = dollObject.AddComponent<RussianDoll>();
+				doll.TileTagToSpawn = "berry";
+
+				Assert.Null(Record.Exception(() => dollObject.Enabled = true));
+				Assert.True(doll.Started);
+			});
 		}
 	}
 }
