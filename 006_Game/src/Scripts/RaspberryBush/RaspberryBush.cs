@@ -53,10 +53,20 @@ namespace Game.Scripts.RaspberryBush
 
         public override void OnStart()
         {
+            Spawner.Init();
         }
 
+        /// <summary>
+        /// A hit shows the bush's next clip, spawns its content when it has spawn points, and
+        /// collects its tile unless a collection is already under way.
+        /// </summary>
         public void Hit(ClusterProviderType clusterProviderType)
         {
+            AnimationController.SetNextAnimationClip();
+            if (CanSpawn)
+                Spawner.Spawn();
+            if (CanBeCollected)
+                TileCollector.CollectTile(clusterProviderType);
         }
     }
 }

@@ -56,11 +56,21 @@ namespace Game.Scripts.RaspberryBush
 
         public void Init()
         {
+            russianDollSpawner = new RussianDollSpawner
+            {
+                NumOfSpawn = spawnCount,
+                FlyerStartPoints = spawnPoints?.ToArray(),
+                WaitBeforeFly = Ixtarex.Engine.Time.FromSeconds(flyerDelay),
+                FlyerSpeed = flyerSpeed,
+            };
         }
 
+        /// <summary>
+        /// Queues the spawn count of content, which the board spawns move by move.
+        /// </summary>
         public void Spawn()
         {
-
+            russianDollSpawner.AddToSpawnQueue(spawnCount);
         }
 
         private void LogErrorCreateItemToSpawnData()

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Game;
 using Game.Components;
+using Game.DataTables;
 using Game.Scripts;
 using Game.Scripts.BasketWithBerriesMechanic.LidComponents;
 using Game.Scripts.ColorMixerLevelMechanic;
@@ -8,20 +10,28 @@ using Game.Scripts.Events;
 using Game.Scripts.MagicBookLevelMechanic;
 using Game.Scripts.Shuffling;
 using Game.Scripts.Shuffling.ShuffleMethods;
+using Game.Scripts.Spawning;
+using Game.SocialEvents;
+using Game.SocialEvents.ConcreteEvents;
 using Ixtarex.Engine;
 using Program.Tests.GameModel;
 using Xunit;
 using static Game.Utils.BallColorUtils;
 using LidData = Game.Scripts.BasketWithBerriesMechanic.LidComponents.Data;
 using LidUI = Game.Scripts.BasketWithBerriesMechanic.LidComponents.UI;
+using BushAnimation = Game.Scripts.RaspberryBush.AnimationController;
+using RaspberryBush = Game.Scripts.RaspberryBush.RaspberryBush;
+using BushSpawner = Game.Scripts.RaspberryBush.Spawner;
+using BushTileCollector = Game.Scripts.RaspberryBush.TileCollector;
 
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
 	/// G09: the level mechanics on a started board: the colour mixer's tanks take the collected
 	/// balls of their colour, the force field follows the bodies in its trigger, the basket's lid
-	/// opens, closes and ticks with the collections of its goal, and the magic book's shuffle
-	/// gives the input back once its tiles are shuffled.
+	/// opens, closes and ticks with the collections of its goal, the magic book's shuffle
+	/// gives the input back once its tiles are shuffled, and a hit raspberry bush shows its next
+	/// clip, queues its content and taps its tile.
 	/// </summary>
 	[Collection("Start")]
 	public class MechanicsTests
@@ -207,6 +217,55 @@ namespace Program.Tests.GameBoard
 
 				GameLogicTests.RunOut(bookObject.GetComponent<Coroutine>());
 				Assert.False(input.IsBlocked);
+			});
+		}
+	
+		[Fact]
+		public void AHitRaspberryBushShowsItsNextClipQueuesItsContentAndTapsItsTile()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var world = application.World;
+				var (_, lives) = LifeManagerTests.AddLives(application);
+				var berries = new CollectionEvent();
+				typeof(CollectionEvent).GetProperty(nameof(berries.TileTypeToSpawn)).SetValue(berries, "berry");
+				lives.GameObject.AddComponent<SEMComponent>().SaveData.OfflineEvents["berries"] = berries;
+				var collectibles = new GameObject(world, "Collectibles");
+				logic.GameObject.AddChild(collectibles);
+				collectibles.AddComponent<EventManager>();
+				collectibles.AddComponent<CollectiblesManager>().ItemDataTable = DataTableTests.AddTable<ItemDataTable>(application,
+					@"[ { ""Id"": ""berry"", ""EnabledInSpawner"": true, ""SpawnTag"": ""berry"" } ]");
+				var spawned = new List<ItemData>();
+				collectibles.AddComponent<CollectibleSpawnHandler>().on_request_spawn_collectible = item => { spawned.Add(item); return true; };
+
+				var bushObject = new GameObject(world, "Bush") { Enabled = false };
+				world.Root.AddChild(bushObject);
+				var animator = bushObject.AddComponent<EmbeddedAnimatorComponent>();
+				var clips = new List<string> { "full", "picked", "bare" };
+				clips.ForEach(clip => animator.Play(clip));
+				animator.Stop();
+				var tile = GameLogicTests.NewTile(world, "BushTile");
+				var bush = new RaspberryBush
+				{
+					AnimationController = new BushAnimation { Animator = animator, AnimationClipNames = clips },
+					Spawner = new BushSpawner { SpawnPoints = new List<GameObject> { new GameObject(world, "SpawnPoint") }, SpawnCount = 2 },
+					TileCollector = new BushTileCollector { Tile = tile, CollectionDelay = Time.Zero },
+				};
+				bushObject.AddComponent(bush);
+				bushObject.Enabled = true;
+
+				bush.Hit(tile.ClusterProviderType);
+				Assert.True(animator.IsPlayingClip("picked"));
+				Assert.Empty(spawned);
+
+				// The tile is tapped once the delay has passed and it has settled: a move, after
+				// which the board spawns the first of the two queued items.
+				var lateUpdate = (ISystem)global::Game.Services.Get<UpdateService>();
+				lateUpdate.OnUpdate(0.1);
+				lateUpdate.OnUpdate(0.1);
+				Assert.Equal(19, logic.MovesCount);
+				Assert.Single(spawned);
 			});
 		}
 	}
