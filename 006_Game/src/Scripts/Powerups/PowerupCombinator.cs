@@ -183,6 +183,7 @@ namespace Game.Scripts.Powerups
         /// </summary>
         void SpawnCombo(Cluster cluster) 
         {
+            EventManager.Instance?.OnComboSpawned?.Invoke(cluster.ElementAt(0).Tile);
             string vfxToSpawn = comboData.vfxToSpawn;
             if (comboData.midVfx != null)
             {
@@ -232,8 +233,8 @@ namespace Game.Scripts.Powerups
         }
 
         /// <summary>
-        /// The merge: on the next frame the combo's effects go over the cluster, then its tiles are
-        /// let go and merging ends.
+        /// The merge: on the next frame the combo's effects go over the cluster, then its tiles
+        /// leave the board (the merge destroys the cluster) and merging ends.
         /// </summary>
         private IEnumerator MergeCoroutine(Cluster cluster)
         {
@@ -242,7 +243,7 @@ namespace Game.Scripts.Powerups
             yield return null;
             SpawnCombo(cluster);
             foreach (var tile in mergedTiles)
-                tile.Pinned = false;
+                level.SilentDiscardTile(tile);
             mergeHappening = false;
             IsMerging = false;
         }

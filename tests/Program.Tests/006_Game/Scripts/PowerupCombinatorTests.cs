@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Game.Components;
 using Game.DataTables;
 using Game.Scripts;
+using Game.Scripts.Events;
 using Game.Scripts.Powerups;
 using Game.Scripts.Stages;
 using Ixtarex.Engine;
@@ -13,7 +15,8 @@ namespace Program.Tests.GameBoard
 	/// <summary>
 	/// G08: each frame the powerup combinator looks for a cluster of three or more neighbouring
 	/// powerups that a combo of the tile connection table names, and merges it: its tiles are held in
-	/// place while the merge runs and let go once the combo's effect is shown.
+	/// place while the merge runs, the hub hears of the combo, and its tiles leave the board once
+	/// the combo's effect is shown.
 	/// </summary>
 	[Collection("Start")]
 	public class PowerupCombinatorTests
@@ -47,11 +50,13 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
-		public void ThreeNeighbouringPowerupsOfAComboAreHeldWhileTheyMerge()
+		public void ThreeNeighbouringPowerupsOfAComboAreHeldWhileTheyMergeThenLeaveTheBoard()
 		{
 			GameRun.InWorld(application =>
 			{
 				var (combinator, tiles) = Board(application, ("rocket", 0), ("rocket", 1), ("rocket", 2), ("bomb", 5));
+				var combos = new List<Tile>();
+				EventManager.Instance.OnComboSpawned += combos.Add;
 
 				combinator.OnPostUpdate();
 				Assert.Equal(new[] { true, true, true, false }, tiles.Select(tile => tile.Pinned));
@@ -59,7 +64,12 @@ namespace Program.Tests.GameBoard
 				GameLogicTests.RunOut(application.World.Root.GetComponents<Coroutine>().Last());
 				application.World.TimeManager.Dispatch();
 				Assert.False(combinator.IsMerging);
-				Assert.All(tiles, tile => Assert.False(tile.Pinned));
+				Assert.Contains(Assert.Single(combos), tiles.Take(3));
+				Assert.Equal(new[] { tiles[3] }, combinator.GameObject.GetComponent<Level>().AllTiles);
+
+				// Merged once, the combo is not found again.
+				combinator.OnPostUpdate();
+				Assert.False(combinator.IsMerging);
 			});
 		}
 
