@@ -32,12 +32,25 @@ namespace Game.Scripts.BasketWithBerriesMechanic
 
         public override void OnStart()
         {
-            
+            FulfillObserver.Fulfilled += OnFulfilled;
+            FulfillObserver.StartListenConditions();
         }
 
         public override void OnStop()
         {
-            
+            FulfillObserver.StopListenConditions();
+            FulfillObserver.Fulfilled -= OnFulfilled;
+        }
+
+        /// <summary>
+        /// Both lids' goals are met: the basket plays its collect clip and its tile is collected,
+        /// once.
+        /// </summary>
+        private void OnFulfilled()
+        {
+            FulfillObserver.StopListenConditions();
+            AnimationController.PlayCollectAnimation();
+            Collector.Collect();
         }
     }
 }

@@ -3,6 +3,7 @@ using Game;
 using Game.Components;
 using Game.DataTables;
 using Game.Scripts;
+using Game.Scripts.BasketWithBerriesMechanic;
 using Game.Scripts.BasketWithBerriesMechanic.LidComponents;
 using Game.Scripts.ColorMixerLevelMechanic;
 using Game.Scripts.Conditions;
@@ -20,6 +21,9 @@ using static Game.Utils.BallColorUtils;
 using LidData = Game.Scripts.BasketWithBerriesMechanic.LidComponents.Data;
 using LidUI = Game.Scripts.BasketWithBerriesMechanic.LidComponents.UI;
 using BushAnimation = Game.Scripts.RaspberryBush.AnimationController;
+using BasketAnimation = Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents.AnimationController;
+using BasketCollector = Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents.Collector;
+using FulfillObserver = Game.Scripts.BasketWithBerriesMechanic.BasketWithBerriesComponents.FulfillObserver;
 using RaspberryBush = Game.Scripts.RaspberryBush.RaspberryBush;
 using BushSpawner = Game.Scripts.RaspberryBush.Spawner;
 using BushTileCollector = Game.Scripts.RaspberryBush.TileCollector;
@@ -29,7 +33,8 @@ namespace Program.Tests.GameBoard
 	/// <summary>
 	/// G09: the level mechanics on a started board: the colour mixer's tanks take the collected
 	/// balls of their colour, the force field follows the bodies in its trigger, the basket's lid
-	/// opens, closes and ticks with the collections of its goal, the magic book's shuffle
+	/// opens, closes and ticks with the collections of its goal, the basket is collected once both
+	/// its lids' goals are met, the magic book's shuffle
 	/// gives the input back once its tiles are shuffled, and a hit raspberry bush shows its next
 	/// clip, queues its content and taps its tile.
 	/// </summary>
@@ -182,6 +187,55 @@ namespace Program.Tests.GameBoard
 				Assert.True(animator.IsPlayingClip("close"));
 				events.Trigger(typeof(TileConditionFulfilled), "berry");
 				Assert.True(animator.IsPlayingClip("tick"));
+			});
+		}
+
+		[Fact]
+		public void TheBasketIsCollectedOnceBothItsLidsGoalsAreMet()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = GameLogicTests.LoadBoard(application);
+				Game.Components.Find.First<GameLogic>().CampaignLevelSettings = new CampaignLevelSettings();
+				var world = application.World;
+				var leaf = GameLogicTests.NewTile(world, "leaf");
+				leaf.CounterTag = "leaf";
+				leaf.NumForWin = 1;
+				var counter = leaf.GameObject.AddComponent<CollectionCounter>();
+				level.GameObject.AddChild(leaf.GameObject);
+				TileCollectionCondition Goal(string tag)
+				{
+					var goalObject = new GameObject(world, "Goal") { Enabled = false };
+					world.Root.AddChild(goalObject);
+					var goal = goalObject.AddComponent<TileCollectionCondition>();
+					goal.SubTileTypeToCollect = new List<string> { tag };
+					goalObject.Enabled = true;
+					return goal;
+				}
+				var basketObject = new GameObject(world, "Basket") { Enabled = false };
+				world.Root.AddChild(basketObject);
+				var animator = basketObject.AddComponent<EmbeddedAnimatorComponent>();
+				animator.Play("collect");
+				animator.Stop();
+				var basketTile = GameLogicTests.NewTile(world, "BasketTile");
+				level.AddTile(basketTile);
+				basketObject.AddComponent(new BasketWithBerries
+				{
+					FulfillObserver = new FulfillObserver { LeftCondition = Goal("leaf"), RightCondition = Goal("stone") },
+					Collector = new BasketCollector { Tile = basketTile },
+					AnimationController = new BasketAnimation { Animator = animator, CollectClipName = "collect" },
+				});
+				basketObject.Enabled = true;
+				var events = EventManager.Instance;
+
+				events.Trigger(typeof(TileConditionFulfilled), "leaf");
+				Assert.False(animator.IsPlayingClip("collect"));
+				Assert.Contains(basketTile, level.AllTiles);
+
+				counter.Count("leaf", 1);
+				events.Trigger(typeof(TileConditionFulfilled), "leaf");
+				Assert.True(animator.IsPlayingClip("collect"));
+				Assert.DoesNotContain(basketTile, level.AllTiles);
 			});
 		}
 
