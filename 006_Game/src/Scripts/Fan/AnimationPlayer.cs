@@ -25,6 +25,7 @@ namespace Game.Scripts.Fan
         {
             set
             {
+                animator = value;
             }
         }
 
@@ -33,6 +34,7 @@ namespace Game.Scripts.Fan
         {
             set
             {
+                animationClipNames = value;
             }
         }
 

@@ -58,6 +58,7 @@ namespace Game.Scripts.Fan
         {
             set
             {
+                hitsNeededForMove = value;
             }
         }
 
@@ -66,6 +67,7 @@ namespace Game.Scripts.Fan
         {
             set
             {
+                movesNeededForInactivity = value;
             }
         }
 
@@ -74,6 +76,7 @@ namespace Game.Scripts.Fan
         {
             set
             {
+                conveyorBelt = value;
             }
         }
 
@@ -82,6 +85,7 @@ namespace Game.Scripts.Fan
         {
             set
             {
+                animationPlayer = value;
             }
         }
 

@@ -27,6 +27,8 @@ using FulfillObserver = Game.Scripts.BasketWithBerriesMechanic.BasketWithBerries
 using RaspberryBush = Game.Scripts.RaspberryBush.RaspberryBush;
 using BushSpawner = Game.Scripts.RaspberryBush.Spawner;
 using BushTileCollector = Game.Scripts.RaspberryBush.TileCollector;
+using Fan = Game.Scripts.Fan.Fan;
+using FanAnimationPlayer = Game.Scripts.Fan.AnimationPlayer;
 
 namespace Program.Tests.GameBoard
 {
@@ -34,7 +36,8 @@ namespace Program.Tests.GameBoard
 	/// G09: the level mechanics on a started board: the colour mixer's tanks take the collected
 	/// balls of their colour, the force field follows the bodies in its trigger, the basket's lid
 	/// opens, closes and ticks with the collections of its goal, the basket is collected once both
-	/// its lids' goals are met, the magic book's shuffle
+	/// its lids' goals are met, a fan's hit turns its belt on and turns its blades every so many
+	/// hits, the magic book's shuffle
 	/// gives the input back once its tiles are shuffled, and a hit raspberry bush shows its next
 	/// clip, queues its content and taps its tile.
 	/// </summary>
@@ -237,6 +240,32 @@ namespace Program.Tests.GameBoard
 				Assert.True(animator.IsPlayingClip("collect"));
 				Assert.DoesNotContain(basketTile, level.AllTiles);
 			});
+		}
+
+		[Fact]
+		public void AHitFanTurnsItsBeltOnAndTurnsItsBladesOnceItsHitCountIsReached()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			var belt = new GameObject("Belt") { Enabled = false };
+			var fanObject = new GameObject("Fan");
+			var animator = fanObject.AddComponent<EmbeddedAnimatorComponent>();
+			var played = new List<string>();
+			animator.EventHandlers += (sender, e) =>
+			{
+				if (e.Name == "gowirePlayAnimation")
+					played.AddRange(e.Arguments);
+			};
+			var fan = fanObject.AddComponent<Fan>();
+			fan.TurnOnHitCount = 2;
+			fan.ConveyorBeltGameObject = belt;
+			fan.AnimationPlayer = new FanAnimationPlayer { Animator = animator, AnimationClipNames = new List<string> { "still", "slow", "fast" } };
+
+			fan.Hit(Game.Scripts.TapLogic.ClusterProviderType.User);
+			Assert.True(belt.Enabled);
+			Assert.Empty(played);
+
+			fan.Hit(Game.Scripts.TapLogic.ClusterProviderType.User);
+			Assert.Equal(new[] { "slow" }, played);
 		}
 
 		/// <summary>
