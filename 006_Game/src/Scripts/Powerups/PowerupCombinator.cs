@@ -179,7 +179,8 @@ namespace Game.Scripts.Powerups
         /// <summary>
         /// With a midVfx, nodes are taken in buckets of up to 4, or up to 9 with bigVfx when there
         /// are more than 8. For example, 10 nodes give one bigVfx over 9 nodes and a final effect
-        /// over the last 1. 6 nodes give one midVfx over 4 and a final effect over the 2 left.
+        /// over the last 1. 6 nodes give one midVfx over 4 and a final effect over the 2 left; 4
+        /// nodes give the final effect over all 4, as a bucket always leaves nodes for it.
         /// </summary>
         void SpawnCombo(Cluster cluster) 
         {
@@ -195,7 +196,7 @@ namespace Game.Scripts.Powerups
                     buckSiz = Math.Min(9, cluster.Count);
                 }
 
-                int sum = cluster.Count / buckSiz;
+                int sum = (cluster.Count - 1) / buckSiz;
                 int mod = cluster.Count % buckSiz;
                 var count = 0;
                 for (int i = 0; i < sum; ++i)

@@ -26,6 +26,12 @@ namespace Program.Tests.GameBoard
 		/// neighbour distance is 1.5), and the combinator on it with a combo of rockets.
 		/// </summary>
 		static (PowerupCombinator, Tile[]) Board(GameApplication application, params (string Tag, int Column)[] kinds)
+			=> Board(application, @"{ ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" }", kinds);
+
+		/// <summary>
+		/// The same board with the combo given (a row of the table's powerup combos).
+		/// </summary>
+		static (PowerupCombinator, Tile[]) Board(GameApplication application, string combo, params (string Tag, int Column)[] kinds)
 		{
 			var world = application.World;
 			var level = GameLogicTests.LoadBoard(application);
@@ -35,7 +41,7 @@ namespace Program.Tests.GameBoard
 			settings.AddComponent<GameSettings>().MaxNeighbourDistance = 1.5f;
 			board.AddComponent<StagedLevel>();
 			var table = board.AddComponent<TileConnectionDataTable>();
-			DataTableTests.ReadRows(table, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ { ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"" } ] } ]");
+			DataTableTests.ReadRows(table, @"[ { ""Id"": ""PowerupCombos"", ""Value"": [ " + combo + " ] } ]");
 			var tiles = kinds.Select(kind =>
 			{
 				var tile = GameLogicTests.NewTile(world, kind.Tag);
@@ -70,6 +76,22 @@ namespace Program.Tests.GameBoard
 				// Merged once, the combo is not found again.
 				combinator.OnPostUpdate();
 				Assert.False(combinator.IsMerging);
+			});
+		}
+
+		[Fact]
+		public void AComboWithBucketEffectsMergesAClusterOfOneBucketWhole()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (combinator, _) = Board(application, @"{ ""Ids"": [ ""rocket"" ], ""vfxToSpawn"": ""RocketCombo"", ""midVfx"": ""RocketComboMid"", ""bigVfx"": ""RocketComboBig"" }",
+					("rocket", 0), ("rocket", 1), ("rocket", 2), ("rocket", 3));
+
+				combinator.OnPostUpdate();
+				GameLogicTests.RunOut(application.World.Root.GetComponents<Coroutine>().Last());
+
+				Assert.False(combinator.IsMerging);
+				Assert.Empty(combinator.GameObject.GetComponent<Level>().AllTiles);
 			});
 		}
 
