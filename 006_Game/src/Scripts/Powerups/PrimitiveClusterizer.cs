@@ -55,10 +55,14 @@ namespace Game.Scripts.Powerups
         {
             public Dictionary<Tile, ClusterNodeTile> Nodes { get; } = new Dictionary<Tile, ClusterNodeTile>();
 
+            /// <summary>
+            /// The tile is not told of this cluster: a search's clusters are not the board's.
+            /// </summary>
             internal void Add(ClusterNodeTile node)
             {
                 Nodes[node.Tile] = node;
                 AddElement(new ClusterElement { Tile = node.Tile });
+                node.Tile.Clusters.Remove(this);
             }
         }
     }

@@ -106,6 +106,8 @@ namespace Program.Tests.GameBoard
 
 				Assert.False(combinator.IsMerging);
 				Assert.All(tiles, tile => Assert.False(tile.Pinned));
+				// The search's clusters are not the board's: no tile joins one.
+				Assert.All(tiles, tile => Assert.Empty(tile.Clusters));
 			});
 		}
 	}
