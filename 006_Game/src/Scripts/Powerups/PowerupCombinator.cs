@@ -179,10 +179,12 @@ namespace Game.Scripts.Powerups
         /// <summary>
         /// With a midVfx, nodes are taken in buckets of up to 4, or up to 9 with bigVfx when there
         /// are more than 8. For example, 10 nodes give one bigVfx over 9 nodes and a final effect
-        /// over the last 1. 6 nodes give one midVfx over 4 and a final effect over the 2 left.
+        /// over the last 1. 6 nodes give one midVfx over 4 and a final effect over the 2 left; 4
+        /// nodes give the final effect over all 4, as a bucket always leaves nodes for it.
         /// </summary>
         void SpawnCombo(Cluster cluster) 
         {
+            EventManager.Instance?.OnComboSpawned?.Invoke(cluster.ElementAt(0).Tile);
             string vfxToSpawn = comboData.vfxToSpawn;
             if (comboData.midVfx != null)
             {
@@ -194,7 +196,7 @@ namespace Game.Scripts.Powerups
                     buckSiz = Math.Min(9, cluster.Count);
                 }
 
-                int sum = cluster.Count / buckSiz;
+                int sum = (cluster.Count - 1) / buckSiz;
                 int mod = cluster.Count % buckSiz;
                 var count = 0;
                 for (int i = 0; i < sum; ++i)
@@ -232,8 +234,8 @@ namespace Game.Scripts.Powerups
         }
 
         /// <summary>
-        /// The merge: on the next frame the combo's effects go over the cluster, then its tiles are
-        /// let go and merging ends.
+        /// The merge: on the next frame the combo's effects go over the cluster, then its tiles
+        /// leave the board (the merge destroys the cluster) and merging ends.
         /// </summary>
         private IEnumerator MergeCoroutine(Cluster cluster)
         {
@@ -242,7 +244,7 @@ namespace Game.Scripts.Powerups
             yield return null;
             SpawnCombo(cluster);
             foreach (var tile in mergedTiles)
-                tile.Pinned = false;
+                level.SilentDiscardTile(tile);
             mergeHappening = false;
             IsMerging = false;
         }
