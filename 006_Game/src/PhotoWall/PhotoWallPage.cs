@@ -27,6 +27,7 @@ namespace Game.PhotoWall
         /// </summary>
         public PhotoWallPage(CampaignDataTable.LocationData location)
         {
+            LocationId = location.Id;
             Entries = InitializeStories(location.PhotoWallsData);
         }
 

@@ -26,7 +26,11 @@ namespace Game.Components.Interactibles
         public override void OnStart() {
         }
 
+        /// <summary>
+        /// Moves the map to the campaign's previous or next location.
+        /// </summary>
         public void Tap() {
+            Find.First<CampaignMap.Map>()?.ChangeLocationBy(NavigateTo == Locations.Next ? 1 : -1);
         }
     }
 }

@@ -1,31 +1,45 @@
 using Game.Components;
 using Game.Components.CampaignMap;
+using Game.Components.Interactibles;
 using Game.DataTables;
 using Game.Scripts.Events;
+using Ixtarex.Engine;
 using Xunit;
 
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G53 (cheats): the map cheats move the campaign map to the next location of the campaign
-	/// table and back, and past its end nothing moves.
+	/// G53 (cheats) and G04: the map cheats, and the map's navigational objects when tapped, move
+	/// the campaign map to the next location of the campaign table and back, and past its end
+	/// nothing moves.
 	/// </summary>
 	[Collection("Start")]
 	public class MapCheatsTests
 	{
+		/// <summary>
+		/// The player's campaign, started by its progression, with the map beside it.
+		/// </summary>
+		static Campaign StartMap(GameApplication application)
+		{
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.AddComponent<Kernel>();
+			player.AddComponent<EventManager>();
+			DataTableTests.AddTable<NarrativeDataTable>(application, "[]");
+			var campaign = player.AddComponent<Progression>().GetComponent<Campaign>();
+			player.AddComponent<AudioManager>();
+			player.AddComponent<Map>();
+			return campaign;
+		}
+
+		const string Locations = @"[ { ""Id"": ""island"", ""Pois"": [] }, { ""Id"": ""harbour"", ""Pois"": [] } ]";
+
 		[Fact]
 		public void TheMapMovesToTheNextLocationAndBackButNotPastTheEnd()
 		{
 			GameRun.InWorld(application =>
 			{
-				var table = DataTableTests.AddTable<CampaignDataTable>(application, @"[ { ""Id"": ""island"", ""Pois"": [] }, { ""Id"": ""harbour"", ""Pois"": [] } ]");
-				var player = RewardFacadeTests.AddPlayer(application);
-				player.AddComponent<Kernel>();
-				player.AddComponent<EventManager>();
-				DataTableTests.AddTable<NarrativeDataTable>(application, "[]");
-				var campaign = player.AddComponent<Progression>().GetComponent<Campaign>();
-				player.AddComponent<AudioManager>();
-				player.AddComponent<Map>();
+				var table = DataTableTests.AddTable<CampaignDataTable>(application, Locations);
+				var campaign = StartMap(application);
 
 				MapCheats.SwitchToLocation(table.Locations[0]);
 				MapCheats.SwitchToNextLocation();
@@ -37,6 +51,28 @@ namespace Program.Tests.GameModel
 				MapCheats.SwitchToPreviousLocation();
 				Assert.Same(table.Locations[0], campaign.Redirection.Destination);
 				Assert.Same(table.Locations[1], campaign.Redirection.PrevRedirection.Destination);
+			});
+		}
+
+		[Fact]
+		public void TappingANavigationalMovesTheMapToTheNextOrPreviousLocation()
+		{
+			GameRun.InWorld(application =>
+			{
+				var table = DataTableTests.AddTable<CampaignDataTable>(application, Locations);
+				var campaign = StartMap(application);
+				MapCheats.SwitchToLocation(table.Locations[0]);
+				var arrow = new GameObject(application.World, "Arrow");
+				application.World.Root.AddChild(arrow);
+				var navigational = arrow.AddComponent<Navigational>();
+
+				navigational.NavigateTo = Map.Locations.Next;
+				navigational.Tap();
+				Assert.Same(table.Locations[1], campaign.Redirection.Destination);
+
+				navigational.NavigateTo = Map.Locations.Previous;
+				navigational.Tap();
+				Assert.Same(table.Locations[0], campaign.Redirection.Destination);
 			});
 		}
 	}

@@ -12,7 +12,8 @@ namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G27, the photo wall: a location's page holds, segment by segment, the photos whose POI's
-	/// narrative the player has unlocked, then the bonus story; a segment's reward is its pool.
+	/// narrative the player has unlocked, then the bonus story, under its location's segment names;
+	/// a segment's reward is its pool.
 	/// </summary>
 	[Collection("Start")]
 	public class PhotoWallPageTests
@@ -35,13 +36,16 @@ namespace Program.Tests.GameModel
 				DataTableTests.AddTable<NarrativeDataTable>(application, "[]");
 				player.AddComponent<Progression>().NarrativeUnlocked.Add("bakery_intro");
 
-				var entries = new PhotoWallPage(campaign.Locations[0]).Entries;
+				var page = new PhotoWallPage(campaign.Locations[0]);
+				var entries = page.Entries;
 
 				Assert.Equal(new[] { 0, 1 }, entries.Select(entry => entry.Index));
 				var photo = entries[0].Value.Left;
 				Assert.Equal("bakery_intro", photo.NarrativeId);
 				Assert.True(photo.Unlocked);
 				Assert.IsType<ExclamationStory>(entries[1].Value.Left);
+				// The page's segment names are those of its location.
+				Assert.EndsWith(";island", page.SegmentNameTemplate);
 			});
 		}
 
