@@ -60,9 +60,10 @@ namespace Game.Characters
     public CharacterData[] Entries { get; private set; }
     ICollection ICollectionManager.Entries { get { return Entries; } }
     /// <summary>
-    /// Reads through collection, so it is valid only while a collection exists.
+    /// The carousel's centre; the first entry while no carousel was made (a level that lets no one
+    /// choose commits it).
     /// </summary>
-    public int SelectedIndex { get { return collection.CenterIndex; } }
+    public int SelectedIndex { get { return collection?.CenterIndex ?? 0; } }
 
     private Func<Tuple<int, float>> displacementGetter;
 

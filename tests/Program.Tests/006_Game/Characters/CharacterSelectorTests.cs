@@ -14,7 +14,8 @@ namespace Program.Tests.Characters
 {
 	/// <summary>
 	/// G06: the character selector of a level that lets the player choose puts the player's
-	/// unlocked characters in its carousel when the level starts, centred on the first; the
+	/// unlocked characters in its carousel when the level starts, centred on the first (a level
+	/// that lets no one choose starts with the first and no carousel); the
 	/// carousel shows the entries near its centre (the shorter way round when it loops) and lays
 	/// them out one apart around it.
 	/// </summary>
@@ -35,7 +36,6 @@ namespace Program.Tests.Characters
 				var inventory = player.GetComponent<Inventory>();
 				inventory.AddItem(table["anna"], 1);
 				inventory.AddItem(table["olaf"], 1);
-				LevelMetadataManager.Target(new LevelInfo(new LevelData { CharacterRankMixing = CharacterRankMixing.Enable }, "Levels/L1.level", LevelType.Main, 1));
 				try
 				{
 					var characters = new GameObject(application.World, "Characters");
@@ -50,6 +50,11 @@ namespace Program.Tests.Characters
 					var selectorComponent = selector.AddComponent<CharacterSelector>();
 					selectorComponent.CollectionSettings = settings;
 
+					LevelMetadataManager.Target(new LevelInfo(new LevelData { CharacterRankMixing = CharacterRankMixing.Disable }, "Levels/L0.level", LevelType.Main, 1));
+					EventManager.Instance.OnLevelStarted();
+					Assert.Empty(carousel.Children);
+
+					LevelMetadataManager.Target(new LevelInfo(new LevelData { CharacterRankMixing = CharacterRankMixing.Enable }, "Levels/L1.level", LevelType.Main, 1));
 					EventManager.Instance.OnLevelStarted();
 
 					Assert.Equal(new[] { "Characteranna", "Characterolaf" }, carousel.Children.Select(c => c.Name));
