@@ -120,6 +120,9 @@ namespace Game.Components.CampaignMap
             
             GetComponent<Kernel>().Subscribe<GameRestartEventArgs>(OnGameRestarting);
             
+            // Removing first keeps the one subscription OnCreate made, so each redirection
+            // switches the map once.
+            campaign.Unsubscribe(nameof(campaign.Redirection), OnRedirectionSet);
             campaign.Subscribe(nameof(campaign.Redirection), OnRedirectionSet);
             
             PlayAmbientSound();

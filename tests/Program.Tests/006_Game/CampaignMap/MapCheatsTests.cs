@@ -10,8 +10,8 @@ namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G53 (cheats) and G04: the map cheats, and the map's navigational objects when tapped, move
-	/// the campaign map to the next location of the campaign table and back, and past its end
-	/// nothing moves.
+	/// the campaign map (which switches once a move) to the next location of the campaign table
+	/// and back, and past its end nothing moves.
 	/// </summary>
 	[Collection("Start")]
 	public class MapCheatsTests
@@ -65,6 +65,8 @@ namespace Program.Tests.GameModel
 				var arrow = new GameObject(application.World, "Arrow");
 				application.World.Root.AddChild(arrow);
 				var navigational = arrow.AddComponent<Navigational>();
+				int switches = 0;
+				campaign.GetComponent<Map>().OnSwitchStarted += _ => switches++;
 
 				navigational.NavigateTo = Map.Locations.Next;
 				navigational.Tap();
@@ -73,6 +75,8 @@ namespace Program.Tests.GameModel
 				navigational.NavigateTo = Map.Locations.Previous;
 				navigational.Tap();
 				Assert.Same(table.Locations[0], campaign.Redirection.Destination);
+				// The map switches once for each move.
+				Assert.Equal(2, switches);
 			});
 		}
 	}
