@@ -412,11 +412,15 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Mouse_InputReceived ( object sender, System.EventArgs e )
 		{
+			if ( inputReceived != null )
+				inputReceived ( Mouse );
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Keyboard_InputReceived ( object sender, System.EventArgs e )
 		{
+			if ( inputReceived != null )
+				inputReceived ( keyboard );
 		}
 
 		/// <summary>
@@ -430,6 +434,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Gamepad_InputReceived ( object sender, System.EventArgs e )
 		{
+			if ( inputReceived != null )
+				inputReceived ( ( IInputDevice ) sender );
 		}
 
 		/// <summary>

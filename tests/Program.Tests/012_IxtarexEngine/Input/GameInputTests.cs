@@ -51,5 +51,23 @@ namespace Program.Tests.Engine
 			Assert.Equal(0f, move.Value);
 			Assert.False(dash.IsPressed);
 		}
+
+		/// <summary>
+		/// E09: the input manager tells its listeners which of its devices input came from, as a
+		/// key the program simulates goes through the native core to the keyboard.
+		/// </summary>
+		[Fact]
+		public void TheInputManagerTellsWhichDeviceInputCameFrom()
+		{
+			Stubs.NativeStandIn.Map(typeof(InputManager).Assembly);
+			var input = new InputManager();
+			var heard = new System.Collections.Generic.List<IInputDevice>();
+			input.OnInputReceived += device => heard.Add(device);
+
+			input.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+			input.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+
+			Assert.Equal(new[] { typeof(Keyboard), typeof(Keyboard) }, heard.ConvertAll(device => device.GetType()));
+		}
 	}
 }
