@@ -176,6 +176,19 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The dictionaries and ignored targets set before the component was created, marked dirty,
+		/// are applied now.
+		/// </summary>
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			if (dictionaryIsDirty)
+				UpdateDictionary();
+			if (animationFilterIsDirty)
+				UpdateAnimationFilter();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnActivate()
 		{
@@ -658,7 +671,7 @@ namespace Ixtarex.Engine
 		[Choice("DictionariesDatabase")]
 		public List<string> Dictionaries {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { dictionaries = value; }
+			set { dictionaries = value; UpdateDictionary(); }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -684,7 +697,7 @@ namespace Ixtarex.Engine
 		public List<string> IgnoredTargets
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { ignoredTargets = value; }
+			set { ignoredTargets = value; UpdateAnimationFilter(); }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Ixtarex.Engine;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.Engine
@@ -8,7 +12,7 @@ namespace Program.Tests.Engine
 	/// E05: an animation event names the object whose animator raised it and the clip that was
 	/// playing, so one handler shared by several animators (the global one) tells their events apart.
 	/// </summary>
-	public class AnimatorEventTests
+	public unsafe class AnimatorEventTests
 	{
 		[Fact]
 		public void TheGlobalHandlerHearsWhichObjectRaisedEachEvent()
@@ -37,6 +41,58 @@ namespace Program.Tests.Engine
 			}
 
 			Assert.Equal(new[] { "First:jump:hit", "Second::" + AnimatorEventArgs.ClipEnd }, heard);
+		}
+
+		static readonly List<string> nativeCalls = new List<string>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void IgnoreTarget(IntPtr self, IntPtr name) { nativeCalls.Add("ignore " + Marshal.PtrToStringUTF8(name)); }
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void ResetAnimationFilter(IntPtr self) { nativeCalls.Add("reset filter"); }
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void CreateRootContext(IntPtr self, IntPtr database, IntPtr gameObject, IntPtr actor, IntPtr package)
+		{
+			nativeCalls.Add("context " + Marshal.PtrToStringUTF8(database) + " " + Marshal.PtrToStringUTF8(actor) + " " + Marshal.PtrToStringUTF8(package));
+		}
+
+		/// <summary>
+		/// E05: the dictionaries and the targets to ignore that a template sets on an animator before
+		/// it is created reach the native animator when it is created (the character's context is
+		/// built from its database), and later changes reach it at once, the old filter cleared first.
+		/// </summary>
+		[Fact]
+		public void SettingsMadeBeforeCreationReachTheNativeAnimatorWhenItIsCreatedAndLaterOnesAtOnce()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			var entries = new[] { "AnimatorComponent_IgnoreTarget_private", "AnimatorComponent_ResetAnimationFilter_private", "AnimatorComponent_CreateRootContext_private" };
+			nativeCalls.Clear();
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&IgnoreTarget);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&ResetAnimationFilter);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, IntPtr, IntPtr, void>)&CreateRootContext);
+			try
+			{
+				var animator = new AnimatorComponent();
+				animator.DatabasePath = "Hero.bdae";
+				animator.Character = "hero";
+				animator.AnimationPackage = "walk";
+				animator.IgnoredTargets = new List<string> { "root", "hat" };
+				animator.Dictionaries = new List<string> { "winter" };
+				Assert.Empty(nativeCalls);
+
+				new GameObject("hero").AddComponent(animator);
+				Assert.Equal(new[] { "context Hero.bdae hero walk", "reset filter", "ignore root", "ignore hat" }, nativeCalls);
+
+				nativeCalls.Clear();
+				animator.IgnoredTargets = new List<string> { "hat" };
+				Assert.Equal(new[] { "reset filter", "ignore hat" }, nativeCalls);
+			}
+			finally
+			{
+				foreach (string entry in entries)
+					StandInOverrides.Set(entry, IntPtr.Zero);
+			}
 		}
 
 		/// <summary>
