@@ -84,12 +84,13 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// The input manager's pad: the first one, read through the mapper of the platform's
-		/// controllers.
+		/// controllers; it is the shared instance that the native pad events reach.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Gamepad(InputManager inputManager)
 			: this(0, new GamepadSettings(), IsAppleController() ? (IGamepadMapper)new iOSGameControllerMapper() : new XboxMapper())
 		{
+			instance = this;
 		}
 
 		private static bool IsAppleController()

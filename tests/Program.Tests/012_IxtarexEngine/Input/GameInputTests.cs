@@ -53,21 +53,63 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
+		/// A new input manager on the native core's stand-in; the devices its listeners hear of go
+		/// to heard.
+		/// </summary>
+		private static InputManager StartInputManager(System.Collections.Generic.List<IInputDevice> heard)
+		{
+			Stubs.NativeStandIn.Map(typeof(InputManager).Assembly);
+			var input = new InputManager();
+			input.OnInputReceived += device => heard.Add(device);
+			return input;
+		}
+
+		/// <summary>
 		/// E09: the input manager tells its listeners which of its devices input came from, as a
 		/// key the program simulates goes through the native core to the keyboard.
 		/// </summary>
 		[Fact]
 		public void TheInputManagerTellsWhichDeviceInputCameFrom()
 		{
-			Stubs.NativeStandIn.Map(typeof(InputManager).Assembly);
-			var input = new InputManager();
 			var heard = new System.Collections.Generic.List<IInputDevice>();
-			input.OnInputReceived += device => heard.Add(device);
+			var input = StartInputManager(heard);
 
 			input.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
 			input.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
 
 			Assert.Equal(new[] { typeof(Keyboard), typeof(Keyboard) }, heard.ConvertAll(device => device.GetType()));
+		}
+
+		/// <summary>
+		/// E09: a pad's button that the native core hands to the input manager's callback reaches
+		/// the manager's pad, whose listeners hear it, and through its mapper the action a preset
+		/// binds to it; an event of another pad's index is left to others.
+		/// </summary>
+		[Fact]
+		public void APadsButtonFromTheNativeCoreReachesTheActionBoundToIt()
+		{
+			var heard = new System.Collections.Generic.List<IInputDevice>();
+			StartInputManager(heard);
+			System.Func<int, bool, bool> button = (pad, pressed) =>
+				Gamepad.OnButtonEvent(0, new Gamepad.OnButtonChangedArgs { gamepadIndex = pad, buttonIndex = 0, pressState = pressed });
+
+			Assert.True(button(0, false));
+			var gamepad = Assert.IsType<Gamepad>(Assert.Single(heard));
+			var game = new GameInput();
+			var jump = game.AddAction("Jump");
+			var preset = new GameInputPreset("Pad");
+			preset.AddBinding("Jump", new Gamepad.Binding(Gamepad.InputSource.Action1));
+			game.BindInputs(gamepad, preset);
+
+			Assert.True(button(0, true));
+			gamepad.DispatchInputEvents();
+			game.Commit();
+			Assert.True(jump.IsPressed);
+
+			Assert.False(button(1, false));
+			gamepad.DispatchInputEvents();
+			game.Commit();
+			Assert.True(jump.IsPressed);
 		}
 	}
 }
