@@ -1130,6 +1130,7 @@ namespace Game.Online
 
             Add(new WatcherComponent());
             dispatcher = GetComponent<MessageDispatcherComponent>() ?? Add(new MessageDispatcherComponent());
+            dispatcher.Socket = socket;
             dispatcher.RegisterHandler("TestConnection", msg =>
             {
                 Request<EasyOnlineComponent>("TestConnection", msg);

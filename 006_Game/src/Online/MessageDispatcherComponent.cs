@@ -77,7 +77,8 @@ namespace Game.Online {
                 ENetworkMessageType type = (ENetworkMessageType)msg.Id;
                 Log.Debug("[TODO] Process message: " + type);
                 MessageHandler named = null;
-                if(!entries.TryGetValue(type, out var entry) && (msg.Name == null || !namedHandlers.TryGetValue(msg.Name, out named))) {
+                MessageEntry entry = null;
+                if((msg.Name == null || !namedHandlers.TryGetValue(msg.Name, out named)) && !entries.TryGetValue(type, out entry)) {
                     Log.Warning($"Unkown message received {type}");
                     break;
                 }

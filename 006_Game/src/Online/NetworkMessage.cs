@@ -11,7 +11,7 @@ namespace Game.Online
     /// Base for every framed server message. Header fields are read-only to callers and are set
     /// together only through SetInternals; subclasses supply the payload read and write. A plain
     /// NetworkMessage carries the text that WriteData gives it, or its named parameters as one
-    /// JSON object.
+    /// JSON object, followed by its name when it has one (the server's handlers go by it).
     /// </summary>
     public class NetworkMessage : IDisposable
     {
@@ -77,6 +77,8 @@ namespace Game.Online
         public virtual bool DeserializePayload(NetworkByteStream stream)
         {
             data = stream.ReadString();
+            if (data != null && stream.Stream.Position < stream.Stream.Length)
+                Name = stream.ReadString();
             return data != null;
         }
 
@@ -84,6 +86,8 @@ namespace Game.Online
         protected virtual bool SerializePayload(NetworkByteStream stream)
         {
             stream.WriteString(data ?? string.Empty);
+            if (Name != null)
+                stream.WriteString(Name);
             return true;
         }
 

@@ -1,3 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Game.Online;
 using Ixtarex.Engine;
 using Program.Tests.GameModel;
@@ -34,6 +41,72 @@ namespace Program.Tests.Online
 				Assert.Equal(2, dispatcher.IncommingMessages.Count);
 				Assert.Same(unawaited, dispatcher.IncommingMessages.Peek());
 			});
+		}
+
+		static byte[] Frame(string name, string json)
+		{
+			var payload = new List<byte> { 6 };
+			payload.AddRange(Encoding.UTF8.GetBytes(json));
+			payload.AddRange(new byte[] { 0, 6 });
+			payload.AddRange(Encoding.UTF8.GetBytes(name));
+			payload.Add(0);
+			var frame = new List<byte> { NetworkMessage.k_HeadStartByte, 0, 0 };
+			frame.AddRange(BitConverter.GetBytes((uint)payload.Count));
+			frame.AddRange(new byte[12]);
+			frame.AddRange(payload);
+			return frame.ToArray();
+		}
+
+		/// <summary>
+		/// G40: the server's own messages reach the online component's handlers by their names: a
+		/// keepalive is answered on the game socket, a time token sets the server time.
+		/// </summary>
+		[Fact]
+		public void TheServersKeepaliveIsAnsweredAndItsTimeTokenSetsTheServerTime()
+		{
+			var server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			try
+			{
+				GameRun.InWorld(application =>
+				{
+					var root = new GameObject(application.World, "GameRoot");
+					application.World.Root.AddChild(root);
+					root.Tags.Add("GameRoot");
+					root.AddComponent<PurchaseManager>();
+					var online = root.AddComponent<EasyOnlineComponent>();
+					var socket = online.Session<GameSocket>();
+					socket.enableConnection = true;
+					var connected = Task.Run(() => socket.ConnectAsync(IPAddress.Loopback.ToString(), ((IPEndPoint)server.LocalEndpoint).Port));
+					using var client = server.AcceptTcpClient();
+					Assert.True(connected.Result);
+					var dispatcher = root.GetComponent<MessageDispatcherComponent>();
+					var stream = client.GetStream();
+					stream.ReadTimeout = 5000;
+
+					var keepalive = Frame("keepalive", "{}");
+					stream.Write(keepalive, 0, keepalive.Length);
+					var token = Frame("timetoken_read", "{\"time_sec\":1700000000,\"sec_until_reconnect\":30}");
+					stream.Write(token, 0, token.Length);
+					for (int i = 0; i < 100 && (dispatcher.IncommingMessages.Count > 0 || !stream.DataAvailable || online.ServerTimeOffset == 0); i++)
+					{
+						Thread.Sleep(10);
+						online.OnUpdate();
+						dispatcher.OnUpdate();
+					}
+
+					var head = new byte[NetworkMessage.k_HeadSize];
+					Assert.Equal(head.Length, stream.Read(head, 0, head.Length));
+					var answer = new byte[BitConverter.ToUInt32(head, NetworkMessage.k_HeadPayloadLengthOffset)];
+					Assert.Equal(answer.Length, stream.Read(answer, 0, answer.Length));
+					Assert.Contains("keepalive", Encoding.UTF8.GetString(answer));
+					Assert.InRange(online.ServerTime, 1700000000000L, 1700000000000L + 60000);
+				});
+			}
+			finally
+			{
+				server.Stop();
+			}
 		}
 	}
 }
