@@ -136,6 +136,8 @@ namespace Game.Tutorials
 		{
 			// Appends to the list. Append order is the priority order TryToStartNextTutorial uses.
 			CreateTutorialBooters(TutorialBooters);
+			// A tutorial the save records as finished is finished for its booter too.
+			TutorialBooters.FindAll(booter => SaveData.FinishedTutorials.Contains(booter.TutorialID)).ForEach(booter => booter.Constructor = null);
 
 			if(enableTutorial)
 			{
@@ -281,10 +283,6 @@ namespace Game.Tutorials
 		}
 
 		/// <summary>
-		/// Starts at most one tutorial: the first booter, in list order, whose condition holds.
-		/// Passing null checks all booters.
-		/// </summary>
-		/// <summary>
 		/// The ID of a numbered tutorial: "Tutorial" and its number.
 		/// </summary>
 		public static string GetTutorialID(TutorialType tutorial) => "Tutorial" + (int)tutorial;
@@ -302,6 +300,10 @@ namespace Game.Tutorials
 		public void TryTriggerTutorial(TutorialType tutorial)
 			=> TryToStartNextTutorial(TutorialBooters.FindAll(booter => booter.TutorialID == GetTutorialID(tutorial)));
 
+		/// <summary>
+		/// Starts at most one tutorial: the first booter still to run, in list order, whose condition
+		/// holds. Passing null checks all booters.
+		/// </summary>
 		public void TryToStartNextTutorial(List<Booter> booters = null)
 		{
 			DeactivateTutorialBooters();
@@ -317,7 +319,7 @@ namespace Game.Tutorials
 			{
 				foreach (Booter booter in booters)
 				{
-					if (booter.Condition.IsConditionValid())
+					if (booter.Constructor != null && booter.Condition.IsConditionValid())
 					{
 						StartTutorial(booter);
 						break;

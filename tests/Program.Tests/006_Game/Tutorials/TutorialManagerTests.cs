@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Scripts.Events;
 using Game.Tutorials;
 using Ixtarex.Engine;
@@ -97,6 +98,28 @@ namespace Program.Tests.Tutorials
 				Assert.Equal(new[] { "Boss", "Skill", "Skill" }, Steps.Started);
 				Assert.Empty(tutorials.SaveData.FinishedTutorials);
 				Assert.NotNull(boss.Constructor);
+			});
+		}
+
+		[Fact]
+		public void AFinishedTutorialIsNotBootedAgainThoughItsConditionHoldsNorInTheNextSession()
+		{
+			GameRun.InWorld(application =>
+			{
+				var tutorials = AddTutorials(application);
+				tutorials.TutorialBooters.AddRange(new[] { Boot("Tutorial_Booter_LevelStart", true), Boot("Album", true) });
+				tutorials.TryToStartNextTutorial();
+				((Steps)tutorials.CurrentTutorial).Complete();
+				Assert.Equal(new[] { "Tutorial_Booter_LevelStart", "Album" }, Steps.Started);
+				tutorials.GameObject.Destroy();
+
+				// The next session makes the game's own booters once online services are up.
+				var next = AddTutorials(application);
+				next.GameObject.AddComponent<Features>();
+				next.OnCaptainPlanetInitialized(true);
+				var hard = next.HardTutorialBooters.Select(booter => booter.TutorialID).ToList();
+				Assert.Contains("Tutorial_Booter_LevelEnd", hard);
+				Assert.DoesNotContain("Tutorial_Booter_LevelStart", hard);
 			});
 		}
 	}
