@@ -66,11 +66,12 @@ namespace Game.Components
 		}
 
 		/// <summary>
-		/// The save of a document, on an object of its own outside the world.
+		/// The save of a document, outside the world: not started, so the world's storage keeps
+		/// the running save.
 		/// </summary>
 		static PlayerSave FromDocument(JObject document)
 		{
-			var save = new GameObject(nameof(PlayerSave)).AddComponent<PlayerSave>();
+			var save = new PlayerSave();
 			save.document = document;
 			save.PermanentData = document.ToObject<PlayerSaveData>();
 			return save;

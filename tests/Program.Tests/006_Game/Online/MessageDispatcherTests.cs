@@ -15,6 +15,7 @@ namespace Program.Tests.Online
 	/// <summary>
 	/// G40: the messages the game server sends, handed to their handlers a few each frame.
 	/// </summary>
+	[Collection("Start")]
 	public class MessageDispatcherTests
 	{
 		[Fact]
@@ -43,7 +44,10 @@ namespace Program.Tests.Online
 			});
 		}
 
-		static byte[] Frame(string name, string json)
+		/// <summary>
+		/// A frame as the game server sends a named message: its parameters, then its name.
+		/// </summary>
+		internal static byte[] Frame(string name, string json)
 		{
 			var payload = new List<byte> { 6 };
 			payload.AddRange(Encoding.UTF8.GetBytes(json));
