@@ -236,16 +236,18 @@ namespace Game.Online
         }
 
         /// <summary>
-        /// The parameter's plain value (number, text, flag), its JSON for an object or array, or
-        /// null when the message has no such parameter. Dynamic, so callers convert it to the
-        /// number type they expect.
+        /// The parameter's plain value (number, an int when it fits one; text, flag), its JSON for
+        /// an object or array, or null when the message has no such parameter. Dynamic, so callers
+        /// convert it to the number type they expect.
         /// </summary>
         public dynamic GetParam(string key)
         {
             JToken value = Params[key];
             if (value == null || value.Type == JTokenType.Null)
                 return null;
-            return value is JValue plain ? plain.Value : value;
+            if (value is JValue plain)
+                return plain.Value is long number && number >= int.MinValue && number <= int.MaxValue ? (int)number : plain.Value;
+            return value;
         }
 
         public enum MessageType

@@ -63,10 +63,11 @@ namespace Program.Tests.Online
 
 		/// <summary>
 		/// G40: the server's own messages reach the online component's handlers by their names: a
-		/// keepalive is answered on the game socket, a time token sets the server time.
+		/// keepalive is answered on the game socket, a time token sets the server time, a level's
+		/// start (with one booster) goes to the player's profile.
 		/// </summary>
 		[Fact]
-		public void TheServersKeepaliveIsAnsweredAndItsTimeTokenSetsTheServerTime()
+		public void TheServersKeepaliveIsAnsweredItsTimeTokenSetsTheServerTimeAndALevelStartReachesTheProfile()
 		{
 			var server = new TcpListener(IPAddress.Loopback, 0);
 			server.Start();
@@ -92,6 +93,9 @@ namespace Program.Tests.Online
 					stream.Write(keepalive, 0, keepalive.Length);
 					var token = Frame("timetoken_read", "{\"time_sec\":1700000000,\"sec_until_reconnect\":30}");
 					stream.Write(token, 0, token.Length);
+					// A campaign level starts with one booster: the profile store hears it.
+					var levelStart = Frame("level_start", "{\"level\":12,\"type\":1,\"booster\":3}");
+					stream.Write(levelStart, 0, levelStart.Length);
 					for (int i = 0; i < 100 && (dispatcher.IncommingMessages.Count > 0 || !stream.DataAvailable || online.ServerTimeOffset == 0); i++)
 					{
 						Thread.Sleep(10);
@@ -105,6 +109,7 @@ namespace Program.Tests.Online
 					Assert.Equal(answer.Length, stream.Read(answer, 0, answer.Length));
 					Assert.Contains("keepalive", Encoding.UTF8.GetString(answer));
 					Assert.InRange(online.ServerTime, 1700000000000L, 1700000000000L + 60000);
+					Assert.Equal("{\"level\":12,\"type\":\"progress\",\"boosters\":[\"booster_3\"]}", EasyOnline.Instance.Properties[EasyOnline.Instance.TAG_LEVEL_START]);
 				});
 			}
 			finally
