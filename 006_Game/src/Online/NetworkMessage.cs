@@ -125,11 +125,11 @@ namespace Game.Online
         }
 
         /// <summary>
-        /// Drops the payload once the message is handled.
+        /// Called once the dispatcher is done with the message. The payload stays: an answer is
+        /// handed on to its requester, which reads it after that.
         /// </summary>
         public virtual void Dispose()
         {
-            data = null;
         }
 
         public string Name

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Game.Online;
 using Ixtarex.Engine;
+using Program.Tests.OnlineServices;
 using Program.Tests.GameModel;
 using Xunit;
 
@@ -114,6 +115,53 @@ namespace Program.Tests.Online
 			}
 			finally
 			{
+				server.Stop();
+			}
+		}
+
+		/// <summary>
+		/// G40: a request on the level session waits for the server's answer, which the server pairs
+		/// with it by its RPC key; the answer reaches the requester with its parameters.
+		/// </summary>
+		[Fact]
+		public void TheServersAnswerToARequestReachesTheRequesterWithItsParameters()
+		{
+			var server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			TcpClient client = null;
+			Task<NetworkMessage> answer = null;
+			Action<GameApplication> wait = application => Thread.Sleep(50);
+			try
+			{
+				StartedProgram.Run(System.IO.Path.GetTempPath(), application =>
+				{
+					var root = new GameObject(application.World, "GameRoot");
+					application.World.Root.AddChild(root);
+					root.AddComponent<PurchaseManager>();
+					var online = root.AddComponent<EasyOnlineComponent>();
+					online.Session<GameSocket>().enableConnection = true;
+					var connected = Task.Run(() => online.Session<GameSocket>().ConnectAsync(IPAddress.Loopback.ToString(), ((IPEndPoint)server.LocalEndpoint).Port));
+					client = server.AcceptTcpClient();
+					Assert.True(connected.Result);
+					answer = online.Request<EasyOnlineComponent>("testconnection", new NetworkMessage("testconnection"));
+				}, application =>
+				{
+					var stream = client.GetStream();
+					stream.ReadTimeout = 5000;
+					var head = new byte[NetworkMessage.k_HeadSize];
+					Assert.Equal(head.Length, stream.Read(head, 0, head.Length));
+					var reply = Frame("testconnection", "{\"success\":true}");
+					Array.Copy(head, NetworkMessage.k_HeadRpcKeyOffset, reply, NetworkMessage.k_HeadRpcKeyOffset, 4);
+					stream.Write(reply, 0, reply.Length);
+				}, wait, wait, wait, application =>
+				{
+					Assert.True(answer.IsCompletedSuccessfully);
+					Assert.True((bool)answer.Result.GetParam("success"));
+				});
+			}
+			finally
+			{
+				client?.Dispose();
 				server.Stop();
 			}
 		}
