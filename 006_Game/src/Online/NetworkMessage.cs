@@ -11,7 +11,7 @@ namespace Game.Online
     /// Base for every framed server message. Header fields are read-only to callers and are set
     /// together only through SetInternals; subclasses supply the payload read and write. A plain
     /// NetworkMessage carries the text that WriteData gives it, or its named parameters as one
-    /// JSON object.
+    /// JSON object, followed by its name when it has one (the server's handlers go by it).
     /// </summary>
     public class NetworkMessage : IDisposable
     {
@@ -77,6 +77,8 @@ namespace Game.Online
         public virtual bool DeserializePayload(NetworkByteStream stream)
         {
             data = stream.ReadString();
+            if (data != null && stream.Stream.Position < stream.Stream.Length)
+                Name = stream.ReadString();
             return data != null;
         }
 
@@ -84,6 +86,8 @@ namespace Game.Online
         protected virtual bool SerializePayload(NetworkByteStream stream)
         {
             stream.WriteString(data ?? string.Empty);
+            if (Name != null)
+                stream.WriteString(Name);
             return true;
         }
 
@@ -121,11 +125,11 @@ namespace Game.Online
         }
 
         /// <summary>
-        /// Drops the payload once the message is handled.
+        /// Called once the dispatcher is done with the message. The payload stays: an answer is
+        /// handed on to its requester, which reads it after that.
         /// </summary>
         public virtual void Dispose()
         {
-            data = null;
         }
 
         public string Name
@@ -232,16 +236,18 @@ namespace Game.Online
         }
 
         /// <summary>
-        /// The parameter's plain value (number, text, flag), its JSON for an object or array, or
-        /// null when the message has no such parameter. Dynamic, so callers convert it to the
-        /// number type they expect.
+        /// The parameter's plain value (number, an int when it fits one; text, flag), its JSON for
+        /// an object or array, or null when the message has no such parameter. Dynamic, so callers
+        /// convert it to the number type they expect.
         /// </summary>
         public dynamic GetParam(string key)
         {
             JToken value = Params[key];
             if (value == null || value.Type == JTokenType.Null)
                 return null;
-            return value is JValue plain ? plain.Value : value;
+            if (value is JValue plain)
+                return plain.Value is long number && number >= int.MinValue && number <= int.MaxValue ? (int)number : plain.Value;
+            return value;
         }
 
         public enum MessageType
