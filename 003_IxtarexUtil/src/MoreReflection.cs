@@ -179,8 +179,9 @@ namespace Ixtarex.Util
 				{
 					if (field.DeclaringType != type)
 						continue;
-					// Compiled setters need Reflection.Emit; without it plain reflection is used.
-					result.AllProperties.Add(IsEmitSupported ? new FieldOrPropertyInfo_FieldExpression(field) : new FieldOrPropertyInfo_Field(field));
+					// Compiled setters need Reflection.Emit, and can't assign a readonly field or a
+					// constant; for those plain reflection is used.
+					result.AllProperties.Add(IsEmitSupported && !field.IsInitOnly && !field.IsLiteral ? new FieldOrPropertyInfo_FieldExpression(field) : new FieldOrPropertyInfo_Field(field));
 				}
 				foreach (var property in type.GetProperties(bindingFlags))
 				{

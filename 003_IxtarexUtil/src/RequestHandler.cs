@@ -19,6 +19,7 @@ namespace Ixtarex.Util
         public HttpWebRequest Request { get { return this.request; } set { this.request = value; } }
 
         StringBuilder responseBuilder;
+        Decoder decoder;
         HttpWebResponse response;
         /// <summary>
         /// Only readable after RequestStarted; before that the builder is null.
@@ -44,11 +45,14 @@ namespace Ixtarex.Util
         {
             this.response = response;
             this.responseBuilder = new StringBuilder();
+            this.decoder = Encoding.UTF8.GetDecoder();
         }
 
         public virtual void DataReceived(int bytesRead, byte[] data)
         {
-            this.responseBuilder.Append(Encoding.UTF8.GetString(data, 0, bytesRead));
+            // The decoder keeps a character cut between two reads until its last bytes come.
+            var chars = new char[this.decoder.GetCharCount(data, 0, bytesRead)];
+            this.responseBuilder.Append(chars, 0, this.decoder.GetChars(data, 0, bytesRead, chars, 0));
         }
 
         protected virtual void ExceptionReceived()

@@ -12,6 +12,10 @@ namespace Program.Tests.Util
 	public class MoreWebClientTests : IDisposable
 	{
 		static readonly byte[] Body = Enumerable.Range(0, 200000).Select(x => (byte)x).ToArray();
+		/// <summary>
+		/// Two-byte characters after one ASCII one, so some of them straddle the reads.
+		/// </summary>
+		static readonly string Text = "a" + new string('\u00e9', 3000);
 		readonly string folder = Path.Combine(Path.GetTempPath(), "MoreWebClientTests-" + Guid.NewGuid());
 
 		readonly LocalHttpServer server = new LocalHttpServer(async context =>
@@ -30,6 +34,11 @@ namespace Program.Tests.Util
 			{
 				var request = await new StreamReader(context.Request.InputStream).ReadToEndAsync();
 				var reply = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + context.Request.ContentType + " " + request);
+				await context.Response.OutputStream.WriteAsync(reply, 0, reply.Length);
+			}
+			else if (path == "/text")
+			{
+				var reply = Encoding.UTF8.GetBytes(Text);
 				await context.Response.OutputStream.WriteAsync(reply, 0, reply.Length);
 			}
 			else
@@ -110,6 +119,12 @@ namespace Program.Tests.Util
 			new MoreWebClient().Post(handler);
 
 			Assert.Equal("POST application/x-www-form-urlencoded a%20b=1%262", handler.Response);
+
+			var text = new POSTRequestHandler();
+			text.Parameters = new MoreWebClient.Parameters();
+			text.Request = (HttpWebRequest)WebRequest.Create(server.Url + "text");
+			new MoreWebClient().Post(text);
+			Assert.Equal(Text, text.Response);
 		}
 	}
 }

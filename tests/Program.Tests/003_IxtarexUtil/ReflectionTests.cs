@@ -45,6 +45,22 @@ namespace Program.Tests.Util
 			Assert.DoesNotContain(typeof(Derived).GetFieldsAndProperties(All), x => x.Name == "Item");
 		}
 
+		class Sized
+		{
+			public readonly int Size = 4;
+		}
+
+		[Fact]
+		public void AReadonlyFieldIsReadAndWrittenLikeAnyOther()
+		{
+			var item = new Sized();
+			var size = typeof(Sized).GetFieldOrProperty("Size", All);
+
+			Assert.Equal(4, size.GetValue(item));
+			size.SetValue(item, 6);
+			Assert.Equal(6, item.Size);
+		}
+
 		[Fact]
 		public void AFieldSetOnABoxedStructChangesThatBox()
 		{
