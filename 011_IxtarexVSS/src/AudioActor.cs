@@ -192,6 +192,8 @@ namespace Ixtarex.VSS
             if (m_canMove && m_followGameObject)
             {
                 VssInteropApi.SetActorPosition(m_id, GameObject.Transform.WorldLocation);
+                // The velocity follows the positions the frames give it.
+                m_velocity?.Update(GameObject.Transform.WorldLocation, Time.DeltaTime);
                 if (m_canRotate)
                 {
                     VssInteropApi.SetActorDirection(m_id, GameObject.Transform.Forward);

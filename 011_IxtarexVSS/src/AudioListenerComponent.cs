@@ -101,6 +101,7 @@ namespace Ixtarex.VSS
             // in AudioActorComponent.
             VssInteropApi.SetActorPosition(m_id, GameObject.Transform.WorldLocation);
             VssInteropApi.SetActorDirection(m_id, GameObject.Transform.Forward);
+            m_velocity?.Update(GameObject.Transform.WorldLocation, Time.DeltaTime);
         }
 
     }

@@ -8,14 +8,14 @@ namespace Program.Tests.VSS
 {
 	/// <summary>
 	/// Records what the sound front hands the native sound system: the actions it starts (with the
-	/// GUID it sends and the actor), the variables it sets and the banks it unloads, by putting recorders in place of those
+	/// GUID it sends and the actor), the variables it sets, the actors' velocities and the banks it unloads, by putting recorders in place of those
 	/// entries of the native stand-in until Dispose.
 	/// </summary>
 	internal sealed unsafe class NativeCalls : IDisposable
 	{
 		static readonly List<string> calls = new List<string>();
 
-		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank", "VoxSoundSystemFramework_SetVariable0" };
+		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank", "VoxSoundSystemFramework_SetVariable0", "VoxSoundSystemFramework_SetActorVelocity" };
 
 		public NativeCalls()
 		{
@@ -24,6 +24,7 @@ namespace Program.Tests.VSS
 			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, ulong, ulong>)&StartAction);
 			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
 			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, float, ulong, void>)&SetVariable);
+			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<ulong, float, float, float, void>)&SetActorVelocity);
 		}
 
 		public List<string> Calls
@@ -60,6 +61,13 @@ namespace Program.Tests.VSS
 		{
 			lock (calls)
 				calls.Add("set " + Marshal.PtrToStringAnsi(label) + "=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " on " + objectId);
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetActorVelocity(ulong actorId, float x, float y, float z)
+		{
+			lock (calls)
+				calls.Add("velocity " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " on " + actorId);
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
@@ -102,6 +103,34 @@ namespace Program.Tests.VSS
 			Assert.Equal("AudioActor", VssInteropApi.GetActorLabel(actor.Id));
 			Assert.Equal(new[] { "start {g-jump} on " + actor.Id }, calls.Calls);
 			Assert.DoesNotContain(messages, message => message.StartsWith("Failed", StringComparison.Ordinal));
+		}
+
+		[Fact]
+		public void AMovingActorAndListenerTellTheSoundSystemTheirVelocity()
+		{
+			using var calls = new NativeCalls();
+			GameObject sound = null;
+			StartedProgram.Run(folder,
+				application =>
+				{
+					// Made as a level's template makes it, the actor told to follow its velocity before
+					// it is created, on an object kept from level to level.
+					VoxSoundSystemFramework.LoadEditorSetupInfo("Init.bnk");
+					RuntimeHelpers.RunClassConstructor(typeof(TemplateSystem).TypeHandle);
+					var components = new TArray("Components");
+					components.SetNode("0", new TObject(new TValue(TNode.TypeName, typeof(AudioActorComponent).FullName), new TValue("HasVelocity", true)));
+					components.SetNode("1", new TObject(new TValue(TNode.TypeName, "Ixtarex.VSS.AudioListenerComponent")));
+					sound = (GameObject)new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", "Car"), new TValue("Flags", "KeepOnLoad"), components)
+						.ConvertToNodeType(new TemplateContext(), typeof(GameObject));
+					application.World.Root.AddChild(sound);
+				},
+				application => sound.Transform.WorldPosition = new Vector3(2, 0, 0),
+				application => { });
+
+			Component listener = sound.Components.Single(component => component.GetType().Name == "AudioListenerComponent");
+			ulong listenerId = (ulong)listener.GetType().GetField("m_id", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(listener);
+			foreach (ulong id in new[] { sound.GetComponent<AudioActorComponent>().Id, listenerId })
+				Assert.Contains(calls.Calls, call => call.StartsWith("velocity ", StringComparison.Ordinal) && !call.StartsWith("velocity 0 ", StringComparison.Ordinal) && call.EndsWith(" on " + id, StringComparison.Ordinal));
 		}
 
 		[Fact]
