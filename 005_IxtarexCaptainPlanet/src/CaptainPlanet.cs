@@ -1286,6 +1286,11 @@ namespace Ixtarex.CaptainPlanet
         {
             // The CRM's game options join the engine's performance options.
             GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.AddProvider(this);
+            // The native libraries hear when the app comes back to the front and when the
+            // language changes.
+            if (GameApplication.Instance != null)
+                GameApplication.Instance.AppResumed += OnAppResumed;
+            Languages.CultureChanged += Localization_LanguageChanged;
             Init();
         }
 
@@ -1300,6 +1305,9 @@ namespace Ixtarex.CaptainPlanet
         void ISystem.OnDestroy()
         {
             GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.RemoveProvider(this);
+            if (GameApplication.Instance != null)
+                GameApplication.Instance.AppResumed -= OnAppResumed;
+            Languages.CultureChanged -= Localization_LanguageChanged;
             Kill();
         }
 

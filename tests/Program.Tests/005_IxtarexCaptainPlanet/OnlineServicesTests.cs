@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Game.Online;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
+using Program.Tests.Physics;
 using Stubs.Online;
 using Xunit;
 
@@ -69,6 +72,46 @@ namespace Program.Tests.OnlineServices
 			Assert.Equal(CaptainPlanet.ConnectionStatus.Error, status);
 			Assert.False(started);
 			Assert.Null(CaptainPlanet.Instance);
+		}
+
+		static readonly List<string> lifecycle = new List<string>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void Resumed(IntPtr self)
+		{
+			lock (lifecycle)
+				lifecycle.Add("resumed");
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void LanguageChanged(IntPtr self, IntPtr languageCode)
+		{
+			lock (lifecycle)
+				lifecycle.Add("language " + Marshal.PtrToStringUTF8(languageCode));
+		}
+
+		[Fact]
+		public unsafe void C01_TheServicesHearTheAppResumeAndTheLanguageChange()
+		{
+			lifecycle.Clear();
+			StandInOverrides.Set("CaptainPlanet_OnResume_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&Resumed);
+			StandInOverrides.Set("CaptainPlanet_OnLanguageChanged_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&LanguageChanged);
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					// As the phone's core calls the application back when it comes to the front.
+					((Delegate)typeof(GameApplication).GetField("_OnAppResumedDelegate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke();
+					new GameObject(application.World, "Languages").AddComponent<LocalizationComponent>().SetLanguage(LanguageInfo.French, true);
+				});
+			}
+			finally
+			{
+				StandInOverrides.Set("CaptainPlanet_OnResume_private", IntPtr.Zero);
+				StandInOverrides.Set("CaptainPlanet_OnLanguageChanged_private", IntPtr.Zero);
+			}
+
+			Assert.Equal(new[] { "resumed", "language " + LanguageInfo.French.LanguageCode }, lifecycle);
 		}
 
 		[Fact]
