@@ -270,6 +270,12 @@ namespace Ixtarex.Sequences
         public WaitEventBlock()
             : base()
         {
+            SetConnection = new Connection("Set", this, ConnectionType.EventIn);
+            EventConnection = new Connection("Wait", this, ConnectionType.EventIn);
+            OutConnection = new Connection("Out", this, ConnectionType.EventOut);
+            AddConnection(SetConnection);
+            AddConnection(EventConnection);
+            AddConnection(OutConnection);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -282,12 +288,15 @@ namespace Ixtarex.Sequences
             }
             else
             {
-                // A wait request that arrives before Set returns without continuing and without
-                // calling Wait on the result.
+                // A wait request that arrives before Set waits for it.
                 if (IsSet && !HasTriggered)
                 {
                     result.ContinueThrough(OutConnection);
                     HasTriggered = true;
+                }
+                else if (!IsSet)
+                {
+                    result.Wait();
                 }
             }
         }

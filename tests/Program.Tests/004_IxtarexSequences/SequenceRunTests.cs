@@ -150,21 +150,28 @@ namespace Program.Tests.Sequences
 			var sequence = new Sequence(WriteFile(@"<Sequence>
   <Block type='Event' id='start' EventName='Start'/>
   <Block type='Wait time' id='wait' Delay='1'/>
+  <Block type='Event' id='held' EventName='Start'/>
+  <Block type='Wait event' id='hold'/>
   <Block type='Tracker' id='done'/>
   <Link id='1' source='start.Out' target='wait.In'/>
-  <Link id='2' source='wait.Out' target='done.In'/>
+  <Link id='2' source='wait.Out' target='hold.Set'/>
+  <Link id='3' source='held.Out' target='hold.Wait'/>
+  <Link id='4' source='hold.Out' target='done.In'/>
 </Sequence>"));
 			var host = new SequenceHost(new Owner());
 			host.SetSequence(sequence);
 			var frames = 0;
+			// The flow held at the event goes on once the delay has set it.
 			while (host.Step())
 			{
 				host.Update(0.25f);
 				frames++;
+				if (frames < 4)
+					Assert.Equal(0, Count(sequence, "done"));
 			}
 
 			Assert.Equal(1, Count(sequence, "done"));
-			Assert.InRange(frames, 5, 7);
+			Assert.InRange(frames, 6, 9);
 		}
 
 		[Fact]
