@@ -2045,7 +2045,14 @@ namespace Ixtarex.Engine
             var component = (Component)sender;
             if (!e.ActiveChanged) return;
             if (component.Active) this.OnGroupComponentAdded(component);
-            else this.OnGroupComponentRemoved(component);
+            else
+            {
+                this.OnGroupComponentRemoved(component);
+                // Turned inactive, it keeps its monitor (taken off by the removal), so that it
+                // joins the groups again when it turns active.
+                component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
+                component.OnStatusChanged += this.OnGroupComponentActiveChanged;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

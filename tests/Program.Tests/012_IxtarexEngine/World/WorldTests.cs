@@ -75,6 +75,20 @@ namespace Program.Tests.World
 		}
 
 		[Fact]
+		public void ADisabledObjectIsNotUpdatedUntilItIsEnabledAgain()
+		{
+			var counter = this.AddCounter("a");
+
+			counter.GameObject.Enabled = false;
+			this.world.Update(0.1);
+			Assert.Equal(0, counter.Updates);
+
+			counter.GameObject.Enabled = true;
+			this.world.Update(0.1);
+			Assert.Equal(1, counter.Updates);
+		}
+
+		[Fact]
 		public void SearchFindsNamedObjectsAtTheTopOrBelowAndSkipsDisabledOnesWhenAsked()
 		{
 			var top = new GameObject(this.world, "Tile");
