@@ -20,7 +20,7 @@ namespace Ixtarex.Engine
 
         private SyslogLogger syslogLogger;
 
-        public bool Enabled { get; }
+        public bool Enabled { get; set; }
         public bool WriteToFile { get; }
         public bool DontUsePrefix { get; }
         public string Filename { get; protected set; }

@@ -36,7 +36,7 @@ namespace Ixtarex.Engine
             syslogLogger = new SyslogLogger();
             // The syslog logger is never added to Log. It only receives entries relayed through
             // the ELK logger.
-            elkLogger = new EngineElkLogger(syslogLogger);
+            elkLogger = new EngineElkLogger(syslogLogger) { Enabled = args.LogElkEnabled };
 
             Log.AddLogger(consoleLogger);
             Log.AddLogger(deviceLogger);

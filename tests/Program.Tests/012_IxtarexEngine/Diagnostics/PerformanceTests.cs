@@ -1,18 +1,32 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
+using Newtonsoft.Json.Linq;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.Engine
 {
 	/// <summary>
 	/// Performance options handed from providers to appliers, and a profiling scope that reports
-	/// when it runs past its threshold.
+	/// when it runs past its threshold; the log shipped to the device's syslog when the command line
+	/// asks for it.
 	/// </summary>
+	[Collection("Start")]
 	public class PerformanceTests
 	{
+		static readonly List<string> syslogged = new List<string>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		static void Syslog(IntPtr self, int priority, IntPtr log)
+		{
+			lock (syslogged)
+				syslogged.Add(Marshal.PtrToStringUTF8(log));
+		}
+
 		class Provider : IPerformanceOptionProvider
 		{
 			public IReadOnlyDictionary<string, object> Options { get; set; }
@@ -84,6 +98,46 @@ namespace Program.Tests.Engine
 
 			Assert.DoesNotContain(recorder.Messages, m => m != null && m.StartsWith("quick"));
 			Assert.Contains(recorder.Messages, m => m != null && m.StartsWith("slow took"));
+		}
+	
+		/// <summary>E16: log shipping.</summary>
+		[Fact]
+		public unsafe void TheLogIsShippedAsJsonToTheSyslogOnlyWhenTheCommandLineAsksForIt()
+		{
+			StandInOverrides.Set("SyslogLogger_Syslog", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int, IntPtr, void>)&Syslog);
+			try
+			{
+				foreach (bool enabled in new[] { false, true })
+				{
+					lock (syslogged)
+						syslogged.Clear();
+					MainLoop.Start(new string[0], MainLoop.ModeType.NativeHostsDotNet, argument =>
+					{
+						GameApplication.Create(new GameApplication.Arguments { Headless = true, LogElkEnabled = enabled });
+						MainLoop.Stop();
+						return 0;
+					});
+					GameApplication.Destroy();
+
+					string[] lines;
+					lock (syslogged)
+						lines = syslogged.ToArray();
+					if (!enabled)
+					{
+						Assert.Empty(lines);
+						continue;
+					}
+					// Each entry goes out numbered, as a JSON object of its level and message.
+					Assert.StartsWith("(1) {", lines[0]);
+					string destroyed = Array.Find(lines, l => l.Contains("Application destroyed"));
+					var entry = JObject.Parse(destroyed.Substring(destroyed.IndexOf('{')));
+					Assert.Equal("Info", (string)entry["level"]);
+				}
+			}
+			finally
+			{
+				StandInOverrides.Set("SyslogLogger_Syslog", IntPtr.Zero);
+			}
 		}
 	}
 }
