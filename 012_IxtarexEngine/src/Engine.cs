@@ -618,7 +618,12 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative() {
-			SyslogLogger_Construct();
+			InitSelf(SyslogLogger_Construct());
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SyslogLogger() {
+			ConstructNative();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -24,7 +24,7 @@ namespace Program.Tests.Engine
 		static void Syslog(IntPtr self, int priority, IntPtr log)
 		{
 			lock (syslogged)
-				syslogged.Add(Marshal.PtrToStringUTF8(log));
+				syslogged.Add(self == IntPtr.Zero ? "no logger" : Marshal.PtrToStringUTF8(log));
 		}
 
 		class Provider : IPerformanceOptionProvider
@@ -127,7 +127,9 @@ namespace Program.Tests.Engine
 						Assert.Empty(lines);
 						continue;
 					}
-					// Each entry goes out numbered, as a JSON object of its level and message.
+					// Each entry goes out through the native logger made for it, numbered, as a JSON
+					// object of its level and message.
+					Assert.DoesNotContain("no logger", lines);
 					Assert.StartsWith("(1) {", lines[0]);
 					string destroyed = Array.Find(lines, l => l.Contains("Application destroyed"));
 					var entry = JObject.Parse(destroyed.Substring(destroyed.IndexOf('{')));
