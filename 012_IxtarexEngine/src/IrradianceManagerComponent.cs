@@ -20,6 +20,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IrradianceManagerComponent()
 		{
+			Manager = new IrradianceManager();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
