@@ -13,13 +13,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddProbe(IBLProbeComponent probe)
 		{
-			World?.IBLManager?.RegisterProbe(probe);
+			World?.Root?.FindComponent<IBLManagerComponent>()?.RegisterProbe(probe);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveProbe(IBLProbeComponent probe)
 		{
-			World?.IBLManager?.UnregisterProbe(probe);
+			World?.Root?.FindComponent<IBLManagerComponent>()?.UnregisterProbe(probe);
 		}
 	}
 }
