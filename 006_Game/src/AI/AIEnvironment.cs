@@ -66,7 +66,7 @@ namespace Game.AI
             labelExtractor = new LabelExtractor();
 
             //Subscribe to events.
-            Level.onTileReachedSpeedZero += t => CheckTilesStopped();
+            Level.onTileReachedSpeedZero += CheckTilesStopped;
             Level.onLevelCompleted += LevelCompleted;
             Level.onLevelFailed += LevelFailed;
         }
@@ -74,7 +74,7 @@ namespace Game.AI
         public override void OnStop()
         {
             //Unsubscribe to events.
-            Level.onTileReachedSpeedZero -= t => CheckTilesStopped();
+            Level.onTileReachedSpeedZero -= CheckTilesStopped;
             Level.onLevelCompleted -= LevelCompleted;
             Level.onLevelFailed -= LevelFailed;
         }
@@ -158,7 +158,7 @@ namespace Game.AI
         /// Counts one for each onTileReachedSpeedZero event. ResetTilesStopped sets the count back
         /// to zero.
         /// </summary>
-        private void CheckTilesStopped()
+        private void CheckTilesStopped(Tile tile)
         {
             tilesStopped++;
         }

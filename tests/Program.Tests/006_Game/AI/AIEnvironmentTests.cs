@@ -19,10 +19,7 @@ namespace Program.Tests.AI
 			GameRun.InWorld(application =>
 			{
 				var logic = GameLogicTests.LoadLevel(application, 20);
-				var agentObject = new GameObject(application.World, "AI");
-				logic.Level.GameObject.AddChild(agentObject);
-				var environment = new AIEnvironment(null);
-				agentObject.AddComponent(environment);
+				var environment = OnTheLevel(logic);
 				var tiles = GameLogicTests.NewCluster(application, 2);
 
 				new ClickTileAIAction(environment) { Target = tiles[1] }.DoAction();
@@ -32,6 +29,41 @@ namespace Program.Tests.AI
 				Assert.Equal(19, logic.MovesCount);
 				GameLogicTests.RunCollections(tiles);
 			});
+		}
+
+		/// <summary>
+		/// The environment hears the level while it runs (started and stopped as the board starts
+		/// and stops its components) and leaves none of its handlers on the level once stopped.
+		/// </summary>
+		[Fact]
+		public void AStoppedEnvironmentLeavesNoHandlerOnTheLevel()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var environment = OnTheLevel(logic);
+				environment.OnStart();
+				Assert.NotNull(logic.Level.onTileReachedSpeedZero);
+				Assert.NotNull(logic.Level.onLevelCompleted);
+
+				environment.OnStop();
+
+				Assert.Null(logic.Level.onTileReachedSpeedZero);
+				Assert.Null(logic.Level.onLevelCompleted);
+				Assert.Null(logic.Level.onLevelFailed);
+			});
+		}
+
+		/// <summary>
+		/// An environment on an object under the level's board.
+		/// </summary>
+		static AIEnvironment OnTheLevel(Game.Scripts.GameLogic logic)
+		{
+			var agentObject = new GameObject(logic.World, "AI");
+			logic.Level.GameObject.AddChild(agentObject);
+			var environment = new AIEnvironment(null);
+			agentObject.AddComponent(environment);
+			return environment;
 		}
 	}
 }
