@@ -138,6 +138,7 @@ namespace Game.BoardEffects
             this.backgroundFadeTarget = backgroundFadeTarget;
             // Starts from the parameter's current value, so an interrupted fade continues from
             // where it stopped instead of jumping.
+            (backgroundFading as Floater)?.Stop();
             backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.GetFloat(), backgroundFadeTarget, transitionTime)
                 .Target(this, Field.kBackgroundOpacity)
                 .Easing(Api.Animations.PlayInCurve);
@@ -147,6 +148,7 @@ namespace Game.BoardEffects
         {
             this.tileFadeTarget = tileFadeTarget;
             tileTransitionTime = transitionTime;
+            (tileFading as Floater)?.Stop();
             tileFading = Floater.ToValue(level.TileOpacity, tileFadeTarget, transitionTime)
                           .Target(this, Field.kTileOpacity)
                           .Easing(Api.Animations.PlayInCurve);
@@ -195,6 +197,7 @@ namespace Game.BoardEffects
                 return;
             }
 
+            (backgroundFading as Floater)?.Stop();
             backgroundFading = Floater.ToValue(backgroundFadeOpacityParameter.GetFloat(), 0f, transitionLength)
                                       .Target(this, Field.kBackgroundOpacity)
                                       .Easing(Api.Animations.PlayInCurve);
@@ -205,6 +208,7 @@ namespace Game.BoardEffects
             // Despite the name, this raises edge opacity to OpacityTopMax. Restoring lowers it
             // back to 0.
             leveledgeFadeTarget = lemg.OpacityTopMax;
+            (levelEdgeFading as Floater)?.Stop();
             levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)
                                           .Target(this, Field.kLevelEdgeOpacity)
                                           .Easing(Api.Animations.PlayInCurve);
@@ -213,6 +217,7 @@ namespace Game.BoardEffects
         public void RestoreLevelObjects(float transitionLength)
         {
             leveledgeFadeTarget = 0f;
+            (levelEdgeFading as Floater)?.Stop();
             levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)
                                           .Target(this, Field.kLevelEdgeOpacity)
                                           .Easing(Api.Animations.PlayInCurve);
@@ -248,6 +253,7 @@ namespace Game.BoardEffects
         public void RestoreTiles(float transitionLength)
         {
             // Fades tiles to full opacity 1 from their current value.
+            (tileFading as Floater)?.Stop();
             tileFading = Floater.ToValue(level.TileOpacity, 1f, transitionLength)
                 .Target(this, Field.kTileOpacity)
                 .Easing(Api.Animations.PlayInCurve);

@@ -1,0 +1,38 @@
+using System.Reflection;
+using System.Threading;
+using Game.BoardEffects;
+using Game.Scripts;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Animation;
+using Xunit;
+
+namespace Program.Tests.Transitions
+{
+	/// <summary>
+	/// G10: the board fader darkens the tiles while a skill is used and restores them after; each
+	/// fade of a channel replaces the one running on it, on the tweens' shared clock.
+	/// </summary>
+	public class BoardFaderTests
+	{
+		[Fact]
+		public void ARestoreReplacesTheDarkeningStillRunningOnTheTiles()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			// The board not started: only the tiles' channel is driven here.
+			var fader = new GameObject("Board") { Enabled = false }.AddComponent<BoardFader>();
+			var level = (Level)typeof(BoardFader).GetField("level", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fader);
+
+			fader.DarkenTiles(0.3f, 0.2f);
+			fader.RestoreTiles(0f);
+			// The UI root steps the shared clock's timer each frame.
+			var advance = typeof(Ixtarex.Engine.FlashEngine).GetMethod("UpdateActiveTimers", BindingFlags.Instance | BindingFlags.NonPublic);
+			for (int frame = 0; frame < 30; frame++)
+			{
+				Thread.Sleep(20);
+				advance.Invoke(Ixtarex.Engine.FlashEngine.Instance, new object[] { Time.Zero });
+			}
+
+			Assert.Equal(1f, level.TileOpacity);
+		}
+	}
+}
