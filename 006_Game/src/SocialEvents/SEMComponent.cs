@@ -67,8 +67,8 @@ namespace Game.SocialEvents
         private ConcurrentDictionary<SocialEvent, JToken> receivedEvents;
 
         /// <summary>
-        /// Holds clones made by AddEvent, keyed by OfflineId; entries are only added or replaced
-        /// here.
+        /// Holds clones made by AddEvent, keyed by OfflineId; an event's clone goes when the event is
+        /// removed, so ApplyAndCleanupEvents does not bring it back.
         /// </summary>
         private ConcurrentDictionary<string, SocialEvent> tempReceivedEvents = new ConcurrentDictionary<string, SocialEvent>();
 
@@ -465,6 +465,7 @@ namespace Game.SocialEvents
         {
             postponedEvents.Remove(socialEvent.OfflineId);
             missingContentEventIds.Remove(socialEvent.ContentId);
+            tempReceivedEvents.TryRemove(socialEvent.OfflineId, out _);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

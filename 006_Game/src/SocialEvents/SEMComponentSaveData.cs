@@ -17,8 +17,9 @@ namespace Game.SocialEvents
 
         /// <summary>
         /// Saved under the JSON name "ActiveEvents"; renaming it stops existing saves from loading.
+        /// Each is read back as the event class its Type names.
         /// </summary>
-        [JsonProperty("ActiveEvents")]
+        [JsonProperty("ActiveEvents", ItemConverterType = typeof(Game.Utils.JsonConverters.SocialEventConverter))]
         public Dictionary<string, SocialEvent> OfflineEvents
         {
             get => offlineEvents;

@@ -130,14 +130,14 @@ namespace Game.SocialEvents
 
         /// <summary>
         /// Id and Type must be present, because Value on a missing key throws. Version and Addons
-        /// are optional and stay null when absent.
+        /// are optional and stay null when absent or null (as a saved event writes them).
         /// </summary>
         internal void Init(JToken eventJson)
         {
             OriginToken = eventJson;
             Id = eventJson[k_EventId].Value<string>();
             EventType = eventJson[k_EventType].Value<string>();
-            Version = eventJson[k_Version]?.Value<int>() ?? (int?)null;
+            Version = eventJson[k_Version]?.Value<int?>() ?? (int?)null;
             Addons = eventJson[k_Addons]?.Value<string>();
 
             // This has to run before the Tag check and ReadTemplate, because both read Tag, which

@@ -14,7 +14,8 @@ namespace Program.Tests.SocialEvents
 	/// <summary>
 	/// G30: the events the server sends are built as the kind their Type names and kept by the
 	/// social event manager; an answer with an error changes nothing, a later list reloads the
-	/// events whose times changed and drops those it no longer holds.
+	/// events whose times changed and drops those it no longer holds; the kept events are read
+	/// back from the save.
 	/// </summary>
 	[Collection("Start")]
 	public class SEMComponentTests
@@ -53,6 +54,14 @@ namespace Program.Tests.SocialEvents
 				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = false });
 				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
 				Assert.Equal(2, spring.Scoring.Score);
+
+				// The SEM stops (its data is kept, the event with no Version) and starts again: the
+				// event is read back from the save as its type, with its score.
+				var player = sem.GameObject;
+				player.RemoveComponent(sem);
+				var read = Assert.IsType<ProgressEvent>(Assert.Single(player.AddComponent<SEMComponent>().SaveData.OfflineEvents).Value);
+				Assert.Equal(("spring", "flowers", 2030, (int?)null), (read.Id, read.Tag, read.EndTime.Year, read.Version));
+				Assert.Equal(2, read.Scoring.Score);
 			});
 		}
 
@@ -61,6 +70,12 @@ namespace Program.Tests.SocialEvents
 		{
 			GameRun.InWorld(application =>
 			{
+				// The clock the SEM's cleanup reads: the time manager on the game root (not connected).
+				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+				root.Tags.Add("GameRoot");
+				application.World.Root.AddChild(root);
+				root.AddComponent<EasyOnlineComponent>();
+				root.AddComponent<Game.Components.TimeManager>();
 				var sem = AddSem(application);
 				NetworkMessage List(string events)
 				{
@@ -79,6 +94,12 @@ namespace Program.Tests.SocialEvents
 				levels.OnLevelFinished?.Invoke(levels, new LevelFinishedEventArgs { Success = true });
 				Assert.Equal(1, spring.Scoring.Score);
 				Assert.Equal(SocialEventState.Completed, spring.State);
+
+				// Applying the events received again does not bring the dropped one back.
+				sem.ApplyAndCleanupEvents();
+				Assert.Empty(sem.SaveData.OfflineEvents);
+				levels.OnLevelFinished?.Invoke(levels, new LevelFinishedEventArgs { Success = true });
+				Assert.Equal(1, spring.Scoring.Score);
 			});
 		}
 
