@@ -9,7 +9,7 @@ namespace Game.SocialEvents.Types
 {
 	/// <summary>
 	/// Accepts either a JSON array of tier objects or an object holding "awards_by_percentile" and
-	/// "awards_by_rank" sections.
+	/// "awards_by_rank" sections; no awards (a tournament without rewards) give no tiers.
 	/// </summary>
 	public class LeaderboardRewards
 	{
@@ -84,8 +84,8 @@ namespace Game.SocialEvents.Types
 					return generatedRewards;
 				}
 
-				ByPercentile = GenerateRewards(awards["awards_by_percentile"] as JObject, jo => new PercentileReward(jo));
-				ByRank = GenerateRewards(awards["awards_by_rank"] as JObject, jo => new RankedReward(jo));
+				ByPercentile = GenerateRewards(awards?["awards_by_percentile"] as JObject, jo => new PercentileReward(jo));
+				ByRank = GenerateRewards(awards?["awards_by_rank"] as JObject, jo => new RankedReward(jo));
 			}
 		}
 	}
