@@ -93,8 +93,11 @@ namespace Game.Components.Notifications
             // it, claiming the daily login does not reschedule. Each schedule adds it once.
             var sender = gameObject.GetComponent(typeof(DailyLoginComponent)) as DailyLoginComponent;
             EventHandler evt = OnDailyLoginAcquired;
-            if (sender != null) sender.OnRewardAcquired -= evt;
-            if (sender != null) sender.OnRewardAcquired += evt;
+            if (sender != null)
+            {
+                sender.OnRewardAcquired -= evt;
+                sender.OnRewardAcquired += evt;
+            }
            
             // The first run only asks for the device token. Later runs request permissions and
             // register for push.
