@@ -137,7 +137,7 @@ namespace Game.SocialEvents
             OriginToken = eventJson;
             Id = eventJson[k_EventId].Value<string>();
             EventType = eventJson[k_EventType].Value<string>();
-            Version = eventJson[k_Version]?.Value<int?>() ?? (int?)null;
+            Version = eventJson[k_Version]?.Value<int?>();
             Addons = eventJson[k_Addons]?.Value<string>();
 
             // This has to run before the Tag check and ReadTemplate, because both read Tag, which
