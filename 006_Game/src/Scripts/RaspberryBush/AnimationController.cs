@@ -17,9 +17,7 @@ namespace Game.Scripts.RaspberryBush
         public void SetNextAnimationClip()
         {
             this.currentAnimationClipIndex += 1;
-            // Wraps at Count - 1: with 4 clips the index runs 1, 2, 0, 1, so index 3 is never
-            // played here. A single clip divides by zero and throws.
-            this.currentAnimationClipIndex %= (this.AnimationClipNames.Count - 1);
+            this.currentAnimationClipIndex %= this.AnimationClipNames.Count;
 
             this.Animator.Play(this.CurrentAnimationClipName);
         }

@@ -39,7 +39,7 @@ namespace Program.Tests.GameBoard
 	/// its lids' goals are met, a fan's hit turns its belt on and turns its blades every so many
 	/// hits, the magic book's shuffle
 	/// gives the input back once its tiles are shuffled, and a hit raspberry bush shows its next
-	/// clip, queues its content and taps its tile.
+	/// clip (each in turn), queues its content and taps its tile.
 	/// </summary>
 	[Collection("Start")]
 	public class MechanicsTests
@@ -349,6 +349,12 @@ namespace Program.Tests.GameBoard
 				lateUpdate.OnUpdate(0.1);
 				Assert.Equal(19, logic.MovesCount);
 				Assert.Single(spawned);
+
+				// Its later hits show its other clips in turn, the last one too, then the first.
+				bush.Hit(tile.ClusterProviderType);
+				Assert.True(animator.IsPlayingClip("bare"));
+				bush.Hit(tile.ClusterProviderType);
+				Assert.True(animator.IsPlayingClip("full"));
 			});
 		}
 	}
