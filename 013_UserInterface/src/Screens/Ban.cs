@@ -41,6 +41,7 @@ namespace UserInterface.Screens
 			// The message handed to the constructor (the saved ban message) is shown when the
 			// screen is added.
 			textDesc.Text = banMessage;
+			btnCustomerCare.TouchTap += BtnCustomerCare_TouchTap;
 		}
 
 		private void BtnCustomerCare_TouchTap(object sender, TouchEventArgs touchEvent)
