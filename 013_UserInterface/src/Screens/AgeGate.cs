@@ -183,6 +183,7 @@ namespace UserInterface.Screens
 
         private void ConsentDecline_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            CaptainPlanet.Instance.CMP_SetUserDisagreeToAll();
         }
 
         private void GoogleClose_TouchTap(object sender, TouchEventArgs touchEvent)

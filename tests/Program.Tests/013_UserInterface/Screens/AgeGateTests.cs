@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Program.Tests.OnlineServices;
+using Program.Tests.Physics;
 using Xunit;
 using UserInterface.Screens;
 using UserInterface.MovieClips;
@@ -14,6 +18,7 @@ namespace Program.Tests.UserInterface
 	/// The age gate opens on the age entry, moves on to the gender once a number is typed, and then
 	/// reports the age and gender and asks for consent; asked for the consent alone, it opens on it.
 	/// </summary>
+	[Collection("Start")]
 	public class AgeGateTests
 	{
 		public AgeGateTests()
@@ -80,6 +85,48 @@ namespace Program.Tests.UserInterface
 
 			Assert.True(gate.consentPanel.Visible);
 			Assert.False(gate.numbersPanel.Visible);
+		}
+
+		static readonly List<string> consent = new List<string>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		static void AgreeToAll(IntPtr self) => consent.Add("agree");
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+		static void DisagreeToAll(IntPtr self) => consent.Add("disagree");
+
+		/// <summary>
+		/// G02/C03: the consent's decline tells the consent platform the player disagrees to all and
+		/// reports no consent; its accept agrees to all and reports it.
+		/// </summary>
+		[Fact]
+		public unsafe void TheConsentsDeclineDisagreesToAllAndItsAcceptAgreesAndIsReported()
+		{
+			consent.Clear();
+			int accepted = 0;
+			StandInOverrides.Set("CaptainPlanet_CMP_SetUserAgreeToAll", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&AgreeToAll);
+			StandInOverrides.Set("CaptainPlanet_CMP_SetUserDisagreeToAll", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&DisagreeToAll);
+			try
+			{
+				StartedProgram.Run(System.IO.Path.GetTempPath(), application =>
+				{
+					var gate = new ShownAgeGate(showOnlyCMP: true);
+					gate.OnCMPAccepted += () => accepted++;
+					gate.ShowAndFocus();
+
+					Tap(gate.consentPanel.btnDecline);
+					Assert.Equal(0, accepted);
+					Tap(gate.consentPanel.btnAccept);
+				});
+			}
+			finally
+			{
+				StandInOverrides.Set("CaptainPlanet_CMP_SetUserAgreeToAll", IntPtr.Zero);
+				StandInOverrides.Set("CaptainPlanet_CMP_SetUserDisagreeToAll", IntPtr.Zero);
+			}
+
+			Assert.Equal(new[] { "disagree", "agree" }, consent);
+			Assert.Equal(1, accepted);
 		}
 	}
 }
