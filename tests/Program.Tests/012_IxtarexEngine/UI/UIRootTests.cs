@@ -143,7 +143,7 @@ namespace Program.Tests.UI
 		}
 
 		[Fact]
-		public void EachFrameOfTheStageRaisesEnterFrameAndAClipThatDoesNotLoopStopsAtItsEndAndTellsIt()
+		public void EachFrameOfTheStageRaisesEnterFrameAndAClipThatDoesNotLoopStopsAtItsEndAndTellsItWhileALoopingOneGoesBackToItsBeginning()
 		{
 			var component = this.AddUIRoot();
 			this.world.Update(0.1);
@@ -164,6 +164,7 @@ namespace Program.Tests.UI
 
 			Assert.Equal(2, frames);
 			Assert.True(looping.IsPlaying);
+			Assert.Equal(0, looping.CurrentFrame);
 			Assert.False(once.IsPlaying);
 			Assert.Equal(new DisplayObject[] { once }, ended);
 

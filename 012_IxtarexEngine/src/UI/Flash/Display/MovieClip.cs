@@ -306,13 +306,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			}
 
 
-			// On looping, the script stored under key 1 is queued for the next step; a clip that
-			// does not loop stops on its last frame.
+			// On looping, the frame number goes back to the beginning and the script stored under
+			// key 1 is queued for the next step; a clip that does not loop stops on its last frame.
 			if (currentFrameNumber >= TotalFrames)
 			{
 				// if we reach the last frame we loop and navigate back to the beginning
 				if (Loop)
+				{
 					GotoAndPlay(1);
+					currentFrameNumber = 0;
+				}
 				else
 					Stop();
 				DispatchEvent(new Event(Animation.AnimationEvent.END));
