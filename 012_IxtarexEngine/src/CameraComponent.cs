@@ -249,7 +249,7 @@ namespace Ixtarex.Engine {
 			pitch = Angle.FromClamped(pitch.DegreeValue, -maxPitch.DegreeValue, maxPitch.DegreeValue);
 
 			// LocalRotation is replaced outright, so any previous roll is lost.
-			GameObject.LocalRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
+			GameObject.LocalRotation = Quaternion.Identity * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
 		}
 		
 		
@@ -260,7 +260,7 @@ namespace Ixtarex.Engine {
 		public void Orbit(Vector3 aroundPoint, Angle yaw, Angle pitch, Angle maxPitch) {
 			pitch = Angle.FromClamped(pitch.DegreeValue, -maxPitch.DegreeValue, maxPitch.DegreeValue);
 
-			GameObject.WorldRotation = new Quaternion(1, 0, 0, 0) * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
+			GameObject.WorldRotation = Quaternion.Identity * new Quaternion(Vector3.UnitY, yaw) * new Quaternion(Vector3.UnitX, -pitch);
 			FixedDistanceMoveTo(aroundPoint, WorldPosition);
 		}
 		

@@ -208,5 +208,26 @@ namespace Program.Tests.World
 
 			Assert.DoesNotContain(camera, CameraComponent.All);
 		}
+
+		/// <summary>
+		/// E02: a camera turned by yaw and pitch (set outright, or orbiting a point) stays upright,
+		/// as LookAt keeps it.
+		/// </summary>
+		[Fact]
+		public void YawAndPitchTurnTheCameraWithoutTurningItUpsideDown()
+		{
+			var gameObject = new GameObject(this.world, "camera");
+			this.world.Root.AddChild(gameObject);
+			var camera = gameObject.AddComponent<CameraComponent>();
+
+			camera.SetYawPitch(Angle.FromDegrees(0), Angle.FromDegrees(0));
+			Assert.Equal(Quaternion.Identity, gameObject.LocalRotation);
+
+			camera.SetYawPitch(Angle.FromDegrees(90), Angle.FromDegrees(0));
+			Assert.Equal(1f, (gameObject.LocalRotation * Vector3.Up).Y, 4);
+
+			camera.Orbit(Vector3.Zero, Angle.FromDegrees(45), Angle.FromDegrees(30), Angle.FromDegrees(89));
+			Assert.True((gameObject.WorldRotation * Vector3.Up).Y > 0);
+		}
 	}
 }
