@@ -572,9 +572,6 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public GameObject Instantiate(string templatePath)
 		{
-			// The template is read on the loading pool first: creation awaiting its load here
-			// would wait for this very thread.
-			TemplateManager.Default.Load(templatePath).Wait();
 			return this.World.CreateAsync(templatePath).Result;
 		}
 

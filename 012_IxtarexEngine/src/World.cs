@@ -3983,15 +3983,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The object of the template file; null when the file can't be read.
+        /// The object of the template file; null when the file can't be read. The load (on the
+        /// loading pool) is waited for here, as the stream's read is: awaited on the game's context,
+        /// it would never resume for a caller that holds that context waiting for the object.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<GameObject> CreateWithCancelAsync(string path, string name, CreateOptions options, IProgress<float> progress, CancellationToken cancellationToken)
+        private Task<GameObject> CreateWithCancelAsync(string path, string name, CreateOptions options, IProgress<float> progress, CancellationToken cancellationToken)
         {
-            var template = await TemplateManager.Default.Load(path);
+            var template = TemplateManager.Default.Load(path).GetAwaiter().GetResult();
             if (template.LoadError != TObject.Error.None)
-                return null;
-            return await this.CreateWithCancelAsync(template, name, options, progress, cancellationToken);
+                return Task.FromResult<GameObject>(null);
+            return this.CreateWithCancelAsync(template, name, options, progress, cancellationToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
