@@ -2045,14 +2045,9 @@ namespace Ixtarex.Engine
             var component = (Component)sender;
             if (!e.ActiveChanged) return;
             if (component.Active) this.OnGroupComponentAdded(component);
-            else
-            {
-                this.OnGroupComponentRemoved(component);
-                // Turned inactive, it keeps its monitor (taken off by the removal), so that it
-                // joins the groups again when it turns active.
-                component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
-                component.OnStatusChanged += this.OnGroupComponentActiveChanged;
-            }
+            // Turned inactive, it leaves the groups but stays grouped with its monitor, so that it
+            // joins them again when it turns active, and drops the monitor when it leaves the world.
+            else this.OnGroupComponentRemoved(component, leaving: false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2134,9 +2129,10 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnGroupComponentRemoved(Component component)
+        private void OnGroupComponentRemoved(Component component, bool leaving = true)
         {
-            this.groupedComponents.Remove(component);
+            if (leaving)
+                this.groupedComponents.Remove(component);
             var counterCheck = false;
 
             ComponentGroupTable table;
@@ -2144,7 +2140,8 @@ namespace Ixtarex.Engine
             // removed from any group.
             if (this.groupTables.TryGetValue(component.GetType(), out table))
             {
-                component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
+                if (leaving)
+                    component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
                 if (component is IUngroupableComponent ungroupable)
                     ungroupable.GroupMembershipChanged -= this.OnUngroupableMembershipChanged;
 

@@ -75,7 +75,7 @@ namespace Program.Tests.World
 		}
 
 		[Fact]
-		public void ADisabledObjectIsNotUpdatedUntilItIsEnabledAgain()
+		public void ADisabledObjectIsNotUpdatedUntilItIsEnabledAgainUnlessItLeftTheWorldMeanwhile()
 		{
 			var counter = this.AddCounter("a");
 
@@ -83,6 +83,12 @@ namespace Program.Tests.World
 			this.world.Update(0.1);
 			Assert.Equal(0, counter.Updates);
 
+			counter.GameObject.Enabled = true;
+			this.world.Update(0.1);
+			Assert.Equal(1, counter.Updates);
+
+			counter.GameObject.Enabled = false;
+			this.world.Root.RemoveChild(counter.GameObject);
 			counter.GameObject.Enabled = true;
 			this.world.Update(0.1);
 			Assert.Equal(1, counter.Updates);
