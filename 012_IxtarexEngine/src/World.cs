@@ -2045,14 +2045,9 @@ namespace Ixtarex.Engine
             var component = (Component)sender;
             if (!e.ActiveChanged) return;
             if (component.Active) this.OnGroupComponentAdded(component);
-            else
-            {
-                this.OnGroupComponentRemoved(component);
-                // Turned inactive, it keeps its monitor (taken off by the removal), so that it
-                // joins the groups again when it turns active.
-                component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
-                component.OnStatusChanged += this.OnGroupComponentActiveChanged;
-            }
+            // Turned inactive, it leaves the groups but stays grouped with its monitor, so that it
+            // joins them again when it turns active, and drops the monitor when it leaves the world.
+            else this.OnGroupComponentRemoved(component, leaving: false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2134,9 +2129,10 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnGroupComponentRemoved(Component component)
+        private void OnGroupComponentRemoved(Component component, bool leaving = true)
         {
-            this.groupedComponents.Remove(component);
+            if (leaving)
+                this.groupedComponents.Remove(component);
             var counterCheck = false;
 
             ComponentGroupTable table;
@@ -2144,7 +2140,8 @@ namespace Ixtarex.Engine
             // removed from any group.
             if (this.groupTables.TryGetValue(component.GetType(), out table))
             {
-                component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
+                if (leaving)
+                    component.OnStatusChanged -= this.OnGroupComponentActiveChanged;
                 if (component is IUngroupableComponent ungroupable)
                     ungroupable.GroupMembershipChanged -= this.OnUngroupableMembershipChanged;
 
@@ -3983,15 +3980,17 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The object of the template file; null when the file can't be read.
+        /// The object of the template file; null when the file can't be read. The load (on the
+        /// loading pool) is waited for here, as the stream's read is: awaited on the game's context,
+        /// it would never resume for a caller that holds that context waiting for the object.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<GameObject> CreateWithCancelAsync(string path, string name, CreateOptions options, IProgress<float> progress, CancellationToken cancellationToken)
+        private Task<GameObject> CreateWithCancelAsync(string path, string name, CreateOptions options, IProgress<float> progress, CancellationToken cancellationToken)
         {
-            var template = await TemplateManager.Default.Load(path);
+            var template = TemplateManager.Default.Load(path).GetAwaiter().GetResult();
             if (template.LoadError != TObject.Error.None)
-                return null;
-            return await this.CreateWithCancelAsync(template, name, options, progress, cancellationToken);
+                return Task.FromResult<GameObject>(null);
+            return this.CreateWithCancelAsync(template, name, options, progress, cancellationToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
