@@ -14,13 +14,14 @@ namespace Game.Characters
         private readonly Dictionary<string, GameObject> characters = new Dictionary<string, GameObject>();
 
         /// <summary>
-        /// The character's object, named after it, in the running world; made on the first call.
+        /// The character's object, named after it as the selector finds it ("Character{id}Button"),
+        /// in the running world; made on the first call.
         /// </summary>
         public GameObject GetCharacterObject(CharacterData characterData)
         {
             if (!characters.TryGetValue(characterData.Id, out var characterObject))
             {
-                characterObject = new GameObject(GameApplication.Instance?.World, "Character" + characterData.Id);
+                characterObject = new GameObject(GameApplication.Instance?.World, "Character" + characterData.Id + "Button");
                 characters.Add(characterData.Id, characterObject);
             }
             return characterObject;

@@ -590,12 +590,12 @@ namespace Game.Components
         }
 
         /// <summary>
-        /// Takes the entry of that name out of the collection; its object, or null when no entry
-        /// has the name.
+        /// Takes the entry of that name, or whose object has that name, out of the collection; its
+        /// object, or null when no entry has the name.
         /// </summary>
         public GameObject RemoveEntry(string name)
         {
-            var entry = entries.Find(item => item.TemplateName == name);
+            var entry = entries.Find(item => item.TemplateName == name || item.GameObject?.Name == name);
             entries.Remove(entry);
             return entry?.GameObject;
         }

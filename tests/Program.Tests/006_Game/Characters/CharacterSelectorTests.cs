@@ -15,7 +15,8 @@ namespace Program.Tests.Characters
 	/// <summary>
 	/// G06: the character selector of a level that lets the player choose puts the player's
 	/// unlocked characters in its carousel when the level starts, centred on the first (a level
-	/// that lets no one choose starts with the first and no carousel); the
+	/// that lets no one choose starts with the first and no carousel), and hands them back when it
+	/// ends; the
 	/// carousel shows the entries near its centre (the shorter way round when it loops) and lays
 	/// them out one apart around it.
 	/// </summary>
@@ -57,8 +58,13 @@ namespace Program.Tests.Characters
 					LevelMetadataManager.Target(new LevelInfo(new LevelData { CharacterRankMixing = CharacterRankMixing.Enable }, "Levels/L1.level", LevelType.Main, 1));
 					EventManager.Instance.OnLevelStarted();
 
-					Assert.Equal(new[] { "Characteranna", "Characterolaf" }, carousel.Children.Select(c => c.Name));
+					Assert.Equal(new[] { "CharacterannaButton", "CharacterolafButton" }, carousel.Children.Select(c => c.Name));
 					Assert.Equal(0, selectorComponent.SelectedIndex);
+
+					// The selector's end hands its characters back: the next carousel makes them anew.
+					selector.Destroy();
+					Assert.Empty(carousel.Children);
+					Assert.False(CharacterFactory.Instance.GetCharacterObject(table["anna"]).Destroyed);
 				}
 				finally
 				{
