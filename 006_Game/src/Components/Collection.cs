@@ -194,6 +194,11 @@ namespace Game.Components
                 private set;
             }
 
+            /// <summary>
+            /// The object a wrapped entry holds: loading attaches it again, unloading keeps it.
+            /// </summary>
+            public GameObject Wrapped { get; set; }
+
             public event Action OnLoaded;
 
             public event Action OnUnload;
@@ -234,6 +239,7 @@ namespace Game.Components
                 // Makes repeated calls harmless: an entry that is loading or loaded is not loaded
                 // again.
                 if (loadingObject != null || IsLoaded) return;
+                if (Wrapped != null) { Attach(Wrapped); return; }
                 cancellation = new CancellationTokenSource();
                 Load(TemplateName, false, cancellation.Token);
             }
@@ -260,10 +266,10 @@ namespace Game.Components
                 {
                     GameObject.Enabled = false;
                     // Template-backed objects are destroyed through their Template; other objects
-                    // are destroyed directly.
+                    // are destroyed directly, but a wrapped one is kept to be attached again.
                     if (GameObject.HasComponent<Template>())
                         GameObject.GetComponent<Template>().Destroy(true);
-                    else
+                    else if (GameObject != Wrapped)
                         GameObject.Destroy();
                     GameObject = null;
                 }
@@ -580,7 +586,7 @@ namespace Game.Components
         /// </summary>
         public void WrapEntry(GameObject gameObject, string name)
         {
-            var entry = new Entry(settings.Root, name);
+            var entry = new Entry(settings.Root, name) { Wrapped = gameObject };
             int index = entries.Count;
             entry.OnLoaded += () => EntryLoaded(entry, index);
             entry.OnUnload += () => EntryUnload(entry, index);
@@ -591,13 +597,13 @@ namespace Game.Components
 
         /// <summary>
         /// Takes the entry of that name, or whose object has that name, out of the collection; its
-        /// object, or null when no entry has the name.
+        /// object (the wrapped one while it is put away), or null when no entry has the name.
         /// </summary>
         public GameObject RemoveEntry(string name)
         {
-            var entry = entries.Find(item => item.TemplateName == name || item.GameObject?.Name == name);
+            var entry = entries.Find(item => item.TemplateName == name || (item.GameObject ?? item.Wrapped)?.Name == name);
             entries.Remove(entry);
-            return entry?.GameObject;
+            return entry?.GameObject ?? entry?.Wrapped;
         }
     }
 }

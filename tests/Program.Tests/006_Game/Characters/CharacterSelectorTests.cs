@@ -18,7 +18,8 @@ namespace Program.Tests.Characters
 	/// that lets no one choose starts with the first and no carousel), and hands them back when it
 	/// ends; the
 	/// carousel shows the entries near its centre (the shorter way round when it loops) and lays
-	/// them out one apart around it.
+	/// them out one apart around it; a character moved out of its preload range comes back with
+	/// its own object.
 	/// </summary>
 	[Collection("Start")]
 	public class CharacterSelectorTests
@@ -100,6 +101,14 @@ namespace Program.Tests.Characters
 				Assert.Equal(3, shown);
 				Assert.Equal(0.5f, entries[1].Transform.LocalPosition.x);
 				Assert.Equal(-1.5f, entries[4].Transform.LocalPosition.x);
+
+				// Entries moved out of the preload range are put away, and come back with their objects.
+				settings.PreloadRange = 1;
+				collection.MoveTo(2, 0);
+				Assert.Null(collection.GetEntry(0));
+				collection.MoveTo(0, 0);
+				Assert.Same(entries[0], collection.GetEntry(0));
+				Assert.False(entries[4].Destroyed);
 			});
 		}
 	}
