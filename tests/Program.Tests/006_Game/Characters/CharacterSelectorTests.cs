@@ -15,9 +15,11 @@ namespace Program.Tests.Characters
 	/// <summary>
 	/// G06: the character selector of a level that lets the player choose puts the player's
 	/// unlocked characters in its carousel when the level starts, centred on the first (a level
-	/// that lets no one choose starts with the first and no carousel); the
+	/// that lets no one choose starts with the first and no carousel), and hands them back when it
+	/// ends; the
 	/// carousel shows the entries near its centre (the shorter way round when it loops) and lays
-	/// them out one apart around it.
+	/// them out one apart around it; a character moved out of its preload range comes back with
+	/// its own object.
 	/// </summary>
 	[Collection("Start")]
 	public class CharacterSelectorTests
@@ -57,8 +59,13 @@ namespace Program.Tests.Characters
 					LevelMetadataManager.Target(new LevelInfo(new LevelData { CharacterRankMixing = CharacterRankMixing.Enable }, "Levels/L1.level", LevelType.Main, 1));
 					EventManager.Instance.OnLevelStarted();
 
-					Assert.Equal(new[] { "Characteranna", "Characterolaf" }, carousel.Children.Select(c => c.Name));
+					Assert.Equal(new[] { "CharacterannaButton", "CharacterolafButton" }, carousel.Children.Select(c => c.Name));
 					Assert.Equal(0, selectorComponent.SelectedIndex);
+
+					// The selector's end hands its characters back: the next carousel makes them anew.
+					selector.Destroy();
+					Assert.Empty(carousel.Children);
+					Assert.False(CharacterFactory.Instance.GetCharacterObject(table["anna"]).Destroyed);
 				}
 				finally
 				{
@@ -94,6 +101,14 @@ namespace Program.Tests.Characters
 				Assert.Equal(3, shown);
 				Assert.Equal(0.5f, entries[1].Transform.LocalPosition.x);
 				Assert.Equal(-1.5f, entries[4].Transform.LocalPosition.x);
+
+				// Entries moved out of the preload range are put away, and come back with their objects.
+				settings.PreloadRange = 1;
+				collection.MoveTo(2, 0);
+				Assert.Null(collection.GetEntry(0));
+				collection.MoveTo(0, 0);
+				Assert.Same(entries[0], collection.GetEntry(0));
+				Assert.False(entries[4].Destroyed);
 			});
 		}
 	}
