@@ -54,10 +54,10 @@ namespace Game.LevelEnd
         public override ClusterProviderType ProviderType => ClusterProviderType.LevelFinish;
 
         [Description("Number of bombs to spawn"), UseProperty]
-        public int BombCount => bombCount;
+        public int BombCount { get => bombCount; set => bombCount = value; }
 
         [Description("Number of rockets to spawn"), UseProperty]
-        public int RocketCount => rocketCount;
+        public int RocketCount { get => rocketCount; set => rocketCount = value; }
 
         [Description("Number of moves to spawn bomb")]
         public int BombMoveCost

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Game.Components;
 using Game.DataTables;
 using Game.Inventories;
@@ -129,8 +128,7 @@ namespace Program.Tests.LevelEnd
 			dispenser.AddComponent<InGameDispenser>();
 			dispenser.AddComponent<Dispatcher>().StartPosition = dispenser;
 			var bombing = levelEnd.AddComponent<LevelEndBombing>();
-			typeof(LevelEndBombing).GetField("bombCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bombing, 1);
-			typeof(LevelEndBombing).GetField("rocketCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bombing, 1);
+			new TObject(new TValue("BombCount", 1), new TValue("RocketCount", 1)).ApplyTo(bombing);
 			bombing.BombTemplateName = WriteTemplate("Bomb", typeof(RectTransform), typeof(Watcher), typeof(CommonScope));
 			bombing.RocketTemplateName = WriteTemplate("Rocket", typeof(RectTransform), typeof(Watcher), typeof(CommonScope));
 			bombing.FlyerTemplateName = WriteTemplate("Flyer", typeof(RectTransform));
