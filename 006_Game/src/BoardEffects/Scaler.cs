@@ -24,15 +24,7 @@ namespace Game.BoardEffects
             Vector3 from = baseScale.Scaled(settings.From) * strength;
             Vector3 to = baseScale.Scaled(settings.To) * strength;
             var transitioning = new ScaleTransitioning(() => from, () => to, settings.Duration, settings.EaseBaseFunction);
-            // The transitioning tells its end again as it is destroyed: the caller hears it once.
-            bool done = false;
-            transitioning.OnCompleted += (sender, args) =>
-            {
-                if (done)
-                    return;
-                done = true;
-                completed?.Invoke(this, args);
-            };
+            transitioning.OnCompleted += (sender, args) => completed?.Invoke(this, args);
             GameObject.AddComponent(transitioning);
         }
     }

@@ -51,7 +51,8 @@ namespace Game.Transitions
 
 		protected override void OnDestroy()
 		{
-			OnCompleted?.Invoke(this, EventArgs.Empty);
+			if (!CompletionTask.IsCompleted)
+				OnCompleted?.Invoke(this, EventArgs.Empty);
 		}
 
 

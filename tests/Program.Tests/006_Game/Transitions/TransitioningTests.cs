@@ -33,7 +33,7 @@ namespace Program.Tests.Transitions
 			Assert.Equal(0f, ramp.Values[0]);
 			Assert.Equal(20f, ramp.Values[ramp.Values.Count - 1]);
 			Assert.True(ramp.CompletionTask.IsCompleted);
-			Assert.True(completed >= 1);
+			Assert.Equal(1, completed);
 		}
 
 		class Ramp : Transitioning<float>
