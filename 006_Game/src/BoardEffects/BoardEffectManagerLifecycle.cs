@@ -51,6 +51,7 @@ namespace Game.BoardEffects
             selectionTiles = new List<Tile>();
 
             gameLogic = GameObject.GetComponent<GameLogic>();
+            gameLogic.OnLevelEnding += OnLevelEnding;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -73,6 +74,7 @@ namespace Game.BoardEffects
         public override void OnStop()
         {
             gameLogic = GameObject.GetComponent<GameLogic>();
+            gameLogic.OnLevelEnding -= OnLevelEnding;
             if (eventManager != null)
             {
                 gameLogic.LevelLoaded -= Level_OnLevelLoaded;

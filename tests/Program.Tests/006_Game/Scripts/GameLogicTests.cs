@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game;
+using Game.BoardEffects;
 using Game.Components;
 using Game.LevelEnd;
 using Game.Scripts;
@@ -19,8 +20,8 @@ namespace Program.Tests.GameBoard
 	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
 	/// collectables, a tile leaving the board is announced to the event hub once as removed (a
 	/// collected one as a discarded one), a tile added to a frozen board is frozen too,
-	/// reaching the goal wins the level, the last move fails it, moves bought then let the player
-	/// play on, and giving up ends it.
+	/// reaching the goal wins the level (the board effects restore the board as it ends), the last
+	/// move fails it, moves bought then let the player play on, and giving up ends it.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -246,6 +247,40 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(19, logic.MovesCount);
 				Assert.True(Assert.Single(finished).Success);
 				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
+			});
+		}
+
+		[Fact]
+		public void AsTheLevelEndsTheBoardEffectsRestoreTheRadialFadeToTheLevelsOpacity()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				// The board effects beside the game logic, as the level's scene holds them: the
+				// level edge (not started: its start builds the edge meshes), the board fader, the
+				// radial fader over its fade's material, and the highlights.
+				var board = logic.GameObject;
+				var edge = new GameObject(application.World, "Edge") { Enabled = false };
+				board.AddChild(edge);
+				edge.AddComponent<LevelEdgeMeshGenerator>();
+				board.AddComponent<BoardFader>();
+				var radialFade = new GameObject(application.World, "RadialFade");
+				radialFade.AddComponent<MaterialComponent>().Material = new Material();
+				var radial = (Component)Activator.CreateInstance(typeof(BoardFader).Assembly.GetType("Game.BoardEffects.RadialFader"), true);
+				radial.GetType().GetProperty("BackgroundRadialFade").SetValue(radial, radialFade);
+				board.AddComponent(radial);
+				board.AddComponent<TileHighlightManager>();
+				board.AddComponent<BoardEffectManager>().RadialOpacityTarget = 0.3f;
+				var opacity = radialFade.GetComponent<MaterialComponent>().GetMaterialParameter("Opacity");
+				opacity.SetValue(0.8f);
+				logic.CampaignLevelSettings = new CampaignLevelSettings();
+				var counter = AddLeafGoal(application, logic, 1);
+
+				logic.Move(null);
+				counter.Count("leaf", 1);
+
+				Assert.True(logic.IsLevelEnded);
+				Assert.Equal(0.3f, opacity.GetFloat());
 			});
 		}
 
