@@ -137,7 +137,7 @@ namespace Ixtarex.Sequences
         {
             /// <summary>
             /// Controller for a plain Input target. Its list holds only the connection it was built
-            /// with, and index marks the position within that list.
+            /// with, and index marks the position within that connection's links.
             /// </summary>
             int index = 0;
             List<Connection> inputsList = new List<Connection>();
@@ -161,11 +161,12 @@ namespace Ixtarex.Sequences
             }
 
             /// <summary>
-            /// The input at the other end of the connection, while the list isn't exhausted.
+            /// The input at the other end of the connection's link at index, while its links last.
             /// </summary>
             public Connection GetCurrent()
             {
-                return index >= 1 && index <= inputsList.Count ? inputsList[index - 1].Target : null;
+                var links = inputsList[0].LinksList;
+                return index >= 1 && index <= links.Count ? (links[index - 1].Source == inputsList[0] ? links[index - 1].Target : links[index - 1].Source) : null;
             }
         }
 
@@ -397,7 +398,8 @@ namespace Ixtarex.Sequences
 
         /// <summary>
         /// Runs the block of each active node once. A block done with the step hands the flow on
-        /// to the blocks linked to its next connection; a block that isn't done runs again at the
+        /// to the blocks linked to its next connection, and its node moves on to the next block
+        /// linked to the connection it came through; a block that isn't done runs again at the
         /// next step. A block with an enabled breakpoint stops the fiber before it runs, until
         /// Resume. Returns false once the fiber has finished.
         /// </summary>
@@ -436,7 +438,9 @@ namespace Ixtarex.Sequences
                 if (!result.Completed)
                     continue;
 
-                fiberNodes.Remove(node);
+                node.MoveToNextConnection();
+                if (node.Block == null)
+                    fiberNodes.Remove(node);
                 if (!result.finished && result.NextConnection != null)
                     AddNode(result.NextConnection, node);
             }

@@ -29,6 +29,7 @@ namespace Program.Tests.Sequences
   <Block type='If' id='if'/>
   <Block type='Tracker' id='yes'/>
   <Block type='Tracker' id='else'/>
+  <Block type='Tracker' id='also'/>
   <Link id='1' source='start.Out' target='set.In'/>
   <Link id='2' source='set.Out' target='switch.In'/>
   <Link id='3' source='modeVar.Get' target='switch.Value'/>
@@ -43,6 +44,7 @@ namespace Program.Tests.Sequences
   <Link id='12' source='not.Result' target='if.Bool'/>
   <Link id='13' source='if.True' target='yes.In'/>
   <Link id='14' source='if.False' target='else.In'/>
+  <Link id='15' source='switch.hard' target='also.In'/>
 </Sequence>";
 
 		internal static string WriteFile(string content)
@@ -75,6 +77,8 @@ namespace Program.Tests.Sequences
 			Assert.Equal(1, Count(sequence, "won"));
 			Assert.Equal(1, Count(sequence, "yes"));
 			Assert.Equal(0, Count(sequence, "else"));
+			// The switch's output linked to two blocks runs both.
+			Assert.Equal(1, Count(sequence, "also"));
 		}
 
 		[Fact]
