@@ -96,7 +96,7 @@ namespace Ixtarex.Templates
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetPropertyOverriden(this ITemplatable instance, string name, bool value)
 		{
-			instance.SetNodeFlags(TNode.FromName(name, TNode.NodeFlags.UseTemplate), Templatable.TemplateFlags.Overriden);
+			instance.SetNodeFlags(TNode.FromName(name, TNode.NodeFlags.UseTemplate), value ? Templatable.TemplateFlags.Overriden : Templatable.TemplateFlags.Dependent);
 		}
 
 		/// <summary>

@@ -46,6 +46,9 @@ namespace Program.Tests.Templates
 			box.SetPropertyOverriden("Width", true);
 			Template(4).ApplyTo(box);
 			Assert.Equal(7, box.Width);
+			box.SetPropertyOverriden("Width", false);
+			Template(9).ApplyTo(box);
+			Assert.Equal(9, box.Width);
 
 			box.ResetProperty("Width");
 			Assert.Equal(0, box.Width);
