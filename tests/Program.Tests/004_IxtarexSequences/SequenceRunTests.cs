@@ -115,6 +115,8 @@ namespace Program.Tests.Sequences
 		{
 			public int Score { get; set; }
 
+			public List<string> Names { get; set; }
+
 			public int Add(int points)
 			{
 				return Score += points;
@@ -122,7 +124,7 @@ namespace Program.Tests.Sequences
 		}
 
 		[Fact]
-		public void SetsCallsAndGetsOnAnObject()
+		public void SetsCallsGetsAndWalksAListOnAnObject()
 		{
 			var sequence = new Sequence(WriteFile(@"<Sequence>
   <Block type='Event' id='start' EventName='Start'/>
@@ -130,13 +132,21 @@ namespace Program.Tests.Sequences
   <Block type='Method' id='add' InstanceName='player' ClassName='Program.Tests.Sequences.SequenceRunTests+Player' MethodName='Add' points='3'/>
   <Block type='Get property' id='get' InstanceName='player' PropertyName='Score'/>
   <Block type='Set variable' id='copy' Variable='score'/>
+  <Block type='Get property' id='names' InstanceName='player' PropertyName='Names'/>
+  <Block type='Foreach' id='each'/>
+  <Block type='Set variable' id='name' Variable='last'/>
   <Link id='1' source='start.Out' target='set.In'/>
   <Link id='2' source='set.Out' target='add.In'/>
   <Link id='5' source='add.Out' target='get.In'/>
   <Link id='3' source='get.Out' target='copy.In'/>
   <Link id='4' source='get.Result' target='copy.Value'/>
+  <Link id='6' source='copy.Out' target='names.In'/>
+  <Link id='7' source='names.Out' target='each.In'/>
+  <Link id='8' source='names.Result' target='each.Parameter'/>
+  <Link id='9' source='each.Foreach' target='name.In'/>
+  <Link id='10' source='each.Object' target='name.Value'/>
 </Sequence>"));
-			var player = new Player();
+			var player = new Player { Names = new List<string> { "a", "b", "c" } };
 			var host = new SequenceHost(new Owner());
 			host.InitVariable("player", player, VariableContext.Host);
 			host.SetSequence(sequence);
@@ -146,6 +156,8 @@ namespace Program.Tests.Sequences
 
 			Assert.Equal(10, player.Score);
 			Assert.Equal(10, host.GetVariable("score"));
+			// Foreach runs its body with each item of the list, the last one last.
+			Assert.Equal("c", host.GetVariable("last"));
 		}
 
 		[Fact]
