@@ -39,6 +39,8 @@ namespace Program.Tests.UI
 			Assert.Same(play, menu.GetChildByName("play"));
 			Assert.Null(menu.GetChildByName("missing"));
 			Assert.Equal(new DisplayObject[] { back, title, play }, menu.Children);
+			menu.SetChildIndex(title, 2);
+			Assert.Equal(new DisplayObject[] { back, play, title }, menu.Children);
 
 			other.AddChild(title);
 

@@ -135,6 +135,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				child._depth = 16384 + index;
 				child._index = index;
 				this.children.Insert(index, child);
+				for (int later = index + 1; later < this.children.Count; later++)
+					this.children[later]._index = later;
 				child.Parent = this;
 				child.SetStage(this.Stage);
 
