@@ -347,8 +347,10 @@ namespace Game.Scripts
 			FailCondition.ConditionFulfilled += () => FinishLevel(LevelEndMode.Failure, new List<QuantifiedReward>(), MoveCounter);
 
 			LevelLoaded?.Invoke();
-			// The character lands on the level's top scene, then the level starts.
-			EventManager.Instance.OnCharacterLandedOnTopScene?.Invoke(Level.GameObject);
+			// The character lands on the level's top scene (a character the level forces lands with
+			// its own object), then the level starts.
+			var forced = Find.First<CharacterManager>()?.ForcedCharacter;
+			EventManager.Instance.OnCharacterLandedOnTopScene?.Invoke(forced != null ? CharacterFactory.Instance.GetCharacterObject(forced) : Level.GameObject);
 			EventManager.Instance.OnLevelStarted?.Invoke();
 		}
 

@@ -15,7 +15,8 @@ namespace Program.Tests.GameBoard
 	/// G10: the cluster a player's move collects charges the skill of the character that landed for
 	/// the level (its load lands it, then starts it); a skill fires only on a full meter, then takes
 	/// the board's largest colour of tiles and collects them as a skill does. A move past a full
-	/// meter is kept as overcharge; a lone tile's move charges nothing.
+	/// meter is kept as overcharge; a lone tile's move charges nothing. G06: a character the level
+	/// forces lands with its own object and plays with its skill.
 	/// </summary>
 	[Collection("Start")]
 	public class CharacterSkillTests
@@ -23,9 +24,10 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// A level whose scene holds the character chosen for it, its skill on its object (as its
 		/// template makes it), and the spot it lands on, loaded: the character lands and the level
-		/// starts; the level's meter is of the given size.
+		/// starts; the level's meter is of the given size. A forced character is the level's own
+		/// choice instead of the player's.
 		/// </summary>
-		static (GameLogic, DonaldSkill) LoadLevelWithSkill(GameApplication application, string id, int meter)
+		static (GameLogic, DonaldSkill) LoadLevelWithSkill(GameApplication application, string id, int meter, bool forced = false)
 		{
 			var world = application.World;
 			DonaldSkill skill = null;
@@ -35,7 +37,8 @@ namespace Program.Tests.GameBoard
 				RewardFacadeTests.AddPlayer(application);
 				var characters = new GameObject(world, "Characters");
 				world.Root.AddChild(characters);
-				characters.AddComponent<CharacterManager>().SelectedCharacter = hero;
+				var manager = characters.AddComponent<CharacterManager>();
+				if (forced) manager.ForcedCharacter = hero; else manager.SelectedCharacter = hero;
 				characters.AddComponent<SkillCharge>().NumTilesToChargeSkillAnyBall = meter;
 				skill = CharacterFactory.Instance.GetCharacterObject(hero).AddComponent<DonaldSkill>();
 				var landing = new GameObject(world, "Landing");
@@ -88,6 +91,17 @@ namespace Program.Tests.GameBoard
 				Assert.All(berries, b => Assert.True(b.IsBeingCollectedBySkill && b.IsBeingCollected));
 				Assert.False(leaves[1].IsBeingCollectedBySkill);
 				GameLogicTests.RunCollections(leaves);
+			});
+		}
+
+		[Fact]
+		public void AForcedCharacterPlaysTheLevelWithItsSkill()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (_, skill) = LoadLevelWithSkill(application, "g06forced", 4, forced: true);
+
+				Assert.Same(skill, Game.Components.Find.First<CharacterManager>().Character?.Skill);
 			});
 		}
 
