@@ -300,9 +300,9 @@ namespace Game.Scripts
 
         /// <summary>
         /// The provider the tile is collected through: the one bound to it, else its own, for the
-        /// first cluster that holds it.
+        /// last cluster that took it in (made anew when another cluster takes it).
         /// </summary>
-        public ClusterProvider TileProvider => boundProvider ?? (ownProvider ??= new ClusterProvider(this, Clusters.FirstOrDefault()));
+        public ClusterProvider TileProvider => boundProvider ?? (ownProvider != null && ownProvider.Cluster == Clusters.LastOrDefault() ? ownProvider : ownProvider = new ClusterProvider(this, Clusters.LastOrDefault()));
 
         /// <summary>
         /// Whether the tile is bound to the root provider of the cluster it provides for.

@@ -16,8 +16,8 @@ namespace Program.Tests.GameBoard
 {
 	/// <summary>
 	/// G07, G13 and G14: the game logic of a loaded level counts the moves down, its move goal
-	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
-	/// collectables, a tile leaving the board is announced to the event hub once as removed (a
+	/// follows, the level collects a tapped tile's cluster (the one that holds it now) and a
+	/// collection goal counts its collectables, a tile leaving the board is announced to the event hub once as removed (a
 	/// collected one as a discarded one), a tile added to a frozen board is frozen too,
 	/// reaching the goal wins the level, the last move fails it, moves bought then let the player
 	/// play on, and giving up ends it.
@@ -297,6 +297,44 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(ClusterProviderType.Tap, tiles[1].TileProvider.ProviderType);
 				Assert.Equal(Time.FromSeconds(0.2), tiles[1].TileProvider.Delay);
 				RunCollections(tiles);
+			});
+		}
+
+		[Fact]
+		public void ATileIsCollectedThroughTheClusterThatHoldsItNowAsItsOwnProvider()
+		{
+			GameRun.InWorld(application =>
+			{
+				var level = LoadLevel(application, 20).Level;
+				// Its provider type is asked (as the bush's tile collector asks it) before it joins a cluster.
+				var lone = NewTile(application.World, "Lone");
+				Assert.Equal(ClusterProviderType.None, lone.ClusterProviderType);
+				var moved = NewCluster(application, 2);
+				List<Tile> Regroup(params Tile[] tiles)
+				{
+					var cluster = new Cluster(Time.Zero, ClusterProviderType.OnTapCluster, tiles[0]);
+					foreach (var tile in tiles)
+					{
+						cluster.AddElement(new ClusterElement { Tile = tile });
+						Game.Components.Find.First<Clusterizer>().OverrideTileCluster(tile, cluster);
+					}
+					return tiles.ToList();
+				}
+
+				var joined = Regroup(lone, NewTile(application.World, "Next0"));
+				level.CollectTile(lone, Time.Zero, ClusterProviderType.Tap);
+				Assert.True(lone.TileProvider.IsCollected);
+				RunCollections(joined);
+
+				// A tile the board took out of its cluster into a new one: the new one, collected
+				// through it, is its root provider's own cluster and passes no source cluster.
+				var regrouped = Regroup(moved[1], NewTile(application.World, "Next1"));
+				var sources = new List<Cluster>();
+				var collect = moved[1].OnCollected;
+				moved[1].OnCollected = (tile, source) => { sources.Add(source); collect(tile, source); };
+				level.CollectTile(moved[1], Time.Zero, ClusterProviderType.Tap);
+				RunCollections(regrouped);
+				Assert.Equal(new Cluster[] { null }, sources);
 			});
 		}
 
