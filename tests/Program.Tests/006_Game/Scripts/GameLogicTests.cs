@@ -540,7 +540,7 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
-		public void TheLastMoveFailsTheLevelAndGivingUpEndsItWithTheLevelEndScreen()
+		public void TheLastMoveFailsTheLevelWithTheLevelEndScreenAndLaterMovesDoNotCount()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -557,7 +557,6 @@ namespace Program.Tests.GameBoard
 				Assert.True(logic.IsLevelEnded);
 				Assert.Equal(0, logic.MovesCount);
 
-				logic.GiveUp();
 				logic.Move(null);
 				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
 
@@ -565,6 +564,26 @@ namespace Program.Tests.GameBoard
 				Assert.Equal(0, logic.MovesCount);
 				Assert.False(Assert.Single(finished).Success);
 				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
+			});
+		}
+
+		[Fact]
+		public void GivingUpALevelInPlayEndsItAsLostAndLaterMovesDoNotCount()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 20);
+				var finished = new List<LevelFinishedEventArgs>();
+				logic.WhenLevelFinished.Subscribe(finished.Add);
+				logic.Move(null);
+
+				logic.GiveUp();
+				logic.Move(null);
+				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
+
+				Assert.True(logic.IsLevelEnded);
+				Assert.Equal(19, logic.MovesCount);
+				Assert.False(Assert.Single(finished).Success);
 			});
 		}
 
