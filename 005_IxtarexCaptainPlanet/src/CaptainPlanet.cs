@@ -1459,7 +1459,7 @@ namespace Ixtarex.CaptainPlanet
         {
         }
 
-        private void Keyboard_KeyChangedEvent(Keyboard.Key key, bool isDown)
+        private void Keyboard_KeyChangedEvent(InputManager.Key key, bool isDown)
         {
         }
 

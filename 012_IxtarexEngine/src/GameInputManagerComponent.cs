@@ -273,19 +273,19 @@ namespace Ixtarex.Engine
         /// Indexed by (int)key, so enum values must run from 0 to count-1 with no gaps. For
         /// example, 100 names give slots 0 to 99.
         /// </summary>
-        private readonly KeyState[] keyboardKeyStates = new KeyState[Enum.GetNames(typeof(Keyboard.Key)).Length];
+        private readonly KeyState[] keyboardKeyStates = new KeyState[Enum.GetNames(typeof(InputManager.Key)).Length];
         /// <summary>
         /// Keys touched this frame. A key pressed and then released appears twice, which is
         /// harmless because clearing and combo presses repeat without effect.
         /// </summary>
-        private readonly Queue<Keyboard.Key> keysWithTransitionalState = new Queue<Keyboard.Key>();
+        private readonly Queue<InputManager.Key> keysWithTransitionalState = new Queue<InputManager.Key>();
         private readonly List<KeyCombo> keyCombos = new List<KeyCombo>();
-        public event Action<Keyboard.Key> KeyPressedEvent;
-        public event Action<Keyboard.Key> KeyReleasedEvent;
+        public event Action<InputManager.Key> KeyPressedEvent;
+        public event Action<InputManager.Key> KeyReleasedEvent;
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnKeyChanged(Keyboard.Key key, bool pressed)
+        private void OnKeyChanged(InputManager.Key key, bool pressed)
         {
             // A ref to the array slot is required. Setting IsPressed on a copy would lose the
             // state, and PressEvent would fire on the copy.
@@ -294,8 +294,8 @@ namespace Ixtarex.Engine
             {
                 keyState.IsPressed = pressed;
                 keyState.WasPressed = true;
-                Action<Keyboard.Key> action = KeyPressedEvent;
-                if (action != default(Action<Keyboard.Key>))
+                Action<InputManager.Key> action = KeyPressedEvent;
+                if (action != default(Action<InputManager.Key>))
                 {
                     action(key);
                 }
@@ -312,8 +312,8 @@ namespace Ixtarex.Engine
                 keyboardKeyStates[(int)key].WasReleased = true;
                 // Every release is queued so that WasReleased is cleared at the end of the frame.
                 keysWithTransitionalState.Enqueue(key);
-                Action<Keyboard.Key> action = KeyReleasedEvent;
-                if (action != default(Action<Keyboard.Key>))
+                Action<InputManager.Key> action = KeyReleasedEvent;
+                if (action != default(Action<InputManager.Key>))
                 {
                     action(key);
                 }
@@ -330,7 +330,7 @@ namespace Ixtarex.Engine
             // Drains the whole queue. Flags for keys not touched this frame are already false.
             while (keysWithTransitionalState.Count > 0)
             {
-                Keyboard.Key key = keysWithTransitionalState.Dequeue();
+                InputManager.Key key = keysWithTransitionalState.Dequeue();
                 keyboardKeyStates[(int)key].WasPressed = false;
                 keyboardKeyStates[(int)key].WasReleased = false;
             }
@@ -342,9 +342,9 @@ namespace Ixtarex.Engine
         /// changes nothing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void AddKeyPressListener(Action listener, Keyboard.Key key, params Keyboard.Key[] keys)
+        public void AddKeyPressListener(Action listener, InputManager.Key key, params InputManager.Key[] keys)
         {
-            KeyCombo combo = new KeyCombo(new Keyboard.Key[] { key }.Concat(keys).ToArray());
+            KeyCombo combo = new KeyCombo(new InputManager.Key[] { key }.Concat(keys).ToArray());
             if (listener != null)
             {
                 // Reusing an existing combo lets a single object fire every listener registered
@@ -366,10 +366,10 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RemoveKeyPressListener(Action listener, Keyboard.Key key, params Keyboard.Key[] keys)
+        public void RemoveKeyPressListener(Action listener, InputManager.Key key, params InputManager.Key[] keys)
         {
             // The combo is dropped once it has neither press nor release listeners.
-            KeyCombo combo = keyCombos.Find((_combo) => _combo.Keys.SequenceEqual(new Keyboard.Key[] { key }.Concat(keys)));
+            KeyCombo combo = keyCombos.Find((_combo) => _combo.Keys.SequenceEqual(new InputManager.Key[] { key }.Concat(keys)));
             if (combo == null) return;
             combo.PressEvent -= listener;
             ReleaseComboIfUnused(combo);
@@ -379,9 +379,9 @@ namespace Ixtarex.Engine
         /// Same rules as AddKeyPressListener, applied to ReleaseEvent.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void AddKeyReleaseListener(Action listener, Keyboard.Key key, params Keyboard.Key[] keys)
+        public void AddKeyReleaseListener(Action listener, InputManager.Key key, params InputManager.Key[] keys)
         {
-            KeyCombo combo = new KeyCombo(new Keyboard.Key[] { key }.Concat(keys).ToArray());
+            KeyCombo combo = new KeyCombo(new InputManager.Key[] { key }.Concat(keys).ToArray());
             if (listener != null)
             {
                 KeyCombo oldCombo = keyCombos.Find((_combo) => _combo.Keys.SequenceEqual(combo.Keys));
@@ -401,9 +401,9 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RemoveKeyReleaseListener(Action listener, Keyboard.Key key, params Keyboard.Key[] keys)
+        public void RemoveKeyReleaseListener(Action listener, InputManager.Key key, params InputManager.Key[] keys)
         {
-            KeyCombo combo = keyCombos.Find((_combo) => _combo.Keys.SequenceEqual(new Keyboard.Key[] { key }.Concat(keys)));
+            KeyCombo combo = keyCombos.Find((_combo) => _combo.Keys.SequenceEqual(new InputManager.Key[] { key }.Concat(keys)));
             if (combo == null) return;
             combo.ReleaseEvent -= listener;
             ReleaseComboIfUnused(combo);
@@ -454,7 +454,7 @@ namespace Ixtarex.Engine
         /// </summary>
         private class KeyCombo
         {
-            public readonly Keyboard.Key[] Keys;
+            public readonly InputManager.Key[] Keys;
             public bool IsPressed;
             public event Action PressEvent;
             public event Action ReleaseEvent;
@@ -469,13 +469,13 @@ namespace Ixtarex.Engine
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public KeyCombo(Keyboard.Key[] keys)
+            public KeyCombo(InputManager.Key[] keys)
             {
                 Keys = keys;
                 keyState = new bool[Keys.Length];
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void OnKeyPress(Keyboard.Key key)
+            public void OnKeyPress(InputManager.Key key)
             {
                 int index = Array.IndexOf(Keys, key);
                 if (index < 0) return;
@@ -489,7 +489,7 @@ namespace Ixtarex.Engine
                 }
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void OnKeyRelease(Keyboard.Key key)
+            public void OnKeyRelease(InputManager.Key key)
             {
                 int index = Array.IndexOf(Keys, key);
                 if (index < 0) return;

@@ -111,7 +111,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// A pad has no keyboard keys to tell of.
 		/// </summary>
-		event Action<Keyboard.Key, bool> IInputDevice.KeyChanged { add { } remove { } }
+		event Action<InputManager.Key, bool> IInputDevice.KeyChanged { add { } remove { } }
 
 		/// <summary>
 		/// Hands the changes queued since the last frame to the bindings listening to them.

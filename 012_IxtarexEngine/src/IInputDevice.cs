@@ -8,7 +8,7 @@ namespace Ixtarex.Engine
 	/// </summary>
 	public interface IInputDevice
 	{
-		event Action<Keyboard.Key, bool> KeyChanged;
+		event Action<InputManager.Key, bool> KeyChanged;
 
 		void DispatchInputEvents();
 	}

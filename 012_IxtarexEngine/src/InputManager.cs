@@ -426,7 +426,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// A key going down or up reaches the hooks as a key event of the keyboard.
 		/// </summary>
-		private void Keyboard_KeyChanged ( Keyboard.Key key, bool isDown )
+		private void Keyboard_KeyChanged ( InputManager.Key key, bool isDown )
 		{
 			this.DispatchToHooks ( new InputEvent ( isDown ? InputEventType.Key_Pressed : InputEventType.Key_Released, this.keyboard ) );
 		}

@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// A mouse has no keyboard keys to tell of.
 		/// </summary>
-		event Action<Keyboard.Key, bool> IInputDevice.KeyChanged { add { } remove { } }
+		event Action<InputManager.Key, bool> IInputDevice.KeyChanged { add { } remove { } }
 
 		/// <summary>
 		/// Called from the native core for each mouse event; answers whether the mouse took it.

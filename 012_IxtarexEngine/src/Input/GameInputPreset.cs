@@ -37,7 +37,7 @@ namespace Ixtarex.Engine.Input
         /// array may be empty.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void AddBinding(string actionName, Keyboard.Key key, params Keyboard.Key[] keys)
+        public void AddBinding(string actionName, InputManager.Key key, params InputManager.Key[] keys)
         {
             AddBinding(actionName, new Keyboard.Binding(key, keys));
         }

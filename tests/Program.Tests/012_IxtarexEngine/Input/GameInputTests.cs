@@ -13,7 +13,7 @@ namespace Program.Tests.Engine
 		private const uint Pressed = (uint)InputManager.InputEventType.Key_Pressed;
 		private const uint Released = (uint)InputManager.InputEventType.Key_Released;
 
-		private static void Frame(Keyboard keyboard, GameInput input, uint type, params Keyboard.Key[] keys)
+		private static void Frame(Keyboard keyboard, GameInput input, uint type, params InputManager.Key[] keys)
 		{
 			foreach (var key in keys)
 				Keyboard.OnKeyEvent(type, 0, (int)key, 0, 0);
@@ -29,25 +29,25 @@ namespace Program.Tests.Engine
 			var move = input.AddAxis("Move", "Right", "Left");
 			var dash = input.AddAction("Dash");
 			var preset = new GameInputPreset("Player");
-			preset.AddBinding("Right", Keyboard.Key.D);
-			preset.AddBinding("Left", Keyboard.Key.A);
-			preset.AddBinding("Dash", Keyboard.Key.LeftShift, Keyboard.Key.Space);
+			preset.AddBinding("Right", InputManager.Key.D);
+			preset.AddBinding("Left", InputManager.Key.A);
+			preset.AddBinding("Dash", InputManager.Key.LeftShift, InputManager.Key.Space);
 			input.BindInputs(keyboard, preset);
 
-			Frame(keyboard, input, Pressed, Keyboard.Key.D, Keyboard.Key.Space);
+			Frame(keyboard, input, Pressed, InputManager.Key.D, InputManager.Key.Space);
 			Assert.Equal(1f, move.Value);
 			Assert.False(dash.IsPressed);
 
-			Frame(keyboard, input, Pressed, Keyboard.Key.LeftShift, Keyboard.Key.A);
+			Frame(keyboard, input, Pressed, InputManager.Key.LeftShift, InputManager.Key.A);
 			Assert.Equal(0f, move.Value);
 			Assert.True(dash.IsPressed);
 
-			Frame(keyboard, input, Released, Keyboard.Key.D, Keyboard.Key.Space);
+			Frame(keyboard, input, Released, InputManager.Key.D, InputManager.Key.Space);
 			Assert.Equal(-1f, move.Value);
 			Assert.False(dash.IsPressed);
 
 			input.UnBindInputs();
-			Frame(keyboard, input, Pressed, Keyboard.Key.D, Keyboard.Key.Space);
+			Frame(keyboard, input, Pressed, InputManager.Key.D, InputManager.Key.Space);
 			Assert.Equal(0f, move.Value);
 			Assert.False(dash.IsPressed);
 		}
@@ -74,8 +74,8 @@ namespace Program.Tests.Engine
 			var heard = new System.Collections.Generic.List<IInputDevice>();
 			var input = StartInputManager(heard);
 
-			input.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
-			input.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+			input.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)InputManager.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+			input.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)InputManager.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
 
 			Assert.Equal(new[] { typeof(Keyboard), typeof(Keyboard) }, heard.ConvertAll(device => device.GetType()));
 		}

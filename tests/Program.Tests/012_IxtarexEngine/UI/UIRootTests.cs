@@ -255,8 +255,8 @@ namespace Program.Tests.UI
 			int keysDown = 0;
 			component.Stage.AddEventListener(KeyboardEventArgs.KEY_DOWN, (EventHandler)((sender, e) => keysDown++));
 
-			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
-			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)Keyboard.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Pressed, (int)InputManager.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
+			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)InputManager.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
 
 			Assert.Equal(1, keysDown);
 		}
