@@ -64,7 +64,7 @@ namespace Ixtarex.Engine
                 float
                     w0 = gaussianWeights[i],
                     w1 = gaussianWeights[i + 1], linearWeight = w0 + w1;
-                float x = ((i - w) * w0 + (i + 1 + w) * w1) / (w0 + w1);
+                float x = ((i - w) * w0 + (i + 1 - w) * w1) / (w0 + w1);
 
                 linearWeights.Add(linearWeight);
                 newOffsets.Add(x);
@@ -73,7 +73,7 @@ namespace Ixtarex.Engine
             if ((kernelSize % 2) == 0)
             {
                 linearWeights.Add(gaussianWeights[gaussianWeights.Count - 1]);
-                newOffsets.Add(kernelSize - 1);
+                newOffsets.Add(gaussianWeights.Count - 1 - w);
             }
 
             this.KernelSize = size;

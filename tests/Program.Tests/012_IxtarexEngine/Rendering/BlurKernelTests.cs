@@ -24,6 +24,19 @@ namespace Program.Tests.Rendering
 		}
 
 		[Fact]
+		public void EachSampleLiesBetweenItsTapsAndTheBlurDoesNotShiftTheImage()
+		{
+			// Three taps at -1, 0, 1: the pair (-1, 0) is fetched between them, the last tap at 1.
+			var bloom = new LinearGaussianKernel(1.5f, 3);
+			Assert.InRange(bloom.Offsets[0], -1f, 0f);
+			Assert.Equal(1f, bloom.Offsets[1]);
+
+			// A symmetric kernel's weighted offsets cancel out.
+			foreach (var kernel in new[] { bloom, new LinearGaussianKernel(2f, 5) })
+				Assert.Equal(0f, kernel.Weights.Zip(kernel.Offsets, (weight, offset) => weight * offset).Sum(), 4);
+		}
+
+		[Fact]
 		public void WiderSigmaSpreadsWeightAwayFromTheCentre()
 		{
 			var narrow = new LinearGaussianKernel(0.5f, 5);
