@@ -437,11 +437,11 @@ namespace Ixtarex.Engine
 				if (r == 0 || ConeAngle <= 0 || ConeAngle >= 180)
 				{
 					const float Infinity = 1000000;
-					return new AxisBox3(GameObject.WorldPosition, new Vector3(Infinity));
+					return new AxisBox3(GameObject.WorldPosition - new Vector3(Infinity), GameObject.WorldPosition + new Vector3(Infinity));
 				}
 				else
 				{
-					return new AxisBox3(GameObject.WorldPosition, new Vector3(r));
+					return new AxisBox3(GameObject.WorldPosition - new Vector3(r), GameObject.WorldPosition + new Vector3(r));
 				}
 			}
 		}

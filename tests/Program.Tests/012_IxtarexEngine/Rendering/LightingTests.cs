@@ -27,6 +27,22 @@ namespace Program.Tests.Rendering
 		}
 
 		[Fact]
+		public void ALightsBoundsAreTheBoxOfItsRadiusAroundIt()
+		{
+			GameRun.InWorld(application =>
+			{
+				var lamp = new GameObject(application.World, "Lamp");
+				application.World.Root.AddChild(lamp);
+				lamp.WorldPosition = new Vector3(10, 0, 0);
+				LightComponent light = lamp.AddComponent<PointLightComponent>();
+				light.PointRadius = 2;
+				light.ConeAngle = 90;
+
+				Assert.Equal(new AxisBox3(new Vector3(8, -2, -2), new Vector3(12, 2, 2)), light.WorldBoundingBox);
+			});
+		}
+
+		[Fact]
 		public void AProbeUnderAnEnvironmentJoinsTheWorldsIBLManager()
 		{
 			GameRun.InWorld(application =>
