@@ -1377,16 +1377,18 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Runs the late-update listeners of the live objects that have some.
+		/// Runs the late-update listeners of the world's live objects that have some; destroyed
+		/// objects leave the list.
 		/// </summary>
-		internal static void UpdateLate()
+		internal static void UpdateLate(World world)
 		{
 			// Runs every frame: no copy of the list while no object listens.
 			if (lateUpdatedObjects.Count == 0)
 				return;
+			lateUpdatedObjects.RemoveAll(gameObject => gameObject.Destroyed);
 			foreach (var gameObject in lateUpdatedObjects.ToArray())
 			{
-				if (!gameObject.Destroyed)
+				if (!gameObject.Destroyed && gameObject.world == world)
 					gameObject.updateLateListeners?.Invoke();
 			}
 		}

@@ -3625,7 +3625,7 @@ namespace Ixtarex.Engine
         private void PostUpdate(Action<Time> editorUpdate)
         {
             this.RunMethodGroup(this.postUpdateMethodGroup, component => component.OnPostUpdate());
-            GameObject.UpdateLate();
+            GameObject.UpdateLate(this);
             editorUpdate(Time.DeltaTime);
         }
 

@@ -132,6 +132,39 @@ namespace Program.Tests.World
 			Assert.True(ran);
 		}
 
+		/// <summary>
+		/// E01: the late-update listeners of an object run once a frame, with its own world's
+		/// update (not again with every other world's), and a destroyed object is let go.
+		/// </summary>
+		[Fact]
+		public void LateListenersRunOnceAFrameWithTheirWorldAndADestroyedObjectIsLetGo()
+		{
+			int late = 0;
+			this.AddCounter("a").GameObject.UpdateLateListeners += () => late++;
+			SynchronizationContext.SetSynchronizationContext(this.world.Context);
+			using (var other = new Ixtarex.Engine.World(headless: true))
+			{
+				this.world.Update(0.1);
+				other.Update(0.1);
+			}
+			Assert.Equal(1, late);
+
+			var destroyed = this.ListenAndDestroy();
+			this.world.Update(0.1);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			Assert.False(destroyed.IsAlive);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private WeakReference ListenAndDestroy()
+		{
+			var gameObject = this.AddCounter("b").GameObject;
+			gameObject.UpdateLateListeners += () => { };
+			gameObject.Destroy();
+			return new WeakReference(gameObject);
+		}
+
 		[Fact]
 		public void ACallAskedForTwiceBeforeTheNextUpdateRunsOnceThen()
 		{
