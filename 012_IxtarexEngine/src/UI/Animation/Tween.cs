@@ -216,7 +216,8 @@ namespace Ixtarex.Engine.UI.Animation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Resume()
 		{
-			// Paused at 5.0 and resumed at 7.0 moves endTime from 10.0 to 12.0.
+			// Paused at 5.0 and resumed at 7.0 moves endTime from 10.0 to 12.0, and the start with it.
+			startTime += TimerUtils.Time - pausedTime;
 			endTime += TimerUtils.Time - pausedTime;
 			ticker.Tick += OnTick;
 			paused = false;

@@ -54,6 +54,24 @@ namespace Program.Tests.UI
 				Assert.True(seen[i] >= seen[i - 1]);
 		}
 
+		/// <summary>
+		/// E08: a paused tween goes on from where it was when it resumes, not from where the time
+		/// spent paused would have taken it.
+		/// </summary>
+		[Fact]
+		public void APausedTweenGoesOnFromWhereItWas()
+		{
+			var target = new Target();
+			var tween = new Tween(target, 2f, new TweenProperties(new { X = 10f }));
+			tween.Play();
+			tween.Paused = true;
+			Thread.Sleep(600);
+			tween.Paused = false;
+			tween.Update();
+
+			Assert.InRange(target.X, 0f, 1.5f);
+		}
+
 		[Fact]
 		public void ProgressIsEasedAndReversible()
 		{
