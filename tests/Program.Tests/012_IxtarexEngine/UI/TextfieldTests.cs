@@ -11,9 +11,9 @@ namespace Program.Tests.UI
 	/// <summary>
 	/// A text field keeps its text in its native field and tells when it changed; each format
 	/// setter changes one value of the format and keeps the others, and the format reaches the
-	/// native field; a width goes to the native field in twips and ends a squeeze. A field made
-	/// from a movie's definition takes its text, size and options; anti-spill lowers a dynamic
-	/// field's font until its text fits.
+	/// native field; a width goes to the native field in twips, ends a squeeze and reads back as
+	/// set. A field made from a movie's definition takes its text, size and options; anti-spill
+	/// lowers a dynamic field's font until its text fits.
 	/// </summary>
 	public unsafe class TextfieldTests
 	{
@@ -83,6 +83,14 @@ namespace Program.Tests.UI
 
 			Assert.Equal(2000, field.Native.Width);
 			Assert.Equal(1f, field.ScaleX);
+
+			// The sizes read back in display units, as set (a popup reads its text width and sets it
+			// again around a text change).
+			field.Height = 30f;
+			Assert.Equal(100f, field.Width);
+			Assert.Equal(30f, field.Height);
+			field.Width = field.Width;
+			Assert.Equal(2000, field.Native.Width);
 		}
 	
 		[Fact]

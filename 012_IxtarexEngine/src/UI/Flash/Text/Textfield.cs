@@ -362,7 +362,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (float)this.nativeTextfield.Width * this.scaleX;
+                return (float)this.nativeTextfield.Width / 20f * this.scaleX;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -385,7 +385,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (float)this.nativeTextfield.Height * this.scaleY;
+                return (float)this.nativeTextfield.Height / 20f * this.scaleY;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
