@@ -141,6 +141,9 @@ namespace Ixtarex.Engine.UI.Animation
 				{
 					lastUpdateApplied = true;
 					Stop();
+					// The members were kept alive for the sequence; it lets them go now.
+					foreach (Tween tween in tweens)
+						tween.CancellationToken_CancellationEvent(this, new TweenCancellationEventArgs());
 					IsActive = false;
 					onComplete?.Invoke(onCompleteParam);
 					OnCompleted?.Invoke(onCompleteParam);

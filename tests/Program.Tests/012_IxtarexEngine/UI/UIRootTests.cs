@@ -115,6 +115,40 @@ namespace Program.Tests.UI
 			Assert.Equal(1, completed);
 			Assert.Equal(10f, target.X);
 		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static WeakReference PlaySequence(out System.Threading.Tasks.Task<bool> run)
+		{
+			var target = new Target();
+			var tween = new Ixtarex.Engine.UI.Animation.Tween(target, 0.05f, new Ixtarex.Engine.UI.Animation.TweenProperties(new { X = 10f }));
+			run = new Ixtarex.Engine.UI.Animation.TweenSequence(new[] { tween }).Run();
+			return new WeakReference(target);
+		}
+
+		/// <summary>
+		/// A sequence that ran to its end over the frames lets go of its members, and so of their
+		/// targets.
+		/// </summary>
+		[Fact]
+		public void ASequenceThatEndedLetsGoOfItsMembersTargets()
+		{
+			this.AddUIRoot();
+			this.world.Update(0.02);
+
+			var target = PlaySequence(out var run);
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (!run.IsCompleted && watch.ElapsedMilliseconds < 5000)
+			{
+				Thread.Sleep(20);
+				this.world.Update(0.02);
+			}
+			Assert.True(run.Result);
+
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			GC.Collect();
+			Assert.False(target.IsAlive);
+		}
 	
 
 		[Fact]
