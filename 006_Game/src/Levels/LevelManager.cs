@@ -107,9 +107,9 @@ namespace Game.Levels
             levelDataTable.OnRefreshed += LevelDataTableRefreshed;
             tleLevelDataTable.OnRefreshed += TLELevelDataTableRefreshed;
             tenDailyLevelDataTable.OnRefreshed += TenDailyLevelDataTableRefreshed;
-            PostProgressLevelsRefreshed(false);
             LevelChallengeLevelDataTable.OnRefreshed += LevelChallengeLevelDataTableRefreshed;
             UpdateLevels();
+            PostProgressLevelsRefreshed(false);
             UpdateTLELevels();
             UpdateTenDailyLevels();
             UpdatePostProgressLevels(false);

@@ -25,10 +25,10 @@ namespace Program.Tests.GameModel
 		/// The player with the level manager and the life manager, and the event hub unless the
 		/// world has one (a loaded level's).
 		/// </summary>
-		internal static (LevelManager, LifeManager) AddLives(GameApplication application, int postProgressLevels = 2)
+		internal static (LevelManager, LifeManager) AddLives(GameApplication application, int postProgressLevels = 2, int postProgressCompleted = 1)
 		{
-			// Post-progress levels (two unless asked), the second current: the level manager's
-			// start reads the post-progress line before the main one is there.
+			// Post-progress levels (two unless asked), the one after those completed (one unless
+			// asked) current.
 			string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(data);
 			File.WriteAllText(Path.Combine(data, "post-progress-unlocks.json"), "[" + string.Join(",", Enumerable.Range(1, postProgressLevels)
@@ -41,7 +41,7 @@ namespace Program.Tests.GameModel
 				player.AddComponent<EventManager>();
 			player.AddComponent<TutorialManager>();
 			player.AddComponent<GameSettings>();
-			player.AddComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress] = 1;
+			player.AddComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress] = postProgressCompleted;
 			player.AddComponent<TenDailyChallengeSave>();
 			player.AddComponent<GameTrackingComponent>();
 			player.AddComponent<Economy>();

@@ -38,5 +38,21 @@ namespace Program.Tests.GameModel
 				Assert.Equal("pp3", line.CurrentInfo.Data.Id);
 			});
 		}
+
+		/// <summary>
+		/// A new player's start: no level of any line completed, the level manager starts on the
+		/// first level of its highest line that holds one (here the post-progress line).
+		/// </summary>
+		[Fact]
+		public void ANewPlayersStartIsOnTheFirstLevel()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, _) = LifeManagerTests.AddLives(application, postProgressCompleted: 0);
+
+				Assert.Equal(1, levels.MainLevelLine.CurrentLevel);
+				Assert.Equal("pp1", levels.CurrentLevel.Data.Id);
+			});
+		}
 	}
 }
