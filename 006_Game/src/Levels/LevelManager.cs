@@ -379,6 +379,7 @@ namespace Game.Levels
             if(args.LevelInfo.Type == LevelType.LevelSpecific)
                 return;
             levelLines[args.LevelInfo.Type].LevelFinished(args);
+            ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
         }
         
         internal void ForceSetLevelsCompleted(int value)

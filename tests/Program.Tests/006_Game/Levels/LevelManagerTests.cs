@@ -11,7 +11,8 @@ namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G07 and G13: a won level reaches the level manager, which hands it to its level's line; the
-	/// line records the win in the player's save and moves on to the next level.
+	/// line records the win in the player's save and moves on to the next level, which becomes the
+	/// level manager's current level.
 	/// </summary>
 	[Collection("Start")]
 	public class LevelManagerTests
@@ -36,6 +37,7 @@ namespace Program.Tests.GameModel
 				Assert.Equal(2, (int)lives.GameObject.GetComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress]);
 				Assert.Equal(3, line.CurrentLevel);
 				Assert.Equal("pp3", line.CurrentInfo.Data.Id);
+				Assert.Equal("pp3", levels.CurrentLevel.Data.Id);
 			});
 		}
 
