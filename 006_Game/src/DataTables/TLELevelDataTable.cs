@@ -100,6 +100,7 @@ namespace Game.DataTables
             }
 
             Validate();
+            OnRefreshed?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

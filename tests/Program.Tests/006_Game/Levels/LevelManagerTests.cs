@@ -1,5 +1,6 @@
 using System.Linq;
 using Game.Components;
+using Game.DataTables;
 using Game.Levels;
 using Game.Scripts;
 using Game.SideProgress;
@@ -54,6 +55,23 @@ namespace Program.Tests.GameModel
 
 				Assert.Equal(1, levels.MainLevelLine.CurrentLevel);
 				Assert.Equal("pp1", levels.CurrentLevel.Data.Id);
+			});
+		}
+
+		/// <summary>
+		/// G07: the event levels' table read anew gives the level manager's time-limited line its
+		/// levels.
+		/// </summary>
+		[Fact]
+		public void TheEventLevelsTableReadAnewBuildsTheTimeLimitedLineAgain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, _) = LifeManagerTests.AddLives(application);
+
+				DataTableTests.ReadRows(Find.First<TLELevelDataTable>(), @"[ { ""Id"": ""e1"" }, { ""Id"": ""e2"" } ]");
+
+				Assert.Equal(new[] { "e1", "e2" }, levels.LevelLines[LevelType.TimeLimited].Levels.Select(level => level.Id));
 			});
 		}
 	}
