@@ -19,8 +19,9 @@ namespace Program.Tests.GameBoard
 	/// follows, the level collects a tapped tile's cluster and a collection goal counts its
 	/// collectables, a tile leaving the board is announced to the event hub once as removed (a
 	/// collected one as a discarded one), a tile added to a frozen board is frozen too,
-	/// reaching the goal wins the level, the last move fails it, moves bought then let the player
-	/// play on, and giving up ends it.
+	/// reaching the goal wins the level once (a later move, the last one too, neither counts nor
+	/// loses it), the last move fails it, moves bought then let the player play on, and giving up
+	/// ends it.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -222,11 +223,11 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
-		public void ReachingTheGoalWinsTheLevelWithTheMovesLeftAndLaterMovesDoNotCount()
+		public void ReachingTheGoalWinsTheLevelOnceWithTheMovesLeftAndLaterMovesNeitherCountNorLoseIt()
 		{
 			GameRun.InWorld(application =>
 			{
-				var logic = LoadLevel(application, 20);
+				var logic = LoadLevel(application, 2);
 				logic.CampaignLevelSettings = new CampaignLevelSettings();
 				var counter = AddLeafGoal(application, logic, 2);
 				var finished = new List<LevelFinishedEventArgs>();
@@ -237,13 +238,15 @@ namespace Program.Tests.GameBoard
 
 				logic.Move(null);
 				counter.Count("leaf", 2);
-				logic.Move(null);
-				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
+				// The last move, tapped once the goal is reached.
+				NewTile(application.World, "Tile").OnPointerDown();
+				foreach (var coroutine in logic.GameObject.GetComponents<Coroutine>().Skip(1).ToList())
+					RunOut(coroutine);
 
 				Assert.True(logic.IsLevelEnded);
 				Assert.NotNull(logic.LevelEndSequence);
 				Assert.Equal(new[] { logic.LevelEndSequence, logic.LevelEndSequence }, endings);
-				Assert.Equal(19, logic.MovesCount);
+				Assert.Equal(1, logic.MovesCount);
 				Assert.True(Assert.Single(finished).Success);
 				Assert.NotNull(logic.GameObject.Find("Screens/LevelEnd").GetComponent<ViewController>());
 			});
