@@ -107,9 +107,9 @@ namespace Game.Levels
             levelDataTable.OnRefreshed += LevelDataTableRefreshed;
             tleLevelDataTable.OnRefreshed += TLELevelDataTableRefreshed;
             tenDailyLevelDataTable.OnRefreshed += TenDailyLevelDataTableRefreshed;
-            PostProgressLevelsRefreshed(false);
             LevelChallengeLevelDataTable.OnRefreshed += LevelChallengeLevelDataTableRefreshed;
             UpdateLevels();
+            PostProgressLevelsRefreshed(false);
             UpdateTLELevels();
             UpdateTenDailyLevels();
             UpdatePostProgressLevels(false);
@@ -379,6 +379,7 @@ namespace Game.Levels
             if(args.LevelInfo.Type == LevelType.LevelSpecific)
                 return;
             levelLines[args.LevelInfo.Type].LevelFinished(args);
+            ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
         }
         
         internal void ForceSetLevelsCompleted(int value)

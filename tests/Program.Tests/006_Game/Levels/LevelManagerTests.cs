@@ -1,5 +1,6 @@
 using System.Linq;
 using Game.Components;
+using Game.DataTables;
 using Game.Levels;
 using Game.Scripts;
 using Game.SideProgress;
@@ -11,7 +12,8 @@ namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G07 and G13: a won level reaches the level manager, which hands it to its level's line; the
-	/// line records the win in the player's save and moves on to the next level.
+	/// line records the win in the player's save and moves on to the next level, which becomes the
+	/// level manager's current level.
 	/// </summary>
 	[Collection("Start")]
 	public class LevelManagerTests
@@ -36,6 +38,40 @@ namespace Program.Tests.GameModel
 				Assert.Equal(2, (int)lives.GameObject.GetComponent<PlayerSave>().SaveData.LevelsCompleted[LevelType.PostProgress]);
 				Assert.Equal(3, line.CurrentLevel);
 				Assert.Equal("pp3", line.CurrentInfo.Data.Id);
+				Assert.Equal("pp3", levels.CurrentLevel.Data.Id);
+			});
+		}
+
+		/// <summary>
+		/// A new player's start: no level of any line completed, the level manager starts on the
+		/// first level of its highest line that holds one (here the post-progress line).
+		/// </summary>
+		[Fact]
+		public void ANewPlayersStartIsOnTheFirstLevel()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, _) = LifeManagerTests.AddLives(application, postProgressCompleted: 0);
+
+				Assert.Equal(1, levels.MainLevelLine.CurrentLevel);
+				Assert.Equal("pp1", levels.CurrentLevel.Data.Id);
+			});
+		}
+
+		/// <summary>
+		/// G07: the event levels' table read anew gives the level manager's time-limited line its
+		/// levels.
+		/// </summary>
+		[Fact]
+		public void TheEventLevelsTableReadAnewBuildsTheTimeLimitedLineAgain()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, _) = LifeManagerTests.AddLives(application);
+
+				DataTableTests.ReadRows(Find.First<TLELevelDataTable>(), @"[ { ""Id"": ""e1"" }, { ""Id"": ""e2"" } ]");
+
+				Assert.Equal(new[] { "e1", "e2" }, levels.LevelLines[LevelType.TimeLimited].Levels.Select(level => level.Id));
 			});
 		}
 	}
