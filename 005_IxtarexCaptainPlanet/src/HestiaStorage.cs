@@ -149,7 +149,7 @@ internal partial class HestiaStorage: IDisposable, INativeReference
 		this.autoDestroy = autoDestroy;
 	}
 
-	bool autoDestroy;
+	bool autoDestroy = true;
 	bool disposed;
 
 	void CloseHandle()

@@ -200,9 +200,11 @@ namespace Program.Tests.OnlineServices
 		{
 			var changes = new List<bool>();
 			bool atNextStart = false;
+			IntPtr storage = IntPtr.Zero;
 			StartedProgram.Run(folder, application =>
 			{
 				CaptainPlanet services = CaptainPlanet.Instance;
+				storage = ((INativeReference)typeof(CaptainPlanet).GetField("hestiaStorage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(services)).Self;
 				Assert.False(services.CanApplyStashedHestiaConfig);
 				services.CanApplyStashedHestiaConfigChanged += (sender, e) => changes.Add(services.CanApplyStashedHestiaConfig);
 				services.StashHestiaConfig(JObject.Parse("{ \"version\": 3, \"offers\": [] }"));
@@ -212,6 +214,8 @@ namespace Program.Tests.OnlineServices
 			// Stashed: it can be applied; the services gone at the end: it can't.
 			Assert.Equal(new[] { true, false }, changes);
 			Assert.True(atNextStart);
+			// The configs go through the native storage that the services constructed.
+			Assert.NotEqual(IntPtr.Zero, storage);
 		}
 
 		/// <summary>
