@@ -463,6 +463,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OverrideMaterial(string name, Material material, bool keepOriginalParameters)
 		{
+			Materials = System.Linq.Enumerable.Repeat(material, MaterialCount);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Ixtarex.Engine;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.Engine
@@ -9,7 +13,7 @@ namespace Program.Tests.Engine
 	/// A material component keeps the shader parameters set on it (a tile's tint) and gives them
 	/// to its material, and hands that material to the meshes of its object.
 	/// </summary>
-	public class MaterialComponentTests
+	public unsafe class MaterialComponentTests
 	{
 		class Mesh : Component, IMaterialProvider
 		{
@@ -38,6 +42,37 @@ namespace Program.Tests.Engine
 
 			Assert.Equal(tint, component.Material.Parameters["_Color"].Value);
 			Assert.Equal(new[] { component.Material }, mesh.Overrides);
+		}
+
+		static IntPtr meshWithTwoParts;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int MaterialCount(IntPtr mesh) { return mesh == meshWithTwoParts ? 2 : 0; }
+
+		[Fact]
+		public void TheMaterialReplacesEveryMaterialOfTheNativeMesh()
+		{
+			var tile = new GameObject("tile");
+			var mesh = tile.AddComponent<MeshComponent>();
+			meshWithTwoParts = ((INativeReference)mesh).Self;
+			var component = tile.AddComponent<MaterialComponent>();
+			StandInOverrides.Set("MeshComponent_GetMaterialCount_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int>)&MaterialCount);
+			try
+			{
+				component.Material = new Material();
+			}
+			finally
+			{
+				StandInOverrides.Set("MeshComponent_GetMaterialCount_private", IntPtr.Zero);
+			}
+
+			// The native mesh keeps the material of each of its parts.
+			Assert.NotEqual(IntPtr.Zero, component.Material.Handle);
+			var getMaterial = (delegate* unmanaged[Cdecl]<IntPtr, int, IntPtr>)NativeLibrary.GetExport(
+				NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, Stubs.NativeStandIn.FileName)), "MeshComponent_GetMaterial_private");
+			Assert.Equal(component.Material.Handle, getMaterial(meshWithTwoParts, 0));
+			Assert.Equal(component.Material.Handle, getMaterial(meshWithTwoParts, 1));
+			Assert.Equal(new[] { component.Material, component.Material }, mesh.Materials);
 		}
 
 		[Fact]
