@@ -286,6 +286,7 @@ namespace Ixtarex.Engine
 		void
 		ConstructNative ()
 		{
+			CachedPointer = ParticleSystem3Component_Construct ();
 		}
 			
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -309,6 +310,7 @@ namespace Ixtarex.Engine
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			set
 			{
+				ParticleSystem3Component_SetAnimationSchedule (CachedPointer, value);
 			}
 		}
 		
@@ -319,6 +321,7 @@ namespace Ixtarex.Engine
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			set
 			{
+				ParticleSystem3Component_SetTimeScale (CachedPointer, value);
 			}
 		}
 	#endregion
