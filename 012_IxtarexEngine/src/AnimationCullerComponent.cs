@@ -24,7 +24,7 @@ namespace Ixtarex.Engine
 	
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public AnimationCullerComponent() {}
+        public AnimationCullerComponent() { ConstructNative(); }
     
     
         
@@ -67,13 +67,13 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
-
+			Start_private(((INativeReference)GameObject).Self);
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
-
+			Stop_private();
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -82,7 +82,7 @@ namespace Ixtarex.Engine
 		}
 
 		[TemplateIgnore(true)]
-    	System.IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get; }
+    	System.IntPtr INativeReference.Self { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return self; } }
 
 		#region Handle dispose
 
@@ -143,6 +143,7 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative()
 		{
+			InitSelf(AnimationCullerComponent_Construct());
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]

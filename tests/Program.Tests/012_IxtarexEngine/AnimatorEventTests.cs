@@ -95,6 +95,44 @@ namespace Program.Tests.Engine
 			}
 		}
 
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void StartCuller(IntPtr self, IntPtr owner) { nativeCalls.Add("start " + self + " on " + owner); }
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void StopCuller(IntPtr self) { nativeCalls.Add("stop " + self); }
+
+		/// <summary>
+		/// E05: an animation culler starts its native culler on its object when the object starts,
+		/// and stops it when it stops.
+		/// </summary>
+		[Fact]
+		public void AnAnimationCullerCullsItsObjectWhileItRuns()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			var entries = new[] { "AnimationCullerComponent_Start_private", "AnimationCullerComponent_Stop_private" };
+			nativeCalls.Clear();
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&StartCuller);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&StopCuller);
+			try
+			{
+				var hero = new GameObject("hero") { Enabled = false };
+				var culler = hero.AddComponent<AnimationCullerComponent>();
+				IntPtr native = ((INativeReference)culler).Self;
+				IntPtr owner = ((INativeReference)hero).Self;
+
+				hero.Enabled = true;
+				Assert.True(hero.RemoveComponent(culler));
+
+				Assert.NotEqual(IntPtr.Zero, native);
+				Assert.Equal(new[] { "start " + native + " on " + owner, "stop " + native }, nativeCalls);
+			}
+			finally
+			{
+				foreach (string entry in entries)
+					StandInOverrides.Set(entry, IntPtr.Zero);
+			}
+		}
+
 		/// <summary>
 		/// Raises events as the native animator does.
 		/// </summary>
