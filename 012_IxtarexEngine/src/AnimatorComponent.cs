@@ -755,7 +755,7 @@ namespace Ixtarex.Engine
 		[Category("Events")]
 		public string EventToRaise {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { animEventToRaise = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -96,6 +96,33 @@ namespace Program.Tests.Engine
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void RaiseEvent(IntPtr self, IntPtr name) { nativeCalls.Add("raise " + Marshal.PtrToStringUTF8(name)); }
+
+		/// <summary>
+		/// E05: the event chosen to raise (EventToRaise) is the one the Raise Event verb raises on the
+		/// native animator.
+		/// </summary>
+		[Fact]
+		public void TheRaiseEventVerbRaisesTheChosenEvent()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			nativeCalls.Clear();
+			StandInOverrides.Set("AnimatorComponent_RaiseEvent", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&RaiseEvent);
+			try
+			{
+				var animator = new GameObject("hero").AddComponent<AnimatorComponent>();
+				animator.EventToRaise = "wave";
+				animator.TriggerEvent();
+
+				Assert.Equal(new[] { "raise wave" }, nativeCalls);
+			}
+			finally
+			{
+				StandInOverrides.Set("AnimatorComponent_RaiseEvent", IntPtr.Zero);
+			}
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
 		static void StartCuller(IntPtr self, IntPtr owner) { nativeCalls.Add("start " + self + " on " + owner); }
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
