@@ -63,13 +63,19 @@ namespace Program.Tests.UI
 		{
 			var target = new Target();
 			var tween = new Tween(target, 2f, new TweenProperties(new { X = 10f }));
+			var before = TimerUtils.Time;
 			tween.Play();
 			tween.Paused = true;
+			var pausedFrom = TimerUtils.Time;
 			Thread.Sleep(600);
+			var pausedTo = TimerUtils.Time;
 			tween.Paused = false;
 			tween.Update();
 
-			Assert.InRange(target.X, 0f, 1.5f);
+			// It ran at most the time that passed less the 600 ms it was paused for, at 5 a second
+			// (however slow the machine), where the time paused would have taken it to 3 or more.
+			var played = TimerUtils.Time - before - (pausedTo - pausedFrom);
+			Assert.InRange(target.X, 0f, 5f * played + 0.001f);
 		}
 
 		[Fact]
