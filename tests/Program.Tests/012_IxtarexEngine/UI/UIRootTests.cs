@@ -144,10 +144,7 @@ namespace Program.Tests.UI
 			}
 			Assert.True(run.Result);
 
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
-			GC.Collect();
-			Assert.False(target.IsAlive);
+			Assert.True(World.WorldTests.LetGo(target));
 		}
 	
 

@@ -151,9 +151,24 @@ namespace Program.Tests.World
 
 			var destroyed = this.ListenAndDestroy();
 			this.world.Update(0.1);
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
-			Assert.False(destroyed.IsAlive);
+			Assert.True(LetGo(destroyed));
+		}
+
+		/// <summary>
+		/// Whether the object is collected. Another test's frame, on another thread, may hold it a
+		/// moment longer (a copy of a shared list of listeners): it is collected again a few times
+		/// before the answer is no.
+		/// </summary>
+		internal static bool LetGo(WeakReference reference)
+		{
+			for (int attempt = 0; attempt < 20 && reference.IsAlive; attempt++)
+			{
+				Thread.Sleep(attempt * 10);
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				GC.Collect();
+			}
+			return !reference.IsAlive;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
