@@ -90,7 +90,7 @@ namespace Program.Tests.LevelEnd
 		/// A template of an object with the components, written where the template manager reads
 		/// it; the level end's own instantiation is its first read.
 		/// </summary>
-		internal static string WriteTemplate(string name, params Type[] components)
+		static string WriteTemplate(string name, params Type[] components)
 		{
 			var list = new TArray("Components");
 			for (int i = 0; i < components.Length; i++)
