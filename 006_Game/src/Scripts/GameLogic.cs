@@ -342,10 +342,10 @@ namespace Game.Scripts
 			Level.WhenInputAvailable.Subscribe(_ => OnInputAvailable());
 
 			// The level is won when its victory condition is fulfilled and lost when its fail
-			// condition is (the moves have run out) while it is still played: a won level's
-			// last move does not lose it.
+			// condition is (the moves have run out) while it is still played, as Move counts
+			// moves: the last move of a level won or given up does not lose it.
 			VictoryCondition.ConditionFulfilled += LevelConditionFulfilled;
-			FailCondition.ConditionFulfilled += () => { if (IsLevelStarted) FinishLevel(LevelEndMode.Failure, new List<QuantifiedReward>(), MoveCounter); };
+			FailCondition.ConditionFulfilled += () => { if (IsLevelStarted && !IsLevelEnded) FinishLevel(LevelEndMode.Failure, new List<QuantifiedReward>(), MoveCounter); };
 
 			LevelLoaded?.Invoke();
 			// The character lands on the level's top scene (a character the level forces lands with

@@ -609,21 +609,23 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
-		public void GivingUpALevelInPlayEndsItAsLostAndLaterMovesDoNotCount()
+		public void GivingUpALevelInPlayEndsItOnceAsLostAndItsLastMoveNeitherCountsNorLosesItAgain()
 		{
 			GameRun.InWorld(application =>
 			{
-				var logic = LoadLevel(application, 20);
+				var logic = LoadLevel(application, 2);
 				var finished = new List<LevelFinishedEventArgs>();
 				logic.WhenLevelFinished.Subscribe(finished.Add);
 				logic.Move(null);
 
 				logic.GiveUp();
-				logic.Move(null);
-				RunOut(logic.GameObject.GetComponents<Coroutine>().Last());
+				// The last move, tapped once the level is given up.
+				NewTile(application.World, "Tile").OnPointerDown();
+				foreach (var coroutine in logic.GameObject.GetComponents<Coroutine>().ToList())
+					RunOut(coroutine);
 
 				Assert.True(logic.IsLevelEnded);
-				Assert.Equal(19, logic.MovesCount);
+				Assert.Equal(1, logic.MovesCount);
 				Assert.False(Assert.Single(finished).Success);
 			});
 		}
