@@ -83,7 +83,7 @@ namespace Game.SideProgress
 		private LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] set => levelManager = value; }
 		private TimeManager TimeManager { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		private LevelLine TLELevelLine { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-		private CampaignDataTable campaignDataTable { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		private CampaignDataTable campaignDataTable { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<CampaignDataTable>(); }
 
 		private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
 

@@ -51,7 +51,10 @@ namespace Program.Tests.SideProgress
 		/// <summary>
 		/// G36: the side-progress manager starts among the player's components (its tables, online
 		/// component, clock and campaign found in the world), makes its pass from the player's save,
-		/// and a pass bought through the battle-pass data provider is kept in that save.
+		/// and a pass bought through the battle-pass data provider is kept in that save. An event
+		/// downloaded in an earlier run has its level line read from the campaign table; without its
+		/// DLC mounted it is not made active, and the manager goes on to read the events the player
+		/// took part in from its save.
 		/// </summary>
 		[Fact]
 		public void G36_TheSideProgressManagerStartsWithItsPassAndAPassBoughtThroughTheProviderIsSaved()
@@ -62,11 +65,18 @@ namespace Program.Tests.SideProgress
 				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
 				application.World.Root.AddChild(root);
 				root.AddComponent<EasyOnlineComponent>();
-				var side = new GameObject(application.World, "SideProgress");
+				var campaign = root.AddComponent<CampaignDataTable>();
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
 				application.World.Root.AddChild(side);
 				var manager = side.AddComponent<SideProgressManager>();
+				manager.SaveData.DownloadedEvents.Add("Spring");
+				manager.SaveData.ParticipatedEventNames.Add("Winter");
+
+				side.Enabled = true;
 				Assert.NotNull(manager.BattlePass);
 				Assert.Null(manager.ActiveEvent);
+				Assert.True(campaign.ContainsLevelLine("Spring"));
+				Assert.Contains("Winter", manager.ParticipatedEventNames);
 
 				side.AddComponent<BattlePassDataProvider>().PurchaseBattlePass();
 				Assert.True(manager.SaveData.BattlePass.IsBattlePassPurchased);
