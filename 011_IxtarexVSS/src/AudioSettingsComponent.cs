@@ -113,6 +113,7 @@ namespace Ixtarex.VSS
 
         public void OnRenamed(RenamedEventArgs e)
         {
+            OnChanged(e);
         }
 
         public void OnError(ErrorEventArgs e)

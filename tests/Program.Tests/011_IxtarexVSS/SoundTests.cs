@@ -252,6 +252,24 @@ namespace Program.Tests.VSS
 			Assert.Single(calls.Calls, call => call.StartsWith("unload ", StringComparison.Ordinal));
 		}
 
+		/// <summary>
+		/// L21: the settings file saved by renaming a draft into its place (the listener hands that
+		/// on as a rename) tells the settings' listeners, as a change of the file does.
+		/// </summary>
+		[Fact]
+		public void L21_SettingsRenamedIntoPlaceAreTakenAsChanged()
+		{
+			int told = 0;
+			StartedProgram.Run(folder, application =>
+			{
+				var settings = new GameObject(application.World, "Settings").AddComponent<AudioSettingsComponent>();
+				settings.PropertyProviderChanged += (sender, e) => told++;
+				settings.OnRenamed(new RenamedEventArgs(WatcherChangeTypes.Renamed, folder, "Settings.vsssettings", "draft.tmp"));
+			});
+
+			Assert.Equal(1, told);
+		}
+
 		[Fact]
 		public void TheSettingsLogLevelFiltersTheSoundSystemsNativeLog()
 		{
