@@ -24,6 +24,7 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
+            this.btnClose.TouchTap += BtnClose_TouchTap;
         }
 
         protected override void OnResize(object sender, EventArgs e)

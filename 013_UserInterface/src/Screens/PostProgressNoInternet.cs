@@ -71,6 +71,8 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
+            this.btnRetry.TouchTap += BtnRetry_TouchTap;
+            this.btnClose.TouchTap += BtnClose_TouchTap;
             // The parameterless constructor leaves descId null, so the default description id is
             // used.
             EnableNoInternetPhase(descId);

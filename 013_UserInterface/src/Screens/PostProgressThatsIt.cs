@@ -25,6 +25,7 @@ namespace UserInterface.Screens
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
+            this.btnClose.TouchTap += BtnClose_TouchTap;
             // The load is started but not awaited, and its continuation on the current
             // synchronization context does nothing.
             Fs.LoadAsync<GameObject>(this.render.LocalPath + "2d_stand_still.bin", this.fadeObjects, null).ContinueWith(

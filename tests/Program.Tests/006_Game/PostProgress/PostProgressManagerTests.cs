@@ -4,6 +4,10 @@ using Game.Components;
 using Game.Online;
 using Game.PostProgress;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using UserInterface.Components;
+using UserInterface.Screens;
 using Xunit;
 
 namespace Program.Tests.GameModel
@@ -11,7 +15,7 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// G38: past the campaign, the post-progress manager takes the new levels the server sends,
 	/// saves them after the levels played, gives each its reward pool from the post-progress
-	/// tables, and loads the saved ones again.
+	/// tables, and loads the saved ones again; the post-progress screens' buttons act when tapped.
 	/// </summary>
 	[Collection("Start")]
 	public class PostProgressManagerTests
@@ -66,6 +70,26 @@ namespace Program.Tests.GameModel
 				Assert.Equal("pp1", Assert.Single(manager.PostProgressLevels).Id);
 				Assert.Equal(new[] { "pp2", "pp3", "pp1" }, manager.SaveData.CurrentLevels);
 				Assert.Equal(new[] { "pp3", "pp1" }, manager.RewardPools.Keys.Select(level => level.Id));
+			});
+		}
+
+		/// <summary>
+		/// On the UI root's stage (no movie is given), the "that's it" screen's close takes it off
+		/// the stage.
+		/// </summary>
+		[Fact]
+		public void TheScreensButtonsActWhenTapped()
+		{
+			GameRun.InWorld(application =>
+			{
+				var swf = new GameObject(application.World, "UI").AddComponent<SWFComponent>();
+				swf.File = "missing-menu.swf";
+				swf.OnUpdate();
+
+				var thatsIt = new PostProgressThatsIt { btnClose = new UIButton(), render = new MovieClip() };
+				swf.Stage.AddChild(thatsIt);
+				thatsIt.btnClose.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+				Assert.Null(thatsIt.Stage);
 			});
 		}
 	}
