@@ -75,7 +75,7 @@ namespace Program.Tests.GameModel
 
 		/// <summary>
 		/// On the UI root's stage (no movie is given), the "that's it" screen's close takes it off
-		/// the stage.
+		/// the stage; the new levels' close pops the menu stack to its root.
 		/// </summary>
 		[Fact]
 		public void TheScreensButtonsActWhenTapped()
@@ -90,6 +90,15 @@ namespace Program.Tests.GameModel
 				swf.Stage.AddChild(thatsIt);
 				thatsIt.btnClose.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
 				Assert.Null(thatsIt.Stage);
+
+				var menus = new Ixtarex.Engine.UI.Controls.MenuStack { DefaultContainer = (DisplayObjectContainer)swf.Stage.Children[0] };
+				menus.RegisterProvider("home", () => new UIMenu());
+				menus.RegisterProvider("newLevels", () => new PostProgressNewLevels { btnPlay = new UIButton(), btnClose = new UIButton() });
+				menus.Push("home");
+				var newLevels = (PostProgressNewLevels)menus.Push("newLevels");
+				newLevels.btnClose.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+				Assert.Single(menus);
+				Assert.Null(newLevels.Stage);
 			});
 		}
 	}

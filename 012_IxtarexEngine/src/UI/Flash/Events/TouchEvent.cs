@@ -10,7 +10,8 @@ namespace Ixtarex.Engine.UI.Flash.Events
 		public const string TOUCH_END = "touchEnd";
 		public const string TOUCH_TAP = "touchTap";
 
-		public const string END = TOUCH_END;
+		// The tap handlers read a tap (a touch ending on the object it began on) as its END.
+		public const string END = TOUCH_TAP;
 		public const string TouchTap = TOUCH_TAP;
 	}
 }
