@@ -19,11 +19,12 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// The stage the menu is shown on; null off stage.
+        /// The stage the menu is shown on; once it has left its menu stack (popped), the stage the
+        /// stack's root menu is shown on; else null.
         /// </summary>
         public Stage Stage
         {
-            get { return this.menu.Stage; }
+            get { return this.menu.Stage ?? this.menu.MenuStack?.Bottom?.Stage; }
         }
 
         /// <summary>

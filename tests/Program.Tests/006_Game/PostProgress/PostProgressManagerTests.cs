@@ -75,7 +75,8 @@ namespace Program.Tests.GameModel
 
 		/// <summary>
 		/// On the UI root's stage (no movie is given), the "that's it" screen's close takes it off
-		/// the stage; the new levels' close pops the menu stack to its root.
+		/// the stage; the new levels' close pops the menu stack to its root, and its play does too
+		/// and adds the pack screen.
 		/// </summary>
 		[Fact]
 		public void TheScreensButtonsActWhenTapped()
@@ -99,6 +100,11 @@ namespace Program.Tests.GameModel
 				newLevels.btnClose.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
 				Assert.Single(menus);
 				Assert.Null(newLevels.Stage);
+
+				newLevels = (PostProgressNewLevels)menus.Push("newLevels");
+				newLevels.btnPlay.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+				Assert.Single(menus);
+				Assert.IsType<IncrementalPack>(swf.Stage.Children[^1]);
 			});
 		}
 	}
