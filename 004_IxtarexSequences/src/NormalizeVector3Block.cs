@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.Engine;
 using Ixtarex.Logs;
 
 namespace Ixtarex.Sequences
@@ -35,6 +36,10 @@ namespace Ixtarex.Sequences
         /// </summary>
         public NormalizeVector3Block()
         {
+            AddConnection(inConnection = new Connection("In", this, ConnectionType.EventIn));
+            AddConnection(outConnection = new Connection("Out", this, ConnectionType.EventOut));
+            AddConnection(parameterConnection = new Connection("Parameter", this, ConnectionType.Data, typeof(Vector3)));
+            AddConnection(resultConnection = new Connection("Result", this, ConnectionType.Data, typeof(Vector3)));
         }
 
         #endregion
@@ -47,6 +52,8 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            resultConnection.Value = Vector3.Normalize(parameterConnection.GetValue<Vector3>(context));
+            result.Set(outConnection);
         }
 
         #endregion

@@ -191,6 +191,25 @@ namespace Program.Tests.Sequences
 		}
 
 		[Fact]
+		public void NormalizesAVector()
+		{
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Vector3' id='v' Name='v' X='3' Y='0' Z='4'/>
+  <Block type='Normalize Vector3' id='norm'/>
+  <Block type='Set variable' id='set' Variable='direction'/>
+  <Link id='1' source='start.Out' target='norm.In'/><Link id='2' source='norm.Out' target='set.In'/>
+  <Link id='3' source='v.v' target='norm.Parameter'/><Link id='4' source='norm.Result' target='set.Value'/>
+</Sequence>")));
+			while (host.Step())
+			{
+			}
+
+			Assert.Equal(new Ixtarex.Engine.Vector3(0.6f, 0, 0.8f), host.GetVariable("direction"));
+		}
+
+		[Fact]
 		public void ABadFileIsRefused()
 		{
 			Assert.Throws<SequenceException>(() => new Sequence(WriteFile("<Sequence><Block type='Event'")));
