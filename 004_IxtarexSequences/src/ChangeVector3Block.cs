@@ -37,11 +37,21 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public ChangeVector3Block()
 		{
+			AddConnection(inConnection = new Connection("In", this, ConnectionType.EventIn));
+			AddConnection(outConnection = new Connection("Out", this, ConnectionType.EventOut));
+			AddConnection(vector3Connection = new Connection("Vector3", this, ConnectionType.Data, typeof(Vector3)));
+			AddConnection(resultConnection = new Connection("Result", this, ConnectionType.Data, typeof(Vector3)));
+			modifiedX = new SequenceProperty<float?>("ModifiedX");
+			modifiedY = new SequenceProperty<float?>("ModifiedY");
+			modifiedZ = new SequenceProperty<float?>("ModifiedZ");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
+			var vector = vector3Connection.GetValue<Vector3>(context);
+			resultConnection.Value = new Vector3(modifiedX.Value ?? vector.X, modifiedY.Value ?? vector.Y, modifiedZ.Value ?? vector.Z);
+			result.Set(outConnection);
 		}
 	}
 }

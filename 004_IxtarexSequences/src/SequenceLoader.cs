@@ -241,6 +241,7 @@ namespace Ixtarex.Sequences
 
         private static object ConvertText(string text, Type type)
         {
+            type = Nullable.GetUnderlyingType(type) ?? type;
             if (type == typeof(List<string>))
                 return new List<string>(text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
             if (type == typeof(object) || type == typeof(string))

@@ -191,7 +191,7 @@ namespace Program.Tests.Sequences
 		}
 
 		[Fact]
-		public void NormalizesAVector()
+		public void NormalizesAndChangesAVector()
 		{
 			var host = new SequenceHost(new Owner());
 			host.SetSequence(new Sequence(WriteFile(@"<Sequence>
@@ -199,14 +199,20 @@ namespace Program.Tests.Sequences
   <Block type='Vector3' id='v' Name='v' X='3' Y='0' Z='4'/>
   <Block type='Normalize Vector3' id='norm'/>
   <Block type='Set variable' id='set' Variable='direction'/>
+  <Block type='Change Vector3' id='change' ModifiedY='2'/>
+  <Block type='Set variable' id='setChanged' Variable='changed'/>
   <Link id='1' source='start.Out' target='norm.In'/><Link id='2' source='norm.Out' target='set.In'/>
   <Link id='3' source='v.v' target='norm.Parameter'/><Link id='4' source='norm.Result' target='set.Value'/>
+  <Link id='5' source='set.Out' target='change.In'/><Link id='6' source='change.Out' target='setChanged.In'/>
+  <Link id='7' source='v.v' target='change.Vector3'/><Link id='8' source='change.Result' target='setChanged.Value'/>
 </Sequence>")));
 			while (host.Step())
 			{
 			}
 
 			Assert.Equal(new Ixtarex.Engine.Vector3(0.6f, 0, 0.8f), host.GetVariable("direction"));
+			// Change Vector3 replaces only the axes it is given.
+			Assert.Equal(new Ixtarex.Engine.Vector3(3, 2, 4), host.GetVariable("changed"));
 		}
 
 		[Fact]
