@@ -628,7 +628,7 @@ namespace Ixtarex.Sequences
         }
         protected void OnChanged ()
         {
-
+            changed?.Invoke(this, EventArgs.Empty);
         }
 
         public IEnumerable<Link> Links {

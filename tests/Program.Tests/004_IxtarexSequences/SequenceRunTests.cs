@@ -216,6 +216,20 @@ namespace Program.Tests.Sequences
 		}
 
 		[Fact]
+		public void TellsOfEachBlockAndLinkAddedOrRemoved()
+		{
+			var sequence = new Sequence(WriteFile(Graph));
+			var changes = 0;
+			sequence.Changed += (sender, e) => changes++;
+			var tracker = new TrackerBlock();
+			sequence.AddBlock(tracker);
+			sequence.RemoveBlock(tracker);
+			sequence.RemoveLink(sequence.Links.First(link => link != null));
+
+			Assert.Equal(3, changes);
+		}
+
+		[Fact]
 		public void ABadFileIsRefused()
 		{
 			Assert.Throws<SequenceException>(() => new Sequence(WriteFile("<Sequence><Block type='Event'")));
