@@ -41,6 +41,11 @@ namespace Game.Tracking
 
         public string CollectibleItemTag{[MethodImpl( MethodImplOptions.NoInlining )] set{}}
 
+        /// <summary>
+        /// The event hub the listeners were added to, so that they are removed from the same one.
+        /// </summary>
+        private Game.Scripts.Events.EventManager eventManager;
+
         #endregion
 
         #region Event Handling
@@ -63,22 +68,35 @@ namespace Game.Tracking
         public override void OnStart()
         {
             base.OnStart();
+            AddListeners();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            RemoveListeners();
             base.OnStop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddListeners()
         {
+            eventManager = Game.Scripts.Events.EventManager.Instance;
+            eventManager.BeforeClusterCollectionStarted += BeforeClusterCollectionStarted;
+            eventManager.AddListener<LevelEnd.LevelEndSequence>(OnLevelEnding);
+            eventManager.OnBoosterUsed += OnBoosterUsed;
+            eventManager.OnSkillActivated += OnSkillActivated;
+            eventManager.OnMoved += OnMoved;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RemoveListeners()
         {
+            eventManager.BeforeClusterCollectionStarted -= BeforeClusterCollectionStarted;
+            eventManager.RemoveListener<LevelEnd.LevelEndSequence>(OnLevelEnding);
+            eventManager.OnBoosterUsed -= OnBoosterUsed;
+            eventManager.OnSkillActivated -= OnSkillActivated;
+            eventManager.OnMoved -= OnMoved;
         }
 
         #endregion

@@ -27,7 +27,7 @@ namespace Program.Tests.GameBoard
 		/// starts; the level's meter is of the given size. A forced character is the level's own
 		/// choice instead of the player's.
 		/// </summary>
-		static (GameLogic, DonaldSkill) LoadLevelWithSkill(GameApplication application, string id, int meter, bool forced = false)
+		internal static (GameLogic, DonaldSkill) LoadLevelWithSkill(GameApplication application, string id, int meter, bool forced = false)
 		{
 			var world = application.World;
 			DonaldSkill skill = null;
