@@ -94,7 +94,7 @@ namespace Game.SideProgress
 			UpdateActiveEvent();
 			levelManager.WheneSceneLoaded.Subscribe(_ => disposables?.Dispose());
 			easyOnline.OnConnectionStatusChanged += OnConnectionStatusChanged;
-			Find.First<TLELevelDataTable>().OnRefreshed += TLELevelDataTableRefreshed;
+			tleLevelDataTable.OnRefreshed += TLELevelDataTableRefreshed;
 			disposables = GameEvents.TLELevelEnded.Subscribe(_ => SaveData.CanSpawnFTUEMaterial = false);
 			ParticipatedEventNames.UnionWith(SaveData.ParticipatedEventNames);
 		}
@@ -103,7 +103,7 @@ namespace Game.SideProgress
 		public override void OnStop()
 		{
 			easyOnline.OnConnectionStatusChanged -= OnConnectionStatusChanged;
-			Find.First<TLELevelDataTable>().OnRefreshed -= TLELevelDataTableRefreshed;
+			tleLevelDataTable.OnRefreshed -= TLELevelDataTableRefreshed;
 			disposables?.Dispose();
 			base.OnStop();
 		}
