@@ -112,6 +112,33 @@ namespace UserInterface.Screens
                 audio.On = GameApplication.Instance.World.Root.FindComponent<SoundManager>().IsAudioEnabled;
                 audio.UpdateSoundButton();
             }
+
+            foreach (var (button, tap) in ButtonTaps())
+            {
+                if (button != null)
+                    button.TouchTap += tap;
+            }
+        }
+
+        /// <summary>
+        /// The menu's buttons with the handler their tap goes to (absent buttons are skipped).
+        /// </summary>
+        private (UIButton, TouchEventHandler)[] ButtonTaps()
+        {
+            return new (UIButton, TouchEventHandler)[]
+            {
+                (btnConnect, BtnConnect_TouchTap), (btnConnectRed, BtnConnectRed_TouchTap),
+                (btnSaveProgress, BtnSaveProgress_TouchTap), (btnProfile, BtnProfile_TouchTap),
+                (btnProfileNew, BtnProfileNew_TouchTap), (btnParentInfo, BtnParentInfo_TouchTap),
+                (btnCustomerCare, BtnCustomerCare_TouchTap), (btnContacts, BtnContacts_TouchTap),
+                (btnTermsOfUse, BtnTermsOfUse_TouchTap), (btnPrivacyPolicy, BtnPrivacyPolicy_TouchTap),
+                (btnCookiesPolicy, BtnCookiesPolicy_TouchTap), (btnNotificationOptions, BtnNotificationOptions_TouchTap),
+                (btnMoreInfo, BtnMoreInfo_TouchTap), (btnMoreGames, BtnMoreGames_TouchTap),
+                (btnManageMyChoices, BtnManageMyChoices_TouchTap), (btnLanguage, BtnLanguage_TouchTap),
+                (btnInfo, BtnInfo_TouchTap), (btnFAQ, BtnFAQ_TouchTap),
+                (btnDataCollection, BtnDataCollection_TouchTap), (btnDLC, BtnDLC_TouchTap),
+                (btnCredits, BtnCredits_TouchTap),
+            };
         }
 
         /// <summary>
@@ -813,6 +840,11 @@ namespace UserInterface.Screens
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
             IsMainMenuActive = false;
+            foreach (var (button, tap) in ButtonTaps())
+            {
+                if (button != null)
+                    button.TouchTap -= tap;
+            }
             base.OnRemovedFromStage(sender, e);
             if (cancellationTokenSource != null)
             {

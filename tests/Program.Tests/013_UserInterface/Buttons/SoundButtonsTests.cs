@@ -1,18 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Game.Components;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Text;
 using Program.Tests.GameModel;
 using UserInterface.Buttons;
+using UserInterface.Components;
 using UserInterface.Screens;
 using Xunit;
 
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// The options' music and sound buttons switch the game's sound manager, which keeps the
-	/// choice and sets the sound's volumes by it; the options' data reads the game options by
-	/// name, with the default for one not given.
+	/// G43: the options' music and sound buttons switch the game's sound manager, which keeps the
+	/// choice and sets the sound's volumes by it; on the stage, the options' other buttons open
+	/// their pages on the menu stack, and nothing once off it; the options' data reads the game
+	/// options by name, with the default for one not given.
 	/// </summary>
 	[Collection("Start")]
 	public class SoundButtonsTests
@@ -42,6 +50,52 @@ namespace Program.Tests.UserInterface
 				Assert.True(soundManager.IsMusicEnabled);
 				Assert.Equal(1f, preferences.MusicVolume);
 				Assert.False(music.line.visible);
+			});
+		}
+
+		sealed class ShownOptions : Options
+		{
+			public ShownOptions()
+			{
+				textTitle = new Textfield();
+				btnClose = new UIButton();
+				btnCredits = new UIButton();
+				btnCustomerCare = new UIButton();
+				btnLanguage = new UIButton();
+			}
+
+			public void Show() => OnAddedToStage(this, EventArgs.Empty);
+
+			public void Hide() => OnRemovedFromStage(this, EventArgs.Empty);
+		}
+
+		[Fact]
+		public void OnTheStageTheOptionsButtonsOpenTheirPagesAndOffItNothing()
+		{
+			GameRun.InWorld(application =>
+			{
+				var stack = new MenuStack { DefaultContainer = new Sprite() };
+				var opened = new List<string>();
+				foreach (string page in new[] { "Credits", "CustomerCare", "LanguageSelector" })
+					stack.RegisterProvider(page, () => { opened.Add(page); return new UIMenu(); });
+				var options = new ShownOptions();
+				options.Show();
+
+				foreach (UIButton button in new[] { options.btnCredits, options.btnCustomerCare, options.btnLanguage })
+					button.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+				Assert.Equal(new[] { "Credits", "CustomerCare", "LanguageSelector" }, opened);
+				Assert.Equal("LanguageSelector", stack.top.key);
+
+				options.Hide();
+				options.btnCredits.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
+				Assert.Equal(3, opened.Count);
+
+				// Each tap dropped the title on the tweens' shared clock; its sequences are ended
+				// here, so that no other test's frames run their callbacks.
+				var playing = (List<Tween>)typeof(Tween).GetField("playing", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+				var target = typeof(Tween).GetField("target", BindingFlags.Instance | BindingFlags.NonPublic);
+				foreach (Tween tween in playing.FindAll(tween => target.GetValue(tween) == options.textTitle))
+					tween.Kill();
 			});
 		}
 
