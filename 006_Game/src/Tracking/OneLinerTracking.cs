@@ -87,6 +87,7 @@ namespace Game.Tracking
             eventManager.OnBoosterUsed += OnBoosterUsed;
             eventManager.OnSkillActivated += OnSkillActivated;
             eventManager.OnMoved += OnMoved;
+            eventManager.OnLevelStarted += OnLevelStart;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -97,6 +98,7 @@ namespace Game.Tracking
             eventManager.OnBoosterUsed -= OnBoosterUsed;
             eventManager.OnSkillActivated -= OnSkillActivated;
             eventManager.OnMoved -= OnMoved;
+            eventManager.OnLevelStarted -= OnLevelStart;
         }
 
         #endregion

@@ -9,7 +9,7 @@ namespace Program.Tests.Tracking
 {
 	/// <summary>
 	/// G50: the one-liner tracking hears the level's events while it is started: a skill fired on
-	/// the board counts as used in the level.
+	/// the board counts as used in the level, and the next level's start sets the count back.
 	/// </summary>
 	[Collection("Start")]
 	public class OneLinerTrackingTests
@@ -28,6 +28,10 @@ namespace Program.Tests.Tracking
 				skill.Prepare();
 
 				Assert.Equal(1, tracking.SkillUsedCount);
+
+				// The next level's start counts from nothing again.
+				Game.Scripts.Events.EventManager.Instance.OnLevelStarted();
+				Assert.Equal(0, tracking.SkillUsedCount);
 			});
 		}
 	}
