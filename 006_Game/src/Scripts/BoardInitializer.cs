@@ -21,7 +21,8 @@ namespace Game.Scripts
         }
 
         /// <summary>
-        /// A new tile at the world position, in the running world; null when there is no world.
+        /// A new tile at the world position, in the running world, with the material a tile is drawn
+        /// with; null when there is no world.
         /// </summary>
         public static Tile TryInitializeTile(Vector3 position)
         {
@@ -31,6 +32,7 @@ namespace Game.Scripts
 
             var tileObject = new GameObject(world, "Tile");
             tileObject.WorldPosition = position;
+            tileObject.AddComponent<MaterialComponent>();
             return tileObject.AddComponent<Tile>();
         }
     }

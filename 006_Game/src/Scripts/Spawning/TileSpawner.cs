@@ -60,7 +60,7 @@ namespace Game.Scripts.Spawning
         /// <summary>
         /// The currently active spawning points.
         /// </summary>
-        public IEnumerable<SpawningPoint> ActiveSpawningPoints { get; private set; }
+        public IEnumerable<SpawningPoint> ActiveSpawningPoints { get; private set; } = Enumerable.Empty<SpawningPoint>();
         
         /// <summary>
         /// The tile generator that has been used to generate the tiles to spawn.

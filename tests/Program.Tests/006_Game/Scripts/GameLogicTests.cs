@@ -8,6 +8,7 @@ using Game.LevelEnd;
 using Game.Scripts;
 using Game.Scripts.Conditions;
 using Game.Scripts.Events;
+using Game.Scripts.Spawning;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Program.Tests.GameModel;
@@ -22,7 +23,8 @@ namespace Program.Tests.GameBoard
 	/// collected one as a discarded one), a tile added to a frozen board is frozen too,
 	/// reaching the goal wins the level once (a later move, the last one too, neither counts nor
 	/// loses it; the board effects restore the board as it ends), the last move fails it, moves
-	/// bought then let the player play on, and giving up ends it.
+	/// bought then let the player play on, and giving up ends it; the tile spawner spawns at its
+	/// waiting points once the level's requirements are hidden.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -645,6 +647,39 @@ namespace Program.Tests.GameBoard
 
 				Assert.False(logic.IsLevelEnded);
 				Assert.Equal(4, logic.MovesCount);
+			});
+		}
+
+		[Fact]
+		public void TheSpawnerSpawnsAtItsWaitingPointsOnceTheLevelsRequirementsAreHidden()
+		{
+			GameRun.InWorld(application =>
+			{
+				var world = application.World;
+				var level = LoadLevel(application, 20).Level;
+				// A stage's spawning point, waiting for a tile (started by hand: the board's own
+				// start builds the scene).
+				SpawningPoint NewPoint(string stageName)
+				{
+					var stage = new GameObject(world, stageName);
+					level.GameObject.AddChild(stage);
+					var point = stage.AddComponent<SpawningPoint>();
+					point.TileTypesToSpawn = new List<SpawningPoint.TileSettings> { new SpawningPoint.TileSettings { TileType = "BallRed", Weight = 1 } };
+					point.OnStart();
+					return point;
+				}
+				var first = NewPoint("Stage1");
+				var spawnerObject = new GameObject(world, "Spawner");
+				world.Root.AddChild(spawnerObject);
+				var spawner = spawnerObject.AddComponent<TileSpawner>();
+				var spawned = new List<SpawningPoint>();
+				spawner.OnSpawning = spawned.Add;
+				spawner.OnPostUpdate();
+				Assert.Empty(spawned);
+
+				EventManager.Instance.UI_OnLevelRequirementsHidden();
+				spawner.OnPostUpdate();
+				Assert.Equal(new[] { first }, spawned);
 			});
 		}
 	}
