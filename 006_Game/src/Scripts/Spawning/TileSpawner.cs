@@ -89,11 +89,12 @@ namespace Game.Scripts.Spawning
             eventManager = EventManager.Instance;
             level = Game.Components.Find.First<Level>();
             
-            // These three listeners must match the three removed in OnStop, method for method, or
+            // These four listeners must match the four removed in OnStop, method for method, or
             // a stopped spawner keeps reacting to level events.
             eventManager.AddListener<LevelEndSequence>(OnLevelEnding);
             eventManager.UI_OnLevelRequirementsHidden += OnLevelRequirementsHidden;
             eventManager.OnStageTransitionFinished += RefreshSpawningPointsWhenStageTransitionFinished;
+            eventManager.OnStageTransitionFinished += TriggerWhenStageTransitionFinished;
 
             // Spawning points are refreshed before onStarted runs, so that action already sees
             // ActiveSpawningPoints and TileGenerator set.
@@ -118,6 +119,7 @@ namespace Game.Scripts.Spawning
             eventManager.RemoveListener<LevelEndSequence>(OnLevelEnding);
             eventManager.UI_OnLevelRequirementsHidden -= OnLevelRequirementsHidden;
             eventManager.OnStageTransitionFinished -= RefreshSpawningPointsWhenStageTransitionFinished;
+            eventManager.OnStageTransitionFinished -= TriggerWhenStageTransitionFinished;
             
             // Drops the handlers from the points subscribed most recently, the same set
             // RefreshSpawningPoints stored.

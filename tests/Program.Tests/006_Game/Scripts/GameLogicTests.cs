@@ -24,7 +24,8 @@ namespace Program.Tests.GameBoard
 	/// reaching the goal wins the level once (a later move, the last one too, neither counts nor
 	/// loses it; the board effects restore the board as it ends), the last move fails it, moves
 	/// bought then let the player play on, and giving up ends it; the tile spawner spawns at its
-	/// waiting points once the level's requirements are hidden.
+	/// waiting points once the level's requirements are hidden, and at the next stage's once the
+	/// stage transition is over.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -651,7 +652,7 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
-		public void TheSpawnerSpawnsAtItsWaitingPointsOnceTheLevelsRequirementsAreHidden()
+		public void TheSpawnerSpawnsAtItsWaitingPointsOnceTheRequirementsAreHiddenAndAfterEachStageTransition()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -680,6 +681,12 @@ namespace Program.Tests.GameBoard
 				EventManager.Instance.UI_OnLevelRequirementsHidden();
 				spawner.OnPostUpdate();
 				Assert.Equal(new[] { first }, spawned);
+
+				// The first point now holds its ball; the next stage's point waits for one.
+				var next = NewPoint("Stage2");
+				EventManager.Instance.OnStageTransitionFinished(null);
+				spawner.OnPostUpdate();
+				Assert.Equal(new[] { first, next }, spawned);
 			});
 		}
 	}
