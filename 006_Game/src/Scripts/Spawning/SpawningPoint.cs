@@ -25,7 +25,7 @@ namespace Game.Scripts.Spawning
         private const string kSpawningCategory = "Spawning";
 
         [Category(kReferencesCategory)]
-        public Collider2D Collider { set; private get; }
+        public Collider2D Collider { set; get; }
 
         [Category(kSpawningCategory)]
         [AllowNull(false)]

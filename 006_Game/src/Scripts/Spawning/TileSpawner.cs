@@ -201,6 +201,8 @@ namespace Game.Scripts.Spawning
                 spawningPoint.OnBallSpawned      += RecalculateRequiredBallCount;
                 spawningPoint.OnClusterCollected += TriggerWhenClusterCollected;
                 spawningPoint.OnSpecialTileClusterCollected   += TriggerWhenClusterCollected;
+                if (spawningPoint.Collider != null)
+                    spawningPoint.Collider.OnTriggerExit2D += TriggerWhenColliderLeftSpawningPoint;
             }
         }
         
@@ -215,6 +217,8 @@ namespace Game.Scripts.Spawning
                 spawningPoint.OnBallSpawned      -= RecalculateRequiredBallCount;
                 spawningPoint.OnClusterCollected -= TriggerWhenClusterCollected;
                 spawningPoint.OnSpecialTileClusterCollected   -= TriggerWhenClusterCollected;
+                if (spawningPoint.Collider != null)
+                    spawningPoint.Collider.OnTriggerExit2D -= TriggerWhenColliderLeftSpawningPoint;
             }
         }
         

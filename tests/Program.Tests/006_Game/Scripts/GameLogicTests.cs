@@ -24,8 +24,8 @@ namespace Program.Tests.GameBoard
 	/// reaching the goal wins the level once (a later move, the last one too, neither counts nor
 	/// loses it; the board effects restore the board as it ends), the last move fails it, moves
 	/// bought then let the player play on, and giving up ends it; the tile spawner spawns at its
-	/// waiting points once the level's requirements are hidden, and at the next stage's once the
-	/// stage transition is over.
+	/// waiting points once the level's requirements are hidden, again at a point its ball has
+	/// left, and at the next stage's once the stage transition is over.
 	/// </summary>
 	[Collection("Start")]
 	public class GameLogicTests
@@ -660,21 +660,25 @@ namespace Program.Tests.GameBoard
 				var level = LoadLevel(application, 20).Level;
 				// A stage's spawning point, waiting for a tile (started by hand: the board's own
 				// start builds the scene).
-				SpawningPoint NewPoint(string stageName)
+				SpawningPoint NewPoint(string stageName, bool withArea = false)
 				{
 					var stage = new GameObject(world, stageName);
 					level.GameObject.AddChild(stage);
 					var point = stage.AddComponent<SpawningPoint>();
+					if (withArea)
+						point.Collider = stage.AddComponent<BoxCollider2D>();
 					point.TileTypesToSpawn = new List<SpawningPoint.TileSettings> { new SpawningPoint.TileSettings { TileType = "BallRed", Weight = 1 } };
 					point.OnStart();
 					return point;
 				}
-				var first = NewPoint("Stage1");
+				var first = NewPoint("Stage1", withArea: true);
 				var spawnerObject = new GameObject(world, "Spawner");
 				world.Root.AddChild(spawnerObject);
 				var spawner = spawnerObject.AddComponent<TileSpawner>();
 				var spawned = new List<SpawningPoint>();
 				spawner.OnSpawning = spawned.Add;
+				var balls = new List<Tile>();
+				spawner.OnTileCreated = balls.Add;
 				spawner.OnPostUpdate();
 				Assert.Empty(spawned);
 
@@ -682,11 +686,21 @@ namespace Program.Tests.GameBoard
 				spawner.OnPostUpdate();
 				Assert.Equal(new[] { first }, spawned);
 
-				// The first point now holds its ball; the next stage's point waits for one.
+				// Its ball falls through the point's area and leaves it.
+				var area = first.GameObject.GetComponent<BoxCollider2D>();
+				var ball = balls[0].GameObject.GetComponent<Collider2D>();
+				area.InvokeTriggerEnter2D(ball);
+				spawner.OnPostUpdate();
+				Assert.Equal(new[] { first }, spawned);
+				area.InvokeTriggerExit2D(ball);
+				spawner.OnPostUpdate();
+				Assert.Equal(new[] { first, first }, spawned);
+
+				// The first point now holds its next ball; the next stage's point waits for one.
 				var next = NewPoint("Stage2");
 				EventManager.Instance.OnStageTransitionFinished(null);
 				spawner.OnPostUpdate();
-				Assert.Equal(new[] { first, next }, spawned);
+				Assert.Equal(new[] { first, first, next }, spawned);
 			});
 		}
 	}
