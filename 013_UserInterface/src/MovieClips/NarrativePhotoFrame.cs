@@ -31,6 +31,7 @@ namespace UserInterface.MovieClips
 
 		public NarrativePhotoFrame()
 		{
+			this.AddedToStage += this.NarrativePhotoFrame_AddedToStage;
 		}
 
 		private void NarrativePhotoFrame_AddedToStage(object sender, EventArgs e)

@@ -118,5 +118,17 @@ namespace Program.Tests.UserInterface
 			localization.SetLanguage(LanguageInfo.English, forceUpdate: true);
 			Assert.Equal(2, label.Refreshes);
 		}
+
+		[Fact]
+		public void APhotoFrameLabelsItsPhotoButtonWhenItIsPutOnTheStage()
+		{
+			NamedRoot root = this.MakeRoot();
+			var frame = new global::UserInterface.MovieClips.NarrativePhotoFrame { btnPhoto = new UIButton { Label = "set in the movie" } };
+
+			root.AddChild(frame);
+
+			// No string table holds the photo text here, so the label is the localization's answer.
+			Assert.Equal(global::UserInterface.Localization.Get("text_ui_popup_photo"), frame.btnPhoto.Label);
+		}
 	}
 }
