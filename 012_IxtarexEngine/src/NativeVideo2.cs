@@ -285,6 +285,8 @@ namespace Ixtarex.Engine
         {
             ConstructNative();
             Disposing += NativeVideo_Disposing;
+            AppLifecycle.ApplicationWindowFocusLost += NativeVideo2_AppFocusLost;
+            AppLifecycle.ApplicationWindowFocusGained += NativeVideo2_AppFocusGained;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -302,6 +304,8 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void NativeVideo_Disposing()
         {
+            AppLifecycle.ApplicationWindowFocusLost -= NativeVideo2_AppFocusLost;
+            AppLifecycle.ApplicationWindowFocusGained -= NativeVideo2_AppFocusGained;
             Stop();
         }
 

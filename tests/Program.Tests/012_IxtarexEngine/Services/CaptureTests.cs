@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Text;
 using Ixtarex.Engine;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.Services
@@ -12,6 +16,45 @@ namespace Program.Tests.Services
 	/// </summary>
 	public class CaptureTests
 	{
+		static readonly System.Collections.Generic.List<(IntPtr Video, int HasFocus)> focusCalls = new System.Collections.Generic.List<(IntPtr, int)>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetFocus(IntPtr video, int hasFocus)
+		{
+			focusCalls.Add((video, hasFocus));
+		}
+
+		/// <summary>
+		/// E15: a video tells the native player when the app's window loses and gains the focus,
+		/// until it is disposed.
+		/// </summary>
+		[Fact]
+		public unsafe void AVideoFollowsTheAppsFocusUntilItIsDisposed()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			StandInOverrides.Set("NativeVideo2_SetFocus", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int, void>)&SetFocus);
+			MethodInfo lost = typeof(AppLifecycle).GetMethod("OnApplicationWindowFocusLost", BindingFlags.NonPublic | BindingFlags.Static);
+			MethodInfo gained = typeof(AppLifecycle).GetMethod("OnApplicationWindowFocusGained", BindingFlags.NonPublic | BindingFlags.Static);
+			focusCalls.Clear();
+			try
+			{
+				var video = (NativeVideo2)Activator.CreateInstance(typeof(NativeVideo2), true);
+				IntPtr self = ((INativeReference)video).Self;
+
+				lost.Invoke(null, null);
+				gained.Invoke(null, null);
+				video.Dispose();
+				lost.Invoke(null, null);
+
+				Assert.Equal(new[] { (self, 0), (self, 1) }, focusCalls);
+			}
+			finally
+			{
+				gained.Invoke(null, null);
+				StandInOverrides.Set("NativeVideo2_SetFocus", IntPtr.Zero);
+			}
+		}
+
 		[Fact]
 		public void WaveFileHoldsHeaderFormatAndSamplesWithTheirLengths()
 		{
