@@ -4,6 +4,7 @@ namespace Game.Scripts
     using Ixtarex.Util;
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Reflection;
 
     /// <summary>
@@ -70,6 +71,8 @@ namespace Game.Scripts
 
             if (method != null || property != null)
             {
+                // Each parameter is read as the type the method takes at its place, or as the property's type.
+                parsedParameters = parameters?.Select((text, i) => Convert.ChangeType(text, method != null ? method.GetParameters()[i].ParameterType : property.PropertyType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                 // The component is looked up again on each call, not kept from start-up.
                 methodInvoke = () => this.method.Invoke(this.target.GetComponent(this.target.GetComponentType()), parsedParameters);
                 // Only the first parsed parameter is passed to the setter.

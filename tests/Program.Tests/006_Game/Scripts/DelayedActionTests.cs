@@ -43,5 +43,49 @@ namespace Program.Tests.GameBoard
 				Time.DeltaTime = frame;
 			}
 		}
+
+		/// <summary>
+		/// A delayed object action hands the member it names its parameters, read from their text
+		/// as the types the method or the property takes.
+		/// </summary>
+		[Fact]
+		public void TheObjectActionPassesItsParametersAsTheMemberTakesThem()
+		{
+			Time frame = Time.DeltaTime;
+			try
+			{
+				Time.DeltaTime = 1f;
+				var stage = new GameObject("Stage").AddComponent<Game.Scripts.Stages.Stage>();
+				object state = null;
+				stage.OnStateChange += s => state = s;
+
+				var callObject = new GameObject("Action");
+				callObject.SetActive(false);
+				var call = callObject.AddComponent<DelayedGameObjectAction>();
+				call.Target = stage.GameObject;
+				call.ActionName = "SetFulfilled";
+				call.Parameters = new System.Collections.Generic.List<string> { "true", "won" };
+				callObject.SetActive(true);
+				call.Init(0.5f);
+				call.OnUpdate();
+				Assert.True(stage.Fulfilled);
+				Assert.Equal("won", state);
+
+				var setObject = new GameObject("Action");
+				setObject.SetActive(false);
+				var set = setObject.AddComponent<DelayedGameObjectAction>();
+				set.Target = stage.GameObject;
+				set.ActionName = "transitionLength";
+				set.Parameters = new System.Collections.Generic.List<string> { "0.25" };
+				setObject.SetActive(true);
+				set.Init(0.5f);
+				set.OnUpdate();
+				Assert.Equal(0.25f, stage.TransitionLength);
+			}
+			finally
+			{
+				Time.DeltaTime = frame;
+			}
+		}
 	}
 }
