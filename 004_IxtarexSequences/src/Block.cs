@@ -233,6 +233,7 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public virtual void OnChanged()
 		{
+			changedHandler?.Invoke(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -256,10 +257,12 @@ namespace Ixtarex.Sequences
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			add
 			{
+				changedHandler += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			remove
 			{
+				changedHandler -= value;
 			}
 		}
 

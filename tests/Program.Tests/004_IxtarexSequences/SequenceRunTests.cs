@@ -221,12 +221,18 @@ namespace Program.Tests.Sequences
 			var sequence = new Sequence(WriteFile(Graph));
 			var changes = 0;
 			sequence.Changed += (sender, e) => changes++;
+			var changedBlocks = new List<Block>();
+			sequence.BlockChanged += (sender, e) => changedBlocks.Add(e.Block);
 			var tracker = new TrackerBlock();
 			sequence.AddBlock(tracker);
+			tracker.OnChanged();
 			sequence.RemoveBlock(tracker);
+			tracker.OnChanged();
 			sequence.RemoveLink(sequence.Links.First(link => link != null));
 
 			Assert.Equal(3, changes);
+			// A block's own change is told through its sequence while it belongs to it.
+			Assert.Equal(new Block[] { tracker }, changedBlocks);
 		}
 
 		[Fact]
