@@ -23,7 +23,7 @@ namespace UserInterface.Screens
 
         public event Action OnBeforeStartedHandlingNoInternet;
 
-        private List<GameObject> fadeObjects;
+        private List<GameObject> fadeObjects = new List<GameObject>();
         private EmbeddedAnimatorComponent crabAnimator;
         private string[] crabAnimationClips = { "crab_revived", "stand" };
         private string descId;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Game.Components;
 using Game.Online;
@@ -6,6 +8,8 @@ using Game.PostProgress;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Templates;
 using UserInterface.Components;
 using UserInterface.Screens;
 using Xunit;
@@ -15,7 +19,8 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// G38: past the campaign, the post-progress manager takes the new levels the server sends,
 	/// saves them after the levels played, gives each its reward pool from the post-progress
-	/// tables, and loads the saved ones again; the post-progress screens' buttons act when tapped.
+	/// tables, and loads the saved ones again; the post-progress screens' buttons act when tapped,
+	/// and the no-internet screen lets go of the crab it loaded when it leaves the stage.
 	/// </summary>
 	[Collection("Start")]
 	public class PostProgressManagerTests
@@ -105,6 +110,44 @@ namespace Program.Tests.GameModel
 				newLevels.btnPlay.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
 				Assert.Single(menus);
 				Assert.IsType<IncrementalPack>(swf.Stage.Children[^1]);
+			});
+		}
+
+		/// <summary>
+		/// The no-internet screen loads its crab when it is shown (from its movie's folder, here
+		/// the data path) and, taken off the stage, lets the crab go. The crab's camera makes it
+		/// known when it is made.
+		/// </summary>
+		[Fact]
+		public void TheNoInternetScreenLetsItsCrabGoWhenItLeavesTheStage()
+		{
+			GameRun.InWorld(application =>
+			{
+				string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+				Directory.CreateDirectory(data);
+				var components = new TArray("Components");
+				components.SetNode("0", new TObject(new TValue(TNode.TypeName, typeof(EmbeddedAnimatorComponent).FullName)));
+				components.SetNode("1", new TObject(new TValue(TNode.TypeName, typeof(Game.Scripts.Managers.Camera).FullName)));
+				new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", "Crab"), components).Save(Path.Combine(data, "Crab.bin"));
+				application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
+				var swf = new GameObject(application.World, "UI").AddComponent<SWFComponent>();
+				swf.File = "missing-menu.swf";
+				swf.OnUpdate();
+				var noInternet = new PostProgressNoInternet { textTitle = new Textfield(), textDesc = new Textfield(), render = new MovieClip(), btnRetry = new UIButton(), btnClose = new UIButton() };
+
+				swf.Stage.AddChild(noInternet);
+				var clock = Stopwatch.StartNew();
+				while (Game.Scripts.Managers.Camera.Instance?.GameObject.Name != "Crab" && clock.ElapsedMilliseconds < 5000)
+					application.Context.Update();
+				var crab = Game.Scripts.Managers.Camera.Instance.GameObject;
+				var playing = crab.GetComponent<EmbeddedAnimatorComponent>().Clip;
+				swf.Stage.RemoveChild(noInternet);
+				TemplateManager.Default.Unload("Crab.bin");
+				Directory.Delete(data, true);
+
+				Assert.Equal("Crab", crab.Name);
+				Assert.Equal("crab_revived", playing);
+				Assert.True(crab.Destroyed);
 			});
 		}
 	}
