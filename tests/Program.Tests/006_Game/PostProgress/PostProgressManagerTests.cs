@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Game.Components;
 using Game.Online;
 using Game.PostProgress;
@@ -115,8 +116,7 @@ namespace Program.Tests.GameModel
 
 		/// <summary>
 		/// The no-internet screen loads its crab when it is shown (from its movie's folder, here
-		/// the data path) and, taken off the stage, lets the crab go. The crab's camera makes it
-		/// known when it is made.
+		/// the data path) and, taken off the stage, lets the crab go.
 		/// </summary>
 		[Fact]
 		public void TheNoInternetScreenLetsItsCrabGoWhenItLeavesTheStage()
@@ -127,7 +127,6 @@ namespace Program.Tests.GameModel
 				Directory.CreateDirectory(data);
 				var components = new TArray("Components");
 				components.SetNode("0", new TObject(new TValue(TNode.TypeName, typeof(EmbeddedAnimatorComponent).FullName)));
-				components.SetNode("1", new TObject(new TValue(TNode.TypeName, typeof(Game.Scripts.Managers.Camera).FullName)));
 				new TObject(new TValue(TNode.TypeName, typeof(GameObject).FullName), new TValue("Name", "Crab"), components).Save(Path.Combine(data, "Crab.bin"));
 				application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
 				var swf = new GameObject(application.World, "UI").AddComponent<SWFComponent>();
@@ -136,10 +135,11 @@ namespace Program.Tests.GameModel
 				var noInternet = new PostProgressNoInternet { textTitle = new Textfield(), textDesc = new Textfield(), render = new MovieClip(), btnRetry = new UIButton(), btnClose = new UIButton() };
 
 				swf.Stage.AddChild(noInternet);
+				var loaded = (List<GameObject>)typeof(PostProgressNoInternet).GetField("fadeObjects", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(noInternet);
 				var clock = Stopwatch.StartNew();
-				while (Game.Scripts.Managers.Camera.Instance?.GameObject.Name != "Crab" && clock.ElapsedMilliseconds < 5000)
+				while (loaded.Count == 0 && clock.ElapsedMilliseconds < 5000)
 					application.Context.Update();
-				var crab = Game.Scripts.Managers.Camera.Instance.GameObject;
+				var crab = loaded[0];
 				var playing = crab.GetComponent<EmbeddedAnimatorComponent>().Clip;
 				swf.Stage.RemoveChild(noInternet);
 				TemplateManager.Default.Unload("Crab.bin");
