@@ -83,19 +83,19 @@ namespace Program.Tests.UserInterface
 
 				foreach (UIButton button in new[] { options.btnCredits, options.btnCustomerCare, options.btnLanguage })
 					button.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
-				Assert.Equal(new[] { "Credits", "CustomerCare", "LanguageSelector" }, opened);
-				Assert.Equal("LanguageSelector", stack.top.key);
-
+				var top = stack.top.key;
 				options.Hide();
 				options.btnCredits.DispatchTouchTap(new TouchEventArgs(TouchEvent.TOUCH_TAP));
-				Assert.Equal(3, opened.Count);
 
 				// Each tap dropped the title on the tweens' shared clock; its sequences are ended
 				// here, so that no other test's frames run their callbacks.
 				var playing = (List<Tween>)typeof(Tween).GetField("playing", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 				var target = typeof(Tween).GetField("target", BindingFlags.Instance | BindingFlags.NonPublic);
-				foreach (Tween tween in playing.FindAll(tween => target.GetValue(tween) == options.textTitle))
+				foreach (Tween tween in playing.FindAll(tween => tween != null && target.GetValue(tween) == options.textTitle))
 					tween.Kill();
+
+				Assert.Equal(new[] { "Credits", "CustomerCare", "LanguageSelector" }, opened);
+				Assert.Equal("LanguageSelector", top);
 			});
 		}
 
