@@ -302,7 +302,18 @@ namespace Game.Scripts
         /// The provider the tile is collected through: the one bound to it, else its own, for the
         /// last cluster that took it in (made anew when another cluster takes it).
         /// </summary>
-        public ClusterProvider TileProvider => boundProvider ?? (ownProvider != null && ownProvider.Cluster == Clusters.LastOrDefault() ? ownProvider : ownProvider = new ClusterProvider(this, Clusters.LastOrDefault()));
+        public ClusterProvider TileProvider
+        {
+            get
+            {
+                if (boundProvider != null)
+                    return boundProvider;
+                var cluster = Clusters.LastOrDefault();
+                if (ownProvider == null || ownProvider.Cluster != cluster)
+                    ownProvider = new ClusterProvider(this, cluster);
+                return ownProvider;
+            }
+        }
 
         /// <summary>
         /// Whether the tile is bound to the root provider of the cluster it provides for.
