@@ -40,6 +40,8 @@ namespace Game.Components
 
         public override void OnPostStart()
         {
+            LoadSoundSaveData();
+            InitSoundSetting();
         }
 
         public void LoadSoundSaveData()
@@ -49,8 +51,13 @@ namespace Game.Components
 			SaveLocalStorageManager.RegisterSaveData(lsb);
         }
 
+        /// <summary>
+        /// The sound choice kept on the device, if any, replaces the defaults and reaches the sound.
+        /// </summary>
         public void InitSoundSetting()
         {
+            cacheData = lsb.LoadCache() ?? cacheData;
+            RefreshSoundStatus();
         }
 
         /// <summary>

@@ -21,13 +21,13 @@ namespace Game.DataTables
         private List<string> locParameters;
 
         [UsedImplicitly] public string Id { set => id = value; }
-        [UsedImplicitly] public NotificationType TriggerType { set => triggerType = value; }
-        [UsedImplicitly] public int TimeToTrigger { set => timeToTrigger = value; }
+        [UsedImplicitly] public NotificationType TriggerType { get => triggerType; set => triggerType = value; }
+        [UsedImplicitly] public int TimeToTrigger { get => timeToTrigger; set => timeToTrigger = value; }
         [UsedImplicitly] public string LocID { set => locID = value; }
         [UsedImplicitly] public NotificationGroup NotificationGroup { set => notificationGroup = value; }
-        [UsedImplicitly] public TimeSpan Offset { set => offset = value; }
+        [UsedImplicitly] public TimeSpan Offset { get => offset; set => offset = value; }
 
-        [UsedImplicitly] public List<string> LocParameters { set => locParameters = value; }
+        [UsedImplicitly] public List<string> LocParameters { get => locParameters; set => locParameters = value; }
 
         [UsedImplicitly] public Setting Setting { get; set; }
         [UsedImplicitly] public NotificationTrigger Fire { get; set; }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Game.Components.Notifications.Builders;
 using Game.DataTables;
 using Ixtarex.Engine;
 
@@ -13,7 +14,7 @@ namespace Game.Components.Notifications
     {
         private IEnumerable<NotificationData> BuildTLCandTLE()
         {
-            return NotificationData.Where(data => data.Setting != Setting.DAILY_LOGIN && IsGroupOn(data.Group));
+            return new BasicBuilder().BuildNotifications(NotificationData.Where(data => data.Setting != Setting.DAILY_LOGIN && IsGroupOn(data.Group)).ToList());
         }
 
         /// <summary>

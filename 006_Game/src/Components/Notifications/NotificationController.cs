@@ -53,9 +53,15 @@ namespace Game.Components.Notifications
         #region Base Class Methods and Overrides
         public override void OnPostStart()
         {
-            // Every start turns every group of the table on (the storage binder keeps no choice of the
-            // player's); turning them on schedules.
+            // The player's choice of groups is kept by the storage binder; a first start turns every
+            // group of the table on. Either way the notifications are scheduled.
             _binder = new LocalStorageBinder<NotificationController, NotificationControllerSaveData>(this, false);
+            CacheData = _binder.LoadCache();
+            if (CacheData?.NotificationPreferences != null)
+            {
+                ScheduleLocalNotifications();
+                return;
+            }
             CacheData = new NotificationControllerSaveData();
             SetAllNotification(true);
         }
@@ -168,6 +174,7 @@ namespace Game.Components.Notifications
             // The indexer adds the group if it is missing. CacheData and its dictionary must be
             // non-null.
             CacheData.NotificationPreferences[group] = enabled;
+            CheckTLCandTLE();
             // Persists before rescheduling, so the saved state matches what gets scheduled.
             RefreshCache();
             ScheduleLocalNotifications();

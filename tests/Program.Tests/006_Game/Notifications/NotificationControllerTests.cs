@@ -25,7 +25,8 @@ namespace Program.Tests.GameModel
 			  ""Fire"": { ""Date"": ""2000-01-01T00:00:00"", ""TimeOfDay"": ""20:00:00"" } },
 			{ ""Id"": ""tle"", ""LocID"": ""EventEnds"", ""NotificationGroup"": 1,
 			  ""Fire"": { ""Date"": ""2100-01-01T00:00:00"", ""TimeOfDay"": ""10:00:00"" },
-			  ""Time"": { ""TimeOfDay"": ""02:00:00"", ""GoAfterPrevious"": true } }
+			  ""Time"": { ""TimeOfDay"": ""02:00:00"", ""GoAfterPrevious"": true } },
+			{ ""Id"": ""lives"", ""LocID"": ""LivesFull"", ""NotificationGroup"": 1, ""TimeToTrigger"": 3600, ""Offset"": ""00:30:00"" }
 		]";
 
 		/// <summary>
@@ -50,6 +51,7 @@ namespace Program.Tests.GameModel
 		static NotificationController AddController(GameApplication application, bool withDailyLogin = false)
 		{
 			NativeNotificationSystem.Instance.CancelAllLocalNotifications();
+			AppPreferences.SetPreference(nameof(NotificationController), (string)null);
 			var player = RewardFacadeTests.AddPlayer(application);
 			if (withDailyLogin)
 			{
@@ -71,11 +73,31 @@ namespace Program.Tests.GameModel
 				AddController(application);
 
 				var scheduled = Scheduled();
-				Assert.Equal(new[] { "1", "daily", "tle" }, scheduled.Keys.OrderBy(key => key));
+				Assert.Equal(new[] { "1", "daily", "lives", "tle" }, scheduled.Keys.OrderBy(key => key));
 				Assert.Equal("GiftAvailable", scheduled["1"].Message);
 				Assert.Equal("DAILY_LOGIN", scheduled["1"].Action);
 				Assert.InRange(now + scheduled["1"].Offset - DateTime.Today.AddDays(1).AddHours(20), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
 				Assert.InRange(now + scheduled["tle"].Offset - new DateTime(2100, 1, 1, 12, 0, 0), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
+				// A relative row falls due its seconds and its offset after now.
+				Assert.InRange(scheduled["lives"].Offset - TimeSpan.FromMinutes(90), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
+			});
+		}
+
+		[Fact]
+		public void AGroupTurnedOffIsCancelledAtOnceAndStaysOffAtTheNextStart()
+		{
+			GameRun.InWorld(application =>
+			{
+				var controller = AddController(application);
+
+				controller.SetNotificationGroupAbility((NotificationGroup)1, false);
+				Assert.Equal(new[] { "1", "daily" }, Scheduled().Keys.OrderBy(key => key));
+
+				var player = controller.GameObject;
+				controller.Destroy();
+				NativeNotificationSystem.Instance.CancelAllLocalNotifications();
+				player.AddComponent<NotificationController>();
+				Assert.Equal(new[] { "1", "daily" }, Scheduled().Keys.OrderBy(key => key));
 			});
 		}
 

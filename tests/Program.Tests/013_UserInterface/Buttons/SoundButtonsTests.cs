@@ -30,6 +30,7 @@ namespace Program.Tests.UserInterface
 		{
 			GameRun.InWorld(application =>
 			{
+				SecureStorage.DeleteValue(nameof(SoundManager));
 				var holder = new GameObject(application.World, "Sound");
 				application.World.Root.AddChild(holder);
 				var soundManager = holder.AddComponent<SoundManager>();
@@ -50,6 +51,27 @@ namespace Program.Tests.UserInterface
 				Assert.True(soundManager.IsMusicEnabled);
 				Assert.Equal(1f, preferences.MusicVolume);
 				Assert.False(music.line.visible);
+			});
+		}
+
+		[Fact]
+		public void TheSoundChoiceIsKeptForTheNextSoundManager()
+		{
+			GameRun.InWorld(application =>
+			{
+				SecureStorage.DeleteValue(nameof(SoundManager));
+				var holder = new GameObject(application.World, "Sound");
+				application.World.Root.AddChild(holder);
+				var preferences = holder.AddComponent<UserPreferencesComponent>();
+				holder.AddComponent<SoundManager>().IsMusicEnabled = false;
+				holder.GetComponent<SoundManager>().Destroy();
+				preferences.MusicVolume = 1f;
+
+				var next = holder.AddComponent<SoundManager>();
+
+				Assert.False(next.IsMusicEnabled);
+				Assert.True(next.IsSfxAmbEnabled);
+				Assert.Equal(0f, preferences.MusicVolume);
 			});
 		}
 
