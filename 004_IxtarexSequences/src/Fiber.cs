@@ -400,8 +400,8 @@ namespace Ixtarex.Sequences
         /// Runs the block of each active node once. A block done with the step hands the flow on
         /// to the blocks linked to its next connection, and its node moves on to the next block
         /// linked to the connection it came through; a block that isn't done runs again at the
-        /// next step. A block with an enabled breakpoint stops the fiber before it runs, until
-        /// Resume. Returns false once the fiber has finished.
+        /// next step. A block with an enabled breakpoint whose condition holds stops the fiber
+        /// before it runs, until Resume. Returns false once the fiber has finished.
         /// </summary>
         public bool Step()
         {
@@ -418,7 +418,7 @@ namespace Ixtarex.Sequences
                     continue;
                 }
 
-                if (!passBreakpoint && (breakAtNext || Sequence.DebugContext.BreakpointList.Any(b => b.Enabled && b.BlockId == block.Id)))
+                if (!passBreakpoint && (breakAtNext || Sequence.DebugContext.BreakpointList.Any(b => b.Enabled && b.BlockId == block.Id && Stops(b))))
                 {
                     BreakpointBlock = block;
                     Sequence.DebugContext.OnBreak(block.SequenceParent?.DebugContext.Path ?? string.Empty, block.Id);
@@ -446,6 +446,22 @@ namespace Ixtarex.Sequences
             }
 
             return !Finished;
+        }
+
+        /// <summary>
+        /// A breakpoint stops the fiber unless its condition, evaluated in the fiber, is false; a
+        /// condition that can't be read stops it too.
+        /// </summary>
+        bool Stops(Breakpoint breakpoint)
+        {
+            try
+            {
+                return !(ExpressionHelper.Evaluate(breakpoint.Condition, this) is false);
+            }
+            catch (SequenceException)
+            {
+                return true;
+            }
         }
 
         void AddNode(Connection connection, FiberNode parent)

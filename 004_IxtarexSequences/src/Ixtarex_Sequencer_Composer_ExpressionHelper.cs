@@ -98,7 +98,21 @@ namespace Ixtarex.Sequences
 			}
 		}
 
-		public Type TokenType { get; private set; }
-		public string Name { get; private set; }
+		public Type TokenType { get { return type; } }
+		public string Name { get { return name; } }
+
+		/// <summary>
+		/// The factory of the token registered under name (an operator's text), or null.
+		/// </summary>
+		public static TokenFactory Find(string name)
+		{
+			TokenFactory factory;
+			return names.TryGetValue(name, out factory) ? factory : null;
+		}
+
+		public Token Create()
+		{
+			return (Token)Activator.CreateInstance(type);
+		}
 	}
 }

@@ -111,6 +111,29 @@ namespace Program.Tests.Sequences
 			Assert.Equal(new[] { "switch", "loop" }, reached);
 		}
 
+		[Fact]
+		public void StopsOnlyWhereABreakpointsConditionHolds()
+		{
+			var sequence = new Sequence(WriteFile(Graph));
+			var reached = new List<string>();
+			sequence.DebugContext.BreakpointReached += (sender, e) => reached.Add(e.BlockId);
+			sequence.DebugContext.AddBreakpoint(new Breakpoint("switch") { Enabled = true, Condition = "mode == 'easy'" });
+			// && binds before ||.
+			sequence.DebugContext.AddBreakpoint(new Breakpoint("loop") { Enabled = true, Condition = "mode == 'easy' && 3 >= 2.5 || mode != 'easy'" });
+			// A condition that can't be read stops.
+			sequence.DebugContext.AddBreakpoint(new Breakpoint("win") { Enabled = true, Condition = "mode ==" });
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+
+			for (var steps = 0; host.Step(); steps++)
+			{
+				Assert.True(steps < 30);
+				sequence.DebugContext.OnContinue();
+			}
+
+			Assert.Equal(new[] { "loop", "win" }, reached);
+		}
+
 		public class Player
 		{
 			public int Score { get; set; }
