@@ -177,14 +177,16 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The dictionaries and ignored targets set before the component was created, marked dirty,
-		/// are applied now.
+		/// The character's context is built from its database now, with the dictionaries and ignored
+		/// targets set before the component was created, marked dirty.
 		/// </summary>
 		protected override void OnCreate()
 		{
 			base.OnCreate();
 			if (dictionaryIsDirty)
 				UpdateDictionary();
+			else
+				UpdateRootContext();
 			if (animationFilterIsDirty)
 				UpdateAnimationFilter();
 		}

@@ -15,7 +15,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] public PS3Kernel(PS3Kernel kernel) : this(kernel.Handle, true) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected PS3Kernel(IntPtr glitchMaterial, bool autoRelease)
+        protected internal PS3Kernel(IntPtr glitchMaterial, bool autoRelease)
         {
             AddRef(glitchMaterial);
             this.autoRelease = autoRelease;
@@ -32,6 +32,18 @@ namespace Ixtarex.Engine {
         /// </summary>
         /// <value>The name.</value>
         public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { SetName_private(Handle, value); } }
+
+        /// <summary>
+        /// The names of the kernel's parameters, as the native kernel lists them.
+        /// </summary>
+        public IEnumerable<string> ParameterNames
+        {
+            get
+            {
+                for (int id = 0; id < PS3Kernel_GetParameterCount_private(Handle); id++)
+                    yield return Marshal.PtrToStringAnsi(PS3Kernel_GetParameterName_private(Handle, id));
+            }
+        }
 
 
         private IntPtr handle = IntPtr.Zero;

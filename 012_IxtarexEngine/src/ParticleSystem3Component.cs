@@ -161,6 +161,12 @@ namespace Ixtarex.Engine
 			bool		keepOriginalParameters
 		)
 		{
+			// Every buffer of the system takes the material, as a mesh's do.
+			int count = ParticleSystem3Component_GetMaterialCount_private (CachedPointer);
+			for (int bufferIndex=0; bufferIndex<count; bufferIndex++)
+				SetMaterial_private (bufferIndex, material.Handle);
+			materials = new List <Material> (System.Linq.Enumerable.Repeat (material, count));
+			OnMaterialChangedDelegate?.Invoke (this, System.EventArgs.Empty);
 		}
 		#endregion
 
@@ -287,6 +293,20 @@ namespace Ixtarex.Engine
 		ConstructNative ()
 		{
 			CachedPointer = ParticleSystem3Component_Construct ();
+
+			// The native system's materials, and its kernels under the names of their parameters.
+			for (int bufferIndex=0; bufferIndex<ParticleSystem3Component_GetMaterialCount_private (self); bufferIndex++)
+				if (NativeManager.Instance ().Find (ParticleSystem3Component_GetMaterial_private (self, bufferIndex)) is Material material)
+					materials.Add (material);
+			for (int bufferIndex=0; bufferIndex<ParticleSystem3Component_GetKernelCount_private (self); bufferIndex++)
+			{
+				var kernel = new PS3Kernel (ParticleSystem3Component_GetKernel_private (self, bufferIndex), true);
+				foreach (string name in kernel.ParameterNames)
+				{
+					kernels [name] = kernel;
+					parameters [name] = null;
+				}
+			}
 		}
 			
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -329,7 +349,7 @@ namespace Ixtarex.Engine
 	#region Data
 
 		List <Material>
-		materials;
+		materials = new List <Material> ();
 
 		System.EventHandler
 		OnMaterialChangedDelegate;
@@ -344,10 +364,10 @@ namespace Ixtarex.Engine
 
 		// Parameters
 		Dictionary <string, PS3Kernel>
-		kernels;
+		kernels = new Dictionary <string, PS3Kernel> ();
 
 		Dictionary <string, object>
-		parameters;
+		parameters = new Dictionary <string, object> ();
 		
 	#endregion
 

@@ -72,11 +72,12 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Raises the editor update event.
+		/// Raises the editor update event: the timer steps here only in editor preview, outside play.
 		/// </summary>
 		public override void OnEditorUpdate()
 		{
-			Update(Time.DeltaTime);
+			if (EditorPreview && !IsRunning)
+				Update(Time.DeltaTime);
 		}
 
 		/// <summary>
@@ -116,7 +117,7 @@ namespace Ixtarex.Engine
 				isUpdating = true;
 				
 				bool oneTick = false;
-				int limit = maxCount > 0 ? maxCount : 1;
+				int limit = maxCount > 0 ? maxCount : int.MaxValue;
 
 				if (TimerEnabled && count < limit)
 					count += time.Ticks;

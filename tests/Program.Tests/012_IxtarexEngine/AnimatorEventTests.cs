@@ -95,6 +95,32 @@ namespace Program.Tests.Engine
 			}
 		}
 
+		/// <summary>
+		/// E05: an animator given its database, character and package, and no dictionaries, gets the
+		/// character's context when it is created.
+		/// </summary>
+		[Fact]
+		public void AnAnimatorWithNoDictionariesGetsItsContextWhenItIsCreated()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			nativeCalls.Clear();
+			StandInOverrides.Set("AnimatorComponent_CreateRootContext_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, IntPtr, IntPtr, void>)&CreateRootContext);
+			try
+			{
+				var animator = new AnimatorComponent();
+				animator.DatabasePath = "Hero.bdae";
+				animator.Character = "hero";
+				animator.AnimationPackage = "walk";
+
+				new GameObject("hero").AddComponent(animator);
+				Assert.Equal(new[] { "context Hero.bdae hero walk" }, nativeCalls);
+			}
+			finally
+			{
+				StandInOverrides.Set("AnimatorComponent_CreateRootContext_private", IntPtr.Zero);
+			}
+		}
+
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
 		static void RaiseEvent(IntPtr self, IntPtr name) { nativeCalls.Add("raise " + Marshal.PtrToStringUTF8(name)); }
 
