@@ -64,6 +64,19 @@ namespace Ixtarex.Sequences
             this.Owner = owner;
         }
 
+        /// <summary>
+        /// The host a block runs in: the context itself, or the one the block's fiber runs for.
+        /// </summary>
+        public static BaseHost Of(IScriptContext context)
+        {
+            return ((context as Fiber)?.ParentContext ?? context) as BaseHost;
+        }
+
+        /// <summary>
+        /// The time the host has been updated for, in seconds.
+        /// </summary>
+        public float Time => timer;
+
         /*
         * Return time elapsed since last frame in seconds.
         */

@@ -363,6 +363,16 @@ namespace Ixtarex.Sequences
 			return ConnectionsList;
 		}
 
+		/// <summary>
+		/// Adds a new flow connection of the type, and gives it.
+		/// </summary>
+		protected Connection AddConnection(string name, ConnectionType type)
+		{
+			var connection = new Connection(name, this, type);
+			AddConnection(connection);
+			return connection;
+		}
+
 		protected void AddConnection(Connection connection)
 		{
 			if (!ConnectionsList.Contains(connection))

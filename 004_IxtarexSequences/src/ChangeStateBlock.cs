@@ -41,8 +41,7 @@ namespace Ixtarex.Sequences
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
 			// The state comes from the State input when it is linked, else from the State property.
-			var host = (context as Fiber)?.ParentContext as SequenceHost ?? context as SequenceHost;
-			host?.StateMachine.ChangeState(StateConnection.Connected ? StateConnection.GetValue<string>(context) : State);
+			(BaseHost.Of(context) as SequenceHost)?.StateMachine.ChangeState(StateConnection.Connected ? StateConnection.GetValue<string>(context) : State);
 			result.Set(OutConnection);
 		}
 

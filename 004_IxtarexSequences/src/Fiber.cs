@@ -57,12 +57,18 @@ namespace Ixtarex.Sequences
             public Connection Input => Block == null ? null : fiberNodeController.GetCurrent();
 
             /// <summary>
+            /// The connection whose linked blocks the node walks.
+            /// </summary>
+            public Connection Source { get; private set; }
+
+            /// <summary>
             /// Only Input and MacroInput targets are supported. Any other connection type throws
             /// NotSupportedException, so a node never exists without a controller.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public FiberNode(Connection connection)
             {
+                Source = connection;
                 if (connection.Target.Type == ConnectionType.Input)
                 {
                     fiberNodeController = new DefaultFiberNodeController(connection);
@@ -233,6 +239,12 @@ namespace Ixtarex.Sequences
         private Dictionary<string, object> variables = new Dictionary<string, object>();
 
         private Stack<MacroBlock> traversedMacros= new Stack<MacroBlock>();
+
+        /// <summary>
+        /// The nodes walking the children of a flow block that waits for their results, each with
+        /// the node of its flow block.
+        /// </summary>
+        private Dictionary<FiberNode, FiberNode> flowChildren = new Dictionary<FiberNode, FiberNode>();
 
         /// <summary>
         /// Appends a starting node for startConnection and keeps any nodes already present. The
@@ -417,6 +429,8 @@ namespace Ixtarex.Sequences
                     fiberNodes.Remove(node);
                     continue;
                 }
+                if (!fiberNodes.Contains(node) || flowChildren.ContainsValue(node))
+                    continue;
 
                 if (!passBreakpoint && (breakAtNext || Sequence.DebugContext.BreakpointList.Any(b => b.Enabled && b.BlockId == block.Id && Stops(b))))
                 {
@@ -433,19 +447,58 @@ namespace Ixtarex.Sequences
                 {
                     fiberNodes.Clear();
                     pendingConnections.Clear();
+                    flowChildren.Clear();
                     return false;
                 }
-                if (!result.Completed)
+                if (!result.Completed && !(block is FlowBlock && result.NextConnection != null))
                     continue;
-
-                node.MoveToNextConnection();
-                if (node.Block == null)
-                    fiberNodes.Remove(node);
-                if (!result.finished && result.NextConnection != null)
-                    AddNode(result.NextConnection, node);
+                if (!result.Completed)
+                {
+                    // A flow block not done yet runs the blocks linked to its output first, one
+                    // after another, and waits for their results; with none linked, it is done.
+                    var children = AddNode(result.NextConnection, node);
+                    if (children != null)
+                    {
+                        flowChildren[children] = node;
+                        continue;
+                    }
+                    result.Set(null, result.FlowResult);
+                }
+                Done(node, result);
             }
 
             return !Finished;
+        }
+
+        /// <summary>
+        /// The node's block is done: the node moves on to the next block linked to the connection
+        /// it came through, and the flow goes on through the block's next connection. A child of a
+        /// flow block hands its result (success when it gives none) to the flow block, through its
+        /// output; once the flow block is done, or its children have all run, the flow block's
+        /// node is done in turn, with the flow block's result, else the last child's.
+        /// </summary>
+        void Done(FiberNode node, RunResult result)
+        {
+            node.MoveToNextConnection();
+            if (!result.finished && result.NextConnection != null)
+                AddNode(result.NextConnection, node);
+            FiberNode flowNode;
+            if (!flowChildren.TryGetValue(node, out flowNode))
+            {
+                if (node.Block == null)
+                    fiberNodes.Remove(node);
+                return;
+            }
+            var childResult = result.FlowResult == BehaviorTreeFlowResult.Undefined ? BehaviorTreeFlowResult.Success : result.FlowResult;
+            var flowResult = new RunResult(null, false, false, childResult);
+            ((ActionBlock)flowNode.Block).Run(node.Source, this, flowResult);
+            if (!flowResult.Completed && node.Block != null)
+                return;
+            fiberNodes.Remove(node);
+            flowChildren.Remove(node);
+            if (!flowResult.Completed)
+                flowResult.Set(null, childResult);
+            Done(flowNode, flowResult);
         }
 
         /// <summary>
@@ -464,13 +517,14 @@ namespace Ixtarex.Sequences
             }
         }
 
-        void AddNode(Connection connection, FiberNode parent)
+        FiberNode AddNode(Connection connection, FiberNode parent)
         {
             if (!connection.Connected)
-                return;
+                return null;
             var node = new FiberNode(connection);
             node.Init(parent);
             fiberNodes.Add(node);
+            return node;
         }
     }
 }

@@ -14,6 +14,8 @@ namespace Ixtarex.Sequences
 		// constructors
 		public InverterBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		// implementation of Block contract
@@ -21,11 +23,11 @@ namespace Ixtarex.Sequences
 		public Connection OutConnection { get; private set; }
 
 		/// <summary>
-		/// Finishes on the first call without touching input or context.
+		/// Runs the block linked to its output: success becomes failure, and failure success.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			RunChildren(input, result, child => child == BehaviorTreeFlowResult.Success ? BehaviorTreeFlowResult.Failure : child == BehaviorTreeFlowResult.Failure ? BehaviorTreeFlowResult.Success : child);
 		}
 	}
 }

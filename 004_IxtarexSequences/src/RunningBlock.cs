@@ -10,6 +10,8 @@ namespace Ixtarex.Sequences
 		// constructors
 		public RunningBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		[BlockProperty]
@@ -48,11 +50,11 @@ namespace Ixtarex.Sequences
 		public Connection InConnection { get; private set; }
 		public Connection OutConnection { get; private set; }
 		/// <summary>
-		/// Finishes on every call and ignores input and context.
+		/// A leaf of a behaviour tree: its result is running; the flow goes on through its output.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			result.Set(OutConnection, BehaviorTreeFlowResult.Running);
 		}
 
 	}

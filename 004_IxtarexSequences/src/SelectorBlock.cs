@@ -14,17 +14,20 @@ namespace Ixtarex.Sequences
 		// constructors
 		public SelectorBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		// implementation of Block contract
 		public Connection InConnection { get; private set; }
 		public Connection OutConnection { get; private set; }
 		/// <summary>
-		/// Finishes on the first call without touching input or context.
+		/// Runs the blocks linked to its output until one doesn't fail: the selector's result is that
+		/// one's, else failure.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			RunChildren(input, result, child => child == BehaviorTreeFlowResult.Failure ? BehaviorTreeFlowResult.Undefined : child);
 		}
 	}
 }

@@ -14,17 +14,20 @@ namespace Ixtarex.Sequences
 		// constructors
 		public SequencerBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		// implementation of Block contract
 		public Connection InConnection { get; private set; }
 		public Connection OutConnection { get; private set; }
 		/// <summary>
-		/// Finishes on the first call without touching input or context.
+		/// Runs the blocks linked to its output until one doesn't succeed: the sequencer's result is
+		/// that one's, else success.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			RunChildren(input, result, child => child == BehaviorTreeFlowResult.Success ? BehaviorTreeFlowResult.Undefined : child);
 		}
 	}
 }

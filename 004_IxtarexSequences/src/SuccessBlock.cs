@@ -14,6 +14,8 @@ namespace Ixtarex.Sequences
 		// constructors
 		public SuccessBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		[BlockProperty]
@@ -52,11 +54,11 @@ namespace Ixtarex.Sequences
 		public Connection InConnection { get; private set; }
 		public Connection OutConnection { get; private set; }
 		/// <summary>
-		/// Finishes on every call and ignores input and context.
+		/// A leaf of a behaviour tree: its result is success; the flow goes on through its output.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			result.Set(OutConnection, BehaviorTreeFlowResult.Success);
 		}
 
 	}

@@ -15,6 +15,8 @@ namespace Ixtarex.Sequences
 		// constructors
 		public SuccessDecoratorBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		// implementation of Block contract
@@ -22,11 +24,11 @@ namespace Ixtarex.Sequences
 		public Connection OutConnection { get; private set; }
 
 		/// <summary>
-		/// Marks the block finished immediately, whatever the input or context.
+		/// Runs the block linked to its output, and succeeds whatever its result.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			RunChildren(input, result, child => BehaviorTreeFlowResult.Success);
 		}
 	}
 }

@@ -14,17 +14,19 @@ namespace Ixtarex.Sequences
 		// constructors
 		public SuccessIfRunningBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		// implementation of Block contract
 		public Connection InConnection { get; private set; }
 		public Connection OutConnection { get; private set; }
 		/// <summary>
-		/// Marks the block finished immediately, whatever the input or context.
+		/// Runs the block linked to its output: running counts as success.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			RunChildren(input, result, child => child == BehaviorTreeFlowResult.Running ? BehaviorTreeFlowResult.Success : child);
 		}
 	}
 }

@@ -21,6 +21,8 @@ namespace Ixtarex.Sequences
 		// constructors
 		public TimeRetentionBlock()
 		{
+			InConnection = AddConnection("In", ConnectionType.EventIn);
+			OutConnection = AddConnection("Out", ConnectionType.EventOut);
 		}
 
 		/// <summary>
@@ -36,6 +38,7 @@ namespace Ixtarex.Sequences
 
 		public override void Init(IScriptContext context)
 		{
+			lastResultState = BehaviorTreeFlowResult.Undefined;
 		}
 
 		// implementation of Block contract
@@ -43,11 +46,21 @@ namespace Ixtarex.Sequences
 		public Connection OutConnection { get; private set; }
 
 		/// <summary>
-		/// Finishes on the first call without touching input or context.
+		/// Runs the block linked to its output and gives its result; for the retention time of that
+		/// result (on the host's clock), it gives it again without running the block.
 		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			var now = BaseHost.Of(context)?.Time ?? 0;
+			var retention = lastResultState == BehaviorTreeFlowResult.Success ? retentionOnSuccess_sec : lastResultState == BehaviorTreeFlowResult.Failure ? retentionOnFailure_sec : retentionOnRunning_sec;
+			if (input == InConnection && lastResultState != BehaviorTreeFlowResult.Undefined && now - lastExecution < retention)
+				result.Set(null, lastResultState);
+			else
+				RunChildren(input, result, child =>
+				{
+					lastExecution = now;
+					return lastResultState = child;
+				});
 		}
 
 	}

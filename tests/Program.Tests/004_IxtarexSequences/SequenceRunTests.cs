@@ -134,6 +134,79 @@ namespace Program.Tests.Sequences
 			Assert.Equal(new[] { "loop", "win" }, reached);
 		}
 
+		[Fact]
+		public void RunsABehaviourTree()
+		{
+			// root: a1 runs, then the sequence fails and the inverter turns a failure into the
+			// selector's success; r1 runs, then running counts as failure and ends the root.
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Sequencer' id='root'/>
+  <Block type='Selector' id='sel'/>
+  <Block type='Sequencer' id='seqA'/>
+  <Block type='SuccessBlock' id='ok'/>
+  <Block type='Tracker' id='a1'/>
+  <Block type='FailureBlock' id='no'/>
+  <Block type='Tracker' id='a2'/>
+  <Block type='Inverter' id='inv'/>
+  <Block type='FailureBlock' id='no2'/>
+  <Block type='Tracker' id='b1'/>
+  <Block type='Tracker' id='r1'/>
+  <Block type='FailureIfRunning' id='fir'/>
+  <Block type='RunningBlock' id='run'/>
+  <Block type='Tracker' id='r2'/>
+  <Link id='1' source='start.Out' target='root.In'/>
+  <Link id='2' source='root.Out' target='sel.In'/>
+  <Link id='3' source='root.Out' target='r1.In'/>
+  <Link id='4' source='root.Out' target='fir.In'/>
+  <Link id='5' source='root.Out' target='r2.In'/>
+  <Link id='6' source='sel.Out' target='seqA.In'/>
+  <Link id='7' source='sel.Out' target='inv.In'/>
+  <Link id='8' source='sel.Out' target='b1.In'/>
+  <Link id='9' source='seqA.Out' target='ok.In'/>
+  <Link id='10' source='seqA.Out' target='a1.In'/>
+  <Link id='11' source='seqA.Out' target='no.In'/>
+  <Link id='12' source='seqA.Out' target='a2.In'/>
+  <Link id='13' source='inv.Out' target='no2.In'/>
+  <Link id='14' source='fir.Out' target='run.In'/>
+</Sequence>"));
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+			for (var steps = 0; host.Step(); steps++)
+				Assert.True(steps < 30);
+
+			Assert.Equal(new[] { 1, 0, 0, 1, 0 }, new[] { "a1", "a2", "b1", "r1", "r2" }.Select(id => Count(sequence, id)));
+		}
+
+		[Fact]
+		public void ATimeRetentionGivesItsLastResultAgainForItsRetentionTime()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='tick' EventName='Tick'/>
+  <Block type='TimeRetention' id='keep' RetentionOnSuccess_sec='1'/>
+  <Block type='SuccessDecoratorBlock' id='dec'/>
+  <Block type='Tracker' id='work'/>
+  <Link id='1' source='tick.Out' target='keep.In'/>
+  <Link id='2' source='keep.Out' target='dec.In'/>
+  <Link id='3' source='dec.Out' target='work.In'/>
+</Sequence>"));
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+			var counts = new List<int>();
+			foreach (var time in new[] { 0.5f, 0.25f, 0.5f, 0.5f })
+			{
+				sequence.Blocks.OfType<EventBlock>().Single().Trigger(host);
+				while (host.Step())
+				{
+				}
+				counts.Add(Count(sequence, "work"));
+				host.Update(time);
+			}
+
+			// Run at 0, kept at 0.5 and 0.75, run again at 1.25.
+			Assert.Equal(new[] { 1, 1, 1, 2 }, counts);
+		}
+
 		public class Player
 		{
 			public int Score { get; set; }
