@@ -45,10 +45,15 @@ namespace UserInterface.MovieClips
 
         private void CheckboxNotifications_CheckedChanged(object sender, EventArgs e)
         {
+            CheckedChanged?.Invoke(sender, e);
         }
 
+        /// <summary>
+        /// The player's choice for the group reaches the notification controller, which keeps it.
+        /// </summary>
         public void OnValueChanged(NotificationGroup group, bool value)
         {
+            Find.First<NotificationController>().SetNotificationGroupAbility(group, value);
         }
     }
 }

@@ -92,6 +92,10 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
+            base.OnAddedToStage(sender, e);
+            InitButtons();
+            if (btnClose != null)
+                btnClose.TouchTap += BtnClose_TouchTap;
         }
 
 #line 3475 "UI Code/LanguageSelector.as"
@@ -107,6 +111,17 @@ namespace UserInterface.Screens
         private void InitButtons()
 #line 3492 "UI Code/LanguageSelector.as"
         {
+            // Each flag of the panel is a button named after the language it sets.
+            var codes = new List<string>();
+            for (int i = 0; panel != null && i < panel.numChildren; ++i)
+            {
+                if (panel.getChildAt(i) is UIButton flag && flag.Name != null && flag.Name.StartsWith(buttonPrefix))
+                {
+                    codes.Add(flag.Name.Substring(buttonPrefix.Length));
+                    flag.TouchTap += Flag_TouchTap;
+                }
+            }
+            languageCodes = codes.ToArray();
         }
 
 #line 3513 "UI Code/LanguageSelector.as"
@@ -119,12 +134,15 @@ namespace UserInterface.Screens
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void BtnClose_TouchTap(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
+            KillMySelf();
         }
 
 #line 3531 "UI Code/LanguageSelector.as"
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void Flag_TouchTap(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
+            languageCode = ((DisplayObject)sender).Name.Substring(buttonPrefix.Length);
+            Localization.SetLanguage(languageCode);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Game.DataTables;
@@ -7,6 +8,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using Game.Components;
 using Game.Components.Notifications;
 using UserInterface.Components;
 using UserInterface.MovieClips;
@@ -32,8 +34,13 @@ namespace UserInterface.Screens
         private NotificationController notificationController;
         private NotificationOptionsLine selectedLine;
 
+        /// <summary>
+        /// The categories are the notification groups the player's preferences hold.
+        /// </summary>
         public NotificationOptions()
         {
+            notificationController = Find.First<NotificationController>();
+            categories = notificationController.CacheData.NotificationPreferences.Keys.ToArray();
         }
 
         protected override void OnAddedToStage(object sender, EventArgs e)

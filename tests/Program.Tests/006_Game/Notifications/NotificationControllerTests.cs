@@ -48,7 +48,7 @@ namespace Program.Tests.GameModel
 			return listeners?.GetInvocationList().Count(listener => listener.Target == controller) ?? 0;
 		}
 
-		static NotificationController AddController(GameApplication application, bool withDailyLogin = false)
+		internal static NotificationController AddController(GameApplication application, bool withDailyLogin = false)
 		{
 			NativeNotificationSystem.Instance.CancelAllLocalNotifications();
 			AppPreferences.SetPreference(nameof(NotificationController), (string)null);
