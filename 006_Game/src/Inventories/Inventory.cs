@@ -1,6 +1,7 @@
 namespace Game.Inventories
 {
     using System.Collections.Generic;
+    using System.Linq;
     using Game.Components;
     using Game.DataTables;
     using Game.Items;
@@ -40,7 +41,10 @@ namespace Game.Inventories
         /// <inheritdoc />
         public bool TryGiveReward(IReward reward, int amount)
         {
-            if (!(reward is IInventoryItem item))
+            // A reward that only names an item (a pool's row) gives the item of that id: a token as
+            // the starting inventory matches its ids, else the booster of that id.
+            IInventoryItem item = reward as IInventoryItem ?? new IInventoryItem[] { new LotteryToken(), new RandomBoosterToken() }.FirstOrDefault(token => token.Id == reward.Id) ?? BoosterButtonOverlay.GetRandomBooster(new[] { reward.Id });
+            if (item == null)
                 return false;
 
             this.AddItem(item, amount);

@@ -7,6 +7,7 @@ using Game.Items.AdTokens;
 using Game.Online;
 using Game.Rewards;
 using Game.SaveData;
+using Game.Tracking;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
@@ -64,11 +65,11 @@ namespace Game.Lottery
         }
 
         /// <summary>
-        /// Tracking applies the reward here by running Do with its quantity.
+        /// Tracks the reward given (AddReward gave it): its id, with its amount.
         /// </summary>
         protected override void TrackReward(QuantifiedReward reward)
         {
-            reward.Reward.Receive(reward.Amount);
+            TrackingManager.Track(new TrackingSystemAdapter.UriBuilder().Segment("Lottery").Segment(reward.Reward.Id).ToString(), new TrackingSystemAdapter.ParametersBuilder().Add(TrackingSystemAdapter.kAmount, reward.Amount).ToDictionary());
         }
 
         /// <summary>
@@ -94,8 +95,8 @@ namespace Game.Lottery
         }
 
         /// <summary>
-        /// Nothing is added here: the reward is given when it is tracked.
+        /// The reward goes to the reward manager that keeps its kind; false when none keeps it.
         /// </summary>
-        protected override bool AddReward(QuantifiedReward reward) => true;
+        protected override bool AddReward(QuantifiedReward reward) => rewardFacade.TryGiveReward(reward.Reward, reward.Amount);
     }
 }

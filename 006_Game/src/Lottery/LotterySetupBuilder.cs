@@ -25,12 +25,13 @@ namespace Game.Lottery
 
         /// <summary>
         /// The setup of that id: a segment for each wheel row whose RewardSetup is the id, in the
-        /// table's order. A row's reward is the currency it names, else the pool reward of its name.
+        /// table's order. A row's reward is the currency it names, else the character it names (a row
+        /// of the character table), else the pool reward of its name.
         /// </summary>
         public LotterySetup Build(LotterySetupId id)
         {
             return new LotterySetup(id, lotteryWheelData.Where(row => row.RewardSetup == id.Id)
-                .Select(row => new LotterySegment(new QuantifiedReward(Enum.TryParse(row.Reward, out CurrencyType currency) ? new Currency(currency) : (IReward)new RewardPoolData(row.Reward, row.RewardAmount), row.RewardAmount), row.RewardChanceWeight, row.WheelSegment))
+                .Select(row => new LotterySegment(new QuantifiedReward(Enum.TryParse(row.Reward, out CurrencyType currency) ? new Currency(currency) : Find.First<CharacterDataTable>()?[row.Reward] != null ? new CharacterReward { CharacterId = row.Reward } : (IReward)new RewardPoolData(row.Reward, row.RewardAmount), row.RewardAmount), row.RewardChanceWeight, row.WheelSegment))
                 .ToList());
         }
     }

@@ -41,9 +41,15 @@ namespace Game.Rewards
         {
             foreach (var reward in rewards)
             {
-                if (!(rewardManagers ?? new IRewardManager[0]).Any(manager => manager.TryGiveReward(reward.Reward, reward.Amount)))
+                if (!TryGiveReward(reward.Reward, reward.Amount))
                     Log.Warning("Rewards", $"No reward manager keeps the reward {reward.Reward?.Id}");
             }
         }
+
+        /// <summary>
+        /// Hands the reward to the first other manager that keeps its kind; false when none keeps it.
+        /// </summary>
+        public bool TryGiveReward(IReward reward, int amount) =>
+            (rewardManagers ?? new IRewardManager[0]).Any(manager => manager != this && manager.TryGiveReward(reward, amount));
     }
 }

@@ -7,6 +7,7 @@ using Game.Items.AdTokens;
 using Game.Lottery;
 using Game.Online;
 using Game.Rewards;
+using Game.Scripts.Events;
 using Game;
 using Xunit;
 
@@ -27,6 +28,16 @@ namespace Program.Tests.GameModel
 			public NetworkMessage Answer = new NetworkMessage("use_lottery_token");
 
 			protected override Task<NetworkMessage> SendUseTokenMessage() => Task.FromResult(Answer);
+		}
+
+		/// <summary>
+		/// The lottery whose server lets each token be used and whose draw gives the reward set.
+		/// </summary>
+		class DrawnLottery : AnsweredLottery
+		{
+			public QuantifiedReward Drawn;
+
+			protected override QuantifiedReward ParseReward(NetworkMessage message) => Drawn ?? base.ParseReward(message);
 		}
 
 		const string Rows = @"[
@@ -62,6 +73,42 @@ namespace Program.Tests.GameModel
 				Assert.Null(lottery.GetProduct().Result);
 				Assert.Equal(1, (int)inventory.Items[new LotteryToken()]);
 				Assert.Equal(50, economy.GetBalance(CurrencyType.GOLD));
+			});
+		}
+	
+		/// <summary>
+		/// G19 with G16 and G23: a wheel segment that names a character gives the character (a
+		/// character reward) and one that names a booster gives the booster; a drawn reward that no
+		/// manager keeps gives nothing, and the spin answers none.
+		/// </summary>
+		[Fact]
+		public void ASegmentNamingACharacterOrABoosterIsGivenAndOneNobodyKeepsAnswersNone()
+		{
+			GameRun.InWorld(application =>
+			{
+				const string rows = @"[
+					{ ""Id"": ""StartingInventory"", ""Value"": [ { ""Id"": ""lottery_token"", ""Amount"": 3 } ] },
+					{ ""Id"": ""LotteryWheel"", ""Value"": [
+						{ ""RewardSetup"": ""LOTTERY_WHEEL_00"", ""Reward"": ""elsa"", ""RewardAmount"": 1, ""RewardChanceWeight"": 1, ""WheelSegment"": 1 } ] } ]";
+				var player = RewardFacadeTests.AddPlayer(application, rows);
+				DataTableTests.AddTable<RandomRewardsDataTable>(application, rows);
+				var characters = DataTableTests.AddTable<CharacterDataTable>(application, @"[ { ""Id"": ""elsa"" } ]");
+				var inventory = player.GetComponent<Inventory>();
+				player.AddComponent<EventManager>();
+				player.AddComponent<CharacterRewardManager>();
+				player.AddComponent<RewardFacade>();
+				var lottery = player.AddComponent<DrawnLottery>();
+
+				Assert.IsType<CharacterReward>(lottery.GetProduct().Result.Reward);
+				Assert.Equal(1, (int)inventory.Items[characters["elsa"]]);
+
+				lottery.Drawn = new QuantifiedReward(new RewardPoolData("BombStriped", 2), 2);
+				Assert.NotNull(lottery.GetProduct().Result);
+				Assert.Equal(2, (int)inventory.Items[new Game.Boosters.BoosterBomb()]);
+
+				lottery.Drawn = new QuantifiedReward(new RewardPoolData("no_such_item", 1), 1);
+				Assert.Null(lottery.GetProduct().Result);
+				Assert.False(inventory.Items.ContainsKey(new LotteryToken()));
 			});
 		}
 	}
