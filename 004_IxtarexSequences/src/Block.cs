@@ -373,6 +373,18 @@ namespace Ixtarex.Sequences
 			return connection;
 		}
 
+		/// <summary>
+		/// The flow outputs of the names, in their order: the block's own output of a name, else a
+		/// new one it adds.
+		/// </summary>
+		protected List<Connection> AddOutputs(IEnumerable<string> names)
+		{
+			var outputs = new List<Connection>();
+			foreach (var name in names)
+				outputs.Add(ConnectionsList.Find(connection => connection.Name == name && connection.Type == ConnectionType.EventOut) ?? AddConnection(name, ConnectionType.EventOut));
+			return outputs;
+		}
+
 		protected void AddConnection(Connection connection)
 		{
 			if (!ConnectionsList.Contains(connection))

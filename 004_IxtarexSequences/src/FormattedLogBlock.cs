@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Logs;
 
 namespace Ixtarex.Sequences
@@ -46,6 +47,23 @@ namespace Ixtarex.Sequences
 		{
 		}
 
+		/// <summary>
+		/// The flow connections, the format and the log level, and one spare argument: linking the
+		/// last argument adds another, named after its place in the format ({0} to {9}).
+		/// </summary>
+		public override void Init()
+		{
+			inConnection = AddConnection("In", ConnectionType.EventIn);
+			formatProperty = new SequenceProperty<string>("Format");
+			logLevelProperty = new SequenceProperty<LogLevel>("LogLevel");
+			AddConnection(new Data(formatProperty.Name, this, formatProperty, typeof(string)));
+			AddConnection(new Data(logLevelProperty.Name, this, logLevelProperty, typeof(LogLevel)));
+			outConnection = AddConnection("Out", ConnectionType.EventOut);
+			connectionPool = Enumerable.Range(0, 10).Select(index => new Connection("{" + index + "}", this, ConnectionType.Data, typeof(object))).ToList();
+			parameters = new List<Connection>();
+			SetConnectionCount(1);
+		}
+
 		void CreateArgument()
 		{
 			// Picks the template by the current parameter count, clamped to the last pool entry.
@@ -57,6 +75,8 @@ namespace Ixtarex.Sequences
 			// inserts at index 3.
 			ParameterConnections.Insert(ParameterConnections.Count - 1, parameter);
 			parameters.Add(parameter);
+			parameter.LinkAdded += OnAddLink;
+			parameter.LinkRemoved += OnRemoveLink;
 		}
 
 		void DeleteLastArgument()
@@ -107,9 +127,14 @@ namespace Ixtarex.Sequences
 			}
 		}
 
+		/// <summary>
+		/// Logs the format with the values of the arguments, at the log level, and goes on.
+		/// </summary>
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			result.finished = true;
+			var arguments = parameters.Take((int)ArgumentCount).Select(parameter => parameter.GetValue<object>(context)).ToArray();
+			Log.Write(new LogEntry(logLevelProperty.Value, string.Format(System.Globalization.CultureInfo.InvariantCulture, formatProperty.Value ?? string.Empty, arguments)));
+			result.Set(outConnection);
 		}
 
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Logs;
 
 namespace Ixtarex.Sequences
@@ -56,6 +57,9 @@ namespace Ixtarex.Sequences
         /// </summary>
         protected virtual void OnCountChanged()
         {
+            // One output a count, Out1 to OutN.
+            outConnections = AddOutputs(Enumerable.Range(1, count).Select(index => "Out" + index));
+            CountChanged?.Invoke(this, EventArgs.Empty);
         }
 
         #endregion
@@ -67,6 +71,8 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init()
         {
+            inConnection = AddConnection("In", ConnectionType.EventIn);
+            OnCountChanged();
         }
 
         /// <summary>
@@ -75,6 +81,7 @@ namespace Ixtarex.Sequences
         /// <param name="context">Context to use.</param>
         public override void Init(IScriptContext context)
         {
+            currentCount = 0;
         }
 
         #endregion
@@ -89,6 +96,9 @@ namespace Ixtarex.Sequences
         /// <param name="result"><see cref="RunResult"/> to pass to the next block.</param>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            // Each run goes on through the next output; once at the last, it stays there.
+            var outputs = outConnections.ToList();
+            result.Set(outputs.Count == 0 ? null : outputs[Math.Min(currentCount++, outputs.Count - 1)]);
         }
 
         #endregion
@@ -105,6 +115,8 @@ namespace Ixtarex.Sequences
             // OnCountChanged and the CountChanged event.
             set
             {
+                count = value;
+                OnCountChanged();
             }
         }
 

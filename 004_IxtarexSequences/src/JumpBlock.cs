@@ -7,7 +7,7 @@ namespace Ixtarex.Sequences
     /// Represents a Jump Block. Jumps to the block having its name.
     /// </summary>
     [SequenceBlock("Jump")]
-    public class JumpBlock : Block
+    public class JumpBlock : ActionBlock
     {
         #region Constructor
 
@@ -38,7 +38,16 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init()
         {
+            InConnection = AddConnection("In", ConnectionType.EventIn);
+            OutConnection = AddConnection("Out", ConnectionType.EventOut);
+        }
 
+        /// <summary>
+        /// The flow entering the block leaves through the output of the other jump block of its name.
+        /// </summary>
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            result.Set(SequenceParent?.Blocks.OfType<JumpBlock>().FirstOrDefault(block => block != this && block.Name == Name)?.OutConnection);
         }
 
         #endregion
@@ -55,7 +64,7 @@ namespace Ixtarex.Sequences
             // Init is documented to check that the target is a correct block.
             set
             {
-               
+                name = value;
             }
         }
 

@@ -1,6 +1,7 @@
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Ixtarex.Sequences
 {
@@ -28,8 +29,8 @@ namespace Ixtarex.Sequences
     /// </summary>
     public event System.EventHandler<System.EventArgs> CountChanged
     {
-      add{ }
-      remove{ }
+      add { countChanged += value; }
+      remove { countChanged -= value; }
     }
 
     #endregion
@@ -42,7 +43,7 @@ namespace Ixtarex.Sequences
     [BlockProperty]
     public int Count
     {
-      set {  }
+      set { count = value; OnCountChanged(); }
     }
 
     #endregion
@@ -95,6 +96,9 @@ namespace Ixtarex.Sequences
     /// </summary>
     protected virtual void OnCountChanged()
     {
+      // One output a count, Out1 to OutN.
+      outConnections = AddOutputs(Enumerable.Range(1, count).Select(index => "Out" + index));
+      countChanged?.Invoke(this, System.EventArgs.Empty);
     }
 
     /// <summary>
@@ -102,6 +106,8 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Init()
     {
+      inConnection = AddConnection("In", ConnectionType.EventIn);
+      OnCountChanged();
     }
 
     /// <summary>
@@ -110,6 +116,7 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Init(IScriptContext context)
     {
+      rand = new Random();
     }
 
     /// <summary>
@@ -120,7 +127,8 @@ namespace Ixtarex.Sequences
     /// <param name="result">The result.</param>
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
-		
+      var outputs = outConnections.ToList();
+      result.Set(outputs.Count == 0 ? null : outputs[rand.Next(outputs.Count)]);
     }
 
     #endregion

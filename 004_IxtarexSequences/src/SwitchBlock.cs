@@ -75,14 +75,7 @@ namespace Ixtarex.Sequences
     protected virtual void OnOutputsChanged()
     {
         // One output connection a case, named after the case.
-        var connections = new List<Connection>();
-        foreach (var output in outputs ?? new List<string>())
-        {
-            var connection = ConnectionsList.Find(c => c.Name == output && c.Type == ConnectionType.EventOut) ?? new Connection(output, this, ConnectionType.EventOut);
-            AddConnection(connection);
-            connections.Add(connection);
-        }
-        outConnections = connections;
+        outConnections = AddOutputs(outputs ?? new List<string>());
     }
     /// <summary>
     ///   Initializes this object instance.

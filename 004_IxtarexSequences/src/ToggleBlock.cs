@@ -61,6 +61,20 @@ namespace Ixtarex.Sequences
     /// </summary>
     public override void Init()
     {
+      InConnection = AddConnection("In", ConnectionType.EventIn);
+      ToggleConnection = AddConnection("Toggle", ConnectionType.EventIn);
+      OutOnConnection = AddConnection("OutOn", ConnectionType.EventOut);
+      OutOffConnection = AddConnection("OutOff", ConnectionType.EventOut);
+      StartValueProperty = new SequenceProperty<bool>("StartValue");
+      AddConnection(new Data(StartValueProperty.Name, this, StartValueProperty, typeof(bool)));
+    }
+
+    /// <summary>
+    ///   The value starts as the start value.
+    /// </summary>
+    public override void Init(IScriptContext context)
+    {
+      CurrentValue = StartValueProperty.Value;
     }
 
     /// <summary>
@@ -71,6 +85,11 @@ namespace Ixtarex.Sequences
     /// <param name="result">Set the result of the block.</param>
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
+      // Toggle flips the value; In goes on through the output of the value.
+      if (input == ToggleConnection)
+        CurrentValue = !currentValue;
+      else
+        result.Set(currentValue ? OutOnConnection : OutOffConnection);
     }
 
     /// <summary>
@@ -79,7 +98,7 @@ namespace Ixtarex.Sequences
     private bool CurrentValue
     {
       // Set-only and private. Per its summary, assigning it may also change the active output.
-      set{}
+      set { currentValue = value; }
     }
     #endregion
   }

@@ -59,6 +59,14 @@ namespace Program.Tests.Sequences
 			return sequence.Blocks.OfType<TrackerBlock>().Single(block => block.Id == id).Count;
 		}
 
+		static void RunToItsEnd(Sequence sequence)
+		{
+			var host = new SequenceHost(new Owner());
+			host.SetSequence(sequence);
+			for (var steps = 0; host.Step(); steps++)
+				Assert.True(steps < 30);
+		}
+
 		[Fact]
 		public void RunsAGraphStepByStepToItsEnd()
 		{
@@ -170,10 +178,7 @@ namespace Program.Tests.Sequences
   <Link id='13' source='inv.Out' target='no2.In'/>
   <Link id='14' source='fir.Out' target='run.In'/>
 </Sequence>"));
-			var host = new SequenceHost(new Owner());
-			host.SetSequence(sequence);
-			for (var steps = 0; host.Step(); steps++)
-				Assert.True(steps < 30);
+			RunToItsEnd(sequence);
 
 			Assert.Equal(new[] { 1, 0, 0, 1, 0 }, new[] { "a1", "a2", "b1", "r1", "r2" }.Select(id => Count(sequence, id)));
 		}
@@ -205,6 +210,111 @@ namespace Program.Tests.Sequences
 
 			// Run at 0, kept at 0.5 and 0.75, run again at 1.25.
 			Assert.Equal(new[] { 1, 1, 1, 2 }, counts);
+		}
+
+		[Fact]
+		public void GoesOnThroughSwitchesATogglesOutputsAndJumps()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Loop' id='loop' NumberOfLoops='4'/>
+  <Block type='Incremental switch' id='inc' Count='3'/>
+  <Block type='Tracker' id='i1'/><Block type='Tracker' id='i2'/><Block type='Tracker' id='i3'/>
+  <Block type='Random switch' id='rnd' Count='2'/>
+  <Block type='Tracker' id='x1'/><Block type='Tracker' id='x2'/>
+  <Block type='Toggle' id='tog' StartValue='true'/>
+  <Block type='Tracker' id='on'/><Block type='Tracker' id='off'/>
+  <Block type='Jump' id='j1' Name='there'/><Block type='Jump' id='j2' Name='there'/>
+  <Block type='Tracker' id='landed'/>
+  <Link id='1' source='start.Out' target='loop.In'/>
+  <Link id='2' source='loop.Loop' target='inc.In'/>
+  <Link id='3' source='inc.Out1' target='i1.In'/><Link id='4' source='inc.Out2' target='i2.In'/><Link id='5' source='inc.Out3' target='i3.In'/>
+  <Link id='6' source='loop.Loop' target='rnd.In'/>
+  <Link id='7' source='rnd.Out1' target='x1.In'/><Link id='8' source='rnd.Out2' target='x2.In'/>
+  <Link id='9' source='start.Out' target='tog.In'/>
+  <Link id='10' source='tog.OutOn' target='on.In'/><Link id='11' source='tog.OutOn' target='tog.Toggle'/>
+  <Link id='12' source='tog.OutOn' target='tog.In'/><Link id='13' source='tog.OutOff' target='off.In'/>
+  <Link id='14' source='loop.Out' target='j1.In'/><Link id='15' source='j2.Out' target='landed.In'/>
+</Sequence>"));
+			RunToItsEnd(sequence);
+
+			// The incremental switch stays at its last output; the random one takes one a run.
+			Assert.Equal(new[] { 1, 1, 2 }, new[] { "i1", "i2", "i3" }.Select(id => Count(sequence, id)));
+			Assert.Equal(4, Count(sequence, "x1") + Count(sequence, "x2"));
+			// On, then toggled to off.
+			Assert.Equal(new[] { 1, 1 }, new[] { "on", "off" }.Select(id => Count(sequence, id)));
+			Assert.Equal(1, Count(sequence, "landed"));
+		}
+
+		class Recorder : Ixtarex.Logs.ILogger
+		{
+			public readonly List<Ixtarex.Logs.LogEntry> Entries = new List<Ixtarex.Logs.LogEntry>();
+
+			public void EntryAdded(Ixtarex.Logs.LogEntry entry)
+			{
+				Entries.Add(entry);
+			}
+		}
+
+		[Fact]
+		public void LogsAFormatWithTheValuesLinkedToItsArguments()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Set variable' id='set' Variable='mode' Value='hard'/>
+  <Block type='Variable' id='modeVar' VariableName='mode'/>
+  <Block type='Constant' id='three' ConstantValue='3'/>
+  <Block type='Formatted Log' id='log' Format='{1} turns in {0} mode' LogLevel='Warning'/>
+  <Link id='1' source='start.Out' target='set.In'/>
+  <Link id='2' source='set.Out' target='log.In'/>
+  <Link id='3' source='modeVar.Get' target='log.{0}'/>
+  <Link id='4' source='three.Value' target='log.{1}'/>
+</Sequence>"));
+			var recorder = new Recorder();
+			Ixtarex.Logs.Log.AddLogger(recorder);
+			try
+			{
+				RunToItsEnd(sequence);
+			}
+			finally
+			{
+				Ixtarex.Logs.Log.RemoveLogger(recorder);
+			}
+
+			var entry = Assert.Single(recorder.Entries, e => e.Message.Contains("turns"));
+			Assert.Equal("3 turns in hard mode", entry.Message);
+			Assert.Equal(Ixtarex.Logs.LogLevel.Warning, entry.Level);
+		}
+
+		[Fact]
+		public void AParallelBlockStartsEachOutputAtOnce()
+		{
+			var parallel = new ParallelBlock();
+			parallel.Init();
+			parallel.OutputLinksList.Add(new SequenceProperty<TriggerReady>());
+			parallel.OutputLinksList.Add(new SequenceProperty<TriggerReady>());
+			var sequence = new Sequence();
+			var start = new EventBlock { EventName = "Start" };
+			var wait = new WaitTimeBlock();
+			var next = new TrackerBlock();
+			var first = new TrackerBlock();
+			foreach (var block in new Block[] { wait, next, first })
+				block.Init();
+			foreach (var block in new Block[] { start, parallel, wait, next, first })
+				sequence.AddBlock(block);
+			var host = new SequenceHost(new Owner());
+			parallel.Init(host);
+			sequence.AddLink(new Link(start.Outputs, parallel.Inputs));
+			sequence.AddLink(new Link(parallel.OutputLinksList[0].Connection, wait.InConnection));
+			sequence.AddLink(new Link(wait.OutConnection, next.Inputs));
+			sequence.AddLink(new Link(parallel.OutputLinksList[1].Connection, first.Inputs));
+			wait.Connections.OfType<Data>().Single().Value = 1f;
+			host.SetSequence(sequence);
+
+			host.Step();
+			host.Step();
+			// The second output ran while the first still waits.
+			Assert.Equal(new[] { 1, 0 }, new[] { first.Count, next.Count });
 		}
 
 		public class Player
