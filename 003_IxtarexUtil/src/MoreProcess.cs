@@ -22,6 +22,8 @@ namespace Ixtarex.Util
 			// Completed by whichever comes first, exit or timeout. TrySetResult lets the later one
 			// be ignored.
 			var tskCompletion = new TaskCompletionSource<int>();
+			// Set once the redirected output is being read, which the exit waits for.
+			var reading = new ManualResetEventSlim(shellExecute);
 
 			// debugInfo is used only when it is an Action<object>; anything else discards the log
 			// lines.
@@ -77,6 +79,14 @@ namespace Ixtarex.Util
 			process.Exited +=
 				(s, e) =>
 				{
+					// Outside shell mode the output is read to its end before the exit is
+					// reported: WaitForExit without a timeout returns once both streams ended.
+					if (!shellExecute)
+					{
+						reading.Wait();
+						process.WaitForExit();
+					}
+
 					if (progress == null)
 					{
 						tskCompletion.TrySetResult(process.ExitCode);
@@ -117,6 +127,7 @@ namespace Ixtarex.Util
 			{
 				process.BeginErrorReadLine();
 				process.BeginOutputReadLine();
+				reading.Set();
 			}
 
 			// A zero or negative timeout, including the default, waits without limit.

@@ -1338,15 +1338,36 @@ namespace Ixtarex.CaptainPlanet
         /// </summary>
         public void InitOnlineLibs(bool reinit = false)
         {
+            // The settings are the game definition's component, as the other settings are found.
+            CaptainPlanetSettingsComponent settings = GameApplication.Instance?.GameDefinition?.GetComponent<CaptainPlanetSettingsComponent>();
             if (!reinit)
             {
-                CaptainPlanet_Init_GLOTv3_private(self, IntPtr.Zero, 0);
-                CaptainPlanet_Init_IAP_private(self, IntPtr.Zero, IntPtr.Zero);
+                // The tracking events file of the settings, from the data paths, with its size.
+                string eventsPath = settings != null ? GameApplication.Instance.FindSystem<FileSystemManager>()?.FindDataFile(settings.EventsJson_iOS_Filename) : null;
+                byte[] events = eventsPath != null ? System.IO.File.ReadAllBytes(eventsPath) : null;
+                IntPtr[] strings = { MarshalString(settings?.FakeBillingFilename), MarshalString(GameApplication.Instance?.BundleId) };
+                try
+                {
+                    unsafe
+                    {
+                        fixed (byte* eventsJson = events)
+                            CaptainPlanet_Init_GLOTv3_private(self, (IntPtr)eventsJson, events != null ? events.Length : 0);
+                    }
+                    CaptainPlanet_Init_IAP_private(self, strings[0], strings[1]);
+                }
+                finally
+                {
+                    foreach (IntPtr str in strings)
+                        Marshal.FreeCoTaskMem(str);
+                }
                 LoadOfflineStore();
                 CaptainPlanet_Init_PopUps_private(self);
                 CaptainPlanet_Init_CRM_private(self);
                 CaptainPlanet_Init_InGameBrowser_private(self);
             }
+            // The access token's scope is set before Gaia starts.
+            if (settings != null)
+                Gaia_SetAccessTokenScope(settings.AccessTokenScope);
             // A Gaia that cannot start reports the error the way its callback would.
             if (!CaptainPlanet_Init_Gaia_private(self))
                 GaiaInitialized(ConnectionStatus.Error, null);
@@ -1776,6 +1797,11 @@ namespace Ixtarex.CaptainPlanet
                 FillGameOptionsDict();
             }
         }
+
+        /// <summary>
+        /// The CRM's table overrides, by the database of the game config that holds them.
+        /// </summary>
+        internal IReadOnlyDictionary<string, CRMDatabaseChanger> Changers => changers;
 
         private void RefreshDatabases()
         {

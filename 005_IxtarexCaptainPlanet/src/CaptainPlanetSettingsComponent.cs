@@ -18,11 +18,11 @@ public class CaptainPlanetSettingsComponent: Ixtarex.Engine.Component
     /// </summary>
     [Category("Gaia")]
     [AllowNullAttribute(false)]
-    public string AccessTokenScope { set { accessTokenScope = value; } }
+    public string AccessTokenScope { get { return accessTokenScope; } set { accessTokenScope = value; } }
 
 	[Category("CRM")]
 	[AllowNullAttribute(false)]
-	public string FakeBillingFilename {set { fakeBillingFilename = value; }}
+	public string FakeBillingFilename {get { return fakeBillingFilename; } set { fakeBillingFilename = value; }}
 
 	/// <summary>
 	/// Has no setter, so the editor cannot change this name.
@@ -35,7 +35,7 @@ public class CaptainPlanetSettingsComponent: Ixtarex.Engine.Component
 	string eventsJsoniOSFilename = "GLOTv3_iOS.json";
 	[Category("GLOTv3")]
 	[AllowNullAttribute(false)]
-	public string EventsJson_iOS_Filename {set { eventsJsoniOSFilename = value; }}
+	public string EventsJson_iOS_Filename {get { return eventsJsoniOSFilename; } set { eventsJsoniOSFilename = value; }}
 
 	string eventsJsonAndroidFilename = "GLOTv3_Android.json";
 	[Category("GLOTv3")]

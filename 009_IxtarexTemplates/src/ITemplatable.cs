@@ -40,7 +40,7 @@ namespace Ixtarex.Templates
 
 		ITemplateConverter TemplateConverter { set { State.TemplateConverter = value; } }
 
-		string TemplateLayer { set { State.TemplateLayer = value; } }
+		string TemplateLayer { get { return State.TemplateLayer; } set { State.TemplateLayer = value; } }
 
 		/// <summary>
 		/// The template the instance was built from and follows.

@@ -234,6 +234,9 @@ namespace Ixtarex.Templates
                     child.DeclaredType = declaredType;
                 parent.Add(child);
             }
+            // A stream that ends before the closing token is a cut-off file, not an empty template.
+            if (reader.TokenType != end)
+                throw new TemplateException("The template ends before its closing token: " + sourceName);
         }
 
         /// <summary>

@@ -134,7 +134,7 @@ namespace Ixtarex.Templates
 		public static void SetTemplateLayer(this ITemplatable instance, string layer)
 		{
 			instance.SetNodeFlags(TNode.FromName("TemplateLayer", TNode.NodeFlags.UseTemplate), Templatable.TemplateFlags.Dependent);
-			instance.SetTemplateValue(TNode.FromName("TemplateLayer", TNode.NodeFlags.UseTemplate), layer, null);
+			instance.TemplateLayer = layer;
 		}
 
 		/// <summary>

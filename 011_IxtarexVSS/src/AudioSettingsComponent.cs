@@ -59,10 +59,13 @@ namespace Ixtarex.VSS
             m_fileSystemChangeListener.RegisterFileSystemChangeHandler(this);
 
             GetVssUserParameters();
+            // The performance options that name a user parameter of the sound system set it.
+            GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.AddApplier(this);
         }
 
         protected override void OnDestroy()
         {
+            GameApplication.Instance?.FindSystem<PerformanceOptionSystem>()?.RemoveApplier(this);
             if (m_fileSystemChangeListener != null)
             {
                 m_fileSystemChangeListener.UnregisterFileSystemChangeHandler(this);

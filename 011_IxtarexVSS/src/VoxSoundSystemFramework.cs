@@ -708,6 +708,7 @@ namespace Ixtarex.VSS
 					if (!stateSetDefinitions.TryAdd(text, new AudioStateSetDefinition
 					{
 						label = text,
+						States = item["states"]?.ToObject<List<string>>(),
 						guid = (string)item["GUID"],
 						platformGuid = (string)item["platformGUID"],
 						profileGuid = (string)item["profileGUID"],

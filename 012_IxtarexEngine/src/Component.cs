@@ -986,7 +986,7 @@ namespace Ixtarex.Engine
 
 
 		[Browsable(false), TemplateIgnore(true)]
-		string ITemplatable.TemplateLayer { [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateLayer = value; } }
+		string ITemplatable.TemplateLayer { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.templateLayer; } [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateLayer = value; } }
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

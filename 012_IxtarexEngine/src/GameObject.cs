@@ -607,7 +607,7 @@ namespace Ixtarex.Engine
 
 		ITemplateConverter ITemplatable.TemplateConverter { set { this.templateConverter = value; } }
 
-		string ITemplatable.TemplateLayer { set { this.templateLayer = value; } }
+		string ITemplatable.TemplateLayer { get { return this.templateLayer; } set { this.templateLayer = value; } }
 
 		/// <summary>
 		/// An overridden member keeps its own value when the template is applied again.

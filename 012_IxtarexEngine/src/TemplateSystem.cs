@@ -74,6 +74,7 @@ namespace Ixtarex.Engine
             TemplateReader.FileExists = path => fileSystem.FindDataFile(path) != null;
             TemplateReader.FileOpenRead = path => File.OpenRead(fileSystem.FindDataFile(path) ?? path);
             TemplateReader.RegisterDefaultReader(typeof(JsonTemplateReader));
+            TemplateWriter.RegisterDefaultWriter(typeof(JsonTemplateWriter));
             TemplateManager.RunHandler = read =>
             {
                 if (this.threadPool == null)

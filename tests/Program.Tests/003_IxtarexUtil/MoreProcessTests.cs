@@ -47,6 +47,19 @@ namespace Program.Tests.Util
 		}
 
 		[Fact]
+		public void OutputUpToTheStreamsEndIsReportedBeforeTheExit()
+		{
+			var reports = new Reports();
+
+			// The shell exits at once; the child it leaves writes the last line a moment later.
+			var exitCode = MoreProcess.CreateProcess(Shell("(sleep 0.3; echo last) & exit 0"), reports).Result;
+
+			Assert.Equal(0, exitCode);
+			Assert.True(reports.Has(ProcessProgressInfoType.Output, "last"));
+			Assert.Equal(ProcessProgressInfoType.Exited, reports.Items.Last().Type);
+		}
+
+		[Fact]
 		public void AProcessPastItsTimeoutIsKilledAndGivesMinusOne()
 		{
 			var psi = Shell("sleep 30");

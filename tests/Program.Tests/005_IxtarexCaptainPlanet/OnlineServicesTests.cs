@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
+using Game.DataTables;
 using Game.Online;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
+using Program.Tests.GameModel;
 using Program.Tests.Physics;
 using Stubs.Online;
 using Xunit;
@@ -112,6 +115,85 @@ namespace Program.Tests.OnlineServices
 			}
 
 			Assert.Equal(new[] { "resumed", "language " + LanguageInfo.French.LanguageCode }, lifecycle);
+		}
+
+		static readonly List<string> started = new List<string>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static byte TrackingStarted(IntPtr self, IntPtr eventsJson, long size)
+		{
+			lock (started)
+				started.Add("tracking " + (eventsJson == IntPtr.Zero ? "none" : Marshal.PtrToStringUTF8(eventsJson, (int)size)));
+			return 1;
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static byte BillingStarted(IntPtr self, IntPtr fakeBillingFile, IntPtr bundleId)
+		{
+			lock (started)
+				started.Add("billing " + Marshal.PtrToStringUTF8(fakeBillingFile) + " " + Marshal.PtrToStringUTF8(bundleId));
+			return 1;
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void ScopeSet(IntPtr self, IntPtr scope)
+		{
+			lock (started)
+				started.Add("scope " + Marshal.PtrToStringUTF8(scope));
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static byte GaiaStarted(IntPtr self)
+		{
+			lock (started)
+				started.Add("gaia");
+			return 0;
+		}
+
+		/// <summary>
+		/// What the online libraries are started with, by the game definition's settings that the
+		/// test sets (in a folder of the test's own: GLOTv3_iOS.json, the tracking events).
+		/// </summary>
+		unsafe List<string> StartOnlineLibs(Action<CaptainPlanetSettingsComponent> configure)
+		{
+			File.WriteAllText(Path.Combine(folder, "GLOTv3_iOS.json"), "{ \"events\": [] }");
+			string[] entries = { "CaptainPlanet_Init_GLOTv3_private", "CaptainPlanet_Init_IAP_private", "CaptainPlanet_Gaia_SetAccessTokenScope", "CaptainPlanet_Init_Gaia_private" };
+			started.Clear();
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, long, byte>)&TrackingStarted);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, byte>)&BillingStarted);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&ScopeSet);
+			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&GaiaStarted);
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					configure(application.GameDefinition.AddComponent<CaptainPlanetSettingsComponent>());
+					CaptainPlanet.Instance.InitOnlineLibs();
+				});
+			}
+			finally
+			{
+				foreach (string entry in entries)
+					StandInOverrides.Set(entry, IntPtr.Zero);
+			}
+			return started;
+		}
+
+		[Fact]
+		public void C01_GaiaStartsWithTheSettingsScopeAndTrackingWithTheirEventsFile()
+		{
+			List<string> calls = StartOnlineLibs(settings => settings.AccessTokenScope = "social");
+
+			Assert.Equal(new[] { "tracking { \"events\": [] }", "scope social", "gaia" }, calls.Where(call => !call.StartsWith("billing", StringComparison.Ordinal)));
+		}
+
+		[Fact]
+		public void C02_BillingStartsWithTheSettingsFakeBillingFileAndTheApplicationsBundle()
+		{
+			List<string> calls = StartOnlineLibs(settings => settings.FakeBillingFilename = "fakebilling.json");
+
+			// The application's bundle id is not given on the desktop.
+			Assert.Single(calls, "billing fakebilling.json ");
 		}
 
 		[Fact]
@@ -244,6 +326,25 @@ namespace Program.Tests.OnlineServices
 
 			Assert.Equal(new[] { true }, allowed);
 			Assert.False(connectionEnabled);
+		}
+
+		[Fact]
+		public void C06_ACrmTableTakesTheOverridesOfTheGameConfigWhenItIsRead()
+		{
+			string changed = null, kept = null;
+			StartedProgram.Run(folder, application =>
+			{
+				CaptainPlanet.Instance.CrmGameConfig = JObject.Parse(@"{ ""lives"": 5, ""Tables"": {
+					""AlbumPageDataTable"": { ""Id.LocId"": { ""TypeHuman"": ""ALBUM_HUMAN_SPRING"" } },
+					""AvatarDataTable"": { ""Id.LocId"": { ""TypeMinion01"": ""ALBUM_OTHER"" } } } }");
+				var album = DataTableTests.AddTable<AlbumPageDataTable>(application, @"[
+					{ ""Id"": ""TypeHuman"", ""LocId"": ""ALBUM_HUMAN"" }, { ""Id"": ""TypeMinion01"", ""LocId"": ""ALBUM_MINION"" } ]");
+				changed = album.GetLocalizedTitle(CharacterType.TypeHuman);
+				kept = album.GetLocalizedTitle(CharacterType.TypeMinion01);
+			});
+
+			Assert.Equal("ALBUM_HUMAN_SPRING", changed);
+			Assert.Equal("ALBUM_MINION", kept);
 		}
 
 		[Fact]

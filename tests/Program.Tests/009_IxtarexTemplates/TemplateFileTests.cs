@@ -4,6 +4,7 @@ using Ixtarex.Templates;
 using Ixtarex.Templates.Serialization;
 using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Linq;
+using Program.Tests.GameModel;
 using Xunit;
 
 namespace Program.Tests.Templates
@@ -16,7 +17,6 @@ namespace Program.Tests.Templates
 		static TemplateFileTests()
 		{
 			TemplateReader.RegisterDefaultReader(typeof(JsonTemplateReader));
-			TemplateWriter.RegisterDefaultWriter(typeof(JsonTemplateWriter));
 		}
 
 		static string WriteBinaryJson(JObject content)
@@ -80,6 +80,36 @@ namespace Program.Tests.Templates
 			var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
 			File.WriteAllBytes(path, new byte[] { 5, 0, 0 });
 			Assert.Equal(TObject.Error.Faulted, TemplateManager.Default.Load(path).Result.LoadError);
+		}
+
+		[Fact]
+		public void ACutOffFileOrATextFileIsNoTemplate()
+		{
+			var whole = File.ReadAllBytes(WriteBinaryJson(JObject.Parse("{ 'Width': 3, 'Size': { 'X': 1.5 }, 'Items': [ 'a', 'b' ] }")));
+			foreach (var length in new[] { whole.Length - 1, whole.Length / 2 })
+			{
+				var cut = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
+				File.WriteAllBytes(cut, whole.Take(length).ToArray());
+				Assert.Equal(TObject.Error.Faulted, TemplateManager.Default.Load(cut).Result.LoadError);
+			}
+
+			var text = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
+			File.WriteAllText(text, "{ \"Width\": 3 }");
+			Assert.Equal(TObject.Error.Faulted, TemplateManager.Default.Load(text).Result.LoadError);
+		}
+
+		[Fact]
+		public void TheStartedProgramWritesATemplateThroughItsDefaultWriter()
+		{
+			var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");
+
+			GameRun.InWorld(application =>
+			{
+				using (var writer = TemplateWriter.Open(path))
+					writer.WriteDefaultTemplate(new TObject(new TValue("Width", 3)));
+			});
+
+			Assert.True(JToken.DeepEquals(JObject.Parse("{ 'Width': 3 }"), JObject.Parse(File.ReadAllText(path))));
 		}
 
 		[Fact]

@@ -8,14 +8,14 @@ namespace Program.Tests.VSS
 {
 	/// <summary>
 	/// Records what the sound front hands the native sound system: the actions it starts (with the
-	/// GUID it sends and the actor), the variables it sets, the actors' velocities and the banks it unloads, by putting recorders in place of those
+	/// GUID it sends and the actor), the variables and states it sets, the actors' velocities, the user parameters it sets and the banks it unloads, by putting recorders in place of those
 	/// entries of the native stand-in until Dispose.
 	/// </summary>
 	internal sealed unsafe class NativeCalls : IDisposable
 	{
 		static readonly List<string> calls = new List<string>();
 
-		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank", "VoxSoundSystemFramework_SetVariable0", "VoxSoundSystemFramework_SetActorVelocity" };
+		static readonly string[] entries = { "VoxSoundSystemFramework_StartAction", "VoxSoundSystemFramework_UnloadDataBank", "VoxSoundSystemFramework_SetVariable0", "VoxSoundSystemFramework_SetActorVelocity", "VoxSoundSystemFramework_SetVariable1", "VoxSoundSystemFramework_SetUserParameter" };
 
 		public NativeCalls()
 		{
@@ -25,6 +25,8 @@ namespace Program.Tests.VSS
 			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<uint, void>)&UnloadDataBank);
 			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, float, ulong, void>)&SetVariable);
 			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<ulong, float, float, float, void>)&SetActorVelocity);
+			StandInOverrides.Set(entries[4], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, ulong, void>)&SetState);
+			StandInOverrides.Set(entries[5], (IntPtr)(delegate* unmanaged[Cdecl]<int, int, IntPtr, void>)&SetUserParameter);
 		}
 
 		public List<string> Calls
@@ -61,6 +63,20 @@ namespace Program.Tests.VSS
 		{
 			lock (calls)
 				calls.Add("set " + Marshal.PtrToStringAnsi(label) + "=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " on " + objectId);
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetState(IntPtr stateSet, IntPtr state, ulong objectId)
+		{
+			lock (calls)
+				calls.Add("state " + Marshal.PtrToStringAnsi(stateSet) + "=" + Marshal.PtrToStringAnsi(state) + " on " + objectId);
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetUserParameter(int definition, int type, IntPtr value)
+		{
+			lock (calls)
+				calls.Add("parameter " + (Ixtarex.VSS.VssUserParameterDefinition)definition + "=" + Marshal.PtrToStringAnsi(value));
 		}
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]

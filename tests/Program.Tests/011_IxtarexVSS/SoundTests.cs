@@ -4,10 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.VSS;
+using Newtonsoft.Json.Linq;
+using Program.Tests.Physics;
 using Program.Tests.OnlineServices;
 using Xunit;
 
@@ -28,7 +32,8 @@ namespace Program.Tests.VSS
 				{ ""type"": ""VssCue"", ""label"": ""Jump"", ""GUID"": ""g-jump"" },
 				{ ""type"": ""VssCue"", ""label"": ""Actions \\Playback\\All Containers\\Pause"", ""GUID"": ""g-pause"" },
 				{ ""type"": ""VssCue"", ""label"": ""Actions \\Playback\\All Containers\\Resume"", ""GUID"": ""g-resume"" } ],
-			""Containers"": [], ""State Sets"": [], ""Platform Profiles"": [],
+			""Containers"": [], ""Platform Profiles"": [],
+			""State Sets"": [ { ""type"": ""VssStateSet"", ""label"": ""Weather"", ""GUID"": ""g-weather"", ""states"": [ ""Sunny"", ""Rainy"" ] } ],
 			""Game Parameters"": [
 				{ ""type"": ""VssGameParameter"", ""label"": ""Speed"", ""isGlobal"": true, ""defaultValue"": 0.5, ""min"": 0, ""max"": 2, ""bContinue"": true, ""id"": 1 },
 				{ ""type"": ""VssGameParameter"", ""label"": ""Distance"", ""isGlobal"": false, ""defaultValue"": 3, ""min"": 0, ""max"": 9, ""bContinue"": true, ""id"": 2 } ] }";
@@ -193,6 +198,24 @@ namespace Program.Tests.VSS
 			Assert.Equal(new[] { "start {g-pause} on " + globalActor, "start {g-resume} on " + globalActor }, calls.Calls);
 		}
 
+		/// <summary>
+		/// Loads the bank and makes an object of the world with a context, its global actor, the sound
+		/// settings and the component; activated once it has joined (its context is made then).
+		/// </summary>
+		static T AddToMusic<T>(GameApplication application, out AudioContextComponent context) where T : Component
+		{
+			VoxSoundSystemFramework.LoadEditorSetupInfo("Init.bnk");
+			var sound = new GameObject(application.World, "Music");
+			context = sound.AddComponent<AudioContextComponent>();
+			sound.AddComponent<AudioGlobalActorComponent>();
+			sound.AddComponent<AudioSettingsComponent>();
+			T component = sound.AddComponent<T>();
+			application.World.Root.AddChild(sound);
+			sound.Enabled = false;
+			sound.Enabled = true;
+			return component;
+		}
+
 		[Fact]
 		public void AChosenGlobalGameParameterStartsAtItsDefaultOnTheContextsGlobalActor()
 		{
@@ -202,15 +225,7 @@ namespace Program.Tests.VSS
 			Dictionary<string, AudioVariableDefinition> offered = null;
 			StartedProgram.Run(folder, application =>
 			{
-				VoxSoundSystemFramework.LoadEditorSetupInfo("Init.bnk");
-				var sound = new GameObject(application.World, "Music");
-				context = sound.AddComponent<AudioContextComponent>();
-				sound.AddComponent<AudioGlobalActorComponent>();
-				sound.AddComponent<AudioSettingsComponent>();
-				parameter = sound.AddComponent<AudioGameParameterComponent>();
-				application.World.Root.AddChild(sound);
-				sound.Enabled = false;
-				sound.Enabled = true;
+				parameter = AddToMusic<AudioGameParameterComponent>(application, out context);
 				offered = parameter.GameParameters;
 				calls.Clear();
 				parameter.Parameter = offered["Speed"];
@@ -221,6 +236,69 @@ namespace Program.Tests.VSS
 			Assert.Equal(new[] { "Speed" }, offered.Keys);
 			Assert.Equal(new[] { "set Speed=0.5 on " + globalActor, "set Speed=1.5 on " + globalActor }, calls.Calls);
 			Assert.Equal(2f, parameter.MaxValue);
+		}
+
+		[Fact]
+		public void L20_AChosenStateSetOffersItsStatesAndStartsAtTheFirstOnTheGlobalActor()
+		{
+			using var calls = new NativeCalls();
+			AudioContextComponent context = null;
+			List<string> offered = null;
+			StartedProgram.Run(folder, application =>
+			{
+				var state = AddToMusic<AudioStateComponent>(application, out context);
+				calls.Clear();
+				state.StateSet = state.StateSets["Weather"];
+				offered = state.States.Keys.ToList();
+			});
+
+			Assert.Equal(new[] { "Sunny", "Rainy" }, offered);
+			Assert.Equal(new[] { "state Weather=Sunny on " + VssInteropApi.GetGlobalActor(context.Id) }, calls.Calls);
+		}
+
+		static readonly IntPtr on = Marshal.StringToHGlobalAnsi("1");
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int OneParameter() => 1;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int FlagType(int index) => (int)VssUserParameterType.Boolean;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int EnabledDefinition(int index) => (int)VssUserParameterDefinition.Enabled;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static IntPtr On(int index) => on;
+
+		/// <summary>
+		/// L21: the sound system's user parameters (here one, Enabled, on) are the settings' own, and a
+		/// performance option of the CRM's game config that names one sets it.
+		/// </summary>
+		[Fact]
+		public unsafe void L21_AGameOptionNamingASoundParameterSetsIt()
+		{
+			using var calls = new NativeCalls();
+			string[] entries = { "VoxSoundSystemFramework_GetUserParametersCount", "VoxSoundSystemFramework_GetUserParameterType", "VoxSoundSystemFramework_GetUserParameterDefinition", "VoxSoundSystemFramework_GetUserParameterValue" };
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<int>)&OneParameter);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<int, int>)&FlagType);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<int, int>)&EnabledDefinition);
+			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<int, IntPtr>)&On);
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					// The CRM reads the options' values from its library, whose stand-in answers false.
+					CaptainPlanet.Instance.CrmGameConfig = JObject.Parse("{ \"Enabled\": true, \"lives\": 5 }");
+					new GameObject(application.World, "Settings").AddComponent<AudioSettingsComponent>();
+				});
+			}
+			finally
+			{
+				foreach (string entry in entries)
+					StandInOverrides.Set(entry, IntPtr.Zero);
+			}
+
+			Assert.Equal(new[] { "parameter Enabled=0" }, calls.Calls);
 		}
 
 		[Fact]

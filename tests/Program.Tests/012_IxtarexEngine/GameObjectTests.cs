@@ -126,6 +126,19 @@ namespace Program.Tests.Engine
 			Assert.Same(built, built.GetChild("Child").Parent);
 		}
 
+		[Fact]
+		public void AnObjectAndAComponentKeepTheTemplateLayerTheyAreGiven()
+		{
+			var lamp = new GameObject("lamp");
+			var other = lamp.AddComponent<Other>();
+
+			lamp.SetTemplateLayer("night");
+			other.SetTemplateLayer("day");
+
+			Assert.Equal("night", ((ITemplatable)lamp).TemplateLayer);
+			Assert.Equal("day", ((ITemplatable)other).TemplateLayer);
+		}
+
 		static TArray Array(string name, TNode item)
 		{
 			var array = new TArray(name);
