@@ -7,7 +7,7 @@ namespace Ixtarex.Sequences
   ///   Defines a state block. It is used with state machine.
   /// </summary>
   [SequenceBlock("State", "State machine")]
-  public class StateBlock : Block, State
+  public class StateBlock : ActionBlock, State
   {
     #region Control items
 
@@ -88,6 +88,25 @@ namespace Ixtarex.Sequences
     /// </summary>
     public StateBlock()
     {
+    }
+
+    /// <summary>
+    ///   Makes the input, through which the state is entered, and the output.
+    /// </summary>
+    public override void Init()
+    {
+      InConnection = AddConnection("In", ConnectionType.EventIn);
+      OutConnection = AddConnection("Out", ConnectionType.EventOut);
+    }
+
+    /// <summary>
+    ///   Entering the block changes the host's state machine to its state; the flow goes on through
+    ///   the output.
+    /// </summary>
+    public override void Run(Connection input, IScriptContext context, RunResult result)
+    {
+      (BaseHost.Of(context) as SequenceHost)?.StateMachine.ChangeState(State);
+      result.Set(OutConnection);
     }
 
     #endregion

@@ -1,6 +1,8 @@
 using Ixtarex.Logs;
 using Ixtarex.Util;
 using System.ComponentModel;
+using System.Linq;
+using Ixtarex.Sequences.Blocks;
 
 namespace Ixtarex.Sequences
 {
@@ -47,7 +49,7 @@ namespace Ixtarex.Sequences
     /// </summary>
     [BlockProperty]
     public string SubStateMachine
-    { set {} }
+    { set { subStateMachine = value; } }
 
     /// <summary>
     /// SubSequence has a private setter, so this is the only way code outside the class can assign
@@ -55,6 +57,21 @@ namespace Ixtarex.Sequences
     /// </summary>
     public void SetSubSequence(Sequence sequence)
     {
+      SubSequence = sequence;
+    }
+
+    /// <summary>
+    ///   Entering the block enters its state, and starts its sub state machine afresh for the same
+    ///   host: the flows of its start events run in the flow that entered it.
+    /// </summary>
+    public override void Run(Connection input, IScriptContext context, RunResult result)
+    {
+      base.Run(input, context, result);
+      if (SubSequence == null)
+        return;
+      SubSequence.Init(BaseHost.Of(context) ?? context);
+      foreach (var entry in SubSequence.EntryPoints.OfType<EventBlock>().Where(block => block.EventName == "Start"))
+        context.scriptContext_EventTriggered(this, new EventTriggeredEventArgs(entry.Outputs, null, entry.Properties));
     }
 
     /// <summary>

@@ -8,5 +8,15 @@ namespace Ixtarex.Sequences.Blocks
 	public class CollectorBlock : ValueBlock
 	{
 		public SequenceProperty GetVariablePort { get; } = new SequenceProperty { Name = "GetVariable" };
+
+		public override BlockCategory Category => BlockCategory.Collector;
+
+		/// <summary>
+		/// Makes the port.
+		/// </summary>
+		public override void Init()
+		{
+			AddConnection(new Data(GetVariablePort.Name, this, GetVariablePort, typeof(object)));
+		}
 	}
 }

@@ -59,9 +59,9 @@ namespace Program.Tests.Sequences
 			return sequence.Blocks.OfType<TrackerBlock>().Single(block => block.Id == id).Count;
 		}
 
-		static void RunToItsEnd(Sequence sequence)
+		static void RunToItsEnd(Sequence sequence, SequenceHost host = null)
 		{
-			var host = new SequenceHost(new Owner());
+			host = host ?? new SequenceHost(new Owner());
 			host.SetSequence(sequence);
 			for (var steps = 0; host.Step(); steps++)
 				Assert.True(steps < 30);
@@ -244,6 +244,35 @@ namespace Program.Tests.Sequences
 			// On, then toggled to off.
 			Assert.Equal(new[] { 1, 1 }, new[] { "on", "off" }.Select(id => Count(sequence, id)));
 			Assert.Equal(1, Count(sequence, "landed"));
+		}
+
+		[Fact]
+		public void EntersTheStatesOfAGraphAndStartsASubStateMachine()
+		{
+			var sequence = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='State' id='idle' State='Idle'/>
+  <Block type='Sub state' id='combat' State='Combat'/>
+  <Block type='Event' id='onCombat' EventName='Combat'/>
+  <Block type='Tracker' id='entered'/>
+  <Link id='1' source='start.Out' target='idle.In'/>
+  <Link id='2' source='idle.Out' target='combat.In'/>
+  <Link id='3' source='onCombat.Out' target='entered.In'/>
+</Sequence>"));
+			var sub = new Sequence(WriteFile(@"<Sequence>
+  <Block type='Event' id='start' EventName='Start'/>
+  <Block type='Tracker' id='fight'/>
+  <Link id='1' source='start.Out' target='fight.In'/>
+</Sequence>"));
+			sequence.Blocks.OfType<SubStateMachineBlock>().Single().SetSubSequence(sub);
+			var host = new SequenceHost(new Owner());
+			var states = new List<string>();
+			host.StateMachine.EnterState += (sender, e) => states.Add(e.NewState);
+			RunToItsEnd(sequence, host);
+
+			Assert.Equal(new[] { "Idle", "Combat" }, states);
+			Assert.Equal(1, Count(sequence, "entered"));
+			Assert.Equal(1, Count(sub, "fight"));
 		}
 
 		class Recorder : Ixtarex.Logs.ILogger
