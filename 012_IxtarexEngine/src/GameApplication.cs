@@ -686,8 +686,8 @@ namespace Ixtarex.Engine {
 	
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAppFocusGained() {
-			_AppFocusGained?.Invoke();
 			AppLifecycle.OnApplicationWindowFocusGained();
+			_AppFocusGained?.Invoke();
 		}
 	
 		System.Action _AppWillCreateSurface;

@@ -1,20 +1,25 @@
+using Game.Components;
+using Game.Scripts.Events;
 using UserInterface.Tutorials;
 
 namespace Game.Tutorials
 {
     /// <summary>
-    /// When a character skill is to be shown.
-    /// Nothing in the game announces this condition's moment, so it never becomes valid and its
-    /// tutorial is not booted.
+    /// When a character skill is to be shown: while active it listens to the event manager's
+    /// OnSkillActivated, which a character's skill raises when the player uses it.
     /// </summary>
     public class SkillTutorialCondition : TutorialCondition
     {
         protected override void RegisterEvents()
         {
+            Find.First<EventManager>().OnSkillActivated += OnSkillActivated;
         }
 
         protected override void UnregisterEvents()
         {
+            Find.First<EventManager>().OnSkillActivated -= OnSkillActivated;
         }
+
+        void OnSkillActivated(Game.Scripts.TapLogic.Cluster cluster) => InvokeCallback();
     }
 }

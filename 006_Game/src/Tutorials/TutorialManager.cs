@@ -302,7 +302,7 @@ namespace Game.Tutorials
 
 		/// <summary>
 		/// Starts at most one tutorial: the first booter still to run, in list order, whose condition
-		/// holds. Passing null checks all booters.
+		/// holds. Passing null checks all booters. When none starts, the conditions listen again.
 		/// </summary>
 		public void TryToStartNextTutorial(List<Booter> booters = null)
 		{
@@ -313,8 +313,7 @@ namespace Game.Tutorials
 				booters = TutorialBooters;
 			}
 			
-			// If every booter is finished, no start is tried and the conditions are re-armed
-			// instead.
+			// If every booter is finished, no start is tried.
 			if (booters.Exists(x => x.Constructor != null))
 			{
 				foreach (Booter booter in booters)
@@ -322,14 +321,12 @@ namespace Game.Tutorials
 					if (booter.Constructor != null && booter.Condition.IsConditionValid())
 					{
 						StartTutorial(booter);
-						break;
+						return;
 					}
 				}
 			}
-			else
-			{
-				ActivateTutorialBooters();
-			}
+
+			ActivateTutorialBooters();
 		}
 
 #endregion

@@ -5,7 +5,7 @@ namespace UserInterface.Tutorials
 	/// <summary>
 	/// When a tutorial may start: a subclass listens to the game's events while TutorialManager
 	/// keeps it active and calls InvokeCallback when its moment has come. From then on the
-	/// condition is valid, and the manager's next try starts the tutorial.
+	/// condition is valid, and the manager tries at once to start the next tutorial.
 	/// </summary>
 	public abstract class TutorialCondition : ITutorialCondition
 	{
@@ -42,6 +42,7 @@ namespace UserInterface.Tutorials
 		protected void InvokeCallback()
 		{
 			isValid = true;
+			Game.Components.Find.First<TutorialManager>()?.TryToStartNextTutorial();
 		}
 	}
 }

@@ -122,5 +122,64 @@ namespace Program.Tests.Tutorials
 				Assert.DoesNotContain("Tutorial_Booter_LevelStart", hard);
 			});
 		}
+			/// <summary>
+		/// A level played by the player, who holds the tutorial manager with the game's own booters
+		/// (made once online services are up), none started yet.
+		/// </summary>
+		static (Game.Scripts.GameLogic, TutorialManager) StartBooters(GameApplication application)
+		{
+			var (logic, quests) = QuestManagerTests.AddQuests(application);
+			var tutorials = quests.GameObject.AddComponent<TutorialManager>();
+			tutorials.OnCaptainPlanetInitialized(true);
+			Assert.Empty(tutorials.SaveData.FinishedTutorials);
+			return (logic, tutorials);
+		}
+
+		/// <summary>
+		/// G45: a try that starts nothing leaves the conditions listening, and a condition that
+		/// becomes valid starts its tutorial at once: the level's end, a skill used, the character
+		/// page shown.
+		/// </summary>
+		[Fact]
+		public void AConditionThatBecomesValidStartsItsTutorialAtOnce()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (logic, tutorials) = StartBooters(application);
+
+				QuestManagerTests.WinLevel(logic);
+				Assert.Equal(new[] { "Tutorial_Booter_LevelEnd" }, tutorials.SaveData.FinishedTutorials);
+
+				EventManager.Instance.OnSkillActivated(null);
+				EventManager.Instance.OnShowCharacterProgress();
+				Assert.Contains("Tutorial_Booter_Skill", tutorials.SaveData.FinishedTutorials);
+				Assert.Contains("Tutorial_Booter_CharacterPageStart", tutorials.SaveData.FinishedTutorials);
+			});
+		}
+
+		/// <summary>
+		/// G45: the app's focus is back before its handlers run, so the manager's try on regaining
+		/// it leaves the conditions listening.
+		/// </summary>
+		[Fact]
+		public void TheConditionsListenAgainOnceTheAppRegainsTheFocus()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (logic, tutorials) = StartBooters(application);
+				Focus("_OnAppFocusLost");
+				Focus("_OnAppFocusGained");
+
+				QuestManagerTests.WinLevel(logic);
+
+				Assert.True(AppLifecycle.IsFocused);
+				Assert.Contains("Tutorial_Booter_LevelEnd", tutorials.SaveData.FinishedTutorials);
+			});
+		}
+
+		/// <summary>
+		/// What the native core calls when the app's window loses or regains the focus.
+		/// </summary>
+		static void Focus(string callback) => typeof(GameApplication).GetMethod(callback, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
 	}
 }
