@@ -86,9 +86,10 @@ namespace Game.Leaderboard
         /// <param name="newScore">The new score for the client.</param>
         public void CacheClientScore(int newScore)
         {
-            // Only ClientData's score changes here. No Rank value is recomputed, and no entry in
-            // Leaderboard is touched.
+            // The client's own entry in Leaderboard takes the score too. No Rank value is
+            // recomputed.
             this.ClientData.Score = newScore;
+            this.Leaderboard.FindAll(user => user.Id == this.ClientData.Id).ForEach(user => user.Score = newScore);
             this.ReorderLeaderboardByScore();
         }
 
@@ -96,13 +97,13 @@ namespace Game.Leaderboard
         /// Reorders the leaderboard.
         /// </summary>
         /// <remarks>
-        /// Re-orders the leaderboard by rank, lowest rank first.
+        /// Re-orders the leaderboard by score, highest score first.
         /// </remarks>
         private void ReorderLeaderboardByScore()
         {
-            // Order depends only on Rank, ascending; for example, ranks 3, 1, 2 become 1, 2, 3.
-            // List.Sort is unstable, so entries with equal ranks keep no guaranteed order.
-            this.Leaderboard.Sort((test, anotherTest) => test.Rank > anotherTest.Rank ? 1 : test.Rank < anotherTest.Rank ? -1 : 0);
+            // Order depends only on Score, descending; for example, scores 10, 90, 40 become 90,
+            // 40, 10. List.Sort is unstable, so entries with equal scores keep no guaranteed order.
+            this.Leaderboard.Sort((test, anotherTest) => anotherTest.Score.CompareTo(test.Score));
         }
     }
 }

@@ -745,9 +745,13 @@ namespace Game.Online
             {
                 Ixtarex.Logs.Log.Info("Login error: " + (string)(msg.GetParam("error")));
                 // Any error leads to Disconnect(reconnect: true), which reschedules the event
-                // fetch. A "banned:" prefix additionally sets OFFLINE first.
+                // fetch. A "banned:" prefix additionally sets OFFLINE first and shows the Ban
+                // screen with the message that follows the prefix.
                 if (error.StartsWith("banned:"))
+                {
                     ConnectionStatus = EConnectionStatus.OFFLINE;
+                    Ixtarex.Engine.UI.Controls.MenuStack.Instance?.Push(new Ban(error.Substring("banned:".Length)));
+                }
                 Disconnect(reconnect: true);
                 return;
             }
@@ -811,6 +815,19 @@ namespace Game.Online
             {
                 Ixtarex.Logs.Log.Info("Fail to read remote save: " + e.ToString());
             }
+        }
+
+        /// <summary>
+        /// The events the server sends after login: the SEM takes them, and the logged-in session
+        /// is online. As for a login, a conflict or an OFFLINE connection keeps its status.
+        /// </summary>
+        public void HandleEventsList(NetworkMessage msg)
+        {
+            Find.First<Game.SocialEvents.SEMComponent>()?.ReceiveEvents(msg);
+            if (ConnectionStatus == EConnectionStatus.CONFLICT || ConnectionStatus == EConnectionStatus.OFFLINE)
+                return;
+            ConnectionStatus = EConnectionStatus.EConnStatus_EventsList;
+            ConnectionStatus = EConnectionStatus.ONLINE;
         }
 
         public void HandleTimeTokenNegotiation(NetworkMessage msg)
@@ -1266,6 +1283,8 @@ namespace Game.Online
             dispatcher.RegisterHandler("onlineswitch_hi", delegate { AckingOnlineSwitch(); });
             dispatcher.RegisterHandler("desync", HandleDesync);
             dispatcher.RegisterHandler("login_status", HandleLoginStatus);
+            dispatcher.RegisterHandler("events_list", HandleEventsList);
+            dispatcher.RegisterHandler(Protocol.READ_INBOX, msg => Find.First<Inbox>()?.ReadInboxHandler(msg));
             dispatcher.RegisterHandler("timetoken_read", HandleTimeTokenNegotiation);
             dispatcher.RegisterHandler("timetoken_reset", HandleTimeTokenNegotiation);
             dispatcher.RegisterHandler("daily_reward_test", HandleDailyRewardTest);

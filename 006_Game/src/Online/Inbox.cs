@@ -45,6 +45,7 @@ namespace Game.Online
                     // player claims it.
                     inbox.Add(new SaveData.DataCenterMessage
                     {
+                        id = (string)mail["id"],
                         unclaimed = true,
                         msgType = Protocol.INBOX_DATA_CENTER,
                         mail = mail["mail"].Value<string>(),
@@ -78,8 +79,9 @@ namespace Game.Online
 
         public void ClaimMessage(string id)
         {
-            // Looks the id up in NaturalData.Inbox, not SystemInbox. An unknown id is ignored.
-            var msg = NaturalData.Inbox.FirstOrDefault(m => m.id == id);
+            // Looks the id up in SystemInbox, where the mails read are kept. An unknown id is
+            // ignored.
+            var msg = SystemInbox?.FirstOrDefault(m => m.id == id);
 
             if (msg == null)
             {

@@ -96,7 +96,12 @@ namespace Game.Online {
                     }
                 }
 
-                (named ?? entry.handler)(msg);
+                // A handler that throws is logged and its message taken off the queue like any other.
+                try {
+                    (named ?? entry.handler)(msg);
+                } catch(Exception e) {
+                    Log.Error("Handler of message " + (msg.Name ?? type.ToString()) + " failed: " + e);
+                }
 
                 IncommingMessages.Dequeue();
                 msg.Dispose();

@@ -10,5 +10,7 @@ namespace Game.SocialEvents
 		public const string DegradingWinStreakEvent = "DegradingWinStreakEvent";
 		public const string TriggerPowerUpLeaderboardEvent = "TriggerPowerUpLeaderboardEvent";
 		public const string CollectionSagaMapEvent = "CollectionSagaMapEvent";
+		public const string CollectionEvent = "CollectionEvent";
+		public const string WinStreakEvent = "WinStreakEvent";
 	}
 }

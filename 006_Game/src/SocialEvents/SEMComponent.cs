@@ -80,6 +80,11 @@ namespace Game.SocialEvents
 
         private TimeManager timeManager;
 
+        /// <summary>
+        /// The online component whose connection status the SEM follows from its start.
+        /// </summary>
+        private EasyOnlineComponent easyOnline;
+
 
         private JToken eventsJson;
 
@@ -321,10 +326,13 @@ namespace Game.SocialEvents
         private void StoreEvents(JToken eventsJson)
         {
             this.eventsJson = eventsJson;
+            // An event whose type no class names is read as null and left out.
             receivedEvents =
                 new ConcurrentDictionary<SocialEvent, JToken>(
                     from pair in eventsJson.Children<JProperty>()
-                    select new KeyValuePair<SocialEvent, JToken>(SocialEvent.Get(pair.Name), pair.Value));
+                    let socialEvent = SocialEvent.Get(pair.Name)
+                    where socialEvent != null
+                    select new KeyValuePair<SocialEvent, JToken>(socialEvent, pair.Value));
         }
 
         /// <summary>
@@ -691,6 +699,9 @@ namespace Game.SocialEvents
         {
             base.OnStart();
             this.CheckMissingContentEvents();
+            this.easyOnline = EasyOnlineComponent.Instance;
+            if (this.easyOnline != null)
+                this.easyOnline.OnConnectionStatusChanged += OnConnectionStatusChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -727,6 +738,8 @@ namespace Game.SocialEvents
         {
             // Marks the save as changed on every stop, even when no event changed.
             SaveData.MarkDirty();
+            if (this.easyOnline != null)
+                this.easyOnline.OnConnectionStatusChanged -= OnConnectionStatusChanged;
             base.OnStop();
         }
 

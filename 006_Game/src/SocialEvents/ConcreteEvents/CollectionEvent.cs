@@ -13,6 +13,7 @@ namespace Game.SocialEvents.ConcreteEvents
     /// Tile-collection event. It reuses battle-pass rewarding and needs the shared collection pack
     /// plus a pack named after the spawned tile type.
     /// </summary>
+    [BackEndEvent(LiveOpsConstants.CollectionEvent)]
     public class CollectionEvent : SocialEvent<TileCollectScoring, BattlePassRewarding>, IDownloadableContent, IShowableEventContent
     {
         [EventTuning("_short_name", SEMTemplateAttribute.EventTemplateType.PlainText)]

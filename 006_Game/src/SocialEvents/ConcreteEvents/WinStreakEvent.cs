@@ -9,6 +9,7 @@ namespace Game.SocialEvents.ConcreteEvents
     /// AdvantageRewarding. Its three texts are filled from the event template through their
     /// EventTuning keys.
     /// </summary>
+    [BackEndEvent(LiveOpsConstants.WinStreakEvent)]
     public class WinStreakEvent : SocialEvent<ResetingLevelCompleteScoring, AdvantageRewarding>
     {
         [EventTuning("_title", SEMTemplateAttribute.EventTemplateType.Text, null, "title")]

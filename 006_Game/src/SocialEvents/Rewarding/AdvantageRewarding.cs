@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Game.Rewards;
 using Game.SocialEvents.TemplateReaders;
@@ -23,6 +24,8 @@ namespace Game.SocialEvents.Rewarding
         [JsonProperty]
         public int Reference { get; private set; }
 
+        private IDisposable scoreChange;
+
         public bool HasProgress => Progress != 0;
 
         public int Progress => Reference;
@@ -41,6 +44,19 @@ namespace Game.SocialEvents.Rewarding
         /// Needs at least one milestone, because indexing an empty list throws.
         /// </summary>
         public override bool IsCompleted => Progress >= Milestone[Milestone.Count - 1].RequiredTokens;
+
+        /// <summary>
+        /// While the event runs, Reference follows its streak: the scoring's score.
+        /// </summary>
+        protected override void AddGameListeners()
+        {
+            scoreChange = SocialEvent.GetScoring().ScoreChanged.Subscribe(score => Reference = score);
+        }
+
+        protected override void RemoveGameListeners()
+        {
+            scoreChange?.Dispose();
+        }
 
         protected override void CopyProgressFrom(EventRewarding other)
         {

@@ -53,10 +53,11 @@ namespace Game.SocialEvents.Rewarding
         public SideProgress.EventState EventCheckState { set => eventCheckState = value; get => eventCheckState; }
 
         /// <summary>
-        /// Milestones after the first ClaimsCount. With 5 milestones and 2 claims this yields tiers
-        /// 3 to 5, and nothing once every tier is claimed.
+        /// Milestones after the first ClaimsCount that the event's score reaches. With 5 milestones,
+        /// 2 claims and a score reaching the fourth this yields tiers 3 and 4, and nothing once
+        /// every reached tier is claimed.
         /// </summary>
-        public IEnumerable<List<QuantifiedReward>> AllUnclaimedRewards => Milestone.Skip(ClaimsCount).Select(milestone => milestone.Reward);
+        public IEnumerable<List<QuantifiedReward>> AllUnclaimedRewards => Milestone.Skip(ClaimsCount).TakeWhile(milestone => milestone.RequiredTokens <= SocialEvent.GetScoring().Score).Select(milestone => milestone.Reward);
 
         /// <summary>
         /// Saves straight after the template is read, so stored data matches the newly read
@@ -121,10 +122,10 @@ namespace Game.SocialEvents.Rewarding
         }
 
         /// <summary>
-        /// When there is no last milestone, the lifted comparison is false, so a track without
-        /// milestones never counts as completed.
+        /// The event's score has reached the last milestone. When there is no last milestone, the
+        /// lifted comparison is false, so a track without milestones never counts as completed.
         /// </summary>
-        public override bool IsCompleted => ClaimedTokenCount >= Milestone.LastOrDefault()?.RequiredTokens;
+        public override bool IsCompleted => SocialEvent.GetScoring().Score >= Milestone.LastOrDefault()?.RequiredTokens;
 
         internal override void LoadData()
         {

@@ -21,7 +21,7 @@ namespace Game.Utils.JsonConverters
 		/// <summary>
 		/// Reads an event as the class whose BackEndEvent names its "Type", filled as the server's
 		/// event JSON fills it (Init), then with the progress saved in it. A type that no class
-		/// names throws.
+		/// names is logged and read as null.
 		/// </summary>
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
@@ -33,7 +33,12 @@ namespace Game.Utils.JsonConverters
 			JObject json = JObject.Load(reader);
 			string eventType = (string)json[SocialEvent.k_EventType];
 			Type type = typeof(SocialEvent).Assembly.GetTypes()
-				.First(t => !t.IsAbstract && objectType.IsAssignableFrom(t) && t.GetCustomAttribute<BackEndEventAttribute>()?.EventType == eventType);
+				.FirstOrDefault(t => !t.IsAbstract && objectType.IsAssignableFrom(t) && t.GetCustomAttribute<BackEndEventAttribute>()?.EventType == eventType);
+			if (type == null)
+			{
+				Ixtarex.Logs.Log.Warning("No event class is made for the server's event type " + eventType);
+				return null;
+			}
 
 			SocialEvent socialEvent = (SocialEvent)Activator.CreateInstance(type, true);
 			socialEvent.Init(json);

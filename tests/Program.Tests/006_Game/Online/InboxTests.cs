@@ -47,5 +47,34 @@ namespace Program.Tests.Online
 				Assert.Equal(("m2", "g7", "d7", true), (gift.mail, gift.GiftID, gift.DataID, gift.unclaimed));
 			});
 		}
+
+		/// <summary>
+		/// G39 with G40: a mail the game server sends as "inbox_read" reaches the inbox, kept under
+		/// its id; claiming it by that id marks it claimed and tells the server it was read.
+		/// </summary>
+		[Fact]
+		public void AMailTheServerSendsIsKeptByItsIdAndClaimingItTellsTheServer()
+		{
+			Inbox inbox = null;
+			EasyOnlineSessionTests.Session(root =>
+			{
+				root.AddComponent<Economy>();
+				root.AddComponent<RewardFacade>();
+				inbox = root.AddComponent<Inbox>();
+			}, new[] { "inbox_read", @"{ ""id"": ""x9"", ""type"": ""DataCenter"", ""mail"": ""sorry"", ""data"": ""{\""GiftID\"": \""g7\"", \""InboxDataID\"": \""d7\""}"" }" }, (online, server) =>
+			{
+				Assert.Equal("x9", Assert.IsType<DataCenterMessage>(Assert.Single(inbox.SystemInbox)).id);
+
+				inbox.ClaimMessage("x9");
+				Assert.False(inbox.SystemInbox[0].unclaimed);
+				server.ReadTimeout = 5000;
+				var head = new byte[NetworkMessage.k_HeadSize];
+				Assert.Equal(head.Length, server.Read(head, 0, head.Length));
+				var notice = new byte[System.BitConverter.ToUInt32(head, NetworkMessage.k_HeadPayloadLengthOffset)];
+				Assert.Equal(notice.Length, server.Read(notice, 0, notice.Length));
+				Assert.Contains("inbox_read", System.Text.Encoding.UTF8.GetString(notice));
+				Assert.Contains("x9", System.Text.Encoding.UTF8.GetString(notice));
+			});
+		}
 	}
 }

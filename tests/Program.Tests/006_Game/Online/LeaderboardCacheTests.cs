@@ -6,7 +6,7 @@ namespace Program.Tests.Online
 {
 	/// <summary>
 	/// G35: the leaderboard the server sends, kept in the save by its id and read back, and the
-	/// client's own score cached into it.
+	/// client's own score cached into it, the entries ordered by score.
 	/// </summary>
 	public class LeaderboardCacheTests
 	{
@@ -15,7 +15,7 @@ namespace Program.Tests.Online
 			"\"Leaderboard\":[{\"id\":\"c\",\"rank\":3,\"score\":10},{\"id\":\"a\",\"rank\":1,\"score\":90},{\"id\":\"me\",\"rank\":2,\"score\":40}]}";
 
 		[Fact]
-		public void AServerLeaderboardIsCachedBySaveAndOrderedByRankWhenTheClientScores()
+		public void AServerLeaderboardIsCachedBySaveAndOrderedByScoreWhenTheClientScores()
 		{
 			var save = new LeaderboardSaveData();
 			save.LeaderboardsById["powerups"] = JsonConvert.DeserializeObject<LeaderboardData>(ServerLeaderboard);
@@ -26,9 +26,11 @@ namespace Program.Tests.Online
 			Assert.Equal("a1", board.ClientData.AvatarId);
 			Assert.Equal(new[] { "c", "a", "me" }, board.Leaderboard.ConvertAll(user => user.Id));
 
-			board.CacheClientScore(75);
-			Assert.Equal(75, board.ClientData.Score);
-			Assert.Equal(new[] { "a", "me", "c" }, board.Leaderboard.ConvertAll(user => user.Id));
+			// The client's score passes the leader's: its entry comes first, with that score.
+			board.CacheClientScore(95);
+			Assert.Equal(95, board.ClientData.Score);
+			Assert.Equal(new[] { "me", "a", "c" }, board.Leaderboard.ConvertAll(user => user.Id));
+			Assert.Equal(95, board.Leaderboard[0].Score);
 		}
 	}
 }

@@ -45,6 +45,26 @@ namespace Program.Tests.Online
 			});
 		}
 
+		[Fact]
+		public void AHandlerThatThrowsIsTakenOffTheQueueAndTheMessagesBehindItAreHandled()
+		{
+			GameRun.InWorld(application =>
+			{
+				var online = new GameObject(application.World, "Online");
+				application.World.Root.AddChild(online);
+				var dispatcher = online.AddComponent<MessageDispatcherComponent>();
+				var handled = new List<string>();
+				dispatcher.RegisterHandler("broken", msg => throw new InvalidOperationException("broken"));
+				dispatcher.RegisterHandler("fine", msg => handled.Add(msg.Name));
+
+				dispatcher.IncommingMessages.Enqueue(new NetworkMessage("broken"));
+				dispatcher.IncommingMessages.Enqueue(new NetworkMessage("fine"));
+				dispatcher.OnUpdate();
+				Assert.Empty(dispatcher.IncommingMessages);
+				Assert.Equal(new[] { "fine" }, handled);
+			});
+		}
+
 		/// <summary>
 		/// A frame as the game server sends a named message: its parameters, then its name.
 		/// </summary>

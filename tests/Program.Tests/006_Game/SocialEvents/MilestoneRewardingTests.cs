@@ -14,9 +14,10 @@ namespace Program.Tests.SocialEvents
 {
 	/// <summary>
 	/// G31: a progress event reads its milestones from the server's event, its score (the levels
-	/// won) counts up to its highest milestone, and claiming gives every unclaimed milestone's
-	/// rewards once. G33: a degrading win-streak event holds its milestones from the lowest to the
-	/// highest and its streak counts up to the highest; a level lost takes one off.
+	/// won) counts up to its highest milestone, claiming gives the rewards of every unclaimed
+	/// milestone the score reached once, and the last milestone reached completes the event.
+	/// G33: a degrading win-streak event holds its milestones from the lowest to the highest and
+	/// its streak counts up to the highest; a level lost takes one off.
 	/// </summary>
 	[Collection("Start")]
 	public class MilestoneRewardingTests
@@ -38,13 +39,45 @@ namespace Program.Tests.SocialEvents
 				var spring = Assert.IsType<ProgressEvent>(Assert.Single(sem.RunningEvents));
 
 				var levels = EventManager.Instance;
-				for (int won = 0; won < 3; won++)
+				// A claim pays only the milestones the score has reached.
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
+				spring.Rewarding.ClaimAllUnclaimedRewards();
+				Assert.Equal((10, 1, false), (economy.GetBalance(CurrencyType.GOLD), spring.Rewarding.ClaimsCount, spring.Rewarding.IsCompleted));
+
+				for (int won = 0; won < 2; won++)
 					levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
 				Assert.Equal(2, spring.Scoring.Score);
+				Assert.True(spring.Rewarding.IsCompleted);
 
 				spring.Rewarding.ClaimAllUnclaimedRewards();
 				spring.Rewarding.ClaimAllUnclaimedRewards();
 				Assert.Equal((15, 1, 2), (economy.GetBalance(CurrencyType.GOLD), economy.GetBalance(CurrencyType.HEART), spring.Rewarding.ClaimsCount));
+			});
+		}
+
+		/// <summary>
+		/// G33: a win-streak event from the server follows its streak: completed at its top
+		/// milestone, and no longer once a loss resets the streak.
+		/// </summary>
+		[Fact]
+		public void AWinStreakEventIsCompletedAtItsTopMilestoneUntilALossResetsTheStreak()
+		{
+			GameRun.InWorld(application =>
+			{
+				var sem = SEMComponentTests.AddSem(application);
+				var answer = new NetworkMessage();
+				answer.SetParam("events", JObject.Parse(@"{ ""streak"": { ""Id"": ""streak"", ""Type"": ""WinStreakEvent"", ""Tag"": ""streak"",
+					""StartTime"": ""2020-01-01T00:00:00+00:00"", ""EndTime"": ""2030-01-01T00:00:00+00:00"",
+					""Milestones"": { ""1"": { ""_condition"": 2, ""_reward"": { ""GOLD"": 10 } } } } }"));
+				sem.ReceiveEvents(answer);
+				var streak = Assert.IsType<WinStreakEvent>(Assert.Single(sem.RunningEvents));
+				var levels = EventManager.Instance;
+
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = true });
+				Assert.Equal((2, true), (streak.Rewarding.Progress, streak.Rewarding.IsCompleted));
+				levels.OnLevelFinished(levels, new LevelFinishedEventArgs { Success = false });
+				Assert.Equal((0, false), (streak.Rewarding.Progress, streak.Rewarding.IsCompleted));
 			});
 		}
 

@@ -128,6 +128,26 @@ namespace Program.Tests.SocialEvents
 			});
 		}
 
+		/// <summary>
+		/// G30 and G32: an event of a type no class is made for is left out of the list, which
+		/// keeps the others; a collection event is made as its type.
+		/// </summary>
+		[Fact]
+		public void AnEventOfATypeNoClassIsMadeForIsLeftOutAndACollectionEventIsKept()
+		{
+			GameRun.InWorld(application =>
+			{
+				var sem = AddSem(application);
+				var answer = new NetworkMessage();
+				answer.SetParam("events", JObject.Parse(@"{
+					""quiz"": { ""Id"": ""quiz"", ""Type"": ""QuizEvent"", ""Tag"": ""quiz"", ""EndTime"": ""2030-01-01T00:00:00+00:00"" },
+					""shells"": { ""Id"": ""shells"", ""Type"": ""CollectionEvent"", ""Tag"": ""shells"", ""EndTime"": ""2030-01-01T00:00:00+00:00"" } }"));
+
+				sem.ReceiveEvents(answer);
+				Assert.Equal("shells", Assert.IsType<CollectionEvent>(Assert.Single(sem.SaveData.OfflineEvents).Value).Id);
+			});
+		}
+
 		[Fact]
 		public void ALaterListReloadsAnEventWhoseTimesChangedAndDropsTheEventsItLacks()
 		{
