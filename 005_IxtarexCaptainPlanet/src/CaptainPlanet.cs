@@ -1420,6 +1420,11 @@ namespace Ixtarex.CaptainPlanet
             OnResume_private();
         }
 
+        /// <summary>
+        /// The remote config that Hestia stashed, or null.
+        /// </summary>
+        public JObject StashedHestiaConfig => hestiaStorage?.Stash;
+
         public void StashHestiaConfig(JObject hestiaJson)
         {
             if (hestiaStorage == null)

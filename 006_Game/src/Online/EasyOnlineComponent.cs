@@ -1062,6 +1062,13 @@ namespace Game.Online
 
         async public void ApplyHestiaConfig(bool forced = false)
         {
+            // The stashed config becomes the CRM's game config, and the game hears it was applied.
+            var services = CaptainPlanet.Instance;
+            if (services != null && services.CanApplyStashedHestiaConfig)
+            {
+                services.CrmGameConfig = services.StashedHestiaConfig;
+                Game.Scripts.Events.EventManager.Instance?.OnAfterHestiaApplied?.Invoke();
+            }
             var socket = Session<GameSocket>();
             if (socket == null)
                 return;

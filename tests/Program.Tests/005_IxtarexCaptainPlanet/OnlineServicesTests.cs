@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Game.DataTables;
 using Game.Online;
+using Game.Scripts.Events;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
@@ -301,19 +302,21 @@ namespace Program.Tests.OnlineServices
 		}
 
 		/// <summary>
-		/// G48: the game's online component applies a stashed config once the game lets it: the game
-		/// socket takes the servers of the new config (none is known here, so its connection goes off).
+		/// G48: the game's online component applies a stashed config once the game lets it: it becomes
+		/// the CRM's game config, the game hears it was applied, and the game socket takes the servers
+		/// of the new config (none is known here, so its connection goes off).
 		/// </summary>
 		[Fact]
 		public void G48_AStashedConfigIsAppliedByTheOnlineComponentOnceTheGameLetsIt()
 		{
 			var allowed = new List<bool>();
-			bool connectionEnabled = true;
+			bool connectionEnabled = true, applied = false, configured = false;
 			StartedProgram.Run(folder, application =>
 			{
 				var root = new GameObject(application.World, "GameRoot");
 				application.World.Root.AddChild(root);
 				root.AddComponent<PurchaseManager>();
+				root.AddComponent<EventManager>().OnAfterHestiaApplied += () => applied = true;
 				var online = root.AddComponent<EasyOnlineComponent>();
 				var socket = online.Session<GameSocket>();
 				socket.enableConnection = true;
@@ -322,9 +325,12 @@ namespace Program.Tests.OnlineServices
 				online.SetApplyHestiaConfig();
 				CaptainPlanet.Instance.StashHestiaConfig(JObject.Parse("{ \"version\": 4 }"));
 				connectionEnabled = socket.enableConnection;
+				configured = CaptainPlanet.Instance.HasGameConfig;
 			});
 
 			Assert.Equal(new[] { true }, allowed);
+			Assert.True(applied);
+			Assert.True(configured);
 			Assert.False(connectionEnabled);
 		}
 
