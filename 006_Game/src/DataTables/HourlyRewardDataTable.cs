@@ -11,7 +11,10 @@ using Ixtarex.Engine.TableLoader;
 namespace Game.DataTables {
 	[Component("DataTables/HourlyRewardDataTable", true)]
 	public class HourlyRewardDataTable : CrmTableComponent, IFastAccess {
-		static string LevelTierTableName;
+		/// <summary>
+		/// The level tiers' table, the one its row type's file is named after.
+		/// </summary>
+		static string LevelTierTableName = "LevelProgression";
 		
 		string _tierTableName;
 		public string TierTableName
@@ -72,6 +75,10 @@ namespace Game.DataTables {
 			catch (Exception exception) {
 				CheatConsole.WriteWarn($"Falling to load table {this.TierTableName} {exception}");
 				return;
+			}
+
+			if (this.Context.TableSystem.Exists(LevelTierTableName)) {
+				this.LevelTierDataTable = this.Context.TableSystem.GetTable(LevelTierTableName).Select().Select(Table.Mapper<LevelTierData>().Build());
 			}
 
 			if (LevelTierDataTable != null && LevelTierDataTable.Count > 0) {

@@ -27,10 +27,19 @@ namespace Game.DataTables
             tables.Values.Select(table => table.StepsByID.TryGetValue(stepId, out var step) ? step : null).FirstOrDefault(step => step != null);
 
         /// <summary>
-        /// Remote table refreshes take no action in this component.
+        /// Each row is a narrative: its id, whether it is locked, and its steps in order.
         /// </summary>
         protected override void OnTableRefreshed()
         {
+            tables.Clear();
+            locked.Clear();
+            unlocked.Clear();
+            foreach (var row in Rows)
+            {
+                string narrativeId = (string)row["Id"];
+                tables[narrativeId] = new NarrativeTable(narrativeId, row["Steps"]?.ToObject<List<NarrativeStep>>() ?? new List<NarrativeStep>());
+                ((bool?)row["Locked"] == true ? locked : unlocked).Add(narrativeId);
+            }
         }
     }
 }

@@ -14,9 +14,13 @@ namespace UserInterface.MainMenuCommands
     /// </summary>
     public class ShowAlbumScreen : Command
     {
+        /// <summary>
+        /// Builds the album's pages anew from the campaign's progress.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Execute()
         {
+            Game.Components.Find.First<AlbumPageDataHolder>()?.UpdateAlbumPageData();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,9 +14,14 @@ namespace UserInterface.MainMenuCommands
         {
         }
 
+        /// <summary>
+        /// The main menu runs once the player's save is chosen: the hourly reward's table goes on to
+        /// load its reward pools.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override async Task ExecuteAsync()
         {
+            Game.Components.Find.First<HourlyRewardDataTable>()?.ContinueLoadData();
         }
     }
 }

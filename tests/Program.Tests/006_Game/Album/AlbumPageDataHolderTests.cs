@@ -10,9 +10,10 @@ using Xunit;
 namespace Program.Tests.Album
 {
 	/// <summary>
-	/// G24: the album's pages, rebuilt from the character table in a started campaign: the humans,
-	/// then the minions of every kind on pages tagged as the first kind, then one page for each
-	/// event character; each page shows the title and photo of its type from the album table.
+	/// G24: the album's pages, rebuilt by the command that shows the album from the character table
+	/// in a started campaign: the humans, then the minions of every kind on pages tagged as the
+	/// first kind, then one page for each event character; each page shows the title and photo of
+	/// its type from the album table.
 	/// </summary>
 	[Collection("Start")]
 	public class AlbumPageDataHolderTests
@@ -39,7 +40,7 @@ namespace Program.Tests.Album
 				player.AddComponent<CharacterManager>();
 				var album = player.AddComponent<AlbumPageDataHolder>();
 
-				album.UpdateAlbumPageData();
+				new global::UserInterface.MainMenuCommands.ShowAlbumScreen().Execute();
 
 				Assert.Equal(new[] { "anna elsa", "minion1 minion3", "jack" },
 					album.AlbumPages.Select(page => string.Join(" ", page.CharactersOnPage.Select(character => character.Id))));

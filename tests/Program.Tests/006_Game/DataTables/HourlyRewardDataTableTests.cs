@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Game.DataTables;
+using Program.Tests.OnlineServices;
 using Xunit;
 
 namespace Program.Tests.GameModel
@@ -68,6 +69,46 @@ namespace Program.Tests.GameModel
 
 				Assert.Equal("bronze", Assert.Single(table.TierDataTable).Id);
 			});
+		}
+	
+		/// <summary>
+		/// G21 from the main menu: the level tiers are the LevelProgression table, the tier table's
+		/// rows add their columns to them and the current tier is the last one its order reaches;
+		/// the first hourly reward command, run once the save is chosen, loads the reward pools.
+		/// </summary>
+		[Fact]
+		public void TheLevelTiersGiveTheCurrentTierAndTheMainMenuCommandLoadsThePools()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "LevelProgression.json"), @"[ { ""TierId"": 7, ""LevelOrder"": 5 },
+				{ ""TierId"": 2, ""LevelOrder"": 0 }, { ""TierId"": 5, ""LevelOrder"": 1 } ]");
+			File.WriteAllText(Path.Combine(folder, "Tiers.json"), @"[ { ""Id"": ""silver"", ""TierId"": 5, ""PostProgressPattern"": ""zigzag"", ""NotificationRewards"": ""small"" } ]");
+			File.WriteAllText(Path.Combine(folder, "Tiers.small.json"), @"[ { ""Id"": ""GOLD"", ""Amount"": 20 } ]");
+			try
+			{
+				StartedProgram.Run(folder, application =>
+				{
+					var tables = new Ixtarex.Engine.GameObject(application.World, "Tables");
+					application.World.Root.AddChild(tables);
+					var table = tables.AddComponent<HourlyRewardDataTable>();
+					table.FileName = "Tiers.json";
+					table.RefreshTable();
+					Assert.Equal(5, table.CurrentTier);
+					Assert.Equal(new[] { 0, 1, 5 }, table.LevelTierDataTable.Select(tier => tier.LevelOrder));
+					Assert.Equal("zigzag", table.LevelTierDataTable[1].PostProgressPattern);
+					Assert.Null(table.RewardPools);
+
+					new global::UserInterface.MainMenuCommands.ShowHourlyRewardFirstTime().ExecuteAsync().Wait();
+					application.Context.Update();
+
+					Assert.Equal(20, Assert.Single(table.RewardPools["small"]).Amount);
+				});
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
 		}
 	}
 }
