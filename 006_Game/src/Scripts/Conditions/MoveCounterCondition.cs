@@ -60,7 +60,7 @@ namespace Game.Scripts.Conditions
 
         void OnMoved(Tile tile)
         {
-            Progress++;
+            // The move is counted once, by GameLogic.Move, which the tap calls next.
             // Subscribed on each move and removed at the first "Progress" property notification,
             // which then restores interactivity.
             PropertyChanged += MoveCounterCondition_PropertyChanged;

@@ -187,6 +187,23 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void TheLastTappedMoveIsCountedOnceAndEndsAsAMoveThatFailsTheLevel()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = LoadLevel(application, 1);
+				int movesEnded = 0;
+				logic.OnMoveEnded += () => movesEnded++;
+
+				NewTile(application.World, "Tile").OnPointerDown();
+
+				Assert.Equal(0, logic.MovesCount);
+				Assert.Equal(1, movesEnded);
+				Assert.True(logic.IsLevelEnded);
+			});
+		}
+
+		[Fact]
 		public void ACollectionGoalTargetsItsEnabledCollectablesAndCountsOnlyTheirCollections()
 		{
 			GameRun.InWorld(application =>
