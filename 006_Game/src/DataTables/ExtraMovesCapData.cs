@@ -14,6 +14,7 @@ namespace Game.DataTables
 		}
 		public int Amount
 		{
+			get { return m_Amount; }
 			set { m_Amount = value; }
 		}
 	}

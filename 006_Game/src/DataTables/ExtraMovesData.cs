@@ -17,10 +17,12 @@ namespace Game.DataTables
 		}
 		public int RewardAmount
 		{
+			get { return m_RewardAmount; }
 			set { m_RewardAmount = value; }
 		}
 		public CurrencyType Currency
 		{
+			get { return m_Currency; }
 			set { m_Currency = value; }
 		}
 	}

@@ -86,6 +86,30 @@ namespace Program.Tests.GameModel
 			});
 		}
 
+		/// <summary>
+		/// G14: the economy table reads the price of extra moves and their cap from the one-row
+		/// tables named after them, beside its currencies.
+		/// </summary>
+		[Fact]
+		public void TheEconomyTableReadsTheExtraMovesPriceAndCap()
+		{
+			GameRun.InWorld(application =>
+			{
+				string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+				Directory.CreateDirectory(data);
+				File.WriteAllText(Path.Combine(data, "ExtraMovesRewardData.json"), @"[ { ""Id"": ""ExtraMoves"", ""RewardAmount"": 900, ""Currency"": ""GOLD"" } ]");
+				File.WriteAllText(Path.Combine(data, "ExtraMovesCapData.json"), @"[ { ""Id"": ""ExtraMovesCap"", ""Amount"": 3 } ]");
+				application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
+
+				var economy = AddTable<EconomyDataTable>(application, @"[ { ""Id"": ""Life"", ""MaxLimit"": 5 } ]");
+				Directory.Delete(data, true);
+
+				Assert.Equal((900, CurrencyType.GOLD), (economy.ExtraMovesRewardData.RewardAmount, economy.ExtraMovesRewardData.Currency));
+				Assert.Equal(3, economy.ExtraMovesCapData.Amount);
+				Assert.Equal(5, economy.LifeDataTable.Limit);
+			});
+		}
+
 		[Fact]
 		public void ANewInventoryTakesTheStartingItemsAddingUpRepeatedIds()
 		{
