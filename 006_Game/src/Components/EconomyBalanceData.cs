@@ -1,13 +1,11 @@
 using Game.DataTables;
-using Ixtarex.Engine;
 
 namespace Game.Components
 {
     /// <summary>
     /// The economy's balance data: its data table.
     /// </summary>
-    [Component("Components/EconomyBalanceData")]
-    public class EconomyBalanceData : Component
+    public class EconomyBalanceData
     {
         public EconomyDataTable EconomyDataTable => Find.First<EconomyDataTable>();
     }

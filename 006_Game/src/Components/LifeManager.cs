@@ -334,7 +334,8 @@ namespace Game.Components
 		/// <summary>
 		/// At or above the limit, one pending entry is dropped for the tracked type. Below it, a
 		/// loss adds to the loss count, zeroed for regular lives while any infinite lives remain,
-		/// and a gain queues one entry of 1 per unit, stamped now. &lt;= compares enum order.
+		/// and a gain or a loss queues one entry of 1 per unit, stamped now, that comes back one
+		/// regeneration time later. &lt;= compares enum order.
 		/// </summary>
 		private void UpdateLifeGenerationTime(CurrencyType lifeType, CurrencyData lifeData, long gain)
 		{
@@ -356,11 +357,8 @@ namespace Game.Components
 							gain = 0;
 						PersistentData.Life.WasLossOccured += (uint) Math.Abs(gain);
 					}
-					else
-					{
-						for (var i = 0; i < gain; i++)
-							PersistentData.Life.Next.Enqueue(new DateTimeOffsetWrapper(TimeManager.Now, 1));
-					}
+					for (var i = 0; i < Math.Abs(gain); i++)
+						PersistentData.Life.Next.Enqueue(new DateTimeOffsetWrapper(TimeManager.Now, 1));
 				}
 			}
 		}

@@ -16,7 +16,8 @@ namespace Program.Tests.GameModel
 {
 	/// <summary>
 	/// G15: lives are the economy's balance that the level manager keeps; losing one takes it from
-	/// the balance, gaining stops at the economy table's limit, and a lost level costs one.
+	/// the balance and it comes back one regeneration time later, gaining stops at the economy
+	/// table's limit, and a lost level costs one.
 	/// </summary>
 	[Collection("Start")]
 	public class LifeManagerTests
@@ -45,6 +46,12 @@ namespace Program.Tests.GameModel
 			player.AddComponent<TenDailyChallengeSave>();
 			player.AddComponent<GameTrackingComponent>();
 			player.AddComponent<Economy>();
+			// The clock: the time manager reads the game root's online time (not started: no connection).
+			var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+			root.Tags.Add("GameRoot");
+			application.World.Root.AddChild(root);
+			root.AddComponent<Game.Online.EasyOnlineComponent>();
+			player.AddComponent<TimeManager>();
 			DataTableTests.AddTable<TutorialABTestVersioningDataTable>(application, "[]");
 			DataTableTests.AddTable<TutorialDataTable>(application, @"[ { ""Id"": ""V2"", ""TutorialWithoutLevel"": ""none"" } ]");
 			DataTableTests.AddTable<TLELevelDataTable>(application, "[]");
@@ -72,6 +79,25 @@ namespace Program.Tests.GameModel
 				Assert.Equal(4u, levels.GetPlayerLives(CurrencyType.Life));
 
 				lives.GainLife(CurrencyType.Life, 3);
+				Assert.Equal(5u, levels.GetPlayerLives(CurrencyType.Life));
+			});
+		}
+
+		[Fact]
+		public void ALostLifeComesBackOneRegenerationTimeLater()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, lives) = AddLives(application);
+				// Every life type's row, regular lives coming back at once.
+				DataTableTests.ReadRows(Find.First<EconomyDataTable>(), @"[ { ""Id"": ""Life"", ""MaxLimit"": 5, ""GenerationTime"": 0 },
+					{ ""Id"": ""InfiniteLife"", ""MaxLimit"": 5 }, { ""Id"": ""TIME_VOUCHER"", ""MaxLimit"": 5 } ]");
+				lives.GainLife(CurrencyType.Life, 5);
+
+				lives.LoseLife(CurrencyType.Life);
+				Assert.Equal(4u, levels.GetPlayerLives(CurrencyType.Life));
+				lives.OnUpdate();
+
 				Assert.Equal(5u, levels.GetPlayerLives(CurrencyType.Life));
 			});
 		}
@@ -120,12 +146,6 @@ namespace Program.Tests.GameModel
 			{
 				var logic = GameLogicTests.LoadLevel(application, 1);
 				var (levels, lives) = AddLives(application);
-				// The clock: the time manager reads the game root's online time (not started: no connection).
-				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
-				root.Tags.Add("GameRoot");
-				application.World.Root.AddChild(root);
-				root.AddComponent<Game.Online.EasyOnlineComponent>();
-				lives.GameObject.AddComponent<TimeManager>();
 				// Three lives below the limit queue three entries, due at once.
 				lives.GainLife(CurrencyType.Life, 3);
 

@@ -33,9 +33,6 @@ namespace Program.Tests.GameModel
 		static PostProgressManager AddPostProgress(GameApplication application)
 		{
 			var (levels, _) = LifeManagerTests.AddLives(application, postProgressLevels: 3);
-			var root = new GameObject(application.World, "GameRoot") { Enabled = false };
-			application.World.Root.AddChild(root);
-			root.AddComponent<EasyOnlineComponent>();
 			return levels.GameObject.AddComponent<PostProgressManager>();
 		}
 
