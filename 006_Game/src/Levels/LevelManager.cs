@@ -311,6 +311,9 @@ namespace Game.Levels
             var usedLevelPaths = new HashSet<string>(usedLevels.Select(l => l.Json.FilePath));
             var candidates = levelDataTable.Levels
                 .Where(x => !usedLevelPaths.Contains(x.Json.FilePath)).ToList();
+            // Every level is in the line already: there is none to draw.
+            if (candidates.Count == 0)
+                return;
             var selectedCandidate = candidates[Random.Range(0, candidates.Count)];
             var newJson = new JsonFile {data = new Dictionary<string, Dictionary<string, string>>{{id, selectedCandidate.Json.data[id]}, { path, selectedCandidate.Json.data[path] }}};
             
@@ -379,6 +382,9 @@ namespace Game.Levels
             if(args.LevelInfo.Type == LevelType.LevelSpecific)
                 return;
             levelLines[args.LevelInfo.Type].LevelFinished(args);
+            // The ten daily challenge follows the daily level played, as the TLE save does its own.
+            if (args.LevelInfo.Type == LevelType.TenDailyChallenge)
+                PlayerSave.TenDailyChallengeSave.AttemptedLevelIndex = args.LevelInfo.Number - 1;
             ((ICanUpdateCurrentLevel)this).UpdateCurrentLevel();
         }
         

@@ -3,6 +3,9 @@ using System.Linq;
 using Game.Components;
 using Game.DataTables;
 using Game.Levels;
+using Game.Scripts.Events;
+using Game.SideProgress;
+using Program.Tests.GameBoard;
 using Ixtarex.Engine;
 using Xunit;
 
@@ -11,7 +14,8 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// G37: the ten daily challenge is a line of the daily table's levels; once the player attempts
 	/// its last level, a level of the level table not yet in the line is drawn for the daily table,
-	/// and the line is built again from the daily table read anew.
+	/// and the line is built again from the daily table read anew; a daily level won is the one
+	/// the challenge follows.
 	/// </summary>
 	[Collection("Start")]
 	public class TenDailyChallengeTests
@@ -54,6 +58,36 @@ namespace Program.Tests.GameModel
 
 				save.AttemptedLevelIndex = 1;
 				Assert.Equal(new[] { "d1", "d2", "d3" }, levels.LevelLines[LevelType.TenDailyChallenge].Levels.Select(level => level.Id));
+				File.Delete(daily.FileName);
+			});
+		}
+
+		/// <summary>
+		/// The daily level won is the one the challenge follows; the last one, with every level of
+		/// the level table already drawn, leaves the line as it is.
+		/// </summary>
+		[Fact]
+		public void WinningTheLastDailyLevelFollowsItAndKeepsTheLineWhenNoLevelIsLeftToDraw()
+		{
+			GameRun.InWorld(application =>
+			{
+				var logic = GameLogicTests.LoadLevel(application, 20);
+				var (levels, lives) = LifeManagerTests.AddLives(application);
+				lives.GameObject.AddComponent<GenericDevelopmentParameters>();
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
+				application.World.Root.AddChild(side);
+				side.AddComponent<SideProgressManager>();
+				var daily = Find.First<TenDailyLevelDataTable>();
+				SetRows(daily, "d1", "d2");
+				levels.UpdateTenDailyLevels();
+				var line = levels.LevelLines[LevelType.TenDailyChallenge];
+
+				// As the level's game logic tells the hub once the second daily level is won.
+				var won = new LevelFinishedEventArgs { LevelInfo = new LevelInfo(line.Levels[1], null, LevelType.TenDailyChallenge, 2), Success = true };
+				EventManager.Instance.OnLevelFinished(logic, won);
+
+				Assert.Equal(1, levels.TenDailyLevelsCompleted);
+				Assert.Equal(new[] { "d1", "d2" }, levels.LevelLines[LevelType.TenDailyChallenge].Levels.Select(level => level.Id));
 				File.Delete(daily.FileName);
 			});
 		}
