@@ -72,8 +72,16 @@ namespace Game.CharacterSkills
 				skill.AddScore(charge.NumTilesToChargeSkill - skill.SkillScore);
 		}
 
+		/// <summary>
+		/// Fills the meter of the character in play, and as much again as overcharge.
+		/// </summary>
+		[Debug("Level")]
 		public static void OverChargeSkill()
 		{
+			ChargeSkill();
+			var charge = Game.Components.Find.First<SkillCharge>();
+			if (charge != null)
+				Game.Components.Find.First<CharacterManager>()?.Character?.Skill?.AddScore(charge.NumTilesToChargeSkill);
 		}
 		/// <summary>
 		/// A struct, so copies are independent: changing Tag or Value on a copy leaves the stored

@@ -23,7 +23,10 @@ namespace Game.Scripts.CharacterSkills
         /// </summary>
         public override void OnPostStart() { }
 
-        public override void SetData(SkillData data) { }
+        public override void SetData(SkillData data)
+        {
+            skillData = data as ColorClearSkillData;
+        }
 
         /// <summary>
         /// The skill can clear any ball of the level that is offered to skills.

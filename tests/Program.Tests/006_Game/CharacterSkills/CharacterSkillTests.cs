@@ -124,6 +124,19 @@ namespace Program.Tests.GameBoard
 		}
 
 		[Fact]
+		public void OverchargingTheSkillFillsTheMeterAndKeepsAsMuchAgainAsOvercharge()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (_, skill) = LoadLevelWithSkill(application, "g10overcharge", 3);
+
+				SkillCharge.OverChargeSkill();
+
+				Assert.Equal((3, 3), (skill.SkillScore, skill.OverchargedSkillScore));
+			});
+		}
+
+		[Fact]
 		public void AStoppedMeterNoLongerChargesOnAMove()
 		{
 			GameRun.InWorld(application =>
