@@ -83,12 +83,13 @@ namespace Ixtarex.Engine
 		protected internal virtual void CreateRoot()
 		{
 			// The root is the file's instance of the root class; else an instance of the class that
-			// RootClassName names (the game's UI root), or a plain container when none is named.
+			// RootClassName names (the game's UI root), or a plain sprite, which draws what it holds,
+			// when none is named.
 			root = LoadRoot();
 			if (root == null)
 			{
 				Type rootType = string.IsNullOrEmpty(rootClassName) ? null : PropertyReference.SearchForType(rootClassName);
-				root = rootType != null ? (DisplayObjectContainer)Activator.CreateInstance(rootType) : new DisplayObjectContainer();
+				root = rootType != null ? (DisplayObjectContainer)Activator.CreateInstance(rootType) : new Sprite();
 			}
 			RootCreated?.Invoke(this, EventArgs.Empty);
 		}

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Filters;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.UI
@@ -15,7 +19,7 @@ namespace Program.Tests.UI
 	/// reaches its stage, is hit-tested and bubbles from the object under it; a key going down is told
 	/// to the stage.
 	/// </summary>
-	public class UIRootTests : IDisposable
+	public unsafe class UIRootTests : IDisposable
 	{
 		private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
 		private readonly Ixtarex.Engine.World world;
@@ -66,7 +70,7 @@ namespace Program.Tests.UI
 
 			Assert.True(created);
 			Assert.NotNull(component.Stage);
-			var root = Assert.IsType<DisplayObjectContainer>(Assert.Single(component.Stage.Children));
+			var root = Assert.IsAssignableFrom<DisplayObjectContainer>(Assert.Single(component.Stage.Children));
 			Assert.Equal(0, root.NumChildren);
 			Assert.Same(component.Stage, root.Stage);
 
@@ -290,6 +294,60 @@ namespace Program.Tests.UI
 			InputManager.Instance.SimulateInputEvent(InputManager.InputEventType.Key_Released, (int)InputManager.Key.Esc, 0, 0, InputManager.TransformPosition.NONE);
 
 			Assert.Equal(1, keysDown);
+		}
+
+		static readonly List<string> drawn = new List<string>();
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void RenderGraphics(IntPtr self, IntPtr renderHandler, IntPtr data) { drawn.Add("graphics"); }
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void BeginFilter(IntPtr self, IntPtr renderHandler, float x, float y, float width, float height) { drawn.Add("begin " + x + " " + y + " " + width + " " + height); }
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void AddFilter(IntPtr self, IntPtr renderHandler, IntPtr values, IntPtr record, int id)
+		{
+			drawn.Add("filter " + id + " " + Marshal.ReadByte(record) + " " + BitConverter.Int32BitsToSingle(Marshal.ReadInt32(values)));
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void EndFilter(IntPtr self, IntPtr renderHandler, float x, float y, float width, float height) { drawn.Add("end"); }
+
+		/// <summary>
+		/// E06: what is placed under the empty root is drawn, and an object that holds filters is
+		/// drawn inside them, each filter handed to the native player as its record.
+		/// </summary>
+		[Fact]
+		public void WhatIsPlacedUnderTheEmptyRootIsDrawnInsideItsFilters()
+		{
+			var component = this.AddUIRoot();
+			this.world.Update(0.1);
+			var panel = new Sprite { x = 10, y = 20 };
+			panel.Graphics.BeginFill(0x336699);
+			panel.Graphics.DrawRect(0, 0, 30, 40);
+			panel.Graphics.EndFill();
+			((DisplayObjectContainer)component.Stage.GetChildAt(0)).AddChild(panel);
+			var entries = new[] { "NativeGraphics_Render", "FlashEngine_BeginFilter", "FlashEngine_AddFilter", "FlashEngine_EndFilter" };
+			drawn.Clear();
+			StandInOverrides.Set(entries[0], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, void>)&RenderGraphics);
+			StandInOverrides.Set(entries[1], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, float, float, float, float, void>)&BeginFilter);
+			StandInOverrides.Set(entries[2], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, IntPtr, int, void>)&AddFilter);
+			StandInOverrides.Set(entries[3], (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, float, float, float, float, void>)&EndFilter);
+			try
+			{
+				component.OnRender(default(RenderInfo));
+				Assert.Equal(new[] { "graphics" }, drawn);
+
+				drawn.Clear();
+				panel.filters = new Filter[] { new BlurFilter(3, 5), new GlowFilter() };
+				component.OnRender(default(RenderInfo));
+				Assert.Equal(new[] { "begin 10 20 " + panel.Width + " " + panel.Height, "filter 1 1 3", "filter 2 2 4", "graphics", "end" }, drawn);
+			}
+			finally
+			{
+				foreach (string entry in entries)
+					StandInOverrides.Set(entry, IntPtr.Zero);
+			}
 		}
 	}
 }

@@ -217,6 +217,29 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 		}
 
+		/// <summary>
+		/// Draws this object; one that holds filters is drawn inside them: the native player takes
+		/// its bounds on the stage, each filter's record (its id, then its values), then the drawing.
+		/// </summary>
+		internal unsafe void DisplayWithFilters(IntPtr renderHandler, DisplayParams displayParams)
+		{
+			var engine = FlashEngine.Instance;
+			if (filters == null || filters.Length == 0 || engine == null)
+			{
+				DoDisplay(renderHandler, displayParams);
+				return;
+			}
+			var global = GlobalMatrix;
+			engine.BeginFilter(renderHandler, global.tx, global.ty, Width, Height);
+			foreach (var filter in filters)
+			{
+				fixed (byte* record = filter.ToByteArray())
+					engine.AddFilter(renderHandler, (IntPtr)(record + 1), (IntPtr)record, (int)filter.ID);
+			}
+			DoDisplay(renderHandler, displayParams);
+			engine.EndFilter(renderHandler, global.tx, global.ty, Width, Height);
+		}
+
 		internal virtual void DoHitShape(IntPtr renderHandler, DisplayParams displayParams)
 		{
 		}

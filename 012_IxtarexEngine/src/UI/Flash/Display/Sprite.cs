@@ -471,11 +471,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					if (dispObj is Sprite)
 					{
 						Sprite sprite = (Sprite)dispObj;
-						sprite.DoDisplay(renderHandler, displayParams);
+						sprite.DisplayWithFilters(renderHandler, displayParams);
 					}
 					else
 					{
-						dispObj.DoDisplay(renderHandler, displayParams);
+						dispObj.DisplayWithFilters(renderHandler, displayParams);
 					}
 				}
 			}

@@ -153,7 +153,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 			base.DoDisplay(renderHandler, displayParams);
 			foreach (var child in displayList.ToArray())
-				child.DoDisplay(renderHandler, displayParams);
+				child.DisplayWithFilters(renderHandler, displayParams);
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
