@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using Game.Components;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
@@ -46,6 +47,8 @@ namespace Game.Online
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TrackAndClaimGift(List<QuantifiedReward> rewards, string itemName, int itemQuantity)
         {
+            Find.First<GameTrackingComponent>()?.EventRewardReceived(itemName, itemQuantity, "pointcut");
+            Find.First<RewardFacade>().ProcessRewards(rewards);
         }
     }
 }
