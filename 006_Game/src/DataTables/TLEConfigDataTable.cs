@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
 using Ixtarex.Engine;
+using Newtonsoft.Json;
 
 namespace Game.DataTables
 {
@@ -17,6 +19,9 @@ namespace Game.DataTables
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnTableRefreshed()
 		{
+			// The table's row is the config of the time-limited event.
+			TLEConfig = Refresh<List<TLEConfigData>, TLEConfigData>().FirstOrDefault();
+			OnRefreshed?.Invoke(this, EventArgs.Empty);
 		}
 
 		public event EventHandler OnRefreshed;
@@ -35,19 +40,25 @@ namespace Game.DataTables
 
 		public class TLEConfigData
 		{
+			[JsonProperty]
 			public string TLEActiveEventName { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 			/// <summary>
 			/// Start and end are raw long values. Compare them only with values in the same unit.
 			/// </summary>
+			[JsonProperty]
 			public long TLEStartTime { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+			[JsonProperty]
 			public long TLEEndTime { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+			[JsonProperty]
 			public int UnlockLevel { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+			[JsonProperty]
 			public string FreeCharacter { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+			[JsonProperty]
 			public string ExtraCharacter { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 			/// <summary>
@@ -58,11 +69,17 @@ namespace Game.DataTables
 			public string EventName => TLEActiveEventName;
 			public DateTimeOffset StartTime => DateTimeOffset.FromUnixTimeMilliseconds(TLEStartTime);
 			public DateTimeOffset EndTime => DateTimeOffset.FromUnixTimeMilliseconds(TLEEndTime);
+			[JsonProperty]
 			public int ReminderDays { private set; get; }
+			[JsonProperty]
 			public bool IsNotEndTimeValid { private set; get; }
+			[JsonProperty]
 			public string EventCheck { private set; get; } = "";
+			[JsonProperty]
 			public string LevelLineName { private set; get; }
+			[JsonProperty]
 			public string LevelLineBasePath { private set; get; }
+			[JsonProperty]
 			public string LevelLineScriptsParentNodeName { private set; get; }
 
 			/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.CaptainPlanet;
@@ -132,8 +133,8 @@ namespace Game.DataTables
         public bool IsTutorial(int level) => !string.IsNullOrEmpty(Levels?.Find(data => data.LevelOrder == level)?.VisualSoftTutorial);
 
         /// <summary>
-        /// The configured events, as the table lists them.
+        /// The configured events: the config the TLE config table holds, when it holds one.
         /// </summary>
-        public List<TLEConfigDataTable.TLEConfigData> EventConfigList { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; } = new List<TLEConfigDataTable.TLEConfigData>();
+        public List<TLEConfigDataTable.TLEConfigData> EventConfigList => new[] { Game.Components.Find.First<TLEConfigDataTable>()?.TLEConfig }.Where(config => config != null).ToList();
     }
 }

@@ -60,7 +60,7 @@ namespace Game.SideProgress
 
 		public DataTables.CampaignDataTable.LocationData ActiveEventLocation { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		public BattlePassType BattlePassType { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-		public DateTimeOffset EndTime { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public DateTimeOffset EndTime { [MethodImpl(MethodImplOptions.NoInlining)] get => ActiveEvent?.EndTime ?? default; }
 		public int CollectedTokens { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		
 		public int CollectedTokensForNextTier { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -81,8 +81,8 @@ namespace Game.SideProgress
 		private Components.PlayerSave PlayerSave { [MethodImpl(MethodImplOptions.NoInlining)] get => Components.PlayerSave.Instance; }
 		private Online.EasyOnlineComponent easyOnline { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<EasyOnlineComponent>(); }
 		private LevelManager LevelManager { [MethodImpl(MethodImplOptions.NoInlining)] set => levelManager = value; }
-		private TimeManager TimeManager { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-		private LevelLine TLELevelLine { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		private TimeManager TimeManager { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<TimeManager>(); }
+		private LevelLine TLELevelLine { [MethodImpl(MethodImplOptions.NoInlining)] get => levelManager?.LevelLines.GetValueOrDefault(Levels.LevelType.TimeLimited); }
 		private CampaignDataTable campaignDataTable { [MethodImpl(MethodImplOptions.NoInlining)] get => Find.First<CampaignDataTable>(); }
 
 		private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
@@ -207,6 +207,9 @@ namespace Game.SideProgress
 					continue;
 				
 				configuredEvent = new SideProgressEvent(campaignDataTable.ContainsLevelLine(config.LevelLineName) ? campaignDataTable.GetLevelLine(config.LevelLineName) : campaignDataTable.LoadLevelLine(config.LevelLineName, config.LevelLineBasePath, config.LevelLineScriptsParentNodeName), config.Name, config.StartTime, forcedEndTime ?? config.EndTime, false);
+				// The badges show the configured event's times, which the event loaded from the save takes.
+				Modules.Badges.Badges.CustomBehaviourData.BadgesData.EventStartTime = configuredEvent.StartTime;
+				Modules.Badges.Badges.CustomBehaviourData.BadgesData.EventEndTime = configuredEvent.EndTime;
 				break;
 			}
 
@@ -351,7 +354,7 @@ namespace Game.SideProgress
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TryAddEvent()
         {
-            if (configuredEvent == null || ActiveEvent == configuredEvent || UpgradeDB.LocaleTimeNow < configuredEvent.StartTime)
+            if (configuredEvent == null || ActiveEvent?.Name == configuredEvent.Name || UpgradeDB.LocaleTimeNow < configuredEvent.StartTime)
                 return;
 
             if (configuredEvent.IsActive || UpgradeDB.LocaleTimeNow <= configuredEvent.EndTime)

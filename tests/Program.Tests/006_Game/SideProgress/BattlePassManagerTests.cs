@@ -82,5 +82,38 @@ namespace Program.Tests.SideProgress
 				Assert.True(manager.SaveData.BattlePass.IsBattlePassPurchased);
 			});
 		}
+
+		/// <summary>
+		/// G36: the TLE config table's running event, downloaded and current in the save with its
+		/// DLC mounted, becomes the active event and is started; before its end it keeps running.
+		/// </summary>
+		[Fact]
+		public void TheConfiguredEventThatIsDownloadedBecomesActiveAndKeepsRunningBeforeItsEnd()
+		{
+			GameRun.InWorld(application =>
+			{
+				LifeManagerTests.AddLives(application);
+				var now = System.DateTimeOffset.UtcNow;
+				DataTableTests.AddTable<TLEConfigDataTable>(application, $@"[ {{ ""TLEActiveEventName"": ""Spring"", ""LevelLineName"": ""Spring"", ""IsNotEndTimeValid"": true,
+					""TLEStartTime"": {now.AddDays(-1).ToUnixTimeMilliseconds()}, ""TLEEndTime"": {now.AddDays(6).ToUnixTimeMilliseconds()} }} ]");
+				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
+				application.World.Root.AddChild(root);
+				root.AddComponent<EasyOnlineComponent>();
+				var campaign = root.AddComponent<CampaignDataTable>();
+				root.AddComponent<TimeManager>();
+				// The event's DLC is mounted under its level line's name.
+				((Dictionary<string, string>)typeof(Game.DlcManager).GetField("mountedDLCs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game.DlcManager.Instance))[campaign.LoadLevelLine("Spring").Name] = "Spring";
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
+				application.World.Root.AddChild(side);
+				var manager = side.AddComponent<SideProgressManager>();
+				manager.SaveData.DownloadedEvents.Add("Spring");
+				manager.SaveData.CurrentlyActiveEvent = "Spring";
+
+				side.Enabled = true;
+				manager.OnUpdate();
+				manager.OnUpdate();
+				Assert.Equal(("Spring", true), (manager.ActiveEvent.Name, manager.ActiveEvent.IsActive));
+			});
+		}
 	}
 }
