@@ -14,11 +14,16 @@ namespace UserInterface.MainMenuCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowDataCollectionPopUp(UIMenu menu)
         {
+            this.menu = menu;
         }
 
+        /// <summary>
+        /// The data-collection popup opens on the stack of the menu it is shown over.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override async Task ExecuteAsync()
         {
+            menu.MenuStack.Push("ii_data_choice_menu");
         }
     }
 }

@@ -186,12 +186,22 @@ namespace UserInterface.Screens
             CaptainPlanet.Instance.CMP_SetUserDisagreeToAll();
         }
 
+        /// <summary>
+        /// The google panel offered with a close button is left without accepting: the gate closes.
+        /// </summary>
         private void GoogleClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            KillMySelf();
         }
 
+        /// <summary>
+        /// Accepting on the google panel is the consent's accept; then the gate closes and the game
+        /// goes on.
+        /// </summary>
         private void GoogleAcceptAndPlay_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            ConsentAccept_TouchTap(sender, touchEvent);
+            KillMySelf();
         }
 
         //--------------------------------------------------------------------------------

@@ -128,5 +128,47 @@ namespace Program.Tests.UserInterface
 			Assert.Equal(new[] { "disagree", "agree" }, consent);
 			Assert.Equal(1, accepted);
 		}
+			/// <summary>
+		/// G02: the google panel offered with a close button is left by it without consent; offered
+		/// without one, its accept agrees to all, is reported and closes the gate.
+		/// </summary>
+		[Fact]
+		public unsafe void TheGooglePanelIsLeftByItsCloseOrByAcceptingAndPlaying()
+		{
+			consent.Clear();
+			int accepted = 0;
+			StandInOverrides.Set("CaptainPlanet_CMP_SetUserAgreeToAll", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&AgreeToAll);
+			try
+			{
+				StartedProgram.Run(System.IO.Path.GetTempPath(), application =>
+				{
+					var holder = new UIMenu();
+					var closed = new ShownAgeGate(showOnlyCMP: true);
+					holder.AddChild(closed);
+					closed.OnCMPAccepted += () => accepted++;
+					closed.ShowAndFocus();
+					closed.ShowPanel(AgeGate.AgeGatePanels.googleWithClose);
+					Tap(closed.googlePanel.btnClose);
+					Assert.Null(closed.Parent);
+					Assert.Equal(0, accepted);
+
+					var gate = new ShownAgeGate(showOnlyCMP: true);
+					holder.AddChild(gate);
+					gate.OnCMPAccepted += () => accepted++;
+					gate.ShowAndFocus();
+					gate.ShowPanel(AgeGate.AgeGatePanels.googleWithoutClose);
+					Assert.False(gate.googlePanel.btnClose.Visible);
+					Tap(gate.googlePanel.btnAcceptAndPlay);
+					Assert.Null(gate.Parent);
+				});
+			}
+			finally
+			{
+				StandInOverrides.Set("CaptainPlanet_CMP_SetUserAgreeToAll", IntPtr.Zero);
+			}
+
+			Assert.Equal(new[] { "agree" }, consent);
+			Assert.Equal(1, accepted);
+		}
 	}
 }

@@ -51,5 +51,29 @@ namespace Program.Tests.UserInterface
 				Assert.True(save.SaveData.DataCollection.IsDataCollectionEnabled);
 			});
 		}
+			/// <summary>
+		/// G02: the main menu's command shows the popup on the stack of the menu it belongs to (as
+		/// the UI root registers it); the answer takes it off again.
+		/// </summary>
+		[Fact]
+		public void TheCommandShowsThePopupOverItsMenuAndTheAnswerTakesItOff()
+		{
+			GameRun.InWorld(application =>
+			{
+				LifeManagerTests.AddLives(application);
+				var stack = new Ixtarex.Engine.UI.Controls.MenuStack { DefaultContainer = new Sprite() };
+				stack.RegisterProvider("ii_data_choice_menu", () => new ShownDataCollection());
+				var mainMenu = new UIMenu();
+				stack.Push(mainMenu);
+
+				new global::UserInterface.MainMenuCommands.ShowDataCollectionPopUp(mainMenu).Execute();
+				var popup = Assert.IsType<ShownDataCollection>(stack.Top);
+				popup.Show();
+				Tap(popup.btnYes);
+
+				Assert.Same(mainMenu, stack.Top);
+				Assert.True(Game.Components.PlayerSave.Instance.SaveData.DataCollection.IsDataCollectionEnabled);
+			});
+		}
 	}
 }
