@@ -33,7 +33,7 @@ namespace Ixtarex.Engine
 			[In] int pointCount
 		);
 		
-		public List<Vector2> Points { [MethodImpl(MethodImplOptions.NoInlining)] set { points = value; CallSetPoints(); } }
+		public List<Vector2> Points { [MethodImpl(MethodImplOptions.NoInlining)] set { points = value; CallSetPoints(); InvokeShapeChanged(); } }
 
 		private List<Vector2> points;
 

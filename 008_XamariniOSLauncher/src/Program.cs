@@ -29,6 +29,8 @@ namespace XamariniOSLauncher
 
 			Stubs.NativeStandIn.Map (typeof (GameApplication).Assembly);
 			Stubs.Online.OnlineStandIns.Install ();
+			// Template errors go to the crash reporter.
+			MainLoop.InstallCrashReporter (() => Ixtarex.Templates.TemplateActivator.DefaultErrorHandler = new Game.Firebase.CrashlyticsErrorHandler ());
 			MainLoop.SetOnEnded (OnEnded);
 			MainLoop.Start (args, MainLoop.ModeType.NativeHostsDotNet, argument => {
 				var application = GameApplication.Create (arguments);

@@ -115,6 +115,16 @@ namespace Game.AI
         {
             //Extract features.
             ExtractFeatures();
+
+            //The agent's move, when it has one: labelled, kept in a snapshot, then made.
+            IAIAction action = agent?.ChooseAction();
+            if (action != null)
+            {
+                ExtractLabels(action);
+                TakeSnapshot(action);
+                action.DoAction();
+            }
+            stepNum++;
         }
 
         private void ExtractFeatures()
@@ -165,10 +175,12 @@ namespace Game.AI
 
         private void LevelCompleted() 
         {
+            Ixtarex.Logs.Log.Info("AI", $"Level completed after {stepNum} steps, seed {seed}");
         }
 
         private void LevelFailed()
         {
+            Ixtarex.Logs.Log.Info("AI", $"Level failed after {stepNum} steps, seed {seed}");
         }
     }
 }

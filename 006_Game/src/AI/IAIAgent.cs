@@ -5,5 +5,9 @@ namespace Game.AI
     /// </summary>
     public interface IAIAgent
     {
+        /// <summary>
+        /// The move the agent chooses among its valid ones by their fitness.
+        /// </summary>
+        IAIAction ChooseAction();
     }
 }

@@ -12,14 +12,10 @@ namespace Game.AI
         {
         }
 
-        /// <summary>
-        /// Skill must be set to a CharacterSkillHuman. Any other skill type throws
-        /// InvalidCastException at the cast.
-        /// </summary>
         public override void DoAction()
         {
             //For now, it just uses the given skill.
-            ((CharacterSkillHuman)characterSkillToUse).TestSkill(AIEnvironment.Level);
+            characterSkillToUse.TestSkill(AIEnvironment.Level);
         }
     }
 }

@@ -16,6 +16,15 @@ namespace Game.Scripts
         public IEnumerable<ValidateTarget> ValidateTargets { private get; set; }
         public string FileName { private get; set; }
 
+        /// <summary>
+        /// Checks each target and logs its result under the file name.
+        /// </summary>
+        public void Validate()
+        {
+            foreach (ValidateTarget target in ValidateTargets)
+                ValidateTarget(target);
+        }
+
         private void ValidateTarget(ValidateTarget target)
         {
             target.LogAssert(this.FileName);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace Game.Tracking
@@ -6,8 +7,11 @@ namespace Game.Tracking
     {
         public JObject eventData { get; private set; }
 
+        private readonly string eventName;
+
         public BaseAnalyticEvent(string eventEnum, JObject data)
         {
+            eventName = eventEnum;
             // Null data starts an empty object; a given object is modified in place.
             eventData = data ?? new JObject();
         }
@@ -31,8 +35,12 @@ namespace Game.Tracking
             }
         }
 
+        /// <summary>
+        /// Reports the event, with its data as parameters, under its name.
+        /// </summary>
         public void FinalizeEvent()
         {
+            TrackingManager.Track(eventName, eventData.Properties().ToDictionary(property => property.Name, property => (object)property.Value));
         }
     }
 }

@@ -138,16 +138,18 @@ namespace Game.Tracking
         private void OnSkillActivated(Cluster cluster)
         {
             base.IsBackedUp = false;
-            // Counts each skill activation in the current level.
+            // Counts each skill activation in the current level; a fired skill is charged no more.
             ++SkillUsedCount;
+            CharacterSkillService.instance.CanUsedPowerUp = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnSkillCharged(CharacterSkill characterSkill)
         {
             base.IsBackedUp = false;
-            // Counts skill charges in the current level.
+            // Counts skill charges in the current level; the moves from now on are made with it charged.
             ++SkillChargedCount;
+            CharacterSkillService.instance.CanUsedPowerUp = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -53,6 +53,7 @@ namespace NativeGen
 			{ "TargetJoint2D_SetAnchor", 8 }, { "TargetJoint2D_GetAnchor", 8 },
 			{ "TargetJoint2D_SetTarget", 8 }, { "TargetJoint2D_GetTarget", 8 },
 			{ "PhysicsBox2D_SetGravity", 8 }, { "PhysicsBox2D_GetGravity", 8 },
+			{ "BoxCollider2D_SetSize_private", 8 }, { "BoxCollider2D_GetSize_private", 8 },
 		};
 
 		static readonly Regex Verb = new Regex("^(Construct|Destruct|Create|Set|Get|Is)([A-Z0-9_]|$)");

@@ -19,7 +19,7 @@ namespace Program.Tests.Launcher
 			public void EntryAdded(LogEntry entry) { Messages.Add(entry.Message); }
 		}
 
-		static void RunMain(params string[] args)
+		internal static void RunMain(params string[] args)
 		{
 			typeof(GameApplication).Assembly.EntryPoint.Invoke(null, new object[] { args });
 		}

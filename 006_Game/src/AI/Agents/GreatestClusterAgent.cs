@@ -21,6 +21,15 @@ namespace Game.AI.Agents
             aiEnv = aiEnvironment;
         }
 
+        /// <summary>
+        /// The click on the cluster with the greatest score.
+        /// </summary>
+        public IAIAction ChooseAction()
+        {
+            CalcFitnessFunction();
+            return actions.OrderByDescending(action => action.Key).FirstOrDefault().Value;
+        }
+
         private void CalcFitnessFunction()
         {
             Level level = aiEnv.Level;

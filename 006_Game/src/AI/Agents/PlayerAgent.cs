@@ -24,6 +24,15 @@ namespace Game.AI.Agents
             this.aiEnvironment = aiEnvironment;
         }
         
+        /// <summary>
+        /// The best move: the last of the moves sorted by score.
+        /// </summary>
+        public IAIAction ChooseAction()
+        {
+            CalcFitnessFunction();
+            return actions.LastOrDefault().Value;
+        }
+
         private void CalcFitnessFunction()
         {
             var aux = AIEnvironment.Level.PossibleClusters.Select(cluster => {

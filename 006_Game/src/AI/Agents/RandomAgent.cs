@@ -15,24 +15,34 @@ namespace Game.AI.Agents
             aiEnv = aiEnvironment;
         }
 
+        /// <summary>
+        /// One of its valid moves, drawn at random.
+        /// </summary>
+        public IAIAction ChooseAction()
+        {
+            CollectValidActions();
+            return actions[Random.Range(0, actions.Count)].Value;
+        }
+
         private void CollectValidActions()
         {
 
-            // The list always holds exactly one action with weight 0. It is a skill use when the
-            // first player with a skill has one available, otherwise a tile click. &&
-            // short-circuits, so the second lookup runs only if the first found a player. Neither
-            // action gets its Skill or Target set here.
+            // The list always holds exactly one action with weight 0. It is a skill use, with that
+            // player's skill, when the first player with a skill has one available, otherwise a
+            // click on a tile of a possible cluster drawn at random. && short-circuits, so the
+            // second lookup runs only if the first found a player.
+            var tiles = aiEnv.Level.PossibleClusters.Select(cluster => cluster.FirstTile).ToList();
             actions = (aiEnv.Level.GetChild<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null) != null &&
                        aiEnv.Level.GetChild<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null).HasSkillActiveAvailable()) ?
             (
                 new List<KeyValuePair<float, IAIAction>> {
-                new KeyValuePair<float, IAIAction>(0, new UseSkillAIAction(aiEnv)),
+                new KeyValuePair<float, IAIAction>(0, new UseSkillAIAction(aiEnv) { Skill = aiEnv.Level.GetChild<PlayerList>().FirstOrDefault(p => p.primaryCharacterData.Skill != null).primaryCharacterData.Skill }),
                  }
             )
             :
             (
                 new List<KeyValuePair<float, IAIAction>> {
-                new KeyValuePair<float, IAIAction>(0, new ClickTileAIAction(aiEnv)),
+                new KeyValuePair<float, IAIAction>(0, new ClickTileAIAction(aiEnv) { Target = tiles.ElementAtOrDefault(Random.Range(0, tiles.Count)) }),
                  }
             );
             //0 is the score/weight. Added for decision algorithm.

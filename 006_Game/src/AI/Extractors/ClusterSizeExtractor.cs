@@ -9,8 +9,9 @@ namespace Game.AI.Extractors
 
         private Level level;
 
-        public ClusterSizeExtractor() : base(nameof(ClusterSizeExtractor))
+        public ClusterSizeExtractor(Level level) : base(nameof(ClusterSizeExtractor))
         {
+            this.level = level;
         }
 
         protected override void ExtractFeature()

@@ -10,6 +10,7 @@ namespace Game.Components.Notifications
         [Debug("Debug")]
         public static bool TriggerAvailableNotificationsAfter10Sec
         {
+            get => triggerAvailableNotificationsAfter10Sec;
             set {
                 triggerAvailableNotificationsAfter10Sec = value;
 

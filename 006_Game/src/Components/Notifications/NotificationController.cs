@@ -244,6 +244,12 @@ namespace Game.Components.Notifications
             if (properData.ThirdTriggerSet) {
                 WithThirdTrigger(properData, localNotification);
             }
+
+            // The debug cheat makes every notification scheduled fall due ten seconds from now.
+            if (NotificationCheats.TriggerAvailableNotificationsAfter10Sec) {
+                DateTime due = DateTime.Now.AddSeconds(10);
+                localNotification.AddFirstTrigger(due.Date, due.TimeOfDay, false);
+            }
          
             localNotification.AddNotificationPayload(properData.Setting.ToString()) .Build();
             

@@ -25,26 +25,26 @@ namespace Game.Scripts.Spawning
         private const string kSpawningCategory = "Spawning";
 
         [Category(kReferencesCategory)]
-        public Collider2D Collider { set; get; }
+        public Collider2D Collider { set { field = value; Notify(value); } get; }
 
         [Category(kSpawningCategory)]
         [AllowNull(false)]
-        public List<TileSettings> TileTypesToSpawn { set; private get; }        
+        public List<TileSettings> TileTypesToSpawn { set { field = value; Notify(value); } private get; }        
         
         [Category(kSpawningCategory)]
-        public Direction Direction { get { return direction; } set { direction = value; } }
+        public Direction Direction { get { return direction; } set { direction = value; Notify(value); } }
         [Category(kSpawningCategory)]
-        public float InitialForce { private get { return initialForce; } set { initialForce = value; } }
+        public float InitialForce { private get { return initialForce; } set { initialForce = value; Notify(value); } }
 
         [Category(kSpawningCategory)]
-        public SpecialItemSettings SpecialItemSpawning { private get; set; }
+        public SpecialItemSettings SpecialItemSpawning { private get; set { field = value; Notify(value); } }
         [Category(kSpawningCategory)]
-        public SpecialItemSettings SpecialItemSpawning2 { private get; set; }
+        public SpecialItemSettings SpecialItemSpawning2 { private get; set { field = value; Notify(value); } }
         [Category(kSpawningCategory)]
-        public SpecialItemSettings SpecialItemSpawning3 { private get; set; }
+        public SpecialItemSettings SpecialItemSpawning3 { private get; set { field = value; Notify(value); } }
 
         [Category(kSpawningCategory)]
-        public bool ConsiderItemsInContainers { private get { return considerItemsInContainers; } set { considerItemsInContainers = value; } }
+        public bool ConsiderItemsInContainers { private get { return considerItemsInContainers; } set { considerItemsInContainers = value; Notify(value); } }
 
 
         /// <summary>

@@ -132,5 +132,32 @@ namespace Program.Tests.GameModel
 				Assert.Equal(0, TokenListeners(controller));
 			});
 		}
+
+		/// <summary>
+		/// G53: the debug menu's cheat schedules the notifications again, due ten seconds from now.
+		/// </summary>
+		[Fact]
+		public void TheCheatMakesTheScheduledNotificationsFallDueInTenSeconds()
+		{
+			GameRun.InWorld(application =>
+			{
+				AddController(application);
+				// The cheat reaches the controller through the player's save, which isn't started here.
+				var save = new GameObject(application.World, "Save") { Enabled = false };
+				application.World.Root.AddChild(save);
+				save.AddComponent<PlayerSave>();
+				try
+				{
+					NotificationCheats.TriggerAvailableNotificationsAfter10Sec = true;
+				}
+				finally
+				{
+					NotificationCheats.TriggerAvailableNotificationsAfter10Sec = false;
+				}
+
+				Assert.InRange(Scheduled()["1"].Offset, TimeSpan.FromSeconds(9), TimeSpan.FromSeconds(10));
+				Assert.InRange(Scheduled()["daily"].Offset, TimeSpan.FromSeconds(9), TimeSpan.FromSeconds(10));
+			});
+		}
 	}
 }

@@ -33,5 +33,18 @@ namespace Program.Tests.Online
 			reporter.OnTemplateException(null, "broken.json", new InvalidOperationException("bad node"));
 			Assert.Contains("broken.json", FirebaseCrashlytics.Errors[FirebaseCrashlytics.Errors.Count - 1]);
 		}
+
+		/// <summary>
+		/// The start installs the crash reporter: the errors of a template the game loads reach it.
+		/// </summary>
+		[Fact]
+		public void TheStartInstallsTheCrashReporterForTheTemplatesTheGameLoads()
+		{
+			Launcher.LauncherTests.RunMain("--headless", "--frames", "1");
+			var panel = new Panel();
+			new TObject(new TValue("Height", 2)).ApplyTo(panel, ApplyOptions.Default, new TemplateContext());
+
+			Assert.Contains(typeof(Panel).FullName + ".Height", FirebaseCrashlytics.Errors[FirebaseCrashlytics.Errors.Count - 1]);
+		}
 	}
 }

@@ -6,8 +6,8 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G54: a level's validation targets pass only when what they check is there, and each result
-	/// is logged under the level's file name.
+	/// G54: a level's validation targets pass only when what they check is there, and the validator
+	/// logs each one's result under the level's file name.
 	/// </summary>
 	public class ValidationTests
 	{
@@ -40,8 +40,15 @@ namespace Program.Tests.GameBoard
 			Log.AddLogger(recorder);
 			try
 			{
-				new NullValidateTarget { TargetName = "Spawner" }.LogAssert("Forest.level");
-				new EmptyCollectionValidateTarget { Target = new List<int> { 1 }, TargetName = "Goals" }.LogAssert("Forest.level");
+				new Validator
+				{
+					FileName = "Forest.level",
+					ValidateTargets = new ValidateTarget[]
+					{
+						new NullValidateTarget { TargetName = "Spawner" },
+						new EmptyCollectionValidateTarget { Target = new List<int> { 1 }, TargetName = "Goals" },
+					},
+				}.Validate();
 			}
 			finally
 			{

@@ -14,15 +14,20 @@ namespace Program.Tests.Tracking
 	[Collection("Start")]
 	public class OneLinerTrackingTests
 	{
+		static OneLinerTracking AddTracking(GameApplication application)
+		{
+			var trackingObject = new GameObject(application.World, "Tracking");
+			application.World.Root.AddChild(trackingObject);
+			return trackingObject.AddComponent<OneLinerTracking>();
+		}
+
 		[Fact]
 		public void ASkillFiredOnTheBoardCountsAsUsed()
 		{
 			GameRun.InWorld(application =>
 			{
 				var (_, skill) = CharacterSkillTests.LoadLevelWithSkill(application, "g50hero", 1);
-				var trackingObject = new GameObject(application.World, "Tracking");
-				application.World.Root.AddChild(trackingObject);
-				var tracking = trackingObject.AddComponent<OneLinerTracking>();
+				var tracking = AddTracking(application);
 
 				SkillCharge.ChargeSkill();
 				skill.Prepare();
@@ -32,6 +37,27 @@ namespace Program.Tests.Tracking
 				// The next level's start counts from nothing again.
 				Game.Scripts.Events.EventManager.Instance.OnLevelStarted();
 				Assert.Equal(0, tracking.SkillUsedCount);
+			});
+		}
+
+		/// <summary>
+		/// A move counts as made with the skill charged from the skill's charge until it is fired.
+		/// </summary>
+		[Fact]
+		public void OnlyTheMovesMadeWhileTheSkillIsChargedCount()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (logic, skill) = CharacterSkillTests.LoadLevelWithSkill(application, "g50charged", 10);
+				var tracking = AddTracking(application);
+
+				logic.Level.OnPressTile(GameLogicTests.NewTile(application.World, "Before"));
+				SkillCharge.ChargeSkill();
+				logic.Level.OnPressTile(GameLogicTests.NewTile(application.World, "Charged"));
+				skill.Prepare();
+				logic.Level.OnPressTile(GameLogicTests.NewTile(application.World, "Fired"));
+
+				Assert.Equal(1, tracking.MovesWithSkillCharged);
 			});
 		}
 	}

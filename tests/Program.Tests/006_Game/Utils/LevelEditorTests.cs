@@ -38,7 +38,7 @@ namespace Program.Tests.GameBoard
 			Assert.Equal(1, changes);
 
 			helper.OnChanged -= other;
-			point.Name = "Left";
+			point.InitialForce = 2f;
 			Assert.Equal(2, changes);
 
 			helper.Dispose();
@@ -67,6 +67,24 @@ namespace Program.Tests.GameBoard
 			helper.Dispose();
 			fieldObject.AddComponent(interpolator);
 			Assert.Equal(2, changes);
+		}
+
+		[Fact]
+		public void TheEditorsPointsShapeTheCollidersAndTheFieldTellsOfItsNewShape()
+		{
+			var fieldObject = new GameObject("Field");
+			fieldObject.AddComponent<PolygonCollider2D>();
+			var helper = new ForceFieldEditorHelper(fieldObject.AddComponent<ForceField>());
+			int changes = 0;
+			helper.OnChanged += () => changes++;
+
+			LevelEditorHelper.SetTriggerAreaPoints(fieldObject, new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(0, 2) }, new Vector2(1, 1));
+			Assert.Equal(1, changes);
+
+			var boxObject = new GameObject("Box");
+			var box = boxObject.AddComponent<BoxCollider2D>();
+			LevelEditorHelper.SetPointsForBoxCollider(boxObject, new[] { new Vector2(-1, 2), new Vector2(3, 5), new Vector2(0, 4) }, new Vector2(1, 0));
+			Assert.Equal(new Vector2(4, 3), box.Size);
 		}
 	}
 }
