@@ -55,8 +55,16 @@ namespace Game.Components
 
 		}
 
+		/// <summary>
+		/// The player has taken the migration rewards: the save keeps them as collected, with the
+		/// date to save, and they are no longer available.
+		/// </summary>
 		public void ClaimMigrationReward()
 		{
+			var save = PlayerSave.Instance;
+			save.SaveData.MigrationRewads = new SaveData.PlayerSaveData.MigrationRewards { isMigrationRewardsCollected = true, addedDate = addedDateToSave };
+			MigrationRewardsAvailable = false;
+			save.Save();
 		}
 
 		public void OnGaiaInitialized(CaptainPlanet.ConnectionStatus configStatus, string message)
