@@ -33,6 +33,20 @@ namespace Ixtarex.Engine
         public GameOptionPerformanceProfileComponent()
         {
         }
+
+        /// <summary>
+        /// An option named after a game option of the game definition it stands on (its frame-rate
+        /// limits, its physics rate...) sets that option; the others are left to their own appliers.
+        /// </summary>
+        public override bool ApplyPerformanceOption(string setting, object value)
+        {
+            var options = GameObject?.GetComponent<GameDefinitionComponent>();
+            var property = options?.GetType().GetProperty(setting);
+            if (property == null || !property.CanWrite)
+                return false;
+            property.SetValue(options, System.Convert.ChangeType(value, property.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+            return true;
+        }
         private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
     }
 }

@@ -759,21 +759,36 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// AllTalrolinInfo read as URL parameters: key=value pairs joined by '&amp;'; empty when the
+        /// platform gives none.
+        /// </summary>
         public static System.Collections.Generic.Dictionary<System.String, System.String> ParsedTalrolinInfo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.Collections.Generic.Dictionary<System.String, System.String>);
+                var parsed = new System.Collections.Generic.Dictionary<System.String, System.String>();
+                foreach (var pair in (AllTalrolinInfo ?? "").Split('&', System.StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int equals = pair.IndexOf('=');
+                    parsed[System.Uri.UnescapeDataString(equals < 0 ? pair : pair.Substring(0, equals))] = equals < 0 ? "" : System.Uri.UnescapeDataString(pair.Substring(equals + 1));
+                }
+                return parsed;
             }
         }
 
+        /// <summary>
+        /// The country of the platform's region ("GB" for the region "en_GB" or "GB"), upper case;
+        /// null when the platform gives no region.
+        /// </summary>
         public static System.String CountryCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                string region = DeviceRegion;
+                return string.IsNullOrEmpty(region) ? null : region.Substring(region.LastIndexOfAny(new[] { '_', '-' }) + 1).ToUpperInvariant();
             }
         }
 
@@ -867,12 +882,17 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The network operator that the platform's information names ("operator"); null when it
+        /// names none.
+        /// </summary>
         public static System.String Operator
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(System.String);
+                string networkOperator;
+                return ParsedTalrolinInfo.TryGetValue("operator", out networkOperator) ? networkOperator : null;
             }
         }
 

@@ -53,18 +53,22 @@ namespace Ixtarex.Engine
 		List<GameObject> targetsAlreadyTriggeredEntered = new List<GameObject>();
 		List<GameObject> targetsAlreadyTriggeredExited = new List<GameObject>();
 
+		/// <summary>
+		/// A target that comes into the zone enters it, once until it leaves (or, with
+		/// TriggerOncePerTarget, once for good); one that leaves it or stops being active exits it.
+		/// An inactive target counts as outside.
+		/// </summary>
 		public override void OnUpdate()
 		{
-			triggerOncePerTarget ^= targetsAlreadyTriggeredEntered.Count > 0 || targetsAlreadyTriggeredExited.Count > 0;
-
-			var enumerator = GetTargets().GetEnumerator();
-			while (enumerator.MoveNext())
+			var inside = GetTargets().Where(target => target.Active).ToList();
+			foreach (GameObject target in inside)
 			{
-				GameObject target = enumerator.Current;
-				if (triggerOncePerTarget || !enteredTargets.Contains(target))
+				if (!enteredTargets.Contains(target) && !targetsAlreadyTriggeredEntered.Contains(target))
 				{
 					entered?.Invoke(this, new TriggerZoneEventArgs(target));
 					enteredTargets.Add(target);
+					if (triggerOncePerTarget)
+						targetsAlreadyTriggeredEntered.Add(target);
 				}
 			}
 
@@ -75,10 +79,9 @@ namespace Ixtarex.Engine
 			var items = enteredTargets.ToList();
 			foreach (var target in items)
 			{
-				if (target.Active == false)
+				if (!inside.Contains(target))
 				{
 					exited?.Invoke(this, new TriggerZoneEventArgs(target));
-					targetsAlreadyTriggeredEntered.Remove(target);
 					enteredTargets.Remove(target);
 				}
 			}

@@ -1,4 +1,3 @@
-using Game.Components;
 using Ixtarex.Engine;
 
 namespace UserInterface
@@ -10,12 +9,12 @@ namespace UserInterface
     public static class Localization
     {
         /// <summary>
-        /// The text of the string id in the language shown, from the string tables of the game's
-        /// localization formatter (as a button's label id is read); null when no table holds it.
+        /// The text of the string id in the language shown, from the string tables of the game
+        /// definition's localization formatter, as the engine reads them; null when no table holds it.
         /// </summary>
         public static string Get(string key)
         {
-            LocalizationFormatterComponent formatter = Find.First<LocalizationFormatterComponent>();
+            LocalizationFormatterComponent formatter = GameApplication.Instance?.GameDefinition?.GetComponent<LocalizationFormatterComponent>();
             return formatter?.GetString(new LocId(key), LocalizationManager.MainLanguage);
         }
     }

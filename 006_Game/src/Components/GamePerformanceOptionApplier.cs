@@ -50,7 +50,10 @@ namespace Game.Components
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		float mRenderScaleFactor;
-		public float RenderScaleFactor { set => mRenderScaleFactor = value; }
+		/// <summary>
+		/// The platform renders at this factor of the screen's resolution.
+		/// </summary>
+		public float RenderScaleFactor { set { mRenderScaleFactor = value; PlatformInfo.SetRenderScaleFactor(value); } }
 
 		#endregion
 

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Game.Components;
 using Ixtarex.Engine;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.GameModel
@@ -10,7 +14,7 @@ namespace Program.Tests.GameModel
 	/// applier registers with the options system and takes the options it knows.
 	/// </summary>
 	[Collection("Start")]
-	public class PerformanceOptionTests
+	public unsafe class PerformanceOptionTests
 	{
 		class Provider : IPerformanceOptionProvider
 		{
@@ -35,6 +39,44 @@ namespace Program.Tests.GameModel
 				Assert.Equal(3, applier.OptimizedComponentUpdateCooldown);
 				Assert.False(applier.ApplyPerformanceOption("Unknown", 5));
 			});
+		}
+
+		static float renderScale;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static void SetRenderScaleFactor(float factor) { renderScale = factor; }
+
+		/// <summary>
+		/// E16: a profile's render scale reaches the platform, and its game options (named after the
+		/// game definition's) reach the game definition through its profile component.
+		/// </summary>
+		[Fact]
+		public void AProfilesRenderScaleReachesThePlatformAndItsGameOptionsTheGameDefinition()
+		{
+			renderScale = 0;
+			StandInOverrides.Set("PlatformInfo_SetRenderScaleFactor", (IntPtr)(delegate* unmanaged[Cdecl]<float, void>)&SetRenderScaleFactor);
+			try
+			{
+				GameRun.InWorld(application =>
+				{
+					application.FindSystem<PerformanceOptionSystem>().AddProvider(new Provider
+					{
+						Options = new Dictionary<string, object> { { "RenderScaleFactor", 0.75 }, { "PhysicsFramerate", 60L }, { "Unknown", 5 } },
+					});
+					var settings = new GameObject(application.World, "Settings");
+					application.World.Root.AddChild(settings);
+					settings.AddComponent<GamePerformanceOptionApplier>();
+					var profile = application.GameDefinition.AddComponent<GameOptionPerformanceProfileComponent>();
+
+					Assert.Equal(0.75f, renderScale);
+					Assert.Equal(60f, application.GameDefinition.GetComponent<GameDefinitionComponent>().PhysicsFramerate);
+					Assert.False(profile.ApplyPerformanceOption("Unknown", 5));
+				});
+			}
+			finally
+			{
+				StandInOverrides.Set("PlatformInfo_SetRenderScaleFactor", IntPtr.Zero);
+			}
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Program.Tests.GameModel
 		/// <summary>
 		/// A new folder holding the files (their path under it, their text).
 		/// </summary>
-		static string Folder(params (string Path, string Text)[] files)
+		internal static string Folder(params (string Path, string Text)[] files)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			foreach (var (path, text) in files)

@@ -45,5 +45,42 @@ namespace Program.Tests.Engine
 				Assert.Equal(new[] { "inside" }, exited);
 			});
 		}
+
+		/// <summary>
+		/// E11: a target exits when it leaves the box and enters again when it comes back, unless the
+		/// zone triggers once a target; a target that is inactive inside the box raises nothing.
+		/// </summary>
+		[Theory]
+		[InlineData(false, new[] { "in mover", "out mover", "in mover" })]
+		[InlineData(true, new[] { "in mover", "out mover" })]
+		public void ATargetExitsWhenItLeavesTheBoxAndAnInactiveOneRaisesNothing(bool oncePerTarget, string[] expected)
+		{
+			GameRun.InWorld(application =>
+			{
+				var holder = new GameObject("zone");
+				var mover = new GameObject("mover");
+				var sleeper = new GameObject("sleeper") { Enabled = false };
+				foreach (var placed in new[] { holder, mover, sleeper })
+					application.World.Root.AddChild(placed);
+				var zone = holder.AddComponent<TriggerZoneBoxComponent>();
+				zone.Zone = new AxisBox3(new Vector3(-2, -2, -2), new Vector3(2, 2, 2));
+				zone.TargetPaths = new List<string> { "/mover", "/sleeper" };
+				zone.TriggerOncePerTarget = oncePerTarget;
+				var heard = new List<string>();
+				zone.Entered += (sender, e) => heard.Add("in " + e.GameObject.Name);
+				zone.Exited += (sender, e) => heard.Add("out " + e.GameObject.Name);
+
+				zone.OnUpdate();
+				zone.OnUpdate();
+				mover.WorldPosition = new Vector3(5, 0, 0);
+				zone.OnUpdate();
+				zone.OnUpdate();
+				mover.WorldPosition = Vector3.Zero;
+				zone.OnUpdate();
+				zone.OnUpdate();
+
+				Assert.Equal(expected, heard);
+			});
+		}
 	}
 }
