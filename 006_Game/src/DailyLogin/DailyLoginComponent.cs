@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Components;
 using Game.DataTables;
 using Game.Online;
@@ -33,6 +34,8 @@ namespace Game.DailyLogin
         {
             eventManager = EventManager.Instance;
             eventManager.OnEnterMainMenu += EnteredMainMenu;
+            // The server's daily_reward messages (its pushes and its answers) carry the day's reward.
+            Find.First<MessageDispatcherComponent>()?.RegisterHandler("daily_reward", message => PushDailyReward(message.GetCustomBody<JObject>()));
         }
 
         public override void OnStop()
@@ -50,15 +53,44 @@ namespace Game.DailyLogin
             HandleDailyLogin();
         }
         
-        public void HandleDailyLogin()
+        /// <summary>
+        /// Asks the game server for the day's reward: its answer carries the reward, which is pushed
+        /// and claimed; an error answer gives nothing, and with no answer (offline) the daily login
+        /// table gives it.
+        /// </summary>
+        public async void HandleDailyLogin()
         {
-            HandleDailyRewardMessage(new DailyRewardMessage());
-            
+            NetworkMessage answer = EasyOnlineComponent.Instance == null ? null : await EasyOnlineComponent.Instance.Send(new NetworkMessage("daily_reward"));
+            if (answer == null)
+            {
+                OfflineCheckDailyReward();
+                return;
+            }
+            if (answer.GetMessageType() == NetworkMessage.MessageType.ERROR)
+                return;
+
+            PushDailyReward(answer.GetCustomBody<JObject>());
+            HandleDailyRewardMessage(answer);
         }
     
+        /// <summary>
+        /// Offline the day's gifts are the daily login table's row of the week and day the save has
+        /// reached, given once a day, after which the save moves on to the next day; on another
+        /// claim the same day only the listeners are told.
+        /// </summary>
         public void OfflineCheckDailyReward()
         {
-            HandleDailyLogin();
+            var save = GetComponent<DailyLoginSave>()?.SaveData;
+            var weeks = Find.First<DailyLoginDataTable>()?.DailyRewardsWeek;
+            m_rewardData = null;
+            if (save != null && save.LastClaimedDate.Date < DateTimeOffset.Now.Date && weeks?.ElementAtOrDefault(save.Week)?.ElementAtOrDefault(save.Day) is DailyRewardsWeek day)
+            {
+                m_rewardData = new DailyRewardData { Week = save.Week, Day = save.Day, Gifts = day.RewardPoolData?.Select(gift => new QuantifiedReward(gift, gift.Amount) { Name = gift.Id }).ToList() };
+                save.LastClaimedDate = DateTimeOffset.Now;
+                save.Day = (save.Day + 1) % weeks[save.Week].Count;
+                save.Week = save.Day == 0 ? (save.Week + 1) % weeks.Count : save.Week;
+            }
+            HandleDailyRewardMessage(new DailyRewardMessage());
         }
         
         /// <summary>

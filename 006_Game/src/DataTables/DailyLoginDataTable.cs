@@ -29,6 +29,7 @@ namespace Game.DataTables
 		}
 		public List<RewardPoolData> RewardPoolData
 		{
+			get { return m_RewardPoolData; }
 			set { m_RewardPoolData = value; }
 		}
 		public List<RewardPoolData> AltRewardPoolData
@@ -48,8 +49,12 @@ namespace Game.DataTables
 
 		public List<List<DailyRewardsWeek>> DailyRewardsWeek { get; private set; }
 
+		/// <summary>
+		/// The weeks of day rows are the value of the table's row of that name.
+		/// </summary>
 		protected override void OnTableRefreshed()
 		{
+			DailyRewardsWeek = TryGetValue<List<List<DailyRewardsWeek>>>(nameof(DailyRewardsWeek));
 			OnRefreshed?.Invoke();
 		}
 	}
