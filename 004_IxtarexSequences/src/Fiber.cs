@@ -503,7 +503,7 @@ namespace Ixtarex.Sequences
 
         /// <summary>
         /// A breakpoint stops the fiber unless its condition, evaluated in the fiber, is false; a
-        /// condition that can't be read stops it too.
+        /// condition that can't be read or evaluated stops it too.
         /// </summary>
         bool Stops(Breakpoint breakpoint)
         {
@@ -511,7 +511,7 @@ namespace Ixtarex.Sequences
             {
                 return !(ExpressionHelper.Evaluate(breakpoint.Condition, this) is false);
             }
-            catch (SequenceException)
+            catch (Exception)
             {
                 return true;
             }

@@ -128,8 +128,9 @@ namespace Program.Tests.Sequences
 			sequence.DebugContext.AddBreakpoint(new Breakpoint("switch") { Enabled = true, Condition = "mode == 'easy'" });
 			// && binds before ||.
 			sequence.DebugContext.AddBreakpoint(new Breakpoint("loop") { Enabled = true, Condition = "mode == 'easy' && 3 >= 2.5 || mode != 'easy'" });
-			// A condition that can't be read stops.
+			// A condition that can't be read, or evaluated, stops.
 			sequence.DebugContext.AddBreakpoint(new Breakpoint("win") { Enabled = true, Condition = "mode ==" });
+			sequence.DebugContext.AddBreakpoint(new Breakpoint("if") { Enabled = true, Condition = "mode >= 2" });
 			var host = new SequenceHost(new Owner());
 			host.SetSequence(sequence);
 
@@ -139,7 +140,7 @@ namespace Program.Tests.Sequences
 				sequence.DebugContext.OnContinue();
 			}
 
-			Assert.Equal(new[] { "loop", "win" }, reached);
+			Assert.Equal(new[] { "loop", "win", "if" }, reached);
 		}
 
 		[Fact]
