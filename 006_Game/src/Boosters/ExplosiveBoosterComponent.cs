@@ -1,7 +1,9 @@
 namespace Game.Boosters
 {
 	using System;
+	using System.Linq;
 	using Game.Scripts;
+	using Game.Scripts.TapLogic;
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine;
 	using Ixtarex.Util;
@@ -46,23 +48,54 @@ namespace Game.Boosters
 		
 		private RigidBody2D fakeTileRigidBody;
 		
+		/// <summary>
+		/// The fake tile leaves the board and the deactivation is told.
+		/// </summary>
 		public void Deactivate()
 		{
+			IsActive = false;
+			FakeTileObject?.Destroy();
+			FakeTileObject = null;
+			OnBoosterDeactivated?.Invoke();
+			RaiseDeactivationEvent();
 		}
 		
+		/// <summary>
+		/// The fake tile that shows the booster on the board, made from its template.
+		/// </summary>
 		private void GenerateFakeTile()
 		{
+			FakeTileObject = GameObject.Instantiate(FakeTileTemplate);
 		}
 		
 		public void MoveTo(Vector3 position)
 		{
+			FakeTileObject.WorldPosition = position;
 		}
 		
-		public void UseOnTile()
+		/// <summary>
+		/// Blasts the tile from the board (the row clearer its row, the column clearer its
+		/// column): the fake tile is moved onto it, the level collects what it clears, and the
+		/// booster is deactivated.
+		/// </summary>
+		public void UseOnTile(Tile tile)
 		{
 			UsageCount++;
 			AddBoosterInventoryItem();
 			RaiseBoosterTimeEvent();
+			GenerateFakeTile();
+			var position = tile.GameObject.WorldPosition;
+			MoveTo(position);
+			var level = Game.Components.Find.First<Level>();
+			var cleared = BoosterType == BoosterType.RowClearer ? level.AvailableTiles.Where(t => Math.Abs(t.GameObject.WorldPosition.y - position.y) <= tile.Radius)
+				: BoosterType == BoosterType.ColumnClearer ? level.AvailableTiles.Where(t => Math.Abs(t.GameObject.WorldPosition.x - position.x) <= tile.Radius)
+				: new[] { tile };
+			var cluster = new Cluster(Time.Zero, ClusterProviderType.Bomb, tile);
+			foreach (var target in cleared.ToList())
+				cluster.AddElement(new ClusterElement { Tile = target });
+			cluster.RootClusterProvider = new ClusterProvider(tile, cluster);
+			level.CollectCluster(cluster);
+			Deactivate();
 		}
 		
 		/// <summary>

@@ -46,13 +46,14 @@ namespace Game.Boosters
         }
 
         /// <summary>
-        /// Only flags the tool active and locks the board. Stock is not changed here, and a second
-        /// call just locks again.
+        /// Flags the tool active, locks the board and charges the skill meter. Stock is not changed
+        /// here, and a second call just locks again.
         /// </summary>
         public void Use()
         {
             IsActive = true;
             Game.Components.Find.First<Game.Scripts.Level>()?.FreezeBoard();
+            Game.CharacterSkills.SkillCharge.ChargeSkill();
         }
     }
 }

@@ -12,6 +12,7 @@ using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reactive.Subjects;
 
 namespace Game.Scripts
@@ -283,6 +284,13 @@ namespace Game.Scripts
 			level = Find.First<Level>();
 			LevelEndSequence = Find.First<LevelEndSequence>();
 			MoveCounterCondition = Find.First<MoveCounterCondition>();
+			// The level's boosters, each with its tally.
+			HammerSkill = Find.First<Hammer>();
+			SkillChargeBooster = Find.First<SkillChargeBooster>();
+			BoardRearrangeBooster = Find.First<BoardRearrangeBooster>();
+			RowClearerBooster = Find.First<RowClearerBooster>();
+			ColumnClearerBooster = Find.First<ColumnClearerBooster>();
+			boostersCount = Enum.GetValues(typeof(BoosterType)).Cast<BoosterType>().Distinct().ToDictionary(type => type, type => 0);
 			GameApplication.Instance.AppMinimized += Instance_AppMinimized;
 			GameApplication.Instance.AppResumed	+= Instance_AppResumed;
 
