@@ -37,6 +37,11 @@ namespace Game
 		System.Threading.Tasks.TaskCompletionSource<bool> invoked;
 
 		public bool IsInvoked { get; private set; }
+
+		public DeferredAction (Action action = null)
+		{
+			this.action = action;
+		}
 		
 		public void Invoke ()
 		{

@@ -11,6 +11,7 @@ namespace Game.Components
 		bool IsStarted { get; }
 		string SerializedName { get; }
 		BaseSaveData PermanentData { get; }
+		void Clear();
 		void OnAfterDeserialize();
 		void OnBeforeSerialize();
 	}

@@ -30,7 +30,7 @@ namespace Game.Components
         /// <summary>
         /// The started permanent components of the world, by their serialized name.
         /// </summary>
-        private readonly Dictionary<string, IPermanentComponent> components = new Dictionary<string, IPermanentComponent>();
+        protected readonly Dictionary<string, IPermanentComponent> components = new Dictionary<string, IPermanentComponent>();
 
         /// <summary>
         /// Takes in a started component, gives it the data saved under its name and tells it so.

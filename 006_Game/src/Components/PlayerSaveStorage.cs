@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 
 namespace Game.Components
 {
@@ -32,7 +33,12 @@ namespace Game.Components
         /// </summary>
         public static bool SaveDataSelected { get; private set; }
 
-        public DeferredAction OnSaveLoaded { [MethodImpl( MethodImplOptions.NoInlining )] set{} }
+        private DeferredAction onSaveLoaded;
+
+        /// <summary>
+        /// Runs once the storage has read its save, so it is set before the storage starts.
+        /// </summary>
+        public DeferredAction OnSaveLoaded { [MethodImpl( MethodImplOptions.NoInlining )] set{ onSaveLoaded = value; } }
 
         public event Action OnServerSaveReceived;
 
@@ -41,8 +47,13 @@ namespace Game.Components
         /// </summary>
         public IObservable<System.Reactive.Unit> PlayerSaveRequested { get; } = new System.Reactive.Subjects.Subject<System.Reactive.Unit>();
 
+        private bool disableSerialize;
+
+        /// <summary>
+        /// While set, the components' data is not written to the storage.
+        /// </summary>
         [TemplateIgnore(true)]
-        public bool DisableSerialize { [MethodImpl( MethodImplOptions.NoInlining )] set{} }
+        public bool DisableSerialize { [MethodImpl( MethodImplOptions.NoInlining )] set{ disableSerialize = value; } }
 
         [TemplateIgnore(true)]
         public Time LastSaveTime { [MethodImpl( MethodImplOptions.NoInlining )] set{} }
@@ -60,6 +71,7 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnPostStart()
         {
+            onSaveLoaded?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,16 +97,26 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnDataSavedToCloud(bool status, string filename, string data)
         {
+            // A progress saved once all data was deleted takes the deleted mark away.
+            if (status)
+                markDeleted = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OverrideSaveData(string filename, JObject jData)
         {
+            mData = jData;
+            UpdateSaveState();
+            Save();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SelectSavedData(int value, bool isSelectNew = true)
         {
+            SelectedData = value;
+            SaveDataSelected = true;
+            // The hourly reward chest gathers its reward pools once the player's save is chosen.
+            Find.First<Game.DataTables.HourlyRewardDataTable>()?.ContinueLoadData();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -105,11 +127,15 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteAllData()
         {
+            DeleteProgress(true);
+            markDeleted = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearSaveInMemory()
         {
+            mData = new JObject();
+            UpdateSaveState();
         }
 
         /// <summary>
@@ -120,6 +146,7 @@ namespace Game.Components
         [Debug("Debug")]
         public static void ResetPlayerProgress()
         {
+            Find.First<PlayerSaveStorage>()?.DeleteProgress();
         }
 
         /// <summary>
@@ -134,6 +161,8 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteProgress(bool deletePictures = false)
         {
+            ClearSaveInMemory();
+            Save();
         }
 
         #endregion
@@ -143,6 +172,16 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnSaveReceived(NetworkMessage msg)
         {
+            // The server sends the player's save as it does at login, under syncData; the running
+            // save takes it.
+            Set(nameof(PlayerSave), JObject.Parse((string)msg.GetParam("syncData")));
+            IPermanentComponent save;
+            if (components.TryGetValue(nameof(PlayerSave), out save))
+            {
+                save.Clear();
+                Add(save);
+            }
+            OnServerSaveReceived?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -174,6 +213,8 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Serialize(IPermanentComponent component)
         {
+            if (disableSerialize)
+                return;
             component.OnBeforeSerialize();
             Set(component.SerializedName, JObject.FromObject(component.PermanentData));
         }
@@ -181,6 +222,12 @@ namespace Game.Components
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateSaveState()
         {
+            // Each started component takes the data the storage now holds, from fresh data.
+            foreach (var component in new List<IPermanentComponent>(components.Values))
+            {
+                component.Clear();
+                Add(component);
+            }
         }
 
         #endregion

@@ -1292,6 +1292,7 @@ namespace Game.Online
             dispatcher.RegisterHandler("login_status", HandleLoginStatus);
             dispatcher.RegisterHandler("events_list", HandleEventsList);
             dispatcher.RegisterHandler(Protocol.READ_INBOX, msg => Find.First<Inbox>()?.ReadInboxHandler(msg));
+            dispatcher.RegisterHandler("savefromserver", msg => Find.First<PlayerSaveStorage>()?.OnSaveReceived(msg));
             dispatcher.RegisterHandler("timetoken_read", HandleTimeTokenNegotiation);
             dispatcher.RegisterHandler("timetoken_reset", HandleTimeTokenNegotiation);
             dispatcher.RegisterHandler("daily_reward_test", HandleDailyRewardTest);
