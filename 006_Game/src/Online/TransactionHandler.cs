@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using Game.Components;
+using Game.DataTables;
 using Game.Rewards;
 using Game.Scripts;
 using Game.Scripts.Events;
@@ -53,23 +57,53 @@ namespace Game.Online
         {
         }
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void HandlePendingTransactions(NetworkMessage message)
+        /// <summary>
+        /// The server's pending_transactions messages reach HandlePendingTransactions.
+        /// </summary>
+        public override void OnStart()
         {
+            base.OnStart();
+            GetComponent<MessageDispatcherComponent>()?.RegisterHandler("pending_transactions", HandlePendingTransactions);
         }
 
         /// <summary>
-        /// Same async void rule as OnTransactionFinished: callers can't await it or catch its later
-        /// exceptions.
+        /// Handles each transaction that the server's message lists as pending.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void HandlePendingTransactions(NetworkMessage message)
+        {
+            foreach (JToken pendingTransaction in message.GetParam("transactions") as JArray ?? new JArray())
+                HandlePendingTransaction(pendingTransaction);
+        }
+
+        /// <summary>
+        /// A pending transaction (its id, its entry and the gifts it pays: a currency's name gives
+        /// that currency, another name the reward of that name) is handled once: its gifts are
+        /// given, it is no longer pending, and the listeners hear its result. Same async void rule
+        /// as OnTransactionFinished: callers can't await it or catch its later exceptions.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void HandlePendingTransaction(JToken pendingTransaction)
         {
+            string transactionId = (string)pendingTransaction["id"];
+            if (!TransactionsBeeingHandled.Add(transactionId))
+                return;
+
+            var rewards = ((pendingTransaction["gifts"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                .Select(gift => new QuantifiedReward(Enum.TryParse(gift.Name, out CurrencyType currency) ? new Currency(currency) : (IReward)new RewardPoolData(gift.Name, (int)gift.Value), (int)gift.Value, true)).ToList();
+            Find.First<RewardFacade>()?.ProcessRewards(rewards);
+            var transactionType = pendingTransactions.FirstOrDefault(pending => pending.Value.Remove(transactionId)).Key;
+            TransactionsBeeingHandled.Remove(transactionId);
+            Find.First<EventManager>()?.OnTransactionFinishedWithResult?.Invoke(new SyncTransactionResult(rewards) { TransactionID = transactionId }, transactionType, (string)pendingTransaction["entry"], 0, null);
         }
 
+        /// <summary>
+        /// The store's transaction waits, pending, for the server to hand it over.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPendingIapTransaction(string transactionId, string entryId)
         {
+            AddPendingTransaction(TransactionType.Iap, transactionId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Game.Components;
 using Game.DataTables;
@@ -50,6 +53,15 @@ namespace Game.Store
 			IsValid = true;
 			Id = item.Name;
 			Quantity = item.Quantity;
+			// The catalogue's price in a currency of the game, and the regular price it replaces.
+			Price = PriceOf(item.BillingMethods.SelectMany(method => method.ItemPrices));
+			OldPrice = PriceOf(item.BillingMethods.SelectMany(method => method.ReplacedPrices ?? new List<OfflineStoreItemPrice>()));
 		}
+
+		/// <summary>
+		/// The first of the prices that is in a currency of the game; null when none is.
+		/// </summary>
+		private static Price PriceOf(IEnumerable<OfflineStoreItemPrice> prices) =>
+			prices.Where(price => Enum.TryParse(price.Currency, out CurrencyType _)).Select(price => new Price(Enum.Parse<CurrencyType>(price.Currency), (int)price.Price)).FirstOrDefault();
 	}
 }

@@ -49,6 +49,11 @@ namespace Game.Store
 			IsLoaded = true;
 		}
 
+		/// <summary>
+		/// The catalogue's item of that name; the dummy item (none) when the catalogue lacks it.
+		/// </summary>
+		public StoreItem GetStoreItem(string name) => store.TryGetValue(name, out StoreItem item) ? item : dummyStoreItem;
+
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)

@@ -40,6 +40,11 @@ namespace UserInterface.Screens
 		private TweenCancellationToken tcts;
 		private List<object> fadeObjects;
 		private string characterId;
+		private readonly string description;
+		private readonly string titleId;
+		private readonly string okButtonLabelId;
+		private readonly TouchEventHandler okAction;
+		private readonly TouchEventHandler closeAction;
 
 		/// <summary>
 		/// Description and CharacterId must always be given. TitleId, OkButtonLabelId and both
@@ -48,24 +53,47 @@ namespace UserInterface.Screens
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CharacterWithButtonsScreen(string Description, string CharacterId, string TitleId = null, string OkButtonLabelId = null, TouchEventHandler OkAction = null, TouchEventHandler CloseAction = null)
 		{
+			description = Description;
+			characterId = CharacterId;
+			titleId = TitleId;
+			okButtonLabelId = OkButtonLabelId;
+			okAction = OkAction;
+			closeAction = CloseAction;
 		}
 
+		/// <summary>
+		/// Shows the description, and the title and OK label of the ids given; the OK button and
+		/// the close button (with its action) start listening.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnAddedToStage(object sender, EventArgs e)
 		{
-
+			textDesc.Text = description;
+			if (titleId != null)
+				textTitle.Text = Localization.Get(titleId);
+			if (okButtonLabelId != null)
+				btnOk.Label = Localization.Get(okButtonLabelId);
+			btnOk.TouchTap += BtnOk_TouchTap;
+			if (closeAction != null)
+				btnClose.TouchTap += closeAction;
 		}
 
+		/// <summary>
+		/// OK runs its action, then closes the screen.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BtnOk_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-
+			okAction?.Invoke(sender, touchEvent);
+			KillMySelf(sender);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnRemovedFromStage(object sender, EventArgs e)
 		{
-
+			btnOk.TouchTap -= BtnOk_TouchTap;
+			if (closeAction != null)
+				btnClose.TouchTap -= closeAction;
 		}
 
 		public override InteractiveObject BackKeyHandler { [MethodImpl(MethodImplOptions.NoInlining)] get => (base.BackKeyHandler); }
