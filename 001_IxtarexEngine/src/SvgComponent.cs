@@ -25,6 +25,46 @@ namespace Ixtarex.Engine
         public List<Vector2> visualPoints;
 
         /// <summary>
+        /// The most points read from one path of the loader's file.
+        /// </summary>
+        private const int MaxControlPoints = 4096;
+
+        private SvgLoaderComponent loader;
+
+        /// <summary>
+        /// The SVG loader of the object hands its first shape to this component each time it reads
+        /// its file.
+        /// </summary>
+        public override void OnStart()
+        {
+            base.OnStart();
+            loader = GameObject.GetComponent<SvgLoaderComponent>();
+            if (loader == null)
+                return;
+            loader.OnSvgReloaded += Loader_OnSvgReloaded;
+            Loader_OnSvgReloaded();
+        }
+
+        public override void OnStop()
+        {
+            if (loader != null)
+                loader.OnSvgReloaded -= Loader_OnSvgReloaded;
+            base.OnStop();
+        }
+
+        /// <summary>
+        /// The control points are the first path of the loader's first shape; a file with no shape
+        /// leaves them as they were.
+        /// </summary>
+        private void Loader_OnSvgReloaded()
+        {
+            if (loader.ShapeCount == 0)
+                return;
+            IsNotClosed = loader.IsNotClosed(0);
+            ControlPoints = loader.GetPoints(0, 0, MaxControlPoints);
+        }
+
+        /// <summary>
         /// Path quality is limited to 0.1–10 by its Range attribute.
         /// </summary>
         [Range(0.1, 10d)]

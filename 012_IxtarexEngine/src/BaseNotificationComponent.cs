@@ -73,12 +73,23 @@ namespace Ixtarex.Engine
 			protected set;
 		}
 
+		private bool readyToSchedule;
+
+		/// <summary>
+		/// Whether the scheduler hands its requests on to the system; until then they wait, queued.
+		/// A notification starter sets it.
+		/// </summary>
 		public virtual bool ReadyToSchedule
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return readyToSchedule; }
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			protected set;
+			protected internal set
+			{
+				readyToSchedule = value;
+				if (Scheduler != null)
+					Scheduler.ReadyToSchedule = value;
+			}
 		}
 
 		/// <summary>
@@ -136,6 +147,7 @@ namespace Ixtarex.Engine
 			Badges = new BadgeManager(System);
 			if (Scheduler == null)
 				Scheduler = new Scheduler<ScheduleConfig>(System);
+			Scheduler.ReadyToSchedule = ReadyToSchedule;
 			System.DeviceTokenReceived += OnSystemDeviceTokenReceived;
 			System.NotificationReceived += OnSystemNotificationReceived;
 			System.AlertWasDismissed += OnSystemAlertWasDismissed;

@@ -96,9 +96,22 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Because this field is static, the one delegate is shared by every NativeScreenshot
-        /// instance.
+        /// instance. It is set before the shared instance below is made.
         /// </summary>
-        private static OnRenderForScreenshot OnRenderForScreenshotDelegate;
+        private static OnRenderForScreenshot OnRenderForScreenshotDelegate = RenderForScreenshot;
+
+        /// <summary>
+        /// The native core asks for the frame it captures: the main view is drawn, without its debug
+        /// and editor-only drawing and without swapping; false when there is no view to draw.
+        /// </summary>
+        [Manhattan.MonoPInvokeCallback(typeof(OnRenderForScreenshot))]
+        private static bool RenderForScreenshot()
+        {
+            if (MainView.View == null)
+                return false;
+            MainView.RenderInternal(false, false);
+            return true;
+        }
 
         private bool disposed;
 

@@ -39,6 +39,23 @@ namespace Ixtarex.Engine.Notifications
         public ScheduleDataTableItem()
         {
         }
+
+        /// <summary>
+        /// The schedule config of this row, under its id; a cell left empty leaves the config's
+        /// default (and a row with no Enabled cell is enabled).
+        /// </summary>
+        public ScheduleConfig ToConfig()
+        {
+            return new ScheduleConfig(_Id ?? Key)
+            {
+                MenuRedirection = _MenuRedirection,
+                Delay = _Delay ?? 0,
+                Timeout = _Timeout ?? 0,
+                LocalizedMessageId = _LocalizedMessageId,
+                IsMessageTimeAbsolute = _IsMessageTimeAbsolute ?? false,
+                Enabled = _Enabled ?? true,
+            };
+        }
     }
 
     /// <summary>
@@ -51,6 +68,23 @@ namespace Ixtarex.Engine.Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScheduleDataTable()
         {
+        }
+
+        /// <summary>
+        /// The rows as the configs of a scheduler's rule set, in the order they were read.
+        /// </summary>
+        public RuleSet<ScheduleConfig> RuleSet { get; private set; } = new RuleSet<ScheduleConfig>();
+
+        public override void AddElement(object element)
+        {
+            base.AddElement(element);
+            RuleSet.Add(((TConfig)element).ToConfig());
+        }
+
+        public override void Clear()
+        {
+            base.Clear();
+            RuleSet = new RuleSet<ScheduleConfig>();
         }
     }
 

@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Ixtarex.Engine;
 using Program.Tests.GameModel;
+using Program.Tests.Physics;
 using Xunit;
 
 namespace Program.Tests.Svg
@@ -9,7 +14,7 @@ namespace Program.Tests.Svg
 	/// The SVG loader reads its file when it is activated and again when the application reports
 	/// that very file changed on disk, telling its listeners each time.
 	/// </summary>
-	public class SvgLoaderTests
+	public unsafe class SvgLoaderTests
 	{
 		[Fact]
 		public void ReadsTheFileOnActivationAndReloadsWhenThatFileChanges()
@@ -50,6 +55,53 @@ namespace Program.Tests.Svg
 			}
 			finally
 			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int OneShape(IntPtr self) { return 1; }
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static int Square(IntPtr self, int shape, int path, IntPtr points, int max)
+		{
+			var square = new[] { 0f, 0f, 4f, 0f, 4f, 4f, 0f, 4f };
+			Marshal.Copy(square, 0, points, square.Length);
+			return square.Length / 2;
+		}
+
+		/// <summary>
+		/// E20: an SVG component on the loader's object takes the loader's first shape as its control
+		/// points each time the file is read.
+		/// </summary>
+		[Fact]
+		public void AnSvgComponentTakesTheShapeOfTheFileItsLoaderReads()
+		{
+			var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(folder);
+			var file = Path.Combine(folder, "Shape.svg");
+			File.WriteAllText(file, "<svg xmlns=\"http://www.w3.org/2000/svg\"><rect width=\"4\" height=\"4\"/></svg>");
+			StandInOverrides.Set("SvgLoaderComponent_GetShapeCount", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int>)&OneShape);
+			StandInOverrides.Set("SvgLoaderComponent_GetPoints", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int, int, IntPtr, int, int>)&Square);
+			try
+			{
+				GameRun.InWorld(application =>
+				{
+					var holder = new GameObject("svg");
+					var loader = holder.AddComponent<SvgLoaderComponent>();
+					var svg = holder.AddComponent<SvgComponent>();
+					loader.SvgFile = file;
+					application.World.Root.AddChild(holder);
+					holder.Enabled = false;
+					holder.Enabled = true;
+
+					Assert.Equal(new List<Vector2> { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 4), new Vector2(0, 4) }, svg.ControlPoints);
+				});
+			}
+			finally
+			{
+				StandInOverrides.Set("SvgLoaderComponent_GetShapeCount", IntPtr.Zero);
+				StandInOverrides.Set("SvgLoaderComponent_GetPoints", IntPtr.Zero);
 				Directory.Delete(folder, true);
 			}
 		}

@@ -100,5 +100,39 @@ namespace Program.Tests.Services
 			Assert.Equal(3, BitConverter.ToInt32(bytes, 40));
 			Assert.Equal(0, bytes[bytes.Length - 1]);
 		}
+
+		static IntPtr renderCallback;
+
+		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
+		static IntPtr ConstructScreenshot(IntPtr callback)
+		{
+			renderCallback = callback;
+			return IntPtr.Zero;
+		}
+
+		/// <summary>
+		/// E15: a screenshot hands the native core the callback that draws the frame to capture; with
+		/// no view to draw, it answers that nothing was drawn.
+		/// </summary>
+		[Fact]
+		public unsafe void AScreenshotHandsTheNativeCoreItsRenderCallback()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			renderCallback = IntPtr.Zero;
+			StandInOverrides.Set("NativeScreenshot_Construct", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr>)&ConstructScreenshot);
+			try
+			{
+				using (new NativeScreenshot())
+				{
+					Assert.NotEqual(IntPtr.Zero, renderCallback);
+					Assert.Null(MainView.View);
+					Assert.Equal(0, ((delegate* unmanaged[Cdecl]<byte>)renderCallback)());
+				}
+			}
+			finally
+			{
+				StandInOverrides.Set("NativeScreenshot_Construct", IntPtr.Zero);
+			}
+		}
 	}
 }
