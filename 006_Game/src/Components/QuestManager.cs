@@ -118,8 +118,9 @@ namespace Game.Components
 		}
 
 		/// <summary>
-		/// Ends the quest: its character counts one more finished quest, the quest goes, and the
-		/// next quest of the chain starts.
+		/// Ends the quest: its character counts one more finished quest, the quest goes, its row's
+		/// reward (the currency it names, else the pool reward of its name) is paid through the
+		/// reward facade, and the next quest of the chain starts.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] public void FinishQuest(Quest quest)
 		{
@@ -127,6 +128,9 @@ namespace Game.Components
 			FinishedQuests.TryGetValue(quest.CharacterId, out int finished);
 			FinishedQuests[quest.CharacterId] = finished + 1;
 			quest.Destroy();
+			QuestData data = quest.QuestData;
+			if (data.RewardAmount > 0)
+				Find.First<Game.Rewards.RewardFacade>().ProcessRewards(new[] { new Game.Rewards.QuantifiedReward(Enum.TryParse(data.Reward, out CurrencyType currency) ? new Currency(currency) : (Game.Rewards.IReward)new RewardPoolData(data.Reward, data.RewardAmount), data.RewardAmount) });
 			onQuestFinished?.Invoke(quest);
 			TryToStartQuests();
 		}

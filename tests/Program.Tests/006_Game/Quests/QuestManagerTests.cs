@@ -13,23 +13,26 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// G28: an unlocked character starts the first quest of its chain in the quests' table, the
 	/// quest counts what its type counts (levels won), is fulfilled at its target, and finishing it
-	/// starts the chain's next one.
+	/// pays its reward and starts the chain's next one.
 	/// </summary>
 	[Collection("Start")]
 	public class QuestManagerTests
 	{
 		/// <summary>
-		/// A loaded level, and the player holding the character "hero", with the quests feature on,
-		/// the quests' tables (hero's chain: win one level, then two) and the quest manager.
+		/// A loaded level, and the player holding the character "hero" and the economy, with the
+		/// quests feature on, the quests' tables (hero's chain: win one level for 10 gold, then two)
+		/// and the quest manager.
 		/// </summary>
 		internal static (Game.Scripts.GameLogic, QuestManager) AddQuests(GameApplication application)
 		{
 			var logic = GameBoard.GameLogicTests.LoadLevel(application, 20);
 			var player = RewardFacadeTests.AddPlayer(application);
 			player.GetComponent<Inventory>().AddItem(new CharacterData { Id = "hero" });
+			player.AddComponent<Economy>();
+			player.AddComponent<RewardFacade>();
 			DataTableTests.AddTable<CharacterDataTable>(application, @"[ { ""Id"": ""hero"" } ]");
 			DataTableTests.AddTable<QuestsDataTable>(application, @"[
-				{ ""Id"": ""win1"", ""Type"": ""WinLevelsUsingCharacter"", ""Amount"": 1 },
+				{ ""Id"": ""win1"", ""Type"": ""WinLevelsUsingCharacter"", ""Amount"": 1, ""Reward"": ""GOLD"", ""RewardAmount"": 10 },
 				{ ""Id"": ""win2"", ""Type"": ""WinLevelsUsingCharacter"", ""Amount"": 2 } ]");
 			DataTableTests.AddTable<QuestsChainsDataTable>(application, @"[ { ""Id"": ""hero"", ""Quest01"": ""win1"", ""Quest02"": ""win2"" } ]");
 			((Ixtarex.Aspects.IFastAccess)player.AddComponent<Game.Tutorials.Features>()).SetFastValue(4, 0, true);
@@ -76,8 +79,13 @@ namespace Program.Tests.GameModel
 				Assert.True(quest.Fulfilled);
 				Assert.Equal(new[] { quest }, fulfilled);
 
+				var economy = quests.GetComponent<Economy>();
+				long goldWhenTheNextStarts = -1;
+				quests.OnQuestStarted += _ => goldWhenTheNextStarts = economy.GetBalance(CurrencyType.GOLD);
+
 				quests.FinishQuest(quest);
 
+				Assert.Equal(10, goldWhenTheNextStarts);
 				Assert.Equal(1, quests.FinishedQuests["hero"]);
 				var next = Assert.IsType<WinLevelsUsingCharacterQuest>(quests.OngoingQuests["hero"]);
 				Assert.Equal("win2", next.QuestId);
