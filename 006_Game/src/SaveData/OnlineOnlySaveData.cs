@@ -29,6 +29,7 @@ namespace Game.SaveData
 			[JsonProperty("avatar")]
 			public string Avatar
 			{
+				get => avatar;
 				set
 				{
 					avatar = value;
@@ -90,6 +91,7 @@ namespace Game.SaveData
 		[JsonProperty("userDisplayInfo")]
 		public UserDisplayInfoData UserDisplayInfo
 		{
+			get => userDisplayInfo;
 			set
 			{
 				userDisplayInfo = value;

@@ -15,11 +15,19 @@ namespace UserInterface.MainMenuCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ShowAvatarSetup(Func<bool> condition)
         {
+            this.condition = condition;
         }
 
+        /// <summary>
+        /// The avatar setup screen opens when the condition holds.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Execute()
         {
+            if (condition())
+            {
+                Ixtarex.Engine.UI.Controls.MenuStack.Instance.Push("AvatarSetup");
+            }
         }
     }
 }
