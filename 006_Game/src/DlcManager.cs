@@ -79,7 +79,7 @@ namespace Game
 		{
 			var dataManager = GameApplication.Instance.FindSystem<DataManager>();
 			// A true flag skips clearing; a missing or non-bool entry lets it proceed.
-			if (dataManager.SaveData["clearing_dlc_with_data_in_progress"] is bool clearProgress && clearProgress)
+			if (dataManager.SaveData.TryGetValue("clearing_dlc_with_data_in_progress", out var clearing) && clearing is bool clearProgress && clearProgress)
 			{
 				return;
 			}
@@ -268,6 +268,7 @@ namespace Game
 			installation.OnStarted += Installation_OnStarted;
 			installation.OnProgress += Installation_OnProgress;
 			installation.OnFinished += Installation_OnFinished;
+			installation.SetInstallationStrategy(installationStrategy);
 			installationState[installation] = InstallationState.Idle;
 			activeInstallations[installation.MainBundle.name] = installation;
 		}
@@ -277,7 +278,7 @@ namespace Game
 		{
 			InstallationState state;
 			if (!installationState.TryGetValue(installation, out state))
-				installationState.Add(installation, InstallationState.Idle);
+				StartInstallation(installation);
 
 			// TryGetValue leaves state at its default, Idle, the first enum member, so an
 			// installation seen for the first time is started right away.
@@ -321,11 +322,10 @@ namespace Game
 			}
 
 			GameTrackingComponent.DlcAssetName assetName;
-			// The bundle name must parse as a DlcAssetName member; otherwise this throws before
-			// the state switch below runs.
-			if(!Enum.TryParse(dlcName, out assetName))
-				throw new Exception($"Can not track {installation.MainBundle.name}");
-			Track(assetName);
+			// A bundle whose name is a DlcAssetName member is tracked under it; any other pack is
+			// cancelled untracked.
+			if(Enum.TryParse(dlcName, out assetName))
+				Track(assetName);
 
 			// Idle and Paused installations are cancelled. A Started one keeps running, and one
 			// that cannot be cancelled is explicitly continued.
@@ -560,9 +560,12 @@ namespace Game
 		}
 
 
+		/// <summary>
+		/// Mounts the installed assets of the set; one not installed yet has no file to mount.
+		/// </summary>
 		private void MountContext(AssetSet context)
 		{
-			foreach (var asset in context)
+			foreach (var asset in context.Where(IsAssetInstalled))
 			{
 				if(asset is Bundle && !(asset is IDataTableBundle))
 					Log.Info("DLCManager", "DLC Mount " + asset.Name);
@@ -738,6 +741,9 @@ namespace Game
 			TocUpdateFinished = tocUpdateCompletionSource.Task;
 			RequestedDlcs.Clear();
 			assetManager = new AssetManager(new DLCAssetManagerStrategy(this));
+			installationStrategy = new DLCInstallationStrategy(this);
+			// The manager starts before its first update.
+			Init();
 		}
 
 
@@ -750,8 +756,9 @@ namespace Game
 		private void Init()
 		{
 			var capturePlanet = GameApplication.Instance.FindSystem<CaptainPlanet>();
-			// First throws if the configs contain no asset named Settings.
-			settings = (Settings)assetSet.Configs.First(a => a.name == "Settings");
+			// Without a Settings config in the set (no table of contents yet), the manager starts
+			// with the default settings.
+			settings = (Settings)assetSet.Configs.FirstOrDefault(a => a.name == "Settings") ?? new Settings();
 			settings.DataFiles = new List<string>();
 			settings.DataFilesLocalized = new List<string>();
 			string[] languages = lang()?.SupportedLanguages?.ToArray() ?? new string[0];
@@ -836,6 +843,7 @@ namespace Game
 			// SetResult throws if the task is already completed, so this must run at most once
 			// after OnCreate.
 			initializationCompletionSource.SetResult(true);
+			DownloadToc();
 		}
 
 
@@ -880,6 +888,10 @@ namespace Game
 			tocUpdateCompletionSource.SetResult(true);
 			if (!tocAvailableCompletionSource.TrySetResult(true))
 				Log.Error("DLCManager", $"Program Error! Can not update TocAvailable");
+
+			// The set is the table of contents': its installed assets are mounted, the others queued.
+			assetSet = assetManager.GetAssets(CommonAssetSelector.All, null);
+			MountInstalledAssets();
 		}
 
 

@@ -285,6 +285,15 @@ public partial class Installation : System.IDisposable, INativeReference, System
 	}
 
 	/// <summary>
+	/// The strategy that takes this installation's assets through download and install.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetInstallationStrategy(InstallationStrategy i_installationStrategy)
+	{
+		InstallationAdapter_SetInstallationStrategy(self, ((INativeReference)i_installationStrategy).Self);
+	}
+
+	/// <summary>
 	/// The asset set being installed; each read wraps the native set in a new AssetSet.
 	/// </summary>
 	public AssetSet Assets

@@ -100,6 +100,7 @@ namespace Game
 		private static readonly Bundle.Part[] autoInstallParts = { Bundle.Part.Configs };
 
 		private Settings settings;
+		private DLCInstallationStrategy installationStrategy;
 		private BranchingTablesAsset editedDataTable;
 		private int retryCountForToc = 3;
 

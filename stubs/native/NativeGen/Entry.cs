@@ -153,6 +153,9 @@ namespace NativeGen
 					return Params.Count > 0 && Params[0].Type.Kind == CType.Kinds.Pointer ? "\tstandin_free_handle(" + Params[0].Name + ");\n" : "";
 				case "Set":
 					return Setter(key, property);
+				case "Is" when property == "Equal" && Params.Count == 2:
+					// Two handles are equal when they are the same one.
+					return "\tresult = " + Params[0].Name + " == " + Params[1].Name + ";\n";
 				default:
 					return Getter(key);
 			}

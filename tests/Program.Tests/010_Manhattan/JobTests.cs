@@ -63,7 +63,7 @@ namespace Program.Tests.Manhattan
 		/// Calls the callback that the wrapper rooted for native code under the field ending in
 		/// callbackField, with the wrapper's weak handle and the event's native pointer.
 		/// </summary>
-		static void Raise(object wrapper, Type declaringType, string callbackField, string weakHandleField, IntPtr eventData)
+		internal static void Raise(object wrapper, Type declaringType, string callbackField, string weakHandleField, IntPtr eventData)
 		{
 			var callback = (Delegate)((GCHandle)Field(wrapper, declaringType, callbackField)).Target;
 			callback.DynamicInvoke(Field(wrapper, declaringType, weakHandleField), eventData);
