@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Game.Scripts.TapLogic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
@@ -25,7 +26,7 @@ namespace Game.Scripts.Powerups
         /// </summary>
         [Category("Config")]
         [Choice("Tags")]
-        public List<string> TargetTileTypes { set { } }
+        public List<string> TargetTileTypes { set { targetTileTypes = value; } }
 
         [Category("Config"), Description("The delay between the activation of the powerup, and the start of the projectiles.")]
         public Time ProjectileDelay { set { } }
@@ -46,8 +47,15 @@ namespace Game.Scripts.Powerups
         private bool HasReplaceTile { get; }
         private bool HasTargetTileType { get; }
 
+        /// <summary>
+        /// The disco ball hits the board's tiles of its target types.
+        /// </summary>
         public override void Init(Cluster baseCluster)
         {
+            var targets = new Cluster(ClusterDelay, ProviderType, Tile);
+            foreach (var tile in Game.Components.Find.First<Level>().AvailableTiles.Where(t => targetTileTypes.Contains(t.Tag)).ToList())
+                targets.AddElement(new ClusterElement { Tile = tile });
+            base.Init(targets);
         }
 
         void RefreshItem()

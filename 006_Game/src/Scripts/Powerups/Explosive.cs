@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -14,7 +15,7 @@ namespace Game.Scripts.Powerups
         [FileName("VFX template", "*.tx")]
         public List<string> VfxTemplates { set { } }
         public Angle VfxRotationAngle { set { } }
-        public List<Collider2D> ExplosionAreaTriggers { set { } }
+        public List<Collider2D> ExplosionAreaTriggers { get; set; }
         public string ExplosionSFX { set { } }
         public Curve ProjectilePositionCurve { set { } }
         public float CollisionCheckScale { set { } }
@@ -22,6 +23,12 @@ namespace Game.Scripts.Powerups
         public bool UseBox2DCollisionCheck { set { } }
 
         public event Action OnBeforeExploded;
+
+        /// <summary>
+        /// The bomb hits the tiles inside its explosion areas.
+        /// </summary>
+        public override IEnumerable<Tile> GetAffectedTiles() =>
+            ExplosionAreaTriggers.SelectMany(area => area.CollidersInside).Select(inside => inside.GameObject.GetComponent<Tile>()).Where(tile => tile != null);
 
         /// <summary>
         /// Public entry point; subclasses customise the effect by overriding OnExplodeAnimation,

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Game.Components;
 using Game.Scripts.Stages;
 using Game.Scripts.TapLogic;
@@ -97,8 +98,14 @@ namespace Game.Scripts.Powerups
         {
         }
 
+        /// <summary>
+        /// The powerup is activated when the level collects its tile.
+        /// </summary>
         public override void OnStart()
         {
+            Tile = GameObject.GetComponent<Tile>();
+            var collect = Tile.OnCollected;
+            Tile.OnCollected = (tile, source) => { collect(tile, source); ActivatePowerupFx(tile.Cluster); };
         }
 
         /// <summary>
@@ -116,6 +123,7 @@ namespace Game.Scripts.Powerups
 
         public virtual void Init(Cluster baseCluster)
         {
+            activateCluster = baseCluster;
         }
 
         public override void OnUpdate()
@@ -132,6 +140,8 @@ namespace Game.Scripts.Powerups
         /// </summary>
         public void ActivatePowerupFx(Cluster cluster)
         {
+            Init(cluster);
+            ActivateFxImplementation(cluster);
         }
 
         protected virtual void OnActivatePowerupFx(Cluster cluster)
@@ -147,8 +157,19 @@ namespace Game.Scripts.Powerups
 
         }
 
+        /// <summary>
+        /// The hub hears of the trigger, the effect is played, and the level collects the tiles the
+        /// powerup hits (those not being collected already) as the cluster it provides.
+        /// </summary>
         private void ActivateFxImplementation(Cluster cluster)
         {
+            Game.Scripts.Events.EventManager.Instance?.OnPowerUpTriggered?.Invoke(Tile);
+            OnActivatePowerupFx(cluster);
+            var hit = new Cluster(ClusterDelay, ProviderType, Tile);
+            foreach (var tile in GetAffectedTiles().Where(t => t != Tile && t.CanBeCollected()).ToList())
+                hit.AddElement(new ClusterElement { Tile = tile, ActionOnEnd = GetActionOnEnd(tile) });
+            hit.RootClusterProvider = new ClusterProvider(Tile, hit);
+            Find.First<Level>().CollectCluster(hit);
         }
 
         public void ResetComboable()
