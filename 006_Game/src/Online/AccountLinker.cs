@@ -70,6 +70,26 @@ namespace Game.Online {
 					// and only then is that type's username requested.
 					await sm.OnSnsLoginCheckLeaveRegion(SocialManager.SNSType.GameCenter);
 					sm.RequestSnsUsername(type);
+				} else {
+					// The account tells what the social login found: a profile of its own is another
+					// profile, a conflict the player resolves; else the login is linked to this one.
+					SnsInfo info = response.GetJObject("account").ToObject<SnsInfo>();
+					if (info.hasProfile) {
+						AccountConflict = new AccountConflict(info);
+						AccountConflictedField?.Invoke(this, AccountConflict);
+						EAccountLinkerChoice choice;
+						try {
+							choice = await AccountConflict.Resolution;
+						} catch (OperationCanceledException) {
+							choice = EAccountLinkerChoice.Cancel;
+						}
+						// A cancelled conflict undoes the social login.
+						if (choice == EAccountLinkerChoice.Cancel)
+							LogoutEverything(type);
+						AccountConflictResolvedField?.Invoke(this, choice);
+					} else {
+						info.credentials?.ForEach(credential => OnNewAccountLinkedField?.Invoke(credential));
+					}
 				}
 			}
 

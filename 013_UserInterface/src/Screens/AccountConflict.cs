@@ -36,21 +36,38 @@ namespace UserInterface.Screens
         //--------------------------------------------------------------------------------
         public AccountConflict(Game.Online.AccountConflict accountConflict)
         {
+            this.accountConflict = accountConflict;
         }
 
         //--------------------------------------------------------------------------------
+        /// <summary>
+        /// The left account is this device's, the right one the other profile's; this device's is
+        /// selected first.
+        /// </summary>
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
+            base.OnAddedToStage(sender, e);
+            panel.panelLeft.btnSelect.TouchTap += (button, touch) => OnSelectVersion(true);
+            panel.panelRight.btnSelect.TouchTap += (button, touch) => OnSelectVersion(false);
+            panel.btnConfirm.TouchTap += BtnConfirm_TouchTap;
+            panel.btnClose.TouchTap += BtnClose_TouchTap;
+            OnSelectVersion(true);
         }
 
         //--------------------------------------------------------------------------------
         private void BtnConfirm_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            OnChoiceSelected(!isLocalSelected);
         }
 
         //--------------------------------------------------------------------------------
+        /// <summary>
+        /// Closing chooses nothing: the conflict is cancelled.
+        /// </summary>
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            accountConflict.Cancel();
+            KillMySelf();
         }
 
         //--------------------------------------------------------------------------------
@@ -76,11 +93,22 @@ namespace UserInterface.Screens
         //--------------------------------------------------------------------------------
         private void OnSelectVersion(bool isLocalSelected)
         {
+            this.isLocalSelected = isLocalSelected;
+            panel.panelLeft.iconTick.Visible = isLocalSelected;
+            panel.panelRight.iconTick.Visible = !isLocalSelected;
         }
 
         //--------------------------------------------------------------------------------
+        /// <summary>
+        /// Keeping the other profile switches to it when the conflict is a switch, else merges into
+        /// it; keeping this device's merges the other into it. The screen then closes.
+        /// </summary>
         private void OnChoiceSelected(bool keepOther)
         {
+            accountConflict.Resolve(!keepOther ? AccountLinker.EAccountLinkerChoice.MergeLocal
+                : accountConflict.Info.conflictMode == AccountLinker.ESNSConflictMode.Switch ? AccountLinker.EAccountLinkerChoice.SwitchRemote
+                : AccountLinker.EAccountLinkerChoice.MergeRemote);
+            KillMySelf();
         }
 
         //Auto generated code
