@@ -1,6 +1,7 @@
 using Ixtarex;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 
 namespace UserInterface.Screens
@@ -107,74 +108,180 @@ namespace UserInterface.Screens
 
 		void Init(IEnumerable<Installation> installations)
 		{
-			
+			this.installations = new List<Installation>();
+			progresses = new Dictionary<AssetSet, ulong>();
+			results = new Dictionary<AssetSet, InstallationResult>();
+			foreach (var installation in installations)
+				AddToInstallations(installation);
 		}
 
 		protected override void OnAddedToStage(object sender, EventArgs e)
 		{
+			base.OnAddedToStage(sender, e);
+			AddListenersAndLocalize();
+			UpdateState();
 		}
 
 		protected override void OnResize(object sender, EventArgs e)
 		{
+			bg.ApplyOffset(Ctx.uiContext.Offset);
+			Ctx.uiContext.ApplyOffsetTopScreen(textTitle);
 		}
 
 		protected override void OnRemovedFromStage(object sender, EventArgs e)
 		{
+			RemoveListeners();
+			base.OnRemovedFromStage(sender, e);
 		}
 
+		/// <summary>
+		/// Asks before anything downloads (a forced download can't be refused), then shows the
+		/// progress; while some of the content is not downloading, all of it is offered.
+		/// </summary>
 		void UpdateState()
 		{
-			
+			bool started = progresses.Count > 0;
+			bool more = installations.Count > Math.Max(progresses.Count, 1);
+			if (forceDownload)
+				ShowState(started ? DownloadContentScreenStates.ForceProgress : DownloadContentScreenStates.AskForceDownload);
+			else if (started)
+				ShowState(more ? DownloadContentScreenStates.ProgressOrDownloadAll : DownloadContentScreenStates.Progress);
+			else
+				ShowState(more ? DownloadContentScreenStates.AskDownloadSingleOrAll : DownloadContentScreenStates.AskDownloadSingle);
 		}
 
+		/// <summary>
+		/// Leaves the screen; the one waiting on it learns whether every download it started
+		/// succeeded.
+		/// </summary>
 		void Close()
 		{
+			completion?.TrySetResult(progresses.Count > 0 && progresses.Keys.All(assets => results[assets] == InstallationResult.Success));
+			KillMySelf();
 		}
 
 		void BtnCancel_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-			
+			foreach (var installation in installations.Where(installation => progresses.ContainsKey(installation.Assets)))
+				DlcManager.Instance.CancelInstallation(installation);
+			Close();
 		}
 
+		/// <summary>
+		/// The downloads go on in the background.
+		/// </summary>
 		void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
+			Close();
 		}
 
+		/// <summary>
+		/// Downloads the first content, or all of it when the download is forced.
+		/// </summary>
 		void BtnYes_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
+			StartInstallations(forceDownload ? installations : installations.Take(1));
 		}
 
 		private void BtnAll_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
-			
+			StartInstallations(installations);
 		}
+
+		/// <summary>
+		/// The DLC manager installs the ones not started yet, and their progress is shown.
+		/// </summary>
+		void StartInstallations(IEnumerable<Installation> toStart)
+		{
+			foreach (var installation in toStart.Where(installation => !progresses.ContainsKey(installation.Assets)).ToList())
+			{
+				progresses[installation.Assets] = 0;
+				DlcManager.Instance.ForceInstallation(installation);
+			}
+			UpdateState();
+			UpdateProgress(StartedSize(), 0);
+		}
+
+		/// <summary>
+		/// The bytes of the downloads started.
+		/// </summary>
+		ulong StartedSize() => progresses.Keys.Aggregate(0ul, (size, assets) => size + assets.SizeInBytes);
 
 		void ShowState(DownloadContentScreenStates state)
 		{
+			bool asking = state == DownloadContentScreenStates.AskDownloadSingle || state == DownloadContentScreenStates.AskDownloadSingleOrAll || state == DownloadContentScreenStates.AskForceDownload;
+			bool allOffered = state == DownloadContentScreenStates.AskDownloadSingleOrAll || state == DownloadContentScreenStates.ProgressOrDownloadAll;
+			bool forced = state == DownloadContentScreenStates.AskForceDownload || state == DownloadContentScreenStates.ForceProgress;
+			panel.btnYes.Visible = asking;
+			panel.btnDownloadAll.Visible = panel.textDownloadAll.Visible = allOffered;
+			panel.btnCancel.Visible = !asking && !forced;
+			btnClose.Visible = !forced;
+			panel.progressBar.Visible = panel.textProgress.Visible = panel.dots.Visible = !asking;
 		}
 
+		/// <summary>
+		/// The title, and the sizes of the first content and of all of it.
+		/// </summary>
 		void AddListenersAndLocalize()
 		{
+			panel.btnYes.TouchTap += BtnYes_TouchTap;
+			panel.btnDownloadAll.TouchTap += BtnAll_TouchTap;
+			panel.btnCancel.TouchTap += BtnCancel_TouchTap;
+			btnClose.TouchTap += BtnClose_TouchTap;
+			textTitle.Text = Ctx.localization.GetString(titleLocId);
+			panel.textDesc.Text = $"{sizeInBytes / 1048576f:0.0} MB";
+			panel.textDownloadAll.Text = $"{totalSizeInBytes / 1048576f:0.0} MB";
 		}
 
 		void RemoveListeners()
 		{
+			panel.btnYes.TouchTap -= BtnYes_TouchTap;
+			panel.btnDownloadAll.TouchTap -= BtnAll_TouchTap;
+			panel.btnCancel.TouchTap -= BtnCancel_TouchTap;
+			btnClose.TouchTap -= BtnClose_TouchTap;
+			foreach (var installation in installations)
+			{
+				installation.OnProgress -= OnProgress;
+				installation.OnFinished -= OnFinished;
+			}
 		}
 
+		/// <summary>
+		/// The screen hears the installation's progress and end; the first content's size and the
+		/// size of all of it are what it offers.
+		/// </summary>
 		void AddToInstallations(Installation installation)
 		{
+			installations.Add(installation);
+			results[installation.Assets] = InstallationResult.InProgress;
+			installation.OnProgress += OnProgress;
+			installation.OnFinished += OnFinished;
+			if (installations.Count == 1)
+				sizeInBytes = installation.Assets.SizeInBytes;
+			totalSizeInBytes += installation.Assets.SizeInBytes;
 		}
 
 		void OnProgress(object sender, Installation.ProgressEventData e)
 		{
+			progresses[((Installation)sender).Assets] = e.Progress.CurrentValue;
+			UpdateProgress(StartedSize(), progresses.Values.Aggregate(0ul, (bytes, current) => bytes + current));
 		}
 
 		void UpdateProgress(ulong targetBytes, ulong currentBytes)
 		{
+			panel.progressBar.MaxValue = targetBytes;
+			panel.progressBar.CurrentValue = currentBytes;
+			panel.textProgress.Text = $"{currentBytes / 1048576f:0.0}/{targetBytes / 1048576f:0.0} MB";
 		}
 
+		/// <summary>
+		/// The screen closes once every download it started has ended.
+		/// </summary>
 		void OnFinished(object sender, Installation.FinishedEventData e)
 		{
+			results[((Installation)sender).Assets] = e.IsSucceeded ? InstallationResult.Success : e.IsCancelled ? InstallationResult.Canceled : e.IsFailed ? InstallationResult.Failed : InstallationResult.Unknown;
+			if (progresses.Keys.All(assets => results[assets] != InstallationResult.InProgress))
+				Close();
 		}
 	}
 }

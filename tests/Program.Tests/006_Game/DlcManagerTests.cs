@@ -64,7 +64,7 @@ namespace Program.Tests.GameModel
 		/// The world with the tracking the manager reports to, and the manager with a table of
 		/// contents that holds the packs given, as the installer's would.
 		/// </summary>
-		static DlcManager WithPacks(GameApplication application, params string[] packs)
+		internal static DlcManager WithPacks(GameApplication application, params string[] packs)
 		{
 			var tracking = new GameObject(application.World, "Tracking");
 			application.World.Root.AddChild(tracking);
@@ -73,6 +73,16 @@ namespace Program.Tests.GameModel
 			typeof(DlcManager).GetField("assetSet", BindingFlags.NonPublic | BindingFlags.Instance)
 				.SetValue(dlcManager, new AssetSet(Array.ConvertAll(packs, pack => (Asset)new Bundle { name = pack }).ToList(), new List<Locale>()));
 			return dlcManager;
+		}
+
+		/// <summary>
+		/// The installation ends installed, as the installer tells it.
+		/// </summary>
+		internal static void FinishInstalled(Installation installation)
+		{
+			With("ResultAdapter_GetIsSucceeded", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&Succeeded, () =>
+				With("InstallationFinishedEventData_private_IsSucceeded", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&Succeeded, () =>
+					Raise(installation, typeof(Installation), "_OnFinishedFunction", "mWeakGCHandle", (IntPtr)0x200)));
 		}
 
 		static Dictionary<string, Installation> Installations(DlcManager dlcManager) => (Dictionary<string, Installation>)Field(dlcManager, typeof(DlcManager), "activeInstallations");
@@ -127,10 +137,7 @@ namespace Program.Tests.GameModel
 				dlcManager.OnDlcMounted += name => mounted = name;
 
 				dlcManager.RequestBackgroundDownload("DLC_Forest");
-				var installation = Installations(dlcManager)["DLC_Forest"];
-				With("ResultAdapter_GetIsSucceeded", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&Succeeded, () =>
-					With("InstallationFinishedEventData_private_IsSucceeded", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, byte>)&Succeeded, () =>
-						Raise(installation, typeof(Installation), "_OnFinishedFunction", "mWeakGCHandle", (IntPtr)0x200)));
+				FinishInstalled(Installations(dlcManager)["DLC_Forest"]);
 
 				Assert.Equal("DLC_Forest", mounted);
 				Assert.Empty(Installations(dlcManager));
