@@ -25,6 +25,25 @@ namespace Program.Tests.Online
 	[Collection("Start")]
 	public class AccountLinkerTests
 	{
+		/// <summary>
+		/// The game root with its online component connected to the test's server (its client end
+		/// given out) and the account linker.
+		/// </summary>
+		static AccountLinker StartLinker(GameApplication application, TcpListener server, out TcpClient client)
+		{
+			var root = new GameObject(application.World, "GameRoot");
+			root.Tags.Add("GameRoot");
+			application.World.Root.AddChild(root);
+			root.AddComponent<PurchaseManager>();
+			var online = root.AddComponent<EasyOnlineComponent>();
+			var linker = root.AddComponent<AccountLinker>();
+			var socket = online.Session<GameSocket>();
+			socket.enableConnection = true;
+			Assert.True(Task.Run(() => socket.ConnectAsync(IPAddress.Loopback.ToString(), ((IPEndPoint)server.LocalEndpoint).Port)).Result);
+			client = server.AcceptTcpClient();
+			return linker;
+		}
+
 		[Fact]
 		public void G41_ASocialLoginCheckAsksTheGameServerForTheAccountWhileTheLinkerRuns()
 		{
@@ -34,16 +53,8 @@ namespace Program.Tests.Online
 			{
 				StartedProgram.Run(Path.GetTempPath(), application =>
 				{
-					var root = new GameObject(application.World, "GameRoot");
-					root.Tags.Add("GameRoot");
-					application.World.Root.AddChild(root);
-					root.AddComponent<PurchaseManager>();
-					var online = root.AddComponent<EasyOnlineComponent>();
-					var linker = root.AddComponent<AccountLinker>();
-					var socket = online.Session<GameSocket>();
-					socket.enableConnection = true;
-					Assert.True(Task.Run(() => socket.ConnectAsync(IPAddress.Loopback.ToString(), ((IPEndPoint)server.LocalEndpoint).Port)).Result);
-					using var client = server.AcceptTcpClient();
+					var linker = StartLinker(application, server, out TcpClient opened);
+					using var client = opened;
 					var stream = client.GetStream();
 					stream.ReadTimeout = 5000;
 					// The social library reports a login check through the callback 005 handed it.
@@ -136,19 +147,10 @@ namespace Program.Tests.Online
 			{
 				StartedProgram.Run(Path.GetTempPath(), application =>
 				{
-					var root = new GameObject(application.World, "GameRoot");
-					root.Tags.Add("GameRoot");
-					application.World.Root.AddChild(root);
-					root.AddComponent<PurchaseManager>();
-					var online = root.AddComponent<EasyOnlineComponent>();
-					linker = root.AddComponent<AccountLinker>();
+					linker = StartLinker(application, server, out client);
 					linker.AccountConflicted += (sender, conflict) => conflicts.Add(conflict);
 					linker.AccountConflictResolved += (sender, choice) => choices.Add(choice);
 					linker.OnNewAccountLinked += linked.Add;
-					var socket = online.Session<GameSocket>();
-					socket.enableConnection = true;
-					Assert.True(Task.Run(() => socket.ConnectAsync(IPAddress.Loopback.ToString(), ((IPEndPoint)server.LocalEndpoint).Port)).Result);
-					client = server.AcceptTcpClient();
 					check = (SocialManager.ConnectionCallback)typeof(SocialManager).GetField("ConnectionCallbackDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SocialManager.GetInstance());
 					check(SocialManager.SNSType.Facebook);
 				}, answer(anotherProfile), wait, wait, wait, wait, wait, wait, application =>
