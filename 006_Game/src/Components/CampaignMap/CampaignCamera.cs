@@ -33,7 +33,7 @@ namespace Game.Components.CampaignMap
         public float CameraHeightCorrection_MaxSpeed { private get; set; }
         public float CameraHeightCorrection_Smoothing { private get; set; }
         public float UpperScreenLimit { private get; set; }
-        public bool IsReady { get; }
+        public bool IsReady { get; private set; }
         public bool IsMainMenu { private get; set; }
         public bool IsCameraFrozen { get; private set; }
         public float DefaultZoomFov { get; private set; }
@@ -114,6 +114,8 @@ namespace Game.Components.CampaignMap
             // Enable touch events
             inputHook.IsTouchEventEnable = true;
             inputHook.IsMultiTouch = true;
+            // The camera follows the touches the hook counts.
+            inputHook.hook += OnInputEvent;
         }
 
         public override void OnUpdate()
@@ -193,6 +195,10 @@ namespace Game.Components.CampaignMap
             // Focus on first node
             var lookAt = this.map.transform.GetChild(0).Position;
             MoveCameraTo(lookAt);
+
+            // Focused on the map, the camera is ready.
+            IsReady = true;
+            OnReady?.Invoke();
         }
 
         System.Collections.Generic.IEnumerator<object> AnimateToRoutine(float? zoomTarget, Action onComplete, bool easeOutQuint)
@@ -335,8 +341,17 @@ namespace Game.Components.CampaignMap
             nextCorrectionDistance = 0;
         }
 
+        /// <summary>
+        /// With no finger on the map, the last drag's speed carries the camera on each frame, the
+        /// dampening being the share of it kept for the next, until it falls to the stop threshold.
+        /// </summary>
         private void UpdateCameraMomentum(float deltaSec)
         {
+            if (currentTouches.Count > 0 || velocity.Length <= CameraMomentumStopThreshold)
+                return;
+
+            Pan(velocity);
+            velocity *= CameraMomentumDampening;
         }
 
         // If, for whatever reason, we stuck in a state where we have stopped panning but are still receiving touches, this method forces them to end.
@@ -345,7 +360,7 @@ namespace Game.Components.CampaignMap
             // If there are more than 0 touches, but we haven't panned the camera within the previous n seconds...
             if (inputHook.GetTouchCount() > 0 && TimeSinceLastMove > W.GetFloat("CampaignMap.Camera.TouchPersistanceThreshold"))
             {
-                currentTouches.ForEach(tID =>
+                new List<ulong>(currentTouches).ForEach(tID =>
                 {
                     // Force a 'touch release' for every held touch
                     var fakeTouchReleaseEvent = new TouchPadEvent { Type = eTouchPadEventType.TYPE_TOUCH_UP, TouchID = tID };
@@ -357,14 +372,19 @@ namespace Game.Components.CampaignMap
             }
         }
 
+        /// <summary>
+        /// The overshoot goes back to none at its reset speed (degrees a second) divided by the
+        /// dampening.
+        /// </summary>
         private void BounceBackZoomOvershoot(float deltaSec)
         {
+            zoomOvershoot = Math.Max(0, zoomOvershoot - ZoomOvershootResetSpeed * deltaSec / ZoomOvershootDampening);
         }
 
         private void OnApplicationBecomeActive()
         {
             // If there are any held touches, force end them.
-            currentTouches.ForEach(tID =>
+            new List<ulong>(currentTouches).ForEach(tID =>
             {
                 // Force a 'touch release' for every held touch
                 var fakeTouchReleaseEvent = new TouchPadEvent { Type = eTouchPadEventType.TYPE_TOUCH_UP, TouchID = tID };
@@ -585,6 +605,7 @@ namespace Game.Components.CampaignMap
         private void OnTouchUp(TouchPadEvent touchEvent)
         {
             currentTouches.Remove(touchEvent.TouchID);
+            touchPositions.Remove(touchEvent.TouchID);
             if (currentTouches.Count == 0) currentCameraMovement = CameraMovement.None;
         }
 
@@ -592,6 +613,83 @@ namespace Game.Components.CampaignMap
         {
             velocity = movement;
         }
+
+        private readonly Dictionary<ulong, Vector2> touchPositions = new Dictionary<ulong, Vector2>();
+        private readonly Queue<Vector2> recentMovements = new Queue<Vector2>();
+        private Vector2 touchDownPosition;
+
+        /// <summary>
+        /// A touch of the map, as the hook passes it on: a finger down stops the camera, a second
+        /// one starts a pinch; the event goes on to the hooks after this one.
+        /// </summary>
+        private bool OnInputEvent(InputEvent inputEvent)
+        {
+            if (IsCameraFrozen || IsControlledByCameraBrain)
+                return false;
+
+            switch (inputEvent.Type)
+            {
+                case InputEventType.Touchpad_Began:
+                    currentTouches.Add(inputEvent.TouchId);
+                    touchPositions[inputEvent.TouchId] = touchDownPosition = inputEvent.Position;
+                    isTouchMoved = false;
+                    recentMovements.Clear();
+                    CalculateVelocity(Vector2.Zero);
+                    if (currentTouches.Count == 2)
+                    {
+                        currentCameraMovement = CameraMovement.Pinch;
+                        pinchZoomLastDistance = PinchDistance();
+                    }
+                    break;
+                case InputEventType.Touchpad_Moved:
+                    if (touchPositions.ContainsKey(inputEvent.TouchId))
+                        OnTouchMove(inputEvent.TouchId, inputEvent.Position);
+                    break;
+                case InputEventType.Touchpad_Ended:
+                    OnTouchUp(new TouchPadEvent { Type = eTouchPadEventType.TYPE_TOUCH_UP, TouchID = inputEvent.TouchId });
+                    break;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Two fingers zoom by how much nearer or further apart they are (further zooms in); one
+        /// finger, once it has left its place by the drag threshold, drags the map along with it
+        /// (a pixel a unit), and the average of its last moves is the speed it leaves the camera.
+        /// </summary>
+        private void OnTouchMove(ulong touchId, Vector2 position)
+        {
+            Vector2 movement = touchPositions[touchId] - position;
+            touchPositions[touchId] = position;
+            if (currentCameraMovement == CameraMovement.Pinch)
+            {
+                if (currentTouches.Count < 2)
+                    return;
+                float distance = PinchDistance();
+                UpdateZoom((pinchZoomLastDistance - distance) * ZoomSensitivity);
+                pinchZoomLastDistance = distance;
+            }
+            else if (isTouchMoved || (position - touchDownPosition).Length >= MoveThreshold)
+            {
+                isTouchMoved = true;
+                currentCameraMovement = CameraMovement.Panning;
+                Pan(movement);
+                recentMovements.Enqueue(movement);
+                while (recentMovements.Count > Math.Max(1, CameraMomentumAvgSpeeds))
+                    recentMovements.Dequeue();
+                Vector2 sum = Vector2.Zero;
+                foreach (Vector2 recent in recentMovements)
+                    sum += recent;
+                CalculateVelocity(sum * (1f / recentMovements.Count));
+            }
+        }
+
+        private float PinchDistance() => (touchPositions[currentTouches[0]] - touchPositions[currentTouches[1]]).Length;
+
+        /// <summary>
+        /// Moves the camera by a movement on the screen: right is right, up the screen is forward.
+        /// </summary>
+        private void Pan(Vector2 movement) => UpdatePanning(new Vector3(movement.X, 0, -movement.Y));
 
         private enum CameraMovement
         {

@@ -140,6 +140,9 @@ namespace Game.Components.CampaignMap
             {
                 narrativeProgression.Subscribe(nameof(narrativeProgression.CurrentNarrativeCompleted), OnNarrativeCompleted);
             }
+
+            // The main menu's map is there: its camera focuses its first node.
+            Find.First<EventManager>().MainMenuMapCreated?.Invoke(this);
         }
 
         private async void OnRedirectionSet()

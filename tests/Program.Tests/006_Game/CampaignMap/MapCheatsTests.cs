@@ -17,9 +17,10 @@ namespace Program.Tests.GameModel
 	public class MapCheatsTests
 	{
 		/// <summary>
-		/// The player's campaign, started by its progression, with the map beside it.
+		/// The player's campaign, started by its progression, with the map beside it; beforeMap
+		/// gets the player before the map is added.
 		/// </summary>
-		static Campaign StartMap(GameApplication application)
+		internal static Campaign StartMap(GameApplication application, System.Action<GameObject> beforeMap = null)
 		{
 			var player = RewardFacadeTests.AddPlayer(application);
 			player.AddComponent<Kernel>();
@@ -27,6 +28,7 @@ namespace Program.Tests.GameModel
 			DataTableTests.AddTable<NarrativeDataTable>(application, "[]");
 			var campaign = player.AddComponent<Progression>().GetComponent<Campaign>();
 			player.AddComponent<AudioManager>();
+			beforeMap?.Invoke(player);
 			player.AddComponent<Map>();
 			return campaign;
 		}
