@@ -3197,10 +3197,11 @@ namespace Ixtarex.Engine
                 this.Root.Children[0].AddChild(levelContent);
             }
 
-            // The systems created always stand in the world from its start.
+            // The systems created always, and those made with the world's page (the level content
+            // above, which they are put under), stand in the world from its start.
             foreach (var componentSystem in this.AllComponentSystems.ToArray())
             {
-                if (componentSystem.Value.CreateMode == ComponentSystemCreationMode.Always || componentSystem.Value.CreateMode == ComponentSystemCreationMode.AlwaysCreate)
+                if (componentSystem.Value.CreateMode == ComponentSystemCreationMode.Always || componentSystem.Value.CreateMode == ComponentSystemCreationMode.AlwaysCreate || componentSystem.Value.CreateMode == ComponentSystemCreationMode.ByPage)
                     this.CreateSystem(componentSystem.Key);
             }
         }

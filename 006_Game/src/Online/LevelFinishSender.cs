@@ -1,5 +1,6 @@
 using System;
 using System.Reactive.Subjects;
+using System.Threading.Tasks;
 
 using Game.Components;
 using Game.Scripts;
@@ -27,9 +28,9 @@ namespace Game.Online
         {
             base.OnComponentAdded(gameLogic, group);
 
-            // Unsubscribed in OnComponentRemoved, so a removed group no longer reports finished
-            // levels.
-            disposable = group.GetComponent<LevelTracker>().LevelFinished.Subscribe(this.SendLevelFinished);
+            // The level's finishes, as its game logic tells them. Unsubscribed in OnComponentRemoved,
+            // so a removed group no longer reports finished levels.
+            disposable = gameLogic.WhenLevelFinished.Subscribe(this.SendLevelFinished);
         }
 
         protected override void OnComponentRemoved(GameLogic gameLogic, ComponentGroup group)
@@ -43,9 +44,10 @@ namespace Game.Online
         private void SendLevelFinished(LevelFinishedEventArgs args)
         {
             // Not awaited. ContinueWith without options also runs when the request faults or is
-            // cancelled, so errors reach only ReceiveLevelFinishedDelayed.
-            Find.First<EasyOnlineComponent>().Session<GameSocket>()
-                  .SendRequestAsync(CreateNetworkMessage(ENetworkMessageType.LEVEL_FINISHED_NEW))
+            // cancelled, so errors reach only ReceiveLevelFinishedDelayed. Without an online session
+            // the request gets no answer, as an offline socket's does.
+            (Find.First<EasyOnlineComponent>()?.Session<GameSocket>()
+                  ?.SendRequestAsync(CreateNetworkMessage(ENetworkMessageType.LEVEL_FINISHED_NEW)) ?? Task.FromResult<NetworkMessage>(null))
                   .ContinueWith(this.ReceiveLevelFinishedDelayed);
         }
     }
