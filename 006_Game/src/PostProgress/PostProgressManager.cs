@@ -67,7 +67,7 @@ namespace Game.PostProgress
             LoadPostProgressLevels();
 
             // The later subscriptions are added to this by ref, so one Dispose in OnStop releases
-            // all three.
+            // them all.
             disposables = LevelManager.LevelLineChanged.Subscribe(OnLevelLineChanged);
 
             Find.First<EasyOnlineComponent>()
@@ -78,6 +78,8 @@ namespace Game.PostProgress
             Find.First<EventManager>().OnEnterMainMenu += OnEnterMainMenu;
             Disposable.Create(() => Find.First<EventManager>().OnEnterMainMenu -= OnEnterMainMenu)
                 .AddTo(ref disposables);
+
+            Find.First<EventManager>().WhenLevelFinished.Subscribe(args => OnLevelFinished(this, args)).AddTo(ref disposables);
         }
 
         public override void OnStop()

@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Game.Components;
 using Game.Online;
 using Game.PostProgress;
+using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -13,12 +16,14 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Templates;
 using UserInterface.Components;
 using UserInterface.Screens;
+using Program.Tests.Online;
 using Xunit;
 
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G38: past the campaign, the post-progress manager takes the new levels the server sends,
+	/// G38: past the campaign, the post-progress manager asks the server for new levels as a level
+	/// is finished online, takes the new levels the server sends,
 	/// saves them after the levels played, gives each its reward pool from the post-progress
 	/// tables, and loads the saved ones again; the post-progress screens' buttons act when tapped,
 	/// and the no-internet screen lets go of the crab it loaded when it leaves the stage.
@@ -57,6 +62,42 @@ namespace Program.Tests.GameModel
 				manager = manager.GameObject.AddComponent<PostProgressManager>();
 
 				Assert.Equal(new[] { "pp2", "pp3" }, manager.PostProgressLevels.Select(data => data.Id));
+			});
+		}
+
+		/// <summary>
+		/// Online (the session the server's events put online) and past the campaign, a finished
+		/// level has the manager ask the server for the levels after the saved ones.
+		/// </summary>
+		[Fact]
+		public void AFinishedLevelPastTheCampaignAsksTheServerForNewLevelsWhenOnline()
+		{
+			EasyOnlineSessionTests.Session(root => root.AddComponent<EventManager>(), new[]
+			{
+				"login_status", "{\"id\":\"u1\"}",
+				"events_list", "{\"events\":{}}",
+			}, (online, server) =>
+			{
+				var (levels, lives) = LifeManagerTests.AddLives(GameApplication.Instance, postProgressLevels: 3);
+				// No lives to take for this level.
+				lives.Destroy();
+				var manager = levels.GameObject.AddComponent<PostProgressManager>();
+				manager.SetNewPostProgressLevels(new List<string> { "pp3" });
+
+				EventManager.Instance.OnLevelFinished(null, new LevelFinishedEventArgs { LevelInfo = levels.CurrentLevel, Success = true });
+
+				server.ReadTimeout = 5000;
+				string sent;
+				do
+				{
+					var head = new byte[NetworkMessage.k_HeadSize];
+					Assert.Equal(head.Length, server.Read(head, 0, head.Length));
+					var payload = new byte[BitConverter.ToUInt32(head, NetworkMessage.k_HeadPayloadLengthOffset)];
+					Assert.Equal(payload.Length, server.Read(payload, 0, payload.Length));
+					sent = Encoding.UTF8.GetString(payload);
+				}
+				while (!sent.Contains("postprogress_levels"));
+				Assert.Contains("pp3", sent);
 			});
 		}
 
