@@ -1,6 +1,4 @@
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Game.Boosters;
 using Game.Components;
 using Game.DataTables;
@@ -8,7 +6,6 @@ using Game.Inventories;
 using Game.Online;
 using Ixtarex.Engine;
 using Program.Tests.Online;
-using Program.Tests.OnlineServices;
 using Xunit;
 
 namespace Program.Tests.GameModel
@@ -198,42 +195,16 @@ namespace Program.Tests.GameModel
 		[Fact]
 		public void AtLoginARemoteSaveWithoutASynchronizationKeyHasTheLocalSaveWritten()
 		{
-			var server = new TcpListener(IPAddress.Loopback, 0);
-			server.Start();
-			TcpClient client = null;
-			EasyOnlineComponent online = null;
-			System.Action<GameApplication> wait = application => System.Threading.Thread.Sleep(50);
-			try
+			EasyOnlineSessionTests.Session(root =>
 			{
-				StartedProgram.Run(Path.GetTempPath(), application =>
-				{
-					var root = RewardFacadeTests.AddPlayer(application);
-					root.AddComponent<PurchaseManager>();
-					root.AddComponent<DeviceManager>();
-					root.AddComponent<DeviceReputation>();
-					root.AddComponent<GameSettings>();
-					root.AddComponent<PlayerSave>().TimeToken = 77;
-					root.GetComponent<PlayerSaveStorage>().MarkAsDirty(nameof(PlayerSave));
-					online = root.AddComponent<EasyOnlineComponent>();
-					root.GetComponent<MessageDispatcherComponent>().MapSessionTo(online.LevelId, IPAddress.Loopback.ToString(), ((IPEndPoint)server.LocalEndpoint).Port);
-					online.Connect();
-				}, wait, wait, application =>
-				{
-					Assert.Equal("changed", PlayerSave.State);
-					client = server.AcceptTcpClient();
-					var login = MessageDispatcherTests.Frame("login_status", "{\"id\":\"u1\",\"syncData\":\"{\\\"LevelsStarted\\\":3}\"}");
-					client.GetStream().Write(login, 0, login.Length);
-				}, wait, wait, application =>
-				{
-					Assert.Equal(EasyOnlineComponent.EConnectionStatus.STANDBY, online.ConnectionStatus);
-					Assert.Equal("saved", PlayerSave.State);
-				});
-			}
-			finally
+				root.GetComponent<PlayerSave>().TimeToken = 77;
+				root.GetComponent<PlayerSaveStorage>().MarkAsDirty(nameof(PlayerSave));
+				Assert.Equal("changed", PlayerSave.State);
+			}, new[] { "login_status", "{\"id\":\"u1\",\"syncData\":\"{\\\"LevelsStarted\\\":3}\"}" }, (online, server) =>
 			{
-				client?.Dispose();
-				server.Stop();
-			}
+				Assert.Equal(EasyOnlineComponent.EConnectionStatus.STANDBY, online.ConnectionStatus);
+				Assert.Equal("saved", PlayerSave.State);
+			});
 		}
 	}
 }
