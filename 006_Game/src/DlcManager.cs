@@ -327,6 +327,10 @@ namespace Game
 			if(Enum.TryParse(dlcName, out assetName))
 				Track(assetName);
 
+			// One already finished is no longer held and is skipped.
+			if (!installationState.ContainsKey(installation))
+				return;
+
 			// Idle and Paused installations are cancelled. A Started one keeps running, and one
 			// that cannot be cancelled is explicitly continued.
 			switch (installationState[installation])

@@ -23,14 +23,14 @@ namespace Program.Tests.GameModel
 	[Collection("Start")]
 	public unsafe class DlcManagerTests
 	{
-		static int calls;
+		internal static int calls;
 		static IntPtr strategyGiven;
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
 		static byte Succeeded(IntPtr self) => 1;
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
-		static IntPtr Counted(IntPtr self)
+		internal static IntPtr Counted(IntPtr self)
 		{
 			calls++;
 			return IntPtr.Zero;
@@ -46,7 +46,7 @@ namespace Program.Tests.GameModel
 		/// <summary>
 		/// Runs the action with the stand-in's entry answered by the test's function.
 		/// </summary>
-		static void With(string entry, IntPtr function, Action action)
+		internal static void With(string entry, IntPtr function, Action action)
 		{
 			calls = 0;
 			StandInOverrides.Set(entry, function);

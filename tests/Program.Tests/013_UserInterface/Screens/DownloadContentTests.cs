@@ -18,7 +18,7 @@ namespace Program.Tests.UserInterface
 	/// the one waiting on it.
 	/// </summary>
 	[Collection("Start")]
-	public class DownloadContentTests
+	public unsafe class DownloadContentTests
 	{
 		sealed class ShownDownloadContent : DownloadContent
 		{
@@ -57,6 +57,34 @@ namespace Program.Tests.UserInterface
 
 				DlcManagerTests.FinishInstalled(installation);
 				Assert.True(completion.Task.IsCompletedSuccessfully && completion.Task.Result);
+				Assert.Null(screen.Parent);
+			});
+		}
+
+		/// <summary>
+		/// Cancel after one of two downloads has ended cancels the other, closes the screen and
+		/// tells the one waiting.
+		/// </summary>
+		[Fact]
+		public void CancelAfterOneOfTwoDownloadsEndedCancelsTheOtherAndCloses()
+		{
+			GameRun.InWorld(application =>
+			{
+				DlcManagerTests.WithPacks(application);
+				var forest = Installation.ForContext(new AssetSet(new List<Asset> { new Bundle { name = "DLC_Forest" } }, new List<Locale>()));
+				var lake = Installation.ForContext(new AssetSet(new List<Asset> { new Bundle { name = "DLC_Lake" } }, new List<Locale>()));
+				var completion = new TaskCompletionSource<bool>();
+				var screen = new ShownDownloadContent(new[] { forest, lake }, completion);
+				new UIMenu().AddChild(screen);
+				screen.Show();
+				screen.panel.btnDownloadAll.DispatchTouchTap(new TouchEventArgs(TouchEventArgs.TOUCH_TAP));
+				DlcManagerTests.FinishInstalled(forest);
+
+				DlcManagerTests.With("InstallationAdapter_Cancel", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr>)&DlcManagerTests.Counted, () =>
+					screen.panel.btnCancel.DispatchTouchTap(new TouchEventArgs(TouchEventArgs.TOUCH_TAP)));
+
+				Assert.Equal(1, DlcManagerTests.calls);
+				Assert.True(completion.Task.IsCompletedSuccessfully && !completion.Task.Result);
 				Assert.Null(screen.Parent);
 			});
 		}
