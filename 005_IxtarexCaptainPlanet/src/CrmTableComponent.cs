@@ -10,10 +10,18 @@ namespace Ixtarex.CaptainPlanet
 	public class CrmTableComponent : TableComponent
 	{
 		/// <summary>
-		/// Applies the CRM's overrides of the table named as this one: in each row whose IndexField
-		/// equals a cell's CellRefValue, FieldToChange takes the cell's new value.
+		/// Does nothing on refresh and does not call the base method.
 		/// </summary>
 		protected override void OnTableRefreshed()
+		{
+		}
+
+		/// <summary>
+		/// Applies the CRM's overrides of the table named as this one as it is read, before the
+		/// derived table parses its rows: in each row whose IndexField equals a cell's CellRefValue,
+		/// FieldToChange takes the cell's new value.
+		/// </summary>
+		protected override void OnTableRead()
 		{
 			IEnumerable<CRMTableChanger> tables = CaptainPlanet.Instance?.Changers.Values.SelectMany(database => database.TableChangers) ?? Enumerable.Empty<CRMTableChanger>();
 			foreach (CRMTableChanger table in tables.Where(changer => changer.TableName == this.Name))

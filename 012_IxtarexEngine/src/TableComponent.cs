@@ -35,7 +35,16 @@ namespace Ixtarex.Engine
 		{
 			string path = this.FileName == null ? null : GameApplication.Instance?.FindSystem<FileSystemManager>()?.FindDataFile(this.FileName);
 			this.rows = path == null ? new JArray() : JArray.Parse(File.ReadAllText(path));
+			this.OnTableRead();
 			this.OnTableRefreshed();
+		}
+
+		/// <summary>
+		/// Called each time the table has been read, before OnTableRefreshed, whatever the derived
+		/// table does there: the rows may still be changed.
+		/// </summary>
+		protected virtual void OnTableRead()
+		{
 		}
 
 		/// <summary>

@@ -338,19 +338,25 @@ namespace Program.Tests.OnlineServices
 		public void C06_ACrmTableTakesTheOverridesOfTheGameConfigWhenItIsRead()
 		{
 			string changed = null, kept = null;
+			int row = 0, level = 0;
 			StartedProgram.Run(folder, application =>
 			{
 				CaptainPlanet.Instance.CrmGameConfig = JObject.Parse(@"{ ""lives"": 5, ""Tables"": {
 					""AlbumPageDataTable"": { ""Id.LocId"": { ""TypeHuman"": ""ALBUM_HUMAN_SPRING"" } },
-					""AvatarDataTable"": { ""Id.LocId"": { ""TypeMinion01"": ""ALBUM_OTHER"" } } } }");
+					""AvatarDataTable"": { ""Id.LocId"": { ""TypeMinion01"": ""ALBUM_OTHER"" } },
+					""ConfigDataTable"": { ""Id.Value"": { ""QuestUnlockLevel"": 3 } } } }");
 				var album = DataTableTests.AddTable<AlbumPageDataTable>(application, @"[
 					{ ""Id"": ""TypeHuman"", ""LocId"": ""ALBUM_HUMAN"" }, { ""Id"": ""TypeMinion01"", ""LocId"": ""ALBUM_MINION"" } ]");
 				changed = album.GetLocalizedTitle(CharacterType.TypeHuman);
 				kept = album.GetLocalizedTitle(CharacterType.TypeMinion01);
+				// The config table parses its rows without calling its base.
+				var config = DataTableTests.AddTable<ConfigDataTable>(application, @"[ { ""Id"": ""QuestUnlockLevel"", ""Value"": 12 } ]");
+				(row, level) = (config.TryGetValue<int>("QuestUnlockLevel"), config.Config.QuestUnlockLevel);
 			});
 
 			Assert.Equal("ALBUM_HUMAN_SPRING", changed);
 			Assert.Equal("ALBUM_MINION", kept);
+			Assert.Equal((3, 3), (row, level));
 		}
 
 		[Fact]
