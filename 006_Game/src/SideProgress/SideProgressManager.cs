@@ -130,6 +130,7 @@ namespace Game.SideProgress
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TLELevelDataTableRefreshed(object sender, EventArgs args)
 		{
+			BattlePass.FillBattlePass(tleLevelDataTable.Levels ?? new List<TLELevelData>());
 			UpdateActiveEvent();
 			TryAddEvent();
 			TryStartEvent();
@@ -234,6 +235,7 @@ namespace Game.SideProgress
 			{
 				LevelManager = LevelManager.Instance;
 				BattlePass = new BattlePassManager(() => SaveData.BattlePass, Find.First<PlayerSaveStorage>());
+				BattlePass.FillBattlePass(tleLevelDataTable.Levels ?? new List<TLELevelData>());
 			}
 
 			var activeDlcs = DlcManager.ActiveDlcs;
@@ -384,6 +386,10 @@ namespace Game.SideProgress
 			}
 
 			ConfiguredEvent = new SideProgressEvent(campaignDataTable.ContainsLevelLine(ConfigData.LevelLineName) ? campaignDataTable.GetLevelLine(ConfigData.LevelLineName) : campaignDataTable.LoadLevelLine(ConfigData.LevelLineName, ConfigData.LevelLineBasePath, ConfigData.LevelLineScriptsParentNodeName), ConfigData.Name, ConfigData.StartTime, forcedEndTime ?? ConfigData.EndTime, false);
+			// The added event is the downloaded one running now, which TryLoadEvent loads.
+			if (!SaveData.DownloadedEvents.Contains(ConfiguredEvent.Name))
+				SaveData.DownloadedEvents.Add(ConfiguredEvent.Name);
+			SaveData.CurrentlyActiveEvent = ConfiguredEvent.Name;
 			TimeManager.Save();
 			TryLoadEvent();
 			disposables = GameEvents.LevelStarting.Where(args => args.Level.Line == ActiveEvent.NameWithTLEPrefix).Subscribe(args => ActiveEvent = activeEvent);

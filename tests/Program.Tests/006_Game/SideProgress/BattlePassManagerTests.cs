@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Game.Components;
 using Game.Online;
@@ -84,35 +85,68 @@ namespace Program.Tests.SideProgress
 		}
 
 		/// <summary>
-		/// G36: the TLE config table's running event, downloaded and current in the save with its
-		/// DLC mounted, becomes the active event and is started; before its end it keeps running.
+		/// G36: the TLE config table's running event, with its DLC mounted, is added once (recorded
+		/// in the save as downloaded and running), becomes the active event and is started; a level
+		/// start after it does not throw.
 		/// </summary>
 		[Fact]
-		public void TheConfiguredEventThatIsDownloadedBecomesActiveAndKeepsRunningBeforeItsEnd()
+		public void TheConfiguredEventBecomesActiveOnceAndALevelStartsAfterIt()
 		{
 			GameRun.InWorld(application =>
 			{
-				LifeManagerTests.AddLives(application);
+				var (levels, _) = LifeManagerTests.AddLives(application);
 				var now = System.DateTimeOffset.UtcNow;
 				DataTableTests.AddTable<TLEConfigDataTable>(application, $@"[ {{ ""TLEActiveEventName"": ""Spring"", ""LevelLineName"": ""Spring"", ""IsNotEndTimeValid"": true,
 					""TLEStartTime"": {now.AddDays(-1).ToUnixTimeMilliseconds()}, ""TLEEndTime"": {now.AddDays(6).ToUnixTimeMilliseconds()} }} ]");
 				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
 				application.World.Root.AddChild(root);
-				root.AddComponent<EasyOnlineComponent>();
 				var campaign = root.AddComponent<CampaignDataTable>();
-				root.AddComponent<TimeManager>();
 				// The event's DLC is mounted under its level line's name.
 				((Dictionary<string, string>)typeof(Game.DlcManager).GetField("mountedDLCs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game.DlcManager.Instance))[campaign.LoadLevelLine("Spring").Name] = "Spring";
 				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
 				application.World.Root.AddChild(side);
 				var manager = side.AddComponent<SideProgressManager>();
-				manager.SaveData.DownloadedEvents.Add("Spring");
-				manager.SaveData.CurrentlyActiveEvent = "Spring";
 
 				side.Enabled = true;
 				manager.OnUpdate();
+				var active = manager.ActiveEvent;
 				manager.OnUpdate();
-				Assert.Equal(("Spring", true), (manager.ActiveEvent.Name, manager.ActiveEvent.IsActive));
+				Assert.Same(active, manager.ActiveEvent);
+				Assert.Equal(("Spring", true), (active.Name, active.IsActive));
+				Assert.Equal(new[] { "Spring" }, manager.SaveData.DownloadedEvents);
+				levels.ReturnToMainMenu().Wait();
+			});
+		}
+
+		/// <summary>
+		/// G36: the pass's tiers hold the rewards of the TLE level rows, two rows a tier (the free
+		/// reward first, the extra one second), when it is made and when the table is read anew.
+		/// </summary>
+		[Fact]
+		public void ThePassHoldsTheRewardsOfTheTLELevelRows()
+		{
+			GameRun.InWorld(application =>
+			{
+				LifeManagerTests.AddLives(application);
+				string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+				Directory.CreateDirectory(data);
+				foreach (var id in new[] { "GOLD", "GEM", "COINS", "HEART" })
+					File.WriteAllText(Path.Combine(data, $"TLELevels.{id}.json"), $@"[ {{ ""Id"": ""{id}"", ""Amount"": 5 }} ]");
+				application.FindSystem<FileSystemManager>().DataPathInfos.Insert(0, new FileSystemManager.DataPathInfo(data, false));
+				var table = Find.First<TLELevelDataTable>();
+				DataTableTests.ReadRows(table, @"[ { ""Id"": ""e1"", ""RewardPool"": ""GOLD"" }, { ""Id"": ""e2"", ""RewardPool"": ""GEM"" } ]");
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
+				application.World.Root.AddChild(side);
+				side.AddComponent<CampaignDataTable>();
+				var manager = side.AddComponent<SideProgressManager>();
+
+				side.Enabled = true;
+				var tier = manager.BattlePass.Tiers.First();
+				Assert.Equal(("GEM", "GOLD"), (tier.RewardOne.Id, tier.RewardTwo.Id));
+
+				DataTableTests.ReadRows(table, @"[ { ""Id"": ""e1"", ""RewardPool"": ""COINS"" }, { ""Id"": ""e2"", ""RewardPool"": ""HEART"" } ]");
+				Directory.Delete(data, true);
+				Assert.Equal(("HEART", "COINS"), (tier.RewardOne.Id, tier.RewardTwo.Id));
 			});
 		}
 	}
