@@ -21,6 +21,7 @@ namespace Ixtarex.Engine
         private LinkedHashSet<Component> orderedComponents;
         private System.Collections.Generic.HashSet<Component> unorderedComponents;
         private List<Component> localComponents = new List<Component>();
+        private System.Collections.Generic.HashSet<Component> joined = new System.Collections.Generic.HashSet<Component>();
         private bool dirty;
         private bool started;
         private bool destroyed;
@@ -253,10 +254,17 @@ namespace Ixtarex.Engine
         {
             if (destroyed)
                 return;
+            // A member's joining is told once, however many paths report it, until it leaves.
             if (args.Joined)
-                componentAdded?.Invoke(component, this);
+            {
+                if (joined.Add(component))
+                    componentAdded?.Invoke(component, this);
+            }
             else
+            {
+                joined.Remove(component);
                 componentRemoved?.Invoke(component, this);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

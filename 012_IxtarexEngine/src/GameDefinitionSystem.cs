@@ -68,6 +68,10 @@ namespace Ixtarex.Engine
 			}
 			this.GameDefinitionComponent = this.GameDefinition.GetComponent<GameDefinitionComponent>();
 			this.Settings = this.GameDefinition.GetChild(SettingsName);
+			// Its appliers (the settings' among them) were made with it in OnCreate, before the
+			// performance options system that depends on this one: they join it now that it is there.
+			foreach (var applier in this.GameDefinition.GetComponentsInChildren<IPerformanceOptionApplier>())
+				GameApplication.Instance.FindSystem<PerformanceOptionSystem>()?.AddApplier(applier);
 			Log.Info("Game definition loaded: " + this.GameName);
 		}
 

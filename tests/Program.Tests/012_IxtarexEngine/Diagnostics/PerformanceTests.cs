@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
+using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Linq;
 using Program.Tests.Physics;
 using Xunit;
@@ -74,6 +76,47 @@ namespace Program.Tests.Engine
 			system.AddApplier(late);
 			Assert.Equal(3, applier.Applied.Count);
 			Assert.Equal(3, late.Applied.Count);
+		}
+
+		/// <summary>
+		/// L21: the game definition's applier, made with it before the options system, joins the
+		/// system once it is there and takes the options of a provider given before the first frame.
+		/// </summary>
+		[Fact]
+		public void TheGameDefinitionsApplierMadeBeforeTheSystemTakesItsOptions()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(folder);
+			using (var stream = File.Create(Path.Combine(folder, GameDefinitionSystem.GameDefinitionFile)))
+			using (var writer = new BsonDataWriter(stream))
+				JObject.Parse("{ 'type': 'Ixtarex.Engine.GameObject', 'Name': 'GameDefinition', 'Components': [ { 'type': 'Ixtarex.Engine.GameDefinitionComponent' }, { 'type': 'Ixtarex.Engine.GameOptionPerformanceProfileComponent' } ] }").WriteTo(writer);
+			float framerate = 0;
+			// The definition is read afresh from the test's folder, and the shipped one after it.
+			Ixtarex.Templates.TemplateManager.Default.Unload(GameDefinitionSystem.GameDefinitionFile);
+			Stubs.NativeStandIn.SetFrameLimit(100000);
+			MainLoop.Start(new string[0], MainLoop.ModeType.NativeHostsDotNet, argument =>
+			{
+				var application = GameApplication.Create(new GameApplication.Arguments { Headless = true, DataPaths = folder });
+				application.FindSystem<PerformanceOptionSystem>().AddProvider(new Provider { Options = new Dictionary<string, object> { { "PhysicsFramerate", 60L } } });
+				SendOrPostCallback step = null;
+				step = state =>
+				{
+					if (application.World == null)
+						application.Context.Post(step, null);
+					else
+					{
+						framerate = application.GameDefinition.GetComponent<GameDefinitionComponent>().PhysicsFramerate;
+						MainLoop.Stop();
+					}
+				};
+				application.Context.Post(step, null);
+				return 0;
+			});
+			GameApplication.Destroy();
+			Ixtarex.Templates.TemplateManager.Default.Unload(GameDefinitionSystem.GameDefinitionFile);
+			Directory.Delete(folder, true);
+
+			Assert.Equal(60f, framerate);
 		}
 
 		[Fact]

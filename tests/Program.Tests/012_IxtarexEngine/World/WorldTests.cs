@@ -74,6 +74,21 @@ namespace Program.Tests.World
 			Assert.Equal(1, counter.Updates);
 		}
 
+		/// <summary>
+		/// G13: a group's listeners hear once of a component joining, the first of its type too.
+		/// </summary>
+		[Fact]
+		public void AGroupTellsOnceOfTheFirstComponentOfATypeJoining()
+		{
+			var group = this.world.GetComponentGroup(type => typeof(Counter).IsAssignableFrom(type), Tuple.Create("counters"));
+			int joined = 0;
+			group.ComponentAdded += (component, g) => joined++;
+
+			this.AddCounter("a");
+
+			Assert.Equal(1, joined);
+		}
+
 		[Fact]
 		public void ADisabledObjectIsNotUpdatedUntilItIsEnabledAgainUnlessItLeftTheWorldMeanwhile()
 		{
