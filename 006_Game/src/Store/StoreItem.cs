@@ -62,6 +62,6 @@ namespace Game.Store
 		/// The first of the prices that is in a currency of the game; null when none is.
 		/// </summary>
 		private static Price PriceOf(IEnumerable<OfflineStoreItemPrice> prices) =>
-			prices.Where(price => Enum.TryParse(price.Currency, out CurrencyType _)).Select(price => new Price(Enum.Parse<CurrencyType>(price.Currency), (int)price.Price)).FirstOrDefault();
+			prices.Select(price => Enum.TryParse(price.Currency, out CurrencyType currency) ? new Price(currency, (int)price.Price) : null).FirstOrDefault(price => price != null);
 	}
 }
