@@ -221,14 +221,16 @@ namespace Game.DataTables
 		public LocationData FindArea(int chapter) => Locations?.ElementAtOrDefault(chapter - 1);
 
 		/// <summary>
-		/// The level lines the campaign has loaded, by name. A line loaded here holds no level
-		/// yet: the other map's files that its base path and scripts node name are not read.
+		/// The level lines the campaign has loaded, by name. A line loaded here is an event's: it
+		/// carries the name of the event's content pack, and holds no level yet: the other map's
+		/// files that its base path and scripts node name are not read.
 		/// </summary>
 		private readonly Dictionary<string, Game.Levels.LevelLine> levelLines = new Dictionary<string, Game.Levels.LevelLine>();
 		public bool ContainsLevelLine(string name) => levelLines.ContainsKey(name);
 		public Game.Levels.LevelLine GetLevelLine(string name) => levelLines[name];
 		public Game.Levels.LevelLine LoadLevelLine(string name, string basePath = null, string scriptsParentNodeName = null) =>
-			levelLines[name] = new Game.Levels.LevelLine(Game.Levels.LevelType.Event, new LevelData[0], new Game.SaveData.PlayerSaveData());
+			levelLines[name] = new Game.Levels.LevelLine(Game.Levels.LevelType.Event, new LevelData[0], new Game.SaveData.PlayerSaveData(), IDownloadableContent.Prefix + name);
+		public IEnumerable<Game.Levels.LevelLine> LevelLines => levelLines.Values;
 
 		public class LocationData : GenericElement<string>
 		{

@@ -15,9 +15,10 @@ namespace Game.Levels
         public LevelType LevelType { get; }
 
         /// <summary>
-        /// The line's name: its level type's.
+        /// The line's name: its level type's, or the one it is loaded under (an event's line
+        /// carries its content pack's name).
         /// </summary>
-        public string Name => LevelType.ToString();
+        public string Name { get; }
         public IReadOnlyList<LevelData> Levels { get; }
 
         private readonly PlayerSaveData saveData;
@@ -68,9 +69,10 @@ namespace Game.Levels
         public bool IsCurrentLevelUnlocked => CurrentLevel >= 1 && CurrentLevel - 1 <= LastLevelIndex;
         public IObservable<LevelLine> WhenChanged => whenChanged;
 
-        public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData)
+        public LevelLine(LevelType levelType, IEnumerable<LevelData> levels, PlayerSaveData saveData, string name = null)
         {
             LevelType = levelType;
+            Name = name ?? levelType.ToString();
             // Copied, so order and count stay fixed if the source changes.
             Levels = levels.ToList();
             this.saveData = saveData;

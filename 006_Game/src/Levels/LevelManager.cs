@@ -444,13 +444,17 @@ namespace Game.Levels
         }
 
         /// <summary>
-        /// The lines are the level types' own, so a line of that name is there when its type is;
-        /// notify tells its listeners.
+        /// Puts the campaign's line of that name (an event's) among the lines, in place of the
+        /// one of its type; notify tells the lines' listeners.
         /// </summary>
         public void AddLevelLine(string lineName, bool notify)
         {
-            if (notify && Enum.TryParse(lineName, out LevelType levelType) && levelLines.ContainsKey(levelType))
-                InvokeLevelLineChanged(levelType);
+            var line = dependencies.Required<CampaignDataTable>().LevelLines.FirstOrDefault(levelLine => levelLine.Name == lineName);
+            if (line == null)
+                return;
+            levelLines[line.LevelType] = line;
+            if (notify)
+                InvokeLevelLineChanged(line.LevelType);
         }
 
         /// <summary>

@@ -356,7 +356,7 @@ namespace Game.SideProgress
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TryAddEvent()
         {
-            if (configuredEvent == null || ActiveEvent?.Name == configuredEvent.Name || UpgradeDB.LocaleTimeNow < configuredEvent.StartTime)
+            if (configuredEvent == null || ActiveEvent?.Name == configuredEvent.Name || UpgradeDB.LocaleTimeNow < configuredEvent.StartTime || !DlcManager.ActiveDlcs.Contains(configuredEvent.NameWithTLEPrefix))
                 return;
 
             if (configuredEvent.IsActive || UpgradeDB.LocaleTimeNow <= configuredEvent.EndTime)

@@ -4,11 +4,14 @@ using System.Linq;
 using Game.Components;
 using Game.Online;
 using Game.DataTables;
+using Game.Levels;
 using Game.Rewards;
 using Game.SaveData;
 using Game.SideProgress;
 using Game.SideProgress.BattlePass;
 using Ixtarex.Engine;
+using Game;
+using System;
 using Program.Tests.GameModel;
 using Xunit;
 
@@ -85,35 +88,46 @@ namespace Program.Tests.SideProgress
 		}
 
 		/// <summary>
-		/// G36: the TLE config table's running event, with its DLC mounted, is added once (recorded
-		/// in the save as downloaded and running), becomes the active event and is started; a level
-		/// start after it does not throw.
+		/// G36: once the DLC manager has mounted the content pack of the TLE config table's running
+		/// event, the event is added once (its level line, named after that pack, joins the level
+		/// manager's lines and is told to their listeners), becomes the active event and is
+		/// started; a scene load before and after that does not throw.
 		/// </summary>
 		[Fact]
-		public void TheConfiguredEventBecomesActiveOnceAndALevelStartsAfterIt()
+		public void TheConfiguredEventBecomesActiveOnceItsPackIsMountedAndScenesLoadAroundIt()
 		{
 			GameRun.InWorld(application =>
 			{
 				var (levels, _) = LifeManagerTests.AddLives(application);
 				var now = System.DateTimeOffset.UtcNow;
-				DataTableTests.AddTable<TLEConfigDataTable>(application, $@"[ {{ ""TLEActiveEventName"": ""Spring"", ""LevelLineName"": ""Spring"", ""IsNotEndTimeValid"": true,
+				DataTableTests.AddTable<TLEConfigDataTable>(application, $@"[ {{ ""TLEActiveEventName"": ""Autumn"", ""LevelLineName"": ""Autumn"", ""IsNotEndTimeValid"": true,
 					""TLEStartTime"": {now.AddDays(-1).ToUnixTimeMilliseconds()}, ""TLEEndTime"": {now.AddDays(6).ToUnixTimeMilliseconds()} }} ]");
 				var root = new GameObject(application.World, "GameRoot") { Enabled = false };
 				application.World.Root.AddChild(root);
-				var campaign = root.AddComponent<CampaignDataTable>();
-				// The event's DLC is mounted under its level line's name.
-				((Dictionary<string, string>)typeof(Game.DlcManager).GetField("mountedDLCs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game.DlcManager.Instance))[campaign.LoadLevelLine("Spring").Name] = "Spring";
+				root.AddComponent<CampaignDataTable>();
 				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
 				application.World.Root.AddChild(side);
 				var manager = side.AddComponent<SideProgressManager>();
+				var linesTold = new List<string>();
+				levels.LevelLineChanged.Subscribe(args => linesTold.Add(args.LevelLine.Name));
 
 				side.Enabled = true;
+				for (int update = 0; update < 3; update++)
+					manager.OnUpdate();
+				levels.ReturnToMainMenu().Wait();
+				Assert.Null(manager.ActiveEvent);
+
+				// The DLC host has installed the event's pack; the manager holds it mounted.
+				var pack = ((IDownloadableContent)manager.ConfiguredEvent).MandatoryDlcs.Single();
+				((Dictionary<string, string>)typeof(DlcManager).GetField("mountedDLCs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DlcManager.Instance))[pack] = pack;
 				manager.OnUpdate();
 				var active = manager.ActiveEvent;
 				manager.OnUpdate();
+
 				Assert.Same(active, manager.ActiveEvent);
-				Assert.Equal(("Spring", true), (active.Name, active.IsActive));
-				Assert.Equal(new[] { "Spring" }, manager.SaveData.DownloadedEvents);
+				Assert.Equal(("Autumn", true), (active.Name, active.IsActive));
+				Assert.Equal(new[] { "TLE_Autumn" }, linesTold.Where(name => name == pack));
+				Assert.Equal(pack, levels.LevelLines[LevelType.Event].Name);
 				levels.ReturnToMainMenu().Wait();
 			});
 		}
