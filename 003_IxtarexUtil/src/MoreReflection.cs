@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Text;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace Ixtarex.Util
 {
@@ -394,20 +395,20 @@ namespace Ixtarex.Util
 		public override void SetValue(object obj, object value)
 		{
 			// The setter delegate is compiled on the first SetValue and reused afterwards.
-			if (!compiled)
+			if (!Volatile.Read(ref compiled))
 			{
-				compiled = true;
 				Compile();
+				Volatile.Write(ref compiled, true);
 			}
 			setValue(obj, value);
 		}
 
 		public override object GetValue(object obj)
 		{
-			if (!compiled)
+			if (!Volatile.Read(ref compiled))
 			{
-				compiled = true;
 				Compile();
+				Volatile.Write(ref compiled, true);
 			}
 			return getValue(obj);
 		}
@@ -463,20 +464,20 @@ namespace Ixtarex.Util
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public override void SetValue(object obj, object value)
 		{
-			if (!compiled)
+			if (!Volatile.Read(ref compiled))
 			{
-				compiled = true;
 				Compile();
+				Volatile.Write(ref compiled, true);
 			}
 			setValue(obj, value);
 		}
 
 		public override object GetValue(object obj)
 		{
-			if (!compiled)
+			if (!Volatile.Read(ref compiled))
 			{
-				compiled = true;
 				Compile();
+				Volatile.Write(ref compiled, true);
 			}
 			return getValue(obj);
 		}
