@@ -124,8 +124,8 @@ namespace Ixtarex.Util
                 downloadedFile.Request = (HttpWebRequest)wrGETURL;
                 response = wrGETURL.GetResponse() as HttpWebResponse;
 
-                // Statuses that make GetResponse throw go to the catch below, which logs but does
-                // not set the handler's Exception.
+                // Statuses that make GetResponse throw go to the catch below, which logs and
+                // sets the handler's Exception.
                 if (response == null || response.StatusCode != HttpStatusCode.OK)
                 {
                     downloadedFile.Exception = new Exception("Error Downloading File "+ downloadedFile.RemotePath + " Status Code = "+response.StatusCode);
@@ -153,6 +153,7 @@ namespace Ixtarex.Util
             catch (Exception ex)
             {
                 Logging.LogException(LOG_CHANNEL.COMMON, ex);
+                downloadedFile.Exception = ex;
             }
             finally
             {
