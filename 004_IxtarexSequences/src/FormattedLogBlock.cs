@@ -108,6 +108,8 @@ namespace Ixtarex.Sequences
 		{
 			// After Clear, inICount equals value floored at 0. For example, a value of 3 creates 3
 			// arguments, and 0 or less returns with none.
+			foreach (var existing in parameters)
+				ParameterConnections.Remove(existing);
 			parameters.Clear();
 			int inICount = Math.Max(0, value - parameters.Count);
 			if (inICount <= 0)
