@@ -50,7 +50,7 @@ namespace Ixtarex.Sequences
             //we are not using ISequenceContext interface...
 
             for (var i = 0; i < blocks.Count; ++i) {
-                blocks [i].Init (context);
+                blocks [i]?.Init (context);
             }
         }
 
@@ -64,7 +64,7 @@ namespace Ixtarex.Sequences
         public void OnStop (IScriptContext context)
         {
             for (var i = 0; i < blocks.Count; ++i) {
-                blocks [i].OnStop (context);
+                blocks [i]?.OnStop (context);
             }
         }
         #endregion
@@ -200,7 +200,7 @@ namespace Ixtarex.Sequences
         public void OnStart ()
         {
             for (int i = 0; i < blocks.Count; ++i) {
-                blocks [i].OnStart ();
+                blocks [i]?.OnStart ();
             }
         }
 
@@ -224,7 +224,7 @@ namespace Ixtarex.Sequences
                 if (block.SerialHint == -1)
                     block.SerialHint = blocks.Count;
                 else if (!keepSerialHints)
-                    blocks.RemoveAt (block.SerialHint);
+                    block.SerialHint = blocks.Count;
 
                 while (blocks.Count <= block.SerialHint) {
                     blocks.Add (null);
@@ -334,7 +334,7 @@ namespace Ixtarex.Sequences
                 if (link.SerialHint == -1)
                     link.SerialHint = links.Count;
                 else if (!keepSerialHints)
-                    links.RemoveAt (link.SerialHint);
+                    link.SerialHint = links.Count;
 
                 while (links.Count <= link.SerialHint) {
                     links.Add (null);
@@ -474,10 +474,10 @@ namespace Ixtarex.Sequences
 		public void UpdateLinkIfNeeded(Link link)
 		{
 			if(link.Source.ParentBlock.OwnerMacro != null)
-				UpdateLinkEndPoint (link, LinkEndPoint.Source, (Connection connection)=> {return ((MacroBlock)connection.ParentBlock).MacroizedConnection(connection);});
+				UpdateLinkEndPoint (link, LinkEndPoint.Source, (Connection connection)=> {return ((MacroBlock)connection.ParentBlock.OwnerMacro).MacroizedConnection(connection);});
 			
 			if(link.Target.ParentBlock.OwnerMacro != null)
-				UpdateLinkEndPoint (link, LinkEndPoint.Target, (Connection connection)=> {return ((MacroBlock)connection.ParentBlock).MacroizedConnection(connection);});
+				UpdateLinkEndPoint (link, LinkEndPoint.Target, (Connection connection)=> {return ((MacroBlock)connection.ParentBlock.OwnerMacro).MacroizedConnection(connection);});
 			
 			RemoveDanglingMacroLinks();
 		}
@@ -505,6 +505,8 @@ namespace Ixtarex.Sequences
 
         private void link_Changed (object sender, EventArgs e)
         {
+            linkChanged?.Invoke (this, new LinkEventArgs ((Link)sender));
+            OnLinkChanged((Link)sender);
             changed?.Invoke(this, e);
         }
 

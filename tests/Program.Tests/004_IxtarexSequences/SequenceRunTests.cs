@@ -347,6 +347,25 @@ namespace Program.Tests.Sequences
 			Assert.Equal(new[] { 1, 0 }, new[] { first.Count, next.Count });
 		}
 
+		[Fact]
+		public void ASequenceRunsAfterABlockIsRemovedFromItsMiddle()
+		{
+			var sequence = new Sequence();
+			var start = new EventBlock { EventName = "Start" };
+			var removed = new TrackerBlock();
+			var last = new TrackerBlock();
+			removed.Init();
+			last.Init();
+			foreach (var block in new Block[] { start, removed, last })
+				sequence.AddBlock(block);
+			sequence.AddLink(new Link(start.Outputs, last.Inputs));
+			sequence.RemoveBlock(removed);
+
+			RunToItsEnd(sequence);
+
+			Assert.Equal(1, last.Count);
+		}
+
 		public class Player
 		{
 			public int Score { get; set; }
