@@ -64,6 +64,9 @@ namespace Ixtarex.CaptainPlanet
 		private Ixtarex.CaptainPlanet.SocialManager.ConnectionCallback ConnectionCallbackDelegate;
 		private Ixtarex.CaptainPlanet.SocialManager.FacebookAvatarDownloadedCallback AvatarCallbackDelegate;
 		private Ixtarex.CaptainPlanet.SocialManager.LoginFinishedCallback LoginFinishedCallbackDelegate;
+		// These keep the delegates handed to SocialManager_SetScreenCallbacks_private reachable.
+		private Ixtarex.CaptainPlanet.SocialManager.GLSocialLib_ScreenCallback ScreenBlockCallbackDelegate;
+		private Ixtarex.CaptainPlanet.SocialManager.GLSocialLib_ScreenCallback ScreenUnblockCallbackDelegate;
 
 		/// <summary>
 		/// "__Internal" resolves the entry point from native code linked into the app binary, not
@@ -326,7 +329,9 @@ namespace Ixtarex.CaptainPlanet
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		protected void SetScreenCallbacks_private(Ixtarex.CaptainPlanet.SocialManager.GLSocialLib_ScreenCallback screenBlockCallback, Ixtarex.CaptainPlanet.SocialManager.GLSocialLib_ScreenCallback screenUnblockCallback)
 		{
-			Ixtarex.CaptainPlanet.SocialManager.SocialManager_SetScreenCallbacks_private(this.self, screenBlockCallback, screenUnblockCallback);
+			this.ScreenBlockCallbackDelegate = screenBlockCallback;
+			this.ScreenUnblockCallbackDelegate = screenUnblockCallback;
+			Ixtarex.CaptainPlanet.SocialManager.SocialManager_SetScreenCallbacks_private(this.self, this.ScreenBlockCallbackDelegate, this.ScreenUnblockCallbackDelegate);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
