@@ -274,16 +274,6 @@ namespace Ixtarex.CaptainPlanet
                 // checks. An empty "platform" array makes this index throw
                 // ArgumentOutOfRangeException.
                 var bundleItemsPrices = billingMethods[0].ItemPrices;
-                for (var index = 0; index < bundleItems.Count; index++)
-                {
-                    // A single bundle item with a quantityReplaced ends the constructor here,
-                    // skipping every check and pruning step below.
-                    if (bundleItems[index].ReplacedQuantity != null)
-                    {
-                        return;
-                    }
-                }
-
                 foreach (var billingMethod in billingMethods)
                 {
                     foreach (var price in billingMethod.ItemPrices)
@@ -363,10 +353,13 @@ namespace Ixtarex.CaptainPlanet
                     }
                     
                     // delete de whole item
-                    var itemName2 = jsonOfflineItem.Value<string>("item");
-                    var msgErrorPrice2 = "Bundle Item " + itemName2 + " has a mising price under currency " +
-                                         " price own item." + bundleItems.Count;
-                    throw new ArgumentException(msgErrorPrice2);
+                    if (invalidReplacedPrices.Count > 0 && replacedPrices.Count == 0)
+                    {
+                        var itemName2 = jsonOfflineItem.Value<string>("item");
+                        var msgErrorPrice2 = "Bundle Item " + itemName2 + " has a mising price under currency " +
+                                             " price own item." + bundleItems.Count;
+                        throw new ArgumentException(msgErrorPrice2);
+                    }
                 }
             }
             

@@ -43,6 +43,20 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
+		public void ABundleOnSaleKeepsItsReplacedPrice()
+		{
+			var store = new OfflineStoreData(JObject.Parse(@"{ ""items"": [
+				{ ""item"": ""bundle_sale"", ""quantity"": 1, ""category"": [""packs""], ""bundleItems"": [ { ""item"": ""coins"", ""quantity"": 10 } ],
+				  ""platform"": [ { ""name"": ""AppStore"", ""type"": ""iap"", ""price"": [ { ""currency"": ""USD"", ""price"": 4.99 } ],
+					""priceReplaced"": [ { ""currency"": ""USD"", ""price"": 9.99 } ] } ] } ] }"));
+
+			var item = Assert.Single(store.Items);
+			Assert.Equal("bundle_sale", item.Name);
+			var replaced = Assert.Single(Assert.Single(item.BillingMethods).ReplacedPrices);
+			Assert.Equal(("USD", 9.99), (replaced.Currency, replaced.Price));
+		}
+
+		[Fact]
 		public void MalformedPromoDateReadsAsMinValue()
 		{
 			var store = new OfflineStoreData(JObject.Parse(@"{ ""promo"": { ""endTime"": ""31/03/2031"" }, ""items"": [] }"));
