@@ -162,6 +162,21 @@ namespace Game.BoardEffects
             foreach (var tile in hintTiles)
             {
                 HighlightDarkenable(tile);
+                hintHighlightedTiles.Add(tile);
+            }
+
+            Tile firstHintTile = hintTiles[0];
+            if (firstHintTile != null && firstHintTile.ContainsAttachment)
+            {
+                if (firstHintTile.Attachments.Count == 1 && firstHintTile.Attachments[0] is IDarkenable hintAttachedDarkenable)
+                {
+                    hintHighlightedTiles.Add(hintAttachedDarkenable);
+                }
+                else
+                {
+                    IDarkenable firstAttachment = firstHintTile.Attachments.Cast<IDarkenable>().FirstOrDefault(a => a != null);
+                    if (firstAttachment != null) hintHighlightedTiles.Add(firstAttachment);
+                }
             }
             
             // The first tile is removed and then re-added with the rest. The limit is the tile
@@ -240,6 +255,7 @@ namespace Game.BoardEffects
             {
                 UndarkenHintTile(darkenable);
             }
+            hintHighlightedTiles.Clear();
         }
         #endregion
         #region Tile darking
