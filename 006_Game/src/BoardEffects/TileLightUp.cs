@@ -180,7 +180,7 @@ namespace Game.BoardEffects
                 float maxFadeDelta = Math.Max(Math.Abs(currentFadeTarget - currentFadeValue), 0.01f);
                 // A transition time of 0 gives an infinite step, which the clamps below snap
                 // straight to 0 or 1.
-                float temp = (maxFadeDelta * dt) / currentFadeTransitionTime;
+                float temp = currentFadeTransitionTime == 0.0f ? float.PositiveInfinity : (maxFadeDelta * dt) / currentFadeTransitionTime;
 
                 if (currentFadeValue > currentFadeTarget)
                 {
