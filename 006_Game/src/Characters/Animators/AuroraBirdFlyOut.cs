@@ -21,7 +21,7 @@ namespace Game.Characters.Animators
 			auroraAnimationController.PlayTargetClip("Intro", delegate
 			{
 				auroraAnimationController.ActivateFxs(value: true);
-			});
+			}, OnClipEnd);
 			// X comes from startWorldPosition; Y is one object height below zero and Z is fixed at
 			// 3.
 			auroraAnimationController.gameObject.WorldPosition = new Vector3(startWorldPosition.X, 0f - auroraAnimationController.gameObject.Height, 3f);
