@@ -119,13 +119,13 @@ namespace Game.Characters.Animators
                                     return;
                                 }
                             }
-                            else continue;
+                            else break;
 
                         }
                         positions.Dequeue();
                     }
 
-                    // Reached only after the queue has been emptied.
+                    // Reached once the queue has been emptied or no ammo remains.
                     GoBack();
                 }
                 else
