@@ -68,7 +68,7 @@ namespace Game.Characters.Animators
                     Action explosionCallback = null;
                     explosionCallback = () =>
                     {
-                        colTile.ExplosionFinish(targetVfx.GameObject);
+                        colTile.ExplosionFinish(targetVfx?.GameObject);
                     };
 
                     // Without a shared targetVfx, each tile gets its own activation effect whose
@@ -86,7 +86,7 @@ namespace Game.Characters.Animators
                 }
                 else if((colTile is Cornflower))
                 {
-                    colTile.ExplosionFinish(targetVfx.GameObject);
+                    colTile.ExplosionFinish(targetVfx?.GameObject);
                 }
             }
         }
