@@ -64,6 +64,7 @@ namespace Game.Characters.Animators
         {
             // Unsubscribe first so a later fulfilment does not replay the death and the destroy.
             conditionHandler.ConditionFulfilled -= ConditionHandler_ConditionFulfilled;
+            condition.PropertyChanged -= Condition_PropertyChanged;
 
             STarget.Get<AnimationComponent>().PlayOne("Death");
             STarget.Get<MeshAnimator>().Stop();
