@@ -42,17 +42,20 @@ namespace Game.Characters.Animators
                     throw new InvalidOperationException();
             }
 
-            // A handler is added on every activation, so reusing the same particles runs
-            // ClusterAction and OnStop once per added handler.
-            dashParticles.OnEventStop += () =>
-            {
-                ClusterAction();
-                OnStop();
-            };
+            // The handler is subscribed once, so reusing the same particles runs
+            // ClusterAction and OnStop once per stop.
+            dashParticles.OnEventStop -= OnDashParticlesStop;
+            dashParticles.OnEventStop += OnDashParticlesStop;
 
             dashParticles.Start();
         }
 
+
+        void OnDashParticlesStop()
+        {
+            ClusterAction();
+            OnStop();
+        }
 
         void OnSkillOver()
         {
