@@ -34,6 +34,8 @@ namespace Game.Characters.Animators.Decoration
 
 		private float originalAnimatorGlobalTimeScale;
 
+		private bool hasOriginalAnimatorGlobalTimeScale;
+
 		private string triggerSkillEndAnimationClip;
 
 		/// <summary>
@@ -55,6 +57,7 @@ namespace Game.Characters.Animators.Decoration
 			// The previous scale is saved before it is overridden so the reset can restore it. A
 			// second activation before a reset would save the overridden value instead.
 			originalAnimatorGlobalTimeScale = animator.GlobalTimeScale;
+			hasOriginalAnimatorGlobalTimeScale = true;
 			animator.GlobalTimeScale = animatorGlobalTimeScale;
 		}
 
@@ -71,7 +74,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			var animator = Animator;
 			// Checked so a reset still works once the node is no longer tied to a character.
-			if (animator != null)
+			if (animator != null && hasOriginalAnimatorGlobalTimeScale)
 			{
 				animator.GlobalTimeScale = originalAnimatorGlobalTimeScale;
 			}
