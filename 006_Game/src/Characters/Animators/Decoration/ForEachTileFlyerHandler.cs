@@ -17,6 +17,8 @@ namespace Game.Characters.Animators.Decoration
 
         public Time StartFlyersDelay { private get; set; }
 
+        private List<ForEachTileSettings> allFlyerSettings;
+
         #endregion
         
         #region Mono Methods
@@ -28,8 +30,8 @@ namespace Game.Characters.Animators.Decoration
             // Copied so StartFlyers gets its own list rather than cluster.Tiles.
             List<Tile> tiles = new List<Tile>(cluster.TilesInCluster);
             
-            // Trims FlyerSettings in place to at most one entry per tile. Removed entries never
-            // come back, so a small cluster also shortens the list for later activations.
+            // Trims FlyerSettings in place to at most one entry per tile. Each activation starts
+            // again from the full configured list.
             UpdateFlyersCount(tiles.Count);
             
             StartFlyers(tiles);
@@ -41,6 +43,11 @@ namespace Game.Characters.Animators.Decoration
 
         private void UpdateFlyersCount(int count)
         {
+            if (allFlyerSettings == null)
+                allFlyerSettings = new List<ForEachTileSettings>(FlyerSettings);
+            FlyerSettings.Clear();
+            FlyerSettings.AddRange(allFlyerSettings);
+            
             if (FlyerSettings.Count > count)
                 FlyerSettings.RemoveRange(count, FlyerSettings.Count - count);
         }
