@@ -37,7 +37,7 @@ namespace Game.Characters.Animators.Decoration
         {
             // Overwrites VfxDelay for every later call, not just this one.
             GetTimer("vfxTimer").Duration = vfxDelay;
-            CyclingDurationPassed<CyclingArgs>(worldPositionProvider);
+            CyclingDurationPassed<CyclingArgs>((args) => CreateVfx(worldPositionProvider, vfxModifier));
         }
 
         public void CreateDelayedVfx(System.Func<Vector3> worldPositionProvider, Time vfxDelay, IVfxModifier vfxModifier)
