@@ -154,10 +154,13 @@ namespace Game.Components
         public override void OnStop()
         {
             // Mirrors the four subscriptions made at start, for both stages.
-            topStage.TransitionStarted -= StageTransitionStarted;
-            bottomStage.TransitionStarted -= StageTransitionStarted;
-            topStage.TransitionFinished -= StageTransitionFinished;
-            bottomStage.TransitionFinished -= StageTransitionFinished;
+            if (topStage != null && bottomStage != null)
+            {
+                topStage.TransitionStarted -= StageTransitionStarted;
+                bottomStage.TransitionStarted -= StageTransitionStarted;
+                topStage.TransitionFinished -= StageTransitionFinished;
+                bottomStage.TransitionFinished -= StageTransitionFinished;
+            }
             topStage = bottomStage = null;
             eventManager = null;
             // The top scene object is created by this component, so it is destroyed here with it.
@@ -284,6 +287,8 @@ namespace Game.Components
                     else
                         UpdateEdges(0, fadeRatio == 1 ? clipping.MinClippingInPixels : 0);
                     // Going out adjusts the captured top scene, coming in adjusts this object.
+                    if (isTransitionOut && TopSceneObject == null)
+                        InitializeTopScene();
                     GameObject scene = isTransitionOut ? TopSceneObject : owner;
                     scene.GetComponent<ScreenMeshRenderer>().AddLayer(RenderLayers.MenuLayer2 * -2);
                     scene.GetComponent<ScreenMeshRenderer>().PostOverlayRenderers.Add(scissorOverflow);
@@ -324,6 +329,8 @@ namespace Game.Components
         /// <summary>Activate the board edge fade by subscribing to the correct events.</summary>
         private void ActivateBoardEdgeFade()
         {
+            if (topStage == null)
+                return;
             StagedLevel stagedLevel = topStage.GetComponent<Scripts.Stages.StagedLevel>();
             // The landing listener is scoped to the top stage's StagedLevel.
             if (stagedLevel != null)
