@@ -10,6 +10,7 @@ namespace Game.Components
     {
         private string databasePath;
         private Database database;
+        private bool created;
 
         [FileName("Excel Sheet", "*.xls;*.xlsx;*.xlsm")]
         public string DatabasePath
@@ -33,8 +34,10 @@ namespace Game.Components
         {
             private set
             {
+                if (database != null) database.TableLoaded -= OnDatabaseTableLoaded;
                 database?.Dispose();
                 database = value;
+                if (created && database != null) database.TableLoaded += OnDatabaseTableLoaded;
             }
         }
 
@@ -50,11 +53,13 @@ namespace Game.Components
         {
             GameUtils.EnsureComponent<DatabaseContractComponent>();
             database.TableLoaded += OnDatabaseTableLoaded;
+            created = true;
         }
 
         protected override void OnDestroy()
         {
             database.TableLoaded -= OnDatabaseTableLoaded;
+            created = false;
         }
     }
 }
