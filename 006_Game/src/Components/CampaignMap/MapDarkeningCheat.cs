@@ -70,7 +70,7 @@ namespace Game.Components.CampaignMap
             // Stays idle until OnStart has fetched the Map.
             if (!map) return;
             // Darkening stays on while the map seam is enabled, even with both effects off.
-            bool value = map.MapSeamEnabled || IsEnabled;
+            bool value = map.MapSeamEnabled;
             SetEnabled(value);
         }
 
@@ -83,7 +83,7 @@ namespace Game.Components.CampaignMap
 
         void OnCheatChanged()
         {
-            // Default follows the map and effects; On or Off forces every part to that value.
+            // Default follows the map; On or Off forces every part to that value.
             if (MapDarkeningCheat.IsDefault) UpdateEnabled();
             else SetEnabled(MapDarkeningCheat.IsOn);
         }
