@@ -57,8 +57,8 @@ namespace Game.Components
 			foreach (var gameObject in mShakeExceptions)
 			{
 				var parent = gameObject.Parent;
-				if(parent == null) continue;
 				parents.Enqueue(parent);
+				if(parent == null) continue;
 				// Each object's old parent is queued in list order, so the revert can pair them up
 				// again by dequeuing.
 				gameObject.Parent = GameEngine.Instance.RootNode;
@@ -67,12 +67,13 @@ namespace Game.Components
 
 		void RevertShakeExceptionsParenting()
 		{
-			// Parents are restored only if every exception had one; if any was detached the counts
-			// differ and nothing is restored.
-			if (mShakeExceptions == null || parents.Count != mShakeExceptions.Count) return;
+			// Parents are restored only if the counts match; objects that had no parent are left
+			// as they are.
+			if (mShakeExceptions == null || parents.Count != mShakeExceptions.Count) { parents.Clear(); return; }
 			foreach (var gameObject in mShakeExceptions)
 			{
 				var parent = parents.Dequeue();
+				if(parent == null) continue;
 				gameObject.Parent = parent;
 			}
 		}
