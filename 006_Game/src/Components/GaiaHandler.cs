@@ -1,5 +1,6 @@
 using Ixtarex.CaptainPlanet;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
@@ -24,7 +25,16 @@ namespace Game.Components
 				return GaiaClient.Instance.Init(assetName, forceUpdate);
 			});
 
-			var iRequest = await request;
+			GaiaRequest iRequest;
+			try
+			{
+				iRequest = await request;
+			}
+			catch
+			{
+				((ICollection<KeyValuePair<string, Task<GaiaRequest>>>)IrisRequests).Remove(new KeyValuePair<string, Task<GaiaRequest>>(assetName, request));
+				throw;
+			}
 
 			if (invokeEvent) 
 				SceneManager.Instance.LoadResourceEvent(iRequest.Request.Tag, NamingUtils.GetFileNameWithoutExtension(iRequest.Request.Tag), iRequest.NewerAvailable);
