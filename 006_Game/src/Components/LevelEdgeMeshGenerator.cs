@@ -152,7 +152,7 @@ namespace Game.Components
 			GenerateColliders();
 			LevelEdgeObjects.ForEach(x => x.AddComponent<EdgeColliderTag>());
 			LevelEdgeObjects.ForEach(x => x.Tags.Add(Constants.Tags.LevelEdge));
-			LevelShapeObjects.ForEach(x => LevelPartObjects.First(svg => svg.Name == x.Name.Remove(x.Name.Length - 5)).AddComponent<MeshCollider2D>());
+			LevelShapeObjects.ForEach(x => LevelPartObjects.First(svg => svg.Name == x.Name.Remove(x.Name.Length - "_mesh_shape".Length)).AddComponent<MeshCollider2D>());
 			LevelShapeObjects.ForEach(x => x.AddComponent<RenderArea2D>());
 		}
 
@@ -165,9 +165,9 @@ namespace Game.Components
 
 		private void GenerateMeshes()
 		{
-			// The list holds one SvgComponent lookup per part object, followed by one
-			// ConveyorBeltComponent lookup per part object.
-			var allSvg = LevelPartObjects.Select(transform => GameObject.GetFirstComponentOnDescendants<SvgComponent>(transform)).Concat(LevelPartObjects.Select(transform => GameObject.GetFirstComponentOnDescendants<ConveyorBeltComponent>(transform))).ToList();
+			// The list holds the distinct, non-null SvgComponent and ConveyorBeltComponent
+			// lookups of the part objects.
+			var allSvg = LevelPartObjects.Select(transform => GameObject.GetFirstComponentOnDescendants<SvgComponent>(transform)).Concat(LevelPartObjects.Select(transform => GameObject.GetFirstComponentOnDescendants<ConveyorBeltComponent>(transform))).Where(svg => svg != null).Distinct().ToList();
 			AddConveyorBeltLines(allSvg);
 			GenerateMeshes(allSvg);
 		}
