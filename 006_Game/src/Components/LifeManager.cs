@@ -105,10 +105,13 @@ namespace Game.Components
 			}
 
 			// next lives only atatched if they can give a life
-			PersistentData.Life.WasLossOccured += (uint)(livesLoss - PersistentData.Life.Next.Where(n => n.DateTime <= till)
+			var pendingGain = PersistentData.Life.Next.Where(n => n.DateTime <= till)
 				                                     .TakeWhile(n => LevelManager.GetPlayerLives(lifeType) + n.Amount <=
 				                                                     SharedData.Get<GenericDevelopmentParameters>().LivesRefillMaximum)
-				                                     .Sum(n => n.Amount)) % LevelManager.GetPlayerLives(lifeType);
+				                                     .Sum(n => n.Amount);
+			var currentLives = LevelManager.GetPlayerLives(lifeType);
+			if (currentLives > 0 && livesLoss > pendingGain)
+				PersistentData.Life.WasLossOccured += (uint)(livesLoss - pendingGain) % currentLives;
 
 			// Rebuilt in DateTime order because the requeue above can leave later entries ahead.
 			// OrderBy is stable, so equal times keep their order.

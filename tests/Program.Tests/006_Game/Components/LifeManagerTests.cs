@@ -118,6 +118,29 @@ namespace Program.Tests.GameModel
 			});
 		}
 
+		/// <summary>
+		/// A player whose save records a lost life while holding none starts again: the loss
+		/// stays recorded and no life is made up.
+		/// </summary>
+		[Fact]
+		public void APlayerWhoLostTheLastLifeStartsAgainWithTheLossKept()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, lives) = AddLives(application);
+				lives.GameObject.AddComponent<GenericDevelopmentParameters>();
+				lives.GainLife(CurrencyType.Life, 1);
+				lives.LoseLife(CurrencyType.Life);
+				lives.Destroy();
+
+				var again = levels.GameObject.AddComponent<LifeManager>();
+
+				Assert.Equal(0u, levels.GetPlayerLives(CurrencyType.Life));
+				var saved = again.GameObject.GetComponent<PlayerSaveStorage>().Get(again.SerializedName);
+				Assert.Equal(1u, (uint)saved["Life"]["WasLossOccured"]);
+			});
+		}
+
 		[Fact]
 		public void ALevelLostOnItsLastMoveCostsOneLife()
 		{
