@@ -117,6 +117,8 @@ namespace Game.Components
 				{
 					shadow = GameObject.Find("Shadow");
 
+					characterMaterials = GameObject.GetComponentsInChildren<IMaterialProvider>(true).SelectMany(provider => provider.Materials).Where(m => m != null).ToList();
+
 					renderLayersBak = GameObject.RenderLayers;
 					// Removes every occurrence of this layer from the object and from the shadow.
 					// The backups are restored in pass 1.
