@@ -62,7 +62,11 @@ namespace Game.Components
 			{
 				pausableComponents.Add(pausableComponent);
 				// A plain pausable added later takes on the current pause state.
-				pausableComponent.Enabled = !Paused;
+				if (Paused && pausableComponent.Enabled)
+				{
+					pausedComponents.Add(pausableComponent);
+					pausableComponent.Enabled = false;
+				}
 			}
 			else
 			{
