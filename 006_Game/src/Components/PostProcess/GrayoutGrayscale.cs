@@ -64,8 +64,9 @@ namespace Game.Components.PostProcess
                 }
             }
 
-            outsideMaterial.Apply();
-            RenderProperties.RenderToTarget(outside ? insideMaterial : outsideMaterial, source, target, 0, false,
+            Material material = outside ? outsideMaterial : insideMaterial;
+            material.Apply();
+            RenderProperties.RenderToTarget(material, source, target, 0, false,
                 outside ? Colors.White : Colors.Black);
         }
 
