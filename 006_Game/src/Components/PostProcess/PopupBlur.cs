@@ -28,8 +28,8 @@ namespace Game.Components.PostProcess
 
         /// <summary>
         /// Show sets InitialScreenshot. OnPostRender then moves to TweenIn and, once amount reaches
-        /// 1, to Frozen. Hide sets TweenOut, and OnPostRender moves to None once amount is back at
-        /// 0.
+        /// 1, to Frozen. A gradual Hide sets TweenOut, and OnPostRender moves to None once amount
+        /// is back at 0; an immediate Hide sets None.
         /// </summary>
         private enum DrawState
         {
@@ -144,8 +144,8 @@ namespace Game.Components.PostProcess
         public bool IsBlurStopping { get => blurState == BlurState.Stopping; }
 
         /// <summary>
-        /// The returned task finishes only when OnPostRender reaches the Frozen state, after the
-        /// tween has brought amount to 1.
+        /// The returned task finishes when OnPostRender reaches the Frozen state, after the
+        /// tween has brought amount to 1, or when Hide is called first.
         /// </summary>
         public async Task Show(IEnumerable<Ixtarex.Engine.UI.Flash.Display.DisplayObject> spritesToBlur)
         {
@@ -160,7 +160,7 @@ namespace Game.Components.PostProcess
             initialScreenshot.Create();
 
             // The CAMERA constraint stays removed while the blur is up; OnPostRender adds it back
-            // once the tween-out reaches 0.
+            // once the tween-out reaches 0, and an immediate Hide adds it back at once.
             OK.Instance.Constraints.Remove("CAMERA");
             // Removes any target left under this name so repeated Show calls never register it
             // twice.
@@ -219,11 +219,14 @@ namespace Game.Components.PostProcess
 
         public void Hide(bool immediate = false)
         {
+            showTaskCompletionSource?.TrySetResult(true);
+
             if (immediate)
             {
                 // The immediate path makes the blurred sprites visible right away instead of
                 // waiting for amount to reach 0 in OnPostRender.
                 blurState = BlurState.StopImmediate;
+                OK.Instance.Constraints.Add("CAMERA");
 
                 if (spritesToBlur != null)
                 {
@@ -241,14 +244,26 @@ namespace Game.Components.PostProcess
                 blurState = BlurState.Stopping;
             }
 
-            drawState = DrawState.TweenOut;
+            drawState = immediate ? DrawState.None : DrawState.TweenOut;
 
             // In the gradual path OnPostRender completes this task when amount reaches 0; the
             // immediate path completes it below. The continuation is scheduled rather than run
             // inline, so Stopped can be set after Hide has returned.
+            var previousScreenshot = initialScreenshot;
             hideTaskCompletionSource = new TaskCompletionSource<bool>();
             hideTaskCompletionSource.Task.ContinueWith(result =>
             {
+                if (blurState == BlurState.Started)
+                {
+                    // A later Show has started a new blur; only the screenshot of this one is released.
+                    for (int i = 0; previousScreenshot != null && i < previousScreenshot.Targets.Count; i++)
+                    {
+                        previousScreenshot.Targets[i].Dispose();
+                    }
+
+                    return;
+                }
+
                 enabled = false;
 
                 if (initialScreenshot != null)
