@@ -13,6 +13,8 @@ namespace Game.Components
 
 		private static bool TimeUntilNextDayEndedInvoked;
 
+		private static int timeUntilNextDayEndedVersion;
+
 		/// <summary>
 		/// The time manager of the running world.
 		/// </summary>
@@ -76,6 +78,7 @@ namespace Game.Components
 			set 
 			{
 				timeUntilNextDayEnded = value;
+				timeUntilNextDayEndedVersion++;
 				// Each assignment starts a new timer. The extra 1 ms fires just past the boundary:
 				// 3 h left gives a delay of 10,800,001 ms.
 				TimeUntilNextDayEndedDelayInvoke((int)(TimeUntilNextDay.TotalMilliseconds + 1));
@@ -110,11 +113,14 @@ namespace Game.Components
 
 		private async static void TimeUntilNextDayEndedDelayInvoke(int delay)
 		{
+			int version = timeUntilNextDayEndedVersion;
 			await System.Threading.Tasks.Task.Delay(delay);
 
-			// The field is read when the timer fires, so the last assigned callback runs, even
-			// from earlier timers.
-			timeUntilNextDayEnded?.Invoke();
+			// Only the timer started by the latest assignment invokes the callback.
+			if (version == timeUntilNextDayEndedVersion)
+			{
+				timeUntilNextDayEnded?.Invoke();
+			}
 		}
 
 		/// <summary>
