@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Game.DataTables
 {
-    [Ixtarex.Engine.Component("DataTables/DailyLoginDataTable", true)]
+    [Ixtarex.Engine.Component("DataTables/NotificationDataTable", true)]
     public class NotificationDataTable : Ixtarex.CaptainPlanet.CrmTableComponent, IFastAccess
     {
         #region Fields
