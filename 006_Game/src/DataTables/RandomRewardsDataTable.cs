@@ -62,8 +62,8 @@ namespace Game.DataTables
             DataTablesValidationChecks.GreaterThanEqualTo(kLotteryWheelTableName, "Min Amount", data.MinAmount, "0", 0);
             DataTablesValidationChecks.GreaterThanEqualTo(kLotteryWheelTableName, "Max Amount", data.MaxAmount, "0", 0);
 
-            // The two ranges meet only at 3, so a row with both at 3 satisfies both.
-            DataTablesValidationChecks.IsInRange(kLotteryWheelTableName, "Min Segments", data.MinSegments, 1, 3, false);
+            // The two ranges meet from 3 to 5, so a row with both at 5 satisfies both.
+            DataTablesValidationChecks.IsInRange(kLotteryWheelTableName, "Min Segments", data.MinSegments, 1, kMaxSegmentsPerSetup, false);
             DataTablesValidationChecks.IsInRange(kLotteryWheelTableName, "Max Segments", data.MaxSegments, 3, 5, false);
 
         }
