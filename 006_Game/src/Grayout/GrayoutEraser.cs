@@ -83,6 +83,18 @@ namespace Game.Grayout
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
+            foreach (var strategy in strategies)
+            {
+                strategy.OnActivate -= ActivateStrategy;
+
+                var disposable = strategy as System.IDisposable;
+                if (disposable != null)
+                {
+                    disposable.Dispose();
+                }
+            }
+
+            strategies.Clear();
         }
 
         /// <summary>
