@@ -41,6 +41,7 @@ namespace Game.Leaderboard
         private IDisposable scoreChange;
         private IDisposable socialStateChange;
         private Dictionary<string, Queue<IDisposable>> serverAckConnections;
+        private string followedLeaderboardName;
 
         /// <summary>
         /// Attaches to parent.
@@ -68,10 +69,10 @@ namespace Game.Leaderboard
         public void OnLeaderboardRefreshed(NetworkMessage msg)
         {
             msg.LogToConsole();
-            // The message must carry a LeaderboardData entry, and its ClientData must be present,
-            // because that id becomes the cache key.
+            // The message must carry a LeaderboardData entry. It is cached under the name of the
+            // followed leaderboard.
             var serverResponse = (LeaderboardData)msg[MessageKeys.LeaderboardData].ToObject(typeof(LeaderboardData));
-            var id = serverResponse.ClientData.Id;
+            var id = this.followedLeaderboardName ?? serverResponse.ClientData.Id;
             this.SetLeaderboard(id, serverResponse);
         }
 
@@ -109,6 +110,7 @@ namespace Game.Leaderboard
                 // This name is captured once and serves both as the cache key and as the id sent
                 // in the live request.
                 var leaderboardName = yieldPortal.getLeaderBoardName();
+                this.followedLeaderboardName = leaderboardName;
 
                 this.scoreChange = this.EventReactor.React<LocalUserPlayerMatchScoreChanged>(x =>
                 {
@@ -147,9 +149,8 @@ namespace Game.Leaderboard
                                     this.easyOnline.Send(MessageKeys.from(ServerEventType.ClientGetLiveLeaderboard), liveRequest, response =>
                                     {
                                         var serverResponse = (LeaderboardData)response[MessageKeys.LeaderboardData].ToObject(typeof(LeaderboardData));
-                                        // The response is stored under the requested name, while
-                                        // OnLeaderboardRefreshed keys by the response's
-                                        // ClientData.Id.
+                                        // The response is stored under the requested name, as
+                                        // OnLeaderboardRefreshed also does.
                                         this.SetLeaderboard(leaderboardName, serverResponse);
                                     });
                                     break;
