@@ -162,7 +162,7 @@ namespace Game.LevelEnd
             int rockets;
             // With enough moves the configured counts are used as they are; e.g. bombCount 3,
             // rocketCount 2 and 7 moves give 3 bombs and 2 rockets.
-            if (remainingMoves >= bombCount)
+            if (remainingMoves >= bombCount + rocketCount)
             {
                 bombs = bombCount;
                 rockets = rocketCount;

@@ -161,6 +161,21 @@ namespace Program.Tests.LevelEnd
 		}
 
 		[Fact]
+		public void OneMoveLeftBecomesOneBombAndNoRocket()
+		{
+			GameRun.InWorld(application =>
+			{
+				var bombing = LoadLevelWithBombing(application, Time.Zero, out var logic).LevelEndBombing;
+				logic.Move(null);
+				logic.Move(null);
+
+				ReachTheGoal(application, logic);
+
+				Assert.Equal(new[] { "Bomb" }, bombing.ClusterList.Select(cluster => cluster.Data.Item1.Name));
+			});
+		}
+
+		[Fact]
 		public void SkippingTheLevelEndTakesBackTheBombsNotYetSetOff()
 		{
 			GameRun.InWorld(application =>
