@@ -327,9 +327,9 @@ namespace Game.LevelEnd
     public class LevelEndStateChangedEventArgs : ILevelEndStateChangedEventArgs
     {
         /// <summary>
-        /// Only the setter is public; listeners cannot read the state through this property.
+        /// The state that was entered; listeners read it through this property.
         /// </summary>
-        public LevelEndState State { private get; set; }
+        public LevelEndState State { get; set; }
         public LevelEndState PreviousState { get; set; }
         public List<Task> Reactions { get; } = new List<Task>();
     }
