@@ -79,7 +79,8 @@ namespace Game.Narrative
 
             NarrativeId = saveData.NarrativeId;
             InitCurrentStep();
-            InitCurrentMesh();
+            if (CurrentStep != null)
+                InitCurrentMesh();
         }
 
         public override void OnActivate()
@@ -121,6 +122,8 @@ namespace Game.Narrative
                 Narrative.NarrativeResources.Unload(narrativeId);
                 return;
             }
+
+            narrativeTable = Narrative.NarrativeResources.Load(narrativeId);
 
             if (SaveData.NarrativeStepId != string.Empty)
             {
@@ -376,7 +379,7 @@ namespace Game.Narrative
             // Old tied
             if(InPhotoRetakeMode)
             {
-                ShaderManager.Instance.SetParameter("_tied_value", (Ixtarex.Engine.Vector3)ShaderManager.Instance?.GetParameter("_tied_value"));
+                ShaderManager.Instance.SetParameter("_tied_value", ShaderManager.Instance?.GetParameter("_tied_value"));
             }
             else
             {
@@ -451,7 +454,7 @@ namespace Game.Narrative
                 NarrativeDataTable table = narrativeTable.Table;
                 Ixtarex.Logs.Log.Assert(table != null, $"CampaignDataTable '{narrativeTable.NarrativeId}' is null!");
 
-                CurrentMesh = table.CategoryToMeshes.Values.First(CurrentStep.Categories.Contains);
+                CurrentMesh = table.CategoryToMeshes.FirstOrDefault(pair => CurrentStep.Categories.Contains(pair.Key)).Value;
                 Ixtarex.Logs.Log.Assert(string.IsNullOrEmpty(CurrentMesh) == false
                                              , $"Mesh for '{CurrentStep.Categories}' categories not found on '{narrativeTable.NarrativeId}' table!");
             }
