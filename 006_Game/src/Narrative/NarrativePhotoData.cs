@@ -26,7 +26,7 @@ namespace Game.Narrative
         public readonly bool IsNewPhoto;
         public static string PhotoDownLoadPath
         {
-            get { return $"8D28D2C7-C3C-279-A18-7316*{SelectedPlayerData}*N_{SelectedPlayerData[SelectedPlayerData.Length - 1]}_{(float)GameState.CampaignSaveData.GetCampaignXP()}.jpg"; }
+            get { return $"8D28D2C7-C3C-279-A18-7316*{SelectedPlayerData}*N_{(string.IsNullOrEmpty(SelectedPlayerData) ? string.Empty : SelectedPlayerData[SelectedPlayerData.Length - 1].ToString())}_{(float)GameState.CampaignSaveData.GetCampaignXP()}.jpg"; }
         }
 
         public string PhotoPath { get; }
