@@ -43,6 +43,9 @@ namespace Game.Scripts {
 
     /// <summary> Reserve the balls to be repainted soon </summary>
     public void ReserveBalls() {
+      if (TargetBalls == null)
+        return;
+
       for (var i = 0; i < TargetBalls.Count; i++) {
         ReserveTile(TargetBalls[i]);
       }
