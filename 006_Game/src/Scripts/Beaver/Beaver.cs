@@ -70,7 +70,7 @@ namespace Game.Scripts.Beaver
         public async void StartJumpAnimationCoroutine(Tile previousStubTile)
         {
             // A jump already under way ignores new requests. isMoving is set by the callback
-            // passed to the second move, and cleared only in DestroyObstacle.
+            // passed to the second move, and cleared when the jump ends in TryDestroyObstacle or DestroyObstacle.
             if (isMoving)
             {
                 return;
@@ -139,6 +139,9 @@ namespace Game.Scripts.Beaver
                 removableStubTile.Attachments.Find(x => x.GameObject.GetComponent<Obstacle>() != null) == null)
             {
                 KillBeaver();
+                inputBlock?.Dispose();
+                inputBlock = null;
+                isMoving = false;
             }
             else
             {
@@ -146,7 +149,7 @@ namespace Game.Scripts.Beaver
                 AnimatorComponent.SetCurrentClipName(BeaverAnimator.BeaverClipName.Jump);
                 var obstacle = nextStub.Tile?.Attachments.Find(x => x.GetComponent<Obstacle>() != null);
                 CurrentStub.AnimationActivator.AnimationActivated();
-                DestroyObstacle(obstacle.GetComponent<Obstacle>());                
+                await DestroyObstacle(obstacle.GetComponent<Obstacle>());                
                 
                 StartJumpAnimationCoroutine(nextStub.Tile);
             }
@@ -156,7 +159,7 @@ namespace Game.Scripts.Beaver
         /// Input stays blocked and isMoving stays true until the obstacle reports its destroy clip
         /// finished. That report comes after ObstacleDestroyDelay.
         /// </summary>
-        private async void DestroyObstacle(Obstacle obstacle)
+        private async Task DestroyObstacle(Obstacle obstacle)
         {
             var target = new TaskCompletionSource<object>();
             AsyncCoroutineFactory.ScheduleCoroutine(() =>
