@@ -50,6 +50,7 @@ namespace Game.Scripts.ChameleonBox
                     // Inactive Tag components are included in the lookup.
                     var tagName = tile.GameObject.GetComponent<Tag>(true).TagName;
                     ReplaceWithTagNameBallColor(tagName);
+                    break;
                 }
             }
         }
