@@ -62,6 +62,8 @@ namespace Game.Scripts.CharacterSkills
 
         private void CollectAffectedTiles()
         {
+            affectedTiles.Clear();
+
             // Candidates are ground-level tiles that are not respawn tiles and do not already
             // carry the generated type.
             IEnumerable<Tile> candidateTiles = World.Root.GetComponentsInChildren<Tile>()
