@@ -25,6 +25,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
         {
             Log.Debug($"Block input for {BlockerId}");
 
+            inputBlockScope?.Dispose();
             inputBlockScope = new InputBlockScope();
             InputBlocked();
         }
