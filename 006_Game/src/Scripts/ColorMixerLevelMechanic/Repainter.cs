@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Ixtarex.Engine;
 using Ixtarex.Util;
@@ -55,7 +56,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 		{
 			for (int i = 0; i < this.TargetBallCount; ++i)
 			{
-				this.StartFlyer(this.ballRepainter.ColoredTileStack.Peek());
+				this.StartFlyer(this.ballRepainter.ColoredTileStack.ElementAt(i));
 			}
 		}
 
