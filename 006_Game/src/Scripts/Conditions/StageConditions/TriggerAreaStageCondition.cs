@@ -41,7 +41,8 @@ namespace Game.Scripts.Conditions.StageConditions
 
             var tile = collider.GetComponent<Tile>();
 
-            if (TargetTag == kAnyTarget || TargetTag == tile.Tag)
+            string mappedTag;
+            if (TargetTag == kAnyTarget || (TargetTag != null && Tags.TryGetValue(TargetTag, out mappedTag) && mappedTag == tile.Tag))
             {
                 // A tile is counted once even if it enters again, because collectedTiles is never
                 // cleared.
