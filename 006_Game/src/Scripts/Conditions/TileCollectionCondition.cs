@@ -146,9 +146,11 @@ namespace Game.Scripts.Conditions
             }
             Game.Scripts.Events.EventManager.Instance?.Trigger(typeof(Game.Scripts.Events.TileConditionFulfilled), tileTag);
 
-            // Decremented for every tag but incremented only for tileTypeToCollect, so it can go
-            // negative until OnLevelLoaded clamps it.
-            flyersNum--;
+            // Decremented only for tileTypeToCollect, matching the increment when the animation starts.
+            if (tileTag == tileTypeToCollect)
+            {
+                flyersNum--;
+            }
         }
 
         void OnTileCollectionAnimationStarted(string tileTag)
