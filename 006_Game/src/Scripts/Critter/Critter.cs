@@ -302,6 +302,8 @@ namespace Game.Scripts.Critter
             foreach (var tile in clusterTiles)
             {
                 tile.Highlight(CombinationStrength.Medium);
+                if (tile.TryFindContentOfType(out Critter critter) && critter == this)
+                    isCritterOnCurrentCluster = true;
             }
 
             moved = true;
@@ -501,6 +503,7 @@ namespace Game.Scripts.Critter
             if (cluster.Count == 0) return;
 
             Jokerizer.TryGetJokerClusterAndList(cluster, out var jokerCluster);
+            if (jokerCluster == null) return;
 
             foreach (var index in jokerCluster.Indices)
             {
