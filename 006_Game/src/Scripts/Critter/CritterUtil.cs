@@ -54,8 +54,8 @@ namespace Game.Scripts.Critter
         public static int GetRandomMovesTurnsDelay()
         {
             var rnd = new System.Random(System.DateTime.Now.Millisecond);
-            // Next(0, 1) excludes its upper bound, so it always yields 0 and the delay is 0 ms.
-            var delay = rnd.Next(0, 1) * 1000;
+            // Next(0, 2) excludes its upper bound, so it yields 0 or 1 and the delay is 0 or 1000 ms.
+            var delay = rnd.Next(0, 2) * 1000;
             return delay;
         }
     }
