@@ -173,7 +173,7 @@ namespace Game.Scripts.Destructible
 		{
 			if (this.currentHealth > 0)
 			{
-				this.PlayClip(this.idleAnims[Random.Range(0, this.idleAnims.Count - 1)]);
+				this.PlayIdleAnim();
 			}
 			this.Tile.CheckForTouchable();
 			// If the tile has become impassable, can cluster again and has a hit VFX, it is
