@@ -45,7 +45,10 @@ namespace Game.Scripts.Destructible
             circleCollider = GameObject.GetComponent<CircleCollider2D>();
             // The unscaled radius is stored once so that every refresh scales from the original
             // value and never from an already scaled one.
-            circleColliderOriginalRadius = circleCollider.Radius;
+            if(circleCollider != null)
+            {
+                circleColliderOriginalRadius = circleCollider.Radius;
+            }
         }
         protected override void RefreshItem()
         {

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using Game.DataTables;
 using Game.Scripts;
 using Game.Scripts.Beaver;
+using Game.Scripts.Destructible;
 using Ixtarex.Engine;
 using Program.Tests.GameModel;
 using Xunit;
@@ -33,6 +35,19 @@ namespace Program.Tests.GameBoard
 			animator.Send(AnimatorEventArgs.ClipEnd);
 			Assert.Equal(1, called);
 			Assert.True(stump.Destroyed);
+		}
+
+		[Fact]
+		public void AScalingItemWithoutACircleColliderTakesTheScaleOfItsHealthWhenHit()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			var stone = new GameObject("Stone") { Enabled = false };
+			var item = new ScalingDestructibleItem { ScaleLevels = new List<float> { 0.5f, 1f } };
+			stone.AddComponent(item);
+
+			item.Hit();
+
+			Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), stone.LocalScale);
 		}
 
 		[Fact]
