@@ -55,8 +55,8 @@ namespace Game.Scripts
 
         public void Collect()
         {
-            // Zero stays zero; any other value grows by one, e.g. 3 becomes 4.
-            moveBonusTotal = moveBonusTotal == 0 ? moveBonusTotal : moveBonusTotal + 1;
+            // Each collect grows the bonus by one, e.g. 3 becomes 4.
+            moveBonusTotal = moveBonusTotal + 1;
             // IsAlive is set only here; it gates the move decrease and the replacement with a
             // ball.
             IsAlive = true;
