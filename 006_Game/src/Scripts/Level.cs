@@ -670,7 +670,7 @@ namespace Game.Scripts
             if (tilesParentObj == null)
                 tilesParentObj = GameObject.GetComponentInChildren<TilesParent>().gameObject;
 
-            tile.transform.SetParent(tilesParentObj.transform, !preserveWorldPosition);
+            tile.transform.SetParent(tilesParentObj.transform, preserveWorldPosition);
 
             // add tile relations if destructible in weakspot
             GameObject.GetComponentsInChildren<DestructibleItem>().ForEach(dCogweel =>
