@@ -101,6 +101,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
 
         void FreeInput()
         {
+            inputblock?.Dispose();
             inputblock = null;
 
         }
