@@ -35,6 +35,7 @@ namespace Game.Scripts
         GameObject start;
         GameObject end;
         float duration;
+        float elapsed;
         #endregion
 
         #region Public Methods
@@ -46,9 +47,11 @@ namespace Game.Scripts
 
         public override void OnUpdate()
         {
-            // Lerp factor is duration times frame time, e.g. 2 × 0.016 s = 0.032. Duration 0
+            // Lerp factor is duration times elapsed time, e.g. 2 × 0.5 s = 1. Duration 0
             // always gives the start position.
-            transform.Translate(Vector3.Lerp(start.transform.Position, end.transform.Position, duration * Time.DeltaTime));
+            elapsed += Time.DeltaTime;
+            Vector3 target = Vector3.Lerp(start.transform.Position, end.transform.Position, duration * elapsed);
+            transform.Translate(target - transform.Position);
         }
         #endregion
     }
