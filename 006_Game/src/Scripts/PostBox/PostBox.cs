@@ -169,8 +169,9 @@ namespace Game.Scripts.PostBox
         {
             Action<Tile> createFunc = t =>
             {
-                // Each call schedules one flyer, delayed by delayBetweenFlyersMS.
-                DelayedCreator.CreateDelayed(CreateFlyer, new Time(delayBetweenFlyersMS, 0));
+                // Each call schedules flyerCount flyers (at least one), spaced by delayBetweenFlyersMS.
+                for (var i = 0; i < Math.Max(1, flyerCount); i++)
+                    DelayedCreator.CreateDelayed(CreateFlyer, new Time(delayBetweenFlyersMS * (i + 1), 0));
             };
 
             // When the post box sits on a board tile (layer 0 or under an OrdinaryItem), that tile
