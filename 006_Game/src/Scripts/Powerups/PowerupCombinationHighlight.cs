@@ -134,7 +134,7 @@ namespace Game.Scripts.Powerups
         async void RemovePowerupComboHighlight(Tile parent)
         {
             int matchingTileColor = parent.Config.Type[0];
-            foreach (var tile in comboTiles)
+            foreach (var tile in comboTiles.ToList())
             {
                 // ignore child tiles and the 'parent' tile (which started the powerup)
                 if (tile.Key != parent)
