@@ -57,10 +57,10 @@ namespace Game.Scripts.Powerups.VFX
 
 		public override void OnUpdate()
 		{
-			// While "effect" plays and no delayed start is pending, the animator is paused again
+			// While "effect" plays and no delayed start is pending, the animator is kept running
 			// every frame.
 			if (glowAnimator.IsPlayingClip("effect") && !fxTimerActive)
-				glowAnimator.Pause(true);
+				glowAnimator.Pause(false);
 		}
 
 
