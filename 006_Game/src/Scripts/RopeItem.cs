@@ -141,6 +141,7 @@ namespace Game.Scripts
         public override void OnStop()
         {
             RemoveListener<OnLevelLoadedEvent>(OnLevelLoaded);
+            _ = RemoveListener<JokerCollectedEvent>(OnJokerReplaced);
 
             if (destructible != null)
             {
