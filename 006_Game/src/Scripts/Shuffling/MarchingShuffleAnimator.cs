@@ -29,7 +29,7 @@ namespace Game.Scripts.Shuffling
             }
         }
         
-        private IDictionary<Tile, Curves> curves;
+        private IDictionary<Tile, Curves> curves = new Dictionary<Tile, Curves>();
         private Time marchDuration;
         private Time marchOffset;
         private Time marchStartOffset;
@@ -70,8 +70,10 @@ namespace Game.Scripts.Shuffling
                             curves[tile].CurveY.Calculate(e), 0f);
                 }
 
-                // Keys from an earlier shuffle are cleared first. The curves dictionary must
-                // already hold an entry for every tile, or the indexer throws.
+                // Keys from an earlier shuffle are cleared first. A tile without an entry in the
+                // curves dictionary gets a new one.
+                if (!curves.ContainsKey(tile))
+                    curves[tile] = new Curves { CurveX = new Curve(), CurveY = new Curve() };
                 curves[tile].CurveX.Keys.Clear();
                 curves[tile].CurveY.Keys.Clear();
                 
