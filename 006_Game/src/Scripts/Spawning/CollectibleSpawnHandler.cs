@@ -128,7 +128,7 @@ namespace Game.Scripts.Spawning
                     return;
                 }
 
-                collectibleItemData = item;
+                CollectibleItemData = item;
 
                 return;
             }
