@@ -246,6 +246,11 @@ namespace Game.Scripts.Spawning
         public override void OnStop()
         {
             // Clearing the set directly does not raise OnTilesInsideChanged.
+            foreach (var tile in TilesInside)
+            {
+                tile.OnMoved -= Moved;
+                tile.OnMovedInstantly -= Moved;
+            }
             TilesInside.Clear();
             Stop();
         }
