@@ -142,8 +142,7 @@ namespace Game.Scripts.Spawning
                 }
             }
 
-            // usedHP stays -1 when no tile matched, and a match at 0 is also skipped. In both
-            // cases the settings are used unchanged.
+            // usedHP stays -1 when no tile matched, and the settings are used unchanged.
             if (usedHP > 0)
             {
                 // The clone has that HP level turned off and takes the original's slot in both

@@ -60,9 +60,9 @@ namespace Game.Scripts.Spawning
             public IReadOnlyList<bool> HPs => new[] { HP1, HP2, HP3 };
 
             /// <summary>
-            /// Yields the position of each set flag in HPs, as given by Enumerate.
+            /// Yields the HP level (1 to 3) of each set flag in HPs.
             /// </summary>
-            public IEnumerable<int> EnabledHPs => HPs.Enumerate().Where(x => x.Value).Select(x => x.Index);
+            public IEnumerable<int> EnabledHPs => HPs.Enumerate().Where(x => x.Value).Select(x => x.Index + 1);
         
 
             public bool LimitAmountToObjectiveContained { get; set; }
