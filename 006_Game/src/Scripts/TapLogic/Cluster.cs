@@ -323,7 +323,7 @@ namespace Game.Scripts.TapLogic
         /// An enumerator that can be used to iterate through the collection.
         /// </returns>
         public IEnumerator<IClusterElement> GetEnumerator()
-            => clusterElements.GetEnumerator();
+            => (clusterElements ?? Enumerable.Empty<IClusterElement>()).GetEnumerator();
 
         /// <inheritdoc />
         /// <summary>
@@ -333,7 +333,7 @@ namespace Game.Scripts.TapLogic
         /// An <see cref="IEnumerator" /> object that can be used to iterate through the collection.
         /// </returns>
         IEnumerator IEnumerable.GetEnumerator()
-            => clusterElements.GetEnumerator();
+            => GetEnumerator();
 
         /// <summary>
         /// Null set gives 0. An empty set keeps the previous value. Otherwise it takes the largest
