@@ -70,8 +70,8 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
         public void WhitenKeys(int keyCount)
         {
             ChecKeyPositionValidity(keyCount, nameof(WhitenKeys));
-            // keyCount is only validated. The tinted key is chosen at random.
-            PianoKeyColoring.SwitchToColoredKey();
+            // keyCount is validated, then the matching key is tinted.
+            PianoKeyColoring.SwitchToColoredKey(keyCount);
         }
 
         public void ResetKeyWhitening()

@@ -38,7 +38,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
         [Verb]
         public void WhitenKeys()
         {
-            // WhitenKeysCount is only checked to be at least 1.
+            // WhitenKeysCount must be at least 1; it names the key to tint.
             Piano.WhitenKeys(WhitenKeysCount);
         }
 
