@@ -55,7 +55,8 @@ namespace Game.Scripts.TileActions.TileSwoop.Vfx
             StopListenTileReplacing();
             // Listening stops together with disposal, so no replace event reaches a disposed
             // animation.
-            Util.DisposeGameObject(animation);
+            if (animation == null || animation.CachedTransform.Parent == GameObject.CachedTransform)
+                Util.DisposeGameObject(animation);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
