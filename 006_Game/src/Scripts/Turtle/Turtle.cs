@@ -181,9 +181,11 @@ namespace Game.Scripts.Turtle
             tile = null;
 
             int counter = 0;
+            bool canSpawn = HasSpawnableLevel();
             // Only successful picks increment counter. A random pick with no matching level is
-            // retried, so the loop ends only after m_numOfTiles creations.
-            while (counter < m_numOfTiles)
+            // retried, so the loop ends only after m_numOfTiles creations, unless no tile data
+            // has any matching level, in which case nothing is spawned.
+            while (canSpawn && counter < m_numOfTiles)
             {
                 ItemData t_TileData = stagedLevel.StageTilesData.RandomElement();
                 // A level qualifies only if its item tag matches the picked data and its weight is
@@ -206,6 +208,16 @@ namespace Game.Scripts.Turtle
             {
                 ForceTurtleToState(TurtleState.PHASE3);
             }
+        }
+
+        bool HasSpawnableLevel()
+        {
+            foreach (ItemData data in stagedLevel.StageTilesData)
+            {
+                if (stagedLevel.Levels.TakeIf((Level Arg1) => Arg1.GetItemData().tagKey == data.tagKey && Arg1.GetItemData().weight > 0) != null)
+                    return true;
+            }
+            return false;
         }
 
         void ForceTurtleToState(TurtleState state)
