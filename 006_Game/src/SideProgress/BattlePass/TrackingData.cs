@@ -92,7 +92,6 @@ namespace Game.SideProgress.BattlePass
                 var worldCurrency = Application.Instance.World.GetWorldCommponent<Currency>();
                 currency = isCoins ? worldCurrency.Coin : worldCurrency.Token;
             }
-            currency.CurrentValue += amount;
             earn = new TrackingValue(amount);
         }
 
