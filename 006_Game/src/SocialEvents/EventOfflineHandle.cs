@@ -99,6 +99,8 @@ namespace Game.SocialEvents
                     }
                     else if(EventData!=null)
                         gaiaCacheObject = JsonConvert.DeserializeObject<JToken>(this.EventData);
+                    else
+                        gaiaCacheObject = null;
 
                 }
             }
@@ -142,6 +144,8 @@ namespace Game.SocialEvents
 
                     foreach (var a in tempEventActiveList)
                     {
+                        if (eventj.ContainsKey(a.Key))
+                            continue;
                         var ev = new Dictionary<string, JToken>();
                         // Each entry is wrapped under "TME_" plus its start date as yyyyMMdd.
                         // StartTime must be epoch seconds written as an unsigned integer.
