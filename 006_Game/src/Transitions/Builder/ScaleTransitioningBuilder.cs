@@ -29,11 +29,11 @@ namespace Game.Transitions.Builder
 
         public ScaleTransitioningBuilder SetScale(Vector2 targetScale)
         {
-            // Product of the scales of the target and all its ancestors, e.g. target 2 under a
-            // parent of 0.5 gives 1.
+            // Product of the scales of all the target's ancestors, e.g. a parent of 2 under a
+            // grandparent of 0.5 gives 1.
             var startScale = Vector2.one;
 
-            var node = target;
+            var node = target.Parent;
             while (node != null)
             {
                 startScale.Set(startScale.x * node.xScale, startScale.y * node.yScale);
