@@ -95,13 +95,13 @@ namespace Game.VFX
 
         void CreateVFX_FromPool(string templateFilename, Vector3 startWorldPosition, System.Action<GameObject> gameObjectModifier)
         {
+            // The list is checked only at Low and Middle quality; an effect on it is not created.
+            if((vfxQuality == (int)VFXQuality.Low || vfxQuality == (int)VFXQuality.Middle) && kvDisabledVfx.Contains(templateFilename)) return;
+
             // The factory builds a new pool from the VFX data looked up by this file name.
             var pool = vfxPools.ChainReturn(templateFilename, fn => new VFXPool(Root.Get<GameDataManager>().GetVFXData((fn))));
             pool.AddElementAsync(ve =>
             {
-                // The list is checked only at Low quality; && stops before reading a possibly null
-                // list. A skipped effect is still added, just not modified or placed.
-                if(vfxQuality == (int)VFXQuality.Low && kvDisabledVfx.Contains(templateFilename)) return;
                 gameObjectModifier?.Invoke(ve.gameObject);
                 ve.worldPosition.Set(startWorldPosition);
             });
