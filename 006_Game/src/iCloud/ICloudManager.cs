@@ -488,7 +488,9 @@ namespace Game.iCloud
                 // With a conflict, no completion callback is sent from this round.
                 if (!this.HasConflict)
                 {
-                    this.OnLoadCompleted?.Invoke(this.saveDataList);
+                    var loadCompleted = this.OnLoadCompleted;
+                    this.OnLoadCompleted = null;
+                    loadCompleted?.Invoke(this.saveDataList);
                 }
             }
         }
