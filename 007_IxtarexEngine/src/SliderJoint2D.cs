@@ -26,14 +26,14 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private extern static IntPtr SliderJoint2D_Construct();
 		/// <summary>
-		/// autoDestroy is false, so disposing this wrapper never calls SliderJoint2D_Destruct and
-		/// the native joint stays alive. ConstructNative sees self already set, but it runs before
+		/// autoDestroy is true, so disposing this wrapper calls SliderJoint2D_Destruct and
+		/// releases the native joint. ConstructNative sees self already set, but it runs before
 		/// any subclass constructor body.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public SliderJoint2D()
 		{
-			InitSelf(SliderJoint2D_Construct(), false);
+			InitSelf(SliderJoint2D_Construct(), true);
 			ConstructNative();
 		}
 
@@ -152,27 +152,35 @@ namespace Ixtarex.Engine
 			// value-only child classes need not create a class on the native side
 		}
 		/// <summary>
-		/// This is write-only, and each assignment is sent to native code at once.
+		/// Each assignment is sent to native code at once.
 		/// </summary>
-		public bool UseMotor { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public bool UseMotor { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return SliderJoint2D_GetUseMotor(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			SliderJoint2D_SetUseMotor(self, value);
 		}}
 		/// <summary>
 		/// Must match the name of the UseMotor property.
 		/// </summary>
 		[VisibleIf("UseMotor")]
-		public JointMotor2D Motor { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public JointMotor2D Motor { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return SliderJoint2D_GetMotor(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			SliderJoint2D_SetMotor(self, value);
 		}}
 
-		public bool UseLimits { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public bool UseLimits { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return SliderJoint2D_GetUseLimits(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			SliderJoint2D_SetUseLimits(self, value);
 		}}
 		/// <summary>
 		/// Must match the name of the UseLimits property.
 		/// </summary>
 		[VisibleIf("UseLimits")]
-		public JointTranslationLimits2D Limits { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public JointTranslationLimits2D Limits { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return SliderJoint2D_GetLimits(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			SliderJoint2D_SetLimits(self, value);
 		}}
 	}
