@@ -96,8 +96,8 @@ namespace Ixtarex.Templates
 			// cast the instance to valid list and check if index is valid
 			System.Collections.IList list = (System.Collections.IList)instance;
 
-			// falback current count in case an invalid index is given
-			int location = list.Count;
+			// falback to the last slot in case an invalid index is given
+			int location = list.Count - 1;
 
 			// get index of slot to set only if name is of valid type
 			if (name.NodeName != Constants.TemplateAddNode)
