@@ -381,9 +381,9 @@ namespace Ixtarex.Templates
 											case NodeStorage.Index:
 												{
 													int slot = int.Parse(deref.NodeName);
-													if (state.Name.Contains("System.Collections.Generic.List"))
+													if (state.FullName.Contains("System.Collections.Generic.List"))
 														state = state.GenericTypeArguments[0];
-													else if (state.Name.Contains("System.Collections.Generic.Dictionary"))
+													else if (state.FullName.Contains("System.Collections.Generic.Dictionary"))
 														state = state.GenericTypeArguments[1];
 													else break;
 												}
