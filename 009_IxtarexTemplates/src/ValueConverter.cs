@@ -300,6 +300,7 @@ namespace Ixtarex.Templates
 			set
 			{
 				globalContext.ErrorHandler = value;
+				DefaultContext.ErrorHandler = value;
 			}
 		}
 	}

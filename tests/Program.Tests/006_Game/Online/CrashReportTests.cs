@@ -46,5 +46,17 @@ namespace Program.Tests.Online
 
 			Assert.Contains(typeof(Panel).FullName + ".Height", FirebaseCrashlytics.Errors[FirebaseCrashlytics.Errors.Count - 1]);
 		}
+
+		/// <summary>
+		/// The reporter the start installs also hears a template applied without a context of its own.
+		/// </summary>
+		[Fact]
+		public void TheStartsCrashReporterHearsTemplatesAppliedWithTheDefaultContext()
+		{
+			Launcher.LauncherTests.RunMain("--headless", "--frames", "1");
+			new Panel().ApplyTo(new TObject(new TValue("Length", 2)));
+
+			Assert.Contains(typeof(Panel).FullName + ".Length", string.Join("\n", FirebaseCrashlytics.Errors));
+		}
 	}
 }
