@@ -153,10 +153,10 @@ public partial class Installation : System.IDisposable, INativeReference, System
 	{
 		this.mWeakGCHandle = GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak));
 
-		// The argument is ignored and a new normal (strong) handle to this is returned. Native
+		// A new normal (strong) handle to the wrapper behind the weak handle argument is returned. Native
 		// code can use it to keep the wrapper alive and later pass it to the free callback. Every
 		// call makes a separate handle, so each one must be freed once.
-		this.m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnProgressFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc((AllocStrongGCHandleFunction)(i_weakHandle => GCHandle.ToIntPtr(GCHandle.Alloc(this))));
+		this.m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnProgressFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc((AllocStrongGCHandleFunction)Installation.Static_AllocStrongGCHandle);
 		this.m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnProgressFunction_OnFinishedFunction_Uninstallation_FreeGCHandleFunction = GCHandle.Alloc((FreeGCHandleFunction)Installation.Static_FreeGCHandle);
 		this.m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnProgressFunction_OnFinishedFunction_Uninstallation_OnStartedFunction = GCHandle.Alloc((OnStartedFunction)Installation.Static_OnStarted);
 		this.m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnProgressFunction_OnFinishedFunction_Installation_OnProgressFunction = GCHandle.Alloc((OnProgressFunction)Installation.Static_OnProgress);
@@ -560,6 +560,13 @@ public partial class Installation : System.IDisposable, INativeReference, System
 		{
 			mImpl.Dispose();
 		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	[MonoPInvokeCallback(typeof(AllocStrongGCHandleFunction))]
+	private static System.IntPtr Static_AllocStrongGCHandle(System.IntPtr /* IntPtr */ i_weakHandle)
+	{
+		return GCHandle.ToIntPtr(GCHandle.Alloc(GCHandle.FromIntPtr(i_weakHandle).Target));
 	}
 
 	/// <summary>
