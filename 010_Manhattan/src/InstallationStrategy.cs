@@ -159,7 +159,7 @@ namespace Manhattan {
 
         /// <summary>
         /// With disposing true, teardown runs in this order: Disposing subscribers, then the
-        /// delegate handles, then the weak handle, then the native adapter. With disposing false,
+        /// native adapter, then the delegate handles, then the weak handle. With disposing false,
         /// nothing is released.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,6 +168,13 @@ namespace Manhattan {
                 Action disposing_ = this.Disposing;
                 if (disposing_ != null) {
                     disposing_();
+                }
+
+                nint self_ = this.self;
+                if (self_ != IntPtr.Zero) {
+                    InstallationStrategy.InstallationStrategyAdapter_Destruct(self_);
+                    // Clearing the pointer marks the native object as gone for any later Dispose2.
+                    this.self = IntPtr.Zero;
                 }
 
                 if (this.m_gcHandle_InstallationStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnReadyForDownloadFunction_OnDownloadErrorFunction_OnReadyForPostProcessFunction_OnPostProcessErrorFunction_OnDownloadStartedFunction_OnInstalledFunction_Uninstallation_AllocStrongGCHandleFunction.IsAllocated) {
@@ -215,17 +222,13 @@ namespace Manhattan {
 
                 // Zero here means no native adapter was created or set. The condition is logged
                 // and teardown stops without a destruct call.
-                if (this.self == IntPtr.Zero) {
+                if (self_ == IntPtr.Zero) {
                     ManhattanLog.LogPossibleProblem("inside " + 
                         "InstallationStrategy::Dispose2(bool " +
                         "disposing), self is nint.Zero");
                     this.CloseHandle();
                     return;
                 }
-
-                InstallationStrategy.InstallationStrategyAdapter_Destruct(this.self);
-                // Clearing the pointer marks the native object as gone for any later Dispose2.
-                this.self = IntPtr.Zero;
             }
             this.CloseHandle();
         }
