@@ -291,6 +291,12 @@ namespace Manhattan {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose() {
+            if (!disposed && ao != null) {
+                disposed = true;
+                ao();
+                ao = null;
+                self = IntPtr.Zero;
+            }
             GC.SuppressFinalize(this);
         }
 
@@ -309,6 +315,7 @@ namespace Manhattan {
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void ConstructNative() {
             self = SettingsAdapter_Construct_();
+            ao = () => SettingsAdapter_Destruct(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
