@@ -129,6 +129,7 @@ namespace Ixtarex.VSS
                     VoxSoundSystemFramework.RemoveContext(Id);
                     VssInteropApi.DestroyContext(Id);
                     Id = 0;
+                    m_pauseCount = 0;
                 }
             }
 
