@@ -819,6 +819,7 @@ namespace Ixtarex.VSS
 				// sent as "{1A2B}".
 				nint inActionGUID = Marshal.StringToHGlobalAnsi("{" + value + "}");
 				VoxSoundSystemFramework_StartAction0(inActionGUID, x, y, z, contextId);
+				Marshal.FreeHGlobal(inActionGUID);
 			}
 		}
 
@@ -1171,6 +1172,7 @@ namespace Ixtarex.VSS
 			// pointer.
 			nint num = Marshal.StringToHGlobalAnsi(inVariableLabel);
 			VoxSoundSystemFramework_SetVariable(num, inIntValue, objectId);
+			Marshal.FreeHGlobal(num);
 			Thread.Yield();
 		}
 
@@ -1179,6 +1181,7 @@ namespace Ixtarex.VSS
 		{
 			nint num = Marshal.StringToHGlobalAnsi(inVariableLabel);
 			VoxSoundSystemFramework_SetVariable0(num, inFloatValue, objectId);
+			Marshal.FreeHGlobal(num);
 			Thread.Yield();
 		}
 
@@ -1188,6 +1191,8 @@ namespace Ixtarex.VSS
 			nint inVariableLabel2 = Marshal.StringToHGlobalAnsi(inVariableLabel);
 			nint inStringValue2 = Marshal.StringToHGlobalAnsi(inStringValue);
 			VoxSoundSystemFramework_SetVariable1(inVariableLabel2, inStringValue2, objectId);
+			Marshal.FreeHGlobal(inVariableLabel2);
+			Marshal.FreeHGlobal(inStringValue2);
 			Thread.Yield();
 		}
 
