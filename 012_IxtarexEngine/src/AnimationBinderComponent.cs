@@ -671,6 +671,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				loop = value;
+				AnimationBinderComponent_SetLoop_private( this.self, value );
 			}
 		}
 
