@@ -160,10 +160,11 @@ namespace Ixtarex.Engine
 			if (!globalActive())
 				return;
 
-			this.capacity = Mathf.Max(64, this.capacity * 2);
+			this.capacity = Mathf.Max(64, this.capacity);
+			var count = 0;
 			this.ForEach<BlobShadowComponent>((shadow) =>
 			{
-				if (this.capacity >= this.previousCapacity)
+				if (this.capacity >= ++count)
 					return;
 
 				this.capacity *= 2;
@@ -212,14 +213,15 @@ namespace Ixtarex.Engine
 			this.material.IsEnabled = this.NavMesh != null;
 			
 			var minDistanceSqr = minDistance * minDistance;
+			var maxDistanceSqr = maxDistance * maxDistance;
 
 			this.ForEach<BlobShadowComponent>((shadow) =>
 			{
 				// use squared distance to reduce computation
 				var cameraDistanceSqr = (cameraPosition - shadow.GameObject.Node.WorldPosition).LengthSqr;
-				// Shadows at or within MinDistance of the camera are skipped. The distance test
+				// Shadows at or beyond MaxDistance of the camera are skipped. The distance test
 				// runs before the active check.
-				if (cameraDistanceSqr <= minDistanceSqr)
+				if (cameraDistanceSqr >= maxDistanceSqr)
 					return;
 
 				if (!shadow.IsActive)
@@ -259,14 +261,14 @@ namespace Ixtarex.Engine
 				Mathf.Pow(Mathf.Clamp01(opacity), 2.0f)).ToRgba32();
 
 			var normal = new Vector3(0.0f, 1.0f, 0.0f);
-			var uv1 = new Vector2(innerRadius, -1.0f);
-			var uv2 = new Vector2(radius, 1.0f);
+			var uv1 = new Vector2(-radius, -radius);
+			var uv2 = new Vector2(radius, radius);
 			var uvd = Vector2.Zero;
 
 			var index = this.vertices.Count;
 			// Four vertices in the corner order the index pattern expects. They share the up
 			// normal, a zero texture coordinate and one color.
-			this.vertices.Add(position + uv1);
+			this.vertices.Add(position + new Vector3(uv1.X, 0, uv1.Y));
 			this.normals.Add(normal);
 			this.textureCoords.Add(uvd);
             this.colors.Add(icolor);
@@ -276,7 +278,7 @@ namespace Ixtarex.Engine
             this.textureCoords.Add(uvd);
             this.colors.Add(icolor);
 
-            this.vertices.Add(position + uv2);
+            this.vertices.Add(position + new Vector3(uv2.X, 0, uv2.Y));
             this.normals.Add(normal);
             this.textureCoords.Add(uvd);
             this.colors.Add(icolor);
