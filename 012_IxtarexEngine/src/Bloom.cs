@@ -58,7 +58,7 @@ namespace Ixtarex.Engine
             // A zero-sized source never counts as a size change, so materials are not refreshed
             // for it.
             bool rtChange = ((previousSourceWidth != source.Width) || (previousSourceHeight != source.Height)) && (source.Height > 0) && (source.Width > 0);
-            bool updateTargets = rtChange || (previousPreScaleDown != preScaleDown);
+            bool updateTargets = rtChange || (previousPreScaleDown != preScaleDown) || (previousPasses != passes) || (previousBrightPassDownscaleFactor != brightPassDownscaleFactor);
             // A null brightPassTarget also forces a rebuild, so kernels are recomputed every frame
             // while no bright-pass target exists, for example with a bright-pass factor of 0.
             if ((previousPasses != passes) || (previousPreScaleDown != preScaleDown) || (previousBrightPassDownscaleFactor != brightPassDownscaleFactor) || (brightPassTarget == null))
@@ -102,7 +102,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateKernels()
         {
-            var factor = Safe.DivideSafe(1, brightPassDownscaleFactor, 0) * (preScaleDown ? 2 : 1);
+            var factor = ((brightPassDownscaleFactor != 0) ? 1.0f / brightPassDownscaleFactor : 0) * (preScaleDown ? 2 : 1);
             var sigma = Mathf.Clamp(this.sigma * factor, 0.001f, 100);
             // sigmaScale takes part only when the combined factor is below 1. Otherwise each level
             // just divides sigma by the fixed constant.
@@ -307,7 +307,12 @@ namespace Ixtarex.Engine
         {
             // Targets are released before materials.
             ReleaseTargets();
-            ReleaseMaterials();
+            foreach (Material m in new Material[] { brightPassMaterial, downscaleMaterial, blurHMaterial, blurVMaterial, previewComposeMaterial })
+            {
+                m.DataChanged -= material_DataChanged;
+                if (m.IsValid)
+                    m.Release();
+            }
         }
 
         /// <summary>
