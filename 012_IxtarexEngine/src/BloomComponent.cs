@@ -62,7 +62,7 @@ namespace Ixtarex.Engine
             bloom.Intensity = intensity;
             bloom.Threshold = threshold;
             bloom.Clamp = clamp;
-            bloom.Enabled = advanced;
+            bloom.Enabled = enable;
             bloom.Sigma = sigma;
             bloom.SigmaScale = sigmaScale;
             bloom.BrightPassDownscaleFactor = brightPassDownscaleFactor;
