@@ -218,8 +218,8 @@ namespace Ixtarex.Engine
 			}
 
 			// Min and Max must be stored before UpdateSize reads them back.
-			Min = boundingBox.Min;
-			Max = boundingBox.Max;
+			Min = boundingBox.Min - boundingBox.Max;
+			Max = boundingBox.Max - boundingBox.Min;
 			transform.position = boundingBox.Center;
 			UpdateSize();
 		}
