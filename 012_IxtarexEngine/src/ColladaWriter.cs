@@ -145,8 +145,8 @@ namespace Ixtarex.Engine
         private void WriteZip()
         {
             string[] comps = this.xml.Split(new char[] { '\n' });
-            // Disposing the archive also closes this.stream, since leaveOpen is not passed.
-            using (ZipArchive archive = new ZipArchive(this.stream, ZipArchiveMode.Create))
+            // Disposing the archive also closes this.stream, unless closeStream is false.
+            using (ZipArchive archive = new ZipArchive(this.stream, ZipArchiveMode.Create, !this.closeStream))
             {
                 ZipArchiveEntry entry = archive.CreateEntry("MyModel.dae");
                 // The writer must be disposed before the archive, so the entry data is flushed
