@@ -95,7 +95,7 @@ namespace Ixtarex.Engine
                     {
                         if (colorTables.Count > 0)
                         {
-                            if (colorTableComponent.Amount > 0.0f)
+                            if ((colorTableComponent.Amount > 0.0f) && (colorTableComponent.Texture != null))
                             {
                                 currentColorTableAmount = ctxt.RenderInfo.RenderPassTime * colorTableComponent.Amount;
                                 currentColorTableTarget = ctxt.BeginRenderPassOutput(ctxt.TargetBuffer.FrameBufferType, false);
@@ -119,7 +119,7 @@ namespace Ixtarex.Engine
                 // an amount of 0.
                 currentColorTableTexture = standardTable;
                 var amount = Amount;
-                if (Runtime.Engine.Present.DisableColorTable)
+                if ((Runtime.Engine.Present.DisableColorTable) || (!GlobalEnabled))
                     amount = 0;
                 currentColorTableAmount = ctxt.RenderInfo.RenderPassTime * amount;
                 currentColorTableTarget = ctxt.BeginRenderPassOutput(ctxt.TargetBuffer.FrameBufferType, false);
