@@ -12,7 +12,7 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// Only one dispatcher receives native callbacks. A newly created component replaces the
-		/// previous one, and destroying any component clears it.
+		/// previous one, and destroying the current component clears it.
 		/// </summary>
 		private static DeviceEventDispatcherComponent instance = null;
 		private TaskCompletionSource<string> showEmailAlertSource = null;
@@ -53,7 +53,8 @@ namespace Ixtarex.Engine
 		protected override void OnDestroy() {
 			// The native object is released before instance is cleared.
 			CloseHandle();
-			instance = null;
+			if (instance == this)
+				instance = null;
 		}
 
 		//--------------------------------------------
