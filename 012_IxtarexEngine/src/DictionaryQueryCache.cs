@@ -45,9 +45,12 @@ namespace Ixtarex.Engine
 
         public void RemoveQueryKey(TQueryKey queryKey)
         {
-            Results.Remove(queryKey);
-            foreach (var reverseLookuKeyValue in ReverseLookup)
-                reverseLookuKeyValue.Value.Remove(queryKey);
+            lock (_lock)
+            {
+                Results.Remove(queryKey);
+                foreach (var reverseLookuKeyValue in ReverseLookup)
+                    reverseLookuKeyValue.Value.Remove(queryKey);
+            }
         }
 
         public void Clear()
