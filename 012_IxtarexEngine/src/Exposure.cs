@@ -132,7 +132,6 @@ namespace Ixtarex.Engine {
                 tempTarget = new RenderTarget(source.Width, source.Height, true, FrameBufferType.Intensive);
                 sampleMaterial.Parameters["Source"].Value = source;
                 RenderingContext.BlitFullscreen(tempTarget, sampleMaterial);
-                UpdateLuminanceValues();
 
                 // create the histogram
                 tempTarget2 = new RenderTarget(64, 1, FrameBufferType.RGBA);
@@ -142,7 +141,8 @@ namespace Ixtarex.Engine {
                 histogramMaterial.Parameters["HistogramTexture"].Value = tempTarget;
                 histogramMaterial.Parameters["VanDerCorputTexture"].Value = vanDerCorputTexture;
 
-                RenderingContext.BlitFullscreen(tempTarget2, histogramMaterial);
+                RenderingContext.BlitFullscreen(histogramTarget, histogramMaterial);
+                UpdateLuminanceValues();
 
                 tempTarget.Dispose();
                 tempTarget = null;
