@@ -201,8 +201,7 @@ namespace Ixtarex.Engine
                 // With ISO 100 the factor is 1. With ISO 200 the value is halved before log2,
                 // which lowers the result by exactly 1.
                 LightIntensity.ExposureValue.Internal = Mathf.Log2(toneMap.GetExposureFromLogKey(exposure.LogKey) * 100.0f / absoluteExposureIso);
-                // The key is consumed once per main-target render and reset to zero after use.
-                exposure.LogKey = 0;
+                // The key is kept between frames so adaptation and fast-forward continue from it.
             }
         }
     }
