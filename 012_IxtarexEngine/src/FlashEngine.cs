@@ -477,7 +477,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FlashEngine_Disposing()
         {
-            // Unsubscribing first keeps the re-invocation of disposingHandler below from calling
+            // Unsubscribing first keeps any later invocation of disposingHandler from calling
             // back into this method.
             this.Disposing -= this.FlashEngine_Disposing;
 
@@ -501,7 +501,6 @@ namespace Ixtarex.Engine
 
             if (this.disposingHandler != null)
             {
-                this.disposingHandler();
                 this.disposingHandler = null;
             }
         }
@@ -525,7 +524,7 @@ namespace Ixtarex.Engine
                     // A throwing subscriber is logged instead of propagating to the object's
                     // creator. Subscribers after it in the invocation list are not called for this
                     // event.
-                    handler(this, EventArgs.Empty);
+                    handler(source, EventArgs.Empty);
                 }
                 catch (Exception ex)
                 {
