@@ -201,11 +201,11 @@ namespace Ixtarex.Engine
                 device.DispatchInputEvents();
             }
             // Combo presses are handled here, once per frame. Combo releases are handled at once
-            // in OnKeyChanged. A key pressed and released in the same frame still has WasPressed
-            // set, so its combos see the press after the release.
+            // in OnKeyChanged. A key pressed and released in the same frame is skipped here, as
+            // its release was already applied and must not be followed by a press.
             foreach (var key in keysWithTransitionalState)
             {
-                if (!keyboardKeyStates[(int)key].WasPressed) continue;
+                if (!keyboardKeyStates[(int)key].WasPressed || !keyboardKeyStates[(int)key].IsPressed) continue;
                 foreach (var combo in keyCombos)
                 {
                     combo.OnKeyPress(key);
@@ -240,13 +240,14 @@ namespace Ixtarex.Engine
         public void RemoveDevice(IInputDevice device)
         {
             // UnBindInputs takes no device, so every registered input is unbound completely.
-            // Nothing here rebinds them to the devices that stay connected.
+            // They are then rebound to the devices that stay connected.
             OnDeviceDisconnected(device);
             foreach (var registered in registeredInputs)
             {
                 registered.Unbind();
             }
             connectedDevices.Remove(device);
+            BindAll();
         }
         #endregion
 
