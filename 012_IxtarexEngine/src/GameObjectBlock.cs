@@ -44,6 +44,14 @@ namespace Ixtarex.Engine
 
 			SetGameObjectFromPathProperty(context);
 
+			if (obj != null)
+				obj.DestroyWithGameObject -= OnDestroyWithGameObject;
+
+			obj = Out as GameObject;
+
+			if (obj != null)
+				obj.DestroyWithGameObject += OnDestroyWithGameObject;
+
 			getConnection = GetOutput(0);
 			PathChanged += GameObjectBlock_PathChanged;
 		}
@@ -111,7 +119,7 @@ namespace Ixtarex.Engine
 			}
 
 			IScriptContext context = Definition.ScriptInstance;
-			object val = path.Get(context);
+			object val = path?.Get(context);
 
 			if (val is string)
 			{
