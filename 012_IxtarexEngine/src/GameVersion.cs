@@ -56,15 +56,15 @@ namespace Ixtarex.Engine
             int thirdCommaIndex = FullVersion.IndexOf(".", nextCommaIndex + 1);
             bool foundHotfix = thirdCommaIndex < 0 ? false : true;
 
-            int hotfixStartIndex = foundHotfix ? (nextCommaIndex + 1) : commaIndex + 1;
-            int hotfixSize = foundHotfix ? (thirdCommaIndex - nextCommaIndex - 1) : (nextCommaIndex - commaIndex - 1);
+            int hotfixStartIndex = nextCommaIndex + 1;
+            int hotfixSize = foundHotfix ? (thirdCommaIndex - nextCommaIndex - 1) : (FullVersion.Length - nextCommaIndex - 1);
 
             Hotfix = int.Parse(FullVersion.Substring(hotfixStartIndex, hotfixSize));
             // trailing letters
             TrailingLetters = "";
             // Keeps every non-digit character after the third dot and drops the digits, so "4rc1"
             // yields "rc".
-            foreach (char letter in FullVersion.Substring(thirdCommaIndex + 1))
+            foreach (char letter in foundHotfix ? FullVersion.Substring(thirdCommaIndex + 1) : "")
                 if (!char.IsDigit(letter))
                     TrailingLetters += letter;
         }
