@@ -211,8 +211,8 @@ namespace Ixtarex.Engine
                     var state = new PostProcessBridgeState();
                     // ShowInEditor and ShowInMainView are always opposite to each other, and other
                     // views never show it.
-                    state.ShowInEditor = this.mainView;
-                    state.ShowInMainView = !this.mainView;
+                    state.ShowInEditor = !this.mainView;
+                    state.ShowInMainView = this.mainView;
                     state.ShowInOtherViews = false;
 
                     pp.AddComponent(new PostProcessBridgeComponent(state));
