@@ -179,7 +179,7 @@ namespace Ixtarex.Engine
 			this.settings = settings;
 			this.translator = translator;
 
-			ConstructNative(this.gamepadIndex, OnButtonChangedCallbackDelegate, OnSensorChangedCallback);
+			ConstructNative(this.gamepadIndex, OnButtonChangedCallbackDelegate, OnSensorChangedCallbackDelegate);
 		}
 
 		/// <summary>
@@ -422,6 +422,7 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Manhattan.MonoPInvokeCallback(typeof(OnSensorChangedFunction))]
 		private static void OnSensorChangedCallback(OnSensorChangedArgs args)
 		{
 			var gamepadIndex = args.gamepadIndex;
@@ -479,6 +480,7 @@ namespace Ixtarex.Engine
 		/// garbage collector.
 		/// </summary>
 		private static OnButtonChangedFunction OnButtonChangedCallbackDelegate;
+		private static OnSensorChangedFunction OnSensorChangedCallbackDelegate;
         /// <summary>
         /// Created by the static constructor through the parameterless constructor, so its
         /// gamepadIndex is 0. The native callbacks reach only this object.
@@ -604,6 +606,7 @@ namespace Ixtarex.Engine
         static Gamepad()
         {
             OnButtonChangedCallbackDelegate = OnButtonChangedCallback;
+            OnSensorChangedCallbackDelegate = OnSensorChangedCallback;
 
             instance = new Gamepad();
         }
@@ -923,6 +926,8 @@ namespace Ixtarex.Engine
             {
                 public Action<float>[] ActionListeners;
                 public Gamepad Gamepad;
+                public InputSource[] Sources;
+                public Action<float> BoundAction;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -988,6 +993,8 @@ namespace Ixtarex.Engine
                 bindingRecords.Add(new BindingRecord
                 {
                     ActionListeners = combinedActionListeners,
+                    Sources = InputSources,
+                    BoundAction = action,
                     Gamepad = gamepad
                 });
             }
@@ -999,9 +1006,9 @@ namespace Ixtarex.Engine
             public void Bind(IInputDevice device, int input, Action<float> action)
             {
                 var value = 0f;
+                var hasActionBeenInvoked = false;
                 Action<float> actionWrapper = val =>
                 {
-                    var hasActionBeenInvoked = false;
                     var actionValue = val;
 
                     if (!hasActionBeenInvoked || actionValue != value)
@@ -1022,6 +1029,8 @@ namespace Ixtarex.Engine
                 bindingRecords.Add(new BindingRecord
                 {
                     ActionListeners = new[] { actionWrapper },
+                    Sources = new[] { (InputSource)input },
+                    BoundAction = action,
                     Gamepad = gamepad
                 });
             }
@@ -1035,16 +1044,16 @@ namespace Ixtarex.Engine
                     gamepad.RemoveListener((InputSource)input, action);
                 }
 
-                // Any record that holds the delegate loses its whole notifier for the source at
-                // the delegate's position.
+                // Any record bound with the delegate loses its whole notifier for the given
+                // source.
                 bindingRecords.RemoveAll(record =>
                 {
-                    var actionIndex = Array.FindIndex(record.ActionListeners, a => a == action);
+                    var actionIndex = record.BoundAction == action ? Array.IndexOf(record.Sources, (InputSource)input) : -1;
                     if (actionIndex == -1) return false;
 
                     if (record.Gamepad != null)
                     {
-                        record.Gamepad.RemoveListener(InputSources[actionIndex]);
+                        record.Gamepad.RemoveListener(record.Sources[actionIndex]);
                     }
 
                     return true;
@@ -1060,12 +1069,12 @@ namespace Ixtarex.Engine
                     var gamepad = record.Gamepad;
                     if (gamepad != null)
                     {
-                        // Listener j belongs to InputSources[j], so each of those sources loses
+                        // Listener j belongs to record.Sources[j], so each of those sources loses
                         // its notifier.
                         for (int j = 0; j < record.ActionListeners.Length; ++j)
                         {
                             var actionIndex = j;
-                            gamepad.RemoveListener(InputSources[actionIndex]);
+                            gamepad.RemoveListener(record.Sources[actionIndex]);
                         }
                     }
                 }
