@@ -139,12 +139,12 @@ namespace Ixtarex.Engine
                 blurVMaterial = Resource.CreateMaterial("data/shaders/FXGaussianBlurV.json");
             }
 
-            // Filters are built from the sigmas as set. The clamp below only affects later
-            // updates, so a zero sigma still takes the identity branch once.
+            // Filters are built from the sigmas as set. The clamp below only raises negative
+            // sigmas to zero for later updates, so a zero sigma keeps the identity branch.
             UpdateFilters();
             void ClampSigma(ref float sigma)
             {
-                sigma = Mathf.Max(0.00001f, sigma);
+                sigma = Mathf.Max(0.0f, sigma);
             }
             ClampSigma(ref sigmaHorizontal);
             ClampSigma(ref sigmaVertical);
