@@ -34,6 +34,6 @@ namespace Ixtarex.Engine.Graphics
 
         public static BlendStates Screen { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-        public bool IsOpaque { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public bool IsOpaque { [MethodImpl(MethodImplOptions.NoInlining)] get => ColorSourceBlend == Blend.One && ColorDestinationBlend == Blend.Zero && AlphaSourceBlend == Blend.One && AlphaDestinationBlend == Blend.Zero; }
     }
 }
