@@ -45,10 +45,10 @@ namespace Ixtarex.Engine
             newBounds = Bounds;
 
             if (x < newBounds.MinX)
-                newBounds.MaxX += (newBounds.MinX - x);
+                newBounds.MinX = x;
 
             if (y < newBounds.MinY)
-                newBounds.MaxY += (newBounds.MinY - y);
+                newBounds.MinY = y;
 
             if (x > newBounds.MaxX)
                 newBounds.MaxX = x;
@@ -74,28 +74,25 @@ namespace Ixtarex.Engine
             T[] newData = null;
 
             int
-                lenX = maxX - minX + 1,
-                lenY = maxY - minY + 1;
-
-            int
                 newStride = newBounds.MaxX - newBounds.MinX + 1,
-                newLenX = newBounds.MaxX - newBounds.MinX + 1,
                 newLenY = newBounds.MaxY - newBounds.MinY + 1;
 
-            int count = (newLenX > lenX) ? lenX : (newLenX + 1),
-                rowCount = (newLenY > lenY) ? lenY : (newLenY + 1);
+            // Only the cells inside both the old and the new bounds are copied.
+            int firstX = System.Math.Max(minX, newBounds.MinX),
+                count = System.Math.Min(maxX, newBounds.MaxX) - firstX + 1,
+                lastY = System.Math.Min(maxY, newBounds.MaxY);
 
-            int startOffset = System.Math.Max(0, minX - newBounds.MinX);
+            newData = new T[newStride * newLenY];
 
-            newData = new T[newStride * System.Math.Max(lenY, System.Math.Abs(newBounds.MaxY - minY))];
-
-            if (data != null)
+            if (data != null && count > 0)
             {
-                for (int i = 0; i < rowCount; i++)
+                for (int y = System.Math.Max(minY, newBounds.MinY); y <= lastY; y++)
                 {
-                    Array.Copy(data, i * stride, newData, i * (startOffset + newStride), count);
+                    Array.Copy(data, (y - minY) * stride + firstX - minX, newData, (y - newBounds.MinY) * newStride + firstX - newBounds.MinX, count);
                 }
             }
+
+            bool changedBounds = minX != newBounds.MinX || minY != newBounds.MinY || maxX != newBounds.MaxX || maxY != newBounds.MaxY;
 
             // Bounds and stride are replaced only after the copy, because the copy reads the old
             // stride and the old minX.
@@ -106,6 +103,9 @@ namespace Ixtarex.Engine
 
             stride = newStride;
             data = newData;
+
+            if (changedBounds)
+                OnBoundsChanged();
         }
 
         public void Trim()
