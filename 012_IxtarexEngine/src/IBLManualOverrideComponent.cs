@@ -48,13 +48,14 @@ namespace Ixtarex.Engine
         public VolumeComponent ProxyBox {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                // Moves the DataChanged subscription to the new volume. The assignment does not
-                // mark the component dirty, but any later change to the volume does.
+                // Moves the DataChanged subscription to the new volume. The assignment marks
+                // the component dirty, and so does any later change to the volume.
                 if (proxyBox != null) {
                     proxyBox.DataChanged -= ProxyBoxChanged;
                 }
 
                 proxyBox = value;
+                this.dirty = true;
 
                 if (proxyBox != null) {
                     proxyBox.DataChanged += ProxyBoxChanged;
@@ -129,6 +130,7 @@ namespace Ixtarex.Engine
                     // Box projection without a volume switches itself off. The meshes keep their
                     // previous constants until the next Apply takes the branch below.
                     this.enableBoxProjection = false;
+                    this.dirty = true;
                 }
             } else {
                 if (gameObjects == null) {
