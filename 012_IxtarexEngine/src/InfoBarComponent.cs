@@ -42,7 +42,11 @@ namespace Ixtarex.Engine
 
         public float AverageFPS
         {
-            get;
+            get
+            {
+                var seconds = (DateTime.UtcNow - AverageFPSStartTime).TotalSeconds;
+                return seconds > 0 ? (float)(((int)Game.instance.FrameCounter - AverageFPSCounterStart) / seconds) : 0;
+            }
         }
 
         DateTime AverageFPSStartTime;
@@ -64,6 +68,8 @@ namespace Ixtarex.Engine
         {
             // Created once on first refresh. The background stays hidden until UpdateLabel first
             // sizes and shows it.
+            if (AverageFPSStartTime == default(DateTime))
+                ResetAverageFPS();
             if (bg == null)
             {
                 bg = Display.RectangleDraw(Vector2.zero, new UI.Flash.Geom.Size(1000, 1000), Color.White);
@@ -225,7 +231,8 @@ namespace Ixtarex.Engine
                 // refresh covers only the last 30 frames.
                 for (int j = 0; j < LimitCosts.Count; ++j)
                 {
-                    toDisplay += "{0} ({1}):{2}\n".Fmt(
+                    if (GameObject.activeList.Count > 0)
+                        toDisplay += "{0} ({1}):{2}\n".Fmt(
                         GameObject.activeList[j + 1 < GameObject.activeList.Count ? Mathf.Max(0, GameObject.activeList[j + 1].goArrayIndex - 1) : GameObject.activeList.Count - 1].prefab,
                         j + 1 < GameObject.activeList.Count ? Mathf.Max(0, GameObject.activeList[j + 1].goArrayIndex - 1) : GameObject.activeList.Count - 1,
                         LimitCosts[j]);
