@@ -50,7 +50,10 @@ namespace Ixtarex.Engine
 			this.disposed = true;
 
 			if ( this.autoDestroy && this.self != System.IntPtr.Zero )
+			{
 				System.Runtime.InteropServices.Marshal.FreeHGlobal ( this.self );
+				this.self = System.IntPtr.Zero;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
