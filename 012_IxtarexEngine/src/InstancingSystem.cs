@@ -70,13 +70,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
-			// Only the instance recorded as current is cleared and unhooked.
+			World.LoadedScene -= World_LoadedScene;
+			// Only the instance recorded as current is cleared.
 			if (UseWorldRenderer == true)
 			{
 				if (s_instancingSystem == this)
 				{
 					s_instancingSystem = null;
-					World.LoadedScene -= World_LoadedScene;
 				}
 			}
 		}
