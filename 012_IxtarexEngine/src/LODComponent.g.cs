@@ -229,6 +229,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void SelectLod()
         {
+            if (this.preset == null || this.lodPreset == null)
+            {
+                return;
+            }
+
             int previousLod = this.currentLod;
             bool getSkipLodValue = LODPresetComponent.SkipLodByPreset.TryGetValue(this.lodPreset, out int skipedLod);
             string skipLodKey = this.lodPreset + "_Lod_" + skipedLod;

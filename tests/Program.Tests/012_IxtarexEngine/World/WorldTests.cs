@@ -260,6 +260,25 @@ namespace Program.Tests.World
 		}
 
 		/// <summary>
+		/// An object with a LOD component whose preset is not named is updated without fault.
+		/// </summary>
+		[Fact]
+		public void ALodComponentWithoutAPresetIsUpdatedWithoutFault()
+		{
+			var faults = new System.Collections.Generic.List<Exception>();
+			this.world.ExceptionOccured += (sender, e) => faults.Add(e.Exception);
+			var gameObject = new GameObject(this.world, "tree");
+			gameObject.AddComponent<LODComponent>();
+			this.world.Root.AddChild(gameObject);
+
+			this.world.Update(0.1);
+			this.world.Update(0.1);
+
+			// Other systems' components run in the world too; only the LOD component's faults count.
+			Assert.DoesNotContain(faults, fault => fault.StackTrace.Contains(nameof(LODComponent)));
+		}
+
+		/// <summary>
 		/// The cameras the render thread walks when it stops: each camera added to a game object is
 		/// listed until it is destroyed.
 		/// </summary>
