@@ -199,7 +199,7 @@ namespace Ixtarex.Engine
         */
         public void Dispose() 
         {
-            Dispose2(!autoDestroy);
+            Dispose2(autoDestroy);
             GC.SuppressFinalize(this);
             disposed = true;
         }
