@@ -51,6 +51,10 @@ namespace Ixtarex.Engine
         /// The on ended delegate
         /// </summary>
         static OnEndedFunction OnEndedDelegate;
+        /// <summary>
+        /// The static callback handed to native code
+        /// </summary>
+        static readonly OnEndedFunction OnEndedCallback = OnEnded;
 
         // mode type
         /// <summary>
@@ -228,7 +232,7 @@ namespace Ixtarex.Engine
         /// Gets a value indicating whether this instance is standalone.
         /// </summary>
         /// <value><c>true</c> if this instance is standalone; otherwise, <c>false</c>.</value>
-        public static bool IsStandalone { [MethodImpl(MethodImplOptions.NoInlining)] get; } = !MainLoop.IsEditor;
+        public static bool IsStandalone { [MethodImpl(MethodImplOptions.NoInlining)] get { return !MainLoop.IsEditor; } }
 
         /// <summary>
         /// Gets a value indicating whether this instance is render thread disabled.
@@ -332,7 +336,7 @@ namespace Ixtarex.Engine
             // Disposing handlers run first, while the native handle is still valid.
             this.CloseHandle();
 
-            this.Dispose2(false);
+            this.Dispose2(true);
         }
         /// <summary>
         /// Realease the resources allocated in this object
@@ -350,7 +354,7 @@ namespace Ixtarex.Engine
             // Kept in a static field before being handed to native code, so the garbage collector
             // cannot reclaim the delegate while native code holds its function pointer.
             OnEndedDelegate = onEnded;
-            MainLoop.MainLoop_SetOnEnded(OnEndedDelegate);
+            MainLoop.MainLoop_SetOnEnded(OnEndedCallback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
