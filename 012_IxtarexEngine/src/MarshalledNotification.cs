@@ -121,6 +121,7 @@ namespace Ixtarex.Engine
 				if (this.ownsNative)
 				{
 					MarshalledNotification_DestroyNative(self);
+					this.autoDestroy = false;
 				}
 				this.CloseHandle();
 			}
