@@ -78,7 +78,7 @@ namespace Ixtarex.Engine
         {
             // The first update starts the component lazily, which is why OnStart has nothing to
             // do.
-            if (!started)
+            if (!started && GameObject != null)
                 Start();
 
             // Without a GameObject the tracks are skipped and elapsed time does not advance.
