@@ -100,7 +100,8 @@ namespace Ixtarex.Engine
                     case 0:
                         break;
                     case 1:
-                        param.value = Tracks[0].LastValue;
+                        if (param != null)
+                            param.value = Tracks[0].LastValue;
                         break;
                     default:
                         GODebug.LogWarning("More than one track targeting a float parameter.");
