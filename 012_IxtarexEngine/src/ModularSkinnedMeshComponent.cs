@@ -192,7 +192,9 @@ namespace Ixtarex.Engine
 				}
 				// Refreshes the native buffer for the new or reused node.
 				ModularSkinnedMeshComponent.ModularSkinnedMeshComponent_ForceUpdateBuffer(base.SceneNode);
-				this.Modules = this.modules;
+				List<MeshComponent> list = this.modules;
+				this.modules = null;
+				this.Modules = list;
 			}
 		}
 
