@@ -65,9 +65,9 @@ namespace Ixtarex.Engine
 				if (flag)
 				{
 					this.bordersType = value;
-					// Assigned, not combined: after this a rebuild is pending only if format or
+					// Combined: a pending rebuild stays pending, and one is added if format or
 					// type is Pixels.
-					this.needUpdateQuad = (this.bordersFormat == SpriteBordersFormat.Pixels || this.bordersType == SpriteBordersType.Pixels);
+					this.needUpdateQuad = this.needUpdateQuad || (this.bordersFormat == SpriteBordersFormat.Pixels || this.bordersType == SpriteBordersType.Pixels);
 				}
 			}
 		}
@@ -82,7 +82,7 @@ namespace Ixtarex.Engine
 				if (flag)
 				{
 					this.bordersFormat = value;
-					this.needUpdateQuad = (this.bordersFormat == SpriteBordersFormat.Pixels || this.bordersType == SpriteBordersType.Pixels);
+					this.needUpdateQuad = this.needUpdateQuad || (this.bordersFormat == SpriteBordersFormat.Pixels || this.bordersType == SpriteBordersType.Pixels);
 				}
 			}
 		}
