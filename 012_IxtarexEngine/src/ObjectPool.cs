@@ -127,6 +127,7 @@ namespace Ixtarex.Engine
 
                 foreach (var obj in toDestroy)
                 {
+                    free.Dequeue();
                     DestroyObject(obj);
                     usageInfo.OverSoftDestroyCount += 1;
                 }
