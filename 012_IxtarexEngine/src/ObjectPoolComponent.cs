@@ -20,6 +20,7 @@ namespace Ixtarex.Engine
         GameObjectPool pool;
         int minSize;
         int maxSize;
+        bool isForPreloading;
         string templateName;
         TObject template;
 
@@ -39,8 +40,8 @@ namespace Ixtarex.Engine
         {
             set
             {
-                // Unlike the sizes, this flag is not stored, so it reaches only a pool that
-                // already exists.
+                // Stored like the sizes, so a pool created later gets it through OnPoolChanged.
+                isForPreloading = value;
                 if (pool != null)
                 {
                     pool.IsForPreloading = value;
@@ -113,6 +114,7 @@ namespace Ixtarex.Engine
         {
             if (pool != null)
             {
+                pool.IsForPreloading = isForPreloading;
                 pool.InitialSize = minSize;
                 pool.MaxSize = maxSize;
             }
