@@ -16,6 +16,7 @@ namespace Ixtarex.Engine
         private int renderLayer = 0;
         private bool clearBuffers = true;
         private GraphicsSystem.RenderPassState renderPassState;
+        private bool passOpen = false;
 
         protected override void OnCreate()
         {
@@ -75,18 +76,20 @@ namespace Ixtarex.Engine
             };
 
             BeginPass(renderPassState);
+            passOpen = true;
         }
 
         protected virtual void EndPass()
         {
             GraphicsSystem.EndPass(renderPassState);
+            passOpen = false;
         }
 
         internal override void OnBeginRenderLayer(RenderInfo renderInfo)
         {
             // When another layer begins in the same context (both contexts null or equal), this
-            // pass is ended before any new one starts.
-            if (((renderPassState.Context is null && renderInfo.Context is null) || renderPassState.Context == renderInfo.Context) && renderLayer != renderInfo.RenderLayer)
+            // pass, if open, is ended before any new one starts.
+            if (passOpen && ((renderPassState.Context is null && renderInfo.Context is null) || renderPassState.Context == renderInfo.Context) && renderLayer != renderInfo.RenderLayer)
                 EndPass();
 
             if (renderLayer == renderInfo.RenderLayer)
