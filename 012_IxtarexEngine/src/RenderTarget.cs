@@ -642,11 +642,12 @@ namespace Ixtarex.Engine
                 }
                 foreach (RenderTargetInfo cleanup in cleanupList)
                 {
+                    RenderTarget cleanupTarget = usedTargets.First((RenderTarget rt) => rt.pooledInfo.Equals(cleanup) && rt.colorTexture.NativeHandle.Contains(handle));
                     freeTargets[cleanup].Add(new FreeRenderTargetInfo
                     {
-                        Target = usedTargets.First((RenderTarget rt) => rt.pooledInfo.Equals(cleanup))
+                        Target = cleanupTarget
                     });
-                    usedTargets.RemoveWhere((RenderTarget rt) => rt.pooledInfo.Equals(cleanup));
+                    usedTargets.Remove(cleanupTarget);
                 }
             }
             // The handle is dropped even when no pooled target matched it.
@@ -717,6 +718,11 @@ namespace Ixtarex.Engine
             {
                 this.disposingHandlers();
             }
+            ReleasePooledTarget(this);
+            if (freeTargets.TryGetValue(pooledInfo, out var freeList))
+            {
+                freeList.RemoveAll((FreeRenderTargetInfo f) => f.Target == this);
+            }
             colorTexture?.Dispose();
             // depthType defaults to Depth (0), so the depth texture is disposed unless another
             // attachment type was recorded. In that case only the reference is dropped.
@@ -725,7 +731,6 @@ namespace Ixtarex.Engine
                 depthTexture?.Dispose();
             }
             depthTexture = null;
-            ReleasePooledTarget(this);
             Dispose2(disposing);
             nativeTargets.TryRemove(self, out var value);
             if (autoDestroy)
@@ -745,7 +750,6 @@ namespace Ixtarex.Engine
 
         protected virtual void Dispose2(bool disposing)
         {
-            CloseHandle();
         }
 
         protected virtual void ConstructNative(int displayId)
