@@ -109,6 +109,7 @@ namespace Ixtarex.Engine
             // with one last Update and exits.
             this.DrainTasks();
             this.cancellation.Cancel();
+            this.thread.Join();
             // Cleared so the next surface-created event can Start again.
             this.cancellation = null;
         }
