@@ -220,8 +220,8 @@ namespace Ixtarex.Engine
                     component.Stage.DispatchTouchEnd(args);
                 topMost.DispatchEvent(type, args);
 
-                // A touch that ends on the object it began on taps it.
-                if (type == TouchEvent.TOUCH_END && topMost == Focus)
+                // A touch that ends on the object it began on taps it; a cancelled one taps nothing.
+                if (touchEvent.type == TouchPadEvent.TOUCH_ENDED && topMost == Focus)
                 {
                     var tap = new Ixtarex.Engine.UI.Flash.Display.TouchEventArgs(args.TouchPointID, TouchEvent.TOUCH_TAP, args.GlobalPosition, Vector2.Zero, Vector2.Zero);
                     topMost.DispatchTouchTap(tap);
@@ -257,9 +257,9 @@ namespace Ixtarex.Engine
                         {
                             ProcessTouch(v.topMost, v, touch);
 
-                            // Cancelled phases still reach ProcessTouch but are not forwarded to
-                            // Display here.
-                            if(DefaultMouseEvent.DefaultApplication != null && (touch.type == TouchPadEvent.TOUCH_BEGIN || touch.type == TouchPadEvent.TOUCH_MOVED || touch.type == TouchPadEvent.TOUCH_ENDED)) // mobile platforms
+                            // Cancelled phases reach ProcessTouch and are forwarded to Display
+                            // like ended ones.
+                            if(DefaultMouseEvent.DefaultApplication != null && (touch.type == TouchPadEvent.TOUCH_BEGIN || touch.type == TouchPadEvent.TOUCH_MOVED || touch.type == TouchPadEvent.TOUCH_ENDED || touch.type == TouchPadEvent.TOUCH_CANCELLED)) // mobile platforms
                                 DispatchInput(touch, v, v.topMost, oldTopMost);
                         }
                         if (touch.type == TouchPadEvent.TOUCH_ENDED || touch.type == TouchPadEvent.TOUCH_CANCELLED)
