@@ -146,11 +146,19 @@ namespace Ixtarex.Engine
 			if (this.disposed)
 				return;
 
-			// Handlers run before the flag is set and before Dispose2 destructs, so the native
-			// object still exists while they run.
+			// Handlers run before the flag is set and before the native object is destructed, so
+			// the native object still exists while they run.
 			this.Disposing?.Invoke();
 
 			this.disposed = true;
+
+			if (autoDestroy)
+			{
+				// Destructed only after Disposing handlers have returned, so they can still use
+				// Self.
+				SceneNodeUserData_Destruct(((INativeReference)this).Self);
+				this.self = IntPtr.Zero;
+			}
 		}
 		
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -175,9 +183,6 @@ namespace Ixtarex.Engine
 			if (autoDestroy)
 			{
 				((IDisposable)this).Dispose();
-				// Destructed only after Disposing handlers have returned, so they can still use
-				// Self.
-				SceneNodeUserData_Destruct(((INativeReference)this).Self);
 			}
 		}
 		
