@@ -94,7 +94,11 @@ namespace Ixtarex.Engine
 			if (autoDestroy)
 			{
 				((IDisposable)this).Dispose();
-				SecureStorage_Destruct(((INativeReference)this).Self);
+				if (this.self != IntPtr.Zero)
+				{
+					SecureStorage_Destruct(((INativeReference)this).Self);
+					this.self = IntPtr.Zero;
+				}
 			}
 		}
 
