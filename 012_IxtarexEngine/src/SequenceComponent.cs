@@ -23,6 +23,7 @@ namespace Ixtarex.Engine
 		private float stateRandomNumber;
 		private System.Random random;
 		private Dictionary<string, ExposedParameter> exposedParameters;
+		private double? prevRealTime;
 
 		[Scriptable]
 		[Browsable(false)]
@@ -52,7 +53,7 @@ namespace Ixtarex.Engine
 				if (keepInHeadless != value)
 				{
 					keepInHeadless = value;
-					if (keepInHeadless && !Created)
+					if (keepInHeadless && Created)
 						LoadSequence();
 				}
 			}
@@ -220,10 +221,11 @@ namespace Ixtarex.Engine
 
 		private void stateMachine_EnterState(object sender, StateChangedEventArgs e)
 		{
+			float prevStateTime = StateTime;
 			StateTime = 0;
 			// The random number is redrawn only on a real state change once Time reaches 1.0.
 			// Re-entering the same state keeps the previous value.
-			if (e.CurrentState != e.ExitingState && Time >= 1.0)
+			if (e.CurrentState != e.ExitingState && prevStateTime >= 1.0)
 			{
 				if (stateMachine.IsMultiDeterministic)
 					StateRandomNumber = stateMachine.Random.Range(0f, 1f);
@@ -292,7 +294,7 @@ namespace Ixtarex.Engine
 				stateMachine = new StateMachine();
 				if (IsDeterministic)
 					stateMachine.SetDeterministicFlags(GetDeterministicFlags());
-				stateMachine.ScriptableHost = stateMachine;
+				stateMachine.ScriptableHost = this;
 				stateMachine.EnterState += stateMachine_EnterState;
 			}
 			IsDirty = false;
@@ -309,6 +311,7 @@ namespace Ixtarex.Engine
 			LoadHostAndStateMachine();
 			if (host.SequenceHost == null)
 				LoadSequence();
+			prevRealTime = null;
 			base.OnActivate();
 		}
 
@@ -361,8 +364,9 @@ namespace Ixtarex.Engine
 			}
 			if (IsActive())
 			{
-				float prevTime = (float)GameWorld.Headless.RealTime;
+				double prevTime = prevRealTime ?? (double)GameWorld.Headless.RealTime;
 				float dt = (float)(GameWorld.Headless.RealTime - prevTime);
+				prevRealTime = (double)GameWorld.Headless.RealTime;
 				StateTime += dt;
 				if (!string.IsNullOrEmpty(currentStateNum.ToString()))
 				{
@@ -500,8 +504,8 @@ namespace Ixtarex.Engine
 			else if (host.IsResolved == false)
 			{
 				// The first queued value creates the queue and subscribes to both cache events
-				// once. Queuing the same name twice before it is applied throws from
-				// Dictionary.Add.
+				// once. Queuing the same name twice before it is applied keeps the
+				// last value.
 				if (LoadingCache == null)
 				{
 					LoadingCache = new Dictionary<string, object>();
@@ -514,7 +518,7 @@ namespace Ixtarex.Engine
 					sequenceCache.onLoadingCacheFinish += o => { if (LoadingCache != null) ApplyLoadingCache(o); };
 				}
 				else
-					LoadingCache.Add(nativeName, value);
+					LoadingCache[nativeName] = value;
 			}
 			else
 				Ixtarex.Logs.Log.Warning("Cannot set " + (isVariable ? "variable" : "property") + " \"" + name + "\" in " + GetPath() + ".");
