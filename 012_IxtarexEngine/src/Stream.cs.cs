@@ -14,10 +14,10 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The delegate handed to native code is also kept in this static field, so it stays
 		/// reachable after SetFileChangedFunction returns. If the delegate were collected, native
-		/// code would be left calling a dead function pointer. Because the field is static, one
-		/// callback is held for all instances, and each call replaces the previous one.
+		/// code would be left calling a dead function pointer. The field is per instance, so each
+		/// stream keeps its own callback, and each call replaces that stream's previous one.
 		/// </summary>
-		private static FileChangedFunction fileChangedFunction;
+		private FileChangedFunction fileChangedFunction;
 		
 		// Native handle, available through INativeReference
 		[TemplateIgnore(true)]
@@ -252,11 +252,19 @@ namespace Ixtarex.Engine
 		{
 			// The text is copied into unmanaged memory as zero-terminated ANSI. A null string
 			// reaches native code as IntPtr.Zero.
-			TalrolinStream_private_Write0
-			(
-				self
-				, Marshal.StringToHGlobalAnsi(text)
-			);
+			IntPtr textPtr = Marshal.StringToHGlobalAnsi(text);
+			try
+			{
+				TalrolinStream_private_Write0
+				(
+					self
+					, textPtr
+				);
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(textPtr);
+			}
 		}
 
 		/// <summary>
@@ -273,7 +281,7 @@ namespace Ixtarex.Engine
 		{
 			// Stored before the native call, so the delegate is already rooted when native code
 			// receives its pointer.
-			TalrolinStream_private.fileChangedFunction = function;
+			this.fileChangedFunction = function;
 			TalrolinStream_private_SetFileChangedFunction(self, function);
 		}
 
