@@ -46,7 +46,7 @@ namespace Ixtarex.Engine
 
                 if (this.IsActive)
                 {
-                    this.GameObject.Batch(Filters);
+                    this.GameObject.Batch(this.label, Filters);
                 }
             }
         }
