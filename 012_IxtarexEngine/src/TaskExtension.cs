@@ -22,12 +22,11 @@ namespace Ixtarex.Engine
             // through the loop blocks again until the next job or completion.
             var signal = new ManuelParentSlim();
 
-            // Pulses the event: Set wakes the waiting loop and the immediate Reset keeps the next
-            // wait blocking until another job is queued.
+            // Sets the event to wake the waiting loop; the loop itself resets it after waking,
+            // so the next wait blocks until another job is queued or the task completes.
             var setSignal = new Action(() =>
             {
                 signal.Set();
-                signal.Reset();
             });
 
             GameSynchronizationContext workerContext = null;
@@ -67,16 +66,21 @@ namespace Ixtarex.Engine
                 signal.Wait();
                 signal.Reset();
             }
-            task.WaitAndPropagateException();
+            try
+            {
+                task.WaitAndPropagateException();
+            }
+            finally
+            {
+                if (workerContext != null)
+                    workerContext.SynchronizationInserted -= setSignal;
 
-            if (workerContext != null)
-                workerContext.SynchronizationInserted -= setSignal;
+                if (loaderContext != null)
+                    loaderContext.SynchronizationInserted -= setSignal;
 
-            if (loaderContext != null)
-                loaderContext.SynchronizationInserted -= setSignal;
-
-            if (renderContext != null)
-                renderContext.SynchronizationInserted -= setSignal;
+                if (renderContext != null)
+                    renderContext.SynchronizationInserted -= setSignal;
+            }
         }
 
         /// <summary>
