@@ -53,8 +53,8 @@ namespace Ixtarex.Engine
 		{
 			heights.SetHeight(x, y, height);
 			// Mesh rows run opposite to the height map: with size 64, height-map row 10 becomes
-			// mesh row 54.
-			mesh.SetHeight(x, size - y, height);
+			// mesh row 53.
+			mesh.SetHeight(x, size - 1 - y, height);
 
 			// Just update the vertices of the grid for better performance
 			mesh.UpdateVertices();
