@@ -48,11 +48,12 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void UpdateVertices()
 		{
-			// Clears the model caches and detaches LOD 0 vertex buffers, then fills a new dynamic
-			// buffer. Each position gets Y = 0, and X and Z are not written.
+			// Clears the model caches and detaches LOD 0 vertex buffers, then fills and attaches a new
+			// dynamic buffer. Each position keeps its grid X and Z and the height from the old buffer.
 			VertexFormat vf = new VertexFormat();
 
 			Model mesh = terrain.Model;
+			VertexBuffer oldBuff = null;
 
 			if ( mesh != null )
 			{
@@ -66,6 +67,8 @@ namespace Ixtarex.Engine
 					{
 						// Only Mesh children lose their LOD 0 vertex buffer; other children are
 						// skipped.
+						if ( oldBuff == null )
+							oldBuff = m.LOD[0].vertexBuffer;
 						m.LOD[0].vertexBuffer = null;
 					}
 				}
@@ -90,7 +93,16 @@ namespace Ixtarex.Engine
 					pos.move(row * vertexSize + col);
 
 					pos.getVector3f(0, out vector3df position);
+					position.X = (float)col;
 					position.Y = 0f;
+					if ( oldBuff != null )
+					{
+						VertexIterator oldPos = new VertexIterator(oldBuff);
+						oldPos.move(row * vertexSize + col);
+						oldPos.getVector3f(0, out vector3df oldPosition);
+						position.Y = oldPosition.Y;
+					}
+					position.Z = (float)row;
 					pos.setVector3f(0, position);
 
 					//Position on terrain
@@ -108,13 +120,23 @@ namespace Ixtarex.Engine
 			}
 
 			vbuff.setDirty();
-			RenderCache.Default.getArrays(vertexStream, patchSize * patchSize).fillVertexBufferRegion(vbuff, 0, vbuff.size);
+			if ( mesh != null )
+			{
+				for( int i = 0; i < mesh.Count; i++ )
+				{
+					Mesh m = mesh[i] as Mesh;
+
+					if( m != null )
+						m.LOD[0].vertexBuffer = vbuff;
+				}
+			}
+			RenderCache.Default.getArrays(vertexStream, vertexSize * vertexSize).fillVertexBufferRegion(vbuff, 0, vbuff.size);
 		}
 
 		private void BuildVertices()
 		{
 			// There are three cases. With no model, one is created. A model without a cache gets a
-			// local one. Otherwise the old arrays and render callback are removed first, so the
+			// local one. Otherwise the old objects, arrays and render callback are removed first, so the
 			// callback added at the end is not registered twice.
 			if ( terrain.Model == null )
 				terrain.Model = new Model();
@@ -122,6 +144,7 @@ namespace Ixtarex.Engine
 				terrain.Model.RenderCache = new RenderCache(RenderCache.CACHE_TYPE_LOCAL, true);
 			else
 			{
+				terrain.Model.DeleteObjects();
 				terrain.Model.RenderCache.ClearArrays();
 				terrain.Model.RemoveRenderCallback(terrain.TerrainMeshRenderer);
 			}
@@ -190,11 +213,11 @@ namespace Ixtarex.Engine
 			// Inserted at index 0, the slot UpdateVertices clears through LOD[0].
 			mesh.LOD.Insert( 0, levelOfDetail );
 
-			// From here on patchSize is 1, so indexPerPatch = 3 × 2 × 1 × 1 = 6. SetHeight and
-			// UpdateVertices also use this value later.
+			// From here on patchSize is 1, so indexPerPatch = 3 × 2 × 1 × 1 = 6. The index buffer
+			// holds that many indices for each cell.
 			patchSize = 1;
 			int indexPerPatch = 3 * 2 * patchSize * patchSize;
-			IndexBuffer ibuff = new IndexBuffer(loadMethod, indexPerPatch, IndexBuffer.INDEX_TYPE_UINT16);
+			IndexBuffer ibuff = new IndexBuffer(loadMethod, indexPerPatch * cellSize * cellSize, IndexBuffer.INDEX_TYPE_UINT16);
 			IndexIterator idxIterator = new IndexIterator(ibuff);
 			offset = 0;
 
@@ -236,7 +259,7 @@ namespace Ixtarex.Engine
 
 			levelOfDetail.indexBuffer = ibuff;
 			levelOfDetail.indexOffset = 0;
-			levelOfDetail.indexCount = indexPerPatch;
+			levelOfDetail.indexCount = indexPerPatch * cellSize * cellSize;
 
 			mesh.AddSubMesh(subMesh);
 			terrain.Model.AddObject(mesh);
@@ -281,7 +304,7 @@ namespace Ixtarex.Engine
 			pos.setVector3f(0, position);
 
 			vbuff.setDirty();
-			RenderCache.Default.getArrays(vertexStream, patchSize * patchSize).fillVertexBufferRegion(vbuff, 0, vbuff.size);
+			RenderCache.Default.getArrays(vertexStream, vertexSize * vertexSize).fillVertexBufferRegion(vbuff, 0, vbuff.size);
 		}
 
 		public void Dispose()
