@@ -126,7 +126,7 @@ namespace Ixtarex.Engine
                 var V1 = mesh.GetVertice(P1);
                 var V2 = mesh.GetVertice(P2);
 
-                var RV2 = V1 - V0;
+                var RV2 = Normal;
                 Vector3 RV3;
                 Vector3 RV1;
 
@@ -135,7 +135,7 @@ namespace Ixtarex.Engine
                 var a = ((V0.X * (V1.Y * V2.Z - V2.Y * V1.Z)) + (V2.X * (V0.Y * V1.Z - V1.Y * V0.Z)) + (V1.X * (V2.Y * V0.Z - V0.Y * V2.Z)));
 
                 // The sign decides which edge goes in the first column and which in the third; RV2
-                // is always V1 - V0.
+                // is always the normal.
                 if (a < 0.0f)
                 {
                     RV1 = V2 - V0;
