@@ -67,21 +67,40 @@ namespace Ixtarex.Engine
         [EnabledIf("ColorCorrectEnabled")]
         public Vector3 ColorCorrectBlackPoint
         {
-            set => tonemapMaterial.Set("_BlackPoint", value);
+            set
+            {
+                colorCorrectBlackPoint = value;
+                colorCorrectBlackPointSet = true;
+                tonemapMaterial.Set("_BlackPoint", value);
+            }
         }
+
+        private Vector3 colorCorrectBlackPoint;
+        private bool colorCorrectBlackPointSet = false;
+        private Vector3 colorCorrectWhitePoint;
+        private bool colorCorrectWhitePointSet = false;
 
         [EnabledIf("ColorCorrectEnabled")]
         [Category("010.Color Correction")]
         public Vector3 ColorCorrectWhitePoint
         {
-            set => tonemapMaterial.Set("_WhitePoint", value);
+            set
+            {
+                colorCorrectWhitePoint = value;
+                colorCorrectWhitePointSet = true;
+                tonemapMaterial.Set("_WhitePoint", value);
+            }
         }
 
         [EnabledIf("ColorCorrectEnabled")]
         [Category("010.Color Correction")]
         public float ColorCorrectSaturation
         {
-            set => tonemapMaterial.Set("_Saturation", value);
+            set
+            {
+                colorCorrectSaturation = value;
+                tonemapMaterial.Set("_Saturation", value);
+            }
         }
 
         private static bool defaultBasicExposure;
@@ -113,7 +132,11 @@ namespace Ixtarex.Engine
         [Category("020.Basic Exposure")]
         public float BasicExposureValue
         {
-            set => tonemapMaterial.Set("_Exposure", value);
+            set
+            {
+                basicExposureValue = value;
+                tonemapMaterial.Set("_Exposure", value);
+            }
         }
 
         private float autoKeyValue = 0.18f;
@@ -213,6 +236,13 @@ namespace Ixtarex.Engine
             tonemapMaterial.SetDefine("_COLOR_CORRECTION", colorCorrectEnabled);
             tonemapMaterial.SetDefine("_EXPOSURE", basicExposureEnabled);
             tonemapMaterial.SetDefine("_COMPARE", toneMapType == ToneMapTypes.Compare);
+
+            tonemapMaterial.Set("_Exposure", basicExposureValue);
+            tonemapMaterial.Set("_Saturation", colorCorrectSaturation);
+            if (colorCorrectBlackPointSet)
+                tonemapMaterial.Set("_BlackPoint", colorCorrectBlackPoint);
+            if (colorCorrectWhitePointSet)
+                tonemapMaterial.Set("_WhitePoint", colorCorrectWhitePoint);
 
             UpdateColorAdjustParameters();
         }
