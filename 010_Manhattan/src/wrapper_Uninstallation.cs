@@ -106,7 +106,7 @@ namespace Manhattan
 
 			// Native code may take a strong handle to keep this instance alive; each one is freed
 			// through the free callback.
-			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc((AllocStrongGCHandleFunction)(i_weakHandle => GCHandle.ToIntPtr(GCHandle.Alloc(this))));
+			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc((AllocStrongGCHandleFunction)Static_AllocStrongGCHandle);
 			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_FreeGCHandleFunction = GCHandle.Alloc((FreeGCHandleFunction)Static_FreeGCHandle);
 			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnStartedFunction = GCHandle.Alloc((OnStartedFunction)Static_OnStarted);
 			m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_OnFinishedFunction = GCHandle.Alloc((OnFinishedFunction)Static_OnFinished);
@@ -221,6 +221,13 @@ void IDisposable.Dispose()
 		/// MonoPInvokeCallback. That is why these callbacks are static and receive a handle instead
 		/// of an instance.
 		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		[MonoPInvokeCallback(typeof(AllocStrongGCHandleFunction))]
+		static IntPtr Static_AllocStrongGCHandle(IntPtr i_weakHandle)
+		{
+			return GCHandle.ToIntPtr(GCHandle.Alloc(GCHandle.FromIntPtr(i_weakHandle).Target));
+		}
+
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(FreeGCHandleFunction))]
 		static void Static_FreeGCHandle(IntPtr i_strongHandle)
