@@ -26,15 +26,15 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private extern static IntPtr HingeJoint2D_Construct();
 		/// <summary>
-		/// The native joint is created with autoDestroy false, so Dispose never calls
-		/// HingeJoint2D_Destruct for it and the native object is left to its owner. ConstructNative
+		/// The native joint is created with autoDestroy true, so Dispose calls
+		/// HingeJoint2D_Destruct and releases it. ConstructNative
 		/// runs once self is set, so an override can use it, but it runs before any subclass
 		/// constructor body.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public HingeJoint2D()
 		{
-			InitSelf(HingeJoint2D_Construct(), false);
+			InitSelf(HingeJoint2D_Construct(), true);
 			ConstructNative();
 		}
 
@@ -157,7 +157,9 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Each assignment goes straight to the native joint, and nothing is cached here.
 		/// </summary>
-		public bool UseMotor { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public bool UseMotor { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return HingeJoint2D_GetUseMotor(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			HingeJoint2D_SetUseMotor(self, value);
 		}}
 		/// <summary>
@@ -165,18 +167,24 @@ namespace Ixtarex.Engine
 		/// breaks the visibility link.
 		/// </summary>
 		[VisibleIf("UseMotor")]
-		public JointMotor2D Motor { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public JointMotor2D Motor { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return HingeJoint2D_GetMotor(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			HingeJoint2D_SetMotor(self, value);
 		}}
 
-		public bool UseLimits { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public bool UseLimits { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return HingeJoint2D_GetUseLimits(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			HingeJoint2D_SetUseLimits(self, value);
 		}}
 		/// <summary>
 		/// This string must match the UseLimits property name.
 		/// </summary>
 		[VisibleIf("UseLimits")]
-		public JointAngleLimits2D Limits { [MethodImpl (MethodImplOptions.NoInlining)] set {
+		public JointAngleLimits2D Limits { [MethodImpl (MethodImplOptions.NoInlining)] get {
+			return HingeJoint2D_GetLimits(self);
+		} [MethodImpl (MethodImplOptions.NoInlining)] set {
 			HingeJoint2D_SetLimits(self, value);
 		}}
 	}
