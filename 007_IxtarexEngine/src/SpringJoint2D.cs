@@ -26,14 +26,14 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private extern static IntPtr SpringJoint2D_Construct();
 		/// <summary>
-		/// The native spring is created with autoDestroy false, so Dispose does not call
+		/// The native spring is created with autoDestroy true, so Dispose calls
 		/// SpringJoint2D_Destruct. ConstructNative runs after self is set but before any subclass
 		/// constructor body.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public SpringJoint2D()
 		{
-			InitSelf(SpringJoint2D_Construct(), false);
+			InitSelf(SpringJoint2D_Construct(), true);
 			ConstructNative();
 		}
 
