@@ -59,6 +59,7 @@ namespace Game.Scripts.MagicBookLevelMechanic {
 
         void BlockInput()
         {
+            inputBlock?.Dispose();
             inputBlock = new InputBlockScope(GameObject.GetComponent<InputHandler>());
         }
 
