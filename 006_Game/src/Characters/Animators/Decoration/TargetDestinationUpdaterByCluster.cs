@@ -5,7 +5,7 @@ using Ixtarex.Engine;
 
 namespace Game.Characters.Animators.Decoration
 {
-    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterBySkillArea")]
+    [Ixtarex.Engine.Component("Animations/CharacterAnimationControllerDecorators/TargetDestinationUpdaterByCluster")]
     public class TargetDestinationUpdaterByCluster : Decorator
     {
         public bool IsBallFilterEnabled { private get; set; }
