@@ -98,7 +98,7 @@ namespace Game.Scripts.Powerups.VFX
 		public override void OnUpdate()
 		{
 			if (projectileAnimator.IsPlayingClip("effect"))
-				projectileAnimator.Pause(true);
+				projectileAnimator.Pause(false);
 
 			// The target glow spawns once, on the first update where owner time has passed
 			// ShowTargetGlowAt. The flag stops it from spawning again.
