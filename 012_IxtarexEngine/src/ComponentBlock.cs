@@ -146,7 +146,7 @@ namespace Ixtarex.Engine
 			// Unlike Init(context), this takes the context from Definition, so Definition must be
 			// set when the path changes.
 			IScriptContext context = Definition.ScriptInstance;
-			object val = path.Get(context);
+			object val = path?.Get(context);
 
 			if (val is string)
 			{
