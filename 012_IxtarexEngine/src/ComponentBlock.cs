@@ -49,6 +49,14 @@ namespace Ixtarex.Engine
 
 			SetComponentFromPathProperty(context);
 
+			if (obj != null)
+				obj.Destroying -= OnDestroyWithGameObject;
+
+			obj = Out as Component;
+
+			if (obj != null)
+				obj.Destroying += OnDestroyWithGameObject;
+
 			// Output 0 is the connection whose Changed flag the path-change handler toggles.
 			getConnection = GetOutput(0);
 			PathChanged += ComponentBlock_PathChanged;
