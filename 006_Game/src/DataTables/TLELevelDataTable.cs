@@ -52,7 +52,7 @@ namespace Game.DataTables
         }
     }
 
-    [Component("DataTables/LevelDataTable", true)]
+    [Component("DataTables/TLELevelDataTable", true)]
     public class TLELevelDataTable : CrmTableComponent, IFastAccess
     {
         private const string TableName = "TLELevels";
