@@ -83,6 +83,7 @@ namespace Ixtarex.Engine
 			VertexStreams vertexStream = new VertexStreams(vf);
 			VertexBuffer vbuff = new VertexBuffer(vertexStream, vertexSize * vertexSize, VertexBuffer.HINT_DYNAMIC);
 			VertexIterator vIterator = new VertexIterator(vbuff);
+			VertexIterator oldIterator = oldBuff != null ? new VertexIterator(oldBuff) : default(VertexIterator);
 
 			for( var row = 0; row < vertexSize; row++ )
 			{
@@ -97,7 +98,7 @@ namespace Ixtarex.Engine
 					position.Y = 0f;
 					if ( oldBuff != null )
 					{
-						VertexIterator oldPos = new VertexIterator(oldBuff);
+						var oldPos = oldIterator;
 						oldPos.move(row * vertexSize + col);
 						oldPos.getVector3f(0, out vector3df oldPosition);
 						position.Y = oldPosition.Y;
