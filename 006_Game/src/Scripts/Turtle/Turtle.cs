@@ -188,9 +188,7 @@ namespace Game.Scripts.Turtle
             while (canSpawn && counter < m_numOfTiles)
             {
                 ItemData t_TileData = stagedLevel.StageTilesData.RandomElement();
-                // A level qualifies only if its item tag matches the picked data and its weight is
-                // above zero.
-                Level level = stagedLevel.Levels.TakeIf((Level Arg1) => Arg1.GetItemData().tagKey == t_TileData.tagKey && Arg1.GetItemData().weight > 0);
+                Level level = LevelFor(t_TileData);
                 if (level != null)
                 {
                     tile = level.CreateBubbleContent(m_bubbleBlower);
@@ -214,10 +212,16 @@ namespace Game.Scripts.Turtle
         {
             foreach (ItemData data in stagedLevel.StageTilesData)
             {
-                if (stagedLevel.Levels.TakeIf((Level Arg1) => Arg1.GetItemData().tagKey == data.tagKey && Arg1.GetItemData().weight > 0) != null)
+                if (LevelFor(data) != null)
                     return true;
             }
             return false;
+        }
+
+        // A level qualifies only if its item tag matches the data and its weight is above zero.
+        Level LevelFor(ItemData data)
+        {
+            return stagedLevel.Levels.TakeIf((Level Arg1) => Arg1.GetItemData().tagKey == data.tagKey && Arg1.GetItemData().weight > 0);
         }
 
         void ForceTurtleToState(TurtleState state)
