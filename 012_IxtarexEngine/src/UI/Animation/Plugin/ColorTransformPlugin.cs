@@ -52,7 +52,7 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 
 			if(fromTransform is ColorTransform)
 			{
-
+				from = fromTransform;
 			}
 			else if(fromTransform is int)
 			{
@@ -142,7 +142,8 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 						object startTo = valueObject.Value;
 						//tintAmount has already beed copied so we need
 						//the value defined in tintAmount.
-						object tintAmountFromSpecifiedTo = (Int32)((Dictionary<string, object>)specifiedTo)["tintAmount"];
+						object tintAmountFromSpecifiedTo;
+						bool hasTintAmount = ((Dictionary<string, object>)specifiedTo).TryGetValue("tintAmount", out tintAmountFromSpecifiedTo);
 						if((int)startTo == 16777215)
 						{
 							startTo = 16777214;
@@ -155,7 +156,10 @@ namespace Ixtarex.Engine.UI.Animation.Plugin
 						// Both end values are written to the target now; the tween starts from
 						// tintAmount 0.
 						target.Set("color32", startFrom);
-						target.Set("tintAmount", tintAmountFromSpecifiedTo);
+						if (hasTintAmount)
+						{
+							target.Set("tintAmount", tintAmountFromSpecifiedTo);
+						}
 
 
 					}
