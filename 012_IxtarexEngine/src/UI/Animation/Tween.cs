@@ -165,6 +165,7 @@ namespace Ixtarex.Engine.UI.Animation
 			}
 
 			ticker = Ticker.Instance;
+			ticker.Tick -= OnTick;
 			ticker.Tick += OnTick;
 			if (!playing.Contains(this))
 				playing.Add(this);
