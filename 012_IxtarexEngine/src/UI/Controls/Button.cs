@@ -180,14 +180,11 @@ namespace Ixtarex.Engine.UI.Controls
 
                     AddChild(labelSprite);
 
-                    // The label text is pushed only into a label sprite that is not a Textfield,
-                    // through GetTextfield.
+                    // The label text is pushed into the label sprite's text field, through
+                    // GetTextfield: the sprite itself or the first text field it holds.
                     if (label != null)
                     {
-                        if (!(labelSprite is Textfield))
-                        {
-                            this.GetTextfield(labelSprite).Text = label;
-                        }
+                        this.GetTextfield(labelSprite).Text = label;
                     }
                 }
 
@@ -362,7 +359,7 @@ namespace Ixtarex.Engine.UI.Controls
             if (state == ButtonState.Down)
             {
 
-                if (stage.LastElementTouchDown == this)
+                if (stage.LastElementTouchDown != this)
                 {
                     stage.LastElementTouchDown = this;
                 }
