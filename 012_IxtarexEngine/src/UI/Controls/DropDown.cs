@@ -273,6 +273,10 @@ namespace Ixtarex.Engine.UI.Controls
 
             this.optionsAreDirty = false;
 
+            if (optionBySprite != null)
+                foreach (DisplayObject oldClip in optionBySprite.Keys)
+                    optionsContainer.RemoveChild(oldClip);
+
             optionBySprite = new Dictionary<DisplayObject, OptionData>(options.Count());
 
             foreach (OptionData option in this.options)
@@ -322,6 +326,7 @@ namespace Ixtarex.Engine.UI.Controls
                 // Keys are the clip objects. OptionSelected looks tapped clips up here, so a clip
                 // not built in the latest rebuild throws there.
                 optionBySprite.Add(optionClip, option);
+                optionsContainer.AddChild(optionClip);
             }
 
             optionsContainer.AutoFitSprite = this.optionsBackgroundSprite;
@@ -332,6 +337,7 @@ namespace Ixtarex.Engine.UI.Controls
         private void OptionSelected(DisplayObject sprite)
         {
             SetSelectedOption(optionBySprite[sprite]);
+            isExpanded = false;
             Close();
         }
 
@@ -399,6 +405,19 @@ namespace Ixtarex.Engine.UI.Controls
                         RemoveChild(GetManagedSprite(spriteType.ToString()));
                         break;
                 }
+            }
+
+            switch (spriteType)
+            {
+                case SpriteType.ButtonSprite:
+                    buttonSprite = sprite;
+                    break;
+                case SpriteType.OptionSprite:
+                    optionSprite = sprite;
+                    break;
+                case SpriteType.OptionsBackgroundSprite:
+                    optionsBackgroundSprite = sprite;
+                    break;
             }
 
             // Passing null only removes the current sprite of that kind.
