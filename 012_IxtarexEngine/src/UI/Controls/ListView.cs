@@ -618,7 +618,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             // The count is taken before the add, so the cap triggers when the list was already
             // full. Example: cap 2 with two selected gives three entries, and DeselectItemAt then
-            // receives 2. A cap of -1 never triggers.
+            // receives the oldest or newest selected item index. A cap of -1 never triggers.
             int currentItemsSelected = selectedIndexes.Count;
 
             if (itemSelect != null)
@@ -630,7 +630,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             if (maxSelectableItems != -1 && currentItemsSelected == maxSelectableItems)
             {
-                int indexSelectedToBeDeselected = deselectOldest ? selectedIndexes.Count - 1 : selectedIndexes.Count - 1;
+                int indexSelectedToBeDeselected = selectedIndexes[deselectOldest ? 0 : selectedIndexes.Count - 1];
                 selectedIndexes.Sort();
                 DeselectItemAt(indexSelectedToBeDeselected);
             }
