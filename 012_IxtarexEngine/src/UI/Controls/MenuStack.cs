@@ -303,14 +303,10 @@ namespace Ixtarex.Engine.UI.Controls
 				this.onChanged(this, new MenuStackEventArgs(MenuEvent.Removed, null, MenuStackEventArgs.MenuAction.Invalid) { Item = item });
 			}
 
-			// For a menu with DisposeOnRemove set, the stack's Destroyed event is raised, with the
-			// stack as sender.
+			// A menu with DisposeOnRemove set is disposed when it is removed.
 			if (item.DisposeOnRemove)
 			{
-				if (this.onDisposed != null)
-				{
-					this.onDisposed(this, EventArgs.Empty);
-				}
+				item.Dispose();
 			}
 		}
 
