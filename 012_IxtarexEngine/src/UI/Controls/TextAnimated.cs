@@ -240,6 +240,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			tempArr = new GlyphTransform();
 			tempArr.AlignBounds = true;
+			tweenedObjects = new GlyphTransform[] { tempArr };
 
 			//any interpolated properties MUST be set in begin & end GlyphTransforms
 			beginObj.changeAll(tempArr, tempArr);
