@@ -591,20 +591,20 @@ namespace Ixtarex.Engine.UI.Controls
 
 				if (hAnchor == HorizontalAnchor.Left)
 				{
-					newX += newW / 2;
+					newX += newW / 2 + hPadding;
 				}
 				else if (hAnchor == HorizontalAnchor.Right)
 				{
-					newX -= newW / 2;
+					newX -= newW / 2 + hPadding;
 				}
 
 				if (vAnchor == VerticalAnchor.Top)
 				{
-					newY += newH / 2;
+					newY += newH / 2 + vPadding;
 				}
 				else if (vAnchor == VerticalAnchor.Bottom)
 				{
-					newY -= newH / 2;
+					newY -= newH / 2 + vPadding;
 				}
 
 				this.X = newX;
