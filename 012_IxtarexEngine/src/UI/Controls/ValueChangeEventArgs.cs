@@ -28,6 +28,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// </value>
         public string ValueID
         {
+            get { return valueID; }
             set { valueID = value; }
         }
 
@@ -43,6 +44,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// </value>
         public object PreviousValue
         {
+            get { return previousValue; }
             set { previousValue = value; }
         }
 
@@ -58,6 +60,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// </value>
         public object NewValue
         {
+            get { return newValue; }
             set { newValue = value; }
         }
 
@@ -125,6 +128,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// </value>
         public new T PreviousValue
         {
+            get { return previousValue; }
             set { previousValue = value; }
         }
 
@@ -140,6 +144,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// </value>
         public new T NewValue
         {
+            get { return newValue; }
             set { newValue = value; }
         }
 
