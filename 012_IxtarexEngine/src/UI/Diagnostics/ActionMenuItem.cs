@@ -29,7 +29,8 @@ namespace Ixtarex.Engine.UI.Diagnostics
 		{
 			for (int i = 0; i < parameters.Length; i++)
 			{
-				parameters[i] = parameterValues[i]?.GetValue(0) ?? Activator.CreateInstance(methodInfo.GetParameters()[i].ParameterType);
+				Type parameterType = methodInfo.GetParameters()[i].ParameterType;
+				parameters[i] = parameterValues[i]?.GetValue(0) ?? (parameterType == typeof(string) ? string.Empty : Activator.CreateInstance(parameterType));
 			}
 		}
 
