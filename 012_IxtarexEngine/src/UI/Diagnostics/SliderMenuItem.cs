@@ -226,16 +226,17 @@ namespace Ixtarex.Engine.UI.Diagnostics
             {
                 if (previousValue != null)
                 {
-                    selectedIndex = 0;
+                    int index = 0;
                     foreach (var value in values)
                     {
                         // Boxed value types compare by reference here, so only the exact same
                         // boxed instance matches.
                         if (value == previousValue)
                         {
+                            selectedIndex = index;
                             break;
                         }
-                        selectedIndex++;
+                        index++;
                     }
                 }
             }
@@ -342,7 +343,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
                 }
             }
 
-            PropertyInfo propertyInfo = value as PropertyInfo;
+            propertyInfo = value as PropertyInfo;
             if (propertyInfo != null)
             {
                 DebugAttribute[] attributes = (DebugAttribute[])propertyInfo.GetCustomAttributes(typeof(DebugAttribute), true);
@@ -370,9 +371,9 @@ namespace Ixtarex.Engine.UI.Diagnostics
                                     {
                                         var list = (System.Collections.IEnumerable)announcers;
 
-                                        // Unlike the field path, this starts at -1 when nothing
+                                        // Like the field path, this starts at 0 when nothing
                                         // matches the default.
-                                        selectedIndex = -1;
+                                        selectedIndex = 0;
 
                                         values = new object[list.Cast<object>().Count() + 2];
                                         names = new string[list.Cast<object>().Count() + 2];
