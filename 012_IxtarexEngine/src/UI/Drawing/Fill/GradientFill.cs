@@ -63,6 +63,7 @@ namespace Ixtarex.Engine.UI.Drawing.Fill
 			GradientType = gradientType;
 			ColorStops = colorStops;
 			Box = box;
+			this.matrix2D = matrix2D ?? this.matrix2D;
 		}
 
 		public GradientFill() : base()
