@@ -98,10 +98,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			if (this.bitmapData != null)
 			{
         ColorTransform? clrtransform = null;
-				// With a parent, the parent's transform is copied onto this bitmap after drawing.
+				// With a parent, this bitmap's own transform is kept and set back after drawing.
 				// The current frame still uses this bitmap's own transform.
 				if(Parent != null)
-          clrtransform = Parent.ColorTransform;
+          clrtransform = this.ColorTransform;
 
 				displayParams = displayParams.PatchColorTransform(this.ColorTransform);
 				this.bitmapData.Display(renderHandler, displayParams);
