@@ -122,8 +122,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		public void DrawEllipse(float x, float y, float width, float height)
 		{
 			float startAngle = 0f;
-			// Stops at 359 degrees; the final segment in DrawEllipseRegion closes the outline.
-			float endAngle = 359f;
+			// Runs a full 360 degrees; the final segment in DrawEllipseRegion closes the outline.
+			float endAngle = 360f;
 			bool moveTo = true;
 			DrawEllipseRegion(x, y, width, height, startAngle, endAngle, moveTo);
 		}
@@ -135,8 +135,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		void DrawEllipseRegion(float x, float y, float width, float height, float startAngleDeg, float endAngleDeg, bool moveTo)
 		{
-			// Draws one vertex every 10 degrees. For 0 to 359 that gives vertices at 10 through
-			// 350, then a last one at exactly 359.
+			// Draws one vertex every 10 degrees. For 0 to 360 that gives vertices at 10 through
+			// 350, then a last one at exactly 360.
 			float angStep = 10f;
 
 			// convert angles to rad
