@@ -344,6 +344,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 				if (dragEvent.PreventDefaultTriggered)
 				{
+					if (dragState.currentDropTarget != null && dragState.currentDropTarget != locatedTarget)
+					{
+						dragEvent = DragEventArgs.CreateDragEvent(
+								this, (DragEventArgs.SEntities.DragData)dragState.data,
+								dragState.currentDropTarget, null, dragState.currentDropTarget.GlobalToLocal(touchEvent.GlobalPosition));
+
+						dragState.currentDropTarget.DispatchEvent(dragEvent);
+					}
 					dragState.currentDropTarget = locatedTarget;
 					return;
 				}
@@ -359,13 +367,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 				dragState.currentDropTarget.DispatchEvent(dragEvent);
 			}
-			// This may be a target that did not accept, or null when nothing is under the touch.
-			dragState.currentDropTarget = locatedTarget;
+			// No target is current after a refusal or when nothing is under the touch.
+			dragState.currentDropTarget = null;
 		}
 
 		/// <summary>
-		/// The drop is delivered only when a target is current, and the Stage handlers are removed
-		/// only on that path.
+		/// The drop is delivered only when a target is current; the Stage handlers are removed
+		/// in either case.
 		/// </summary>
 		private void Stage_CaptureTouchEnd(object sender, TouchEventArgs touchEvent)
 		{
@@ -379,8 +387,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					droppableTarget.OnDragDrop(new DragEventArgs( this, dragState.data, 
 						dragState.currentDropTarget, null,
 						dragState.currentDropTarget.GlobalToLocal(touchEvent.GlobalPosition)));
-				EndDragDrop();
 			}
+			EndDragDrop();
 		}
 
 		#endregion
