@@ -112,7 +112,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			// one.
 			if (currentFrameNumber != frame)
 			{
-				gotoFrameScript = frameScripts.TryGetValue(frame, out var script) ? script : null;
+				gotoFrameScript = frameScripts.TryGetValue(frame - 1, out var script) ? script : null;
                 // call FrameScript init of the next goto frame that exists 
 				// if the user calls GotoAndPlay
 			}
@@ -306,8 +306,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			}
 
 
-			// On looping, the frame number goes back to the beginning and the script stored under
-			// key 1 is queued for the next step; a clip that does not loop stops on its last frame.
+			// On looping, the frame number goes back to the beginning and frame 1's script (stored
+			// under key 0) is queued for the next step; a clip that does not loop stops on its last frame.
 			if (currentFrameNumber >= TotalFrames)
 			{
 				// if we reach the last frame we loop and navigate back to the beginning
