@@ -342,7 +342,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			if (obj != null)
 			{
 				DisplayObject dispObj = GetChildAtDepth(depth);
-				if (dispObj.Name == movieDef.ConstructMovieAttributes(tag.Coordinates.attributes).ClassName + "." + depth + "." + frame)
+				if (dispObj.Name == (tag.HasOption(PlaylistData.PlaceObject2Option.ClassName) ? tag.GetOption(PlaylistData.PlaceObject2Option.ClassName) : movieDef.ConstructMovieAttributes(tag.Coordinates.attributes).ClassName) + "." + depth + "." + frame)
 				{
 					RemoveChildAt(depth, true);
 				}
@@ -436,6 +436,24 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			else
 			{
 				newDispObj = movieDef.CreateDisplayObjectInstance(characterID, className, movieDef.AssetFile);
+			}
+
+			if (newDispObj != null)
+			{
+				if (matrix != null)
+				{
+					newDispObj.SetMatrix(matrix.Value);
+				}
+				if (cxform != null)
+				{
+					newDispObj.SetColorTransform(cxform.Value);
+				}
+				if (filers != null)
+				{
+					newDispObj.SetFilters(filers);
+				}
+				newDispObj.BlendMode = blendMode;
+				newDispObj.name = name;
 			}
 
 			RemoveChildAt(oldDepth, true);
