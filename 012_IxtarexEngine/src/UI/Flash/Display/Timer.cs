@@ -47,7 +47,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		public void Restart()
 		{
-			Stop();
+			sw.Reset();
 			elapsedMillisecondsSinceLastTick = 0;
 			Start();
 		}
