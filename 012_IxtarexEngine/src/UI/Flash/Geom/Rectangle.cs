@@ -160,9 +160,9 @@ namespace Ixtarex.Engine.UI.Flash.Geom
 		{
 			get
 			{
-				// Only a negative width or height makes a rectangle invalid. A zero-size rectangle
-				// is still valid.
-				return width >= 0 && height >= 0;
+				// A negative width or height, or the Invalid marker position, makes a rectangle invalid.
+				// A zero-size rectangle elsewhere is still valid.
+				return width >= 0 && height >= 0 && !(x == float.MaxValue && y == float.MaxValue);
 			}
 		}
 
