@@ -59,8 +59,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
             switch (this.SubTitles.Options.HAlign)
             {
                 case HorizontalAlignment.Left:
-                    // Example: screen 1280, width 800, padding 10 gives X = 10 + 240 = 250.
-                    this.Tf.X = (float)this.SubTitles.Options.Padding + ((float)EngineConfig.Instance.ScreenSize.Width - this.Tf.Width) * 0.5f;
+                    // Example: width 800, padding 10 gives X = 10 + 400 = 410.
+                    this.Tf.X = (float)this.SubTitles.Options.Padding + this.Tf.Width * 0.5f;
                     break;
                 case HorizontalAlignment.Right:
                     // Example: screen 1280, padding 10, width 800 gives X = 1270 - 400 = 870.
