@@ -71,6 +71,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
 
 		private TimeSpan? playTime;
 
+		private long pendingTicks;
+
 		[FileName("FilePath", "*.ogg, *.webm")]
 		/// <summary>
 		/// Gets or sets the path to the file containing video data.
@@ -170,6 +172,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             // The file name is resolved against the persistent game directory, so it is expected
             // to be relative to that directory.
+            if (this.nativeVideo.GetObject() != IntPtr.Zero)
+                this.nativeVideo.Dispose();
             this.nativeVideo = new NativeVideo(new GameDirectory().GetPath(GameDirectoryType.ePersistent, this.file));
             this.nativeVideo.Open();
 
@@ -200,9 +204,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
                 foreach (var handler in subtitles.Handlers)
                     handler.HandleSubtitle(ref dt, this);
 
-                // The delta is converted to whole milliseconds and the fraction is dropped. For
-                // example, 166,667 ticks / 10,000 gives 16 ms, not 16.67.
-                int status = nativeVideo.Update((int)(dt.Ticks / TimeSpan.TicksPerMillisecond));
+                // The delta is converted to whole milliseconds and the fraction is carried over to
+                // the next frame. For example, 166,667 ticks / 10,000 gives 16 ms, keeping 6,667 ticks.
+                long totalTicks = dt.Ticks + pendingTicks;
+                pendingTicks = totalTicks % TimeSpan.TicksPerMillisecond;
+                int status = nativeVideo.Update((int)(totalTicks / TimeSpan.TicksPerMillisecond));
                 // Any state other than PLAYING disposes the object, which raises PlaybackChanged
                 // with Stopped.
                 if (status != (int)NativeVideo.PlaybackState.PLAYING)
