@@ -83,10 +83,13 @@ namespace Ixtarex.Engine.UI.Flash.Media
 
 		public override void Dispose()
 		{
-			// Only a display with a root is torn down. The native side is detached before the
+			// Only a display with a root detaches its native side. The native side is detached before the
 			// root's native object is released.
 			if (rootObject == null)
+			{
+				base.Dispose();
 				return;
+			}
 			nativeWorldDisplay.SetRoot(IntPtr.Zero);
 			rootObject.Dispose();
 			rootObject = null;
