@@ -295,6 +295,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
                 // Forces FormatText below to run even when no reformat was pending.
                 this.formatText = true;
+                this.plainText = null;
                 this.metrics.Text = value;
                 this.nativeTextfield.Text = value;
                 this.FormatText();
@@ -688,6 +689,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 this.plainText = value.InitialText;
                 this.SetTextFormat(textFormat2);
                 this.FormatText();
+                this.nativeTextfield.ContentChanged += this.NativeTextfieldContentChanged;
                 this.AddChildRaw(this.nativeTextfield, null);
             }
         }
@@ -734,8 +736,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
             bool flag = !this.formatText;
             if (!flag)
             {
-                // Initial definition text wins until the user edits the content, which clears
-                // plainText.
+                // Initial definition text wins until the user edits the content or Text is set,
+                // either of which clears plainText.
                 this.nativeTextfield.Text = ((this.plainText != null) ? this.plainText : this.metrics.Text);
                 bool autoHeight = this.autoHeight;
                 if (autoHeight)
@@ -912,7 +914,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             // A second Dispose removes the queued DISPOSE event. The first one only marks it as
             // pending.
-            bool pending_DISPOSE = this.nativeTextfield.Pending_DISPOSE;
+            bool pending_DISPOSE = this.nativeTextfield == null || this.nativeTextfield.Pending_DISPOSE;
             if (pending_DISPOSE)
             {
                 EventDispatcher.RemoveEventFromQueue(Ixtarex.Engine.UI.Flash.Events.Event.DISPOSE, this);
@@ -925,7 +927,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             // Delegate removal matches on target and method, so a new delegate removes the one
             // added on tap.
             instance.OnKeyboardTapped = (EventHandler)Delegate.Remove(instance.OnKeyboardTapped, new EventHandler(this.ActivateHandler));
-            this.nativeTextfield.Dispose();
+            if (this.nativeTextfield != null) this.nativeTextfield.Dispose();
             // The native field, metrics and style sheet are null from here on, so members that use
             // them must not run after Dispose.
             this.nativeTextfield = null;
