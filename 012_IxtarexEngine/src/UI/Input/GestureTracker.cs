@@ -65,6 +65,12 @@ namespace Ixtarex.Engine.UI.Input
 		{
 			if (target != null)
 			{
+				if (isTrackingInputs == true)
+				{
+					StopTrackingInput();
+				}
+				StopTickerUpdate();
+				RemoveInputHandlers();
 				DereferenceTarget();
 			}
 		}
@@ -81,6 +87,9 @@ namespace Ixtarex.Engine.UI.Input
 				StartTrackingInput();
 				touchID = touchEvent.TouchPointID;
 				currentTouchTarget = target;
+				startTime = currentTimeSeconds;
+				greatestDisplacement = 0;
+				hasDispatchedHold = false;
 				isTouchDown = true;
 				StartTickerUpdate();
 			}
