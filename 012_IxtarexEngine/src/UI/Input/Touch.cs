@@ -202,7 +202,7 @@ namespace Ixtarex.Engine.UI.Input
             const float MIN_COEF_OF_FRICTION = 0.1f;
             const float MAX_COEF_OF_FRICTION = 0.97f;
 
-            float s = friction;
+            float s = Friction;
             // At s = 1, k is 0 and the velocity adds nothing to the destination.
             float k = 1 - s;
 
