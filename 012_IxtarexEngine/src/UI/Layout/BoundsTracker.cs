@@ -67,7 +67,7 @@ namespace Ixtarex.Engine.UI.Layout
 		/// <summary>
 		/// Keyed by list index, so the entries can be sparse, e.g. only indices 3 and 7 present.
 		/// </summary>
-		Dictionary<int, Rectangle> boundsEntries;
+		Dictionary<int, Rectangle> boundsEntries = new Dictionary<int, Rectangle>();
 		private Dictionary<int, Rectangle> BoundsEntries { set { boundsEntries = value; } }
 
 		DisplayObject coordinateSpace;
