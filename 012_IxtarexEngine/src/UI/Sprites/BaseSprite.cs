@@ -253,6 +253,8 @@ namespace Ixtarex.Engine.UI.Sprites
 			{
 				world.AddComponentVisitHandlers(this);
 				RemovedFromStage += RemovedFromStageHandler;
+				
+				LayoutManager.OnNeedUpdateLayout += OnNeedUpdateLayout;
 			}
 		}
 
@@ -269,9 +271,8 @@ namespace Ixtarex.Engine.UI.Sprites
 			if ( world != null )
 			{
 				world.RemoveComponentVisitHandlers(this);
-				
-				LayoutManager.OnNeedUpdateLayout -= OnNeedUpdateLayout;
 			}
+			LayoutManager.OnNeedUpdateLayout -= OnNeedUpdateLayout;
 		}
 
 		private void OnNeedUpdateLayout(object sender, EventArgs e)
