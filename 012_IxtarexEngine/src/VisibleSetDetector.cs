@@ -29,13 +29,13 @@ namespace Ixtarex.Engine
         {
             var box = GameObject.UseComponent<VisibleSetBox>();
 
-            // In the editor, showing the view box also thaws the box for the same window.
+            // In the editor, showing the view box also thaws the box; it is frozen again only when freeze is on.
             if(freeze || showViewBox)
                 box.Frozen = false;
 
             mode.ApplySingle(GameObject);
 
-            if(freeze || showViewBox)
+            if(freeze)
                 box.Frozen = true;
         }
 
