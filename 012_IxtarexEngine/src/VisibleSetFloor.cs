@@ -50,7 +50,7 @@ namespace Ixtarex.Engine
                 worldMesh2.WorldSize *= mode ?? Vector2.UnitY;
             
             // Area data
-            var floorData = builder.options.areaData[Math.Max((int)(data.x / size?.x), Math.Min((int)(data.z / size?.z), builder.options.areaData.Length - 1))];
+            var floorData = builder.options.areaData[Math.Max(0, Math.Min((int)(data.z / size?.z), builder.options.areaData.Length - 1))];
             // With no range, the height is offset by the midpoint of the area's min and max plus
             // profileHeight, scaled by size.y. For example, min 2, max 6, height 1 and size.y 3
             // give position.y + 15.
