@@ -36,9 +36,9 @@ namespace UserInterface.CollectionControllerStates
                 tweeener.cubicBezierDuration(-this.context.scrollPositionY, 600, -this.context.expectedSnapingPos, 4, -2, 1);
             }
 
-            // Starts from the negated scroll position on the active axis. A missing snap target
+            // Starts from the scroll position on the active axis. A missing snap target
             // means 0.
-            this.startPosition = this.context.Horizontal ? -this.context.scrollPositionX : -this.context.scrollPositionY;
+            this.startPosition = this.context.Horizontal ? this.context.scrollPositionX : this.context.scrollPositionY;
             this.targetPosition = this.context.expectedSnapingPos == null ? 0 : (float)this.context.expectedSnapingPos;
 
         }
