@@ -169,11 +169,12 @@ namespace UserInterface.Components
         {
             var offsetX = ((UIScrollingList)sender).scrollPositionX;
             var offsetY = ((UIScrollingList)sender).scrollPositionY;
+            var viewRatio = ((UIScrollingList)sender).getVisibleItemCount() / (float)((UIScrollingList)sender).numItems;
 
             if (((UIScrollingList)sender).isHorizontal == true)
-                UpdateBars(1f, offsetX, false);
+                UpdateBars(viewRatio, offsetX, false);
             else
-                UpdateBars(1f, offsetY, false);
+                UpdateBars(viewRatio, offsetY, false);
         }
 
         /// <summary>
@@ -271,7 +272,7 @@ namespace UserInterface.Components
                 // redraw the vertical scroll bar
                 if (viewRatio < 1.0f)
                 {
-                    if (((UIScrollingList)_container).scrollableDirection[0] == true)
+                    if (!(_container is UIScrollingList) || ((UIScrollingList)_container).scrollableDirection[0] == true)
                     {
                         visible = true;
                         drawVScollBar(theGraph, viewRatio, positionRatio);
@@ -334,7 +335,7 @@ namespace UserInterface.Components
             var color = new Ixtarex.Engine.Color(0, 0.56f, 0.78f, 0.7f);
 
 
-            if (((UIScrollingList)_container).scrollableDirection[1] == true)
+            if (_container is UIScrollingList && ((UIScrollingList)_container).scrollableDirection[1] == true)
                 return;
 
             theWidth = 256 - 2; // hardcoded track length
