@@ -145,6 +145,7 @@ namespace UserInterface.MainMenuCommands
 
             if (currentTask.IsCompleted)
             {
+                await currentTask;
                 return;
             }
 
@@ -189,6 +190,8 @@ namespace UserInterface.MainMenuCommands
             {
                 cancelTaskCompletionSource.SetResult(true);
             }
+
+            await currentTask;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
