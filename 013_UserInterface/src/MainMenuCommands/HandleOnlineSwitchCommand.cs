@@ -222,7 +222,7 @@ namespace UserInterface.MainMenuCommands
                             await easyOnline.UpdateLeaderboardsContent();
                         }
 
-                        if (easyOnline.RemainingTransactionInterval == 0)
+                        if (easyOnline.RemainingTransactionInterval <= 0)
                         {
                             await new HandleRunTransactionsCommand().Execute();
                         }
