@@ -77,8 +77,8 @@ namespace UserInterface.MainMenuCommands
             await MainMenuLogic.StartMainMenuWithLoadingScreen(doAfterFirstUpdates: (success) =>
             {
                 // Shows the event screen only when the menu started and the asset content level
-                // equals the screen resource's level; otherwise the redirection is cancelled.
-                if (success && PlayerSave.AssetContentLevel == World.GetResourceDefinition(WorldScreens.TENLEVELCHALLENGEEVENT).Level)
+                // is at least the screen resource's level; otherwise the redirection is cancelled.
+                if (success && PlayerSave.AssetContentLevel >= World.GetResourceDefinition(WorldScreens.TENLEVELCHALLENGEEVENT).Level)
                 {
                     ShowScreen.Instance.Execute(WorldScreens.TENLEVELCHALLENGEEVENT);
                 }
