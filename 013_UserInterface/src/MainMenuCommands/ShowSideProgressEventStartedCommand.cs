@@ -82,13 +82,13 @@ namespace UserInterface.MainMenuCommands
                     // Enabled only while no side progress is underway and the card collection
                     // event is not yet complete.
                     canExecute = sideProgressManager.State == SideProgressState.None
-                                && !(sem.ActiveSocialEvent as Game.SocialEvents.ConcreteEvents.Minigame.CardCollectionEvent.CardCollectionSocialEvent).IsComplete;
+                                && (sem.ActiveSocialEvent as Game.SocialEvents.ConcreteEvents.Minigame.CardCollectionEvent.CardCollectionSocialEvent)?.IsComplete == false;
                     break;
 
                 case SocialEventManifest.GraphId.SpadesJackpotEventGraph:
                     // Same rule as above, applied to the spades jackpot event.
                     canExecute = sideProgressManager.State == SideProgressState.None
-                                && !(sem.ActiveSocialEvent as Game.SocialEvents.ConcreteEvents.SpadesJackpot.SpadesJackpotSocialEvent).IsComplete;
+                                && (sem.ActiveSocialEvent as Game.SocialEvents.ConcreteEvents.SpadesJackpot.SpadesJackpotSocialEvent)?.IsComplete == false;
                     break;
             }
 
