@@ -55,8 +55,8 @@ namespace UserInterface.MainMenuCommands
             canExecute = EasyOnline.IsStatus(EasyOnlineComponent.EConnectionStatus.Success);
             if(!canExecute)
             {
-                // The handler removes itself on the first notification, so only one status change
-                // is ever handled per subscription.
+                // The handler removes itself once a successful status arrives; other status changes
+                // leave it subscribed.
                 EasyOnline.OnConnectionStatusChanged += ConnectionStatusChanged;
                 return;
             }
@@ -75,8 +75,8 @@ namespace UserInterface.MainMenuCommands
 
         private void ConnectionStatusChanged(EasyOnlineComponent.EConnectionStatus connectionStatus)
         {
-            // Unsubscribe first. Whatever status arrives, the connection is treated as ready from
-            // here on.
+            // Only a successful status marks the connection as ready; unsubscribe once it arrives.
+            if(connectionStatus != EasyOnlineComponent.EConnectionStatus.Success) return;
             EasyOnline.OnConnectionStatusChanged -= ConnectionStatusChanged;
 
             // EasyOnline event was triggered => check sceneLoaded event
