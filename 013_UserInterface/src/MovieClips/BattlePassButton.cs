@@ -33,7 +33,10 @@ namespace UserInterface.MovieClips
             // The unlock button is optional. Without it, only the main tap, when added, forwards
             // the release.
             if (btnUnlock is not null)
+            {
+                btnUnlock.TouchTap -= BtnUnlock_TouchTap;
                 btnUnlock.TouchTap += BtnUnlock_TouchTap;
+            }
         }
 
         /// <summary>
