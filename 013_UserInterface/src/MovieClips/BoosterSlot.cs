@@ -81,10 +81,12 @@ namespace UserInterface.MovieClips
 
         private void UpdateBgAndIcons()
         {
-            // The tick and the icon alpha are reset on every refresh, so a previous empty or
-            // locked look does not carry over.
+            // The tick, the icon and background alpha, and the icon tint are reset on every
+            // refresh, so a previous empty or locked look does not carry over.
             iconTick.Visible = false;
             icon.Alpha = 1f;
+            bg.Alpha = 1f;
+            ((ITintable)icon).Tint = "FFFFFF";
 
             if (BoosterType == BoosterType.NumBoosters)
             {
