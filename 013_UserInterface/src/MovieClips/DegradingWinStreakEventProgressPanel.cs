@@ -21,10 +21,9 @@ namespace UserInterface.MovieClips
 
         private readonly DegradingWinStreakEvent degradingWinStreakEvent;
         /// <summary>
-        /// One source serves the panel's whole life; once cancelled on removal, it stays cancelled
-        /// if the panel is added again.
+        /// Cancelled on removal; a fresh source is created when the panel is added again.
         /// </summary>
-        private readonly CancellationTokenSource cancellationTokenSource;
+        private CancellationTokenSource cancellationTokenSource;
 
         public DegradingWinStreakEventProgressPanel(DegradingWinStreakEvent degradingWinStreakEvent)
         {
@@ -37,6 +36,11 @@ namespace UserInterface.MovieClips
 
         private void OnAddedToStage(object sender, EventArgs args)
         {
+            if (this.cancellationTokenSource.IsCancellationRequested)
+            {
+                this.cancellationTokenSource.Dispose();
+                this.cancellationTokenSource = new CancellationTokenSource();
+            }
             LoadIcons();
         }
 
