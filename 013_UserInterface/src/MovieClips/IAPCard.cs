@@ -79,7 +79,7 @@ namespace UserInterface.MovieClips
 			{
 				btnBuy.Label = promo;
 				textPriceOld.Text = text;
-				RemoveChild(btnBuy);
+				AddChild(btnBuy);
 				AddChild(PromoLinePrice);
 
 				AddChild(textPriceOld);
