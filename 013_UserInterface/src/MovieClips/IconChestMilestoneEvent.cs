@@ -55,10 +55,11 @@ namespace UserInterface.MovieClips
 				// if event callback is set then callback
 				if(OnAnimationEnded != null)
 				{
-					OnAnimationEnded();
-					// Cleared after the call, so each assignment fires at most once and must be
+					Action callback = OnAnimationEnded;
+					// Cleared before the call, so each assignment fires at most once and must be
 					// set again for the next animation.
 					OnAnimationEnded = null;
+					callback();
 				}
 			}
 		}
