@@ -80,15 +80,17 @@ namespace UserInterface.MovieClips
 			renderLeft.Visible = side == Side.Left;
 			renderRight.Visible = side == Side.Right;
 
-			// The narrator gets no name tag. Returning here leaves the last* fields holding the
-			// previous speaker.
+			// The narrator gets no name tag. The speaker is recorded, so the previous speaker's
+			// next line is not skipped and shows the tag again.
 			if(speakerNameID == "narrator")
 			{
 				tag.VisibleChildren = false;
+				lastSpeakerNameID = speakerNameID;
 				return;
 			}
 
 			render.VisibleChildren = true;
+			tag.VisibleChildren = true;
 
 			// Cached for the early-return check on the next call.
 			lastPose = pose;
