@@ -48,7 +48,7 @@ namespace UserInterface.MovieClips
 				cancellationTokenSource.Cancel();
 			cancellationTokenSource = new CancellationTokenSource();
 
-			if (y == -header.y)
+			if (y == 0)
 			{
 				// do nothing if header is in position
 				return;
@@ -61,7 +61,7 @@ namespace UserInterface.MovieClips
 			// other.
 			Tween(kAnimTime, 0, 1, (t, pct) =>
 			{
-				y = cachedY + t * header.y;
+				y = cachedY + t * (0 - cachedY);
 
 				return true;
 			}, cancellationTokenSource.Token)
