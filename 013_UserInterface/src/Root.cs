@@ -969,7 +969,7 @@ namespace UserInterface
             void PopupClosed()
             {
                 PopupGeneric popupGeneric = MenuStack.PeekMenu() as PopupGeneric;
-                isPopupClosedSource.SetResult(!(popupGeneric != null && popupGeneric.name == "popupGeneric"));
+                isPopupClosedSource.TrySetResult(!(popupGeneric != null && popupGeneric.name == "popupGeneric"));
             }
             
             EventManager.Instance.AddListener<BackButtonPressedEventArgs>(PopupClosed);
@@ -996,6 +996,7 @@ namespace UserInterface
             var popup = MenuStack.PeekMenu() as UIMenu;
             if (popup == null)
             {
+                EventManager.Instance.RemoveListener<BackButtonPressedEventArgs>(PopupClosed);
                 return;
             }
 
@@ -1046,9 +1047,9 @@ namespace UserInterface
             OnCoinsActionBtnTask();
 
             // Stop popup from being stuck when removing it through a crashlog
-            if (!isPopupClosedSource.Task.IsCompleted)
+            if (await isPopupClosedSource.Task)
             {
-                completion.SetResult(shouldReturnCoinsInsufficient);
+                completion.TrySetResult(shouldReturnCoinsInsufficient);
             }
         }
         
@@ -1090,6 +1091,7 @@ namespace UserInterface
             {
                 popup.SetRetryActionBtn(cleaner);
             }
+            PushPopup(popup);
         }
 
         private void UI_ColumnClearerTime()
@@ -1106,6 +1108,7 @@ namespace UserInterface
             {
                 popup.SetRetryActionBtn(cleaner);
             }
+            PushPopup(popup);
         }
 
         private void UI_RowClearerTime()
@@ -1121,6 +1124,7 @@ namespace UserInterface
             {
                 popup.SetRetryActionBtn(cleaner);
             }
+            PushPopup(popup);
         }
 
         private void ShowWinScene(object sender, LevelFinishedEventArgs args)
