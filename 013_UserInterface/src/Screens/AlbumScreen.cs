@@ -185,6 +185,9 @@ namespace UserInterface.Screens
         {
             var gameProgressHandler = GameProgressHandler.Instance;
 
+            CollectionPageCount = 0;
+            CurrentPageIndex = 0;
+
             for (int i = albumPageDataHolder.Series.Count - 1; i >= 0; --i)
             {
                 var series = albumPageDataHolder.Series[i];
@@ -263,16 +266,18 @@ namespace UserInterface.Screens
             var twBtnRight = new TweenProperties(collectionPage.btnRight, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtnRight, true, false).Apply();
             
+            var showToken = tweenCancellationToken;
+
             try
             {
-                await new TweenRunner(tweenCancellationToken).AddProperties(twTitle, twPage, twBtn, twBtnLeft, twBtnRight).TweenAsync();
+                await new TweenRunner(showToken).AddProperties(twTitle, twPage, twBtn, twBtnLeft, twBtnRight).TweenAsync();
             }
             catch (OperationCanceledException e)
             {
                 // If the screen's own token cancelled the tweens, they are rerun without a token
                 // so the elements still reach their end state. Any other cancellation is rethrown,
                 // and because this method is async void, no caller can observe it.
-                if (e.CancellationToken == tweenCancellationToken.Token)
+                if (e.CancellationToken == showToken.Token)
                     await new TweenRunner().AddProperties(twTitle, twPage, twBtn, twBtnLeft, twBtnRight).TweenAsync();
                 else
                     throw;
@@ -365,7 +370,14 @@ namespace UserInterface.Screens
                         tws.Add(twPage);
                     }
 
-                    var r = await new TweenRunner(tweenCancellationToken).AddProperties(tws.ToArray()).TweenAsync();
+                    try
+                    {
+                        var r = await new TweenRunner(tweenCancellationToken).AddProperties(tws.ToArray()).TweenAsync();
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        return;
+                    }
 
                     var levelsCompleted = 0;
 
@@ -388,7 +400,7 @@ namespace UserInterface.Screens
                         {
                             item.MC_Image.gotoAndStop("Character" + character.CharacterId);
 
-                            if (collectionPage.Series.SeriesType == AlbumPageDataEntity.SeriesType.WalkThrough)
+                            if (series.SeriesType == AlbumPageDataEntity.SeriesType.WalkThrough)
                             {
                                 item.SetTitle(item.AlbumCharacter);
                                 item.TitleInfo.text = item.AlbumCharacter;
@@ -403,7 +415,7 @@ namespace UserInterface.Screens
                             await LoadCollectionCharacter(pageCancellationTokenSource.Token, character, item);
                             item.SetLocked(true);
 
-                            if (collectionPage.Series.SeriesType == AlbumPageDataEntity.SeriesType.WalkThrough)
+                            if (series.SeriesType == AlbumPageDataEntity.SeriesType.WalkThrough)
                             {
                                 item.SetTitle(AlbumPageDataHolder.GetUNString(MobilizationUtils.TID_Album_Placeholder));
                                 item.TitleInfo.text = AlbumPageDataHolder.GetUNString(MobilizationUtils.TID_Album_Placeholder);
@@ -657,13 +669,15 @@ namespace UserInterface.Screens
             var twBtnRight = new TweenProperties(collectionPage.btnRight, 0.5f, easeFunction: EaseFunctions.EaseOutCubic);
             new TweenTransparency(twBtnRight, false, false).Apply();
 
+            var hideToken = tweenCancellationToken;
+
             try
             {
-                await new TweenRunner(tweenCancellationToken).AddProperties(twTitle, twPage, twBtn, twBtnLeft, twBtnRight).TweenAsync();
+                await new TweenRunner(hideToken).AddProperties(twTitle, twPage, twBtn, twBtnLeft, twBtnRight).TweenAsync();
             }
             catch (OperationCanceledException e)
             {
-                if (e.CancellationToken == tweenCancellationToken.Token)
+                if (e.CancellationToken == hideToken.Token)
                     await new TweenRunner().AddProperties(twTitle, twPage, twBtn, twBtnLeft, twBtnRight).TweenAsync();
                 else
                     throw;
