@@ -168,7 +168,9 @@ namespace UserInterface.Screens
                 {
                     this.collectionProgress.UpdateProgressBar();
                     // Whole seconds, truncated: 90.7 seconds left starts the timer at 90.
-                    this.timer.Init((int)this.BattlePassEvent.EndTime.TimeLeft.TotalSeconds, null);
+                    SocialEvent battlePassEvent = this.BattlePassEvent;
+                    if (battlePassEvent != null)
+                        this.timer.Init((int)battlePassEvent.EndTime.TimeLeft.TotalSeconds, null);
                 });
             };
         }
@@ -358,7 +360,7 @@ namespace UserInterface.Screens
             bool hasEverReachedCurrentTier = battlePassData.HasEverReachedCurrentTier();
 
             // Nothing changes unless the event is Running and some reward is still unclaimed.
-            if (this.BattlePassEvent.State != Game.SocialEvents.SocialEvent.EventState.Running ||
+            if (this.BattlePassEvent?.State != Game.SocialEvents.SocialEvent.EventState.Running ||
                 this.battlePassData.HasClaimedAllRewards())
                 return;
 
