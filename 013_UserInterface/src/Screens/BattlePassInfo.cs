@@ -48,8 +48,8 @@ namespace UserInterface.Screens
         {
             this.btnClose.visible = true;
             UIUtils.LocalizeTextfield(this.btnClose.Textfield, "CORE_BUTTON_CLOSE");
-            // The handler is added each time the screen is added to the stage; nothing shown
-            // removes it.
+            // The handler is added each time the screen is added to the stage; it is removed
+            // when the screen is removed from the stage.
             this.btnClose.TouchTap += BtnClose_TouchTap;
         }
 
@@ -67,6 +67,7 @@ namespace UserInterface.Screens
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
             base.OnRemovedFromStage(sender, e);
+            this.btnClose.TouchTap -= BtnClose_TouchTap;
         }
 
         private void BuyBattlePassInfo_EnterFrame(object sender, EventArgs e)
