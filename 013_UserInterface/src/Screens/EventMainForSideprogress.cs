@@ -119,6 +119,7 @@ namespace UserInterface.Screens
             this.EventMain.I2Banner.Playing = false;
 
             SetRedirections();
+            map.PopupManager.PopupShown -= HandleOutOfLivesRedirection;
             map.PopupManager.PopupShown += HandleOutOfLivesRedirection;
             // Paired with the removal in OnRemovedFromStage.
             spn.DisplayedChanged += BlockTLE;
