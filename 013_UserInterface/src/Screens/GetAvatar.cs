@@ -162,6 +162,7 @@ namespace UserInterface.Screens
 			Tween.Begin(mc).Position(new Vector3(CenterX, 20f, 50f), TimeSpan.FromSeconds(0.2f), null, () => 
 			{
 				bitmapLastScreen = BitmapData.TakeScreen(content.Parent as DisplayObjectContainer, content.Position, content.Size);
+				CaptainPlanetProxy.Screen.Stage.RemoveChild(mc);
 				MainMenu.AvatarOutfit = avatar.Id;
 				Close();
 			});
