@@ -191,7 +191,7 @@ namespace UserInterface.Screens
             isOnline = await Game.Common.VideoAdsHelper.IsInternetAvailable().ConfigureAwait(false);
         }
 
-        private void Claim_TouchTap(object sender, TouchEventArgs touchEvent)
+        private async void Claim_TouchTap(object sender, TouchEventArgs touchEvent)
         {
             // Everything pending is claimed before the window closes; the path is read afterwards
             // from the same manager.
@@ -202,7 +202,7 @@ namespace UserInterface.Screens
             ManagerPickUpCharacter.PickUpPath path = mgr.typePath;
 
             // Refreshes isOnline for the offer branch below.
-            CheckInternet();
+            isOnline = await Game.Common.VideoAdsHelper.IsInternetAvailable();
 
             switch (path)
             {
