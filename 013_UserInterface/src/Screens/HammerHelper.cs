@@ -103,6 +103,7 @@ namespace UserInterface.Screens
             {
                 Game.Context.User user = Game.Services.Context.UserManager.CurrentUser;
 
+                panel.TouchTap -= Close;
                 panel.TouchTap += Close;
 
                 if (user.NumBombs > 0)
