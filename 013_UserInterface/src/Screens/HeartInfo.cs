@@ -120,6 +120,8 @@ namespace UserInterface.Screens
 
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
+            btnClose.TouchTap -= BtnClose_TouchTap;
+
             StartHideAnimation();
 
             // Disposed right after the hide sequence is started.
