@@ -129,15 +129,25 @@ namespace UserInterface.Screens
         {
             // Subscribed before Close so the hide sequence starts once HeartUIScreen reports the
             // menu closed.
-            HeartUIScreen.Instance.OnMenuClosed += ()=>
-            {
-                StartHideAnimation();
-            };
+            HeartUIScreen.Instance.OnMenuClosed -= OnHeartMenuClosed;
+            HeartUIScreen.Instance.OnMenuClosed += OnHeartMenuClosed;
             
             Transition.Do(OutMenus(), .2f);
             animController.Dispose();
 
             HeartUIScreen.Instance.Close();
+        }
+
+        private void OnHeartMenuClosed()
+        {
+            HeartUIScreen.Instance.OnMenuClosed -= OnHeartMenuClosed;
+            StartHideAnimation();
+        }
+
+        private void OnMapMenuReady()
+        {
+            ManagerScreenMapCampaign.Singleton.OnMenuReady -= OnMapMenuReady;
+            TransactionManager.Instance.FinalizeAndShowPopup();
         }
 
         private void StartHideAnimation()
@@ -233,10 +243,8 @@ namespace UserInterface.Screens
                             AddIfVisible(regenTimeWait);
                         }, "Map" + map + "NoPopup");
 
-                        ManagerScreenMapCampaign.Singleton.OnMenuReady += () =>
-                        {
-                            AfterTransactionFinalized();
-                        };
+                        ManagerScreenMapCampaign.Singleton.OnMenuReady -= OnMapMenuReady;
+                        ManagerScreenMapCampaign.Singleton.OnMenuReady += OnMapMenuReady;
 
                         sequence.Add(new FloatTween
                         {
