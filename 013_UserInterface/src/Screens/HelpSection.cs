@@ -156,11 +156,14 @@ namespace UserInterface.Screens
 
             // Paragraph keys append "_" and a 1-based index to the topic key, such as
             // "UI_HELP_HOW_TO_PLAY_1".
-            for (int i = 0; i <= SubCategoriesLength[subsection]; i++)
+            for (int i = 0; i < SubCategoriesLength[subsection]; i++)
             {
                 MovieClip subsectionHolder = scrollArea.GetChildByName<MovieClip>(SubItemPrefix + subsection);
-                subsectionHolder.GameObject.RemoveAllEventListeners();
-                subsectionHolder.GameObject.RemoveAllChildren();
+                if (i == 0)
+                {
+                    subsectionHolder.GameObject.RemoveAllEventListeners();
+                    subsectionHolder.GameObject.RemoveAllChildren();
+                }
 
                 subsectionHolder.X = 0f;
                 subsectionHolder.Y = 0f;
@@ -172,6 +175,7 @@ namespace UserInterface.Screens
                 text.WordWrap = true;
                 text.Multiline = true;
                 text.Text = Localization.Get(MainCategories[subsection] + "_" + (i + 1));
+                text.Name = "text_" + (i + 1);
                 text.Position = new Rectangle(10, 0, subsectionHolder.ScaleX - 80, 0);
                 text.AutoSize = TextFieldAutoSize.Vertical;
                 text.OnSizeChanged += HelpSectionSubItemOnSizeChanged;
@@ -183,11 +187,14 @@ namespace UserInterface.Screens
                     Textfield textX = subsectionHolder.GameObject.GetChildByName<Textfield>("text_x");
                     Textfield textArrow = subsectionHolder.GameObject.GetChildByName<Textfield>("text_arrow");
 
-                    textX.X = text.TextFormat.TextWidth / 2f;
-                    textArrow.X = textArrow.TextFormat.TextWidth / 2f;
+                    if (textX != null)
+                        textX.X = text.TextFormat.TextWidth / 2f;
+                    if (textArrow != null)
+                        textArrow.X = textArrow.TextFormat.TextWidth / 2f;
                 }
 
                 // Tapping the opened topic returns to the main list, except for "sub0".
+                subsectionHolder.TouchTap -= HelpSectionSubItemRemovedFromStage;
                 subsectionHolder.TouchTap += HelpSectionSubItemRemovedFromStage;
             }
         }
