@@ -108,7 +108,7 @@ namespace UserInterface.Screens
 			{
 				BtnRight_TouchTap(null, null);
 			}
-			else if (panel.x >= -225 && (panel.x - 100 >= 250  || panel.x - 100 >= panel.x) && currentIndex > 0)
+			else if (panel.x >= -225 && (panel.x - 100 >= -250 || panel.x - 100 >= panel.x) && currentIndex > 0)
 			{
 				BtnLeft_TouchTap(null, null);
 			}
