@@ -395,6 +395,10 @@ namespace UserInterface.Screens
 				{
 					ClickToProceedSoftTutorial();
 				}
+				else
+				{
+					return;
+				}
 			}
 			// The touch is rejected before the pause request, so it is not also handled by
 			// whatever the pause brings up.
