@@ -78,9 +78,9 @@ namespace UserInterface.Screens
             var animation = EntityDefOf.TransitionLevelRandom.CreateView() as PlayerView;
             animation.DetachFromParent();
 
-            // The text key is one above the pick. For level 3 the name comes from "lvl_sel_lvl4",
-            // while the item focused below is "LevelSelect1_level3".
-            tfLevel.textRandLevelName.text = RegionDataManager.Instance.GetString("lvl_sel_lvl" + (level + 1));
+            // The text key matches the pick. For level 3 the name comes from "lvl_sel_lvl3",
+            // and the item focused below is "LevelSelect1_level3".
+            tfLevel.textRandLevelName.text = RegionDataManager.Instance.GetString("lvl_sel_lvl" + level);
 
             //Play animation again
             animation.PlayAnimation("TransitionTextSelectLevel", false, () =>
@@ -129,8 +129,8 @@ namespace UserInterface.Screens
                 const int timer = 1500;
                 Services.Delay((float)timer / 1000, () =>
                 {
-                    // Always 4, so the transition text needs levels to hold at least five entries.
-                    var level = (3) + 1;
+                    // The tapped level, so the transition text matches the level that is loaded.
+                    var level = (int)index;
                     // CampaignIndex is zero-based; parseLevel is the one-based number shown to the
                     // player.
                     var parseLevel = ((int)levels[level].CampaignIndex + 1);
@@ -161,11 +161,10 @@ namespace UserInterface.Screens
                     var despBackground = animation.FindChild<Sprite>("bg_logo");
                     despBackground.visibility = false;
 
-                    // The single-stage children are looked up inside the sequence clip, not inside
-                    // singleLevel.
-                    var singleBackground = animation.FindChild<Sprite>("bg_logo_0001"); //text select map ( single)
+                    // The single-stage children are looked up inside singleLevel.
+                    var singleBackground = singleLevel.FindChild<Sprite>("bg_logo_0001"); //text select map ( single)
                     singleBackground.visibility = false;
-                    var singleTransitionText = animation.FindChild<TextField>("txt_select_map");
+                    var singleTransitionText = singleLevel.FindChild<TextField>("txt_select_map");
                     singleTransitionText.visibility = false;
 
                     // CreateView is cast with "as", so singleLevel is null when the view is not a
@@ -233,7 +232,7 @@ namespace UserInterface.Screens
                     Services.ScreenTransitionManager.ShowLoadingScreen(timer);
                     Services.Delay(2, () =>
                     {
-                        // Loads the tapped level (index), not the fixed entry used for the
+                        // Loads the tapped level (index), the same entry used for the
                         // transition text.
                         var levelData = levels[(int)index];
 
