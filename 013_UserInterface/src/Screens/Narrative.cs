@@ -449,7 +449,7 @@ namespace UserInterface.Screens
                 {
                     btnSkip.Visible = true;
 
-                    if (NarrativeController.CurrentNarrative.StepIndex == 5)
+                    if (NarrativeController.CurrentNarrative.StepIndex == 5 && poi != null)
                     {
                         add(poi.actionIcon);
                     }
