@@ -274,7 +274,7 @@ namespace UserInterface.Screens
 			var challengePanel = (ChallengePanel) app.GetMenu(RedirectScreen.ChallangePanel.ToString());
 			var outOfMovesRedirect = new OutOfMovesPanel.Redirection();
 
-			if (!app.DataProxy.DataCache.IsNullOrDefault())
+			if (challengePanel != null && !app.DataProxy.DataCache.IsNullOrDefault())
 			{
 				// Only when the cache holds the type DailyChallenge does the redirect get the
 				// calendar parent chain.
