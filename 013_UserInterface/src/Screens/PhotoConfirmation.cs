@@ -156,7 +156,7 @@ namespace UserInterface.Screens
                 this.btnShare.y = this.plaster.y + this.plaster.scaleY * this.photo.height;
                 this.btnRetake.x = this.plaster.x;
                 this.btnRetake.y = this.btnShare.y + this.btnShare.scaleY * this.btnShare.height;
-                this.btnKeep.x = this.plaster.x + this.photo.scaleX * this.photo.width - this.btnKeep.scaleX * this.btnKeep.width;
+                this.btnKeep.x = this.plaster.x + this.plaster.scaleX * this.photo.width - this.btnKeep.scaleX * this.btnKeep.width;
                 this.btnKeep.y = this.btnShare.y + this.btnShare.scaleY * this.btnShare.height;
                 this.fadeObjects.Add(this.btnRetake);
                 this.fadeObjects.Add(this.btnKeep);
@@ -181,7 +181,7 @@ namespace UserInterface.Screens
                         this.btnRetake.scaleY = this.btnRetake.scaleX = this.btnKeep.scaleY = this.btnKeep.scaleX = (float)(distanceToScreenEdge / 2) / this.btnRetake.width;
                     }
                 }
-                this.btnRetake.x = this.plaster.x + this.photo.scaleX * this.photo.width;
+                this.btnRetake.x = this.plaster.x + this.plaster.scaleX * this.photo.width;
                 this.btnRetake.y = this.plaster.y;
                 this.btnKeep.x = this.btnRetake.x + this.btnRetake.scaleX * this.btnRetake.width;
                 this.btnKeep.y = this.plaster.y;
@@ -192,8 +192,8 @@ namespace UserInterface.Screens
                     {
                         // After shrinking, retake's right edge sits at the middle of the strip and
                         // keep's right edge at the screen edge.
-                        this.btnRetake.x = this.plaster.x + this.photo.scaleX * this.photo.width + distanceToScreenEdge / 2 - this.btnRetake.width * this.btnRetake.scaleX;
-                        this.btnKeep.x = this.plaster.x + this.photo.scaleX * this.photo.width + distanceToScreenEdge - this.btnKeep.width * this.btnKeep.scaleX;
+                        this.btnRetake.x = this.plaster.x + this.plaster.scaleX * this.photo.width + distanceToScreenEdge / 2 - this.btnRetake.width * this.btnRetake.scaleX;
+                        this.btnKeep.x = this.plaster.x + this.plaster.scaleX * this.photo.width + distanceToScreenEdge - this.btnKeep.width * this.btnKeep.scaleX;
                     }
                 }
                 this.btnShare.x = this.btnKeep.x + this.btnKeep.scaleX * this.btnKeep.width;
