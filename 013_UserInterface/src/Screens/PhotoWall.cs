@@ -214,7 +214,7 @@ namespace UserInterface.Screens
             this.parameters = parameters;
         }
         
-        protected override void OnAddedToStage(object sender, EventArgs e)
+        protected override async void OnAddedToStage(object sender, EventArgs e)
         {
             base.OnAddedToStage(sender, e);
 
@@ -262,7 +262,7 @@ namespace UserInterface.Screens
                     new Game.Utils.IndexedValue<int, Game.DataTables.CampaignDataTable.LocationData>(anonymousType.Idx,
                         anonymousType.Value)).First();
             
-            int photoItemIndex = gameObjectCollection.FindIndex(go => go.Name == parameters.NarrativeId);
+            int photoItemIndex = gameObjectCollection.FindIndex(go => go.Name == parameters?.NarrativeId);
 
             if (photoItemIndex == -1)
             {
@@ -316,22 +316,25 @@ namespace UserInterface.Screens
                                 })
                             );
 
-                            OnFakeTouchEvent(new TouchEventArgs
+                            if (photoTapSpotted != null)
                             {
-                                BufferIndex = 0,
-                                LogicalX = (int) photoTapSpotted.StoryId,
-                                LogicalY = 0,
-                                Nature = TouchEventNature.TAP_BEGAN,
-                                TapCount = 0
-                            });
-                            OnFakeTouchEvent(new TouchEventArgs
-                            {
-                                BufferIndex = 0,
-                                LogicalX = (int) photoTapSpotted.StoryId,
-                                LogicalY = 0,
-                                Nature = TouchEventNature.TAP_ENDED,
-                                TapCount = 0
-                            });
+                                OnFakeTouchEvent(new TouchEventArgs
+                                {
+                                    BufferIndex = 0,
+                                    LogicalX = (int) photoTapSpotted.StoryId,
+                                    LogicalY = 0,
+                                    Nature = TouchEventNature.TAP_BEGAN,
+                                    TapCount = 0
+                                });
+                                OnFakeTouchEvent(new TouchEventArgs
+                                {
+                                    BufferIndex = 0,
+                                    LogicalX = (int) photoTapSpotted.StoryId,
+                                    LogicalY = 0,
+                                    Nature = TouchEventNature.TAP_ENDED,
+                                    TapCount = 0
+                                });
+                            }
                             
                             GameInstance.AndroidTutorialManager.StopInteractionListening();
                         }
@@ -346,7 +349,7 @@ namespace UserInterface.Screens
                     {
                         while (GameInstance.AndroidTutorialManager.NativeTutorialService.IsNextTutorialLoaded == false)
                         {
-                            RestartScreenExtension.WaitNextFrame();
+                            await new Foundation.Task.WaitNextFrame();
                         }
                         
                         if (gameObjectCollection.Count > 0)
@@ -1295,7 +1298,7 @@ namespace UserInterface.Screens
             {
                 PhotoWallEntry entry = StoryHelper.GetPhotoWallEntryFromStory(story, GameInstance.CampaignManager.CurrentCharacter,
                     StoryHelper.GetBestPoiIndexForStory(story) + 1);
-                bool hasTLEBackRedirection = !StoryHelper.IsStoryMainOrHasMainMissions(story) && entry.Type == PhotoWallEntry.PhotoWallEntryType.normal;
+                bool hasTLEBackRedirection = !StoryHelper.IsStoryMainOrHasMainMissions(story) && entry != null && entry.Type == PhotoWallEntry.PhotoWallEntryType.normal;
 
                 bool tleRedirectionIsActive = hasTLEBackRedirection
                                               || GameInstance.MainTutorial.IsActive(MainTutorialStep.GoToPhotowallIntro)
@@ -1383,13 +1386,16 @@ namespace UserInterface.Screens
                             return null;
                         }
 
-                        Game.TimingSystem.Time timeStamp =
-                            GameInstance.GameDataManager.StoryEntriesById[
-                                locationData.POIEntries.Last().Date].Date;
-                        Game.TimingSystem.Time currentItemCreationTimeStamp =
-                            GameInstance.StoryManager.GetStory(locationData.POIEntries.Last()
-                                    .StoryID)
-                                .GetFinishedTimeStamp();
+                        if (locationData != null)
+                        {
+                            Game.TimingSystem.Time timeStamp =
+                                GameInstance.GameDataManager.StoryEntriesById[
+                                    locationData.POIEntries.Last().Date].Date;
+                            Game.TimingSystem.Time currentItemCreationTimeStamp =
+                                GameInstance.StoryManager.GetStory(locationData.POIEntries.Last()
+                                        .StoryID)
+                                    .GetFinishedTimeStamp();
+                        }
 
                         if (story.IsSideMission() || story.IsRepeatable() || story.IsEvent())
                         {
@@ -1529,7 +1535,7 @@ namespace UserInterface.Screens
 
                 PhotoConfirmation photoConfirmation = (tlePromoPoi == null || GameInstance.PhotoWallManager.IsPoiWatched(tlePromoPoi) || story.Type == DialogueType.SIDEQUEST || (story.Type == DialogueType.ENIGMA && !tappedButton)) ? new PhotoConfirmation(story.IsRepeatable(), story.IsSideMission(), -1) : null;
 
-                if (photoConfirmation == null)
+                if (photoConfirmation == null || tlePromoPoi == null)
                 {
                     if (story.IsEnigma() || story.IsSidequest())
                     {
@@ -1827,6 +1833,8 @@ namespace UserInterface.Screens
 
             async void CloseScreenCompleted(ViewsStackActionArgs<Screen> closeScreenArgs)
             {
+                gameScreen.OnCloseScreenCompleted -= CloseScreenCompleted;
+
                 bool isTLE = false;
                 Game.PhotoWall.PhotoWallPicture currentPhotoWallPicture = null;
 
@@ -2017,11 +2025,11 @@ namespace UserInterface.Screens
             OnScrollTo(((float)pageProgress * 100) + Height, ScrollPosition.Top);
         }
 
-         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
+         async private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
             while (collectionController.currentState != CollectionController.ControllerState.Idle)
             {
-                RestartScreenExtension.WaitNextFrame().RunSynchronously();
+                await new Foundation.Task.WaitNextFrame();
             }
 
             collectionController.MoveToCurrentReward().AddContinuation(tweener =>
