@@ -98,13 +98,14 @@ namespace UserInterface.Screens
         }
 
         /// <summary>
-        /// SetText already stores the text. The flag is set afterwards, and LanguageChanged looks
+        /// SetText shows the localized string for an id, and the id itself is stored afterwards
+        /// with the flag. LanguageChanged looks
         /// the text up again through localization only while the flag is true.
         /// </summary>
         public void RefreshText(string text, bool isLocIdText = false)
         {
+            SetText(isLocIdText ? this.Ctx.localization.GetString(text) : text);
             this.text = text;
-            SetText(text);
             this.isLocIdText = isLocIdText;
         }
 
