@@ -103,25 +103,23 @@ namespace UserInterface.Screens
 
 
         /// <summary>
-        /// The check runs inside Task.Run, so both callbacks run on a pool thread rather than the
-        /// caller's. It fails only when not in local offline mode and the network is unreachable.
+        /// The check and both callbacks run on the caller's thread.
+        /// It fails only when not in local offline mode and the network is unreachable.
         /// Otherwise onSuccess runs, and exceptions from the callbacks are logged.
         /// </summary>
         async void HandleNoInternet(Action onSuccess = null, Action onFail = null)
         {
             try
             {
-              await Task.Run(() =>
+                if (!UserDataManager.IsLocalOffline && 
+                    (Application.internetReachability == NetworkReachability.NotReachable))
                 {
-                    if (!UserDataManager.IsLocalOffline && 
-                        (Application.internetReachability == NetworkReachability.NotReachable))
-                    {
-                        onFail?.Invoke();
-                        return;
-                    }
-                    
-                    onSuccess?.Invoke();
-                });
+                    onFail?.Invoke();
+                    return;
+                }
+
+                onSuccess?.Invoke();
+                await Task.CompletedTask;
             }
             catch (Exception exc)
             {
