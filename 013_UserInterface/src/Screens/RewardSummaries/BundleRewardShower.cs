@@ -44,9 +44,9 @@ namespace UserInterface.Screens.RewardSummaries
 			var bundleItems = Rewards.Select((reward, index) => (reward, index)).OrderByDescending(x => x.reward.Amount);
 			foreach (var (reward, index) in bundleItems)
 			{
+				if (index >= NumberOfIcons)
+					continue;
 				Screen.bundleItemIcons[index].Init(Screen.bundleItems, index, reward);
-				if (index > NumberOfIcons)
-					break;
 
 				bundleItemsCount++;
 			}
