@@ -14,6 +14,7 @@ namespace UserInterface.Screens.RewardSummaries
 	public class IrisAssetLoader: AssetLoader
 	{
 		CancellationTokenSource cancellationTokenSource;
+		CancellationTokenRegistration registration;
 
 		/// <summary>
 		/// This concatenates type, weapon, armor and the reward of every character item. The result
@@ -39,11 +40,11 @@ namespace UserInterface.Screens.RewardSummaries
 
 		public override void Dispose()
 		{
-			base.Dispose();
 			// Cancelling runs the callback registered in LoadAsset.
 			cancellationTokenSource?.Cancel();
 			cancellationTokenSource?.Dispose();
 			cancellationTokenSource = default;
+			base.Dispose();
 		}
 
 		protected override void Init()
@@ -57,7 +58,7 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			var cancellationToken = cancellationTokenSource.Token;
 			// If cancelled before the load finishes, the wait ends as a failed result.
-			cancellationToken.Register(_ => RewardAnim(false), default);
+			registration = cancellationToken.Register(_ => RewardAnim(false), default);
 
 			IrisRenderer.LoadIrisContent(Description, default, result =>
 			{
@@ -69,6 +70,7 @@ namespace UserInterface.Screens.RewardSummaries
 
 		void RewardAnim(bool result)
 		{
+			registration.Dispose();
 			// Cancel the token so that a later callback is ignored.
 			if (!cancellationTokenSource.IsCancellationRequested)
 				cancellationTokenSource.Cancel();
