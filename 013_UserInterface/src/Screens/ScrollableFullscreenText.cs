@@ -113,8 +113,8 @@ namespace UserInterface.Screens
 				val.y += val.height * scrollSpeed;
 			}
 
-			// This becomes true whenever the first line sits at or above the top edge.
-			reachedBottom = targetLine.y <= 0;
+			// This becomes true once the last line sits at or above the screen height.
+			reachedBottom = last.Item2.y <= Main.SCREEN_HEIGHT;
 		}
 		
 		protected void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
