@@ -95,6 +95,11 @@ namespace UserInterface.Screens
 						OnLoadDataCompleted(loadedData);
 					});
 				}
+				else
+				{
+					// enable back key
+					this.selfMenu.ActionBackKeyListen = false;
+				}
 			});
 		}
 
