@@ -35,6 +35,7 @@ namespace UserInterface.Screens
 		/// Vars
 		private SoftTutorialType		softTutorialType;
 		private const float 			animTime = 250;
+		private float					btnContinueBaseX = float.NaN;
 
 		/// <summary>
 		/// Back key acts like the continue button.
@@ -233,7 +234,9 @@ namespace UserInterface.Screens
 			// Background is four stage sizes wide and tall, shifted up and left by half the stage.
 			this.bg.scaleX 				= (4) * Constant.STAGE_WIDTH 	/ this.bg.width;
 			this.bg.scaleY 				= (4) * Constant.STAGE_HEIGHT 	/ this.bg.height;
-			this.btnContinue.x 			-= 110;
+			if (float.IsNaN(this.btnContinueBaseX))
+				this.btnContinueBaseX	= this.btnContinue.x;
+			this.btnContinue.x 			= this.btnContinueBaseX - 110;
 			// Hand and left picture depend on SwfToScreenScale, so they are placed again on every
 			// resize.
 			SetTutorialHand();
