@@ -42,15 +42,15 @@ namespace UserInterface.Screens
 
 					if (hasChildListener == false)
 					{
+						hasChildListener = true;
 						// listen for login complete, has to be just once 
 						SocialManager.LoginFinished
 							// tackle social menu, our own events manager,  making it trigger only once
-							.Where(_ => hasChildListener == false)
+							.Where(_ => hasChildListener)
 							// trigger just once
 							.First()
 							// login finish callback 
 							.Subscribe(LoginFinished);
-						hasChildListener = true;
 					}
 
 					OnHandleInternetSuccess();
