@@ -164,7 +164,7 @@ namespace UserInterface.Screens
 
             // Leaves through the home path when the event is not active, unless the line is
             // mastered.
-            if (!(this.tenLevelChallengeEvent?.Status == EventStatus.Active) && this.LevelLine.State != LevelState.Mastered)
+            if (!(this.tenLevelChallengeEvent?.Status == EventStatus.Active) && this.LevelLine?.State != LevelState.Mastered)
             {
                 this.BtnHome_TouchTap(this, null);
                 return;
@@ -513,8 +513,8 @@ namespace UserInterface.Screens
 
         private void UpdateStartButton()
         {
-            if (this.RemainingTime.Ticks > 0
-                && this.LevelLine != null
+            if (this.RemainingTime.Ticks <= 0
+                || this.LevelLine == null
                 || !HasNextLevel)
             {
                 // A zero sensor area plus the inactive and disabled states keep taps from reaching
