@@ -66,7 +66,7 @@ namespace UserInterface.Screens
 
         private void BtnRight_TouchTap(object sender, TouchEventArgs touchEvent)
         {
-            this.btnRight.mouseEnabled = false;
+            this.btnRight.mouseEnabled = this.panel.pages > 1;
             this.SwipeAnimatePanel(false);
             this.pageDots.updateDot();
         }
@@ -133,7 +133,7 @@ namespace UserInterface.Screens
             // Removed again before the delayed re-add, so at most one TouchBegin subscription
             // exists.
             this.panel.TouchBegin -= Panel_TouchBegin;
-            this.GoTweenSystem.addTween(0, AnimTime, delegate (object a) { this.panel.TouchBegin += Panel_TouchBegin; }, this);
+            this.GoTweenSystem.addTween(0, AnimTime, delegate (object a) { this.panel.TouchBegin -= Panel_TouchBegin; this.panel.TouchBegin += Panel_TouchBegin; }, this);
 
         }
 
@@ -153,13 +153,13 @@ namespace UserInterface.Screens
 
             if (toTheLeft)
             {
-                this.CurrentIndex--;
+                this.CurrentIndex = (this.CurrentIndex - 1 + this.pages) % this.pages;
                 this.panel.x = oldPanel.action_start_X - step;
             }
             else
             {
                 // Going right wraps around. Example: with 3 pages, index 2 becomes 0. Going left
-                // decrements without wrapping.
+                // wraps around as well.
                 this.CurrentIndex = (this.CurrentIndex + 1) % this.pages;
                 this.panel.x = oldPanel.action_start_X + step;
             }
@@ -172,7 +172,7 @@ namespace UserInterface.Screens
             this.SetChildIndex(this.panel, this.GetChildIndex(this.textWhatsNew) - 1);
             // TouchBegin is re-attached to the new panel only after the old panel's two tweens
             // finish.
-            this.GoTweenSystem.addTween(-step * (toTheLeft ? -1 : 1), AnimTime, delegate (object x) { this.GoTweenSystem.addTween(oldPanel.action_start_X, AnimTime, delegate (object a) { this.panel.TouchBegin += Panel_TouchBegin; }, this); }, oldPanel);
+            this.GoTweenSystem.addTween(-step * (toTheLeft ? -1 : 1), AnimTime, delegate (object x) { this.GoTweenSystem.addTween(oldPanel.action_start_X, AnimTime, delegate (object a) { this.panel.TouchBegin -= Panel_TouchBegin; this.panel.TouchBegin += Panel_TouchBegin; }, this); }, oldPanel);
             this.GoTweenSystem.addTween(-step * (-(toTheLeft ? -1 : 1)), AnimTime, delegate (object x)
             {
                 // PAGE_POP is listened to only on the current panel. The old panel's listener is
