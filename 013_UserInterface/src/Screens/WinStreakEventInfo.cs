@@ -148,7 +148,7 @@ namespace UserInterface.Screens
 				{
 					// A reward with no registered icon asset stops the loading of every later
 					// icon.
-					throw new System.Exception($"Asset not found key {searchKey}");
+					return;
 				}
 			}
 		}
