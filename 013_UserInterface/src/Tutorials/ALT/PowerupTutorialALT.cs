@@ -155,11 +155,11 @@ namespace UserInterface.Tutorials.ALT
                     }
                     break;
                 case Step.WaitForStageTransition:
-                    // A pause jumps straight to Finished. In any other state this call does
+                    // Outside a pause this moves on to ShowHUD. During a pause this call does
                     // nothing.
-                    if (GameStateMachine.Instance.State == GameStateMachine.States.Pause)
+                    if (GameStateMachine.Instance.State != GameStateMachine.States.Pause)
                     {
-                        Sequence(Step.Finished);
+                        Sequence(Step.ShowHUD);
                     }
                     break;
                 case Step.ShowHUD:
