@@ -73,10 +73,15 @@ namespace UserInterface.Tutorials
                         }
                     ).Start(tutorial);
 
-                    // Every main-menu entry restarts the lesson at ShowTapOnPhotoWall, with a
-                    // fresh token tied to the photo wall being entered.
+                    // The first main-menu entry starts the lesson at ShowTapOnPhotoWall, with a
+                    // token tied to the photo wall being entered. Later entries go through the
+                    // single handler registered below.
+                    var mainMenuEntered = false;
                     Context.EventSystem.On(Events.EnterMainMenu, _ =>
                     {
+                        if (mainMenuEntered)
+                            return;
+                        mainMenuEntered = true;
                         InitProgress();
                         var photoWallEntered = TutorialCondition.WaitForEvent(Context.MainMenu.PhotoWall.EventSystem, Screens.PhotoWall.Event.Entered);
                         cancellationTokenSource = TutorialCondition.PublishCancellationToken(photoWallEntered);
