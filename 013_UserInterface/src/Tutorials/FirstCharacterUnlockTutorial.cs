@@ -27,19 +27,10 @@ namespace UserInterface.Tutorials
                     Context.EventSystem.RemoveOn(Events.EnterMainMenu, Jump);
                     Context.EventSystem.On(Events.EnterMainMenu, Jump);
                     Jump();
-
-                    void Jump()
-                    {
-                        // Each call jumps to UnlockCharacter and finishes once the POI1 screen is
-                        // entered.
-                        tutorial.JumpNow(Step.UnlockCharacter);
-                        TutorialCondition
-                            .WaitForEvent(Context.Screens.POI1_EventSystem, Screen.Event.Entered)
-                            .Jump(
-                                tutorial: tutorial,
-                                step: Step.Finished)
-                            .Start(tutorial);
-                    }
+                    break;
+                case Step.Finished:
+                    Context.EventSystem.RemoveOn(Events.EnterMainMenu, Jump);
+                    Context.LevelBooster.SetActive(true);
                     break;
                 case Step.UnlockCharacter:
                     // The level booster is hidden while the character machine is highlighted.
@@ -53,6 +44,19 @@ namespace UserInterface.Tutorials
                         .Start(tutorial);
                     break;
             }
+        }
+
+        private void Jump()
+        {
+            // Each call jumps to UnlockCharacter and finishes once the POI1 screen is
+            // entered.
+            tutorial.JumpNow(Step.UnlockCharacter);
+            TutorialCondition
+                .WaitForEvent(Context.Screens.POI1_EventSystem, Screen.Event.Entered)
+                .Jump(
+                    tutorial: tutorial,
+                    step: Step.Finished)
+                .Start(tutorial);
         }
 
         protected override void EndStep(Step step)
