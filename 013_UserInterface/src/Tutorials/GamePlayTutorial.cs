@@ -301,14 +301,17 @@ namespace UserInterface.Tutorials
             }
         }
         /// <summary>
-        /// originalClipping and stagedCamera must be set: bottom restores scaleY and top restores
+        /// When stagedCamera is set, originalClipping bottom restores scaleY and top restores
         /// y.
         /// </summary>
         void Revert() {
             world_hud.myChild.maskBlock.scaleY = 1f;
             characterManager.EventSystem.RemoveOn<Character>(CharacterManager.Event.CharacterChanged, OnCharacterChanged);
-            stagedCamera.camera.scaleY = originalClipping.bottom;
-            stagedCamera.camera.y = originalClipping.top;
+            if (stagedCamera != null)
+            {
+                stagedCamera.camera.scaleY = originalClipping.bottom;
+                stagedCamera.camera.y = originalClipping.top;
+            }
         }
         /// <summary>
         /// Adds one counter per colour goal; with 3 colour goals the quest gets 3 counters. The
