@@ -47,7 +47,8 @@ namespace UserInterface.Tutorials
                 case Step.WaitForStart:
                     TutorialCondition
                         .WaitForEvent(EventSystem, "start-ui-to-gameplay-transition")
-                        .Jump(tutorial: tutorial, step: Step.ShowTapOnHammer);
+                        .Jump(tutorial: tutorial, step: Step.ShowTapOnHammer)
+                        .Start(tutorial);
                     break;
 
                 case Step.ShowTapOnHammer:
