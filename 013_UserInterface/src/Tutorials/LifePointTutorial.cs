@@ -84,11 +84,11 @@ namespace UserInterface.Tutorials
                             scene.OnSceneLoaded(SceneManager.Scene.Level1_1, () =>
                             {
                                 // This bool is captured when Level1_1 finishes loading; the
-                                // WhenTrue below reads the captured value, not the live instance.
+                                // WhenTrue below reads the live instance, not the captured value.
                                 var gameLogicInitialized = Attached<GameLogic>.Instance != null;
                                 scene.OnLevelInit(() =>
                                 {
-                                    CoroutineHelper.WhenTrue(() => gameLogicInitialized, () =>
+                                    CoroutineHelper.WhenTrue(() => Attached<GameLogic>.Instance != null, () =>
                                     {
                                         // Copies each screen's current action points into its
                                         // displayed points and resets the page offset to 0, then
