@@ -123,6 +123,7 @@ namespace UserInterface.Tutorials
 
                     var mapScreen = ScreenManager.FindScreen<MapScreen>();
                     mapScreen.MenuHide += HideNarrative;
+                    mapScreen.OnNarrativeStep -= OnNarrativeStep;
                     // The handler reads this field when the menu hides, so it uses the narrative
                     // captured here at Finished.
                     narrative = mapScreen.Narrative;
