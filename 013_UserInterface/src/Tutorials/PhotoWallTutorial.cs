@@ -79,7 +79,7 @@ namespace UserInterface.Tutorials
 
                     // Re-enters this step on every stack change until the current in-game state is
                     // PhotoWall.
-                    Sequence.Subscribe(Global.MenuSystem.StateStack, e => e.Changed).Go(step).Unless(() => Global.MenuSystem.CurrentState.InGameState != MenuSystem.InGameState.PhotoWall);
+                    Sequence.Subscribe(Global.MenuSystem.StateStack, e => e.Changed).Go(step).Unless(() => Global.MenuSystem.CurrentState.InGameState == MenuSystem.InGameState.PhotoWall);
                     // Pressing the photo wall's back button moves to WaitForTapYourPicture.
                     Sequence.Subscribers(() => (photoWall.BackButton as Button).Pressed += (sender, args) => Sequence.CurrentStep = Step.WaitForTapYourPicture);
                     break;
