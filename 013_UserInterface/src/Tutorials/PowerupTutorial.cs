@@ -37,6 +37,7 @@ namespace UserInterface.Tutorials
         private Clusterizer clusterizer;
         private Game.Scripts.TapLogic.FreeBlastTapLogic tapLogic;
         private Sprite hole;
+        private bool waitingForEnergy;
 
         public override string ID
         {
@@ -57,11 +58,11 @@ namespace UserInterface.Tutorials
         {
             switch (step)
             {
-                // Both waiting steps share this logic. They advance at once when the current level
-                // reports isBooting, and otherwise on its OnBootFinished event.
+                // Both waiting steps share this logic. They advance at once when there is no
+                // current level or it is no longer booting, and otherwise on its OnBootFinished event.
                 case Step.WaitForLevelStart:
                 case Step.WaitForStageTransition:
-                    if (Level.current != null && Level.current.isBooting)
+                    if (Level.current == null || !Level.current.isBooting)
                         Advance();
                     else
                         Level.current.OnBootFinished += delegate { Advance(); };
@@ -72,7 +73,14 @@ namespace UserInterface.Tutorials
                     // The arrow stays until EndStep of ShowHUD hides it. The first energy
                     // collection ends the step.
                     ShowArrowOnButtonHitZoneForever("btnHudECInfo");
-                    gameplay.onEnergyCollected += delegate { Advance(); };
+                    waitingForEnergy = true;
+                    gameplay.onEnergyCollected += delegate
+                    {
+                        if (!waitingForEnergy)
+                            return;
+                        waitingForEnergy = false;
+                        Advance();
+                    };
                     break;
                 }
 
@@ -117,11 +125,7 @@ namespace UserInterface.Tutorials
                     // power-up is created.
                     TutorialUtils.SetCameraOnTarget("effectBalon1_1");
 
-                    gameplay.onPowerUpCreated += delegate(Cluster obj)
-                    {
-                        TutorialUtils.SetCameraOnTarget("effectBalon12_12");
-                        Advance();
-                    };
+                    gameplay.onPowerUpCreated += PowerUpCreated;
                     break;
 
                 case Step.ShowTapOnPowerUp:
@@ -211,6 +215,7 @@ namespace UserInterface.Tutorials
                     HideDim();
                     break;
                 case Step.ShowHUD:
+                    waitingForEnergy = false;
                     HideArrow();
                     gameplay.UIHelper.ShowOptionsAndBuyButtons();
                     break;
@@ -221,6 +226,9 @@ namespace UserInterface.Tutorials
                     clusterizer.onClusterCollected -= ClusterCollected;
                     break;
                 }
+                case Step.WaitForPowerUpCreation:
+                    gameplay.onPowerUpCreated -= PowerUpCreated;
+                    break;
                 case Step.ShowTapOnPowerUp:
                 {
                     clusterizer.onClusterCollected -= YellowClusterCollected;
@@ -244,10 +252,10 @@ namespace UserInterface.Tutorials
                 }
                 case Step.Finished:
                 {
-                    // Finishing puts the tutorial tap logic back on the clusterizer and marks the
+                    // Finishing puts the level's tile logic back on the clusterizer and marks the
                     // tutorial passed. It then fires level start and the reward event and flags
                     // the context as free play.
-                    clusterizer.tapLogic = tapLogic;
+                    clusterizer.tapLogic = level.currentTileLogic;
                     clusterizer.onClusterCollected -= ClusterCollected;
                     characterManager.gameplay.tutorialPassed = true;
                     level.Handler.OnLevelStart();
@@ -266,6 +274,12 @@ namespace UserInterface.Tutorials
         {
             if (cluster.type != ClusterType.YELLOW_SPECIAL && cluster.type != ClusterType.YELLOW)
                 return;
+            Advance();
+        }
+
+        private void PowerUpCreated(Cluster obj)
+        {
+            TutorialUtils.SetCameraOnTarget("effectBalon12_12");
             Advance();
         }
 
