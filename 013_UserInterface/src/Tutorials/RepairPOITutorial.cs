@@ -61,6 +61,10 @@ namespace UserInterface.Tutorials
                     }, 1);
                     break;
 
+                case Step.WaitForNarrative:
+                    Advance();
+                    break;
+
                 case Step.Finished:
                     TutorialManager.Instance.SetTutorialWasPassed<RepairPOITutorial>();
                     break;
