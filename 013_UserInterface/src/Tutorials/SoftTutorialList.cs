@@ -215,12 +215,14 @@ namespace UserInterface.Tutorials
                     break;
 
                 case Step.ShowTapOnStoryListItem:
-                    taskListStoryItem.RemoveAllEventListenersForType("onPressed");
+                    if (taskListStoryItem != null)
+                        taskListStoryItem.RemoveAllEventListenersForType("onPressed");
                     HideArrow();
                     break;
 
                 case Step.WaitNarrativeBubble:
-                    narrativeMenu.RemoveAllEventListenersForType("onAllSpeechBubbleShown");
+                    if (narrativeMenu != null)
+                        narrativeMenu.RemoveAllEventListenersForType("onAllSpeechBubbleShown");
                     break;
             }
         }
