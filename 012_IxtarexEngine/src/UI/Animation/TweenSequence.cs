@@ -61,6 +61,7 @@ namespace Ixtarex.Engine.UI.Animation
 			InitializeTweens();
 			StartInitialization(time);
 			ticker = Ticker.Instance;
+			ticker.Tick -= Update;
 			ticker.Tick += Update;
 			IsActive = true;
 		}
