@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
+using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Engine.UI.Animation.Plugin;
@@ -76,6 +78,26 @@ namespace Program.Tests.UI
 			// (however slow the machine), where the time paused would have taken it to 3 or more.
 			var played = TimerUtils.Time - before - (pausedTo - pausedFrom);
 			Assert.InRange(target.X, 0f, 5f * played + 0.001f);
+		}
+
+		[Fact]
+		public void ATweenPlayedTwiceIsDetachedByOneStop()
+		{
+			var target = new Target();
+			var tween = new Tween(target, 100f, new TweenProperties(new { X = 10f }));
+			tween.Play();
+			tween.Play();
+			tween.Stop();
+
+			// The UI root steps the shared clock's timer each frame.
+			var advance = typeof(FlashEngine).GetMethod("UpdateActiveTimers", BindingFlags.Instance | BindingFlags.NonPublic);
+			for (int frame = 0; frame < 3; frame++)
+			{
+				Thread.Sleep(20);
+				advance.Invoke(FlashEngine.Instance, new object[] { Time.Zero });
+			}
+
+			Assert.Equal(0f, target.X);
 		}
 
 		[Fact]
