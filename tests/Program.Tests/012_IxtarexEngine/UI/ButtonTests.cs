@@ -77,6 +77,17 @@ namespace Program.Tests.UI
 			Assert.DoesNotContain(ButtonEventArgs.CLICK, heard);
 		}
 
+		[Fact]
+		public void ATextfieldLabelSpriteShowsTheLabel()
+		{
+			var button = new Button { Label = "Play" };
+			var field = new Ixtarex.Engine.UI.Flash.Text.Textfield();
+
+			button.LabelSprite = field;
+
+			Assert.Equal("Play", field.Text);
+		}
+
 		private class ClipCheckBox : CheckBox
 		{
 			public ClipCheckBox(MovieClip clip)
