@@ -140,6 +140,20 @@ namespace Program.Tests.UI
 			Assert.Empty(list.selectedIndexes);
 		}
 
+		[Fact]
+		public void AFullSelectionDropsItsOldestItemForTheNewOne()
+		{
+			var list = new ListView { DeselectWhenSelected = true, MaxSelectableItems = 2, DeselectOldest = true };
+			var deselected = new List<int>();
+			list.ItemDeselect += (sender, e) => deselected.Add(e.ItemIndex);
+
+			for (int i = 0; i < 3; i++)
+				list.AddChild(new Sprite());
+
+			Assert.Equal(new[] { 0 }, deselected);
+			Assert.Equal(new[] { 1, 2 }, list.selectedIndexes);
+		}
+
 		public class Pane : ScrollPane
 		{
 			public void Drag(float x, float y)
