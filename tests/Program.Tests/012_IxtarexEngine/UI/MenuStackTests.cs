@@ -81,6 +81,27 @@ namespace Program.Tests.UI
 			Assert.Contains("Removed", events);
 		}
 
+		public class DisposedPopup : Menu
+		{
+			public DisposedPopup()
+			{
+				DisposeOnRemove = true;
+			}
+		}
+
+		[Fact]
+		public void AMenuDisposedOnRemoveIsDisposedWhenItLeavesTheStack()
+		{
+			var stack = new MenuStack();
+			stack.DefaultContainer = new Sprite();
+			stack.RegisterProvider("d", () => new DisposedPopup());
+			var menu = stack.Push("d");
+
+			Assert.True(stack.TryRemoveMenu("d"));
+
+			Assert.True(menu.IsDisposed);
+		}
+
 		[Fact]
 		public void PopToRootKeepsTheBottomMenu()
 		{
