@@ -296,6 +296,41 @@ namespace Program.Tests.UI
 			Assert.Equal(1, keysDown);
 		}
 
+		/// <summary>
+		/// A playing UI root holding an object dragged by finger 3 and, at 100,100 (50 square), a
+		/// target that takes drops.
+		/// </summary>
+		private SWFComponent Dragging(out DisplayObjectContainer target)
+		{
+			var component = this.AddUIRoot();
+			this.world.Update(0.1);
+			var root = (DisplayObjectContainer)component.Stage.Children[0];
+			var dragged = new DisplayObjectContainer { Width = 10, Height = 10 };
+			target = new DisplayObjectContainer { X = 100, Y = 100, Width = 50, Height = 50, AllowDrop = true };
+			root.AddChild(dragged);
+			root.AddChild(target);
+			dragged.BeginDragDrop(new TouchEventArgs(3, TouchEvent.TOUCH_BEGIN, new Vector2(5, 5), Vector2.Zero, Vector2.Zero), new DragEventArgs.SEntities.DragData());
+			return component;
+		}
+
+		private static TouchEventArgs Finger3(string type, float x, float y)
+		{
+			return new TouchEventArgs(3, type, new Vector2(x, y), Vector2.Zero, Vector2.Zero);
+		}
+
+		[Fact]
+		public void ADragEndedOverNoTargetLetsGoOfTheStagesTouches()
+		{
+			var component = this.Dragging(out var target);
+			int entered = 0;
+			target.DragEnter += (sender, e) => entered++;
+
+			component.Stage.DispatchTouchEnd(Finger3(TouchEvent.TOUCH_END, 300, 10));
+			component.Stage.DispatchTouchMove(Finger3(TouchEvent.TOUCH_MOVE, 120, 120));
+
+			Assert.Equal(0, entered);
+		}
+
 		static readonly List<string> drawn = new List<string>();
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
