@@ -331,6 +331,19 @@ namespace Program.Tests.UI
 			Assert.Equal(0, entered);
 		}
 
+		[Fact]
+		public void ATargetThatRefusesTheDragIsNotDroppedOn()
+		{
+			var component = this.Dragging(out var target);
+			int dropped = 0;
+			target.DragDrop += (sender, e) => dropped++;
+
+			component.Stage.DispatchTouchMove(Finger3(TouchEvent.TOUCH_MOVE, 120, 120));
+			component.Stage.DispatchTouchEnd(Finger3(TouchEvent.TOUCH_END, 120, 120));
+
+			Assert.Equal(0, dropped);
+		}
+
 		static readonly List<string> drawn = new List<string>();
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
