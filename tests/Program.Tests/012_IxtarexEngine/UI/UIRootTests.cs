@@ -344,6 +344,22 @@ namespace Program.Tests.UI
 			Assert.Equal(0, dropped);
 		}
 
+		[Fact]
+		public void ABitmapKeepsItsOwnColourTransformWhenDrawnInATintedParent()
+		{
+			var component = this.AddUIRoot();
+			this.world.Update(0.1);
+			var own = new Ixtarex.Engine.UI.Flash.Geom.ColorTransform(1, 0.5f, 0.5f, 1);
+			var tinted = new Sprite { ColorTransform = new Ixtarex.Engine.UI.Flash.Geom.ColorTransform(0.2f, 1, 1, 1) };
+			var bitmap = new Bitmap(new BitmapData(4, 4)) { ColorTransform = own };
+			tinted.AddChild(bitmap);
+			((DisplayObjectContainer)component.Stage.GetChildAt(0)).AddChild(tinted);
+
+			component.OnRender(default(RenderInfo));
+
+			Assert.Equal(own, bitmap.ColorTransform);
+		}
+
 		static readonly List<string> drawn = new List<string>();
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
