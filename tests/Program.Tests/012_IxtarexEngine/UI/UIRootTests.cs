@@ -360,6 +360,24 @@ namespace Program.Tests.UI
 			Assert.Equal(own, bitmap.ColorTransform);
 		}
 
+		[Fact]
+		public void AClipSentToAFrameRunsThatFramesScript()
+		{
+			var component = this.AddUIRoot();
+			this.world.Update(0.1);
+			var clip = new MovieClip();
+			var ran = new List<int>();
+			clip.AddFrameScript(2, () => ran.Add(2));
+			clip.AddFrameScript(3, () => ran.Add(3));
+			((DisplayObjectContainer)component.Stage.GetChildAt(0)).AddChild(clip);
+
+			clip.GotoAndPlay(2);
+			clip.Play();
+			this.world.Update(0.1);
+
+			Assert.Equal(new[] { 2 }, ran);
+		}
+
 		static readonly List<string> drawn = new List<string>();
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
