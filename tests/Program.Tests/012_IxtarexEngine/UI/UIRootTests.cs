@@ -378,6 +378,23 @@ namespace Program.Tests.UI
 			Assert.Equal(new[] { 2 }, ran);
 		}
 
+		[Fact]
+		public void ARestartedTimerCountsItsIntervalAnew()
+		{
+			this.AddUIRoot();
+			this.world.Update(0.1);
+			var timer = new Ixtarex.Engine.UI.Flash.Display.Timer(200);
+			int ticks = 0;
+			timer.Tick += (sender, e) => ticks++;
+			timer.Start();
+			Thread.Sleep(250);
+
+			timer.Restart();
+			this.world.Update(0.1);
+
+			Assert.Equal(0, ticks);
+		}
+
 		static readonly List<string> drawn = new List<string>();
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvCdecl) })]
