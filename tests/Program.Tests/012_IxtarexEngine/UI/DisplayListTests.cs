@@ -24,6 +24,30 @@ namespace Program.Tests.UI
 			return new DisplayObjectContainer { Name = name, X = x, Y = y, Width = width, Height = height };
 		}
 
+		/// <summary>
+		/// A container whose timeline places objects at depths.
+		/// </summary>
+		private class Timeline : DisplayObjectContainer
+		{
+			public void Place(DisplayObject child, int depth)
+			{
+				AddDisplayObject(child, depth, false, null, null, default(BlendMode), -1, 0);
+			}
+		}
+
+		[Fact]
+		public void AnObjectPlacedBelowOthersMovesTheirIndexUp()
+		{
+			var timeline = new Timeline();
+			var back = Box("back", 0, 0, 10, 10);
+			var front = Box("front", 0, 0, 10, 10);
+			timeline.Place(front, 5);
+			timeline.Place(back, 1);
+
+			Assert.Equal(new DisplayObject[] { back, front }, timeline.Children);
+			Assert.Equal(1, timeline.GetChildIndex(front));
+		}
+
 		[Fact]
 		public void ChildrenAreFoundByNameKeptInOrderAndHaveOneParent()
 		{
