@@ -140,11 +140,11 @@ namespace Ixtarex.Engine.UI.Sprites
 
         protected override void UpdateRegion()
         {
-            // (radius × Zoom) / radius reduces to Zoom; when radius is 0, the float result is NaN.
+            // This multiplies the scale by Zoom.
             if (SXRegion != null)
-                SX *= (radius * SXRegion.Zoom) / radius;
+                SX *= SXRegion.Zoom;
             if (SYRegion != null)
-                SY *= (radius * SYRegion.Zoom) / radius;
+                SY *= SYRegion.Zoom;
         }
     }
 }
