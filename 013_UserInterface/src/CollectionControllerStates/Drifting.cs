@@ -31,15 +31,14 @@ namespace UserInterface.CollectionControllerStates
             if (this.context.Horizontal)
             {
                 tween.cubicBezierDuration(-this.context.scrollPositionX, 40, this.context.expectedSnapingPos, 4, -2, 1);
-                // Positions here are negated scroll positions.
-                this.startPosition = -this.context.scrollPositionX;
+                this.startPosition = this.context.scrollPositionX;
                 // A missing snap target means 0.
                 this.targetPosition = this.context.expectedSnapingPos == null ? 0 : (float)this.context.expectedSnapingPos;
             }
             else
             {
                 tween.cubicBezierDuration(-this.context.scrollPositionY, 40, -this.context.expectedSnapingPos, 4, -2, 1);
-                this.startPosition = -this.context.scrollPositionY;
+                this.startPosition = this.context.scrollPositionY;
                 this.targetPosition = this.context.expectedSnapingPos == null ? 0 : (float)this.context.expectedSnapingPos;
             }
         }
