@@ -85,6 +85,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
 
         private double? playTime;
 
+        private long pendingTicks;
+
         public Video2()
         {
             subtitles = new VideoSubtitles();
@@ -115,6 +117,8 @@ namespace Ixtarex.Engine.UI.Flash.Media
 
             // The file name is resolved against the persistent game directory. The buffer size is
             // fixed here for this native instance.
+            if (nativeVideo.GetObject() != IntPtr.Zero)
+                nativeVideo.Dispose();
             nativeVideo = new NativeVideo2(new GameDirectory().GetPath(GameDirectoryType.ePersistent, file), maxFramesToBuffer);
             AddSubtitleHandler(new VideoHandlerExt(this));
 
@@ -221,9 +225,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
             foreach (var handler in subtitles.Handlers)
                 handler.HandleSubtitle(ref dt, this);
 
-            // The delta is truncated to whole milliseconds. For example, 166,667 ticks gives 16
-            // ms.
-            nativeVideo.Update((int)(dt.Ticks / TimeSpan.TicksPerMillisecond));
+            // The delta is converted to whole milliseconds and the fraction is carried over to
+            // the next frame. For example, 166,667 ticks gives 16 ms, keeping 6,667 ticks.
+            long totalTicks = dt.Ticks + pendingTicks;
+            pendingTicks = totalTicks % TimeSpan.TicksPerMillisecond;
+            nativeVideo.Update((int)(totalTicks / TimeSpan.TicksPerMillisecond));
         }
 
         internal override void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
