@@ -110,6 +110,21 @@ namespace Program.Tests.UI
 			Assert.Equal(TextfieldType.Dynamic, field.TextfieldType);
 			Assert.Equal(100f, field.Bounds.Width);
 		}
+
+		[Fact]
+		public void ATextSetOnAFieldMadeFromAMovieDefinitionReplacesItsInitialText()
+		{
+			var data = new EditTextDefinitionData
+			{
+				Bounds = new SWFRect(0, 0, 2000, 600),
+				Flags = new FlashEditTextFlags { FONTHEIGHT = 240 },
+				InitialText = "Hello",
+			};
+			var field = (Textfield)new EditTextDefinition(null, 9, data).CreateInstance();
+
+			field.Text = "Level 12";
+			Assert.Equal("Level 12", field.Text);
+		}
 	
 		private static int fontSize;
 
