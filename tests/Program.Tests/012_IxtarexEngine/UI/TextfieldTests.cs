@@ -125,6 +125,15 @@ namespace Program.Tests.UI
 			field.Text = "Level 12";
 			Assert.Equal("Level 12", field.Text);
 		}
+
+		[Fact]
+		public void AFieldCanBeDisposedTwice()
+		{
+			var field = new Field { Text = "Level 12" };
+			field.Dispose();
+			field.Dispose();
+			Assert.Null(field.Native);
+		}
 	
 		private static int fontSize;
 
