@@ -217,8 +217,8 @@ namespace UserInterface.MainMenuCommands
                         }
                     }
 
-                    // Transactions run here only when the interval is exactly zero.
-                    if (easyOnline.RemainingTransactionInterval == 0)
+                    // Transactions run here once the interval has run out (≤ 0).
+                    if (easyOnline.RemainingTransactionInterval <= 0)
                     {
                         await new HandleRunTransactionsCommand().Execute();
                     }
