@@ -43,6 +43,13 @@ namespace UserInterface.Screens
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void StartShowAnimation()
         {
             // Vibration stays off during the show animation and is turned back on when the show
