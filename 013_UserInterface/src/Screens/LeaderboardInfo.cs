@@ -56,6 +56,12 @@ namespace UserInterface.Screens
             ShowHeaderIcons(false);
         }
 
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
         private void BtnClose_TouchTap(object sender, TouchEventArgs touchEvent)
         {
             // Closing goes through the same OnBackKey handling as the back key, since this screen
