@@ -113,7 +113,8 @@ namespace UserInterface.Tutorials
                 case Step.WaitForStart:
                     TutorialCondition
                         .WaitForEvent(EventSystem, "start-ui-to-gameplay-transition")
-                        .Jump(tutorial: tutorial, step: Step.ShowTapOnBooster);
+                        .Jump(tutorial: tutorial, step: Step.ShowTapOnBooster)
+                        .Start(tutorial);
                     break;
 
                 case Step.ShowTapOnBooster:
@@ -166,7 +167,8 @@ namespace UserInterface.Tutorials
                             args => args.Value == initialBoosterCount + 1),
                         TutorialCondition.WaitForValue(BtnBooster.EventSystem, ButtonActivateBooster.Event.CountChanged,
                             args => args.Value == initialBoosterCount)
-                    ).Jump(tutorial: tutorial, step: Context.LevelManager.CurrentLevelType.IsMysteryBooster() ? Step.FreePlay : Step.LevelEndSequence);
+                    ).Jump(tutorial: tutorial, step: Context.LevelManager.CurrentLevelType.IsMysteryBooster() ? Step.FreePlay : Step.LevelEndSequence)
+                    .Start(tutorial);
                     break;
 
                 case Step.FreePlay:
