@@ -55,6 +55,14 @@ namespace UserInterface.Screens
         }
 
         //--------------------------------------------------------------------------------
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            panel.btnConfirm.TouchTap -= BtnConfirm_TouchTap;
+            panel.btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
+        //--------------------------------------------------------------------------------
         private void BtnConfirm_TouchTap(object sender, TouchEventArgs touchEvent)
         {
             OnChoiceSelected(!isLocalSelected);
