@@ -44,6 +44,12 @@ namespace UserInterface.Screens
 			btnCustomerCare.TouchTap += BtnCustomerCare_TouchTap;
 		}
 
+		protected override void OnRemovedFromStage(object sender, EventArgs e)
+		{
+			base.OnRemovedFromStage(sender, e);
+			btnCustomerCare.TouchTap -= BtnCustomerCare_TouchTap;
+		}
+
 		private void BtnCustomerCare_TouchTap(object sender, TouchEventArgs touchEvent)
 		{
 			CaptainPlanet.Instance.InGameBrowser_ShowCustomerCare();
