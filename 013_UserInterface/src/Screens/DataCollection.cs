@@ -45,6 +45,13 @@ namespace UserInterface.Screens
 			btnNo.TouchTap += ButtonNo_TouchTap;
 		}
 
+		protected override void OnRemovedFromStage(object sender, EventArgs e)
+		{
+			base.OnRemovedFromStage(sender, e);
+			btnYes.TouchTap -= ButtonYes_TouchTap;
+			btnNo.TouchTap -= ButtonNo_TouchTap;
+		}
+
 		private void StartShowAnimation()
 		{
 		}
