@@ -98,6 +98,14 @@ namespace UserInterface.Screens
                 btnClose.TouchTap += BtnClose_TouchTap;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            if (btnClose != null)
+                btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
 #line 3475 "UI Code/LanguageSelector.as"
         /// <summary>
         /// Override of the view stack's focus hook, which receives the stack's action arguments.
