@@ -28,6 +28,13 @@ namespace UserInterface.Screens
             this.btnClose.TouchTap += BtnClose_TouchTap;
         }
 
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            this.btnPlay.TouchTap -= BtnPlay_TouchTap;
+            this.btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
         protected override void OnResize(object sender, EventArgs e)
         {
             this.bg.ApplyOffset(this.Ctx.uiContext.Offset);
