@@ -180,6 +180,8 @@ namespace UserInterface.Screens
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
             base.OnRemovedFromStage(sender, e);
+            this.btnRetry.TouchTap -= BtnRetry_TouchTap;
+            this.btnClose.TouchTap -= BtnClose_TouchTap;
             if (this.fadeObjects == null)
                 return;
             
