@@ -34,6 +34,12 @@ namespace UserInterface.Screens
                 }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            this.btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
         protected override void OnResize(object sender, EventArgs e)
         {
             this.bg.ApplyOffset(this.Ctx.uiContext.Offset);
