@@ -258,6 +258,9 @@ namespace UserInterface.Screens
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
             hammerAnimator.RemoveEventHandler(HammerAnimator_EventHandlers);
+            btnBuy.TouchTap -= BtnBuy_TouchTapAsync;
+            btnClose.TouchTap -= BtnClose_TouchTap;
+            btnCloseOFT.TouchTap -= BtnClose_TouchTap;
             
             var eventManager = GA.API<IEventManager>();
             // Once this menu's animators finish, any root BoosterHelper is closed too.
