@@ -100,6 +100,12 @@ namespace UserInterface.Screens
             btnClaim.TouchTap += GetReward_TouchTap;
         }
 
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            btnClaim.TouchTap -= GetReward_TouchTap;
+        }
+
         protected virtual void UpdateByReward()
         {
             textTitle.Text = string.IsNullOrEmpty(titleId) ? Localization.Get("UI_REWARD_TITLE") : Localization.Get(titleId);
