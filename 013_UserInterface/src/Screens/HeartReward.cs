@@ -63,6 +63,12 @@ namespace UserInterface.Screens
             btnClose.SetRedirection(btnClose);
         }
 
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            btnClose.TouchTap -= BtnClose_TouchTap;
+        }
+
         private async void StartCharacterChangeAnimation()
         {
             HeartSystemManager.Instance.PauseRegeneration();
