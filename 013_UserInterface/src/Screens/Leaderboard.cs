@@ -331,6 +331,8 @@ namespace UserInterface.Screens
             cancellationSource?.Dispose();
             compositeDisposable.Dispose();
             base.OnRemovedFromStage(sender, e);
+            btnInfo.TouchTap -= BtnInfo_TouchTap;
+            btnClose.TouchTap -= BtnClose_TouchTap;
         }
         public override InteractiveObject BackKeyHandler => this;
     }
