@@ -146,6 +146,7 @@ namespace UserInterface.Screens
             // Unsubscribed here so clip-end events stop advancing the animation after removal.
             crabAnimator.Animator.EventHandlers -= CrabAnimator_EventHandlers;
             base.OnRemovedFromStage(sender, e);
+            btnClose.TouchTap -= BtnClose_TouchTap;
         }
 
         public override InteractiveObject BackKeyHandler => this;
