@@ -47,7 +47,7 @@ namespace UserInterface.Screens
             // screen is shown.
             levels = levelManager.Levels.FindAll(level => level.Type == LevelSelectoryType);
 
-            // Subscribed on every add to stage, and no matching unsubscribe appears in this class.
+            // Subscribed on every add to stage, and unsubscribed in OnRemovedFromStage.
             btnBack.TouchTap += BtnBack_TouchTap;
 
             // Reactivates the VSS touches on this screen
@@ -62,6 +62,13 @@ namespace UserInterface.Screens
             // set name
             var levelName = RegionDataManager.Instance.GetString("lvl_sel_lvl" + ((int)LevelSelectoryType + 1));
             tfLevel.textRandLevelName.text = levelName;
+        }
+
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            btnBack.TouchTap -= BtnBack_TouchTap;
+            tfLevel.btRandom.TouchTap -= TfLevel_TouchTap;
         }
 
         private void Tf_TextChanged(object sender, EventArgs args)
