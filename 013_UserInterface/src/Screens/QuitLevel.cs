@@ -193,6 +193,8 @@ namespace UserInterface.Screens
                 }
 
                 base.OnRemovedFromStage(sender, e);
+                btnQuit.TouchTap -= BtnQuit_TouchTap;
+                btnResume.TouchTap -= BtnResume_TouchTap;
             }
             catch (Exception exception)
             {
