@@ -67,6 +67,15 @@ namespace UserInterface.Screens
             // Stars and render are placed after styling and handlers are set up.
             ScreenAlignment();
         }
+
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            btnYes.TouchTap -= BtnYes_TouchTap;
+            btnNo.TouchTap -= BtnNo_TouchTap;
+            btnContactUs.TouchTap -= BtnContactUs_TouchTap;
+            btnClose.TouchTap -= BtnClose_TouchTap;
+        }
         #endregion 
 
         #region Event Handlers
