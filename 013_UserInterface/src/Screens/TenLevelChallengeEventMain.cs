@@ -194,6 +194,8 @@ namespace UserInterface.Screens
         {
             Game.Logs.LogManager.Main.Log(new TenLevelChallengeEventScreenClosed());
             this.disposables.Dispose();
+            this.btnStart.TouchTap -= BtnStart_TouchTap;
+            this.btnHome.TouchTap -= BtnHome_TouchTap;
         }
 
         protected override void OnResize(object sender, EventArgs e)
