@@ -618,6 +618,9 @@ namespace UserInterface.Screens
             tct?.Invoke();
 
             base.OnRemovedFromStage(sender, e);
+            btnInfo?.RemoveEventListener<TouchEventArgs>(TouchEvent.TOUCH_TAP, BtnInfo_TouchTap);
+            btnDegradingWinStreak.TouchTap -= BtnDegradingWinStreak_TouchTap;
+            btnWinStreak.TouchTap -= BtnWinStreak_TouchTap;
             characterSelector?.Dispose();
         }
 
