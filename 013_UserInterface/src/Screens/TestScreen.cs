@@ -18,10 +18,16 @@ namespace UserInterface.Screens
         {
             base.OnAddedToStage(sender, e);
 
-            // Both handlers are attached each time the screen is staged. Only the back handler
-            // detaches itself.
+            // Both handlers are attached each time the screen is staged. The back handler
+            // detaches itself, the other one is detached when the screen leaves the stage.
             btnBack.TouchTap += this.BtnBack_TouchTap;
             testValami.TouchTap += this.TestValami_TouchTap;
+        }
+
+        protected override void OnRemovedFromStage(object sender, EventArgs e)
+        {
+            base.OnRemovedFromStage(sender, e);
+            testValami.TouchTap -= this.TestValami_TouchTap;
         }
 
         private void BtnBack_TouchTap(object sender, TouchEventArgs touchEvent)
