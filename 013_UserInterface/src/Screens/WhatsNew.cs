@@ -243,6 +243,8 @@ namespace UserInterface.Screens
             }
 
             base.OnRemovedFromStage(sender, e);
+            this.btnLeft.TouchTap -= BtnLeft_TouchTap;
+            this.btnRight.TouchTap -= BtnRight_TouchTap;
         }
     }
 }
