@@ -475,6 +475,7 @@ namespace UserInterface.Screens
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
             btnPlay.TouchTap -= BtnPlay_TouchTap;
+            btnClose.TouchTap -= BtnClose_TouchTap;
 
             ((InteractiveObject)progressBar.gameObject).EnterFrame -= ProgressEventScreen_EnterFrame;
             progressBar.ValueChange -= ProgressEventScreen_ProgressBarValueChange;
