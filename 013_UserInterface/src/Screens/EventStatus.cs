@@ -418,6 +418,9 @@ namespace UserInterface.Screens
         protected override void OnRemovedFromStage(object sender, EventArgs e)
         {
             base.OnRemovedFromStage(sender, e);
+            btnClose.RemoveEventListener(TouchEvent.TouchTap, BtnClose_TouchTap);
+            btnCheck.RemoveEventListener(TouchEvent.TouchTap, BtnCheck_TouchTap);
+            btnCloseOFT.RemoveEventListener(TouchEvent.TouchTap, BtnClose_TouchTap);
             // The popup is hidden for battle pass and for EventOfTheDay, but not for
             // EventOfTheDayExpiring.
             if (socialEvent == null || socialEvent.EventState == SocialEventState.EventOfTheDay)
