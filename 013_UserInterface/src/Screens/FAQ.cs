@@ -38,6 +38,12 @@ namespace UserInterface.Screens
 			btnOkay.AddEventListener(TouchEvent.TouchTap, BtnOkay_TouchTap);
 		}
 
+		protected override void OnRemovedFromStage(object sender, EventArgs e)
+		{
+			base.OnRemovedFromStage(sender, e);
+			btnOkay.RemoveEventListener(TouchEvent.TouchTap, BtnOkay_TouchTap);
+		}
+
 		private void StartShowAnimation()
 		{
 			Ixtarex.Engine.UI.Animation.IndividualTween.Begin(fadeObjects).Show(TimeSpan.FromMilliseconds(250));
