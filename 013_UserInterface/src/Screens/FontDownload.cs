@@ -53,6 +53,13 @@ namespace UserInterface.Screens
 			btnClose.AddEventListener(TouchEvent.TouchTap, BtnClose_TouchTap);
 		}
 
+		protected override void OnRemovedFromStage(object sender, EventArgs e)
+		{
+			base.OnRemovedFromStage(sender, e);
+			btnYes.RemoveEventListener(TouchEvent.TouchTap, BtnYes_TouchTap);
+			btnClose.RemoveEventListener(TouchEvent.TouchTap, BtnClose_TouchTap);
+		}
+
 		/// <summary>
 		/// Both texts are looked up for languageCode with a per-field face layout, rather than in
 		/// the current UI language.
