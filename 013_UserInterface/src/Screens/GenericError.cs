@@ -102,6 +102,7 @@ namespace UserInterface.Screens
 		protected override void OnRemovedFromStage(object sender, EventArgs e)
 		{
 			base.OnRemovedFromStage(sender, e);
+			btnOk.RemoveEventListener(TouchEvent.TouchTap, BtnOk_TouchTap);
 		}
 
 		/// <summary>
