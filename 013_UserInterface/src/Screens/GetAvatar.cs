@@ -146,6 +146,13 @@ namespace UserInterface.Screens
 			Visible = true;
 		}
 
+		protected override void OnRemovedFromStage(object sender, EventArgs e)
+		{
+			base.OnRemovedFromStage(sender, e);
+			btnClaim.RemoveEventListener(TouchEvent.TouchTap, GetAvatarClaim);
+			btnApply.RemoveEventListener(TouchEvent.TouchTap, GetAvatarApply);
+		}
+
 		/// <summary>
 		/// A flipped snapshot of the content is tweened for 0.2 s. When the tween completes, a
 		/// fresh snapshot is taken, the outfit is set on MainMenu, and the dialog closes.
