@@ -463,10 +463,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			index = Utilities.Restrict(index, 0, this.children.Count);
 			child._index = index; // do not use 16384 + index;
 			this.children.Insert(index, child);
-			for (int i = 0; i < this.children.Count; i++)
-			{
-				this.children[i]._index = i;
-			}
+			for (int later = index + 1; later < this.children.Count; later++)
+				this.children[later]._index = later;
 
 			child.Parent = this;
 			child.SetStage(this.Stage);
