@@ -1,9 +1,9 @@
 using System.Reflection;
-using System.Threading;
 using Game.BoardEffects;
 using Game.Scripts;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
+using Program.Tests.UI;
 using Xunit;
 
 namespace Program.Tests.Transitions
@@ -24,13 +24,7 @@ namespace Program.Tests.Transitions
 
 			fader.DarkenTiles(0.3f, 0.2f);
 			fader.RestoreTiles(0f);
-			// The UI root steps the shared clock's timer each frame.
-			var advance = typeof(Ixtarex.Engine.FlashEngine).GetMethod("UpdateActiveTimers", BindingFlags.Instance | BindingFlags.NonPublic);
-			for (int frame = 0; frame < 30; frame++)
-			{
-				Thread.Sleep(20);
-				advance.Invoke(Ixtarex.Engine.FlashEngine.Instance, new object[] { Time.Zero });
-			}
+			SharedClock.Run(30);
 
 			Assert.Equal(1f, level.TileOpacity);
 		}

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
-using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Engine.UI.Animation.Plugin;
@@ -89,13 +87,7 @@ namespace Program.Tests.UI
 			tween.Play();
 			tween.Stop();
 
-			// The UI root steps the shared clock's timer each frame.
-			var advance = typeof(FlashEngine).GetMethod("UpdateActiveTimers", BindingFlags.Instance | BindingFlags.NonPublic);
-			for (int frame = 0; frame < 3; frame++)
-			{
-				Thread.Sleep(20);
-				advance.Invoke(FlashEngine.Instance, new object[] { Time.Zero });
-			}
+			SharedClock.Run(3);
 
 			Assert.Equal(0f, target.X);
 		}

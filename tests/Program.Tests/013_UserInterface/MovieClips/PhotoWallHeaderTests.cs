@@ -1,9 +1,8 @@
 using System.Reflection;
-using System.Threading;
-using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.MovieClips;
+using Program.Tests.UI;
 using Xunit;
 
 namespace Program.Tests.UserInterface
@@ -27,12 +26,7 @@ namespace Program.Tests.UserInterface
 			typeof(PhotoWallHeader).GetMethod("Show", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(header, null);
 			// The UI root steps the shared clock's timer, made with the clock, each frame.
 			Assert.NotNull(Ticker.Instance);
-			var advance = typeof(FlashEngine).GetMethod("UpdateActiveTimers", BindingFlags.Instance | BindingFlags.NonPublic);
-			for (int frame = 0; frame < 70; frame++)
-			{
-				Thread.Sleep(20);
-				advance.Invoke(FlashEngine.Instance, new object[] { Time.Zero });
-			}
+			SharedClock.Run(70);
 		}
 
 		[Fact]
