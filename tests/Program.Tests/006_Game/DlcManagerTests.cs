@@ -15,7 +15,7 @@ using static Program.Tests.Manhattan.JobTests;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G49: the DLC manager, a system the start creates, makes the asset installer (L18) with its
+	/// The DLC manager, a system the start creates, makes the asset installer with its
 	/// DLC strategy, advances it on update and hears the installer's initialization through the
 	/// strategy. The stand-in raises no event, so the strategy's native callback is called here
 	/// with the weak handle native code passes back.

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G16: the amounts the player's inventory holds (the arithmetic Inventory.AddItem, RemoveItem,
+	/// The amounts the player's inventory holds (the arithmetic Inventory.AddItem, RemoveItem,
 	/// RemoveAllItem and InitStartingInventory run on).
 	/// </summary>
 	[Collection("Start")]

@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G42: the player's save data written as JSON and read back.
+	/// The player's save data written as JSON and read back.
 	/// </summary>
 	public class SaveDataTests
 	{

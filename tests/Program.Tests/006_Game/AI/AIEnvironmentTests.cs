@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.AI
 {
 	/// <summary>
-	/// G51: an agent's move on the level its environment plays.
+	/// An agent's move on the level its environment plays.
 	/// </summary>
 	[Collection("Start")]
 	public class AIEnvironmentTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.Album
 {
 	/// <summary>
-	/// G24: the album's pages, rebuilt by the command that shows the album from the character table
+	/// The album's pages, rebuilt by the command that shows the album from the character table
 	/// in a started campaign: the humans, then the minions of every kind on pages tagged as the
 	/// first kind, then one page for each event character; each page shows the title and photo of
 	/// its type from the album table.

@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G07: a flyer moved by its embedded animator's path: the "mover" children take the flyer's
+	/// A flyer moved by its embedded animator's path: the "mover" children take the flyer's
 	/// scale, and the movement finishes once, when the animator fires "/TransitionOut".
 	/// </summary>
 	public class PathMovementTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.CampaignMap
 {
 	/// <summary>
-	/// G04: moving the map's camera slides it over the map, never up or down, and tells the
+	/// Moving the map's camera slides it over the map, never up or down, and tells the
 	/// listeners it moved.
 	/// </summary>
 	[Collection("Start")]
@@ -65,7 +65,7 @@ namespace Program.Tests.CampaignMap
 			InputManager.OnTouchPadEventCallback((uint)type, 0, finger, 1f, x, y, 0);
 
 		/// <summary>
-		/// G04: once the main menu's map is created, its camera focuses the map's first node and is
+		/// Once the main menu's map is created, its camera focuses the map's first node and is
 		/// ready.
 		/// </summary>
 		[Fact]
@@ -81,7 +81,7 @@ namespace Program.Tests.CampaignMap
 		}
 
 		/// <summary>
-		/// G04: a finger drags the camera over the map; let go, the camera glides on at the drag's
+		/// A finger drags the camera over the map; let go, the camera glides on at the drag's
 		/// speed, kept by half each frame until it falls to the stop threshold. A second finger
 		/// pinches the zoom, within its limits.
 		/// </summary>
@@ -121,7 +121,7 @@ namespace Program.Tests.CampaignMap
 			});
 		}
 			/// <summary>
-		/// G04: fingers held still past the persistence time (none configured) are all let go in
+		/// Fingers held still past the persistence time (none configured) are all let go in
 		/// the next frame, so a finger put down afterwards drags the camera again.
 		/// </summary>
 		[Fact]

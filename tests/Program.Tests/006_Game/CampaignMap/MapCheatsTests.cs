@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G53 (cheats) and G04: the map cheats, and the map's navigational objects when tapped, move
+	/// The map cheats, and the map's navigational objects when tapped, move
 	/// the campaign map (which switches once a move) to the next location of the campaign table
 	/// and back, and past its end nothing moves.
 	/// </summary>

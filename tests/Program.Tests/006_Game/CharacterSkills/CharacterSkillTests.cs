@@ -12,10 +12,10 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G10: the cluster a player's move collects charges the skill of the character that landed for
+	/// The cluster a player's move collects charges the skill of the character that landed for
 	/// the level (its load lands it, then starts it); a skill fires only on a full meter, then takes
 	/// the board's largest colour of tiles and collects them as a skill does. A move past a full
-	/// meter is kept as overcharge; a lone tile's move charges nothing. G06: a character the level
+	/// meter is kept as overcharge; a lone tile's move charges nothing. A character the level
 	/// forces lands with its own object and plays with its skill.
 	/// </summary>
 	[Collection("Start")]

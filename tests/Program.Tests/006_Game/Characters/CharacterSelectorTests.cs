@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.Characters
 {
 	/// <summary>
-	/// G06: the character selector of a level that lets the player choose puts the player's
+	/// The character selector of a level that lets the player choose puts the player's
 	/// unlocked characters in its carousel when the level starts, centred on the first (a level
 	/// that lets no one choose starts with the first and no carousel), and hands them back when it
 	/// ends; the

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.Characters
 {
 	/// <summary>
-	/// G10: a character's skill effects taken in turn: the VfxCreatorCycler decorator hands each
+	/// A character's skill effects taken in turn: the VfxCreatorCycler decorator hands each
 	/// effect request to the next creator of its cycle, starting over after the last.
 	/// </summary>
 	public class VfxCreatorCyclerTests

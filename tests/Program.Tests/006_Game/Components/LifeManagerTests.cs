@@ -15,7 +15,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G15: lives are the economy's balance that the level manager keeps; losing one takes it from
+	/// Lives are the economy's balance that the level manager keeps; losing one takes it from
 	/// the balance and it comes back one regeneration time later, gaining stops at the economy
 	/// table's limit, and a lost level costs one.
 	/// </summary>

@@ -4,7 +4,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G39: migration rewards the player claimed stay collected in the player's save.
+	/// Migration rewards the player claimed stay collected in the player's save.
 	/// </summary>
 	[Collection("Start")]
 	public class MigrationRewardsTests

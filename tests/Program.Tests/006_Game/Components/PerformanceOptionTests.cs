@@ -47,7 +47,7 @@ namespace Program.Tests.GameModel
 		static void SetRenderScaleFactor(float factor) { renderScale = factor; }
 
 		/// <summary>
-		/// E16: a profile's render scale reaches the platform, and its game options (named after the
+		/// A profile's render scale reaches the platform, and its game options (named after the
 		/// game definition's) reach the game definition through its profile component.
 		/// </summary>
 		[Fact]

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G42: the player's progress kept in the save storage's file and read back.
+	/// The player's progress kept in the save storage's file and read back.
 	/// </summary>
 	[Collection("Start")]
 	public class PlayerSaveStorageTests
@@ -97,7 +97,7 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// G21 with G42: the hourly reward chest gathers its reward pools once the player's save is
+		/// The hourly reward chest gathers its reward pools once the player's save is
 		/// chosen.
 		/// </summary>
 		[Fact]
@@ -138,7 +138,7 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// G42 with G40: the save the server sends (asked for by the debug request) becomes the running
+		/// The save the server sends (asked for by the debug request) becomes the running
 		/// player's save, and the storage tells it was received.
 		/// </summary>
 		[Fact]
@@ -189,7 +189,7 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// G42 with G40: at login the game server sends the save it holds; one without a
+		/// At login the game server sends the save it holds; one without a
 		/// synchronization key makes the client write its own save out.
 		/// </summary>
 		[Fact]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G12: the random booster a video pays for, bought with a random booster token through the
+	/// The random booster a video pays for, bought with a random booster token through the
 	/// game server.
 	/// </summary>
 	[Collection("Start")]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.Cooldowns
 {
 	/// <summary>
-	/// G18: the cooldowns the world's cooldown manager keeps end once the game's clock has passed
+	/// The cooldowns the world's cooldown manager keeps end once the game's clock has passed
 	/// them.
 	/// </summary>
 	[Collection("Start")]

@@ -17,7 +17,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G20: the daily login reward, claimed when the player enters the main menu (the level manager
+	/// The daily login reward, claimed when the player enters the main menu (the level manager
 	/// loads its scene): the reward the game server answers with, else offline the daily login
 	/// table's day.
 	/// </summary>

@@ -4,7 +4,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G20: the daily login's reward pictures, read from the server's "image,amount" texts.
+	/// The daily login's reward pictures, read from the server's "image,amount" texts.
 	/// </summary>
 	public class RewardImageDataTests
 	{

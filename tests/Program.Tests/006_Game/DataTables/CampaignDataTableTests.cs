@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// The campaign table (G04, G25): its locations and POIs by id, and every narrative of a POI,
+	/// The campaign table: its locations and POIs by id, and every narrative of a POI,
 	/// its own and its customizations', leading back to the POI with the character and price of
 	/// that narrative.
 	/// </summary>

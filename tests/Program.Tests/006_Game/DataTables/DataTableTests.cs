@@ -12,7 +12,7 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// The game's tables read from their files in the running world: rows gathered by id or in
 	/// order, the config table's rows parsed into the config, and the starting inventory that a new
-	/// player's inventory takes from it (G16).
+	/// player's inventory takes from it.
 	/// </summary>
 	[Collection("Start")]
 	public class DataTableTests
@@ -87,7 +87,7 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// G14: the economy table reads the price of extra moves and their cap from the one-row
+		/// The economy table reads the price of extra moves and their cap from the one-row
 		/// tables named after them, beside its currencies.
 		/// </summary>
 		[Fact]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G21: the hourly reward chest's tiers, read as the other tables are; once the player's save
+	/// The hourly reward chest's tiers, read as the other tables are; once the player's save
 	/// is chosen the tiers are ordered by the score they need and their reward pools gathered.
 	/// </summary>
 	[Collection("Start")]
@@ -72,7 +72,7 @@ namespace Program.Tests.GameModel
 		}
 	
 		/// <summary>
-		/// G21 from the main menu: the level tiers are the LevelProgression table, the tier table's
+		/// From the main menu: the level tiers are the LevelProgression table, the tier table's
 		/// rows add their columns to them and the current tier is the last one its order reaches;
 		/// the first hourly reward command, run once the save is chosen, loads the reward pools.
 		/// </summary>

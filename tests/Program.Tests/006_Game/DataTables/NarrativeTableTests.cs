@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G25: a narrative's steps, found by id, and the mesh its spot ends with.
+	/// A narrative's steps, found by id, and the mesh its spot ends with.
 	/// </summary>
 	public class NarrativeTableTests
 	{

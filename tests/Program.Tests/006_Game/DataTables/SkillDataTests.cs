@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G10: a skill's row of the character table, read as the table loader reads rows: the seeker's
+	/// A skill's row of the character table, read as the table loader reads rows: the seeker's
 	/// priorities, written as "target_subtarget:chance".
 	/// </summary>
 	public class SkillDataTests

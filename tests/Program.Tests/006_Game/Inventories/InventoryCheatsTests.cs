@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G53 (cheats): the inventory cheats give boosters to the player's inventory, remove the bombs
+	/// The inventory cheats give boosters to the player's inventory, remove the bombs
 	/// and line bombs only, and reset the hammers to one; they give every character of the table and
 	/// remove the one chosen, or all when none is.
 	/// </summary>

@@ -19,7 +19,7 @@ using Xunit;
 namespace Program.Tests.LevelEnd
 {
 	/// <summary>
-	/// G13: reaching a level's goal starts its level-end sequence, which turns the moves left into
+	/// Reaching a level's goal starts its level-end sequence, which turns the moves left into
 	/// the level-end bombing, shows the confetti and gives the player the level's pool rewards;
 	/// on its start the action points carried on the board become the pool's one currency reward.
 	/// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G07: a line of levels starts at the first level not completed, and only a first win of a
+	/// A line of levels starts at the first level not completed, and only a first win of a
 	/// level of its type counts it as completed.
 	/// </summary>
 	public class LevelLineTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G07 and G13: a won level reaches the level manager, which hands it to its level's line; the
+	/// A won level reaches the level manager, which hands it to its level's line; the
 	/// line records the win in the player's save and moves on to the next level, which becomes the
 	/// level manager's current level.
 	/// </summary>
@@ -59,7 +59,7 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// G07: the event levels' table read anew gives the level manager's time-limited line its
+		/// The event levels' table read anew gives the level manager's time-limited line its
 		/// levels.
 		/// </summary>
 		[Fact]

@@ -12,7 +12,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G37: the ten daily challenge is a line of the daily table's levels; once the player attempts
+	/// The ten daily challenge is a line of the daily table's levels; once the player attempts
 	/// its last level, a level of the level table not yet in the line is drawn for the daily table,
 	/// and the line is built again from the daily table read anew; a daily level won is the one
 	/// the challenge follows.

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G43 (language): the game's localization on the player's object registers the languages the
+	/// The game's localization on the player's object registers the languages the
 	/// game supports, else requires the default one; changing its language changes the strings the
 	/// game reads from the game definition's string tables, and an override row of the language
 	/// (its code in upper case) replaces the text of a table as the table is loaded.

@@ -14,7 +14,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G19: a spin of the lottery wheel spends a token and gives the reward drawn among the wheel
+	/// A spin of the lottery wheel spends a token and gives the reward drawn among the wheel
 	/// table's segments of the current setup; the server's refusal keeps the token.
 	/// </summary>
 	[Collection("Start")]
@@ -77,7 +77,7 @@ namespace Program.Tests.GameModel
 		}
 	
 		/// <summary>
-		/// G19 with G16 and G23: a wheel segment that names a character gives the character (a
+		/// A wheel segment that names a character gives the character (a
 		/// character reward) and one that names a booster gives the booster; a drawn reward that no
 		/// manager keeps gives nothing, and the spin answers none.
 		/// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G25: the narrative table's rows are narratives, each locked or not, with their steps; a
+	/// The narrative table's rows are narratives, each locked or not, with their steps; a
 	/// finished step frees the POI it names, which the campaign then holds as unlocked.
 	/// </summary>
 	[Collection("Start")]

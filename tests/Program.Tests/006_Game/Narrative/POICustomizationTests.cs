@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G25, the end of a story at a POI: the campaign, started by the player's progression, sets
+	/// The end of a story at a POI: the campaign, started by the player's progression, sets
 	/// the POI of a finished customization narrative to that customization; a POI it does not
 	/// hold (an event location's) leaves the levels as they were.
 	/// </summary>

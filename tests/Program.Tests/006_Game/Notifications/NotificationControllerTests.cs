@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G44: the notification controller on the player's object schedules, from the notification
+	/// The notification controller on the player's object schedules, from the notification
 	/// table, the daily-login row, the gift reminder "1" for tomorrow at that row's time, and the
 	/// other rows whose group the player has on; turning every group off cancels the others.
 	/// </summary>
@@ -134,7 +134,7 @@ namespace Program.Tests.GameModel
 		}
 
 		/// <summary>
-		/// G53: the debug menu's cheat schedules the notifications again, due ten seconds from now.
+		/// The debug menu's cheat schedules the notifications again, due ten seconds from now.
 		/// </summary>
 		[Fact]
 		public void TheCheatMakesTheScheduledNotificationsFallDueInTenSeconds()

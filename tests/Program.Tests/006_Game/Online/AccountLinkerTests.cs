@@ -18,7 +18,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G41: in the started program, the account linker on the game root hears the social networks'
+	/// In the started program, the account linker on the game root hears the social networks'
 	/// login checks while it runs and asks the game server (a listener of the test's own on this
 	/// machine) for the account's status; stopped, it hears none.
 	/// </summary>
@@ -107,7 +107,7 @@ namespace Program.Tests.Online
 		static void Tap(UIButton button) => button.DispatchTouchTap(new TouchEventArgs(TouchEventArgs.TOUCH_TAP));
 
 		/// <summary>
-		/// G41: when the game server answers that the social account has a profile of its own, the
+		/// When the game server answers that the social account has a profile of its own, the
 		/// linker raises the conflict; on its screen the player keeps the other profile (a merge
 		/// into it, which needs a restart), or closes it, which cancels and logs the social network
 		/// out. A social account with no profile is linked: its credentials are told.

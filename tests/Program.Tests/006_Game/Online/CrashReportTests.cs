@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G50: template errors reach the crash reporter (its stand-in keeps what it receives).
+	/// Template errors reach the crash reporter (its stand-in keeps what it receives).
 	/// </summary>
 	public class CrashReportTests
 	{

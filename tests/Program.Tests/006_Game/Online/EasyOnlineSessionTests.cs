@@ -18,7 +18,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G40 with G30: a session on the game server (a loopback listener) from the login on: the
+	/// A session on the game server (a loopback listener) from the login on: the
 	/// events the server sends after the login put the session online and start in the SEM; a
 	/// banned login goes offline and shows the Ban screen.
 	/// </summary>

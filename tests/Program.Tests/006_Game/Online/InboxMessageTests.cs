@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G39: inbox messages from the server are read as the kind their fields show.
+	/// Inbox messages from the server are read as the kind their fields show.
 	/// </summary>
 	public class InboxMessageTests
 	{

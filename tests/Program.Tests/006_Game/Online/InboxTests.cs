@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G39: the server's inbox mail: gold the server adds is paid at once to the player's balance, a data-center gift
+	/// The server's inbox mail: gold the server adds is paid at once to the player's balance, a data-center gift
 	/// is kept unclaimed for the player to claim.
 	/// </summary>
 	[Collection("Start")]
@@ -49,7 +49,7 @@ namespace Program.Tests.Online
 		}
 
 		/// <summary>
-		/// G39 with G40: a mail the game server sends as "inbox_read" reaches the inbox, kept under
+		/// A mail the game server sends as "inbox_read" reaches the inbox, kept under
 		/// its id; claiming it by that id marks it claimed and tells the server it was read.
 		/// </summary>
 		[Fact]

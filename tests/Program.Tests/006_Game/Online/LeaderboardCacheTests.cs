@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G35: the leaderboard the server sends, kept in the save by its id and read back, and the
+	/// The leaderboard the server sends, kept in the save by its id and read back, and the
 	/// client's own score cached into it, the entries ordered by score.
 	/// </summary>
 	public class LeaderboardCacheTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G13: a level its game logic finishes is sent to the game server on the level session by the
+	/// A level its game logic finishes is sent to the game server on the level session by the
 	/// level-finish sender, which the world makes with its page; the server's answer reaches it.
 	/// </summary>
 	[Collection("Start")]

@@ -14,7 +14,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G40: the messages the game server sends, handed to their handlers a few each frame.
+	/// The messages the game server sends, handed to their handlers a few each frame.
 	/// </summary>
 	[Collection("Start")]
 	public class MessageDispatcherTests
@@ -83,7 +83,7 @@ namespace Program.Tests.Online
 		}
 
 		/// <summary>
-		/// G40: the server's own messages reach the online component's handlers by their names: a
+		/// The server's own messages reach the online component's handlers by their names: a
 		/// keepalive is answered on the game socket, a time token sets the server time, a level's
 		/// start (with one booster) goes to the player's profile.
 		/// </summary>
@@ -140,7 +140,7 @@ namespace Program.Tests.Online
 		}
 
 		/// <summary>
-		/// G40: a request on the level session waits for the server's answer, which the server pairs
+		/// A request on the level session waits for the server's answer, which the server pairs
 		/// with it by its RPC key; the answer reaches the requester with its parameters.
 		/// </summary>
 		[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G40: what the game server sends, read from its frames, and the typed messages the dispatcher
+	/// What the game server sends, read from its frames, and the typed messages the dispatcher
 	/// makes of a payload.
 	/// </summary>
 	public class NetworkMessageTests

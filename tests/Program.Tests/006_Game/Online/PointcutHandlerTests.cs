@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G48: a pointcut's gift is claimed: its rewards reach the player through the reward facade.
+	/// A pointcut's gift is claimed: its rewards reach the player through the reward facade.
 	/// </summary>
 	[Collection("Start")]
 	public class PointcutHandlerTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.Online
 {
 	/// <summary>
-	/// G17: a store transaction waits, pending, until the game server's message hands it over:
+	/// A store transaction waits, pending, until the game server's message hands it over:
 	/// its gifts are then given once, it is no longer pending, and the listeners hear its result.
 	/// </summary>
 	[Collection("Start")]

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G27, the photo wall: a location's page holds, segment by segment, the photos whose POI's
+	/// The photo wall: a location's page holds, segment by segment, the photos whose POI's
 	/// narrative the player has unlocked, then the bonus story, under its location's segment names;
 	/// a segment's reward is its pool.
 	/// </summary>

@@ -22,7 +22,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G38: past the campaign, the post-progress manager asks the server for new levels as a level
+	/// Past the campaign, the post-progress manager asks the server for new levels as a level
 	/// is finished online, takes the new levels the server sends,
 	/// saves them after the levels played, gives each its reward pool from the post-progress
 	/// tables, and loads the saved ones again; the post-progress screens' buttons act when tapped,

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G28: an unlocked character starts the first quest of its chain in the quests' table, the
+	/// An unlocked character starts the first quest of its chain in the quests' table, the
 	/// quest counts what its type counts (levels won), is fulfilled at its target, and finishing it
 	/// pays its reward and starts the chain's next one.
 	/// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G29: the avatars the player may choose from are the avatar table's rows that are enabled, in
+	/// The avatars the player may choose from are the avatar table's rows that are enabled, in
 	/// the table's order; an avatar given as a reward is the one the reward summary shows, and the
 	/// player holds it again once the save is read back.
 	/// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G23: a character given as a reward is unlocked once: it joins the player's inventory and the
+	/// A character given as a reward is unlocked once: it joins the player's inventory and the
 	/// event hub tells the listeners (the campaign, started by the player's progression, among
 	/// them); given again, it pays the character's compensation gold instead.
 	/// </summary>

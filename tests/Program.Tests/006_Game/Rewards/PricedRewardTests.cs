@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G19, G12: a reward bought with a token (the lottery's and the random booster's way): the token
+	/// A reward bought with a token (the lottery's and the random booster's way): the token
 	/// is spent only once the server's answer gives a reward.
 	/// </summary>
 	[Collection("Start")]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G16: the reward facade hands each reward to the manager that keeps its kind.
+	/// The reward facade hands each reward to the manager that keeps its kind.
 	/// </summary>
 	[Collection("Start")]
 	public class RewardFacadeTests

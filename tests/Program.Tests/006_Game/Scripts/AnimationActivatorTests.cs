@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G07: a board object's animation activator plays the clip its activation table names for an
+	/// A board object's animation activator plays the clip its activation table names for an
 	/// event, once, and goes back to its idle clip when that clip ends.
 	/// </summary>
 	public class AnimationActivatorTests

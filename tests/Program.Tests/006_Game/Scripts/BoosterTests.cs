@@ -12,7 +12,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G11: an in-level booster used on a tile spends one from the player's stock, counts the use
+	/// An in-level booster used on a tile spends one from the player's stock, counts the use
 	/// and blasts the tile (or its row or column) from the board; the board rearrange booster
 	/// shuffles the board with the input held, then deactivates; the skill charge booster fills the
 	/// skill meter and holds the board still while it is active.
@@ -119,7 +119,7 @@ namespace Program.Tests.GameBoard
 		}
 
 		/// <summary>
-		/// G11 and G07: the level's boosters are found as it starts, and a move tallies them.
+		/// The level's boosters are found as it starts, and a move tallies them.
 		/// </summary>
 		[Fact]
 		public void TheLevelsBoostersAreFoundAsItStartsAndAMoveTalliesThem()

@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G34: the piano character's animation events reach the game: the audio key plays its sound,
+	/// The piano character's animation events reach the game: the audio key plays its sound,
 	/// the jump events move the character on, and nothing arrives once the handler has stopped.
 	/// </summary>
 	public class CharacterEventHandlerTests

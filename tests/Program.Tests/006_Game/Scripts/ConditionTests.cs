@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G07: a level goal counts its progress toward the target, within 0 and the target, and once
+	/// A level goal counts its progress toward the target, within 0 and the target, and once
 	/// reached it stays reached (the rules every condition of a level rests on).
 	/// </summary>
 	public class ConditionTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G07, G13 and G14: the game logic of a loaded level counts the moves down, its move goal
+	/// The game logic of a loaded level counts the moves down, its move goal
 	/// follows, the level collects a tapped tile's cluster (the one that holds it now) and a
 	/// collection goal counts its collectables, a tile leaving the board is announced to the event hub once as removed (a
 	/// collected one as a discarded one), a tile added to a frozen board is frozen too,

@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G07: the board takes no tap while a block is open (InputBlockScope on the level's
+	/// The board takes no tap while a block is open (InputBlockScope on the level's
 	/// InputHandler, or on all handlers), and each block ends once.
 	/// </summary>
 	[Collection("Start")]

@@ -33,7 +33,7 @@ using FanAnimationPlayer = Game.Scripts.Fan.AnimationPlayer;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G09: the level mechanics on a started board: the colour mixer's tanks take the collected
+	/// The level mechanics on a started board: the colour mixer's tanks take the collected
 	/// balls of their colour, the force field follows the bodies in its trigger, the basket's lid
 	/// opens, closes and ticks with the collections of its goal, the basket is collected once both
 	/// its lids' goals are met, a fan's hit turns its belt on and turns its blades every so many

@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G09: an obstacle told to go plays its destroy clip; when that clip ends the caller hears it
+	/// An obstacle told to go plays its destroy clip; when that clip ends the caller hears it
 	/// and the obstacle's object is gone. A russian doll starts with the item row of the tile it
 	/// holds.
 	/// </summary>

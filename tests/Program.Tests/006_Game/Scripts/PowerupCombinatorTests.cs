@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G08: each frame the powerup combinator looks for a cluster of three or more neighbouring
+	/// Each frame the powerup combinator looks for a cluster of three or more neighbouring
 	/// powerups that a combo of the tile connection table names, and merges it: its tiles are held in
 	/// place while the merge runs, the hub hears of the combo, and its tiles leave the board once
 	/// the combo's effect is shown.

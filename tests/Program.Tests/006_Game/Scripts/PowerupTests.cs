@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G08: a powerup tile the player taps is collected, and its collection fires it: the hub hears
+	/// A powerup tile the player taps is collected, and its collection fires it: the hub hears
 	/// of the trigger, and the level collects the tiles it hits, a bomb the tiles inside its
 	/// explosion area, a disco ball the board's tiles of its target types.
 	/// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G54: a level's validation targets pass only when what they check is there, and the validator
+	/// A level's validation targets pass only when what they check is there, and the validator
 	/// logs each one's result under the level's file name.
 	/// </summary>
 	public class ValidationTests

@@ -18,7 +18,7 @@ using Xunit;
 namespace Program.Tests.SideProgress
 {
 	/// <summary>
-	/// G36: the battle pass takes its rewards in free and premium pairs, one pair a tier; the tiers
+	/// The battle pass takes its rewards in free and premium pairs, one pair a tier; the tiers
 	/// up to the saved claim level are unlocked, their free rewards counted as taken, and their
 	/// premium rewards wait until the pass is bought.
 	/// </summary>
@@ -53,7 +53,7 @@ namespace Program.Tests.SideProgress
 		}
 
 		/// <summary>
-		/// G36: the side-progress manager starts among the player's components (its tables, online
+		/// The side-progress manager starts among the player's components (its tables, online
 		/// component, clock and campaign found in the world), makes its pass from the player's save,
 		/// and a pass bought through the battle-pass data provider is kept in that save. An event
 		/// downloaded in an earlier run has its level line read from the campaign table; without its
@@ -88,7 +88,7 @@ namespace Program.Tests.SideProgress
 		}
 
 		/// <summary>
-		/// G36: once the DLC manager has mounted the content pack of the TLE config table's running
+		/// Once the DLC manager has mounted the content pack of the TLE config table's running
 		/// event, the event is added once (its level line, named after that pack, joins the level
 		/// manager's lines and is told to their listeners), becomes the active event and is
 		/// started; a scene load before and after that does not throw.
@@ -133,7 +133,7 @@ namespace Program.Tests.SideProgress
 		}
 
 		/// <summary>
-		/// G36: the pass's tiers hold the rewards of the TLE level rows, two rows a tier (the free
+		/// The pass's tiers hold the rewards of the TLE level rows, two rows a tier (the free
 		/// reward first, the extra one second), when it is made and when the table is read anew.
 		/// </summary>
 		[Fact]

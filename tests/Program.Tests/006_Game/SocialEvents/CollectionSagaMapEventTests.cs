@@ -14,7 +14,7 @@ using Xunit;
 namespace Program.Tests.SocialEvents
 {
 	/// <summary>
-	/// G32: a collection event reads the tag it collects from its tunings; once a level starts, the
+	/// A collection event reads the tag it collects from its tunings; once a level starts, the
 	/// tiles of that tag collected in a match count towards its score when the match is over. A
 	/// level's collectible spawn handler takes the item of the tile type the running collection
 	/// event spawns, and asks the board for one queued item after each move.

@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.SocialEvents
 {
 	/// <summary>
-	/// G30, G33: an event's score rises up to its maximum and has no floor; a score set outright
+	/// An event's score rises up to its maximum and has no floor; a score set outright
 	/// goes through the same change, and every change is told with the new score.
 	/// </summary>
 	public class EventScoringTests

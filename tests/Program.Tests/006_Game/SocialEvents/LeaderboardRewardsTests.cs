@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.SocialEvents
 {
 	/// <summary>
-	/// G35: the reward tiers of a leaderboard event, read from the server's event JSON in both the
+	/// The reward tiers of a leaderboard event, read from the server's event JSON in both the
 	/// forms it sends, and a power-up leaderboard event read with its tournament.
 	/// </summary>
 	[Collection("Start")]

@@ -13,10 +13,10 @@ using Xunit;
 namespace Program.Tests.SocialEvents
 {
 	/// <summary>
-	/// G31: a progress event reads its milestones from the server's event, its score (the levels
+	/// A progress event reads its milestones from the server's event, its score (the levels
 	/// won) counts up to its highest milestone, claiming gives the rewards of every unclaimed
 	/// milestone the score reached once, and the last milestone reached completes the event.
-	/// G33: a degrading win-streak event holds its milestones from the lowest to the highest and
+	/// A degrading win-streak event holds its milestones from the lowest to the highest and
 	/// its streak counts up to the highest; a level lost takes one off.
 	/// </summary>
 	[Collection("Start")]
@@ -56,7 +56,7 @@ namespace Program.Tests.SocialEvents
 		}
 
 		/// <summary>
-		/// G33: a win-streak event from the server follows its streak: completed at its top
+		/// A win-streak event from the server follows its streak: completed at its top
 		/// milestone, and no longer once a loss resets the streak.
 		/// </summary>
 		[Fact]

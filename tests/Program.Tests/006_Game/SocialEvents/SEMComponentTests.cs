@@ -12,7 +12,7 @@ using Xunit;
 namespace Program.Tests.SocialEvents
 {
 	/// <summary>
-	/// G30: the events the server sends are built as the kind their Type names and kept by the
+	/// The events the server sends are built as the kind their Type names and kept by the
 	/// social event manager; an answer with an error changes nothing, a later list reloads the
 	/// events whose times changed and drops those it no longer holds; the kept events are read
 	/// back from the save.
@@ -129,7 +129,7 @@ namespace Program.Tests.SocialEvents
 		}
 
 		/// <summary>
-		/// G30 and G32: an event of a type no class is made for is left out of the list, which
+		/// An event of a type no class is made for is left out of the list, which
 		/// keeps the others; a collection event is made as its type.
 		/// </summary>
 		[Fact]

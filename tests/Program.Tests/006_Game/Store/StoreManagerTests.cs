@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G17: the started store manager takes in the offline store catalogue that the online services
+	/// The started store manager takes in the offline store catalogue that the online services
 	/// read from the social settings when billing starts, with its promotion; an item's price is
 	/// its price in a currency of the game, its old price the regular one the catalogue replaces.
 	/// </summary>

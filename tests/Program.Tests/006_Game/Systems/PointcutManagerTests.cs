@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.GameModel
 {
 	/// <summary>
-	/// G48: the game's pointcut manager, a system of the started program, hands each pointcut the
+	/// The game's pointcut manager, a system of the started program, hands each pointcut the
 	/// game fires to the CRM, and none once the program has ended.
 	/// </summary>
 	public class PointcutManagerTests

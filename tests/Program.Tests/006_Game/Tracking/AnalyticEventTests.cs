@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.Tracking
 {
 	/// <summary>
-	/// G50: an analytic event, once finished, is reported under its name with the parameters it was
+	/// An analytic event, once finished, is reported under its name with the parameters it was
 	/// given (the analytics stand-in writes what it is given to standard error).
 	/// </summary>
 	public class AnalyticEventTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.Tracking
 {
 	/// <summary>
-	/// G50: the one-liner tracking hears the level's events while it is started: a skill fired on
+	/// The one-liner tracking hears the level's events while it is started: a skill fired on
 	/// the board counts as used in the level, and the next level's start sets the count back.
 	/// </summary>
 	[Collection("Start")]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.Transitions
 {
 	/// <summary>
-	/// G10: the board fader darkens the tiles while a skill is used and restores them after; each
+	/// The board fader darkens the tiles while a skill is used and restores them after; each
 	/// fade of a channel replaces the one running on it, on the tweens' shared clock.
 	/// </summary>
 	public class BoardFaderTests

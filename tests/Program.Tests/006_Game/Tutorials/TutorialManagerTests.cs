@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.Tutorials
 {
 	/// <summary>
-	/// G45: the tutorial manager starts the first booter whose condition holds, in the booters'
+	/// The tutorial manager starts the first booter whose condition holds, in the booters'
 	/// order; a finished tutorial is recorded in the save and the next one starts; a cancelled one
 	/// keeps its booter.
 	/// </summary>
@@ -136,7 +136,7 @@ namespace Program.Tests.Tutorials
 		}
 
 		/// <summary>
-		/// G45: a try that starts nothing leaves the conditions listening, and a condition that
+		/// A try that starts nothing leaves the conditions listening, and a condition that
 		/// becomes valid starts its tutorial at once: the level's end, a skill used, the character
 		/// page shown.
 		/// </summary>
@@ -158,7 +158,7 @@ namespace Program.Tests.Tutorials
 		}
 
 		/// <summary>
-		/// G45: the app's focus is back before its handlers run, so the manager's try on regaining
+		/// The app's focus is back before its handlers run, so the manager's try on regaining
 		/// it leaves the conditions listening.
 		/// </summary>
 		[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.GameBoard
 {
 	/// <summary>
-	/// G54: the level editor hears of the changes of the spawning points and force fields it shows,
+	/// The level editor hears of the changes of the spawning points and force fields it shows,
 	/// while it listens and no longer.
 	/// </summary>
 	public class LevelEditorTests
