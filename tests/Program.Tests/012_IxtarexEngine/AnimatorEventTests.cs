@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.Engine
 {
 	/// <summary>
-	/// E05: an animation event names the object whose animator raised it and the clip that was
+	/// An animation event names the object whose animator raised it and the clip that was
 	/// playing, so one handler shared by several animators (the global one) tells their events apart.
 	/// </summary>
 	public unsafe class AnimatorEventTests
@@ -58,7 +58,7 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
-		/// E05: the dictionaries and the targets to ignore that a template sets on an animator before
+		/// The dictionaries and the targets to ignore that a template sets on an animator before
 		/// it is created reach the native animator when it is created (the character's context is
 		/// built from its database), and later changes reach it at once, the old filter cleared first.
 		/// </summary>
@@ -96,7 +96,7 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
-		/// E05: an animator given its database, character and package, and no dictionaries, gets the
+		/// An animator given its database, character and package, and no dictionaries, gets the
 		/// character's context when it is created.
 		/// </summary>
 		[Fact]
@@ -125,7 +125,7 @@ namespace Program.Tests.Engine
 		static void RaiseEvent(IntPtr self, IntPtr name) { nativeCalls.Add("raise " + Marshal.PtrToStringUTF8(name)); }
 
 		/// <summary>
-		/// E05: the event chosen to raise (EventToRaise) is the one the Raise Event verb raises on the
+		/// The event chosen to raise (EventToRaise) is the one the Raise Event verb raises on the
 		/// native animator.
 		/// </summary>
 		[Fact]
@@ -155,7 +155,7 @@ namespace Program.Tests.Engine
 		static void StopCuller(IntPtr self) { nativeCalls.Add("stop " + self); }
 
 		/// <summary>
-		/// E05: an animation culler starts its native culler on its object when the object starts,
+		/// An animation culler starts its native culler on its object when the object starts,
 		/// and stops it when it stops.
 		/// </summary>
 		[Fact]

@@ -79,7 +79,7 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
-		/// L21: the game definition's applier, made with it before the options system, joins the
+		/// The game definition's applier, made with it before the options system, joins the
 		/// system once it is there and takes the options of a provider given before the first frame.
 		/// </summary>
 		[Fact]
@@ -143,7 +143,7 @@ namespace Program.Tests.Engine
 			Assert.Contains(recorder.Messages, m => m != null && m.StartsWith("slow took"));
 		}
 	
-		/// <summary>E16: log shipping.</summary>
+		/// <summary>Log shipping.</summary>
 		[Fact]
 		public unsafe void TheLogIsShippedAsJsonToTheSyslogOnlyWhenTheCommandLineAsksForIt()
 		{

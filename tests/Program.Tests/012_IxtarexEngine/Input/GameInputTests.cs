@@ -65,7 +65,7 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
-		/// E09: the input manager tells its listeners which of its devices input came from, as a
+		/// The input manager tells its listeners which of its devices input came from, as a
 		/// key the program simulates goes through the native core to the keyboard.
 		/// </summary>
 		[Fact]
@@ -81,7 +81,7 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
-		/// E09: a pad's button that the native core hands to the input manager's callback reaches
+		/// A pad's button that the native core hands to the input manager's callback reaches
 		/// the manager's pad, whose listeners hear it, and through its mapper the action a preset
 		/// binds to it; an event of another pad's index is left to others.
 		/// </summary>

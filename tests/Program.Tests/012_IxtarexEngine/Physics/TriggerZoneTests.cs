@@ -47,7 +47,7 @@ namespace Program.Tests.Engine
 		}
 
 		/// <summary>
-		/// E11: a target exits when it leaves the box and enters again when it comes back, unless the
+		/// A target exits when it leaves the box and enters again when it comes back, unless the
 		/// zone triggers once a target; a target that is inactive inside the box raises nothing.
 		/// </summary>
 		[Theory]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.Rendering
 {
 	/// <summary>
-	/// E17: a COLLADA file written with its meshes placed in its scene is read back as a template
+	/// A COLLADA file written with its meshes placed in its scene is read back as a template
 	/// of game objects, one a node, named and placed as the nodes are; a node of an excluded layer
 	/// is left out.
 	/// </summary>

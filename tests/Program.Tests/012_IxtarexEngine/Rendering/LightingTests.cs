@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.Rendering
 {
 	/// <summary>
-	/// E02 lighting: the irradiance manager of a world hands its adjustments to the scene's
+	/// Lighting: the irradiance manager of a world hands its adjustments to the scene's
 	/// irradiance module when it renders; an IBL probe that comes on under an environment joins the
 	/// world's IBL manager, which points it at the manager's point of interest.
 	/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.Engine
 {
 	/// <summary>
-	/// E05: a particle system (ParticleSystem3Component) hands its time scale and its animation
+	/// A particle system (ParticleSystem3Component) hands its time scale and its animation
 	/// schedule to its native particle system, which the native stand-in keeps; a property set on it
 	/// reaches the native kernel that has it, and a material given to it replaces each of its own.
 	/// </summary>

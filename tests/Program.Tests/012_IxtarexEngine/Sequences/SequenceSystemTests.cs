@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.Engine
 {
 	/// <summary>
-	/// L13: the sequence system, which the start creates, is the game the sequences load their macros
+	/// The sequence system, which the start creates, is the game the sequences load their macros
 	/// through.
 	/// </summary>
 	public class SequenceSystemTests

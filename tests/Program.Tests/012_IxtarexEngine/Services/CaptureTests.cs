@@ -25,7 +25,7 @@ namespace Program.Tests.Services
 		}
 
 		/// <summary>
-		/// E15: a video tells the native player when the app's window loses and gains the focus,
+		/// A video tells the native player when the app's window loses and gains the focus,
 		/// until it is disposed.
 		/// </summary>
 		[Fact]
@@ -111,7 +111,7 @@ namespace Program.Tests.Services
 		}
 
 		/// <summary>
-		/// E15: a screenshot hands the native core the callback that draws the frame to capture; with
+		/// A screenshot hands the native core the callback that draws the frame to capture; with
 		/// no view to draw, it answers that nothing was drawn.
 		/// </summary>
 		[Fact]

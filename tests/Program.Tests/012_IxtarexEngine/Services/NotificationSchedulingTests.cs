@@ -37,7 +37,7 @@ namespace Program.Tests.Services
 		}
 
 		/// <summary>
-		/// E14: a request made from a table's row waits, queued, until the notification starter starts,
+		/// A request made from a table's row waits, queued, until the notification starter starts,
 		/// then reaches the device's notification system with the row's message.
 		/// </summary>
 		[Fact]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.Engine
 {
 	/// <summary>
-	/// E18: the device's country follows the platform's region, as the online session reports it;
+	/// The device's country follows the platform's region, as the online session reports it;
 	/// the platform's information is read as URL parameters, and names the network operator.
 	/// </summary>
 	public unsafe class PlatformInfoTests

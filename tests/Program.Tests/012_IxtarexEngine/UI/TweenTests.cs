@@ -55,7 +55,7 @@ namespace Program.Tests.UI
 		}
 
 		/// <summary>
-		/// E08: a paused tween goes on from where it was when it resumes, not from where the time
+		/// A paused tween goes on from where it was when it resumes, not from where the time
 		/// spent paused would have taken it.
 		/// </summary>
 		[Fact]

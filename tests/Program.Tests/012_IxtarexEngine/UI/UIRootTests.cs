@@ -413,7 +413,7 @@ namespace Program.Tests.UI
 		static void EndFilter(IntPtr self, IntPtr renderHandler, float x, float y, float width, float height) { drawn.Add("end"); }
 
 		/// <summary>
-		/// E06: what is placed under the empty root is drawn, and an object that holds filters is
+		/// What is placed under the empty root is drawn, and an object that holds filters is
 		/// drawn inside them, each filter handed to the native player as its record.
 		/// </summary>
 		[Fact]

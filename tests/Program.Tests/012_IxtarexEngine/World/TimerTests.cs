@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.World
 {
 	/// <summary>
-	/// E01: a timer in a running world ticks each time its interval has passed, once a frame at most.
+	/// A timer in a running world ticks each time its interval has passed, once a frame at most.
 	/// </summary>
 	public class TimerTests
 	{

@@ -75,7 +75,7 @@ namespace Program.Tests.World
 		}
 
 		/// <summary>
-		/// G13: a group's listeners hear once of a component joining, the first of its type too.
+		/// A group's listeners hear once of a component joining, the first of its type too.
 		/// </summary>
 		[Fact]
 		public void AGroupTellsOnceOfTheFirstComponentOfATypeJoining()
@@ -148,7 +148,7 @@ namespace Program.Tests.World
 		}
 
 		/// <summary>
-		/// E01: the late-update listeners of an object run once a frame, with its own world's
+		/// The late-update listeners of an object run once a frame, with its own world's
 		/// update (not again with every other world's), and a destroyed object is let go.
 		/// </summary>
 		[Fact]
@@ -298,7 +298,7 @@ namespace Program.Tests.World
 		}
 
 		/// <summary>
-		/// E02: a camera turned by yaw and pitch (set outright, or orbiting a point) stays upright,
+		/// A camera turned by yaw and pitch (set outright, or orbiting a point) stays upright,
 		/// as LookAt keeps it.
 		/// </summary>
 		[Fact]
