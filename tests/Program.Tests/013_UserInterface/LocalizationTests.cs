@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// E12: the screens' texts set in code come from the string tables of the game definition's
+	/// The screens' texts set in code come from the string tables of the game definition's
 	/// localization formatter, as the engine's do.
 	/// </summary>
 	[Collection("Start")]

@@ -17,7 +17,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G43: the options' music and sound buttons switch the game's sound manager, which keeps the
+	/// The options' music and sound buttons switch the game's sound manager, which keeps the
 	/// choice and sets the sound's volumes by it; on the stage, the options' other buttons open
 	/// their pages on the menu stack, and nothing once off it; the options' data reads the game
 	/// options by name, with the default for one not given.

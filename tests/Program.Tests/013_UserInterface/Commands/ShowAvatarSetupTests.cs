@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G29: the avatar setup opens when its command's condition holds, and the avatar the player's
+	/// The avatar setup opens when its command's condition holds, and the avatar the player's
 	/// online save holds is kept with it and read back.
 	/// </summary>
 	[Collection("Start")]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// E07: on a UI root's stage, a slider's handle follows the finger that went down on it along
+	/// On a UI root's stage, a slider's handle follows the finger that went down on it along
 	/// its background; a number picker's lines show the numbers about its value and a drag turns it
 	/// within its range; page dots make a dot a page and show the selected one whole.
 	/// </summary>

@@ -96,7 +96,7 @@ namespace Program.Tests.UserInterface
 		static void DisagreeToAll(IntPtr self) => consent.Add("disagree");
 
 		/// <summary>
-		/// G02/C03: the consent's decline tells the consent platform the player disagrees to all and
+		/// The consent's decline tells the consent platform the player disagrees to all and
 		/// reports no consent; its accept agrees to all and reports it.
 		/// </summary>
 		[Fact]
@@ -129,7 +129,7 @@ namespace Program.Tests.UserInterface
 			Assert.Equal(1, accepted);
 		}
 			/// <summary>
-		/// G02: the google panel offered with a close button is left by it without consent; offered
+		/// The google panel offered with a close button is left by it without consent; offered
 		/// without one, its accept agrees to all, is reported and closes the gate.
 		/// </summary>
 		[Fact]

@@ -12,7 +12,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G40: the ban screen shows the message it was opened with once it is on the stage, and its
+	/// The ban screen shows the message it was opened with once it is on the stage, and its
 	/// customer-care button opens the services' customer care.
 	/// </summary>
 	[Collection("Start")]

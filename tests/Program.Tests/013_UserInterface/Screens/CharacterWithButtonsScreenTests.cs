@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G23: the character dialog shows the description it was opened with once it is on the stage;
+	/// The character dialog shows the description it was opened with once it is on the stage;
 	/// its OK button runs the OK action and closes the dialog.
 	/// </summary>
 	[Collection("Start")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G02: the data-collection popup keeps the player's answer in the save, marks the popup as
+	/// The data-collection popup keeps the player's answer in the save, marks the popup as
 	/// seen, and closes.
 	/// </summary>
 	[Collection("Start")]
@@ -52,7 +52,7 @@ namespace Program.Tests.UserInterface
 			});
 		}
 			/// <summary>
-		/// G02: the main menu's command shows the popup on the stack of the menu it belongs to (as
+		/// The main menu's command shows the popup on the stack of the menu it belongs to (as
 		/// the UI root registers it); the answer takes it off again.
 		/// </summary>
 		[Fact]

@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G49: the content-download screen asks before downloading, has the DLC manager install what
+	/// The content-download screen asks before downloading, has the DLC manager install what
 	/// the player accepts while it shows the progress, and closes once it is installed, telling
 	/// the one waiting on it.
 	/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests.UserInterface
 {
 	/// <summary>
-	/// G43: the language screen's flags set the language their names carry, and its close button
+	/// The language screen's flags set the language their names carry, and its close button
 	/// leaves; the notification options read their categories from the player's preferences.
 	/// </summary>
 	[Collection("Start")]
