@@ -71,7 +71,7 @@ namespace Program.Tests.Svg
 		}
 
 		/// <summary>
-		/// E20: an SVG component on the loader's object takes the loader's first shape as its control
+		/// An SVG component on the loader's object takes the loader's first shape as its control
 		/// points each time the file is read.
 		/// </summary>
 		[Fact]

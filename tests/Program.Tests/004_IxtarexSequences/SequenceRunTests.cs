@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests.Sequences
 {
 	/// <summary>
-	/// L13: a sequence file loaded, then run by a host step by step.
+	/// A sequence file loaded, then run by a host step by step.
 	/// </summary>
 	public class SequenceRunTests
 	{

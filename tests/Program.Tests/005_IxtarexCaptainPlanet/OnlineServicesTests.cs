@@ -21,7 +21,7 @@ namespace Program.Tests.OnlineServices
 {
 	/// <summary>
 	/// The online services (005) in the started program, where the engine creates CaptainPlanet and
-	/// SocialManager as systems (C01-C07). Their hosts are the stand-ins: no account, no network,
+	/// SocialManager as systems. Their hosts are the stand-ins: no account, no network,
 	/// nothing bought; cloud saves and the CRM's stored configs in folders of the test's own. Where a
 	/// host answers through a callback, the test calls the callback that 005 handed it, as the host
 	/// would.
@@ -302,7 +302,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		/// <summary>
-		/// G48: the game's online component applies a stashed config once the game lets it: it becomes
+		/// The game's online component applies a stashed config once the game lets it: it becomes
 		/// the CRM's game config, the game hears it was applied, and the game socket takes the servers
 		/// of the new config (none is known here, so its connection goes off).
 		/// </summary>

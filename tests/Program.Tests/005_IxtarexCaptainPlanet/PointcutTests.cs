@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests.OnlineServices
 {
 	/// <summary>
-	/// C06: the pointcut hub that the CRM listens to.
+	/// The pointcut hub that the CRM listens to.
 	/// </summary>
 	public class PointcutTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.OnlineServices
 {
 	/// <summary>
-	/// C02: the offline store catalogue and its price rules, and one shop offer read from the
+	/// The offline store catalogue and its price rules, and one shop offer read from the
 	/// store's JSON.
 	/// </summary>
 	public class StoreTests

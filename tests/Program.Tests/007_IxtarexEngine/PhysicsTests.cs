@@ -12,7 +12,7 @@ using Xunit;
 namespace Program.Tests.Physics
 {
 	/// <summary>
-	/// 2D physics (E10) on the native core's stand-in: a body starts where its object is with the
+	/// 2D physics on the native core's stand-in: a body starts where its object is with the
 	/// object's colliders, and carries the object along while the simulation has it awake; the
 	/// physics step hands each contact to both colliders. Where the simulation answers (a body
 	/// awake, the contacts of a step), the test answers in the native core's place; the physics

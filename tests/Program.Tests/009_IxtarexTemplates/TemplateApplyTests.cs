@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests.Templates
 {
 	/// <summary>
-	/// L15: templates applied to live objects, overridden, reset, pruned and unbound.
+	/// Templates applied to live objects, overridden, reset, pruned and unbound.
 	/// </summary>
 	public class TemplateApplyTests
 	{

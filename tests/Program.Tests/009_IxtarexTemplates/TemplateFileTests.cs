@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests.Templates
 {
 	/// <summary>
-	/// L14: template files read into TObject trees through the template manager, and written back.
+	/// Template files read into TObject trees through the template manager, and written back.
 	/// </summary>
 	public class TemplateFileTests
 	{

@@ -8,7 +8,7 @@ namespace Program.Tests.Manhattan
 {
 	/// <summary>
 	/// The installer's jobs on the native core's stand-in: an asset set installed with progress
-	/// (L18) and one uninstalled (L19). The stand-in downloads nothing and raises no event, so each
+	/// and one uninstalled. The stand-in downloads nothing and raises no event, so each
 	/// event is raised here through the very callback that 010 handed to native code, with the
 	/// weak handle that native code passes back, as the native core raises it.
 	/// </summary>

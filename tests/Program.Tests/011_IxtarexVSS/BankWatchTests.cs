@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests.VSS
 {
 	/// <summary>
-	/// L21: a sound bank changed on disk reaches the components that watch it (the bank and the
+	/// A sound bank changed on disk reaches the components that watch it (the bank and the
 	/// settings components register as IVssFileSystemChangeHandler), in one batch once the file
 	/// has been quiet for a second. The listener and the handler interface are internal, so the
 	/// test reaches them as the components do, through VssFileSystemListener.GetInstance().

@@ -18,7 +18,7 @@ using Xunit;
 namespace Program.Tests.VSS
 {
 	/// <summary>
-	/// The sound system in the started program (L20, L21): a bank's label tables read from its JSON
+	/// The sound system in the started program: a bank's label tables read from its JSON
 	/// resource, actors made from its templates, actions started by label, the context's pauses, a
 	/// bank reloaded when its file changes, and the settings' log level. The native sound system is
 	/// the stand-in; NativeCalls records what the front hands it.
@@ -271,7 +271,7 @@ namespace Program.Tests.VSS
 		static IntPtr On(int index) => on;
 
 		/// <summary>
-		/// L21: the sound system's user parameters (here one, Enabled, on) are the settings' own, and a
+		/// The sound system's user parameters (here one, Enabled, on) are the settings' own, and a
 		/// performance option of the CRM's game config that names one sets it.
 		/// </summary>
 		[Fact]
@@ -331,7 +331,7 @@ namespace Program.Tests.VSS
 		}
 
 		/// <summary>
-		/// L21: the settings file saved by renaming a draft into its place (the listener hands that
+		/// The settings file saved by renaming a draft into its place (the listener hands that
 		/// on as a rename) tells the settings' listeners, as a change of the file does.
 		/// </summary>
 		[Fact]
