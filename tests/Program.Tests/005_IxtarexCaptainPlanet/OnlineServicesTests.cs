@@ -57,7 +57,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C01_TheStartedServicesFindNoAccountAndAreGoneWithTheProgram()
+		public void TheStartedServicesFindNoAccountAndAreGoneWithTheProgram()
 		{
 			CaptainPlanet services = null;
 			CaptainPlanet.ConnectionStatus status = CaptainPlanet.ConnectionStatus.Success;
@@ -95,7 +95,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public unsafe void C01_TheServicesHearTheAppResumeAndTheLanguageChange()
+		public unsafe void TheServicesHearTheAppResumeAndTheLanguageChange()
 		{
 			lifecycle.Clear();
 			StandInOverrides.Set("CaptainPlanet_OnResume_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&Resumed);
@@ -181,7 +181,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C01_GaiaStartsWithTheSettingsScopeAndTrackingWithTheirEventsFile()
+		public void GaiaStartsWithTheSettingsScopeAndTrackingWithTheirEventsFile()
 		{
 			List<string> calls = StartOnlineLibs(settings => settings.AccessTokenScope = "social");
 
@@ -189,7 +189,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C02_BillingStartsWithTheSettingsFakeBillingFileAndTheApplicationsBundle()
+		public void BillingStartsWithTheSettingsFakeBillingFileAndTheApplicationsBundle()
 		{
 			List<string> calls = StartOnlineLibs(settings => settings.FakeBillingFilename = "fakebilling.json");
 
@@ -198,7 +198,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C02_BillingStartsWithTheStoreCatalogueOfTheSocialSettings()
+		public void BillingStartsWithTheStoreCatalogueOfTheSocialSettings()
 		{
 			Directory.CreateDirectory(Path.Combine(folder, "Config"));
 			File.WriteAllText(Path.Combine(folder, "Config", "snsconfig.json"), @"{ ""items"": [
@@ -215,7 +215,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C03_ComplianceEndsWithTheLibrarysAnswerOrFailsWithItsErrorCode()
+		public void ComplianceEndsWithTheLibrarysAnswerOrFailsWithItsErrorCode()
 		{
 			Task<bool> initialized = null, registered = null;
 			StartedProgram.Run(folder, application =>
@@ -235,7 +235,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C04_TheBrowsersNewsAndErrorsReachTheServicesUntilTheyAreGone()
+		public void TheBrowsersNewsAndErrorsReachTheServicesUntilTheyAreGone()
 		{
 			var news = new List<int>();
 			int error = 0;
@@ -257,7 +257,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C05_ACloudSaveIsLoadedBackAndGoneOnceDeleted()
+		public void ACloudSaveIsLoadedBackAndGoneOnceDeleted()
 		{
 			var answers = new List<string>();
 			StartedProgram.Run(folder, application =>
@@ -279,7 +279,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C06_AStashedRemoteConfigIsKeptForTheNextStart()
+		public void AStashedRemoteConfigIsKeptForTheNextStart()
 		{
 			var changes = new List<bool>();
 			bool atNextStart = false;
@@ -307,7 +307,7 @@ namespace Program.Tests.OnlineServices
 		/// of the new config (none is known here, so its connection goes off).
 		/// </summary>
 		[Fact]
-		public void G48_AStashedConfigIsAppliedByTheOnlineComponentOnceTheGameLetsIt()
+		public void AStashedConfigIsAppliedByTheOnlineComponentOnceTheGameLetsIt()
 		{
 			var allowed = new List<bool>();
 			bool connectionEnabled = true, applied = false, configured = false;
@@ -335,7 +335,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C06_ACrmTableTakesTheOverridesOfTheGameConfigWhenItIsRead()
+		public void ACrmTableTakesTheOverridesOfTheGameConfigWhenItIsRead()
 		{
 			string changed = null, kept = null;
 			int row = 0, level = 0;
@@ -378,7 +378,7 @@ namespace Program.Tests.OnlineServices
 		}
 
 		[Fact]
-		public void C07_ASocialLoginEndsThroughTheLibrarysCallbackAndNoAvatarIsThere()
+		public void ASocialLoginEndsThroughTheLibrarysCallbackAndNoAvatarIsThere()
 		{
 			var finished = new List<SocialManager.SNSType>();
 			StartedProgram.Run(folder, application =>

@@ -105,7 +105,7 @@ namespace Program.Tests.GameModel
 		}
 
 		[Fact]
-		public void G49_TheStartCreatesTheDlcManagerWithItsInstallerWhoseInitializationItHears()
+		public void TheStartCreatesTheDlcManagerWithItsInstallerWhoseInitializationItHears()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -127,7 +127,7 @@ namespace Program.Tests.GameModel
 		/// from its table of contents, once installed, is told mounted and leaves the installations.
 		/// </summary>
 		[Fact]
-		public void G49_TheStartedManagerHasItsSettingsAndAnInstalledPackIsToldMounted()
+		public void TheStartedManagerHasItsSettingsAndAnInstalledPackIsToldMounted()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -149,7 +149,7 @@ namespace Program.Tests.GameModel
 		/// one switched to becomes its set, and the table of contents is available.
 		/// </summary>
 		[Fact]
-		public void G49_TheInitialisedManagerChecksForATableOfContentsAndTakesTheOneSwitchedTo()
+		public void TheInitialisedManagerChecksForATableOfContentsAndTakesTheOneSwitchedTo()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -174,7 +174,7 @@ namespace Program.Tests.GameModel
 		/// DLC installation strategy and its start is heard.
 		/// </summary>
 		[Fact]
-		public void G49_AForcedInstallationIsTheManagersAndAPackIsCancelled()
+		public void AForcedInstallationIsTheManagersAndAPackIsCancelled()
 		{
 			GameRun.InWorld(application =>
 			{

@@ -89,7 +89,7 @@ namespace Program.Tests.Physics
 		}
 
 		[Fact]
-		public void E10_ABodyStartsAtItsObjectWithItsCollidersAndCarriesItAlongWhileAwake()
+		public void ABodyStartsAtItsObjectWithItsCollidersAndCarriesItAlongWhileAwake()
 		{
 			var ball = new GameObject("ball");
 			ball.WorldPosition = new Vector3(1, 2, 5);
@@ -111,7 +111,7 @@ namespace Program.Tests.Physics
 		}
 
 		[Fact]
-		public void E10_EachPhysicsFrameOfTheWorldStepsThePhysicsAndHandsOnItsContacts()
+		public void EachPhysicsFrameOfTheWorldStepsThePhysicsAndHandsOnItsContacts()
 		{
 			var seen = new List<string>();
 			StartedProgram.Run(Path.GetTempPath(),

@@ -70,7 +70,7 @@ namespace Program.Tests.Manhattan
 		}
 
 		[Fact]
-		public void L18_AnAssetSetIsInstalledWithProgress()
+		public void AnAssetSetIsInstalledWithProgress()
 		{
 			var managerStrategy = new ManagerStrategy();
 			using var manager = new AssetManager(managerStrategy);
@@ -107,7 +107,7 @@ namespace Program.Tests.Manhattan
 		}
 
 		[Fact]
-		public void L19_AnAssetSetIsUninstalled()
+		public void AnAssetSetIsUninstalled()
 		{
 			using var manager = new AssetManager(new ManagerStrategy());
 			Uninstallation uninstallation = manager.CreateUninstallation(CommonAssetSelector.IsOnDemand, null);

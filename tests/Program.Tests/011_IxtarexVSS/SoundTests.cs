@@ -99,7 +99,7 @@ namespace Program.Tests.VSS
 		}
 
 		[Fact]
-		public void L20_APersistentObjectsActorPlaysAnActionByItsLabel()
+		public void APersistentObjectsActorPlaysAnActionByItsLabel()
 		{
 			using var calls = new NativeCalls();
 			List<string> messages = PlayJump("Init.bnk", calls, out AudioActorComponent actor);
@@ -239,7 +239,7 @@ namespace Program.Tests.VSS
 		}
 
 		[Fact]
-		public void L20_AChosenStateSetOffersItsStatesAndStartsAtTheFirstOnTheGlobalActor()
+		public void AChosenStateSetOffersItsStatesAndStartsAtTheFirstOnTheGlobalActor()
 		{
 			using var calls = new NativeCalls();
 			AudioContextComponent context = null;
@@ -275,7 +275,7 @@ namespace Program.Tests.VSS
 		/// performance option of the CRM's game config that names one sets it.
 		/// </summary>
 		[Fact]
-		public unsafe void L21_AGameOptionNamingASoundParameterSetsIt()
+		public unsafe void AGameOptionNamingASoundParameterSetsIt()
 		{
 			using var calls = new NativeCalls();
 			string[] entries = { "VoxSoundSystemFramework_GetUserParametersCount", "VoxSoundSystemFramework_GetUserParameterType", "VoxSoundSystemFramework_GetUserParameterDefinition", "VoxSoundSystemFramework_GetUserParameterValue" };
@@ -302,7 +302,7 @@ namespace Program.Tests.VSS
 		}
 
 		[Fact]
-		public void L21_ABankChangedOnDiskIsReloadedOnceOnTheNextFrame()
+		public void ABankChangedOnDiskIsReloadedOnceOnTheNextFrame()
 		{
 			using var calls = new NativeCalls();
 			Type bankType = typeof(VoxSoundSystemFramework).Assembly.GetType("Ixtarex.VSS.AudioBankComponent");
@@ -335,7 +335,7 @@ namespace Program.Tests.VSS
 		/// on as a rename) tells the settings' listeners, as a change of the file does.
 		/// </summary>
 		[Fact]
-		public void L21_SettingsRenamedIntoPlaceAreTakenAsChanged()
+		public void SettingsRenamedIntoPlaceAreTakenAsChanged()
 		{
 			int told = 0;
 			StartedProgram.Run(folder, application =>

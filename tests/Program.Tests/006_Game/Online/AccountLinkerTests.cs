@@ -45,7 +45,7 @@ namespace Program.Tests.Online
 		}
 
 		[Fact]
-		public void G41_ASocialLoginCheckAsksTheGameServerForTheAccountWhileTheLinkerRuns()
+		public void ASocialLoginCheckAsksTheGameServerForTheAccountWhileTheLinkerRuns()
 		{
 			var server = new TcpListener(IPAddress.Loopback, 0);
 			server.Start();
@@ -113,7 +113,7 @@ namespace Program.Tests.Online
 		/// out. A social account with no profile is linked: its credentials are told.
 		/// </summary>
 		[Fact]
-		public unsafe void G41_ASocialAccountOfAnotherProfileIsAConflictThePlayerResolvesOnItsScreenOrCancels()
+		public unsafe void ASocialAccountOfAnotherProfileIsAConflictThePlayerResolvesOnItsScreenOrCancels()
 		{
 			var server = new TcpListener(IPAddress.Loopback, 0);
 			server.Start();

@@ -17,7 +17,7 @@ namespace Program.Tests.GameModel
 	public class AvatarChoiceTests
 	{
 		[Fact]
-		public void G29_TheAvatarsToChooseFromAreTheTablesEnabledRows()
+		public void TheAvatarsToChooseFromAreTheTablesEnabledRows()
 		{
 			GameRun.InWorld(application =>
 			{

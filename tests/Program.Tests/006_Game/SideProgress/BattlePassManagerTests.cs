@@ -61,7 +61,7 @@ namespace Program.Tests.SideProgress
 		/// took part in from its save.
 		/// </summary>
 		[Fact]
-		public void G36_TheSideProgressManagerStartsWithItsPassAndAPassBoughtThroughTheProviderIsSaved()
+		public void TheSideProgressManagerStartsWithItsPassAndAPassBoughtThroughTheProviderIsSaved()
 		{
 			GameRun.InWorld(application =>
 			{

@@ -24,7 +24,7 @@ namespace Program.Tests.GameModel
 		}
 
 		[Fact]
-		public unsafe void G48_ThePointcutsTheGameFiresReachTheCrmWhileTheProgramRuns()
+		public unsafe void ThePointcutsTheGameFiresReachTheCrmWhileTheProgramRuns()
 		{
 			received.Clear();
 			StandInOverrides.Set(Entry, (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, byte>)&TriggerPointcut);
