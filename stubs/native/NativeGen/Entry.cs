@@ -1,5 +1,5 @@
 // Part of the native stand-in's build-time generator (stubs/native): one DllImport of the built
-// program, and the C function that answers it the way PLAN.md's "The native stand-in" asks.
+// program, and the C function that answers it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
