@@ -474,10 +474,10 @@ namespace Ixtarex.Sequences
 		public void UpdateLinkIfNeeded(Link link)
 		{
 			if(link.Source.ParentBlock.OwnerMacro != null)
-				UpdateLinkEndPoint (link, LinkEndPoint.Source, (Connection connection)=> {return ((MacroBlock)connection.ParentBlock.OwnerMacro).MacroizedConnection(connection);});
+				UpdateLinkEndPoint (link, LinkEndPoint.Source, (Connection connection)=> {return connection.ParentBlock.OwnerMacro.MacroizedConnection(connection);});
 			
 			if(link.Target.ParentBlock.OwnerMacro != null)
-				UpdateLinkEndPoint (link, LinkEndPoint.Target, (Connection connection)=> {return ((MacroBlock)connection.ParentBlock.OwnerMacro).MacroizedConnection(connection);});
+				UpdateLinkEndPoint (link, LinkEndPoint.Target, (Connection connection)=> {return connection.ParentBlock.OwnerMacro.MacroizedConnection(connection);});
 			
 			RemoveDanglingMacroLinks();
 		}
