@@ -605,7 +605,7 @@ namespace Game.Characters.Animators
                 flyerTemplateName,
                 gameObj =>
                 {
-                    ((Flyer)gameObj.GetComponent<Flyer>()).OnEnd += this.OnFlyerEnd;
+                    gameObj.GetComponent<Flyer>().OnEnd += this.OnFlyerEnd;
                     // OnEnd is hooked before the caller's modifier runs, so each launched flyer
                     // starts the end VFX when it ends.
                     FlyerModifier?.Invoke(gameObj);
