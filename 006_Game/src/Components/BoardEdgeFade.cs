@@ -118,8 +118,8 @@ namespace Game.Components
             base.OnStart();
             // The current stage's content must be owned by a StagedLevel. The assert below holds
             // that rule in debug builds.
-            Game.Scripts.Stages.StageContent topStageContent = Stage.Instance.Substate as Scripts.Stages.StageContent;
-            var topStageLevel = topStageContent.Owner as Game.Scripts.Stages.StagedLevel;
+            Game.Scripts.Stages.StageContent topStageContent = Stage.Instance.Substate;
+            var topStageLevel = topStageContent.Owner;
             Ixtarex.Logs.Log.Assert(topStageLevel != null, "Board Edge fade is only intended to work between two StagedLevel sibling stages.");
 
             // Transition handling is wired only when the parent stage is also a StagedLevel.
@@ -393,7 +393,7 @@ namespace Game.Components
             topScreenMesh.VirtualCameraMinWidth = kReferenceCameraWidth;
             topScreenMesh.VirtualCameraMinHeight = kReferenceCameraHeight;
             topScreenMesh.FillingType = Scripts.ScreenMesh.EFillingType.Fit;
-            topScreenMesh.BasePosition = new Vector2((float)InputManager.touchMaxX, (float)InputManager.touchMaxY);
+            topScreenMesh.BasePosition = new Vector2(InputManager.touchMaxX, InputManager.touchMaxY);
             MaterialComponent topSceneMaterial = TopSceneObject.GetComponentInChildren<MaterialComponent>();
 
             foreach (MaterialTechnique technique in upperMaterial.Model)
