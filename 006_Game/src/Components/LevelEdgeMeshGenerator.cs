@@ -218,7 +218,7 @@ namespace Game.Components
 				var indices = Triangulator.Tessellate(points);
 				var gameObject = new GameObject(isConveyor ? svg.Name + "_ConveyorBelt" : svg.Name + "_Edge");
 
-				var component = (isConveyor ? gameObject.AddComponent<ConveyorBeltComponent>() : gameObject.AddComponent<SvgComponent>()) as SvgComponent;
+				var component = isConveyor ? gameObject.AddComponent<ConveyorBeltComponent>() : gameObject.AddComponent<SvgComponent>();
 				component.ControlPoints = svg.ControlPoints;
 				component.pathPoints = svg.pathPoints;
 
