@@ -84,7 +84,7 @@ namespace Game.Components
 			if (PersistentData.Life.LifeGenerationStartTime.TotalMinutes > 0 && PersistentData.Life.Next.Any())
 			{
 				var nextTimedata = PersistentData.Life.Next.Dequeue();
-				PersistentData.Life.Next.Enqueue(new DateTimeOffsetWrapper(nextTimedata.DateTime.AddMinutes((double)PersistentData.Life.WasLossOccured), nextTimedata.Amount));
+				PersistentData.Life.Next.Enqueue(new DateTimeOffsetWrapper(nextTimedata.DateTime.AddMinutes(PersistentData.Life.WasLossOccured), nextTimedata.Amount));
 			}
 
 			// Time in ms: refillTime × (max − lives), floored at 0, minus the time already
