@@ -979,8 +979,8 @@ namespace Game
 							currentTableSetList.dirtyExceptions.Clear();
 						}
 
-						DataTables.Instance.SetCurrentTable(skinSetAsset as BranchingTablesAsset);
-						editedDataTable = skinSetAsset as BranchingTablesAsset;
+						DataTables.Instance.SetCurrentTable(skinSetAsset);
+						editedDataTable = skinSetAsset;
 
 						Log.Info("DLCManager", $"Yu-Gi-oh! SkinSetAsset Applied '{dlcName}'");
 
