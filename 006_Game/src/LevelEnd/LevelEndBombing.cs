@@ -203,7 +203,7 @@ namespace Game.LevelEnd
                 // answer costs one bomb, so unplaceable bombs are dropped rather than retried.
                 if (t != null && t.AlignMin == Vector2Int.zero && t.AlignMax == new Vector2Int(sized.Width - 1, sized.Height - 1))
                 {
-                    bombs -= (int)sized.TotalCount;
+                    bombs -= sized.TotalCount;
                     
                     var b = BombPool.Shared.Create(BombFactory.EmptyTile, level, sized.Width, sized.Height);
                     var tile = level.GetTileAtOrNull(t.X, t.Y);
@@ -241,7 +241,7 @@ namespace Game.LevelEnd
                 // one rocket per column.
                 if (t != null && t.AlignMin == Vector2Int.zero && t.AlignMax == new Vector2Int(sized.Width - 1, 0))
                 {
-                    rockets -= (int)sized.Width;
+                    rockets -= sized.Width;
                     
                     var b = Rocket.Pool.Create(RocketFactory.EmptyTile, level, sized.Width, sized.Height);
                     var tile = level.GetTileAtOrNull(t.X, t.Y);
