@@ -85,7 +85,7 @@ namespace Game.Scripts.ColorMixerLevelMechanic
 				tile.ColorComponent.Decoration.Color = BallColorUtils.BallColorToUnityColor(BallColorUtils.ColorToBallColor(tile.ColorComponent.Color));
 
 			// Marks the mesh for redraw so the new colour shows.
-			Renderer.Instance.SetUpdated(tile.ColorComponent.ParentMeshComponent as MeshComponent);
+			Renderer.Instance.SetUpdated(tile.ColorComponent.ParentMeshComponent);
 		}
 
 		private void CreateImpactVfx(Vector3 worldPosition, Action<GameObject> modifier)
