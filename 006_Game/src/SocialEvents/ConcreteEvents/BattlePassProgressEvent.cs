@@ -48,10 +48,10 @@ namespace Game.SocialEvents.ConcreteEvents
                 .OfType<CharacterReward>()
                 .Select(reward => reward.CharacterId)
                 .FirstOrDefault();
-        public string CollectibleTag => ((BattlePassProgressLevelCompleteScoring)Scoring).CollectibleTag;
-        public int CollectedAmountInLevel => ((BattlePassProgressLevelCompleteScoring)Scoring).CollectedAmountInLevel;
-        public bool IsEligibleForMultiplier => ((BattlePassProgressLevelCompleteScoring)Scoring).IsEligibleForMultiplier;
-        public bool HasScoreMultiplier => ((BattlePassProgressLevelCompleteScoring)Scoring).HasScoreMultiplier;
+        public string CollectibleTag => Scoring.CollectibleTag;
+        public int CollectedAmountInLevel => Scoring.CollectedAmountInLevel;
+        public bool IsEligibleForMultiplier => Scoring.IsEligibleForMultiplier;
+        public bool HasScoreMultiplier => Scoring.HasScoreMultiplier;
 
         /// <summary>
         /// Always exactly one entry, even when MandatoryDlc is null or empty.
