@@ -287,7 +287,7 @@ namespace Ixtarex.Engine
 			var physMat = PhysicsData.instance.GetPhysicsMaterial(nameOfmaterial);
 			if (physMat != null)
 			{
-				(this as Collider2D).SetCurrentPhysicsMaterial(physMat);
+				SetCurrentPhysicsMaterial(physMat);
 			}
 			else
 			{
