@@ -21,7 +21,7 @@ namespace PhysicsBox2D
 			int size = Marshal.SizeOf<Vector2>();
 			if (points.Count > capacity)
 			{
-				buffer = buffer == IntPtr.Zero ? Marshal.AllocHGlobal(points.Count * size) : Marshal.ReAllocHGlobal(buffer, (IntPtr)(points.Count * size));
+				buffer = buffer == IntPtr.Zero ? Marshal.AllocHGlobal(points.Count * size) : Marshal.ReAllocHGlobal(buffer, points.Count * size);
 				capacity = points.Count;
 			}
 			for (int i = 0; i < points.Count; i++)
