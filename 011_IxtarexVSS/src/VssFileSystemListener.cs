@@ -133,7 +133,7 @@ namespace Ixtarex.VSS
                         }
                         else
                         {
-                            fileSystemChangeHandler.OnChanged(valuePair.Value as FileSystemEventArgs);
+                            fileSystemChangeHandler.OnChanged(valuePair.Value);
                         }
                     }
                 }
