@@ -69,7 +69,7 @@ namespace Ixtarex.Engine
             // with the one above.
             return from tuple in gameObject.ChildrenWithTag<T>(context)
                    from component in tuple.Item1.GetComponents<C>(context?.Ignore ?? false)
-                   select (component as C, tuple.Item2);
+                   select (component, tuple.Item2);
         }
 
         // Has parents with T
