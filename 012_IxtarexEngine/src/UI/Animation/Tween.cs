@@ -325,19 +325,19 @@ namespace Ixtarex.Engine.UI.Animation
 			// parameters are copied only when set.
 			if (tweenProperties.toValues != null) ToValues = tweenProperties.toValues;
 			if (tweenProperties.fromValues != null) FromValues = tweenProperties.fromValues;
-			if (tweenProperties.delay != null) Delay = (float)tweenProperties.delay;
-			if (tweenProperties.ease != null) Ease = (EaseDelegate)tweenProperties.ease;
-			if (tweenProperties.loop != null) Loop = (bool)tweenProperties.loop;
-			if (tweenProperties.yoyo != null) Yoyo = (bool)tweenProperties.yoyo;
-			if (tweenProperties.loopPoint != null) LoopPoint = (float)tweenProperties.loopPoint;
-			if (tweenProperties.repeat != null) Repeat = (int)tweenProperties.repeat;
+			if (tweenProperties.delay != null) Delay = tweenProperties.delay;
+			if (tweenProperties.ease != null) Ease = tweenProperties.ease;
+			if (tweenProperties.loop != null) Loop = tweenProperties.loop;
+			if (tweenProperties.yoyo != null) Yoyo = tweenProperties.yoyo;
+			if (tweenProperties.loopPoint != null) LoopPoint = tweenProperties.loopPoint;
+			if (tweenProperties.repeat != null) Repeat = tweenProperties.repeat;
 
 
-			if (tweenProperties.onStart != null) OnStart = (Action<object>)tweenProperties.onStart;
+			if (tweenProperties.onStart != null) OnStart = tweenProperties.onStart;
 			if (tweenProperties.onStartParam != null) OnStartParam = tweenProperties.onStartParam;
-			if (tweenProperties.onUpdate != null) OnUpdate = (Action<object>)tweenProperties.onUpdate;
+			if (tweenProperties.onUpdate != null) OnUpdate = tweenProperties.onUpdate;
 			if (tweenProperties.onUpdateParam != null) OnUpdateParam = tweenProperties.onUpdateParam;
-			if (tweenProperties.onComplete != null) OnComplete = (Action<object>)tweenProperties.onComplete;
+			if (tweenProperties.onComplete != null) OnComplete = tweenProperties.onComplete;
 			if (tweenProperties.onCompleteParam != null) OnCompleteParam = tweenProperties.onCompleteParam;
 		}
 
