@@ -30,7 +30,7 @@ namespace Ixtarex.Engine.UI.Display
 			if (e.Added)
 			{
 				e.DisplayObject.CacheInvalidated += DisplayObject_CacheInvalidated;
-				DisplayObject_CacheInvalidated(e.DisplayObject as DisplayObject, null);
+				DisplayObject_CacheInvalidated(e.DisplayObject, null);
 			}
 
 			if (!e.Added)
