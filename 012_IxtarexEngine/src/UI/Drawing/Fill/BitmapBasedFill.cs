@@ -123,7 +123,7 @@ namespace Ixtarex.Engine.UI.Drawing.Fill
 		{
 			Rectangle bounds = g.LocalBounds;
 			Rectangle viewport = bounds;
-			Vector2 size = new Vector2((float)Region.width, (float)Region.height);
+			Vector2 size = new Vector2(Region.width, Region.height);
 
 			Fit(ref viewport, size, scaleMode, scale.x, scale.y);
 
