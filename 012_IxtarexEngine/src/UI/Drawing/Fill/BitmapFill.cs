@@ -27,7 +27,7 @@ namespace Ixtarex.Engine.UI.Drawing.Fill
 			{
 				if (Region.Equals(Rectangle.Empty))
 				{
-					SetRegion(new Rectangle(0, 0, (float)value.Width, (float)value.Height));
+					SetRegion(new Rectangle(0, 0, value.Width, value.Height));
 				}
 
 				bitmapData = value;
