@@ -382,7 +382,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			
 			if (dragState.currentDropTarget != null)
 			{
-				IDroppable droppableTarget = dragState.currentDropTarget as IDroppable;
+				IDroppable droppableTarget = dragState.currentDropTarget;
 				if (droppableTarget != null)
 					droppableTarget.OnDragDrop(new DragEventArgs( this, dragState.data, 
 						dragState.currentDropTarget, null,
