@@ -305,7 +305,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 								tag.HasOption(PlaylistData.PlaceObject2Option.ColorTransform) ? tag.GetOption(PlaylistData.PlaceObject2Option.ColorTransform) : (ColorTransform?)null,
 								tag.GetOption(PlaylistData.PlaceObject2Option.BlendMode),
 								tag.HasOption(PlaylistData.PlaceObject2Option.Filters) ? tag.GetOption(PlaylistData.PlaceObject2Option.Filters) : null,
-								(float)tag.GetOption(PlaylistData.PlaceObject2Option.Ratio) / 65535.0f,
+								tag.GetOption(PlaylistData.PlaceObject2Option.Ratio) / 65535.0f,
 								tag.GetOption(PlaylistData.PlaceObject2Option.ClipDepth)
 								);
 
@@ -322,7 +322,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					tag.HasOption(PlaylistData.PlaceObject2Option.ColorTransform) ? tag.GetOption(PlaylistData.PlaceObject2Option.ColorTransform) : (ColorTransform?)null,
 					tag.GetOption(PlaylistData.PlaceObject2Option.BlendMode),
 					tag.HasOption(PlaylistData.PlaceObject2Option.Filters) ? tag.GetOption(PlaylistData.PlaceObject2Option.Filters) : null,
-					(float)tag.GetOption(PlaylistData.PlaceObject2Option.Ratio) / 65535.0f,
+					tag.GetOption(PlaylistData.PlaceObject2Option.Ratio) / 65535.0f,
 					tag.GetOption(PlaylistData.PlaceObject2Option.ClipDepth),
 					tag.GetOption(PlaylistData.PlaceObject2Option.CacheAsBitmap)
 					);
@@ -357,7 +357,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 			// Ratio is stored as 0..65535, and dividing maps it to 0..1. For example, 32768 gives
 			// about 0.5.
-			float ratio = (float)tag.GetOption(PlaylistData.PlaceObject2Option.Ratio) / 65535.0f;
+			float ratio = tag.GetOption(PlaylistData.PlaceObject2Option.Ratio) / 65535.0f;
 
 			AddDisplayObject(
 				name,
