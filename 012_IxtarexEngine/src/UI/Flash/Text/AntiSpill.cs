@@ -48,7 +48,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
-            float num = (float)textMetrics.Width;
+            float num = textMetrics.Width;
             float num2 = bounds.Width + 5f;
             bool flag = textMetrics.Width > System.Math.Floor((double)num2);
             while (flag)
@@ -81,7 +81,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
-            double x = (double)textMetrics.Width;
+            double x = textMetrics.Width;
             double x2 = (double)(bounds.Width + 5f);
             bool flag = !Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2));
             if (flag)
@@ -98,7 +98,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     }
                     else
                     {
-                        float num = (float)(textMetrics.Width + 1) / (bounds.Width + 5f);
+                        float num = (textMetrics.Width + 1) / (bounds.Width + 5f);
                         tf.ScaleX = num;
                         break;
                     }
@@ -117,8 +117,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
-            float num = (float)textMetrics.Width;
-            float num2 = (float)textMetrics.TextHeight;
+            float num = textMetrics.Width;
+            float num2 = textMetrics.TextHeight;
             float num3 = bounds.Width + 5f;
             bool flag = (num > num3 || num2 > bounds.Height) && tf.TextFormat.Size > 0;
             while (flag)
@@ -128,8 +128,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 TextFormat textFormat = tf.TextFormat;
                 textFormat.Size--;
                 tf.TextFormat = textFormat;
-                num = (float)tf.TextMetrics.Width;
-                num2 = (float)tf.TextMetrics.TextHeight;
+                num = tf.TextMetrics.Width;
+                num2 = tf.TextMetrics.TextHeight;
                 flag = ((num > num3 || num2 > bounds.Height) && textFormat.Size > 0);
             }
         }
