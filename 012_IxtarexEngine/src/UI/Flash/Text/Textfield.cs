@@ -363,7 +363,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (float)this.nativeTextfield.Width / 20f * this.scaleX;
+                return this.nativeTextfield.Width / 20f * this.scaleX;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -386,7 +386,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (float)this.nativeTextfield.Height / 20f * this.scaleY;
+                return this.nativeTextfield.Height / 20f * this.scaleY;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -620,7 +620,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             {
                 this.nativeTextfield = new NativeTextfield(value);
                 // Definition bounds are in twips. For example, X1 = 200 gives X = 10.
-                this.metrics.Bound = new Rectangle((float)value.Bounds.X1 / 20f, (float)value.Bounds.Y1 / 20f, (float)value.Bounds.GetWidth() / 20f, (float)value.Bounds.GetHeight() / 20f);
+                this.metrics.Bound = new Rectangle(value.Bounds.X1 / 20f, value.Bounds.Y1 / 20f, value.Bounds.GetWidth() / 20f, value.Bounds.GetHeight() / 20f);
                 UISkinStyle.Apply(this.nativeTextfield, value);
                 bool has_LAYOUT = value.FlashEditTextFlags.HAS_LAYOUT;
                 // With layout flags, only non-left alignment is pushed and left keeps the native
@@ -655,7 +655,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 textFormat.Italic = value.FlashEditTextFlags.ITALIC;
                 textFormat.ToggleItalic = value.FlashEditTextFlags.ITALIC;
                 // Example: FONTHEIGHT 240 twips gives 240 / 20 + 8 = 20.
-                textFormat.Size = (int)Mathf.RoundToInt((float)value.FlashEditTextFlags.FONTHEIGHT / 20f + 8f);
+                textFormat.Size = Mathf.RoundToInt(value.FlashEditTextFlags.FONTHEIGHT / 20f + 8f);
                 TextFormat textFormat2 = textFormat;
                 // The handler must exist before the native field is linked to it.
                 this.CreateHandler(this.nativeTextfield.Handler, "Sprite", this.name, value.ClassName, this);
@@ -683,7 +683,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     }
                 }
                 // The bound is reset from the native size, which may have just been widened.
-                this.metrics.Bound = new Rectangle(0f, 0f, (float)this.nativeTextfield.Width / 20f, (float)this.nativeTextfield.Height / 20f);
+                this.metrics.Bound = new Rectangle(0f, 0f, this.nativeTextfield.Width / 20f, this.nativeTextfield.Height / 20f);
                 // The initial text must be set before SetTextFormat and FormatText so that
                 // FormatText shows it.
                 this.plainText = value.InitialText;
@@ -745,13 +745,13 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     // Auto-height fields get 2 units more than the text height.
                     this.nativeTextfield.Height = this.metrics.TextHeight + 2;
                 }
-                this.height = (float)this.nativeTextfield.Height;
+                this.height = this.nativeTextfield.Height;
                 // Width follows the text width times scaleX unless the field is auto-height
                 // without word wrap.
                 bool flag2 = this.nativeTextfield.Width > -1 && (this.nativeTextfield.WordWrap || !this.autoHeight);
                 if (flag2)
                 {
-                    this.nativeTextfield.Width = (int)((float)this.metrics.TextWidth * this.scaleX);
+                    this.nativeTextfield.Width = (int)(this.metrics.TextWidth * this.scaleX);
                 }
                 this.formatText = false;
             }
