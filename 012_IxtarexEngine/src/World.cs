@@ -4021,7 +4021,7 @@ namespace Ixtarex.Engine
                 // or when the world token cancels.
                 using (CancellationTokenSource cancelOnWorldDisposed = CancellationTokenSource.CreateLinkedTokenSource(this.NextFrameAsync().CancelToken(cancellationToken), this.CancellationToken))
                 {
-                    go = (GameObject)await this.CreateWithCancelAsync(template, name, options, progress, cancelOnWorldDisposed.Token);
+                    go = await this.CreateWithCancelAsync(template, name, options, progress, cancelOnWorldDisposed.Token);
                 }
 
                 // While packs are still waiting to load, creation waits for the first pack's load
