@@ -31,7 +31,7 @@ namespace UserInterface.MovieClips
     public void Init(int index, List<LevelTierData> levelTierDataTable, List<TierData> tierDataTable)
     {
       this.textLevelAmount.text = index.ToString();
-      int count = levelTierDataTable.Where<LevelTierData>((System.Func<LevelTierData, bool>) (elem => elem.LevelAppearance == index)).Distinct<LevelTierData>((System.Collections.Generic.IEqualityComparer<LevelTierData>) new LevelTierDataComparer()).Count<LevelTierData>();
+      int count = levelTierDataTable.Where<LevelTierData>(elem => elem.LevelAppearance == index).Distinct<LevelTierData>(new LevelTierDataComparer()).Count<LevelTierData>();
       // With no matching entries only the level number is written; every row keeps its previous
       // state.
       if (count < 1)
@@ -41,8 +41,8 @@ namespace UserInterface.MovieClips
         HourlyRewardInfoText hourlyRewardInfoText = this.infoGroub[index1];
         // The same filter and comparer run again, so index1 picks the entry the count above
         // included.
-        LevelTierData levelTierData = levelTierDataTable.Where<LevelTierData>((System.Func<LevelTierData, bool>) (elem => elem.LevelAppearance == index)).Distinct<LevelTierData>((System.Collections.Generic.IEqualityComparer<LevelTierData>) new LevelTierDataComparer()).ToList<LevelTierData>()[index1];
-        TierData tierData = tierDataTable.Where<TierData>((System.Func<TierData, bool>) (elem => elem.Id == levelTierData.Tier)).ToList<TierData>()[0];
+        LevelTierData levelTierData = levelTierDataTable.Where<LevelTierData>(elem => elem.LevelAppearance == index).Distinct<LevelTierData>(new LevelTierDataComparer()).ToList<LevelTierData>()[index1];
+        TierData tierData = tierDataTable.Where<TierData>(elem => elem.Id == levelTierData.Tier).ToList<TierData>()[0];
         // Rows end with booster amount, plus sign and iconSc hidden; booster, colon and gold end
         // up shown.
         hourlyRewardInfoText.textBoosterAmount.Visible = false;
