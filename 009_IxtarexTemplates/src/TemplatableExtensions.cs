@@ -637,7 +637,7 @@ namespace Ixtarex.Templates
 									TNode copyNode = TNode.FromName(node.NodeName, TNode.NodeStorage.Symbol);
 									if (template.ReferencedNodes.TryGetValue(copyNode, out var apply))
 									{
-										object value = (context.ExternalReferenceRoot as ITemplatable)
+										object value = context.ExternalReferenceRoot
 											.GetTemplateValue<object>(apply.ParentNode.NodeName, context);
 
 										// When the first literal child's name parses as an
