@@ -59,8 +59,7 @@ namespace Ixtarex.Util
             content.Add("message", message);
             var mediaType = new MediaTypeWithQualityHeaderValue("application/json");
             mediaType.CharSet = "utf-8";
-            var responseMessage = await this.client.PostAsync(url, new StringContent(JsonConvert.SerializeObject(content), Encoding.UTF8, mediaType.MediaType));
-            return responseMessage;
+            return await this.client.PostAsync(url, new StringContent(JsonConvert.SerializeObject(content), Encoding.UTF8, mediaType.MediaType));
         }
 
         /// <summary>
