@@ -27,8 +27,7 @@ namespace Game.Characters.Animators.Decoration
 			get
 			{
 				var parentCharacter = Node?.GetComponent<Tile>()?.ParentCharacter;
-				var animator = parentCharacter?.Animator;
-				return animator;
+				return parentCharacter?.Animator;
 			}
 		}
 
