@@ -16,8 +16,7 @@ namespace Game.Characters.Animators.Decoration
 		{
 			get
 			{
-				var level = Game.Components.Find.First<Level> ();
-				return level;
+				return Game.Components.Find.First<Level> ();
 			}
 		}
 
