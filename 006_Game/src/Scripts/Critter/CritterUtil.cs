@@ -26,8 +26,7 @@ namespace Game.Scripts.Critter
         {
             // Scans all Critter objects on every call.
             var critters = FindObjectsOfType(typeof(Critter)) as Critter[];
-            var critterNumber = critters.Count(c => c.baseGameObject.Active && !c.scriptedCritter);
-            return critterNumber;
+            return critters.Count(c => c.baseGameObject.Active && !c.scriptedCritter);
         }
 
         public static int GetRandomMovementsPerTurnNumber()
@@ -55,8 +54,7 @@ namespace Game.Scripts.Critter
         {
             var rnd = new System.Random(System.DateTime.Now.Millisecond);
             // Next(0, 2) excludes its upper bound, so it yields 0 or 1 and the delay is 0 or 1000 ms.
-            var delay = rnd.Next(0, 2) * 1000;
-            return delay;
+            return rnd.Next(0, 2) * 1000;
         }
     }
 }
