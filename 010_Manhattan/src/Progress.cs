@@ -104,8 +104,7 @@ namespace Manhattan {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 UInt64 elapsed = ProgressAdapter_ComputeElapsed(this.self);
-                TimeSpan timespan = TimeSpan.FromSeconds((Double)elapsed);
-                return timespan;
+                return TimeSpan.FromSeconds((Double)elapsed);
             }
         }
         
