@@ -50,8 +50,7 @@ namespace Ixtarex.Engine
 			Predicate<GameObject> hasEditorComponent = (obj) => {
 				// A node counts as editor-only when the component returned here has a type marked
 				// with EditorOnlyAttribute.
-				var editorOnly = (obj.GetComponent<Component>(true).GetType().CustomAttributes.Any(tav => tav.AttributeType == typeof(EditorOnlyAttribute)));
-				return editorOnly;
+				return obj.GetComponent<Component>(true).GetType().CustomAttributes.Any(tav => tav.AttributeType == typeof(EditorOnlyAttribute));
 			};
 
 			Func<GameObject, bool> hasGameObjectComponent = (obj) => obj.GetGameObjectComponents().Any(comp => comp is IGameObjectComponent
