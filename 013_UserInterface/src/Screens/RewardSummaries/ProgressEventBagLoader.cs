@@ -17,8 +17,7 @@ namespace UserInterface.Screens.RewardSummaries
 		{
 			get
 			{
-				var current = UIParticularObserverManagerWithState<SEMComponent, SEMUIState, UIPopupIndex>.Instance(screen.gameObject).Current;
-				return current;
+				return UIParticularObserverManagerWithState<SEMComponent, SEMUIState, UIPopupIndex>.Instance(screen.gameObject).Current;
 			}
 		}
 		EmbeddedAnimatorComponent animator;
