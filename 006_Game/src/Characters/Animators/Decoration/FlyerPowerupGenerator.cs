@@ -67,9 +67,7 @@ namespace Game.Characters.Animators.Decoration
 				skills [skillsLength - 1];
 				
 				var isSkillSet = !skill.IsNull ();
-				CharacterSkill skill_V = isSkillSet ? skill : null;
-				
-				return skill_V;
+				return isSkillSet ? skill : null;
 			}
 		}
 
