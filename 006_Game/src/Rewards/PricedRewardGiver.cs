@@ -65,9 +65,7 @@ namespace Game.Rewards
         /// </summary>
         private async Task<TReward> GetRewardFromNetwork(NetworkMessage message)
         {
-            TReward reward = await Unpack(message, ParseReward);
-
-            return reward;
+            return await Unpack(message, ParseReward);
         }
 
         /// <summary>
