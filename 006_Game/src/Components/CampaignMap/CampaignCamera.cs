@@ -44,7 +44,7 @@ namespace Game.Components.CampaignMap
         /// <summary>
         /// Read once when the component is constructed. Later config changes do not affect it.
         /// </summary>
-        private readonly float MoveThreshold = W.GetFloat("CampaignMap.Camera.DragThreshold");
+        private readonly float MoveThreshold = GameParameters.GetFloat("CampaignMap.Camera.DragThreshold");
 
         private bool cameraZoomResetAnimating;
         private float cameraZoomResetSpeed;
@@ -321,7 +321,7 @@ namespace Game.Components.CampaignMap
             cameraZoomResetProgress = 0;
             cameraZoomResetStartValue = Camera.FOV.Degrees;
             // The speed is re-read from config on every reset.
-            cameraZoomResetSpeed = W.GetFloat("CampaignMap.Camera.ZoomFinalSpeed");
+            cameraZoomResetSpeed = GameParameters.GetFloat("CampaignMap.Camera.ZoomFinalSpeed");
         }
         
 		private void UpdateCameraHeightCorrection(float deltaSec, bool immediate = false)
@@ -358,7 +358,7 @@ namespace Game.Components.CampaignMap
         private void TouchFailsafeReset()
         {
             // If there are more than 0 touches, but we haven't panned the camera within the previous n seconds...
-            if (inputHook.GetTouchCount() > 0 && TimeSinceLastMove > W.GetFloat("CampaignMap.Camera.TouchPersistanceThreshold"))
+            if (inputHook.GetTouchCount() > 0 && TimeSinceLastMove > GameParameters.GetFloat("CampaignMap.Camera.TouchPersistanceThreshold"))
             {
                 new List<ulong>(currentTouches).ForEach(tID =>
                 {

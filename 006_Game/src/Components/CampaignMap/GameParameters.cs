@@ -4,7 +4,7 @@ namespace Game.Components.CampaignMap
     /// <summary>
     /// The game configuration's tweakable values by name.
     /// </summary>
-    public static class W
+    public static class GameParameters
     {
         /// <summary>
         /// 0 when the game has no configuration or the value is not set.
