@@ -102,7 +102,7 @@ namespace Game.PostProgress
             };
 
             levelDataTable.Query(Game.DataTables.Tables.GameEventTables.Queries.GetPostProgressLevels,
-                Save.PostProgressLevels.Select(Q.Property("LevelID").EqualTo).ToArray(), data => PostProgressLevels.Add((LevelData) data), propertyGenerators);
+                Save.PostProgressLevels.Select(Query.Property("LevelID").EqualTo).ToArray(), data => PostProgressLevels.Add((LevelData) data), propertyGenerators);
 
             LoadRewardPools();
         }
@@ -113,7 +113,7 @@ namespace Game.PostProgress
 
             var propertyGenerators = new Dictionary<string, Func<LevelData, object>>();
             levelDataTable.Query(Game.DataTables.Tables.GameEventTables.Queries.GetPostProgressLevels,
-                newLevels.Select(Q.Property("LevelID").EqualTo).ToArray(),
+                newLevels.Select(Query.Property("LevelID").EqualTo).ToArray(),
                 data => newLevelsData.Add((LevelData) data), propertyGenerators);
             // The list now holds only the levels just received.
             PostProgressLevels = newLevelsData;
@@ -202,7 +202,7 @@ namespace Game.PostProgress
                 var levelRewards = new List<RewardPoolData>();
 
                 levelDataTable.Query(Game.DataTables.Tables.GameEventTables.Queries.GetPostProgressRewardPools,
-                    level.PostProgressRewardPool.Select(id => Q.Property("ID").EqualTo(id)).ToArray(),
+                    level.PostProgressRewardPool.Select(id => Query.Property("ID").EqualTo(id)).ToArray(),
                     rewardPool => levelRewards.Add((RewardPoolData) rewardPool), propertyGenerators);
 
                 // Dictionary.Add throws if the same LevelData is already a key.
