@@ -90,7 +90,7 @@ namespace Game.Scripts.Shuffling
                 {
                     // Too few tiles for a square cluster, so the loop waits and checks again
                     // without any shuffle.
-                    yield return np.f(0.5f);
+                    yield return np.s(0.5f);
                     continue;
                 }
             

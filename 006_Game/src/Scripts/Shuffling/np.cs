@@ -4,7 +4,7 @@ using Ixtarex.Engine;
 namespace Game.Scripts.Shuffling
 {
     /// <summary>
-    /// Waits a coroutine yields: s and f wait that many seconds of the game's clock.
+    /// Waits a coroutine yields: s waits that many seconds of the game's clock.
     /// </summary>
     public static class np
     {
@@ -13,7 +13,5 @@ namespace Game.Scripts.Shuffling
             for (float left = seconds; left > 0; left -= Time.DeltaTime)
                 yield return null;
         }
-
-        public static IEnumerator f(float seconds) => s(seconds);
     }
 }
