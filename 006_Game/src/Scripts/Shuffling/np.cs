@@ -4,11 +4,11 @@ using Ixtarex.Engine;
 namespace Game.Scripts.Shuffling
 {
     /// <summary>
-    /// Waits a coroutine yields: s waits that many seconds of the game's clock.
+    /// Waits a coroutine yields: Seconds waits that many seconds of the game's clock.
     /// </summary>
     public static class np
     {
-        public static IEnumerator s(float seconds)
+        public static IEnumerator Seconds(float seconds)
         {
             for (float left = seconds; left > 0; left -= Time.DeltaTime)
                 yield return null;
