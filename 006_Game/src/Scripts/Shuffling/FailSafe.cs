@@ -72,7 +72,7 @@ namespace Game.Scripts.Shuffling
         /// Check periodically if move exists and if does nothing, fire help.
         /// </summary>
         /// <param name="interrupted">True, if help is interrupted, otherwise false.</param>
-        /// <returns>Enumeratior of type WaitForSeconds, normal WaitFor(np.Seconds(20f)), otherwise WaitFor(np.Seconds(0.5f))</returns>
+        /// <returns>Enumeratior of type WaitForSeconds, normal WaitFor(Wait.Seconds(20f)), otherwise WaitFor(Wait.Seconds(0.5f))</returns>
         private IEnumerator HelpCoroutine(bool interrupted = false)
         {
             IsRunning = true;
@@ -90,7 +90,7 @@ namespace Game.Scripts.Shuffling
                 {
                     // Too few tiles for a square cluster, so the loop waits and checks again
                     // without any shuffle.
-                    yield return np.Seconds(0.5f);
+                    yield return Wait.Seconds(0.5f);
                     continue;
                 }
             
@@ -108,7 +108,7 @@ namespace Game.Scripts.Shuffling
 
                 if (interrupted)
                 {
-                    yield return np.Seconds(20f);
+                    yield return Wait.Seconds(20f);
                 }
             
                 if (shouldHelp)
@@ -128,7 +128,7 @@ namespace Game.Scripts.Shuffling
                 // while the loop continues.
                 IsRunning = false;
                 // Between checks the loop always waits 20 seconds.
-                yield return np.Seconds(20f);
+                yield return Wait.Seconds(20f);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Game.Scripts.Shuffling
         /// <returns> Enumeratior of type WaitForSeconds </returns>
         private IEnumerator HelpInterruptedCoroutine()
         {
-            yield return np.Seconds(20f);
+            yield return Wait.Seconds(20f);
             Help(false);
         }
 

@@ -6,7 +6,7 @@ namespace Game.Scripts.Shuffling
     /// <summary>
     /// Waits a coroutine yields: Seconds waits that many seconds of the game's clock.
     /// </summary>
-    public static class np
+    public static class Wait
     {
         public static IEnumerator Seconds(float seconds)
         {
