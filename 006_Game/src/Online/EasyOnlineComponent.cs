@@ -210,7 +210,7 @@ namespace Game.Online
         /// </summary>
         private const int shortTimeout = 10000;
         private const int longTimeout = 60000;
-        private int timeout = 10000;
+        private int timeout = shortTimeout;
         private const int intervalGetEventTimer = 300000;
         private const int intervalCheckInternet = 30000;
         private static System.Timers.Timer timerCheckInternet;
