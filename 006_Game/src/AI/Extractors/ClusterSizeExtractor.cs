@@ -16,9 +16,8 @@ namespace Game.AI.Extractors
 
         protected override void ExtractFeature()
         {
-            // One float per possible cluster, holding its computed score. The literal 80 equals
-            // MaxNumberOfFeatures, so change both together.
-            Features = this.level.PossibleClusters.Select(c => (float)c.Count).InjectAsIsOrPad(80);
+            // One float per possible cluster, holding its computed score.
+            Features = this.level.PossibleClusters.Select(c => (float)c.Count).InjectAsIsOrPad(MaxNumberOfFeatures);
         }
 
         protected override string FeatureToString()
