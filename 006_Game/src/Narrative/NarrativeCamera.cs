@@ -318,9 +318,9 @@ namespace Game.Narrative
 			if (flag2)
 			{
 				CurrentPanOffset = new Vector2();
-				narrativeCameraDolly.DollyMaxRangeDegrees = 30f;
-				narrativeCameraDolly.MaxPanDistance = 10f;
-				narrativeCameraDolly.ZoomRange = 2f;
+				narrativeCameraDolly.DollyMaxRangeDegrees = defaultDollyRangeDegrees;
+				narrativeCameraDolly.MaxPanDistance = defaultMaxPanDistance;
+				narrativeCameraDolly.ZoomRange = defaultZoomRange;
 			}
 		}
 
@@ -334,7 +334,7 @@ namespace Game.Narrative
 		{
 			get
 			{
-				return 10f;
+				return defaultMaxPanDistance;
 			}
 		}
 
@@ -342,7 +342,7 @@ namespace Game.Narrative
 		{
 			get
 			{
-				return 2f;
+				return defaultZoomRange;
 			}
 		}
 
@@ -350,7 +350,7 @@ namespace Game.Narrative
 		{
 			get
 			{
-				return 30f;
+				return defaultDollyRangeDegrees;
 			}
 		}
 
