@@ -287,7 +287,7 @@ namespace Game.Narrative
 
 		private void NarrativeCamera_PropertyChanged(Component sender, string propertyName)
 		{
-			bool flag2 = false;
+			bool targetCameraChanged = false;
 			// While activated, pan, zoom and dolly changes mark the dolly dirty. A new
 			// TargetCamera resets the pan offset and the dolly limits to 30, 10 and 2.
 			if (!(propertyName == "CurrentPanOffset"))
@@ -298,7 +298,7 @@ namespace Game.Narrative
 					{
 						if (propertyName == "TargetCamera")
 						{
-							flag2 = true;
+							targetCameraChanged = true;
 						}
 					}
 					else if (activated)
@@ -315,7 +315,7 @@ namespace Game.Narrative
 			{
 				narrativeCameraDolly.SetDirty();
 			}
-			if (flag2)
+			if (targetCameraChanged)
 			{
 				CurrentPanOffset = new Vector2();
 				narrativeCameraDolly.DollyMaxRangeDegrees = defaultDollyRangeDegrees;
