@@ -322,18 +322,18 @@ namespace Game.Scripts.Destructible
 				{
 					// Spawns a copy of the tile background's second mesh as destruction VFX, so
 					// Meshes needs at least two entries.
-					MeshChangingDestructibleItem component2 = Instantiate(Instantiate(this.Tile.Background.Meshes[1]), GameObject.Parent, "Destruction VFX", false).GetComponent<MeshChangingDestructibleItem>();
+					MeshChangingDestructibleItem destructionVfx = Instantiate(Instantiate(this.Tile.Background.Meshes[1]), GameObject.Parent, "Destruction VFX", false).GetComponent<MeshChangingDestructibleItem>();
 					// The background rebuild is deferred by a zero-second wait instead of running
 					// inline.
-					component2.AccessibleCoroutine(new WaitForSeconds(0f), (System.Action)delegate
+					destructionVfx.AccessibleCoroutine(new WaitForSeconds(0f), (System.Action)delegate
 					{
 						Find.First<Level>().InstantiateBackgroundForOnCycleItems(Tile);
 					}, false);
 					// Cleanup and release of the VFX wait until its "meshChanging" clip stops.
-					component2.AccessibleCoroutine(new WaitUntil(() => component2.GameObject.Active && component2.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
+					destructionVfx.AccessibleCoroutine(new WaitUntil(() => destructionVfx.GameObject.Active && destructionVfx.GameObject.Animation.Animations["meshChanging"].IsPlaying == false), (System.Action)delegate
 					{
 						GameObject.CleanUp();
-						Ixtarex.Engine.Component.Release(component2);
+						Ixtarex.Engine.Component.Release(destructionVfx);
 					}, false);
 				}
 				else
