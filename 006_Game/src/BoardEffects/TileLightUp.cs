@@ -180,15 +180,15 @@ namespace Game.BoardEffects
                 float maxFadeDelta = Math.Max(Math.Abs(currentFadeTarget - currentFadeValue), 0.01f);
                 // A transition time of 0 gives an infinite step, which the clamps below snap
                 // straight to 0 or 1.
-                float temp = currentFadeTransitionTime == 0.0f ? float.PositiveInfinity : (maxFadeDelta * dt) / currentFadeTransitionTime;
+                float fadeStep = currentFadeTransitionTime == 0.0f ? float.PositiveInfinity : (maxFadeDelta * dt) / currentFadeTransitionTime;
 
                 if (currentFadeValue > currentFadeTarget)
                 {
-                    currentFadeValue = Math.Max(currentFadeValue - temp, 0.0f);
+                    currentFadeValue = Math.Max(currentFadeValue - fadeStep, 0.0f);
                 }
                 else
                 {
-                    currentFadeValue = Math.Min(currentFadeValue + temp, 1.0f);
+                    currentFadeValue = Math.Min(currentFadeValue + fadeStep, 1.0f);
                 }
 
                 SetFade(currentFadeValue);
