@@ -205,14 +205,14 @@ namespace Game.LevelEnd
                 {
                     bombs -= sized.TotalCount;
                     
-                    var b = BombPool.Shared.Create(BombFactory.EmptyTile, level, sized.Width, sized.Height);
+                    var bombGroup = BombPool.Shared.Create(BombFactory.EmptyTile, level, sized.Width, sized.Height);
                     var tile = level.GetTileAtOrNull(t.X, t.Y);
 
                     var cluster = new Cluster(ClusterDelay, ProviderType, tile);
-                    cluster.AddEachToNewLayer(b.Bomb);
+                    cluster.AddEachToNewLayer(bombGroup.Bomb);
 
                     var bombObj = GameObject.Instantiate(bombTemplateName);
-                    b.VisualsObject = bombObj;
+                    bombGroup.VisualsObject = bombObj;
                     cluster.Data = (bombObj, null);
                     var bombObjRect = bombObj.GetComponent<RectTransform>();
                     bombObjRect.SetParent(Game.Components.Find.First<Level>().BackgroundTile.transform);
@@ -223,7 +223,7 @@ namespace Game.LevelEnd
                     dependencies.Required<EffectManager>().CreatePrefab("MIL_RocketActivate", bombObj);
 
                     var watcher = bombObj.GetComponentInChildren<Watcher>();
-                    watcher.Init(b);
+                    watcher.Init(bombGroup);
 
                     ClusterList.Add(cluster);
                 }
