@@ -243,14 +243,14 @@ namespace Game.LevelEnd
                 {
                     rockets -= sized.Width;
                     
-                    var b = Rocket.Pool.Create(RocketFactory.EmptyTile, level, sized.Width, sized.Height);
+                    var rocket = Rocket.Pool.Create(RocketFactory.EmptyTile, level, sized.Width, sized.Height);
                     var tile = level.GetTileAtOrNull(t.X, t.Y);
 
                     var cluster = new Cluster(ClusterDelay, ProviderType, tile);
-                    cluster.AddEachToNewLayer(b.Row);
+                    cluster.AddEachToNewLayer(rocket.Row);
 
                     var bombObj = GameObject.Instantiate(rocketTemplateName);
-                    b.VisualsObject = bombObj;
+                    rocket.VisualsObject = bombObj;
                     cluster.Data = (bombObj, null);
                     var bombObjRect = bombObj.GetComponent<RectTransform>();
                     bombObjRect.SetParent(Game.Components.Find.First<Level>().BackgroundTile.transform);
@@ -260,7 +260,7 @@ namespace Game.LevelEnd
                     dependencies.Required<EffectManager>().CreatePrefab("MIL_RocketActivate", bombObj);
 
                     var watcher = bombObj.GetComponentInChildren<Watcher>();
-                    watcher.Init(b);
+                    watcher.Init(rocket);
 
                     ClusterList.Add(cluster);
                 }
