@@ -540,8 +540,8 @@ namespace Game
 								if (parsedCultures.Contains(culture))
 									continue;
 
-								var np = relative.Replace(LocalizationTables.AnyLocalePlaceholder, culture.FullName);
-								var path = np.FromRelativeUri();
+								var cultureRelative = relative.Replace(LocalizationTables.AnyLocalePlaceholder, culture.FullName);
+								var path = cultureRelative.FromRelativeUri();
 								if (path.Exists)
 								{
 									path.Delete();
