@@ -118,7 +118,7 @@ namespace Ixtarex.Engine
 
 		// Delegates
 		private Action y;
-		private Action z;
+		private Action disposingHandler;
 
 		// Variables
 		private bool autoDestroy;
@@ -170,9 +170,9 @@ namespace Ixtarex.Engine
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { z += value; }
+			add { disposingHandler += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { z -= value; }
+			remove { disposingHandler -= value; }
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
@@ -203,9 +203,9 @@ namespace Ixtarex.Engine
 		{
 			if (!disposed)
 			{
-				if (disposing && z != null)
+				if (disposing && disposingHandler != null)
 				{
-					z();
+					disposingHandler();
 				}
 				CloseHandle();
 				InitSelf(IntPtr.Zero);
