@@ -183,7 +183,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)] private IntPtr self;
 
 		// Delegates
-		private Action w;
+		private Action disposingHandler;
 
 		// Variables
 		private bool autoDestroy;
@@ -266,9 +266,9 @@ namespace Ixtarex.Engine
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { w += value; }
+			add { disposingHandler += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { w -= value; }
+			remove { disposingHandler -= value; }
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
@@ -293,9 +293,9 @@ namespace Ixtarex.Engine
 		{
 			if (!disposed)
 			{
-				if (w != null)
+				if (disposingHandler != null)
 				{
-					w();
+					disposingHandler();
 				}
 				CloseHandle();
 				disposed = true;
