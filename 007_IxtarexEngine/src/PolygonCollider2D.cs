@@ -43,7 +43,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)] private IntPtr self;
 
 		// Delegates
-		private Action v;
+		private Action disposingHandler;
 
 		// Variables
 		private bool autoDestroy;
@@ -70,9 +70,9 @@ namespace Ixtarex.Engine
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { v += value; }
+			add { disposingHandler += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { v -= value; }
+			remove { disposingHandler -= value; }
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
@@ -97,9 +97,9 @@ namespace Ixtarex.Engine
 		{
 			if (!disposed)
 			{
-				if (v != null)
+				if (disposingHandler != null)
 				{
-					v();
+					disposingHandler();
 				}
 				CloseHandle();
 				disposed = true;
