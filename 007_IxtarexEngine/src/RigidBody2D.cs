@@ -402,13 +402,13 @@ namespace Ixtarex.Engine
 		protected event System.Action Disposing
 		{
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			add { ap += value; }
+			add { disposingHandler += value; }
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			remove { ap -= value; }
+			remove { disposingHandler -= value; }
 		}
 
-		System.Action ap;
+		System.Action disposingHandler;
 		bool autoDestroy;
 
 		/// <summary>
@@ -460,9 +460,9 @@ namespace Ixtarex.Engine
 		{
 			if (!disposed)
 			{
-				if (disposing && ap != null)
+				if (disposing && disposingHandler != null)
 				{
-					ap();
+					disposingHandler();
 				}
 				CloseHandle();
 				disposed = true;
