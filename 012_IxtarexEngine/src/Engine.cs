@@ -36,21 +36,21 @@ namespace Ixtarex.Engine
 			}
 		}
 
-		private Action dgh;
+		private Action disposingHandler;
 
 		protected event Action Disposing { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
 				// Only one handler is kept. Adding another replaces the previous one.
-				this.dgh = value;
-				if (this.dgh != null) {
+				this.disposingHandler = value;
+				if (this.disposingHandler != null) {
 					new WeakReference(this);
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
-				this.dgh = value;
+				this.disposingHandler = value;
 			}
 		}
 
