@@ -227,7 +227,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		private IntPtr self;
 
-		private Action dgj;
+		private Action disposingHandler;
 
 		[TemplateIgnore(true)]
  		IntPtr INativeReference.Self {
@@ -240,15 +240,15 @@ namespace Ixtarex.Engine
 		protected event Action Disposing { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
-				this.dgj = value;
-				if (this.dgj != null) {
+				this.disposingHandler = value;
+				if (this.disposingHandler != null) {
 					new WeakReference(this);
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
-				this.dgj = value;
+				this.disposingHandler = value;
 			}
 		}
 
