@@ -325,7 +325,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		private IntPtr self;
 
-		private Action dgk;
+		private Action disposingHandler;
 
 		[TemplateIgnore(true)]
  		IntPtr INativeReference.Self {
@@ -338,15 +338,15 @@ namespace Ixtarex.Engine
 		protected event Action Disposing { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
-				this.dgk = value;
-				if (this.dgk != null) {
+				this.disposingHandler = value;
+				if (this.disposingHandler != null) {
 					new WeakReference(this);
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
-				this.dgk = value;
+				this.disposingHandler = value;
 			}
 		}
 
