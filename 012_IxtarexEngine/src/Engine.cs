@@ -449,7 +449,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		private IntPtr self;
 
-		private Action dgl;
+		private Action disposingHandler;
 
 		[TemplateIgnore(true)]
  		IntPtr INativeReference.Self {
@@ -462,15 +462,15 @@ namespace Ixtarex.Engine
 		protected event Action Disposing { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
-				this.dgl = value;
-				if (this.dgl != null) {
+				this.disposingHandler = value;
+				if (this.disposingHandler != null) {
 					new WeakReference(this);
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
-				this.dgl = value;
+				this.disposingHandler = value;
 			}
 		}
 
