@@ -547,7 +547,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		private IntPtr self;
 
-		private Action dgm;
+		private Action disposingHandler;
 
 		/// <summary>
 		/// Counts the entries passed through EntryAdded on this instance. It starts at zero and is
@@ -566,15 +566,15 @@ namespace Ixtarex.Engine
 		protected event Action Disposing { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
-				this.dgm = value;
-				if (this.dgm != null) {
+				this.disposingHandler = value;
+				if (this.disposingHandler != null) {
 					new WeakReference(this);
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
-				this.dgm = value;
+				this.disposingHandler = value;
 			}
 		}
 
