@@ -661,7 +661,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		private IntPtr self;
 
-		private Action dgn;
+		private Action disposingHandler;
 
 		[TemplateIgnore(true)]
  		IntPtr INativeReference.Self {
@@ -674,15 +674,15 @@ namespace Ixtarex.Engine
 		protected event Action Disposing { 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
-				this.dgn = value;
-				if (this.dgn != null) {
+				this.disposingHandler = value;
+				if (this.disposingHandler != null) {
 					new WeakReference(this);
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
-				this.dgn = value;
+				this.disposingHandler = value;
 			}
 		}
 
