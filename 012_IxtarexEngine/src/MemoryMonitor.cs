@@ -33,12 +33,12 @@ namespace Ixtarex.Engine
         protected event Action Disposing
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            add{ dgo += value; }
+            add{ disposingHandler += value; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            remove{ dgo -= value; }
+            remove{ disposingHandler -= value; }
         }
         
-        private Action dgo;
+        private Action disposingHandler;
         
         private bool autoDestroy;
         
@@ -65,7 +65,7 @@ namespace Ixtarex.Engine
         {
             if (disposed)
                 return;
-            dgo?.Invoke();
+            disposingHandler?.Invoke();
             disposed = true;
             if (autoDestroy && self != IntPtr.Zero)
                 MemoryMonitor_Destruct(self);
