@@ -29,12 +29,12 @@ namespace Ixtarex.Engine
         protected event Action Disposing
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            add{ dgp += value; }
+            add{ disposingHandler += value; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            remove{ dgp -= value; }
+            remove{ disposingHandler -= value; }
         }
         
-        private Action dgp;
+        private Action disposingHandler;
         
         private bool autoDestroy;
         
@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
         {
             if (disposed)
                 return;
-            dgp?.Invoke();
+            disposingHandler?.Invoke();
             disposed = true;
             if (autoDestroy && self != IntPtr.Zero)
                 GamepadEvents_Destruct(self);
