@@ -29,12 +29,12 @@ namespace Ixtarex.Engine
         protected event Action Disposing
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            add{ dgr += value; }
+            add{ disposingHandler += value; }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            remove{ dgr -= value; }
+            remove{ disposingHandler -= value; }
         }
         
-        private Action dgr;
+        private Action disposingHandler;
         
         private bool autoDestroy;
         
@@ -78,7 +78,7 @@ namespace Ixtarex.Engine
         {
             if (disposed)
                 return;
-            dgr?.Invoke();
+            disposingHandler?.Invoke();
             disposed = true;
             if (autoDestroy && self != IntPtr.Zero)
                 NativeFileSystem_Destruct(self);
