@@ -18,7 +18,7 @@ namespace Ixtarex.Engine
         /// Handlers added through Disposing. CloseHandle invokes them before the native object is
         /// destroyed.
         /// </summary>
-        private Action clb;
+        private Action disposingHandlers;
         /// <summary>
         /// When false, Dispose does nothing, so this wrapper never frees the native object.
         /// </summary>
@@ -169,9 +169,9 @@ namespace Ixtarex.Engine
             if (this.self != IntPtr.Zero)
             {
                 this.disposed = true;
-                if (this.clb != null)
+                if (this.disposingHandlers != null)
                 {
-                    this.clb();
+                    this.disposingHandlers();
                 }
                 // The handlers above have already run, so they could still use self.
                 ColladaFactory_Destruct(this.self);
@@ -293,12 +293,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                this.clb = (Action) Delegate.Combine(this.clb, value);
+                this.disposingHandlers = (Action) Delegate.Combine(this.disposingHandlers, value);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
-                this.clb = (Action) Delegate.Remove(this.clb, value);
+                this.disposingHandlers = (Action) Delegate.Remove(this.disposingHandlers, value);
             }
         }
     }
