@@ -47,7 +47,7 @@ namespace Ixtarex.Engine
         /// Callbacks registered through the Disposing event. CloseHandle runs them once and then
         /// drops them.
         /// </summary>
-        private Action cnp;
+        private Action disposingHandler;
         /// <summary>
         /// This stays false until InitSelf is called. While it is false, CloseHandle leaves self
         /// and the callbacks untouched.
@@ -80,7 +80,7 @@ namespace Ixtarex.Engine
         /// Handlers run from CloseHandle on both the Dispose path and the finalizer path. On the
         /// finalizer path they run on the finalizer thread. They only run when autoDestroy was set.
         /// </summary>
-        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { cnp += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { cnp -= value; } }
+        protected event Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { disposingHandler += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { disposingHandler -= value; } }
 
         /// <summary>
         /// This clears managed state only. The native destruct, when it happens, is called by
@@ -93,10 +93,10 @@ namespace Ixtarex.Engine
             {
                 // The handlers run before self is zeroed, so they can still see the pointer
                 // through INativeReference.
-                if (cnp != null)
-                    cnp();
+                if (disposingHandler != null)
+                    disposingHandler();
                 // Dropping the handlers and clearing autoDestroy below make a second call a no-op.
-                cnp = null;
+                disposingHandler = null;
                 // Once self is zero, later Dispose2 calls skip the native destruct.
                 self = IntPtr.Zero;
                 autoDestroy = false;
