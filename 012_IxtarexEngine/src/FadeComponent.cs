@@ -30,10 +30,10 @@ namespace Ixtarex.Engine
         private bool isResetting = false;
 
         /// <summary>
-        /// awe and awf hold the start and end of the latest fade. awf is also what StopPulse and an
+        /// latestFadeStart and awf hold the start and end of the latest fade. awf is also what StopPulse and an
         /// instant ResetFade reapply, and it sets the pulse fade rate.
         /// </summary>
-        private float awe;
+        private float latestFadeStart;
         private float awf;
 
         // Pulse var
@@ -261,11 +261,11 @@ namespace Ixtarex.Engine
                 float t = fadeProgress / 100.0f;
                 if (isResetting)
                 {
-                    value = GameMath.SmoothLerp(awe, awf, t);
+                    value = GameMath.SmoothLerp(latestFadeStart, awf, t);
                 }
                 else
                 {
-                    value = Mathf.Lerp(awe, awf, t);
+                    value = Mathf.Lerp(latestFadeStart, awf, t);
                 }
             }
 
@@ -294,7 +294,7 @@ namespace Ixtarex.Engine
             fadeStartValue = awf;
             fadeEndValue = opacity;
 
-            awe = fadeStartValue;
+            latestFadeStart = fadeStartValue;
             awf = fadeEndValue;
         }
 
@@ -305,7 +305,7 @@ namespace Ixtarex.Engine
             fadeStartValue = awf;
             fadeEndValue = opacity;
 
-            awe = fadeStartValue;
+            latestFadeStart = fadeStartValue;
             awf = fadeEndValue;
 
             this.isPulse = isPulse;
@@ -508,7 +508,7 @@ namespace Ixtarex.Engine
 
             FadeEndedEvent += () =>
             {
-                awe = 0.5f;
+                latestFadeStart = 0.5f;
                 awf = 1;
 
                 ResetFade();
