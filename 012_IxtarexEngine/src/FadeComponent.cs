@@ -30,11 +30,11 @@ namespace Ixtarex.Engine
         private bool isResetting = false;
 
         /// <summary>
-        /// latestFadeStart and awf hold the start and end of the latest fade. awf is also what StopPulse and an
+        /// latestFadeStart and latestFadeEnd hold the start and end of the latest fade. latestFadeEnd is also what StopPulse and an
         /// instant ResetFade reapply, and it sets the pulse fade rate.
         /// </summary>
         private float latestFadeStart;
-        private float awf;
+        private float latestFadeEnd;
 
         // Pulse var
         public bool InPulse = false;
@@ -97,10 +97,10 @@ namespace Ixtarex.Engine
 
                     if (pulseFadeProgress < 100)
                     {
-                        // The rate scales with awf because t = 100 / awf. With awf 0.5, t is 200,
-                        // so progress 50 gives 0.25 of the way. With awf 0 the fraction stays 0
+                        // The rate scales with latestFadeEnd because t = 100 / latestFadeEnd. With latestFadeEnd 0.5, t is 200,
+                        // so progress 50 gives 0.25 of the way. With latestFadeEnd 0 the fraction stays 0
                         // and the value holds at the start.
-                        float t = 100.0f / awf;
+                        float t = 100.0f / latestFadeEnd;
                         float value = Mathf.Lerp(pulseFadeStartValue, pulseFadeEndValue, pulseFadeProgress / t);
 
                         foreach (SpriteComponent sprite in fadedSprites)
@@ -246,7 +246,7 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Pulse mode holds the target awf instead of interpolating. A reset eases with SmoothLerp,
+        /// Pulse mode holds the target latestFadeEnd instead of interpolating. A reset eases with SmoothLerp,
         /// and a normal fade is linear.
         /// </summary>
         private void fadeToStep(bool isPulse)
@@ -254,18 +254,18 @@ namespace Ixtarex.Engine
             float value;
             if (isPulse)
             {
-                value = awf;
+                value = latestFadeEnd;
             }
             else
             {
                 float t = fadeProgress / 100.0f;
                 if (isResetting)
                 {
-                    value = GameMath.SmoothLerp(latestFadeStart, awf, t);
+                    value = GameMath.SmoothLerp(latestFadeStart, latestFadeEnd, t);
                 }
                 else
                 {
-                    value = Mathf.Lerp(latestFadeStart, awf, t);
+                    value = Mathf.Lerp(latestFadeStart, latestFadeEnd, t);
                 }
             }
 
@@ -284,29 +284,29 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Starts from the previous target awf, not from the opacity on screen, so an interrupted
+        /// Starts from the previous target latestFadeEnd, not from the opacity on screen, so an interrupted
         /// fade restarts from the last target. isPulse and isResetting are left as they were.
         /// </summary>
         public void FadeTo(float opacity)
         {
             InFade = true;
             fadeProgress = 0;
-            fadeStartValue = awf;
+            fadeStartValue = latestFadeEnd;
             fadeEndValue = opacity;
 
             latestFadeStart = fadeStartValue;
-            awf = fadeEndValue;
+            latestFadeEnd = fadeEndValue;
         }
 
         public void FadeTo(float opacity, float duration, bool isPulse = false)
         {
             InFade = true;
             fadeProgress = 0;
-            fadeStartValue = awf;
+            fadeStartValue = latestFadeEnd;
             fadeEndValue = opacity;
 
             latestFadeStart = fadeStartValue;
-            awf = fadeEndValue;
+            latestFadeEnd = fadeEndValue;
 
             this.isPulse = isPulse;
 
@@ -322,7 +322,7 @@ namespace Ixtarex.Engine
             InFade = true;
             isResetting = true;
             fadeProgress = 0;
-            fadeStartValue = awf;
+            fadeStartValue = latestFadeEnd;
 
             float value;
             // The target is 100 when the lookup gives false, otherwise 0.
@@ -339,20 +339,20 @@ namespace Ixtarex.Engine
 
         public void ResetFade(float duration)
         {
-            // A zero or negative duration reapplies awf at once. A positive duration only selects
+            // A zero or negative duration reapplies latestFadeEnd at once. A positive duration only selects
             // the animated reset, and its size is not read.
             if (duration <= 0)
             {
                 foreach (SpriteComponent sprite in fadedSprites)
                 {
-                    sprite.Opacity = awf;
+                    sprite.Opacity = latestFadeEnd;
                 }
                 
                 foreach (var mat in fadedMaterials)
                 {
                     mat.setVector4Constant("_BlinkFade", found =>
                     {
-                        found.getStreamer().set(0, awf);
+                        found.getStreamer().set(0, latestFadeEnd);
                     });
                 }
             }
@@ -379,7 +379,7 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Pulse fades overwrite opacity, so stopping reapplies awf to every sprite and material.
+        /// Pulse fades overwrite opacity, so stopping reapplies latestFadeEnd to every sprite and material.
         /// </summary>
         public void StopPulse()
         {
@@ -387,7 +387,7 @@ namespace Ixtarex.Engine
             isInBlinkOff = false;
 
             //reset the sprite opacity to last value because the PulseFade changes it
-            float value = awf;
+            float value = latestFadeEnd;
             
             foreach (SpriteComponent sprite in fadedSprites)
             {
@@ -405,7 +405,7 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// Order matters. Pulse resets the cycle state, StopPulse clears the flags and restores
-        /// awf, and then blink-off and InPulse are set again. Starting high makes the first update
+        /// latestFadeEnd, and then blink-off and InPulse are set again. Starting high makes the first update
         /// end blink-off and fade down. offDuration 0.2 gives a blink-off count of 20.
         /// </summary>
         public void Blink(float speed, float duration = -1, float offDuration = 0.2f)
@@ -427,8 +427,8 @@ namespace Ixtarex.Engine
 
         private void PulseBlinkStep()
         {
-            // Uses the same rate as the pulse fade in OnUpdate, so awf 0.25 gives t = 400.
-            float t = 100.0f / awf;
+            // Uses the same rate as the pulse fade in OnUpdate, so latestFadeEnd 0.25 gives t = 400.
+            float t = 100.0f / latestFadeEnd;
             float value = Mathf.Lerp(pulseFadeStartValue, pulseFadeEndValue, pulseFadeProgress / t);
 
             foreach (SpriteComponent sprite in fadedSprites)
@@ -509,7 +509,7 @@ namespace Ixtarex.Engine
             FadeEndedEvent += () =>
             {
                 latestFadeStart = 0.5f;
-                awf = 1;
+                latestFadeEnd = 1;
 
                 ResetFade();
 
