@@ -31,7 +31,7 @@ namespace Ixtarex.Engine {
         public Ixtarex.Engine.Time DarkenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { beu = (float)value.TotalSeconds; dirty = true; } }
         public float MinExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { bep = value; dirty = true; } }
         public float MaxExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { beq = value; dirty = true; } }
-        public float DarkIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { ber = value; dirty = true; } }
+        public float DarkIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { darkIgnore = value; dirty = true; } }
         public float LightIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { bes = value; dirty = true; } }
 
         /// <summary>
@@ -198,11 +198,11 @@ namespace Ixtarex.Engine {
                     luminance += (histogram[i]) * ((i + 1) / 64f);
                     luminancePon += histogram[i];
 
-                    // For the dark mean, each bin loses ber/64 and is clamped to 0..1, so bins
-                    // holding no more than that drop out. With ber 32 a bin needs over 0.5 to
+                    // For the dark mean, each bin loses darkIgnore/64 and is clamped to 0..1, so bins
+                    // holding no more than that drop out. With darkIgnore 32 a bin needs over 0.5 to
                     // count. Empty bins add nothing to the sum.
-                    Darkness += !Equals(histogram[i], 0f) ? System.Math.Min(System.Math.Max((histogram[i] - this.ber/64f), 0),1) * ((i + 1) / 64f) : 0;
-                    DarkenssPon +=  System.Math.Min(System.Math.Max((histogram[i] - this.ber/64f), 0),1);
+                    Darkness += !Equals(histogram[i], 0f) ? System.Math.Min(System.Math.Max((histogram[i] - this.darkIgnore/64f), 0),1) * ((i + 1) / 64f) : 0;
+                    DarkenssPon +=  System.Math.Min(System.Math.Max((histogram[i] - this.darkIgnore/64f), 0),1);
 
                     // The light mean weights each bin by 1 minus its clamped excess over bes/64,
                     // so bins well above that limit count least.
@@ -267,7 +267,7 @@ namespace Ixtarex.Engine {
         const int binCount = 64;
         float bep;
         float beq;
-        float ber;
+        float darkIgnore;
         float bes;
         float bet;
         float beu;
