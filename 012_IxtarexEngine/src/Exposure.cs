@@ -32,7 +32,7 @@ namespace Ixtarex.Engine {
         public float MinExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { bep = value; dirty = true; } }
         public float MaxExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { beq = value; dirty = true; } }
         public float DarkIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { darkIgnore = value; dirty = true; } }
-        public float LightIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { bes = value; dirty = true; } }
+        public float LightIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { lightIgnore = value; dirty = true; } }
 
         /// <summary>
         /// These mark dirty only when the value actually changes, so setting them every frame does
@@ -204,10 +204,10 @@ namespace Ixtarex.Engine {
                     Darkness += !Equals(histogram[i], 0f) ? System.Math.Min(System.Math.Max((histogram[i] - this.darkIgnore/64f), 0),1) * ((i + 1) / 64f) : 0;
                     DarkenssPon +=  System.Math.Min(System.Math.Max((histogram[i] - this.darkIgnore/64f), 0),1);
 
-                    // The light mean weights each bin by 1 minus its clamped excess over bes/64,
+                    // The light mean weights each bin by 1 minus its clamped excess over lightIgnore/64,
                     // so bins well above that limit count least.
-                    Light += (1-System.Math.Max(System.Math.Min((histogram[i]) - (this.bes/64f), 1), 0)) * ((i + 1) / 64f);
-                    LightPon += (1 - System.Math.Max(System.Math.Min((histogram[i]) - (this.bes/64f), 1), 0)) ;
+                    Light += (1-System.Math.Max(System.Math.Min((histogram[i]) - (this.lightIgnore/64f), 1), 0)) * ((i + 1) / 64f);
+                    LightPon += (1 - System.Math.Max(System.Math.Min((histogram[i]) - (this.lightIgnore/64f), 1), 0)) ;
                 }
                 // Zero totals are replaced by 1, so an empty histogram meters 0 instead of NaN.
                 if ((luminancePon <= 0))
@@ -268,7 +268,7 @@ namespace Ixtarex.Engine {
         float bep;
         float beq;
         float darkIgnore;
-        float bes;
+        float lightIgnore;
         float bet;
         float beu;
 
