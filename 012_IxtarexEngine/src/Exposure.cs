@@ -27,7 +27,7 @@ namespace Ixtarex.Engine {
         /// Every setter marks the instance dirty. On the next Update that drops all render targets
         /// and skips the frame.
         /// </summary>
-        public Ixtarex.Engine.Time LightenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { bet = (float)value.TotalSeconds; dirty = true; } }
+        public Ixtarex.Engine.Time LightenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { lightenHalfLifeSeconds = (float)value.TotalSeconds; dirty = true; } }
         public Ixtarex.Engine.Time DarkenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { beu = (float)value.TotalSeconds; dirty = true; } }
         public float MinExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { bep = value; dirty = true; } }
         public float MaxExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { beq = value; dirty = true; } }
@@ -269,7 +269,7 @@ namespace Ixtarex.Engine {
         float beq;
         float darkIgnore;
         float lightIgnore;
-        float bet;
+        float lightenHalfLifeSeconds;
         float beu;
 
 
