@@ -28,7 +28,7 @@ namespace Ixtarex.Engine {
         /// and skips the frame.
         /// </summary>
         public Ixtarex.Engine.Time LightenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { lightenHalfLifeSeconds = (float)value.TotalSeconds; dirty = true; } }
-        public Ixtarex.Engine.Time DarkenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { beu = (float)value.TotalSeconds; dirty = true; } }
+        public Ixtarex.Engine.Time DarkenHalfLife { [MethodImpl(MethodImplOptions.NoInlining)] set { darkenHalfLifeSeconds = (float)value.TotalSeconds; dirty = true; } }
         public float MinExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { bep = value; dirty = true; } }
         public float MaxExposure { [MethodImpl(MethodImplOptions.NoInlining)] set { beq = value; dirty = true; } }
         public float DarkIgnore { [MethodImpl(MethodImplOptions.NoInlining)] set { darkIgnore = value; dirty = true; } }
@@ -270,7 +270,7 @@ namespace Ixtarex.Engine {
         float darkIgnore;
         float lightIgnore;
         float lightenHalfLifeSeconds;
-        float beu;
+        float darkenHalfLifeSeconds;
 
 
         bool canRead = false;
