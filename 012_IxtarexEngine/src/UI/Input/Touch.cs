@@ -206,11 +206,11 @@ namespace Ixtarex.Engine.UI.Input
             // At s = 1, k is 0 and the velocity adds nothing to the destination.
             float k = 1 - s;
 
-            // ah scales from 0.1 at s = 0 to 0.97 at s = 1. At s = 0.5 it is 0.535, so vx roughly
+            // coefOfFriction scales from 0.1 at s = 0 to 0.97 at s = 1. At s = 0.5 it is 0.535, so vx roughly
             // halves each tick.
-            float ah = MIN_COEF_OF_FRICTION + ( MAX_COEF_OF_FRICTION - MIN_COEF_OF_FRICTION ) * s;
+            float coefOfFriction = MIN_COEF_OF_FRICTION + ( MAX_COEF_OF_FRICTION - MIN_COEF_OF_FRICTION ) * s;
 
-            vx *= ah;
+            vx *= coefOfFriction;
 
             const float MIN_SPEED_TO_CALC_FRICTION = 1;
             if( IsDown == false )
@@ -243,7 +243,7 @@ namespace Ixtarex.Engine.UI.Input
 
             dstX += vx * k;
 
-            vy *= ah;
+            vy *= coefOfFriction;
 
             // Same steps as for X, driven by speedY.
             if( IsDown == false )
