@@ -2282,17 +2282,17 @@ namespace Ixtarex.Engine
             if (this.gameObjectPools != null)
             {
                 // Null pool entries are skipped and do not count toward the total.
-                var qe = this.gameObjectPools.GetEnumerator();
+                var poolEnumerator = this.gameObjectPools.GetEnumerator();
                 Log.Info("Logging total pools");
                 int itemCount = 0;
 
-                while (qe.MoveNext())
+                while (poolEnumerator.MoveNext())
                 {
-                    if (qe.Current.Value != null)
+                    if (poolEnumerator.Current.Value != null)
                     {
-                        Log.Info("Total in Pool: " + qe.Current.Value.totalSize + " Pool: " + qe.Current.Key.Name);
+                        Log.Info("Total in Pool: " + poolEnumerator.Current.Value.totalSize + " Pool: " + poolEnumerator.Current.Key.Name);
 
-                        itemCount += qe.Current.Value.totalSize;
+                        itemCount += poolEnumerator.Current.Value.totalSize;
                     }
                 }
 
@@ -2310,14 +2310,14 @@ namespace Ixtarex.Engine
 
             if (this.gameObjectPools != null)
             {
-                var qe = this.gameObjectPools.GetEnumerator();
+                var poolEnumerator = this.gameObjectPools.GetEnumerator();
 
-                while (qe.MoveNext())
+                while (poolEnumerator.MoveNext())
                 {
-                    if (qe.Current.Value != null)
+                    if (poolEnumerator.Current.Value != null)
                     {
-                        qe.Current.Value.Stop();
-                        RemovePool(qe.Current.Key);
+                        poolEnumerator.Current.Value.Stop();
+                        RemovePool(poolEnumerator.Current.Key);
                     }
                 }
             }
@@ -2333,23 +2333,23 @@ namespace Ixtarex.Engine
             // Pools are updated or pruned only when running is false.
             if (this.gameObjectPools != null && running == false)
             {
-                var qe = this.gameObjectPools.GetEnumerator();
+                var poolEnumerator = this.gameObjectPools.GetEnumerator();
 
-                while (qe.MoveNext())
+                while (poolEnumerator.MoveNext())
                 {
                     // A pool that is not destroyed gets its regular update in this pass.
-                    if (!qe.Current.Value.Destroyed)
+                    if (!poolEnumerator.Current.Value.Destroyed)
                     {
-                        qe.Current.Value.Update();
+                        poolEnumerator.Current.Value.Update();
                     }
                     else
                     {
                         // Removing a pool invalidates the enumerator, so enumeration starts again
                         // from the beginning. If a removal fails, the method returns, so it never
                         // loops over the same destroyed pool forever.
-                        if (RemovePool(qe.Current.Key) == false)
+                        if (RemovePool(poolEnumerator.Current.Key) == false)
                             return;
-                        qe = this.gameObjectPools.GetEnumerator();
+                        poolEnumerator = this.gameObjectPools.GetEnumerator();
                     }
                 }
             }
