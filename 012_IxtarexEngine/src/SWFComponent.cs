@@ -341,8 +341,8 @@ namespace Ixtarex.Engine
         /// The render handler the stage's objects are drawn with.
         /// </summary>
         internal IntPtr DisplayContext => displayContext;
-        private Ixtarex.Engine.UI.Display.IRaycaster rm;
-        public Ixtarex.Engine.UI.Display.IRaycaster Raycaster { set { rm = value; } }
+        private Ixtarex.Engine.UI.Display.IRaycaster raycaster;
+        public Ixtarex.Engine.UI.Display.IRaycaster Raycaster { set { raycaster = value; } }
 
         protected internal override void CreateRoot()
         {
@@ -372,7 +372,7 @@ namespace Ixtarex.Engine
             if (root != null)
                 Stage.AddChild(root);
             touchManager = new TouchManager(this);
-            rm?.SetStage(Stage);
+            raycaster?.SetStage(Stage);
         }
 
         /// <summary>
