@@ -445,8 +445,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
                                 RenderTarget renderTarget = EngineConfig.Instance.RenderTarget;
                                 ColorTransform colorTransform = filter.GetColorTransform(renderTarget, this);
                                 Color32 mult = colorTransform.Mult;
-                                Color32 mult2 = colorTransform.Add;
-                                this.nativeTextfield.AddColorMatrixFilter2(mult.R, mult.G, mult.B, mult.A, mult2.R, mult2.G, mult2.B, mult2.A);
+                                Color32 addColor = colorTransform.Add;
+                                this.nativeTextfield.AddColorMatrixFilter2(mult.R, mult.G, mult.B, mult.A, addColor.R, addColor.G, addColor.B, addColor.A);
                             }
                         }
                     }
