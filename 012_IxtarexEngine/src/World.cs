@@ -961,7 +961,7 @@ namespace Ixtarex.Engine
                     {
                         if (otherIndices.ContainsKey(it.ExecutionOrder))
                             ++i;
-                        return this.m_order2(it);
+                        return this.GetExecutionOrder(it);
                     }).ToArray();
                     for (; i < ordered.Length; i++)
                     {
@@ -3834,7 +3834,7 @@ namespace Ixtarex.Engine
         /// The sort key of a component on the root object: its execution order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private int m_order2(Component component)
+        private int GetExecutionOrder(Component component)
         {
             return component.ExecutionOrder;
         }
