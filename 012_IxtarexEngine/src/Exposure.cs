@@ -94,19 +94,19 @@ namespace Ixtarex.Engine {
             // Sizes follow binCount (64) and samplesCount (1024).
             if (histogramTarget == null)
             {
-                histogramTarget = new RenderTarget(64, 1, true, FrameBufferType.IntensiveAlpha);
+                histogramTarget = new RenderTarget(binCount, 1, true, FrameBufferType.IntensiveAlpha);
                 histogramTarget.Texture.Filter = TextureFiltering.Point;
             }
 
             if (sampleTarget == null)
             {
-                sampleTarget = new RenderTarget(1024, 1, true, FrameBufferType.RGBA);
+                sampleTarget = new RenderTarget(samplesCount, 1, true, FrameBufferType.RGBA);
                 sampleTarget.Texture.Filter = TextureFiltering.Point;
             }
 
             if (luminanceTarget == null)
             {
-                luminanceTarget = new RenderTarget(64, 1, true, FrameBufferType.Intensive);
+                luminanceTarget = new RenderTarget(binCount, 1, true, FrameBufferType.Intensive);
                 luminanceTarget.Texture.Filter = TextureFiltering.Point;
             }
 
@@ -134,7 +134,7 @@ namespace Ixtarex.Engine {
                 RenderingContext.BlitFullscreen(tempTarget, sampleMaterial);
 
                 // create the histogram
-                tempTarget2 = new RenderTarget(64, 1, FrameBufferType.RGBA);
+                tempTarget2 = new RenderTarget(binCount, 1, FrameBufferType.RGBA);
                 // X is 0 when the CPU can read back and 1 otherwise. Y is left unbounded at
                 // float.MaxValue.
                 histogramMaterial.Parameters["HistogramBound"].Value = new Vector4(canRead ? 0 : 1, float.MaxValue, 0, 0);
@@ -193,7 +193,7 @@ namespace Ixtarex.Engine {
                 float Light = 0;
                 float LightPon = 0;
                 // ToIntensiveArray must return at least 64 values.
-                for (int i = 0; i < 64; i++)
+                for (int i = 0; i < binCount; i++)
                 {
                     luminance += (histogram[i]) * ((i + 1) / 64f);
                     luminancePon += histogram[i];
