@@ -102,7 +102,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					this.children = new List<DisplayObject>();
 				}
 				// adjust depth
-				child._depth = 16384 + this.children.Count;
+				child._depth = ADJUST_DEPTH_VALUE + this.children.Count;
 				// Depth is 16384 plus the end position; with 3 children the new child gets depth
 				// 16387 and index 3.
 				child._index = this.children.Count;
@@ -132,7 +132,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 				// adjust index
 				index = Utilities.Restrict(index, 0, this.children.Count);
-				child._depth = 16384 + index;
+				child._depth = ADJUST_DEPTH_VALUE + index;
 				child._index = index;
 				this.children.Insert(index, child);
 				for (int later = index + 1; later < this.children.Count; later++)
@@ -356,10 +356,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 						// update positions
 						children[currentIndex] = children[index];
-						currentChild._depth = 16384 + currentIndex;
+						currentChild._depth = ADJUST_DEPTH_VALUE + currentIndex;
 						currentChild._index = currentIndex;
 						children[index] = child;
-						child._depth = 16384 + index;
+						child._depth = ADJUST_DEPTH_VALUE + index;
 						child._index = index;
 					}
 				}
@@ -378,7 +378,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				for (int index = 0; index < this.children.Count; index++)
 				{
 					var child = this.children[index];
-					child._depth = 16384 + index; ;
+					child._depth = ADJUST_DEPTH_VALUE + index; ;
 					child._index = index;
 				}
 			}
@@ -566,7 +566,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			DisplayObject child = children[index];
 			if (resetField)
 			{
-				child._depth = 16384 + index;
+				child._depth = ADJUST_DEPTH_VALUE + index;
 				child._index = index;
 			}
 
