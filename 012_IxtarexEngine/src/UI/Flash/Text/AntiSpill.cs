@@ -49,7 +49,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
             float num = textMetrics.Width;
-            float num2 = bounds.Width + 5f;
+            float num2 = bounds.Width + SpillSpaceBuffer;
             bool flag = textMetrics.Width > System.Math.Floor((double)num2);
             while (flag)
             {
@@ -67,7 +67,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     break;
                 }
                 num = tf.TextMetrics.Width;
-                flag = (num > System.Math.Floor((double)(bounds.Width + 5f)));
+                flag = (num > System.Math.Floor((double)(bounds.Width + SpillSpaceBuffer)));
             }
         }
 
@@ -82,7 +82,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
             double x = textMetrics.Width;
-            double x2 = (double)(bounds.Width + 5f);
+            double x2 = (double)(bounds.Width + SpillSpaceBuffer);
             bool flag = !Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2));
             if (flag)
             {
@@ -98,7 +98,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     }
                     else
                     {
-                        float num = (textMetrics.Width + 1) / (bounds.Width + 5f);
+                        float num = (textMetrics.Width + 1) / (bounds.Width + SpillSpaceBuffer);
                         tf.ScaleX = num;
                         break;
                     }
@@ -119,7 +119,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             TextfieldMetrics textMetrics = tf.TextMetrics;
             float num = textMetrics.Width;
             float num2 = textMetrics.TextHeight;
-            float num3 = bounds.Width + 5f;
+            float num3 = bounds.Width + SpillSpaceBuffer;
             bool flag = (num > num3 || num2 > bounds.Height) && tf.TextFormat.Size > 0;
             while (flag)
             {
