@@ -18,9 +18,9 @@ namespace Ixtarex.Engine
 		public event Action OnConnectedBodyChanged
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			add { y += value; }
+			add { connectedBodyChangedHandler += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			remove { y -= value; }
+			remove { connectedBodyChangedHandler -= value; }
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -84,9 +84,9 @@ namespace Ixtarex.Engine
 				{
 					CreateJoint();
 				}
-				if (y != null)
+				if (connectedBodyChangedHandler != null)
 				{
-					y();
+					connectedBodyChangedHandler();
 				}
 			}
 		}
@@ -117,7 +117,7 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)] private IntPtr self;
 
 		// Delegates
-		private Action y;
+		private Action connectedBodyChangedHandler;
 		private Action disposingHandler;
 
 		// Variables
