@@ -297,7 +297,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             TrackPointer(touchEvent);
             state = ButtonState.Down;
-            flag0 = 1;
+            pressed = 1;
             if (stage != null)
                 stage.LastElementTouchDown = this;
             OnOver(sender, touchEvent);
@@ -407,9 +407,9 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (state == ButtonState.Out)
             {
-                // Release runs on rollout only when flag0 is 1. The ROLL_OUT event fires in either
+                // Release runs on rollout only when pressed is 1. The ROLL_OUT event fires in either
                 // case, unless the button was removed.
-                if (flag0 == 1)
+                if (pressed == 1)
                 {
                     OnRelease(this, touchEvent);
                 }
@@ -440,15 +440,15 @@ namespace Ixtarex.Engine.UI.Controls
 
         protected virtual void OnRelease(object sender, TouchEventArgs touchEvent)
         {
-            // e is built while flag0 is still 1, so it carries true. The RELEASE_OUTSIDE event
-            // built after flag0 is cleared carries false.
-            ButtonEventArgs e = ButtonEventArgs.Create(mouseX, mouseY, globalX, globalY, ButtonEventArgs.RELEASE, pointerId, flag2, flag0 == 1);
+            // e is built while pressed is still 1, so it carries true. The RELEASE_OUTSIDE event
+            // built after pressed is cleared carries false.
+            ButtonEventArgs e = ButtonEventArgs.Create(mouseX, mouseY, globalX, globalY, ButtonEventArgs.RELEASE, pointerId, flag2, pressed == 1);
 
-            // flag0 is cleared so the outside release fires once. When flag0 is 0, only hardware
+            // pressed is cleared so the outside release fires once. When pressed is 0, only hardware
             // input fires anything from this method.
-            if (flag0 == 1)
+            if (pressed == 1)
             {
-                flag0 = 0;
+                pressed = 0;
                 if (IsHardwareEvent(touchEvent))
                 {
                     SendHardwareButtonEvent(e, ButtonEventArgs.RELEASE_OUTSIDE, pointerId);
@@ -470,7 +470,7 @@ namespace Ixtarex.Engine.UI.Controls
                         eventHandlerKeeper.FireEvent(this, ButtonEventArgs.BUMPER_L_RELEASE, e);
                     }
                 }
-                eventHandlerKeeper.FireEvent(this, ButtonEventArgs.RELEASE_OUTSIDE, ButtonEventArgs.Create(mouseX, mouseY, globalX, globalY, ButtonEventArgs.RELEASE_OUTSIDE, pointerId, flag2, flag0 == 1));
+                eventHandlerKeeper.FireEvent(this, ButtonEventArgs.RELEASE_OUTSIDE, ButtonEventArgs.Create(mouseX, mouseY, globalX, globalY, ButtonEventArgs.RELEASE_OUTSIDE, pointerId, flag2, pressed == 1));
             }
             else
             {
@@ -555,7 +555,7 @@ namespace Ixtarex.Engine.UI.Controls
         /// <summary>
         /// 1 while the button is pressed, so that its release is reported once.
         /// </summary>
-        private int flag0;
+        private int pressed;
 
         private bool flag2;
 
