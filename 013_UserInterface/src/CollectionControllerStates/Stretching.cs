@@ -45,7 +45,7 @@ namespace UserInterface.CollectionControllerStates
             }
             else
             {
-                var stre = new Snapping(this.context);
+                var snapping = new Snapping(this.context);
             }
         }
 
