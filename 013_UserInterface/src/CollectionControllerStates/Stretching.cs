@@ -63,7 +63,7 @@ namespace UserInterface.CollectionControllerStates
         public void TouchEnd(object sender, TouchEventArgs args)
         {
             // Release hands over to Drifting.
-            var stretch = new Drifting(this.context, args.stagePoint - context.DragFriction);
+            var drifting = new Drifting(this.context, args.stagePoint - context.DragFriction);
         }
 
         public void MouseScroll(object sender, System.EventArgs ags)
