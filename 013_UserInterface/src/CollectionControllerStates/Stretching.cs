@@ -69,8 +69,8 @@ namespace UserInterface.CollectionControllerStates
         public void MouseScroll(object sender, System.EventArgs ags)
         {
             // The wheel goes through Idle, which removes all listeners before scrolling.
-            var anim = new Idle(this.context);
-            anim.MouseScroll(sender, ags);
+            var idle = new Idle(this.context);
+            idle.MouseScroll(sender, ags);
         }
     }
 }
