@@ -451,11 +451,11 @@ namespace UserInterface.Screens
                     var region = this.LevelManager.GetBackgroundFile(mapPoint) ?? SceneConfig.CAMPAIGN_MAP_REGION_7_ASSET_NAME;
                     // CurrentLevel is captured here and restored in the callback once the map
                     // reports it has loaded.
-                    var client = LevelManager.CurrentLevel;
+                    var currentLevel = LevelManager.CurrentLevel;
                     var dispo = DisposableEventBus.Instance.ReceivedBack(_ =>
                     {
                         Events.Dispatch(new MapLoaded {LoadingComplete = true, UnLockLevel = null});
-                        LevelManager.CurrentLevel = client;
+                        LevelManager.CurrentLevel = currentLevel;
                         DependencyResolver.Current.GetService<RadarFeatureManager>().OnMapLoaded();
                     });
                     map.Region(
