@@ -145,18 +145,18 @@ namespace UserInterface.Screens
             renderBags.Content.mask = charMask;
             minnieObject.gameObject.transform.SetParent(bg.gameObject.transform);
             
-            var p = ((ProgressEvent)GameData.GetEvent(EventId));
+            var progressEvent = ((ProgressEvent)GameData.GetEvent(EventId));
             // Icons are drawn from callbacks. Visit, Play and Boost map to tick icons 0, 1 and 2,
             // the same order InitProgress uses for textProgress_0..2.
-            p.PrepareIcons(MilestoneType.Visit, (visitsIcon =>
+            progressEvent.PrepareIcons(MilestoneType.Visit, (visitsIcon =>
             {
                 iconTick_0.getChildByName<Ixtarex.Engine.UI.Flash.Display.Sprite>("spr").Graphics.drawBitmapDataScaled(visitsIcon, 1, 1, (float)visitsIcon.width, (float)visitsIcon.height);
             }));
-            p.PrepareIcons(MilestoneType.Play, (playsIcon =>
+            progressEvent.PrepareIcons(MilestoneType.Play, (playsIcon =>
             {
                 iconTick_1.getChildByName<Ixtarex.Engine.UI.Flash.Display.Sprite>("spr").Graphics.drawBitmapDataScaled(playsIcon, 1, 1, (float)playsIcon.width, (float)playsIcon.height);
             }));
-            p.PrepareIcons(MilestoneType.Boost, (boostsIcon =>
+            progressEvent.PrepareIcons(MilestoneType.Boost, (boostsIcon =>
             {
                 iconTick_2.getChildByName<Ixtarex.Engine.UI.Flash.Display.Sprite>("spr").Graphics.drawBitmapDataScaled(boostsIcon, 1, 1, (float)boostsIcon.width, (float)boostsIcon.height);
             }));
@@ -422,16 +422,16 @@ namespace UserInterface.Screens
 
         private void InitProgress()
         {
-            var p = ((ProgressEvent)GameData.GetEvent(EventId));
+            var progressEvent = ((ProgressEvent)GameData.GetEvent(EventId));
 
             progressBar.Init();
 
             // The bar spans 0 to the ending energy level. Its zone spans 0 to the starting energy
             // level. ReachEnd is set when no milestone follows.
-            progressBar.SetLimits(0, p.Progress.EndingEnergyLevel);
-            progressBar.SetZone(0, p.Progress.StartingEnergyLevel);
-            progressBar.SetValue(p.Level, true);
-            progressBar.ReachEnd = !p.HasNextMilestone;
+            progressBar.SetLimits(0, progressEvent.Progress.EndingEnergyLevel);
+            progressBar.SetZone(0, progressEvent.Progress.StartingEnergyLevel);
+            progressBar.SetValue(progressEvent.Level, true);
+            progressBar.ReachEnd = !progressEvent.HasNextMilestone;
 
             progressBar.ValueChange += ProgressEventScreen_ProgressBarValueChange;
 
