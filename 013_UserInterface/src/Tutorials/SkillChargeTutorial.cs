@@ -224,10 +224,10 @@ namespace UserInterface.Tutorials
                     // The item state is set to selected and then to good, in that order.
                     Inventory.updateItemState("Player", "jvp_tutorial_skillcharge", Inventory.State.INSTANCE_SELECTED, "Tutorial");
                     Inventory.updateItemState("Player", "jvp_tutorial_skillcharge", Inventory.State.INSTANCE_GOOD, "Tutorial");
-                    var extraSkillc = Inventory.getTotalItemsInventoryByKey("Player", "jvp_tutorial_skillcharge");
+                    var extraSkillCharges = Inventory.getTotalItemsInventoryByKey("Player", "jvp_tutorial_skillcharge");
                     // The count stored on the first press is restored plus the remaining tutorial
                     // items. For example, 2 stored plus 1 item gives 3.
-                    skillChargeHelper.SkillCharges = initialSkillChargeCount + extraSkillc;
+                    skillChargeHelper.SkillCharges = initialSkillChargeCount + extraSkillCharges;
                     ingameHUD.OnSkillChargeActivated -= OnSkillChargeActivated;
                     ingameHUD.OnMovesPurchased -= OnMovesPurchased;
 
