@@ -317,9 +317,9 @@ namespace UserInterface.Screens
             this.tf.Width = width;
         }
 
-        public void ShowCloseButton(bool b)
+        public void ShowCloseButton(bool visible)
         {
-            this.btnClose.Visible = b;
+            this.btnClose.Visible = visible;
         }
 
         public void AddButtons(UIButtonDescriptor[] descriptors)
