@@ -23,9 +23,9 @@ namespace UserInterface.MovieClips
 			this.Visible = false;
 		}
 
-		public HelperTooltip(string s, string buttonText = null, Action callback = null) : base()
+		public HelperTooltip(string label, string buttonText = null, Action callback = null) : base()
 		{
-			this.Label = s;
+			this.Label = label;
 			this.Visible = false;
 			this.SetupButton(buttonText, callback);
 		}
@@ -55,7 +55,7 @@ namespace UserInterface.MovieClips
 			}
 		}
 		
-		public void ShowTooltip(string s, float hideTime = 0f)
+		public void ShowTooltip(string label, float hideTime = 0f)
 		{
 			// Stops the running sequence so two tweens never drive scale and alpha at once.
 			if (fadeTween != null && fadeTween.IsActive)
@@ -65,7 +65,7 @@ namespace UserInterface.MovieClips
 
 			bg.ScaleX = 1;
 			
-			this.Label = s;
+			this.Label = label;
 			this.Visible = true ;
 			fadeTween = new TweenSequence();
 			// Pops from half size at 0.25 alpha to full size at 0.75 over 100; it never reaches
