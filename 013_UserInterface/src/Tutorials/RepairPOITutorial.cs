@@ -44,8 +44,8 @@ namespace UserInterface.Tutorials
                     // its level button had been pressed.
                     Root.WaitFor(delegate { return MenuManager.Instance.currentMenu is StoryMapMenu; }, delegate(bool r)
                     {
-                        var m = MenuManager.Instance.currentMenu as StoryMapMenu;
-                        m.onLevelButtonPress(kTutorialPOI,null,null);
+                        var storyMapMenu = MenuManager.Instance.currentMenu as StoryMapMenu;
+                        storyMapMenu.onLevelButtonPress(kTutorialPOI,null,null);
                         // If the narrative tutorial does not apply, the step advances immediately.
                         // Otherwise it advances when the map is disposed.
                         if (!SoftTutorialManager.instance.Evaluate<NarrativeMenuTutorial>())
@@ -54,7 +54,7 @@ namespace UserInterface.Tutorials
                             return;
                         }
 
-                        m.onDispose += delegate
+                        storyMapMenu.onDispose += delegate
                         {
                             Advance();
                         };
