@@ -1786,27 +1786,27 @@ namespace UserInterface.Screens
 
             for (int i = 0; i < btnUnlock.numChildren; i++)
             {
-                DisplayObject v = btnUnlock.getChildAt(i);
+                DisplayObject child = btnUnlock.getChildAt(i);
 
                 // Children named icon, point or particle keep their size and position. Only the
                 // remaining children are resized.
-                if (v.interactiveName != null && (v.interactiveName.Equals("icon") ||
-                                                  v.interactiveName.Equals("point") ||
-                                                  v.interactiveName.Equals("particle")))
+                if (child.interactiveName != null && (child.interactiveName.Equals("icon") ||
+                                                  child.interactiveName.Equals("point") ||
+                                                  child.interactiveName.Equals("particle")))
                 {
                     continue;
                 }
 
-                float height = v.height;
-                float posY = v.y;
+                float height = child.height;
+                float posY = child.y;
                 // Child height follows the projected distance at a 70:270 ratio. Distance 270
                 // gives height 70.
-                v.height = distance * (70f / 270f);
+                child.height = distance * (70f / 270f);
                 // Re-centres the child against its old height. Example: posY 10, old height 50,
                 // new height 70 gives 10 - 50 - (10 + 70 - 50) / 2 = -55.
-                v.y = posY - height - (posY + v.height - height) / 2;
+                child.y = posY - height - (posY + child.height - height) / 2;
 
-                v.setGlobalScale(worldScale);
+                child.setGlobalScale(worldScale);
             }
 
             foreach (var text in FlashUtils.GetAllTextFieldInside(btnUnlock))
