@@ -1075,13 +1075,13 @@ namespace UserInterface.Screens
                 if (reward == null)
                     continue;
 
-                QuantifiedReward r = reward.Rewards.FirstOrDefault() as QuantifiedReward;
+                QuantifiedReward quantifiedReward = reward.Rewards.FirstOrDefault() as QuantifiedReward;
 
-                switch (r?.Name)
+                switch (quantifiedReward?.Name)
                 {
-                    case "striped": boosterBombBooster = reward.Boosters.FirstOrDefault(b => b.Name == r.Name); break;
-                    case "horizontal": boosterRocketBooster = reward.Boosters.FirstOrDefault(b => b.Name == r.Name); break;
-                    case "disco": boosterDiscoBallBooster = reward.Boosters.FirstOrDefault(b => b.Name == r.Name); break;
+                    case "striped": boosterBombBooster = reward.Boosters.FirstOrDefault(b => b.Name == quantifiedReward.Name); break;
+                    case "horizontal": boosterRocketBooster = reward.Boosters.FirstOrDefault(b => b.Name == quantifiedReward.Name); break;
+                    case "disco": boosterDiscoBallBooster = reward.Boosters.FirstOrDefault(b => b.Name == quantifiedReward.Name); break;
                 }
             }
 
