@@ -125,18 +125,18 @@ namespace UserInterface.Screens
 		{
 			if (!isHolding)
 			{
-				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
-				token.Stop();
-				token.Tick -= BtnRightDouble_Holding;
+				var timer = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
+				timer.Stop();
+				timer.Tick -= BtnRightDouble_Holding;
 				return;
 			}
 
 			HoldTime = DateTimeOffset.Now - holdStartTime;
 			if (HoldTime.TotalSeconds >= 1)
 			{
-				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
-				token.Stop();
-				token.Tick -= BtnRightDouble_Holding;
+				var timer = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
+				timer.Stop();
+				timer.Tick -= BtnRightDouble_Holding;
 				StartHoldingLevelChange(true);
 			}
 		}
@@ -165,18 +165,18 @@ namespace UserInterface.Screens
 		{
 			if (!isHolding)
 			{
-				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
-				token.Stop();
-				token.Tick -= BtnLeftDouble_Holding;
+				var timer = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
+				timer.Stop();
+				timer.Tick -= BtnLeftDouble_Holding;
 				return;
 			}
 
 			HoldTime = DateTimeOffset.Now - holdStartTime;
 			if (HoldTime.TotalSeconds >= 1)
 			{
-				var token = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
-				token.Stop();
-				token.Tick -= BtnLeftDouble_Holding;
+				var timer = (Ixtarex.Engine.UI.Flash.Display.Timer)sender;
+				timer.Stop();
+				timer.Tick -= BtnLeftDouble_Holding;
 				StartHoldingLevelChange(false);
 			}
 		}
