@@ -110,9 +110,9 @@ namespace UserInterface.Screens
 			// start hold
 			holdStartTime = DateTimeOffset.Now;
 
-			var t = new Ixtarex.Engine.UI.Flash.Display.Timer(1000);
-			t.Tick += BtnRightDouble_Holding;
-			t.Start();
+			var timer = new Ixtarex.Engine.UI.Flash.Display.Timer(1000);
+			timer.Tick += BtnRightDouble_Holding;
+			timer.Start();
 
 			this.TouchEnd += BtnRightDouble_HoldEnd;
 		}
@@ -154,9 +154,9 @@ namespace UserInterface.Screens
 			// start hold
 			holdStartTime = DateTimeOffset.Now;
 
-			var t = new Ixtarex.Engine.UI.Flash.Display.Timer(1000);
-			t.Tick += BtnLeftDouble_Holding;
-			t.Start();
+			var timer = new Ixtarex.Engine.UI.Flash.Display.Timer(1000);
+			timer.Tick += BtnLeftDouble_Holding;
+			timer.Start();
 
 			this.TouchEnd += BtnLeftDouble_HoldEnd;
 		}
