@@ -235,11 +235,11 @@ namespace UserInterface.MainMenuCommands
                     }
                     else if (reward.Reward.type == RewardType.INBOX_MULTIPLE)
                     {
-                        InboxMultipleReward pull = (InboxMultipleReward)reward.Reward;
+                        InboxMultipleReward inboxMultipleReward = (InboxMultipleReward)reward.Reward;
 
                         // MULTIADVENTURE messages set the index to 3; other inbox-multiple
                         // messages set it to 4.
-                        if (pull.messageId == Inbox.MULTIADVENTURE)
+                        if (inboxMultipleReward.messageId == Inbox.MULTIADVENTURE)
                         {
                             milestoneIndex = 3;
                         }
