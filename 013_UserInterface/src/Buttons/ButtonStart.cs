@@ -29,8 +29,8 @@ namespace UserInterface.Buttons
 		/// The enum member name is used as the frame label. Renaming a member therefore means
 		/// renaming the matching frame in bg.
 		/// </summary>
-		public void SetButtonState(States s){
-			this.bg.gotoAndStop (s.ToString ());
+		public void SetButtonState(States state){
+			this.bg.gotoAndStop (state.ToString ());
 		}
 		public int showValue=0;
     }
