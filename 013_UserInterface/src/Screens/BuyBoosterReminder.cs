@@ -249,11 +249,11 @@ namespace UserInterface.Screens
         }
 
         #region Animations
-        private void OnSelectCompleted(GameObject gameObject, bool b)
+        private void OnSelectCompleted(GameObject gameObject, bool selected)
         {
             // Only deselection has an effect: it jumps to "deselected" and drops the SetSelected
             // handler.
-            if (!b)
+            if (!selected)
             {
                 gameObject.GotoAndStop("deselected");
                 gameObject.RemoveMovieClipEventHandler("SetSelected");
