@@ -22,7 +22,7 @@ namespace Ixtarex.Templates
         List<TObject> localTemplates = new List<TObject>();
         List<string> declaredLayers = null;
         JsonReader reader;
-        BinaryJsonReader binaryReader;
+        BsonDataReader binaryReader;
         string sourceName;
         Version version;
         bool loaded = false;
@@ -37,7 +37,7 @@ namespace Ixtarex.Templates
             this.excludeLayers = excludeLayers;
             this.sourceName = sourceName;
 
-            reader = jsonFormat == JsonTemplateFormat.BinaryJson ? (binaryReader = new BinaryJsonReader(stream)) : new JsonTextReader(new StreamReader(stream));
+            reader = jsonFormat == JsonTemplateFormat.BinaryJson ? (binaryReader = new BsonDataReader(stream)) : new JsonTextReader(new StreamReader(stream));
 
             dependencies = new List<Task<KeyValuePair<TNode, TObject>>>();
 
