@@ -8,7 +8,7 @@ namespace Ixtarex.Templates
 		bool collapse;
 		Newtonsoft.Json.Linq.JObject root;
 		Newtonsoft.Json.JsonWriter writer;
-		BinaryJsonWriter binaryWriter;
+		Newtonsoft.Json.Bson.BsonDataWriter binaryWriter;
 		string targetName;
 		string sourceName;
 		
@@ -24,7 +24,7 @@ namespace Ixtarex.Templates
 			this.targetName = targetName;
 			this.collapse = format == JsonTemplateFormat.Compact;
 			if (format == JsonTemplateFormat.BinaryJson)
-				this.writer = this.binaryWriter = new BinaryJsonWriter(stream);
+				this.writer = this.binaryWriter = new Newtonsoft.Json.Bson.BsonDataWriter(stream);
 			else
 				this.writer = new Newtonsoft.Json.JsonTextWriter(new StreamWriter(stream)) { Formatting = collapse ? Newtonsoft.Json.Formatting.None : Newtonsoft.Json.Formatting.Indented };
 		}

@@ -41,7 +41,7 @@ namespace Ixtarex.Templates
         {
             if (stream != null)
             {
-                var binaryWriter = new BinaryJsonWriter(stream);
+                var binaryWriter = new Newtonsoft.Json.Bson.BsonDataWriter(stream);
                 JsonTemplateWriter.WriteNode(binaryWriter, this);
                 binaryWriter.Flush();
             }
@@ -57,7 +57,7 @@ namespace Ixtarex.Templates
 
                 // FileMode.Create truncates an existing file. FileShare.ReadWrite lets other
                 // readers and writers open it meanwhile.
-                using (var binaryWriter = new BinaryJsonWriter(new FileStream(filePath.FullName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 4096, true)))
+                using (var binaryWriter = new Newtonsoft.Json.Bson.BsonDataWriter(new FileStream(filePath.FullName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 4096, true)))
                     JsonTemplateWriter.WriteNode(binaryWriter, this);
             }
         }
