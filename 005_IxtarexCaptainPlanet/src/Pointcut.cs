@@ -15,13 +15,13 @@ namespace Ixtarex.CaptainPlanet {
             add {
                 // A handler already in the invocation list is not added again, so subscribing the
                 // same delegate twice still delivers each event once.
-                if (fp == null ||
-                    Array.IndexOf(fp.GetInvocationList(), value) < 0)
-                    fp += value;
+                if (pointcutTriggered == null ||
+                    Array.IndexOf(pointcutTriggered.GetInvocationList(), value) < 0)
+                    pointcutTriggered += value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove => fp -= value;
+            remove => pointcutTriggered -= value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -230,12 +230,12 @@ namespace Ixtarex.CaptainPlanet {
             // a handler that changes it affects the handlers after it. An exception in a handler
             // reaches the caller and skips the remaining handlers. With no subscribers the event
             // is dropped.
-            fp?.Invoke(location, data);
+            pointcutTriggered?.Invoke(location, data);
         }
 
         /// <summary>
         /// Backing delegate for OnPointcutTriggered. It is null while nobody is subscribed.
         /// </summary>
-        private static Action<string, JObject> fp;
+        private static Action<string, JObject> pointcutTriggered;
     }
 }
