@@ -253,7 +253,7 @@ namespace Manhattan {
         private IntPtr self;
 
         //  automatic native destroy
-        private Action ao = null;
+        private Action destroyNative = null;
 
         //  controls when Dispose needing to be called
         private bool disposed = false;
@@ -291,10 +291,10 @@ namespace Manhattan {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose() {
-            if (!disposed && ao != null) {
+            if (!disposed && destroyNative != null) {
                 disposed = true;
-                ao();
-                ao = null;
+                destroyNative();
+                destroyNative = null;
                 self = IntPtr.Zero;
             }
             GC.SuppressFinalize(this);
@@ -315,7 +315,7 @@ namespace Manhattan {
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void ConstructNative() {
             self = SettingsAdapter_Construct_();
-            ao = () => SettingsAdapter_Destruct(self);
+            destroyNative = () => SettingsAdapter_Destruct(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
