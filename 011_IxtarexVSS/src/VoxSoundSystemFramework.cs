@@ -179,7 +179,7 @@ namespace Ixtarex.VSS
 		[TemplateIgnore(true)]
 		private nint self;
 
-		private Action an;
+		private Action disposingHandler;
 
 		private bool autoDestroy;
 
@@ -974,12 +974,12 @@ namespace Ixtarex.VSS
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-				an += value;
+				disposingHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
-				an -= value;
+				disposingHandler -= value;
 			}
 		}
 
@@ -995,7 +995,7 @@ namespace Ixtarex.VSS
 		{
 			// Dispose2 has already run the Disposing handlers; clearing them here keeps them from
 			// firing again.
-			an = null;
+			disposingHandler = null;
 			if (!(self == 0))
 			{
 				Log.Debug($"Destroying INativeReference [{self:X}]");
@@ -1034,9 +1034,9 @@ namespace Ixtarex.VSS
 				{
 					// Disposing handlers run before CloseHandle, while self still points at the
 					// native object. Exceptions are logged rather than rethrown.
-					if (an != null)
+					if (disposingHandler != null)
 					{
-						an();
+						disposingHandler();
 					}
 					CloseHandle();
 				}
