@@ -517,7 +517,7 @@ namespace Ixtarex.VSS
 			// The id that DestroyListener treats as the default audio context is destroyed first,
 			// then every registered context. Shutdown comes last, so contexts are torn down while
 			// the engine still runs.
-			DestroyContext(9223262936789245078uL);
+			DestroyContext(AudioContextComponent.DefaultContextId);
 			// Enumerating a ConcurrentDictionary does not throw if entries are removed during the
 			// loop.
 			foreach (ulong key in audioContextComponents.Keys)
@@ -567,7 +567,7 @@ namespace Ixtarex.VSS
 			{
 				// Only the default context's listener list is updated. The native listener is
 				// destroyed whether or not it was found there.
-				if (AudioContextComponents.TryGetValue(9223262936789245078uL, out AudioContextComponent value) && value != null && !value.TryRemoveListener(listenerID))
+				if (AudioContextComponents.TryGetValue(AudioContextComponent.DefaultContextId, out AudioContextComponent value) && value != null && !value.TryRemoveListener(listenerID))
 				{
 					Log.Warning($"Listener with ID '{listenerID}' not found in default audio context");
 				}
