@@ -30,14 +30,14 @@ namespace Ixtarex.Templates
 			System.Reflection.MethodInfo setMethod = GetIListMethod(type);
 			System.Collections.IList colle = (System.Collections.IList)instance;
 
-			TNode ty = value as TNode;
-			if (ty != null && colle != null)
+			TNode valueNode = value as TNode;
+			if (valueNode != null && colle != null)
 			{
 				// Only children whose names start with "[" count. For example, children "[0]" and
 				// "[3]" give max 3, and with Count 2 that means 3 - 2 + 1 = 2 default slots are
 				// appended. If no child name starts with "[", Max throws
 				// InvalidOperationException.
-				int max = ty.NodeLit
+				int max = valueNode.NodeLit
 					   .Where(q => q.NodeName.StartsWith("[") == true)
 					   .Max(j => int.Parse(j.NodeName.Replace("[", "").Replace("]", "")));
 				if (max >= colle.Count)
