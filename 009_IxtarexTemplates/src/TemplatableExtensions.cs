@@ -197,8 +197,8 @@ namespace Ixtarex.Templates
 					if (find.HasFlag(Templatable.TemplateFlags.Wildcard))
 						foreach (var q in instance.GetChildrenNames())
 						{
-							var ty = instance.GetTemplateFlags(new TName(q.NodeName, NestedNode));
-							if (ty == Templatable.TemplateFlags.None)
+							var childFlags = instance.GetTemplateFlags(new TName(q.NodeName, NestedNode));
+							if (childFlags == Templatable.TemplateFlags.None)
 								instance.SetNodeFlags(new TName(q.NodeName, NestedNode), Templatable.TemplateFlags.Dependent);
 						}
 					else if (find == Templatable.TemplateFlags.Overriden)
@@ -221,8 +221,8 @@ namespace Ixtarex.Templates
 						if (find.HasFlag(Templatable.TemplateFlags.Wildcard))
 							foreach (var q in instance.GetChildrenNames())
 							{
-								var ty = instance.GetTemplateFlags(new TName(q.NodeName, NestedNode));
-								if (ty == Templatable.TemplateFlags.None)
+								var childFlags = instance.GetTemplateFlags(new TName(q.NodeName, NestedNode));
+								if (childFlags == Templatable.TemplateFlags.None)
 									instance.SetNodeFlags(new TName(q.NodeName, NestedNode), Templatable.TemplateFlags.Dependent);
 							}
 						else if (find == Templatable.TemplateFlags.Overriden)
