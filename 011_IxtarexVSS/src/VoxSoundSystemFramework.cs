@@ -607,10 +607,10 @@ namespace Ixtarex.VSS
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void LoadEditorBankInfo(string bankFileName)
 		{
-			uint num = VoxSoundSystemFramework_LoadDataBank(Marshal.StringToHGlobalAnsi(bankFileName));
+			uint bankId = VoxSoundSystemFramework_LoadDataBank(Marshal.StringToHGlobalAnsi(bankFileName));
 			// Zero from LoadDataBank is taken as a failed load; nothing is parsed or unloaded in
 			// that case.
-			if (num == 0)
+			if (bankId == 0)
 			{
 				return;
 			}
@@ -632,7 +632,7 @@ namespace Ixtarex.VSS
 			}
 			// The bank is unloaded as soon as its JSON tables have been read, so only the label
 			// tables remain from it.
-			UnloadDataBank(num);
+			UnloadDataBank(bankId);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
