@@ -1001,9 +1001,9 @@ namespace Ixtarex.VSS
 				Log.Debug($"Destroying INativeReference [{self:X}]");
 				// self is zeroed before the native destructor runs, so a second or reentrant call
 				// finds zero and skips it. The destructor therefore runs at most once per pointer.
-				nint num = self;
+				nint pointer = self;
 				self = 0;
-				VoxSoundSystemFramework_Destruct(num);
+				VoxSoundSystemFramework_Destruct(pointer);
 			}
 		}
 
