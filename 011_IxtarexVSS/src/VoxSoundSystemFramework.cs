@@ -1170,18 +1170,18 @@ namespace Ixtarex.VSS
 		{
 			// The label goes to the engine as an ANSI string; a null label is passed as a zero
 			// pointer.
-			nint num = Marshal.StringToHGlobalAnsi(inVariableLabel);
-			VoxSoundSystemFramework_SetVariable(num, inIntValue, objectId);
-			Marshal.FreeHGlobal(num);
+			nint variableLabel = Marshal.StringToHGlobalAnsi(inVariableLabel);
+			VoxSoundSystemFramework_SetVariable(variableLabel, inIntValue, objectId);
+			Marshal.FreeHGlobal(variableLabel);
 			Thread.Yield();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetVariable(string inVariableLabel, float inFloatValue, ulong objectId)
 		{
-			nint num = Marshal.StringToHGlobalAnsi(inVariableLabel);
-			VoxSoundSystemFramework_SetVariable0(num, inFloatValue, objectId);
-			Marshal.FreeHGlobal(num);
+			nint variableLabel = Marshal.StringToHGlobalAnsi(inVariableLabel);
+			VoxSoundSystemFramework_SetVariable0(variableLabel, inFloatValue, objectId);
+			Marshal.FreeHGlobal(variableLabel);
 			Thread.Yield();
 		}
 
