@@ -61,9 +61,9 @@ namespace Ixtarex.Sequences
 
 		static TokenFactory()
 		{
-			var A = Assembly.GetAssembly(typeof(TokenFactory)); // current namespace assembly
+			var assembly = Assembly.GetAssembly(typeof(TokenFactory)); // current namespace assembly
 
-			CreateAssemblyFactories(A);
+			CreateAssemblyFactories(assembly);
 		}
 
 		static void CreateAssemblyFactories(Assembly assembly)
