@@ -180,9 +180,9 @@ namespace NativeGen
 		/// function composes at run time from the index arguments. False when an index can't be
 		/// written into a key.
 		/// </summary>
-		static bool KeyFor(string key, List<Param> index, StringBuilder prologue, out string k)
+		static bool KeyFor(string key, List<Param> index, StringBuilder prologue, out string keyExpression)
 		{
-			k = "\"" + key + "\"";
+			keyExpression = "\"" + key + "\"";
 			if (index.Count == 0)
 				return true;
 			var format = new StringBuilder(key);
@@ -213,7 +213,7 @@ namespace NativeGen
 				}
 			}
 			prologue.Append("\tchar key[1024];\n\tsnprintf(key, sizeof(key), \"").Append(format).Append("\", ").Append(string.Join(", ", arguments)).Append(");\n");
-			k = "key";
+			keyExpression = "key";
 			return true;
 		}
 
@@ -224,22 +224,22 @@ namespace NativeGen
 				return "";
 			Param value = rest[rest.Count - 1];
 			var text = new StringBuilder();
-			if (!KeyFor(key, rest.Take(rest.Count - 1).ToList(), text, out string k))
+			if (!KeyFor(key, rest.Take(rest.Count - 1).ToList(), text, out string keyExpression))
 				return "";
 			if (PointedSizes.TryGetValue(Name, out int pointed))
-				return text + "\tif (" + value.Name + ") standin_set(" + self + ", " + k + ", " + value.Name + ", " + pointed + ");\n";
+				return text + "\tif (" + value.Name + ") standin_set(" + self + ", " + keyExpression + ", " + value.Name + ", " + pointed + ");\n";
 			if (value.Target != null)
-				return value.Target.Kind == CType.Kinds.Void ? "" : text + "\tif (" + value.Name + ") standin_set(" + self + ", " + k + ", " + value.Name + ", " + value.Target.Size + ");\n";
+				return value.Target.Kind == CType.Kinds.Void ? "" : text + "\tif (" + value.Name + ") standin_set(" + self + ", " + keyExpression + ", " + value.Name + ", " + value.Target.Size + ");\n";
 			switch (value.Type.Kind)
 			{
 				case CType.Kinds.String:
-					return value.Type.Name == "char*" ? text + "\tstandin_set_str(" + self + ", " + k + ", " + value.Name + ");\n" : "";
+					return value.Type.Name == "char*" ? text + "\tstandin_set_str(" + self + ", " + keyExpression + ", " + value.Name + ");\n" : "";
 				case CType.Kinds.Pointer:
 					if (value.IsStringLike || value.IsIntPtr && LooksLikeString(property))
-						return text + "\tstandin_set_str(" + self + ", " + k + ", (const char*)" + value.Name + ");\n";
-					return text + "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
+						return text + "\tstandin_set_str(" + self + ", " + keyExpression + ", (const char*)" + value.Name + ");\n";
+					return text + "\tstandin_set(" + self + ", " + keyExpression + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
 				default:
-					return text + "\tstandin_set(" + self + ", " + k + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
+					return text + "\tstandin_set(" + self + ", " + keyExpression + ", &" + value.Name + ", sizeof(" + value.Name + "));\n";
 			}
 		}
 
@@ -257,16 +257,16 @@ namespace NativeGen
 					rest = rest.Take(rest.Count - 1).ToList();
 					text.Append("\tresult = ").Append(fallback.Name).Append(";\n");
 				}
-				if (!KeyFor(key, rest, text, out string k))
+				if (!KeyFor(key, rest, text, out string keyExpression))
 					return "";
 				switch (Return.Kind)
 				{
 					case CType.Kinds.String:
-						return Return.Name == "char*" ? text + "\tresult = standin_dup_str(" + self + ", " + k + ");\n" : "";
+						return Return.Name == "char*" ? text + "\tresult = standin_dup_str(" + self + ", " + keyExpression + ");\n" : "";
 					case CType.Kinds.Pointer:
-						return text + "\tresult = standin_get_ptr(" + self + ", " + k + ");\n";
+						return text + "\tresult = standin_get_ptr(" + self + ", " + keyExpression + ");\n";
 					default:
-						return text + "\tstandin_get(" + self + ", " + k + ", &result, sizeof(result));\n";
+						return text + "\tstandin_get(" + self + ", " + keyExpression + ", &result, sizeof(result));\n";
 				}
 			}
 			if (rest.Count >= 1)
@@ -274,9 +274,9 @@ namespace NativeGen
 				Param target = rest[rest.Count - 1];
 				int size = PointedSizes.TryGetValue(Name, out int pointed) ? pointed
 					: target.Target != null && target.Target.Kind != CType.Kinds.Void ? target.Target.Size : 0;
-				if (size == 0 || !KeyFor(key, rest.Take(rest.Count - 1).ToList(), text, out string k))
+				if (size == 0 || !KeyFor(key, rest.Take(rest.Count - 1).ToList(), text, out string keyExpression))
 					return "";
-				return text + "\tif (" + target.Name + ") standin_get(" + self + ", " + k + ", " + target.Name + ", " + size + ");\n";
+				return text + "\tif (" + target.Name + ") standin_get(" + self + ", " + keyExpression + ", " + target.Name + ", " + size + ");\n";
 			}
 			return "";
 		}
