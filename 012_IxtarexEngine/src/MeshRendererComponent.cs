@@ -24,8 +24,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = value;
-				if (flag)
+				if (value)
 				{
 					this.meshesChanged = true;
 					this.Update();
@@ -41,8 +40,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = value;
-				if (flag)
+				if (value)
 				{
 					this.materialChanged = true;
 					this.Update();
@@ -53,18 +51,15 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddMesh(MeshComponent mesh)
 		{
-			bool flag = mesh == null;
-			if (flag)
+			if (mesh == null)
 			{
 				throw new ArgumentNullException("mesh");
 			}
 			// A mesh on another node is watched. Without a native node yet, it waits to be bound;
 			// otherwise its destruction removes it here.
-			bool flag2 = mesh.SceneNode != base.SceneNode;
-			if (flag2)
+			if (mesh.SceneNode != base.SceneNode)
 			{
-				bool flag3 = mesh.SceneNode == IntPtr.Zero;
-				if (flag3)
+				if (mesh.SceneNode == IntPtr.Zero)
 				{
 					mesh.SceneNodeBound += this.Mesh_SceneNodeBound;
 				}
@@ -75,13 +70,11 @@ namespace Ixtarex.Engine
 			}
 			// The HashSet makes a repeated add a no-op. Only a new mesh dirties the list, and it
 			// goes to native right away only if its node exists.
-			bool flag4 = this.meshes.Add(mesh);
-			if (flag4)
+			if (this.meshes.Add(mesh))
 			{
 				mesh.renderers.Add(this);
 				this.MeshesDirty = true;
-				bool flag5 = mesh.SceneNode != IntPtr.Zero;
-				if (flag5)
+				if (mesh.SceneNode != IntPtr.Zero)
 				{
 					this.AddMesh_private(mesh.SceneNode);
 				}
@@ -111,8 +104,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveMesh(MeshComponent mesh)
 		{
-			bool flag = this.meshes.Remove(mesh);
-			if (flag)
+			if (this.meshes.Remove(mesh))
 			{
 				mesh.renderers.Remove(this);
 				this.MeshesDirty = true;
@@ -122,15 +114,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ClearMeshes()
 		{
-			bool flag = this.meshes.Count > 0;
-			if (flag)
+			if (this.meshes.Count > 0)
 			{
 				// Handlers are detached before clearing so these meshes no longer call back into
 				// this renderer.
 				foreach (MeshComponent meshComponent in this.meshes)
 				{
-					bool flag2 = meshComponent != null;
-					if (flag2)
+					if (meshComponent != null)
 					{
 						meshComponent.SceneNodeBound -= this.Mesh_SceneNodeBound;
 						meshComponent.Destroying -= this.Mesh_Destroying;
@@ -146,16 +136,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateMeshList()
 		{
-			bool flag = this.meshes != null && this.meshes.Count > 0;
-			if (flag)
+			if (this.meshes != null && this.meshes.Count > 0)
 			{
 				// The native list is rebuilt from scratch; only active, enabled meshes with a
 				// native node are added again.
 				this.ClearMeshes_private();
 				foreach (MeshComponent meshComponent in this.meshes)
 				{
-					bool flag2 = meshComponent != null && meshComponent.SceneNode != IntPtr.Zero && meshComponent.Active;
-					if (flag2)
+					if (meshComponent != null && meshComponent.SceneNode != IntPtr.Zero && meshComponent.Active)
 					{
 						this.AddMesh_private(meshComponent.SceneNode);
 					}
@@ -168,16 +156,13 @@ namespace Ixtarex.Engine
 		{
 			// Both flags are cleared after the native update, so each dirty state causes one
 			// rebuild per Update.
-			bool flag = this.meshesChanged;
-			if (flag)
+			if (this.meshesChanged)
 			{
 				this.UpdateMeshList();
 			}
-			bool flag2 = this.materialChanged;
-			if (flag2)
+			if (this.materialChanged)
 			{
-				bool flag3 = this.material != null;
-				if (flag3)
+				if (this.material != null)
 				{
 					this.Material_private = this.material.Handle;
 				}
@@ -203,8 +188,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnBeforeRender(RenderInfo renderInfo)
 		{
-			bool flag = renderInfo.Camera != null;
-			if (flag)
+			if (renderInfo.Camera != null)
 			{
 				// Rebuild the mesh list when this frame's visibility state changed, and push the
 				// material again whenever the camera has a replacement material.
@@ -242,8 +226,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				// Reference comparison; assigning the same material triggers no update.
-				bool flag = this.material != value;
-				if (flag)
+				if (this.material != value)
 				{
 					this.material = value;
 					this.MaterialDirty = true;
@@ -256,24 +239,20 @@ namespace Ixtarex.Engine
 		{
 			// Skipped once destruction has started. An existing node is reused, then meshes and
 			// material set before the node existed are replayed.
-			bool flag = !base.Destroyed;
-			if (flag)
+			if (!base.Destroyed)
 			{
-				bool flag2 = base.SceneNode == IntPtr.Zero;
-				if (flag2)
+				if (base.SceneNode == IntPtr.Zero)
 				{
 					base.SceneNode = MeshRendererComponent.MeshRendererComponent_Construct();
 				}
 				foreach (MeshComponent meshComponent in this.meshes)
 				{
-					bool flag3 = meshComponent != null && meshComponent.SceneNode != IntPtr.Zero;
-					if (flag3)
+					if (meshComponent != null && meshComponent.SceneNode != IntPtr.Zero)
 					{
 						this.AddMesh_private(meshComponent.SceneNode);
 					}
 				}
-				bool flag4 = this.material != null;
-				if (flag4)
+				if (this.material != null)
 				{
 					this.Material_private = this.material.Handle;
 				}
