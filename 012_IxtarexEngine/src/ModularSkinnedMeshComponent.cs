@@ -23,12 +23,10 @@ namespace Ixtarex.Engine
 			{
 				// Null or the same list instance is ignored, so editing the list in place is not
 				// sent to native; assign a new list or use SetModule.
-				bool flag = this.modules != value && value != null;
-				if (flag)
+				if (this.modules != value && value != null)
 				{
 					this.modules = value;
-					bool flag2 = value != null && value.Count != 0;
-					if (flag2)
+					if (value != null && value.Count != 0)
 					{
 						// Scene nodes are packed into a temporary native pointer array, with
 						// IntPtr.Zero for null modules so each index keeps its slot. Example: 3
@@ -59,9 +57,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetModule(int moduleId, MeshComponent module)
 		{
-			bool flag = module != null;
 			IntPtr meshSceneNode;
-			if (flag)
+			if (module != null)
 			{
 				meshSceneNode = module.SceneNode;
 			}
@@ -70,15 +67,13 @@ namespace Ixtarex.Engine
 				meshSceneNode = IntPtr.Zero;
 			}
 			this.SetModule_private(moduleId, meshSceneNode);
-			bool flag2 = module != null && module.Renderers != null;
-			if (flag2)
+			if (module != null && module.Renderers != null)
 			{
 				// Iterates a copy, so the loop is unaffected if Renderers changes while renderers
 				// update.
 				foreach (MeshRendererComponent meshRendererComponent in new List<MeshRendererComponent>(module.Renderers))
 				{
-					bool flag3 = meshRendererComponent != null;
-					if (flag3)
+					if (meshRendererComponent != null)
 					{
 						meshRendererComponent.Update();
 					}
@@ -111,8 +106,7 @@ namespace Ixtarex.Engine
 			{
 				// Reference comparison. A new skeleton is attached at once if the native node
 				// exists; otherwise attachment waits for OnActivate.
-				bool flag = this.skeleton != value;
-				if (flag)
+				if (this.skeleton != value)
 				{
 					this.skeleton = value;
 					this.AttachSkeleton();
@@ -123,8 +117,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnActivate()
 		{
-			bool flag = this.skeleton != null && !base.Destroyed;
-			if (flag)
+			if (this.skeleton != null && !base.Destroyed)
 			{
 				this.AttachSkeleton();
 			}
@@ -135,8 +128,7 @@ namespace Ixtarex.Engine
 		{
 			// Detaches the skeleton by passing IntPtr.Zero, but never during destruction or
 			// without a native node.
-			bool flag = base.Destroyed || base.SceneNode == IntPtr.Zero;
-			if (!flag)
+			if (!(base.Destroyed || base.SceneNode == IntPtr.Zero))
 			{
 				this.Attach_private(IntPtr.Zero);
 			}
@@ -146,8 +138,7 @@ namespace Ixtarex.Engine
 		protected override void OnDestroy()
 		{
 			// Native teardown only when a node exists; base teardown always runs.
-			bool flag = base.SceneNode != IntPtr.Zero;
-			if (flag)
+			if (base.SceneNode != IntPtr.Zero)
 			{
 				this.OnDestroy_private();
 			}
@@ -158,8 +149,7 @@ namespace Ixtarex.Engine
 		private void AttachSkeleton()
 		{
 			// No-op without a skeleton, during destruction, or before the native node exists.
-			bool flag = this.skeleton != null && !base.Destroyed && base.SceneNode != IntPtr.Zero;
-			if (flag)
+			if (this.skeleton != null && !base.Destroyed && base.SceneNode != IntPtr.Zero)
 			{
 				this.Attach_private(this.skeleton.Self);
 			}
@@ -182,11 +172,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ConstructNative()
 		{
-			bool flag = !base.Destroyed;
-			if (flag)
+			if (!base.Destroyed)
 			{
-				bool flag2 = base.SceneNode == IntPtr.Zero;
-				if (flag2)
+				if (base.SceneNode == IntPtr.Zero)
 				{
 					base.SceneNode = ModularSkinnedMeshComponent.ModularSkinnedMeshComponent_Construct();
 				}
