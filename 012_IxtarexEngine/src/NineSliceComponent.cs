@@ -25,8 +25,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = value == Vector2.One;
-				if (flag)
+				if (value == Vector2.One)
 				{
 					this.sizeOption = SpriteComponent.SizeOptions.Scale;
 					this.scale = Vector2.One;
@@ -46,8 +45,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = value != this.bordersNormalizationMode;
-				if (flag)
+				if (value != this.bordersNormalizationMode)
 				{
 					this.bordersNormalizationMode = value;
 					this.needUpdateQuad = true;
@@ -61,8 +59,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = this.bordersType != value;
-				if (flag)
+				if (this.bordersType != value)
 				{
 					this.bordersType = value;
 					// Combined: a pending rebuild stays pending, and one is added if format or
@@ -78,8 +75,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = this.bordersFormat != value;
-				if (flag)
+				if (this.bordersFormat != value)
 				{
 					this.bordersFormat = value;
 					this.needUpdateQuad = this.needUpdateQuad || (this.bordersFormat == SpriteBordersFormat.Pixels || this.bordersType == SpriteBordersType.Pixels);
@@ -93,8 +89,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				bool flag = this.borders != value;
-				if (flag)
+				if (this.borders != value)
 				{
 					this.borders = value;
 					this.needUpdateQuad = true;
@@ -112,8 +107,7 @@ namespace Ixtarex.Engine
 		{
 			xpos = new float[4];
 			ypos = new float[6];
-			bool flag = uvBorders == null;
-			if (flag)
+			if (uvBorders == null)
 			{
 				throw new Exception("UV Borders can not be nulll!!! ");
 			}
@@ -147,8 +141,7 @@ namespace Ixtarex.Engine
 			float num3 = uvBorders.top;
 			float num4 = 1f - uvBorders.bottom;
 			xtex[0] = 0f;
-			bool flag = num2 < 0f;
-			if (flag)
+			if (num2 < 0f)
 			{
 				num += num2;
 				xtex[2] = 1f;
@@ -160,8 +153,7 @@ namespace Ixtarex.Engine
 				xtex[3] = 1f;
 			}
 			xtex[1] = num;
-			bool flag2 = num4 < 0f;
-			if (flag2)
+			if (num4 < 0f)
 			{
 				num3 += num4;
 				ytex[2] = 1f;
