@@ -21,8 +21,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				bool flag = this.self == IntPtr.Zero;
-				if (flag)
+				if (this.self == IntPtr.Zero)
 				{
 					this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GameObject.Self);
 				}
@@ -34,8 +33,7 @@ namespace Ixtarex.Engine
 		protected override void OnCreate()
 		{
 			base.OnCreate();
-			bool flag = this.self == IntPtr.Zero;
-			if (flag)
+			if (this.self == IntPtr.Zero)
 			{
 				this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GameObject.Self);
 			}
@@ -44,8 +42,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
-			bool flag = base.GameObject.Self != IntPtr.Zero;
-			if (flag)
+			if (base.GameObject.Self != IntPtr.Zero)
 			{
 				this.UpdateBindings();
 			}
@@ -56,8 +53,7 @@ namespace Ixtarex.Engine
 		{
 			// Polls the parent on every render and rebuilds only when it differs from the last one
 			// seen.
-			bool flag = this.savedParent == base.gameObject.Parent;
-			if (!flag)
+			if (!(this.savedParent == base.gameObject.Parent))
 			{
 				this.UpdateBindings();
 				this.savedParent = base.gameObject.Parent;
@@ -67,16 +63,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStop()
 		{
-			bool flag = this.bindings == null;
-			if (!flag)
+			if (!(this.bindings == null))
 			{
 				// Destroys helper nodes front to back, then drops the list so a later rebuild
 				// starts fresh.
 				while (this.bindings.Count > 0)
 				{
 					NodeBinderComponent.NodeBinding nodeBinding = this.bindings[0];
-					bool flag2 = nodeBinding.Node != null;
-					if (flag2)
+					if (nodeBinding.Node != null)
 					{
 						nodeBinding.Node.Destroy();
 					}
@@ -93,8 +87,7 @@ namespace Ixtarex.Engine
 			// CloseHandle marks this disposed first, so a later Dispose does not destruct the
 			// native side again.
 			this.CloseHandle();
-			bool flag = this.self != IntPtr.Zero;
-			if (flag)
+			if (this.self != IntPtr.Zero)
 			{
 				NodeBinderComponent.NodeBinderComponent_Destruct(this.self);
 			}
@@ -105,14 +98,12 @@ namespace Ixtarex.Engine
 		{
 			// Hidden while helper nodes are torn down and recreated; shown again at the end.
 			base.Enabled = false;
-			bool flag = this.bindings != null;
-			if (flag)
+			if (this.bindings != null)
 			{
 				while (this.bindings.Count > 0)
 				{
 					NodeBinderComponent.NodeBinding nodeBinding = this.bindings[0];
-					bool flag2 = nodeBinding.Node != null;
-					if (flag2)
+					if (nodeBinding.Node != null)
 					{
 						nodeBinding.Node.Destroy();
 					}
@@ -120,13 +111,11 @@ namespace Ixtarex.Engine
 				}
 				this.bindings = null;
 			}
-			bool flag3 = this.self == IntPtr.Zero;
-			if (flag3)
+			if (this.self == IntPtr.Zero)
 			{
 				this.self = NodeBinderComponent.NodeBinderComponent_Construct(base.GameObject.Self);
 			}
-			bool flag4 = this.self != IntPtr.Zero;
-			if (flag4)
+			if (this.self != IntPtr.Zero)
 			{
 				// For each native binding a helper node named NodeBinding_ plus the binding name
 				// is made, and its anchors are looked up by URL under savedParent. Unfound anchors
@@ -143,12 +132,10 @@ namespace Ixtarex.Engine
 					for (int j = 0; j < num2; j++)
 					{
 						string url = Marshal.PtrToStringAuto(NodeBinderComponent.NodeBinderComponent_GetBindingDataURL_private(this.self, i, j));
-						bool flag5 = this.savedParent != null;
-						if (flag5)
+						if (this.savedParent != null)
 						{
 							GameObject gameObject = this.savedParent.Find(url, false);
-							bool flag6 = gameObject != null;
-							if (flag6)
+							if (gameObject != null)
 							{
 								item.Bindings.Add(new NodeBinderComponent.BindingData
 								{
@@ -160,8 +147,7 @@ namespace Ixtarex.Engine
 					}
 					// A binding with no resolved anchor is not kept; its helper node is destroyed
 					// at once.
-					bool flag7 = item.Bindings.Count > 0;
-					if (flag7)
+					if (item.Bindings.Count > 0)
 					{
 						this.bindings.Add(item);
 					}
@@ -180,8 +166,7 @@ namespace Ixtarex.Engine
 			GameObject gameObject = sender as GameObject;
 			// Events from this component's own GameObject are ignored; any other sender becomes
 			// the saved parent and bindings are rebuilt.
-			bool flag = gameObject != base.gameObject;
-			if (flag)
+			if (gameObject != base.gameObject)
 			{
 				this.savedParent = gameObject;
 				this.UpdateBindings();
@@ -217,12 +202,10 @@ namespace Ixtarex.Engine
 		{
 			// Runs at most once; callbacks are detached before they run, so a handler that
 			// re-enters cannot run them twice.
-			bool flag = this.disposed;
-			if (!flag)
+			if (!this.disposed)
 			{
 				this.disposed = true;
-				bool flag2 = this.onDisposing != null;
-				if (flag2)
+				if (this.onDisposing != null)
 				{
 					Action action = this.onDisposing;
 					this.onDisposing = null;
@@ -241,8 +224,7 @@ namespace Ixtarex.Engine
 		public void Dispose()
 		{
 			// Native destruction happens before the callbacks run; a second call does nothing.
-			bool flag = !this.disposed;
-			if (flag)
+			if (!this.disposed)
 			{
 				this.Dispose2(true);
 				this.CloseHandle();
@@ -254,8 +236,7 @@ namespace Ixtarex.Engine
 		protected virtual void Dispose2(bool disposing)
 		{
 			IntPtr ptr = this.self;
-			bool flag = ptr != IntPtr.Zero;
-			if (flag)
+			if (ptr != IntPtr.Zero)
 			{
 				NodeBinderComponent.NodeBinderComponent_Destruct(ptr);
 			}
