@@ -43,8 +43,7 @@ namespace Ixtarex.Engine
 			this.maxInstanceID = base.GetInstanceID();
 			this.objectVisible = true;
 			this.opacity = 1f;
-			bool flag = base.gameObject == null || base.gameObject.components == null;
-			if (!flag)
+			if (!(base.gameObject == null || base.gameObject.components == null))
 			{
 				// Material providers are collected again on every start; initialization needs a
 				// RenderManager instance.
@@ -60,8 +59,7 @@ namespace Ixtarex.Engine
 						}
 					}
 				}
-				bool flag2 = RenderManager.Instance == null;
-				if (!flag2)
+				if (!(RenderManager.Instance == null))
 				{
 					this.initialized = true;
 				}
@@ -73,8 +71,7 @@ namespace Ixtarex.Engine
 		{
 			// An inactive camera, missing initialization, a changed instance ID or the first frame
 			// mark the object invisible and only advance the counter.
-			bool flag = (cam != null && !cam.Active) || !this.initialized || this.maxInstanceID != base.GetInstanceID() || this.frameCount == 0;
-			if (flag)
+			if ((cam != null && !cam.Active) || !this.initialized || this.maxInstanceID != base.GetInstanceID() || this.frameCount == 0)
 			{
 				this.objectVisible = false;
 				this.maxInstanceID = base.GetInstanceID();
@@ -84,8 +81,7 @@ namespace Ixtarex.Engine
 			{
 				// Every instanceCount frames the providers receive the negated visibility and the
 				// counter restarts.
-				bool flag2 = this.frameCount >= OpacityRayCastComponent.instanceCount;
-				if (flag2)
+				if (this.frameCount >= OpacityRayCastComponent.instanceCount)
 				{
 					this.frameCount = 0;
 					for (int i = 0; i < this.matProviders.Count; i++)
@@ -99,13 +95,11 @@ namespace Ixtarex.Engine
 				// Opacity moves by deltaMS times transitionSpeed and is clamped to 0..1. Example:
 				// 16 ms at 0.01 adds 0.16.
 				this.opacity += (float)Delta.deltaMS * this.transitionSpeed;
-				bool flag3 = this.opacity > 1f;
-				if (flag3)
+				if (this.opacity > 1f)
 				{
 					this.opacity = 1f;
 				}
-				bool flag4 = this.opacity < 0f;
-				if (flag4)
+				if (this.opacity < 0f)
 				{
 					this.opacity = 0f;
 				}
