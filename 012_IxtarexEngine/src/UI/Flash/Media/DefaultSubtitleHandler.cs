@@ -98,8 +98,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         public override void EndUpdate()
         {
             // With no subtitles the previous text stays on screen.
-            bool flag = this.SubTitles.Subtitles.Length != 0;
-            if (flag)
+            if (this.SubTitles.Subtitles.Length != 0)
             {
                 this.Tf.Text = string.Empty;
                 foreach (string str in this.lineCache)
@@ -122,11 +121,9 @@ namespace Ixtarex.Engine.UI.Flash.Media
                 bool enabled = base.Enabled;
                 if (enabled)
                 {
-                    bool flag = value;
-                    if (flag)
+                    if (value)
                     {
-                        bool flag2 = !EngineConfig.Instance.Stage.Contains(this.Tf);
-                        if (flag2)
+                        if (!EngineConfig.Instance.Stage.Contains(this.Tf))
                         {
                             FlashLogManager.Log("[Add] DefaultSubtitleHandler.textfield", null);
                             EngineConfig.Instance.Stage.AddChild(this.Tf);
@@ -134,8 +131,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
                     }
                     else
                     {
-                        bool flag3 = EngineConfig.Instance.Stage.Contains(this.Tf);
-                        if (flag3)
+                        if (EngineConfig.Instance.Stage.Contains(this.Tf))
                         {
                             FlashLogManager.Log("[Remove] DefaultSubtitleHandler.textfield", null);
                             EngineConfig.Instance.Stage.RemoveChild(this.Tf, false);
