@@ -123,9 +123,8 @@ namespace Ixtarex.Engine.UI.Flash
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                bool flag = this.Tags != null;
                 int result;
-                if (flag)
+                if (this.Tags != null)
                 {
                     result = this.Tags.Length;
                 }
@@ -203,8 +202,7 @@ namespace Ixtarex.Engine.UI.Flash
             set
             {
                 // The type must derive from MovieClip before the interface is checked.
-                bool flag = !typeof(MovieClip).IsAssignableFrom(value);
-                if (flag)
+                if (!typeof(MovieClip).IsAssignableFrom(value))
                 {
                     Log.Error(string.Format("{0} is not type of MovieClip. Use MovieClip as the base class of the Flash MovieClip. e.g. public class Button : MovieClip", base.ExportName));
                 }
