@@ -27,8 +27,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             GlyphTransform[] array = new GlyphTransform[transforms.Length];
             for (int i = 0; i < array.Length; i++)
             {
-                bool flag = transforms[i] != null;
-                if (flag)
+                if (transforms[i] != null)
                 {
                     array[i] = transforms[i].Transform;
                 }
