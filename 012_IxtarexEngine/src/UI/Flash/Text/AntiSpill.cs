@@ -14,19 +14,16 @@ namespace Ixtarex.Engine.UI.Flash.Text
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Process(Textfield tf)
         {
-            bool flag = tf.TextfieldType == TextfieldType.Dynamic;
-            if (flag)
+            if (tf.TextfieldType == TextfieldType.Dynamic)
             {
                 AntiSpill.tfRef = tf;
-                bool flag2 = tf.AntiSpillType == AntiSpillType.FontReducing;
-                if (flag2)
+                if (tf.AntiSpillType == AntiSpillType.FontReducing)
                 {
                     AntiSpill.ReduceFont(tf);
                 }
                 else
                 {
-                    bool flag3 = tf.AntiSpillType == AntiSpillType.Expanding;
-                    if (flag3)
+                    if (tf.AntiSpillType == AntiSpillType.Expanding)
                     {
                         AntiSpill.Expand(tf);
                     }
@@ -53,8 +50,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             bool flag = textMetrics.Width > System.Math.Floor((double)num2);
             while (flag)
             {
-                bool flag2 = tf.HScroll < textMetrics.MaxHScroll;
-                if (flag2)
+                if (tf.HScroll < textMetrics.MaxHScroll)
                 {
                     Textfield textfield = tf;
                     int hscroll = textfield.HScroll;
@@ -62,8 +58,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
                 else
                 {
-                    float num3 = num2 / num;
-                    tf.ScaleX = num3;
+                    tf.ScaleX = num2 / num;
                     break;
                 }
                 num = tf.TextMetrics.Width;
@@ -83,14 +78,12 @@ namespace Ixtarex.Engine.UI.Flash.Text
             TextfieldMetrics textMetrics = tf.TextMetrics;
             double x = textMetrics.Width;
             double x2 = (double)(bounds.Width + SpillSpaceBuffer);
-            bool flag = !Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2));
-            if (flag)
+            if (!Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2)))
             {
                 bool flag2 = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * x2));
                 while (flag2)
                 {
-                    bool flag3 = tf.HScroll > 0;
-                    if (flag3)
+                    if (tf.HScroll > 0)
                     {
                         Textfield textfield = tf;
                         int hscroll = textfield.HScroll;
@@ -98,8 +91,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     }
                     else
                     {
-                        float num = (textMetrics.Width + 1) / (bounds.Width + SpillSpaceBuffer);
-                        tf.ScaleX = num;
+                        tf.ScaleX = (textMetrics.Width + 1) / (bounds.Width + SpillSpaceBuffer);
                         break;
                     }
                     flag2 = (textMetrics.Width < System.Math.Floor((double)(tf.ScaleX * x2)));
