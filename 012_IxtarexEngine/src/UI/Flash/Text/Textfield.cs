@@ -218,8 +218,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                bool flag = this.styleSheet != null;
-                if (flag)
+                if (this.styleSheet != null)
                 {
                     this.styleSheet.InnerChanged -= this.UpdateStyleSheet;
                 }
@@ -280,8 +279,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             {
                 // A null value is logged. In debug builds it becomes the visible marker ":null:",
                 // otherwise an empty string.
-                bool flag = value == null;
-                if (flag)
+                if (value == null)
                 {
                     Log.Error("Set Textfield.Text to null");
                     if (PlatformInfo.IsDevelopment)
@@ -411,27 +409,23 @@ namespace Ixtarex.Engine.UI.Flash.Text
             {
                 // Null is replaced by the empty filter list. The comparison is by reference, so
                 // assigning the same array again does nothing.
-                bool flag = value == null;
-                if (flag)
+                if (value == null)
                 {
                     value = Filter.EmptyFilter;
                 }
-                bool flag2 = base.Filters != value;
-                if (flag2)
+                if (base.Filters != value)
                 {
                     base.Filters = value;
                     // Native filters are rebuilt only once the native field has a handle.
                     // Otherwise only the stored list changes.
-                    bool flag3 = this.nativeTextfield != null && this.nativeTextfield.Handler != IntPtr.Zero;
-                    if (flag3)
+                    if (this.nativeTextfield != null && this.nativeTextfield.Handler != IntPtr.Zero)
                     {
                         this.nativeTextfield.ClearFilters();
                         Filter[] array = value;
                         foreach (Filter filter in array)
                         {
                             BitmapFilter bitmapFilter = filter as BitmapFilter;
-                            bool flag4 = bitmapFilter != null;
-                            if (flag4)
+                            if (bitmapFilter != null)
                             {
                                 // Bitmap filters only pass their alpha color to the native color
                                 // matrix.
@@ -544,8 +538,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private void SetTextFormat(TextFormat tf)
         {
             this.textFormat = tf;
-            bool flag = this.CanUpdateTextField && !TextFormat.IsNullOrEmpty(tf);
-            if (flag)
+            if (this.CanUpdateTextField && !TextFormat.IsNullOrEmpty(tf))
             {
                 this.nativeTextfield.FontSize = tf.Size;
                 this.nativeTextfield.LetterSpacing = tf.Letterspacing;
@@ -556,12 +549,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
             }
             // The font is looked up only when its name changes. An unknown font is logged and the
             // native font name is cleared.
-            bool flag2 = tf.Font != this.fontName && this.CanUpdateTextField;
-            if (flag2)
+            if (tf.Font != this.fontName && this.CanUpdateTextField)
             {
                 UIFont uifont = UIEventManager.Instance.GetUIFont(tf.Font);
-                bool flag3 = uifont != null;
-                if (flag3)
+                if (uifont != null)
                 {
                     this.nativeTextfield.FontName = uifont.FontPath;
                 }
@@ -581,8 +572,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 this.nativeTextfield.VAlign = (NativeTextfieldVAlign)this.textFormat.VAlign;
             }
             // With a style sheet set, a positive size is also passed as the CSS font-size delta.
-            bool flag4 = tf.Size > 0 && this.styleSheet != null;
-            if (flag4)
+            if (tf.Size > 0 && this.styleSheet != null)
             {
                 this.nativeTextfield.CSSStyleThemeFontSizeDelta = tf.Size;
             }
@@ -593,8 +583,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public void SetGlyphTransforms(GlyphTransform[] glyphTransforms)
         {
             // Does nothing until the field has a handle.
-            bool flag = base.Handler != IntPtr.Zero;
-            if (flag)
+            if (base.Handler != IntPtr.Zero)
             {
                 GlyphTransformList parameter = new GlyphTransformList(glyphTransforms);
                 FlashEngineCalls.TextfieldSetGlyphTransform(base.Handler, parameter);
@@ -605,8 +594,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public void SetGlyphTransforms(GlyphTransformWrapper[] glyphTransforms)
         {
             // Null entries are sent as identity transforms.
-            bool flag = base.Handler != IntPtr.Zero;
-            if (flag)
+            if (base.Handler != IntPtr.Zero)
             {
                 GlyphTransformList parameter = new GlyphTransformList(glyphTransforms);
                 FlashEngineCalls.TextfieldSetGlyphTransform(base.Handler, parameter);
@@ -628,8 +616,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 if (has_LAYOUT)
                 {
                     ActionLine actionLine = value.FlashEditTextFlags.ALIGN.ConvertEnum<ActionLine>(true);
-                    bool flag = actionLine != ActionLine.ALIGN_LEFT;
-                    if (flag)
+                    if (actionLine != ActionLine.ALIGN_LEFT)
                     {
                         this.nativeTextfield.NativeTextAlign = (NativeTextAlign)actionLine;
                     }
@@ -671,13 +658,11 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
                 this.autoHeight = value.FlashEditTextFlags.AUTOSIZE;
                 this.nativeTextfield.Editable = !value.FlashEditTextFlags.NOEDIT;
-                bool flag2 = this.autoHeight || this.nativeTextfield.WordWrap;
-                if (flag2)
+                if (this.autoHeight || this.nativeTextfield.WordWrap)
                 {
                     // An auto-height or word-wrapping field with no width is widened to 64000
                     // twips (3200 units).
-                    bool flag3 = this.nativeTextfield.Width <= 0;
-                    if (flag3)
+                    if (this.nativeTextfield.Width <= 0)
                     {
                         this.nativeTextfield.Width = 64000;
                     }
@@ -733,8 +718,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         internal void FormatText()
         {
             // Only runs after something set formatText, and clears it at the end.
-            bool flag = !this.formatText;
-            if (!flag)
+            if (this.formatText)
             {
                 // Initial definition text wins until the user edits the content or Text is set,
                 // either of which clears plainText.
@@ -748,8 +732,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 this.height = this.nativeTextfield.Height;
                 // Width follows the text width times scaleX unless the field is auto-height
                 // without word wrap.
-                bool flag2 = this.nativeTextfield.Width > -1 && (this.nativeTextfield.WordWrap || !this.autoHeight);
-                if (flag2)
+                if (this.nativeTextfield.Width > -1 && (this.nativeTextfield.WordWrap || !this.autoHeight))
                 {
                     this.nativeTextfield.Width = (int)(this.metrics.TextWidth * this.scaleX);
                 }
@@ -785,8 +768,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal override void DoDisplay(IntPtr renderHandler, DisplayParams displayParams)
         {
-            bool flag = this.formatText;
-            if (flag)
+            if (this.formatText)
             {
                 this.FormatText();
             }
@@ -796,8 +778,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             {
                 int glyphTransformIndex = i;
                 GlyphTransformWrapper glyphTransformWrapper = this.glyphTransformArray[glyphTransformIndex];
-                bool flag2 = glyphTransformWrapper != null;
-                if (flag2)
+                if (glyphTransformWrapper != null)
                 {
                     FlashEngineCalls.TextfieldSetGlyphTransform(base.Handler, glyphTransformIndex, glyphTransformWrapper.Transform);
                 }
@@ -813,8 +794,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             }
             // The threshold is the smallest positive float, so any scale other than exactly 1
             // prepends a scale matrix.
-            bool flag3 = (double)System.Math.Abs(1f - this.scaleX) > 1.401298464324817E-45 || (double)System.Math.Abs(1f - this.scaleY) > 1.401298464324817E-45;
-            if (flag3)
+            if ((double)System.Math.Abs(1f - this.scaleX) > 1.401298464324817E-45 || (double)System.Math.Abs(1f - this.scaleY) > 1.401298464324817E-45)
             {
                 Matrix matrix = displayParams.ReadMatrix();
                 matrix.Prepend(this.SX, 0f, 0f, this.SY, 0f, 0f);
@@ -851,12 +831,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
             this.nativeTextfield.ViewHasFocus = false;
             // For a multiline field holding more lines than MaxLines, anti-spill runs only if the
             // last allowed line has text. Every other field always runs it.
-            bool flag = this.multiline && this.MaxLines < this.metrics.NumLines;
-            if (flag)
+            if (this.multiline && this.MaxLines < this.metrics.NumLines)
             {
                 int length = this.GetLine(this.MaxLines - 1).Length;
-                bool flag2 = length > 0;
-                if (flag2)
+                if (length > 0)
                 {
                     AntiSpill.Process(this);
                 }
@@ -865,8 +843,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             {
                 AntiSpill.Process(this);
             }
-            bool flag3 = this.PlatformEquals(Ixtarex.Engine.UI.Flash.Display.Platform.IPHONE);
-            if (flag3)
+            if (this.PlatformEquals(Ixtarex.Engine.UI.Flash.Display.Platform.IPHONE))
             {
                 NativeTextfield.SetFocus();
             }
@@ -878,12 +855,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             // First tap on an unfocused field. On iPhone, focus waits for the keyboard tap that
             // calls ActivateHandler. Other platforms focus at once.
-            bool flag = !this.hasFocus;
-            if (flag)
+            if (!this.hasFocus)
             {
                 this.metrics.OnKeyboard = true;
-                bool flag2 = this.PlatformEquals(Ixtarex.Engine.UI.Flash.Display.Platform.IPHONE);
-                if (flag2)
+                if (this.PlatformEquals(Ixtarex.Engine.UI.Flash.Display.Platform.IPHONE))
                 {
                     this.ResetMetrics();
                     UIEventManager instance = UIEventManager.Instance;
@@ -901,8 +876,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             }
             // Tap on an already focused field in text mode on iPad in any orientation except
             // landscape.
-            bool flag3 = base.TextMode && WgodConfig.RunningPlatform == iOS.IPAD && Accelerator.Instance.DeviceOrientation != DeviceOrientationMode.landscape;
-            if (flag3)
+            if (base.TextMode && WgodConfig.RunningPlatform == iOS.IPAD && Accelerator.Instance.DeviceOrientation != DeviceOrientationMode.landscape)
             {
                 TouchEventBlockManager instance2 = TouchEventBlockManager.Instance;
                 instance2.OnBlockEvent = (EventHandler)Delegate.Combine(instance2.OnBlockEvent, new EventHandler(this.BlockEventHandler));
@@ -941,8 +915,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public override void InnerPropertyChanged(object innerObject)
         {
             // CSS data is refreshed only when a style sheet is set.
-            bool flag = this.styleSheet != null;
-            if (flag)
+            if (this.styleSheet != null)
             {
                 this.nativeTextfield.UpdateCSSData();
             }
