@@ -118,8 +118,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
             {
                 // Stage membership changes only while base.Enabled is already true. The field is
                 // added or removed only if it is not already in that state.
-                bool enabled = base.Enabled;
-                if (enabled)
+                if (base.Enabled)
                 {
                     if (value)
                     {
