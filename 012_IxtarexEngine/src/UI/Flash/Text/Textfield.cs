@@ -369,8 +369,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 // The value is stored in display units and sent to the native field in twips, so
                 // 100 becomes 2000. Any squeeze scale is reset to 1 at the same time.
                 this.width = value;
-                bool canUpdateTextField = this.CanUpdateTextField;
-                if (canUpdateTextField)
+                if (this.CanUpdateTextField)
                 {
                     this.nativeTextfield.Width = (int)(value * 20f);
                     this.scaleX = 1f;
@@ -390,8 +389,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             set
             {
                 this.height = value;
-                bool canUpdateTextField = this.CanUpdateTextField;
-                if (canUpdateTextField)
+                if (this.CanUpdateTextField)
                 {
                     this.nativeTextfield.Height = (int)(value * 20f);
                     this.scaleY = 1f;
@@ -565,8 +563,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             // The name is recorded whether or not it was pushed, so a later call with the same
             // name skips the lookup.
             this.fontName = tf.Font;
-            bool canUpdateTextField = this.CanUpdateTextField;
-            if (canUpdateTextField)
+            if (this.CanUpdateTextField)
             {
                 this.nativeTextfield.NativeTextAlign = (NativeTextAlign)this.textFormat.Align;
                 this.nativeTextfield.VAlign = (NativeTextfieldVAlign)this.textFormat.VAlign;
@@ -610,10 +607,9 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 // Definition bounds are in twips. For example, X1 = 200 gives X = 10.
                 this.metrics.Bound = new Rectangle(value.Bounds.X1 / 20f, value.Bounds.Y1 / 20f, value.Bounds.GetWidth() / 20f, value.Bounds.GetHeight() / 20f);
                 UISkinStyle.Apply(this.nativeTextfield, value);
-                bool has_LAYOUT = value.FlashEditTextFlags.HAS_LAYOUT;
                 // With layout flags, only non-left alignment is pushed and left keeps the native
                 // default. Without layout, alignment is forced to left.
-                if (has_LAYOUT)
+                if (value.FlashEditTextFlags.HAS_LAYOUT)
                 {
                     ActionLine actionLine = value.FlashEditTextFlags.ALIGN.ConvertEnum<ActionLine>(true);
                     if (actionLine != ActionLine.ALIGN_LEFT)
@@ -626,8 +622,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     this.nativeTextfield.NativeTextAlign = NativeTextAlign.ALIGN_LEFT;
                 }
                 TextFormat textFormat = new TextFormat();
-                bool hasTextColor = value.FlashEditTextFlags.HasTextColor;
-                if (hasTextColor)
+                if (value.FlashEditTextFlags.HasTextColor)
                 {
                     textFormat.Color = new Color32(value.TextColor.R, value.TextColor.G, value.TextColor.B, value.TextColor.A);
                 }
@@ -651,8 +646,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 this.nativeTextfield.Multiline = (value.FlashEditTextFlags.MULTILINE || value.FlashEditTextFlags.WORDWRAP);
                 this.nativeTextfield.WordWrap = value.FlashEditTextFlags.WORDWRAP;
                 this.nativeTextfield.DisplayAsPassword = value.FlashEditTextFlags.PASSWORD;
-                bool canUpdateTextField = this.CanUpdateTextField;
-                if (canUpdateTextField)
+                if (this.CanUpdateTextField)
                 {
                     this.nativeTextfield.AutoHeight = value.FlashEditTextFlags.AUTOSIZE;
                 }
@@ -753,8 +747,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private void UpdateMetrics()
         {
             // The cached metrics stay unchanged while the native field can't be updated.
-            bool canUpdateTextField = this.CanUpdateTextField;
-            if (canUpdateTextField)
+            if (this.CanUpdateTextField)
             {
                 this.metrics.TextHeight = this.nativeTextfield.TextHeight;
                 this.metrics.NumLines = this.nativeTextfield.NumLines;
@@ -815,8 +808,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private void ActivateHandler(object sender, EventArgs e)
         {
             // Focus is not taken while input is blocked.
-            bool blocksInput = base.BlocksInput;
-            if (!blocksInput)
+            if (!base.BlocksInput)
             {
                 this.metrics.OnKeyboard = true;
                 this.hasFocus = true;
@@ -888,8 +880,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             // A second Dispose removes the queued DISPOSE event. The first one only marks it as
             // pending.
-            bool pending_DISPOSE = this.nativeTextfield == null || this.nativeTextfield.Pending_DISPOSE;
-            if (pending_DISPOSE)
+            if (this.nativeTextfield == null || this.nativeTextfield.Pending_DISPOSE)
             {
                 EventDispatcher.RemoveEventFromQueue(Ixtarex.Engine.UI.Flash.Events.Event.DISPOSE, this);
             }
