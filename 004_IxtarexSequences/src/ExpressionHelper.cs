@@ -72,11 +72,11 @@ namespace Ixtarex.Sequences
 		static object Value(string word, IScriptContext context)
 		{
 			double number;
-			bool flag;
+			bool boolean;
 			if (double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 				return number;
-			if (bool.TryParse(word, out flag))
-				return flag;
+			if (bool.TryParse(word, out boolean))
+				return boolean;
 			if (word == "null" || context == null)
 				return null;
 			return context.GetVariable(word, VariableContext.Fiber) ?? context.GetVariable(word, VariableContext.Sequence) ?? context.GetVariable(word, VariableContext.Host) ?? context.GetVariable(word, VariableContext.Global);
