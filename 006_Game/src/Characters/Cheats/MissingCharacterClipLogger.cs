@@ -22,7 +22,7 @@ namespace Game.Characters.Cheats
 				return;
 			}
 			CharacterData characterData = character.DataManager["CharacterData"] as CharacterData;
-			bool flag = false;
+			bool anyClipMissing = false;
 			StringBuilder log = new StringBuilder($"==================> Character Name: {characterData?.Name}\n");
 			requiredClips.ForEach(delegate(string clip)
 			{
@@ -34,12 +34,12 @@ namespace Game.Characters.Cheats
 				else
 				{
 					log.Append("  -------> NOT FOUND!!\n");
-					flag = true;
+					anyClipMissing = true;
 				}
 			});
 			// Only characters with a missing clip are printed, so a character that has every clip
 			// produces no output.
-			if (flag)
+			if (anyClipMissing)
 			{
 				Ixtarex.Logs.Log.Info(log.ToString());
 			}
