@@ -219,13 +219,13 @@ namespace Game.Components
 			Material firstMaterial = meshComponent.Materials.FirstOrDefault();
 			// Fog is enabled only with an active fog, a visible mesh and a GameObject that is not
 			// excluded. excludeObjects must be set before this runs, or Contains throws.
-			bool flag = this.ActiveFog != null && meshComponent.IsVisible && !this.excludeObjects.Contains(meshComponent.GameObject);
+			bool fogEnabled = this.ActiveFog != null && meshComponent.IsVisible && !this.excludeObjects.Contains(meshComponent.GameObject);
 			if(firstMaterial != null)
 			{
 				// Outline and fog are mutually exclusive on a material.
-				firstMaterial.IsOutlineEnabled = !flag;
+				firstMaterial.IsOutlineEnabled = !fogEnabled;
 			}
-			this.SetFogEnabledOnMesh(meshComponent, flag);
+			this.SetFogEnabledOnMesh(meshComponent, fogEnabled);
 		}
 
 		private void SetFogEnabledOnMesh(MeshComponent meshComponent, bool enabled)
