@@ -395,10 +395,10 @@ namespace Game.SocialEvents
             JProperty[] jProperties = this.eventsJson.Children<JProperty>().ToArray();
             foreach (SocialEvent current in ActiveEvents)
             {
-                JProperty num = (from property in jProperties
+                JProperty serverProperty = (from property in jProperties
                            where property.Name == current.ContentId
                            select property).FirstOrDefault();
-                if (num == null)
+                if (serverProperty == null)
                 {
                     Ixtarex.Logs.Log.Info("---- Not in origin data : " + current.ContentId);
                     jObject[current.ContentId] = current.OriginToken;
@@ -406,7 +406,7 @@ namespace Game.SocialEvents
                 else
                 {
                     Ixtarex.Logs.Log.Info("---- In origin data     : " + current.ContentId);
-                    jObject[num.Name] = num.Value;
+                    jObject[serverProperty.Name] = serverProperty.Value;
                 }
             }
             // Must be taken before OfflineEvents is replaced, because ActiveEvents reads the live
@@ -668,10 +668,10 @@ namespace Game.SocialEvents
         private void CleanupEvents()
         {
             TimeSpan maxElapsedTime = this.timeManager.LocalNow.TimeOfDay;
-            int num = new DateTime(this.timeManager.ServerNow.Year, this.timeManager.ServerNow.Month, this.timeManager.ServerNow.Day).Subtract(new DateTime(this.timeManager.LocalNow.Year, this.timeManager.LocalNow.Month, this.timeManager.LocalNow.Day)).Days - 1;
-            if (num >= 0)
+            int extraDays = new DateTime(this.timeManager.ServerNow.Year, this.timeManager.ServerNow.Month, this.timeManager.ServerNow.Day).Subtract(new DateTime(this.timeManager.LocalNow.Year, this.timeManager.LocalNow.Month, this.timeManager.LocalNow.Day)).Days - 1;
+            if (extraDays >= 0)
             {
-                maxElapsedTime = maxElapsedTime.Add(TimeSpan.FromDays(num));
+                maxElapsedTime = maxElapsedTime.Add(TimeSpan.FromDays(extraDays));
             }
             foreach (SocialEvent item in (from socialEvent in this.ActiveEvents
                                             where socialEvent.HasEnded(maxElapsedTime)
