@@ -111,12 +111,12 @@ namespace XamariniOSLauncher
 					return false;
 				}
 				if (field.FieldType == typeof (bool)) {
-					bool flag = true;
-					if (value != null && !bool.TryParse (value, out flag)) {
+					bool switchOn = true;
+					if (value != null && !bool.TryParse (value, out switchOn)) {
 						Console.Error.WriteLine (option + " is true or false, not " + value);
 						return false;
 					}
-					field.SetValue (arguments, flag);
+					field.SetValue (arguments, switchOn);
 					continue;
 				}
 				if (value == null) {
