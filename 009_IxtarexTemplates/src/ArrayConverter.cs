@@ -42,8 +42,8 @@ namespace Ixtarex.Templates
 					   .Max(j => int.Parse(j.NodeName.Replace("[", "").Replace("]", "")));
 				if (max >= colle.Count)
 				{
-					int num = max - colle.Count + 1;
-					for (int n = 0; n < num; ++n)
+					int slotsToAdd = max - colle.Count + 1;
+					for (int n = 0; n < slotsToAdd; ++n)
 						colle.Add(default(object));
 				}
 			}
