@@ -44,17 +44,17 @@ namespace Ixtarex.Engine
             vectorArray3 = new Vector3[0x12];
             colorArray = new Color32[0x12];
             numArray = new int[0x60];
-            int num = 0;
+            int indexCount = 0;
             Vector3 coneBase = end - (vector * coneLength);
-            for (int num2 = 0; num2 < 0x10; num2++)
+            for (int rimIndex = 0; rimIndex < 0x10; rimIndex++)
             {
                 // Steps of 2π/16, about 0.393 radians, so the 16 rim points are evenly spaced.
-                float num3 = (num2 / 16f) * 6.283185f;
-                Vector3 vector4 = Vector3.Normalize((vector2 * ((float) System.Math.Cos(num3))) + (vector3 * ((float) System.Math.Sin(num3))));
-                vectorArray[num2] = coneBase + (vector4 * coneRadius);
-                vectorArray2[num2] = vector4;
-                vectorArray3[num2] = new Vector3(0f, 1f, 0f);
-                colorArray[num2] = color;
+                float angle = (rimIndex / 16f) * 6.283185f;
+                Vector3 vector4 = Vector3.Normalize((vector2 * ((float) System.Math.Cos(angle))) + (vector3 * ((float) System.Math.Sin(angle))));
+                vectorArray[rimIndex] = coneBase + (vector4 * coneRadius);
+                vectorArray2[rimIndex] = vector4;
+                vectorArray3[rimIndex] = new Vector3(0f, 1f, 0f);
+                colorArray[rimIndex] = color;
             }
             vectorArray[0x10] = end;
             vectorArray2[0x10] = vector;
@@ -68,14 +68,14 @@ namespace Ixtarex.Engine
             {
                 // Wraps 15 back to 0 to close the ring.
                 int next = (index + 1) % 0x10;
-                numArray[num++] = index;
-                numArray[num++] = next;
-                numArray[num++] = 0x10;
+                numArray[indexCount++] = index;
+                numArray[indexCount++] = next;
+                numArray[indexCount++] = 0x10;
                 // The base triangle lists the rim pair in reverse order, so it winds the other way
                 // from the side triangle and faces away from the tip.
-                numArray[num++] = next;
-                numArray[num++] = index;
-                numArray[num++] = 0x11;
+                numArray[indexCount++] = next;
+                numArray[indexCount++] = index;
+                numArray[indexCount++] = 0x11;
             }
             mesh.AddTriangles(vectorArray, vectorArray2, vectorArray3, colorArray, numArray);
         }
