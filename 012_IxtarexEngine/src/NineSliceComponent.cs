@@ -136,36 +136,36 @@ namespace Ixtarex.Engine
 		{
 			xtex = new float[4];
 			ytex = new float[6];
-			float num = uvBorders.left;
-			float num2 = 1f - uvBorders.right;
-			float num3 = uvBorders.top;
-			float num4 = 1f - uvBorders.bottom;
+			float leftU = uvBorders.left;
+			float rightU = 1f - uvBorders.right;
+			float topV = uvBorders.top;
+			float bottomV = 1f - uvBorders.bottom;
 			xtex[0] = 0f;
-			if (num2 < 0f)
+			if (rightU < 0f)
 			{
-				num += num2;
+				leftU += rightU;
 				xtex[2] = 1f;
 				xtex[3] = 1f;
 			}
 			else
 			{
-				xtex[2] = num2;
+				xtex[2] = rightU;
 				xtex[3] = 1f;
 			}
-			xtex[1] = num;
-			if (num4 < 0f)
+			xtex[1] = leftU;
+			if (bottomV < 0f)
 			{
-				num3 += num4;
+				topV += bottomV;
 				ytex[2] = 1f;
 				ytex[3] = 1f;
 			}
 			else
 			{
-				ytex[2] = num4;
+				ytex[2] = bottomV;
 				ytex[3] = 1f;
 			}
 			ytex[0] = 0f;
-			ytex[1] = num3;
+			ytex[1] = topV;
 			ytex[4] = 0f;
 			ytex[5] = 0f;
 		}
