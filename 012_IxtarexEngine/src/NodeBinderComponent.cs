@@ -120,16 +120,16 @@ namespace Ixtarex.Engine
 				// For each native binding a helper node named NodeBinding_ plus the binding name
 				// is made, and its anchors are looked up by URL under savedParent. Unfound anchors
 				// are skipped, and without a savedParent none resolve.
-				int num = NodeBinderComponent.NodeBinderComponent_GetNumberOfNodeBindings_private(this.self);
+				int nodeBindingCount = NodeBinderComponent.NodeBinderComponent_GetNumberOfNodeBindings_private(this.self);
 				this.bindings = new List<NodeBinderComponent.NodeBinding>();
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < nodeBindingCount; i++)
 				{
 					NodeBinderComponent.NodeBinding item = default(NodeBinderComponent.NodeBinding);
 					// Marshal.PtrToStringAuto decodes with the platform's default character set.
 					item.Node = new GameObject("NodeBinding_" + Marshal.PtrToStringAuto(NodeBinderComponent.NodeBinderComponent_GetNodeBindingName_private(this.self, i)));
 					item.Bindings = new List<NodeBinderComponent.BindingData>();
-					int num2 = NodeBinderComponent.NodeBinderComponent_GetNumberOfBindingData_private(this.self, i);
-					for (int j = 0; j < num2; j++)
+					int bindingDataCount = NodeBinderComponent.NodeBinderComponent_GetNumberOfBindingData_private(this.self, i);
+					for (int j = 0; j < bindingDataCount; j++)
 					{
 						string url = Marshal.PtrToStringAuto(NodeBinderComponent.NodeBinderComponent_GetBindingDataURL_private(this.self, i, j));
 						if (this.savedParent != null)
