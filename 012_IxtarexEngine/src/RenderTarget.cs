@@ -261,7 +261,7 @@ namespace Ixtarex.Engine
             MyConstructNative();
             // Null formats give a count of 0. This count is also the only length passed for
             // loadOps and storeOps.
-            int num = pixelFormats != null ? pixelFormats.Length : 0;
+            int formatCount = pixelFormats != null ? pixelFormats.Length : 0;
             GCHandle[] nameHandles = null;
             IntPtr[] namePointers = null;
             if (colorTextureNames != null)
@@ -291,7 +291,7 @@ namespace Ixtarex.Engine
                 fixed (RenderTargetStoreOp* stores = storeOps)
                 fixed (IntPtr* names = namePointers)
                 {
-                    RenderTarget_Init_private(self, width, height, new IntPtr(formats), new IntPtr(loads), new IntPtr(stores), num, (int)depthFormat, new IntPtr(names),
+                    RenderTarget_Init_private(self, width, height, new IntPtr(formats), new IntPtr(loads), new IntPtr(stores), formatCount, (int)depthFormat, new IntPtr(names),
                         (options & RenderTargetOptions.DepthTexture) != 0,
                         (options & RenderTargetOptions.Mipmaps) != 0,
                         (options & RenderTargetOptions.CanRead) != 0,
