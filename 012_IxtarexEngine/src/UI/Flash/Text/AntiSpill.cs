@@ -45,10 +45,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
-            float num = textMetrics.Width;
-            float num2 = bounds.Width + SpillSpaceBuffer;
-            bool flag = textMetrics.Width > System.Math.Floor((double)num2);
-            while (flag)
+            float textWidth = textMetrics.Width;
+            float paddedWidth = bounds.Width + SpillSpaceBuffer;
+            bool tooWide = textMetrics.Width > System.Math.Floor((double)paddedWidth);
+            while (tooWide)
             {
                 if (tf.HScroll < textMetrics.MaxHScroll)
                 {
@@ -58,11 +58,11 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
                 else
                 {
-                    tf.ScaleX = num2 / num;
+                    tf.ScaleX = paddedWidth / textWidth;
                     break;
                 }
-                num = tf.TextMetrics.Width;
-                flag = (num > System.Math.Floor((double)(bounds.Width + SpillSpaceBuffer)));
+                textWidth = tf.TextMetrics.Width;
+                tooWide = (textWidth > System.Math.Floor((double)(bounds.Width + SpillSpaceBuffer)));
             }
         }
 
@@ -80,8 +80,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
             double x2 = (double)(bounds.Width + SpillSpaceBuffer);
             if (!Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2)))
             {
-                bool flag2 = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * x2));
-                while (flag2)
+                bool tooNarrow = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * x2));
+                while (tooNarrow)
                 {
                     if (tf.HScroll > 0)
                     {
@@ -94,7 +94,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                         tf.ScaleX = (textMetrics.Width + 1) / (bounds.Width + SpillSpaceBuffer);
                         break;
                     }
-                    flag2 = (textMetrics.Width < System.Math.Floor((double)(tf.ScaleX * x2)));
+                    tooNarrow = (textMetrics.Width < System.Math.Floor((double)(tf.ScaleX * x2)));
                 }
             }
         }
@@ -109,20 +109,20 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
-            float num = textMetrics.Width;
-            float num2 = textMetrics.TextHeight;
-            float num3 = bounds.Width + SpillSpaceBuffer;
-            bool flag = (num > num3 || num2 > bounds.Height) && tf.TextFormat.Size > 0;
-            while (flag)
+            float textWidth = textMetrics.Width;
+            float textHeight = textMetrics.TextHeight;
+            float paddedWidth = bounds.Width + SpillSpaceBuffer;
+            bool shouldShrink = (textWidth > paddedWidth || textHeight > bounds.Height) && tf.TextFormat.Size > 0;
+            while (shouldShrink)
             {
                 // TextFormat is copied, changed and assigned back so the setter reapplies it and
                 // the next metrics read reflects the new size.
                 TextFormat textFormat = tf.TextFormat;
                 textFormat.Size--;
                 tf.TextFormat = textFormat;
-                num = tf.TextMetrics.Width;
-                num2 = tf.TextMetrics.TextHeight;
-                flag = ((num > num3 || num2 > bounds.Height) && textFormat.Size > 0);
+                textWidth = tf.TextMetrics.Width;
+                textHeight = tf.TextMetrics.TextHeight;
+                shouldShrink = ((textWidth > paddedWidth || textHeight > bounds.Height) && textFormat.Size > 0);
             }
         }
 
