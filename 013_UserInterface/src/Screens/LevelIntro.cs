@@ -1791,8 +1791,8 @@ namespace UserInterface.Screens
                 // Children named icon, point or particle keep their size and position. Only the
                 // remaining children are resized.
                 if (child.interactiveName != null && (child.interactiveName.Equals("icon") ||
-                                                  child.interactiveName.Equals("point") ||
-                                                  child.interactiveName.Equals("particle")))
+                                                      child.interactiveName.Equals("point") ||
+                                                      child.interactiveName.Equals("particle")))
                 {
                     continue;
                 }
