@@ -76,11 +76,11 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             Rectangle bounds = tf.Bounds;
             TextfieldMetrics textMetrics = tf.TextMetrics;
-            double x = textMetrics.Width;
-            double x2 = (double)(bounds.Width + SpillSpaceBuffer);
-            if (!Mathf.Approximately((float)System.Math.Floor(x), (float)System.Math.Floor(x2)))
+            double textWidth = textMetrics.Width;
+            double paddedWidth = (double)(bounds.Width + SpillSpaceBuffer);
+            if (!Mathf.Approximately((float)System.Math.Floor(textWidth), (float)System.Math.Floor(paddedWidth)))
             {
-                bool tooNarrow = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * x2));
+                bool tooNarrow = textMetrics.Width < (int)((float)System.Math.Floor((double)tf.ScaleX * paddedWidth));
                 while (tooNarrow)
                 {
                     if (tf.HScroll > 0)
@@ -94,7 +94,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                         tf.ScaleX = (textMetrics.Width + 1) / (bounds.Width + SpillSpaceBuffer);
                         break;
                     }
-                    tooNarrow = (textMetrics.Width < System.Math.Floor((double)(tf.ScaleX * x2)));
+                    tooNarrow = (textMetrics.Width < System.Math.Floor((double)(tf.ScaleX * paddedWidth)));
                 }
             }
         }
