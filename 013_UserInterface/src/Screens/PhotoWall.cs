@@ -558,14 +558,14 @@ namespace UserInterface.Screens
 
                                 var closest = gameObject.Descendants.OfType<GameObject>().Where(child =>
                                     child.Children.SelectMany(c => c.Components.OfType<MeshComponent>()).Any(m =>
-                                        m.Materials.FirstOrDefault()?.Name == "Game_Assets/Maps/entries/s1_beacjc1_bottom")).ToArray().Select(gameObject1 =>
+                                        m.Materials.FirstOrDefault()?.Name == "Game_Assets/Maps/entries/s1_beacjc1_bottom")).ToArray().Select(candidate =>
                                 {
-                                    AxisBox3? bounds2 = gameObject1.Components.OfType<MeshComponent>().bounds();
+                                    AxisBox3? candidateBounds = candidate.Components.OfType<MeshComponent>().bounds();
                                     
                                     return new 
                                     {
-                                        Bounds = bounds2,
-                                        GameObject = gameObject1
+                                        Bounds = candidateBounds,
+                                        GameObject = candidate
                                     };
                                 }).OrderByDescending(arg => arg.Bounds.Value.Area).First().GameObject;
                                 
@@ -869,7 +869,7 @@ namespace UserInterface.Screens
                                                                 }
                                                             };
 
-                                                            void TouchEnded(object obj3, EventArgs evt)
+                                                            void TouchEnded(object sender, EventArgs evt)
                                                             {
                                                                 widgetContainer.TouchBegan += touchBegan;
                                                                 widgetContainer.TouchEnded -= TouchEnded;
@@ -1175,9 +1175,9 @@ namespace UserInterface.Screens
                     IEnumerable<IAnimationClip> animations = clip.Animation.AnimationClips.Where(c => !c.Def.isOneShot);
                     IEnumerable<IAnimationClip> oneShotAnimations = clip.Animation.AnimationClips.Where(c => c.Def.isOneShot);
 
-                    foreach (IAnimationClip clip2 in oneShotAnimations)
+                    foreach (IAnimationClip oneShotAnimation in oneShotAnimations)
                     {
-                        clip.Animation.Disable(clip2);
+                        clip.Animation.Disable(oneShotAnimation);
                     }
 
                     foreach (IAnimationClip animation in animations)
@@ -1215,26 +1215,26 @@ namespace UserInterface.Screens
                     }
                     else
                     {
-                        GameObject gameObject1 = photoWallCollection.gameObject;
-                        AnimationComponent[] clips2 = gameObject1.Components.OfType<AnimationComponent>().Where(c => !c.IsFromSkeleton()).Where(c => c.StartState == AnimationStates.Play).ToArray();
+                        GameObject wallObject = photoWallCollection.gameObject;
+                        AnimationComponent[] wallClips = wallObject.Components.OfType<AnimationComponent>().Where(c => !c.IsFromSkeleton()).Where(c => c.StartState == AnimationStates.Play).ToArray();
 
-                        if (clips2.Length == 0)
+                        if (wallClips.Length == 0)
                         {
-                            gameObject1 = gameObject1.Children[0];
-                            clips2 = gameObject1.Components.OfType<AnimationComponent>().Where(c => !c.IsFromSkeleton()).Where(c => c.StartState == AnimationStates.Play).ToArray();
+                            wallObject = wallObject.Children[0];
+                            wallClips = wallObject.Components.OfType<AnimationComponent>().Where(c => !c.IsFromSkeleton()).Where(c => c.StartState == AnimationStates.Play).ToArray();
                         }
 
-                        foreach (AnimationComponent clip2 in clips2)
+                        foreach (AnimationComponent wallClip in wallClips)
                         {
                             foreach (IAnimationClip animation in animations)
                             {
                                 if (animation.Name.ToString().Contains("idl"))
                                 {
-                                    clip2.Animation.Enable(animation);
+                                    wallClip.Animation.Enable(animation);
                                 }
                                 else
                                 {
-                                    clip2.Animation.Disable(animation);
+                                    wallClip.Animation.Disable(animation);
                                 }
                             }
                         }
