@@ -105,19 +105,19 @@ namespace UserInterface.Screens
 			// before the buttons respond.
 			HandleOutOfLivesRedirection( null );
 			
-			var text1 = textLeft.GetTextDocument();
-			var text2 = textRight.GetTextDocument();
+			var leftDocument = textLeft.GetTextDocument();
+			var rightDocument = textRight.GetTextDocument();
 			
 			// The left text uses ScreenTextColor and the right text uses CoinItemsTextColor. Both
 			// shrink to fit their box.
-			text1.AutoSize = TextAutoSize.SHRINK;
+			leftDocument.AutoSize = TextAutoSize.SHRINK;
 			var parSc = App.DataProxy.DataConfig.GetGroupParametersConfigData().ScreenTextColor;
 			var parColor = new TextFormat() { Color = parSc.Value.ToUtils().ColorFromRGBA()} ;
-			text1.SetTextFormat(parColor);
-			text2.AutoSize = TextAutoSize.SHRINK;
+			leftDocument.SetTextFormat(parColor);
+			rightDocument.AutoSize = TextAutoSize.SHRINK;
 			var parG = App.DataProxy.DataConfig.GetGroupParametersConfigData().CoinItemsTextColor;
 			var parG2 = new TextFormat() { Color = parG.Value.ToUtils().ColorFromRGBA()} ;
-			text2.SetTextFormat(parG2);
+			rightDocument.SetTextFormat(parG2);
 			
 			textLeft.sizeOverflow = TextLineSizeOverflow.WRAP;
 			textRight.sizeOverflow = TextLineSizeOverflow.WRAP;
