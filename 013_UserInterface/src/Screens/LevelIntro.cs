@@ -694,14 +694,14 @@ namespace UserInterface.Screens
                 obj.y += offsetY.y;
             }
 
-            float height1 = height;
+            float screenHeight = height;
 
             // Show, hide and start-ad targets are half, two thirds and all of the screen height,
             // each mapped into gameContent Y. For height 1500 that is 750, 1000 and 1500 before
             // mapping.
-            float showY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 / 2, 0)).y;
-            float hideY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1 * (2f / 3f), 0)).y;
-            float rimposY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, height1, 0)).y;
+            float showY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, screenHeight / 2, 0)).y;
+            float hideY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, screenHeight * (2f / 3f), 0)).y;
+            float rimposY = AppInstance.Instance.gameContent.globalToLocal(new Vector3(0, screenHeight, 0)).y;
 
 
             bg.TemplateCenter.hidePositionY = hideY;
@@ -840,16 +840,16 @@ namespace UserInterface.Screens
                     continue;
                 }
 
-                MovieClip instance2 = AppInstance.UILibrary.getDisplayObject<MovieClip>(letter.library);
+                MovieClip scaledInstance = AppInstance.UILibrary.getDisplayObject<MovieClip>(letter.library);
 
                 // Writes "<val> X" into text2 and multiplies the number in text1 by val. For
                 // example, "40" with 1.5 becomes "60". float.Parse uses the current culture and
                 // throws FormatException if text1 is not a number.
                 void ChangeScore(float val)
                 {
-                    ((Textfield) instance2["text2"]).text = $"{val} X";
-                    ((Textfield) instance2["text1"]).text =
-                        (float.Parse(((Textfield) instance2["text1"]).text) * val).ToString();
+                    ((Textfield) scaledInstance["text2"]).text = $"{val} X";
+                    ((Textfield) scaledInstance["text1"]).text =
+                        (float.Parse(((Textfield) scaledInstance["text1"]).text) * val).ToString();
                 }
 
                 // Package 2 scales by 2, package 3 by 3, and any other value by 1.5.
@@ -870,21 +870,21 @@ namespace UserInterface.Screens
                         break;
                 }
 
-                if (((Textfield) instance2["text1"]).text.Contains("0"))
+                if (((Textfield) scaledInstance["text1"]).text.Contains("0"))
                 {
                     continue;
                 }
 
-                instance2.height = 110;
-                instance2.y = requirementsPos;
-                instance2.x = -instance2.width / 2;
+                scaledInstance.height = 110;
+                scaledInstance.y = requirementsPos;
+                scaledInstance.x = -scaledInstance.width / 2;
 
                 requirementsPos += 119 + kRequirementsHeight;
-                addChild(instance2);
-                instance2.playerInterface = this;
-                instance2.interactiveName = "";
-                instance2.tabEnabled = false;
-                requirementsContainer.addChild(instance2);
+                addChild(scaledInstance);
+                scaledInstance.playerInterface = this;
+                scaledInstance.interactiveName = "";
+                scaledInstance.tabEnabled = false;
+                requirementsContainer.addChild(scaledInstance);
             }
         }
 
@@ -1185,9 +1185,9 @@ namespace UserInterface.Screens
         {
             AppInstance.Touch.SetInputEnabled(false);
 
-            TweenProperties tp2 = btnStart.BeginTweenHide();
+            TweenProperties hideTween = btnStart.BeginTweenHide();
 
-            tp2.Complete(
+            hideTween.Complete(
                 a =>
                 {
                     // Built when the start button's hide tween completes, using the character
@@ -1211,7 +1211,7 @@ namespace UserInterface.Screens
                 }
             });
 
-            sequenceBackground.Insert(0, tp2);
+            sequenceBackground.Insert(0, hideTween);
             sequenceBackground.Play();
         }
 
