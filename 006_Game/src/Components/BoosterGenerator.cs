@@ -250,12 +250,12 @@ namespace Game.Components
                 // point set above.
                 SetupInitialValues(boosterObject, gameObject, 1);
                 SetupPrelevelBoosterPosition(boosterObject, position);
-                TileSelector component = boosterObject.GetComponent<TileSelector>();
-                if (component != null)
-                    component.IsReadOnly = true;
-                BoosterBehaviour component2 = boosterObject.GetComponent<BoosterBehaviour>();
-                if (component2 != null)
-                    component2.Behaviour = boosterGeneratorData.GetBehaviour<BoosterBehaviour>(item);
+                TileSelector tileSelector = boosterObject.GetComponent<TileSelector>();
+                if (tileSelector != null)
+                    tileSelector.IsReadOnly = true;
+                BoosterBehaviour boosterBehaviour = boosterObject.GetComponent<BoosterBehaviour>();
+                if (boosterBehaviour != null)
+                    boosterBehaviour.Behaviour = boosterGeneratorData.GetBehaviour<BoosterBehaviour>(item);
 
                 //Booster automatically copy RenderLayers from the board edges.
                 boosterObject.UninheritRenderLayers();
