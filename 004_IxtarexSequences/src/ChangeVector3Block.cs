@@ -49,8 +49,8 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			var vector = vector3Connection.GetValue<Vector3>(context);
-			resultConnection.Value = new Vector3(modifiedX.Value ?? vector.X, modifiedY.Value ?? vector.Y, modifiedZ.Value ?? vector.Z);
+			var original = vector3Connection.GetValue<Vector3>(context);
+			resultConnection.Value = new Vector3(modifiedX.Value ?? original.X, modifiedY.Value ?? original.Y, modifiedZ.Value ?? original.Z);
 			result.Set(outConnection);
 		}
 	}
