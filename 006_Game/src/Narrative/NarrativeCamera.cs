@@ -224,8 +224,8 @@ namespace Game.Narrative
 		private void MoveOnSphere(Angle yaw, Angle pitch, GameObject go)
 		{
 			Quaternion quaternion = Quaternion.RotateAroundAxis(Quaternion.Identity, Vector3.Up, yaw);
-			Vector3 vector = Quaternion.RotateVector(Vector3.Forward, quaternion);
-			quaternion = Quaternion.RotateAroundAxis(quaternion, Vector3.Cross(Vector3.Cross(Vector3.Up, vector), vector), pitch);
+			Vector3 forward = Quaternion.RotateVector(Vector3.Forward, quaternion);
+			quaternion = Quaternion.RotateAroundAxis(quaternion, Vector3.Cross(Vector3.Cross(Vector3.Up, forward), forward), pitch);
 			go.WorldRotation = quaternion;
 		}
 
