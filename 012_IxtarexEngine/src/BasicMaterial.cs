@@ -55,8 +55,8 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                Vector3 vector = value;
-                this.Set("AmbiantLightColor", vector);
+                Vector3 colorVector = value;
+                this.Set("AmbiantLightColor", colorVector);
             }
         }
 
@@ -150,8 +150,8 @@ namespace Ixtarex.Engine
             {
                 // Converted to Vector3 first, as AmbiantLightColor is, so it reaches SetValue as a
                 // vector rather than a Color32.
-                Vector3 vector = value;
-                this.Set("MatSpecularColor", vector);
+                Vector3 colorVector = value;
+                this.Set("MatSpecularColor", colorVector);
             }
         }
 
@@ -160,8 +160,8 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                Vector3 vector = value;
-                this.Set("MatDiffuseColor", vector);
+                Vector3 colorVector = value;
+                this.Set("MatDiffuseColor", colorVector);
             }
         }
 
