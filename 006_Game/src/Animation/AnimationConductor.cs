@@ -29,7 +29,7 @@ namespace Game.Animation
             // sweep propagate.
             try
             {
-                Lead.TriggerEvent(eventName);
+                Lead?.TriggerEvent(eventName);
             }
             catch (MissingReferenceException)
             {
@@ -44,7 +44,7 @@ namespace Game.Animation
         {
             try
             {
-                Lead.SetTime(time);
+                Lead?.SetTime(time);
             }
             catch (MissingReferenceException)
             {
