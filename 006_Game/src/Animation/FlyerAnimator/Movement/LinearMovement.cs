@@ -44,7 +44,7 @@ namespace Game.Animation.FlyerAnimator.Movement
                         var t = elapsed / Duration;
                         // The current world position is passed as the path start on each tick. t
                         // is clamped to 0..1.
-                        GameObject.LocalPosition = PathsPerlin.GetPositionOnPath(parametersForGetPosition, GameObject.WorldPosition, EndWorldPosition.WorldPosition, Math.Max(0f, Math.Min(1f,  t)));
+                        GameObject.WorldPosition = PathsPerlin.GetPositionOnPath(parametersForGetPosition, GameObject.WorldPosition, EndWorldPosition.WorldPosition, Math.Max(0f, Math.Min(1f,  t)));
                         elapsed += 1 / 10.0f;
                         yield return coroutine.WaitForSeconds(1 / 10.0f);
                     }
