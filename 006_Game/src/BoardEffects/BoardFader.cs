@@ -71,7 +71,7 @@ namespace Game.BoardEffects
             level = new Level();
 
             boardEdgeFade = GameObject.FindComponent<BoardEdgeFade>();
-            // May be null. The level-object fades dereference it without a check.
+            // May be null. Without it the level-object fades leave the edge as it is.
             lemg = GameObject.FindComponent<LevelEdgeMeshGenerator>();
         }
 
@@ -186,7 +186,6 @@ namespace Game.BoardEffects
         {
             RestoreTiles(transitionLength);
             RestoreBackground(transitionLength);
-            // Needs lemg, which is not null-checked.
             RestoreLevelObjects(transitionLength);
         }
 
@@ -207,6 +206,11 @@ namespace Game.BoardEffects
         {
             // Despite the name, this raises edge opacity to OpacityTopMax. Restoring lowers it
             // back to 0.
+            if(lemg == null)
+            {
+                return;
+            }
+
             leveledgeFadeTarget = lemg.OpacityTopMax;
             (levelEdgeFading as Floater)?.Stop();
             levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)
@@ -216,6 +220,11 @@ namespace Game.BoardEffects
 
         public void RestoreLevelObjects(float transitionLength)
         {
+            if(lemg == null)
+            {
+                return;
+            }
+
             leveledgeFadeTarget = 0f;
             (levelEdgeFading as Floater)?.Stop();
             levelEdgeFading = Floater.ToValue(lemg.OpacityTop, leveledgeFadeTarget, transitionLength)

@@ -28,5 +28,22 @@ namespace Program.Tests.Transitions
 
 			Assert.Equal(1f, level.TileOpacity);
 		}
+
+		[Fact]
+		public void ABoardWithoutALevelEdgeStartsAndStopsWithItsTilesRestored()
+		{
+			Stubs.NativeStandIn.Map(typeof(GameObject).Assembly);
+			var board = new GameObject("Board") { Enabled = false };
+			var fader = board.AddComponent<BoardFader>();
+			var level = (Level)typeof(BoardFader).GetField("level", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fader);
+
+			board.Enabled = true;
+			fader.DarkenTiles(0.3f, 0.2f);
+			SharedClock.Run(30);
+			board.Destroy();
+			SharedClock.Run(30);
+
+			Assert.Equal(1f, level.TileOpacity);
+		}
 	}
 }
