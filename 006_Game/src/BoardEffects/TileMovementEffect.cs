@@ -219,8 +219,8 @@ namespace Game.BoardEffects
 
             float delay = 0;
 
-            // Applied to every wave in waveEffectors, reusing each one at the new origin with the
-            // new tile list.
+            // Applied to the waves already in waveEffectors, before a new pair is added, reusing
+            // each one at the new origin with the new tile list.
             Action ConfigWave = () =>
             {
                 waveEffectors.ForEach(wave =>
@@ -233,6 +233,8 @@ namespace Game.BoardEffects
                     AddTilesToWave(wave, tiles, true);
                 });
             };
+
+            ConfigWave();
 
             if (MagneticWave == null)
             {
@@ -249,8 +251,6 @@ namespace Game.BoardEffects
                 waveEffectors.Add(wave);
                 MagneticWave.Add(wave);
             }
-
-            ConfigWave();
         }
 
         /// <summary>
