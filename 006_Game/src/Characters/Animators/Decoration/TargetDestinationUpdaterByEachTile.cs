@@ -30,9 +30,11 @@ namespace Game.Characters.Animators.Decoration
         {
             base.OnSkillClusterActivated(cluster);
 
+            // A new cluster replaces the positions left from the previous one.
+            positions.Clear();
+
             foreach (Tile tile in cluster.TilesInCluster)
             {
-                // Added to the existing queue, which is not cleared here.
                 positions.Enqueue(new Position(tile));
             }
 
