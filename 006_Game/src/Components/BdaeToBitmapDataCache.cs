@@ -160,11 +160,13 @@ namespace Game.Components
 		private void SetCachedData(string key, BitmapData data)
 		{
 			// A different bitmap under an existing key raises OnCacheInvalidated with old and new,
-			// then destroys the old one. Storing the same instance again does neither.
+			// then destroys the old one unless another key still holds it. Storing the same
+			// instance again does neither.
 			if (this.cache.ContainsKey(key) && this.cache[key] != data)
 			{
 				OnCacheInvalidated?.Invoke(key, this.cache[key], data);
-				this.cache[key]?.Dispose();
+				if (this.cache.Values.Count(value => value == this.cache[key]) == 1)
+					this.cache[key]?.Dispose();
 			}
 
 			// Each stored bitmap carries its cache key as its Uri.
