@@ -174,7 +174,9 @@ namespace Game.Components.CampaignMap
             if (inputHook.GetTouchCount() == 0)
                 currentCameraMovement = CameraMovement.None;
 
-            UpdatePanning(lookAt);
+            // The way from the camera to the target, turned as UpdatePanning turns it back, so the
+            // camera slides over the target.
+            UpdatePanning(Camera.Transform.Rotation * (lookAt - Camera.Transform.Position));
         }
 
         protected override void OnCreate()

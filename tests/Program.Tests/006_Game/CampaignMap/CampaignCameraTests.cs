@@ -7,8 +7,8 @@ using Xunit;
 namespace Program.Tests.CampaignMap
 {
 	/// <summary>
-	/// Moving the map's camera slides it over the map, never up or down, and tells the
-	/// listeners it moved.
+	/// Moving the map's camera to a point slides it over that point, never up or down, and
+	/// tells the listeners it moved.
 	/// </summary>
 	[Collection("Start")]
 	public class CampaignCameraTests
@@ -30,8 +30,35 @@ namespace Program.Tests.CampaignMap
 
 				camera.MoveCameraTo(new Vector3(3, 5, -1));
 
-				Assert.Equal(new Vector3(4, 10, 1), camera.Camera.Transform.Position);
+				Assert.Equal(new Vector3(3, 10, -1), camera.Camera.Transform.Position);
 				Assert.Equal(1, moves);
+			});
+		}
+
+		/// <summary>
+		/// A camera tilted down over the map, moved to a point, stands over that point at its own
+		/// height.
+		/// </summary>
+		[Fact]
+		public void ATiltedCameraMovedToAPointStandsOverIt()
+		{
+			GameRun.InWorld(application =>
+			{
+				var player = RewardFacadeTests.AddPlayer(application);
+				player.AddComponent<EventManager>();
+				var view = new GameObject(application.World, "MapCamera");
+				application.World.Root.AddChild(view);
+				view.AddComponent<CameraComponent>();
+				var camera = view.AddComponent<CampaignCamera>();
+				camera.Camera.Transform.Position = new Vector3(1, 10, 2);
+				camera.Camera.Transform.Rotation = new Quaternion(Vector3.Right, Angle.FromDegrees(60));
+
+				camera.MoveCameraTo(new Vector3(3, 5, -1));
+
+				var position = camera.Camera.Transform.Position;
+				Assert.Equal(3, position.X, 3);
+				Assert.Equal(10, position.Y, 3);
+				Assert.Equal(-1, position.Z, 3);
 			});
 		}
 			/// <summary>
@@ -75,7 +102,7 @@ namespace Program.Tests.CampaignMap
 			{
 				var camera = FocusedCamera(application);
 
-				Assert.Equal(new Vector3(4, 10, 1), camera.Camera.Transform.Position);
+				Assert.Equal(new Vector3(3, 10, -1), camera.Camera.Transform.Position);
 				Assert.True(camera.IsReady);
 			});
 		}
@@ -102,10 +129,10 @@ namespace Program.Tests.CampaignMap
 				Touch(InputManager.InputEventType.Touchpad_Moved, 1, 90, 100);
 				Touch(InputManager.InputEventType.Touchpad_Moved, 1, 86, 103);
 				Touch(InputManager.InputEventType.Touchpad_Ended, 1, 86, 103);
-				Assert.Equal(new Vector3(18, 10, 4), camera.Camera.Transform.Position);
+				Assert.Equal(new Vector3(17, 10, 2), camera.Camera.Transform.Position);
 			}, application => { }, application => { }, application =>
 			{
-				Assert.Equal(new Vector3(28.5f, 10, 6.25f), camera.Camera.Transform.Position);
+				Assert.Equal(new Vector3(27.5f, 10, 4.25f), camera.Camera.Transform.Position);
 
 				camera.ZoomInFov = 30;
 				camera.ZoomOutFov = 60;
@@ -117,7 +144,7 @@ namespace Program.Tests.CampaignMap
 				Assert.Equal(40, camera.Camera.FOV.Degrees, 3);
 				Touch(InputManager.InputEventType.Touchpad_Moved, 1, 0, 100);
 				Assert.Equal(30, camera.Camera.FOV.Degrees, 3);
-				Assert.Equal(new Vector3(28.5f, 10, 6.25f), camera.Camera.Transform.Position);
+				Assert.Equal(new Vector3(27.5f, 10, 4.25f), camera.Camera.Transform.Position);
 			});
 		}
 			/// <summary>
@@ -140,7 +167,7 @@ namespace Program.Tests.CampaignMap
 				Touch(InputManager.InputEventType.Touchpad_Began, 3, 100, 100);
 				Touch(InputManager.InputEventType.Touchpad_Moved, 3, 90, 100);
 
-				Assert.Equal(new Vector3(14, 10, 1), camera.Camera.Transform.Position);
+				Assert.Equal(new Vector3(13, 10, -1), camera.Camera.Transform.Position);
 			});
 		}
 	}
