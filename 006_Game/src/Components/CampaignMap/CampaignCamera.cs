@@ -164,7 +164,7 @@ namespace Game.Components.CampaignMap
             // drive the camera at once.
             StopAnimation();
 
-            animationCoroutine = new Coroutine(this.AnimateToRoutine(zoomTarget, onComplete, easeOutQuint));
+            animationCoroutine = new Coroutine(this.AnimateToRoutine(lookAt, zoomTarget, onComplete, easeOutQuint));
             gameObject.AddComponent(animationCoroutine);
         }
 
@@ -203,14 +203,15 @@ namespace Game.Components.CampaignMap
             OnReady?.Invoke();
         }
 
-        System.Collections.Generic.IEnumerator<object> AnimateToRoutine(float? zoomTarget, Action onComplete, bool easeOutQuint)
+        System.Collections.Generic.IEnumerator<object> AnimateToRoutine(Vector3? lookAt, float? zoomTarget, Action onComplete, bool easeOutQuint)
 		{
-            var lookAt = Entity.Scene.Camera.LookAt;
+            // With no look-at given, the scene's look-at is kept.
+            lookAt ??= Entity.Scene.Camera.LookAt;
            
             var fromLookAt = Camera.Transform.Position;
             var toLookAt = lookAt.GetValueOrDefault();
 
-            // With no scene look-at, a synthetic touch-up is sent to OnTap and the pan falls back
+            // With neither look-at, a synthetic touch-up is sent to OnTap and the pan falls back
             // to the tutorial's paused map event tile. This needs pausedMapEvent to be set.
             if (!lookAt.HasValue)
             {

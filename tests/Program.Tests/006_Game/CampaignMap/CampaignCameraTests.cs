@@ -61,6 +61,31 @@ namespace Program.Tests.CampaignMap
 				Assert.Equal(-1, position.Z, 3);
 			});
 		}
+
+		/// <summary>
+		/// Animated to a point, the camera ends over that point.
+		/// </summary>
+		[Fact]
+		public void TheCameraAnimatedToAPointEndsOverIt()
+		{
+			GameRun.InWorld(application =>
+			{
+				var player = RewardFacadeTests.AddPlayer(application);
+				player.AddComponent<EventManager>();
+				var view = new GameObject(application.World, "MapCamera");
+				application.World.Root.AddChild(view);
+				view.AddComponent<CameraComponent>();
+				var camera = view.AddComponent<CampaignCamera>();
+				camera.Camera.Transform.Position = new Vector3(1, 10, 2);
+
+				camera.AnimateTo(new Vector3(7, 0, 9));
+				var animation = System.Linq.Enumerable.Last(view.GetComponents<Game.Scripts.Coroutine>());
+				animation.OnStart();
+				Program.Tests.GameBoard.GameLogicTests.RunOut(animation);
+
+				Assert.Equal(new Vector3(7, 10, 9), camera.Camera.Transform.Position);
+			});
+		}
 			/// <summary>
 		/// The map's camera over the player's map, whose first node stands at 3,5,-1: the map's
 		/// start has it focus that node. Touches reach it from the native core.
