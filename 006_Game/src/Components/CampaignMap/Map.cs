@@ -118,6 +118,7 @@ namespace Game.Components.CampaignMap
             switchCancellationTokenSource = new CancellationTokenSource();
             locationFactory = new LocationFactory(gameObject.World, MapParent);
             
+            GetComponent<Kernel>().Unsubscribe<GameRestartEventArgs>(OnGameRestarting);
             GetComponent<Kernel>().Subscribe<GameRestartEventArgs>(OnGameRestarting);
             
             // Removing first keeps the one subscription OnCreate made, so each redirection
