@@ -162,12 +162,9 @@ namespace Game.Components
 									{
 										this.currentlyPlaying--;
 									}
-									// The object is destroyed only when no other effect is still
-									// counted as playing.
-									if(this.currentlyPlaying <= 0)
-									{
-										vfx.Destroy();
-									}
+									// The effect's own object is destroyed when its animation ends,
+									// whatever other effects still play.
+									vfx.Destroy();
 									if(coroutine != null)
 									{
 										coroutine.Abort();
@@ -181,6 +178,10 @@ namespace Game.Components
 							// seconds. Example: a speed of 0.5 gives 2 s.
 							coroutine = Coroutine.DefaultTimeKeeper.Do(delegate
 							{
+								if(this.currentlyPlaying > 0)
+								{
+									this.currentlyPlaying--;
+								}
 								if(vfx != null)
 								{
 									vfx.DestroyObject();
