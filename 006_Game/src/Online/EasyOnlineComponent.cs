@@ -738,7 +738,8 @@ namespace Game.Online
         {
             // Login status is ignored while a conflict question is open or after the connection
             // was set OFFLINE. Without this, a late login message could overwrite those states.
-            if (ConnectionStatus == EConnectionStatus.CONFLICT || ConnectionStatus == EConnectionStatus.OFFLINE)
+            // A question still pending from connecting is not open yet: this login replays it.
+            if ((ConnectionStatus == EConnectionStatus.CONFLICT && pendingConflictQuestion == null) || ConnectionStatus == EConnectionStatus.OFFLINE)
                 return;
             string error = (string)(msg.GetParam("error"));
             if (error != null)

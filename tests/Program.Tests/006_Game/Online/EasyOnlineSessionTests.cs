@@ -96,6 +96,37 @@ namespace Program.Tests.Online
 			});
 		}
 
+		/// <summary>
+		/// The server asks its account conflict question while the player is still connecting:
+		/// the login that follows answers it and the session stays in the conflict.
+		/// </summary>
+		[Fact]
+		public void AConflictQuestionAskedWhileConnectingIsAnsweredAtTheLogin()
+		{
+			Session(root =>
+			{
+				var online = root.GetComponent<EasyOnlineComponent>();
+				online.OnConnectionStatusChanged += status =>
+				{
+					if (status != EasyOnlineComponent.EConnectionStatus.CONNECTING)
+						return;
+					var question = new NetworkMessage("account_conflict");
+					question.SetParam("body", Newtonsoft.Json.Linq.JObject.Parse("{\"remote_level\":42}"));
+					online.HandleAccountConflictQuestion(question);
+				};
+			}, new[] { "login_status", "{\"id\":\"u1\"}" }, (online, server) =>
+			{
+				Assert.Equal(EasyOnlineComponent.EConnectionStatus.CONFLICT, online.ConnectionStatus);
+				Assert.True(server.DataAvailable);
+				server.ReadTimeout = 5000;
+				var head = new byte[NetworkMessage.k_HeadSize];
+				Assert.Equal(head.Length, server.Read(head, 0, head.Length));
+				var answer = new byte[BitConverter.ToUInt32(head, NetworkMessage.k_HeadPayloadLengthOffset)];
+				Assert.Equal(answer.Length, server.Read(answer, 0, answer.Length));
+				Assert.Contains("{\"question\":{\"remote_level\":42}}", System.Text.Encoding.UTF8.GetString(answer));
+			});
+		}
+
 		[Fact]
 		public void ABannedLoginGoesOfflineAndShowsTheBanScreen()
 		{
