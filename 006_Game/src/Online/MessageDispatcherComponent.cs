@@ -91,8 +91,11 @@ namespace Game.Online {
                         msg.Dispose();
                         continue;
                     }else {
+                        // An answer whose request already timed out: no hook will take it.
                         Log.Warning($"Unkown msg.RpcKey {msg.RpcKey}");
-                        break;
+                        IncommingMessages.Dequeue();
+                        msg.Dispose();
+                        continue;
                     }
                 }
 

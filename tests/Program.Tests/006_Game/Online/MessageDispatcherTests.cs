@@ -20,7 +20,7 @@ namespace Program.Tests.Online
 	public class MessageDispatcherTests
 	{
 		[Fact]
-		public void FiveMessagesAreHandledAFrameAndAnAnswerNobodyAwaitsHoldsTheQueue()
+		public void FiveMessagesAreHandledAFrameAndAnAnswerNobodyAwaitsLeavesTheQueue()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -36,12 +36,15 @@ namespace Program.Tests.Online
 				dispatcher.OnUpdate();
 				Assert.Empty(dispatcher.IncommingMessages);
 
+				// An answer that came after its request timed out: the message behind it is handled.
+				var handled = new List<string>();
+				dispatcher.RegisterHandler("fine", msg => handled.Add(msg.Name));
 				var unawaited = new NetworkMessage(5u);
 				dispatcher.IncommingMessages.Enqueue(unawaited);
-				dispatcher.IncommingMessages.Enqueue(new NetworkMessage());
+				dispatcher.IncommingMessages.Enqueue(new NetworkMessage("fine"));
 				dispatcher.OnUpdate();
-				Assert.Equal(2, dispatcher.IncommingMessages.Count);
-				Assert.Same(unawaited, dispatcher.IncommingMessages.Peek());
+				Assert.Empty(dispatcher.IncommingMessages);
+				Assert.Equal(new[] { "fine" }, handled);
 			});
 		}
 
