@@ -111,8 +111,7 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
         }
 
         /// <summary>
-        /// Does nothing when the name is null or empty, when the animator reports no clips on layer
-        /// 0, or when no clip has that name.
+        /// Does nothing when the name is null or empty.
         /// </summary>
         private void PlayAnimationClip(string clipName)
         {
@@ -121,22 +120,8 @@ namespace Game.Scripts.BasketWithBerriesMechanic.LidComponents
                 return;
             }
 
-            List<EmbeddedAnimatorClipInfo> clips = animator.GetCurrentAnimatorClipInfo(0);
-            if (clips.Count == 0)
-            {
-                return;
-            }
-
-            // The clip is matched by its exact name, and its position in the list is passed to
-            // Play.
-            int index = clips.FindIndex(clip => clip.clip.Name == clipName);
-            if (index < 0)
-            {
-                return;
-            }
-
-            // Starts the found clip on layer 0 from 0.0.
-            animator.Play(0, index, 0.0f);
+            // Starts the clip by its name from 0.0, whether or not the animator has played it before.
+            animator.Play(clipName);
         }
     }
 }
