@@ -13,7 +13,7 @@ namespace Game.Scripts.CharacterSkills
     [Component("Scripts/Character Skills/Seeker")]
     public class SeekerSkill : CharacterSkill
     {
-        private TargetSeeker targetSeeker;
+        private TargetSeeker targetSeeker = new TargetSeeker();
         protected SeekerSkillData skillData;
 
         protected readonly List<Tile> affectedTiles = new List<Tile>();
