@@ -129,12 +129,12 @@ namespace Game.Scripts {
       }
 
       // The loop stops at the first skill whose cluster holds the ball's tile, so later skills of
-      // that character are not assigned here.
+      // that character are not assigned here. Abilities are left as CollectSkillClusters stored them.
       foreach (Character character in characterManager.CharacterList) {
         if (character.Data != null) {
           if (character.Data is MiniMapData) {
             foreach (CharacterSkillBase skill in character.Data.Skills) {
-              if (skill.ClusterForVFX != null) {
+              if (skill.ClusterForVFX != null && !(skill is AbilityBase)) {
                 if (skill.ClusterForVFX.HasBall(gameLogic.ball.Tile)) {
                   skillClusters[skill] = skill.ClusterForVFX;
                   break;
