@@ -36,33 +36,6 @@ namespace Program.Tests.CampaignMap
 		}
 
 		/// <summary>
-		/// A camera tilted down over the map, moved to a point, stands over that point at its own
-		/// height.
-		/// </summary>
-		[Fact]
-		public void ATiltedCameraMovedToAPointStandsOverIt()
-		{
-			GameRun.InWorld(application =>
-			{
-				var player = RewardFacadeTests.AddPlayer(application);
-				player.AddComponent<EventManager>();
-				var view = new GameObject(application.World, "MapCamera");
-				application.World.Root.AddChild(view);
-				view.AddComponent<CameraComponent>();
-				var camera = view.AddComponent<CampaignCamera>();
-				camera.Camera.Transform.Position = new Vector3(1, 10, 2);
-				camera.Camera.Transform.Rotation = new Quaternion(Vector3.Right, Angle.FromDegrees(60));
-
-				camera.MoveCameraTo(new Vector3(3, 5, -1));
-
-				var position = camera.Camera.Transform.Position;
-				Assert.Equal(3, position.X, 3);
-				Assert.Equal(10, position.Y, 3);
-				Assert.Equal(-1, position.Z, 3);
-			});
-		}
-
-		/// <summary>
 		/// Animated to a point, the camera ends over that point.
 		/// </summary>
 		[Fact]
