@@ -157,9 +157,6 @@ namespace Program.Tests.GameBoard
 				var lidObject = new GameObject(world, "Lid");
 				world.Root.AddChild(lidObject);
 				var animator = lidObject.AddComponent<EmbeddedAnimatorComponent>();
-				foreach (var clip in new[] { "open", "close", "tick" })
-					animator.Play(clip);
-				animator.Stop();
 				var conditionObject = new GameObject(world, "Goal") { Enabled = false };
 				world.Root.AddChild(conditionObject);
 				var condition = conditionObject.AddComponent<TileCollectionCondition>();
@@ -190,43 +187,6 @@ namespace Program.Tests.GameBoard
 				Assert.True(animator.IsPlayingClip("close"));
 				events.Trigger(typeof(TileConditionFulfilled), "berry");
 				Assert.True(animator.IsPlayingClip("tick"));
-			});
-		}
-
-		/// <summary>
-		/// The lid's first collection opens it though its animator has played no clip yet.
-		/// </summary>
-		[Fact]
-		public void TheLidOpensOnItsFirstCollectionWithAFreshAnimator()
-		{
-			GameRun.InWorld(application =>
-			{
-				var logic = GameLogicTests.LoadLevel(application, 20);
-				logic.CampaignLevelSettings = new CampaignLevelSettings();
-				logic.CampaignLevelSettings.Tags["berry"] = "berry";
-				var world = application.World;
-				var lidObject = new GameObject(world, "Lid");
-				world.Root.AddChild(lidObject);
-				var animator = lidObject.AddComponent<EmbeddedAnimatorComponent>();
-				var conditionObject = new GameObject(world, "Goal") { Enabled = false };
-				world.Root.AddChild(conditionObject);
-				var condition = conditionObject.AddComponent<TileCollectionCondition>();
-				condition.TileTypeToCollect = "berry";
-				lidObject.AddComponent(new Lid
-				{
-					Data = new LidData { TileCollectionCondition = condition },
-					UI = new LidUI(),
-					AnimationController = new AnimationController
-					{
-						Animator = animator,
-						OpenLidClipName = "open",
-						CloseLidClipName = "close",
-						ShowCheckmarkClipName = "tick",
-					},
-				});
-
-				EventManager.Instance.OnTileCollectionAnimationStarted("berry");
-				Assert.True(animator.IsPlayingClip("open"));
 			});
 		}
 
