@@ -178,10 +178,6 @@ namespace Game.Components
 							// seconds. Example: a speed of 0.5 gives 2 s.
 							coroutine = Coroutine.DefaultTimeKeeper.Do(delegate
 							{
-								if(this.currentlyPlaying > 0)
-								{
-									this.currentlyPlaying--;
-								}
 								if(vfx != null)
 								{
 									vfx.DestroyObject();
