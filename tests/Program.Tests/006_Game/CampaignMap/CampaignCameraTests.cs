@@ -18,12 +18,7 @@ namespace Program.Tests.CampaignMap
 		{
 			GameRun.InWorld(application =>
 			{
-				var player = RewardFacadeTests.AddPlayer(application);
-				player.AddComponent<EventManager>();
-				var view = new GameObject(application.World, "MapCamera");
-				application.World.Root.AddChild(view);
-				view.AddComponent<CameraComponent>();
-				var camera = view.AddComponent<CampaignCamera>();
+				var camera = PlayersCamera(application);
 				int moves = 0;
 				camera.OnCameraMoved += () => moves++;
 				camera.Camera.Transform.Position = new Vector3(1, 10, 2);
@@ -43,22 +38,31 @@ namespace Program.Tests.CampaignMap
 		{
 			GameRun.InWorld(application =>
 			{
-				var player = RewardFacadeTests.AddPlayer(application);
-				player.AddComponent<EventManager>();
-				var view = new GameObject(application.World, "MapCamera");
-				application.World.Root.AddChild(view);
-				view.AddComponent<CameraComponent>();
-				var camera = view.AddComponent<CampaignCamera>();
+				var camera = PlayersCamera(application);
 				camera.Camera.Transform.Position = new Vector3(1, 10, 2);
 
 				camera.AnimateTo(new Vector3(7, 0, 9));
-				var animation = System.Linq.Enumerable.Last(view.GetComponents<Game.Scripts.Coroutine>());
+				var animation = System.Linq.Enumerable.Last(camera.GameObject.GetComponents<Game.Scripts.Coroutine>());
 				animation.OnStart();
 				Program.Tests.GameBoard.GameLogicTests.RunOut(animation);
 
 				Assert.Equal(new Vector3(7, 10, 9), camera.Camera.Transform.Position);
 			});
 		}
+
+		/// <summary>
+		/// The map's camera beside a player, with no map.
+		/// </summary>
+		static CampaignCamera PlayersCamera(GameApplication application)
+		{
+			var player = RewardFacadeTests.AddPlayer(application);
+			player.AddComponent<EventManager>();
+			var view = new GameObject(application.World, "MapCamera");
+			application.World.Root.AddChild(view);
+			view.AddComponent<CameraComponent>();
+			return view.AddComponent<CampaignCamera>();
+		}
+
 			/// <summary>
 		/// The map's camera over the player's map, whose first node stands at 3,5,-1: the map's
 		/// start has it focus that node. Touches reach it from the native core.
