@@ -292,7 +292,7 @@ namespace Game.Scripts
                     break;
 
                 case PowerupEvents.FX_SPLASH:
-                    var pickTile = BallTapLogic.collectSourcesToCluster.FirstOrDefault(t => t.Owner.Tag.Equals(tagToPaint));
+                    var pickTile = BallTapLogic.collectSourcesToCluster?.FirstOrDefault(t => t.Owner.Tag.Equals(tagToPaint));
                     bool bucketDestrRender = GameObject.Parent.Components.Get<Destructible.DestructibleItem>().DestructionABCompatible.GetComponent<RenderComponent>().Running;
                     bool bucketRender = GameObject.Parent.GetComponent<RenderComponent>().Running;
                     if (bucketRender == true && bucketDestrRender == true && (pickTile != null || BallTapLogic.collectSourcesToCluster == null))
