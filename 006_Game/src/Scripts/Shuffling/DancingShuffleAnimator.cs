@@ -92,12 +92,10 @@ namespace Game.Scripts.Shuffling
                     easing: easingIn
                 );
 
-                // The lerp factor is not the tick value. It is the share of the drop already
-                // covered, measured from the tile's current position against the full drop length.
                 TaskAnimation
                 (
                     duration: jumpDuration / 2f,
-                    onTick: e => tile.LabelTile.BongoObject.Position = Vector3f.Lerp(new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z + liftHeight), new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z), Vector3f.Distance(tile.LabelTile.BongoObject.Position, new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z + liftHeight)) / Vector3f.Distance(new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z + liftHeight), new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z)))
+                    onTick: e => tile.LabelTile.BongoObject.Position = Vector3f.Lerp(new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z + liftHeight), new Vector3f(shuffleChange.NewPosition.X, shuffleChange.NewPosition.Y, shuffleChange.NewPosition.Z), e)
                 );
 
                 TaskAnimation
