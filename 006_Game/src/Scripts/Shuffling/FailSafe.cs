@@ -19,6 +19,7 @@ namespace Game.Scripts.Shuffling
         private GraphBasedShuffleMethod shuffleMethod;
         private IShuffleAnimator shuffleAnimator;
         private bool shouldHelp;
+        private bool blastStopped;
 
         /// <summary>
         /// The name of the check running: "Help" or "Interrupted"; the coroutines run by name.
@@ -56,10 +57,15 @@ namespace Game.Scripts.Shuffling
         private void Help(bool interrupted)
         {
             // Only a running regular check is stopped before a new coroutine is started under the
-            // state name.
+            // state name; blasting it stopped for a shuffle resumes.
             if (state == "Help")
             {
                 StopCoroutine(state);
+                if (blastStopped)
+                {
+                    blastStopped = false;
+                    tapLogic.ResumeBlast();
+                }
             }
 
             state = interrupted ? "Interrupted" : "Help";
@@ -114,14 +120,16 @@ namespace Game.Scripts.Shuffling
                 if (shouldHelp)
                 {
                     // Blasting stays stopped through both the shuffle and its animation, and
-                    // resumes only after the animation finishes.
+                    // resumes after the animation finishes or when Help stops the check.
                     tapLogic.StopBlast();
+                    blastStopped = true;
                     
                     IShuffleMethod.Result shuffleResult = shuffleMethod.Shuffle(staged.Visible);
                 
                     yield return shuffleAnimator.Animate(shuffleResult.Changes);
                 
                     tapLogic.ResumeBlast();
+                    blastStopped = false;
                 }
 
                 // Set true only when the coroutine starts, so after the first pass it stays false
