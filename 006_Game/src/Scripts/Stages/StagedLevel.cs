@@ -312,8 +312,8 @@ namespace Game.Scripts.Stages
 
                 var setFirstCringeStage = false;
                 // Walks back from stageIndex - 1 to previousStageIndex, collecting from the first
-                // Splitter onward. With previous 1, target 4 and stage 3 a splitter, the path is
-                // 3, 2, 1.
+                // Splitter onward, then adds the target. With previous 1, target 4 and stage 3 a
+                // splitter, the path is 3, 2, 1, 4.
                 for (var stageIndexIter = stageIndex - 1; stageIndexIter >= previousStageIndex; stageIndexIter--)
                 {
                     if (!setFirstCringeStage)
@@ -324,6 +324,7 @@ namespace Game.Scripts.Stages
                     }
                     cringeStagesPath.Add(stages[stageIndexIter]);
                 }
+                cringeStagesPath.Add(targetStage);
 
                 cringeSet.UnionWith(cringeStagesPath);
                 var cringeLCA_Stage = clusterizer.lcaFinder.GetLCA(cringeSet);
