@@ -218,10 +218,11 @@ namespace Ixtarex.Engine
 			// Apply material parameters
 			if (applyParametersOnCreate)
 			{
-				// Done only once, the first time the particle system is created
-				ApplyParameters ();
-				
+				// Done only once, the first time the particle system is created; the flag is
+				// cleared first so that the recorded values reach the kernels.
 				applyParametersOnCreate = false;
+				
+				ApplyParameters ();
 			}
 
 			base.OnCreate ();
@@ -231,8 +232,10 @@ namespace Ixtarex.Engine
 		void
 		ApplyParameters ()
 		{
+			// Names never given a value (null) keep the kernel's own.
 			foreach (var property in parameters)
-				SetParameterValue (property.Key, property.Value);
+				if (property.Value != null)
+					SetParameterValue (property.Key, property.Value);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
