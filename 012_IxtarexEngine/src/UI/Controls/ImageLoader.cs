@@ -72,7 +72,7 @@ namespace Ixtarex.Engine.UI.Controls
             }
         }
 
-        float _alteredWidth;
+        float _alteredWidth = float.NaN;
 
         public override float Width
         {
@@ -94,7 +94,7 @@ namespace Ixtarex.Engine.UI.Controls
             }
         }
 
-        float _alteredHeight;
+        float _alteredHeight = float.NaN;
 
         private string _basePath;
 
