@@ -116,25 +116,23 @@ namespace Ixtarex.Engine.UI.Flash.Media
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // Stage membership changes only while base.Enabled is already true. The field is
-                // added or removed only if it is not already in that state.
-                if (base.Enabled)
+                // The value is stored, and the field is added to or removed from the stage only
+                // if it is not already in that state.
+                base.Enabled = value;
+                if (value)
                 {
-                    if (value)
+                    if (!EngineConfig.Instance.Stage.Contains(this.Tf))
                     {
-                        if (!EngineConfig.Instance.Stage.Contains(this.Tf))
-                        {
-                            FlashLogManager.Log("[Add] DefaultSubtitleHandler.textfield", null);
-                            EngineConfig.Instance.Stage.AddChild(this.Tf);
-                        }
+                        FlashLogManager.Log("[Add] DefaultSubtitleHandler.textfield", null);
+                        EngineConfig.Instance.Stage.AddChild(this.Tf);
                     }
-                    else
+                }
+                else
+                {
+                    if (EngineConfig.Instance.Stage.Contains(this.Tf))
                     {
-                        if (EngineConfig.Instance.Stage.Contains(this.Tf))
-                        {
-                            FlashLogManager.Log("[Remove] DefaultSubtitleHandler.textfield", null);
-                            EngineConfig.Instance.Stage.RemoveChild(this.Tf, false);
-                        }
+                        FlashLogManager.Log("[Remove] DefaultSubtitleHandler.textfield", null);
+                        EngineConfig.Instance.Stage.RemoveChild(this.Tf, false);
                     }
                 }
             }
