@@ -316,6 +316,21 @@ namespace Ixtarex.Engine
         /// </summary>
         private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>
         {
+            {Ixtarex.Aspects.FastTokenKey.Compute("AxialDrop", 0), 0},
+            {Ixtarex.Aspects.FastTokenKey.Compute("AxialDropRange", 0), 1},
+            {Ixtarex.Aspects.FastTokenKey.Compute("AxialDropFalloff", 0), 2},
+            {Ixtarex.Aspects.FastTokenKey.Compute("AxialDropDamping", 0), 3},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalSpeed", 0), 4},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalSpeedRange", 0), 5},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalSpeedFalloff", 0), 6},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalSpeedDamping", 0), 7},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalMotionAngularVelocity", 0), 8},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalMotionRange", 0), 9},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalMotionFalloff", 0), 10},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalMotionDamping", 0), 11},
+            {Ixtarex.Aspects.FastTokenKey.Compute("OrbitalMotionType", 0), 12},
+            {Ixtarex.Aspects.FastTokenKey.Compute("Clockwise", 0), 13},
+            {Ixtarex.Aspects.FastTokenKey.Compute("LimitedRange", 0), 14}
         };
         /// <summary>
         /// The map is read with the indexer, so a pair that is not in the map throws
