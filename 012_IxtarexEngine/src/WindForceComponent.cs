@@ -141,6 +141,12 @@ namespace Ixtarex.Engine
         /// </summary>
         private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>
         {
+            {Ixtarex.Aspects.FastTokenKey.Compute("Strength", 0), 0},
+            {Ixtarex.Aspects.FastTokenKey.Compute("Decay", 0), 1},
+            {Ixtarex.Aspects.FastTokenKey.Compute("Type", 0), 2},
+            {Ixtarex.Aspects.FastTokenKey.Compute("Turbulence", 0), 3},
+            {Ixtarex.Aspects.FastTokenKey.Compute("Frequency", 0), 4},
+            {Ixtarex.Aspects.FastTokenKey.Compute("Scale", 0), 5}
         };
         /// <summary>
         /// A pair missing from the map makes the indexer throw KeyNotFoundException. A mapped
