@@ -50,8 +50,8 @@ namespace Ixtarex.Engine
                             this.InitComponentCache();
                         return this.boundedComponentsCache;
 
-                    // The full list is built only on first use. Later dirty reads refilter the
-                    // active subset from that same full list.
+                    // The full list and its subscriptions are built on first use. Later dirty
+                    // reads rebuild the full list and refilter the active subset from it.
                     case BoundedCacheBehavior.DynamicCache:
                         // build once
                         if (this.boundedComponentsCache == null)
@@ -62,6 +62,7 @@ namespace Ixtarex.Engine
                         // return the active bounded components or rebuild if needed
                         if (this.componentCacheDirty || (this.boundedActiveComponentsCache == null))
                         {
+                            this.boundedComponentsCache = new List<IBounded>(this.GameObject.Components.OfType<IBounded>());
                             this.boundedActiveComponentsCache = new List<IBounded>(boundedComponentsCache.Where(o => o.Active));
                             this.componentCacheDirty = false;
                         }
