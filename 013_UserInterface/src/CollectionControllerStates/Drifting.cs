@@ -69,14 +69,14 @@ namespace UserInterface.CollectionControllerStates
         /// </summary>
         public void TouchBegin(object sender, TouchEventArgs args)
         {
-            var stre = new Stretching(this.context, context.ContainerPoint);
+            context.state = new Stretching(this.context, context.ContainerPoint);
         }
 
         public void TouchMove(object sender, TouchEventArgs args)
         {
-            var dragging = new Dragging(this.context, context.ContainerPoint);
+            context.state = new Dragging(this.context, context.ContainerPoint);
             // Forwards this move so the first movement is not lost.
-            dragging.TouchMove(sender, args);
+            context.state.TouchMove(sender, args);
         }
 
         public void TouchEnd(object sender, TouchEventArgs args)
@@ -86,8 +86,9 @@ namespace UserInterface.CollectionControllerStates
 
         public void MouseScroll(object sender, System.EventArgs args)
         {
-            var dragg = new Dragging(this.context, context.ContainerPoint);
-            dragg.MouseScroll(sender, args);
+            // The wheel goes through Idle, which scrolls; Dragging ignores the wheel.
+            context.state = new Idle(this.context);
+            context.state.MouseScroll(sender, args);
         }
     }
 }
