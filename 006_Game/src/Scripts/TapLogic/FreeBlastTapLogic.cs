@@ -442,8 +442,8 @@ namespace Game.Scripts.TapLogic
                 stagedLevel.GameState == GameState.LevelFailed ||
                 stagedLevel.GameState == GameState.LevelFinished)
             {
-                // Don't refresh selection if the game ended.
-                areaTilesMoving = false;
+                // Don't refresh selection if the game ended: the wait treats the tiles as moving.
+                areaTilesMoving = true;
             }
 
             // Runs after 0.6 seconds. The moving flag is captured now, so movement that starts or
