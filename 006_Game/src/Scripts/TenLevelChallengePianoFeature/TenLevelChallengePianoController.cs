@@ -51,6 +51,7 @@ namespace Game.Scripts.TenLevelChallengePianoFeature
             async Task<bool> PlayPiano(int delaySeconds, int keyCount)
             {
                 await Timer.WaitAsync(delaySeconds);
+                PianoFeature.NextKeyPositionIndex = keyCount - 1;
                 var pianoPlay = new PianoPlay(PianoFeature);
                 pianoPlay.StartTask();
                 // KeyCount changes here, after Play starts. SwitchToDefaultKey below reads the new
