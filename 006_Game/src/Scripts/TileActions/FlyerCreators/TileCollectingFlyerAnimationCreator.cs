@@ -29,7 +29,7 @@ namespace Game.Scripts.TileActions.FlyerCreators
 		void CreateFlyer()
 		{
 			GameObject objectiveGameObject = new GameObject("Objective Flyer");
-			objectiveGameObject.GetComponentInParent<RootScene>().CachedTransform.AddChild(objectiveGameObject.CachedTransform);
+			GameObject.GetComponentInParent<RootScene>().CachedTransform.AddChild(objectiveGameObject.CachedTransform);
 
 			// Every flyer is initialised with the same flyerParameters, so it must be set before
 			// the first event.
