@@ -332,10 +332,10 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
-		/// Yields the node, then every remaining sibling with all its descendants, and only then
-		/// this node's children. Example: A has children B and C, and B has child D; the result is
-		/// A, B, C, D. Returns null when nodes is null or empty. As in DFRT_PreOrder, the predicate
-		/// filters only what is yielded.
+		/// Yields the nodes level by level: the node, its remaining siblings, then their children in
+		/// turn. Example: A has children B and C, B has child D and C has child E; the result is
+		/// A, B, C, D, E. Returns null when nodes is null or empty. As in DFRT_PreOrder, the
+		/// predicate filters only what is yielded.
 		/// </summary>
 		public static IEnumerable<TResult> BFRT_PreOrder<TNode, TResult> (
 				IEnumerable<TNode> nodes,
@@ -355,21 +355,14 @@ namespace Ixtarex.Util
 					results = results.Combo(selector(item));
 				}
 
-				// The siblings are recursed into before the children. Swapping this block with the
-				// children block below turns the order into the depth-first one.
+				// The node's children are queued behind the remaining siblings, so a level is
+				// yielded whole before the next one. A null child collection is a leaf.
+				newSplit = newSplit.Combo(children(item));
+
 				if(newSplit.Count() > 0)
 				{
 					results = results.Combo(BFRT_PreOrder(
 							newSplit, children, predicate, selector
-						));
-				}
-
-				IEnumerable<TNode> itemChildren = children(item);
-
-				if(itemChildren != null)
-				{
-					results = results.Combo(BFRT_PreOrder(
-							itemChildren, children, predicate, selector
 						));
 				}
 			}

@@ -45,9 +45,19 @@ namespace Program.Tests.Engine
 		public void RecursiveWalksGiveTheOrdersTheirCommentsDescribe()
 		{
 			Assert.Equal("ABDCE", Names(Traversal.DFRT_PreOrder_Collection(Forest())));
-			// Siblings with their descendants come before the node's own children.
+			// Each level comes whole before the next.
 			Assert.Equal("AEBCD", Names(Traversal.BFRT_PreOrder_Collection(Forest())));
 			Assert.Null(Traversal.DFRT_PreOrder_Collection(new List<Node>()));
+		}
+
+		[Fact]
+		public void TheRecursiveBreadthFirstWalkGivesEveryNodeOfALevelBeforeTheNextLevel()
+		{
+			List<Node> tree = Forest();
+			tree[0].Kids[1].Kids.Add(new Node { Name = "F" });
+
+			// B and C each have a child: D and F both come after C, in the order of their parents.
+			Assert.Equal("AEBCDF", Names(Traversal.BFRT_PreOrder_Collection(tree)));
 		}
 	}
 }
