@@ -136,10 +136,10 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateMeshList()
 		{
-			if (this.meshes != null && this.meshes.Count > 0)
+			if (this.meshes != null)
 			{
-				// The native list is rebuilt from scratch; only active, enabled meshes with a
-				// native node are added again.
+				// The native list is rebuilt from scratch, and left empty once the last mesh is
+				// removed; only active, enabled meshes with a native node are added again.
 				this.ClearMeshes_private();
 				foreach (MeshComponent meshComponent in this.meshes)
 				{
