@@ -121,7 +121,10 @@ namespace Ixtarex.Engine
 					TagStaticMeshNode tag = gameobject.GetComponent<TagStaticMeshNode>();
 					if (tag != null)
 					{
-						tag.Activate();
+						if (value)
+							tag.Activate();
+						else
+							tag.OnDeactivate();
 					}
 				}
 			}
