@@ -102,13 +102,10 @@ namespace Ixtarex.Engine
                 darkIgnore = 0.01f;
                 lightIgnore = 0.01f;
 
-                // The 1x1 black texture is created only when the tone map has no command-line
-                // local mode override.
-                if (!toneMap.LocalModeOverrideFromCommandLine)
-                {
-                    blackTexture = new Texture(1, 1, TextureUsages.None, new ColorFormat(ColorFormats.A8R8G8B8, false));
-                    blackTexture.SetPixel(0, 0, Color.Black);
-                }
+                // The 1x1 black texture is the target of the fast-forward blit in UpdateExposure,
+                // which a command-line local mode override also takes.
+                blackTexture = new Texture(1, 1, TextureUsages.None, new ColorFormat(ColorFormats.A8R8G8B8, false));
+                blackTexture.SetPixel(0, 0, Color.Black);
             }
         }
 
