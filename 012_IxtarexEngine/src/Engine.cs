@@ -390,7 +390,7 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(int instanceId) {
-			LiveBroadcastComponent_Construct(instanceId);
+			InitSelf(LiveBroadcastComponent_Construct(instanceId));
 		}
 
 		/// <summary>
