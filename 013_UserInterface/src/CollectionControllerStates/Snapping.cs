@@ -66,15 +66,15 @@ namespace UserInterface.CollectionControllerStates
 
         public void TouchBegin(object sender, TouchEventArgs args)
         {
-            // A new touch stops the snap. The Stretching constructor takes over the context.
-            var stre = new Stretching(this.context, context.ContainerPoint);
+            // A new touch stops the snap, and Stretching becomes the list's state.
+            context.state = new Stretching(this.context, context.ContainerPoint);
             return;
         }
 
         public void TouchMove(object sender, TouchEventArgs args)
         {
-            var dragging = new Dragging(this.context, context.ContainerPoint);
-            dragging.TouchMove(sender, args);
+            context.state = new Dragging(this.context, context.ContainerPoint);
+            context.state.TouchMove(sender, args);
         }
 
         public void TouchEnd(object sender, TouchEventArgs args)
@@ -84,9 +84,9 @@ namespace UserInterface.CollectionControllerStates
 
         public void MouseScroll(object sender, System.EventArgs args)
         {
-            // The wheel goes through Dragging first, which disables redraws.
-            var dragg = new Dragging(this.context, context.ContainerPoint);
-            dragg.MouseScroll(sender, args);
+            // The wheel goes through Idle, which scrolls; Dragging ignores the wheel.
+            context.state = new Idle(this.context);
+            context.state.MouseScroll(sender, args);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace UserInterface.CollectionControllerStates
             }
             else
             {
-                var snapping = new Snapping(this.context);
+                context.state = new Snapping(this.context);
             }
         }
 
@@ -56,21 +56,21 @@ namespace UserInterface.CollectionControllerStates
 
         public void TouchMove(object sender, TouchEventArgs args)
         {
-            var dragging = new Dragging(this.context, context.ContainerPoint);
-            dragging.TouchMove(sender, args);
+            context.state = new Dragging(this.context, context.ContainerPoint);
+            context.state.TouchMove(sender, args);
         }
 
         public void TouchEnd(object sender, TouchEventArgs args)
         {
             // Release hands over to Drifting.
-            var drifting = new Drifting(this.context, args.stagePoint - context.DragFriction);
+            context.state = new Drifting(this.context, args.stagePoint - context.DragFriction);
         }
 
         public void MouseScroll(object sender, System.EventArgs ags)
         {
             // The wheel goes through Idle, which removes all listeners before scrolling.
-            var idle = new Idle(this.context);
-            idle.MouseScroll(sender, ags);
+            context.state = new Idle(this.context);
+            context.state.MouseScroll(sender, ags);
         }
     }
 }
