@@ -29,7 +29,8 @@ namespace UserInterface.Flyers
 
         /// <summary>
         /// Cancellation is checked on every tick before the pause flag. A cancelled flyer therefore
-        /// still calls onComplete and detaches, even while paused.
+        /// still calls onComplete (unless it has arrived and called it already) and detaches, even
+        /// while paused.
         /// </summary>
         public CancellationToken CancellationToken
         {
@@ -122,8 +123,9 @@ namespace UserInterface.Flyers
 
             if (this.CancellationToken != null && this.CancellationToken.IsCancellationRequested)
             {
-                // The callback runs before Kill, so it sees the tween still attached to the VFX.
-                if (this.onComplete != null)
+                // The callback runs before Kill, so it sees the tween still attached to the VFX. A
+                // flyer in Outro reported its arrival already, so it is not reported again.
+                if (this.onComplete != null && this.state != FlyerTween.State.Outro)
                     this.onComplete(this);
 
                 this.Kill();
