@@ -74,9 +74,10 @@ namespace UserInterface.Labels
                 yRotation: labelTile.FlipTile ? 180 : 0
             );
             
-            // The previous bitmap is drawn into the new data before it is replaced.
+            // The previous bitmap shows the data released above, so it is disposed, not drawn into
+            // the new data, before it is replaced.
             if(bitmap != null)
-                newBitmapData.Draw(bitmap);
+                bitmap.Dispose();
             bitmap = new Bitmap(newBitmapData);
             
             // Subscribe after cacheKey is set, so invalidation of the new key is caught.
