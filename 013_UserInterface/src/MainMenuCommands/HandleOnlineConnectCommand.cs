@@ -85,11 +85,11 @@ namespace UserInterface.MainMenuCommands
 
         public async Task Execute(string forceReason = null)
         {
-            // Nothing happens unless canExecute is set. In ONLINE mode only CONNECTED or
-            // PENDING_LOGIN get past this point.
+            // Nothing happens unless canExecute is set. In ONLINE mode only OFFLINE (disconnected,
+            // to log in), ONLINE (connected) or PENDING_LOGIN get past this point.
             if (!canExecute
                 || (SessionSave.OnlineMode == EasyOnlineComponent.EOnlineMode.ONLINE
-                    && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.ONLINE
+                    && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.OFFLINE && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.ONLINE
                     && easyOnline.ConnectionStatus != EasyOnlineComponent.EConnectionStatus.PENDING_LOGIN))
             {
                 return;
