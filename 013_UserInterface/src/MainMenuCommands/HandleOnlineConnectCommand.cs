@@ -171,9 +171,10 @@ namespace UserInterface.MainMenuCommands
                         }
                     }
                 }
-                else if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.PENDING_LOGIN)
+                else if (easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.ONLINE || easyOnline.ConnectionStatus == EasyOnlineComponent.EConnectionStatus.PENDING_LOGIN)
                 {
-                    // A pending login counts as logged in, so the transaction steps below run.
+                    // A connected status or a pending login counts as logged in, so the transaction
+                    // steps below run.
                     isLoggedOut = false;
                 }
             }
