@@ -28,11 +28,19 @@ namespace Ixtarex.Engine
         static extern void FlashEngine_TextfieldSetRenderCallback(IntPtr handler, IntPtr callback);
 
         /// <summary>
-        /// Sets the transforms of a field's first glyphs, one for each entry of the list.
+        /// Sets the transforms of a field's first glyphs, one for each entry of the list. The native
+        /// side copies them, as it does a single slot's, so the list's pin is freed after the call.
         /// </summary>
         public static void TextfieldSetGlyphTransform(IntPtr handler, GlyphTransformList transforms)
         {
-            FlashEngine_TextfieldSetGlyphTransforms(handler, ref transforms);
+            try
+            {
+                FlashEngine_TextfieldSetGlyphTransforms(handler, ref transforms);
+            }
+            finally
+            {
+                transforms.pin.Free();
+            }
         }
 
         /// <summary>

@@ -13,7 +13,8 @@ namespace Program.Tests.UI
 	/// setter changes one value of the format and keeps the others, and the format reaches the
 	/// native field; a width goes to the native field in twips, ends a squeeze and reads back as
 	/// set. A field made from a movie's definition takes its text, size and options; anti-spill
-	/// lowers a dynamic field's font until its text fits.
+	/// lowers a dynamic field's font until its text fits. Glyph transforms set on a field are not
+	/// kept pinned once the native field has them.
 	/// </summary>
 	public unsafe class TextfieldTests
 	{
@@ -135,6 +136,35 @@ namespace Program.Tests.UI
 			Assert.Null(field.Native);
 		}
 	
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static WeakReference SetGlyphTransformsOf(Textfield field)
+		{
+			var transforms = new GlyphTransform[] { GlyphTransform.Identity, GlyphTransform.Identity };
+			field.SetGlyphTransforms(transforms);
+			return new WeakReference(transforms);
+		}
+
+		[Fact]
+		public void GlyphTransformsSetOnAFieldAreNotKeptPinnedAfterTheCall()
+		{
+			var data = new EditTextDefinitionData
+			{
+				Bounds = new SWFRect(0, 0, 2000, 600),
+				Flags = new FlashEditTextFlags { FONTHEIGHT = 240 },
+				InitialText = "Level 12",
+			};
+			var field = (Textfield)new EditTextDefinition(null, 10, data).CreateInstance();
+			Assert.NotEqual(IntPtr.Zero, field.Handler);
+
+			WeakReference transforms = SetGlyphTransformsOf(field);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			GC.Collect();
+
+			Assert.False(transforms.IsAlive);
+			GC.KeepAlive(field);
+		}
+
 		private static int fontSize;
 
 		[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]

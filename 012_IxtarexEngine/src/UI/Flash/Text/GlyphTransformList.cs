@@ -6,7 +6,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
 {
     /// <summary>
     /// Passes a glyph transform array to the native side as a count plus the address of pinned
-    /// memory.
+    /// memory, pinned until the call that passes it frees the pin.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 1)]
     internal struct GlyphTransformList
@@ -17,7 +17,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             this.length = transforms.Length;
             // The array is pinned so its address stays fixed while native code reads it. A null
             // array throws on Length.
-            this.glyphTransformPtr = GCHandle.Alloc(transforms, GCHandleType.Pinned).AddrOfPinnedObject();
+            this.glyphTransformPtr = (this.pin = GCHandle.Alloc(transforms, GCHandleType.Pinned)).AddrOfPinnedObject();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,11 +38,17 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 }
             }
             this.length = transforms.Length;
-            this.glyphTransformPtr = GCHandle.Alloc(array, GCHandleType.Pinned).AddrOfPinnedObject();
+            this.glyphTransformPtr = (this.pin = GCHandle.Alloc(array, GCHandleType.Pinned)).AddrOfPinnedObject();
         }
 
         public int length;
 
         public IntPtr glyphTransformPtr;
+
+        /// <summary>
+        /// The pin of the array, freed once the native side has read it; it lies after the two
+        /// fields the native side reads.
+        /// </summary>
+        internal GCHandle pin;
     }
 }
