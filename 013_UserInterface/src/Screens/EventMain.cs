@@ -131,6 +131,7 @@ namespace UserInterface.Screens
         EventMainForCollection(EventMain eventMain)
         {
             EventMain = eventMain;
+            showPhotoWall = new UserInterface.MainMenuCommands.ShowPhotoWall(eventMain);
         }
 
         public IEventMainHeaderUpdater CreateHeaderUpdater()
