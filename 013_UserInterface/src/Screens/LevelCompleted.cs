@@ -195,7 +195,7 @@ namespace UserInterface.Screens
             if(levelCompletedBonusGold.getChildByName("bg") != null)
             {
                 levelCompletedBonusGold.removeChild(levelCompletedBonusGold.getChildByName("bg"));
-                bgBonusGold.Parent.removeChild(bgBonusGold);
+                bgBonusGold.Parent?.removeChild(bgBonusGold);
             }
             levelCompletedBonusGold.addChildAt(bgBonusGold, 1);
             bgBonusGold.x = 0;
