@@ -158,8 +158,9 @@ namespace UserInterface.Screens
 
         /// <summary>
         /// Order matters here. levelInfo, itemDataTable and characterManager must be set before the
-        /// Init/Set calls that read them, and SetUnlockableCharacter must fill allCharacters before
-        /// InitCharacterDisplay.
+        /// Init/Set calls that read them, and allCharacters must be filled before
+        /// InitCharacterDisplay: by SetUnlockableCharacter for a booster unit, otherwise in the
+        /// first proposers' order.
         /// </summary>
         protected override void OnAddedToStage(object sender, EventArgs e)
         {
@@ -173,6 +174,8 @@ namespace UserInterface.Screens
 
             if (characterManager.IsBoosterUnit[levelInfo.UnitType])
                 SetUnlockableCharacter();
+            else
+                allCharacters = AppInstance.CharacterDataTable.GetCharacterArrayFromList(AppInstance.CharacterDataTable.GetFirstProposerCharacters().ToList());
 
             playPauseBtn.visible = false;
 
