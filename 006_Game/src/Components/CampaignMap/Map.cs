@@ -418,11 +418,11 @@ namespace Game.Components.CampaignMap
                 var progression = Find.First<Progression>();
 
                 var lastUnlockedNarrativeId = progression.NarrativeUnlocked[^1];
-                // Requires at least one unlocked narrative whose id has three or more characters,
-                // and at least two completed narratives sharing its first three characters. [^2]
-                // takes the second-to-last match. With "ch2_05" last unlocked and completed
-                // matches [ch2_01, ch2_02, ch2_03], the target is ch2_02.
-                var lastInteractedNarrative = progression.NarrativeCompleted.Where(n => n.StartsWith(lastUnlockedNarrativeId.Substring(0, 3))).ToList()[^2];
+                // Requires at least one unlocked narrative whose id has three or more characters.
+                // Takes the second-to-last completed narrative sharing its first three characters,
+                // the only one if one, else the last unlocked. With "ch2_05" last unlocked and
+                // matches [ch2_01, ch2_02, ch2_03], the target is ch2_02; with [ch2_01], ch2_01.
+                var lastInteractedNarrative = progression.NarrativeCompleted.Where(n => n.StartsWith(lastUnlockedNarrativeId.Substring(0, 3))).DefaultIfEmpty(lastUnlockedNarrativeId).TakeLast(2).First();
 
                 targetPoi = MapPoiManager.Instance.GetPoiFromPointOfInterestList(lastInteractedNarrative);
 

@@ -11,7 +11,7 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// The map cheats, and the map's navigational objects when tapped, move
 	/// the campaign map (which switches once a move) to the next location of the campaign table
-	/// and back, and past its end nothing moves.
+	/// and back, and past its end nothing moves; the map's camera moves toward a narrative's POI.
 	/// </summary>
 	[Collection("Start")]
 	public class MapCheatsTests
@@ -53,6 +53,39 @@ namespace Program.Tests.GameModel
 				MapCheats.SwitchToPreviousLocation();
 				Assert.Same(table.Locations[0], campaign.Redirection.Destination);
 				Assert.Same(table.Locations[1], campaign.Redirection.PrevRedirection.Destination);
+			});
+		}
+
+		/// <summary>
+		/// Moved without a target early in a chapter, with only one narrative of the chapter
+		/// completed, the map's camera centre moves halfway toward that narrative's POI.
+		/// </summary>
+		[Fact]
+		public void WithOneNarrativeOfTheChapterCompletedTheCameraMovesTowardItsPoi()
+		{
+			GameRun.InWorld(application =>
+			{
+				DataTableTests.AddTable<CampaignDataTable>(application, Locations);
+				CameraBrain brain = null;
+				MapPoiManager pois = null;
+				var campaign = StartMap(application, player =>
+				{
+					brain = player.AddComponent<CameraBrain>();
+					player.AddComponent<InventoryManager>();
+					pois = player.AddComponent<MapPoiManager>();
+				});
+				var progression = campaign.GetComponent<Progression>();
+				progression.NarrativeUnlocked.AddRange(new[] { "ch1_01", "ch2_01", "ch2_02" });
+				progression.NarrativeCompleted.AddRange(new[] { "ch1_01", "ch2_01" });
+				var node = new GameObject(application.World, "PoiNode");
+				application.World.Root.AddChild(node);
+				node.Transform.Position = new Vector3(10, 0, 4);
+				pois.CampaignPoiList.Items.Add(new Game.Components.CampaignMap.Locations.Poi("island",
+					new CampaignDataTable.PoiData { Narrative = "ch2_01" }, node, null, null, null));
+
+				campaign.GetComponent<Map>().TryMoveCameraToPOI();
+
+				Assert.Equal(new Vector3(5, 0, 2), brain.State.WorldCentre);
 			});
 		}
 
