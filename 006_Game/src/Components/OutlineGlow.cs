@@ -32,6 +32,7 @@ namespace Game.Components
 
 		float outlineWidth;
 		float blurAmount;
+		Color glowColor;
 
 		List<Material> characterMaterials;
 
@@ -82,6 +83,7 @@ namespace Game.Components
 		{
 			this.outlineWidth = outlineWidth;
 			this.blurAmount = blurAmount;
+			this.glowColor = glowColor;
 		}
 
 		protected override void OnCreate()
@@ -166,11 +168,11 @@ namespace Game.Components
 			SetOutlineEnabled(material, true);
 
 			var color = Colors.TransparentBlack;
-			// R, G and B all become 1 - blurAmount with alpha 0. For example, blurAmount 0.25
-			// gives 0.75 grey.
-			color.R = 1.0f - blurAmount;
-			color.G = color.R;
-			color.B = color.R;
+			// R, G and B become the glow colour's times 1 - blurAmount, with alpha 0. For example,
+			// a white glow with blurAmount 0.25 gives 0.75 grey.
+			color.R = glowColor.R * (1.0f - blurAmount);
+			color.G = glowColor.G * (1.0f - blurAmount);
+			color.B = glowColor.B * (1.0f - blurAmount);
 
             material.Set(outlineWidthParameterName, outlineWidth);
 			material.Set(outlineColorParameterName, color);
