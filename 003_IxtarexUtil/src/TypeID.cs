@@ -140,13 +140,13 @@ namespace Ixtarex.Util
                 typeEvaluator.CompareTypes(types);
             }
 
-            // A type still unregistered after the dependency pass is left unregistered.
-            if (typeIDs.ContainsKey(type) == false)
+            // A type already registered, by an earlier call or the dependency pass, keeps its ID.
+            if (typeIDs.ContainsKey(type) == true)
             {
                 return;
             }
 
-            Add(type, typeIDs[type]);
+            Add(type, new TypeID(HashName(type.FullName)));
         }
 
         /// <summary>

@@ -41,5 +41,14 @@ namespace Program.Tests.Util
 			Assert.Throws<Exception>(() => TypeID.EnableType(typeof(int[])));
 			Assert.Equal(TypeID.Null, TypeID.FromType(typeof(TypeIDTests)));
 		}
+
+		[Fact]
+		public void EnableTypeRegistersANewTypeWithoutItsDependencies()
+		{
+			// A type outside this assembly, so EnableAssembly's test has not registered it.
+			TypeID.EnableType(typeof(Version), false);
+
+			Assert.Equal(typeof(Version), TypeID.FromType(typeof(Version)).ToType());
+		}
 	}
 }
