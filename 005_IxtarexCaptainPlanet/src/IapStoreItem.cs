@@ -177,9 +177,9 @@ namespace Ixtarex.CaptainPlanet
             {
                 this.amount = (int)(itemJson["itemAmount"]);
                 // regularItemAmount is read only when itemAmount is present, and it is cast
-                // without its own presence check. Any JSON carrying itemAmount must also carry
-                // regularItemAmount, or the constructor throws.
-                this.replacedAmount = (int)(itemJson["regularItemAmount"]);
+                // without its own presence check. JSON carrying itemAmount without
+                // regularItemAmount leaves ReplacedAmount null, as the nullable cast gives.
+                this.replacedAmount = (int?)(itemJson["regularItemAmount"]);
             }
             if (itemJson["subscriptionDuration"] != null)
             {

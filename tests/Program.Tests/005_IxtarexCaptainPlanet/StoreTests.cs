@@ -85,7 +85,16 @@ namespace Program.Tests.OnlineServices
 		public void MalformedOffersFail()
 		{
 			Assert.Throws<ArgumentException>(() => new IapStoreItem(JObject.Parse(@"{ ""billingMethod"": ""cheque"" }")));
-			Assert.Throws<ArgumentNullException>(() => new IapStoreItem(JObject.Parse(@"{ ""itemAmount"": 3 }")));
+		}
+
+		[Fact]
+		public void AnOfferWithAnAmountButNoRegularAmountKeepsItsAmountAndNoReplacedOne()
+		{
+			var item = new IapStoreItem(JObject.Parse(@"{ ""entryId"": ""gems_small"", ""itemAmount"": 3 }"));
+
+			Assert.Equal("gems_small", item.EntryId);
+			Assert.Equal(3, item.Amount);
+			Assert.Null(item.ReplacedAmount);
 		}
 	}
 }
