@@ -55,10 +55,10 @@ namespace Game.BoardEffects
                 // not restart their fade.
                 if (firstTile != origin && (!litUpTiles.Contains(firstTile)))
                 {
-                    // A new tile is reset with ignoreDelays, which also drops it from litUpTiles,
-                    // then lit, then added back; keep this order. Example: showInitialDelay 0.1
-                    // and distanceDelay 0.05 light every new tile after 0.15 s.
-                    ResetTileHighlight(firstTile, hideTransitionTime, hideInitialDelay, true);
+                    // A new tile is reset at once with ignoreDelays, which also drops it from
+                    // litUpTiles, then lit, then added back; keep this order. Example:
+                    // showInitialDelay 0.1 and distanceDelay 0.05 light every new tile after 0.15 s.
+                    ResetTileHighlight(firstTile, hideTransitionTime, 0f, true);
                     LightUpTile(firstTile, showTransitionTime, fadeTarget, showInitialDelay + distanceDelay);
                     litUpTiles.Add(firstTile);
                 }

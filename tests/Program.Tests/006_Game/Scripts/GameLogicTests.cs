@@ -22,7 +22,8 @@ namespace Program.Tests.GameBoard
 	/// collection goal counts its collectables, a tile leaving the board is announced to the event hub once as removed (a
 	/// collected one as a discarded one), a tile added to a frozen board is frozen too,
 	/// reaching the goal wins the level once (a later move, the last one too, neither counts nor
-	/// loses it; the board effects restore the board as it ends), the last move fails it, moves
+	/// loses it; the board effects restore the board as it ends, and a tile newly selected stays
+	/// highlighted even when highlights hide later than they show), the last move fails it, moves
 	/// bought then let the player play on, and giving up ends it; the tile spawner spawns at its
 	/// waiting points once the level's requirements are hidden, again at a point its ball has
 	/// left, and at the next stage's once the stage transition is over.
@@ -304,6 +305,44 @@ namespace Program.Tests.GameBoard
 
 				Assert.True(logic.IsLevelEnded);
 				Assert.Equal(0.3f, opacity.GetFloat());
+			});
+		}
+
+		[Fact]
+		public void ANewlySelectedTileStaysLitWhenHighlightsHideLaterThanTheyShow()
+		{
+			GameRun.InWorld(application =>
+			{
+				var board = new GameObject(application.World, "Board");
+				application.World.Root.AddChild(board);
+				var highlights = board.AddComponent<TileHighlightManager>();
+				// Tiles as their template makes them: drawn with their material, with their light-up
+				// over a highlight mesh.
+				Tile HighlightableTile(string name)
+				{
+					var tile = NewTile(application.World, name);
+					tile.GameObject.GetComponent<MaterialComponent>().Material = new Material();
+					var mesh = new GameObject(application.World, "Highlight");
+					mesh.AddComponent<MaterialComponent>().Material = new Material { Name = "highlight" };
+					tile.GameObject.AddChild(mesh);
+					tile.GameObject.AddComponent<TileLightUp>();
+					return tile;
+				}
+				var origin = HighlightableTile("Origin");
+				var selected = HighlightableTile("Selected");
+
+				// Shown after 0.1 s, hidden after 0.5 s.
+				highlights.SetSelection(origin, new List<Tile> { origin, selected }, 0f, 1f, 0f, 0.1f, 0.5f, 0f);
+				// The board's waits run side by side, a frame at a time, as the world runs them.
+				var waits = board.GetComponents<Coroutine>().ToList();
+				InTenthSecondFrames(() =>
+				{
+					for (int frame = 0; frame < 20; frame++)
+						waits.ForEach(wait => wait.OnUpdate());
+					selected.TileLightUp.OnUpdate();
+				});
+
+				Assert.True(selected.GameObject.Find("Highlight").Enabled);
 			});
 		}
 
