@@ -237,9 +237,9 @@ namespace Game.Components
                     unlock = characterData.CustomizationID;
                 }
 
-                // Holds every POI of each location that has a matching ID, so First() is that
-                // location's first POI. For "-1", only a POI with that ID matches.
-                var pois = campaignDataTable.Locations.Where(location => location.Pois.Any(poi => poi.POI == unlock)).SelectMany(location => location.Pois);
+                // Holds only the POIs with a matching ID, so First() is the unlocked POI. For "-1",
+                // only a POI with that ID matches.
+                var pois = campaignDataTable.Locations.Where(location => location.Pois.Any(poi => poi.POI == unlock)).SelectMany(location => location.Pois.Where(poi => poi.POI == unlock));
 
                 // pois is deferred, so each Any or First call re-runs the query.
                 if (pois.Any() == true)

@@ -1,5 +1,6 @@
 using Game.Components;
 using Game.DataTables;
+using Game.Rewards;
 using Game.Scripts.Events;
 using Ixtarex.Engine;
 using Xunit;
@@ -9,7 +10,8 @@ namespace Program.Tests.GameModel
 	/// <summary>
 	/// The end of a story at a POI: the campaign, started by the player's progression, sets
 	/// the POI of a finished customization narrative to that customization; a POI it does not
-	/// hold (an event location's) leaves the levels as they were.
+	/// hold (an event location's) leaves the levels as they were. A character unlocked unlocks the
+	/// POI of the customization it names.
 	/// </summary>
 	[Collection("Start")]
 	public class POICustomizationTests
@@ -38,6 +40,32 @@ namespace Program.Tests.GameModel
 				campaign.SetCustomizationOfPOI(table.POIsByNarrativeID["tower_intro"]);
 				Assert.Same(levels, campaign.Customizations);
 				Assert.False(levels.ContainsKey("tower"));
+			});
+		}
+
+		[Fact]
+		public void ACharacterUnlocksTheCustomizationPoiItNamesNotItsLocationsFirst()
+		{
+			GameRun.InWorld(application =>
+			{
+				DataTableTests.AddTable<CharacterDataTable>(application, @"[
+					{ ""Id"": ""elsa"", ""CustomizationID"": ""2"" } ]");
+				DataTableTests.AddTable<CampaignDataTable>(application, @"[
+					{ ""Id"": ""island"", ""Type"": ""Island"", ""Pois"": [
+						{ ""POI"": ""1"", ""Type"": ""Building"" }, { ""POI"": ""2"", ""Type"": ""Building"" } ] } ]");
+				DataTableTests.AddTable<NarrativeDataTable>(application, "[]");
+				var player = RewardFacadeTests.AddPlayer(application);
+				player.AddComponent<EventManager>();
+				player.AddComponent<Progression>();
+				player.AddComponent<Economy>();
+				player.AddComponent<CharacterRewardManager>();
+				player.AddComponent<RewardFacade>();
+				var campaign = player.GetComponent<Campaign>();
+
+				IReward reward = new CharacterReward { CharacterId = "elsa" };
+				reward.Receive(1);
+
+				Assert.Equal("2", Assert.Single(campaign.NarrativeUnlockedPOIs).POI);
 			});
 		}
 	}
