@@ -37,21 +37,15 @@ namespace Program.Tests.GameBoard
 
 				staged.GameState = GameState.LevelFinished;
 				level.MoveFinishedCallback();
-				Time frameTime = Time.DeltaTime;
-				try
+				GameLogicTests.InTenthSecondFrames(() =>
 				{
-					Time.DeltaTime = 0.1f;
 					foreach (var coroutine in level.GameObject.GetComponents<Coroutine>().ToList())
 					{
 						coroutine.OnStart();
 						for (int frame = 0; frame < 20 && !coroutine.Task.IsCompleted; frame++)
 							coroutine.OnUpdate();
 					}
-				}
-				finally
-				{
-					Time.DeltaTime = frameTime;
-				}
+				});
 
 				var input = (InputManager.InputHook)typeof(FreeBlastTapLogic).GetField("inputHook", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tapLogic);
 				Assert.False(input.Enabled);

@@ -130,7 +130,7 @@ namespace Program.Tests.GameBoard
 		/// <summary>
 		/// Runs the action with frames a tenth of a second long, as the board's waits count them.
 		/// </summary>
-		static void InTenthSecondFrames(Action action)
+		internal static void InTenthSecondFrames(Action action)
 		{
 			Time frame = Time.DeltaTime;
 			try
