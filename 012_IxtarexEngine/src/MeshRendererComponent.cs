@@ -73,10 +73,10 @@ namespace Ixtarex.Engine
 			if (this.meshes.Add(mesh))
 			{
 				mesh.renderers.Add(this);
-				this.MeshesDirty = true;
+				this.meshesChanged = true;
 				if (mesh.SceneNode != IntPtr.Zero)
 				{
-					this.AddMesh_private(mesh.SceneNode);
+					this.Update();
 				}
 			}
 		}

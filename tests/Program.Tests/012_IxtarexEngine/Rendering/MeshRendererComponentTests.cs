@@ -65,5 +65,30 @@ namespace Program.Tests.Engine
 				StandInOverrides.Set("MeshRendererComponent_ClearMeshes_private", IntPtr.Zero);
 			}
 		}
+
+		[Fact]
+		public void AnAddedMeshWithANativeNodeIsDrawnOnce()
+		{
+			StandInOverrides.Set("MeshRendererComponent_AddMesh_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&AddMesh);
+			StandInOverrides.Set("MeshRendererComponent_ClearMeshes_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&ClearMeshes);
+			try
+			{
+				var tile = new GameObject("tile");
+				var renderer = tile.AddComponent<MeshRendererComponent>();
+				IntPtr native = ((INativeReference)renderer).Self;
+				var mesh = tile.AddComponent<MeshComponent>();
+				IntPtr meshNode = ((INativeReference)mesh).Self;
+
+				renderer.AddMesh(mesh);
+
+				lock (drawn)
+					Assert.Equal(new[] { meshNode }, drawn[native]);
+			}
+			finally
+			{
+				StandInOverrides.Set("MeshRendererComponent_AddMesh_private", IntPtr.Zero);
+				StandInOverrides.Set("MeshRendererComponent_ClearMeshes_private", IntPtr.Zero);
+			}
+		}
 	}
 }
