@@ -310,9 +310,9 @@ namespace Ixtarex.Engine
 
             this.isPulse = isPulse;
 
-            // Only the sign of duration is used: a positive value also runs the single-argument
-            // overload.
-            if (duration > 0)
+            // Only the sign of duration is used: a zero or negative value also runs the
+            // single-argument overload, which starts from the target just stored, so the fade jumps.
+            if (duration <= 0)
                 FadeTo(opacity);
         }
 

@@ -103,5 +103,29 @@ namespace Program.Tests.Engine
 
 			Assert.Equal(new Vector4(0.4f, 0, 0, 0), material.Material.Parameters["_BlinkFade"].Value);
 		}
+
+		[Fact]
+		public void AFadeGivenADurationIsHalfwayAtHalfItsProgress()
+		{
+			var button = new GameObject("button");
+			var material = button.AddComponent<MaterialComponent>();
+			material.FileName = "icon.bdae";
+			var fade = button.AddComponent<FadeComponent>();
+			fade.UpdateMaterials();
+
+			fade.FadeTo(0.4f, 1f);
+			Time frame = Time.DeltaTime;
+			try
+			{
+				Time.DeltaTime = 50f;
+				fade.OnUpdate();
+			}
+			finally
+			{
+				Time.DeltaTime = frame;
+			}
+
+			Assert.Equal(0.2f, ((Vector4)material.Material.Parameters["_BlinkFade"].Value).X, 5);
+		}
 	}
 }
