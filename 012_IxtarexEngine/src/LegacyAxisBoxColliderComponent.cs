@@ -96,10 +96,12 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// No fast-access tokens are handled, so every call is ignored.
+        /// Token 0 is the collider's layer, as in the base class; other tokens are ignored.
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            if (token == 0)
+                CollisionLayer = (CollisionLayer)value;
         }
     }
 }
