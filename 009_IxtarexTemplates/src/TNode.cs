@@ -149,8 +149,8 @@ namespace Ixtarex.Templates
                     if (oldParent != null)
                         oldParent.RemoveNode(this);
 
-                    if (parent != null)
-                        parent.Add(this);
+                    if (value != null)
+                        value.Add(this);
 
                     this.OnChanged();
                 }

@@ -68,5 +68,19 @@ namespace Program.Tests.Templates
 			Assert.Null(crate.Parent);
 			Assert.Equal(0, crate.Count);
 		}
+
+		[Fact]
+		public void ANodeGivenANewParentMovesToIt()
+		{
+			var level = Level();
+			var crate = level.TryGet("Crate");
+			var shelf = new TObject(new TName("Shelf", TNameType.Property));
+
+			crate.Parent = shelf;
+
+			Assert.Null(level.TryGet("Crate"));
+			Assert.Same(shelf, crate.Parent);
+			Assert.Same(crate, shelf.TryGet("Crate"));
+		}
 	}
 }
