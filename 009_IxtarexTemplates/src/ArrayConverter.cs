@@ -7,8 +7,8 @@ using System.Linq;
 namespace Ixtarex.Templates
 {
 	/// <summary>
-	/// Converter for array instances. Before converting the value it grows the collection so that
-	/// the highest bracketed index among the node's children has a slot.
+	/// Converter for array instances. Before converting the value it grows a collection not of fixed
+	/// size (an array is) so that the highest bracketed index among the node's children has a slot.
 	/// </summary>
 	internal class ArrayConverter : DefaultConverter
 	{
@@ -31,7 +31,7 @@ namespace Ixtarex.Templates
 			System.Collections.IList colle = (System.Collections.IList)instance;
 
 			TNode valueNode = value as TNode;
-			if (valueNode != null && colle != null)
+			if (valueNode != null && colle != null && !colle.IsFixedSize)
 			{
 				// Only children whose names start with "[" count. For example, children "[0]" and
 				// "[3]" give max 3, and with Count 2 that means 3 - 2 + 1 = 2 default slots are

@@ -96,6 +96,21 @@ namespace Program.Tests.Templates
 			Assert.Equal("found", box.Label);
 		}
 
+		[Fact]
+		public void AnArrayElementIsSetThoughItsValueHasMoreIndicesThanTheArray()
+		{
+			var rows = new int[2][];
+			var row = new TArray(new TName("[1]", TNameType.Integer));
+			for (int i = 0; i < 3; i++)
+				row.Add(new TValue(new TName("[" + i + "]", TNameType.Integer), i + 4));
+			var context = new TemplateContext();
+
+			context.GetConverter(rows.GetType()).SetNodeValue(rows, row.Name, row, context);
+
+			Assert.Equal(2, rows.Length);
+			Assert.Equal(new[] { 4, 5, 6 }, rows[1]);
+		}
+
 		class Recorder : ITemplateErrorHandler
 		{
 			public List<string> Properties = new List<string>();
