@@ -349,7 +349,8 @@ namespace Game.SideProgress
 			campaignDataTable.Adventure.Maps[0].PortalScriptValid = true;
 			campaignDataTable.Adventure.Maps[1].PortalScriptValid = true;
 			campaignDataTable.FindArea(LevelManager.Instance.CurrentLevel.Data.Chapter).Adventure.MaxAreaLevel = LevelManager.Instance.CurrentLevel.Data.Level;
-			ConfiguredEvent = null;
+			if (ConfiguredEvent?.Name == ActiveEvent.Name) // a different configured event stays: AddEvent adds it next
+				ConfiguredEvent = null;
 			ActiveEvent = null;
 		}
 

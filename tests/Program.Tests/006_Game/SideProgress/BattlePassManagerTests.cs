@@ -133,6 +133,38 @@ namespace Program.Tests.SideProgress
 		}
 
 		/// <summary>
+		/// When the TLE config table names another event while one runs, the running event is
+		/// removed and the newly configured one (its pack mounted) becomes the active, started event.
+		/// </summary>
+		[Fact]
+		public void ANewlyConfiguredEventTakesThePlaceOfTheRunningOne()
+		{
+			GameRun.InWorld(application =>
+			{
+				var (levels, _) = LifeManagerTests.AddLives(application);
+				var now = System.DateTimeOffset.UtcNow;
+				string config(string name) => $@"[ {{ ""TLEActiveEventName"": ""{name}"", ""LevelLineName"": ""{name}"", ""IsNotEndTimeValid"": true,
+					""TLEStartTime"": {now.AddDays(-1).ToUnixTimeMilliseconds()}, ""TLEEndTime"": {now.AddDays(6).ToUnixTimeMilliseconds()} }} ]";
+				var table = DataTableTests.AddTable<TLEConfigDataTable>(application, config("Autumn"));
+				DataTableTests.AddTable<CampaignDataTable>(application, @"[ { ""Id"": ""island"", ""Pois"": [] } ]");
+				var mounted = (Dictionary<string, string>)typeof(DlcManager).GetField("mountedDLCs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DlcManager.Instance);
+				mounted["TLE_Autumn"] = mounted["TLE_Winter"] = "pack";
+				var side = new GameObject(application.World, "SideProgress") { Enabled = false };
+				application.World.Root.AddChild(side);
+				var manager = side.AddComponent<SideProgressManager>();
+				side.Enabled = true;
+				manager.OnUpdate();
+				Assert.Equal(("Autumn", true), (manager.ActiveEvent.Name, manager.ActiveEvent.IsActive));
+
+				levels.CurrentLevel.Data.Chapter = 1;
+				DataTableTests.ReadRows(table, config("Winter"));
+				manager.OnUpdate();
+
+				Assert.Equal(("Winter", true), (manager.ActiveEvent.Name, manager.ActiveEvent.IsActive));
+			});
+		}
+
+		/// <summary>
 		/// The pass's tiers hold the rewards of the TLE level rows, two rows a tier (the free
 		/// reward first, the extra one second), when it is made and when the table is read anew.
 		/// </summary>
