@@ -317,7 +317,10 @@ namespace Game.SocialEvents.Scoring
 			SocialEvent.EventManager.OnLevelFinished -= LevelFinished;
 
 			if (!args.Success)
+			{
+				UnaccountedScore = 0;
 				return;
+			}
 
 			AddScore(UnaccountedScore);
 
