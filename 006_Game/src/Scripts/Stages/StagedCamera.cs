@@ -302,6 +302,8 @@ namespace Game.Scripts.Stages
 
                     if (snapToTarget)
                         SearchAndFollowTile(targetStage.TargetTag, onComplete);
+                    else
+                        onComplete?.Invoke();
 
                     cameraMovementSpeed = 12;
                 }
