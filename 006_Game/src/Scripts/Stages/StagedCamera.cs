@@ -250,7 +250,7 @@ namespace Game.Scripts.Stages
                 if (targetStage != currentStage)
                 {
                     var x = leveledgeMeshGenerator.NoChangeEntityMask;
-                    currentStage.SetAllChildrenActive(false, x);
+                    currentStage?.SetAllChildrenActive(false, x);
 
                     targetStage.EnableUniqueCamera();
                     targetStage.UpdateProjection();

@@ -30,6 +30,21 @@ namespace Program.Tests.GameBoard
 			return stage;
 		}
 
+		/// <summary>
+		/// A staged camera under a level that is not started, with its level edges.
+		/// </summary>
+		static StagedCamera NewCamera(Ixtarex.Engine.World world, GameObject level)
+		{
+			var cameraObject = new GameObject(world, "StagedCamera");
+			level.AddChild(cameraObject);
+			world.Root.AddChild(new GameObject(world, "LevelEdgeGlow"));
+			cameraObject.AddComponent<CameraComponent>();
+			cameraObject.AddComponent<LevelEdgeMeshGenerator>();
+			var camera = cameraObject.AddComponent<StagedCamera>();
+			camera.OnStart();
+			return camera;
+		}
+
 		[Fact]
 		public void AMoveToAnotherStageWithoutSnappingTellsTheCallerWhenItIsDone()
 		{
@@ -37,19 +52,34 @@ namespace Program.Tests.GameBoard
 			{
 				var world = application.World;
 				var level = new GameObject(world, "Level") { Enabled = false };
-				var cameraObject = new GameObject(world, "StagedCamera");
-				level.AddChild(cameraObject);
-				world.Root.AddChild(new GameObject(world, "LevelEdgeGlow"));
-				cameraObject.AddComponent<CameraComponent>();
-				cameraObject.AddComponent<LevelEdgeMeshGenerator>();
-				var camera = cameraObject.AddComponent<StagedCamera>();
-				camera.OnStart();
+				var camera = NewCamera(world, level);
 				var first = NewStage(level, "First");
 				var second = NewStage(level, "Second");
 				camera.SetStage(first);
 
 				bool done = false;
 				camera.MoveCameraToStage(second, onComplete: () => done = true);
+				GameLogicTests.RunOut(world.Root.GetComponents<Coroutine>().Last());
+
+				Assert.True(done);
+			});
+		}
+
+		/// <summary>
+		/// The staged level's first move: the camera has no stage yet.
+		/// </summary>
+		[Fact]
+		public void TheFirstMoveOfACameraWithNoStageYetEndsOnTheStage()
+		{
+			GameRun.InWorld(application =>
+			{
+				var world = application.World;
+				var level = new GameObject(world, "Level") { Enabled = false };
+				var camera = NewCamera(world, level);
+				var first = NewStage(level, "First");
+
+				bool done = false;
+				camera.MoveCameraToStage(first, onComplete: () => done = true);
 				GameLogicTests.RunOut(world.Root.GetComponents<Coroutine>().Last());
 
 				Assert.True(done);
