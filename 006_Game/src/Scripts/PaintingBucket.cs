@@ -287,7 +287,7 @@ namespace Game.Scripts
                         chain.Add(targetTile);
                         chain.Color = tagToPaint;
                         GameObject.StartTemplate(Template.Get(PowerupEvents.FX_TEMPLATE_LL + trailTemplateName), false, rot.ToString(), "" + targetTile.ID, trailTemplateName);
-                        this.level.StartCoroutine(UpdateTrail(GameObject, targetTile, chain));
+                        State.StartCoroutine(UpdateTrail(GameObject, targetTile, chain));
                     }
                     break;
 
