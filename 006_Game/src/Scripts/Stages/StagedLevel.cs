@@ -381,6 +381,7 @@ namespace Game.Scripts.Stages
                 isInTransition = true;
                 camera.MoveCameraToStage(targetStage, onComplete: OnCameraMoveComplete);
             }
+            previousStageIndex = stageIndex;
         }
 
         public int CurrentStageIndex => currentStageIndex;
