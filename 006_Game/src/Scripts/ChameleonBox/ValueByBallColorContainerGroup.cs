@@ -61,10 +61,10 @@ namespace Game.Scripts.ChameleonBox
 
         private void StartListenContainer(ValueByBallColorContainer container)
         {
-            // This runs before the handler is attached, so anything it raises is not seen by this
-            // group.
-            container.ForceContructorToCallOnEnabledChanged();
+            // The handler is attached first, so the forced change sets this group's Enabled from
+            // the containers' current state.
             container.OnEnabledChanged += OnAnyContainerChanged;
+            container.ForceContructorToCallOnEnabledChanged();
         }
 
         private void StopListenContainer(ValueByBallColorContainer container)
