@@ -58,7 +58,7 @@ namespace Game.Scripts
         List<Tile> staticContainedTiles = new List<Tile>();
         List<SpringJoint2D> joints = new List<SpringJoint2D>();
 
-        Coroutine magneticCoroutine;
+        List<Coroutine> magneticCoroutines = new List<Coroutine>();
 
         #endregion
 
@@ -95,10 +95,10 @@ namespace Game.Scripts
         /// </summary>
         public override void OnStop()
         {
-            if (magneticCoroutine != null)
+            if (magneticCoroutines.Count > 0)
             {
-                magneticCoroutine.Cancel();
-                magneticCoroutine = null;
+                magneticCoroutines.ForEach(c => c.Cancel());
+                magneticCoroutines.Clear();
             }
             joints.ForEach(j => j.GameObject.Destroy());
             SwitchStaticContainedTiles(false);
@@ -170,10 +170,10 @@ namespace Game.Scripts
             magneticEffectCollider.Enabled = false;
             SwitchStaticContainedTiles(false);
             containedTiles.Clear();
-            if (magneticCoroutine != null)
+            if (magneticCoroutines.Count > 0)
             {
-                magneticCoroutine.Cancel();
-                magneticCoroutine = null;
+                magneticCoroutines.ForEach(c => c.Cancel());
+                magneticCoroutines.Clear();
             }
             joints.ForEach(j => j.GameObject.Destroy());
         }
@@ -226,7 +226,7 @@ namespace Game.Scripts
                     {
                         // After ContinuousForce seconds the tile is springed to this field's body,
                         // tweened to its position over 1 s, and scheduled to freeze.
-                        magneticCoroutine = Wait(ContinuousForce, () =>
+                        magneticCoroutines.Add(Wait(ContinuousForce, () =>
                         {
                             var joint = tile.Slot.Agent.AddComponent<SpringJoint2D>();
                             joint.CollideConnected = JointEnableCollision;
@@ -243,7 +243,7 @@ namespace Game.Scripts
 
                             Tweening.TweenPosition(t.Slot.Agent.GetComponent<RigidBody2D>(), new Vector3(Slot.Agent.GetComponent<RigidBody2D>().Position), 1, TimeFunction.EaseOut, 1, null, true);
                             HandleDelayedTileFreeze(tile);
-                        });
+                        }));
                     }
                 }
             });
