@@ -45,8 +45,11 @@ namespace Program.Tests.GameBoard
 			return camera;
 		}
 
+		/// <summary>
+		/// The staged level's start: the first move, with no stage set yet, then a move on to the next stage.
+		/// </summary>
 		[Fact]
-		public void AMoveToAnotherStageWithoutSnappingTellsTheCallerWhenItIsDone()
+		public void EachMoveToAnotherStageWithoutSnappingTellsTheCallerWhenItIsDone()
 		{
 			GameRun.InWorld(application =>
 			{
@@ -55,34 +58,15 @@ namespace Program.Tests.GameBoard
 				var camera = NewCamera(world, level);
 				var first = NewStage(level, "First");
 				var second = NewStage(level, "Second");
-				camera.SetStage(first);
 
-				bool done = false;
-				camera.MoveCameraToStage(second, onComplete: () => done = true);
-				GameLogicTests.RunOut(world.Root.GetComponents<Coroutine>().Last());
+				foreach (var stage in new[] { first, second })
+				{
+					bool done = false;
+					camera.MoveCameraToStage(stage, onComplete: () => done = true);
+					GameLogicTests.RunOut(world.Root.GetComponents<Coroutine>().Last());
 
-				Assert.True(done);
-			});
-		}
-
-		/// <summary>
-		/// The staged level's first move: the camera has no stage yet.
-		/// </summary>
-		[Fact]
-		public void TheFirstMoveOfACameraWithNoStageYetEndsOnTheStage()
-		{
-			GameRun.InWorld(application =>
-			{
-				var world = application.World;
-				var level = new GameObject(world, "Level") { Enabled = false };
-				var camera = NewCamera(world, level);
-				var first = NewStage(level, "First");
-
-				bool done = false;
-				camera.MoveCameraToStage(first, onComplete: () => done = true);
-				GameLogicTests.RunOut(world.Root.GetComponents<Coroutine>().Last());
-
-				Assert.True(done);
+					Assert.True(done);
+				}
 			});
 		}
 	}

@@ -39,7 +39,7 @@ namespace Program.Tests.Engine
 		}
 
 		[Fact]
-		public void RemovingTheLastMeshTakesItOffTheNativeRenderer()
+		public void AnAddedMeshIsDrawnOnceAndTheLastRemovedIsTakenOffTheNativeRenderer()
 		{
 			StandInOverrides.Set("MeshRendererComponent_AddMesh_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&AddMesh);
 			StandInOverrides.Set("MeshRendererComponent_ClearMeshes_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&ClearMeshes);
@@ -51,38 +51,14 @@ namespace Program.Tests.Engine
 				var mesh = tile.AddComponent<MeshComponent>();
 				IntPtr meshNode = ((INativeReference)mesh).Self;
 				renderer.AddMesh(mesh);
+				// Added once, though the mesh already has its native node.
 				lock (drawn)
-					Assert.Contains(meshNode, drawn[native]);
+					Assert.Equal(new[] { meshNode }, drawn[native]);
 
 				renderer.RemoveMesh(mesh);
 
 				lock (drawn)
 					Assert.Empty(drawn[native]);
-			}
-			finally
-			{
-				StandInOverrides.Set("MeshRendererComponent_AddMesh_private", IntPtr.Zero);
-				StandInOverrides.Set("MeshRendererComponent_ClearMeshes_private", IntPtr.Zero);
-			}
-		}
-
-		[Fact]
-		public void AnAddedMeshWithANativeNodeIsDrawnOnce()
-		{
-			StandInOverrides.Set("MeshRendererComponent_AddMesh_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, IntPtr, void>)&AddMesh);
-			StandInOverrides.Set("MeshRendererComponent_ClearMeshes_private", (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, void>)&ClearMeshes);
-			try
-			{
-				var tile = new GameObject("tile");
-				var renderer = tile.AddComponent<MeshRendererComponent>();
-				IntPtr native = ((INativeReference)renderer).Self;
-				var mesh = tile.AddComponent<MeshComponent>();
-				IntPtr meshNode = ((INativeReference)mesh).Self;
-
-				renderer.AddMesh(mesh);
-
-				lock (drawn)
-					Assert.Equal(new[] { meshNode }, drawn[native]);
 			}
 			finally
 			{
